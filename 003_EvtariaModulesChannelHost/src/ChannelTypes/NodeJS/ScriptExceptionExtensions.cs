@@ -1,0 +1,46 @@
+using Evtaria.Models.Node;
+using Evtaria.Node;
+using Evtaria.Node.ChanInterface;
+using Evtaria.Node.EA;
+
+namespace Evtaria.Modules.ChannelHost.ChannelTypes.NodeJS
+{
+    internal static class ScriptExceptionExtensions
+    {
+        public static ModuleException ToModuleException(this ScriptException scriptEx)
+        {
+            return new ModuleException(scriptEx.ToLogString(), scriptEx.InnerException)
+            {
+                NewServiceStatus = new Evtaria.Modules.ChannelHost.SubModule.ServiceStatus(Models.Services.ServiceHealths.Invalid, scriptEx.ScriptErrorCode.ToStatusStringTableKey())
+            };
+        }
+
+        public static string ToStatusStringTableKey(this ScriptErrorCodes scriptErrorCode)
+        {
+            switch (scriptErrorCode)
+            {
+                case ScriptErrorCodes.ModuleMissing:
+                    return "SERVICE_STATUS_ERROR_REQUIRED_MODULE_MISSING";
+                case ScriptErrorCodes.NodeInstance:
+                    return "SERVICE_STATUS_ERROR_NODE_INSTANCE_UNAVAILABLE";
+                case ScriptErrorCodes.MainScriptMissing:
+                    return "SERVICE_STATUS_ERROR_MAIN_SCRIPT_MISSING";
+
+            }
+            return null;
+        }
+
+        public static string ToLogString(this ScriptException scriptEx)
+        {
+            switch (scriptEx.ScriptErrorCode)
+            {
+                case ScriptErrorCodes.ModuleMissing:
+                    return "Required Node.js Modules missing. Please install all required package modules with npm. You will find a batch file for installing required modules in the Setup sub folder of the Enterprise Alert installation directory.";
+                case ScriptErrorCodes.MainScriptMissing:
+                    return $"Main script file is missing. Please re-install the script. You can simply delete all script files and restart the Windows Service.";
+
+            }
+            return scriptEx.Message;
+        }
+    }
+}

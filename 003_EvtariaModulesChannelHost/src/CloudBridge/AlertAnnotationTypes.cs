@@ -1,0 +1,12 @@
+using Evtaria.Models.Dto;
+using Evtaria.Modules.ChannelHost.ChannelTypes;
+
+namespace Evtaria.Modules.ChannelHost.CloudBridge
+{
+    public enum AlertAnnotationTypes
+    {
+        None,
+        Text,
+        Image
+    }
+}

@@ -1,0 +1,14 @@
+namespace Evtaria.Modules.ChannelHost.SubModule
+{
+    public enum ChannelServiceStatusCodes
+    {
+        Unitialized,
+        Inactive,
+        OK,
+        UnknownError,
+        Starting,
+        NotLicensed,
+        Invalid,
+        Suspended
+    }
+}

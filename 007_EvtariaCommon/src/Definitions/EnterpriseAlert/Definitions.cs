@@ -1,0 +1,190 @@
+using System;
+using System.Diagnostics.CodeAnalysis;
+
+namespace Evtaria.Common.Definitions.EnterpriseAlert
+{
+    /// <summary>
+    /// Values are combinable bits, so each new item needs the next unused power of two.
+    /// </summary>
+    [Flags]
+    public enum ADSyncItems
+    {
+        None = 0,
+        Basic = 1,
+        Mobile = 2,
+        TelephoneNumber = 4,
+        Fax = 8,
+        Pager = 16,
+        Email = 32,
+        SipAddress = 64,
+        SipEnabled = 128,
+        CostCenter = 256,
+        HomePhone = 512,
+        /// <summary>
+        /// Kept as a separate bit from Mobile (2).
+        /// </summary>
+        MobilePhone = 1024,
+        Smartphone = 2048,
+        CiscoIpPhone = 4096,
+        EmployeeID = 8192
+    }
+
+    public enum AlertOptions
+    {
+        None = 0,
+        DontDisplayInOverdueTable = 1,
+        InternalFFTicket = 2,
+        ReIterateTicket = 4,
+        NotifyEscMembers = 8,
+        IsForwardingAlert = 16,
+        FloodAlert = 32,
+        IsConference = 64,
+        ReiterateTicketDestination = 128,
+        TicketWillBeContinued = 256
+    }
+
+    public enum AlertSeverities
+    {
+        UseFromEvent = -1,
+        Low = 0,
+        Major = 1,
+        Critical = 2
+    }
+
+    public enum AlertStatus
+    {
+        None = 0,
+        Open = 1,
+        Accepted = 2,
+        Closed = 3,
+        Failed = 4,
+        Error = 5,
+        NotAccepted = 6,
+        Unanswered = 7,
+        Canceled = 8,
+        Canceling = 9,
+        Forwarded = 10
+    }
+
+    [Flags]
+    public enum AlertStatusChangeNotificationDestinations
+    {
+        None = 0,
+        Originator = 1,
+        Managers = 2,
+        AlreadyEscalatedEscMembers = 4
+    }
+    public enum AlertTypes
+    {
+        Unknown = 0,
+        User = 1,
+        Group = 2,
+        SGroup = 3,
+        Escalation = 4,
+        SEscalation = 5,
+        /// <summary>
+        /// Team and STeam share values 4 and 5 with Escalation and SEscalation. Parsing or ToString
+        /// of 4 or 5 can therefore give either name.
+        /// </summary>
+        Team = 4,
+        STeam = 5,
+        Feed = 6,
+        SubscriptionUser = 7,
+        CloudTeam = 8
+    }
+
+    public enum EntityPreferenceTypes
+    {
+        None = 0,
+        TableNoOfRecords = 1
+    }
+
+    [Flags]
+    public enum EntityRelationTypes
+    {
+        None = 0,
+        Member = 1,
+        Manager = 2,
+        Owner = 4,
+        Subscriber = 8,
+        ShiftItem = 0x10,
+        Source = 0x20,
+        Destination = 0x40,
+        Action = 0x80,
+        MediaType = 256
+    }
+
+    [Flags]
+    public enum EntityTypes
+    {
+        None = 0,
+        User = 1,
+        Team = 2,
+        Schedule = 4,
+        Feed = 8,
+        SubscriptionUser = 0x10,
+        EventParameter = 0x20,
+        Tag = 0x40,
+        OnCall = 0x80,
+        Policy = 0x100,
+        RemoteAction = 0x200,
+        Callout = 0x400,
+        EventProvider = 0x800,
+        Module = 0x1000,
+        ModuleService = 0x2000,
+        Script = 0x4000,
+        ADObject = 0x8000,
+        MessageRoute = 0x10000,
+        MediaType = 0x20000,
+        CloudTeam = 0x40000,
+        CloudUser = 0x80000,
+        /// <summary>
+        /// This mask leaves out bit 0x20000 (MediaType), so All does not include MediaType.
+        /// </summary>
+        All = 0xDFFFF
+    }
+
+    [Flags]
+    public enum EventParameterOptions
+    {
+        None = 0,
+        Invisible = 1,
+        ValueMatters = 2
+    }
+
+    [Flags]
+    public enum EventProviderOptions
+    {
+        None = 0,
+        IsInvalid = 1,
+        CanAddParameters = 2,
+        EventsLogOnlyWhereFilterMatched = 4,
+        ServiceFromParameterDisabled = 8,
+        EventSeveritySupported = 0x10,
+        CanEditParameters = 0x20
+    }
+
+    /// <summary>
+    /// The values are implicit and start at 0, so inserting a member shifts every later value.
+    /// </summary>
+    public enum EventProviderTypes
+    {
+        MessagingModule,
+        InternalConnectorModule,
+        TemplateBasedConnector,
+        StandardAPIEventProvider,
+        EmergencyCallouts,
+        System,
+        RestAPIEventProvider
+    }
+
+    public enum EventTargetTypes
+    {
+        Unknown = 0,
+        Alert = 1,
+        ApplicationToolkit = 2,
+        RemoteAction = 3,
+        CalloutInstance = 4,
+        CalloutEventID = 5
+    }
+}

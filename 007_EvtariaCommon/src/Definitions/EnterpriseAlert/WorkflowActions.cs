@@ -1,0 +1,28 @@
+namespace Evtaria.Common.Definitions.EnterpriseAlert
+{
+	public enum WorkflowActions {
+		AutoCloseOnDelivery,
+		AutoAckOnDelivery,
+		ManualAck
+	}
+
+	/// <summary>
+	/// Each member reuses a WorkflowActions value, so casting between the two enums keeps meaning.
+	/// </summary>
+	public enum WorkflowActionsBroadcast : int
+    {
+        CloseAlertWhenMinDeliveriesConfirmed = WorkflowActions.AutoCloseOnDelivery,
+        AckAlertWhenAnyTeamMemberAcks = WorkflowActions.AutoAckOnDelivery,
+        CloseAlertWhenMinAcksReceived = WorkflowActions.ManualAck
+    }
+
+    public enum WorkflowActionsCloudTeam : int
+    {
+        /// <summary>
+        /// Default is 0, the same value as AutoCloseOnDelivery.
+        /// </summary>
+        Default = 0,
+        MultiAck = WorkflowActions.AutoAckOnDelivery,
+        SingleAck = WorkflowActions.ManualAck
+    }
+}

@@ -1,0 +1,23 @@
+using System.Net;
+
+namespace Evtaria.Common.Security
+{
+    public static class SecurityProtocolDefaults
+    {
+        /// <summary>
+        /// Tls13 is not defined in every framework build; its absence breaks compilation here.
+        /// </summary>
+        public const SecurityProtocolType TlsAll = SecurityProtocolType.Tls |
+            SecurityProtocolType.Tls11 |
+            SecurityProtocolType.Tls12 |
+            SecurityProtocolType.Tls13;
+
+        public const SecurityProtocolType TlsSecure = SecurityProtocolType.Tls13;
+
+        /// <summary>
+        /// Adds Ssl3 to TlsAll, letting clients reach servers that only speak SSL 3.0.
+        /// </summary>
+        public const SecurityProtocolType ClientBestInteroperability = TlsAll |
+            SecurityProtocolType.Ssl3;
+    }
+}

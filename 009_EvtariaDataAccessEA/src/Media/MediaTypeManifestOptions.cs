@@ -1,0 +1,16 @@
+using System;
+
+namespace Evtaria.DataAccess.EA.Media
+{
+	/// <summary>
+	/// Overlapping bits: UseDeviceId (3) and Custom (5) both include Readonly (1).
+	/// </summary>
+	[Flags()]
+	public enum MediaTypeManifestOptions
+	{
+		None = 0,
+		Readonly = 1,
+		UseDeviceId = 3,
+		Custom = 5
+	}
+}

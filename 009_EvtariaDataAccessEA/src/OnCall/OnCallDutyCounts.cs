@@ -1,0 +1,26 @@
+using System.Data.SqlClient;
+
+using Evtaria.Common.Conversion;
+using Evtaria.Common.Definitions;
+
+using Evtaria.DataAccess.EA.Database;
+
+using Evtaria.Models;
+using Evtaria.Models.OnCall;
+using Evtaria.Models.Users;
+
+using Evtaria.DataAccess.EA.Users;
+
+using Evtaria.DataAccess.Database;
+
+namespace Evtaria.DataAccess.EA.OnCall
+{
+    /// <summary>
+    /// Both counts are nullable, so a count that was not determined stays distinct from zero.
+    /// </summary>
+    public class OnCallDutyCounts
+    {
+        public int? CurrentOnCallUserCount { get; set; }
+        public int? CurrentUnavailableOnCallUserCount { get; set; }
+    }
+}

@@ -1,0 +1,36 @@
+using Evtaria.Common.Conversion;
+using Evtaria.Common.Definitions;
+using Evtaria.Common.Definitions.EnterpriseAlert;
+using Evtaria.DataAccess.EA.Database;
+using Evtaria.Xml.Policies;
+
+namespace Evtaria.DataAccess.EA.Policies
+{
+    public static class PolicyTriggerInfoExtensions
+    {
+        /// <summary>
+        /// Builds a trigger summary from a journal record, the policy it ran for and the caller's
+        /// access entry; a null acl yields no permissions.
+        /// </summary>
+        public static PolicyTriggerInfo ToPolicyTriggerInfo(this PolicyExecutionJournal pj, Policy p, AccessControlList acl)
+        {
+            PolicyTriggerInfo result = new PolicyTriggerInfo
+                                       {
+                                           EventId = pj.EventID,
+                                           PolicyId = p.ID,
+                                           PolicyName = p.Name,
+                                           ExecutionInfo = new PolicyExecutionInfo
+                                                           {
+                                                               PolicyId = pj.PolicyID,
+                                                               ResultId = pj.ResultID,
+                                                               ResultType = pj.ResultType.ParseToEnum(EventTargetTypes.Unknown),
+                                                           },
+                                           DestinationType = p.DestinationType.ParseToEnum(PolicyDestinationTypes.Unknown),
+                                           PolicyPermissions = acl == null ? Permissions.None : acl.Permission.ParseToEnum(Permissions.None),
+                                           TriggerStatus = ((int?)pj.TriggerStatus).ParseToEnum(TriggerStatuses.Notset),
+                                           PolicyRemoteActionId = p.ActionID
+                                       };
+            return result;
+        }
+    }
+}

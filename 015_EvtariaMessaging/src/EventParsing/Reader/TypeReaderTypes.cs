@@ -1,0 +1,17 @@
+namespace Evtaria.Messaging.EventParsing.Reader
+{
+    /// <summary>
+    /// Values are single bits so several kinds can be combined; All sets every bit up to 0x200.
+    /// </summary>
+    public enum TypeReaderTypes
+    {
+        Simple = 0x1,
+
+        Default = 0x2,
+
+        Specialized = 0x4,
+
+        All = 0x3FF
+
+    }
+}

@@ -1,0 +1,307 @@
+using Evtaria.Common.Conversion;
+using Evtaria.Common.Definitions;
+using Evtaria.Common.Definitions.EnterpriseAlert.Constants;
+using System;
+using System.Runtime.Serialization;
+using System.Web.Script.Serialization;
+
+namespace Evtaria.Models.Alerts
+{
+	/// <summary>
+	/// One delivery attempt to one destination. The Is* properties read AlertMessageStatus,
+	/// MsgIndex and MessageStatus, so they are only as fresh as those fields.
+	/// </summary>
+	[DataContract]
+	[Serializable]
+	public class AlertNotification
+	{
+		/// <summary>
+		/// Not serialized by either serializer, so after a round trip it is null and every
+		/// MsgIndex-based check below reads as pending or not available.
+		/// </summary>
+		[ScriptIgnore]
+		[IgnoreDataMember]
+		public int? MsgIndex { get; set; }
+
+
+		[DataMember]
+		public int Id { get; set; }
+
+
+		[DataMember]
+		public int AlertDestinationId { get; set; }
+
+		[DataMember]
+		public int? OutboundMessageId { get; set; }
+
+		[DataMember]
+		public int? OutboundErrorCode { get; set; }
+
+		[DataMember]
+		public DateTime SendingTime { get; set; }
+
+		[DataMember]
+		public DateTime LastTimeStamp { get; set; }
+
+		[DataMember]
+		public MediaType.MediaTypes SendingMedium { get; set; }
+
+		[DataMember]
+		public TicketMessageStatus AlertMessageStatus { get; set; }
+
+		[DataMember]
+		public MessageStatuses? MessageStatus { get; set; }
+
+		[DataMember]
+		public string FailureReason { get; set; }
+
+		[DataMember]
+		public int Order { get; set; }
+
+		[DataMember]
+		public int Iteration { get; set; }
+
+
+		/// <summary>
+		/// Channel, DestinationAddress and ParentUserNotification carry no DataMember, so
+		/// DataContract serialization drops them.
+		/// </summary>
+		public string Channel { get; set; }
+
+		public string DestinationAddress { get; set; }
+
+		public AlertUserNotification ParentUserNotification { get; set; }
+
+		public bool IsResponseAvailable
+		{
+			get
+			{
+				switch (AlertMessageStatus)
+				{
+					case TicketMessageStatus.ResponseAcknowledged:
+					case TicketMessageStatus.ResponseFailed:
+					case TicketMessageStatus.ResponseReceived:
+					case TicketMessageStatus.ResponseSuccessful:
+					case TicketMessageStatus.EscalatedAcknowledged:
+						return true;
+					default:
+						return false;
+				}
+			}
+		}
+
+		/// <summary>
+		/// ResponseFailed counts as an available response but not a positive one;
+		/// IsResponseNegative covers it instead.
+		/// </summary>
+		public bool IsResponsePositive
+		{
+			get
+			{
+				switch (AlertMessageStatus)
+				{
+					case TicketMessageStatus.ResponseSuccessful:
+					case TicketMessageStatus.EscalatedAcknowledged:
+					case TicketMessageStatus.ResponseReceived:
+					case TicketMessageStatus.ResponseAcknowledged:
+						return true;
+					default:
+						return false;
+				}
+			}
+		}
+
+		public bool IsResponseNegative
+		{
+			get
+			{
+				return AlertMessageStatus == TicketMessageStatus.ResponseFailed;
+			}
+		}
+
+		public bool IsNotificationUnanswered
+		{
+			get
+			{
+				return AlertMessageStatus == TicketMessageStatus.ConditionExpired;
+			}
+		}
+
+		public bool IsNotificationPending
+		{
+			get
+			{
+				// Pending means no message has been assigned yet: MsgIndex null or 0. The same
+				// status with MsgIndex above 0 counts as in progress.
+				return AlertMessageStatus == TicketMessageStatus.NotificationPending && (!MsgIndex.HasValue || MsgIndex.Value == 0);
+			}
+		}
+
+		public bool IsNotificationInProgress
+		{
+			get
+			{
+				switch (AlertMessageStatus)
+				{
+					case TicketMessageStatus.NotificationPending:
+					case TicketMessageStatus.NotificationInProcess:
+						return MsgIndex.HasValue && MsgIndex.Value > 0;
+					default:
+						return false;
+				}
+			}
+		}
+
+		public bool IsNotificationSent
+		{
+			get
+			{
+				// Any status other than NotificationPending or NotificationInProcess counts as
+				// sent once MsgIndex is positive, including failed ones.
+				return MsgIndex.HasValue && MsgIndex.Value > 0 && !IsNotificationInProgress;
+			}
+		}
+
+		public bool IsNotificationFailed
+		{
+			get
+			{
+				switch (AlertMessageStatus)
+				{
+					case TicketMessageStatus.NotificationDeliveryConfirmationTimeoutOccurred:
+					case TicketMessageStatus.NotificationSendingFailed:
+					// ResponseFailed and ConditionExpired count as failed here while also feeding
+					// IsResponseNegative and IsNotificationUnanswered.
+					case TicketMessageStatus.ResponseFailed:
+					case TicketMessageStatus.ConditionExpired:
+					case TicketMessageStatus.WaitForNotificationResultTimeoutOccurred:
+					case TicketMessageStatus.NotificationOutboundModuleNotFoundOrDisabled:
+					case TicketMessageStatus.NotificationSendingAborted:
+					case TicketMessageStatus.ResponseAlreadyOccupied:
+						return true;
+					default:
+						return false;
+				}
+			}
+		}
+
+		public bool IsNotificationSuccessful
+		{
+			get
+			{
+				switch (AlertMessageStatus)
+				{
+					case TicketMessageStatus.ResponseAcknowledged:
+					case TicketMessageStatus.EscalatedAcknowledged:
+					case TicketMessageStatus.ResponseReceived:
+					case TicketMessageStatus.ResponseSuccessful:
+						return true;
+					default:
+						return false;
+				}
+			}
+		}
+
+		public bool IsMessageAvailable
+		{
+			get
+			{
+				// Unlike WasMessageAvailable, this also requires a MessageStatus, so a message
+				// that has an index but no status yet is excluded.
+				return MsgIndex != null && MsgIndex > 0 && MessageStatus.HasValue;
+			}
+		}
+
+		public bool WasMessageAvailable
+		{
+			get
+			{
+				return MsgIndex != null && MsgIndex > 0;
+			}
+		}
+
+		public bool IsMessageInProgress
+		{
+			get
+			{
+				if (!MessageStatus.HasValue)
+					return false;
+
+				switch (MessageStatus.Value)
+				{
+					case MessageStatuses.InProcess:
+					case MessageStatuses.Queued:
+					case MessageStatuses.PreparingForSubmit:
+						return true;
+					default:
+						return false;
+				}
+			}
+		}
+
+		public bool IsMessageSuccessful
+		{
+			get
+			{
+				if (!MessageStatus.HasValue)
+					return false;
+
+				switch (MessageStatus.Value)
+				{
+					case MessageStatuses.Sent:
+					case MessageStatuses.DeliveryUnconfirmed:
+					case MessageStatuses.DeliveryConfirmed:
+					case MessageStatuses.Delivered:
+					case MessageStatuses.ResponseReceived:
+						return true;
+					default:
+						return false;
+				}
+			}
+		}
+
+		public bool IsMessageFailed
+		{
+			get
+			{
+				if (!MessageStatus.HasValue)
+					return false;
+
+				switch (MessageStatus.Value)
+				{
+					case MessageStatuses.DeliveryFailed:
+					case MessageStatuses.Aborted:
+					case MessageStatuses.ModuleNotFoundOrDisabled:
+					case MessageStatuses.ModuleStatusTimeout:
+						return true;
+					default:
+						return false;
+				}
+			}
+		}
+		/// <summary>
+		/// Example output: "&lt;destination&gt;, MsgIndex: 3, Order: 1". Order is always appended,
+		/// so the base.ToString fallback is never reached.
+		/// </summary>
+		public override string ToString()
+		{
+			var strDataDescription = "";
+			if (ParentUserNotification != null && ParentUserNotification.Destination != null)
+			{
+				strDataDescription = ParentUserNotification.Destination.ToString();
+			}
+
+			if (MsgIndex.HasValue)
+			{
+				if (!string.IsNullOrEmpty(strDataDescription))
+					strDataDescription += ", ";
+				strDataDescription += string.Format("MsgIndex: {0}", MsgIndex.Value);
+			}
+			if (!string.IsNullOrEmpty(strDataDescription))
+				strDataDescription += ", ";
+			strDataDescription += string.Format("Order: {0}", Order);
+
+			return (!string.IsNullOrEmpty(strDataDescription)) ? strDataDescription : base.ToString();
+		}
+	}
+}

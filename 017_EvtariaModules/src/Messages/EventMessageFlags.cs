@@ -1,0 +1,23 @@
+using System;
+
+namespace Evtaria.Modules.Messages
+{
+    /// <summary>
+    /// The EventMessageFlags enum collects flags which can be used for EventMessages.
+    /// </summary>
+    [Flags]
+    public enum EventMessageFlags
+    {
+        /// <summary>
+        /// No flags.
+        /// </summary>
+        None = 0,
+
+        /// <summary>
+        /// Prevents that parameters are registered - any save 
+        /// parameter-operation on the message will have no effect
+        /// meaning the parameters are not persistent.
+        /// </summary>
+        DontRegisterParameters = 1
+    }
+}

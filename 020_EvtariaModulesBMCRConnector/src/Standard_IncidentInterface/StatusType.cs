@@ -1,0 +1,26 @@
+namespace Evtaria.Modules.BMCRConnector.Standard_IncidentInterface
+{
+    using System.Xml.Serialization;
+    
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.6.1055.0")]
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:HPD_IncidentInterface_WS")]
+    public enum StatusType {
+        
+        New,
+        
+        Assigned,
+        
+        [System.Xml.Serialization.XmlEnumAttribute("In Progress")]
+        InProgress,
+        
+        Pending,
+        
+        Resolved,
+        
+        Closed,
+        
+        Cancelled,
+    }
+}

@@ -1,0 +1,86 @@
+using System;
+using System.Net.Http;
+using System.Threading.Tasks;
+using IdentityModel.Client;
+using Newtonsoft.Json;
+
+namespace Evtaria.Net.Authentication
+{
+    public class OAuthProvider : IAuthenticationProvider
+    {
+        public OAuthSettings Settings { get; set; }
+        public TokenResponse Token { get; set; }
+
+        public OAuthProvider(OAuthSettings settings)
+        {
+            Settings = settings;
+        }
+
+        #region IAuthenticationProvider implementation
+
+        /// <summary>
+        /// Allows retries because a token fetch or refresh can fail.
+        /// </summary>
+        public int MaxAuthenticationAttempts => 3;
+
+        public async Task<string> GetAuthorizationHeader()
+        {
+            // Fetches a token lazily on first use; null comes back when that fetch fails.
+            if (Token == null)
+                await RefreshAuthenticationResources();
+
+            return Token != null ? string.Format("Bearer {0}", Token.AccessToken) : null;
+        }
+
+        public async Task<bool> RefreshAuthenticationResources()
+        {
+            // With no token yet a password sign-in runs; otherwise the refresh token is exchanged.
+            // A failed refresh replaces the token rather than keeping the old one.
+            if (Token == null)
+                Token = await GetToken();
+            else
+                Token = await RefreshToken(Token.RefreshToken);
+
+            return Token != null;
+        }
+
+        /// <summary>
+        /// Sets the bearer token as the default header of the client, signing in first if needed;
+        /// false for a null client or no token.
+        /// </summary>
+        public async Task<bool> SetAuthorization(HttpClient client)
+        {
+            if (client == null)
+                return false;
+
+            if (Token == null)
+                await RefreshAuthenticationResources();
+
+            if (Token == null)
+                return false;
+
+            client.SetBearerToken(Token.AccessToken);
+            return true;
+        }
+
+        #endregion
+
+        /// <summary>
+        /// Resource-owner password grant using the client and user credentials from Settings;
+        /// TokenEndpoint must be an absolute URI.
+        /// </summary>
+        private async Task<TokenResponse> GetToken()
+        {
+            var tokenClient = new TokenClient(Settings.TokenEndpoint.AbsoluteUri, Settings.ClientId, Settings.ClientSecret);
+            var tokenResponse = await tokenClient.RequestResourceOwnerPasswordAsync(Settings.UserName, Settings.UserPassword);
+            return tokenResponse;
+        }
+
+        private async Task<TokenResponse> RefreshToken(string refreshToken)
+        {
+            var tokenClient = new TokenClient(Settings.TokenEndpoint.AbsoluteUri, Settings.ClientId, Settings.ClientSecret);
+            var tokenResponse = await tokenClient.RequestRefreshTokenAsync(refreshToken);
+            return tokenResponse;
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using Newtonsoft.Json;
+using System;
+
+namespace Evtaria.Jalrolio.Sdk.Models.Alerts
+{
+    /// <summary>
+    /// One user action in an alert's history.
+    /// </summary>
+    public class AlertHistoryInfoEntry
+    {
+        [JsonProperty("id")]
+        public string Id { get; set; }
+
+        [JsonProperty("timestamp")]
+        public DateTime Timestamp { get; set; }
+
+        [JsonProperty("type")]
+        public AlertHistoryInfoUserEntryType Type { get; set; }
+
+        [JsonProperty("userId")]
+        public string UserId { get; set; }
+    }
+}

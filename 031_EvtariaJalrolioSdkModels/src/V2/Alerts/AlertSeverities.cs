@@ -1,0 +1,12 @@
+namespace Evtaria.Jalrolio.Sdk.Models.V2.Alerts
+{
+    /// <summary>
+    /// Low is 0, so a severity left unset reads as Low.
+    /// </summary>
+    public enum AlertSeverities
+    {
+        Low             = 0,
+        Major           = 1,
+        Critical        = 2
+    }
+}

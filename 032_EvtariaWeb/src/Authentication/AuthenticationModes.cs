@@ -1,0 +1,13 @@
+namespace Evtaria.Web.Authentication
+{
+    /// <summary>
+    /// Web sign-in modes; the extension methods group them by the features they enable.
+    /// </summary>
+    public enum AuthenticationModes
+    {
+        None,
+        Adfs,
+        Aad,
+        AadHybrid
+    }
+}

@@ -1,0 +1,27 @@
+namespace Evtaria.AlertTimeline
+{
+  /// <summary>
+  /// Kinds of alert history entries; values are persisted and exchanged, so keep them stable.
+  /// </summary>
+  public enum ReferenceTypes
+  {
+    Undefined = 0,
+    Created = 1,
+    Notified = 2,
+    Escalated = 3,
+    Declined = 4,
+    Acknowledged = 5,
+    Closed = 6,
+    Forwarded = 7,
+    Annotation = 8,
+    RemoteAction = 9,
+    Conference = 10,
+    LogCMDB = 11,
+    OptOut = 12,
+    Reassign = 13,
+    MarkRelevant = 14,
+    ClosedBySystem = 15,
+    Canceled = 16,
+    EscalatedAlertDestination = 17,
+  }
+}

@@ -1,0 +1,14 @@
+namespace Evtaria.Web.UI.Modules
+{
+    /// <summary>
+    /// Error bits 1, 2 and 4 are distinct; OK (0) sets no bit.
+    /// </summary>
+    public enum FormStatuses
+    {
+        OK                  = 0,
+
+        Error               = 1,
+        ErrorBackAllowed    = 1 << 1,
+        ErrorRetryAllowed   = 1 << 2,
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+
+namespace Evtaria.Web.UI
+{
+    /// <summary>
+    /// Only one option bit exists so far; the next option needs the value 2.
+    /// </summary>
+    [Flags]
+    public enum PolicyCompositionOptions
+    {
+        None = 0,
+        AddPolicyMatchesParams = 1
+    }
+}

@@ -1,0 +1,21 @@
+namespace Evtaria.Web.UI
+{
+    using Evtaria.Web.UI.Core;
+
+    /// <summary>
+    /// Tabbed base for schedule pages, naming their selectable actions and tasks.
+    /// </summary>
+    public abstract class SchedulesPage : TabbedBasePage
+    {
+        public enum Actions
+        {
+            AccountSelection,
+            ShowDutyManagement,
+        }
+
+        public enum Tasks
+        {
+            AddScheduleManager,
+        }
+    }
+}

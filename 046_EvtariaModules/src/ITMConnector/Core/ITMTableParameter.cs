@@ -1,0 +1,14 @@
+namespace Evtaria.Modules.ITMConnector.Core
+{
+    internal sealed class ITMTableParameter
+    {
+        public string SqlRequestName
+        {
+            get;set;
+        }
+        public string SqlResponseName
+        {
+            get;set;
+        }
+    }
+}

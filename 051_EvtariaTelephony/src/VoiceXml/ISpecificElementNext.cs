@@ -1,0 +1,10 @@
+namespace Evtaria.Telephony.VoiceXml
+{
+    /// <summary>
+    /// Exposes the ID of the element that runs next.
+    /// </summary>
+    public interface ISpecificElementNext
+    {
+        string Next { get; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Evtaria.Telephony.VoiceXml
+{
+    /// <summary>
+    /// Built-in sounds for OnActionPlaySystemSound.
+    /// </summary>
+    public enum SystemSounds
+    {
+        Beep,
+    }
+}

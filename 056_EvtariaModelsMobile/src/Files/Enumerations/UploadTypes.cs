@@ -1,0 +1,9 @@
+namespace Evtaria.Models.Mobile.Files.Enumerations
+{
+    /// <summary>
+    /// Annotation is 0, so it is also the default value.
+    /// </summary>
+    public enum UploadTypes {
+        Annotation = 0
+    }
+}

@@ -1,0 +1,1220 @@
+using Evtaria.Common.Definitions;
+using Evtaria.Common.Definitions.EnterpriseAlert;
+using Evtaria.Configuration.Items;
+using Evtaria.Web.UI.Controls.DropDownMenu;
+using System;
+using System.Collections.Generic;
+using System.Xml;
+
+namespace Evtaria.Web.UI.Controls.ConfigurationControl
+{
+    /// <summary>
+    /// Web-side model of one connector module built from one or more components. The base holds
+    /// parameters that apply to the whole module, ComponentServices holds one service per named
+    /// instance, and m_groups holds only the global groups.
+    /// </summary>
+    public class BusinessComponent : BusinessConfigurationBase
+    {
+        /// <summary>
+        /// Describes one logical parameter that maps onto parameters from several source lists,
+        /// keyed by full source list name. Display and description overrides are written into each
+        /// mapped item's XML before it is shown.
+        /// </summary>
+        public class SourceBusinessComponentParameter
+        {
+            private Dictionary<string, Component.SourceComponentParameter> m_sourceParameters = new Dictionary<string, Component.SourceComponentParameter>();
+            private string m_strDisplayOverride;
+
+            private string m_strDescriptionOverride;
+
+            private Component.SourceComponentParameter m_defaultSourceConfigParameter;
+
+            private bool m_bRequireAllSourceParameters;
+
+            private bool m_bGlobal;
+
+            private XmlNode m_paramNode;
+
+            private string m_strName;
+
+            public string DisplayOverride
+            {
+                get
+                {
+                    return this.m_strDisplayOverride;
+                }
+                set
+                {
+                    this.m_strDisplayOverride = value;
+                }
+            }
+
+            public string DescriptionOverride
+            {
+                get
+                {
+                    return this.m_strDescriptionOverride;
+                }
+                set
+                {
+                    this.m_strDescriptionOverride = value;
+                }
+            }
+
+            /// <summary>
+            /// The first entry in the dictionary's enumeration order is used and then cached.
+            /// Because of the cache, a later change to SourceParameters is not reflected here. An
+            /// empty dictionary returns null.
+            /// </summary>
+            public Component.SourceComponentParameter FirstSourceParam
+            {
+                get
+                {
+                    if (this.m_defaultSourceConfigParameter == null)
+                    {
+                        foreach (string current in this.m_sourceParameters.Keys)
+                        {
+                            this.m_defaultSourceConfigParameter = this.m_sourceParameters[current];
+                            break;
+                        }
+                    }
+                    return this.m_defaultSourceConfigParameter;
+                }
+            }
+
+            public bool RequireAllSourceParameters
+            {
+                get
+                {
+                    return this.m_bRequireAllSourceParameters;
+                }
+                set
+                {
+                    this.m_bRequireAllSourceParameters = value;
+                }
+            }
+
+            public bool Global
+            {
+                get
+                {
+                    return this.m_bGlobal;
+                }
+                set
+                {
+                    this.m_bGlobal = value;
+                }
+            }
+
+            public XmlNode ParamNode
+            {
+                get
+                {
+                    return this.m_paramNode;
+                }
+                set
+                {
+                    this.m_paramNode = value;
+                }
+            }
+
+            public Dictionary<string, Component.SourceComponentParameter> SourceParameters
+            {
+                get
+                {
+                    return this.m_sourceParameters;
+                }
+                set
+                {
+                    this.m_sourceParameters = value;
+                }
+            }
+
+            public string Name
+            {
+                get
+                {
+                    return this.m_strName;
+                }
+                set
+                {
+                    this.m_strName = value;
+                }
+            }
+        }
+
+        /// <summary>
+        /// A named display group of parameters. It is either bound to a source list or marked
+        /// global, depending on which constructor is used.
+        /// </summary>
+        public class SourceBusinessComponentGroup
+        {
+            private string m_strName;
+
+            private string m_strSourceList;
+
+            private List<SourceBusinessComponentParameter> m_configItemParams = new List<SourceBusinessComponentParameter>();
+
+            private bool m_bGlobal;
+
+            public string Name
+            {
+                get
+                {
+                    return this.m_strName;
+                }
+            }
+
+            public string SourceList
+            {
+                get
+                {
+                    return this.m_strSourceList;
+                }
+            }
+
+            public bool Global
+            {
+                get
+                {
+                    return this.m_bGlobal;
+                }
+            }
+
+            public List<SourceBusinessComponentParameter> ConfigItemParams
+            {
+                get
+                {
+                    return this.m_configItemParams;
+                }
+            }
+
+            public SourceBusinessComponentGroup(string strName, string strSourceList)
+            {
+                this.m_strName = strName;
+                this.m_strSourceList = strSourceList;
+            }
+
+            public SourceBusinessComponentGroup(string strName, bool bGlobal)
+            {
+                this.m_strName = strName;
+                this.m_bGlobal = bGlobal;
+            }
+        }
+
+        public enum BusinessComponentCategory
+        {
+
+            System,
+
+            Southbound,
+
+            Northbound
+        }
+
+        /// <summary>
+        /// This lock is static, so loads of every business component instance run one after
+        /// another, not only reloads of the same module.
+        /// </summary>
+        private static readonly object m_loadLock = new object();
+
+        private MessageProcessingType? m_messageProcessingType = null;
+
+        protected string m_strName;
+
+        private List<Component> m_components = new List<Component>();
+
+        private Dictionary<string, BusinessComponentService> m_componentServices = new Dictionary<string, BusinessComponentService>();
+
+        private BusinessComponentCategory m_category;
+
+        private string m_strIconPath;
+
+        private string m_strType;
+
+        private ModuleCategories m_moduleCategory = ModuleCategories.BusinessComponent;
+
+        private List<SourceBusinessComponentParameter> m_globalSourceParameters = new List<SourceBusinessComponentParameter>();
+
+        private BusinessConfigurationBase m_globalParameters = new BusinessConfiguration();
+
+        private List<SourceBusinessComponentGroup> m_sourceGroups = new List<SourceBusinessComponentGroup>();
+
+        private bool m_bLoaded;
+
+        private Dictionary<string, Dictionary<string, ConfigurationList.ConfigurationListMember>> m_configItemSettingsLists = new Dictionary<string, Dictionary<string, ConfigurationList.ConfigurationListMember>>();
+
+        public MessageProcessingType? MessageProcessingType
+        {
+            get
+            {
+                return this.m_messageProcessingType;
+            }
+            set
+            {
+                this.m_messageProcessingType = value;
+            }
+        }
+
+        public XmlNode SourceXMLNode
+        {
+            get;
+            set;
+        }
+
+        public List<string> SupportedLists
+        {
+            get
+            {
+                List<string> list = new List<string>();
+                // Reads the supported list names from the module XML. The node list is built again
+                // on every call, so callers that loop over lists query the XML each time.
+                // SourceXMLNode must be set before this is read.
+                foreach (XmlNode xmlNode in this.SourceXMLNode.SelectNodes("module/sourceList/@name"))
+                {
+                    list.Add(xmlNode.Value);
+                }
+                return list;
+            }
+        }
+
+        public override string Name
+        {
+            get
+            {
+                return this.m_strName;
+            }
+            set
+            {
+                this.m_strName = value;
+            }
+        }
+
+        public bool LicensedAndLoaded
+        {
+            get
+            {
+                foreach (Component current in this.Components)
+                {
+                    if (!current.LicensedAndLoaded)
+                    {
+                        return false;
+                    }
+                }
+                return true;
+            }
+        }
+
+        public bool IsServiceComponent
+        {
+            get
+            {
+                // Name must not be null here, because Equals is called on it.
+                string name = this.Name;
+                string[] sERVICE_NAMES = BusinessComponentNames.SERVICE_NAMES;
+                for (int i = 0; i < sERVICE_NAMES.Length; i++)
+                {
+                    string value = sERVICE_NAMES[i];
+                    if (name.Equals(value))
+                    {
+                        return true;
+                    }
+                }
+                return false;
+            }
+        }
+
+        public bool GlobalParametersOnly
+        {
+            get
+            {
+                // The component counts as having only global parameters when the base holds
+                // parameters but no global groups were built.
+                return base.Count > 0 && this.m_groups.Count == 0;
+            }
+        }
+
+        public BusinessComponentCategory Category
+        {
+            get
+            {
+                return this.m_category;
+            }
+            set
+            {
+                this.m_category = value;
+            }
+        }
+
+        public List<Component> Components
+        {
+            get
+            {
+                return this.m_components;
+            }
+        }
+
+        public ComponentStatus ComponentStatus
+        {
+            get
+            {
+                // With no components at all, the status is NotRequested rather than OK.
+                if (this.m_components.Count == 0)
+                {
+                    return ComponentStatus.NotRequested;
+                }
+                // The first component whose status is not OK decides the overall status, in the
+                // order the components appear in the list.
+                foreach (Component current in this.m_components)
+                {
+                    if (current.ComponentStatus != ComponentStatus.OK)
+                    {
+                        return current.ComponentStatus;
+                    }
+                }
+                return ComponentStatus.OK;
+            }
+        }
+
+        public override bool Equals(object obj)
+        {
+            if (obj == this)
+            {
+                return true;
+            }
+            // Two components are equal when their names match, which is case-sensitive.
+            // GetHashCode uses Name as well, so Name must not change while the instance is a key
+            // in a hash collection.
+            if (obj is BusinessComponent && (obj as BusinessComponent).Name.Equals(this.Name))
+            {
+                return true;
+            }
+            return false;
+        }
+
+        public override int GetHashCode()
+        {
+            // Math.Abs throws OverflowException when the name's hash is int.MinValue.
+            return System.Math.Abs(this.Name.GetHashCode());
+        }
+
+        public Dictionary<string, BusinessComponentService> ComponentServices
+        {
+            get
+            {
+                return this.m_componentServices;
+            }
+        }
+
+        public string IconPath
+        {
+            get
+            {
+                return this.m_strIconPath;
+            }
+            set
+            {
+                this.m_strIconPath = value;
+            }
+        }
+
+        public ModuleCategories ModuleCategory
+        {
+            get
+            {
+                return this.m_moduleCategory;
+            }
+        }
+
+        public string Type
+        {
+            get
+            {
+                return this.m_strType;
+            }
+            set
+            {
+                // Setting Type also derives the module category and direction. Unknown types fall
+                // back to System and the generic BusinessComponent category, and XMS and XMSC map
+                // to the same values.
+                this.m_strType = value;
+                string strType;
+                switch (strType = this.m_strType)
+                {
+                    case "EMAIL":
+                        this.m_moduleCategory = ModuleCategories.EmailOutBusinessComponent;
+                        this.m_category = BusinessComponentCategory.Northbound;
+                        return;
+                    case "XMSC":
+                        this.m_moduleCategory = ModuleCategories.XMSCBusinessComponent;
+                        this.m_category = BusinessComponentCategory.Southbound;
+                        return;
+                    case "XMS":
+                        this.m_moduleCategory = ModuleCategories.XMSCBusinessComponent;
+                        this.m_category = BusinessComponentCategory.Southbound;
+                        return;
+                    case "SMTPSERVER":
+                        this.m_moduleCategory = ModuleCategories.EmailOutBusinessComponent;
+                        this.m_category = BusinessComponentCategory.Northbound;
+                        return;
+                    case "TWOWAYSOAP":
+                        this.m_moduleCategory = ModuleCategories.EmailOutBusinessComponent;
+                        this.m_category = BusinessComponentCategory.Northbound;
+                        return;
+                    case "SMPPSERVER":
+                        this.m_moduleCategory = ModuleCategories.EmailOutBusinessComponent;
+                        this.m_category = BusinessComponentCategory.Northbound;
+                        return;
+                    default:
+                        this.m_moduleCategory = ModuleCategories.BusinessComponent;
+                        this.m_category = BusinessComponentCategory.System;
+                        break;
+                }
+            }
+        }
+
+        public bool Loaded
+        {
+            get
+            {
+                return this.m_bLoaded;
+            }
+        }
+
+        public bool GlobalGroups
+        {
+            get
+            {
+                // Only the first source group is checked. The code assumes that either all groups
+                // are global or none are.
+                return this.SourceGroups.Count > 0 && this.SourceGroups[0].Global;
+            }
+        }
+
+        public List<SourceBusinessComponentParameter> GlobalSourceParameters
+        {
+            get
+            {
+                return this.m_globalSourceParameters;
+            }
+        }
+
+        public BusinessConfigurationBase GlobalParameters
+        {
+            get
+            {
+                return this.m_globalParameters;
+            }
+        }
+
+        public List<SourceBusinessComponentGroup> SourceGroups
+        {
+            get
+            {
+                return this.m_sourceGroups;
+            }
+            set
+            {
+                this.m_sourceGroups = value;
+            }
+        }
+
+        public bool MayRequestConfiguration
+        {
+            get
+            {
+                ComponentStatus componentStatus = this.ComponentStatus;
+                // Configuration can be requested for any status except NotRequested,
+                // ComponentInfoFailure and UnlicensedOrUnloaded.
+                if (componentStatus == ComponentStatus.NotRequested || componentStatus == ComponentStatus.ComponentInfoFailure)
+                {
+                    return false;
+                }
+                if (componentStatus != ComponentStatus.UnlicensedOrUnloaded)
+                {
+                    return true;
+                }
+                return false;
+            }
+        }
+
+        public Dictionary<string, Dictionary<string, ConfigurationList.ConfigurationListMember>> ConfigItemSettingsLists
+        {
+            get
+            {
+                return this.m_configItemSettingsLists;
+            }
+        }
+
+        public virtual MediaType.MediaTypes MediaType
+        {
+            get
+            {
+                // ORs together the media type flags of all components. With no components the
+                // result is 0.
+                MediaType.MediaTypes mediaTypes = 0;
+                foreach (Component current in this.Components)
+                {
+                    mediaTypes |= current.MediaType;
+                }
+                return mediaTypes;
+            }
+        }
+
+        public BusinessComponent()
+        {
+        }
+
+        public void Update(bool bRequestAlwaysAfterUpdate)
+        {
+            this.Update(true, bRequestAlwaysAfterUpdate);
+        }
+
+        /// <summary>
+        /// Order matters here. Shared values are synced first, then services write their changes,
+        /// then each component saves, and finally a forced reload rebuilds every cached object from
+        /// the saved state.
+        /// </summary>
+        public void Update(bool bUpdateServices, bool bRequestAlwaysAfterUpdate)
+        {
+            // Each global entry holds the copies of one shared setting across components. The
+            // first modified copy wins and its value is pushed to the others. Any further modified
+            // copies are overwritten.
+            foreach (List<ConfigItemGlobal> current in this.GlobalParameters.Values)
+            {
+                ConfigItemGlobal configItemGlobal = null;
+                foreach (ConfigItemGlobal current2 in current)
+                {
+                    if (current2.Modified)
+                    {
+                        configItemGlobal = current2;
+                        break;
+                    }
+                }
+                if (configItemGlobal != null)
+                {
+                    foreach (ConfigItemGlobal current3 in current)
+                    {
+                        if (current3 != configItemGlobal)
+                        {
+                            current3.Value = configItemGlobal.Value;
+                        }
+                    }
+                }
+            }
+            if (bUpdateServices)
+            {
+                foreach (BusinessComponentService current4 in this.ComponentServices.Values)
+                {
+                    current4.Update();
+                }
+            }
+            foreach (Component current5 in this.Components)
+            {
+                current5.UpdateConfiguration();
+            }
+            // The loaded flag is cleared so the load below always rebuilds.
+            this.m_bLoaded = false;
+            this.LoadBusinessComponent(bRequestAlwaysAfterUpdate);
+        }
+
+        public BusinessComponentService NewService(bool bRequestAlways)
+        {
+            if (!this.Loaded)
+            {
+                this.LoadBusinessComponent(bRequestAlways);
+            }
+            // A new service uses the empty string as its key. Any earlier unsaved new entry is
+            // dropped first, so there is at most one pending new service.
+            BusinessComponentService businessComponentService = new BusinessComponentService(this, "");
+            if (this.m_configItemSettingsLists.ContainsKey(""))
+            {
+                this.m_configItemSettingsLists.Remove("");
+            }
+            this.CreateNewLists();
+            this.PopulateBusinessComponentService(businessComponentService);
+            return businessComponentService;
+        }
+
+        public virtual void LoadBusinessComponent(bool bRequestAlways)
+        {
+            this.LoadBusinessComponent(bRequestAlways, false);
+        }
+
+        public virtual bool LoadBusinessComponent(bool bRequestAlways, bool bReload)
+        {
+            bool result;
+            // The cache is cleared before reloading. If the source load fails, the caches stay
+            // empty but m_bLoaded is still set, so later calls do not retry unless they force a
+            // reload.
+            lock (BusinessComponent.m_loadLock)
+            {
+                result = false;
+                if (bRequestAlways || !this.m_bLoaded || bReload)
+                {
+                    this.m_componentServices.Clear();
+                    this.m_configItemSettingsLists.Clear();
+                    this.m_groups.Clear();
+                    this.m_globalParameters.Clear();
+                    base.Clear();
+                    if (this.LoadSourceComponents(bRequestAlways))
+                    {
+                        this.PopulateBusinessComponent();
+                        this.PopulateBusinessComponentServices();
+                        result = true;
+                    }
+                    this.m_bLoaded = true;
+                }
+                else
+                {
+                    result = true;
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Groups every source list row by its mapped Name value, across all components. Each name
+        /// then gets a dictionary keyed by full source list name. Returns false if any component is
+        /// not OK, and in that case the gap filling below is skipped.
+        /// </summary>
+        protected virtual bool LoadSourceComponents(bool bRequestAlways)
+        {
+            bool flag = true;
+            foreach (Component current in this.Components)
+            {
+                if (current.MayRequestConfiguration)
+                {
+                    if (!current.ComponentLoaded || bRequestAlways)
+                    {
+                        current.LoadConfiguration(bRequestAlways);
+                    }
+                }
+                if (current.ComponentStatus == ComponentStatus.OK)
+                {
+                    foreach (Component.SourceComponentList current2 in current.SourceLists)
+                    {
+                        // The status is checked again inside the loop because LoadConfiguration
+                        // above, or any earlier iteration, may have changed it.
+                        if (current.ComponentStatus == ComponentStatus.OK)
+                        {
+                            ConfigurationList configurationList = current.ConfigurationLists[current2.Name];
+                            if (this.SupportedLists.Contains(configurationList.Name))
+                            {
+                                foreach (ConfigurationList.ConfigurationListMember current3 in configurationList.ListMembers.Values)
+                                {
+                                    string parameterName = current2.GetMappedParameter("Name");
+                                    string value = current3[parameterName].Value;
+                                    Dictionary<string, ConfigurationList.ConfigurationListMember> dictionary;
+                                    if (!this.m_configItemSettingsLists.ContainsKey(current3[parameterName].Value))
+                                    {
+                                        dictionary = new Dictionary<string, ConfigurationList.ConfigurationListMember>();
+                                        this.m_configItemSettingsLists.Add(value, dictionary);
+                                    }
+                                    else
+                                    {
+                                        dictionary = this.m_configItemSettingsLists[value];
+                                    }
+                                    // Dictionary.Add throws if two rows in the same source list
+                                    // carry the same name.
+                                    dictionary.Add(current2.FullName, current3);
+                                }
+                            }
+                        }
+                    }
+                }
+                else
+                {
+                    flag = false;
+                }
+            }
+            // Fills the gaps for every service name. For example, if service "A" has a row in
+            // C1.ListX but not in C2.ListY, a new unsaved member named "A" is created for
+            // C2.ListY, so every service covers every source list.
+            if (flag)
+            {
+                foreach (string current4 in this.m_configItemSettingsLists.Keys)
+                {
+                    foreach (Component current5 in this.Components)
+                    {
+                        Dictionary<string, ConfigurationList.ConfigurationListMember> dictionary2 = this.m_configItemSettingsLists[current4];
+                        foreach (Component.SourceComponentList current6 in current5.SourceLists)
+                        {
+                            bool flag2 = false;
+                            foreach (ConfigurationList.ConfigurationListMember current7 in dictionary2.Values)
+                            {
+                                if (string.Format("{0}.{1}", current7.ParentConfigurationList.ParentComponent.ComponentName, current7.ParentConfigurationList.Name).Equals(current6.FullName))
+                                {
+                                    flag2 = true;
+                                    break;
+                                }
+                            }
+                            if (!flag2)
+                            {
+                                ConfigurationList.ConfigurationListMember configurationListMember = current5.ConfigurationLists[current6.Name].NewListMember();
+                                string parameterName2 = current6.GetMappedParameter("Name");
+                                configurationListMember[parameterName2].Value = current4;
+                                dictionary2.Add(current6.FullName, configurationListMember);
+                            }
+                        }
+                    }
+                }
+            }
+            return flag;
+        }
+
+        private void PopulateBusinessComponent()
+        {
+            this.PopulateGlobalParameters();
+        }
+
+        protected virtual void OnBusinessComponentServicePopulated(BusinessComponent businessComponent, BusinessComponentService businesComponentService)
+        {
+        }
+
+        private void PopulateBusinessComponentServices()
+        {
+            foreach (string current in this.m_configItemSettingsLists.Keys)
+            {
+                BusinessComponentService businessComponentService = new BusinessComponentService(this, current);
+                this.PopulateBusinessComponentService(businessComponentService);
+                this.ComponentServices.Add(current, businessComponentService);
+                this.OnBusinessComponentServicePopulated(this, businessComponentService);
+            }
+        }
+
+        /// <summary>
+        /// Every row's items are registered on the service first. After that, each source group
+        /// becomes a display group: groups whose parameters are all global read the component-level
+        /// items, and the other groups read this service's rows.
+        /// </summary>
+        private void PopulateBusinessComponentService(BusinessComponentService businessComponentService)
+        {
+            Dictionary<string, ConfigurationList.ConfigurationListMember> dictionary = this.m_configItemSettingsLists[businessComponentService.Name];
+            foreach (ConfigurationList.ConfigurationListMember current in dictionary.Values)
+            {
+                businessComponentService.ConfigurationListMembers.Add(current);
+                foreach (ConfigItemGlobal current2 in current.Values)
+                {
+                    businessComponentService.AddParameter(current2);
+                }
+            }
+            foreach (SourceBusinessComponentGroup current3 in this.SourceGroups)
+            {
+                BusinessComponentGroup businessComponentGroup = null;
+                bool flag = true;
+                foreach (SourceBusinessComponentParameter current4 in current3.ConfigItemParams)
+                {
+                    if (!current4.Global)
+                    {
+                        flag = false;
+                        break;
+                    }
+                }
+                if (flag)
+                {
+                    businessComponentGroup = new BusinessComponentGroup(current3);
+                    foreach (SourceBusinessComponentParameter current5 in current3.ConfigItemParams)
+                    {
+                        ConfigItemGlobalList configItemGlobalList = new ConfigItemGlobalList();
+                        foreach (Component.SourceComponentParameter current6 in current5.SourceParameters.Values)
+                        {
+                            ConfigItemGlobal configItemGlobal = current6.Component[current6.SourceParam];
+                            this.OverrideParameterProperties(current5, configItemGlobal);
+                            configItemGlobalList.Add(configItemGlobal);
+                        }
+                        businessComponentGroup.Add(this.GetParameterName(current5), configItemGlobalList);
+                    }
+                }
+                else
+                {
+                    businessComponentGroup = this.PopulateGroup(current3, dictionary);
+                }
+                businessComponentService.Groups.Add(businessComponentGroup);
+                // The group named Summary, matched without regard to case, supplies the service's
+                // name item and its optional status items. It must define a parameter named
+                // "Name", or the indexer throws.
+                if (current3.Name.Equals("Summary", StringComparison.InvariantCultureIgnoreCase))
+                {
+                    BusinessComponentGroup businessComponentGroup2 = businessComponentService.Groups[businessComponentService.Groups.Count - 1];
+                    businessComponentService.ParameterNameName = businessComponentGroup2["Name"].DefaultConfigItem.Name;
+                    businessComponentService.AddParameter(businessComponentGroup2["Name"].DefaultConfigItem);
+                    if (businessComponentGroup2.ContainsKey("Status"))
+                    {
+                        businessComponentService.AddParameter(businessComponentGroup2["Status"].DefaultConfigItem);
+                    }
+                    if (businessComponentGroup2.ContainsKey("Active"))
+                    {
+                        businessComponentService.AddParameter(businessComponentGroup2["Active"].DefaultConfigItem);
+                    }
+                    if (businessComponentGroup2.ContainsKey("QueueStatus"))
+                    {
+                        businessComponentService.AddParameter(businessComponentGroup2["QueueStatus"].DefaultConfigItem);
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// The component-level items go into the base. Mapped global parameters are added to
+        /// GlobalParameters, so Update can keep their copies in sync. Global groups are built
+        /// without rows, which is why they must hold only global parameters.
+        /// </summary>
+        private void PopulateGlobalParameters()
+        {
+            foreach (Component current in this.Components)
+            {
+                foreach (ConfigItemGlobal current2 in current.Values)
+                {
+                    this.AddParameter(current2);
+                }
+            }
+            foreach (SourceBusinessComponentParameter current3 in this.m_globalSourceParameters)
+            {
+                foreach (Component.SourceComponentParameter current4 in current3.SourceParameters.Values)
+                {
+                    ConfigItemGlobal configItemGlobal = current4.Component[current4.SourceParam];
+                    this.OverrideParameterProperties(current3, configItemGlobal);
+                    this.GlobalParameters.AddParameter(configItemGlobal);
+                }
+            }
+            foreach (SourceBusinessComponentGroup current5 in this.SourceGroups)
+            {
+                if (current5.Global)
+                {
+                    BusinessComponentGroup businessComponentGroup = this.PopulateGroup(current5, null);
+                    businessComponentGroup.Global = true;
+                    this.Groups.Add(businessComponentGroup);
+                }
+            }
+        }
+
+        /// <summary>
+        /// An explicit Name takes precedence. Otherwise the first mapped source parameter's name is
+        /// used, and null is returned when nothing is mapped.
+        /// </summary>
+        private string GetParameterName(SourceBusinessComponentParameter param)
+        {
+            string result;
+            if (param.Name != null)
+            {
+                result = param.Name;
+            }
+            else
+            {
+                if (param.SourceParameters.Count <= 0)
+                {
+                    result = null;
+                }
+                else
+                {
+                    foreach (Component.SourceComponentParameter current in param.SourceParameters.Values)
+                    {
+                        result = current.SourceParam;
+                        return result;
+                    }
+                    result = null;
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// configRows may be null only if every parameter in the group is global, because the
+        /// non-global branch indexes into it.
+        /// </summary>
+        private BusinessComponentGroup PopulateGroup(SourceBusinessComponentGroup groupDefinition, Dictionary<string, ConfigurationList.ConfigurationListMember> configRows)
+        {
+            BusinessComponentGroup businessComponentGroup = new BusinessComponentGroup(groupDefinition);
+            foreach (SourceBusinessComponentParameter current in groupDefinition.ConfigItemParams)
+            {
+                if (!current.Global)
+                {
+                    Component.SourceComponentParameter sourceComponentParameter = null;
+                    bool flag = false;
+                    // When a parameter is mapped to several lists, the first row that already
+                    // exists supplies the default item. If every row is new, the first mapping is
+                    // used instead, and flag is set so a detached copy becomes the default.
+                    if (current.SourceParameters.Count == 1)
+                    {
+                        sourceComponentParameter = current.FirstSourceParam;
+                    }
+                    else
+                    {
+                        bool flag2 = false;
+                        foreach (Component.SourceComponentParameter current2 in current.SourceParameters.Values)
+                        {
+                            if (!configRows.ContainsKey(current2.FullSourceListname))
+                            {
+                                // Throws when the service has no row for a mapped list. The gap
+                                // filling during load normally prevents this.
+                                throw new BusinessComponentException(string.Format(StringTable.CONFIG_NOT_FOUND, current2.FullSourceListname));
+                            }
+                            if (!configRows[current2.FullSourceListname].IsNewListMember)
+                            {
+                                sourceComponentParameter = current2;
+                                flag2 = true;
+                                break;
+                            }
+                        }
+                        if (!flag2)
+                        {
+                            sourceComponentParameter = current.FirstSourceParam;
+                            flag = true;
+                        }
+                    }
+                    ConfigItemGlobalList configItemGlobalList = new ConfigItemGlobalList();
+                    foreach (Component.SourceComponentParameter current3 in current.SourceParameters.Values)
+                    {
+                        ConfigurationList.ConfigurationListMember configurationListMember = configRows[current3.FullSourceListname];
+
+                        if (configurationListMember.ContainsKey(current3.SourceParam))
+                        {
+                            ConfigItemGlobal configItemGlobal = configurationListMember[current3.SourceParam];
+                            this.OverrideParameterProperties(current, configItemGlobal);
+                            configItemGlobalList.Add(configItemGlobal);
+                            if (sourceComponentParameter == current3 && !flag)
+                            {
+                                configItemGlobalList.DefaultConfigItem = configItemGlobal;
+                            }
+                            if (!businessComponentGroup.SourceListMembers.Contains(configurationListMember))
+                            {
+                                businessComponentGroup.SourceListMembers.Add(configurationListMember);
+                            }
+                        }
+                        else if (configurationListMember.ParentConfigurationList.ListDefinitions.ContainsKey(current3.SourceParam))
+                        {
+                            //IF CONFIG ITEM DOES NOT EXIST DUE TO ROW LEVEL VISIBILITY FLAG, THEN ADD IT FOR PRESENTATION, BUT DO NOT CHANGE OR SAVE IT
+                            ConfigItemGlobal existingOne = configurationListMember.ParentConfigurationList.ListDefinitions[current3.SourceParam];
+                            // This temporary item starts with its definition's default value and
+                            // borrows the row's list member link. It is added to the row only so
+                            // that it can be displayed.
+                            ConfigItemGlobal temporaryOne = new ConfigItemGlobal();
+                            temporaryOne.Parse(existingOne.XmlElementParam);
+                            temporaryOne.SetInitialValue(temporaryOne.DefaultValue);
+                            OverrideParameterProperties(current, temporaryOne);
+                            foreach (ConfigItemGlobal configItem2 in configurationListMember.Values)
+                            {
+                                if (configItem2.AssociatedObject is ConfigItemListMember)
+                                {
+                                    temporaryOne.AssociatedObject = configItem2.AssociatedObject;
+                                    break;
+                                }
+                            }
+                            if (!configurationListMember.ContainsKey(current3.SourceParam))
+                            {
+                                configurationListMember.Add(current3.SourceParam, temporaryOne);
+                            }
+                            if ((sourceComponentParameter == current3) && (!flag))
+                                configItemGlobalList.DefaultConfigItem = temporaryOne;
+                            if (!businessComponentGroup.SourceListMembers.Contains(configurationListMember))
+                            {
+                                businessComponentGroup.SourceListMembers.Add(configurationListMember);
+                            }
+                        }
+                    }
+                    // For all-new rows the default is a parsed copy that holds the first row's
+                    // value. Because it is a copy, edits to it do not reach any single row
+                    // directly.
+                    if (current.SourceParameters.Count > 1)
+                    {
+                        if (flag)
+                        {
+                            ConfigurationList.ConfigurationListMember configurationListMember2 = configRows[sourceComponentParameter.FullSourceListname];
+                            if (configurationListMember2.ContainsKey(sourceComponentParameter.SourceParam))
+                            {
+                                ConfigItemGlobal defaultConfigItem = configurationListMember2[sourceComponentParameter.SourceParam];
+                                this.OverrideParameterProperties(current, defaultConfigItem);
+                                ConfigItemGlobal configItemGlobal2 = new ConfigItemGlobal();
+                                configItemGlobal2.Parse(defaultConfigItem.XmlElementParam);
+
+                                configItemGlobal2.SetInitialValue(defaultConfigItem.Value);
+                                configItemGlobalList.DefaultConfigItem = configItemGlobal2;
+                            }
+                        }
+                    }
+                    string name;
+                    if (current.SourceParameters.Count > 0)
+                    {
+                        if (current.Name != null && current.Name != String.Empty)
+                        {
+                            name = current.Name;
+                        }
+                        else
+                        {
+                            name = sourceComponentParameter.SourceParam;
+                        }
+                    }
+                    else
+                    {
+                        // A parameter with no source mapping is built straight from its own XML
+                        // node and is not tied to any row.
+                        ConfigItemGlobal configItem3 = new ConfigItemGlobal();
+                        configItem3.Parse((XmlElement)current.ParamNode);
+                        configItemGlobalList.Add(configItem3);
+                        name = current.Name;
+                    }
+                    businessComponentGroup.Add(name, configItemGlobalList);
+                }
+                else
+                {
+                    ConfigItemGlobalList configItemGlobalList2 = new ConfigItemGlobalList();
+                    // A global parameter inside a mixed group reads the component-level item, not
+                    // the service's row. It is keyed by its source name and not by the Name
+                    // override.
+                    ConfigItemGlobal configItem4 = current.FirstSourceParam.Component[current.FirstSourceParam.SourceParam];
+                    OverrideParameterProperties(current, configItem4);
+                    configItemGlobalList2.Add(configItem4);
+                    businessComponentGroup.Add(current.FirstSourceParam.SourceParam, configItemGlobalList2);
+                }
+            }
+            return businessComponentGroup;
+        }
+
+        /// <summary>
+        /// Edits the item's own XML in place and parses it again, so the override persists on that
+        /// shared definition node.
+        /// </summary>
+        private void OverrideParameterProperties(SourceBusinessComponentParameter param, ConfigItemGlobal configItem)
+        {
+            if (param.DescriptionOverride != null || param.DisplayOverride != null)
+            {
+                XmlNode xmlElementParam = configItem.XmlElementParam;
+                if (param.DisplayOverride != null)
+                {
+                    XmlNode xmlNode = xmlElementParam.SelectSingleNode("display");
+                    if (xmlNode != null)
+                    {
+                        // InnerXml is used, so an override containing markup is parsed as XML.
+                        // Malformed text throws.
+                        xmlNode.InnerXml = param.DisplayOverride;
+                    }
+                }
+                if (param.DescriptionOverride != null)
+                {
+                    XmlNode xmlNode2 = xmlElementParam.SelectSingleNode("description");
+                    if (xmlNode2 != null)
+                    {
+                        xmlNode2.InnerXml = param.DescriptionOverride;
+                    }
+                }
+                configItem.Parse((XmlElement)xmlElementParam);
+            }
+        }
+
+        private void CreateNewLists()
+        {
+            Dictionary<string, ConfigurationList.ConfigurationListMember> dictionary = new Dictionary<string, ConfigurationList.ConfigurationListMember>();
+            foreach (Component current in this.Components)
+            {
+                foreach (Component.SourceComponentList current2 in current.SourceLists)
+                {
+                    ConfigurationList configurationList = current.ConfigurationLists[current2.Name];
+                    // Unlike the load, this matches on the source list name rather than on the
+                    // configuration list name.
+                    if (this.SupportedLists.Contains(current2.Name))
+                    {
+                        ConfigurationList.ConfigurationListMember value = configurationList.NewListMember();
+                        dictionary.Add(current2.FullName, value);
+                    }
+                }
+            }
+            this.m_configItemSettingsLists.Add("", dictionary);
+        }
+
+        public Component GetComponent(string strComponent)
+        {
+            foreach (Component current in this.Components)
+            {
+                if (current.ComponentName.Equals(strComponent))
+                {
+                    return current;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Removes the service's row from every component that owns a matching list, comparing
+        /// names without regard to case, and looks the service up by OriginalName. Returns false if
+        /// any removal fails, but the service is still dropped from ComponentServices.
+        /// </summary>
+        public bool Delete(BusinessComponentService businessComponentService)
+        {
+            bool result = true;
+            foreach (Component current in this.Components)
+            {
+                if (businessComponentService.Name != null)
+                {
+                    Dictionary<string, ConfigurationList.ConfigurationListMember> dictionary = this.m_configItemSettingsLists[businessComponentService.OriginalName];
+                    foreach (string current2 in dictionary.Keys)
+                    {
+                        ConfigurationList.ConfigurationListMember configurationListMember = dictionary[current2];
+                        Component.SourceComponentList sourceComponentList = null;
+                        foreach (Component.SourceComponentList current3 in current.SourceLists)
+                        {
+                            if (current2.Equals(current3.FullName, StringComparison.InvariantCultureIgnoreCase))
+                            {
+                                sourceComponentList = current3;
+                                break;
+                            }
+                        }
+                        if (sourceComponentList != null)
+                        {
+                            // A single item is enough to identify the row, so only the first item
+                            // is passed to RemoveListMember.
+                            foreach (ConfigItemGlobal current4 in configurationListMember.Values)
+                            {
+                                if (!current.RemoveListMember(current4))
+                                {
+                                    result = false;
+                                }
+                                break;
+                            }
+                        }
+                    }
+                }
+            }
+            this.ComponentServices.Remove(businessComponentService.OriginalName);
+            return result;
+        }
+
+        /// <summary>
+        /// Resolves a service to its owning component. Any other configuration type gives null, and
+        /// GetIconPath then throws.
+        /// </summary>
+        public static BusinessComponent GetBusinessComponent(BusinessConfigurationBase businessConfiguration)
+        {
+            BusinessComponent result;
+            if (businessConfiguration is BusinessComponent)
+            {
+                result = (businessConfiguration as BusinessComponent);
+            }
+            else
+            {
+                if (businessConfiguration is BusinessComponentService)
+                {
+                    result = (businessConfiguration as BusinessComponentService).ParentComponent;
+                }
+                else
+                {
+                    result = null;
+                }
+            }
+            return result;
+        }
+
+        public static string GetIconPath(BusinessConfigurationBase businessConfiguration)
+        {
+            return BusinessComponent.GetBusinessComponent(businessConfiguration).IconPath;
+        }
+
+        public override bool IsNew
+        {
+            get
+            {
+                return false;
+            }
+        }
+    }
+}

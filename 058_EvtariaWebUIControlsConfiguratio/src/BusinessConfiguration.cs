@@ -1,0 +1,23 @@
+using Evtaria.Web.UI.Controls.ConfigurationControl;
+using Evtaria.Configuration.Items;
+
+using Evtaria.Common.Collections;
+using Evtaria.Configuration.Items.Containers;
+
+namespace Evtaria.Web.UI.Controls.ConfigurationControl
+{
+    public class BusinessConfiguration : BusinessConfigurationBase
+    {
+        #region properties
+
+        /// <summary>
+        /// The top-level configuration is never treated as new.
+        /// </summary>
+        public override bool IsNew
+        {
+            get { return false; }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,31 @@
+using System;
+
+using Evtaria.MessageQueuing.MSMQ;
+
+namespace Evtaria.Modules.CommandLineClient
+{
+	/// <summary>
+	/// Entry point. It prints either the parse error or help text, or the outcome of one
+	/// send-and-wait round.
+	/// </summary>
+	class CommandLineClient
+	{
+		static void Main(string[] args)
+		{
+            CmdLineParser parser = new CmdLineParser();
+            string strError = "";
+
+            //Parse arguments
+            Message msg = parser.Parse(args, out strError);
+            if(msg == null)
+            {
+                Console.WriteLine(strError);
+                return;
+            }
+            //Send message
+            QueueManager qm = new QueueManager( msg );
+   
+            Console.WriteLine( qm.SendMessage() );
+		}
+	}
+}

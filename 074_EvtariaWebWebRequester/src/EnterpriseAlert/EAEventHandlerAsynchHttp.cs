@@ -1,0 +1,66 @@
+using System;
+using System.Net;
+using System.Threading;
+using Evtaria.Common.Logging;
+
+namespace Evtaria.Web.WebRequester.EnterpriseAlert
+{
+	/// <summary>
+	/// Sends events over HTTP; subclasses build the request and map the response to a result.
+	/// </summary>
+	public abstract class EAEventHandlerAsynchHttp : EAEventHandlerAsynch
+	{
+		public override void HandleEventAsynch(EAEvent eventToHandle, HandleEAEventHandlerResult resultHandler)
+		{			
+			WebRequest webRequest = this.CreateWebRequest(eventToHandle);
+			// Whole milliseconds, e.g. 10 s becomes 10000.
+			webRequest.Timeout = (int) Properties.RequestTimeout.TotalMilliseconds;
+
+			EAEventHandlerAsynchParams eaEventHandlerAsynchParams = new EAEventHandlerAsynchParams(eventToHandle, webRequest, resultHandler);
+			// The params object becomes AsyncState, where the callback later finds the request and
+			// the result handler.
+			webRequest.BeginGetResponse(new AsyncCallback(this.AsynchCallbackResponseHandler), eaEventHandlerAsynchParams);
+		}
+
+
+		/// <summary>
+		/// Runs on a thread-pool thread once the reply completes.
+		/// </summary>
+		public void AsynchCallbackResponseHandler(IAsyncResult asyncResult) 
+		{
+			EAEventHandlerAsynchParams eaEventHandlerAsynchParams = null;
+		
+			// Any other state is logged and dropped, so a blocking HandleEvent only ends through
+			// its timeout.
+			if (asyncResult.AsyncState != null && (asyncResult.AsyncState is EAEventHandlerAsynchParams))
+				eaEventHandlerAsynchParams = asyncResult.AsyncState as EAEventHandlerAsynchParams;
+		
+			if (eaEventHandlerAsynchParams == null)
+			{
+				Properties.Logger.LogError(this, "AsynchCallbackResponseHandler", "", "Invalid response received. Result object is null.");
+				return;
+			}
+		
+			if (eaEventHandlerAsynchParams.RequestObject == null || !(eaEventHandlerAsynchParams.RequestObject is WebRequest))
+			{
+				Properties.Logger.LogError(this, "AsynchCallbackResponseHandler", "", "Invalid response received. Request object is null.");
+				return;
+			}
+
+			// End the Asynchronous response  
+			WebResponse webResponse = (eaEventHandlerAsynchParams.RequestObject as WebRequest).EndGetResponse(asyncResult);		
+			
+			// Handle response
+			EAEventHandlerResult eaEventHandlerResult = HandleWebResponse(eaEventHandlerAsynchParams.EAEvent, webResponse);
+	
+			// Forward response to initial request
+			eaEventHandlerAsynchParams.HandleEAEventHandlerResult(eaEventHandlerResult);
+		}
+
+
+		protected abstract WebRequest CreateWebRequest(EAEvent eventToHandle);
+
+
+		protected abstract EAEventHandlerResult HandleWebResponse(EAEvent eventToHandle, WebResponse webResponse);
+	}
+}

@@ -1,0 +1,96 @@
+using System;
+using System.Threading;
+
+using Evtaria.Common.Logging;
+using Evtaria.Xml;
+using Evtaria.Messaging.Attachments;
+
+namespace Evtaria.Web.WebRequester
+{
+	public delegate void ResponseHandler(CXMLMessage xmlMessage);
+
+
+
+	/// <summary>
+	/// Adds a callback-based call next to the blocking RequestService inherited from IWebRequester.
+	/// </summary>
+	public interface IWebRequesterAsynch : IWebRequester, IWebRequesterBase
+	{		
+		void RequestServiceAsynch(CXMLMessage xmlMessage, ResponseHandler responseHandler);
+	}
+	
+
+	/// <summary>
+	/// Carries the original message, the request object and the callback through the asynchronous
+	/// call as its state object.
+	/// </summary>
+	public class WebRequesterAsynchParams
+	{
+		private CXMLMessage m_XMLMessage;
+		private ResponseHandler	m_ResponseHandler;
+		private object m_objRequestObject;
+
+		public WebRequesterAsynchParams(CXMLMessage xmlMessage, object objRequestObject, ResponseHandler responseHandler)
+		{
+			m_XMLMessage = xmlMessage;
+			m_ResponseHandler = responseHandler;	
+			m_objRequestObject = objRequestObject;
+		}
+
+		public CXMLMessage XMLMessage
+		{
+			get {return m_XMLMessage;}
+		}
+
+		public ResponseHandler ResponseHandler
+		{
+			get {return m_ResponseHandler;}
+		}
+
+		public object RequestObject
+		{
+			get {return m_objRequestObject;}
+		}
+	}
+
+
+
+	/// <summary>
+	/// Turns the asynchronous call into a blocking one by waiting on an event that the private
+	/// handler sets.
+	/// </summary>
+	public abstract class WebRequesterAsynch:WebRequester, IWebRequesterAsynch
+	{
+		private CXMLMessage m_xmlResponse;
+		private ManualResetEvent m_eventResponseReceived = new System.Threading.ManualResetEvent(false);
+
+		/// <summary>
+		/// One shared event and result field serve every call, so overlapping calls on the same
+		/// instance can receive each other's reply.
+		/// </summary>
+		public override CXMLMessage RequestService(CXMLMessage xmlMessage)
+		{
+			// Clears any signal left by an earlier reply that arrived after its caller had already
+			// timed out.
+			m_eventResponseReceived.Reset();
+			RequestServiceAsynch(xmlMessage, new ResponseHandler(this.ResponseHandler));
+			// Returns false after RequestTimeout with no reply; a zero timeout returns at once
+			// unless the reply was already set.
+			if (m_eventResponseReceived.WaitOne(Properties.RequestTimeout, false))
+				return m_xmlResponse;
+
+			throw new System.TimeoutException("Service has not responsed in time");
+		}
+
+		private void ResponseHandler(CXMLMessage xmlMessage)
+		{
+			// The result is stored before the event is set so the waiting thread reads the new
+			// reply.
+			m_xmlResponse = xmlMessage;
+			m_eventResponseReceived.Set();
+		}
+
+
+		public abstract void RequestServiceAsynch(CXMLMessage xmlMessage, ResponseHandler responseHandler);
+	}
+}

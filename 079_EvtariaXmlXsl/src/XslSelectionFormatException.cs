@@ -1,0 +1,17 @@
+using System;
+
+namespace Evtaria.Xml.Xsl
+{
+    public class XslSelectionFormatException : Exception
+    {
+        public XslSelectionFormatException()
+            : base()
+        {
+        }
+
+        public XslSelectionFormatException(string message)
+            : base(message)
+        {
+        }
+    }
+}

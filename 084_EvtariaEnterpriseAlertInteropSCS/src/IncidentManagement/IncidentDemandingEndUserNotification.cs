@@ -1,0 +1,18 @@
+using Evtaria.EnterpriseAlert.Interop.ITSM.IncidentManagement;
+using System;
+
+namespace Evtaria.EnterpriseAlert.Interop.SCSM75SP1.Framework.IncidentManagement
+{
+    /// <summary>
+    /// Incident kind flagged for end user notification. It maps IIncident.WasReactivated to the
+    /// base property.
+    /// </summary>
+    public class IncidentDemandingEndUserNotification : Evtaria.EnterpriseAlert.Interop.SCSM75SP1.Framework.IncidentManagement.Incident, Evtaria.EnterpriseAlert.Interop.ITSM.IncidentManagement.IIncidentDemandingEndUserNotification
+    {
+        public IncidentDemandingEndUserNotification(Guid id) : base(id)
+        {
+        }
+
+        bool ITSM.IncidentManagement.IIncident.WasReactivated { get => this.WasReactivated; }
+    }
+}

@@ -1,0 +1,19 @@
+using Evtaria.Modules.HpConnector.Connectors;
+using Evtaria.Xml;
+
+namespace Evtaria.Modules.HpConnector.Common;
+
+/// <summary>
+/// Pairs a message with a flag recording whether its status message has already been sent.
+/// </summary>
+public class StatusMessageProcessor
+{
+	public StatusMessageProcessor(CXMLMessage message)
+	{
+		Message = message;
+	}
+
+	public bool StatusMessageSent { get; set; }
+
+	public CXMLMessage Message { get; set; }
+}

@@ -1,0 +1,16 @@
+using Evtaria.Telephony.VoiceXml;
+
+namespace Evtaria.Modules.VoIPModule.Common
+{
+    /// <summary>
+    /// Reported to VoiceXML as the disconnect catch event.
+    /// </summary>
+    class DisconnectedException : VoiceXmlEventException
+    {
+        public DisconnectedException() : base(CatchEvents.DisConnect)
+        {}
+        public DisconnectedException(string strMessage) : 
+            base(CatchEvents.DisConnect, strMessage)
+        {}
+    }
+}
