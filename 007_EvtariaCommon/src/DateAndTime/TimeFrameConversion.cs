@@ -110,6 +110,7 @@ namespace Evtaria.Common.DateAndTime
                         //nothing left, delete
                         listTotalResult.RemoveAt(nIndex);
                         nIndex--;
+                        break;
                     }
                     else if (listExceptedTimeFrameFromThisTimeFrame.Count == 1 && listExceptedTimeFrameFromThisTimeFrame[0].Equals(tfBase))
                     {
@@ -125,7 +126,9 @@ namespace Evtaria.Common.DateAndTime
                             listTotalResult.Insert(nIndex, tfExceptedProduced);
                             nIndex++;
                         }
-                        nIndex--;
+                        // Back to the first piece, so the pieces meet every exclusion in turn.
+                        nIndex -= listExceptedTimeFrameFromThisTimeFrame.Count + 1;
+                        break;
                     }
                 }
             }

@@ -1,7 +1,7 @@
 using Evtaria.Common.Definitions;
 using Evtaria.Common.Definitions.EnterpriseAlert;
 using Evtaria.Xml;
-using Evtaria.Xml.Meta.EnterpriseAlert;
+using static Evtaria.Xml.Meta.EnterpriseAlert;
 using System;
 using System.Collections.Generic;
 
@@ -87,11 +87,11 @@ namespace Evtaria.Common.EnterpriseAlert
             message.PutNode(@"mm_message/mm_header/@service_from", OriginatorModuleAddress);
 
             // A positive BroadcastMinAcknowledgements, or the WaitAck or StartConference broadcast
-            // flags, overwrite WorkflowAction with eaWFWaitAck before it is written, so the
+            // flags, overwrite WorkflowAction with ManualAck before it is written, so the
             // caller's value is lost in those cases.
-            var msgOptions = CreateHiddenAlert ? XMLMessageOptions.XMLMessageOptionHidden : XMLMessageOptions.XMLMessageOptionQueued;
-            if ((BroadcastMinAcknowledgements != null && BroadcastMinAcknowledgements > 0) || BroadcastOptions.HasFlag(EABroadcastOptions.eaBroadcastWaitAck) || BroadcastOptions.HasFlag(EABroadcastOptions.eaBroadcastStartConference))
-                WorkflowAction = EAWorkflowActions.eaWFWaitAck;
+            var msgOptions = CreateHiddenAlert ? XMLMessageOptions.BASICMESSAGE : XMLMessageOptions.CREATEALERTTICKET;
+            if ((BroadcastMinAcknowledgements != null && BroadcastMinAcknowledgements > 0) || BroadcastOptions.HasFlag(EABroadcastOptions.FirstUserAckAcksAlert) || BroadcastOptions.HasFlag(EABroadcastOptions.CreateConference))
+                WorkflowAction = EAWorkflowActions.ManualAck;
             message.PutNode(@"mm_message/mm_header/@msg_options", (int)msgOptions);
             // The header priority attribute carries the workflow action, not NotificationPriority,
             // which travels separately as a meta item.
@@ -120,18 +120,18 @@ namespace Evtaria.Common.EnterpriseAlert
             // Destination types not listed here, and the unset default, stay AlertTypes.Unknown.
             switch (RecipientType)
             {
-                case EADestinationTypes.eaUserDestination: usertypeTo = AlertTypes.User; break;
+                case EADestinationTypes.User: usertypeTo = AlertTypes.User; break;
                 // Queue destinations map to team alert types and channel destinations to queue
-                // alert types; only eaAlertAll selects the broadcast variant, and any other or
+                // alert types; only Broadcast selects the broadcast variant, and any other or
                 // null procedure gives the single variant.
-                case EADestinationTypes.eaQueueDestination: usertypeTo = TeamProcedure == EATeamProcedures.eaAlertAll ? AlertTypes.TeamAll : AlertTypes.TeamSingle; break;
-                case EADestinationTypes.eaChannelDestination: usertypeTo = TeamProcedure == EATeamProcedures.eaAlertAll ? AlertTypes.QueueAll : AlertTypes.QueueSingle; break;
-                case EADestinationTypes.eaWebServiceDestination: usertypeTo = AlertTypes.Feed; break;
-                case EADestinationTypes.eaCloudTeamDestination: usertypeTo = AlertTypes.CloudTeam; break;
+                case EADestinationTypes.Team: usertypeTo = TeamProcedure == EATeamProcedures.Broadcast ? AlertTypes.Group : AlertTypes.Team; break;
+                case EADestinationTypes.Schedule: usertypeTo = TeamProcedure == EATeamProcedures.Broadcast ? AlertTypes.SGroup : AlertTypes.STeam; break;
+                case EADestinationTypes.Feed: usertypeTo = AlertTypes.Feed; break;
+                case EADestinationTypes.CloudTeam: usertypeTo = AlertTypes.CloudTeam; break;
             }
             message.PutNode(@"mm_message/mm_header/@usertype_to", (int)usertypeTo);
             if (TeamProcedure != null)
-                if (TeamProcedure == EATeamProcedures.eaEscalation) AlertingTimes |= EAAlertingTimes.eaATMultipleGetAllDestinations;
+                if (TeamProcedure == EATeamProcedures.Escalation) AlertingTimes |= EAAlertingTimes.AllDestinations;
 
             
             message.PutNode(@"mm_message/mm_header/@subject", Subject);
@@ -143,25 +143,25 @@ namespace Evtaria.Common.EnterpriseAlert
             message.PutMetaItem(@"EANotificationPriority", ((int)NotificationPriority).ToString());
             message.PutMetaItem(@"EAAlertSeverity", ((int)Severity).ToString());
             if (TeamProcedure != null)
-                if (TeamProcedure == EATeamProcedures.eaAlertAll)      // Kann auch bei Channel Alerts sein
+                if (TeamProcedure == EATeamProcedures.Broadcast)      // Kann auch bei Channel Alerts sein
                 {
                     message.PutMetaItem(@"EABroadcastOptions", ((int)BroadcastOptions).ToString());
 
                     if (BroadcastMinDeliveries != null)
-                        message.PutMetaItem((BroadcastOptions & EABroadcastOptions.eaBroadcastUsePercent) > 0 ? @"EABroadcastDelTotalNumber" : @"EABroadcastDelPercent", BroadcastMinDeliveries.Value.ToString());
+                        message.PutMetaItem((BroadcastOptions & EABroadcastOptions.UseTotalNumbersForMinDeliveriesAndAcks) > 0 ? @"EABroadcastDelTotalNumber" : @"EABroadcastDelPercent", BroadcastMinDeliveries.Value.ToString());
                     if (BroadcastMinAcknowledgements != null)
-                        message.PutMetaItem((BroadcastOptions & EABroadcastOptions.eaBroadcastUsePercent) > 0 ? @"EABroadcastAckTotalNumber" : @"EABroadcastAckPercent", BroadcastMinAcknowledgements.Value.ToString());
+                        message.PutMetaItem((BroadcastOptions & EABroadcastOptions.UseTotalNumbersForMinDeliveriesAndAcks) > 0 ? @"EABroadcastAckTotalNumber" : @"EABroadcastAckPercent", BroadcastMinAcknowledgements.Value.ToString());
 
-                    if ((BroadcastOptions & EABroadcastOptions.eaBroadcastStartConference) > 0)
+                    if ((BroadcastOptions & EABroadcastOptions.CreateConference) > 0)
                         message.PutMetaItem(@"EAConferenceOptions", ((int)ConferenceOptions).ToString());
                 }
 
             message.PutMetaItem(@"EANotifyOriginator", AlertStatusChangeNotifyOriginator ? @"1" : @"0");
             message.PutMetaItem(@"EANotifyManagers", AlertStatusChangeNotifyManagers ? @"1" : @"0");
             message.PutMetaItem(@"EANotifyEscMembers", AlertStatusChangeNotifyEscMembers ? @"1" : @"0");
-            // The service notification needs both a trigger other than eaAlertEventNoneChanged and
+            // The service notification needs both a trigger other than NoEvents and
             // a non-empty service name; otherwise neither item is written.
-            if (AlertStatusChangeNotifyServiceOn != EASendAlertEventsOn.eaAlertEventNoneChanged && !string.IsNullOrEmpty(AlertStatusChangeNotifyService))
+            if (AlertStatusChangeNotifyServiceOn != EASendAlertEventsOn.NoEvents && !string.IsNullOrEmpty(AlertStatusChangeNotifyService))
             {
                 message.PutMetaItem(@"EASendAlertEventsToServiceOn", ((int)AlertStatusChangeNotifyServiceOn).ToString());
                 message.PutMetaItem(@"EASendAlertEventsToService", AlertStatusChangeNotifyService);

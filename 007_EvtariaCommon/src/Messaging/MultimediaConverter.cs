@@ -162,6 +162,44 @@ namespace Evtaria.Common.Messaging {
       return strWapPush;
     }
 
+    // Picture, ringing tone and EMS formats are not converted here; the caller reports each as
+    // "not implemented" for its method.
+    internal string PicToGrpGraphic(string strURL, uint nOptions) {
+      throw new NotImplementedException();
+    }
+
+    internal string PicToOldSiemens(string strURL, uint nOptions) {
+      throw new NotImplementedException();
+    }
+
+    internal string PicToOpLogo(string strURL, int nMCC, int nMNC, uint nOptions) {
+      throw new NotImplementedException();
+    }
+
+    internal string PicToPicMsg(string strURL, string strText, uint nOptions) {
+      throw new NotImplementedException();
+    }
+
+    internal string SoundToMotorola(string strURL, uint nOptions) {
+      throw new NotImplementedException();
+    }
+
+    internal string SoundToSagem(string strURL, uint nOptions) {
+      throw new NotImplementedException();
+    }
+
+    internal string SoundToNokia(string strURL, uint nOptions) {
+      throw new NotImplementedException();
+    }
+
+    internal string SoundToOldSiemens(string strURL, uint nOptions) {
+      throw new NotImplementedException();
+    }
+
+    internal string GenerateEMS(string strURL, string strText, uint nOptions) {
+      throw new NotImplementedException();
+    }
+
     /// <summary>
     /// Cuts the text into chunks of MaxMessageLength characters; an empty string gives an empty
     /// array.

@@ -181,7 +181,7 @@ namespace Evtaria.Common.Messaging
 				return CreateMultimediaMessages(xmlMessage).Length;
 			}
 
-			XMLMessageOptions msgOptions = (XMLMessageOptions)EnumHelper.ParseToEnum(typeof(XMLMessageOptions), xmlMessage.GetNodeValue("mm_message/mm_header/@msg_options"), XMLMessageOptions.None);
+			XMLMessageOptions msgOptions = (XMLMessageOptions)EnumHelper.ParseToEnum(typeof(XMLMessageOptions), xmlMessage.GetNodeValue("mm_message/mm_header/@msg_options"), XMLMessageOptions.NONE);
 			
 			SplitterSettings.SplitterSettings splitterSettings = null;
 			NameValueCollection nvcDataItems = xmlMessage.GetDataItems();
@@ -217,7 +217,7 @@ namespace Evtaria.Common.Messaging
 		public int GetNumberOfParts(string strText, XMLMessageOptions msgOptions, SplitterSettings.SplitterSettings splitterSettings)
 		{
 			//UnicodeMessageFormat is not set and string contains non-codepage chars?
-			if ((msgOptions & (XMLMessageOptions.Message8Bit | XMLMessageOptions.RawMessage | XMLMessageOptions.Unicode)) == 0)
+			if ((msgOptions & (XMLMessageOptions.EIGHT_BIT | XMLMessageOptions.UDH | XMLMessageOptions.UCS2)) == 0)
 			{
 				UnicodeHelper unicodeHelper = new UnicodeHelper();
 				// Plain text with any character at or above U+0100 is switched to Unicode and
@@ -225,7 +225,7 @@ namespace Evtaria.Common.Messaging
 				if (unicodeHelper.ContainsStringNonCodepageChars(strText))
 				{
 					strText = unicodeHelper.TextToUnicodeHex(strText);
-					msgOptions |= XMLMessageOptions.Unicode;
+					msgOptions |= XMLMessageOptions.UCS2;
 				}
 			}
 
@@ -255,7 +255,7 @@ namespace Evtaria.Common.Messaging
 			//no service defined splitting methode?
 			if (methode == SplittingMethods.Undefined)
 			{
-				if ((msgOptions & (XMLMessageOptions.Message8Bit | XMLMessageOptions.RawMessage)) > 0)
+				if ((msgOptions & (XMLMessageOptions.EIGHT_BIT | XMLMessageOptions.UDH)) > 0)
 				{
 					methode = this.SplittingMethodBinary;
 					if (UseDefaultsIfSplittingIsDisabled)
@@ -278,7 +278,7 @@ namespace Evtaria.Common.Messaging
 					}
 
 					//unicode message & default 7-Bit concatenation splitting methode
-					if ((msgOptions & XMLMessageOptions.Unicode) == XMLMessageOptions.Unicode && 
+					if ((msgOptions & XMLMessageOptions.UCS2) == XMLMessageOptions.UCS2 && 
 						methode == SplittingMethods.NBS7)
 					{
 						// NBS7 is a 7-bit scheme, so Unicode content is moved to the 8-bit variant
@@ -293,7 +293,7 @@ namespace Evtaria.Common.Messaging
 			{
 				// Binary and Unicode bodies are hex strings with 2 digits per byte, so a byte
 				// limit is doubled: the default 140 bytes becomes 280 digits.
-				if ((msgOptions & (XMLMessageOptions.Message8Bit | XMLMessageOptions.RawMessage | XMLMessageOptions.Unicode)) > 0)
+				if ((msgOptions & (XMLMessageOptions.EIGHT_BIT | XMLMessageOptions.UDH | XMLMessageOptions.UCS2)) > 0)
 				{
 					nMaxLen = this.MaxBinaryLength;
 					if (UseDefaultsIfSplittingIsDisabled && (nMaxLen == -1 || nMaxLen == 0))
@@ -318,7 +318,7 @@ namespace Evtaria.Common.Messaging
 				}
 			}
 
-			if ((msgOptions & (XMLMessageOptions.Message8Bit | XMLMessageOptions.RawMessage | XMLMessageOptions.Unicode)) == 0)
+			if ((msgOptions & (XMLMessageOptions.EIGHT_BIT | XMLMessageOptions.UDH | XMLMessageOptions.UCS2)) == 0)
 			{
 				// Only plain 7-bit text is escaped. For example, with the GSM set "a{b" counts as
 				// 4 characters.

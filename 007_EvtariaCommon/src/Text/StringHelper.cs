@@ -602,7 +602,7 @@ namespace Evtaria.Common.Text
                 }
 
                 //Check if text string must be quoted
-                if ((options & StringJoinQuoteOptions.AlwaysQuote) > 0 ||
+                if ((options & StringJoinQuoteOptions.QuoteAllItems) > 0 ||
                     (strItem.IndexOf(cSeparator) >= 0 && !strItem.StartsWith(cQuoteChar.ToString()) && !strItem.EndsWith(cQuoteChar.ToString())))
                 {
                     sbOutput.Append(cQuoteChar);

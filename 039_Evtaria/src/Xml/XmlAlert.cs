@@ -1,4 +1,4 @@
-using Meta.EnterpriseAlert;
+using static Evtaria.Xml.Meta.EnterpriseAlert;
 using System;
 using System.Xml.Serialization;
 

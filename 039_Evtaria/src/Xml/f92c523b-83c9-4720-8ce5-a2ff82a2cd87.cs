@@ -152,7 +152,8 @@ namespace Evtaria.Xml
                 Always = 0x0,
                 OnCall = 0x1,
                 BusinessHours = 0x2,
-                OutsideBusinessHours = 0x4
+                OutsideBusinessHours = 0x4,
+                AllDestinations = 0x8
             }
 
             public enum EABroadcastOptions

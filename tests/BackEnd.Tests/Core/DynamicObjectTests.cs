@@ -1,0 +1,50 @@
+using System;
+using Evtaria.Common.DynamicAssemblies;
+using Evtaria.Common.Logging;
+using Xunit;
+
+namespace BackEnd.Tests.Core
+{
+    public interface IPlugin
+    {
+        string Where(string strPrefix);
+    }
+
+    public class Plugin : MarshalByRefObject, IPlugin
+    {
+        public string Where(string strPrefix)
+        {
+            if (strPrefix == null)
+                throw new ArgumentNullException("strPrefix");
+            return strPrefix + AppDomain.CurrentDomain.FriendlyName;
+        }
+    }
+
+    public class PluginWrapperStub : DynamicObjectWrapperStub<IPlugin>, IPlugin
+    {
+        public string Where(string strPrefix)
+        {
+            return (string)Invoke("Where", strPrefix);
+        }
+    }
+
+    public class DynamicObjectTests
+    {
+        [Fact]
+        public void PluginRunsInItsOwnAppDomainUntilDisposed()
+        {
+            string strPath = typeof(Plugin).Assembly.Location;
+            var manager = new DynamicObjectManager(new CTraceLogger(), System.IO.Path.GetDirectoryName(strPath), null);
+
+            var stub = manager.LoadDynamicObjectFromAssembly<PluginWrapperStub, IPlugin>("PluginDomain", typeof(Plugin).FullName, strPath);
+
+            Assert.Equal("in PluginDomain", stub.Where("in "));
+            var ex = Assert.Throws<System.Reflection.TargetInvocationException>(() => stub.Where(null));
+            Assert.IsType<ArgumentNullException>(ex.InnerException);
+
+            stub.Dispose();
+            Assert.False(stub.WrappedObjectLoaded());
+            Assert.Throws<InvalidOperationException>(() => stub.Where("again"));
+        }
+    }
+}
