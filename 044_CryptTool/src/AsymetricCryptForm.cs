@@ -59,7 +59,7 @@ namespace CryptTool
             string strPublicKey;
 
             CryptHelper cryptHelper = new CryptHelper();
-            if (!cryptHelper.GenerateKeyPairAndExport(out strPrivateKey, out strPublicKey))
+            if (!cryptHelper.GenerateKeyPairAndExport(out strPublicKey, out strPrivateKey))
             {
                 MessageBox.Show("Error");
                 return;
