@@ -85,24 +85,24 @@ namespace Evtaria.Models
         #region Converting Types
 
         /// <summary>
-        /// Email maps to User and DesktopMessage maps to Team. Any type not listed gives None.
+        /// SubscriptionUser maps to User and Group maps to Team. Any type not listed gives None.
         /// </summary>
         public static EntityTypes AlertTypeToEntityType(AlertTypes type)
         {
             switch (type)
             {
                 case AlertTypes.User:
-                case AlertTypes.Email:
+                case AlertTypes.SubscriptionUser:
                     return EntityTypes.User;
-                case AlertTypes.Schedule:
+                case AlertTypes.STeam:
                     return EntityTypes.Schedule;
                 case AlertTypes.Team:
-                case AlertTypes.DesktopMessage:
+                case AlertTypes.Group:
                     return EntityTypes.Team;
-                case AlertTypes.Ticket:
-                    return EntityTypes.Ticket;
-                case AlertTypes.EscalationNote:
-                    return EntityTypes.EscalationNote;
+                case AlertTypes.Feed:
+                    return EntityTypes.Feed;
+                case AlertTypes.CloudTeam:
+                    return EntityTypes.CloudTeam;
                 default:
                     break;
             }
@@ -117,17 +117,17 @@ namespace Evtaria.Models
             switch (type)
             {
                 case RecipientTypes.User:
-                case RecipientTypes.Email:
+                case RecipientTypes.SubscriptionUser:
                     return EntityTypes.User;
-                case RecipientTypes.Schedule:
+                case RecipientTypes.SuperEscalationChain:
                     return EntityTypes.Schedule;
-                case RecipientTypes.Team:
-                case RecipientTypes.DesktopMessage:
+                case RecipientTypes.EscalationChain:
+                case RecipientTypes.Group:
                     return EntityTypes.Team;
-                case RecipientTypes.Ticket :
-                    return EntityTypes.Ticket;
-                case RecipientTypes.EscalationNote :
-                    return EntityTypes.EscalationNote;
+                case RecipientTypes.SubscriptionFeed :
+                    return EntityTypes.Feed;
+                case RecipientTypes.CloudTeam :
+                    return EntityTypes.CloudTeam;
                 default:
                     break;
             }

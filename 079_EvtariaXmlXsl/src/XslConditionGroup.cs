@@ -890,7 +890,7 @@ namespace Evtaria.Xml.Xsl
                     continue;
                 }
                 XslCondition cond = this[i] as XslCondition;
-                if (cond.Type == XslCondition.XslConditionType.empty)
+                if (cond.Type == XslCondition.ConditionType.None)
                 {
                     remConds.Add(cond);
                 }

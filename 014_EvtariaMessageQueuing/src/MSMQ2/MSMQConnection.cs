@@ -734,14 +734,14 @@ namespace Evtaria.MessageQueuing.MSMQ2
         public Message CreateMSMQMessage(CXMLMessage xmlMessage, String strLabel)
         {
             MessagePriority mqPriority = MessagePriority.Normal;
-            // A missing or unparseable priority attribute falls back to Standard. Low, Standard
+            // A missing or unparseable priority attribute falls back to Normal. Low, Normal
             // and High map to Lowest, Normal and Highest.
-            switch ((XMLMessagePriorities.MessagePriority)EnumHelper.ParseToEnum(typeof(XMLMessagePriorities.MessagePriority), xmlMessage.GetNodeValue("mm_message/mm_header/@priority"), XMLMessagePriorities.MessagePriority.Standard))
+            switch ((XMLMessagePriorities.MessagePriority)EnumHelper.ParseToEnum(typeof(XMLMessagePriorities.MessagePriority), xmlMessage.GetNodeValue("mm_message/mm_header/@priority"), XMLMessagePriorities.MessagePriority.Normal))
             {
                 case XMLMessagePriorities.MessagePriority.Low:
                     mqPriority = MessagePriority.Lowest;
                     break;
-                case XMLMessagePriorities.MessagePriority.Standard:
+                case XMLMessagePriorities.MessagePriority.Normal:
                     mqPriority = MessagePriority.Normal;
                     break;
                 case XMLMessagePriorities.MessagePriority.High:

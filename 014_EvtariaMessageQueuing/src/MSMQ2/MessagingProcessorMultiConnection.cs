@@ -110,7 +110,7 @@ namespace Evtaria.MessageQueuing.MSMQ2
 		private bool IsMulticast( MSMQConnection connection, CXMLMessage xmlMessage, ModuleServiceAddress address, out String strTargetMachine )
 		{
 			strTargetMachine = String.Empty;
-			if ( address.AddressingMode == AddressingModes.ALL )
+			if ( address.AddressingMode == AddressingModes.Broadcast )
 			{
 				strTargetMachine = String.Empty;			// an alle Zielmaschinen verteilen
 				return true;
@@ -119,7 +119,7 @@ namespace Evtaria.MessageQueuing.MSMQ2
 			// wenn mehrere Connections an einem Rechner => Nachricht mehrfach zu subscriben
 			if ( connection.EnableMultiConnectionAtOneMachine )
 			{
-				if ( address.AddressingMode == AddressingModes.MACHINESPECIFIC )
+				if ( address.AddressingMode == AddressingModes.Unicast )
 				{
 					strTargetMachine = address.MachineName;
 
@@ -129,7 +129,7 @@ namespace Evtaria.MessageQueuing.MSMQ2
 
 					return true;
 				}
-				else if ( address.AddressingMode == AddressingModes.MODULESPECIFIC && 
+				else if ( address.AddressingMode == AddressingModes.Anycast && 
 					ModuleSettings.IsModuleSettingsMessage( xmlMessage ) )
 				{
 					if ( this.MultiConnectionProcessingOptions.HasFlag( MultiConnectionProcessingOptions.HandleModuleSettingsForLocalMachineOnly ) )
@@ -148,7 +148,7 @@ namespace Evtaria.MessageQueuing.MSMQ2
 			}
 
 
-			if ( address.AddressingMode == AddressingModes.MODULESPECIFIC && 
+			if ( address.AddressingMode == AddressingModes.Anycast && 
 				ModuleSettings.IsModuleSettingsMessage( xmlMessage ) )
 			{
                 if (!this.MultiConnectionProcessingOptions.HasFlag( 
@@ -333,7 +333,7 @@ namespace Evtaria.MessageQueuing.MSMQ2
 			}
 
 			// Message specific
-			if ( addressTo.AddressingMode == AddressingModes.MACHINESPECIFIC )
+			if ( addressTo.AddressingMode == AddressingModes.Unicast )
 			{
 				// muss für diese Machine sein
 				return connection.InstanceIdentifier.Equals( addressTo.MachineName, StringComparison.CurrentCultureIgnoreCase );

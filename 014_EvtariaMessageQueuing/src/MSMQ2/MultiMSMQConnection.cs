@@ -602,7 +602,7 @@ namespace Evtaria.MessageQueuing.MSMQ2
             ModuleServiceAddress address = xmlMessage.GetServiceAddressFrom();
             if (!String.IsNullOrEmpty(address.QueueName) && !address.QueueName.Equals(MSMQConnectionMain.MessageQueueName, StringComparison.CurrentCultureIgnoreCase))
                 return false;
-            if (address.AddressingMode == AddressingModes.OneMachine)
+            if (address.AddressingMode == AddressingModes.Unicast)
                 return SendMessageTo(xmlMessage, address.MachineName);
             else
                 return SendMessageToAll(xmlMessage).Success > 0;
@@ -734,7 +734,7 @@ namespace Evtaria.MessageQueuing.MSMQ2
             ModuleServiceAddress address = xmlMessage.GetServiceAddressTo();
             if (!String.IsNullOrEmpty(address.QueueName) && !address.QueueName.Equals(MSMQConnectionMain.MessageQueueName, StringComparison.CurrentCultureIgnoreCase))
                 return false;
-            if (address.AddressingMode == AddressingModes.OneMachine)
+            if (address.AddressingMode == AddressingModes.Unicast)
                 return PutMessageBackTo(xmlMessage, address.MachineName);
             else
                 return false;
@@ -753,7 +753,7 @@ namespace Evtaria.MessageQueuing.MSMQ2
             ModuleServiceAddress address = xmlMessage.GetServiceAddressTo();
             if (!String.IsNullOrEmpty(address.QueueName) && !address.QueueName.Equals(MSMQConnectionMain.MessageQueueName, StringComparison.CurrentCultureIgnoreCase))
                 return;
-            if (address.AddressingMode == AddressingModes.OneMachine)
+            if (address.AddressingMode == AddressingModes.Unicast)
             {
                 lock (MSMQConnections)
                 {

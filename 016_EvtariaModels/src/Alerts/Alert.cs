@@ -4,7 +4,6 @@ using Evtaria.Xml;
 using System;
 using System.Runtime.Serialization;
 using System.Web.Script.Serialization;
-using static Evtaria.Common.Definitions.EnterpriseAlert.Constants;
 
 namespace Evtaria.Models.Alerts
 {
@@ -112,9 +111,9 @@ namespace Evtaria.Models.Alerts
         public int Deliveries { get; set; }
 
         /// <summary>
-        /// Maps the raw Status to the view bucket; the OVERDUE group is split by the
-        /// ALERT_CLOSED_ANSWER_IS_OVERDUE option, and every status not listed, such as RESOLVED or
-        /// ESCALATING, falls to Closed.
+        /// Maps the raw Status to the view bucket; the overdue group is split by the
+        /// DontDisplayInOverdueTable option, and every status not listed, such as Closed or
+        /// Forwarded, falls to Closed.
         /// </summary>
         public AlertStatusViews StatusView
         {
@@ -122,20 +121,19 @@ namespace Evtaria.Models.Alerts
             {
                 switch (Status)
                 {
-                    case AlertStatus.NEW:
-                    case AlertStatus.OPEN:
+                    case AlertStatus.Open:
                         return AlertStatusViews.Open;
-                    case AlertStatus.ACKNOWLEDGED:
+                    case AlertStatus.Accepted:
                         return AlertStatusViews.Acknowledged;
-                    case AlertStatus.CANCELLED:
-                    case AlertStatus.EXPIRED:
-                    case AlertStatus.OVERDUE:
-                    case AlertStatus.PINGING:
-                    case AlertStatus.SENDING:
+                    case AlertStatus.Canceled:
+                    case AlertStatus.NotAccepted:
+                    case AlertStatus.Unanswered:
+                    case AlertStatus.Error:
+                    case AlertStatus.Failed:
                         // When the flag is clear these statuses count as overdue; when it is set
                         // they count as closed. IsInOverdue applies the same test and must stay in
                         // step with it.
-                        if ((Options & AlertOptions.ALERT_CLOSED_ANSWER_IS_OVERDUE) == 0)
+                        if ((Options & AlertOptions.DontDisplayInOverdueTable) == 0)
                         {
                             return AlertStatusViews.Overdue;
                         }
@@ -148,25 +146,24 @@ namespace Evtaria.Models.Alerts
 
         public bool IsNew
         {
-            // OPEN is treated the same as NEW here, matching the Open view bucket.
-            get { return Status == AlertStatus.NEW || Status == AlertStatus.OPEN; }
+            get { return Status == AlertStatus.Open; }
         }
 
         public bool IsNotClosed
         {
-            // An alert is open when it is new, acknowledged or overdue; ESCALATING and RESOLVED
+            // An alert is open when it is new, acknowledged or overdue; Forwarded and Closed
             // are not in any of these, so they count as closed.
             get { return IsNew || IsAcknowledged || IsInOverdue; }
         }
 
         public bool IsAcknowledged
         {
-            get { return Status == AlertStatus.ACKNOWLEDGED; }
+            get { return Status == AlertStatus.Accepted; }
         }
 
         public bool IsResolved
         {
-            get { return Status == AlertStatus.RESOLVED; }
+            get { return Status == AlertStatus.Closed; }
         }
 
         public bool IsClosed
@@ -175,7 +172,7 @@ namespace Evtaria.Models.Alerts
         }
 
         /// <summary>
-        /// True only for the overdue status group while ALERT_CLOSED_ANSWER_IS_OVERDUE is clear,
+        /// True only for the overdue status group while DontDisplayInOverdueTable is clear,
         /// mirroring the Overdue branch of StatusView.
         /// </summary>
         public bool IsInOverdue
@@ -184,12 +181,12 @@ namespace Evtaria.Models.Alerts
             {
                 switch (Status)
                 {
-                    case AlertStatus.CANCELLED:
-                    case AlertStatus.EXPIRED:
-                    case AlertStatus.OVERDUE:
-                    case AlertStatus.PINGING:
-                    case AlertStatus.SENDING:
-                        if ((Options & AlertOptions.ALERT_CLOSED_ANSWER_IS_OVERDUE) == 0)
+                    case AlertStatus.Canceled:
+                    case AlertStatus.NotAccepted:
+                    case AlertStatus.Unanswered:
+                    case AlertStatus.Error:
+                    case AlertStatus.Failed:
+                        if ((Options & AlertOptions.DontDisplayInOverdueTable) == 0)
                         {
                             return true;
                         }
@@ -202,7 +199,7 @@ namespace Evtaria.Models.Alerts
 
         public bool IsTeamBroadcast
         {
-            get { return AlertType == AlertTypes.TEAM_BROADCAST_SCHEDULE || AlertType == AlertTypes.TEAM_BROADCAST_STANDARD; }
+            get { return AlertType == AlertTypes.SGroup || AlertType == AlertTypes.Group; }
         }
 
         /// <summary>
@@ -213,33 +210,33 @@ namespace Evtaria.Models.Alerts
         {
             get
             {
-                return AlertType == AlertTypes.TEAM_ESCALATION_API ||
-                    AlertType == AlertTypes.TEAM_ESCALATION_SCHEDULE ||
-                    AlertType == AlertTypes.TEAM_BROADCAST_SCHEDULE ||
-                    AlertType == AlertTypes.TEAM_BROADCAST_STANDARD;
+                return AlertType == AlertTypes.Team ||
+                    AlertType == AlertTypes.STeam ||
+                    AlertType == AlertTypes.SGroup ||
+                    AlertType == AlertTypes.Group;
             }
         }
 
         public bool IsTeamEscalation
         {
-            get { return AlertType == AlertTypes.TEAM_ESCALATION_API || AlertType == AlertTypes.TEAM_ESCALATION_SCHEDULE; }
+            get { return AlertType == AlertTypes.Team || AlertType == AlertTypes.STeam; }
         }
 
         public bool IsSchedule
         {
-            get { return AlertType == AlertTypes.TEAM_ESCALATION_SCHEDULE || AlertType == AlertTypes.TEAM_BROADCAST_SCHEDULE; }
+            get { return AlertType == AlertTypes.STeam || AlertType == AlertTypes.SGroup; }
         }
 
         /// <summary>
-        /// ESCALATING can still send notifications although IsNotClosed reports it as closed;
-        /// ACKNOWLEDGED cannot send.
+        /// Forwarded can still send notifications although IsNotClosed reports it as closed;
+        /// Accepted cannot send.
         /// </summary>
         public bool CanSendNotifications
         {
             get
             {
                 AlertStatus alertStatus = Status;
-                if (alertStatus == AlertStatus.NEW || alertStatus == AlertStatus.OPEN || alertStatus == AlertStatus.ESCALATING)
+                if (alertStatus == AlertStatus.Open || alertStatus == AlertStatus.Forwarded)
                 {
                     return true;
                 }
@@ -248,7 +245,7 @@ namespace Evtaria.Models.Alerts
         }
 
         /// <summary>
-        /// Same statuses as CanSendNotifications plus ACKNOWLEDGED, so an acknowledged alert still
+        /// Same statuses as CanSendNotifications plus Accepted, so an acknowledged alert still
         /// accepts responses but sends no more notifications.
         /// </summary>
         public bool CanReceiveResponses
@@ -256,7 +253,7 @@ namespace Evtaria.Models.Alerts
             get
             {
                 AlertStatus alertStatus = Status;
-                if (alertStatus == AlertStatus.NEW || alertStatus == AlertStatus.OPEN || alertStatus == AlertStatus.ACKNOWLEDGED || alertStatus == AlertStatus.ESCALATING)
+                if (alertStatus == AlertStatus.Open || alertStatus == AlertStatus.Accepted || alertStatus == AlertStatus.Forwarded)
                 {
                     return true;
                 }

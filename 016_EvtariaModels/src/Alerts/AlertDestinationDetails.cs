@@ -2,7 +2,7 @@ using Evtaria.Common.Conversion;
 using Evtaria.Common.Definitions;
 using Evtaria.Common.Definitions.EnterpriseAlert;
 using Evtaria.Xml;
-using Evtaria.Xml.Meta.EnterpriseAlert;
+using static Evtaria.Xml.Meta.EnterpriseAlert;
 using System;
 using System.Runtime.Serialization;
 using System.Web.Script.Serialization;
@@ -198,10 +198,10 @@ namespace Evtaria.Models.Alerts
             {
                 if (MsgData == null)
                 {
-                    return EARepeatNotifications.NONE;
+                    return EARepeatNotifications.Off;
                 }
                 var result = MsgData.GetNodeIntValue(@"mm_message/mm_meta/item[@name=""EARepeatNotificationsPerUser""]/value");
-                return EnumHelper.ParseToEnum<EARepeatNotifications>(result, EARepeatNotifications.NONE);
+                return EnumHelper.ParseToEnum<EARepeatNotifications>(result, EARepeatNotifications.Off);
             }
         }
 
@@ -215,7 +215,7 @@ namespace Evtaria.Models.Alerts
 
         /// <summary>
         /// Gets the view status as alert status. If the view status is closed it appears as
-        /// AlertStatus.RESOLVED when Status is in (AlertStatus.OVERDUE, AlertStatus.SENDING, AlertStatus.PINGING, AlertStatus.EXPIRED);
+        /// AlertStatus.Closed when Status is in (AlertStatus.Unanswered, AlertStatus.Failed, AlertStatus.Error, AlertStatus.NotAccepted);
         /// otherwise it is Status.
         /// </summary>
         /// <value>The view status as alert status.</value>
@@ -227,11 +227,11 @@ namespace Evtaria.Models.Alerts
                 {
                     switch (Status)
                     {
-                        case AlertStatus.OVERDUE:
-                        case AlertStatus.SENDING:
-                        case AlertStatus.PINGING:
-                        case AlertStatus.EXPIRED:
-                            return AlertStatus.RESOLVED;
+                        case AlertStatus.Unanswered:
+                        case AlertStatus.Failed:
+                        case AlertStatus.Error:
+                        case AlertStatus.NotAccepted:
+                            return AlertStatus.Closed;
                     }
                 }
                 return Status;

@@ -5,12 +5,12 @@ using Evtaria.Models.Events;
 using Evtaria.Models.Messages;
 using Evtaria.Models.Policies;
 using Evtaria.Xml;
-using Evtaria.Xml.Meta.EnterpriseAlert;
+using static Evtaria.Xml.Meta.EnterpriseAlert;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
-using static Evtaria.Common.Definitions.EnterpriseAlert.Constants;
+using Evtaria.Common.Definitions.EnterpriseAlert.Constants;
 using static Evtaria.Common.Definitions.MediaType;
 
 namespace Evtaria.Models.Alerts
@@ -283,15 +283,15 @@ namespace Evtaria.Models.Alerts
             {
                 if (MsgData == null)
                 {
-                    return EARepeatNotifications.NONE;
+                    return EARepeatNotifications.Off;
                 }
                 var result = MsgData.GetNodeIntValue(@"mm_message/mm_meta/item[@name=""EARepeatNotificationsPerUser""]/value");
-                return EnumHelper.ParseToEnum<EARepeatNotifications>(result, EARepeatNotifications.NONE);
+                return EnumHelper.ParseToEnum<EARepeatNotifications>(result, EARepeatNotifications.Off);
             }
         }
 
         /// <summary>
-        /// Unknown or missing values fall back to EABroadcastOptions.NONE, the same as when MsgData
+        /// Unknown or missing values fall back to EABroadcastOptions.None, the same as when MsgData
         /// is absent.
         /// </summary>
         public EABroadcastOptions BroadcastOptions
@@ -300,10 +300,10 @@ namespace Evtaria.Models.Alerts
             {
                 if (MsgData == null)
                 {
-                    return EABroadcastOptions.NONE;
+                    return EABroadcastOptions.None;
                 }
                 var result = MsgData.GetNodeIntValue(@"mm_message/mm_meta/item[@name=""EABroadcastOptions""]/value");
-                return EnumHelper.ParseToEnum<EABroadcastOptions>(result, EABroadcastOptions.NONE);
+                return EnumHelper.ParseToEnum<EABroadcastOptions>(result, EABroadcastOptions.None);
             }
         }
 
@@ -342,11 +342,11 @@ namespace Evtaria.Models.Alerts
                 //- MsgIndex is greater then 0 and
                 //- SendingTime is smaller then now and
                 //- MessageStatus is PENDING or SUSPENDED, or
-                //- MessageStatus is ACTIVEONHOLD and there is no parent alert or its workflow is API
+                //- MessageStatus is ACTIVEONHOLD and there is no parent alert or its workflow is ManualAck
                 var result = Notifications.FirstOrDefault(a => ((a.MsgIndex ?? 0) > 0) &&
                     ((a.AlertMessageStatus == TicketMessageStatus.MSGSTATUS_PENDING) ||
                     (a.AlertMessageStatus == TicketMessageStatus.MSGSTATUS_SUSPENDED) ||
-                    ((a.AlertMessageStatus == TicketMessageStatus.MSGSTATUS_ACTIVEONHOLD) && (ParentAlert == null || ParentAlert.Workflow == WorkflowActions.API)))
+                    ((a.AlertMessageStatus == TicketMessageStatus.MSGSTATUS_ACTIVEONHOLD) && (ParentAlert == null || ParentAlert.Workflow == WorkflowActions.ManualAck)))
                     && a.SendingTime < DateTime.UtcNow);
                 return result;
             }

@@ -229,9 +229,9 @@ namespace Evtaria.Models.Alerts
 
 				switch (MessageStatus.Value)
 				{
-					case MessageStatuses.InProcess:
-					case MessageStatuses.Queued:
-					case MessageStatuses.PreparingForSubmit:
+					case MessageStatuses.accepted:
+					case MessageStatuses.buffered:
+					case MessageStatuses.stored:
 						return true;
 					default:
 						return false;
@@ -248,11 +248,10 @@ namespace Evtaria.Models.Alerts
 
 				switch (MessageStatus.Value)
 				{
-					case MessageStatuses.Sent:
-					case MessageStatuses.DeliveryUnconfirmed:
-					case MessageStatuses.DeliveryConfirmed:
-					case MessageStatuses.Delivered:
-					case MessageStatuses.ResponseReceived:
+					case MessageStatuses.transmitted:
+					case MessageStatuses.delivered:
+					case MessageStatuses.delivered_read:
+					case MessageStatuses.executed:
 						return true;
 					default:
 						return false;
@@ -269,10 +268,10 @@ namespace Evtaria.Models.Alerts
 
 				switch (MessageStatus.Value)
 				{
-					case MessageStatuses.DeliveryFailed:
-					case MessageStatuses.Aborted:
-					case MessageStatuses.ModuleNotFoundOrDisabled:
-					case MessageStatuses.ModuleStatusTimeout:
+					case MessageStatuses.notdelivered:
+					case MessageStatuses.failed:
+					case MessageStatuses.rejected:
+					case MessageStatuses.failed_final:
 						return true;
 					default:
 						return false;

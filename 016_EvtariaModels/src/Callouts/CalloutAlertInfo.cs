@@ -1,5 +1,5 @@
 using Evtaria.Common.Definitions.EnterpriseAlert;
-using Evtaria.Xml.Meta.EnterpriseAlert;
+using static Evtaria.Xml.Meta.EnterpriseAlert;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;

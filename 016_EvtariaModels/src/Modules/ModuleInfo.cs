@@ -72,12 +72,12 @@ namespace Evtaria.Models.Modules
 
         public bool SupportsSubServices
         {
-            get { return Options.HasFlag(ModuleOptionsDB.SubService); }
+            get { return Options.HasFlag(ModuleOptionsDB.SubServicesSupported); }
         }
 
         public bool IsSubModule
         {
-            get { return Options.HasFlag(ModuleOptionsDB.SubModule); }
+            get { return Options.HasFlag(ModuleOptionsDB.IsSubModule); }
         }
 
         public bool IsStandAloneModule

@@ -92,26 +92,26 @@ namespace Evtaria.Models.Profiles
             // Throws NullReferenceException when addresses itself is null, for every mapped case.
             switch (mediaType)
             {
-                case MediaType.MediaTypes.EMail:
+                case MediaType.MediaTypes.Email:
                     return addresses.EMail ?? String.Empty;
                 case MediaType.MediaTypes.Fax:
                     return addresses.Fax ?? String.Empty;
                 case MediaType.MediaTypes.IM:
                     return addresses.InstantMessage ?? String.Empty;
-                case MediaType.MediaTypes.Mobile:
+                case MediaType.MediaTypes.Mms:
                     return addresses.Mobile ?? String.Empty;
-                case MediaType.MediaTypes.Teler:
+                case MediaType.MediaTypes.Other:
                     return String.Empty;
                 case MediaType.MediaTypes.Pager:
                     return addresses.Pager ?? String.Empty;
-                // SMS shares the Mobile number.
-                case MediaType.MediaTypes.SMS:
+                // Sms shares the Mobile number.
+                case MediaType.MediaTypes.Sms:
                     return addresses.Mobile ?? String.Empty;
-                case MediaType.MediaTypes.NONE:
+                case MediaType.MediaTypes.Unknown:
                     return String.Empty;
                 // Voice uses the work number only; VoiceMobile and VoiceHome are never chosen
                 // here.
-                case MediaType.MediaTypes.Voice:
+                case MediaType.MediaTypes.VTS:
                     return addresses.VoiceWork ?? String.Empty;
                 default:
                     return String.Empty;

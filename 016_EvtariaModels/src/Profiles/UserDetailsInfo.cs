@@ -84,7 +84,7 @@ namespace Evtaria.Models.Profiles
         }
 
         [DataMember()]
-        public EnterpriseAlert.EntityTypes EntityType
+        public EntityTypes EntityType
         {
             get;
             set;
@@ -98,7 +98,7 @@ namespace Evtaria.Models.Profiles
         }
 
         [DataMember()]
-        public SubscriptionUserStatus SubscriptionUserStatus
+        public Evtaria.Common.Definitions.EnterpriseAlert.SubscriptionUserStatus SubscriptionUserStatus
         {
             get;
             set;
@@ -136,7 +136,7 @@ namespace Evtaria.Models.Profiles
         /// Tests the bit of adSyncItem in Options; a combined value passes if any of its bits is
         /// set.
         /// </summary>
-        public Boolean IsFieldADSynchronized(EnterpriseAlert.ADSyncItems adSyncItem)
+        public Boolean IsFieldADSynchronized(ADSyncItems adSyncItem)
         {
             if (this.Options.HasValue)
                 return (this.Options.Value & (Int32)adSyncItem) > 0;
@@ -201,7 +201,7 @@ namespace Evtaria.Models.Profiles
 
         public bool IsSubscriptionUser
         {
-            get { return EntityType == EnterpriseAlert.EntityTypes.Subscription; }
+            get { return EntityType == EntityTypes.SubscriptionUser; }
         }
 
         public bool IsInternalSubscriptionUser

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Evtaria.Common.Remote;
-using Evtaria.Remote.Actions;
 
 namespace Evtaria.Models.RemoteActions
 {

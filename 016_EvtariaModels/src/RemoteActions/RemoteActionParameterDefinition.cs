@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.Serialization;
-using Evtaria.Remote.Actions;
 
 namespace Evtaria.Models.RemoteActions
 {

@@ -1,6 +1,4 @@
 using System;
-using Evtaria.Common.Remote;
-using Evtaria.Remote.Actions;
 
 namespace Evtaria.Models.RemoteActions
 {

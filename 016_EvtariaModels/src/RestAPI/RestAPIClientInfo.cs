@@ -38,7 +38,7 @@ namespace Evtaria.Models.RestAPI
         /// Every new client starts as a web service provider with no options, so Name works without
         /// setup.
         /// </summary>
-        public EventProviderInfo EventProvider { get; set; } = new EventProviderInfo { Type = EventProviderTypes.WebService, Options = EventProviderOptions.None };
+        public EventProviderInfo EventProvider { get; set; } = new EventProviderInfo { Type = EventProviderTypes.RestAPIEventProvider, Options = EventProviderOptions.None };
         public DateTime LastModified { get; set; } = DateTime.UtcNow;
 
         public List<RestAPIEventParameterInfo> EventParameters { get; set; } = new List<RestAPIEventParameterInfo>();

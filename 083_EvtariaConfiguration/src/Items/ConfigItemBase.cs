@@ -46,7 +46,7 @@ namespace Evtaria.Configuration.Items
         /// <summary>
         ///  If this is not 'All' (3), this ConfigParem will only be created if the message processing matches.
         /// </summary>
-        protected Common.Definitions.EnterpriseAlert.MessageProcessingType m_direcionFilter =  Common.Definitions.EnterpriseAlert.MessageProcessingType.All;            // message processing code: message/report/all
+        protected Common.Definitions.EnterpriseAlert.MessageProcessingType m_direcionFilter =  Common.Definitions.EnterpriseAlert.MessageProcessingType.Sending | Common.Definitions.EnterpriseAlert.MessageProcessingType.Receiving;            // message processing code: message/report/all
 
         /// <summary>
         /// Left at None (0) until SetInterfaceFilter runs.
@@ -150,7 +150,7 @@ namespace Evtaria.Configuration.Items
         {
             get
             {
-                if(ShowFormat == WebShowFormat.ShowFormats.Default) // default to the first applicableShowFormat
+                if(ShowFormat == WebShowFormat.ShowFormats.Unvisible) // default to the first applicableShowFormat
                 {
                     if (WebShowFormats != null && WebShowFormats.Length > 0)
                     {

@@ -73,7 +73,7 @@ namespace Evtaria.Configuration.Items
         {
             if(string.IsNullOrEmpty(strDirectionFilter))    // default is all
             {
-                m_direcionFilter =  Common.Definitions.EnterpriseAlert.MessageProcessingType.All;
+                m_direcionFilter =  Common.Definitions.EnterpriseAlert.MessageProcessingType.Sending | Common.Definitions.EnterpriseAlert.MessageProcessingType.Receiving;
                 return;
             }
 
@@ -84,7 +84,7 @@ namespace Evtaria.Configuration.Items
             }
             catch (Exception)
             {
-                m_direcionFilter =  Common.Definitions.EnterpriseAlert.MessageProcessingType.All;
+                m_direcionFilter =  Common.Definitions.EnterpriseAlert.MessageProcessingType.Sending | Common.Definitions.EnterpriseAlert.MessageProcessingType.Receiving;
             }
         }
 

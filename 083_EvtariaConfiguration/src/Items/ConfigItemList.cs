@@ -15,7 +15,7 @@ namespace Evtaria.Configuration.Items
         public Common.Definitions.EnterpriseAlert.MessageProcessingType MessageProcessing
         {
             get; set;
-        } = Common.Definitions.EnterpriseAlert.MessageProcessingType.All;
+        } = Common.Definitions.EnterpriseAlert.MessageProcessingType.Sending | Common.Definitions.EnterpriseAlert.MessageProcessingType.Receiving;
 
         public bool LoadBalancing { get; set; }
 

@@ -47,7 +47,7 @@ namespace Evtaria.Configuration.Items
                 }
                 catch (Exception)
                 {
-                    MessageProcessing = Common.Definitions.EnterpriseAlert.MessageProcessingType.All;
+                    MessageProcessing = Common.Definitions.EnterpriseAlert.MessageProcessingType.Sending | Common.Definitions.EnterpriseAlert.MessageProcessingType.Receiving;
                 }
             }
 
