@@ -148,7 +148,7 @@ namespace Evtaria.Database
 			string strWhere = "";
 			foreach (MediaType.MediaTypes mediaType in System.Enum.GetValues(typeof(MediaType.MediaTypes)))
 			{
-				if (mediaType != MediaType.MediaTypes.None
+				if (mediaType != MediaType.MediaTypes.Unknown
 					&& (mediaType & mediaTypes) == mediaType)
 				{
 					if (strWhere.Length > 0)
@@ -236,10 +236,10 @@ namespace Evtaria.Database
 			foreach (MediaType.MediaTypes mediaType in System.Enum.GetValues(typeof(MediaType.MediaTypes)))
 			{
 				if ((((mediaType & mediaTypes) 
-					& (MediaType.MediaTypes.Fax | MediaType.MediaTypes.Mail | MediaType.MediaTypes.SMS | MediaType.MediaTypes.Voice | MediaType.MediaTypes.PCIM)) > 0))
+					& (MediaType.MediaTypes.Fax | MediaType.MediaTypes.Email | MediaType.MediaTypes.Sms | MediaType.MediaTypes.VTS | MediaType.MediaTypes.IM)) > 0))
 				{
 					string strMessageServiceAddress = 
-						MediaType.MediaTypeToRoutingService(mediaType);
+						MediaType.GetRoutingService(mediaType, null);
 
 					string strModuleColumnPart = strServiceAddressColumnName + "='" + strMessageServiceAddress + "'";
 					
@@ -256,7 +256,7 @@ namespace Evtaria.Database
 			if (bAnd)
 				strColumn = "(" + strColumn + ")";
 
-			if (strColumn.Length == 0 && mediaTypes != MediaType.MediaTypes.None)
+			if (strColumn.Length == 0 && mediaTypes != MediaType.MediaTypes.Unknown)
 				strColumn = "1=2";
 
 			return strColumn;

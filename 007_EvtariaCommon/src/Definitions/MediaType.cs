@@ -26,7 +26,8 @@ namespace Evtaria.Common.Definitions
             WebPortal = 0x200,
             SIGNL = 0x400,
             Other = 0x800,
-            All = 0xFFF
+            All = 0xFFF,
+            Not = 0x1000
         }
 
         public const string ROUTING_MODULE = "Routing";

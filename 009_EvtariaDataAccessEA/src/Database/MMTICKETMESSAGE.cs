@@ -18,7 +18,7 @@ namespace Evtaria.DataAccess.EA.Database
                 if (!m_messageStatus.HasValue)
                 {
                     try { m_messageStatus = (TicketMessageStatus)Enum.Parse(typeof(TicketMessageStatus), this.STATUS, true); }
-                    catch (Exception) { m_messageStatus = TicketMessageStatus.UNKNOWN; }
+                    catch (Exception) { m_messageStatus = TicketMessageStatus.Unknown; }
                 }
                 return m_messageStatus.Value;
             }

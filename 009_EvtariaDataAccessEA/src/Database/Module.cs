@@ -81,9 +81,9 @@ namespace Evtaria.DataAccess.EA.Database {
         {
             get
             {
-                // Unknown is passed as the fallback for a stored number that ParseToEnum cannot
+                // Off is passed as the fallback for a stored number that ParseToEnum cannot
                 // turn into the enum.
-                return this.ConfigurationUpdateMode.ParseToEnum<Evtaria.Modules.ConfigurationUpdateModes>(Evtaria.Modules.ConfigurationUpdateModes.Unknown);
+                return this.ConfigurationUpdateMode.ParseToEnum<Evtaria.Modules.ConfigurationUpdateModes>(Evtaria.Modules.ConfigurationUpdateModes.Off);
             }
             set
             {

@@ -46,7 +46,7 @@ namespace Evtaria.DataAccess.EA.Database
         /// Follows Options directly; setting Options to a value without the ADSynchronized flag
         /// turns this false.
         /// </summary>
-        public bool IsADSynchronized { get { return SubscriptionOptions.HasFlag(Models.Feeds.SubscriptionOptions.ADSynchronized); } }
+        public bool IsADSynchronized { get { return SubscriptionOptions.HasFlag(Models.Feeds.SubscriptionOptions.AD_Synchronized); } }
 
         #endregion Additional Properties
 

@@ -1,0 +1,115 @@
+namespace Evtaria.DataAccess.EA.Database
+{
+	using System.Data.Linq;
+	using System.Data.Linq.Mapping;
+	using System.ComponentModel;
+	using System.Runtime.Serialization;
+	using System;
+
+	[global::System.Data.Linq.Mapping.TableAttribute(Name="dbo.SubscriptionTagActiveDirectoryTenants")]
+	[global::System.Runtime.Serialization.DataContractAttribute()]
+	public partial class SubscriptionTagActiveDirectoryTenant : INotifyPropertyChanging, INotifyPropertyChanged
+	{
+		
+		private static PropertyChangingEventArgs emptyChangingEventArgs = new PropertyChangingEventArgs(String.Empty);
+		
+		private int _ID;
+		
+		private int _TenantId;
+		
+		private int _SubscriptionTagId;
+		
+		public SubscriptionTagActiveDirectoryTenant()
+		{
+			this.Initialize();
+		}
+		
+		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_ID", AutoSync=AutoSync.OnInsert, DbType="Int NOT NULL IDENTITY", IsPrimaryKey=true, IsDbGenerated=true)]
+		[global::System.Runtime.Serialization.DataMember(Order=1)]
+		public int ID
+		{
+			get
+			{
+				return this._ID;
+			}
+			set
+			{
+				if ((this._ID != value))
+				{
+					this.SendPropertyChanging();
+					this._ID = value;
+					this.SendPropertyChanged("ID");
+				}
+			}
+		}
+		
+		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_TenantId", DbType="Int NOT NULL")]
+		[global::System.Runtime.Serialization.DataMember(Order=2)]
+		public int TenantId
+		{
+			get
+			{
+				return this._TenantId;
+			}
+			set
+			{
+				if ((this._TenantId != value))
+				{
+					this.SendPropertyChanging();
+					this._TenantId = value;
+					this.SendPropertyChanged("TenantId");
+				}
+			}
+		}
+		
+		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_SubscriptionTagId", DbType="Int NOT NULL")]
+		[global::System.Runtime.Serialization.DataMember(Order=3)]
+		public int SubscriptionTagId
+		{
+			get
+			{
+				return this._SubscriptionTagId;
+			}
+			set
+			{
+				if ((this._SubscriptionTagId != value))
+				{
+					this.SendPropertyChanging();
+					this._SubscriptionTagId = value;
+					this.SendPropertyChanged("SubscriptionTagId");
+				}
+			}
+		}
+		
+		public event PropertyChangingEventHandler PropertyChanging;
+		
+		public event PropertyChangedEventHandler PropertyChanged;
+		
+		protected virtual void SendPropertyChanging()
+		{
+			if ((this.PropertyChanging != null))
+			{
+				this.PropertyChanging(this, emptyChangingEventArgs);
+			}
+		}
+		
+		protected virtual void SendPropertyChanged(String propertyName)
+		{
+			if ((this.PropertyChanged != null))
+			{
+				this.PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
+			}
+		}
+		
+		private void Initialize()
+		{
+		}
+		
+		[global::System.Runtime.Serialization.OnDeserializingAttribute()]
+		[EditorBrowsableAttribute(EditorBrowsableState.Never)]
+		public void OnDeserializing(StreamingContext context)
+		{
+			this.Initialize();
+		}
+	}
+}

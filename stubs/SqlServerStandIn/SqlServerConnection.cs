@@ -1,0 +1,387 @@
+// Stands in for Microsoft SQL Server, which the MMEA database runs on and which can't be had here.
+// The connection, command and transaction below wrap MySqlConnector's and send the code's T-SQL
+// to MariaDB 10.11 started with sql_mode=MSSQL (database "dbo"): a SQL Server connection string
+// is turned into a MariaDB one, and what MariaDB does not speak (TOP, SCOPE_IDENTITY, NOLOCK,
+// GETDATE/GETUTCDATE, EXEC of a procedure) is rewritten. LINQ to SQL contexts are built on SqlServerConnection.
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.Common;
+using System.Text;
+using System.Text.RegularExpressions;
+using MySqlConnector;
+
+namespace SqlServerStandIn
+{
+    /// <summary>
+    /// A connection to the database, opened from a SQL Server or ODBC connection string.
+    /// </summary>
+    public class SqlServerConnection : DbConnection
+    {
+        private readonly MySqlConnection m_Connection = new MySqlConnection();
+        private string m_strConnectionString;
+
+        public SqlServerConnection()
+        {
+        }
+
+        public SqlServerConnection(string strConnectionString)
+        {
+            ConnectionString = strConnectionString;
+        }
+
+        public override string ConnectionString
+        {
+            get { return m_strConnectionString ?? string.Empty; }
+            set
+            {
+                m_strConnectionString = value;
+                m_Connection.ConnectionString = ToMariaDb(value);
+            }
+        }
+
+        public override string Database { get { return m_Connection.Database; } }
+        public override string DataSource { get { return m_Connection.DataSource; } }
+        public override string ServerVersion { get { return m_Connection.ServerVersion; } }
+        public override ConnectionState State { get { return m_Connection.State; } }
+
+        public override void ChangeDatabase(string databaseName) { m_Connection.ChangeDatabase(databaseName); }
+        public override void Open() { m_Connection.Open(); }
+        public override void Close() { m_Connection.Close(); }
+
+        protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel)
+        {
+            return new SqlServerTransaction(this, m_Connection.BeginTransaction(isolationLevel));
+        }
+
+        protected override DbCommand CreateDbCommand()
+        {
+            return new SqlServerCommand(this, m_Connection.CreateCommand());
+        }
+
+        internal MySqlConnection Inner { get { return m_Connection; } }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                m_Connection.Dispose();
+            base.Dispose(disposing);
+        }
+
+        /// <summary>
+        /// Maps the keywords of a SQL Server ("Data Source=host,port;Initial Catalog=..") or ODBC
+        /// ("Server=..;Port=..;Database=..;Uid=..;Pwd=..") string; keywords MariaDB has no use for
+        /// (Driver, Integrated Security, APP, MultipleActiveResultSets...) are dropped.
+        /// </summary>
+        internal static string ToMariaDb(string strConnectionString)
+        {
+            var source = new DbConnectionStringBuilder { ConnectionString = strConnectionString ?? "" };
+            var target = new MySqlConnectionStringBuilder();
+            foreach (string strKey in source.Keys)
+            {
+                string strValue = Convert.ToString(source[strKey]);
+                switch (strKey.Replace(" ", "").ToLowerInvariant())
+                {
+                    case "datasource":
+                    case "server":
+                    case "address":
+                    case "addr":
+                        string[] hostAndPort = strValue.Replace("tcp:", "").Split(',');
+                        target.Server = hostAndPort[0];
+                        if (hostAndPort.Length > 1)
+                            target.Port = uint.Parse(hostAndPort[1].Trim());
+                        break;
+                    case "port":
+                        target.Port = uint.Parse(strValue);
+                        break;
+                    case "initialcatalog":
+                    case "database":
+                        target.Database = strValue;
+                        break;
+                    case "userid":
+                    case "uid":
+                    case "user":
+                        target.UserID = strValue;
+                        break;
+                    case "password":
+                    case "pwd":
+                        target.Password = strValue;
+                        break;
+                    case "connecttimeout":
+                    case "connectiontimeout":
+                    case "timeout":
+                        target.ConnectionTimeout = uint.Parse(strValue);
+                        break;
+                }
+            }
+            // The CALLs that stand for EXEC pass OUTPUT arguments through user variables.
+            target.AllowUserVariables = true;
+            return target.ConnectionString;
+        }
+    }
+
+    /// <summary>
+    /// A command whose text is rewritten from T-SQL before it reaches MariaDB.
+    /// </summary>
+    public class SqlServerCommand : DbCommand
+    {
+        private readonly MySqlCommand m_Command;
+        private SqlServerConnection m_Connection;
+        private SqlServerTransaction m_Transaction;
+
+        internal SqlServerCommand(SqlServerConnection connection, MySqlCommand command)
+        {
+            m_Connection = connection;
+            m_Command = command;
+        }
+
+        public override string CommandText
+        {
+            get { return m_Command.CommandText; }
+            set { m_Command.CommandText = ToMariaDb(value); }
+        }
+
+        public override int CommandTimeout { get { return m_Command.CommandTimeout; } set { m_Command.CommandTimeout = value; } }
+        public override CommandType CommandType { get { return m_Command.CommandType; } set { m_Command.CommandType = value; } }
+        public override bool DesignTimeVisible { get; set; }
+        public override UpdateRowSource UpdatedRowSource { get { return m_Command.UpdatedRowSource; } set { m_Command.UpdatedRowSource = value; } }
+
+        protected override DbConnection DbConnection
+        {
+            get { return m_Connection; }
+            set
+            {
+                m_Connection = (SqlServerConnection)value;
+                m_Command.Connection = m_Connection == null ? null : m_Connection.Inner;
+            }
+        }
+
+        protected override DbParameterCollection DbParameterCollection { get { return m_Command.Parameters; } }
+
+        protected override DbTransaction DbTransaction
+        {
+            get { return m_Transaction; }
+            set
+            {
+                m_Transaction = (SqlServerTransaction)value;
+                m_Command.Transaction = m_Transaction == null ? null : m_Transaction.Inner;
+            }
+        }
+
+        public override void Cancel() { m_Command.Cancel(); }
+        public override void Prepare() { m_Command.Prepare(); }
+        protected override DbParameter CreateDbParameter() { return m_Command.CreateParameter(); }
+
+        public override int ExecuteNonQuery()
+        {
+            List<DbParameter> outputs = PrepareExec();
+            if (outputs == null)
+                return m_Command.ExecuteNonQuery();
+
+            // A procedure gives its return value as a row with the one column RETURN_VALUE, and
+            // the closing SELECT gives the output variables (columns @out0, @out1...).
+            using (DbDataReader reader = m_Command.ExecuteReader())
+            {
+                do
+                {
+                    while (reader.Read())
+                    {
+                        for (int i = 0; i < reader.FieldCount; i++)
+                        {
+                            string strName = reader.GetName(i);
+                            object value = reader.IsDBNull(i) ? null : reader.GetValue(i);
+                            if (strName == "RETURN_VALUE" && m_ReturnValue != null)
+                                m_ReturnValue.Value = Convert.ToInt32(value);
+                            else if (strName.StartsWith("@out"))
+                                outputs[int.Parse(strName.Substring(4))].Value = value;
+                        }
+                    }
+                }
+                while (reader.NextResult());
+            }
+            return -1;
+        }
+
+        public override object ExecuteScalar()
+        {
+            PrepareExec();
+            return m_Command.ExecuteScalar();
+        }
+
+        protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior)
+        {
+            PrepareExec();
+            return m_Command.ExecuteReader(behavior);
+        }
+
+        private static readonly Regex EXEC = new Regex(@"^\s*EXEC(?:UTE)?\s+(?:@\w+\s*=\s*)?((?:\[?\w+\]?\.)?\[?\w+\]?)(.*)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+        private static readonly Regex OUTPUT = new Regex(@"\s+OUT(?:PUT)?\s*$", RegexOptions.IgnoreCase);
+
+        /// <summary>
+        /// "EXEC @RETURN_VALUE = [dbo].[sp] @a = @p0, @b = @p1 OUTPUT" becomes
+        /// "SET @out0 = @p1; CALL [dbo].[sp](@p0, @out0); SELECT @out0". A MariaDB procedure returns
+        /// no value: the return value reads 0 unless the procedure selects a RETURN_VALUE. The
+        /// OUTPUT arguments go through user variables. ExecuteNonQuery reads both back. Returns
+        /// the OUTPUT parameters, or null for no EXEC.
+        /// </summary>
+        private DbParameter m_ReturnValue;
+
+        private List<DbParameter> PrepareExec()
+        {
+            Match match = EXEC.Match(m_Command.CommandText ?? "");
+            if (!match.Success)
+                return null;
+
+            var outputs = new List<DbParameter>();
+            var args = new List<string>();
+            var sbSet = new StringBuilder();
+            foreach (string strArg in match.Groups[2].Value.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                string strValue = OUTPUT.Replace(strArg, "");
+                bool bOutput = strValue.Length != strArg.Length;
+                strValue = strValue.Substring(strValue.IndexOf('=') + 1).Trim();
+                if (bOutput)
+                {
+                    string strVariable = "@out" + outputs.Count;
+                    sbSet.Append("SET ").Append(strVariable).Append(" = ").Append(strValue).Append("; ");
+                    outputs.Add(m_Command.Parameters[strValue]);
+                    strValue = strVariable;
+                }
+                args.Add(strValue);
+            }
+            foreach (MySqlParameter parameter in m_Command.Parameters)
+            {
+                if (parameter.Direction == ParameterDirection.ReturnValue || parameter.ParameterName.TrimStart('@') == "RETURN_VALUE")
+                {
+                    m_ReturnValue = parameter;
+                    parameter.Value = 0;
+                }
+                parameter.Direction = ParameterDirection.Input;
+            }
+
+            var sb = new StringBuilder(sbSet.ToString());
+            sb.Append("CALL ").Append(match.Groups[1].Value).Append('(').Append(string.Join(", ", args)).Append(')');
+            if (outputs.Count > 0)
+            {
+                sb.Append("; SELECT ");
+                for (int i = 0; i < outputs.Count; i++)
+                    sb.Append(i == 0 ? "" : ", ").Append("@out").Append(i);
+            }
+            m_Command.CommandText = sb.ToString();
+            return outputs;
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                m_Command.Dispose();
+            base.Dispose(disposing);
+        }
+
+        private static readonly Regex TOP = new Regex(@"\bSELECT(\s+DISTINCT)?\s+TOP\s*(\(\s*([^()]+?)\s*\)|(\d+))\s*", RegexOptions.IgnoreCase);
+        private static readonly Regex IDENTITY = new Regex(@"\b(CONVERT\s*\(\s*\w+\s*,\s*SCOPE_IDENTITY\s*\(\s*\)\s*\)|SCOPE_IDENTITY\s*\(\s*\)|@@IDENTITY)", RegexOptions.IgnoreCase);
+        private static readonly Regex NEXT_STATEMENT = new Regex(@"(?<=[^;\s(])(\s+)(?=SELECT LAST_INSERT_ID\(\))");
+        private static readonly Regex NOLOCK = new Regex(@"\s*(WITH\s*)?\(\s*NOLOCK\s*\)", RegexOptions.IgnoreCase);
+        private static readonly Regex GETUTCDATE = new Regex(@"\bGETUTCDATE\s*\(\s*\)", RegexOptions.IgnoreCase);
+        private static readonly Regex GETDATE = new Regex(@"\bGETDATE\s*\(\s*\)", RegexOptions.IgnoreCase);
+
+        /// <summary>
+        /// Rewrites T-SQL for MariaDB: "SELECT TOP (n) x ..." becomes "SELECT x ... LIMIT n" (the
+        /// LIMIT closes the SELECT's own parenthesis level), SCOPE_IDENTITY() becomes
+        /// LAST_INSERT_ID() (a statement of its own), NOLOCK hints are dropped, GETDATE/GETUTCDATE become NOW/UTC_TIMESTAMP.
+        /// </summary>
+        internal static string ToMariaDb(string strSql)
+        {
+            if (string.IsNullOrEmpty(strSql))
+                return strSql;
+
+            strSql = IDENTITY.Replace(strSql, "LAST_INSERT_ID()");
+            strSql = NEXT_STATEMENT.Replace(strSql, ";$1");
+            strSql = NOLOCK.Replace(strSql, "");
+            strSql = GETUTCDATE.Replace(strSql, "UTC_TIMESTAMP()");
+            strSql = GETDATE.Replace(strSql, "NOW()");
+
+            Match match;
+            while ((match = TOP.Match(strSql)).Success)
+            {
+                string strCount = match.Groups[3].Success ? match.Groups[3].Value : match.Groups[4].Value;
+                int nEnd = EndOfStatement(strSql, match.Index + match.Length);
+                var sb = new StringBuilder();
+                sb.Append(strSql, 0, match.Index);
+                sb.Append("SELECT").Append(match.Groups[1].Value).Append(' ');
+                sb.Append(strSql, match.Index + match.Length, nEnd - match.Index - match.Length);
+                sb.Append(" LIMIT ").Append(strCount);
+                sb.Append(strSql, nEnd, strSql.Length - nEnd);
+                strSql = sb.ToString();
+            }
+            return strSql;
+        }
+
+        /// <summary>
+        /// The end of the statement that starts before nStart: the parenthesis that closes its
+        /// level, a ';' on its level, or the end of the text. Quoted text is skipped.
+        /// </summary>
+        private static int EndOfStatement(string strSql, int nStart)
+        {
+            int nDepth = 0;
+            for (int i = nStart; i < strSql.Length; i++)
+            {
+                char c = strSql[i];
+                if (c == '\'' || c == '[' || c == '"' || c == '`')
+                {
+                    char cClose = c == '[' ? ']' : c;
+                    i = strSql.IndexOf(cClose, i + 1);
+                    if (i < 0)
+                        return strSql.Length;
+                }
+                else if (c == '(')
+                    nDepth++;
+                else if (c == ')')
+                {
+                    if (nDepth == 0)
+                        return TrimEnd(strSql, i);
+                    nDepth--;
+                }
+                else if (c == ';' && nDepth == 0)
+                    return TrimEnd(strSql, i);
+            }
+            return TrimEnd(strSql, strSql.Length);
+        }
+
+        private static int TrimEnd(string strSql, int nEnd)
+        {
+            while (nEnd > 0 && char.IsWhiteSpace(strSql[nEnd - 1]))
+                nEnd--;
+            return nEnd;
+        }
+    }
+
+    /// <summary>
+    /// A transaction of a SqlServerConnection.
+    /// </summary>
+    public class SqlServerTransaction : DbTransaction
+    {
+        private readonly SqlServerConnection m_Connection;
+        private readonly MySqlTransaction m_Transaction;
+
+        internal SqlServerTransaction(SqlServerConnection connection, MySqlTransaction transaction)
+        {
+            m_Connection = connection;
+            m_Transaction = transaction;
+        }
+
+        internal MySqlTransaction Inner { get { return m_Transaction; } }
+
+        public override IsolationLevel IsolationLevel { get { return m_Transaction.IsolationLevel; } }
+        protected override DbConnection DbConnection { get { return m_Connection; } }
+        public override void Commit() { m_Transaction.Commit(); }
+        public override void Rollback() { m_Transaction.Rollback(); }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                m_Transaction.Dispose();
+            base.Dispose(disposing);
+        }
+    }
+}
