@@ -6,6 +6,7 @@ using System.Data.Odbc;
 using System.Data.SqlClient;
 using System.IO;
 using System.Reflection;
+using Evtaria.DataAccess.Base;
 
 namespace Evtaria.DataAccess.EA
 {

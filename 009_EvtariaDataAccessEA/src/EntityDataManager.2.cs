@@ -101,14 +101,14 @@ namespace Evtaria.DataAccess.EA
                 if (entity == null)
                 {
                     if ((searchForEntityTypes & EntityTypes.Team) == EntityTypes.Team ||
-                        (searchForEntityTypes & EntityTypes.StatusReport) == EntityTypes.StatusReport)
+                        (searchForEntityTypes & EntityTypes.OnCall) == EntityTypes.OnCall)
                     {
                         EntityTypes teamType = EntityTypes.Team;
                         // StatusReport overrides Team when both flags are set; the row comes from
                         // the same team table either way.
-                        if ((searchForEntityTypes & EntityTypes.StatusReport) == EntityTypes.StatusReport)
+                        if ((searchForEntityTypes & EntityTypes.OnCall) == EntityTypes.OnCall)
                         {
-                            teamType = EntityTypes.StatusReport;
+                            teamType = EntityTypes.OnCall;
                         }
 
                         entity = context.MMESCGROUPs.Where(q => q.ID == nEntityId).Select(q => new Entity
@@ -135,14 +135,14 @@ namespace Evtaria.DataAccess.EA
                 }
                 if (entity == null)
                 {
-                    if ((searchForEntityTypes & EntityTypes.FeedTag) == EntityTypes.FeedTag)
+                    if ((searchForEntityTypes & EntityTypes.Feed) == EntityTypes.Feed)
                     {
                         entity = context.SubscriptionTags.Where(q => q.ID == nEntityId).Select(q => new Entity
                                                                                                          {
                                                                                                              ID = q.ID,
                                                                                                              Name = q.Name,
                                                                                                              DisplayName = q.Name,
-                                                                                                             Type = EntityTypes.FeedTag
+                                                                                                             Type = EntityTypes.Feed
                                                                                                          }).FirstOrDefault();
                     }
                 }
@@ -209,12 +209,12 @@ namespace Evtaria.DataAccess.EA
                 if (entity == null)
                 {
                     if ((searchForEntityTypes & EntityTypes.Team) == EntityTypes.Team ||
-                        (searchForEntityTypes & EntityTypes.StatusReport) == EntityTypes.StatusReport)
+                        (searchForEntityTypes & EntityTypes.OnCall) == EntityTypes.OnCall)
                     {
                         EntityTypes teamType = EntityTypes.Team;
-                        if ((searchForEntityTypes & EntityTypes.StatusReport) == EntityTypes.StatusReport)
+                        if ((searchForEntityTypes & EntityTypes.OnCall) == EntityTypes.OnCall)
                         {
-                            teamType = EntityTypes.StatusReport;
+                            teamType = EntityTypes.OnCall;
                         }
 
                         entity = context.MMESCGROUPs.Where(q => q.ESCGROUP == strNameOrDisplayName).Select(
@@ -247,7 +247,7 @@ namespace Evtaria.DataAccess.EA
                 }
                 if (entity == null)
                 {
-                    if ((searchForEntityTypes & EntityTypes.FeedTag) == EntityTypes.FeedTag)
+                    if ((searchForEntityTypes & EntityTypes.Feed) == EntityTypes.Feed)
                     {
                         entity = context.SubscriptionTags.Where(q => q.Name == strNameOrDisplayName).Select(
                                                                 q => new Entity
@@ -255,7 +255,7 @@ namespace Evtaria.DataAccess.EA
                                                                              ID = q.ID,
                                                                              Name = q.Name,
                                                                              DisplayName = q.Name,
-                                                                             Type = EntityTypes.FeedTag
+                                                                             Type = EntityTypes.Feed
                                                                          }).FirstOrDefault();
                     }
                 }
@@ -505,12 +505,12 @@ namespace Evtaria.DataAccess.EA
                     }
                 }
                
-                if (entityTypes.HasFlag(EntityTypes.Team) || entityTypes.HasFlag(EntityTypes.StatusReport))
+                if (entityTypes.HasFlag(EntityTypes.Team) || entityTypes.HasFlag(EntityTypes.OnCall))
                 {
                     n = p;
                     // If both Team and StatusReport are requested, every team row is tagged
                     // StatusReport, never Team.
-                    var teamType = entityTypes.HasFlag(EntityTypes.StatusReport) ? EntityTypes.StatusReport : EntityTypes.Team;
+                    var teamType = entityTypes.HasFlag(EntityTypes.OnCall) ? EntityTypes.OnCall : EntityTypes.Team;
                     
                     var teamsQ = ServiceTeamDataManager.GetTeamsQuery(context, queryParams.UserId, queryParams.Scope,
                         queryParams.IsGlobalAdmin, tenantIds);
@@ -520,7 +520,7 @@ namespace Evtaria.DataAccess.EA
                         // when at least one tenant id is given. Every other scope ignores
                         // WithPublicTenantEntities.
                         if (queryParams.Scope == ScopeTypes.Public ||
-                            queryParams.Scope == ScopeTypes.SilentTenant && tenantIds != null && tenantIds.Any())
+                            queryParams.Scope == ScopeTypes.Tenant && tenantIds != null && tenantIds.Any())
                         {
                             teamsQ = teamsQ
                                 .Union(ServiceTeamDataManager.GetPublicTeamsQuery(context, queryParams.Scope));
@@ -528,7 +528,7 @@ namespace Evtaria.DataAccess.EA
                     }
 
                     //filter only on-call teams
-                    if ((int) entityTypes == (int) EntityTypes.StatusReport)
+                    if ((int) entityTypes == (int) EntityTypes.OnCall)
                     {
                         // Only the first TeamOnCallPlans row is checked. A team stays in the
                         // result only if that plan has an OnCallPlan with PlannedUntil set.
@@ -554,7 +554,7 @@ namespace Evtaria.DataAccess.EA
                     p = team;
                 }
                 
-                if (entityTypes.HasFlag(EntityTypes.FeedTag))
+                if (entityTypes.HasFlag(EntityTypes.Feed))
                 {
                     n = p;
                     var feedQ = FeedDataManager.GetFeedsQuery(context, queryParams.UserId, queryParams.Scope,
@@ -564,7 +564,7 @@ namespace Evtaria.DataAccess.EA
                         feedQ = feedQ.Where(q => q.Name.Contains(searchText));
                     }
                     
-                    var feed = feedQ.Select(q => new Entity() {ID = q.ID, Name = "", DisplayName = q.Name, Type = EntityTypes.FeedTag});
+                    var feed = feedQ.Select(q => new Entity() {ID = q.ID, Name = "", DisplayName = q.Name, Type = EntityTypes.Feed});
 
                     if (n != null)
                     {
@@ -598,7 +598,7 @@ namespace Evtaria.DataAccess.EA
                     p = schedule;
                 }
 
-                if (entityTypes.HasFlag(EntityTypes.CloudSchedule))
+                if (entityTypes.HasFlag(EntityTypes.CloudTeam))
                 {
                     n = p;
                     var cloudTeamQ = CloudTeamsDataManager.GetCloudTeamsQuery(context, queryParams.UserId,
@@ -613,7 +613,7 @@ namespace Evtaria.DataAccess.EA
                                                                 ID = q.ID,
                                                                 Name = "",
                                                                 DisplayName = q.Name,
-                                                                Type = EntityTypes.CloudSchedule
+                                                                Type = EntityTypes.CloudTeam
                                                             });
 
                     if (n != null)
@@ -752,7 +752,7 @@ namespace Evtaria.DataAccess.EA
                            };
 
                 case EntityTypes.Team:
-                case EntityTypes.StatusReport: 
+                case EntityTypes.OnCall: 
                     return from t in context.MMESCGROUPs
                            where ids.Contains(t.ID)
                            select new EntityDescription()
@@ -772,7 +772,7 @@ namespace Evtaria.DataAccess.EA
                                EntityType = type
                            };
 
-                case EntityTypes.FeedTag: 
+                case EntityTypes.Feed: 
                     return from s in context.SubscriptionTags
                            where ids.Contains(s.ID)
                            select new EntityDescription()
@@ -782,7 +782,7 @@ namespace Evtaria.DataAccess.EA
                                EntityType = type
                            };
 
-                case EntityTypes.FeedSubscriber: 
+                case EntityTypes.SubscriptionUser: 
                     return from u in context.SubscriptionUsers
                            where ids.Contains(u.ID)
                            select new EntityDescription()
@@ -792,7 +792,7 @@ namespace Evtaria.DataAccess.EA
                                EntityType = type
                            };
 
-                case EntityTypes.PatternExpression: 
+                case EntityTypes.EventParameter: 
                     return from p in context.EventParameters
                            where ids.Contains(p.ID)
                            select new EntityDescription()

@@ -1,9 +1,7 @@
 using System;
 using System.Linq.Expressions;
-using Evtaria.Common.Database;
 using Evtaria.Common.Definitions.EnterpriseAlert;
 using Evtaria.DataAccess.EA.Database;
-using Evtaria.Models.Groups;
 using Evtaria.Models.Profiles;
 
 namespace Evtaria.DataAccess.EA

@@ -1,6 +1,5 @@
 using Evtaria.Common.Collections;
 using Evtaria.Common.Conversion;
-using Evtaria.Common.Database;
 using Evtaria.Common.Definitions.EnterpriseAlert;
 using Evtaria.DataAccess.EA.Database;
 using System;

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Transactions;
-using Evtaria.Common.Database;
 using Evtaria.Common.Definitions;
 using Evtaria.Common.Definitions.EnterpriseAlert;
 using Evtaria.Common.Helper;
@@ -59,7 +58,7 @@ namespace Evtaria.DataAccess.EA
             }
             switch (entity.EntityType)
             {
-                case (int)EntityTypes.Profile:
+                case (int)EntityTypes.User:
                 {
                     var profile = context.MMPROFILEs.Where(p => p.ID == entity.EntityID).FirstOrDefault();
                     if (profile == null)
@@ -206,7 +205,7 @@ namespace Evtaria.DataAccess.EA
                     result.Username = profileUserInfo.PROFNAME;
                     result.Fullname = profileUserInfo.ADRNAME;
                 }
-                result.EntityID = context.Entities.Where(e => e.EntityID == nID && e.EntityType == (int)EntityTypes.Profile).Select(e => e.ID).FirstOrDefault();
+                result.EntityID = context.Entities.Where(e => e.EntityID == nID && e.EntityType == (int)EntityTypes.User).Select(e => e.ID).FirstOrDefault();
                 // FirstOrDefault yields 0 for no entity row. That is turned into null so the
                 // HasValue check below blocks link creation.
                 if (result.EntityID == 0)

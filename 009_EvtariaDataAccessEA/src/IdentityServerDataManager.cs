@@ -1,5 +1,4 @@
 using System.Linq.Expressions;
-using Evtaria.Common.Database;
 using Evtaria.Common.Security;
 
 using Evtaria.DataAccess.EA.Database;

@@ -12,7 +12,7 @@ namespace Evtaria.DataAccess.EA
             : base(strMessage)
         {
             // Without an explicit scope, AllScopes is recorded.
-            Scope = ScopeTypes.AllScopes;
+            Scope = ScopeTypes.Yes;
         }
 
         public UnsupportedScopeException(string strMessage, ScopeTypes scope)

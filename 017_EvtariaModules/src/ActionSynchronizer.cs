@@ -422,7 +422,7 @@ namespace Evtaria.Modules
                 {
                     // Passed to the database so an existing reservation by this instance is
                     // renewed.
-                    options |= ServiceActionSynchOptions.RenewalMode;
+                    options |= ServiceActionSynchOptions.KeepReserveBeginOnRenewal;
                 }
 
                 try
@@ -528,7 +528,7 @@ namespace Evtaria.Modules
                     ReservationsCache.Remove(reserveActionId);
                 }
 
-                var options = ServiceActionSynchOptions.RenewalMode;
+                var options = ServiceActionSynchOptions.KeepReserveBeginOnRenewal;
 
                 try
                 {

@@ -34,7 +34,6 @@ using Evtaria.Common.Timer;
 using Evtaria.DataAccess.EA;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.DataAccess.EA.Kernel;
-using Evtaria.DataAccess.EA.Licensing;
 using Evtaria.DataAccess.EA.Modules;
 using Evtaria.DataAccess.EA.Text;
 using Evtaria.Models.Modules;
@@ -304,7 +303,7 @@ namespace Evtaria.Modules
             {
                 // Inbound events are refused only while suspended and the local option asks for
                 // it.
-                if (IsSuspended && ModuleSettings.KernelInstanceOptionsLocal.HasFlag(KernelInstanceOptionsLocal.NoEventInputDuringServiceSuspend))
+                if (IsSuspended && ModuleSettings.KernelInstanceOptionsLocal.HasFlag(Xml.Commands.ModuleSettings.KernelOptions.DropConnections))
                     return false;
 
                 return true;
@@ -401,7 +400,7 @@ namespace Evtaria.Modules
         protected MainModule(bool bStoreQueue = false)
         {
             Logger = new CTraceLogger();
-            Logger.LoggingLevel = CTraceLogger.ELoggingLevel.Info;
+            Logger.LoggingLevel = CTraceLogger.ELoggingLevel.INFO;
             if (!string.IsNullOrEmpty(LogFormat))
             {
                 Logger.LogFormat = LogFormat;
@@ -573,7 +572,7 @@ namespace Evtaria.Modules
         {
             if (IsSubModule)
             {
-                UpdateSubModuleStatus(new SubModuleStatus(ServiceHealths.Failed, null));
+                UpdateSubModuleStatus(new SubModuleStatus(ServiceHealths.Error, null));
             }
 
             return false;
@@ -1161,7 +1160,7 @@ namespace Evtaria.Modules
             }
 
             if (bHandlerFound)
-                return MessageHandlerCheckResults.HANDLE_MESSAGE;
+                return MessageHandlerCheckResults.CanHandleMessage;
 
 			SubService subService = GetSubService(serviceTo);
 			// A named service that does not exist here is rejected. A message whose address names
@@ -1169,7 +1168,7 @@ namespace Evtaria.Modules
 			if (subService != null || !string.IsNullOrEmpty(serviceTo.ServiceName))
 			{
 				if (!CanHandleMessages) 
-                    return MessageHandlerCheckResults.SPOOLER_ABORT;
+                    return MessageHandlerCheckResults.CannotHandleAnyMessageNow;
 
 				if (subService != null)
 				{
@@ -1180,17 +1179,17 @@ namespace Evtaria.Modules
 					{
 						// pro sub service dispatch unique to increase performance 
 						m_dictBusySubServices[subService.Name]++;
-						return MessageHandlerCheckResults.SPOOLER_ABORT;
+						return MessageHandlerCheckResults.CannotHandleAnyMessageNow;
 					}
 					else
 					{
 						MessageHandlerCheckResults checkResult = subService.CheckReceivedMessage(message);
-						if (checkResult == MessageHandlerCheckResults.SERVICE_BUSY)
+						if (checkResult == MessageHandlerCheckResults.CannotHandleMessageNow)
 						{
 							m_dictBusySubServices.Add(subService.Name, 1);
-							return MessageHandlerCheckResults.SPOOLER_ABORT;
+							return MessageHandlerCheckResults.CannotHandleAnyMessageNow;
 						}
-						else if (checkResult == MessageHandlerCheckResults.HANDLE_MESSAGE)
+						else if (checkResult == MessageHandlerCheckResults.CanHandleMessage)
 						{
 							// message taken from queue, so we can decrement the count
 							if (subService.MessagesStored > 0)
@@ -1202,13 +1201,13 @@ namespace Evtaria.Modules
 				else
 				{
 					SendStatusMessage(message, "rejected", -1, StringTable.ERROR_SERVICE_INVALID);
-					return MessageHandlerCheckResults.INVALID_MESSAGE;
+					return MessageHandlerCheckResults.MessageInvalid;
 				}
 			}
 			else if (message.GetNodeValue("mm_message/mm_header/@type") == "user")
 			{
                 if (!CanHandleMessages)
-                    return MessageHandlerCheckResults.SPOOLER_ABORT;
+                    return MessageHandlerCheckResults.CannotHandleAnyMessageNow;
 
 				// Check if workload balancing is activated
 				// Workload balancing: check if there's an active sub service available
@@ -1234,7 +1233,7 @@ namespace Evtaria.Modules
 									else
 										message.PutNode("mm_message/mm_header/@service_to", (strWhere + "/" + subServ.Name));
 
-									return MessageHandlerCheckResults.HANDLE_MESSAGE;
+									return MessageHandlerCheckResults.CanHandleMessage;
 								}
 							}
 						}
@@ -1243,16 +1242,16 @@ namespace Evtaria.Modules
                     // If any active service exists but all of them are busy, the message is left
                     // for a later pass. It is rejected only when no service is active.
                     if (bHasActiveSubService)
-                        return MessageHandlerCheckResults.SPOOLER_ABORT;
+                        return MessageHandlerCheckResults.CannotHandleAnyMessageNow;
 
                     SendStatusMessage(message, "rejected", -1, StringTable.ERROR_SERVICES_DEACTIVATED);
-					return MessageHandlerCheckResults.INVALID_MESSAGE;
+					return MessageHandlerCheckResults.MessageInvalid;
 				}
 
-				return MessageHandlerCheckResults.HANDLE_MESSAGE;
+				return MessageHandlerCheckResults.CanHandleMessage;
 			}
 
-			return MessageHandlerCheckResults.HANDLE_MESSAGE;
+			return MessageHandlerCheckResults.CanHandleMessage;
 		}
 
         public virtual void HandleXMLMessage(CXMLMessage xmlMessage)
@@ -1748,7 +1747,7 @@ namespace Evtaria.Modules
             // The license is parsed against the request time, so answers to an older request come
             // back as InvalidRequestTime and are discarded.
             var licenseReadResult = licenseInfo.FromXMLMessage(xmlMessage, m_strMSMQName, LicenseName, m_dtModuleSettingsRequestSent.Value);
-            if (licenseReadResult == LicenseInfo.ParsingResult.OK)
+            if (licenseReadResult == LicenseInfo.ParsingResult.Parsed)
             {
                 ModuleLicense moduleLicense = null;
                 if (licenseInfo.ModuleLicenses != null && licenseInfo.ModuleLicenses.ContainsKey(LicenseName))
@@ -1782,7 +1781,7 @@ namespace Evtaria.Modules
 
                 status = true;
             }
-            else if (licenseReadResult == LicenseInfo.ParsingResult.InvalidSigning || licenseReadResult == LicenseInfo.ParsingResult.InvalidRequestTime)
+            else if (licenseReadResult == LicenseInfo.ParsingResult.InvalidSignature || licenseReadResult == LicenseInfo.ParsingResult.MessageExpired)
             {
                 Logger.LogError(this, "HandleModuleSettings", MMServiceName, "Invalid License information received. " + licenseReadResult.ToString());
                 status = true;
@@ -1792,7 +1791,7 @@ namespace Evtaria.Modules
             var moduleSettingsResult = moduleSettings.FromXMLMessage(xmlMessage, m_dtModuleSettingsRequestSent.Value);
             switch (moduleSettingsResult)
             {
-                case Evtaria.Common.ModuleSettings.ModuleSettings.ParsingResult.OK:
+                case Evtaria.Common.ModuleSettings.ModuleSettings.ParsingResult.Parsed:
 
                     var dbConnectionStringChanged = false;
 
@@ -1819,7 +1818,7 @@ namespace Evtaria.Modules
 
                         lock (m_ListSubServices)
                         {
-                            foreach (var service in m_ListSubServices)
+                            foreach (SubService service in m_ListSubServices)
                                 service.CultureChanged(newCulture);
                         }
 
@@ -1846,7 +1845,7 @@ namespace Evtaria.Modules
                         contentOk = OnNewModuleSettings(moduleSettings);
                         lock (m_ListSubServices)
                         {
-                            foreach (var service in m_ListSubServices)
+                            foreach (SubService service in m_ListSubServices)
                                 service.OnNewModuleSettings(moduleSettings);
                         }
 
@@ -1854,7 +1853,7 @@ namespace Evtaria.Modules
 
                     ModuleSettings.FromXMLMessage(xmlMessage);
 
-                    if (ModuleSettings.ModuleOptions.HasFlag(ModuleOptions.ConfigPullMode) && m_bStarted)
+                    if (ModuleSettings.ModuleOptions.HasFlag(Xml.Commands.ModuleSettings.ModuleOptions.OnConfigUpdateInformCompman) && m_bStarted)
                     {
                         CXMLMessage xmlConfigRequest = CXMLMessage.CreateConfigRequest(CXMLMessage.CreateServiceAddress("Internal Component Manager", null), GetServiceFrom(true));
                         HandleConfigMessage(xmlConfigRequest);
@@ -1874,7 +1873,7 @@ namespace Evtaria.Modules
                         contentOk = OnNewModuleSettings(moduleSettings);
                         lock (m_ListSubServices)
                         {
-                            foreach (var service in m_ListSubServices)
+                            foreach (SubService service in m_ListSubServices)
                                 service.OnNewModuleSettings(moduleSettings);
                         }
                     }
@@ -2448,7 +2447,7 @@ namespace Evtaria.Modules
 
                 // In pull mode the configuration is immediately pushed back by answering an
                 // internal config request.
-                if (ModuleSettings.Initialized && ModuleSettings.ModuleOptions.HasFlag(ModuleOptions.ConfigPullMode))
+                if (ModuleSettings.Initialized && ModuleSettings.ModuleOptions.HasFlag(Xml.Commands.ModuleSettings.ModuleOptions.OnConfigUpdateInformCompman))
 				{
 					CXMLMessage xmlConfigRequest = CXMLMessage.CreateConfigRequest(CXMLMessage.CreateServiceAddress("Internal Component Manager", null), GetServiceFrom(true));
 					HandleConfigMessage(xmlConfigRequest);
@@ -2757,7 +2756,7 @@ namespace Evtaria.Modules
                 }
 
                 ModifyOperation modify = moduleConfig.GetModifyOperationOfListMember("Services", i, subService, GetSubService(nID));
-                if (modify != ModifyOperation.Nothing)
+                if (modify != ModifyOperation.None)
                 {
                     if (modify == ModifyOperation.Modify)
                     {
@@ -2953,7 +2952,7 @@ namespace Evtaria.Modules
 
 				if (bCreateConfigurationUpdates)
                 {
-                    var updateMessage = ModuleConfiguration.CreateConsistentConfigurationUpdateMessage(xmlMessageUnchanged, xmlMessage, ConfigurationUpdateModes.LocalConfigurationOnly | ConfigurationUpdateModes.CreateConfigUpdateWhenChanged | ConfigurationUpdateModes.DoNotCreateConfigUpdateWhenUnchanged);
+                    var updateMessage = ModuleConfiguration.CreateConsistentConfigurationUpdateMessage(xmlMessageUnchanged, xmlMessage, ConfigurationUpdateModes.All);
                     CreateConfigurationUpdates(updateMessage);
                 }
 
@@ -3074,7 +3073,7 @@ namespace Evtaria.Modules
                     if (config.ServerID == nMyInstanceID && xmlConfig.LoadFromString(config.Configuration) && xmlConfig.IsValid())
                     {
                         bIsForThisServer = true;
-                        m_bConfigruationUpdateRequested = (config.ConfigurationOptions & ModuleConfigurationOptions.UpdateRequested) == ModuleConfigurationOptions.UpdateRequested;
+                        m_bConfigruationUpdateRequested = (config.ConfigurationOptions & ModuleConfigurationOptions.ConfigurationUpdateRequested) == ModuleConfigurationOptions.ConfigurationUpdateRequested;
                         return true;
                     }
 
@@ -3129,7 +3128,7 @@ namespace Evtaria.Modules
                 config.ServerID = nInstanceID;
                 // Every stored row carries UpdateRequested. The edit mode below decides whether
                 // the flags across the module's rows are added or removed.
-                config.ConfigurationOptions = ModuleConfigurationOptions.UpdateRequested;
+                config.ConfigurationOptions = ModuleConfigurationOptions.ConfigurationUpdateRequested;
                 config.Configuration = xmlConfig.GetXml();
                 config.Timestamp = DateTimeHelper.RemoveMilliseconds(DateTime.UtcNow);
 
@@ -3139,12 +3138,12 @@ namespace Evtaria.Modules
                 if (m_bConfigruationUpdateRequested)
                 {
                     // Activate all update flags
-                    mode = FlagsEditMode.Add;
+                    mode = FlagsEditMode.Combine;
                 }
                 else
                 {
                     // Change all updates to done (so that they are removed when the servers pull them)
-                    mode = FlagsEditMode.Remove;
+                    mode = FlagsEditMode.Subtract;
                 }
                 ModuleDataManager.UpdateModuleConfiguration(config, mode);
 
@@ -3240,7 +3239,7 @@ namespace Evtaria.Modules
         {
             if (!IsActive)
             {
-                SetServiceStatus(ServiceHealths.Non_Working);
+                SetServiceStatus(ServiceHealths.Error);
             }
             else if (ServiceStatus != null)
             {
@@ -3297,7 +3296,7 @@ namespace Evtaria.Modules
                         }
                     }
 
-                    if(this.ServiceStatus.ServiceHealth == status.ServiceHealth && this.ServiceStatus.ServiceHealth == ServiceHealths.Non_Working)
+                    if(this.ServiceStatus.ServiceHealth == status.ServiceHealth && this.ServiceStatus.ServiceHealth == ServiceHealths.Error)
                     {
                         // Status Non_Working has already been set, so return early
                         return;
@@ -3600,7 +3599,7 @@ namespace Evtaria.Modules
                         if (!xmlNewConfig.LoadFromString(configUpdate.Configuration) || !xmlNewConfig.IsValid())
                         {
                             Logger.LogError(this, "CheckAndApplyConfigurationUpdates", MMServiceName, "Could not apply configuration update with id={0}: XML is invalid.", configUpdate.ID);
-                            configUpdate.SetStatus(ModuleConfigurationUpdateStatus.Error, "Configuration XML invalid");
+                            configUpdate.SetStatus(ModuleConfigurationUpdateStatus.XMLError, "Configuration XML invalid");
                             configUpdate.TimeStamp = DateTimeHelper.RemoveMilliseconds(DateTime.UtcNow);
                             configUpdatesWithErrorsToUpdate.Add(configUpdate);
                             continue;
@@ -3610,7 +3609,7 @@ namespace Evtaria.Modules
                         if (!ModuleConfiguration.ConfigurationsParamsDescriptorEquals(xmlNewConfig, xmlConfigFromFile))
                         {
                             Logger.LogWarn(this, "CheckAndApplyConfigurationUpdates", MMServiceName, "Could not apply configuration update with id={0}: Configuration version is different.", configUpdate.ID);
-                            configUpdate.SetStatus(ModuleConfigurationUpdateStatus.ConfigurationVersionMismatch, "Configuration XML incompatible");
+                            configUpdate.SetStatus(ModuleConfigurationUpdateStatus.ConfigurationIncompatible, "Configuration XML incompatible");
                             configUpdate.TimeStamp = DateTimeHelper.RemoveMilliseconds(DateTime.UtcNow);
                             configUpdatesWithErrorsToUpdate.Add(configUpdate);
                             continue;
@@ -3633,7 +3632,7 @@ namespace Evtaria.Modules
                         catch (Exception ex)
                         {
                             Logger.LogError(this, "CheckAndApplyConfigurationUpdates", MMServiceName, "Could not decrypt secure parameters of configuration update with id={0}: {1}", configUpdate.ID, Logger.FormatExceptionLogString(ex));
-                            configUpdate.SetStatus(ModuleConfigurationUpdateStatus.ErrorEncryptingPrivateKeys, "Encryption Error");
+                            configUpdate.SetStatus(ModuleConfigurationUpdateStatus.EncryptionError, "Encryption Error");
                             configUpdate.TimeStamp = DateTimeHelper.RemoveMilliseconds(DateTime.UtcNow);
                             configUpdatesWithErrorsToUpdate.Add(configUpdate);
                             continue;
@@ -3645,7 +3644,7 @@ namespace Evtaria.Modules
                         // incoming configuration, even where its values look unchanged.
                         if (m_bConfigruationUpdateRequested)
                         {
-                            mode |= ConfigurationUpdateModes.DoNotCreateConfigUpdateWhenUnchanged;
+                            mode |= ConfigurationUpdateModes.ServiceModify;
 
                             // Ensure all services are updated with "modify" to ensure new configuration input flows (e.g. new input source, new VI etc.) are respected
                             for (int i = 1; i < 1000; i++)
@@ -3719,7 +3718,7 @@ namespace Evtaria.Modules
 
             try
             {
-                List<Evtaria.DataAccess.EA.Database.ModuleConfiguration> updatesRequested = ModuleDataManager.GetModuleConfigurationsWithOptions(module.ID, ModuleConfigurationOptions.UpdateRequested);
+                List<Evtaria.DataAccess.EA.Database.ModuleConfiguration> updatesRequested = ModuleDataManager.GetModuleConfigurationsWithOptions(module.ID, ModuleConfigurationOptions.ConfigurationUpdateRequested);
                 foreach (var configUpdate in updatesRequested)
                 {
                     var serverInfo = configUpdate.Instance;
@@ -4551,7 +4550,7 @@ namespace Evtaria.Modules
         {
             if (!IsActive)
             {
-                return new SubModuleStatus(ServiceHealths.Non_Working, null);
+                return new SubModuleStatus(ServiceHealths.Error, null);
             }
 
             // The context must be set. This throws for modules that are not sub modules.
@@ -4610,7 +4609,7 @@ namespace Evtaria.Modules
 
 			if (!OnInitSubModule())
 			{
-				UpdateSubModuleStatus(new SubModuleStatus(ServiceHealths.Failed, null));
+				UpdateSubModuleStatus(new SubModuleStatus(ServiceHealths.Error, null));
 				m_bInvalid = true;
 				return;
 			}
@@ -4664,13 +4663,13 @@ namespace Evtaria.Modules
                 QueueServerSide = true,
                 ModuleName = this.MMServiceName,
                 DisplayName = this.MMServiceName,
-                MediaTypes = Common.Definitions.MediaType.MediaTypes.None,
+                MediaTypes = Common.Definitions.MediaType.MediaTypes.Unknown,
                 Icon = string.Empty,
                 MinVersion = null,
-                Options = ModuleOptionsDB.InternalModule | ModuleOptionsDB.HasXmlConfiguration | ModuleOptionsDB.ConfigurationIsTranslatable,
-                ConfigurationType = ConfigurationTypes.ConfigurationMessageXml,
+                Options = ModuleOptionsDB.SubServicesSupported,
+                ConfigurationType = ConfigurationTypes.General,
                 ConfigurationUpdateInterval = 60,
-                ConfigurationUpdateMode = ConfigurationUpdateModes.LocalConfigurationOnly | ConfigurationUpdateModes.CreateConfigUpdateWhenChanged | ConfigurationUpdateModes.DoNotCreateConfigUpdateWhenUnchanged,
+                ConfigurationUpdateMode = ConfigurationUpdateModes.All,
                 ConfigOrder = null,
             };
         }
@@ -4697,7 +4696,7 @@ namespace Evtaria.Modules
                 var txtDescriptionLong = resourceManager.GetString("MODULE_DESCRIPTION_LONG", culture);
                 var txtTags = resourceManager.GetString("MODULE_TAGS", culture);
 
-                if (lang == Common.Definitions.TextLanguages.en_US)
+                if (lang == Common.Definitions.TextLanguages.English)
                 {
                     if (!string.IsNullOrWhiteSpace(txtDisplayName))
                         moduleInfo.DisplayName = txtDisplayName;
@@ -4734,7 +4733,7 @@ namespace Evtaria.Modules
             {
                 var languageTexts = new LanguageTexts()
                 {
-                    Language = Common.Definitions.TextLanguages.en_US,
+                    Language = Common.Definitions.TextLanguages.English,
                     Texts = new Dictionary<string, string>()
                 };
 
@@ -4760,7 +4759,7 @@ namespace Evtaria.Modules
                 }
 
                 lstAllTexts.Insert(0, languageTexts);
-                TextDataManager.InsertOrUpdateTexts(lstAllTexts, TextTypes.ConfigTexts);
+                TextDataManager.InsertOrUpdateTexts(lstAllTexts, TextTypes.Service);
             }
         }
         #endregion

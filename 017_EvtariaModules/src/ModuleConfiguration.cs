@@ -1232,12 +1232,12 @@ namespace Evtaria.Modules
             // The result starts as a copy of the existing config. Every mode below only changes
             // that copy, so with mode None the existing config comes back unchanged.
             CXMLMessage xmlConfigMessageResult = new CXMLMessage(xmlConfigExisting);
-            if (updateMode == ConfigurationUpdateModes.None)
+            if (updateMode == ConfigurationUpdateModes.Off)
             {
                 return xmlConfigMessageResult;
             }
 
-            if ((updateMode & ConfigurationUpdateModes.ConfigParameterChanges) == ConfigurationUpdateModes.ConfigParameterChanges)
+            if ((updateMode & ConfigurationUpdateModes.GlobalSettings) == ConfigurationUpdateModes.GlobalSettings)
             {
                 //get all config parameters besides list nodes
                 for (int nIndex = 1; nIndex < 100000; nIndex++)
@@ -1309,7 +1309,7 @@ namespace Evtaria.Modules
                         {
                             // Without the ListItemsDelete mode, the deletion is not carried into
                             // the result and the member stays as it is.
-                            if ((updateMode & ConfigurationUpdateModes.ListItemsDelete) == ConfigurationUpdateModes.ListItemsDelete)
+                            if ((updateMode & ConfigurationUpdateModes.ServiceDelete) == ConfigurationUpdateModes.ServiceDelete)
                                 xmlConfigMessageResult.PutNode(strListItemOperationNode, ModifyOperation.Delete.ToString().ToLower());
                         }
                         else
@@ -1319,7 +1319,7 @@ namespace Evtaria.Modules
                             // not count as a change.
                             if (!ConfigurationsParamsValuesEquals(xmlConfigExisting, xmlConfigNew, $"{strListItemGUIDNode}/param", $"{strTypeDescriptionNode}/param"))//check if parameter values are different
                             {
-                                if ((updateMode & ConfigurationUpdateModes.ListItemsModify) == ConfigurationUpdateModes.ListItemsModify)
+                                if ((updateMode & ConfigurationUpdateModes.ServiceModify) == ConfigurationUpdateModes.ServiceModify)
                                 {
                                     // The whole member content is taken from the new config, and
                                     // the member is marked "modify" so the receiver applies it.
@@ -1344,7 +1344,7 @@ namespace Evtaria.Modules
                     else
                     {
                         //deleted in source -> also delete in target
-                        if ((updateMode & ConfigurationUpdateModes.ListItemsDelete) == ConfigurationUpdateModes.ListItemsDelete)
+                        if ((updateMode & ConfigurationUpdateModes.ServiceDelete) == ConfigurationUpdateModes.ServiceDelete)
                             xmlConfigMessageResult.PutNode(strListItemOperationNode, ModifyOperation.Delete.ToString().ToLower());
                     }
                 }
@@ -1374,7 +1374,7 @@ namespace Evtaria.Modules
                         }
                         if (modifyOperation == ModifyOperation.Add)
                         {
-                            if ((updateMode & ConfigurationUpdateModes.ListItemsAdd) == ConfigurationUpdateModes.ListItemsAdd)
+                            if ((updateMode & ConfigurationUpdateModes.ServiceAdd) == ConfigurationUpdateModes.ServiceAdd)
                             {
                                 // AddRawXml appends the new member as the last list_member. The
                                 // two following writes rely on list_member[last()] addressing

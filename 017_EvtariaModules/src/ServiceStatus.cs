@@ -30,7 +30,7 @@ namespace Evtaria.Modules
             {
                 // An unknown error with no code set reports -1 so it never reads as success; the
                 // getter stores that value.
-                if (m_nErrorCode == 0 && ServiceHealth == ServiceHealths.ErrorUnknown)
+                if (m_nErrorCode == 0 && ServiceHealth == ServiceHealths.Error)
                 {
                     m_nErrorCode = -1;
                 }
@@ -228,11 +228,11 @@ namespace Evtaria.Modules
                         return resourceManager.GetString("SERVICE_STATUS_INACTIVE", culture);
                     case ServiceHealths.Starting:
                         return resourceManager.GetString("SERVICE_STATUS_STARTING", culture);
-                    case ServiceHealths.Ok:
+                    case ServiceHealths.OK:
                         return resourceManager.GetString("SERVICE_STATUS_OK", culture);
                     case ServiceHealths.Warning:
                         return resourceManager.GetString("SERVICE_STATUS_WARNING", culture);
-                    case ServiceHealths.ErrorUnknown:
+                    case ServiceHealths.Error:
                         return resourceManager.GetString("SERVICE_STATUS_ERROR_UNKNOWN", culture);
                     case ServiceHealths.Stopping:
                         return resourceManager.GetString("SERVICE_STATUS_STOPPING", culture);

@@ -219,7 +219,7 @@ namespace Evtaria.Modules
 
                 // After a CriticalError, a restart attempt within five minutes is suppressed, e.g.
                 // an error at 10:00 blocks Starting until 10:05.
-                if (ServiceStatus.ServiceHealth == ServiceHealths.CriticalError && (status.ServiceHealth == ServiceHealths.Starting))
+                if (ServiceStatus.ServiceHealth == ServiceHealths.Error && (status.ServiceHealth == ServiceHealths.Starting))
                 {
                     if (ServiceStatus.Timestamp.AddMilliseconds(SERVICE_STATUS_UPDATE_INTERVAL).CompareTo(DateTime.UtcNow) > 0)
                         return;
@@ -232,7 +232,7 @@ namespace Evtaria.Modules
                 {
                     return;
                 }
-                else if ((ServiceStatus.ServiceHealth == status.ServiceHealth) && (ServiceStatus.ServiceHealth != ServiceHealths.CriticalError) && (ServiceStatus.ToString() == status.ToString()))
+                else if ((ServiceStatus.ServiceHealth == status.ServiceHealth) && (ServiceStatus.ServiceHealth != ServiceHealths.Error) && (ServiceStatus.ToString() == status.ToString()))
                 {
                     if (ServiceStatus.Timestamp.AddMilliseconds(SERVICE_STATUS_UPDATE_INTERVAL).CompareTo(DateTime.UtcNow) > 0)
                         return;
@@ -269,21 +269,21 @@ namespace Evtaria.Modules
             if (!CanHandleMessage(message))
             {
                 MainModule.SendStatusMessage(message, "rejected", -1, StringTable.ERROR_SERVICE_REJECTED);
-                return MessageHandlerCheckResults.Error;
+                return MessageHandlerCheckResults.MessageInvalid;
             }
             else
                 if (!IsActive)
             {
                 MainModule.SendStatusMessage(message, "rejected", -1, StringTable.ERROR_SERVICE_DEACTIVATED);
-                return MessageHandlerCheckResults.Error;
+                return MessageHandlerCheckResults.MessageInvalid;
             }
             else
                 if (CanHandleMessages == false)
             {
-                return MessageHandlerCheckResults.NextTime;
+                return MessageHandlerCheckResults.CannotHandleMessageNow;
             }
 
-            return MessageHandlerCheckResults.Ok;
+            return MessageHandlerCheckResults.CanHandleMessage;
         }
 
         public XMLMessageList XmlMessages
@@ -329,7 +329,7 @@ namespace Evtaria.Modules
                     // derived error report.
                     if (ServiceStatus.ServiceHealth == ServiceHealths.Starting)
                     {
-                        SetServiceStatus(ServiceHealths.Running);
+                        SetServiceStatus(ServiceHealths.OK);
                         m_MainModule.SendInfoMessage(this, "information", StringTable.INFO_SERVICE_STARTED, 4200);
                         Logger.LogInfo(this, "Start", "", StringTable.INFO_SERVICE_STARTED);
                     }
@@ -338,7 +338,7 @@ namespace Evtaria.Modules
             catch (Exception ex)
             {
                 if (ServiceStatus.ServiceHealth == ServiceHealths.Starting)
-                    SetServiceStatus(ServiceHealths.CriticalError);
+                    SetServiceStatus(ServiceHealths.Error);
 
                 m_MainModule.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.SendInfoMessage, 4202, this);
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 
-using Evtaria.Models.Shared;
 
 namespace Evtaria.Modules
 {

@@ -7,8 +7,6 @@ using System.ServiceProcess;
 using Evtaria.Common.Logging;
 using Evtaria.Modules.Testing;
 
-using StrTable = Evtaria.Models.Shared.StringTable;
-
 namespace Evtaria.Modules
 {
     /// <summary>

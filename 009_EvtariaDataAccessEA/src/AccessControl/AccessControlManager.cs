@@ -4,7 +4,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using Evtaria.Common.Definitions.EnterpriseAlert;
 using Evtaria.DataAccess.EA.Database;
-using Evtaria.DataAccess.EA.Extensions;
 using Evtaria.DataAccess.EA.Profiles;
 using Evtaria.Models.AccessControl;
 

@@ -293,7 +293,7 @@ namespace Evtaria.DataAccess.EA.AccessControl
 
                 // GSA callers see all profiles; other callers see only their own profile scope.
                 // The owner list is limited to what the caller may see.
-                var scopeType = isGSA ? ScopeTypes.AllProfiles : ScopeTypes.ProfilesOnly;
+                var scopeType = isGSA ? ScopeTypes.System : ScopeTypes.Owner;
                 var query = UserDataManager.GetProfilesQuery(context, userId, scopeType);
 
                 // Owners outside the caller's scope are left out, so the result can hold fewer
@@ -323,7 +323,7 @@ namespace Evtaria.DataAccess.EA.AccessControl
                 var ownershipsQuery = QueryOwners(context, type, entityID).Where(o => o.OwnerType == (int)EntityTypes.User);
                 var ownerIds = ownershipsQuery.Select(o => o.OwnerID);
 
-                var scopeType = isGSA ? ScopeTypes.AllProfiles : ScopeTypes.ProfilesOnly;
+                var scopeType = isGSA ? ScopeTypes.System : ScopeTypes.Owner;
                 // Unlike GetOwners, this overload also limits the candidates to the given tenant
                 // IDs.
                 var profilesByScopeQuery = UserDataManager.GetProfilesQuery(context, userId, scopeType, tenantIds, isGSA);
@@ -358,7 +358,7 @@ namespace Evtaria.DataAccess.EA.AccessControl
         {
             using (var context = GetDataContext())
             {
-                var scopeType = isGSA ? ScopeTypes.AllProfiles : ScopeTypes.ProfilesOnly;
+                var scopeType = isGSA ? ScopeTypes.System : ScopeTypes.Owner;
                 // Uses the same scope and tenant filter as GetAvailableOwners, so a user offered
                 // there passes this check. Whether the user already owns the entity is not checked
                 // here.

@@ -93,7 +93,7 @@ namespace Evtaria.DataAccess.EA.AccessControl
 
         private static readonly Func<MMEADataContext, Int32, Int32, RoleDetails> GetRoleDetailsTenantQuery =
             CompiledQuery.Compile((MMEADataContext context, Int32 nRoleId, Int32 userId) =>
-                context.Roles.Where(r => r.ID == nRoleId).ToRoleDetailsTenant(userId).FirstOrDefault());
+                context.Roles.Where(r => r.ID == nRoleId).ToRoleDetailsTenant(context, userId).FirstOrDefault());
 
         private static readonly Func<MMEADataContext, Int32, IQueryable<UserRoleInfo>> GetRoleMembersQuery =
             CompiledQuery.Compile((MMEADataContext context, Int32 nRoleId) =>
@@ -105,8 +105,8 @@ namespace Evtaria.DataAccess.EA.AccessControl
                     Id = p.ID,
                     Name = p.PROFNAME,
                     FullName = p.ADRNAME,
-                    IsSynchronized = (p.OPTIONS & (Int32)ProfileOptions.Synchronized) !=
-                                     (Int32)ProfileOptions.None
+                    IsSynchronized = (p.OPTIONS & (Int32)Profiles.ProfileOptions.None) !=
+                                     (Int32)Profiles.ProfileOptions.None
                 });
 
         /// <summary>
@@ -127,8 +127,8 @@ namespace Evtaria.DataAccess.EA.AccessControl
                         Id = p.ID,
                         Name = p.PROFNAME,
                         FullName = p.ADRNAME,
-                        IsSynchronized = (p.OPTIONS & (Int32)ProfileOptions.Synchronized) !=
-                                         (Int32)ProfileOptions.None
+                        IsSynchronized = (p.OPTIONS & (Int32)Profiles.ProfileOptions.None) !=
+                                         (Int32)Profiles.ProfileOptions.None
                     });
 
         /// <summary>
@@ -149,8 +149,8 @@ namespace Evtaria.DataAccess.EA.AccessControl
                     String strSearch) =>
                     from p in context.MMPROFILEs
                     where (p.OPTIONS                &
-                           (Int32)ProfileOptions.Enabled) ==
-                          (Int32)ProfileOptions.Enabled
+                           (Int32)Profiles.ProfileOptions.None) ==
+                          (Int32)Profiles.ProfileOptions.None
                           &&
                           (!context.ProfileRoles.Any(r =>
                               r.RoleID        ==
@@ -212,8 +212,8 @@ namespace Evtaria.DataAccess.EA.AccessControl
                         || (
                             r.RolePermissions.Any(rp =>
                                 rp.Permission   ==
-                                (Int32)PermissionTypes.TenantsChangeAll
-                                && rp.Scope == (Int32)ScopeTypes.Global))));
+                                (Int32)PermissionTypes.EditTenants
+                                && rp.Scope == (Int32)ScopeTypes.System))));
 
         /// <summary>
         /// Gives the same result as IsGlobalAdminQuery, written as a left join over permissions
@@ -230,8 +230,8 @@ namespace Evtaria.DataAccess.EA.AccessControl
                             r
                         })
                     .GroupJoin(context.RolePermissions.Where(rp =>
-                            rp.Permission == (Int32)PermissionTypes.TenantsChangeAll
-                            && rp.Scope == (Int32)ScopeTypes.Global),
+                            rp.Permission == (Int32)PermissionTypes.EditTenants
+                            && rp.Scope == (Int32)ScopeTypes.System),
                         trp => trp.r, rp => rp.Role,
                         (trp, rp) => new
                         {
@@ -246,8 +246,8 @@ namespace Evtaria.DataAccess.EA.AccessControl
                         })
                     .Any(r =>
                         r.r.Type == (Int32)RoleTypes.Administrator
-                        || r.Role.Permission == (Int32)PermissionTypes.TenantsChangeAll
-                           && r.Role.Scope == (Int32)ScopeTypes.Global));
+                        || r.Role.Permission == (Int32)PermissionTypes.EditTenants
+                           && r.Role.Scope == (Int32)ScopeTypes.System));
 
         #endregion
 
@@ -364,9 +364,9 @@ namespace Evtaria.DataAccess.EA.AccessControl
                 // are passed in.
                 listRolesToDelete.RemoveAll(r =>
                     r.Type == (Int32)RoleTypes.Administrator ||
-                    r.Type == (Int32)RoleTypes.Subscription ||
-                    ((r.Options & (Int32)RoleOptions.Default) ==
-                     (Int32)RoleOptions.Default));
+                    r.Type == (Int32)RoleTypes.SubscriptionUser ||
+                    ((r.Options & (Int32)RoleOptions.DefaultRole) ==
+                     (Int32)RoleOptions.DefaultRole));
 
                 listRolesToDelete.RemoveAll(r => !listRoleIDs.Contains(r.ID));
 
@@ -460,7 +460,7 @@ namespace Evtaria.DataAccess.EA.AccessControl
         public static List<RoleInfo> GetRolesForSubscriptionTeam()
         {
             return GetRoles()
-                .Where(r => r.Type == RoleTypes.Subscription)
+                .Where(r => r.Type == RoleTypes.SubscriptionUser)
                 .ToList();
         }
 
@@ -472,7 +472,7 @@ namespace Evtaria.DataAccess.EA.AccessControl
             Boolean bForceRefresh = false)
         {
             return GetRoles(bForceRefresh)
-                .Where(r => r.Type == RoleTypes.Subscription)
+                .Where(r => r.Type == RoleTypes.SubscriptionUser)
                 .ToList();
         }
 
@@ -511,7 +511,7 @@ namespace Evtaria.DataAccess.EA.AccessControl
                     List<ProfileRoleInfo> roles =
                         RoleDataManager.GetRoleInfosForUserQuery(dataContext,
                                 nProfileID)
-                            .Where(r => r.Type != RoleTypes.Subscription)
+                            .Where(r => r.Type != RoleTypes.SubscriptionUser)
                             .ToList();
                     RoleDataManager.CacheUserRoles[nProfileID] = roles;
                 }
@@ -560,11 +560,11 @@ namespace Evtaria.DataAccess.EA.AccessControl
                 // returns true.
                 foreach (Role role in dataContext.Roles.Where(role =>
                     role.ID  == nRoleId ||
-                    ((role.Options & (Int32)RoleOptions.Default) == (Int32)RoleOptions.Default)))
+                    ((role.Options & (Int32)RoleOptions.DefaultRole) == (Int32)RoleOptions.DefaultRole)))
                     if (role.ID == nRoleId)
-                        role.Options |= (Int32)RoleOptions.Default;
+                        role.Options |= (Int32)RoleOptions.DefaultRole;
                     else
-                        role.Options &= ~(Int32)RoleOptions.Default;
+                        role.Options &= ~(Int32)RoleOptions.DefaultRole;
 
                 dataContext.SubmitChanges();
                 return true;
@@ -654,7 +654,7 @@ namespace Evtaria.DataAccess.EA.AccessControl
                 RoleInfo defaultRole =
                     RoleDataManager.GetRoles()
                         .FirstOrDefault(r =>
-                            (((Int32)r.Options & (Int32)RoleOptions.Default) !=
+                            (((Int32)r.Options & (Int32)RoleOptions.DefaultRole) !=
                              0));
 
                 if (defaultRole != null)
@@ -677,7 +677,7 @@ namespace Evtaria.DataAccess.EA.AccessControl
                     continue;
 
                 ProfileRoleOptions options =
-                    ((Int32?)profileRole.Options).ConvertEnum(
+                    EnumHelper.ConvertEnum((Int32?)profileRole.Options,
                         ProfileRoleOptions.None);
                 Boolean isSynchronized =
                     (options & ProfileRoleOptions.Synchronized) ==
@@ -755,7 +755,7 @@ namespace Evtaria.DataAccess.EA.AccessControl
                     if (profileRole != null)
                     {
                         ProfileRoleOptions options =
-                            ((Int32?)profileRole.Options).ConvertEnum(
+                            EnumHelper.ConvertEnum((Int32?)profileRole.Options,
                                 ProfileRoleOptions.None);
                         Boolean isSynchronized =
                             (options & ProfileRoleOptions.Synchronized) ==
@@ -817,7 +817,7 @@ namespace Evtaria.DataAccess.EA.AccessControl
                 Type = (Int32)RoleTypes.Custom,
                 Enabled = roleOriginal.Enabled,
                 Options = (Int32?)(roleOriginal.Options &
-                                   ~(Int32)RoleOptions.Default)
+                                   ~(Int32)RoleOptions.DefaultRole)
             };
 
             return roleCopy;
@@ -1256,7 +1256,7 @@ namespace Evtaria.DataAccess.EA.AccessControl
                     return RoleDataManager.GetAdminPermissions(
                         bForceRefresh);
 
-                case RoleTypes.Subscription:
+                case RoleTypes.SubscriptionUser:
                     return RoleDataManager.GetSubscriptionUserPermissions(
                         bForceRefresh);
 
@@ -1275,7 +1275,7 @@ namespace Evtaria.DataAccess.EA.AccessControl
             // Entity types other than Profile and SubscriptionUser get null.
             switch (userInfo.EntityType)
             {
-                case EntityTypes.Profile:
+                case EntityTypes.User:
                     return GetUserPermissions(userInfo.Id, bForceRefresh);
 
                 case EntityTypes.SubscriptionUser:
@@ -1331,10 +1331,10 @@ namespace Evtaria.DataAccess.EA.AccessControl
 
                 foreach (PermissionInfo pInfo in permissionsAllRoleTypes)
                 {
-                    ScopeTypes scopeType = ScopeTypes.Global;
+                    ScopeTypes scopeType = ScopeTypes.System;
                     // If AllowedScopes does not parse as a ScopeTypes value, ScopeType keeps
                     // whatever GetBlankPermissions set, which is the lowest allowed scope.
-                    if (pInfo.AllowedScopes.TryParseToEnum(
+                    if (EnumHelper.TryParseToEnum(pInfo.AllowedScopes, 
                         out scopeType))
                         pInfo.ScopeType = RoleDataManager.GetHighestScope(scopeType);
                 }
@@ -1381,73 +1381,73 @@ namespace Evtaria.DataAccess.EA.AccessControl
         private static ScopeTypes GetLowestScope(Int32 nScope)
         {
             // Values that do not convert to ScopeTypes become Global.
-            return GetLowestScope(((Int32?)nScope).ConvertEnum(ScopeTypes.Global));
+            return GetLowestScope(EnumHelper.ConvertEnum((Int32?)nScope, ScopeTypes.System));
         }
 
         public static ScopeTypes GetLowestScope(ScopeTypes scope)
         {
             // An empty scope set falls back to Global.
             if (scope == ScopeTypes.None)
-                return ScopeTypes.Global;
+                return ScopeTypes.System;
 
             // Checks run from Global down to ScopeBasedAccess, and the first flag that is set
             // wins; Personal is returned when none of them match.
-            if (IsScopeSet(scope, ScopeTypes.Global))
-                return ScopeTypes.Global;
+            if (IsScopeSet(scope, ScopeTypes.System))
+                return ScopeTypes.System;
 
-            if (IsScopeSet(scope, ScopeTypes.TeamDefinition))
-                return ScopeTypes.TeamDefinition;
+            if (IsScopeSet(scope, ScopeTypes.Tenant))
+                return ScopeTypes.Tenant;
 
-            if (IsScopeSet(scope, ScopeTypes.TeamAssignment))
-                return ScopeTypes.TeamAssignment;
+            if (IsScopeSet(scope, ScopeTypes.Site))
+                return ScopeTypes.Site;
 
-            if (IsScopeSet(scope, ScopeTypes.RoleDefinition))
-                return ScopeTypes.RoleDefinition;
+            if (IsScopeSet(scope, ScopeTypes.Team))
+                return ScopeTypes.Team;
 
-            if (IsScopeSet(scope, ScopeTypes.RoleAssignment))
-                return ScopeTypes.RoleAssignment;
+            if (IsScopeSet(scope, ScopeTypes.Owner))
+                return ScopeTypes.Owner;
 
-            if (IsScopeSet(scope, ScopeTypes.NotificationSettings))
-                return ScopeTypes.NotificationSettings;
+            if (IsScopeSet(scope, ScopeTypes.Self))
+                return ScopeTypes.Self;
 
-            if (IsScopeSet(scope, ScopeTypes.ChannelDefinition))
-                return ScopeTypes.ChannelDefinition;
+            if (IsScopeSet(scope, ScopeTypes.No))
+                return ScopeTypes.No;
 
-            if (IsScopeSet(scope, ScopeTypes.ScopeBasedAccess))
-                return ScopeTypes.ScopeBasedAccess;
+            if (IsScopeSet(scope, ScopeTypes.Public))
+                return ScopeTypes.Public;
 
-            return ScopeTypes.Personal;
+            return ScopeTypes.Yes;
         }
 
         public static ScopeTypes GetHighestScope(ScopeTypes scope)
         {
             // Same order as GetLowestScope but reversed, so Personal wins whenever it is set. A
             // value with none of these flags set, None included, gives Global.
-            if (IsScopeSet(scope, ScopeTypes.Personal))
-                return ScopeTypes.Personal;
+            if (IsScopeSet(scope, ScopeTypes.Yes))
+                return ScopeTypes.Yes;
 
-            if (IsScopeSet(scope, ScopeTypes.ScopeBasedAccess))
-                return ScopeTypes.ScopeBasedAccess;
+            if (IsScopeSet(scope, ScopeTypes.Public))
+                return ScopeTypes.Public;
 
-            if (IsScopeSet(scope, ScopeTypes.ChannelDefinition))
-                return ScopeTypes.ChannelDefinition;
+            if (IsScopeSet(scope, ScopeTypes.No))
+                return ScopeTypes.No;
 
-            if (IsScopeSet(scope, ScopeTypes.NotificationSettings))
-                return ScopeTypes.NotificationSettings;
+            if (IsScopeSet(scope, ScopeTypes.Self))
+                return ScopeTypes.Self;
 
-            if (IsScopeSet(scope, ScopeTypes.RoleAssignment))
-                return ScopeTypes.RoleAssignment;
+            if (IsScopeSet(scope, ScopeTypes.Owner))
+                return ScopeTypes.Owner;
 
-            if (IsScopeSet(scope, ScopeTypes.RoleDefinition))
-                return ScopeTypes.RoleDefinition;
+            if (IsScopeSet(scope, ScopeTypes.Team))
+                return ScopeTypes.Team;
 
-            if (IsScopeSet(scope, ScopeTypes.TeamAssignment))
-                return ScopeTypes.TeamAssignment;
+            if (IsScopeSet(scope, ScopeTypes.Site))
+                return ScopeTypes.Site;
 
-            if (IsScopeSet(scope, ScopeTypes.TeamDefinition))
-                return ScopeTypes.TeamDefinition;
+            if (IsScopeSet(scope, ScopeTypes.Tenant))
+                return ScopeTypes.Tenant;
 
-            return ScopeTypes.Global;
+            return ScopeTypes.System;
         }
 
         /// <summary>
@@ -1475,9 +1475,9 @@ namespace Evtaria.DataAccess.EA.AccessControl
         {
             if (bForceRefresh ||
                 !RoleDataManager.CacheStaticRolePermissions.ContainsKey(
-                    RoleTypes.Subscription) ||
+                    RoleTypes.SubscriptionUser) ||
                 RoleDataManager.CacheStaticRolePermissions[
-                    RoleTypes.Subscription] == null)
+                    RoleTypes.SubscriptionUser] == null)
             {
                 List<PermissionInfo> permissionsAllRoleTypes =
                     RoleDataManager.GetBlankPermissions()
@@ -1486,33 +1486,33 @@ namespace Evtaria.DataAccess.EA.AccessControl
                 foreach (PermissionInfo permInfo in permissionsAllRoleTypes)
                     switch (permInfo.Permission)
                     {
-                        case PermissionTypes.RoleAssignmentGeneralRead:
-                            permInfo.ScopeType = ScopeTypes.TeamAssignment;
+                        case PermissionTypes.ViewRole:
+                            permInfo.ScopeType = ScopeTypes.Site;
                             break;
-                        case PermissionTypes.RoleAssignmentRead:
-                            permInfo.ScopeType = ScopeTypes.TeamAssignment;
-                            break;
-
-                        case PermissionTypes.TeamAssignmentRead:
-                            permInfo.ScopeType = ScopeTypes.TeamDefinition;
-                            break;
-                        case PermissionTypes.TeamAssignmentWrite:
-                            permInfo.ScopeType = ScopeTypes.TeamDefinition;
+                        case PermissionTypes.EditRoleMemberships:
+                            permInfo.ScopeType = ScopeTypes.Site;
                             break;
 
-                        case PermissionTypes.AreasOfWorkRead:
-                            permInfo.ScopeType = ScopeTypes.ScopeBasedAccess;
+                        case PermissionTypes.ViewTeam:
+                            permInfo.ScopeType = ScopeTypes.Tenant;
+                            break;
+                        case PermissionTypes.EditTeamMemberships:
+                            permInfo.ScopeType = ScopeTypes.Tenant;
+                            break;
+
+                        case PermissionTypes.ViewSystemStatus:
+                            permInfo.ScopeType = ScopeTypes.Public;
                             break;
                     }
 
-                RoleDataManager.CacheStaticRolePermissions[RoleTypes.Subscription]
+                RoleDataManager.CacheStaticRolePermissions[RoleTypes.SubscriptionUser]
                     = permissionsAllRoleTypes;
             }
 
-            // Both subscription variants share one cache entry keyed by RoleTypes.Subscription;
+            // Both subscription variants share one cache entry keyed by RoleTypes.SubscriptionUser;
             // the internal variant is derived from it rather than cached separately.
             var subUserpermissions = RoleDataManager.CacheStaticRolePermissions[
-                RoleTypes.Subscription];
+                RoleTypes.SubscriptionUser];
 
             if (!bIsInternalSubscriptionUser)
                 return subUserpermissions;
@@ -1523,12 +1523,12 @@ namespace Evtaria.DataAccess.EA.AccessControl
             foreach (PermissionInfo pInfo in subUserpermissions)
                 switch (pInfo.Permission)
                 {
-                    case PermissionTypes.RoleAssignmentGeneralRead:
-                        pInfo.ScopeType = ScopeTypes.ChannelDefinition;
+                    case PermissionTypes.ViewRole:
+                        pInfo.ScopeType = ScopeTypes.No;
                         break;
 
-                    case PermissionTypes.RoleAssignmentRead:
-                        pInfo.ScopeType = ScopeTypes.ChannelDefinition;
+                    case PermissionTypes.EditRoleMemberships:
+                        pInfo.ScopeType = ScopeTypes.No;
                         break;
                 }
 
@@ -1619,7 +1619,7 @@ namespace Evtaria.DataAccess.EA.AccessControl
         private static Boolean IsSystemRole(Int32 roleType)
         {
             return roleType == (Int32)RoleTypes.Administrator ||
-                   roleType == (Int32)RoleTypes.Subscription;
+                   roleType == (Int32)RoleTypes.SubscriptionUser;
         }
 
         /// <summary>
@@ -1753,8 +1753,8 @@ namespace Evtaria.DataAccess.EA.AccessControl
             // Only TenantsChangeAll at ScopeBasedAccess counts here, while IsGlobalAdminQuery
             // checks for the Global scope.
             return permissions.Any(p =>
-                p.Permission == PermissionTypes.TenantsChangeAll
-                && p.ScopeType == ScopeTypes.ScopeBasedAccess);
+                p.Permission == PermissionTypes.EditTenants
+                && p.ScopeType == ScopeTypes.Public);
         }
 
         #endregion GeneralMethods

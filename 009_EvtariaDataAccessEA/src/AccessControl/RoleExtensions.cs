@@ -30,16 +30,16 @@ namespace Evtaria.DataAccess.EA.AccessControl
       }
 
       /// <summary>
-      /// Values stored in the database that map to no enum member become RoleTypes.Invalid or
-      /// RoleOptions.Invalid instead of failing.
+      /// Values stored in the database that map to no enum member become RoleTypes.Custom or
+      /// RoleOptions.None instead of failing.
       /// </summary>
       public static void Update(this RoleInfo roleInfo, Role role, int membersCount)
       {
          roleInfo.ID = role.ID;
          roleInfo.Name = role.Name;
          roleInfo.Enabled = role.Enabled;
-         roleInfo.Type = EnumHelper.ConvertEnum(role.Type, RoleTypes.Invalid);
-         roleInfo.Options = EnumHelper.ConvertEnum(role.Options, RoleOptions.Invalid);
+         roleInfo.Type = EnumHelper.ConvertEnum(role.Type, RoleTypes.Custom);
+         roleInfo.Options = EnumHelper.ConvertEnum(role.Options, RoleOptions.None);
          roleInfo.Description = role.Description;
          roleInfo.MemberCount = membersCount;
       }
@@ -91,8 +91,8 @@ namespace Evtaria.DataAccess.EA.AccessControl
          {
             ID = role.ID,
             Name = role.Name,
-            Type = EnumHelper.ConvertEnum(role.Type, RoleTypes.Invalid),
-            Options = EnumHelper.ConvertEnum(role.Options, RoleOptions.Invalid)
+            Type = EnumHelper.ConvertEnum(role.Type, RoleTypes.Custom),
+            Options = EnumHelper.ConvertEnum(role.Options, RoleOptions.None)
          };
       }
 
@@ -129,8 +129,8 @@ namespace Evtaria.DataAccess.EA.AccessControl
       /// </summary>
       internal static ProfileRoleInfo ToProfileRoleInfo(this ProfileRole profileRole)
       {
-         RoleTypes roleTypes = RoleTypes.Invalid;
-         RoleOptions roleOptions = RoleOptions.Invalid;
+         RoleTypes roleTypes = RoleTypes.Custom;
+         RoleOptions roleOptions = RoleOptions.None;
          ProfileRoleOptions profileRoleOptions = ProfileRoleOptions.None;
 
          var role = profileRole.Role;
@@ -154,6 +154,108 @@ namespace Evtaria.DataAccess.EA.AccessControl
             Description = role.Description,
             MemberCount = role.ProfileRoles.Count()
          };
+      }
+
+      /// <summary>
+      /// Query forms of the conversions above, so the projections run in the database.
+      /// </summary>
+      internal static IQueryable<RoleBasicInfo> ToRoleBasicInfos(this IQueryable<Role> roles)
+      {
+         return roles.Select(r => new RoleBasicInfo
+         {
+            ID = r.ID,
+            Name = r.Name,
+            Type = (RoleTypes)r.Type,
+            Options = (RoleOptions)(r.Options ?? 0)
+         });
+      }
+
+      internal static IQueryable<ProfileRoleInfo> ToProfileRoleInfos(this IQueryable<Role> roles)
+      {
+         return roles.Select(r => new ProfileRoleInfo
+         {
+            ID = r.ID,
+            Name = r.Name,
+            Enabled = r.Enabled,
+            Type = (RoleTypes)r.Type,
+            Options = (RoleOptions)(r.Options ?? 0),
+            Description = r.Description,
+            MemberCount = r.ProfileRoles.Count()
+         });
+      }
+
+      internal static IQueryable<RoleDetails> ToRoleDetails(this IQueryable<Role> roles)
+      {
+         return roles.Select(r => new RoleDetails
+         {
+            ID = r.ID,
+            Name = r.Name,
+            Enabled = r.Enabled,
+            Type = (RoleTypes)r.Type,
+            Options = (RoleOptions)(r.Options ?? 0),
+            Description = r.Description,
+            MemberCount = r.ProfileRoles.Count(),
+            Members = r.ProfileRoles.Select(pr => new UserRoleInfo
+            {
+               Id = pr.MMPROFILE.ID,
+               Name = pr.MMPROFILE.PROFNAME,
+               FullName = pr.MMPROFILE.ADRNAME
+            }).ToList(),
+            Permissions = r.RolePermissions.Select(rp => new PermissionInfo
+            {
+               PermissionID = rp.Permission,
+               Scope = rp.Scope,
+               PermissionOptionsRaw = rp.Options ?? 0
+            }).ToList()
+         });
+      }
+
+      /// <summary>
+      /// As ToRoleDetails, but lists and counts only the members whose site is one of the user's
+      /// Site scopes.
+      /// </summary>
+      internal static IQueryable<RoleDetails> ToRoleDetailsTenant(this IQueryable<Role> roles, MMEADataContext context, int userId)
+      {
+         return roles.Select(r => new RoleDetails
+         {
+            ID = r.ID,
+            Name = r.Name,
+            Enabled = r.Enabled,
+            Type = (RoleTypes)r.Type,
+            Options = (RoleOptions)(r.Options ?? 0),
+            Description = r.Description,
+            MemberCount = r.ProfileRoles.Count(pr => context.ProfileScopes.Any(s => s.ScopeType == (int)ScopeTypes.Site && s.EntityID == userId && s.ScopeID == pr.MMPROFILE.Site)),
+            Members = r.ProfileRoles.Where(pr => context.ProfileScopes.Any(s => s.ScopeType == (int)ScopeTypes.Site && s.EntityID == userId && s.ScopeID == pr.MMPROFILE.Site)).Select(pr => new UserRoleInfo
+            {
+               Id = pr.MMPROFILE.ID,
+               Name = pr.MMPROFILE.PROFNAME,
+               FullName = pr.MMPROFILE.ADRNAME
+            }).ToList(),
+            Permissions = r.RolePermissions.Select(rp => new PermissionInfo
+            {
+               PermissionID = rp.Permission,
+               Scope = rp.Scope,
+               PermissionOptionsRaw = rp.Options ?? 0
+            }).ToList()
+         });
+      }
+
+      internal static IQueryable<PermissionInfo> ToPermissionInfos(this IQueryable<Permission> permissions)
+      {
+         return permissions.Select(p => new PermissionInfo
+         {
+            PermissionID = p.ID
+         });
+      }
+
+      internal static IQueryable<PermissionInfo> ToPermissionInfos(this IQueryable<RolePermission> rolePermissions)
+      {
+         return rolePermissions.Select(rp => new PermissionInfo
+         {
+            PermissionID = rp.Permission,
+            Scope = rp.Scope,
+            PermissionOptionsRaw = rp.Options ?? 0
+         });
       }
    }
 }

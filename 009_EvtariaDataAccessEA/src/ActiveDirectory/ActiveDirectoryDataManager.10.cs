@@ -1,17 +1,11 @@
 using Evtaria.Common.Definitions;
-using Evtaria.Common.Extensions;
 using Evtaria.DataAccess.EA.AccessControl;
-using Evtaria.DataAccess.EA.AnonymousNumbers;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.DataAccess.EA.Profiles;
-using Evtaria.DataAccess.EA.Subscriptions;
-using Evtaria.DataAccess.EA.TelephoneNumbers;
 using Evtaria.Models.AccessControl;
 using Evtaria.Models.ActiveDirectory;
 using Evtaria.Models.Profiles;
-using Evtaria.Models.Subscriptions;
 using Evtaria.Models.Tenants;
-using Evtaria.Xml.Tools.Extensions;
 using System;
 using System.Data;
 using System.Linq;
@@ -22,7 +16,7 @@ namespace Evtaria.DataAccess.EA.ActiveDirectory
 {
     public partial class ActiveDirectoryDataManager: BaseDataManager
     {
-        private static readonly string MEDIA_TYPE_VOICE      = MediaType.MediaTypesToString(MediaType.MediaTypes.Voice);
+        private static readonly string MEDIA_TYPE_VOICE      = MediaType.MediaTypesToString(MediaType.MediaTypes.VTS);
         private static readonly string MEDIA_TYPE_IM         = MediaType.MediaTypesToString(MediaType.MediaTypes.IM);
         private static readonly string MEDIA_TYPE_PUSH_IP    = MediaType.MediaTypesToString(MediaType.MediaTypes.PushIP);
 
@@ -78,7 +72,7 @@ namespace Evtaria.DataAccess.EA.ActiveDirectory
                 if (info != null)
                 {
                     // Only a linked user is excluded; a path match is not applied to users.
-                    if(info.ObjectType == (float)ObjectTypes.User)
+                    if(info.ObjectType == (float)ObjectTypes.Profile)
                     {
                         users = users.Where(profile => profile.ID != info.ObjectID);
                     }
@@ -157,7 +151,7 @@ namespace Evtaria.DataAccess.EA.ActiveDirectory
                 ActiveDirectoryObject info = null;
                 if (!string.IsNullOrEmpty(strObjectGuid))
                 {
-                    info = context.ActiveDirectoryObjects.FirstOrDefault(o => o.ObjectType == (Int16)ObjectTypes.Feed && o.Guid == strObjectGuid);
+                    info = context.ActiveDirectoryObjects.FirstOrDefault(o => o.ObjectType == (Int16)ObjectTypes.SubscriptionTeam && o.Guid == strObjectGuid);
                 }
 
                 var feeds = context.SubscriptionTags.Where(feed => feed.Name.ToLower().Equals(strName));

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data.Linq;
 using System.Linq;
 using Evtaria.DataAccess.EA.Database;
-using Evtaria.DataAccess.EA.Enums;
 using Evtaria.DataAccess.EA.Media;
 using Evtaria.DataAccess.EA.Profiles;
 using Evtaria.Models.ActiveDirectory;

@@ -46,7 +46,7 @@ namespace Evtaria.DataAccess.EA.ActiveDirectory
 
                 if (defSiteId.HasValue)
                 {
-                    EntityScopeDataManager.AddScope<TeamScope>(context, new EntityScope(team.ID, Scope.Objects, defSiteId.Value));
+                    EntityScopeDataManager.AddScope<TeamScope>(context, new EntityScope(team.ID, ScopeTypes.Site, defSiteId.Value));
                 }
 
                 context.TeamBusinessTimes.InsertAllOnSubmit(ServiceTeamDataManager.GetDefaultBusinessTimes(team.ID));
@@ -68,7 +68,7 @@ namespace Evtaria.DataAccess.EA.ActiveDirectory
             // unlike update, which clears them.
             if (teamInfo.Tenants?.Any() == true)
             {
-                TenantDataManager.SetTenantsOfEntity(teamInfo.ID, EntityTypes.ServiceTeam, teamInfo.Tenants.Select(t => t.ID));
+                TenantDataManager.SetTenantsOfEntity(teamInfo.ID, EntityTypes.Team, teamInfo.Tenants.Select(t => t.ID));
             }
         }
 
@@ -96,7 +96,7 @@ namespace Evtaria.DataAccess.EA.ActiveDirectory
 
             // A null tenant list is passed as empty, so tenants previously linked to the team are
             // cleared.
-            TenantDataManager.SetTenantsOfEntity(teamInfo.ID, EntityTypes.ServiceTeam, teamInfo.Tenants?.Select(t => t.ID) ?? new int[0]);
+            TenantDataManager.SetTenantsOfEntity(teamInfo.ID, EntityTypes.Team, teamInfo.Tenants?.Select(t => t.ID) ?? new int[0]);
         }
 
         public static void DeleteSyncedTeam(int nTeamId)

@@ -5,7 +5,7 @@ using Evtaria.DataAccess.EA.Database;
 
 namespace Evtaria.DataAccess.EA.ActiveDirectory
 {
-	public partial class ActiveDirectoryDataManager : Evtaria.DataAccess.EA.Common.BaseDataManager
+	public partial class ActiveDirectoryDataManager : Evtaria.DataAccess.EA.BaseDataManager
 	{
 		/// <summary>
 		/// Adds memberships for the listed directory teams and, unless bSkipDelete is set, removes
@@ -21,7 +21,7 @@ namespace Evtaria.DataAccess.EA.ActiveDirectory
 			if (String.IsNullOrEmpty(strProfileGuid)) {
 				return result;
 			}
-			using (var context = Evtaria.DataAccess.EA.Common.BaseDataManager.GetDataContext()) {
+			using (var context = Evtaria.DataAccess.EA.BaseDataManager.GetDataContext()) {
 				if (listTeamGuids == null) {
 					listTeamGuids = new List<string>();
 				}
@@ -30,7 +30,7 @@ namespace Evtaria.DataAccess.EA.ActiveDirectory
 				// subscription user with that ID; an unknown Guid returns an empty result with
 				// nothing saved.
 				var subUserProfile = context.SubscriptionUsers.Where(p => p.ID == context.ActiveDirectoryObjects
-					.Where(a => a.ObjectType == (int)ActiveDirectoryObject.ObjectTypes.User && a.Guid == strProfileGuid)
+					.Where(a => a.ObjectType == (int)ObjectTypes.Profile && a.Guid == strProfileGuid)
 					.Select(a => a.ObjectID)
 					.FirstOrDefault()).FirstOrDefault();
 

@@ -2,12 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Evtaria.DataAccess.EA.Database;
-using Evtaria.Models.Collections;
-using Evtaria.Models.PublicResults.Teams;
 using Evtaria.Models.Teams;
 using Evtaria.Common.Definitions.EnterpriseAlert;
 using Evtaria.DataAccess.EA.Tenants;
 using System.Data.Linq;
+using TeamOptions = Evtaria.Models.Teams.TeamOptions;
 
 namespace Evtaria.DataAccess.EA.ActiveDirectory
 {
@@ -41,7 +40,7 @@ namespace Evtaria.DataAccess.EA.ActiveDirectory
             {
                 // The directory object for the user guid yields the SubscriptionUsers ID. With no
                 // such object the inner select gives null and no profile is found.
-                var subUserProfile = context.SubscriptionUsers.Where( p => p.ID == context.ActiveDirectoryObjects.Where( a=> a.ObjectType == (int)ObjectTypes.SubscriptionUser && a.Guid == userGuid ).Select( a=> a.ObjectID ).FirstOrDefault( ) ).FirstOrDefault( );
+                var subUserProfile = context.SubscriptionUsers.Where( p => p.ID == context.ActiveDirectoryObjects.Where( a=> a.ObjectType == (int)ObjectTypes.SubscriptionProfile && a.Guid == userGuid ).Select( a=> a.ObjectID ).FirstOrDefault( ) ).FirstOrDefault( );
 
                 // An unknown user returns an empty result and writes nothing.
                 if ( subUserProfile == null )
@@ -66,7 +65,7 @@ namespace Evtaria.DataAccess.EA.ActiveDirectory
                         {
                             SubscriptionTagID = feedToAdd.ID,
                             SubscriptionUserID = subUserProfile.ID,
-                            Options = (int)SubscriptionOptions.ConfirmOnSubscriptionRequest
+                            Options = (int)SubscriptionOptions.SubscribedByOtherUser
                         } );
 
                         membershipUpdateResult.TeamsAdded.Add( feedToAdd.Name );
@@ -96,7 +95,7 @@ namespace Evtaria.DataAccess.EA.ActiveDirectory
                                                                         h.f.Subscriptions.Any
                                                                         (
                                                                             s => s.SubscriptionUserID == subUserProfile.ID &&
-                                                                                 ( s.Options & (int)SubscriptionOptions.Favorite ) > 0
+                                                                                 ( s.Options & (int)SubscriptionOptions.SubscribedByOtherUser ) > 0
                                                                         )
                                                                     ).Select( h => h.f ).ToList();
 
@@ -161,9 +160,9 @@ namespace Evtaria.DataAccess.EA.ActiveDirectory
                     // Each object keeps all its other option bits. For example, with
                     // CanReassignAlert set the result is the old value with that bit removed and
                     // AlertTemplateRights added.
-                    o &= ~TeamOptions.CanReassignAlert; // clear reassign bit
-                    o &= ~TeamOptions.MemberIncludesTeamAllLocations; // clear allow all members
-                    o |= TeamOptions.AlertTemplateRights;             // set default team options (bug 79837)
+                    o &= ~TeamOptions.RotateMemberOrderOnEscalation; // clear reassign bit
+                    o &= ~TeamOptions.HideUserNameInWhosOnCall; // clear allow all members
+                    o |= TeamOptions.DefaultBehavior_Broadcast;             // set default team options (bug 79837)
                     adobj.Options = (int)o;
 
                     // Only plain teams with an object ID are collected. Subscription teams have no
@@ -178,9 +177,9 @@ namespace Evtaria.DataAccess.EA.ActiveDirectory
                 foreach (var t in teams)
                 {
                     var o = (TeamOptions)t.OPTIONS;
-                    o &= ~TeamOptions.CanReassignAlert;              // clear reassign bit
-                    o &= ~TeamOptions.MemberIncludesTeamAllLocations; // clear allow all members
-                    o |= TeamOptions.AlertTemplateRights; // set default team options (bug 79837)
+                    o &= ~TeamOptions.RotateMemberOrderOnEscalation;              // clear reassign bit
+                    o &= ~TeamOptions.HideUserNameInWhosOnCall; // clear allow all members
+                    o |= TeamOptions.DefaultBehavior_Broadcast; // set default team options (bug 79837)
                     t.OPTIONS = (int)o;
                 }
 
@@ -257,8 +256,8 @@ namespace Evtaria.DataAccess.EA.ActiveDirectory
                                                                     join a in context.ActiveDirectoryObjects on s.SubscriptionUserID equals a.ObjectID into sa
                                                                     from a in sa.DefaultIfEmpty( )
                                                                     where t.ID == item.ID &&
-                                                                        a.ObjectType == (int)ObjectTypes.SubscriptionUser &&
-                                                                        ( s.Options & (int)SubscriptionOptions.ConfirmOnSubscriptionRequest ) > 0
+                                                                        a.ObjectType == (int)ObjectTypes.SubscriptionProfile &&
+                                                                        ( s.Options & (int)SubscriptionOptions.SubscribedByOtherUser ) > 0
                                                                     select s.SubscriptionUserID ).Count( );
                         }
                     }
@@ -299,14 +298,14 @@ namespace Evtaria.DataAccess.EA.ActiveDirectory
                         existingFeed.UpdateFromTeamInfo( teamInfo );
                         // This flag is also set on existing feeds, so a feed created before it was
                         // synced is marked as carrying directory data.
-                        existingFeed.FeedOptions |= Models.Feeds.FeedOptions.HasActiveDirectoryInfo;
+                        existingFeed.FeedOptions |= Models.Feeds.FeedOptions.AD_Synchronized;
                         dataContext.SubmitChanges( );
                     }
                     // Feed tenants are only written when some are given, so an empty or null list
                     // leaves the feed's existing tenant links as they are.
                     if ( teamInfo.Tenants?.Any( ) == true )
                     {
-                        TenantDataManager.SetTenantsOfEntity( teamInfo.ID, EntityTypes.SubscriptionTag, teamInfo.Tenants.Select( t => t.ID ) );
+                        TenantDataManager.SetTenantsOfEntity( teamInfo.ID, EntityTypes.Feed, teamInfo.Tenants.Select( t => t.ID ) );
                     }
                 }
 
@@ -346,7 +345,7 @@ namespace Evtaria.DataAccess.EA.ActiveDirectory
 
             // A null Tenants list becomes an empty set here, where the feed-level call above is
             // skipped entirely when there are no tenants.
-            TenantDataManager.SetTenantsOfEntity( adObj.ID, EntityTypes.ActiveDirectoryObject, teamInfo.Tenants?.Select( t => t.ID ) ?? new int[0] );
+            TenantDataManager.SetTenantsOfEntity( adObj.ID, EntityTypes.ADObject, teamInfo.Tenants?.Select( t => t.ID ) ?? new int[0] );
         }
 
         #endregion

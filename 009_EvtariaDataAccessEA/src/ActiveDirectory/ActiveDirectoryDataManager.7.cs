@@ -2,9 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Transactions;
-using Evtaria.Common.Tracing;
 using Evtaria.DataAccess.EA.AccessControl;
-using Evtaria.DataAccess.EA.Addresses;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.DataAccess.EA.Media;
 using Evtaria.DataAccess.EA.Profiles;
@@ -14,7 +12,6 @@ using Evtaria.Models.Feeds;
 using Evtaria.Models.Profiles;
 using Evtaria.Models.Teams;
 using Evtaria.Models.Tenants;
-using Evtaria.Models.Versioning;
 
 namespace Evtaria.DataAccess.EA.ActiveDirectory
 {
@@ -46,7 +43,7 @@ namespace Evtaria.DataAccess.EA.ActiveDirectory
                     if (teamInfo.Tenants?.Any() == true)
                     {
                         TenantDataManager.SetTenantsOfEntity(teamInfo.ID,
-                                                             Common.Definitions.EnterpriseAlert.EntityTypes.SubscriptionTag,
+                                                             Common.Definitions.EnterpriseAlert.EntityTypes.Feed,
                                                              teamInfo.Tenants.Select(t => t.ID));
                     }
                 }
@@ -69,7 +66,7 @@ namespace Evtaria.DataAccess.EA.ActiveDirectory
             if (teamInfo.Tenants?.Any() == true)
             {
                 TenantDataManager.SetTenantsOfEntity(ad.ID,
-                                                     Common.Definitions.EnterpriseAlert.EntityTypes.ActiveDirectoryObject,
+                                                     Common.Definitions.EnterpriseAlert.EntityTypes.ADObject,
                                                      teamInfo.Tenants.Select(t => t.ID));
             }
         }
@@ -81,7 +78,7 @@ namespace Evtaria.DataAccess.EA.ActiveDirectory
             tagDbObject.UpdateFromTeamInfo(teamInfo);
             // The Synced flag is what DeleteAllSyncedSubscriptionFeeds selects on; feeds without
             // it survive a full sync cleanup.
-            tagDbObject.FeedOptions |= FeedOptions.Synced;
+            tagDbObject.FeedOptions |= FeedOptions.AD_Synchronized;
 
             context.SubscriptionTags.InsertOnSubmit(tagDbObject);
             // The first submit is needed so the database assigns tagDbObject.ID before it is used
@@ -165,7 +162,7 @@ namespace Evtaria.DataAccess.EA.ActiveDirectory
             {
                 // The Options bit test runs in SQL; ToList materialises the rows so the count and
                 // the delete use the same snapshot.
-                IEnumerable<SubscriptionTag> fbSynced = context.SubscriptionTags.Where(f => ((f.Options & (int)FeedOptions.Synced) > 0)).ToList();
+                IEnumerable<SubscriptionTag> fbSynced = context.SubscriptionTags.Where(f => ((f.Options & (int)FeedOptions.AD_Synchronized) > 0)).ToList();
                 int deletedSyncedSubscriptionCount = fbSynced.Count();
 
                 if (fbSynced.Any())
@@ -176,7 +173,7 @@ namespace Evtaria.DataAccess.EA.ActiveDirectory
 
                 // Directory objects of deleted feeds are kept but unlinked, so a later sync can
                 // match them by GUID or distinguished name and link a new feed.
-                List<ActiveDirectoryObject> listADObject = context.ActiveDirectoryObjects.Where(ad => ad.ObjectType == (int)ObjectTypes.SubscriptionTag && ad.ObjectID != null).ToList();
+                List<ActiveDirectoryObject> listADObject = context.ActiveDirectoryObjects.Where(ad => ad.ObjectType == (int)ObjectTypes.SubscriptionTeam && ad.ObjectID != null).ToList();
 
                 if (listADObject.Any())
                 {
@@ -241,7 +238,7 @@ namespace Evtaria.DataAccess.EA.ActiveDirectory
 
                 // ObjectID is read with .Value, so a matching directory object must be linked to a
                 // user.
-                return Evtaria.DataAccess.EA.Profiles.SubscriptionProfileDataManager.GetSubscriptionUser(adObj.ObjectID.Value); 
+                return Evtaria.DataAccess.EA.Profiles.SubscriptionProfileDataManager.GetProfileById(adObj.ObjectID.Value); 
             }, 
             180);
         }
@@ -303,7 +300,7 @@ namespace Evtaria.DataAccess.EA.ActiveDirectory
 
             // Synced and ConfiguredByADS are OR-ed onto the existing status, so flags already set
             // are kept.
-            userInfo.SubscriptionUserStatus = userInfo.SubscriptionUserStatus | SubscriptionUserStatus.Synced | SubscriptionUserStatus.ConfiguredByADS;
+            userInfo.SubscriptionUserStatus = userInfo.SubscriptionUserStatus | Common.Definitions.EnterpriseAlert.SubscriptionUserStatus.Synchronized | Common.Definitions.EnterpriseAlert.SubscriptionUserStatus.Internal;
 
             // The user row must exist first; its ID keys the directory link and contact addresses
             // below.
@@ -356,7 +353,7 @@ namespace Evtaria.DataAccess.EA.ActiveDirectory
 
             // The same flags as on insert are forced, so a user edited by the sync is always
             // marked as synced.
-            userInfo.SubscriptionUserStatus = userInfo.SubscriptionUserStatus | SubscriptionUserStatus.Synced | SubscriptionUserStatus.ConfiguredByADS;
+            userInfo.SubscriptionUserStatus = userInfo.SubscriptionUserStatus | Common.Definitions.EnterpriseAlert.SubscriptionUserStatus.Synchronized | Common.Definitions.EnterpriseAlert.SubscriptionUserStatus.Internal;
             SubscriptionProfileDataManager.UpdateSubscriptionUser(userInfo);
 
             if (userInfo.ActiveDirectory != null)

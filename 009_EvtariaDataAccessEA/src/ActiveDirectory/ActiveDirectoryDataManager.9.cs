@@ -23,7 +23,7 @@ namespace Evtaria.DataAccess.EA.ActiveDirectory
             {
                 var dSubscriptions = new Dictionary<string, List<int>>();
 
-                var userInfos = context.ActiveDirectoryObjects.Where(o => o.ObjectType == ObjectTypes.Profile);
+                var userInfos = context.ActiveDirectoryObjects.Where(o => o.ObjectType == (int)ObjectTypes.Profile);
 
                 foreach (var subs in from info in userInfos
                     join s in context.Subscriptions on info.ObjectID equals s.MMPROFILEID
@@ -54,7 +54,7 @@ namespace Evtaria.DataAccess.EA.ActiveDirectory
                 }
 
                 //Read subscription user subscriptions
-                var subscriptionUserInfos = context.ActiveDirectoryObjects.Where(o => o.ObjectType == ObjectTypes.SubscriptionProfile);
+                var subscriptionUserInfos = context.ActiveDirectoryObjects.Where(o => o.ObjectType == (int)ObjectTypes.SubscriptionProfile);
 
                 foreach (var subs in from info in subscriptionUserInfos
                     join s in context.Subscriptions on info.ObjectID equals s.SubscriptionUserID
@@ -153,7 +153,7 @@ namespace Evtaria.DataAccess.EA.ActiveDirectory
             DateTime dtLastSync;
 
             // A missing or unparsable stored value is treated as no sync having run yet.
-            if (!System.DateTime.TryParse(KeyValueCollectionManager.GetValueString("ADSynchronizer", "LastSync"), out dtLastSync)) return null;
+            if (!System.DateTime.TryParse(KeyValueCollectionManager.GetValueString("ADSynchronizer", "LastSync", null), out dtLastSync)) return null;
 
             return dtLastSync;
         }
@@ -186,7 +186,7 @@ namespace Evtaria.DataAccess.EA.ActiveDirectory
             string strKey = string.Format("{0}_{1}", "LastAuthenticationMode", nInstanceId);
             // Returns null when nothing is stored for this instance or the value is not an
             // integer.
-            if (!Int32.TryParse(KeyValueCollectionManager.GetValueString("ADSynchronizer", strKey), out nLastAuthenticationMode)) return null;
+            if (!Int32.TryParse(KeyValueCollectionManager.GetValueString("ADSynchronizer", strKey, null), out nLastAuthenticationMode)) return null;
 
             return nLastAuthenticationMode;
         }
@@ -200,7 +200,7 @@ namespace Evtaria.DataAccess.EA.ActiveDirectory
         public static bool IsADUser(int nUserId)
         {
             return ExecuteNonTableLocking(context =>
-                    context.ActiveDirectoryObjects.Any(o => o.ObjectType == ObjectTypes.Profile && o.ObjectID == nUserId) &&
+                    context.ActiveDirectoryObjects.Any(o => o.ObjectType == (int)ObjectTypes.Profile && o.ObjectID == nUserId) &&
                     context.MMPROFILEs.Any(p=> p.ID == nUserId));
         }
 
@@ -211,7 +211,7 @@ namespace Evtaria.DataAccess.EA.ActiveDirectory
         public static bool IsADSubscriptionUser(int nSubscriptionUserId)
         {
             return ExecuteNonTableLocking(context =>
-                    context.ActiveDirectoryObjects.Any(o => o.ObjectType == ObjectTypes.SubscriptionProfile && o.ObjectID == nSubscriptionUserId) &&
+                    context.ActiveDirectoryObjects.Any(o => o.ObjectType == (int)ObjectTypes.SubscriptionProfile && o.ObjectID == nSubscriptionUserId) &&
                     context.SubscriptionUsers.Any(p => p.ID == nSubscriptionUserId));
         }
     }

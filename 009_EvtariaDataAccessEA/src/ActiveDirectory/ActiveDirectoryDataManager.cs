@@ -19,7 +19,7 @@ namespace Evtaria.DataAccess.EA.ActiveDirectory
         public static ActiveDirectoryObject SetActiveDirectoryInfo(ObjectTypes objectType, int? nObjectId,
             ActiveDirectoryInfo adInfo)
         {
-            if (adInfo == null || objectType == ObjectTypes.Unknown) return null;
+            if (adInfo == null || objectType == ObjectTypes.None) return null;
 
             using (var dc = GetDataContext())
             {
@@ -45,7 +45,7 @@ namespace Evtaria.DataAccess.EA.ActiveDirectory
         public static ActiveDirectoryObject SetActiveDirectoryInfo(MMEADataContext context, ObjectTypes objectType,
             int? nObjectId, ActiveDirectoryInfo adInfo)
         {
-            if (context == null || adInfo == null || objectType == ObjectTypes.Unknown) return null;
+            if (context == null || adInfo == null || objectType == ObjectTypes.None) return null;
 
             if (string.IsNullOrEmpty(adInfo.Guid) && string.IsNullOrEmpty(adInfo.DistinguishedName)) return null;
 
@@ -108,7 +108,7 @@ namespace Evtaria.DataAccess.EA.ActiveDirectory
 
         public static ActiveDirectoryInfo GetActiveDirectoryInfo(ObjectTypes objectType, int objectId)
         {
-            if (objectType == ObjectTypes.Unknown) return null;
+            if (objectType == ObjectTypes.None) return null;
             using (var dc = GetDataContext())
             {
                 // ToActiveDirectoryInfo is called on a result that may be null when no row exists,
@@ -120,7 +120,7 @@ namespace Evtaria.DataAccess.EA.ActiveDirectory
 
         public static int? GetActiveDirectoryInfoID(ObjectTypes objectType, int objectId)
         {
-            if (objectType == ObjectTypes.Unknown) return null;
+            if (objectType == ObjectTypes.None) return null;
             using (var dc = GetDataContext())
             {
                 return dc.ActiveDirectoryObjects.Where(o => o.ObjectType == (short)objectType && o.ObjectID == objectId).FirstOrDefault()?.ID;
@@ -129,7 +129,7 @@ namespace Evtaria.DataAccess.EA.ActiveDirectory
 
         public static List<ActiveDirectoryInfo> GetActiveDirectoryInfos(ObjectTypes objectType)
         {
-            if (objectType == ObjectTypes.Unknown) return null;
+            if (objectType == ObjectTypes.None) return null;
             using (var dc = GetDataContext())
             {
                 // SecurityID is not copied into the result, so these infos carry no security id.
@@ -286,7 +286,7 @@ namespace Evtaria.DataAccess.EA.ActiveDirectory
         public static int? GetActiveDirectoryObjectId(ObjectTypes objectType,
             ActiveDirectoryInfo adInfo)
         {
-            if (objectType == ObjectTypes.Unknown || adInfo == null) return null;
+            if (objectType == ObjectTypes.None || adInfo == null) return null;
 
             using (var dc = GetDataContext())
             {

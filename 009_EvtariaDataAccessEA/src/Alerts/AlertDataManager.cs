@@ -3,7 +3,6 @@ using Evtaria.DataAccess.EA.Database;
 using Evtaria.DataAccess.EA.Entities;
 using Evtaria.Models;
 using Evtaria.Models.Alerts;
-using Evtaria.Models.Entities;
 using System;
 using System.Linq;
 using Evtaria.Common.Definitions.EnterpriseAlert;
@@ -46,11 +45,11 @@ namespace Evtaria.DataAccess.EA.Alerts
                 // values after the insert.
                 cx.SubmitChanges();
 
-                var atl = new AlertTimeline
+                var atl = new Database.AlertTimeline
                               {
                                   AlertID = newAnnotation.AlertId,
                                   ReferenceID = newAnnotation.ID,
-                                  ReferenceType = (int)EntityTypes.Annotation,
+                                  ReferenceType = (int)Evtaria.AlertTimeline.ReferenceTypes.Annotation,
                                   Timestamp = annotation.CreationDate,
                                   EntityID = userEntity.ID
                               };

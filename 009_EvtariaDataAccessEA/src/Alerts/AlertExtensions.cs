@@ -4,7 +4,7 @@ using Evtaria.Common.Conversion;
 using Evtaria.Common.Definitions;
 using Evtaria.Common.Definitions.EnterpriseAlert;
 using Evtaria.Xml;
-using Evtaria.Xml.Meta.EnterpriseAlert;
+using static Evtaria.Xml.Meta.EnterpriseAlert;
 using Evtaria.DataAccess.EA.Entities;
 using Evtaria.Models;
 using AlertDestinationDetails = Evtaria.Models.Alerts.AlertDestinationDetails;
@@ -52,14 +52,14 @@ namespace Evtaria.DataAccess.EA.Alerts
                                MsgData = new CXMLMessage(destDetails.MsgData),
                                AlertType =
                                    EnumHelper.ConvertEnum(destDetails.Type,
-                                                          AlertTypes.NotSet),
+                                                          AlertTypes.Unknown),
                                Destination =
                                    destination.ToEntityInfo() ??
                                     (destDetails.DestinationID == null
                                         ? null
                                         : new Models.Entity()
                                               {
-                                                  Type = Models.Entity.AlertTypeToEntityType(EnumHelper.ConvertEnum(destDetails.Type, AlertTypes.NotSet)),
+                                                  Type = Models.Entity.AlertTypeToEntityType(EnumHelper.ConvertEnum(destDetails.Type, AlertTypes.Unknown)),
                                                   ID = destDetails.DestinationID,
                                                   Name = destDetails.DestinationID.ToString(),
                                                   DisplayName = destDetails.DestinationID.ToString()
@@ -70,7 +70,7 @@ namespace Evtaria.DataAccess.EA.Alerts
                                         ? null
                                         : new Models.Entity()
                                               {
-                                                  Type = EntityTypes.Group,
+                                                  Type = EntityTypes.Team,
                                                   ID = destDetails.DestinationContainerID,
                                                   Name = destDetails.DestinationContainerID.ToString(),
                                                   DisplayName = destDetails.DestinationContainerID.ToString()
@@ -80,17 +80,17 @@ namespace Evtaria.DataAccess.EA.Alerts
                                LastModified = destDetails.LastModified,
                                Status =
                                    EnumHelper.ConvertEnum(destDetails.Status,
-                                                          AlertStatus.Pending),
+                                                          AlertStatus.Open),
                                ViewStatus =
                                    EnumHelper.ConvertEnum(
                                        destDetails.ViewStatus, AlertStatusViews.NotSet),
                                StatusChangeReason = destDetails.StatusDescription,
                                Severity =
                                    EnumHelper.ConvertEnum(
-                                       destDetails.Severity, AlertSeverities.Info),
+                                       destDetails.Severity, AlertSeverities.Low),
                                Workflow =
                                    EnumHelper.ConvertEnum(
-                                       destDetails.WorkflowType, WorkflowActions.Default),
+                                       destDetails.WorkflowType, WorkflowActions.ManualAck),
                                NotificationChannel =
                                    MediaType.MediaTypesFromString(destDetails.Medium),
                                Media = destDetails.Medium,
@@ -99,7 +99,7 @@ namespace Evtaria.DataAccess.EA.Alerts
                                        destDetails.AlertingTimes, EAAlertingTimes.Unset),
                                Options =
                                    EnumHelper.ParseToEnum<AlertOptions>(
-                                       destDetails.AlertOptions, AlertOptions.EmailOnly),
+                                       destDetails.AlertOptions, AlertOptions.None),
                                AcknowledgementsRequired =
                                    destDetails.AcknowledgementsRequired,
                                Acknowledgements = destDetails.Acknowledgements,

@@ -5,15 +5,11 @@ using System.Linq;
 using Evtaria.Common.Definitions.EnterpriseAlert;
 using Evtaria.Common.Helper;
 using Evtaria.DataAccess.EA.Database;
-using Evtaria.Models.AlertFilter;
 using Evtaria.Models.Alerts;
-using Evtaria.Models.General;
 using Evtaria.Models.Profiles;
-using Evtaria.DataAccess.EA.Targets;
 using Evtaria.Models.AccessControl;
 using System;
 using Evtaria.Models;
-using Evtaria.Models.Statistics;
 
 namespace Evtaria.DataAccess.EA.Alerts
 {
@@ -51,17 +47,17 @@ namespace Evtaria.DataAccess.EA.Alerts
                 {
                     // Milliseconds are cut so that equality and the inclusive bounds compare at
                     // whole-second precision.
-                    dateTime = dateTime.RemoveMilliseconds();
+                    dateTime = DateTimeHelper.RemoveMilliseconds(dateTime);
                 }
 
                 if (dtFrom.HasValue)
                 {
-                    dtFrom = dtFrom.RemoveMilliseconds();
+                    dtFrom = DateTimeHelper.RemoveMilliseconds(dtFrom);
                 }
 
                 if (dtTo.HasValue)
                 {
-                    dtTo = dtTo.RemoveMilliseconds();
+                    dtTo = DateTimeHelper.RemoveMilliseconds(dtTo);
                 }
 
                 // An exact time matches a single instant; a date at midnight or an explicit range
@@ -138,7 +134,7 @@ namespace Evtaria.DataAccess.EA.Alerts
         }
         private static IQueryable<AlertDetail> FilterQueryByUserTenants(MMEADataContext context, int userId, IQueryable<AlertDetail> query)
         {
-            return FilterQueryByTenants(context, userId, EntityTypes.Alert, query);
+            return FilterQueryByTenants(context, userId, EntityTypes.User, query);
         }
 
         public static IQueryable<AlertDetail> GetAlertsQuery(MMEADataContext context, UserInfo userInfo, ScopeTypes scope, bool isGSA)
@@ -149,8 +145,8 @@ namespace Evtaria.DataAccess.EA.Alerts
 
             switch (scope)
             {
-                case ScopeTypes.Anonymous:
-                case ScopeTypes.NoUser:
+                case ScopeTypes.None:
+                case ScopeTypes.No:
                     return emptyQuery;
                 case ScopeTypes.Self:
                     if (userInfo != null)
@@ -174,11 +170,11 @@ namespace Evtaria.DataAccess.EA.Alerts
                     return emptyQuery;
                 case ScopeTypes.Tenant:
                     if (userInfo != null)
-                        return GetAlertDetailsQueryTenant(context, userInfo.Id, EntityTypes.Alert);
+                        return GetAlertDetailsQueryTenant(context, userInfo.Id, EntityTypes.User);
 
                     return emptyQuery;
                 // This scope returns every alert in the system, with no user check.
-                case ScopeTypes.Beliebig:
+                case ScopeTypes.System:
                     return GetAlertDetailsQuerySystem(context);
                 default:
                     // Any scope not listed above is rejected instead of returning an empty or

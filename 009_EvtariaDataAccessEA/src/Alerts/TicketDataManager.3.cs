@@ -8,12 +8,10 @@ using Evtaria.DataAccess.EA;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.Models.AccessControl;
 using Evtaria.Models.Alerts;
-using Evtaria.Models.Dashboards;
 using Evtaria.Models.Policies;
 using Evtaria.Models.Profiles;
 using Evtaria.Models.Reports;
 using Evtaria.Models.Schedules;
-using Evtaria.Models.Security;
 
 namespace Evtaria.DataAccess.EA.Alerts
 {
@@ -168,28 +166,28 @@ namespace Evtaria.DataAccess.EA.Alerts
         /// </summary>
         internal static readonly List<int> AlertStatusActive = new List<int>
         {
-            (int)AlertStatus.New,
+            (int)AlertStatus.Open,
             (int)AlertStatus.Open
         };
 
         private static readonly List<int> ALERT_TYPES_USER = new List<int>
         {
-            (int)AlertTypes.USER
+            (int)AlertTypes.User
         };
 
         private static readonly List<int> ALERT_TYPES_TEAM = new List<int>
         {
-           (int)AlertTypes.ACTIVE_TEAM, (int)AlertTypes.OPERATION_TEAM
+           (int)AlertTypes.Team, (int)AlertTypes.STeam
         };
 
         private static readonly List<int> ALERT_TYPES_SCHEDULE = new List<int>
         {
-            (int) AlertTypes.ACTIVE_SCHEDULE, (int)AlertTypes.POOLED_SCHEDULE
+            (int) AlertTypes.Group, (int)AlertTypes.SGroup
         };
 
         private static readonly List<int> ALERT_TYPES_SUBSCRIPTION = new List<int>
         {
-            (int)AlertTypes.POOLED_SUBSCRIPTION
+            (int)AlertTypes.Feed
         };
 
         /// <summary>
@@ -279,10 +277,10 @@ namespace Evtaria.DataAccess.EA.Alerts
         {
             return ExecuteNonTableLocking(30, context =>
             {
-                // AlertStatus.New | AlertStatus.Open is passed as one value; GetAlertsByStatus
+                // AlertStatus.Open | AlertStatus.Open is passed as one value; GetAlertsByStatus
                 // compares its ToString() text with the STATUS column.
                 var activeAlerts = GetAlertsByStatus(context, nProfileId, strProfileName,
-                    AlertStatus.New | AlertStatus.Open);
+                    AlertStatus.Open | AlertStatus.Open);
 
                 // An active alert counts as Acknowledged when any of its messages has an
                 // ACKNOWLEDGED value above zero; otherwise it counts as Open.
@@ -322,7 +320,7 @@ namespace Evtaria.DataAccess.EA.Alerts
 
                 return context.MMTICKETs
                     .Where(a =>
-                        (a.OPTIONS == null || (a.OPTIONS & (int) AlertProperties.Test) == 0)
+                        (a.OPTIONS == null || (a.OPTIONS & (int) AlertOptions.InternalFFTicket) == 0)
                         && alertStatus.ToString() == a.STATUS
                         && ((ALERT_TYPES_USER.Contains(a.TYPE) && a.DESTINATIONID == nProfileId.Value)
                             || (ALERT_TYPES_TEAM.Contains(a.TYPE) && a.DESTINATIONID != null &&   teamIds.Contains(a.DESTINATIONID.Value))
@@ -331,7 +329,7 @@ namespace Evtaria.DataAccess.EA.Alerts
             }
 
             return context.MMTICKETs.Where(a =>
-                (a.OPTIONS == null || (a.OPTIONS & (int) AlertProperties.Test) == 0)
+                (a.OPTIONS == null || (a.OPTIONS & (int) AlertOptions.InternalFFTicket) == 0)
                 && alertStatus.ToString() == a.STATUS);
         }
 

@@ -9,46 +9,18 @@ using System.Xml.Serialization;
 
 using Evtaria.Common.Conversion;
 using Evtaria.Common.Definitions;
-using Evtaria.Common.Definitions.Configuration;
-using Evtaria.Common.Definitions.ControlCenter;
 using Evtaria.Common.Definitions.EnterpriseAlert;
 using Evtaria.Common.Definitions.EnterpriseAlert.Constants;
-using Evtaria.Common.Definitions.EnterpriseAlert.SubContent.EA.Iaml;
-using Evtaria.Common.Definitions.EnterpriseAlert.SubContent.Iaml;
-using Evtaria.Common.Definitions.EnterpriseReporting;
-using Evtaria.Common.Functions;
-using Evtaria.Common.Functions.Helper;
-using Evtaria.Common.Mapping.Alerts;
-using Evtaria.DataAccess.Common.Constants.StoredProcedures;
-using Evtaria.DataAccess.Common.Functions.Helper;
-using Evtaria.DataAccess.Common.SecurityAccessLayers;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.DataAccess.EA.Entities;
-using Evtaria.DataAccess.EA.Exceptions;
 using Evtaria.Models.AccessControl;
 using Evtaria.Models.Alerts;
-using Evtaria.Models.Alerts.Enrichment;
-using Evtaria.Models.Alerts.EnrichmentProvider;
-using Evtaria.Models.Alerts.Search;
-using Evtaria.Models.Channel;
-using Evtaria.Models.Filter;
-using Evtaria.Models.Preferences;
 using Evtaria.Models.Profiles;
-using Evtaria.Models.Tools;
-using Evtaria.Common.Definitions.EnterpriseAlert.SubContent.Browser;
 
 using DB = Evtaria.DataAccess.EA.Database;
-using DE = Evtaria.Models.AccessControl.EvtariaEntities;
-using DS = Evtaria.Models.AccessControl.EvtariaSystemRights;
-using Evtaria.DataAccess.Common.Functions;
-using Evtaria.DataAccess.EA.Alerts.Enrichment;
-using Evtaria.Models.Alerts.ReportDesigner.EA;
 using Evtaria.DataAccess.EA;
-using Evtaria.Models.Map.EA;
 using System.Data.Entity;
-using Evtaria.Common.Definitions.EnterpriseAlert.Constants.Actions;
 using Evtaria.DataAccess.EA.Alerts;
-using Evtaria.DataAccess.Common.Constants;
 
 #endregion
 
@@ -112,8 +84,8 @@ namespace Evtaria.DataAccess.EA.Alerts
                 DateTime dtEnd = dtStart.AddMinutes(iMinutesInterval);
                 // OriginalTimeSpan is compared as a file-time number, so both bounds are converted
                 // the same way to keep the comparison consistent.
-                long lStart = dtStart.ToFileTimeInlcudingMilliseconds();
-                long lEnd = dtEnd.ToFileTimeInlcudingMilliseconds();
+                long lStart = dtStart.ToFileTime();
+                long lEnd = dtEnd.ToFileTime();
                 // The window is half-open: an alert at exactly dtEnd falls into the next window.
                 // Only alerts whose view state is below Active are kept.
                 IQueryable<AlertsQuery> result = GetAlertInfoBase(context, parameters)

@@ -128,7 +128,7 @@ namespace Evtaria.DataAccess.EA.Alerts
                 // their timeout has not passed, and the timeout is compared with the current UTC
                 // time.
                 return conts.Where(h => h.m.STATUS == openStatus &&
-                  (h.m.MMTICKET.STATUS == AlertStatus.open.ToString().ToLower() || h.m.MMTICKET.STATUS == AlertStatus.inprogress.ToString().ToLower() || (((h.m.MMTICKET.TYPE == (int)AlertTypes.CustomerManual) || (h.m.MMTICKET.TYPE == (int)AlertTypes.Manual))
+                  (h.m.MMTICKET.STATUS == AlertStatus.Open.ToString().ToLower() || h.m.MMTICKET.STATUS == AlertStatus.Accepted.ToString().ToLower() || (((h.m.MMTICKET.TYPE == (int)AlertTypes.CustomerManual) || (h.m.MMTICKET.TYPE == (int)AlertTypes.Manual))
                         && h.m.MMTICKET.TICKETTIMEOUT.HasValue && h.m.MMTICKET.TICKETTIMEOUT.Value >= DateTime.UtcNow))).Select(h => h.m).Distinct().ToList();
             }
         }
@@ -158,7 +158,7 @@ namespace Evtaria.DataAccess.EA.Alerts
                 // With no media type given, the enterprise-alert media path of the device is used.
                 if (string.IsNullOrEmpty(strMediaTypeTo))
                 {
-                    strMediaTypeTo = MediaType.GetMediaPathForDevice(MediaType.MediaTypes.ENTERPRISEALERT, strDevice);
+                    strMediaTypeTo = MediaType.GetMediaPathForDevice(MediaType.MediaTypes.WebPortal, strDevice);
                 }
 
                 // Counts only non-deleted messages in an open, delayed or in-progress state that

@@ -1,7 +1,5 @@
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.Models.AccessControl;
-using Evtaria.Models.Check2X;
-using Evtaria.Models.Incidents;
 using Evtaria.Models.Profiles;
 using System;
 using System.Collections.Generic;

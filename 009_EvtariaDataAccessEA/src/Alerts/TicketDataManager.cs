@@ -6,28 +6,18 @@ using System.Data.Linq.SqlClient;
 using System.Data.Linq;
 using System.Globalization;
 using Evtaria.Models.Alerts;
-using Evtaria.Models.EnterpriseAlert;
 using Evtaria.Common.Definitions;
 using Evtaria.Common.Definitions.EnterpriseAlert.Constants;
 using Evtaria.Common.Definitions.EnterpriseAlert;
-using Evtaria.Models.Management;
-using Evtaria.DataAccess.EA.ManagementConsole;
 using Evtaria.Models.Profiles;
 using Evtaria.Models.AccessControl;
-using Evtaria.DataAccess.EA.DataModel.Linq;
 using Evtaria.DataAccess.EA.AccessControl;
-using Evtaria.DataAccess.EA.TicketActions;
 using Evtaria.Models.Events;
 using Evtaria.DataAccess.EA.Events;
-using Evtaria.DataAccess.EA.DataModel;
-using Evtaria.Models.Operations;
-using Evtaria.DataAccess.EA.Operations;
 using Evtaria.Models.Reports;
 using Evtaria.Models;
 using System.Drawing;
-using Evtaria.DataAccess.EA.Users;
 using Evtaria.DataAccess.EA.OnCall;
-using Evtaria.Common.Definitions.OnCall;
 using static Evtaria.DataAccess.EA.DataModel.AlertsJoinExtended;
 
 namespace Evtaria.DataAccess.EA.Alerts
@@ -129,7 +119,7 @@ namespace Evtaria.DataAccess.EA.Alerts
         {
             // A null filter means a tenant-wide lookup. Either way there is no user and the call
             // runs with global-admin rights.
-            var scope = entityTenantFilter == null ? ScopeTypes.TenantAll : ScopeTypes.EntityAll;
+            var scope = entityTenantFilter == null ? ScopeTypes.Tenant : ScopeTypes.Site;
             var getParams = new GetAlertsParameters(scope, null, true)
             {
                 EntityFilter = entityTenantFilter,
@@ -272,7 +262,7 @@ namespace Evtaria.DataAccess.EA.Alerts
 
             var permissions = RoleDataManager.GetUserPermissions(userInfo, false);
             var isGSA = RoleDataManager.IsGlobalAdmin(userInfo.Id);
-            var viewPermission = permissions.FirstOrDefault(p => p.Permission == PermissionTypes.View);
+            var viewPermission = permissions.FirstOrDefault(p => p.Permission == PermissionTypes.ViewAlert);
 
             // The inner call returns only the buckets that have alerts, keyed by bucket index. The
             // outer call fills every hour from start to now, using zero for empty buckets.

@@ -621,7 +621,7 @@ namespace Evtaria.DataAccess.EA.Alerts
                         from messages in context.MMTICKETMESSAGEs
                         from profiles in context.MMTICKETPROFILEs
                         where
-                            profiles.SCOPE == (int)EntityTypes.Group
+                            profiles.SCOPE == (int)EntityTypes.Team
                             && profiles.SCOPE == messages.PROFTYPE
                             && profiles.NAME == strProfileName
                             && profiles.NAME == messages.PROFNAME

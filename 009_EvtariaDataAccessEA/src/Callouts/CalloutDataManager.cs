@@ -7,7 +7,6 @@ using System.Linq.Expressions;
 using Evtaria.Common.Definitions;
 using Evtaria.Common.Definitions.EnterpriseAlert;
 using Evtaria.DataAccess.EA.AccessControl;
-using Evtaria.DataAccess.EA.Common;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.DataAccess.EA.Events;
 using Evtaria.DataAccess.EA.Text;
@@ -15,8 +14,8 @@ using Evtaria.Models;
 using Evtaria.Models.Profiles;
 using Evtaria.Models.AccessControl;
 using Evtaria.Models.Callouts;
-using Evtaria.Xml.Meta;
-using Evtaria.Xml.Meta.EnterpriseAlert;
+using static Evtaria.Xml.Meta;
+using static Evtaria.Xml.Meta.EnterpriseAlert;
 using TicketMessageStatus = Evtaria.Common.Definitions.EnterpriseAlert.Constants.TicketMessageStatus;
 
 
@@ -86,13 +85,13 @@ namespace Evtaria.DataAccess.EA.Callouts
 		internal static readonly Func<MMEADataContext, int, IQueryable<EmergencyCallout>> GetCalloutsQueryOwner = (context, userId) =>
 			from c in context.EmergencyCallouts
 			where (from acl in context.AccessControlLists
-				   where acl.AccessControlItemID == c.AccessControlItemID && acl.AccountID == userId && acl.AccountType == (int)AccessNodeTypes.Profile
+				   where acl.AccessControlItemID == c.AccessControlItemID && acl.AccountID == userId && acl.AccountType == (int)AccountType.Profile
 				   select acl.AccountID).Contains(userId)
 			select c;
 		internal static readonly Func<MMEADataContext, int, IQueryable<EmergencyCallout>> GetCalloutsQueryOwnerAndTenant = (context, userId) =>
 			from c in context.EmergencyCallouts
 			where (from acl in context.AccessControlLists
-				   where acl.AccessControlItemID == c.AccessControlItemID && acl.AccountID == userId && acl.AccountType == (int)AccessNodeTypes.Profile
+				   where acl.AccessControlItemID == c.AccessControlItemID && acl.AccountID == userId && acl.AccountType == (int)AccountType.Profile
 				   select acl.AccountID).Contains(userId)
 			select c;
 
@@ -124,11 +123,11 @@ namespace Evtaria.DataAccess.EA.Callouts
 				query = query.Where(c =>
 					c.Policies.Any( // Is this Callout targetted...
 						p =>
-							(p.DestinationType == (int)PolicyDestinationTypes.UserProfile && p.DestinationID == getParams.UserIsTargetOf.Value) || // ... at the user itself?
-							((p.DestinationType == (int)PolicyDestinationTypes.SharedTeam || p.DestinationType == (int)PolicyDestinationTypes.Archive) && // ... at a team the user is a direct member of?
+							(p.DestinationType == (int)Policies.PolicyDestinationTypes.User && p.DestinationID == getParams.UserIsTargetOf.Value) || // ... at the user itself?
+							((p.DestinationType == (int)Policies.PolicyDestinationTypes.Group || p.DestinationType == (int)Policies.PolicyDestinationTypes.EscalationChain) && // ... at a team the user is a direct member of?
 								context.MMESCALATIONs.Any(
 									m => m.TeamID == p.DestinationID && m.ProfileID == getParams.UserIsTargetOf.Value && m.ADMINLEVEL == 0)) ||
-							(p.DestinationType == (int)PolicyDestinationTypes.Subscription && // ... at one of the users' subscriptions?
+							(p.DestinationType == (int)Policies.PolicyDestinationTypes.SubscriptionFeed && // ... at one of the users' subscriptions?
 								context.Subscriptions.Any(
 									m =>
 										// ... one of the users' subscriptions, targetted at itself?
@@ -325,7 +324,7 @@ namespace Evtaria.DataAccess.EA.Callouts
 				{ 
 					Name = Guid.NewGuid().ToString(),
 					DisplayName = callout.Name,
-					Type = (int)EventProviderTypes.Callout,
+					Type = (int)EventProviderTypes.EmergencyCallouts,
 					DateCreated = DateTime.UtcNow,
 					Description = String.Empty,
 					Options = (int)EventProviderOptions.None,
@@ -350,14 +349,14 @@ namespace Evtaria.DataAccess.EA.Callouts
 				AddEventParameter(eventProvider, "MessageText", "CALLOUT_PARAM_MESSAGETEXT");
 
 				// Create new ACL for callout
-				var accessControlItem = new AccessControlItem { ResourceType = (int)SubjectTypes.Task, Created = DateTime.UtcNow };
+				var accessControlItem = new AccessControlItem { ResourceType = (int)ResourceType.Callout, Created = DateTime.UtcNow };
 
 				var accessControlList = new AccessControlList
 				{
 					AccessControlItem = accessControlItem,
-					AccountType = (int)AccessNodeTypes.Profile,
+					AccountType = (int)AccountType.Profile,
 					AccountID = nOwnerId,
-					Permission = (int)AccessRights.Read | (int)AccessRights.Edit | (int)AccessRights.Delete | (int)AccessRights.Permission
+					Permission = (int)Permissions.Read | (int)Permissions.Edit | (int)Permissions.Delete | (int)Permissions.Add
 				};
 
 				context.AccessControlItems.InsertOnSubmit(accessControlItem);
@@ -381,7 +380,7 @@ namespace Evtaria.DataAccess.EA.Callouts
 				// gets a unique GUID name and is renamed here to the enum name plus the ID. For
 				// example, callout 42 gives "Callout/42". The final SubmitChanges below stores the
 				// new name.
-				eventProvider.Name = string.Format("{0}/{1}", EventProviderTypes.Callout, callout.ID);
+				eventProvider.Name = string.Format("{0}/{1}", EventProviderTypes.EmergencyCallouts, callout.ID);
 
 				context.SubmitChanges();
 
@@ -543,7 +542,7 @@ namespace Evtaria.DataAccess.EA.Callouts
 				// function to grant the profile's right on the callout.
 				return dataContext.EmergencyCallouts.Any(c =>
 					c.NumericCode.Equals(strNumericCode) && (c.Options & (int) options) == (int) options &&
-					c.Policies.Any(p => p.EventProvider.Type == (int) EventProviderTypes.Media && p.EventProvider.Name == MediaType.MediaTypesToString(media)) &&
+					c.Policies.Any(p => p.EventProvider.Type == (int) EventProviderTypes.MessagingModule && p.EventProvider.Name == MediaType.MediaTypesToString(media)) &&
 					dataContext.fn_PermissionCalloutHasPermission(nProfileID, 40, c.ID) == true);
 			}
 		}
@@ -646,13 +645,13 @@ namespace Evtaria.DataAccess.EA.Callouts
 		internal static readonly Func<MMEADataContext, int, IQueryable<EmergencyCalloutInstance>> GetCalloutInstancesQueryOwner = (context, userId) =>
 			from c in context.EmergencyCalloutInstances
 			where (from acl in context.AccessControlLists
-				   where acl.AccessControlItemID == c.EmergencyCallout.AccessControlItemID && acl.AccountID == userId && acl.AccountType == (int)AccessNodeTypes.Profile
+				   where acl.AccessControlItemID == c.EmergencyCallout.AccessControlItemID && acl.AccountID == userId && acl.AccountType == (int)AccountType.Profile
 				   select acl.AccountID).Contains(userId)
 			select c;
 		internal static readonly Func<MMEADataContext, int, IQueryable<EmergencyCalloutInstance>> GetCalloutInstancesQueryOwnerAndTenant = (context, userId) =>
 			from c in context.EmergencyCalloutInstances
 			where (from acl in context.AccessControlLists
-				   where acl.AccessControlItemID == c.EmergencyCallout.AccessControlItemID && acl.AccountID == userId && acl.AccountType == (int)AccessNodeTypes.Profile
+				   where acl.AccessControlItemID == c.EmergencyCallout.AccessControlItemID && acl.AccountID == userId && acl.AccountType == (int)AccountType.Profile
 				   select acl.AccountID).Contains(userId)
 			select c;
 
@@ -673,12 +672,12 @@ namespace Evtaria.DataAccess.EA.Callouts
 			{
 				case InstanceStates.Active:
 				{
-					query = query.Where(i => i.Status == (int)EmergencyCalloutStatus.Running);
+					query = query.Where(i => i.Status == (int)AlertStatus.Open);
 					break;
 				}
 				case InstanceStates.Closed:
 				{
-					query = query.Where(i => i.Status != (int)EmergencyCalloutStatus.Running);
+					query = query.Where(i => i.Status != (int)AlertStatus.Open);
 					break;
 				}
 			}
@@ -1097,34 +1096,34 @@ namespace Evtaria.DataAccess.EA.Callouts
 
 			switch (policy.DestinationType)
 			{
-				case (int)PolicyDestinationTypes.UserProfile:
+				case (int)Policies.PolicyDestinationTypes.User:
 					{
 						// An unknown destination ID leaves DestinationDisplay null, as in the
 						// team, subscription and cloud lookups below.
 						policy.DestinationDisplay = context.MMPROFILEs.Where(prof => prof.ID == destinationId).Select(prof => prof.ADRNAME).FirstOrDefault();
 						break;
 					}
-				case (int)PolicyDestinationTypes.SharedTeam:
-				case (int)PolicyDestinationTypes.Archive:
+				case (int)Policies.PolicyDestinationTypes.Group:
+				case (int)Policies.PolicyDestinationTypes.EscalationChain:
 					{
 						policy.DestinationDisplay = context.MMESCGROUPs.Where(team => team.ID == destinationId).Select(team => team.ESCGROUP).FirstOrDefault();
 						break;
 					}
-				case (int)PolicyDestinationTypes.Subscription:
+				case (int)Policies.PolicyDestinationTypes.SubscriptionFeed:
 					{
 						policy.DestinationDisplay = context.SubscriptionTags.Where(feed => feed.ID == destinationId).Select(feed => feed.Name).FirstOrDefault();
 						break;
 					}
-				case (int)PolicyDestinationTypes.Cloud:
+				case (int)Policies.PolicyDestinationTypes.CloudTeam:
 				{
 					policy.DestinationDisplay = context.CloudTeams.Where(team => team.ID == destinationId).Select(team => team.Name).FirstOrDefault();
 						break;
 					}
-				case (int)PolicyDestinationTypes.CannedText:
+				case (int)Policies.PolicyDestinationTypes.EventParam:
 					{
-						// Canned text looks up the policy's Destination key as a name text in the
+						// An event parameter destination looks up the policy's Destination key as a text in the
 						// current language. If there is none, the display is null.
-						policy.DestinationDisplay = context.Texts.Where(text => destinationType.Value == (int)PolicyDestinationTypes.CannedText && text.Language == (int)language && text.Type == (int)TextTypes.Name && text.Key == destinationName).Select(text => text.TextValue).FirstOrDefault();
+						policy.DestinationDisplay = context.Texts.Where(text => destinationType.Value == (int)Policies.PolicyDestinationTypes.EventParam && text.Language == (int)language && text.Type == (int)TextTypes.EventProviderParameter && text.Key == destinationName).Select(text => text.TextValue).FirstOrDefault();
 						break;
 					}
 				default:
@@ -1248,7 +1247,7 @@ namespace Evtaria.DataAccess.EA.Callouts
 				(from p in GetCalloutPoliciesQuery(context, nCalloutId, false)
 				join a in context.AccessControlLists on p.AccessControlItemID equals a.AccessControlItemID
 				where
-					a.AccountType == (int)AccessNodeTypes.Profile &&
+					a.AccountType == (int)AccountType.Profile &&
 					a.AccountID == nProfileId
 				select a.ID).
 				ToList(), 180);

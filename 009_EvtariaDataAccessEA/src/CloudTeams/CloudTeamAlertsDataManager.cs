@@ -1,5 +1,4 @@
 using Evtaria.Common.Definitions.EnterpriseAlert;
-using Evtaria.Common.Definitions.ExclusionTime;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.Models.CloudTeams;
 using System;

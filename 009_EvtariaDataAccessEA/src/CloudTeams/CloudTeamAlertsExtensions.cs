@@ -25,7 +25,7 @@ namespace Evtaria.DataAccess.EA.CloudTeams
                 TeamId = alert.TeamID,
                 AlertId = alert.AlertID,
                 AlertDestinationId = alert.AlertDestinationID,
-                Status = alert.Status.ParseToEnum<Common.Definitions.EnterpriseAlert.AlertStatus>(),
+                Status = EnumHelper.ParseToEnum<Common.Definitions.EnterpriseAlert.AlertStatus>(alert.Status, default(Common.Definitions.EnterpriseAlert.AlertStatus)),
                 ExternalId = alert.ExternalID,
                 ExternalStatus = alert.ExternalStatus,
                 LastUpdate = alert.LastUpdate,

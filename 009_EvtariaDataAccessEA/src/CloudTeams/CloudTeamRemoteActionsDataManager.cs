@@ -1,5 +1,4 @@
 using Evtaria.Common.Conversion;
-using Evtaria.Common.Definitions.Common;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.DataAccess.EA.RemoteActions;
 using Evtaria.Models.CloudTeams;
@@ -8,6 +7,7 @@ using Evtaria.Models.RemoteActions;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using RemoteJob = Evtaria.DataAccess.EA.Database.RemoteJob;
 
 namespace Evtaria.DataAccess.EA.CloudTeams
 {
@@ -21,7 +21,7 @@ namespace Evtaria.DataAccess.EA.CloudTeams
 				TeamId = action.TeamID,
 				RemoteActionId = action.RemoteActionID,
 				Name = action.Name,
-				CrudStatus = EnumHelper.ParseToEnum(action.CrudStatus, CloudTeamRemoteActionCrudStatus.Unchanged),
+				CrudStatus = EnumHelper.ParseToEnum(action.CrudStatus, CloudTeamRemoteActionCrudStatus.None),
 				ExternalId = action.ExternalID,
 				LastUpdate = action.LastUpdate,
 				Options = action.Options,
@@ -58,8 +58,8 @@ namespace Evtaria.DataAccess.EA.CloudTeams
 				Id = job.ID,
 				CloudTeamRemoteActionId = job.CloudTeamRemoteActionID,
 				RemoteJobId = job.RemoteJobID,
-				Status = EnumHelper.ParseToEnum(remoteJob?.Status ?? remoteJobsHistory?.Status ?? job.Status, RemoteJobStatus.Pending),
-				ExternalStatus = EnumHelper.ParseToEnum(job.ExternalStatus, RemoteJobStatus.Pending),
+				Status = EnumHelper.ParseToEnum(remoteJob?.Status ?? remoteJobsHistory?.Status ?? job.Status, RemoteJobStatus.Ready),
+				ExternalStatus = EnumHelper.ParseToEnum(job.ExternalStatus, RemoteJobStatus.Ready),
 				ExternalId = job.ExternalID,
 				LastUpdate = job.LastUpdate,
 				Options = job.Options,
@@ -100,7 +100,7 @@ namespace Evtaria.DataAccess.EA.CloudTeams
 				// their status is Unchanged.
 				var actions =
 					(modifiedOnly ? 
-					dataContext.CloudTeamRemoteActions.Where(ra => ra.TeamID == teamId && (ra.CrudStatus != (int)CloudTeamRemoteActionCrudStatus.Unchanged || ra.RemoteActionID == null)) :
+					dataContext.CloudTeamRemoteActions.Where(ra => ra.TeamID == teamId && (ra.CrudStatus != (int)CloudTeamRemoteActionCrudStatus.None || ra.RemoteActionID == null)) :
 					dataContext.CloudTeamRemoteActions.Where(ra => ra.TeamID == teamId))
 						.Select(a => a.ToCloudTeamRemoteActionInfo()).ToList();
 				return actions;

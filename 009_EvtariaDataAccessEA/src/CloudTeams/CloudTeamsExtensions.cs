@@ -5,7 +5,6 @@ using DatabaseCloudTeamConfig=Evtaria.DataAccess.EA.Database.CloudTeamConfigurat
 using Evtaria.Common.Conversion;
 using Evtaria.Models;
 using Evtaria.Models.CloudTeams;
-using Evtaria.Common.Enumerations;
 
 namespace Evtaria.DataAccess.EA.CloudTeams
 {
@@ -36,7 +35,7 @@ namespace Evtaria.DataAccess.EA.CloudTeams
                 OwnerId = cloudTeam.OwnerID,
                 OwnerExternalId = cloudTeam.OwnerExternalID,
                 ApiKey = config?.APIKey,
-                StatusCode = (config?.StatusCode).ParseToEnum<CloudTeamStatusCodes>(),
+                StatusCode = EnumHelper.ParseToEnum<CloudTeamStatusCodes>(config?.StatusCode, default(CloudTeamStatusCodes)),
                 LastUpdate = config?.LastUpdate ?? cloudTeam.LastUpdate,
                 Options = config?.Options ?? cloudTeam.Options
             };
@@ -67,7 +66,7 @@ namespace Evtaria.DataAccess.EA.CloudTeams
                 OwnerId = cloudTeam.OwnerId,
                 OwnerExternalId = cloudTeam.OwnerExternalId,
                 ApiKey = cfg?.ApiKey,
-                StatusCode = cfg?.StatusCode ?? CloudTeamStatusCodes.Ok,
+                StatusCode = cfg?.StatusCode ?? CloudTeamStatusCodes.OK,
                 LastUpdate = cfg?.LastUpdate ?? cloudTeam.LastUpdate,
                 Options = cfg?.Options ?? cloudTeam.Options
             };
@@ -107,7 +106,7 @@ namespace Evtaria.DataAccess.EA.CloudTeams
                 ServerId = cfg.ServerID,
                 ApiKey = cfg.APIKey,
                 LastUpdate = cfg.LastUpdate,
-                StatusCode = cfg.StatusCode.ParseToEnum<CloudTeamStatusCodes>(),
+                StatusCode = EnumHelper.ParseToEnum<CloudTeamStatusCodes>(cfg.StatusCode, default(CloudTeamStatusCodes)),
                 Options = cfg.Options
             };
         }

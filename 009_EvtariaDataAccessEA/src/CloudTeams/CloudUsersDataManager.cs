@@ -6,7 +6,6 @@ using System.Linq;
 using System.Transactions;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.Models;
-using Evtaria.Common.Extensions;
 using Evtaria.Models.CloudTeams;
 
 namespace Evtaria.DataAccess.EA.CloudTeams

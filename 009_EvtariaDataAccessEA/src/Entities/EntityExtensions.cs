@@ -22,7 +22,7 @@ namespace Evtaria.DataAccess.EA.Entities
 				ID = entity.EntityID,
 				Name = entity.Name,
 				DisplayName = string.IsNullOrWhiteSpace(entity.DisplayName) ? entity.Name : entity.DisplayName,
-				Type = EnumHelper.ParseToEnum(entity.EntityType, EntityTypes.Normal),
+				Type = EnumHelper.ParseToEnum(entity.EntityType, EntityTypes.None),
 				Deleted = entity.Deleted,
 				ReferenceID = entity.ReferenceID
 			};

@@ -10,9 +10,7 @@ using Evtaria.DataAccess.EA.AccessControl;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.Models.AccessControl;
 using Evtaria.Models.Events;
-using Evtaria.Models.Generic;
 using Evtaria.Common.Definitions.EnterpriseAlert;
-using Evtaria.Models.Messaging;
 using Evtaria.Xml;
 using System.Xml;
 using System.Xml.Linq;
@@ -121,14 +119,14 @@ namespace Evtaria.DataAccess.EA.Events
         }
 
         /// <summary>
-        /// Finds the newest event that triggered the policy, by journal timestamp. Undefined and
-        /// Manual providers have no stored triggering event and yield null. System events come from
+        /// Finds the newest event that triggered the policy, by journal timestamp. Messaging module and
+        /// emergency callout providers have no stored triggering event and yield null. System events come from
         /// MMEVENTs and ignore the provider list; all other types come from EAEvents.
         /// </summary>
         public static EAEvent GetLastTriggeringEvent(MMEADataContext context, int nPolicyID, List<int> eventProviderIDs,
             EventProviderTypes providerType)
         {
-            if (providerType == EventProviderTypes.Undefined || providerType == EventProviderTypes.Manual)
+            if (providerType == EventProviderTypes.MessagingModule || providerType == EventProviderTypes.EmergencyCallouts)
             {
                 return null;
             }
@@ -170,7 +168,7 @@ namespace Evtaria.DataAccess.EA.Events
         public static EAEvent GetLastTriggeringEvent(MMEADataContext context, int nPolicyID, int nProviderID,
             EventProviderTypes providerType)
         {
-            if (providerType == EventProviderTypes.Undefined || providerType == EventProviderTypes.Manual)
+            if (providerType == EventProviderTypes.MessagingModule || providerType == EventProviderTypes.EmergencyCallouts)
             {
                 return null;
             }
@@ -731,7 +729,7 @@ namespace Evtaria.DataAccess.EA.Events
             using (MMEADataContext context = GetDataContext())
             {
                 return context.EventProviders
-                    .Where(ep => ep.Type == (int)EventProviderTypes.TemplateBased)
+                    .Where(ep => ep.Type == (int)EventProviderTypes.TemplateBasedConnector)
                     .Count();
             }
         }
@@ -745,7 +743,7 @@ namespace Evtaria.DataAccess.EA.Events
                 options.LoadWith<EventProvider>(ep => ep.EventParameters);
                 context.LoadOptions = options;
                 List<EventProvider> allProviders = context.EventProviders
-                    .Where(ep => ep.Type == (int)EventProviderTypes.TemplateBased)
+                    .Where(ep => ep.Type == (int)EventProviderTypes.TemplateBasedConnector)
                     .OrderBy(ep => ep.DisplayName)
                     .ToList();
                 List<EventProvider> allowedProviders = new List<EventProvider>();
@@ -765,7 +763,7 @@ namespace Evtaria.DataAccess.EA.Events
             using (MMEADataContext context = GetDataContext())
             {
                 EventProvider dbProv = context.EventProviders
-                    .Where(ep => ep.ID == providerID && ep.Type == (int)EventProviderTypes.TemplateBased)
+                    .Where(ep => ep.ID == providerID && ep.Type == (int)EventProviderTypes.TemplateBasedConnector)
                     .FirstOrDefault();
 
                 if (dbProv == null)
@@ -896,7 +894,7 @@ namespace Evtaria.DataAccess.EA.Events
         /// Gets the last event.
         /// </summary>
         /// <param name="nEventProviderID">The event provider id.</param>
-        public static EAEvent GetLastEvent(int nEventProviderID, EventProviderTypes providerType = EventProviderTypes.URLBased)
+        public static EAEvent GetLastEvent(int nEventProviderID, EventProviderTypes providerType = EventProviderTypes.StandardAPIEventProvider)
         {
             return ExecuteNonTableLocking(context =>
             {
@@ -905,12 +903,12 @@ namespace Evtaria.DataAccess.EA.Events
             }, 3 * 60);
         }
 
-        private static EAEvent GetLastEvent(MMEADataContext dataContext, int nEventProviderID, EventProviderTypes providerType = EventProviderTypes.URLBased)
+        private static EAEvent GetLastEvent(MMEADataContext dataContext, int nEventProviderID, EventProviderTypes providerType = EventProviderTypes.StandardAPIEventProvider)
         {
-            // Undefined and Manual providers have no stored events. For System providers the
+            // Messaging module and emergency callout providers have no stored events. For System providers the
             // provider id is ignored and the newest system event overall is returned, by highest
             // ID.
-            if (providerType == EventProviderTypes.Undefined || providerType == EventProviderTypes.Manual)
+            if (providerType == EventProviderTypes.MessagingModule || providerType == EventProviderTypes.EmergencyCallouts)
             {
                 return null;
             }
@@ -929,7 +927,7 @@ namespace Evtaria.DataAccess.EA.Events
             }
         }
 
-        public static EAEvent GetLastEvent(List<int> eventProviderIDs, EventProviderTypes providerType = EventProviderTypes.URLBased)
+        public static EAEvent GetLastEvent(List<int> eventProviderIDs, EventProviderTypes providerType = EventProviderTypes.StandardAPIEventProvider)
         {
             return ExecuteNonTableLocking(context =>
             {
@@ -938,9 +936,9 @@ namespace Evtaria.DataAccess.EA.Events
             }, 3 * 60);
         }
 
-        private static EAEvent GetLastEvent(MMEADataContext dataContext, List<int> eventProviderIDs, EventProviderTypes providerType = EventProviderTypes.URLBased)
+        private static EAEvent GetLastEvent(MMEADataContext dataContext, List<int> eventProviderIDs, EventProviderTypes providerType = EventProviderTypes.StandardAPIEventProvider)
         {
-            if (providerType == EventProviderTypes.Undefined || providerType == EventProviderTypes.Manual)
+            if (providerType == EventProviderTypes.MessagingModule || providerType == EventProviderTypes.EmergencyCallouts)
             {
                 return null;
             }
@@ -957,6 +955,39 @@ namespace Evtaria.DataAccess.EA.Events
                         orderby evt1.ID descending
                         select evt1).FirstOrDefault());
             }
+        }
+
+        /// <summary>
+        /// Every parameter of the provider (only those of the event type when one is given), each
+        /// with its display row for the policy; parameters without such a row have no ID, order
+        /// index or display options.
+        /// </summary>
+        private static IQueryable<EventParameterDisplayed> GetDisplayedEventParametersQuery(MMEADataContext context, int nPolicyID, int nEventProviderID, int? nEventTypeId)
+        {
+            return from p in context.EventParameters
+                   where p.ProviderID == nEventProviderID
+                      && (nEventTypeId == null || context.EventTypeParameters.Any(tp => tp.TypeID == nEventTypeId && tp.ParameterID == p.ID))
+                   from d in context.EventParametersDisplayeds.Where(d => d.PolicyID == nPolicyID && d.ParameterID == p.ID).DefaultIfEmpty()
+                   select new EventParameterDisplayed
+                   {
+                       ID = (int?)d.ID,
+                       PolicyID = nPolicyID,
+                       OrderIndex = (int?)d.OrderIndex,
+                       DisplayOptions = (EventParameterDisplayedOptions?)(int?)d.DisplayOptions,
+                       ParameterID = p.ID,
+                       ParameterName = p.Name,
+                       ParameterDisplay = p.DisplayName
+                   };
+        }
+
+        /// <summary>
+        /// As above, with the event type given by its name within the provider.
+        /// </summary>
+        private static IQueryable<EventParameterDisplayed> GetDisplayedEventParametersQuery(MMEADataContext context, int nPolicyID, int? nEventProviderID, string strEventType)
+        {
+            int? nEventTypeId = strEventType == null ? null
+                : context.EventTypes.Where(t => t.ProviderID == nEventProviderID && t.Name == strEventType).Select(t => (int?)t.ID).FirstOrDefault();
+            return GetDisplayedEventParametersQuery(context, nPolicyID, nEventProviderID ?? 0, nEventTypeId);
         }
 
         /// <summary>
@@ -989,7 +1020,7 @@ namespace Evtaria.DataAccess.EA.Events
                         edp.OrderIndex = nOrderIndex++;
 
                         // they are new and they are not highlighted
-                        edp.DisplayOptions = EventParameterDisplayedOptions.New;
+                        edp.DisplayOptions = EventParameterDisplayedOptions.DisplayParameter;
                     }
 
                     //-- Sort Displayed Event Parameters by OrderIndex and adjust OrderIndex again

@@ -30,6 +30,47 @@ namespace Evtaria.DataAccess.EA.Events
             return context.EAEvents;
         }
 
+        /// <summary>
+        /// The events the user sees, narrowed by the search criteria; null criteria or members
+        /// filter nothing. EAEvents hold the incoming events only, so Direction narrows nothing.
+        /// </summary>
+        private static IQueryable<EAEvent> GetEventsQuery(MMEADataContext context, int userId, bool isGSA, EventsSearchCriteria searchCriteria)
+        {
+            IQueryable<EAEvent> query = GetEventsQuery(context, userId, isGSA);
+            if (searchCriteria == null)
+                return query;
+
+            if (!string.IsNullOrEmpty(searchCriteria.Username))
+                query = query.Where(e => e.Username == searchCriteria.Username);
+            if (!string.IsNullOrEmpty(searchCriteria.ServiceFromContains))
+                query = query.Where(e => e.ServiceFrom.Contains(searchCriteria.ServiceFromContains));
+            if (searchCriteria.TimestampMin != null)
+                query = query.Where(e => e.Timestamp >= searchCriteria.TimestampMin.Value);
+            if (searchCriteria.TimestampMax != null)
+                query = query.Where(e => e.Timestamp <= searchCriteria.TimestampMax.Value);
+
+            if (searchCriteria.TriggeredPolicyIds != null && searchCriteria.TriggeredPolicyIds.Count > 0)
+            {
+                var listPolicyIds = searchCriteria.TriggeredPolicyIds;
+                var eventIds = from j in context.PolicyExecutionJournals
+                               where j.EventType == (int)EventSourceTypes.ConnectorEvent && listPolicyIds.Contains(j.PolicyID)
+                               select j.EventID;
+                query = query.Where(e => eventIds.Contains(e.ID));
+            }
+
+            if (!string.IsNullOrEmpty(searchCriteria.TriggeredPolicyContains))
+            {
+                var queryPolicies = PolicyDataManager.GetPoliciesQuery(context, userId, searchCriteria.TriggeredPoliciesScope, isGSA);
+                var eventIds = from j in context.PolicyExecutionJournals
+                               join p in queryPolicies on j.PolicyID equals p.ID
+                               where j.EventType == (int)EventSourceTypes.ConnectorEvent && p.Name.Contains(searchCriteria.TriggeredPolicyContains)
+                               select j.EventID;
+                query = query.Where(e => eventIds.Contains(e.ID));
+            }
+
+            return query;
+        }
+
         public static void DeleteInStages(DateTime? dtOlderThan)
         {
             // With no cutoff date, the filter stays empty and every row in the table is in scope.
@@ -159,7 +200,7 @@ namespace Evtaria.DataAccess.EA.Events
 
                     // Policies for the whole page are fetched in one call and split per event
                     // below, rather than one call for each event.
-                    var listTriggeredPolicies = PolicyDataManager.GetTriggeredPolicies(userId, isGSA, listAccumEvents.Select((m) => m.ID).ToArray(), EventSourceTypes.AccumEvent);
+                    var listTriggeredPolicies = PolicyDataManager.GetTriggeredPolicies(userId, isGSA, listAccumEvents.Select((m) => m.ID).ToArray(), EventSourceTypes.ConnectorEvent);
                     foreach (var eaEvent in listAccumEvents)
                     {
                         var listEventTriggeredPolicies = listTriggeredPolicies.Where((p) => p.EventId == eaEvent.ID).ToList();
@@ -223,7 +264,7 @@ namespace Evtaria.DataAccess.EA.Events
                 if (accumEvent == null)
                     return null;
 
-                var listTriggeredPolicies = PolicyDataManager.GetTriggeredPolicies(userId, isGSA, iID, EventSourceTypes.AccumEvent);
+                var listTriggeredPolicies = PolicyDataManager.GetTriggeredPolicies(userId, isGSA, iID, EventSourceTypes.ConnectorEvent);
 
                 accumEvent.LoadDetails(dataContext, listTriggeredPolicies);
                 return accumEvent;
@@ -238,7 +279,7 @@ namespace Evtaria.DataAccess.EA.Events
 
                 if (accumEvent != null)
                 {
-                    var listTriggeredPolicies = PolicyDataManager.GetTriggeredPolicies(accumEvent.ID, EventSourceTypes.AccumEvent);
+                    var listTriggeredPolicies = PolicyDataManager.GetTriggeredPolicies(accumEvent.ID, EventSourceTypes.ConnectorEvent);
                     accumEvent.LoadDetails(dataContext, listTriggeredPolicies);
                 }
 
@@ -259,7 +300,7 @@ namespace Evtaria.DataAccess.EA.Events
 
                 if (accumEvent != null)
                 {
-                    var listTriggeredPolicies = PolicyDataManager.GetTriggeredPolicies(accumEvent.ID, EventSourceTypes.AccumEvent);
+                    var listTriggeredPolicies = PolicyDataManager.GetTriggeredPolicies(accumEvent.ID, EventSourceTypes.ConnectorEvent);
                     accumEvent.LoadDetails(dataContext, listTriggeredPolicies);
                 }
 
@@ -280,7 +321,7 @@ namespace Evtaria.DataAccess.EA.Events
 
                 if (accumEvent != null)
                 {
-                    var listTriggeredPolicies = PolicyDataManager.GetTriggeredPolicies(accumEvent.ID, EventSourceTypes.AccumEvent);
+                    var listTriggeredPolicies = PolicyDataManager.GetTriggeredPolicies(accumEvent.ID, EventSourceTypes.ConnectorEvent);
                     accumEvent.LoadDetails(dataContext, listTriggeredPolicies);
                 }
 
@@ -376,11 +417,11 @@ namespace Evtaria.DataAccess.EA.Events
         {
             switch (nEventType)
             {
-                case (int)EventSourceTypes.InboundEvent:
+                case (int)EventSourceTypes.SystemEvent:
                     return context.MMEVENTs.Where(e => e.ID == nEventId).Select(e => e.MSGDATA).FirstOrDefault();
-                case (int)EventSourceTypes.AccumEvent:
+                case (int)EventSourceTypes.ConnectorEvent:
                     return context.EAEvents.Where(e => e.ID == nEventId).Select(e => e.MsgData).FirstOrDefault();
-                case (int)EventSourceTypes.JMS_Msg:
+                case (int)EventSourceTypes.UserInboundEvent:
                     return context.MMINBOUNDs.Where(e => e.ID == nEventId).Select(e => e.MSGDATA).FirstOrDefault();
             }
             return null; // Unknown event type

@@ -28,7 +28,7 @@ namespace Evtaria.DataAccess.EA.Feeds
 			= (MMEADataContext context, int subscriberId, Common.Definitions.EnterpriseAlert.EntityTypes subscriberType) =>
 				subscriberType switch
 				{
-					Common.Definitions.EnterpriseAlert.EntityTypes.Profile => from f in context.SubscriptionTags where f.Subscriptions.Any(s => s.MMPROFILEID == subscriberId) select f.ID,
+					Common.Definitions.EnterpriseAlert.EntityTypes.User => from f in context.SubscriptionTags where f.Subscriptions.Any(s => s.MMPROFILEID == subscriberId) select f.ID,
 					Common.Definitions.EnterpriseAlert.EntityTypes.Team => from f in context.SubscriptionTags where f.Subscriptions.Any(s => s.TeamID == subscriberId) select f.ID,
 					Common.Definitions.EnterpriseAlert.EntityTypes.SubscriptionUser => from f in context.SubscriptionTags where f.Subscriptions.Any(s => s.SubscriptionUserID == subscriberId) select f.ID,
 					_ => from f in context.SubscriptionTags where f.Subscriptions.Any(s => false) select f.ID,
@@ -47,7 +47,7 @@ namespace Evtaria.DataAccess.EA.Feeds
 					context,
 					subscriberId,
 					subscriberType)
-				join fId2UserTenant in Tenants.TenantDataManager.QueryEntityIdsOfUser(context, userId, Common.Definitions.EnterpriseAlert.EntityTypes.SubscriptionTag) on fId1Subscribed equals fId2UserTenant
+				join fId2UserTenant in Tenants.TenantDataManager.QueryEntityIdsOfUser(context, userId, Common.Definitions.EnterpriseAlert.EntityTypes.Feed) on fId1Subscribed equals fId2UserTenant
 				select fId1Subscribed;
 
 		/// <summary>
@@ -61,19 +61,19 @@ namespace Evtaria.DataAccess.EA.Feeds
 					context,
 					subUserId,
 					Common.Definitions.EnterpriseAlert.EntityTypes.SubscriptionUser)
-				join fId2UserTenant in Tenants.TenantDataManager.QueryEntityIdsOfSameTenant_DBFunc(context, subUserId, Common.Definitions.EnterpriseAlert.EntityTypes.SubscriptionUser, Common.Definitions.EnterpriseAlert.EntityTypes.SubscriptionTag) on fId1Subscribed equals fId2UserTenant
+				join fId2UserTenant in Tenants.TenantDataManager.QueryEntityIdsOfSameTenant_DBFunc(context, subUserId, Common.Definitions.EnterpriseAlert.EntityTypes.SubscriptionUser, Common.Definitions.EnterpriseAlert.EntityTypes.Feed) on fId1Subscribed equals fId2UserTenant
 				select fId1Subscribed;
 
 		private static readonly System.Func<MMEADataContext, int, IQueryable<int>> GetFeedIdsQueryOwner
 			= (MMEADataContext context,
 			   int ownerId) =>
-				AccessControl.OwnershipDataManager.QueryEntityIds(context, ownerId, Common.Definitions.EnterpriseAlert.EntityTypes.SubscriptionTag);
+				AccessControl.OwnershipDataManager.QueryEntityIds(context, ownerId, Common.Definitions.EnterpriseAlert.EntityTypes.Feed);
 
 		private static readonly System.Func<MMEADataContext, int, Common.Definitions.EnterpriseAlert.EntityTypes, IQueryable<int>> GetFeedIdsQueryTenant
 			= (MMEADataContext context,
 			   int entityId,
 			   Common.Definitions.EnterpriseAlert.EntityTypes entityType) =>
-				Tenants.TenantDataManager.QueryEntityIdsOfSameTenant_DBFunc(context, entityId, entityType, Common.Definitions.EnterpriseAlert.EntityTypes.SubscriptionTag);
+				Tenants.TenantDataManager.QueryEntityIdsOfSameTenant_DBFunc(context, entityId, entityType, Common.Definitions.EnterpriseAlert.EntityTypes.Feed);
 
 		private static readonly System.Func<MMEADataContext, int, int, Common.Definitions.EnterpriseAlert.EntityTypes, IQueryable<int>> GetFeedIdsQueryTenant2
 			= (MMEADataContext context,
@@ -85,7 +85,7 @@ namespace Evtaria.DataAccess.EA.Feeds
 					userId,
 					entityId,
 					entityType,
-					Common.Definitions.EnterpriseAlert.EntityTypes.SubscriptionTag);
+					Common.Definitions.EnterpriseAlert.EntityTypes.Feed);
 
 		/// <summary>
 		/// Intersects the owner's feeds with feeds in the same tenant as the given entity.
@@ -98,7 +98,7 @@ namespace Evtaria.DataAccess.EA.Feeds
 				from fId1Tenant in GetFeedIdsQueryOwner.Invoke(context, ownerId)
 				join fId2Tenant
 					in Tenants.TenantDataManager.QueryEntityIdsOfSameTenant_DBFunc(
-						context, entityId, entityType, Common.Definitions.EnterpriseAlert.EntityTypes.SubscriptionTag) on fId1Tenant equals fId2Tenant
+						context, entityId, entityType, Common.Definitions.EnterpriseAlert.EntityTypes.Feed) on fId1Tenant equals fId2Tenant
 				select fId1Tenant;
 
 		/// <summary>
@@ -113,10 +113,10 @@ namespace Evtaria.DataAccess.EA.Feeds
 			   Common.Definitions.EnterpriseAlert.EntityTypes entityType) =>
 				from fId1 in GetFeedIdsQueryOwner.Invoke(context, ownerId)
 				join fId2
-					in Tenants.TenantDataManager.QueryEntityIdsOfUser(context, userId, Common.Definitions.EnterpriseAlert.EntityTypes.SubscriptionTag) on fId1 equals fId2
+					in Tenants.TenantDataManager.QueryEntityIdsOfUser(context, userId, Common.Definitions.EnterpriseAlert.EntityTypes.Feed) on fId1 equals fId2
 				join fId3
 					in Tenants.TenantDataManager.QueryEntityIdsOfSameTenant_DBFunc(
-						context, entityId, entityType, Common.Definitions.EnterpriseAlert.EntityTypes.SubscriptionTag) on fId1 equals fId3
+						context, entityId, entityType, Common.Definitions.EnterpriseAlert.EntityTypes.Feed) on fId1 equals fId3
 				select fId1;
 
 		/// <summary>
@@ -132,7 +132,7 @@ namespace Evtaria.DataAccess.EA.Feeds
 				  var fIdsOfSameTenants
 					  = Tenants.TenantDataManager.QueryEntityIdsOfTenants(
 						  context,
-						  Common.Definitions.EnterpriseAlert.EntityTypes.SubscriptionTag,
+						  Common.Definitions.EnterpriseAlert.EntityTypes.Feed,
 						  tenantIds);
 
 				  if (includeFeedsWithoutTenants)
@@ -143,7 +143,7 @@ namespace Evtaria.DataAccess.EA.Feeds
 						  = from f in context.SubscriptionTags
 						    let feIds
 							    = from te in context.TenantEntities
-							      where te.EntityType == (int) Common.Definitions.EnterpriseAlert.EntityTypes.SubscriptionTag
+							      where te.EntityType == (int) Common.Definitions.EnterpriseAlert.EntityTypes.Feed
 							      select te.EntityID
 						    where !feIds.Any(feID => feID == f.ID)
 						    select f.ID;
@@ -169,7 +169,7 @@ namespace Evtaria.DataAccess.EA.Feeds
 			   int userId,
 			   int[] tenantIds,
 			   bool includeGSAFeeds) =>
-				from uUId in Tenants.TenantDataManager.QueryEntityIdsOfUser(context, userId, Common.Definitions.EnterpriseAlert.EntityTypes.SubscriptionTag)
+				from uUId in Tenants.TenantDataManager.QueryEntityIdsOfUser(context, userId, Common.Definitions.EnterpriseAlert.EntityTypes.Feed)
 				join eUId
 					in GetFeedIdsQueryTenants.Invoke(context, tenantIds, includeGSAFeeds) on uUId equals eUId
 				select uUId;
@@ -192,7 +192,7 @@ namespace Evtaria.DataAccess.EA.Feeds
 			   bool includeGSAFeeds) =>
 				from fId1 in GetFeedIdsQueryOwner.Invoke(context, ownerId)
 				join fId2
-					in Tenants.TenantDataManager.QueryEntityIdsOfUser(context, userId, Common.Definitions.EnterpriseAlert.EntityTypes.SubscriptionTag) on fId1 equals fId2
+					in Tenants.TenantDataManager.QueryEntityIdsOfUser(context, userId, Common.Definitions.EnterpriseAlert.EntityTypes.Feed) on fId1 equals fId2
 				join fId3
 					in GetFeedIdsQueryTenants.Invoke(context, tenantIds, includeGSAFeeds) on fId1 equals fId3
 				select fId1;
@@ -277,21 +277,21 @@ namespace Evtaria.DataAccess.EA.Feeds
 			{
 				case Models.AccessControl.ScopeTypes.None:
 					return from t in context.SubscriptionTags where false select t;
-				case Models.AccessControl.ScopeTypes.Own:
+				case Models.AccessControl.ScopeTypes.Owner:
 					// A global admin sees all feeds it owns; others see only owned feeds in their
 					// own tenant.
 					idFilter = isManagerGSA ? GetFeedIdsQueryOwner.Invoke(context, managerId)
-						           : GetFeedIdsQueryOwnerAndTenant.Invoke(context, managerId, managerId, Common.Definitions.EnterpriseAlert.EntityTypes.Profile);
+						           : GetFeedIdsQueryOwnerAndTenant.Invoke(context, managerId, managerId, Common.Definitions.EnterpriseAlert.EntityTypes.User);
 					break;
 				case Models.AccessControl.ScopeTypes.Tenant:
-					idFilter = GetFeedIdsQueryTenant.Invoke(context, managerId, Common.Definitions.EnterpriseAlert.EntityTypes.Profile);
+					idFilter = GetFeedIdsQueryTenant.Invoke(context, managerId, Common.Definitions.EnterpriseAlert.EntityTypes.User);
 					break;
 				case Models.AccessControl.ScopeTypes.Public:
 					publicFlag = true;
 					// For a global admin, Public means every public feed regardless of tenant.
-					idFilter = isManagerGSA ? null : GetFeedIdsQueryTenant.Invoke(context, managerId, Common.Definitions.EnterpriseAlert.EntityTypes.Profile);
+					idFilter = isManagerGSA ? null : GetFeedIdsQueryTenant.Invoke(context, managerId, Common.Definitions.EnterpriseAlert.EntityTypes.User);
 					break;
-				case Models.AccessControl.ScopeTypes.Global:
+				case Models.AccessControl.ScopeTypes.System:
 					idFilter = null;
 					break;
 				default:
@@ -352,7 +352,7 @@ namespace Evtaria.DataAccess.EA.Feeds
 		                                                          int[]                              tenantIds,
 		                                                          bool                               includeGSAFeeds,
 		                                                          int                                includeSubscribedForEntityId = 0,
-		                                                          Common.Definitions.EnterpriseAlert.EntityTypes entityType = Common.Definitions.EnterpriseAlert.EntityTypes.Profile)
+		                                                          Common.Definitions.EnterpriseAlert.EntityTypes entityType = Common.Definitions.EnterpriseAlert.EntityTypes.User)
 		{
 			// A null tenant list falls back to the scope-only query, which ignores includeGSAFeeds
 			// and the subscribed-feed inclusion. An empty array instead takes the tenant path
@@ -381,7 +381,7 @@ namespace Evtaria.DataAccess.EA.Feeds
 			{
 				// With no scope the result is only the subscribed feeds. If there are none,
 				// idFilter stays null and every feed is returned.
-				case Models.AccessControl.ScopeTypes.Undefined:
+				case Models.AccessControl.ScopeTypes.No:
 				case Models.AccessControl.ScopeTypes.None:
 					{
 						idFilter = includeIds;
@@ -389,7 +389,7 @@ namespace Evtaria.DataAccess.EA.Feeds
 					}
 				// Result is public feeds within the given tenants plus the manager's own feeds
 				// within those tenants, whether public or not, plus any subscribed feeds.
-				case Models.AccessControl.ScopeTypes.OwnOrPublic:
+				case Models.AccessControl.ScopeTypes.Yes:
 					{
 						publicFlag = true;
 						idFilter = isGSA ? GetFeedIdsQueryTenants.Invoke(context, tenantIds, includeGSAFeeds)
@@ -405,7 +405,7 @@ namespace Evtaria.DataAccess.EA.Feeds
 							           : tenantFIds;
 						break;
 					}
-				case Models.AccessControl.ScopeTypes.Own:
+				case Models.AccessControl.ScopeTypes.Owner:
 					{
 						idFilter = isGSA ? GetFeedIdsQueryOwnerAndTenants.Invoke(context, managerId, tenantIds, includeGSAFeeds)
 							       : GetFeedIdsQueryOwnerAndTenants2.Invoke(context, managerId, managerId, tenantIds, includeGSAFeeds);
@@ -425,7 +425,7 @@ namespace Evtaria.DataAccess.EA.Feeds
 					}
 				// Global here still limits to the given tenants, unlike the scope-only overload,
 				// where Global returns every feed.
-				case Models.AccessControl.ScopeTypes.Global:
+				case Models.AccessControl.ScopeTypes.System:
 					{
 						// NOTE: public feeds are not considered here
 						idFilter = GetFeedIdsQueryTenants.Invoke(context, tenantIds, includeGSAFeeds);
@@ -505,7 +505,7 @@ namespace Evtaria.DataAccess.EA.Feeds
 
 			switch (subUserScope)
 			{
-				case Models.AccessControl.ScopeTypes.Undefined:
+				case Models.AccessControl.ScopeTypes.No:
 				case Models.AccessControl.ScopeTypes.None:
 					{
 						idFilter = includeIds;
@@ -522,7 +522,7 @@ namespace Evtaria.DataAccess.EA.Feeds
 						idFilter = GetFeedIdsQueryTenants.Invoke(context, tenantIds, includeGSAFeeds);
 						break;
 					}
-				case Models.AccessControl.ScopeTypes.Global:
+				case Models.AccessControl.ScopeTypes.System:
 					{
 						// NOTE: public feeds are not considered here
 						idFilter = GetFeedIdsQueryTenants.Invoke(context, tenantIds, includeGSAFeeds);
@@ -581,7 +581,7 @@ namespace Evtaria.DataAccess.EA.Feeds
 		{
 			return GetFeeds(queryParams, tenantIds, includeGSAFeeds, 
 			                includeSubscribedForUserId, 
-			                Common.Definitions.EnterpriseAlert.EntityTypes.Profile, tag, search);
+			                Common.Definitions.EnterpriseAlert.EntityTypes.User, tag, search);
 		}
 
 		public static List<SubscriptionTag> GetFeeds(QueryListParameters queryParams, 
@@ -656,7 +656,7 @@ namespace Evtaria.DataAccess.EA.Feeds
 		{
 			return GetFeedCount(queryParams, tenantIds, includeGSAFeeds,
                                 includeSubscribedForUserId,
-                                Common.Definitions.EnterpriseAlert.EntityTypes.Profile, tag, search);
+                                Common.Definitions.EnterpriseAlert.EntityTypes.User, tag, search);
 		}
 
 		public static int GetFeedCount(QueryParameters queryParams,
@@ -799,7 +799,7 @@ namespace Evtaria.DataAccess.EA.Feeds
 		                                             int?     skip = null, int? take     = null)
 		{
 			return GetFeeds(managerId, managerScope, isManagerGSA, tenantIds, includeGSAFeeds, includeSubscribedForUserId, 
-			                Common.Definitions.EnterpriseAlert.EntityTypes.Profile, tag, skip, take);
+			                Common.Definitions.EnterpriseAlert.EntityTypes.User, tag, skip, take);
 		}
 
 		[Obsolete("Use Query with QueryListParameters")]
@@ -851,7 +851,7 @@ namespace Evtaria.DataAccess.EA.Feeds
         {
 	        return GetFeedCount(managerId, scope, isGSA, tenantIds, includeGSAFeeds,
 		        includeSubscribedForUserId,
-		        Common.Definitions.EnterpriseAlert.EntityTypes.Profile, tag);
+		        Common.Definitions.EnterpriseAlert.EntityTypes.User, tag);
         }
 
         [Obsolete("Use Query with QueryListParameters")]
@@ -902,7 +902,7 @@ namespace Evtaria.DataAccess.EA.Feeds
 			using (var context = GetDataContext())
 			{
 				return GetFeedsQuery(context, userID, scope, isGSA, tenantIds, includeGSAFeeds, 0, 
-					Common.Definitions.EnterpriseAlert.EntityTypes.Profile).Any(t => t.ID       == feedId);
+					Common.Definitions.EnterpriseAlert.EntityTypes.User).Any(t => t.ID       == feedId);
 			}
 		}
 
@@ -941,8 +941,8 @@ namespace Evtaria.DataAccess.EA.Feeds
 				// Ownership is added after the feed row is committed, so if this call fails the
 				// feed exists without an owner.
 				AccessControl.OwnershipDataManager.AddOwner(
-					Common.Definitions.EnterpriseAlert.EntityTypes.SubscriptionTag, feed.ID,
-					Common.Definitions.EnterpriseAlert.EntityTypes.Profile,         nOwnerId);
+					Common.Definitions.EnterpriseAlert.EntityTypes.Feed, feed.ID,
+					Common.Definitions.EnterpriseAlert.EntityTypes.User,         nOwnerId);
 
 				// A scope row is added only when a default site exists; otherwise the feed has no
 				// site scope.
@@ -1010,7 +1010,7 @@ namespace Evtaria.DataAccess.EA.Feeds
 						// This ownership call is not passed the context, so it does not share the
 						// deferred feed delete and can take effect even if the later submit fails.
 						AccessControl.OwnershipDataManager.RemoveAllOwners(
-						                                          Common.Definitions.EnterpriseAlert.EntityTypes.SubscriptionTag, feed.ID);
+						                                          Common.Definitions.EnterpriseAlert.EntityTypes.Feed, feed.ID);
 						context.SubscriptionFeedTags.DeleteAllOnSubmit(feed.SubscriptionFeedTags);
 						context.SubscriptionTags.DeleteOnSubmit(feed);
 					}
@@ -1036,7 +1036,7 @@ namespace Evtaria.DataAccess.EA.Feeds
 			bool isGSA, int[] tenantIds, bool includeGSAFeeds, int includeSubscribedForUserId)
 		{
 			return GetFeedTags(managerId, scope, isGSA, tenantIds, includeGSAFeeds, includeSubscribedForUserId, 
-				Common.Definitions.EnterpriseAlert.EntityTypes.Profile);
+				Common.Definitions.EnterpriseAlert.EntityTypes.User);
 		}
 
 		public static List<Tag> GetFeedTags(int managerId, Models.AccessControl.ScopeTypes scope, 
@@ -1127,7 +1127,7 @@ namespace Evtaria.DataAccess.EA.Feeds
 					                               Tag = Tags.TagDataManager.GetOrCreateTag(
 						                               context, 
 						                               name,
-						                               Models.Tags.TagTypes.Feed),
+						                               Tags.TagTypes.SubscriptionFeed),
 					                               Options = 0
 				                               });
 			}
@@ -1142,7 +1142,7 @@ namespace Evtaria.DataAccess.EA.Feeds
 		{
 			if (context == null) return;
 
-			var query = context.Tags.Where(t => t.Type == (int)Models.Tags.TagTypes.Feed &&
+			var query = context.Tags.Where(t => t.Type == (int)Models.Tags.TagTypes.SubscriptionFeed &&
 			                                    t.SubscriptionFeedTags.Count == 0);
 			context.Tags.DeleteAllOnSubmit(query);
 			context.SubmitChanges();

@@ -11,6 +11,7 @@ using Evtaria.DataAccess.EA.Profiles;
 using Evtaria.DataAccess.EA.Tenants;
 using Evtaria.DataAccess.EA.Teams;
 using Evtaria.Models.Feeds;
+using SubscriptionOptions = Evtaria.Models.Feeds.SubscriptionOptions;
 
 #endregion
 
@@ -229,9 +230,9 @@ namespace Evtaria.DataAccess.EA.Feeds
                         subscriptionQuery = subscriptionQuery.Where(s => s.MMPROFILEID == entityId);
                         break;
                     case EntityTypes.SubscriptionUser:
-                        // A subscription user's rows flagged AlwaysSubscribed are never removed by
+                        // A subscription user's rows flagged AD_Synchronized are never removed by
                         // this method. User and team rows have no such guard.
-                        subscriptionQuery = subscriptionQuery.Where(s => s.SubscriptionUserID == entityId && (s.Options & (int)SubscriptionOptions.AlwaysSubscribed) == 0);
+                        subscriptionQuery = subscriptionQuery.Where(s => s.SubscriptionUserID == entityId && (s.Options & (int)SubscriptionOptions.AD_Synchronized) == 0);
                         break;
                     case EntityTypes.Team:
                         subscriptionQuery = subscriptionQuery.Where(s => s.TeamID == entityId);
@@ -243,7 +244,7 @@ namespace Evtaria.DataAccess.EA.Feeds
                 // by the switch.
                 if (onlySelfSubscribed)
                 {
-                    subscriptionQuery = subscriptionQuery.Where(s => (s.Options & (int)SubscriptionOptions.SelfSubscribed) == 0);
+                    subscriptionQuery = subscriptionQuery.Where(s => (s.Options & (int)SubscriptionOptions.SubscribedByOtherUser) == 0);
                 }
                 // The rows are loaded because DeleteAllOnSubmit needs entity objects. Their count
                 // is the number removed.
@@ -287,10 +288,10 @@ namespace Evtaria.DataAccess.EA.Feeds
                 // AlwaysSubscribed rows are always kept, with or without onlySelfSubscribed.
                 var subscriptionsQuery = FeedDataManager.GetFeedsQuerySubscriptionUser(context, queryParams, tenantIds, includeGSAFeeds, false, tag, search)
                     .SelectMany(f => f.Subscriptions)
-                    .Where(s => s.SubscriptionUserID == queryParams.UserId && (s.Options & (int)SubscriptionOptions.AlwaysSubscribed) == 0);
+                    .Where(s => s.SubscriptionUserID == queryParams.UserId && (s.Options & (int)SubscriptionOptions.AD_Synchronized) == 0);
                 if (onlySelfSubscribed)
                 {
-                    subscriptionsQuery = subscriptionsQuery.Where(s => (s.Options & (int)SubscriptionOptions.SelfSubscribed) == 0);
+                    subscriptionsQuery = subscriptionsQuery.Where(s => (s.Options & (int)SubscriptionOptions.SubscribedByOtherUser) == 0);
                 }
                 var subsToDelete = subscriptionsQuery.ToList();
                 context.Subscriptions.DeleteAllOnSubmit(subsToDelete);

@@ -3,7 +3,6 @@ using System.Linq;
 using Evtaria.DataAccess.EA.AccessControl;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.Models.Help;
-using Evtaria.DataAccess.EA.Extensions;
 using Evtaria.Models.Profiles;
 
 namespace Evtaria.DataAccess.EA.Help

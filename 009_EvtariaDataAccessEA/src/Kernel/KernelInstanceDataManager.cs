@@ -65,7 +65,7 @@ namespace Evtaria.DataAccess.EA.Kernel
                 using (MMEADataContext dataContext = GetDataContext())
                 {
                     return (from kernelInstance in dataContext.Instances
-                            where kernelInstance.HostName == Environment.MachineName && (kernelInstance.StatusInt == (int)KernelStatuses.Alive || kernelInstance.StatusInt == (int)KernelStatuses.ManualAlive)
+                            where kernelInstance.HostName == Environment.MachineName && (kernelInstance.StatusInt == (int)Evtaria.Kernel.InstanceStatuses.Alive || kernelInstance.StatusInt == (int)Evtaria.Kernel.InstanceStatuses.ManualAlive)
                             select kernelInstance).Any();
                 }
             }
@@ -81,7 +81,7 @@ namespace Evtaria.DataAccess.EA.Kernel
 			{
 				return (from kernelInstance in dataContext.Instances
 						where kernelInstance.HostName == Environment.MachineName && 
-								(kernelInstance.StatusInt == (int)KernelStatuses.Alive || kernelInstance.StatusInt == (int)KernelStatuses.ManualAlive) &&
+								(kernelInstance.StatusInt == (int)Evtaria.Kernel.InstanceStatuses.Alive || kernelInstance.StatusInt == (int)Evtaria.Kernel.InstanceStatuses.ManualAlive) &&
 								kernelInstance.LastAliveTimestamp >= dtOlderThan
 						select kernelInstance).Any();
 			}
@@ -98,7 +98,7 @@ namespace Evtaria.DataAccess.EA.Kernel
 			{
 				return (from kernelInstance in dataContext.Instances
 						where kernelInstance.ID == nInstanceId &&
-								(kernelInstance.StatusInt == (int)KernelStatuses.Alive || kernelInstance.StatusInt == (int)KernelStatuses.ManualAlive) &&
+								(kernelInstance.StatusInt == (int)Evtaria.Kernel.InstanceStatuses.Alive || kernelInstance.StatusInt == (int)Evtaria.Kernel.InstanceStatuses.ManualAlive) &&
 								kernelInstance.LastAliveTimestamp >= dtOlderThan
 						select kernelInstance).Any();
 			}
@@ -114,7 +114,7 @@ namespace Evtaria.DataAccess.EA.Kernel
             using (MMEADataContext dataContext = GetDataContext())
             {
                 int instanceId = (from kernelInstance in dataContext.Instances
-                    where kernelInstance.HostName == Environment.MachineName && (kernelInstance.StatusInt == (int) KernelStatuses.Alive || kernelInstance.StatusInt == (int)KernelStatuses.ManualAlive) &&
+                    where kernelInstance.HostName == Environment.MachineName && (kernelInstance.StatusInt == (int) Evtaria.Kernel.InstanceStatuses.Alive || kernelInstance.StatusInt == (int)Evtaria.Kernel.InstanceStatuses.ManualAlive) &&
                     kernelInstance.LastAliveTimestamp >= dtOlderThan
                                   select kernelInstance.ID).FirstOrDefault();
 

@@ -10,6 +10,7 @@ using Evtaria.Models;
 using Evtaria.Models.AccessControl;
 using Evtaria.Models.MaintenanceWindows;
 using ScopeTypes = Evtaria.Models.AccessControl.ScopeTypes;
+using Entity = Evtaria.Models.Entity;
 
 namespace Evtaria.DataAccess.EA.Maintenance
 {
@@ -20,7 +21,7 @@ namespace Evtaria.DataAccess.EA.Maintenance
 			switch (scope)
 			{
 				case ScopeTypes.None:
-				case ScopeTypes.Notifier:
+				case ScopeTypes.No:
 					// None and Notifier scopes see no maintenance window policies; the false
 					// predicate keeps an IQueryable that returns an empty result.
 					return context.MaintenanceWindowPolicies.Where(t => false);
@@ -43,7 +44,7 @@ namespace Evtaria.DataAccess.EA.Maintenance
 			switch (scope)
 			{
 				case ScopeTypes.None:
-				case ScopeTypes.Notifier:
+				case ScopeTypes.No:
 					return context.MaintenanceWindowTags.Where(t => false);
 				case ScopeTypes.Public:
 					return context.MaintenanceWindowTags;
@@ -60,13 +61,13 @@ namespace Evtaria.DataAccess.EA.Maintenance
 
 		private static readonly Func<MMEADataContext, int, IQueryable<MaintenanceWindowPolicy>> GetMaintenanceWindowPoliciesQueryTenant =
 			(context, userId) => context.MaintenanceWindowPolicies.Join(
-				context.fn_GetEntityIdsOfSameTenant(userId, (int) EntityTypes.Group, (int) EntityTypes.Policy),
+				context.fn_GetEntityIdsOfSameTenant(userId, (int) EntityTypes.Team, (int) EntityTypes.Policy),
 				mwp => mwp.PolicyID, tp => tp.EntityID, (mwp, tp) => mwp);
 
 		private static readonly Func<MMEADataContext, int, IQueryable<MaintenanceWindowTag>> GetMaintenanceWindowTagsQueryTenant =
 		(context, userId) => context.MaintenanceWindowTags.Join(context.PolicyTags, mwt => mwt.TagID, pt => pt.TagID, (mwt, pt) => new { mwt, pt })
 			.Join(
-				context.fn_GetEntityIdsOfSameTenant(userId, (int)EntityTypes.Group, (int)EntityTypes.Policy),
+				context.fn_GetEntityIdsOfSameTenant(userId, (int)EntityTypes.Team, (int)EntityTypes.Policy),
 				h => h.pt.PolicyID, tp => tp.EntityID, (h, tp) => h.mwt);
 
 		private static readonly Func<MMEADataContext, int, IQueryable<MaintenanceWindowPolicy>> GetMaintenanceWindowPoliciesQueryOwner =
@@ -115,7 +116,7 @@ namespace Evtaria.DataAccess.EA.Maintenance
 					End = dateEnd,
 					ProfileID = userId,
 					Enabled = true,
-					Options = nItemID.HasValue ? 0 : (int)MaintenanceWindowOptions.NeedsItemSelection
+					Options = nItemID.HasValue ? 0 : (int)MaintenanceWindowOptions.AllPolicies
 				};
 
 				if (nItemID.HasValue)
@@ -153,7 +154,7 @@ namespace Evtaria.DataAccess.EA.Maintenance
 					// alone.
 					if (window.RecurrenceID != null)
 					{
-						window.Options |= (int)MaintenanceWindowOptions.NotRecurring;
+						window.Options |= (int)MaintenanceWindowOptions.EditedRecurringItem;
 
 					}
 				}
@@ -188,7 +189,7 @@ namespace Evtaria.DataAccess.EA.Maintenance
 
 				window.MaintenanceWindowPolicies.Add(new MaintenanceWindowPolicy { Policy = policy, Options = 0 });
 			}
-			else if (type == MaintenanceWindowItemType.TagGroup)
+			else if (type == MaintenanceWindowItemType.Tag)
 			{
 				if (window.MaintenanceWindowTags.Any(wp => wp.TagID == nItemID))
 					return;
@@ -217,7 +218,7 @@ namespace Evtaria.DataAccess.EA.Maintenance
 					// by the same amount: moving one from 10:00 to 12:00 adds two hours to every
 					// other member's start.
 					var recurringWindows = context.MaintenanceWindows.Where(w =>
-						w.RecurrenceID == window.RecurrenceID && (w.Options & (int)MaintenanceWindowOptions.NotRecurring) == 0);
+						w.RecurrenceID == window.RecurrenceID && (w.Options & (int)MaintenanceWindowOptions.EditedRecurringItem) == 0);
 					// Start and end deltas are taken separately, so a move that also resizes
 					// changes the length of every window in the series the same way.
 					var intervalForStart = dateStart - window.Start;
@@ -235,7 +236,7 @@ namespace Evtaria.DataAccess.EA.Maintenance
 					window.End = dateEnd;
 					if (window.RecurrenceID != null)
 					{
-						window.Options |= (int) MaintenanceWindowOptions.NotRecurring;
+						window.Options |= (int) MaintenanceWindowOptions.EditedRecurringItem;
 					}
 				}
 
@@ -284,7 +285,7 @@ namespace Evtaria.DataAccess.EA.Maintenance
 			}
 			else if (!saveAllRecurringItems && windowInfoNew.RecurrenceID != null)
 			{
-				window.Options |= (int)MaintenanceWindowOptions.NotRecurring;
+				window.Options |= (int)MaintenanceWindowOptions.EditedRecurringItem;
 			}
 
 			context.SubmitChanges();
@@ -457,7 +458,7 @@ namespace Evtaria.DataAccess.EA.Maintenance
 			var entities = new List<Entity>();
 			// entityType is a flag set; both kinds can be asked for in a single call, and tag
 			// groups come first in the result.
-			if ((entityType & EntityTypes.TagGroup) == EntityTypes.TagGroup)
+			if ((entityType & EntityTypes.Tag) == EntityTypes.Tag)
 			{
 				entities.AddRange(GetPolicyTagEntities(userId, scope, isGSA, strSearchText).ToList());
 			}
@@ -502,7 +503,7 @@ namespace Evtaria.DataAccess.EA.Maintenance
 						ID = ptGrouped.Key.ID,
 						Name = ptGrouped.Key.Name,
 						DisplayName = ptGrouped.Key.Name,
-						Type = EntityTypes.TagGroup,
+						Type = EntityTypes.Tag,
 						Count = ptGrouped.Count()
 					};
 

@@ -512,7 +512,7 @@ namespace Evtaria.DataAccess.EA.Media
             }
         }
 
-        private static readonly string MediaTypePush = MediaType.MediaTypesToString(MediaType.MediaTypes.PushNotification);
+        private static readonly string MediaTypePush = MediaType.MediaTypesToString(MediaType.MediaTypes.Push);
         
         public static List<string> GetEmailsDomainsForMobileNumbers()
         {
@@ -523,8 +523,8 @@ namespace Evtaria.DataAccess.EA.Media
                 var queryMobileNumbers = dc.MMPROFILEs.Where(p => p.ADRMOBILE != null && p.ADRMOBILE.IndexOf("@") != -1).Select(p => p.ADRMOBILE.Substring(p.ADRMOBILE.IndexOf("@")+1));
                 queryMobileNumbers = queryMobileNumbers.Where(q => q.Length>0).Distinct();
 
-                string strSMS = MediaType.MediaTypesToString(MediaType.MediaTypes.SMS);
-                string strMMS = MediaType.MediaTypesToString(MediaType.MediaTypes.MMS);
+                string strSMS = MediaType.MediaTypesToString(MediaType.MediaTypes.Sms);
+                string strMMS = MediaType.MediaTypesToString(MediaType.MediaTypes.Mms);
                 // Only SMS and MMS contact addresses are included, using the same "@" domain
                 // extraction.
                 var queryExternalMobileNumbers = dc.ProfileContactAddresses.Where(p => (p.MediaType == strSMS || p.MediaType == strMMS) 

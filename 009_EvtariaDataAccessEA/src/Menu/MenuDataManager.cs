@@ -28,7 +28,7 @@ namespace Evtaria.DataAccess.EA.Menu
             int? dashboardOptions;
             // Subscriptions keep the options on SubscriptionUsers, every other entity type on
             // ProfilesExtensions.
-            if (userInfo.EntityType == EntityTypes.Subscription)
+            if (userInfo.EntityType == EntityTypes.SubscriptionUser)
             {
                 dashboardOptions = (from s in context.SubscriptionUsers
                                     where s.ID == userInfo.Id
@@ -59,7 +59,7 @@ namespace Evtaria.DataAccess.EA.Menu
         /// </summary>
         internal static void UpdateDashboardOptions(MMEADataContext context, UserInfo userInfo, DashboardOptions dashboardOptions)
         {
-            if (userInfo.EntityType == EntityTypes.Subscription)
+            if (userInfo.EntityType == EntityTypes.SubscriptionUser)
             {
                 var service = (from s in context.SubscriptionUsers
                                where s.ID == userInfo.Id
@@ -70,7 +70,7 @@ namespace Evtaria.DataAccess.EA.Menu
                     context.SubmitChanges();
                 }
             }
-            else if (userInfo.EntityType == EntityTypes.Profile)
+            else if (userInfo.EntityType == EntityTypes.User)
             {
                 var service = (from p in context.ProfilesExtensions
                                where p.ID == userInfo.Id

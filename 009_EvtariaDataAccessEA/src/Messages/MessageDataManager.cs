@@ -8,11 +8,9 @@ using Evtaria.Common.Conversion;
 using Evtaria.Common.Definitions;
 using Evtaria.Common.Definitions.EnterpriseAlert;
 using Evtaria.DataAccess.EA.Database;
-using Evtaria.DataAccess.SystemData;
 using Evtaria.Models.AccessControl;
 using Evtaria.Models.Messages;
 using Evtaria.Models.Profiles;
-using Evtaria.Models.ReportsAndStatistics;
 using Evtaria.Xml;
 using Evtaria.Xml.Events;
 using Evtaria.Xml.UserMessages;
@@ -34,7 +32,7 @@ namespace Evtaria.DataAccess.EA.Messages
 			context, userId, userType) =>
 			context.MMINBOUNDs
 				.Join(context.fn_GetEntityIdsOfSameTenant(userId, (int) userType,
-					(int) ObjectTypes.ApplicationModule),
+					(int) EntityTypes.ModuleService),
 					m => m.MODULESERVICEID, //MMINBOUND.MODULESERVICEID = ApplicationModule.ID
 					tm => tm.EntityID, //fn_GetEntityIdsOfSameTenantResult.EntityID = ApplicationModule.ID
 					(m, tm) => m
@@ -49,7 +47,7 @@ namespace Evtaria.DataAccess.EA.Messages
 				(context, userId, userType) =>
 					(from m in GetMessagesInboundQueryTeam(context, (int) ToRecipientType(userType), userId)
 						join tm in context.fn_GetEntityIdsOfSameTenant(userId, (int) userType,
-							(int) ObjectTypes.ApplicationModule) on m.MODULESERVICEID 
+							(int) EntityTypes.ModuleService) on m.MODULESERVICEID 
 						equals tm.EntityID
 						select m);
 
@@ -81,7 +79,7 @@ namespace Evtaria.DataAccess.EA.Messages
 			GetMessagesInboundQuerySelfAndTenant = (context, userId, userType, userName) =>
 				GetMessagesInboundQuerySelf(context, (int) ToRecipientType(userType), userId, userName)
 					.Join(context.fn_GetEntityIdsOfSameTenant(userId, (int) userType,
-							(int) ObjectTypes.ApplicationModule),
+							(int) EntityTypes.ModuleService),
 						m => m.MODULESERVICEID, //MMINBOUND.MODULESERVICEID = ApplicationModule.ID
 						tm => tm.EntityID, //fn_GetEntityIdsOfSameTenantResult.EntityID = ApplicationModule.ID
 						(m, tm) => m
@@ -136,7 +134,7 @@ namespace Evtaria.DataAccess.EA.Messages
 					// Triggered policies for all loaded messages are fetched in one call and then
 					// split by message ID; userInfo must not be null here even in system scope.
 					var triggeredPolicies = Evtaria.DataAccess.EA.Policies.PolicyDataManager.GetTriggeredPolicies(userInfo.Id, isGSA, 
-						messagesInbound.Select(m => m.ID).ToArray(), EventSourceTypes.InMessage);
+						messagesInbound.Select(m => m.ID).ToArray(), EventSourceTypes.UserInboundEvent);
 				
 					foreach (var message in messagesInbound)
 					{
@@ -184,6 +182,109 @@ namespace Evtaria.DataAccess.EA.Messages
 					context.MMINBOUNDs.OrderBy(m => m.ID).Select(m => m.MSGTIMESTAMP).FirstOrDefault();
 			}
 		}
+		/// <summary>
+		/// The inbound messages the user sees in the scope, narrowed by the search criteria. As
+		/// for outbound messages, the result is null for no context or outbound criteria, and
+		/// scopes that may see nothing give an empty query.
+		/// </summary>
+		internal static IQueryable<MMINBOUND> GetMessagesInboundQuery(MMEADataContext context, ScopeTypes scope,
+			UserInfo userInfo, bool isGSA, MessageSearchCriteria searchCriteria, int? nSkip = null, int? nTake = null)
+		{
+			if (context == null || (searchCriteria != null && searchCriteria.Direction != MessageDirection.Inbound))
+				return null;
+
+			IQueryable<MMINBOUND> messageQuery = context.MMINBOUNDs.Where(t => false);
+
+			switch (scope)
+			{
+				case ScopeTypes.None:
+				case ScopeTypes.No:
+					return messageQuery;
+				case ScopeTypes.Team:
+					if (userInfo == null)
+						return messageQuery;
+					if (isGSA)
+						messageQuery = GetMessagesInboundQueryTeam(context, (int)ToRecipientType(userInfo.EntityType), userInfo.Id);
+					else
+						messageQuery = GetMessagesInboundQueryTeamAndTenant(context, userInfo.Id, userInfo.EntityType);
+					break;
+				case ScopeTypes.Tenant:
+					if (userInfo == null)
+						return messageQuery;
+					messageQuery = GetMessagesInboundQueryTenant(context, userInfo.Id, userInfo.EntityType);
+					break;
+				case ScopeTypes.System:
+					messageQuery = GetMessagesInboundQuerySystem(context);
+					break;
+				case ScopeTypes.Self:
+					if (userInfo == null)
+						return messageQuery;
+					if (!isGSA)
+						messageQuery = GetMessagesInboundQuerySelfAndTenant(context, userInfo.Id, userInfo.EntityType, userInfo.Name);
+					else
+						messageQuery = GetMessagesInboundQuerySelf(context, (int)ToRecipientType(userInfo.EntityType), userInfo.Id, userInfo.Name);
+					break;
+				default:
+					throw new UnsupportedScopeException(scope);
+			}
+
+			if (searchCriteria != null)
+			{
+				if (searchCriteria.TimestampMin != null)
+					messageQuery = messageQuery.Where(m => m.MSGTIMESTAMP >= searchCriteria.TimestampMin.Value);
+
+				if (searchCriteria.TimestampMax != null)
+					messageQuery = messageQuery.Where(m => m.MSGTIMESTAMP <= searchCriteria.TimestampMax.Value);
+
+				if (!string.IsNullOrEmpty(searchCriteria.ServiceFromContains))
+					messageQuery = messageQuery.Where(m => m.SERVICEFROM != null && m.SERVICEFROM.Contains(searchCriteria.ServiceFromContains));
+
+				if (!string.IsNullOrEmpty(searchCriteria.ServiceToContains))
+					messageQuery = messageQuery.Where(m => m.SERVICETO != null && m.SERVICETO.Contains(searchCriteria.ServiceToContains));
+
+				if (searchCriteria.MediaTypes != null && searchCriteria.MediaTypes.Count > 0)
+				{
+					Expression<Func<MMINBOUND, bool>> filterByMediaTypes = PredicateBuilder.False<MMINBOUND>();
+					foreach (string strMediaType in searchCriteria.MediaTypes)
+					{
+						string strTemp = strMediaType;
+						if (strTemp == string.Empty)
+							filterByMediaTypes = PredicateBuilder.Or(filterByMediaTypes, p => p.MEDIATYPE == strTemp);
+						else
+							filterByMediaTypes = PredicateBuilder.Or(filterByMediaTypes, p => p.MEDIATYPE.Contains(strTemp));
+					}
+					messageQuery = messageQuery.Where(filterByMediaTypes);
+				}
+
+				if (!string.IsNullOrEmpty(searchCriteria.MessageTextContains))
+					messageQuery = messageQuery.Where(m => m.MSGTEXT != null && m.MSGTEXT.Contains(searchCriteria.MessageTextContains));
+
+				if (!string.IsNullOrEmpty(searchCriteria.OriginatorContains))
+				{
+					var strFilterText = searchCriteria.OriginatorContains;
+					messageQuery = messageQuery.Where(
+						m => (m.ORIGINATOR != null && m.ORIGINATOR.Contains(strFilterText)) || (m.USERNAME != null && m.USERNAME.Contains(strFilterText)));
+				}
+
+				if (!string.IsNullOrEmpty(searchCriteria.DestinationContains))
+				{
+					var strFilterText = searchCriteria.DestinationContains;
+					messageQuery = messageQuery.Where(m => m.DESTINATION != null && m.DESTINATION.Contains(strFilterText));
+				}
+			}
+
+			if (nSkip != null)
+			{
+				messageQuery = messageQuery.OrderByDescending(m => m.ID);
+				messageQuery = messageQuery.Skip(nSkip.Value);
+			}
+
+			if (nTake != null)
+				messageQuery = messageQuery.Take(nTake.Value);
+
+			return messageQuery;
+		}
+
 		#endregion
 		#region Outbound
 		internal static IQueryable<MMOUTBOUND> GetMessagesOutboundQuery(MMEADataContext context, ScopeTypes scope,
@@ -201,8 +302,8 @@ namespace Evtaria.DataAccess.EA.Messages
 			switch (scope)
 			{
 				// Avatar and Alerter scopes never see outbound messages.
-				case ScopeTypes.Avatar:
-				case ScopeTypes.Alerter:
+				case ScopeTypes.None:
+				case ScopeTypes.No:
 					return messageQuery;
 				case ScopeTypes.Team:
 					if (userInfo == null)
@@ -278,9 +379,9 @@ namespace Evtaria.DataAccess.EA.Messages
 
 					foreach (string strMessageStatus in searchCriteria.MessageStatuses)
 					{
-						// A status string that cannot be parsed falls back to WaitForDelivery, so
+						// A status string that cannot be parsed falls back to buffered, so
 						// an unknown status filters for that status instead of being ignored.
-						var eMessageStatus = XMLUserMessageStatuses.WaitForDelivery;
+						var eMessageStatus = XMLUserMessageStatuses.buffered;
 
 						eMessageStatus = EnumHelper.ParseToEnum(strMessageStatus, eMessageStatus);
 
@@ -331,6 +432,15 @@ namespace Evtaria.DataAccess.EA.Messages
 				messageQuery = messageQuery.Take(nTake.Value);
 
 			return messageQuery;
+		}
+
+		/// <summary>
+		/// Keeps the outbound messages sent to a user of the given user's tenants.
+		/// </summary>
+		static IQueryable<MMOUTBOUND> FilterQueryByTenants(MMEADataContext context, int userId, IQueryable<MMOUTBOUND> query)
+		{
+			var tenantUserIds = context.fn_GetEntityIdsOfSameTenant(userId, (int)EntityTypes.User, (int)EntityTypes.User).Select(t => t.EntityID);
+			return query.Where(m => m.USERTYPETO == (int)EntityTypes.User && tenantUserIds.Contains(m.USERIDTO.Value));
 		}
 
 		static readonly Func<MMEADataContext, int, EntityTypes, IQueryable<MMOUTBOUND>>
@@ -529,7 +639,7 @@ namespace Evtaria.DataAccess.EA.Messages
 						{
 							// userInfo must not be null here, even for system scope.
 							var triggeredPolicies = Evtaria.DataAccess.EA.Policies.PolicyDataManager.GetTriggeredPolicies(userInfo.Id, isGSA, 
-								messageInbound.ID, EventSourceTypes.InMessage);
+								messageInbound.ID, EventSourceTypes.UserInboundEvent);
 							
 							messageInbound.LoadDetails(context, triggeredPolicies);
 						}
@@ -789,19 +899,19 @@ namespace Evtaria.DataAccess.EA.Messages
 		#endregion
 
 		/// <summary>
-		/// Only phone book entries and tenants map to a specific recipient type; every other entity
-		/// type maps to Reserved.
+		/// Only users and teams map to a specific recipient type; every other entity
+		/// type maps to Unknown.
 		/// </summary>
 		private static RecipientTypes ToRecipientType(EntityTypes entityType)
 		{
 			switch (entityType)
 			{
-				case EntityTypes.PhoneBookEntry:
-					return RecipientTypes.PhoneBookEntry;
-				case EntityTypes.Tenant:
-					return RecipientTypes.Team;
+				case EntityTypes.User:
+					return RecipientTypes.User;
+				case EntityTypes.Team:
+					return RecipientTypes.Group;
 				default:
-					return RecipientTypes.Reserved;
+					return RecipientTypes.Unknown;
 			}
 		}
 	}

@@ -11,6 +11,7 @@ using System.Data.Linq;
 using Evtaria.Models.AccessControl;
 using Evtaria.DataAccess.EA.Kernel;
 using Evtaria.DataAccess.EA.Text;
+using ModuleConfiguration = Evtaria.DataAccess.EA.Database.ModuleConfiguration;
 
 namespace Evtaria.DataAccess.EA.Modules
 {
@@ -40,7 +41,7 @@ namespace Evtaria.DataAccess.EA.Modules
             string result = context.ModuleConfigurationItems.Where(m => m.ServiceID == strServiceId).Select(m => m.Name).FirstOrDefault();
             if (!string.IsNullOrEmpty(result))
             { return result; }
-            return context.Entities.Where(e => e.EntityType == (int) Evtaria.Models.EntityTypes.ModuleConfigurationItem && e.ReferenceID == strServiceId)
+            return context.Entities.Where(e => e.EntityType == (int) Common.Definitions.EnterpriseAlert.EntityTypes.ModuleService && e.ReferenceID == strServiceId)
                 .Select(e => e.Name).FirstOrDefault();
         }
 
@@ -205,6 +206,20 @@ namespace Evtaria.DataAccess.EA.Modules
 
 
         /// <summary>
+        /// The configuration items whose module has the configuration type and whose active flag
+        /// matches; a null type or flag filters nothing.
+        /// </summary>
+        private static List<ModuleConfigurationItem> GetModuleConfigurationItems(MMEADataContext context, ConfigurationTypes? configType, bool? bActive)
+        {
+            IQueryable<ModuleConfigurationItem> items = context.ModuleConfigurationItems;
+            if (configType.HasValue)
+                items = items.Where(mci => mci.Module.ConfigurationType == (int)configType.Value);
+            if (bActive.HasValue)
+                items = items.Where(mci => mci.IsActive == bActive.Value);
+            return items.ToList();
+        }
+
+        /// <summary>
         /// Gets all module configuration items.
         /// </summary>
         /// <param name="bLoadModule">Flag if the modules shall be loaded.</param>
@@ -243,7 +258,7 @@ namespace Evtaria.DataAccess.EA.Modules
                 // Only active items count. Inactive items are never reported as unavailable,
                 // whatever their status code.
                 IQueryable<ModuleConfigurationItem> configItems =
-                   context.ModuleConfigurationItems.Where(q => q.IsActive == true && q.StatusCode != (int)StatusCodes.Available);
+                   context.ModuleConfigurationItems.Where(q => q.IsActive == true && q.StatusCode != (int)Evtaria.Modules.ServiceHealths.OK);
 
                 // A null instance ID searches across all servers. A value restricts the search to
                 // items bound to that server.
@@ -597,7 +612,7 @@ namespace Evtaria.DataAccess.EA.Modules
                 // the queue survive even when their names are absent from the list. An empty name
                 // list deletes all submodules of the queue.
                 var modulesToDelete = context.Modules.Where(m => m.QueueName == queue &&
-                                                                 (m.Options & (int)ModuleOptions.CanBeSubmodule) > 0 &&
+                                                                 (m.Options & (int)Evtaria.Modules.ModuleOptionsDB.IsSubModule) > 0 &&
                                                                  !moduleNames.Contains(m.ModuleName)).ToList();
 
                 if (modulesToDelete.Count > 0)
@@ -933,7 +948,7 @@ namespace Evtaria.DataAccess.EA.Modules
             // before the single query runs.
             var retModules = context.Modules.Select(m => m);
 
-            TextLanguage language
+            Common.Definitions.TextLanguages language
                 = TextDataManager.CurrentLanguage;
 
             if (configType.HasValue)
@@ -961,7 +976,7 @@ namespace Evtaria.DataAccess.EA.Modules
                 // Submodules are modules with the CanBeSubmodule bit set in Options. A null queue
                 // never matches here, because the SQL comparison with NULL is not true.
                 return (from module in dataContext.Modules
-                        where (module.Options & (int)ModuleOptions.CanBeSubmodule) > 0 && module.QueueName == queue
+                        where (module.Options & (int)Evtaria.Modules.ModuleOptionsDB.IsSubModule) > 0 && module.QueueName == queue
                         orderby module.ConfigOrder
                         select module).ToList();
             }
@@ -1406,7 +1421,7 @@ namespace Evtaria.DataAccess.EA.Modules
         /// <param name="strModuleName">Module name of the module.</param>
         /// <param name="strServerName">Instance name of the module instance.</param>
         /// <param name="editModeConfigOptions">Specifies the behavior how the configuration options should be set.
-        /// The enum value <see cref="FlagsEditMode.Default"/> has the same affect as <see cref="FlagsEditMode.Override"/>.</param>
+        /// The enum value <see cref="FlagsEditMode.None"/> has the same affect as <see cref="FlagsEditMode.Override"/>.</param>
         [Obsolete("Use UpdateModuleConfiguration(ModuleConfiguration moduleConfiguration, FlagsEditMode editModeConfigOptions)", true)]
         public static void UpdateModuleConfiguration(ModuleConfiguration moduleConfiguration, string strQueueName, string strModuleName, string strServerName, FlagsEditMode editModeConfigOptions)
         {
@@ -1432,7 +1447,7 @@ namespace Evtaria.DataAccess.EA.Modules
 
                     // A new configuration starts at 0 for Default and Subtract. Combine and
                     // Override keep the caller's options.
-                    if (editModeConfigOptions == FlagsEditMode.Default || editModeConfigOptions == FlagsEditMode.Subtract) // substract not possible with a new config -> set to 0
+                    if (editModeConfigOptions == FlagsEditMode.None || editModeConfigOptions == FlagsEditMode.Subtract) // substract not possible with a new config -> set to 0
                     {
                         moduleConfiguration.Options = 0;
                     }
@@ -1495,7 +1510,7 @@ namespace Evtaria.DataAccess.EA.Modules
                 {
                     // Default and Subtract store 0 on a new row, because there are no previous
                     // flags to subtract from.
-                    if (editModeConfigOptions == FlagsEditMode.Default || editModeConfigOptions == FlagsEditMode.Subtract) // substract not possible with a new config -> set to 0
+                    if (editModeConfigOptions == FlagsEditMode.None || editModeConfigOptions == FlagsEditMode.Subtract) // substract not possible with a new config -> set to 0
                     {
                         moduleConfiguration.Options = 0;
                     }

@@ -46,11 +46,11 @@ namespace Evtaria.DataAccess.EA.Modules
             moduleInfo.MediaTypes = MediaType.MediaTypesFromString(module.MediaTypes);
             moduleInfo.Icon = module.Icon;
             moduleInfo.MinVersion = module.MinVersion;
-            moduleInfo.Options = module.Options.ParseToEnum<ModuleOptionsDB>();
-            moduleInfo.ConfigurationType = module.ConfigurationType.ParseToEnum<ConfigurationTypes>();
+            moduleInfo.Options = EnumHelper.ParseToEnum<ModuleOptionsDB>(module.Options, default(ModuleOptionsDB));
+            moduleInfo.ConfigurationType = EnumHelper.ParseToEnum<ConfigurationTypes>(module.ConfigurationType, default(ConfigurationTypes));
             moduleInfo.ConfigurationUpdateInterval = module.ConfigurationUpdateInterval;
-            moduleInfo.ConfigurationUpdateMode = module.ConfigurationUpdateMode.ParseToEnum<ConfigurationUpdateModes>();
-            moduleInfo.Status = module.Status.ParseToEnum<ServiceHealths>();
+            moduleInfo.ConfigurationUpdateMode = EnumHelper.ParseToEnum<ConfigurationUpdateModes>(module.ConfigurationUpdateMode, default(ConfigurationUpdateModes));
+            moduleInfo.Status = EnumHelper.ParseToEnum<ServiceHealths>(module.Status, default(ServiceHealths));
             moduleInfo.Tags = module.Tags;
 
         }
@@ -76,7 +76,7 @@ namespace Evtaria.DataAccess.EA.Modules
             module.DescriptionLong = moduleInfo.DescriptionLong;
             // No media types are stored as null rather than as a string, so reading back yields
             // whatever MediaTypesFromString returns for null.
-            module.MediaTypes = moduleInfo.MediaTypes == MediaType.MediaTypes.None ? null : MediaType.MediaTypesToString(moduleInfo.MediaTypes);
+            module.MediaTypes = moduleInfo.MediaTypes == MediaType.MediaTypes.Unknown ? null : MediaType.MediaTypesToString(moduleInfo.MediaTypes);
             module.Icon = moduleInfo.Icon;
             module.MinVersion = moduleInfo.MinVersion;
             module.Options = (int)moduleInfo.Options;

@@ -371,6 +371,28 @@ namespace Evtaria.DataAccess.EA.Modules
 			return GetModuleServicesDetailsByConfigItems( null, null );
 		}
 
+		/// <summary>
+		/// The services enabled in configuration items of the configuration type and active flag;
+		/// a null type or flag filters nothing. Each entry carries the tenant IDs of its service.
+		/// </summary>
+		public static List<ModuleServiceDetails> GetModuleServicesDetailsByConfigItems( ConfigurationTypes? configType, bool? bActive )
+		{
+			using( var context = GetDataContext() )
+			{
+				var res = from mci in context.ModuleConfigurationItems
+						  join ms in context.ModuleServices on mci.ServiceID equals ms.ServiceID
+						  where mci.ModuleID == ms.ModuleID
+						  && ( configType == null || mci.Module.ConfigurationType == (int)configType.Value )
+						  && ( bActive == null || mci.IsActive == bActive.Value )
+						  select mci.ToModuleServiceDetails( ms,
+							from tenantEntity in context.TenantEntities
+							where tenantEntity.EntityID == ms.ID
+							&& tenantEntity.EntityType == (int)EntityTypes.ModuleService
+							select tenantEntity.TenantID );
+				return res.ToList();
+			}
+		}
+
 		public static int GetModuleID( string strServiceIDGuid )
 		{
 			using( var context = GetDataContext() )

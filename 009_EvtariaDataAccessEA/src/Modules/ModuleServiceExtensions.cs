@@ -95,7 +95,7 @@ namespace Evtaria.DataAccess.EA.Modules
                 RelatedModuleID = moduleServiceRelated.ModuleID,
                 RelatedServiceID = moduleServiceRelated.ServiceID,
 
-                RelationType = relationType.ParseToEnum<ModuleServiceRelationTypes>((ModuleServiceRelationTypes)0)
+                RelationType = EnumHelper.ParseToEnum<ModuleServiceRelationTypes>(relationType, (ModuleServiceRelationTypes)0)
             };
 
             return moduleServiceRelationInfo;

@@ -91,7 +91,7 @@ namespace Evtaria.DataAccess.EA.Modules
                 return (from r in mmeaDataContext.MMROUTINGs
                         join te in mmeaDataContext.TenantEntities
                         on r.ID equals te.EntityID
-                        where te.EntityType == EntityType.Route &&
+                        where te.EntityType == (int)Common.Definitions.EnterpriseAlert.EntityTypes.MessageRoute &&
                             (te.TenantID == null || tenantIDs.Contains((int)te.TenantID)) // If TenantId is NULL, item is in Common Space
                         select r).Select(r => r.ToMessageRoute()).ToList();
             }

@@ -26,7 +26,7 @@ namespace Evtaria.DataAccess.EA.Modules
                 ReservedUntil = actionSynch.ReservedUntil < new DateTime(2001, 1, 1) ? (DateTime?)null : actionSynch.ReservedUntil,
                 ServerTimestamp = actionSynch.ServerTimestamp,
                 ServerInstanceId = actionSynch.ServerInstanceID,
-                Options = actionSynch.Options.ParseToEnum<ServiceActionSynchOptions>(),
+                Options = EnumHelper.ParseToEnum<ServiceActionSynchOptions>(actionSynch.Options, default(ServiceActionSynchOptions)),
             };
         }
     }

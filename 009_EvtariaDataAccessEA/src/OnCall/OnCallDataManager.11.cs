@@ -3,11 +3,8 @@
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.Models;
 using Evtaria.Models.AccessControl;
-using Evtaria.Models.Compat;
-using Evtaria.Models.EM;
 using Evtaria.Models.OnCall;
 using Evtaria.Models.Profiles;
-using Evtaria.Models.Roster;
 using Evtaria.Models.Schedules;
 using Evtaria.Models.Teams;
 using Evtaria.Xml;
@@ -75,7 +72,7 @@ namespace Evtaria.DataAccess.EA.OnCall
                 return context.TeamContactAddresses
                     .Join(context.MMESCGROUPs, adr => adr.TeamID, t => t.ID, (adr, t) => new { adr, t })
                     .Where(h => h.t.ID == nTeamID.Value
-                        && h.adr.Type == (int)ContactAddressTypes.Notification
+                        && h.adr.Type == (int)OnCallContactAddressTypes.OnCallAddress
                         && h.adr.EntityType == (int)EntityTypes.Team)
                     .Select(h => CreateOnCallContactAddressInfo(h.adr, EntityTypes.Team, h.t.ESCGROUP))
                     .ToList();
@@ -98,7 +95,7 @@ namespace Evtaria.DataAccess.EA.OnCall
                 return context.TeamContactAddresses
                     .Join(context.MMESCSGROUPs, adr => adr.TeamID, s => s.ID, (adr, s) => new { adr, s })
                     .Where(h => h.s.ID == scheduleId.Value
-                        && h.adr.Type == (int)ContactAddressTypes.Notification
+                        && h.adr.Type == (int)OnCallContactAddressTypes.OnCallAddress
                         && h.adr.EntityType == (int)EntityTypes.Schedule)
                     .Select(h => CreateOnCallContactAddressInfo(h.adr, EntityTypes.Schedule, h.s.ESCSGROUP))
                     .ToList();

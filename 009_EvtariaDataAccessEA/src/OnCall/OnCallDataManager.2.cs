@@ -154,7 +154,7 @@ namespace Evtaria.DataAccess.EA.OnCall
                 p => p.ID,
                 t => t.OnCallPlanID,
                 (p,t) => new {p, t})
-                .Where(h => h.t.TeamID == nTeamId && ((h.p.Options & (int)OnCallPlanOptions.On_Call_24_7) == (int)OnCallPlanOptions.On_Call_24_7))
+                .Where(h => h.t.TeamID == nTeamId && ((h.p.Options & (int)OnCallPlanOptions.AlldayOnCall) == (int)OnCallPlanOptions.AlldayOnCall))
                 .Select(h => h.p)
                 .Any();
         }

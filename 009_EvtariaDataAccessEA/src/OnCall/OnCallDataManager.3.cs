@@ -13,7 +13,6 @@ using Evtaria.Models.OnCall;
 using Evtaria.Models.Profiles;
 using Evtaria.Models.Schedules;
 
-using Res = Evtaria.Models.Properties.Resources;
 
 namespace Evtaria.DataAccess.EA.OnCall
 {
@@ -79,7 +78,7 @@ namespace Evtaria.DataAccess.EA.OnCall
 				var timeAllDay = plan.Times.SingleOrDefault(
 					delegate (OnCallTimeInfo t)
 					{
-						return t.DayStart == DayOfWeek.AllDay;
+						return t.DayStart == Evtaria.Models.WeekDays.Holiday;
 					});
 				// An all-day entry decides the answer on holidays: a zero duration means no
 				// on-call that day. Without such an entry the normal weekly rules below still
@@ -88,13 +87,13 @@ namespace Evtaria.DataAccess.EA.OnCall
 					return timeAllDay.Duration != TimeSpan.Zero;
 			}
 
-			if ((plan.Options & OnCallPlanOptions.AllDay) > 0
+			if ((plan.Options & OnCallPlanOptions.AlldayOnCall) > 0
 				|| plan.Times.Exists(
 					delegate (OnCallTimeInfo t)
 					{
 						// A time whose start and end fall on the same weekday and time is read as
 						// a full-week cycle, so the plan is on call at every moment.
-						return t.DayStart != DayOfWeek.AllDay
+						return t.DayStart != Evtaria.Models.WeekDays.Holiday
 						&& (int)t.DayStart * 24 * 60 * 60 + t.TimeStart.TotalSeconds == (int)t.DayEnd * 24 * 60 * 60 + t.TimeEnd.TotalSeconds;
 					}))
 			{
@@ -107,7 +106,7 @@ namespace Evtaria.DataAccess.EA.OnCall
 
 			foreach (OnCallTimeInfo time in plan.Times)
 			{
-				if (time.DayStart != DayOfWeek.AllDay)
+				if (time.DayStart != Evtaria.Models.WeekDays.Holiday)
 				{
 					// A window that starts and ends on the same weekday counts that whole day,
 					// whatever the times are.
@@ -145,6 +144,43 @@ namespace Evtaria.DataAccess.EA.OnCall
 		{
 			return GetPlanWithShifts(nPlanId, dtStart, dtEnd, false);
 		}
+		/// <summary>
+		/// The plan with its users, each holding his shifts in the range. With
+		/// bIgnoreEmptyProfileIDs, users and shifts without a profile are left out.
+		/// </summary>
+		public static OnCallPlanInfo GetPlanWithShifts(int nPlanId, DateTime dtStart, DateTime dtEnd, bool bIgnoreEmptyProfileIDs)
+		{
+			using (MMEADataContext context = GetDataContext())
+			{
+				OnCallPlanInfo plan = AsOnCallPlanInfo(context, GetOnCallPlanById(context, nPlanId).FirstOrDefault(), null);
+				if (plan == null)
+					return null;
+
+				List<OnCallShiftInfo> listShifts = GetShiftsBasicInfo(context, nPlanId, dtStart, dtEnd, null);
+				var listPlanUsers = context.OnCallPlanUsers.Where(u => u.OnCallPlanID == nPlanId).ToList();
+				if (bIgnoreEmptyProfileIDs)
+				{
+					listShifts = listShifts.Where(s => s.ProfileID != null).ToList();
+					listPlanUsers = listPlanUsers.Where(u => u.ProfileID != null).ToList();
+				}
+
+				// A shift belongs to the plan user with its profile, or, for users without a
+				// profile, with its display name.
+				plan.Users = listPlanUsers.Select(u => new OnCallUserInfo
+				{
+					ID = u.ID,
+					ProfileID = u.ProfileID,
+					Name = u.ProfileDisplayName,
+					IsInPlan = true,
+					Shifts = listShifts.Where(s => u.ProfileID != null ? s.ProfileID == u.ProfileID : (s.ProfileID == null && s.ProfileName == u.ProfileDisplayName)).ToList()
+				}).ToList();
+
+				foreach (OnCallUserInfo user in plan.Users)
+					user.NumberShifts = user.Shifts.Count;
+
+				return plan;
+			}
+		}
 		private static TimeZoneInfo GetTimeZoneInfo(string strTimeZoneId)
 		{
 			try
@@ -160,13 +196,13 @@ namespace Evtaria.DataAccess.EA.OnCall
 		}
 		public static OnCallInfo GetCurrentOnCallInfo(int teamId, int? scheduleId, DateTime dateTime)
 		{
-			var getParams = new OnCallDataManager.GetOnCallInfosParams(ScopeTypes.OnCallTeams, null, true);
+			var getParams = new OnCallDataManager.GetOnCallInfosParams(ScopeTypes.Team, null, true);
 
 			getParams.PlannedOnly = true;
 			getParams.TeamIds = new int[] { teamId };
 			getParams.DateTime = dateTime;
 
-			var teamInfoEx = OnCallDataManager.GetOnCallTeamInfosEx(getParams, true)?.FirstOrDefault();
+			var teamInfoEx = OnCallDataManager.GetOnCallInfos(getParams, true)?.FirstOrDefault();
 			if (teamInfoEx == null)
 			{
 				return null;
@@ -232,7 +268,7 @@ namespace Evtaria.DataAccess.EA.OnCall
 		[Obsolete("Use GetCurrentOnCallInfos(GetOnCallInfosParams params")]
 		public static List<OnCallInfo> GetCurrentOnCallInfos(DateTime dateTime, bool? activeTeams = null)
 		{
-			return GetCurrentOnCallInfos(new GetOnCallInfosParams(ScopeTypes.OnCallTeams, null, true)
+			return GetCurrentOnCallInfos(new GetOnCallInfosParams(ScopeTypes.Team, null, true)
 			{
 				TeamsActive = activeTeams,
 				FilterScheduleTeamsNotInSchedule = true,
@@ -246,7 +282,7 @@ namespace Evtaria.DataAccess.EA.OnCall
 				(context) =>
 				{
 					List<OnCallInfo> result = new List<OnCallInfo>();
-					foreach (var teamInfoEx in OnCallDataManager.GetOnCallTeamInfosEx(getParams, getParams.FilterScheduleTeamsNotInSchedule))
+					foreach (var teamInfoEx in OnCallDataManager.GetOnCallInfos(getParams, getParams.FilterScheduleTeamsNotInSchedule))
 					{
 						var teamOnCallInfo = OnCallDataManager.GetCurrentOnCallInfo(context, teamInfoEx.TeamInfo, dateTime);
 
@@ -387,6 +423,19 @@ namespace Evtaria.DataAccess.EA.OnCall
 			{
 				return GetVisibleProfileContactAddresses(context, nTeamID, nProfileID);
 			}
+		}
+		/// <summary>
+		/// The profile's contact addresses whose channel (media type and site) the team
+		/// publishes.
+		/// </summary>
+		private static List<ContactAddressInfo> GetVisibleProfileContactAddresses(MMEADataContext context, int nTeamID, int nProfileID)
+		{
+			var publishedTypeIds = context.TeamPublishAddresses.Where(p => p.TeamID == nTeamID).Select(p => p.MediaTypeID);
+			var publishedTypes = context.MediaTypesManifests.Where(m => publishedTypeIds.Contains(m.ID));
+			return (from a in context.ProfileContactAddresses
+					join m in publishedTypes on new { a.MediaType, a.Site } equals new { m.MediaType, m.Site }
+					where a.ProfileID == nProfileID
+					select a).ToList().Select(a => Media.ContactAddressExtensions.ToContactAddress(a)).ToList();
 		}
 		public static OnCallPlanInfo GetPlan(int nTeamID, bool createIfNotExists)
 		{

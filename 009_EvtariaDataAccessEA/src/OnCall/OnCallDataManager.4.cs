@@ -1,6 +1,5 @@
 namespace Evtaria.DataAccess.EA.OnCall {
 	using Database;
-	using Evtaria.Common.XML;
 	using Evtaria.Models;
 	using Evtaria.Models.OnCall;
 	using System;

@@ -4,13 +4,7 @@ using System.Data.Entity;
 using System.Linq;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.Models.AccessControl;
-using Evtaria.Models.Notifications;
 using Evtaria.Models.OnCall;
-using Evtaria.Models.Team;
-using Evtaria.Models.Utilities;
-using Evtaria.Utilities.Tracing;
-using Evtaria.Utilities.Tracing.EATracing;
-using Evtaria.Xml.Notification;
 
 namespace Evtaria.DataAccess.EA.OnCall {
     public partial class OnCallDataManager : BaseDataManager {
@@ -20,14 +14,14 @@ namespace Evtaria.DataAccess.EA.OnCall {
         /// matches.
         /// </summary>
         private static bool IsOverlapping(MMEADataContext context, int nPlanID, DateTime dateStart, DateTime dateEnd, OnCallShiftTypes targetShiftTypes, int nHierarchy = 0) {
-            if((targetShiftTypes & OnCallShiftTypes.User) > 0) {
+            if((targetShiftTypes & OnCallShiftTypes.Shift) > 0) {
                 // Only shifts at the same hierarchy level are compared. At level 0,
                 // iteration-continuation shifts are left out, so rotation-generated shifts are not
                 // counted as user shifts.
                 var listQuery = from user in context.OnCallPlanUsers
                                 join shift in context.OnCallPlanShifts on user.ID equals shift.OnCallPlanUserID
                                 where user.OnCallPlanID == nPlanID && shift.DateStart <= dateEnd && shift.DateEnd >= dateStart
-                                && shift.Hierarchy == nHierarchy && (shift.Hierarchy > 0 || (shift.Options & (int)OnCallShiftOptions.IterationContinuation) == 0)
+                                && shift.Hierarchy == nHierarchy && (shift.Hierarchy > 0 || (shift.Options & (int)OnCallShiftOptions.AbsoluteTimes) == 0)
                                 select shift;
                 if(listQuery.Any()) {
                     return true;
@@ -68,6 +62,97 @@ namespace Evtaria.DataAccess.EA.OnCall {
             return GetShifts(managerId, scope, nPlanID, teamId, dateStart, dateEnd, null, false, false);
         }
 
+        /// <summary>
+        /// As IsOverlapping, for a shift moved to a new range: the shift itself is left out, and
+        /// shifts are compared at the moved shift's own hierarchy level. A shift that does not
+        /// exist overlaps nothing.
+        /// </summary>
+        private static bool IsMoveShiftOverlapping(MMEADataContext context, int nShiftID, DateTime dateStart, DateTime dateEnd, OnCallShiftTypes targetShiftTypes) {
+            var moved = context.OnCallPlanShifts.Where(s => s.ID == nShiftID)
+                .Select(s => new { s.OnCallPlanUser.OnCallPlanID, s.Hierarchy }).FirstOrDefault();
+            if(moved == null) {
+                return false;
+            }
+
+            if((targetShiftTypes & OnCallShiftTypes.Shift) > 0) {
+                var listQuery = from user in context.OnCallPlanUsers
+                                join shift in context.OnCallPlanShifts on user.ID equals shift.OnCallPlanUserID
+                                where user.OnCallPlanID == moved.OnCallPlanID && shift.ID != nShiftID
+                                && shift.DateStart <= dateEnd && shift.DateEnd >= dateStart
+                                && shift.Hierarchy == moved.Hierarchy && (shift.Hierarchy > 0 || (shift.Options & (int)OnCallShiftOptions.AbsoluteTimes) == 0)
+                                select shift;
+                if(listQuery.Any()) {
+                    return true;
+                }
+            }
+
+            if((targetShiftTypes & OnCallShiftTypes.Rotation) > 0) {
+                if(context.OnCallRotations.Where(rot => rot.OnCallPlanID == moved.OnCallPlanID && rot.DateStart <= dateEnd && rot.DateEnd >= dateStart).Any()) {
+                    return true;
+                }
+            }
+
+            return false;
+        }
+
+        /// <summary>
+        /// As IsOverlapping, for a rotation moved to a new range: the rotation itself is left out,
+        /// and shifts are compared at level 0. A rotation that does not exist overlaps nothing.
+        /// </summary>
+        private static bool IsMoveRotationOverlapping(MMEADataContext context, int nRotationID, DateTime dateStart, DateTime dateEnd, OnCallShiftTypes targetShiftTypes) {
+            int? nPlanID = context.OnCallRotations.Where(rot => rot.ID == nRotationID).Select(rot => (int?)rot.OnCallPlanID).FirstOrDefault();
+            if(nPlanID == null) {
+                return false;
+            }
+
+            if((targetShiftTypes & OnCallShiftTypes.Shift) > 0) {
+                var listQuery = from user in context.OnCallPlanUsers
+                                join shift in context.OnCallPlanShifts on user.ID equals shift.OnCallPlanUserID
+                                where user.OnCallPlanID == nPlanID.Value && shift.DateStart <= dateEnd && shift.DateEnd >= dateStart
+                                && shift.Hierarchy == 0 && (shift.Options & (int)OnCallShiftOptions.AbsoluteTimes) == 0
+                                select shift;
+                if(listQuery.Any()) {
+                    return true;
+                }
+            }
+
+            if((targetShiftTypes & OnCallShiftTypes.Rotation) > 0) {
+                if(context.OnCallRotations.Where(rot => rot.OnCallPlanID == nPlanID.Value && rot.ID != nRotationID && rot.DateStart <= dateEnd && rot.DateEnd >= dateStart).Any()) {
+                    return true;
+                }
+            }
+
+            return false;
+        }
+
+        /// <summary>
+        /// The shifts of the plan in the range and layer. With bIgnoreEmptyProfileIDs, shifts
+        /// without a profile are left out. Unless bIncludeUsersOutOfScope is set, a manager
+        /// (managerId above 0) only gets the shifts of users in his scope, for the team when
+        /// teamId is above 0.
+        /// </summary>
+        private static List<OnCallShiftInfo> GetShifts(int managerId, ScopeTypes scope, int nPlanID, int teamId, DateTime dateStart, DateTime dateEnd, OnCallShiftLayers? layer, bool bIgnoreEmptyProfileIDs, bool bIncludeUsersOutOfScope) {
+            using(MMEADataContext context = GetDataContext()) {
+                List<OnCallShiftInfo> listShifts = GetShiftsBasicInfo(context, nPlanID, dateStart, dateEnd, layer);
+
+                if(bIgnoreEmptyProfileIDs) {
+                    listShifts = listShifts.Where(s => s.ProfileID != null).ToList();
+                }
+
+                if(!bIncludeUsersOutOfScope && managerId > 0) {
+                    int? nTeamId = teamId > 0 ? teamId : (int?)null;
+                    var listShiftIDs = listShifts.Select(s => s.ID).ToList();
+                    var usersByShift = context.OnCallPlanShifts.Where(s => listShiftIDs.Contains(s.ID))
+                        .Select(s => new { s.ID, s.OnCallPlanUser }).ToList();
+                    var listVisibleIDs = usersByShift.Where(h => ShiftUserExistsInUserScope(context, h.OnCallPlanUser, managerId, scope, nTeamId))
+                        .Select(h => h.ID).ToList();
+                    listShifts = listShifts.Where(s => listVisibleIDs.Contains(s.ID)).ToList();
+                }
+
+                return listShifts;
+            }
+        }
+
         private static List<OnCallShiftInfo> GetShiftsBasicInfo(MMEADataContext context, int planId, DateTime dateStart, DateTime dateEnd, OnCallShiftLayers? layer) {
             var teamTimezone = GetTeamTimezoneByPlanID(context, planId);
 
@@ -78,9 +163,9 @@ namespace Evtaria.DataAccess.EA.OnCall {
                                                        join shift in context.OnCallPlanShifts on user.ID equals shift.OnCallPlanUserID
                                                        where user.OnCallPlanID == planId &&
                                                        shift.DateStart <= dateEnd && shift.DateEnd >= dateStart
-                                                       && ((layer == null || (layer != null && layer.Value == OnCallShiftLayers.User && shift.Hierarchy == 0 && (shift.Options & (int)OnCallShiftOptions.IterationContinuation) != (int)OnCallShiftOptions.IterationContinuation))
-                                                       || (layer != null && layer.Value == OnCallShiftLayers.Rotation && shift.DateStart.Date == dateStart.Date && shift.Hierarchy == 0 && (shift.Options & (int)OnCallShiftOptions.IterationContinuation) == (int)OnCallShiftOptions.IterationContinuation)
-                                                       || (layer != null && layer.Value == OnCallShiftLayers.Escalation && shift.Hierarchy >= 1))
+                                                       && ((layer == null || (layer != null && layer.Value == OnCallShiftLayers.Primary && shift.Hierarchy == 0 && (shift.Options & (int)OnCallShiftOptions.AbsoluteTimes) != (int)OnCallShiftOptions.AbsoluteTimes))
+                                                       || (layer != null && layer.Value == OnCallShiftLayers.StandIn && shift.DateStart.Date == dateStart.Date && shift.Hierarchy == 0 && (shift.Options & (int)OnCallShiftOptions.AbsoluteTimes) == (int)OnCallShiftOptions.AbsoluteTimes)
+                                                       || (layer != null && layer.Value == OnCallShiftLayers.Backup && shift.Hierarchy >= 1))
                                                        orderby shift.Hierarchy
                                                        select new OnCallShiftInfo()
                                                        {
@@ -122,7 +207,7 @@ namespace Evtaria.DataAccess.EA.OnCall {
             // it is the current UTC time. For example, a shift ending at 10:00 on day 1 becomes
             // read-only once teamNow reaches 10:00 on day 2.
             var teamNow = teamTimezone != null ? TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow.Date, teamTimezone) : DateTime.UtcNow;
-            return (planOptions & (int)OnCallPlanOptions.ReadonlyPreviousShifts) != 0
+            return (planOptions & (int)OnCallPlanOptions.ReadonlyPastShifts) != 0
                 && shiftEnd.AddDays(1) <= teamNow;
         }
 
@@ -139,7 +224,7 @@ namespace Evtaria.DataAccess.EA.OnCall {
                 return context.MMPROFILEs.Any(prof => prof.ID == tempProfileID);
             }
             else {
-                return context.ActiveDirectoryObjects.Any(adObj => adObj.ObjectType == (int)ADObjectType.User && adObj.Guid.Equals(user.ProfileGuid));
+                return context.ActiveDirectoryObjects.Any(adObj => adObj.ObjectType == (int)ActiveDirectory.ObjectTypes.Profile && adObj.Guid.Equals(user.ProfileGuid));
             }
         }
     }

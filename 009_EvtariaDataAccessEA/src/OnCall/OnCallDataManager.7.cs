@@ -1,9 +1,7 @@
-using Evtaria.Common.Definitions.CodeChange;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.DataAccess.EA.Profiles;
 using Evtaria.DataAccess.EA.Tenants;
 using Evtaria.Models.AccessControl;
-using Evtaria.Models.Interface;
 using Evtaria.Models.OnCall;
 using System;
 using System.Collections.Generic;
@@ -22,7 +20,7 @@ namespace Evtaria.DataAccess.EA.OnCall
 			if (managerId <= 0) return true;
 			else if (teamId.HasValue)
 			{
-				var tenantIDs = TenantDataManager.GetTenantIdsOfEntity(teamId.Value, Entities.Team)?.ToArray();
+				var tenantIDs = TenantDataManager.GetTenantIdsOfEntity(teamId.Value, Common.Definitions.EnterpriseAlert.EntityTypes.Team)?.ToArray();
 				// A team with no tenants is checked against the global scope.
 				var global = tenantIDs == null || !tenantIDs.Any();
 				tenantUsers = UserDataManager.GetProfilesQuery(
@@ -35,7 +33,7 @@ namespace Evtaria.DataAccess.EA.OnCall
 			// directory user's Guid before being checked against the scope.
 			return user.ProfileID != null ? tenantUsers.Any(tu => tu.ID == user.ProfileID)
 				: int.TryParse(user.ProfileGuid, out int tempProfileID) ? tenantUsers.Any(tu => tu.ID == tempProfileID)
-				: context.ActiveDirectoryObjects.Where(adObj => adObj.ObjectType == (int)Entities.User && adObj.Guid == user.ProfileGuid)
+				: context.ActiveDirectoryObjects.Where(adObj => adObj.ObjectType == (int)Common.Definitions.EnterpriseAlert.EntityTypes.User && adObj.Guid == user.ProfileGuid)
 					.Any(adObj => tenantUsers.Any(tu => tu.ID == adObj.ObjectID));
 		}
 
@@ -168,7 +166,7 @@ namespace Evtaria.DataAccess.EA.OnCall
 			string profileDisplayName = string.Empty;
 			if (planUser == null)
 			{
-				profileGuid = context.ActiveDirectoryObjects.Where(adObj => adObj.ObjectType == (int)Entities.User && adObj.ObjectID == nProfileID)
+				profileGuid = context.ActiveDirectoryObjects.Where(adObj => adObj.ObjectType == (int)Common.Definitions.EnterpriseAlert.EntityTypes.User && adObj.ObjectID == nProfileID)
 																	.Select(adObj => adObj.Guid)
 																	.FirstOrDefault()?? nProfileID.ToString();
 				profileDisplayName = context.MMPROFILEs.Where(prof => prof.ID == nProfileID)

@@ -1,34 +1,6 @@
 using Evtaria.DataAccess.EA.Database;
-using Evtaria.DataAccess.EA.DataLoad;
-using Evtaria.DataAccess.EA.DataLoad.EscalationNews;
-using Evtaria.DataAccess.EA.DataStore;
-using Evtaria.DataAccess.EA.DataStore.EscalationNews;
-using Evtaria.DataAccess.EA.Devices;
-using Evtaria.DataAccess.EA.Exceptions;
-using Evtaria.DataAccess.EA.Extensions;
-using Evtaria.DataAccess.EA.Licensing;
-using Evtaria.DataAccess.EA.Models;
-using Evtaria.DataAccess.EA.Models.Ad;
-using Evtaria.DataAccess.EA.Models.Ecs;
-using Evtaria.DataAccess.EA.Utilities;
-using Evtaria.DataAccess.EA.Utilities.EscalationNews;
 using Evtaria.Models.AccessControl;
-using Evtaria.Models.Auth;
-using Evtaria.Models.Device;
-using Evtaria.Models.Exceptions;
-using Evtaria.Models.Extensions;
-using Evtaria.Models.Launcher;
-using Evtaria.Models.MaintenanceMode;
-using Evtaria.Models.Mat;
-using Evtaria.Models.Mat.Server;
-using Evtaria.Models.Message;
-using Evtaria.Models.New;
 using Evtaria.Models.OnCall;
-using Evtaria.Models.OnCall.Ecs;
-using Evtaria.Models.OnCall.Server;
-using Evtaria.Models.Settings;
-using Evtaria.Models.Sync;
-using Evtaria.Models.Util;
 using System;
 using System.Collections.Generic;
 using System.Data.Linq;
@@ -64,7 +36,7 @@ namespace Evtaria.DataAccess.EA.OnCall
                 (layer != null && ((int)layer.Value == 1) && (shift.Hierarchy == 1) && (shift.Options == 2)) || //Shift in Second Layer
                 (layer != null && ((int)layer.Value == 2) && (shift.Hierarchy == 0) && (shift.Options != 2)) || //Shift in Third Layer
                 (layer != null && ((int)layer.Value == 2) && (shift.Hierarchy == 2) && (shift.Options == 2)) || //Shift in Fourth Layer
-                (layer != null && ((int)layer.Value == 3) && (shift.Hierarchy > 2) && ((shift.Options & 2) != 2))))) != null))
+                (layer != null && ((int)layer.Value == 3) && (shift.Hierarchy > 2) && ((shift.Options & 2) != 2)))))) != null)
                 {
                     // The count is taken before deleting, because after SubmitChanges the same
                     // query would find nothing.
@@ -251,7 +223,7 @@ namespace Evtaria.DataAccess.EA.OnCall
                 context.SubmitChanges();
 
                 // get all plan users and add then to rotation
-                List<Models.OnCall.OnCallUserInfo> listUsers = OnCallDataManager.GetOnCallUsers(0, ScopeTypes.OnCall, nPlanID);
+                List<Models.OnCall.OnCallUserInfo> listUsers = OnCallDataManager.GetOnCallUsers(0, ScopeTypes.Team, nPlanID);
                 // Users get rotation positions 0, 1, 2… in list order. Users without a profile are
                 // skipped and take no position, so the positions stay gap-free.
                 int i = 0;

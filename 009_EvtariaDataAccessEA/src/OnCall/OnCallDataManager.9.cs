@@ -4,16 +4,11 @@ using System.Data.Linq;
 using System.Linq;
 using System.Linq.Expressions;
 
-using static Evtaria.DataAccess.EA.EntityFramework.DatabaseUtilities;
 
 using Evtaria.DataAccess.EA.Database;
-using Evtaria.DataAccess.EA.Exchange;
-using Evtaria.DataAccess.EA.Logic;
-using Evtaria.DataAccess.EA.OData;
 using Evtaria.DataAccess.EA.Profiles;
 using Evtaria.DataAccess.EA.Teams;
 using Evtaria.Common;
-using Evtaria.Models.Admin;
 using Evtaria.Models.OnCall;
 using Evtaria.Models.Reports;
 using Evtaria.Models.AccessControl;
@@ -72,9 +67,9 @@ namespace Evtaria.DataAccess.EA.OnCall
                         MoveRotation(context, rotation, rotation.DateStart.Date, info.DateEnd.Value.Date);
                     }
 
-                    if (info.Options.HasFlag(OnCallRotationOptions.BreaksInItLayer))
+                    if (info.Options.HasFlag(OnCallRotationOptions.BackupEnabled))
                     {
-                        RemoveShiftsDuringRotation(context, rotation);
+                        RemoveShiftsDuringRotation(context, rotation, 0);
                     }
 
                     bool bRotationUsersChanged = false;
@@ -180,6 +175,63 @@ namespace Evtaria.DataAccess.EA.OnCall
             return ExecuteNonTableLocking(30, context => GetOnCallUsers(context, managerId, scope, teamID, planID, dateStart, dateEnd, layer));
         }
 
+        private static List<OnCallUserInfo> GetOnCallUsers(MMEADataContext context, int managerId, ScopeTypes scope, int teamID, int planID)
+        {
+            return GetOnCallUsers(context, managerId, scope, teamID, planID, null, null, null);
+        }
+
+        /// <summary>
+        /// The users of the plan that the manager may see (all of them for managerId 0). With a
+        /// date range, NumberShifts counts each user's shift days in the range and layer, and the
+        /// rotation days that fall to him.
+        /// </summary>
+        private static List<OnCallUserInfo> GetOnCallUsers(MMEADataContext context, int managerId, ScopeTypes scope, int teamID, int planID, DateTime? dateStart, DateTime? dateEnd, OnCallShiftLayers? layer)
+        {
+            var listUsers = context.OnCallPlanUsers.Where(u => u.OnCallPlanID == planID).OrderBy(u => u.ID).ToList()
+                .Where(u => ShiftUserExistsInUserScope(context, u, managerId, scope, teamID > 0 ? teamID : (int?)null))
+                .Select(u => new OnCallUserInfo
+                {
+                    ID = u.ID,
+                    ProfileID = u.ProfileID,
+                    Name = u.ProfileDisplayName,
+                    IsInPlan = true,
+                    Options = (OnCallUserOptions)u.Options,
+                    NumberShifts = GetUserShiftCount(context, dateStart, dateEnd, u.ID, layer),
+                    Shifts = new List<OnCallShiftInfo>()
+                }).ToList();
+
+            if (dateStart != null && dateEnd != null)
+            {
+                var listRotations = context.OnCallRotations
+                    .Where(r => r.OnCallPlanID == planID && r.DateEnd != null && r.DateStart <= dateEnd && r.DateEnd >= dateStart)
+                    .ToList()
+                    .Select(r => new OnCallRotationInfo
+                    {
+                        ID = r.ID,
+                        PlanID = r.OnCallPlanID,
+                        DateStart = r.DateStart,
+                        DateEnd = r.DateEnd,
+                        Interval = r.Interval,
+                        StartHierarchy = r.StartHierarchy,
+                        StartIntervalPos = r.StartIntervalPos,
+                        Options = (OnCallRotationOptions)r.Options,
+                        RotationUsers = r.OnCallRotationUsers.Select(ru => new OnCallRotationUserInfo
+                        {
+                            ID = ru.ID,
+                            RotationID = ru.OnCallRotationID,
+                            Hierarchy = ru.Hierarchy,
+                            PlanUserID = ru.OnCallPlanUserID,
+                            ProfileID = ru.OnCallPlanUser.ProfileID,
+                            ProfileName = ru.OnCallPlanUser.ProfileDisplayName
+                        }).ToList()
+                    }).ToList();
+
+                GetRotationShiftCount(dateStart.Value, dateEnd.Value, listUsers, listRotations, GetShiftsBasicInfo(context, planID, dateStart.Value, dateEnd.Value, null), layer ?? OnCallShiftLayers.Primary);
+            }
+
+            return listUsers;
+        }
+
         private static void GetRotationShiftCount(DateTime dateStart, DateTime dateEnd, List<OnCallUserInfo> users, List<OnCallRotationInfo> rotations, List<OnCallShiftInfo> shifts, OnCallShiftLayers layer)
         {
             GetRotationShiftCount(dateStart, dateEnd, users, rotations, shifts, layer, AddShiftCountToRotationUser);
@@ -191,7 +243,7 @@ namespace Evtaria.DataAccess.EA.OnCall
             {
                 // The Scheduled layer considers only rotations with BreaksInItLayer; every other
                 // layer considers all rotations.
-                if ((layer != OnCallShiftLayers.Scheduled || rotation.Options.HasFlag(OnCallRotationOptions.BreaksInItLayer)))
+                if ((layer != OnCallShiftLayers.Backup || rotation.Options.HasFlag(OnCallRotationOptions.BackupEnabled)))
                 {
                     // DateEnd is cast without a check, so a rotation without an end date throws
                     // here.
@@ -237,7 +289,7 @@ namespace Evtaria.DataAccess.EA.OnCall
 
                                 // In the InIt layer the days go to the person whose block it is.
                                 // In other layers they go to every other member.
-                                if (layer == OnCallShiftLayers.InIt)
+                                if (layer == OnCallShiftLayers.Primary)
                                 {
                                     actionAddShiftCount(users, rotation.RotationUsers, nStartPersonNo, nRemaining - nBreakDays);
                                 }
@@ -283,13 +335,13 @@ namespace Evtaria.DataAccess.EA.OnCall
                                     int nDaysFull = (int)Math.Floor(dMax * rotation.Interval + (dRemainingCycles > 0 ? rotation.Interval : nRemainingDays));
                                     // For Scheduled the count is inverted: it counts the days in
                                     // range when this person is not in their own block.
-                                    if (layer == OnCallShiftLayers.Scheduled) { nDaysFull = nFullDaysLeft - nDaysFull; }
+                                    if (layer == OnCallShiftLayers.Backup) { nDaysFull = nFullDaysLeft - nDaysFull; }
                                     // A zero count means the rest of the members get nothing
                                     // either, so the loop stops.
                                     if (nDaysFull == 0) { break; }
 
                                     int nBreakDays = 0;
-                                    if (layer == OnCallShiftLayers.InIt)
+                                    if (layer == OnCallShiftLayers.Primary)
                                     {
                                         // Person j's days begin j intervals in. After each
                                         // interval the walk skips the other nCount-1 members'
@@ -420,13 +472,13 @@ namespace Evtaria.DataAccess.EA.OnCall
                     shift.DateStart <= dateEnd && shift.DateEnd >= dateStart);
                 if (layer != null)
                 {
-                    // Layers map to shifts as follows. InIt means primary shifts without the Break
-                    // flag, OnCall means primary shifts with it, and Scheduled means secondary
+                    // Layers map to shifts as follows. Primary means primary shifts without the StandIn
+                    // flag, StandIn means primary shifts with it, and Backup means secondary
                     // shifts.
                     shifts = shifts.Where(shift => (
-                        ((int)layer == (int)OnCallShiftLayers.InIt && shift.Hierarchy == (int)OnCallPosition.Primary && (shift.Options & (int)OnCallShiftOptions.Break) != (int)OnCallShiftOptions.Break) ||
-                        ((int)layer == (int)OnCallShiftLayers.OnCall && shift.Hierarchy == (int)OnCallPosition.Primary && (shift.Options & (int)OnCallShiftOptions.Break) == (int)OnCallShiftOptions.Break)) ||
-                        ((int)layer == (int)OnCallShiftLayers.Scheduled && shift.Hierarchy == (int)OnCallPosition.Secondary)
+                        ((int)layer == (int)OnCallShiftLayers.Primary && shift.Hierarchy == (int)OnCallPosition.Primary && (shift.Options & (int)OnCallShiftOptions.StandIn) != (int)OnCallShiftOptions.StandIn) ||
+                        ((int)layer == (int)OnCallShiftLayers.StandIn && shift.Hierarchy == (int)OnCallPosition.Primary && (shift.Options & (int)OnCallShiftOptions.StandIn) == (int)OnCallShiftOptions.StandIn)) ||
+                        ((int)layer == (int)OnCallShiftLayers.Backup && shift.Hierarchy == (int)OnCallPosition.Secondary)
                    );
                 }
                 List<OnCallPlanShift> shiftList = shifts.ToList();
@@ -448,11 +500,11 @@ namespace Evtaria.DataAccess.EA.OnCall
                         // on-call. An all-day shift counts if it starts within the day or spans
                         // the whole day. The day is counted if any matching shift lacks the Break
                         // flag.
-                        if (shiftList.Where(s => ((s.Options & (int)OnCallShiftOptions.AllDay) == 0 && s.DateStart <= curDay && s.DateEnd >= curDay && IsOnCallDate(plan, curDay)) ||
-                                                  ((s.Options & (int)OnCallShiftOptions.AllDay) > 0 && ((s.DateStart >= curDay && s.DateStart <= curDay.AddDays(1)) || (s.DateStart < curDay && s.DateEnd >= curDay.AddDays(1)))))
+                        if (shiftList.Where(s => ((s.Options & (int)OnCallShiftOptions.AbsoluteTimes) == 0 && s.DateStart <= curDay && s.DateEnd >= curDay && IsOnCallDate(plan, curDay)) ||
+                                                  ((s.Options & (int)OnCallShiftOptions.AbsoluteTimes) > 0 && ((s.DateStart >= curDay && s.DateStart <= curDay.AddDays(1)) || (s.DateStart < curDay && s.DateEnd >= curDay.AddDays(1)))))
                                               .OrderBy(s => s.Hierarchy)
                                               .ToList()
-                                              .Where(s => (s.Options & (int)OnCallShiftOptions.Break) == 0)
+                                              .Where(s => (s.Options & (int)OnCallShiftOptions.StandIn) == 0)
                                               .FirstOrDefault() != null)
                         {
                             ++nCount;

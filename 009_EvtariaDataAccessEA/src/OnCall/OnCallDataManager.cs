@@ -8,38 +8,12 @@ using System.Xml.Serialization;
 using Evtaria.Common;
 using Evtaria.Models;
 using Evtaria.DataAccess.EA.Database;
-using Evtaria.DataAccess.EA.NotificationRoom;
-using Evtaria.DataAccess.EA.Recipients;
-using Evtaria.Models.ActionSystem;
-using Evtaria.Models.ActionSystem.Content;
-using Evtaria.Models.CloudMessaging.Internal;
-using Evtaria.Models.CloudMessaging.Requests;
-using Evtaria.Models.CloudMessaging.Responses;
-using Evtaria.Models.EAMobile;
-using Evtaria.Models.Enums;
-using Evtaria.Relations.Content;
-using Evtaria.DataAccess.EA.AlertDocumentation;
-using Evtaria.Models.Recipients;
-
-using Evtaria.Relations.Content.Advanced;
-using Evtaria.DataAccess.EA.Options;
-using Evtaria.DataAccess.EA.Escalation;
 
 
-using Evtaria.DataAccess.EA.Redundancy;
-using Evtaria.DataAccess.EA.Report;
-using Evtaria.Models.Api.RequestModels;
-using Evtaria.Models.Notifications;
 
-using Evtaria.Models.Actions;
-using Evtaria.Models.CustomTrigger;
-using Evtaria.Models.Enums.OnCall;
+
 using Evtaria.Models.OnCall;
-using Evtaria.Models.RestricedEvents;
-using Evtaria.Models.Views.Interfaces;
 
-using Evtaria.Views.Output;
-using Evtaria.Relations.Core;
 
 namespace Evtaria.DataAccess.EA.OnCall
 {

@@ -5,19 +5,15 @@ using System.Data.SqlClient;
 
 using Evtaria.Common.Conversion;
 using Evtaria.Common.Definitions;
-using Evtaria.Common.Extensions;
 
 using Evtaria.DataAccess.EA.Database;
 
 using Evtaria.Models;
 using Evtaria.Models.OnCall;
-using Evtaria.Models.Users;
 
 using Evtaria.Modules;
 
-using Evtaria.DataAccess.EA.Users;
 
-using Evtaria.DataAccess.Database;
 
 namespace Evtaria.DataAccess.EA.OnCall
 {
@@ -28,10 +24,10 @@ namespace Evtaria.DataAccess.EA.OnCall
         /// and only for teams whose OPTIONS has bit 2048 set; other teams get a null time and no
         /// shifts.
         /// </summary>
-        public List<OnCallTeamInfoEx> GetOnCallInfos(GetOnCallInfosParams getParams, bool loadShiftsForScheduleTeams)
+        internal static List<OnCallTeamInfoEx> GetOnCallInfos(GetOnCallInfosParams getParams, bool loadShiftsForScheduleTeams)
         {
             // The context must stay open until ToList runs, because the mapping reads through it.
-            using (MMEADataContext context = GetMMEADataContext())
+            using (MMEADataContext context = GetDataContext())
             {
                 return GetOnCallTeamPlansQuery(context, getParams)
                     .Select(p => new 

@@ -7,11 +7,8 @@ using Evtaria.DataAccess.EA.Database;
 
 using Evtaria.Models;
 using Evtaria.Models.OnCall;
-using Evtaria.Models.Users;
 
-using Evtaria.DataAccess.EA.Users;
 
-using Evtaria.DataAccess.Database;
 
 namespace Evtaria.DataAccess.EA.OnCall
 {

@@ -18,7 +18,7 @@ namespace Evtaria.DataAccess.EA.OnCall
                 TeamName = t.ESCGROUP,
                 TeamDescription = t.DESCRIPTION,
                 TeamTags = t.TeamTags.Select(tt => tt.Tag.Name).ToArray(),
-                TeamOptions = t.OPTIONS.ParseToEnum(TeamOptions.NONE),
+                TeamOptions = EnumHelper.ParseToEnum(t.OPTIONS, TeamOptions.None),
                 PlanId = plan?.ID,
                 PlanEnd = plan?.OnCallPlan?.PlannedUntil,
                 PlanFirstGap = plan?.OnCallPlan?.FirstGap,

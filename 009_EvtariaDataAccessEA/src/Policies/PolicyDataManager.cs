@@ -6,7 +6,6 @@ using System.Linq.Expressions;
 using System.Transactions;
 using Evtaria.Common.Definitions;
 using Evtaria.Common.Definitions.EnterpriseAlert;
-using Evtaria.Common.Helpers;
 using Evtaria.Common.Text;
 using Evtaria.DataAccess.EA.AccessControl;
 using Evtaria.DataAccess.EA.Database;
@@ -16,10 +15,12 @@ using Evtaria.DataAccess.EA.Tags;
 using Evtaria.DataAccess.EA.Tenants;
 using Evtaria.DataAccess.EA.Text;
 using Evtaria.Models.AccessControl;
-using Evtaria.Models.Entity;
+using static Evtaria.Models.Entity;
 using Evtaria.Models.Policies;
 using Evtaria.Models.Tags;
 using Evtaria.Xml.Events;
+using Policy = Evtaria.DataAccess.EA.Database.Policy;
+using TagTypes = Evtaria.DataAccess.EA.Tags.TagTypes;
 
 namespace Evtaria.DataAccess.EA.Policies
 {
@@ -176,7 +177,7 @@ namespace Evtaria.DataAccess.EA.Policies
             return context.Policies.Where(q =>
                 ((q.DestinationType == null ||
                 (q.DestinationType != null && q.DestinationType != (int) PolicyDestinationTypes.RemoteAction)) &&
-                q.Type == (int) PolicyTypes.AlertPolicy
+                q.Type == (int) PolicyTypes.Normal
                 && q.Active == true && q.CalloutID == null)).Count();
         }
 
@@ -286,7 +287,7 @@ namespace Evtaria.DataAccess.EA.Policies
                 policies = policies.Where(qq => qq.EventTypeID == nEventTypeId);
             }
 
-            var query = policies.Where(p => p.EventProviderID == nEventProviderID).OrderBy(p => p.Name);
+            IQueryable<Policy> query = policies.Where(p => p.EventProviderID == nEventProviderID).OrderBy(p => p.Name);
 
             // Skip and take are applied after ordering by name, so pages stay stable.
             if (queryParams.Skip.HasValue)
@@ -314,7 +315,7 @@ namespace Evtaria.DataAccess.EA.Policies
         {
             switch (scope)
             {
-                case ScopeTypes.Deny:
+                case ScopeTypes.No:
                     return new List<Policy>().AsQueryable();
                 case ScopeTypes.System:
                     return GetPoliciesQuerySystem(context);
@@ -331,8 +332,8 @@ namespace Evtaria.DataAccess.EA.Policies
         {
             switch (scope)
             {
-                case ScopeTypes.Deny:
-                case ScopeTypes.Own:
+                case ScopeTypes.No:
+                case ScopeTypes.Self:
                     // Deny and Own return an empty query of the same type, so later filters and
                     // joins still compose.
                     return context.Policies.Where(t => false);
@@ -340,14 +341,14 @@ namespace Evtaria.DataAccess.EA.Policies
                     return GetPoliciesQuerySystem(context);
                 case ScopeTypes.Tenant:
                     // Tenant scope hides policies whose provider is a web services module.
-                    return GetPoliciesQueryTenant(context, userId).Where(p => p.EventProvider.Type != (int)ModuleTypes.WebServices);
+                    return GetPoliciesQueryTenant(context, userId).Where(p => p.EventProvider.Type != (int)EventProviderTypes.StandardAPIEventProvider);
                 case ScopeTypes.Owner:
                     // An owner who is not a global admin only sees policies of their own tenant
                     // that they own or are listed on; a global admin sees every alert policy they
                     // own or are listed on, across tenants.
                     if (!isGSA)
                     {
-                        return GetPoliciesQueryOwnerAndTenant(context, userId).Where(p => p.EventProvider.Type != (int)ModuleTypes.WebServices);
+                        return GetPoliciesQueryOwnerAndTenant(context, userId).Where(p => p.EventProvider.Type != (int)EventProviderTypes.StandardAPIEventProvider);
                     }
                     return GetPoliciesQueryOwner(context, userId);
                 default:
@@ -356,10 +357,10 @@ namespace Evtaria.DataAccess.EA.Policies
         }
 
         internal static readonly Func<MMEADataContext, IQueryable<Policy>> GetPoliciesQuerySystem =
-            context => context.Policies.Where(p => p.Type == (int)PolicyTypes.AlertPolicy);
+            context => context.Policies.Where(p => p.Type == (int)PolicyTypes.Normal);
 
         internal static readonly Func<MMEADataContext, int, IQueryable<Policy>> GetPoliciesQueryTenant =
-            (context, userId) => context.Policies.Join(context.fn_GetEntityIdsOfSameTenant(userId, (int)EntityTypes.Profile, (int)EntityTypes.Policy), p => p.ID, pt => pt.EntityID, (p, pt) => p);
+            (context, userId) => context.Policies.Join(context.fn_GetEntityIdsOfSameTenant(userId, (int)EntityTypes.User, (int)EntityTypes.Policy), p => p.ID, pt => pt.EntityID, (p, pt) => p);
 
         /// <summary>
         /// Visible when the profile is the owner or has a profile entry in the policy's access
@@ -367,15 +368,15 @@ namespace Evtaria.DataAccess.EA.Policies
         /// </summary>
         internal static readonly Func<MMEADataContext, int, IQueryable<Policy>> GetPoliciesQueryOwner = (context, nProfileId) =>
             from p in context.Policies
-            where p.Type == (int)PolicyTypes.AlertPolicy
+            where p.Type == (int)PolicyTypes.Normal
             let acl = from aclList in context.AccessControlLists
-                      where aclList.AccessControlItemID == p.AccessControlItemID && aclList.AccountID == nProfileId && aclList.AccountType == (int)AccountTypes.Profile
+                      where aclList.AccessControlItemID == p.AccessControlItemID && aclList.AccountID == nProfileId && aclList.AccountType == (int)AccountType.Profile
                       select aclList.AccountID
             where p.OwnerID == nProfileId || acl.Contains(nProfileId)
             select p;
 
         internal static readonly Func<MMEADataContext, int, IQueryable<Policy>> GetPoliciesQueryOwnerAndTenant =
-            (context, userId) => GetPoliciesQueryTenant(context, userId).Where(p => p.AccessControlItem.AccessControlLists.Any(acl => acl.AccountType == (int)AccountTypes.Profile && acl.AccountID == userId) || p.OwnerID == userId);
+            (context, userId) => GetPoliciesQueryTenant(context, userId).Where(p => p.AccessControlItem.AccessControlLists.Any(acl => acl.AccountType == (int)AccountType.Profile && acl.AccountID == userId) || p.OwnerID == userId);
 
         internal static IQueryable<Policy> GetPoliciesQuery(MMEADataContext dataContext, int userId, ScopeTypes scope, bool isGSA, string filterText, string tag = null, bool includeRemoteActionPolicies = false)
         {
@@ -401,8 +402,8 @@ namespace Evtaria.DataAccess.EA.Policies
                 policies = policies.Where(p => p.DestinationType == null || (p.DestinationType != (int)PolicyDestinationTypes.RemoteAction));
             }
 
-            // Maintenance window policies are always left out, whatever the flags say.
-            policies = policies.Where(p => p.DestinationType == null || (p.DestinationType != (int)PolicyDestinationTypes.MaintenanceWindow));
+            // Callout event policies are always left out, whatever the flags say.
+            policies = policies.Where(p => p.DestinationType == null || (p.DestinationType != (int)PolicyDestinationTypes.CalloutEvent));
             return policies;
         }
 
@@ -504,6 +505,88 @@ namespace Evtaria.DataAccess.EA.Policies
             }
 
             return policyQuery;
+        }
+
+        /// <summary>
+        /// Adds the execution statistics from the policy journal: total runs, the last run and
+        /// the runs of the last 24 hours.
+        /// </summary>
+        private static IQueryable<AlertPolicyStatInfo> GetAlertPolicyQueryStats(IQueryable<Policy> policies, MMEADataContext context)
+        {
+            DateTime dtLast24h = DateTime.UtcNow.AddDays(-1);
+            return from p in policies
+                   let journal = context.PolicyExecutionJournals.Where(j => j.PolicyID == p.ID)
+                   select new AlertPolicyStatInfo
+                   {
+                       ID = p.ID,
+                       ExecutionCountTotal = journal.LongCount(),
+                       ExecutionLastTimestamp = journal.Max(j => (DateTime?)j.Timestamp),
+                       ExecutionCountLast24h = journal.Count(j => j.Timestamp >= dtLast24h)
+                   };
+        }
+
+        /// <summary>
+        /// Adds what the policy list shows: the source as provider and service texts of the
+        /// current language, the destination as parameter text or user full name.
+        /// </summary>
+        private static IQueryable<AlertPolicyBasicInfo> GetAlertPolicyQueryDisplayInfo(MMEADataContext context, IQueryable<AlertPolicyStatInfo> statQuery)
+        {
+            int nLanguage = (int)TextDataManager.CurrentLanguage;
+            return from s in statQuery
+                   join p in context.Policies on s.ID equals p.ID
+                   select new AlertPolicyBasicInfo
+                   {
+                       ID = s.ID,
+                       ExecutionCountTotal = s.ExecutionCountTotal,
+                       ExecutionLastTimestamp = s.ExecutionLastTimestamp,
+                       ExecutionCountLast24h = s.ExecutionCountLast24h,
+                       Name = p.Name,
+                       GroupName = p.EventProvider.Name,
+                       ProviderText = context.Texts.Where(t => t.Language == nLanguage && t.Type == (int)TextTypes.Service && t.Key == p.EventProvider.Name).Select(t => t.TextValue).FirstOrDefault(),
+                       SubServiceText = context.ModuleConfigurationItems.Where(m => m.ServiceID == p.ServiceID).Select(m => m.Name).FirstOrDefault(),
+                       ParamText = p.DestinationType == (int)PolicyDestinationTypes.EventParam
+                           ? context.Texts.Where(t => t.Language == nLanguage && t.Type == (int)TextTypes.EventProviderParameter && t.Key == p.Destination).Select(t => t.TextValue).FirstOrDefault()
+                           : null,
+                       FullName = p.DestinationType == (int)PolicyDestinationTypes.User
+                           ? context.MMPROFILEs.Where(u => u.ID == p.DestinationID).Select(u => u.ADRNAME).FirstOrDefault()
+                           : null,
+                       Destination = p.Destination,
+                       DestinationID = p.DestinationID,
+                       DestinationType = p.DestinationType,
+                       AccessControlItemID = p.AccessControlItemID
+                   };
+        }
+
+        /// <summary>
+        /// Adds the policy row and the user's access list entry on the policy.
+        /// </summary>
+        private static IQueryable<AlertPolicyOverviewInfo> GetAlertPolicyQueryAdditionalInfo(MMEADataContext context, IQueryable<AlertPolicyBasicInfo> basicQuery, int userId, ScopeTypes scope)
+        {
+            return from b in basicQuery
+                   join p in context.Policies on b.ID equals p.ID
+                   let acl = context.AccessControlLists.Where(a => a.AccessControlItemID == p.AccessControlItemID && a.AccountID == userId && a.AccountType == (int)AccountType.Profile).FirstOrDefault()
+                   select new AlertPolicyOverviewInfo
+                   {
+                       ID = b.ID,
+                       ExecutionCountTotal = b.ExecutionCountTotal,
+                       ExecutionLastTimestamp = b.ExecutionLastTimestamp,
+                       ExecutionCountLast24h = b.ExecutionCountLast24h,
+                       Name = b.Name,
+                       GroupName = b.GroupName,
+                       ProviderText = b.ProviderText,
+                       SubServiceText = b.SubServiceText,
+                       ParamText = b.ParamText,
+                       FullName = b.FullName,
+                       Destination = b.Destination,
+                       DestinationID = b.DestinationID,
+                       DestinationType = b.DestinationType,
+                       AccessControlItemID = b.AccessControlItemID,
+                       Policy = p,
+                       AccessItemID = p.AccessControlItemID,
+                       AccessListID = acl == null ? (int?)null : acl.ID,
+                       Permission = acl == null ? (int?)null : acl.Permission,
+                       AccessListIDCount = context.AccessControlLists.Count(a => a.AccessControlItemID == p.AccessControlItemID)
+                   };
         }
 
         private static void SetAlertPolicyInfo(List<AlertPolicyOverviewInfo> listOverviewInfo)
@@ -869,7 +952,7 @@ namespace Evtaria.DataAccess.EA.Policies
                     {
                         foreach (Policy policy in newPolicies.Values)
                         {
-                            EntityScopeDataManager.AddScope<PolicyScope>(context, new EntityScope(policy.ID, ScopeTypes.MyCompany, nSiteID.Value));
+                            EntityScopeDataManager.AddScope<PolicyScope>(context, new EntityScope(policy.ID, ScopeTypes.Site, nSiteID.Value));
                         }
                     }
 
@@ -911,7 +994,7 @@ namespace Evtaria.DataAccess.EA.Policies
                 int? nSiteID = RoleDataManager.GetDefaultSiteID(context);
                 if (nSiteID.HasValue)
                 {
-                    EntityScopeDataManager.AddScope<PolicyScope>(context, new EntityScope(polCopy.ID, ScopeTypes.MyCompany, nSiteID.Value));
+                    EntityScopeDataManager.AddScope<PolicyScope>(context, new EntityScope(polCopy.ID, ScopeTypes.Site, nSiteID.Value));
                     context.SubmitChanges();
                 }
 
@@ -1030,7 +1113,7 @@ namespace Evtaria.DataAccess.EA.Policies
                 int? nSiteID = RoleDataManager.GetDefaultSiteID(context);
                 if (nSiteID.HasValue)
                 {
-                    EntityScopeDataManager.AddScope<PolicyScope>(context, new EntityScope(policy.ID, ScopeTypes.MyCompany, nSiteID.Value));
+                    EntityScopeDataManager.AddScope<PolicyScope>(context, new EntityScope(policy.ID, ScopeTypes.Site, nSiteID.Value));
                     context.SubmitChanges();
                 }
 
@@ -1053,16 +1136,16 @@ namespace Evtaria.DataAccess.EA.Policies
 
             AccessControlItem aclItem = new AccessControlItem()
             {
-                ResourceType = (int)ResourceTypes.Policy,
+                ResourceType = (int)ResourceType.Policy,
                 Created = DateTime.UtcNow
             };
 
             AccessControlList acl = new AccessControlList()
             {
                 AccessControlItem = aclItem,
-                AccountType = (int)AccountTypes.Profile,
+                AccountType = (int)AccountType.Profile,
                 AccountID = nCreatorId,
-                Permission = (int)e_Evtaria_MobileMessaging_Server.mssThinClient.PermissionFlags.mssPermissionOwner
+                Permission = (int)Common.Definitions.Permissions.All
             };
 
             context.AccessControlItems.InsertOnSubmit(aclItem);
@@ -1116,7 +1199,7 @@ namespace Evtaria.DataAccess.EA.Policies
                 int? nSiteID = RoleDataManager.GetDefaultSiteID(context);
                 if (nSiteID.HasValue)
                 {
-                    EntityScopeDataManager.AddScope<PolicyScope>(context, new EntityScope(policy.ID, ScopeTypes.MyCompany, nSiteID.Value));
+                    EntityScopeDataManager.AddScope<PolicyScope>(context, new EntityScope(policy.ID, ScopeTypes.Site, nSiteID.Value));
                     context.SubmitChanges();
                 }
             }
@@ -1380,7 +1463,7 @@ namespace Evtaria.DataAccess.EA.Policies
                         // configuration item no longer exists.
                         if (string.IsNullOrEmpty(policy.ServiceName))
                         {
-                            policy.ServiceName = EntityDataManager.GetDeletedEntityNameByReferenceId(context, EntityTypes.Service, policy.ServiceID);
+                            policy.ServiceName = EntityDataManager.GetDeletedEntityNameByReferenceId(context, EntityTypes.ModuleService, policy.ServiceID);
                         }
                     }
                 }
@@ -1446,7 +1529,7 @@ namespace Evtaria.DataAccess.EA.Policies
                     case PolicyDestinationTypes.EventParam:
                         // Event parameter destinations are looked up by key in the current
                         // language's text table.
-                        return context.Texts.Where(text => text.Language == (int)language && text.Type == (int)TextTypes.EventParameter && text.Key == strDestName)
+                        return context.Texts.Where(text => text.Language == (int)language && text.Type == (int)TextTypes.EventProviderParameter && text.Key == strDestName)
                             .Select(text => text.TextValue).FirstOrDefault();
                     default:
                         return strDestName;
@@ -1497,6 +1580,40 @@ namespace Evtaria.DataAccess.EA.Policies
             // Uses user 0 with the flag set, the same form GetAllPoliciesForEventProvider uses to
             // see all alert policies.
             return GetTriggeredPolicies(0, true, eventId, eventSourceType);
+        }
+
+        /// <summary>
+        /// Returns the policies that ran for the event, as the user may see them.
+        /// </summary>
+        public static List<PolicyTriggerInfo> GetTriggeredPolicies(int userId, bool isGSA, int eventId, EventSourceTypes eventSourceType)
+        {
+            return GetTriggeredPolicies(userId, isGSA, new[] { eventId }, eventSourceType);
+        }
+
+        /// <summary>
+        /// Returns the policies that ran for any of the events, from the execution journal. A
+        /// global admin sees every policy; any other user only those that list him in their access
+        /// list.
+        /// </summary>
+        public static List<PolicyTriggerInfo> GetTriggeredPolicies(int userId, bool isGSA, int[] eventIds, EventSourceTypes eventSourceType)
+        {
+            using (MMEADataContext context = GetDataContext())
+            {
+                var query = from pj in context.PolicyExecutionJournals
+                            join p in context.Policies on pj.PolicyID equals p.ID
+                            where pj.EventType == (int)eventSourceType && eventIds.Contains(pj.EventID)
+                            select new
+                            {
+                                pj,
+                                p,
+                                acl = context.AccessControlLists.FirstOrDefault(a => a.AccessControlItemID == p.AccessControlItemID && a.AccountID == userId && a.AccountType == (int)AccountType.Profile)
+                            };
+
+                return query.ToList()
+                    .Where(h => isGSA || h.acl != null)
+                    .Select(h => h.pj.ToPolicyTriggerInfo(h.p, h.acl))
+                    .ToList();
+            }
         }
     }
 }

@@ -23,11 +23,11 @@ namespace Evtaria.DataAccess.EA.Policies
                                                            {
                                                                PolicyId = pj.PolicyID,
                                                                ResultId = pj.ResultID,
-                                                               ResultType = pj.ResultType.ParseToEnum(EventTargetTypes.Unknown),
+                                                               ResultType = EnumHelper.ParseToEnum(pj.ResultType, EventTargetTypes.Unknown),
                                                            },
-                                           DestinationType = p.DestinationType.ParseToEnum(PolicyDestinationTypes.Unknown),
-                                           PolicyPermissions = acl == null ? Permissions.None : acl.Permission.ParseToEnum(Permissions.None),
-                                           TriggerStatus = ((int?)pj.TriggerStatus).ParseToEnum(TriggerStatuses.Notset),
+                                           DestinationType = EnumHelper.ParseToEnum(p.DestinationType, PolicyDestinationTypes.Unknown),
+                                           PolicyPermissions = acl == null ? Permissions.None : EnumHelper.ParseToEnum(acl.Permission, Permissions.None),
+                                           TriggerStatus = EnumHelper.ParseToEnum((int?)pj.TriggerStatus, TriggerStatuses.None),
                                            PolicyRemoteActionId = p.ActionID
                                        };
             return result;

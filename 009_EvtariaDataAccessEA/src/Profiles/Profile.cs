@@ -4,6 +4,7 @@ using Evtaria.Common.Definitions.EnterpriseAlert;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.Models.ActiveDirectory;
 using Evtaria.Models.Feeds;
+using SubscriptionUserStatus = Evtaria.Models.Feeds.SubscriptionUserStatus;
 
 namespace Evtaria.DataAccess.EA.Profiles
 {
@@ -277,7 +278,7 @@ namespace Evtaria.DataAccess.EA.Profiles
             {
                 // Only the subscription role maps to SubscriptionUser. Every other role, including
                 // UNKNOWN, reports User.
-                if (SystemRole == SystemRoles.SUBSCRIPTION)
+                if (SystemRole == SystemRoles.SubscriptionUser)
                     return ProfileTypes.SubscriptionUser;
                 else
                     return ProfileTypes.User;
@@ -295,7 +296,7 @@ namespace Evtaria.DataAccess.EA.Profiles
                 // The cast does no range check, so a stored number with no named SystemRoles
                 // member passes through unchanged.
                 if(Role == null)
-                    return SystemRoles.UNKNOWN;
+                    return SystemRoles.Unknown;
                 else
                     return (SystemRoles)Role;
             }
@@ -324,7 +325,7 @@ namespace Evtaria.DataAccess.EA.Profiles
             {
                 // Like SystemRole, an out-of-range stored status is cast through unchanged.
                 if (Status == null)
-                    return UserPresenceStates.UNKNOWN;
+                    return UserPresenceStates.Unknown;
                 else
                     return (UserPresenceStates)Status;
             }

@@ -14,33 +14,19 @@ namespace Evtaria.DataAccess.EA.Profiles
 	
 	
 	
-	using Evtaria.Common.Configuration;
-	using Evtaria.Common.Helpers;
 	using Evtaria.Common.Security;
-	using Evtaria.Common.Events;
 	using Evtaria.Common.Collections;
 	using Evtaria.Common.Conversion;
 	using Evtaria.Common.Definitions;
 	using Evtaria.Common.Definitions.EnterpriseAlert;
-	using Evtaria.Common.Definitions.Collectors;
 	using Evtaria.Common.Logging;
 	using Evtaria.DataAccess.EA.Accounts;
 	using Evtaria.DataAccess.EA.AccessControl;
-	using Evtaria.DataAccess.EA.Client;	using Evtaria.DataAccess.EA.Client.Collector;	using Evtaria.DataAccess.EA.Database;
-	using Evtaria.DataAccess.EA.Enumeration;
+	using Evtaria.DataAccess.EA.Database;
 	using Evtaria.DataAccess.EA.Media;
-	using Evtaria.DataAccess.EA.Service;	using Evtaria.DataAccess.EA.Options;
-	using Evtaria.DataAccess.EA.Favourites;
-	using Evtaria.DataAccess.EA.Library;
 	using Evtaria.DataAccess.EA.Tenants;
-	using Evtaria.DataAccess.EA.Transactions;
-	using Evtaria.DataAccess.EA.Transactions.PreBuf;
-	using Evtaria.DataAccess.EA.Transactions.PreBuf.Builder;
-	using Evtaria.DataAccess.EA.Transactions.PreBuf.Extensions;
-	using Evtaria.DataAccess.Events;
 	using Evtaria.Models.AccessControl;
 	using Evtaria.Models.Profiles;
-	using Evtaria.Lib.Common.Data;
 	using FileContent = Evtaria.DataAccess.EA.Database.FileContent;
 
 
@@ -65,12 +51,12 @@ namespace Evtaria.DataAccess.EA.Profiles
 		        // A missing profile and a null status both yield Active.
 		        if (iProfileStatus == null)
 		        {
-		            return UserStatus.Active;
+		            return UserStatus.Online;
 		        }
 
 		        // Values that do not map to a UserStatus fall back to Active through the default
 		        // passed to ConvertEnum.
-		        return iProfileStatus.Value.ConvertEnum<Evtaria.Common.Definitions.UserStatus>(UserStatus.Active);
+		        return EnumHelper.ConvertEnum<Evtaria.Common.Definitions.UserStatus>(iProfileStatus.Value, UserStatus.Online);
             }
 		}
 
@@ -131,7 +117,7 @@ namespace Evtaria.DataAccess.EA.Profiles
 				Name	      = profile.PROFNAME,
 				FullName      = profile.ADRNAME,
 				
-                IsSynchronized = (profRole.Options & (int)ProfileRoleOptions.IsSynchronized) != 0 
+                IsSynchronized = (profRole.Options & (int)ProfileRoleOptions.Synchronized) != 0 
 			};
 		}
 
@@ -815,7 +801,7 @@ namespace Evtaria.DataAccess.EA.Profiles
 
                 // Every property except the ID is copied, so the extension stays bound to this
                 // profile.
-                LinqHelper.CopyProperties(extensions, profile.ProfilesExtension, exceptThese: new[] { nameof(extensions.ID) });
+                LinqHelper.CopyProperties(extensions, profile.ProfilesExtension, columnsToIgnore: new[] { nameof(extensions.ID) });
 
 				context.SubmitChanges();
 			}
@@ -1034,15 +1020,15 @@ namespace Evtaria.DataAccess.EA.Profiles
 
                 // An unknown time zone id throws here, after the row is already inserted by the
                 // first SubmitChanges. The password hash, roles and scope are then never saved.
-                mpro.TimeZoneID = TimeZonesDataManager.GetIdByTimeZoneId(context, strTimezoneID, throwExceptionOnFailure: true);
+                mpro.TimeZoneID = TimeZonesDataManager.GetIdByTimeZoneId(context, strTimezoneID);
 
                 // Roles, the default site scope and the password hash are written in one second
                 // SubmitChanges, so they all rely on the id generated above.
                 RoleDataManager.SetRolesForUser(context, mpro.ID, roleIDs.ToArray());
 
-                var defaultSiteId = RoleDataManager.GetDefaultSiteID(context, createOnDemandIfNotExists: false);
+                var defaultSiteId = RoleDataManager.GetDefaultSiteID(context);
 		        // A site scope is added only when a default site already exists.
-		        // createOnDemandIfNotExists is false, so no site is created here.
+		        // GetDefaultSiteID does not create one, so no site is created here.
 		        if (defaultSiteId.HasValue)
 		        {
 		            EntityScopeDataManager.AddScope<ProfileScope>(context, new EntityScope(mpro.ID, ScopeTypes.Site, defaultSiteId.Value));
@@ -1066,7 +1052,7 @@ namespace Evtaria.DataAccess.EA.Profiles
 
                 // The time zone is resolved before the insert. An unknown id throws, and then no
                 // row is written.
-                profile.TimeZoneID = TimeZonesDataManager.GetIdByTimeZoneId(context, userInfo.TimeZoneID, throwExceptionOnFailure: true);
+                profile.TimeZoneID = TimeZonesDataManager.GetIdByTimeZoneId(context, userInfo.TimeZoneID);
 
                 context.MMPROFILEs.InsertOnSubmit(profile);
                 // The profile is submitted first so profile.ID is generated before roles and scope
@@ -1080,7 +1066,7 @@ namespace Evtaria.DataAccess.EA.Profiles
                     RoleDataManager.SetRolesForUser(context, profile.ID, userInfo.Roles.Select(r => r.ID).ToArray());
                 }
 
-                var defaultSiteId = RoleDataManager.GetDefaultSiteID(context, createOnDemandIfNotExists: false);
+                var defaultSiteId = RoleDataManager.GetDefaultSiteID(context);
                 if (defaultSiteId.HasValue)
                 {
                     Logger.LogDebug($"Inserting Scope for {userInfo.ActiveDirectory?.Guid} ({profile.ID})...");
@@ -1167,7 +1153,7 @@ namespace Evtaria.DataAccess.EA.Profiles
 				// An empty time zone id leaves the current time zone unchanged.
 				if (!string.IsNullOrEmpty(userInfo.TimeZoneID))
 				{
-				    p.TimeZoneID = TimeZonesDataManager.GetIdByTimeZoneId(context, userInfo.TimeZoneID, throwExceptionOnFailure: true);
+				    p.TimeZoneID = TimeZonesDataManager.GetIdByTimeZoneId(context, userInfo.TimeZoneID);
 				}
 
                 if (bRoleUpdateRequired)
@@ -1279,7 +1265,7 @@ namespace Evtaria.DataAccess.EA.Profiles
 					return false;
 
 				// map to db entity
-                LinqHelper.CopyProperties(profile, result, exceptThese: new[] { nameof(result.ID) });
+                LinqHelper.CopyProperties(profile, result, columnsToIgnore: new[] { nameof(result.ID) });
 
 				context.SubmitChanges();
 
@@ -1328,13 +1314,13 @@ namespace Evtaria.DataAccess.EA.Profiles
 					result.ID = profile.ID;
 
                     // The ID is set explicitly because CopyProperties skips it.
-                    LinqHelper.CopyProperties(profile, result, exceptThese: new[] { nameof(result.ID) });
+                    LinqHelper.CopyProperties(profile, result, columnsToIgnore: new[] { nameof(result.ID) });
 
 					context.ProfilesExtensions.InsertOnSubmit(result);
 				}
 				else
 				{
-                    LinqHelper.CopyProperties(profile, result, exceptThese: new[] { nameof(result.ID) });
+                    LinqHelper.CopyProperties(profile, result, columnsToIgnore: new[] { nameof(result.ID) });
 				}
 
 				context.SubmitChanges();
@@ -1619,7 +1605,7 @@ namespace Evtaria.DataAccess.EA.Profiles
 			{
 				// Subscription users are merged in with the Guest role and Available presence.
 				// This makes the result a mixed set, and their ids can overlap with profile ids.
-				var subscriptions = context.SubscriptionUsers.Select(q => new Profile(q.ID, q.UserName, q.Name, q.MobileNumber, q.PhoneNumber, q.EmailAddress, SystemRoles.Guest, UserPresenceStates.Available, null) );
+				var subscriptions = context.SubscriptionUsers.Select(q => new Profile(q.ID, q.UserName, q.Name, q.MobileNumber, q.PhoneNumber, q.EmailAddress, SystemRoles.SubscriptionUser, UserPresenceStates.Online, null) );
 				profiles             = profiles.Union(subscriptions);
 			}
 
@@ -1669,12 +1655,12 @@ namespace Evtaria.DataAccess.EA.Profiles
                     return true;
 
                 // Has any legacy taor values returned by "profile/contact"
-                if (profile.ADREMAIL.IsEmpty() &&
-                    profile.ADRPHONE.IsEmpty() &&
-                    profile.ADRMOBILE.IsEmpty() &&
-                    profile.ADRSIP.IsEmpty() &&
-                    profile.ADRPAGER.IsEmpty() &&
-                    profile.ADRFAX.IsEmpty())
+                if (string.IsNullOrEmpty(profile.ADREMAIL) &&
+                    string.IsNullOrEmpty(profile.ADRPHONE) &&
+                    string.IsNullOrEmpty(profile.ADRMOBILE) &&
+                    string.IsNullOrEmpty(profile.ADRSIP) &&
+                    string.IsNullOrEmpty(profile.ADRPAGER) &&
+                    string.IsNullOrEmpty(profile.ADRFAX))
                     return false;
 
                 return true;
@@ -1756,7 +1742,7 @@ namespace Evtaria.DataAccess.EA.Profiles
 			// Site "Work" and the other legacy entries have a null Site, so each of them only
 			// matches a manifest entry with that same site. Union removes entries that compare
 			// equal.
-			contact.Addresses = (from a in profile.ProfileContactAddresses join pm in mediaTypes on a.MediaType equals pm.MediaType where a.Site == pm.Site select a.ToContactAddress()).ToList().Union((from a in (from p in new Evtaria.Models.Profiles.ContactAddressInfo[] { new Evtaria.Models.Profiles.ContactAddressInfo() { Address = profile.ADRMOBILE, MediaType = MediaType.MediaTypesToString(MediaType.MediaTypes.Mobile) }, new Evtaria.Models.Profiles.ContactAddressInfo() { Address = profile.ADRPHONE, MediaType = MediaType.MediaTypesToString(MediaType.MediaTypes.Phone), Site = "Work" }, new Evtaria.Models.Profiles.ContactAddressInfo() { Address = profile.ADREMAIL, MediaType = MediaType.MediaTypesToString(MediaType.MediaTypes.Email) }, new Evtaria.Models.Profiles.ContactAddressInfo() { Address = profile.ADRSIP, MediaType = MediaType.MediaTypesToString(MediaType.MediaTypes.Sip) }, new Evtaria.Models.Profiles.ContactAddressInfo() { Address = profile.ADRFAX, MediaType = MediaType.MediaTypesToString(MediaType.MediaTypes.Fax) }, new Evtaria.Models.Profiles.ContactAddressInfo() { Address = profile.ADRPAGER, MediaType = MediaType.MediaTypesToString(MediaType.MediaTypes.Pager) } } select p).ToList()
+			contact.Addresses = (from a in profile.ProfileContactAddresses join pm in mediaTypes on a.MediaType equals pm.MediaType where a.Site == pm.Site select a.ToContactAddress()).ToList().Union((from a in (from p in new Evtaria.Models.Profiles.ContactAddressInfo[] { new Evtaria.Models.Profiles.ContactAddressInfo() { Address = profile.ADRMOBILE, MediaType = MediaType.MediaTypesToString(MediaType.MediaTypes.Sms) }, new Evtaria.Models.Profiles.ContactAddressInfo() { Address = profile.ADRPHONE, MediaType = MediaType.MediaTypesToString(MediaType.MediaTypes.VTS), Site = "Work" }, new Evtaria.Models.Profiles.ContactAddressInfo() { Address = profile.ADREMAIL, MediaType = MediaType.MediaTypesToString(MediaType.MediaTypes.Email) }, new Evtaria.Models.Profiles.ContactAddressInfo() { Address = profile.ADRSIP, MediaType = MediaType.MediaTypesToString(MediaType.MediaTypes.IM) }, new Evtaria.Models.Profiles.ContactAddressInfo() { Address = profile.ADRFAX, MediaType = MediaType.MediaTypesToString(MediaType.MediaTypes.Fax) }, new Evtaria.Models.Profiles.ContactAddressInfo() { Address = profile.ADRPAGER, MediaType = MediaType.MediaTypesToString(MediaType.MediaTypes.Pager) } } select p).ToList()
                                                                          join pm in mediaTypes on a.MediaType equals pm.MediaType where a.Site == pm.Site select a).ToList()).ToList();
 
 			return contact;
@@ -1798,7 +1784,7 @@ namespace Evtaria.DataAccess.EA.Profiles
 					return false;
 
 				// An unknown time zone id throws, and nothing is saved.
-				profile.TimeZoneID = TimeZonesDataManager.GetIdByTimeZoneId(context, strTimeZoneId, throwExceptionOnFailure: true);
+				profile.TimeZoneID = TimeZonesDataManager.GetIdByTimeZoneId(context, strTimeZoneId);
 
 				context.SubmitChanges();
 

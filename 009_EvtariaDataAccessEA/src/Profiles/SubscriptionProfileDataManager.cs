@@ -50,7 +50,7 @@ namespace Evtaria.DataAccess.EA.Profiles
 
             switch (getParams.Scope)
             {
-                case (ScopeTypes.User):
+                case (ScopeTypes.No):
                     {
                         if (getParams.User == null || !getParams.User.IsSubscriptionUser)
                             {

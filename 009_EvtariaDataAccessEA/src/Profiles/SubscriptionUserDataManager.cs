@@ -74,7 +74,7 @@ namespace Evtaria.DataAccess.EA.Profiles
                 switch (scope)
                 {
                     case ScopeTypes.None:
-                    case ScopeTypes.User:
+                    case ScopeTypes.No:
                         // None and User grant no subscription users, so an empty in-memory
                         // queryable is returned instead of a database query.
                         return new List<SubscriptionUser>().AsQueryable();
@@ -89,7 +89,7 @@ namespace Evtaria.DataAccess.EA.Profiles
                 switch (scope)
                 {
                     case ScopeTypes.None:
-                    case ScopeTypes.User:
+                    case ScopeTypes.No:
                         return new List<SubscriptionUser>().AsQueryable();
                     case ScopeTypes.Tenant:
                         // Tenant scope joins on the IDs of subscription users in the tenants of
@@ -242,7 +242,7 @@ namespace Evtaria.DataAccess.EA.Profiles
                 var defaultSiteId = RoleDataManager.GetDefaultSiteID(context, false);
                 if (defaultSiteId != null)
                 {
-                    EntityScopeDataManager.AddScope<SubscriptionUserScope>(context, new EntityScope(user.ID, ScopeTypes.SubscriptionUser, defaultSiteId.Value));
+                    EntityScopeDataManager.AddScope<SubscriptionUserScope>(context, new EntityScope(user.ID, ScopeTypes.Site, defaultSiteId.Value));
                     context.SubmitChanges();
                 }
             }
@@ -375,7 +375,7 @@ namespace Evtaria.DataAccess.EA.Profiles
                 {
                     // Copies every property except ID from the given user onto the tracked row. If
                     // no row matches, nothing changes.
-                    user.CopyProperties(profile, "ID");
+                    LinqHelper.CopyProperties(user, profile, "ID");
                 }
 
                 context.SubmitChanges();
@@ -393,7 +393,7 @@ namespace Evtaria.DataAccess.EA.Profiles
             {
                 // Only matches users whose Status has the ADUser flag set; a null Status never
                 // matches.
-                var user = from p in context.SubscriptionUsers where p.UserName == strUsername && p.Status != null && ((int)p.Status & (int)SubscriptionUserStatus.ADUser) == (int)SubscriptionUserStatus.ADUser select p;
+                var user = from p in context.SubscriptionUsers where p.UserName == strUsername && p.Status != null && ((int)p.Status & (int)SubscriptionUserStatus.Synchronized) == (int)SubscriptionUserStatus.Synchronized select p;
 
                 return user.FirstOrDefault();
             }

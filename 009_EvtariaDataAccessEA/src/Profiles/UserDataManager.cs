@@ -19,7 +19,7 @@ namespace Evtaria.DataAccess.EA.Profiles
         protected internal class GetProfilesParams : QueryListParameters
         {
             public GetProfilesParams(ScopeTypes scope, UserInfo userInfo)
-                : base(userInfo, scope)
+                : base(userInfo, scope, false)
             {
                 
             }
@@ -34,7 +34,7 @@ namespace Evtaria.DataAccess.EA.Profiles
         private static IQueryable<MMPROFILE> GetProfilesQueryTenant2(MMEADataContext context, int userId, int entityId, EntityTypes entityType)
         {
             var tenantUserIds = GetProfileIdsQueryTenant2.Invoke(context, userId, entityId, entityType);
-            return context.MMPROFILEs.Where(p => p.ID == userId || (entityType == EntityTypes.Profile && p.ID == entityId) || tenantUserIds.Contains(p.ID)).Distinct();
+            return context.MMPROFILEs.Where(p => p.ID == userId || (entityType == EntityTypes.User && p.ID == entityId) || tenantUserIds.Contains(p.ID)).Distinct();
         }
 
         internal static readonly Func<MMEADataContext, int, EntityTypes, IQueryable<MMPROFILE>> GetProfilesQueryTenant
@@ -47,7 +47,7 @@ namespace Evtaria.DataAccess.EA.Profiles
                         (t, t2) => new { t, t2 })
                         .Where(pair => pair.t2.EntityType == (int)entityType 
                         && pair.t2.EntityID == entityId 
-                        && pair.t.EntityType == (int)EntityTypes.Profile)                        
+                        && pair.t.EntityType == (int)EntityTypes.User)                        
                         .Select(pair => pair.t.EntityID);
                   
                   return context.MMPROFILEs
@@ -55,12 +55,12 @@ namespace Evtaria.DataAccess.EA.Profiles
                     {
                         p,
                         tenantUserIds = tenantUsers                        
-                    }).Where(x => (entityType == EntityTypes.Profile && x.p.ID == entityId) || x.tenantUserIds.Contains(x.p.ID)).Select(x => x.p).Distinct();
+                    }).Where(x => (entityType == EntityTypes.User && x.p.ID == entityId) || x.tenantUserIds.Contains(x.p.ID)).Select(x => x.p).Distinct();
 
               };
 
         private static readonly Func<MMEADataContext, int, int, EntityTypes, IQueryable<int>> GetProfileIdsQueryTenant2
-            = (context, userId, entityId, entityType) => TenantDataManager.QueryEntityIdsOfSameTenant2_DBFunc(context, userId, entityId, entityType, EntityTypes.Profile);
+            = (context, userId, entityId, entityType) => TenantDataManager.QueryEntityIdsOfSameTenant2_DBFunc(context, userId, entityId, entityType, EntityTypes.User);
 
         private static readonly Func<MMEADataContext, int, IQueryable<MMPROFILE>> GetProfilesQueryTeam
              = (context, nProfileId) => context.MMPROFILEs.Select(p => new
@@ -75,7 +75,7 @@ namespace Evtaria.DataAccess.EA.Profiles
         internal static readonly Func<MMEADataContext, int[], bool, IQueryable<int>> GetProfileIdsQueryTenants
             = (context, tenantIds, includeGSAUsers) =>
             {
-                var profilesQuery = TenantDataManager.QueryEntityIdsOfTenants(context, EntityTypes.Profile, tenantIds);
+                var profilesQuery = TenantDataManager.QueryEntityIdsOfTenants(context, EntityTypes.User, tenantIds);
                 if (includeGSAUsers)
                 {
                     var globalAdmins = context.fn_GetGlobalSystemAdminIDs().Select(e => e.ProfileID);
@@ -108,15 +108,15 @@ namespace Evtaria.DataAccess.EA.Profiles
 
                 switch (scope)
                 {
-                    case ScopeTypes.none:
+                    case ScopeTypes.None:
                         return context.MMPROFILEs.Where(p => false);
-                    case ScopeTypes.Global:
+                    case ScopeTypes.System:
                         return GetProfilesQuerySystem(context);
-                    case ScopeTypes.LocalTenant:
-                        return GetProfilesQueryTenant(context, userId, EntityTypes.Profile);
-                    case ScopeTypes.LocalTeam:
+                    case ScopeTypes.Tenant:
+                        return GetProfilesQueryTenant(context, userId, EntityTypes.User);
+                    case ScopeTypes.Team:
                         return GetProfilesQueryTeam(context, userId);
-                    case ScopeTypes.LocalSelf:
+                    case ScopeTypes.Self:
                         return GetProfilesQuerySelf(context, userId);
                     default:
                         throw new UnsupportedScopeException(scope);

@@ -13,6 +13,7 @@ namespace Evtaria.DataAccess.EA.Profiles
     using Models.Feeds;
     using Models.PageFrame;
     using Models.Profiles;
+    using SubscriptionUserStatus = Evtaria.Common.Definitions.EnterpriseAlert.SubscriptionUserStatus;
 
     /// <summary>
     /// Extension method to convert profile and user records to <c>UserInfo</c> and <c>UserBasicInfo</c>.
@@ -106,9 +107,9 @@ namespace Evtaria.DataAccess.EA.Profiles
                 Name = profile.UserName,
                 FullName = profile.Name,
                 Description = profile.Description,
-                EntityType = EntityTypes.SubscriptionProfile,
-                Status = UserStatus.Normal,
-                SubscriptionUserStatus = EnumHelper.ConvertEnum(profile.Status, SubscriptionUserStatus.Normal),
+                EntityType = EntityTypes.SubscriptionUser,
+                Status = UserStatus.Online,
+                SubscriptionUserStatus = EnumHelper.ConvertEnum(profile.Status, SubscriptionUserStatus.None),
                 Options = profile.Options,
                 IsActive = true, // SubscriptionUser entries are always active
 
@@ -141,7 +142,7 @@ namespace Evtaria.DataAccess.EA.Profiles
                     // duplicates the last address returned wins.
                     switch (MediaType.MediaTypesFromString(contactAddressInfo.MediaType))
                     {
-                        case MediaType.MediaTypes.Voice:
+                        case MediaType.MediaTypes.VTS:
                             // Voice entries with a site other than "Mobile" or "Home" are dropped;
                             // the work voice number comes from PhoneNumber instead.
                             switch (contactAddressInfo.Site)
@@ -157,13 +158,13 @@ namespace Evtaria.DataAccess.EA.Profiles
                             break;
                         // For subscription users the instant-message address comes only from ITEL
                         // contact entries, since the record has no SIP field of its own.
-                        case MediaType.MediaTypes.ITEL:
+                        case MediaType.MediaTypes.IM:
                             profileInfo.Addresses.InstantMessage = contactAddressInfo.Address;
                             break;
-                        case MediaType.MediaTypes.Smartphone:
+                        case MediaType.MediaTypes.Push:
                             profileInfo.Addresses.Smartphone = contactAddressInfo.Address;
                             break;
-                        case MediaType.MediaTypes.CISCO:
+                        case MediaType.MediaTypes.Other:
                             // CISCO media entries count only when their device is also "CISCO";
                             // any other device leaves CiscoIpPhone unset.
                             if (contactAddressInfo.Device == "CISCO") {
@@ -202,9 +203,9 @@ namespace Evtaria.DataAccess.EA.Profiles
                 FullName = profile.ADRNAME,
                 Description = profile.DESCRIPTION,
                 MediaChain = profile.MEDIACHAIN,
-                EntityType = EntityTypes.Profile,
+                EntityType = EntityTypes.User,
 
-                Status = EnumHelper.ConvertEnum(profile.PROFSTATUS, UserStatus.Normal),
+                Status = EnumHelper.ConvertEnum(profile.PROFSTATUS, UserStatus.Online),
                 Options = profile.OPTIONS,
                 IsActive = profile.PROFACTIVE != null && profile.PROFACTIVE == 1,
 
@@ -238,7 +239,7 @@ namespace Evtaria.DataAccess.EA.Profiles
                     // and contact entries cannot override it.
                     switch (MediaType.MediaTypesFromString(contactAddressInfo.MediaType))
                     {
-                        case MediaType.MediaTypes.Voice:
+                        case MediaType.MediaTypes.VTS:
                             switch (contactAddressInfo.Site)
                             {
                                 case "Mobile":
@@ -250,10 +251,10 @@ namespace Evtaria.DataAccess.EA.Profiles
                             }
 
                             break;
-                        case MediaType.MediaTypes.Smartphone:
+                        case MediaType.MediaTypes.Push:
                             profileInfo.Addresses.Smartphone = contactAddressInfo.Address;
                             break;
-                        case MediaType.MediaTypes.CISCO:
+                        case MediaType.MediaTypes.Other:
                             // This is matched against DeviceType here, while the subscription
                             // overload matches against Device.
                             if (contactAddressInfo.DeviceType == "CISCO")

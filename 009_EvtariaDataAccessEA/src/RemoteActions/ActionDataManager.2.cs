@@ -12,6 +12,10 @@ using System.Data.Linq;
 using System.Linq;
 using System.Transactions;
 using System.Xml;
+using RemoteAction = Evtaria.DataAccess.EA.Database.RemoteAction;
+using RemoteActionParameter = Evtaria.DataAccess.EA.Database.RemoteActionParameter;
+using RemoteActionDefinition = Evtaria.DataAccess.EA.Database.RemoteActionDefinition;
+using RemoteJob = Evtaria.DataAccess.EA.Database.RemoteJob;
 
 namespace Evtaria.DataAccess.EA.RemoteActions
 {
@@ -54,8 +58,8 @@ namespace Evtaria.DataAccess.EA.RemoteActions
                                     acl =>
                                     acl.AccountID == nCreatorId &&
                                     acl.AccessControlItemID == a.AccessControlItemID &&
-                                    ((acl.Permission & (int)AccessControlPermissions.Use) == (int)AccessControlPermissions.Use ||
-                                    (acl.Permission & (int)AccessControlPermissions.Change) == (int)AccessControlPermissions.Change)))
+                                    ((acl.Permission & (int)Common.Definitions.Permissions.Activate) == (int)Common.Definitions.Permissions.Activate ||
+                                    (acl.Permission & (int)Common.Definitions.Permissions.Edit) == (int)Common.Definitions.Permissions.Edit)))
                             .FirstOrDefault();
                         }
                         else
@@ -77,7 +81,7 @@ namespace Evtaria.DataAccess.EA.RemoteActions
                             // that CopyProperties filled on the line above.
                             actionCopy = InsertRemoteAction(context, action, nCreatorId, listTagNames, actionCopyName, true);
                             // Copies always start disabled.
-                            actionCopy.ActionStatus = RemoteActionStatus.Disabled;
+                            actionCopy.ActionStatus = RemoteActionStatus.Inactive;
                             dictAssociatedActions[nActionId] = new System.Tuple<RemoteAction, RemoteAction>(action, actionCopy);
 
                             if (action.AccessControlItem != null)
@@ -205,7 +209,7 @@ namespace Evtaria.DataAccess.EA.RemoteActions
 
                 // A GSA creator keeps every tenant of the original. Any other creator keeps only
                 // the tenants they belong to themselves.
-                List<int> tenantIDsCreator = isGSA ? null : TenantDataManager.GetTenantIdsOfEntity(nCreatorId, EntityTypes.Account);
+                List<int> tenantIDsCreator = isGSA ? null : TenantDataManager.GetTenantIdsOfEntity(nCreatorId, EntityTypes.User);
                 foreach (int actionId in dictAssociatedActions.Keys)
                 {
                     IEnumerable<int> tenantIDs = TenantDataManager.GetTenantIdsOfEntity(actionId, EntityTypes.RemoteAction);
@@ -258,7 +262,7 @@ namespace Evtaria.DataAccess.EA.RemoteActions
                     LinqHelper.CopyProperties(action, actionCopy);
                     string actionCopyName = GetAvailableActionCopyName(context, action.Name, strFormatCopyName);
                     actionCopy = InsertRemoteAction(context, action, nCreatorId, listTagNames, actionCopyName, true);
-                    actionCopy.ActionStatus = RemoteActionStatus.Disabled;
+                    actionCopy.ActionStatus = RemoteActionStatus.Inactive;
 
                     if (action.AccessControlItem != null)
                     {
@@ -357,7 +361,7 @@ namespace Evtaria.DataAccess.EA.RemoteActions
                 {
                     if (!isGSA)
                     {
-                        List<int> tenantIDsCreator = TenantDataManager.GetTenantIdsOfEntity(nCreatorId, EntityTypes.Account);
+                        List<int> tenantIDsCreator = TenantDataManager.GetTenantIdsOfEntity(nCreatorId, EntityTypes.User);
 
                         //
                         // Filter out tenants of creator
@@ -461,7 +465,7 @@ namespace Evtaria.DataAccess.EA.RemoteActions
         private static Tag GetOrCreateTag(MMEADataContext context, string strTagName)
         {
             // The lookup compares trimmed, lower-cased names among remote-action tags only.
-            Tag foundTag = context.Tags.Where(t => t.Type == (int)HelpDeskEntryTag.TagType.RemoteAction && t.Name.ToLower() == strTagName.Trim().ToLower()).FirstOrDefault();
+            Tag foundTag = context.Tags.Where(t => t.Type == (int)Tags.TagTypes.RemoteAction && t.Name.ToLower() == strTagName.Trim().ToLower()).FirstOrDefault();
 
             if (foundTag == null)
             {
@@ -478,8 +482,8 @@ namespace Evtaria.DataAccess.EA.RemoteActions
                 foundTag = new Tag
                 {
                     Name = strTagName,
-                    Type = (int)HelpDeskEntryTag.TagType.RemoteAction,
-                    Options = (int)HelpDeskEntryTag.TagOptions.None
+                    Type = (int)Tags.TagTypes.RemoteAction,
+                    Options = (int)Tags.TagOptions.None
                 };
 
                 context.Tags.InsertOnSubmit(foundTag);

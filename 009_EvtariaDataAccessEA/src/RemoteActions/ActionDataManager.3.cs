@@ -7,22 +7,13 @@ using System.Resources;
 using System.Transactions;
 using Evtaria.Common.Resources;
 using Evtaria.DataAccess.EA.Database;
-using Evtaria.DataAccess.EA.Delays;
-using Evtaria.DataAccess.EA.Placeholders;
-using Evtaria.DataAccess.EA.Procedures;
 using Evtaria.DataAccess.EA.Tags;
-using Evtaria.DataAccess.EA.Users;
-using Evtaria.Localization;
 using Evtaria.Models.AccessControl;
-using Evtaria.Models.CloudCare;
-using Evtaria.Models.DataAccess.PlaceholdersProviders;
 using Evtaria.Models.RemoteActions;
-using Evtaria.Models.Roles;
 using Evtaria.Models.Tags;
-using Evtaria.Xml.Medium;
-using Evtaria.Xml.RemoteActions;
-using Evtaria.Xml.RemoteActions.CommandQueue;
-using Evtaria.Xml.Tenants;
+using RemoteAction = Evtaria.DataAccess.EA.Database.RemoteAction;
+using RemoteActionDefinition = Evtaria.DataAccess.EA.Database.RemoteActionDefinition;
+using TagTypes = Evtaria.DataAccess.EA.Tags.TagTypes;
 
 namespace Evtaria.DataAccess.EA.RemoteActions
 {
@@ -73,7 +64,7 @@ namespace Evtaria.DataAccess.EA.RemoteActions
 						// them as changed without touching them. Deactivation never skips, so
 						// every matched row is set to Inactive and counted in the inactive
 						// counters.
-						if ((bActivate && (remoteAction.ActionStatus == RemoteActionStatus.Active || remoteAction.ActionStatus == RemoteActionStatus.Nonexist)))
+						if ((bActivate && (remoteAction.ActionStatus == RemoteActionStatus.Active || remoteAction.ActionStatus == RemoteActionStatus.Invalid)))
 						{
 							resultRemoteActionActivation.ChangedCount++;
 							continue;
@@ -302,7 +293,7 @@ namespace Evtaria.DataAccess.EA.RemoteActions
 			switch (scope)
 			{
 				case ScopeTypes.None:
-				case ScopeTypes.Component:
+				case ScopeTypes.No:
 					// These scopes see no history. The query still returns an empty IQueryable
 					// instead of null, so callers can keep composing on it.
 					return context.RemoteJobsHistories.Where(t => false);
@@ -310,7 +301,7 @@ namespace Evtaria.DataAccess.EA.RemoteActions
 					return GetJobHistoryQuerySystem(context);
 				case ScopeTypes.Tenant:
 					return GetJobHistoryQueryTenant(context, userId);
-				case ScopeTypes.Instance:
+				case ScopeTypes.Site:
 					// Inside Instance scope, a global admin is limited to owner rows; other users
 					// get the owner-and-tenant query.
 					return isGSA ? GetJobHistoryQueryOwner(context, userId) : GetJobHistoryQueryOwnerAndTenant(context, userId);

@@ -5,6 +5,10 @@ using System;
 using System.Collections.Generic;
 using System.Data.Linq;
 using System.Linq;
+using RemoteAction = Evtaria.DataAccess.EA.Database.RemoteAction;
+using RemoteActionParameter = Evtaria.DataAccess.EA.Database.RemoteActionParameter;
+using RemoteActionDefinition = Evtaria.DataAccess.EA.Database.RemoteActionDefinition;
+using RemoteJob = Evtaria.DataAccess.EA.Database.RemoteJob;
 
 namespace Evtaria.DataAccess.EA.RemoteActions
 {

@@ -4,9 +4,6 @@ using System.Linq;
 using Evtaria.DataAccess.EA.Database;
 using System.Data.Linq;
 using System.Data;
-using Util=Evtaria.Common.Util;
-using Evtaria.Models.Enums;
-using Evtaria.Models.ScriptingDefinition;
 
 namespace Evtaria.DataAccess.EA.RemoteActions
 {

@@ -101,7 +101,7 @@ namespace Evtaria.DataAccess.EA.RemoteActions
         {
             // NONE and SELF scopes get an empty query instead of null, so callers can still chain
             // filters, page or call FirstOrDefault and simply get nothing.
-            if(scope == ScopeTypes.NONE || scope == ScopeTypes.SELF)
+            if(scope == ScopeTypes.None || scope == ScopeTypes.Self)
             {
                 return new List<RemoteActionBasic>().AsQueryable();
             }
@@ -237,6 +237,39 @@ namespace Evtaria.DataAccess.EA.RemoteActions
             {
                 return GetRecommendedRemoteActionsForAlert(dataContext, nAlertID).ToList();
             }
+        }
+
+        /// <summary>
+        /// The recommended actions of the policy that raised the alert, active and run by the
+        /// server (ExecutorType 0), in their order.
+        /// </summary>
+        internal static IQueryable<RemoteActionRecommended> GetRecommendedRemoteActionsForAlert(MMEADataContext context, int nAlertID)
+        {
+            return from ad in context.AlertDetails
+                   from rar in context.RemoteActionsRecommendeds
+                   join a in context.RemoteActions on rar.ActionID equals a.ID
+                   where ad.ID == nAlertID && ad.PolicyID == rar.PolicyID && a.Status == 1 && a.ExecutorType == 0
+                   orderby rar.OrderIndex
+                   select new RemoteActionRecommended
+                   {
+                       ID = rar.ID,
+                       PolicyID = rar.PolicyID,
+                       OrderIndex = rar.OrderIndex,
+                       ActionID = rar.ActionID,
+                       ActionName = a.Name,
+                       ActionDescription = a.Description,
+                       ParameterMapping = rar.ParameterMapping,
+                       Options = (RemoteActionRecommendedOptions)rar.Options
+                   };
+        }
+
+        /// <summary>
+        /// The recommended action nRaID for the alert, or null when the alert's policy does not
+        /// recommend it.
+        /// </summary>
+        internal static RemoteActionRecommended GetRecommendedRemoteAction(MMEADataContext context, int nAlertID, int nRaID)
+        {
+            return GetRecommendedRemoteActionsForAlert(context, nAlertID).FirstOrDefault(r => r.ActionID == nRaID);
         }
 
         public static List<RemoteActionBasic> GetActionBasics(QueryRemoteActionsParameters queryParameters)

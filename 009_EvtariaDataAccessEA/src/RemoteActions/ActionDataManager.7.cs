@@ -2,18 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Evtaria.DataAccess.EA.Database;
-using Evtaria.Extensions;
 using Evtaria.Models.Profiles;
 using Evtaria.Models.Messages;
-using Evtaria.Models.ListQuery;
-using Evtaria.Models.Configuration;
 using Evtaria.Models.AccessControl;
-using Evtaria.Models.ListParameters;
-using Evtaria.Models.Monitoring;
 using Evtaria.Models.RemoteActions;
 using Evtaria.Xml.Xsl;
 using Evtaria.Models.Tags;
-using Evtaria.DataAccess.EA.Assets;
+using RemoteAction = Evtaria.DataAccess.EA.Database.RemoteAction;
+using RemoteActionParameter = Evtaria.DataAccess.EA.Database.RemoteActionParameter;
+using RemoteActionDefinition = Evtaria.DataAccess.EA.Database.RemoteActionDefinition;
+using RemoteJob = Evtaria.DataAccess.EA.Database.RemoteJob;
 
 namespace Evtaria.DataAccess.EA.RemoteActions
 {
@@ -93,7 +91,7 @@ namespace Evtaria.DataAccess.EA.RemoteActions
             GetRemoteActionsQueryTenant =
                 (MMEADataContext context, int userId) =>
                     from r in context.RemoteActions
-                    join rt in context.fn_GetEntityIdsOfSameTenant(userId, (int)TenantEntityTypes.RemoteAction, 512) on r.ID equals rt.EntityID
+                    join rt in context.fn_GetEntityIdsOfSameTenant(userId, (int)Evtaria.Tenants.TenantEntityTypes.RemoteAction, 512) on r.ID equals rt.EntityID
                     select r;
 
         /// <summary>
@@ -108,7 +106,7 @@ namespace Evtaria.DataAccess.EA.RemoteActions
                     where
                         acl.AccessControlItemID == r.AccessControlItemID &&
                         acl.AccountID == userId &&
-                        acl.AccountType == (int)AccessControlListAccountTypes.User
+                        acl.AccountType == (int)AccessControl.AccountType.Profile
                     select r;
 
         /// <summary>
@@ -120,11 +118,11 @@ namespace Evtaria.DataAccess.EA.RemoteActions
                 (context, userId) =>
                     from r in context.RemoteActions
                     from acl in context.AccessControlLists
-                    join rt in context.fn_GetEntityIdsOfSameTenant(userId, (int)TenantEntityTypes.RemoteAction, 512) on r.ID equals rt.EntityID
+                    join rt in context.fn_GetEntityIdsOfSameTenant(userId, (int)Evtaria.Tenants.TenantEntityTypes.RemoteAction, 512) on r.ID equals rt.EntityID
                     where
                         acl.AccessControlItemID == r.AccessControlItemID &&
                         acl.AccountID == userId &&
-                        acl.AccountType == (int)AccessControlListAccountTypes.User
+                        acl.AccountType == (int)AccessControl.AccountType.Profile
                     select r;
 
         /// <summary>
@@ -142,7 +140,7 @@ namespace Evtaria.DataAccess.EA.RemoteActions
             GetJobHistoryQueryTenant =
                 (MMEADataContext context, int userId) =>
                     from h in context.RemoteJobsHistories
-                    join rt in context.fn_GetEntityIdsOfSameTenant(userId, (int)TenantEntityTypes.RemoteAction, 512) on (int?)h.RemoteActionsHistory.ActionID equals rt.EntityID
+                    join rt in context.fn_GetEntityIdsOfSameTenant(userId, (int)Evtaria.Tenants.TenantEntityTypes.RemoteAction, 512) on (int?)h.RemoteActionsHistory.ActionID equals rt.EntityID
                     select h;
 
         /// <summary>
@@ -157,7 +155,7 @@ namespace Evtaria.DataAccess.EA.RemoteActions
                     where
                         acl.AccessControlItemID == h.RemoteActionsHistory.RemoteAction.AccessControlItemID &&
                         acl.AccountID == userId &&
-                        acl.AccountType == (int)AccessControlListAccountTypes.User
+                        acl.AccountType == (int)AccessControl.AccountType.Profile
                     select h;
 
         /// <summary>
@@ -169,11 +167,11 @@ namespace Evtaria.DataAccess.EA.RemoteActions
                 (context, userId) =>
                     from h in context.RemoteJobsHistories
                     from acl in context.AccessControlLists
-                    join rt in context.fn_GetEntityIdsOfSameTenant(userId, (int)TenantEntityTypes.RemoteAction, 512) on (int?)h.RemoteActionsHistory.ActionID equals rt.EntityID
+                    join rt in context.fn_GetEntityIdsOfSameTenant(userId, (int)Evtaria.Tenants.TenantEntityTypes.RemoteAction, 512) on (int?)h.RemoteActionsHistory.ActionID equals rt.EntityID
                     where
                         acl.AccessControlItemID == h.RemoteActionsHistory.RemoteAction.AccessControlItemID &&
                         acl.AccountID == userId &&
-                        acl.AccountType == (int)AccessControlListAccountTypes.User
+                        acl.AccountType == (int)AccessControl.AccountType.Profile
                     select h;
 
         /// <summary>
@@ -185,7 +183,7 @@ namespace Evtaria.DataAccess.EA.RemoteActions
             int? nSkip, int? nTake, int[] exludeActionIds, RemoteActionExecutorTypes? executorTypes)
         {
             // Expect security verification by caller
-            if (scope == ScopeTypes.Account || scope == ScopeTypes.Assigned)
+            if (scope == ScopeTypes.Self || scope == ScopeTypes.Team)
                 return new List<RemoteActionBasic>().AsQueryable();
 
             // Get the query for actions per user

@@ -8,6 +8,10 @@ using Evtaria.Models.AccessControl;
 using Evtaria.Models.RemoteActions;
 using Evtaria.DataAccess.EA.Database;
 using System.Transactions;
+using RemoteAction = Evtaria.DataAccess.EA.Database.RemoteAction;
+using RemoteActionParameter = Evtaria.DataAccess.EA.Database.RemoteActionParameter;
+using RemoteActionDefinition = Evtaria.DataAccess.EA.Database.RemoteActionDefinition;
+using RemoteJob = Evtaria.DataAccess.EA.Database.RemoteJob;
 
 namespace Evtaria.DataAccess.EA.RemoteActions
 {
@@ -36,7 +40,7 @@ namespace Evtaria.DataAccess.EA.RemoteActions
         {
             if ((tenantIds != null) && (!tenantIds.Contains(-1)))
             {
-                var q = context.RemoteActions.Join(TenantDataManager.QueryEntityIdsOfTenants(context, Common.Definitions.EnterpriseAlert.EntityTypes.REMOTEACTION, tenantIds),
+                var q = context.RemoteActions.Join(TenantDataManager.QueryEntityIdsOfTenants(context, Common.Definitions.EnterpriseAlert.EntityTypes.RemoteAction, tenantIds),
                                                    ra => ra.ID,
                                                    tid => tid,
                                                    (ra, tid) => ra);
@@ -73,7 +77,7 @@ namespace Evtaria.DataAccess.EA.RemoteActions
                                                                                                 userId,
                                                                                                 scope,
                                                                                                 isGSA).Join(TenantDataManager.QueryEntityIdsOfTenants(context,
-                                                                                                                                                      Common.Definitions.EnterpriseAlert.EntityTypes.REMOTEACTION,
+                                                                                                                                                      Common.Definitions.EnterpriseAlert.EntityTypes.RemoteAction,
                                                                                                                                                       tenantIds),
                                                                                                             ra => ra.ID,
                                                                                                             tid => tid,
@@ -102,16 +106,16 @@ namespace Evtaria.DataAccess.EA.RemoteActions
             // remote actions; an unknown scope throws.
             switch (scope)
             {
-                case ScopeTypes.SELF:
-                case ScopeTypes.FIXED_SCOPE:
+                case ScopeTypes.Self:
+                case ScopeTypes.No:
                     return from t in context.RemoteActions
                            where false
                            select t;
-                case ScopeTypes.RDA:
+                case ScopeTypes.System:
                     return GetRemoteActionsQuerySystem(context);
-                case ScopeTypes.MANDATOR:
+                case ScopeTypes.Tenant:
                     return GetRemoteActionsQueryTenant(context, userId);
-                case ScopeTypes.ASSIGNED_TO:
+                case ScopeTypes.Team:
                     // For ASSIGNED_TO, a GSA user is limited by ownership only, while other users
                     // are limited by both ownership and tenant.
                     return isGSA ? GetRemoteActionsQueryOwner(context, userId) :
@@ -329,16 +333,16 @@ namespace Evtaria.DataAccess.EA.RemoteActions
             // create an access control object and rights for creator
             AccessControlItem aci = new AccessControlItem()
             {
-                ResourceType = (int)ResourceTypes.REMOTEACTION,
+                ResourceType = (int)AccessControl.ResourceType.Action,
                 Created = DateTime.UtcNow
             };
 
             AccessControlList acl = new AccessControlList()
             {
                 AccessControlItem = aci,
-                AccountType = (int)AccountTypes.User,
+                AccountType = (int)AccessControl.AccountType.Profile,
                 AccountID = nCreatorId,
-                Permission = (int)AccessRights.Grant | (int)AccessRights.Execute_Action_Direct | (int)AccessRights.Update | (int)AccessRights.View
+                Permission = (int)Common.Definitions.Permissions.Add | (int)Common.Definitions.Permissions.Activate | (int)Common.Definitions.Permissions.Edit | (int)Common.Definitions.Permissions.Read
             };
             // The access item is queued before the action so the action can reference it when
             // changes are submitted.

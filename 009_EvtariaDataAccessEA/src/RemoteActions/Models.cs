@@ -30,7 +30,7 @@ namespace Evtaria.DataAccess.EA.RemoteActions
     /// </summary>
     class RemoteActionOverview
     {
-        public RemoteAction Action { get; set; }
+        public Database.RemoteAction Action { get; set; }
 
         public RemoteActionStats Info { get; set; }
 

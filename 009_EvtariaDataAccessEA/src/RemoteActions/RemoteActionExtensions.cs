@@ -3,6 +3,10 @@ using Evtaria.DataAccess.EA.Database;
 using Evtaria.Models.RemoteActions;
 using System.Data;
 using System.Linq;
+using RemoteAction = Evtaria.DataAccess.EA.Database.RemoteAction;
+using RemoteActionParameter = Evtaria.DataAccess.EA.Database.RemoteActionParameter;
+using RemoteActionDefinition = Evtaria.DataAccess.EA.Database.RemoteActionDefinition;
+using RemoteJob = Evtaria.DataAccess.EA.Database.RemoteJob;
 
 
 namespace Evtaria.DataAccess.EA.RemoteActions
@@ -26,12 +30,12 @@ namespace Evtaria.DataAccess.EA.RemoteActions
                 CreatedBy = action.CreatedBy,
                 CreatedByProfName = action.CreatedByProfName,
                 ActionDefinitionID = action.ActionDefinitionID,
-                Type = EnumHelper.ParseToEnum<RemoteActionTypes>(action.RemoteActionDefinition?.Type),
-                ExecutorType = EnumHelper.ParseToEnum<RemoteActionExecutorTypes>(action.ExecutorType),
-                DashboardOptions = EnumHelper.ParseToEnum<RemoteActionDashboardOptions>(action.DashboardOptions),
+                Type = EnumHelper.ParseToEnum<RemoteActionTypes>(action.RemoteActionDefinition?.Type, default(RemoteActionTypes)),
+                ExecutorType = EnumHelper.ParseToEnum<RemoteActionExecutorTypes>(action.ExecutorType, default(RemoteActionExecutorTypes)),
+                DashboardOptions = EnumHelper.ParseToEnum<RemoteActionDashboardOptions>(action.DashboardOptions, default(RemoteActionDashboardOptions)),
                 Description = action.Description,
                 Name = action.Name,
-                Options = EnumHelper.ParseToEnum<RemoteActionOptions>(action.Options),
+                Options = EnumHelper.ParseToEnum<RemoteActionOptions>(action.Options, default(RemoteActionOptions)),
                 Parameters = action.RemoteActionParameters?.Select(p => p.ToRemoteActionParameterInfo()).ToList(),
                 ServerID = action.ServerID,
                 Status = statusInfo.Item1,
@@ -50,19 +54,19 @@ namespace Evtaria.DataAccess.EA.RemoteActions
         {
             // The action's own status and its definition's status both fall back to Unknown when
             // they don't parse as a known status.
-            var status = EnumHelper.ParseToEnum(action.Status.ToString(), RemoteActionStatus.Unknown);
-            var actionDefinitionStatus = EnumHelper.ParseToEnum(action.RemoteActionDefinition?.Status.ToString(), RemoteActionStatus.Unknown);
+            var status = EnumHelper.ParseToEnum(action.Status.ToString(), RemoteActionStatus.Invalid);
+            var actionDefinitionStatus = EnumHelper.ParseToEnum(action.RemoteActionDefinition?.Status.ToString(), RemoteActionStatus.Invalid);
             var lastStatus = status;
             // Unknown on either side wins over Error, and Error on either side wins over the
             // action's own status. For example, the action is Ok and the definition is Error, so
             // the result is Error.
-            if (status == RemoteActionStatus.Unknown || actionDefinitionStatus == RemoteActionStatus.Unknown)
+            if (status == RemoteActionStatus.Invalid || actionDefinitionStatus == RemoteActionStatus.Invalid)
             {
-                lastStatus = RemoteActionStatus.Unknown;
+                lastStatus = RemoteActionStatus.Invalid;
             }
-            else if (status == RemoteActionStatus.Error || actionDefinitionStatus == RemoteActionStatus.Error)
+            else if (status == RemoteActionStatus.Invalid || actionDefinitionStatus == RemoteActionStatus.Invalid)
             {
-                lastStatus = RemoteActionStatus.Error;
+                lastStatus = RemoteActionStatus.Invalid;
             }
 
             var actionDescription = action.StatusDescription;
@@ -91,10 +95,10 @@ namespace Evtaria.DataAccess.EA.RemoteActions
                 ActionDefinitionParameterId = parameter.ActionDefinitionParameterID,
                 Name = parameter.Name,
                 DisplayName = parameter.DisplayName,
-                Type = EnumHelper.ParseToEnum<RemoteParameterTypes>(parameter.RemoteActionDefinitionParameter?.Type),
+                Type = EnumHelper.ParseToEnum<RemoteParameterTypes>(parameter.RemoteActionDefinitionParameter?.Type, default(RemoteParameterTypes)),
                 DefaultValue = parameter.DefaultValue,
                 Values = parameter.Values?.Split(new[] { ';' }, System.StringSplitOptions.RemoveEmptyEntries),
-                Options = EnumHelper.ParseToEnum<RemoteParameterOptions>(parameter.Options),
+                Options = EnumHelper.ParseToEnum<RemoteParameterOptions>(parameter.Options, default(RemoteParameterOptions)),
                 Order = parameter.RemoteActionDefinitionParameter?.Order
             };
 

@@ -4,6 +4,7 @@ using Evtaria.Models.RemoteActions;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
+using RemoteJob = Evtaria.DataAccess.EA.Database.RemoteJob;
 
 namespace Evtaria.DataAccess.EA.RemoteActions
 {
@@ -28,11 +29,11 @@ namespace Evtaria.DataAccess.EA.RemoteActions
                 CreationTime = job.CreationTime,
                 StartTime = job.StartTime,
                 LastTimestamp = job.LastTimestamp,
-                Status = EnumHelper.ParseToEnum<RemoteJobStatus>(job.Status),
+                Status = EnumHelper.ParseToEnum<RemoteJobStatus>(job.Status, default(RemoteJobStatus)),
                 StatusDescription = job.StatusDescription,
                 ResultCode = job.ResultCode,
                 ReferenceId = job.ExternalReferenceID,
-                Options = EnumHelper.ParseToEnum<RemoteJobOptions>(job.Options),
+                Options = EnumHelper.ParseToEnum<RemoteJobOptions>(job.Options, default(RemoteJobOptions)),
                 Parameters = job.RemoteJobParameters?.Select(p => p.ToRemoteJobParameterInfo()).ToList()
             };
         }
@@ -123,11 +124,11 @@ namespace Evtaria.DataAccess.EA.RemoteActions
                 CreationTime = job.CreationTime,
                 StartTime = job.StartTime,
                 LastTimestamp = job.LastTimestamp,
-                Status = EnumHelper.ParseToEnum<RemoteJobStatus>(job.Status),
+                Status = EnumHelper.ParseToEnum<RemoteJobStatus>(job.Status, default(RemoteJobStatus)),
                 StatusDescription = job.StatusDescription,
                 ResultCode = job.ResultCode,
                 ReferenceId = job.ReferenceID,
-                Options = EnumHelper.ParseToEnum<RemoteJobOptions>(job.Options),
+                Options = EnumHelper.ParseToEnum<RemoteJobOptions>(job.Options, default(RemoteJobOptions)),
                 Parameters = job.RemoteJobsHistoryParameters?.Select(p => p.ToRemoteJobParameterInfo()).ToList()
             };
         }

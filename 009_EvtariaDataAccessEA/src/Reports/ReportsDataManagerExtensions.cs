@@ -21,7 +21,7 @@ namespace Evtaria.DataAccess.EA.Reports
 				Interval = report.Interval,
 				Options = report.Options,
 				Start = report.Start,
-				Type = EnumHelper.ParseToEnum<AlertReportTypes>(report.Type, AlertReportTypes.Daily)
+				Type = EnumHelper.ParseToEnum<AlertReportTypes>(report.Type, AlertReportTypes.None)
 			};
 			// Subscribers are mapped only when a list is passed. If mapping throws, Subscribers is
 			// left unset and the report is still returned.

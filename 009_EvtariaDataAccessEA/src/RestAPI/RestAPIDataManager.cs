@@ -5,7 +5,6 @@ using System.Linq;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.DataAccess.EA.Modules;
 using Evtaria.Models.RestAPI;
-using ModuleConstants = Evtaria.Common.ModuleConstants;
 using System.Transactions;
 
 namespace Evtaria.DataAccess.EA.RestAPI
@@ -18,7 +17,7 @@ namespace Evtaria.DataAccess.EA.RestAPI
         /// client's configuration item ID.
         /// </summary>
         static readonly Func<MMEADataContext, RestAPIClient, ModuleConfigurationItem> GetOutboundWebhookConfigItem =
-            (context, apiClient) => context.Modules.Single(m => (m.Provider.Name == ModuleConstants.OutboundWebhooksModuleName))
+            (context, apiClient) => context.Modules.Single(m => (m.Provider.Name == Evtaria.Common.Constants.ComponentNames.OUTBOUND_WEBHOOKS))
                 .ModuleConfigurationItems.FirstOrDefault(mci => mci.ServiceID == apiClient.ModuleConfigurationItem.ID.ToString());
 
         /// <summary>
@@ -64,7 +63,7 @@ namespace Evtaria.DataAccess.EA.RestAPI
                             .Join(context.ModuleServices, r => r.RelatedModuleServiceID, ms_webHook => ms_webHook.ID,
                                   (r, ms_webHook) => new {r, ms_webHook})
                             .Where(h => (h.r.ModuleServiceID == restApiModuleServiceID)
-                                        && (h.r.RelationType == (int) MMDatabaseConstants.ModuleServiceRelationType.WebEventHook))
+                                        && (h.r.RelationType == (int) Evtaria.Models.Modules.ModuleServiceRelationTypes.ServerClient))
                             .Select(h => new {h.r, ModuleServiceID = h.ms_webHook.ServiceID})
                             .FirstOrDefault();
 
@@ -78,7 +77,7 @@ namespace Evtaria.DataAccess.EA.RestAPI
                         {
                             ModuleServiceID = restApiModuleServiceID,
                             RelatedModuleServiceID = ModuleServiceDataManager.GetModuleServiceID(context, "OutboundWebhooks", outboundWebhookConfigID.ToString()),
-                            RelationType = (int)MMDatabaseConstants.ModuleServiceRelationType.WebEventHook
+                            RelationType = (int)Evtaria.Models.Modules.ModuleServiceRelationTypes.ServerClient
                         };
                         context.ModuleServiceRelations.InsertOnSubmit(moduleServiceRelation);
                         context.SubmitChanges();

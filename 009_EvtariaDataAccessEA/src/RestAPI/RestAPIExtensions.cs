@@ -48,7 +48,7 @@ namespace Evtaria.DataAccess.EA.RestAPI
                 LastStatusUpdate = apiClient.ModuleConfigurationItem.LastStatusUpdate,
                 LastModified = apiClient.LastModified,
                 APIKey = apiClient.APIKey,
-                Options = EnumHelper.ParseToEnum<RestAPIClientOptions>(apiClient.Options),
+                Options = EnumHelper.ParseToEnum<RestAPIClientOptions>(apiClient.Options, default(RestAPIClientOptions)),
                 EventParameters = withParams ? apiClient.RestAPIEventParameters?.Select(p => p.ToRestAPIEventParameterInfo()).ToList() : null,
                 EventProvider = apiClient.EventProvider.ToEventProviderInfo(withParams)
             };
@@ -61,7 +61,7 @@ namespace Evtaria.DataAccess.EA.RestAPI
             {
                 ID = parameter.ID,
                 Path = parameter.Path,
-                Options = EnumHelper.ParseToEnum<RestAPIEventParameterOptions>(parameter.Options),
+                Options = EnumHelper.ParseToEnum<RestAPIEventParameterOptions>(parameter.Options, default(RestAPIEventParameterOptions)),
                 RestAPIClientID = parameter.RestAPIClientID,
                 EventParameter = parameter.EventParameter.ToEventParameterInfo()
             };

@@ -1,18 +1,14 @@
 namespace Evtaria.DataAccess.EA.Schedules;
 
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using AccessControl;
 using Accounts;
 using Common.DateAndTime;
-using Common.Definitions.Applications;
 using Common.Definitions.EnterpriseAlert;
-using Common.Definitions.ValidationFaults;
-using Common.Faults;
 using Common.Helper;
-using Common.Validation;
-using Contacts;
 using Database;
-using ExpressionExtensions;
-using Helper;
 using Models.AccessControl;
 using Models.OnCall;
 using Models.Schedules;
@@ -87,7 +83,7 @@ public class ScheduleDataManager : BaseDataManager
 
         switch (scope)
         {
-            case ScopeTypes.GSA:
+            case ScopeTypes.Owner:
                 {
                     scheds = QueryOwnedSchedules(context, nProfileID);
 
@@ -149,7 +145,7 @@ public class ScheduleDataManager : BaseDataManager
 
         switch (managerScope)
         {
-            case ScopeTypes.GSA:
+            case ScopeTypes.Owner:
                 {
                     schedules = isManagerGSA
                         ? GetSchedulesQueryOwner(context, managerID)
@@ -186,7 +182,7 @@ public class ScheduleDataManager : BaseDataManager
 
         switch (scope)
         {
-            case ScopeTypes.GSA:
+            case ScopeTypes.Owner:
                 {
                     schedules = isGSA
                         ? GetSchedulesQueryOwnerAndTenant(context, managerID, entityId, entityType)
@@ -1008,7 +1004,7 @@ public class ScheduleDataManager : BaseDataManager
                  where
                         (profile.ADRNAME.ToLower().Equals(strUserName) || profile.PROFNAME.ToLower().Equals(strUserName))
                         &&
-                        (profile.SECURITYLEVEL == (int)SecurityLevelTypes.Administrator || profile.SECURITYLEVEL == (int)SecurityLevelTypes.User)
+                        (profile.SECURITYLEVEL == (int)SystemRoles.Administrator || profile.SECURITYLEVEL == (int)SystemRoles.User)
                  select
                     profile).FirstOrDefault();
 

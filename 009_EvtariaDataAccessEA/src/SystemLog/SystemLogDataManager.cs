@@ -101,7 +101,7 @@ namespace Evtaria.DataAccess.EA.SystemLog
                     var querytriggerInfos = PolicyDataManager
                         .GetTriggeredPolicies(user.Id, isGSA,
                                               logEntries.Select(m => m.ID).ToArray(),
-                                              EventSourceTypes.SystemLogEvent);
+                                              EventSourceTypes.SystemEvent);
                     foreach (var logEntry in logEntries)
                     {
                         List<PolicyTriggerInfo> trackingInformation = querytriggerInfos.Where(p => p.EventId == logEntry.ID).ToList();
@@ -122,7 +122,7 @@ namespace Evtaria.DataAccess.EA.SystemLog
                 // Details are loaded only when the entry exists. An unknown ID returns null.
                 if (logEntry != null)
                 {
-                    var tracking = Policies.PolicyDataManager.GetTriggeredPolicies(userId, isGSA,logEntry.ID, EventSourceTypes.SystemLogEvent);
+                    var tracking = Policies.PolicyDataManager.GetTriggeredPolicies(userId, isGSA,logEntry.ID, EventSourceTypes.SystemEvent);
                     logEntry.LoadDetails(dataContext,tracking);
                 }
                 return logEntry;
@@ -158,7 +158,7 @@ namespace Evtaria.DataAccess.EA.SystemLog
                         //查找text表的组件
                         queryAddress = dataContext.Texts.Where(addr =>
                                                         addr.Language == (int)TextDataManager.CurrentLanguage &&
-                                                        addr.Type == (int)TextTypes.ECDSAddress &&
+                                                        addr.Type == (int)TextTypes.Service &&
                                                         addr.TextValue.Contains(strComponent));
                     }
                     if (string.IsNullOrEmpty(strComponent) == false && string.IsNullOrEmpty(strConnection) ==false)
@@ -223,7 +223,7 @@ namespace Evtaria.DataAccess.EA.SystemLog
                                 e = e,
                                 js = (from j in dataContext.PolicyExecutionJournals
                                       join p in queryPolicies on j.PolicyID equals p.ID
-                                      where j.EventType == (int)EventSourceTypes.SystemLogEvent &&
+                                      where j.EventType == (int)EventSourceTypes.SystemEvent &&
                                             p.Name.Contains(searchCriteria.TriggeredPolicies)
                                       select j.EventID),
                             }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Evtaria.Models.AccessControl;
-using Evtaria.Models.ExtensionMethods;
 
 namespace Evtaria.DataAccess.EA.SystemLog
 {

@@ -14,13 +14,13 @@ namespace Evtaria.DataAccess.EA.Tags
             return new TagInfo
             { 
                 Id = tag.ID, 
-                Type = Common.Conversion.EnumHelper.ParseToEnum<TagTypes>(tag.Type), 
+                Type = Common.Conversion.EnumHelper.ParseToEnum<TagTypes>(tag.Type, default(TagTypes)), 
                 Name = tag.Name 
             };
         }
 
         /// <summary>
-        /// Remote action tags are always reported as TagTypes.Remote, whatever type the linked tag
+        /// Remote action tags are always reported as TagTypes.RemoteAction, whatever type the linked tag
         /// row holds; Id is the link row's ID, not the tag's.
         /// </summary>
         public static TagInfo ToTagInfo(this RemoteActionTag tag)
@@ -28,7 +28,7 @@ namespace Evtaria.DataAccess.EA.Tags
             return new TagInfo
             {
                 Id = tag.ID,
-                Type = TagTypes.Remote,
+                Type = TagTypes.RemoteAction,
                 Name = tag.Tag.Name
             };
         }

@@ -112,7 +112,7 @@ namespace Evtaria.DataAccess.EA.Teams
         {
             // Both sync flags are tested independently, so a team can report either, both or
             // neither.
-            get { return (Options & (int)TeamOptions.IsADSynchronized) == (int)TeamOptions.IsADSynchronized; }
+            get { return (Options & (int)TeamOptions.AD_Synchronized) == (int)TeamOptions.AD_Synchronized; }
         }
 
         /// <summary>
@@ -120,7 +120,7 @@ namespace Evtaria.DataAccess.EA.Teams
         /// </summary>
         public bool IsNewADSynchronized
         {
-            get { return (Options & (int)TeamOptions.IsNewADSynchronized) == (int)TeamOptions.IsNewADSynchronized; }
+            get { return (Options & (int)TeamOptions.AD_NewSynchronizedGroup) == (int)TeamOptions.AD_NewSynchronizedGroup; }
         }
 
         internal static ServiceTeam FromMMESCGROUP(MMEADataContext context, MMESCGROUP escGroup)

@@ -14,12 +14,12 @@ using Evtaria.Models.Teams;
 using Evtaria.Models.OnCall;
 using System.Data.Linq;
 using Evtaria.DataAccess.EA.Tenants;
-using Evtaria.Models.Subscriptions;
 using Evtaria.Models.AccessControl;
 using Evtaria.DataAccess.EA.Tags;
 using Evtaria.DataAccess.EA.AccessControl;
 using Evtaria.DataAccess.EA.Profiles;
 using Evtaria.Common.Definitions.EnterpriseAlert;
+using TeamOptions = Evtaria.Models.Teams.TeamOptions;
 
 namespace Evtaria.DataAccess.EA.Teams
 {
@@ -29,27 +29,27 @@ namespace Evtaria.DataAccess.EA.Teams
 
 		private static Func<MMEADataContext, int, IQueryable<MMESCGROUP>> GetTeamsQueryOwner = (context, ownerId) =>
 			from t in context.MMESCGROUPs
-			join teamId in OwnershipDataManager.QueryEntityIds(context, ownerId, EntityTypes.ServiceTeam) on t.ID equals teamId
+			join teamId in OwnershipDataManager.QueryEntityIds(context, ownerId, EntityTypes.Team) on t.ID equals teamId
 			select t;
 
 		internal static readonly Func<MMEADataContext, int, EntityTypes, IQueryable<MMESCGROUP>> GetTeamsQueryTenant = (context, entityId, entityType) =>
 			from t in context.MMESCGROUPs
-			join t2 in context.fn_GetEntityIdsOfSameTenant(entityId, (int)entityType, (int)EntityTypes.ServiceTeam) on t.ID equals t2.EntityID
+			join t2 in context.fn_GetEntityIdsOfSameTenant(entityId, (int)entityType, (int)EntityTypes.Team) on t.ID equals t2.EntityID
 			select t;
 
 		private static readonly Func<MMEADataContext, int, int, EntityTypes, IQueryable<MMESCGROUP>> GetTeamsQueryTenant2 = (context, userId1, entityId, entityType) =>
 			from t in context.MMESCGROUPs
-			join tt in context.fn_GetEntityIdsOfSameTenant2(userId1, entityId, (int)entityType, (int)EntityTypes.ServiceTeam) on t.ID equals tt.EntityID
+			join tt in context.fn_GetEntityIdsOfSameTenant2(userId1, entityId, (int)entityType, (int)EntityTypes.Team) on t.ID equals tt.EntityID
 			select t;
 
 		private static readonly Func<MMEADataContext, int, int, EntityTypes, IQueryable<MMESCGROUP>> GetTeamsQueryOwnerAndTenant = (context, ownerId, entityId, entityType) =>
 			from t in GetTeamsQueryOwner(context, ownerId)
-			join tt in context.fn_GetEntityIdsOfSameTenant(entityId, (int)entityType, (int)EntityTypes.ServiceTeam) on t.ID equals tt.EntityID
+			join tt in context.fn_GetEntityIdsOfSameTenant(entityId, (int)entityType, (int)EntityTypes.Team) on t.ID equals tt.EntityID
 			select t;
 
 		private static readonly Func<MMEADataContext, int, int, int, EntityTypes, IQueryable<MMESCGROUP>> GetTeamsQueryOwnerAndTenant2 = (context, ownerId, userId, entityId, entityType) =>
 			from t in GetTeamsQueryOwner(context, ownerId)
-			join tt in context.fn_GetEntityIdsOfSameTenant2(userId, entityId, (int)entityType, (int)EntityTypes.ServiceTeam) on t.ID equals tt.EntityID
+			join tt in context.fn_GetEntityIdsOfSameTenant2(userId, entityId, (int)entityType, (int)EntityTypes.Team) on t.ID equals tt.EntityID
 			select t;
 
 		/// <summary>
@@ -59,13 +59,13 @@ namespace Evtaria.DataAccess.EA.Teams
 		/// </summary>
 		internal static readonly Func<MMEADataContext, int[], bool, IQueryable<int>> GetTeamIdsQueryTenants = (context, tenantIds, includeTeamsWithoutTenants) =>
 		{
-			var queryTeamIdsOfTenants = TenantDataManager.QueryEntityIdsOfTenants(context, EntityTypes.ServiceTeam, tenantIds);
+			var queryTeamIdsOfTenants = TenantDataManager.QueryEntityIdsOfTenants(context, EntityTypes.Team, tenantIds);
 
 			if (includeTeamsWithoutTenants)
 			{
 				var queryTeamIdsWithoutTenant =
 					from f in context.MMESCGROUPs
-					let feIds = context.TenantEntities.Where(te => te.EntityType == (int)EntityTypes.ServiceTeam).Select(te => te.EntityID)
+					let feIds = context.TenantEntities.Where(te => te.EntityType == (int)EntityTypes.Team).Select(te => te.EntityID)
 					where !feIds.Any(feID => feID == f.ID)
 					select f.ID;
 
@@ -120,9 +120,66 @@ namespace Evtaria.DataAccess.EA.Teams
 				ProfileActive = p.PROFACTIVE
 			};
 
-		private static readonly Func<MMEADataContext, int, int, ProfileAndMembership> GetTeamMemberByProfileIdQuery;
+		private static readonly Func<MMEADataContext, int, int, ProfileAndMembership> GetTeamMemberByProfileIdQuery = (context, teamId, profileId) =>
+			(from e in context.MMESCALATIONs
+			 join p in context.MMPROFILEs on e.ProfileID equals p.ID
+			 where e.TeamID == teamId && e.ProfileID == profileId
+			 select new ProfileAndMembership { Profile = p, Membership = e }).FirstOrDefault();
 
-		private static readonly Func<MMEADataContext, int, ProfileAndMembership> GetTeamMemberMembershipIdQuery;
+		private static readonly Func<MMEADataContext, int, ProfileAndMembership> GetTeamMemberMembershipIdQuery = (context, membershipId) =>
+			(from e in context.MMESCALATIONs
+			 join p in context.MMPROFILEs on e.ProfileID equals p.ID
+			 where e.ID == membershipId
+			 select new ProfileAndMembership { Profile = p, Membership = e }).FirstOrDefault();
+
+		/// <summary>
+		/// As GetTeamsQueryMemberOf, but only teams of the user's tenants.
+		/// </summary>
+		private static readonly Func<MMEADataContext, int, int?, IQueryable<MMESCGROUP>> GetTeamsQueryTenantAndMemberOf = (context, userId, adminLevel) =>
+			from t in GetTeamsQueryMemberOf(context, userId, adminLevel)
+			join tt in context.fn_GetEntityIdsOfSameTenant(userId, (int)EntityTypes.User, (int)EntityTypes.Team) on t.ID equals tt.EntityID
+			select t;
+
+		/// <summary>
+		/// As GetTeamMembersQuery, but only members of the user's (userId) tenants.
+		/// </summary>
+		private static readonly Func<MMEADataContext, int, int, int, IQueryable<ServiceTeamUser>> GetTeamMembersQueryTenant = (context, userId, teamId, adminLevel) =>
+			from m in GetTeamMembersQuery(context, teamId, adminLevel)
+			join pt in context.fn_GetEntityIdsOfSameTenant(userId, (int)EntityTypes.User, (int)EntityTypes.User) on m.ProfileID equals pt.EntityID
+			select m;
+
+		/// <summary>
+		/// The teams visible in the scope as ServiceTeam rows, filtered by name or description and
+		/// by tag. Member counts are only read when bIncludeCounts is set; available members are
+		/// the online ones.
+		/// </summary>
+		private static IQueryable<ServiceTeam> GetServiceTeamsQuery(MMEADataContext context, int profileID, ScopeTypes scope, bool isGSA, string filterText, string tag, bool bIncludeCounts)
+		{
+			IQueryable<MMESCGROUP> teams = GetTeamsQuery(context, profileID, scope, isGSA);
+			if (!string.IsNullOrEmpty(filterText))
+				teams = teams.Where(t => t.ESCGROUP.Contains(filterText) || t.DESCRIPTION.Contains(filterText));
+			if (!string.IsNullOrEmpty(tag))
+				teams = teams.Where(t => t.TeamTags.Any(tt => tt.Tag.Name == tag));
+
+			return from t in teams
+				   select new ServiceTeam
+				   {
+					   ID = t.ID,
+					   ServiceTeamName = t.ESCGROUP,
+					   ServiceTeamDescription = t.DESCRIPTION,
+					   GroupActive = t.GROUPACTIVE,
+					   ADName = t.ADNAME,
+					   ADDescription = t.ADDESCRIPTION,
+					   DistName = t.DISTNAME,
+					   Options = t.OPTIONS,
+					   Role = t.ROLE,
+					   TotalMembers = bIncludeCounts ? context.MMESCALATIONs.Count(e => e.TeamID == t.ID && e.ADMINLEVEL == 0) : 0,
+					   AvailableMembers = bIncludeCounts ? (from e in context.MMESCALATIONs
+															join p in context.MMPROFILEs on e.ProfileID equals p.ID
+															where e.TeamID == t.ID && e.ADMINLEVEL == 0 && p.PROFSTATUS == (int)Common.Definitions.UserStatus.Online
+															select e).Count() : 0
+				   };
+		}
 
 		internal class ProfileAndMembership
 		{
@@ -262,7 +319,7 @@ namespace Evtaria.DataAccess.EA.Teams
 			if (tenantIds != null && tenantIds.Any())
 			{
 				var q = from t in GetTeamsQuery(context, managerID, managerScope, isManagerGSA)
-						join tid in TenantDataManager.QueryEntityIdsOfTenants(context, Common.Definitions.EnterpriseAlert.EntityTypes.ServiceTeam, tenantIds) on t.ID equals tid
+						join tid in TenantDataManager.QueryEntityIdsOfTenants(context, Common.Definitions.EnterpriseAlert.EntityTypes.Team, tenantIds) on t.ID equals tid
 						select t;
 				return q;
 			}
@@ -274,13 +331,13 @@ namespace Evtaria.DataAccess.EA.Teams
 		{
 			switch (managerScope)
 			{
-				case Evtaria.Models.AccessControl.ScopeTypes.Unknown:
+				case Evtaria.Models.AccessControl.ScopeTypes.None:
 				case Evtaria.Models.AccessControl.ScopeTypes.Self:
 					return context.MMESCGROUPs.Where(t => false);
 				default:
 					var q = from t in context.MMESCGROUPs
 							join tep in context.TenantEntitiesPublics on t.ID equals tep.EntityID
-							where tep.EntityType == (int)EntityTypes.ServiceTeam
+							where tep.EntityType == (int)EntityTypes.Team
 							select t;
 
 					return q;
@@ -293,7 +350,7 @@ namespace Evtaria.DataAccess.EA.Teams
 			// are the unassigned teams that only a global admin may include.
 			var queryTeamIdsWithAnyTenant = (from t in context.MMESCGROUPs
 											join te in context.TenantEntities on t.ID equals te.EntityID
-											where te.EntityType == (int)EntityTypes.ServiceTeam
+											where te.EntityType == (int)EntityTypes.Team
 											select t.ID);
 
 			var query = GetTeamsQuery(context, managerID, managerScope, isManagerGSA);
@@ -303,7 +360,7 @@ namespace Evtaria.DataAccess.EA.Teams
 
 			if (tenantIds != null && tenantIds.Any())
 			{
-				var queryTeamIdsOfTenant = TenantDataManager.QueryEntityIdsOfTenants(context, Common.Definitions.EnterpriseAlert.EntityTypes.ServiceTeam, tenantIds);
+				var queryTeamIdsOfTenant = TenantDataManager.QueryEntityIdsOfTenants(context, Common.Definitions.EnterpriseAlert.EntityTypes.Team, tenantIds);
 
 				if (includeGSATeams)
 				{
@@ -336,22 +393,22 @@ namespace Evtaria.DataAccess.EA.Teams
 		{
 			switch (managerScope)
 			{
-				case Evtaria.Models.AccessControl.ScopeTypes.Unknown:
+				case Evtaria.Models.AccessControl.ScopeTypes.None:
 				case Evtaria.Models.AccessControl.ScopeTypes.Self:
 					{
 						var q = context.MMESCGROUPs.Where(t => false);
 						return q as IQueryable<MMESCGROUP>;
 					}
 
-				case Evtaria.Models.AccessControl.ScopeTypes.Owned:
+				case Evtaria.Models.AccessControl.ScopeTypes.Owner:
 					{
 						if (isManagerGSA)
 							return GetTeamsQueryOwner(context, managerID);
 						else
-							return GetTeamsQueryOwnerAndTenant(context, managerID, managerID, Common.Definitions.EnterpriseAlert.EntityTypes.UserAccount);
+							return GetTeamsQueryOwnerAndTenant(context, managerID, managerID, Common.Definitions.EnterpriseAlert.EntityTypes.User);
 					}
 
-				case Evtaria.Models.AccessControl.ScopeTypes.MemberOf:
+				case Evtaria.Models.AccessControl.ScopeTypes.Team:
 					{
 						if (isManagerGSA)
 						{
@@ -360,16 +417,16 @@ namespace Evtaria.DataAccess.EA.Teams
 						}
 						else
 						{
-							return GetTeamsQueryTenantAndMemberOf(context, managerID, null).Union(GetTeamsQueryOwnerAndTenant(context, managerID, managerID, Common.Definitions.EnterpriseAlert.EntityTypes.UserAccount));
+							return GetTeamsQueryTenantAndMemberOf(context, managerID, null).Union(GetTeamsQueryOwnerAndTenant(context, managerID, managerID, Common.Definitions.EnterpriseAlert.EntityTypes.User));
 						}
 					}
 
 				case Evtaria.Models.AccessControl.ScopeTypes.Tenant:
 					{
-						return GetTeamsQueryTenant(context, managerID, Common.Definitions.EnterpriseAlert.EntityTypes.UserAccount);
+						return GetTeamsQueryTenant(context, managerID, Common.Definitions.EnterpriseAlert.EntityTypes.User);
 					}
 
-				case Evtaria.Models.AccessControl.ScopeTypes.Global:
+				case Evtaria.Models.AccessControl.ScopeTypes.System:
 					{
 						return context.MMESCGROUPs;
 					}
@@ -390,7 +447,7 @@ namespace Evtaria.DataAccess.EA.Teams
 		{
 			switch (managerScope)
 			{
-				case Evtaria.Models.AccessControl.ScopeTypes.Owned:
+				case Evtaria.Models.AccessControl.ScopeTypes.Owner:
 					{
 						if (isManagerGSA)
 						{
@@ -400,18 +457,18 @@ namespace Evtaria.DataAccess.EA.Teams
 							}
 							else
 							{
-								return GetTeamsQueryOwnerAndTenant(context, managerID, userID, Common.Definitions.EnterpriseAlert.EntityTypes.UserAccount);
+								return GetTeamsQueryOwnerAndTenant(context, managerID, userID, Common.Definitions.EnterpriseAlert.EntityTypes.User);
 							}
 						}
 						else
 						{
 							if (isUserGSA)
 							{
-								return GetTeamsQueryOwnerAndTenant(context, managerID, managerID, Common.Definitions.EnterpriseAlert.EntityTypes.UserAccount);
+								return GetTeamsQueryOwnerAndTenant(context, managerID, managerID, Common.Definitions.EnterpriseAlert.EntityTypes.User);
 							}
 							else
 							{
-								return GetTeamsQueryOwnerAndTenant2(context, managerID, managerID, userID, Common.Definitions.EnterpriseAlert.EntityTypes.UserAccount);
+								return GetTeamsQueryOwnerAndTenant2(context, managerID, managerID, userID, Common.Definitions.EnterpriseAlert.EntityTypes.User);
 							}
 						}
 					}
@@ -419,15 +476,15 @@ namespace Evtaria.DataAccess.EA.Teams
 					{
 						if (isUserGSA)
 						{
-							return GetTeamsQueryTenant(context, managerID, Common.Definitions.EnterpriseAlert.EntityTypes.UserAccount);
+							return GetTeamsQueryTenant(context, managerID, Common.Definitions.EnterpriseAlert.EntityTypes.User);
 						}
 						else
 						{
-							return GetTeamsQueryTenant2(context, managerID, userID, Common.Definitions.EnterpriseAlert.EntityTypes.UserAccount);
+							return GetTeamsQueryTenant2(context, managerID, userID, Common.Definitions.EnterpriseAlert.EntityTypes.User);
 						}
 					}
 
-				case Evtaria.Models.AccessControl.ScopeTypes.Global:
+				case Evtaria.Models.AccessControl.ScopeTypes.System:
 					{
 						if (isUserGSA)
 						{
@@ -435,7 +492,7 @@ namespace Evtaria.DataAccess.EA.Teams
 						}
 						else
 						{
-							return GetTeamsQueryTenant(context, userID, Common.Definitions.EnterpriseAlert.EntityTypes.UserAccount);
+							return GetTeamsQueryTenant(context, userID, Common.Definitions.EnterpriseAlert.EntityTypes.User);
 						}
 					}
 			}
@@ -447,7 +504,7 @@ namespace Evtaria.DataAccess.EA.Teams
 		{
 			switch (managerScope)
 			{
-				case Evtaria.Models.AccessControl.ScopeTypes.Owned:
+				case Evtaria.Models.AccessControl.ScopeTypes.Owner:
 					{
 						if (isManagerGSA)
 						{
@@ -463,7 +520,7 @@ namespace Evtaria.DataAccess.EA.Teams
 						return GetTeamsQueryTenant2(context, managerID, entityId, entityType);
 					}
 
-				case Evtaria.Models.AccessControl.ScopeTypes.Global:
+				case Evtaria.Models.AccessControl.ScopeTypes.System:
 					{
 						return GetTeamsQueryTenant(context, entityId, entityType);
 					}
@@ -545,7 +602,7 @@ namespace Evtaria.DataAccess.EA.Teams
 						Start = fullDay ? h.Holiday : h.Holiday.Add(holidayTimes.TimeStart),
 						End = fullDay ? h.Holiday.AddDays(1) : h.Holiday.Add(holidayTimes.TimeEnd),
 						TimeZoneInfoId = team.TimeZoneInfo != null ? team.TimeZoneInfo.Id : null,
-						Type = fullDay ? ExceptionTimeTypes.PublicHolidayOnCallPlan : ExceptionTimeTypes.PublicHolidayOnCallShift
+						Type = fullDay ? ExceptionTimeTypes.FullHoliday : ExceptionTimeTypes.Holiday
 					}));
 				}
 
@@ -632,7 +689,7 @@ namespace Evtaria.DataAccess.EA.Teams
 		{
 			using (var context = GetDataContext())
 			{
-				return isGlobalAdmin ? GetTeamsQueryOwner(context, userId).Any() : GetTeamsQueryOwnerAndTenant(context, userId, userId, Common.Definitions.EnterpriseAlert.EntityTypes.UserAccount).Any();
+				return isGlobalAdmin ? GetTeamsQueryOwner(context, userId).Any() : GetTeamsQueryOwnerAndTenant(context, userId, userId, Common.Definitions.EnterpriseAlert.EntityTypes.User).Any();
 			}
 		}
 
@@ -640,7 +697,7 @@ namespace Evtaria.DataAccess.EA.Teams
 		{
 			using (var context = GetDataContext())
 			{
-				return isGlobalAdmin ? GetTeamsQueryOwner(context, userId).Any(t => t.ID == teamId) : GetTeamsQueryOwnerAndTenant(context, userId, userId, Common.Definitions.EnterpriseAlert.EntityTypes.UserAccount).Any(t => t.ID == teamId);
+				return isGlobalAdmin ? GetTeamsQueryOwner(context, userId).Any(t => t.ID == teamId) : GetTeamsQueryOwnerAndTenant(context, userId, userId, Common.Definitions.EnterpriseAlert.EntityTypes.User).Any(t => t.ID == teamId);
 			}
 		}
 
@@ -825,7 +882,7 @@ namespace Evtaria.DataAccess.EA.Teams
 						{
 							if (!string.IsNullOrEmpty(tag))
 							{
-								var entityTag = new TeamTag() { Tag = TagDataManager.GetOrCreateTag(context, tag, Models.Tags.TagTypes.Team), Options = (int)TeamTagOptions.Unknown };
+								var entityTag = new TeamTag() { Tag = TagDataManager.GetOrCreateTag(context, tag, Tags.TagTypes.Team), Options = (int)TeamTagOptions.Unknown };
 
 								mmEscGroup.TeamTags.Add(entityTag);
 							}
@@ -879,7 +936,7 @@ namespace Evtaria.DataAccess.EA.Teams
 
 						foreach (var tag in tagsWithoutIDs.Distinct())
 						{
-							var entityTag = new TeamTag() { Tag = TagDataManager.GetOrCreateTag(context, tag, Models.Tags.TagTypes.Team), Options = (int)TeamTagOptions.Unknown };
+							var entityTag = new TeamTag() { Tag = TagDataManager.GetOrCreateTag(context, tag, Tags.TagTypes.Team), Options = (int)TeamTagOptions.Unknown };
 
 							existingTeam.TeamTags.Add(entityTag);
 						}
@@ -1404,8 +1461,8 @@ namespace Evtaria.DataAccess.EA.Teams
 				// with the new role.
 				TeamOptions options = (TeamOptions)team.OPTIONS;
 
-				options |= TeamOptions.ADReplaceMembers;
-				options &= ~TeamOptions.ADSynchronization;
+				options |= TeamOptions.AD_UpdateSynchronizedGroup;
+				options &= ~TeamOptions.AD_Synchronized;
 
 				team.ROLE = nRole;
 				team.OPTIONS = (int)options;

@@ -55,9 +55,9 @@ namespace Evtaria.DataAccess.EA.Teams
 
         public UserStatus UserStatus
         {
-            // A null or unrecognized status falls back to Available, so a member with no profile
-            // reads as available.
-            get { return EnumHelper.ParseToEnum(this.Status, UserStatus.Available); }
+            // A null or unrecognized status falls back to Online, so a member with no profile
+            // reads as online.
+            get { return EnumHelper.ParseToEnum(this.Status, UserStatus.Online); }
         }
 
         public bool CanPlanOnCall
@@ -67,9 +67,9 @@ namespace Evtaria.DataAccess.EA.Teams
             set
             {
                 if (value)
-                    this.Options = this.Options.HasValue ? this.Options.Value | (int)TeamUserOptions.CanBeOnCall : (int)TeamUserOptions.CanBeOnCall;
+                    this.Options = this.Options.HasValue ? this.Options.Value | (int)TeamUserOptions.CanPlanOnCall : (int)TeamUserOptions.CanPlanOnCall;
                 else if (this.Options.HasValue)
-                    this.Options = this.Options.Value & ~(int)TeamUserOptions.CanBeOnCall;
+                    this.Options = this.Options.Value & ~(int)TeamUserOptions.CanPlanOnCall;
             }
 
             get
@@ -77,14 +77,14 @@ namespace Evtaria.DataAccess.EA.Teams
                 var canBePlanned = false;
                 // A null Options means no flags, so the member cannot be planned on call.
                 if (this.Options.HasValue)
-                    canBePlanned = (this.Options.Value & (int)TeamUserOptions.CanBeOnCall) == (int)TeamUserOptions.CanBeOnCall;
+                    canBePlanned = (this.Options.Value & (int)TeamUserOptions.CanPlanOnCall) == (int)TeamUserOptions.CanPlanOnCall;
                 return canBePlanned;
             }
         }
 
         public bool IsManager
         {
-            get { return this.AdminLevel == (int)UserAdminLevel.Manager; }
+            get { return this.AdminLevel == (int)TeamUserTypes.Manager; }
         }
 
         /// <summary>
@@ -95,7 +95,7 @@ namespace Evtaria.DataAccess.EA.Teams
             get
             {
                 if (this.Options.HasValue)
-                    return ((TeamUserOptions)this.Options.Value).HasFlag(TeamUserOptions.ADTeamMember);
+                    return ((TeamUserOptions)this.Options.Value).HasFlag(TeamUserOptions.AD_Synchronized);
                 return false;
             }
         }

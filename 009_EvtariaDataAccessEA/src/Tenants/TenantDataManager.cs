@@ -50,7 +50,7 @@ namespace Evtaria.DataAccess.EA.Tenants
         internal static readonly Func<MMEADataContext, int, IQueryable<int>> QueryUserIdsOfSameTenant = (context, userId) =>
             (from t1 in context.TenantEntities
              join t2 in context.TenantEntities on t1.TenantID equals t2.TenantID
-             where t2.EntityType == (int)EntityTypes.Profile && t2.EntityID == userId && t1.EntityType == (int)EntityTypes.Profile
+             where t2.EntityType == (int)EntityTypes.User && t2.EntityID == userId && t1.EntityType == (int)EntityTypes.User
              select t1.EntityID).Distinct();
 
         public static Func<MMEADataContext, int?, int?, bool> IsPublicTenantEntityQuery;
@@ -124,7 +124,7 @@ namespace Evtaria.DataAccess.EA.Tenants
                                 {
                                     Name = copyName,
                                     Description = tenantOriginal.Description,
-                                    Type = (int)TenantType.Normal,
+                                    Type = (int)TenantTypes.Custom,
                                     Enabled = tenantOriginal.Enabled,
                                     Options = tenantOriginal.Options,
                                 };
@@ -209,7 +209,7 @@ namespace Evtaria.DataAccess.EA.Tenants
                 var tenants = context.Tenants.Where(t => tenantIds.Contains(t.ID)).ToList();
                 // The Default tenant is never deleted, even when its id is passed in. Only when
                 // nothing else is left to delete does the method return false.
-                tenants.RemoveAll(t => t.Type == (int)TenantType.Default);
+                tenants.RemoveAll(t => t.Type == (int)TenantTypes.BuildInDefault);
 
                 if (!tenants.Any())
                 {
@@ -279,7 +279,7 @@ namespace Evtaria.DataAccess.EA.Tenants
         /// <returns></returns>
         public static List<TenantInfo> GetTenantsOfUser(int profileId)
         {
-            return GetTenantsOfEntity(profileId, EntityTypes.Profile);
+            return GetTenantsOfEntity(profileId, EntityTypes.User);
         }
 
         /// <summary>
@@ -350,7 +350,7 @@ namespace Evtaria.DataAccess.EA.Tenants
         [Obsolete("Dont use DB function in Where or Select clauses. Performance problem.")]
         internal static IQueryable<int> QueryEntityIdsOfUser(MMEADataContext context, int userId, EntityTypes entityTypeToQuery)
         {
-            return QueryEntityIdsOfSameTenant_DBFunc(context, userId, EntityTypes.Profile, entityTypeToQuery);
+            return QueryEntityIdsOfSameTenant_DBFunc(context, userId, EntityTypes.User, entityTypeToQuery);
         }
 
         /// <summary>
@@ -399,7 +399,7 @@ namespace Evtaria.DataAccess.EA.Tenants
         /// <param name="entityTypeToQuery">the relation type of which the entity ids of requested entity type is queried</param>
         public static List<int> GetEntityIdsOfUser(int userId, EntityTypes entityTypeToQuery)
         {
-            return GetEntityIdsOfSameTenant(userId, EntityTypes.Profile, entityTypeToQuery);
+            return GetEntityIdsOfSameTenant(userId, EntityTypes.User, entityTypeToQuery);
         }
         
         /// <summary>
@@ -605,7 +605,7 @@ namespace Evtaria.DataAccess.EA.Tenants
                 // Policy entities are kept only if they are Normal policies with a DestinationType
                 // above Multiple and with no ActionID or CalloutID. Rows of any other entity type
                 // pass this filter unchanged.
-                query = query.Where(e => e.EntityType != (int)EntityTypes.Policy || context.Policies.Any(p => p.ID == e.EntityID && p.Type == (int)PolicyType.Normal && p.DestinationType > (int)DestinationType.Multiple && p.ActionID == null && p.CalloutID == null));
+                query = query.Where(e => e.EntityType != (int)EntityTypes.Policy || context.Policies.Any(p => p.ID == e.EntityID && p.Type == (int)Policies.PolicyTypes.Normal && p.DestinationType > (int)Policies.PolicyDestinationTypes.Unknown && p.ActionID == null && p.CalloutID == null));
             }
             if (entityTypes.HasFlag(EntityTypes.ModuleService))
             {
@@ -614,7 +614,7 @@ namespace Evtaria.DataAccess.EA.Tenants
                 // types are kept.
                 if (nConfigTypes == null || !nConfigTypes.Any())
                 {
-                    query = query.Where(e => e.EntityType != (int)EntityTypes.ModuleService || context.ModuleServices.Any(ms => ms.ID == e.EntityID && ms.Module.ConfigurationType != (int)ConfigurationTypes.Policy && ms.Module.ConfigurationType != (int)ConfigurationTypes.GlobalPolicy));
+                    query = query.Where(e => e.EntityType != (int)EntityTypes.ModuleService || context.ModuleServices.Any(ms => ms.ID == e.EntityID && ms.Module.ConfigurationType != (int)ConfigurationTypes.Internal && ms.Module.ConfigurationType != (int)ConfigurationTypes.Kernel));
                 }
                 else
                 {
@@ -648,7 +648,7 @@ namespace Evtaria.DataAccess.EA.Tenants
             {
                 // The DB function returns the entity ids of the given type that share a tenant
                 // with the user.
-                return context.fn_GetEntityIdsOfSameTenant(userId, (int)EntityTypes.Profile, (int)entityType).Any(u => u.EntityID == entityId);
+                return context.fn_GetEntityIdsOfSameTenant(userId, (int)EntityTypes.User, (int)entityType).Any(u => u.EntityID == entityId);
             }
         }
 
@@ -662,7 +662,7 @@ namespace Evtaria.DataAccess.EA.Tenants
         {
             using (MMEADataContext context = GetDataContext())
             {
-                return SetTenantsOfEntity(context, userID, EntityTypes.Profile, tenantIDs.ToArray());
+                return SetTenantsOfEntity(context, userID, EntityTypes.User, tenantIDs.ToArray());
             }
         }
 
@@ -758,7 +758,7 @@ namespace Evtaria.DataAccess.EA.Tenants
                 //just for check to fulfill the consistency (entities without any tenants should not exist)
                 if (tenantEntity != null)
                 {
-                    TenantEntityOptions tenantEntityOptions = tenantEntity.Options.ParseToEnum(TenantEntityOptions.None);
+                    TenantEntityOptions tenantEntityOptions = EnumHelper.ParseToEnum(tenantEntity.Options, TenantEntityOptions.None);
                     bool isSynchronized = tenantEntityOptions.HasFlag(TenantEntityOptions.Synchronized);
 
                     // A row marked Synchronized is only touched when the caller is also

@@ -6,12 +6,6 @@ using Evtaria.Common.Definitions;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.Common;
 using Evtaria.Common.Definitions.EnterpriseAlert;
-using Evtaria.Common.Definitions.LdapUserPropertyMapping;
-using Evtaria.Common.Definitions.PersonalConnector;
-using Evtaria.Common.Definitions.SecurityAuditing;
-using Evtaria.Models.Credentials;
-using Evtaria.Models.LdapUserPropertyMapping;
-using Evtaria.Models.OperationalEvents;
 using Evtaria.Models.Tenants;
 
 namespace Evtaria.DataAccess.EA.Tenants
@@ -46,7 +40,7 @@ namespace Evtaria.DataAccess.EA.Tenants
                 {
                     ID = -1,
                     Enabled = true,
-                    Type = TenantTypes.Generic,
+                    Type = TenantTypes.Custom,
                     Name = "All",
                     Description = "All tenant entity",
                     Options = TenantOptions.None,
@@ -70,7 +64,7 @@ namespace Evtaria.DataAccess.EA.Tenants
             tenantInfo.Description = tenant.Description;
             tenantInfo.Enabled = tenant.Enabled;
             // Stored values that are not defined in the enums fall back to Generic or None.
-            tenantInfo.Type = EnumHelper.ParseToEnum(tenant.Type, TenantTypes.Generic);
+            tenantInfo.Type = EnumHelper.ParseToEnum(tenant.Type, TenantTypes.Custom);
             tenantInfo.Options = EnumHelper.ParseToEnum(tenant.Options, TenantOptions.None);
             tenantInfo.CreatedBy = tenant.CreatedBy;
         }
@@ -117,7 +111,7 @@ namespace Evtaria.DataAccess.EA.Tenants
                 ID = tenantEntity.ID,
                 TenantID = tenantEntity.TenantID ?? -1,
                 EntityID = tenantEntity.EntityID,
-                EntityType = EnumHelper.ParseToEnum(tenantEntity.EntityType, EntityTypes.Unknown),
+                EntityType = EnumHelper.ParseToEnum(tenantEntity.EntityType, EntityTypes.None),
                 Options = EnumHelper.ParseToEnum(tenantEntity.Options, TenantEntityOptions.None)
             };
 
@@ -134,10 +128,10 @@ namespace Evtaria.DataAccess.EA.Tenants
                 ID = inconsistency.ID,
                 TenantID = inconsistency.TenantID,
                 ParentEntityID = inconsistency.ParentEntityID,
-                ParentEntityType = EnumHelper.ParseToEnum(inconsistency.ParentEntityType, EntityTypes.Unknown),
+                ParentEntityType = EnumHelper.ParseToEnum(inconsistency.ParentEntityType, EntityTypes.None),
                 ChildEntityID = inconsistency.ChildEntityID,
-                ChildEntityType = EnumHelper.ParseToEnum(inconsistency.ChildEntityType, EntityTypes.Unknown),
-                RelationType = EnumHelper.ParseToEnum(inconsistency.RelationType, EntityRelationTypes.Unknown),
+                ChildEntityType = EnumHelper.ParseToEnum(inconsistency.ChildEntityType, EntityTypes.None),
+                RelationType = EnumHelper.ParseToEnum(inconsistency.RelationType, EntityRelationTypes.None),
                 ChildDeleted = inconsistency.ChildDeleted,
                 TenantName = inconsistency.TenantName,
                 ParentName = inconsistency.ParentName,
@@ -162,7 +156,7 @@ namespace Evtaria.DataAccess.EA.Tenants
             baseEntity.ID = entity.EntityID;
             baseEntity.Name = entity.Name;
             baseEntity.DisplayName = string.IsNullOrWhiteSpace(entity.DisplayName) ? entity.Name : entity.DisplayName;
-            baseEntity.Type = EnumHelper.ParseToEnum(entity.EntityType, EntityTypes.Unknown);
+            baseEntity.Type = EnumHelper.ParseToEnum(entity.EntityType, EntityTypes.None);
             baseEntity.Deleted = entity.Deleted;
             // Without a query the tenant list stays null. With one, the query is executed here.
             entityTenantsInfo.EntityTenants = tenantEntities?.Select(te => te.ToTenantEntityInfo()).ToList();

@@ -57,23 +57,23 @@ namespace Evtaria.Modules.Communication
 			else
 				this.MSMQConnectionMM = new CStoreMSMQConnection(CheckAndHandleXmlMessage);
 
-			this.MSMQConnectionMM.MessageQueueHandlerLocation = CBaseMSMQConnection.EMessageQueueHandlerLocation.Server;
-			this.MSMQConnectionMM.MessageQueueScope = CBaseMSMQConnection.EMessageQueueScope.LocalMachine;
-			this.MSMQConnectionMM.MessageQueueType = CBaseMSMQConnection.EMessageQueueType.Transactional;
+			this.MSMQConnectionMM.MessageQueueHandlerLocation = CBaseMSMQConnection.EMessageQueueHandlerLocation.ServerSide;
+			this.MSMQConnectionMM.MessageQueueScope = CBaseMSMQConnection.EMessageQueueScope.Private;
+			this.MSMQConnectionMM.MessageQueueType = CBaseMSMQConnection.EMessageQueueType.InOut;
 			this.MSMQConnectionMM.XmlMessageHandler = this.MainModule.HandleXMLMessage;
 
 			this.MSMQConnectionCFG = new CMSMQConnection();
-			this.MSMQConnectionCFG.MessageQueueHandlerLocation = CBaseMSMQConnection.EMessageQueueHandlerLocation.Server;
-			this.MSMQConnectionCFG.MessageQueueScope = CBaseMSMQConnection.EMessageQueueScope.LocalMachine;
-			this.MSMQConnectionCFG.MessageQueueType = CBaseMSMQConnection.EMessageQueueType.Transactional;
+			this.MSMQConnectionCFG.MessageQueueHandlerLocation = CBaseMSMQConnection.EMessageQueueHandlerLocation.ServerSide;
+			this.MSMQConnectionCFG.MessageQueueScope = CBaseMSMQConnection.EMessageQueueScope.Private;
+			this.MSMQConnectionCFG.MessageQueueType = CBaseMSMQConnection.EMessageQueueType.InOut;
 			this.MSMQConnectionCFG.XmlMessageHandler = this.MainModule.HandleXMLMessage;
 
 			// The events queue is non-transactional, has an empty out suffix and the fixed name
 			// "mmevents", unlike the transactional main and config queues.
 			this.MSMQConnectionEvents = new CMSMQConnection();
-			this.MSMQConnectionEvents.MessageQueueHandlerLocation = CBaseMSMQConnection.EMessageQueueHandlerLocation.Server;
-			this.MSMQConnectionEvents.MessageQueueScope = CBaseMSMQConnection.EMessageQueueScope.LocalMachine;
-			this.MSMQConnectionEvents.MessageQueueType = CBaseMSMQConnection.EMessageQueueType.NonTransactional;
+			this.MSMQConnectionEvents.MessageQueueHandlerLocation = CBaseMSMQConnection.EMessageQueueHandlerLocation.ServerSide;
+			this.MSMQConnectionEvents.MessageQueueScope = CBaseMSMQConnection.EMessageQueueScope.Private;
+			this.MSMQConnectionEvents.MessageQueueType = CBaseMSMQConnection.EMessageQueueType.Out;
 			this.MSMQConnectionEvents.MessageQueueSuffixOut = "";
 			this.MSMQConnectionEvents.MessageQueueName = "mmevents";
 		}
@@ -325,18 +325,18 @@ namespace Evtaria.Modules.Communication
 
 			switch (MainModule.CheckReceivedMessage(message))
 			{
-				case MessageQueuing.MSMQ2.MessageHandlerCheckResults.Valid_Message:
+				case MessageQueuing.MSMQ2.MessageHandlerCheckResults.CanHandleMessage:
 					MainModule.HandleXMLMessage(message);
-					return CStoreMSMQConnection.MessageHandlerResult.OK;
+					return CStoreMSMQConnection.MessageHandlerResult.MessageHandled;
 
-                case MessageQueuing.MSMQ2.MessageHandlerCheckResults.Skip_Message:
-					return CStoreMSMQConnection.MessageHandlerResult.Skip;
+                case MessageQueuing.MSMQ2.MessageHandlerCheckResults.CannotHandleMessageNow:
+					return CStoreMSMQConnection.MessageHandlerResult.NoMatch;
 
-				case MessageQueuing.MSMQ2.MessageHandlerCheckResults.Transitout_MustBePutBackInQueue:
-					return CStoreMSMQConnection.MessageHandlerResult.Break;
+				case MessageQueuing.MSMQ2.MessageHandlerCheckResults.CannotHandleAnyMessageNow:
+					return CStoreMSMQConnection.MessageHandlerResult.NoMatchForAll;
 			}
 
-			return CStoreMSMQConnection.MessageHandlerResult.Ignore;
+			return CStoreMSMQConnection.MessageHandlerResult.MessageRejected;
 		}
 	}
 }

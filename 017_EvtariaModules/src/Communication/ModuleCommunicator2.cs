@@ -1,23 +1,18 @@
 using Evtaria.MessageQueuing;
 using Evtaria.MessageQueuing.MSMQ2;
-using Evtaria.Server.DataAccess;
 using System;
 using System.Linq;
 using Evtaria.Xml;
 using Evtaria.Xml.Commands;
-using Evtaria.Collections;
-using Evtaria.Xml.Info;
 using System.Xml;
 using Evtaria.Database;
 using System.Messaging;
 using System.Threading;
 using Microsoft.Win32;
-using Evtaria.Common.Xml;
 using Evtaria.Common.ModuleSettings;
 using Evtaria.Common.Collections;
 using System.ServiceModel;
 using Evtaria.DataAccess.EA;
-using Evtaria.Common.DataAccess;
 
 namespace Evtaria.Modules.Communication
 {
@@ -46,9 +41,9 @@ namespace Evtaria.Modules.Communication
             {
                 MSMQConnectionMM = new MSMQConnectionStored
                 {
-                    HandlerLocation = MessageQueueHandlerLocations.MSMQ2Process,
-                    MessageQueueScope = MessageQueueScopes.Local,
-                    MessageQueueType = MessageQueueTypes.Transactional,
+                    HandlerLocation = MessageQueueHandlerLocations.ServerSide,
+                    MessageQueueScope = MessageQueueScopes.Private,
+                    MessageQueueType = MessageQueueTypes.InOut,
                     Logger = mainModule.Logger,
                     ThrowSendingExceptions = true,
                     MessagingProcessor = new MessagingProcessor
@@ -63,9 +58,9 @@ namespace Evtaria.Modules.Communication
             {
                 MSMQConnectionMM = new MSMQConnection
                 {
-                    HandlerLocation = MessageQueueHandlerLocations.MSMQ2Process,
-                    MessageQueueScope = MessageQueueScopes.Local,
-                    MessageQueueType = MessageQueueTypes.Transactional,
+                    HandlerLocation = MessageQueueHandlerLocations.ServerSide,
+                    MessageQueueScope = MessageQueueScopes.Private,
+                    MessageQueueType = MessageQueueTypes.InOut,
                     Logger = mainModule.Logger,
                     ThrowSendingExceptions = true,
                     MessagingProcessor = new MessagingProcessor
@@ -78,9 +73,9 @@ namespace Evtaria.Modules.Communication
             }
             MSMQConnectionCFG = new MSMQConnection
             {
-                HandlerLocation = MessageQueueHandlerLocations.MSMQ2Process,
-                MessageQueueScope = MessageQueueScopes.Local,
-                MessageQueueType = MessageQueueTypes.Transactional,
+                HandlerLocation = MessageQueueHandlerLocations.ServerSide,
+                MessageQueueScope = MessageQueueScopes.Private,
+                MessageQueueType = MessageQueueTypes.InOut,
                 Logger = mainModule.Logger,
                 ThrowSendingExceptions = true,
                 MessagingProcessor = new MessagingProcessor
@@ -92,9 +87,9 @@ namespace Evtaria.Modules.Communication
             // Non-transactional, unlike the config and messaging queues.
             MSMQConnectionEvents = new MSMQConnection
             {
-                HandlerLocation = MessageQueueHandlerLocations.MSMQ2Process,
-                MessageQueueScope = MessageQueueScopes.Local,
-                MessageQueueType = MessageQueueTypes.Non_Transactional,
+                HandlerLocation = MessageQueueHandlerLocations.ServerSide,
+                MessageQueueScope = MessageQueueScopes.Private,
+                MessageQueueType = MessageQueueTypes.Out,
                 MessageQueueSuffixOut = "",
                 MessageQueueName = "mmevents",
                 Logger = mainModule.Logger,
@@ -313,7 +308,7 @@ namespace Evtaria.Modules.Communication
                 {
                     return false;
                 }
-                if ((kernel_instance_options_local & Evtaria.Xml.Commands.ModuleSettings.KernelOptions.SingleMachine) == Evtaria.Xml.Commands.ModuleSettings.KernelOptions.SingleMachine)
+                if ((kernel_instance_options_local & Evtaria.Xml.Commands.ModuleSettings.KernelOptions.UnmanagedMode) == Evtaria.Xml.Commands.ModuleSettings.KernelOptions.UnmanagedMode)
                 {
                     kernel_instances = new string[1] { kernel_instance_local };
                 }
@@ -599,12 +594,12 @@ namespace Evtaria.Modules.Communication
             try
             {
                 MainModule.HandleXMLMessage(message);
-                return MessageHandlerResults.OK;
+                return MessageHandlerResults.MessageHandled;
             }
             catch (Exception e)
             {
                 MainModule.HandleException(e, ExceptionLevel.Error, ExceptionFlags.SendInfoMessage, null);
-                return MessageHandlerResults.Error;
+                return MessageHandlerResults.MessageInvalid;
             }
         }
 

@@ -1,4 +1,3 @@
-using Evtaria.Modules.MessageQueuing;
 using Evtaria.MessageQueuing.MSMQ2;
 
 namespace Evtaria.Modules.Communication

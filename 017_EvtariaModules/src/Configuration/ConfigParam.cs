@@ -5,7 +5,6 @@ using System.Security.Authentication;
 using System.Security.Cryptography;
 using Evtaria.Common;
 using Evtaria.Common.Conversion;
-using Evtaria.Common.Cryptography;
 using Evtaria.Common.Security;
 using Evtaria.Modules.Configuration;
 

@@ -87,12 +87,12 @@ namespace Evtaria.Modules.Messages
 
 		public void SetParameters(XmlEventParameterCollection parameters)
 		{
-			XmlMessage.PutEventParameters(parameters);
+			XmlMessage.PutEventParameters(parameters, true);
 		}
 
 		public void SetParameter(String name, String type, String value)
 		{
-			XmlMessage.PutEventParameter(name, type, value);
+			XmlMessage.PutEventParameter(name, type, value, true);
 		}
 
 		public void SetParameter(String name, String value)

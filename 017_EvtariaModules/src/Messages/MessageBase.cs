@@ -19,8 +19,8 @@ namespace Evtaria.Modules.Messages
 			get
 			{
 				// The type is matched ignoring case; a missing or unknown value gives
-				// MessageTypes.Unknown.
-				return EnumHelper.ParseToEnum<MessageTypes>(XmlMessage.GetNodeValue("mm_message/mm_header/@type"), true, MessageTypes.Unknown);
+				// MessageTypes.User.
+				return EnumHelper.ParseToEnum<MessageTypes>(XmlMessage.GetNodeValue("mm_message/mm_header/@type"), true, MessageTypes.User);
 			}
 			set
 			{

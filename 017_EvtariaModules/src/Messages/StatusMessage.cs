@@ -34,7 +34,7 @@ namespace Evtaria.Modules.Messages
         {
             // A missing or unparseable status attribute reads back as Pending, so Pending cannot
             // be told apart from "no status set".
-            get { return EnumHelper.ParseToEnum(XmlMessage.GetNodeValue("mm_message/mm_status/@status"), MessageStatuses.Pending); }
+            get { return EnumHelper.ParseToEnum(XmlMessage.GetNodeValue("mm_message/mm_status/@status"), MessageStatuses.none); }
             set { XmlMessage.PutNode("mm_message/mm_status/@status", value.ToString()); }
         }
 

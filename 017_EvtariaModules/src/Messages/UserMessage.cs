@@ -146,7 +146,7 @@ namespace Evtaria.Modules.Messages
                 // The options are stored as their integer value. The getter falls back to None
                 // when the stored number cannot be parsed.
                 return EnumHelper.ParseToEnum(XmlMessage.GetNodeIntValue("mm_message/mm_header/@msg_options"),
-                    XMLMessageOptions.None);
+                    XMLMessageOptions.NONE);
             }
             set { XmlMessage.PutNode("mm_message/mm_header/@msg_options", (int)value); }
         }

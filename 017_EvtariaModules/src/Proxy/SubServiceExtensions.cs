@@ -6,9 +6,9 @@ namespace Evtaria.Modules.Proxy
 		/// Every proxy error is reported as a temporary connection failure; only the status text
 		/// key changes with the error type.
 		/// </summary>
-		public static void SetStatusByProxyError(this SubModule.SubService subService, ProxyErrorTypes proxyError)
+		public static void SetStatusByProxyError(this SubService subService, ProxyErrorTypes proxyError)
 		{
-			subService.SetServiceStatus(ServiceHealths.ConnectionTemporarilyNotPossible, GetStatusStringTableKeyByProxyError(proxyError));
+			subService.SetServiceStatus(ServiceHealths.Warning, GetStatusStringTableKeyByProxyError(proxyError));
 		}
 
 		private static string GetStatusStringTableKeyByProxyError(ProxyErrorTypes proxyError)

@@ -86,7 +86,7 @@ namespace Evtaria.Modules.SubModule
 		{
 			if (service.LicenseType == SubModuleLicenseTypes.NoLicenseRequired)
 				return true;
-			if (service.LicenseType == SubModuleLicenseTypes.LicensedByServer)
+			if (service.LicenseType == SubModuleLicenseTypes.SpecificServerLicenseRequired)
 				return service.IsLicensedByServer;
 
 			if (m_nMaxAllowedSubServices == 0)

@@ -36,11 +36,11 @@ namespace Evtaria.Modules.SubModule
 			// Host-level checks run first, and the sub-module sees the message only when they
 			// return OK.
 			MessageHandlerCheckResults res = base.CheckReceivedMessage(message);
-			if (res != MessageHandlerCheckResults.OK)
+			if (res != MessageHandlerCheckResults.CanHandleMessage)
 				return res;
 
 			if (SubModuleMain == null)
-				return MessageHandlerCheckResults.Abort;
+				return MessageHandlerCheckResults.CannotHandleAnyMessageNow;
 
 			return SubModuleMain.CheckReceivedMessage(message);
 		}

@@ -1,8 +1,6 @@
 using System;
-using Evtaria.Modules.PersistentCollections;
 using Evtaria.Modules.Manifest.Configuration;
 using Evtaria.Xml;
-using Evtaria.Modules.Templates;
 using Evtaria.MessageQueuing.MSMQ2;
 using Evtaria.Modules.Configuration;
 

@@ -92,7 +92,7 @@ namespace Evtaria.Modules.SubModule
 				XmlAttachment xmlAttachment = new XmlAttachment()
 				{
 					Name = attachment.Name,
-					Format = XmlAttachment.XmlAttachmentFormats.FilePath,
+					Format = XmlAttachment.XmlAttachmentFormats.Path,
 					Value = strRelativeFilePath,
 					Flags = EnumHelper.ConvertEnum<MessageAttachmentFlags, XmlAttachment.XmlAttachmentFlags>(attachment.Flags),
 					ContentID = attachment.ContentID,
@@ -156,7 +156,7 @@ namespace Evtaria.Modules.SubModule
 			switch (strName)
 			{
 				case "PublicDNS":
-					return KeyValueCollectionManager.GetValueString(EAConstants.EA_KEYVALUE_MODULE_NAME, strName);
+					return KeyValueCollectionManager.GetValueString(Common.Constants.ComponentNames.MMEA, strName, null);
 				case "DBConnectionString":
 					return ModuleSettings?.DBConnectionString;
 				default:

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
-using Evtaria.Common.Extensions;
-using Evtaria.Models.EA;
 using Evtaria.Modules.Configuration;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

@@ -15,8 +15,8 @@ namespace Evtaria.Models.SystemStatus
             return new ObjectStatusInfo()
             {
                 KernelInstanceId = systemStatus.InstanceID,
-                Object = EnumHelper.ParseToEnum(systemStatus.ObjectID, Evtaria.Kernel.SystemStatus.Objects.Unknown),
-                Status = EnumHelper.ParseToEnum(systemStatus.Status, Evtaria.Kernel.SystemStatus.Status.Undefined),
+                Object = EnumHelper.ParseToEnum(systemStatus.ObjectID, Evtaria.Kernel.SystemStatus.Objects.License),
+                Status = EnumHelper.ParseToEnum(systemStatus.Status, Evtaria.Kernel.SystemStatus.Status.Error),
                 Threshold = systemStatus.Threshold,
                 Parameter = systemStatus.Parameter,
                 Timestamp = systemStatus.Timestamp,
@@ -35,10 +35,10 @@ namespace Evtaria.Models.SystemStatus
                 Id = instance.ID,
                 HostName = instance.HostName,
                 LastAliveTimestamp = instance.LastAliveTimestamp,
-                Status = EnumHelper.ParseToEnum(instance.StatusInt, InstanceStatuses.INST_INACTIVE),
+                Status = EnumHelper.ParseToEnum(instance.StatusInt, InstanceStatuses.Stopped),
                 StatusText = instance.Status,
                 PublicKey = instance.PublicKey,
-                Options = EnumHelper.ParseToEnum(instance.Options, KernelOptions.None)
+                Options = EnumHelper.ParseToEnum(instance.Options, KernelOptions.IgnorePriorityOrKeepConnections)
             };
         }
     }
