@@ -1957,7 +1957,7 @@ namespace Evtaria.ActiveDirectory
 				searcher.SearchScope = searchScope;
 
 				// Add child containers
-				listResults.AddRange(searcher.FindAll().Cast<SearchResult>().Where(result => result != null).Select(result => result.ToActiveDirectoryEntry(searchRoot.Forest)));
+				listResults.AddRange(searcher.FindAll().Cast<SearchResult>().Where(result => result != null).Select(result => result.ToActiveDirectoryEntry(searchRoot.Forest, searchRoot.Domain)));
 			}
 
 			// Return results

@@ -4,10 +4,8 @@ using System.DirectoryServices.AccountManagement;
 
 using Evtaria.Models.ActiveDirectory;
 using Common = Evtaria.Models.Profiles;
-using Evtaria.Models.Persistency;
 using Evtaria.Models.Teams;
 using PersistencyModel = Evtaria.Models.Teams;
-using PersistencyModelCore = Evtaria.Models.Persistency;
 
 namespace Evtaria.ActiveDirectory.Models
 {

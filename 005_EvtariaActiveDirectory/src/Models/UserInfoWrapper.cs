@@ -3,10 +3,8 @@ using System.DirectoryServices.AccountManagement;
 
 using Evtaria.Models.ActiveDirectory;
 using Common = Evtaria.Models.Profiles;
-using Evtaria.Models.Persistency;
 using Evtaria.Models.Profiles;
 using PersistencyModel = Evtaria.Models.Profiles;
-using PersistencyModelCore = Evtaria.Models.Persistency;
 
 namespace Evtaria.ActiveDirectory.Models
 {

@@ -71,16 +71,21 @@ namespace Evtaria.Net.Authentication
         /// </summary>
         private async Task<TokenResponse> GetToken()
         {
-            var tokenClient = new TokenClient(Settings.TokenEndpoint.AbsoluteUri, Settings.ClientId, Settings.ClientSecret);
-            var tokenResponse = await tokenClient.RequestResourceOwnerPasswordAsync(Settings.UserName, Settings.UserPassword);
+            var tokenClient = CreateTokenClient();
+            var tokenResponse = await tokenClient.RequestPasswordTokenAsync(Settings.UserName, Settings.UserPassword);
             return tokenResponse;
         }
 
         private async Task<TokenResponse> RefreshToken(string refreshToken)
         {
-            var tokenClient = new TokenClient(Settings.TokenEndpoint.AbsoluteUri, Settings.ClientId, Settings.ClientSecret);
+            var tokenClient = CreateTokenClient();
             var tokenResponse = await tokenClient.RequestRefreshTokenAsync(refreshToken);
             return tokenResponse;
+        }
+
+        private TokenClient CreateTokenClient()
+        {
+            return new TokenClient(new HttpClient(), new TokenClientOptions { Address = Settings.TokenEndpoint.AbsoluteUri, ClientId = Settings.ClientId, ClientSecret = Settings.ClientSecret });
         }
     }
 }

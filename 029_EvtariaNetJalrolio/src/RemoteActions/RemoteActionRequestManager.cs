@@ -2,7 +2,6 @@ namespace Evtaria.Net.Jalrolio.RemoteActions
 {
     #region Using Directives
 
-    using Evtaria.Net.Jalrolio.Models.Results;
     using Evtaria.Net.Jalrolio.Models.V2.Languages;
     using Evtaria.Net.Jalrolio.Models.V2.RemoteActions.Actions;
     using Evtaria.Net.Jalrolio.Models.V2.RemoteActions.Definitions;

@@ -21,7 +21,7 @@ namespace Evtaria.Net.Jalrolio.Users
         /// <param name="userId">id of the user</param>
         /// <param name="cancellationToken"></param>
         /// <returns></returns>
-        Task<ApiResult<UserInfo>> GetUser(string userId, CancellationToken cancellationToken = default);
+        Task<ApiResult<Models.Users.UserInfo>> GetUser(string userId, CancellationToken cancellationToken = default);
 
         /// <summary>
         /// Gets all information of a single user specified by id.

@@ -32,7 +32,7 @@ namespace Evtaria.Net.Jalrolio.Users
         /// Throws before any request on a null, empty or whitespace ID; the ID goes into the path
         /// unencoded.
         /// </summary>
-        public async Task<ApiResult<UserInfo>> GetUser(string userId, CancellationToken cancellationToken = default(CancellationToken))
+        public async Task<ApiResult<Models.Users.UserInfo>> GetUser(string userId, CancellationToken cancellationToken = default(CancellationToken))
         {
             if (string.IsNullOrWhiteSpace(userId))
             {
@@ -41,7 +41,7 @@ namespace Evtaria.Net.Jalrolio.Users
 
             var uri = string.Format(PathUser, userId);
             // ContactAddressConverter is passed so the user's contact addresses deserialize.
-            var result = await Client.RequestApi<UserInfo>(HttpMethod.Get, uri, new JsonConverter[] { new Models.Users.ContactAddressConverter() }, cancellationToken);
+            var result = await Client.RequestApi<Models.Users.UserInfo>(HttpMethod.Get, uri, new JsonConverter[] { new Models.Users.ContactAddressConverter() }, cancellationToken);
             return result;
         }
 

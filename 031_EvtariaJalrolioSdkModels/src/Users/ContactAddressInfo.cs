@@ -1,7 +1,6 @@
 namespace Evtaria.Jalrolio.Sdk.Models.Users
 {
     using System;
-    using Converters;
     using Newtonsoft.Json;
 
     /// <summary>

@@ -1,7 +1,6 @@
 namespace Evtaria.Jalrolio.Sdk.Models.Users
 {
     using Newtonsoft.Json;
-    using DeviceType = Converters.DeviceType;
 
     /// <summary>
     /// Details of an alert app device attached to a contact address.

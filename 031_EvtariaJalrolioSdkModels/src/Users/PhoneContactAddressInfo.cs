@@ -1,6 +1,5 @@
 namespace Evtaria.Jalrolio.Sdk.Models.Users
 {
-    using Converters;
     using Newtonsoft.Json;
 
     /// <summary>

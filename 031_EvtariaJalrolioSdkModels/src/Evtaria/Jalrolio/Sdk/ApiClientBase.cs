@@ -6,6 +6,7 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
+using Evtaria.Net.Jalrolio;
 
 // ReSharper disable once CheckNamespace
 namespace Evtaria.Jalrolio.Sdk

@@ -28,6 +28,7 @@ using Evtaria.Jalrolio.Sdk.Models.V2.Teams.Memberships;
 using Evtaria.Jalrolio.Sdk.Models.Users;
 using Evtaria.Jalrolio.Sdk.Models.V2.Users;
 using Microsoft.AspNetCore.Mvc;
+using Evtaria.Net.Jalrolio;
 using Evtaria.Jalrolio.Sdk.Models.Webhooks.Models.Webhooks;
 
 namespace Evtaria.Jalrolio.Sdk
@@ -358,7 +359,7 @@ namespace Evtaria.Jalrolio.Sdk
         /// <param name="alertId">ID of the alert.</param>
         /// <param name="cancellationToken"></param>
         /// <returns>Retrieved alert.</returns>
-        Task<ApiResult<AlertInfo>> GetAlert(string alertId, CancellationToken cancellationToken = default);
+        Task<ApiResult<Models.Alerts.AlertInfo>> GetAlert(string alertId, CancellationToken cancellationToken = default);
 
         /// <summary>
         /// Retrieve annotations of a specific alert.
@@ -428,7 +429,7 @@ namespace Evtaria.Jalrolio.Sdk
         /// <param name="alertFilter">Alert filter</param>
         /// <param name="cancellationToken"></param>
         /// <returns>Paged results.</returns>
-        Task<ApiResult<PagedResultsPublic<AlertInfo>>> GetAlertsPagedV2(int maxResults, AlertFilterRequestInfo alertFilter, CancellationToken cancellationToken = default);
+        Task<ApiResult<PagedResultsPublic<Models.V2.Alerts.AlertInfo>>> GetAlertsPagedV2(int maxResults, AlertFilterRequestInfo alertFilter, CancellationToken cancellationToken = default);
 
         /// <summary>
         /// Gets alerts paged.
@@ -438,7 +439,7 @@ namespace Evtaria.Jalrolio.Sdk
         /// <param name="userId">user id</param>
         /// <param name="cancellationToken"></param>
         /// <returns>Paged results.</returns>
-        Task<ApiResult<PagedResultsPublic<AlertInfo>>> GetAlertsPagedV2(int maxResults, string userId, AlertFilterRequestInfo alertFilter, CancellationToken cancellationToken = default);
+        Task<ApiResult<PagedResultsPublic<Models.V2.Alerts.AlertInfo>>> GetAlertsPagedV2(int maxResults, string userId, AlertFilterRequestInfo alertFilter, CancellationToken cancellationToken = default);
 
         /// <summary>
         /// Get information about specific API key.
@@ -929,7 +930,7 @@ namespace Evtaria.Jalrolio.Sdk
         /// </summary>
         /// <param name="teamId">Unique team identification.</param>
         /// <param name="cancellationToken"></param>
-        Task<ApiResult<List<InvitedUserInfo>>> GetUserInvitations(string teamId, CancellationToken cancellationToken = default);
+        Task<ApiResult<List<Models.Users.InvitedUserInfo>>> GetUserInvitations(string teamId, CancellationToken cancellationToken = default);
 
         /// <summary>
         /// Get information about specified user setup progress.
@@ -1025,7 +1026,7 @@ namespace Evtaria.Jalrolio.Sdk
         /// The v1 raise takes RaiseAlertInfo and returns AlertInfo. RaiseAlertV2 uses a different
         /// request type and returns AlertDetails, so the two request models can't be swapped.
         /// </summary>
-        Task<ApiResult<AlertInfo>> RaiseAlert(RaiseAlertInfo raiseAlertInfo, CancellationToken cancellationToken = default);
+        Task<ApiResult<Models.Alerts.AlertInfo>> RaiseAlert(RaiseAlertInfo raiseAlertInfo, CancellationToken cancellationToken = default);
         /// <summary>
         /// The v2 raise takes RaiseAlertRequestInfo and returns AlertDetails, a different shape
         /// from the v1 AlertInfo.
