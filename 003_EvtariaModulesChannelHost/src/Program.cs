@@ -28,7 +28,7 @@ namespace Evtaria.Modules.ChannelHost
 
             var service = WindowsService.GetInstance();
             service.MainModule = ChannelHostMain.Instance;
-            service.StartType = WindowsService.ServiceStartType.AsService;
+            service.StartType = WindowsService.ServiceStartType.Asynchron;
 
             service.ServiceName = StringTable.SERVICE_NAME;
 

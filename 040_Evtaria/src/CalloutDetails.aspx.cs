@@ -7,6 +7,7 @@ using System.Web.Script.Serialization;
 
 using Evtaria.Models;
 using Evtaria.Common.Definitions.EnterpriseAlert;
+using Constants = Evtaria.Common.Definitions.EnterpriseAlert.Constants;
 using Evtaria.Models.AccessControl;
 using Evtaria.Models.Callouts;
 using Evtaria.Web.UI;
@@ -518,7 +519,7 @@ public partial class pages_CalloutDetails : BasePage
         // The current escalation step is the first recipient whose message is still open or
         // forwarded, or rejected when the alert priority is 2. For priority 2 a rejection keeps
         // the escalation at that recipient.
-        string timedOutUser = alertInfo.AlertMessages.Where(message => message.Status == Constants.TicketMessageStatus.Open || message.Status == Constants.TicketMessageStatus.Forwarded || (message.Status == Constants.TicketMessageStatus.Rejected && alertInfo.Priority == 2)).Select(message => message.DestinationName).FirstOrDefault();
+        string timedOutUser = alertInfo.AlertMessages.Where(message => message.Status == Constants.TicketMessageStatus.Open || message.Status == Constants.TicketMessageStatus.Forwarded || (message.Status == Constants.TicketMessageStatus.NotAccepted && alertInfo.Priority == 2)).Select(message => message.DestinationName).FirstOrDefault();
         int index = users.IndexOf(timedOutUser);
         // Counts the distinct recipients after the current one, in first-seen order. Example:
         // recipients A, B, C, D with C current gives 4 - (2 + 1) = 1 remaining. When no message
@@ -543,7 +544,7 @@ public partial class pages_CalloutDetails : BasePage
       // A recipient counts once when any of their messages is confirmed, or rejected when the
       // priority is not 2. This is the reverse of the priority rule in the escalation count, so
       // for priority 2 a rejection does not count as acknowledged.
-      if (alertInfo.AlertMessages.Any(m => m.DestinationName.Equals(user) && (m.Status == Constants.TicketMessageStatus.Confirmed || (m.Status == Constants.TicketMessageStatus.Rejected && alertInfo.Priority != 2))))
+      if (alertInfo.AlertMessages.Any(m => m.DestinationName.Equals(user) && (m.Status == Constants.TicketMessageStatus.Acknowledged || (m.Status == Constants.TicketMessageStatus.NotAccepted && alertInfo.Priority != 2))))
       {
         iAckCount++;
       }
@@ -564,7 +565,7 @@ public partial class pages_CalloutDetails : BasePage
 
     foreach (string user in users)
     {
-      if (alertInfo.AlertMessages.Any(m => m.DestinationName.Equals(user) && (m.Status == Constants.TicketMessageStatus.Confirmed || (m.Status == Constants.TicketMessageStatus.Rejected && alertInfo.Priority != 2))))
+      if (alertInfo.AlertMessages.Any(m => m.DestinationName.Equals(user) && (m.Status == Constants.TicketMessageStatus.Acknowledged || (m.Status == Constants.TicketMessageStatus.NotAccepted && alertInfo.Priority != 2))))
       {
         iAckCount++;
       }

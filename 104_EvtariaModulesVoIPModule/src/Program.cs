@@ -28,7 +28,7 @@ namespace Evtaria.Modules.VoIPModule
             }
             service = WindowsService.GetInstance();
             service.MainModule = VoIPMainModule.Instance;
-            service.StartType = WindowsService.ServiceStartType.Automatic;
+            service.StartType = WindowsService.ServiceStartType.Asynchron;
             service.ServiceName = StringTable.SERVICE_NAME;
             System.ServiceProcess.ServiceBase.Run(service);
             return 0;

@@ -13,6 +13,7 @@ using Evtaria.Common;
 using Evtaria.Common.Logging;
 using Evtaria.Common.Definitions;
 using Evtaria.Common.Definitions.EnterpriseAlert;
+using Constants = Evtaria.Common.Definitions.EnterpriseAlert.Constants;
 using Evtaria.Messaging.RTP;
 using Evtaria.Messaging.SDP;
 using Evtaria.Messaging.SIP;
@@ -1287,7 +1288,7 @@ namespace Evtaria.Modules.VoIPModule
             {
                 // A message counts as pending only while its LastStatus is still None. Any answer
                 // recorded during the dialog, such as Approve or Reject, ends it.
-                return CombinedMessages.Any(c => c.AlertNotificationInfo.LastStatus == Constants.TicketMessageStatus.None);
+                return CombinedMessages.Any(c => c.AlertNotificationInfo.LastStatus == Constants.TicketMessageStatus.Unknown);
             }
         }
 
@@ -2378,7 +2379,7 @@ namespace Evtaria.Modules.VoIPModule
                         return false;
                     }
 
-                    return notificationInfo.LastStatus == Constants.TicketMessageStatus.None;
+                    return notificationInfo.LastStatus == Constants.TicketMessageStatus.Unknown;
                 });
             }
 
@@ -2784,11 +2785,11 @@ namespace Evtaria.Modules.VoIPModule
                 {
                     string input = strBody.Substring(alertID.Length + 1).Trim();
                     if(input.StartsWith("1"))
-                        this.MessageContext.AlertNotificationInfo.LastStatus = Constants.TicketMessageStatus.Reject;
+                        this.MessageContext.AlertNotificationInfo.LastStatus = Constants.TicketMessageStatus.NotAccepted;
                     else if (input.StartsWith("2"))
-                        this.MessageContext.AlertNotificationInfo.LastStatus = Constants.TicketMessageStatus.Approve;
+                        this.MessageContext.AlertNotificationInfo.LastStatus = Constants.TicketMessageStatus.Acknowledged;
                     else if (input.StartsWith("3"))
-                        this.MessageContext.AlertNotificationInfo.LastStatus = Constants.TicketMessageStatus.ApproveModified;
+                        this.MessageContext.AlertNotificationInfo.LastStatus = Constants.TicketMessageStatus.Answered;
                 }
 
             // post message to kernel

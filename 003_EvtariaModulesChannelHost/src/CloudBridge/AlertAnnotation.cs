@@ -5,7 +5,7 @@ using Evtaria.Common.Definitions.EnterpriseAlert.Constants;
 namespace Evtaria.Modules.ChannelHost.CloudBridge
 {
     /// <summary>
-    /// Annotation on an alert. Its NotificationStatus is always TicketMessageStatus.Recorded,
+    /// Annotation on an alert. Its NotificationStatus is always TicketMessageStatus.Annotated,
     /// because the base constructor is called with that value.
     /// </summary>
     internal class AlertAnnotation : AlertResponse
@@ -16,7 +16,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
         /// systemAnnotation defaults to false, so callers that leave it out create a user
         /// annotation.
         /// </summary>
-        public AlertAnnotation(int alertId, DateTime timestamp, string description, string sender, bool systemAnnotation = false) : base(alertId, timestamp, TicketMessageStatus.Recorded, description, sender)
+        public AlertAnnotation(int alertId, DateTime timestamp, string description, string sender, bool systemAnnotation = false) : base(alertId, timestamp, TicketMessageStatus.Annotated, description, sender)
         {
             IsSystemAnnotation = systemAnnotation;
         }

@@ -1003,7 +1003,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
                         // However, the acknowledgment annotation will be added at any time
                         if (alertInfo.Status == Net.Jalrolio.Models.Alerts.AlertStatusCodes.Acknowledged || teamAlertEx.RequiredAcknowledgements == 1)
                         {
-                            responses.Add(new AlertResponse(teamAlert.AlertId, historyEntry.Timestamp, TicketMessageStatus.ACKNOWLEDGED, null, historyEntry.UserId));
+                            responses.Add(new AlertResponse(teamAlert.AlertId, historyEntry.Timestamp, TicketMessageStatus.Acknowledged, null, historyEntry.UserId));
                         }
                         else
                         {
@@ -1015,7 +1015,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
                     }
                     else if (historyEntry.Type == AlertHistoryInfoUserEntryType.Annotation)
                     {
-                        responses.Add(new AlertResponse(teamAlert.AlertId, historyEntry.Timestamp, TicketMessageStatus.ANNOTATED, null, historyEntry.UserId));
+                        responses.Add(new AlertResponse(teamAlert.AlertId, historyEntry.Timestamp, TicketMessageStatus.Annotated, null, historyEntry.UserId));
                     }
                 }
             }
@@ -1047,11 +1047,11 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
                         // already produced one, to avoid a duplicate TASKCLOSED.
                         if (teamAlert.Status.IsReplyable() || (closedTimestamp != null && closedTimestamp > teamAlert.LastUpdate))
                         {
-                            if (!responses.Any(r => r.NotificationStatus == TicketMessageStatus.TASKCLOSED))
+                            if (!responses.Any(r => r.NotificationStatus == TicketMessageStatus.Closed))
                             {
                                 string closedBy = alertInfo.History?.ClosedBy;
                                 // Without a close timestamp, the current UTC time is used.
-                                responses.Add(new AlertResponse(teamAlert.AlertId, closedTimestamp ?? DateTime.UtcNow, TicketMessageStatus.TASKCLOSED, null, closedBy));
+                                responses.Add(new AlertResponse(teamAlert.AlertId, closedTimestamp ?? DateTime.UtcNow, TicketMessageStatus.Closed, null, closedBy));
                             }
                         }
                     }
@@ -1063,7 +1063,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
                     if (teamAlert.Status.IsReplyable())
                     {
                         // Workflow state changed, i.e. escalated
-                        responses.Add(new AlertResponse(teamAlert.AlertId, alertInfo.LastModified, TicketMessageStatus.RESPONSE, alertInfo.Status.ToString(), null));
+                        responses.Add(new AlertResponse(teamAlert.AlertId, alertInfo.LastModified, TicketMessageStatus.Answered, alertInfo.Status.ToString(), null));
                     }
                     break;
             }
@@ -1107,7 +1107,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
                             // However, the acknowledgment annotation will be added at any time
                             if (alertInfo.Status.StatusCode == Net.Jalrolio.Models.V2.Alerts.AlertStatusCodes.Acknowledged || teamAlertEx.RequiredAcknowledgements == 1)
                             {
-                                responses.Add(new AlertResponse(teamAlert.AlertId, timelineEntry.Timestamp, TicketMessageStatus.ACKNOWLEDGED, null, user.UserId));
+                                responses.Add(new AlertResponse(teamAlert.AlertId, timelineEntry.Timestamp, TicketMessageStatus.Acknowledged, null, user.UserId));
                             }
                             else
                             {
@@ -1119,7 +1119,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
                         }
                         else if (user.Type == TimelineEntryTypes.Resolved)
                         {
-                            responses.Add(new AlertResponse(teamAlert.AlertId, timelineEntry.Timestamp, TicketMessageStatus.TASKCLOSED, null, user.UserId));
+                            responses.Add(new AlertResponse(teamAlert.AlertId, timelineEntry.Timestamp, TicketMessageStatus.Closed, null, user.UserId));
                         }
                     }
                 }
@@ -1149,10 +1149,10 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
                         var closedTimestamp = alertInfo?.History?.ClosedAt;
                         if (teamAlert.Status.IsReplyable() || (closedTimestamp != null && closedTimestamp > teamAlert.LastUpdate))
                         {
-                            if (responses.All(r => r.NotificationStatus != TicketMessageStatus.TASKCLOSED))
+                            if (responses.All(r => r.NotificationStatus != TicketMessageStatus.Closed))
                             {
                                 string closedBy = alertInfo.History?.ClosedBy;
-                                responses.Add(new AlertResponse(teamAlert.AlertId, closedTimestamp ?? DateTime.UtcNow, TicketMessageStatus.TASKCLOSED, null, closedBy));
+                                responses.Add(new AlertResponse(teamAlert.AlertId, closedTimestamp ?? DateTime.UtcNow, TicketMessageStatus.Closed, null, closedBy));
                             }
                         }
                     }
@@ -1165,10 +1165,10 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
                         // first acknowledger becomes the sender.
                         if (teamAlert.Status == AlertStatus.PENDING || (acknowledgedTimestamp != null && acknowledgedTimestamp > teamAlert.LastUpdate))
                         {
-                            if (responses.All(r => r.NotificationStatus != TicketMessageStatus.ACKNOWLEDGED))
+                            if (responses.All(r => r.NotificationStatus != TicketMessageStatus.Acknowledged))
                             {
                                 var firstAcknowledgerId = alertInfo.History?.Acknowledgements?.FirstOrDefault();
-                                responses.Add(new AlertResponse(teamAlert.AlertId, acknowledgedTimestamp ?? DateTime.UtcNow, TicketMessageStatus.ACKNOWLEDGED, null, firstAcknowledgerId));
+                                responses.Add(new AlertResponse(teamAlert.AlertId, acknowledgedTimestamp ?? DateTime.UtcNow, TicketMessageStatus.Acknowledged, null, firstAcknowledgerId));
                             }
                         }
                     }
@@ -1179,7 +1179,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
                     // Only if teamAlert (and the related EA ticket) is still open and replyable
                     if (teamAlert.Status.IsReplyable())
                     {
-                        responses.Add(new AlertResponse(teamAlert.AlertId, alertInfo.LastModified, TicketMessageStatus.RESPONSE, alertInfo.Status.ToString(), null));
+                        responses.Add(new AlertResponse(teamAlert.AlertId, alertInfo.LastModified, TicketMessageStatus.Answered, alertInfo.Status.ToString(), null));
                     }
                     break;
             }
@@ -1262,7 +1262,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
                 "");
 
             // UNKNOWN statuses are never forwarded.
-            if (notificationStatus == TicketMessageStatus.UNKNOWN)
+            if (notificationStatus == TicketMessageStatus.Unknown)
             {
                 return;
             }

@@ -5,6 +5,7 @@ using System.Net.Http;
 using System.Resources;
 using System.Threading;
 using Evtaria.Common.Definitions.EnterpriseAlert;
+using Constants = Evtaria.Common.Definitions.EnterpriseAlert.Constants;
 using Evtaria.Common.Helper;
 using Evtaria.Common.Logging;
 using Evtaria.DataAccess.EA;
@@ -1016,7 +1017,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
                     // temporary-error response, so the local side learns about it. An alert in a
                     // final status is just dropped.
                     if (teamAlert.Status.IsReplyable())
-                        SubService.SendAlertResponse(Team, teamAlert, DateTime.UtcNow, Constants.TicketMessageStatus.TEMP_ERROR, "Alert does not exist in external system.", null);
+                        SubService.SendAlertResponse(Team, teamAlert, DateTime.UtcNow, Constants.TicketMessageStatus.Error, "Alert does not exist in external system.", null);
                     else
                         CloudTeamAlertsDataManager.DeleteCloudTeamAlert(teamAlert.AlertId);
 

@@ -80,6 +80,15 @@ namespace Evtaria.Common.Definitions
         }
 
         /// <summary>
+        /// The media path a message to the device is sent on, the device standing as the site:
+        /// "WebPortal/iPhone", or "WebPortal" without a device.
+        /// </summary>
+        public static string GetMediaPathForDevice(MediaTypes mediaType, string strDevice)
+        {
+            return new MediaType(mediaType, strDevice).ToString(true);
+        }
+
+        /// <summary>
         /// Several flags are written as "Sms;Mms"; Unknown is written as "Unknown".
         /// </summary>
         public static string MediaTypesToString(MediaTypes mediaTypes)

@@ -9,10 +9,7 @@ using Evtaria.Common;
 using Evtaria.Common.Configuration;
 using Evtaria.Common.Conversion;
 using Evtaria.Common.Definitions;
-using Evtaria.Common.Definitions.Mobile;
 using Evtaria.Common.Helper;
-using Evtaria.Common.Logger.Interfaces;
-using Evtaria.Common.Providers;
 using Evtaria.DataAccess.EA;
 using Evtaria.DataAccess.EA.AccessControl;
 using Evtaria.DataAccess.EA.Alerts;
@@ -24,7 +21,6 @@ using Evtaria.DataAccess.EA.Teams;
 using Evtaria.DataAccess.Mobile.Annotation;
 using Evtaria.Models.AccessControl;
 using Evtaria.Models.Alerts;
-using Evtaria.Models.Auditing;
 using Evtaria.Models.Common;
 using Evtaria.Models.Events;
 using Evtaria.Models.Mobile.Alerts;
@@ -38,10 +34,12 @@ using Evtaria.Xml.Xsl;
 
 using AlertActions = Evtaria.Models.Mobile.Alerts.AlertActions;
 using AlertStatus = Evtaria.Models.Mobile.Alerts.AlertStatus;
+using BroadcastMessageStatus = Evtaria.Models.Mobile.Alerts.BroadcastMessageStatus;
 using AlertTypes = Evtaria.Common.Definitions.EnterpriseAlert.AlertTypes;
 using EntityTypes = Evtaria.Common.Definitions.EnterpriseAlert.EntityTypes;
 using EventParameter = Evtaria.Models.Mobile.Alerts.EventParameter;
 using RemoteActionRecommended = Evtaria.Models.Mobile.RemoteAction.RemoteActionRecommended;
+using RemoteJobStatus = Evtaria.Models.Mobile.RemoteAction.Enumerations.RemoteJobStatus;
 using TicketAlertStatus = Evtaria.Common.Definitions.EnterpriseAlert.AlertStatus;
 using TicketMessageStatus = Evtaria.Common.Definitions.EnterpriseAlert.Constants.TicketMessageStatus;
 using WorkflowActions = Evtaria.Common.Definitions.EnterpriseAlert.WorkflowActions;
@@ -74,6 +72,39 @@ public partial class AlertsDataManager : TicketDataManager
     }
 
     /// <summary>
+    /// Turns the alert rows into mobile alerts without details, keeping the order of the query.
+    /// </summary>
+    private static List<AlertInfo> GetAlertInfoList(MMEADataContext context, IQueryable<AlertsQuery> query, UserInfo userInfo)
+    {
+        return query.ToList().Select(a =>
+        {
+            var currentlyNotifying = EntityConverter.ToMobileEntity(a.CurrentlyNotifyingType, a.CurrentlyNotifyingID, a.CurrentlyNotifyingEntityID, a.CurrentlyNotifyingName, a.CurrentlyNotifyingDisplayName);
+            var statusChangeUser = EntityConverter.ToMobileEntity(a.StatusChangeType, a.StatusChangeID, a.StatusChangeEntityID, a.StatusChangeName, a.StatusChangeDisplayName);
+            return new AlertInfo
+            {
+                Id = a.ID,
+                ShortId = a.ShortID,
+                Status = EnumHelper.ConvertEnum((int?)a.Status, AlertStatus.None),
+                MessageStatus = TicketMessageStatusToAlertStatus(a.MessageStatus),
+                Severity = EnumHelper.ConvertEnum((int?)a.Severity, AlertSeverity.None),
+                Type = EnumHelper.ConvertEnum((int?)a.Type, AlertType.None),
+                Subject = a.Subject == "" ? null : a.Subject,
+                Message = a.AlertText,
+                CreatedDate = a.TimeStamp,
+                TimeOut = a.TimeOut,
+                Destination = EntityConverter.ToMobileEntity(a.DestinationType, a.DestinationID, a.DestinationEntityID, a.DestinationName, a.DestinationDisplayName),
+                CurrentlyNotifying = currentlyNotifying,
+                CurrentUserID = currentlyNotifying.Id,
+                StatusChangeUser = statusChangeUser,
+                StatusChangeUserID = statusChangeUser.Id,
+                NextAlertDestinationUserID = a.NextDestinationID,
+                EscalationDestinationIds = a.EscalationDestinationIds,
+                RemainingAcks = a.AcknowledgementsRequired - a.Acknowledgements
+            };
+        }).ToList();
+    }
+
+    /// <summary>
     /// Only Acknowledge, Close and Escalated map to a status; a null input or any other value gives
     /// None.
     /// </summary>
@@ -85,8 +116,8 @@ public partial class AlertsDataManager : TicketDataManager
         var ticketStatus = (TicketMessageStatus)status.Value;
         return ticketStatus switch
         {
-            TicketMessageStatus.Acknowledge => AlertStatus.Acknowledged,
-            TicketMessageStatus.Close => AlertStatus.Closed,
+            TicketMessageStatus.Acknowledged => AlertStatus.Acknowledged,
+            TicketMessageStatus.Closed => AlertStatus.Closed,
             TicketMessageStatus.Escalated => AlertStatus.Escalated,
             _ => AlertStatus.None
         };
@@ -198,8 +229,8 @@ public partial class AlertsDataManager : TicketDataManager
         }
 
         var alertTimelineItems = GetAlertTimeline(alert);
-        var status = ((int?)alert.Status).ConvertEnum(AlertStatus.None);
-        var alertType = ((int?)alert.AlertType).ConvertEnum(AlertType.None);
+        var status = EnumHelper.ConvertEnum((int?)alert.Status, AlertStatus.None);
+        var alertType = EnumHelper.ConvertEnum((int?)alert.AlertType, AlertType.None);
         var recentAlertResponse = alert.Details?.Responses?.OrderByDescending(r => r.Timestamp).FirstOrDefault();
         var recentResponseProfileId = recentAlertResponse?.Profile?.ID;
 
@@ -207,13 +238,13 @@ public partial class AlertsDataManager : TicketDataManager
         dlo.LoadWith<MMTICKET>(c => c.EmergencyCalloutAlerts);
         var ticket = GetTicketById(alert.Id, dlo);
 
-        var currentlyNotifyingMobileEntity = alert.CurrentlyNotifying.ToMobileEntity();
+        var currentlyNotifyingMobileEntity = EntityConverter.ToMobileEntity(alert.CurrentlyNotifying);
 
         var alertInfo = new AlertInfo
         {
             Id = alert.Id,
             Status = status,
-            Severity = ((int?)alert.Severity).ConvertEnum(AlertSeverity.None),
+            Severity = EnumHelper.ConvertEnum((int?)alert.Severity, AlertSeverity.None),
             Subject = alert.Subject == "" ? null : alert.Subject,
             CreatedDate = alert.CreationTime,
             Message = alert.MessageText,
@@ -232,7 +263,7 @@ public partial class AlertsDataManager : TicketDataManager
             DisplayOverdueAsClosed = (alert.Options & CustomerOptions.OverdueAsClosed) != 0,
             RemainingAcks = alert.AcknowledgementsRequired - alert.Acknowledgements,
             AllowedActions = GetAlertActionsForUser(ticket, recentResponseProfileId, userInfo),
-            Destination = alert.Destination.ToMobileEntity(),
+            Destination = EntityConverter.ToMobileEntity(alert.Destination),
             Workflow = (int)alert.Workflow,
             ShortId = alert.ShortId
         };
@@ -249,7 +280,7 @@ public partial class AlertsDataManager : TicketDataManager
         var alertDestination = alert.Details?.AlertDestinations?.LastOrDefault();
         if (alertDestination != null)
         {
-            alertInfo.StatusChangeUser = alertDestination.StatusChangeUser.ToMobileEntity();
+            alertInfo.StatusChangeUser = EntityConverter.ToMobileEntity(alertDestination.StatusChangeUser);
             alertInfo.StatusChangeUserID = alertInfo.StatusChangeUser?.Id;
         }
         else
@@ -257,7 +288,7 @@ public partial class AlertsDataManager : TicketDataManager
             var statuschangeusername = ticket.STATUSCHANGEUSER;
             if (statuschangeusername != null)
             {
-                var statusChangeUserInfo = UserDataManager.GetUserInfoByName(statuschangeusername);
+                var statusChangeUserInfo = UserDataManager.GetUserInfoByName(statuschangeusername, false);
                 if (statusChangeUserInfo != null)
                 {
                     alertInfo.StatusChangeUserID = statusChangeUserInfo.Id;
@@ -300,7 +331,7 @@ public partial class AlertsDataManager : TicketDataManager
                     BroadcastMessageStatus msgStatus;
                     switch (gr.MessageStatus)
                     {
-                        case TicketMessageStatus.Acknowledge:
+                        case TicketMessageStatus.Acknowledged:
                             msgStatus = BroadcastMessageStatus.Acknowledged;
                             if (gr.PROFID == userInfo.Id && gr.PROFTYPE == 1)
                             {
@@ -308,7 +339,7 @@ public partial class AlertsDataManager : TicketDataManager
                             }
 
                             break;
-                        case TicketMessageStatus.Close:
+                        case TicketMessageStatus.Closed:
                             msgStatus = BroadcastMessageStatus.Closed;
                             if (gr.PROFID == userInfo.Id && gr.PROFTYPE == 1)
                             {
@@ -370,12 +401,17 @@ public partial class AlertsDataManager : TicketDataManager
 
     #region Alert Timeline
     /// <summary>
+    /// The most timeline rows GetAlertTimeline returns for one alert.
+    /// </summary>
+    private const int MAX_TIMELINE_ITEMS = 100;
+
+    /// <summary>
     /// Get all Timeline items (including actions) for an alert
     /// </summary>
     public static List<AlertTimelineItem> GetAlertTimelineNonAlertActions(Alert alert)
     {
         return ExecuteNonTableLocking(30, context => GetAlertTimeline(context, alert, context.AlertTimelines
-            .Where(t => t.AlertID == alert.Id).OrderByDescending(t => t.Timestamp, t => t.ID)
+            .Where(t => t.AlertID == alert.Id).OrderByDescending(t => t.Timestamp).ThenByDescending(t => t.ID)
             .Select(entity => new AlertTimelineItem
             {
                 ID = entity.ID,
@@ -430,7 +466,7 @@ public partial class AlertsDataManager : TicketDataManager
                             }
 
                             lst.Add(Evtaria.Models.Mobile.RemoteAction.RemoteJobTimelineItem.FromAlertTimelineItem(
-                                timelineItem, name, ((int?)status).ConvertEnum(RemoteJobStatus.None)));
+                                timelineItem, name, EnumHelper.ConvertEnum((int?)status, RemoteJobStatus.None)));
                         }
                         break;
                     }
@@ -486,7 +522,7 @@ public partial class AlertsDataManager : TicketDataManager
                                     // Workflow3 pairs with AcknowledgeOnFlowPlay. A PRIORITY that
                                     // cannot be parsed defaults to ClosedOnAllAcknowledge, which
                                     // never shows the toolbar.
-                                    WorkflowActions preparedAction = ticket.PRIORITY.ParseToEnum(WorkflowActions.ClosedOnAllAcknowledge);
+                                    WorkflowActions preparedAction = EnumHelper.ParseToEnum(ticket.PRIORITY, WorkflowActions.ClosedOnAllAcknowledge);
                                     if (timelineItem.ReferenceType == AlertTimelineItemType.NotifiedOnWorkflow2 &&
                                             preparedAction == WorkflowActions.AcknowledgeOnCallFlow
                                         || timelineItem.ReferenceType == AlertTimelineItemType.NotifiedOnWorkflow3 &&
@@ -554,7 +590,7 @@ public partial class AlertsDataManager : TicketDataManager
     internal static AlertTimelineItem[] GetAlertTimeline(Alert alert) =>
         ExecuteNonTableLocking(30,
             context => GetAlertTimeline(context, alert, context.AlertTimelines.Where(t => t.AlertID == alert.Id)
-                    .OrderByDescending(t => t.Timestamp, t => t.ID)
+                    .OrderByDescending(t => t.Timestamp).ThenByDescending(t => t.ID)
                     .Take(MAX_TIMELINE_ITEMS)
                     .Select(entity => new AlertTimelineItem
                     {
@@ -732,7 +768,7 @@ public partial class AlertsDataManager : TicketDataManager
                 {
                     Name = p.Name,
                     Value = p.Value,
-                    Type = ((int?)p.Type).ConvertEnum(EventParameterType.String)
+                    Type = EnumHelper.ConvertEnum((int?)p.Type, EventParameterType.String)
                 });
             }
         }
@@ -784,7 +820,7 @@ public partial class AlertsDataManager : TicketDataManager
             var msgData = new CXMLMessage(ticket.MSGDATA);
             var trans = XslTransformer.CreateFromXsl(recommendedActionItem.ParameterMapping);
             var parameters = trans.TransformXml(msgData).GetCommandParameters(false);
-            foreach (var sParam in parameters.Keys)
+            foreach (string sParam in parameters.Keys)
             {
                 int nParam = -1;
                 if (int.TryParse(sParam, out nParam))
@@ -835,7 +871,7 @@ public partial class AlertsDataManager : TicketDataManager
         int? statusChangedUserId, UserInfo userInfo, List<PermissionInfo>? userPermissions = null)
     {
         var status = ticket.Status;
-        var type = ((int?)ticket.TYPE).ConvertEnum(AlertType.None);
+        var type = EnumHelper.ConvertEnum((int?)ticket.TYPE, AlertType.None);
         var destinationId = ticket.DESTINATIONID;
         AlertActions actions = AlertActions.None;
 
@@ -862,7 +898,7 @@ public partial class AlertsDataManager : TicketDataManager
                 bool isMember = ServiceTeamDataManager.IsTeamMember(destinationId.Value, userInfo.Id);
                 bool isTeamManager = ServiceTeamDataManager.IsTeamManager(destinationId.Value,
                     userInfo.Id);
-                bool isOwner = OwnershipDataManager.ExistsOwnership(EntityTypes.ServiceTeam, destinationId.Value,
+                bool isOwner = OwnershipDataManager.ExistsOwnership(EntityTypes.Team, destinationId.Value,
                     EntityTypes.User, userInfo.Id);
                 isAlertGroupMember = isMember || isTeamManager || isOwner;
             }

@@ -6,16 +6,10 @@ using Evtaria.DataAccess.EA;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.DataAccess.EA.Profiles;
 using MobiModels = Evtaria.Models.Mobile.Profiles;
-using MobiModelsBase = Evtaria.Models.Mobile.Base;
 using Evtaria.Models.AccessControl;
-using UIModels = Evtaria.Models.UI.Profiles;
 using AccessControl = Evtaria.DataAccess.EA.AccessControl;
 using Evtaria.Models.Mobile.Profiles.Enumerations;
 using Evtaria.DataAccess.EA.Teams;
-using PushNotificationTypes= Evtaria.Models.Mobile.Base.Sockets.PushNotification.PushNotificationTypes;
-using RedirectRegistryManager = Windows8AccessManager.Utilities.RedirectRegistryManager;
-using DevicesTypes = Evtaria.Models.Mobile.Devices.DevicesTypes;
-using BasicPushNotificationInfoBase = Evtaria.Models.Mobile.Base.Sockets.PushNotification.BasicPushNotificationInfoBase;
 using Evtaria.Models.Mobile.Profiles;
 using System.Text.RegularExpressions;
 
@@ -89,7 +83,7 @@ namespace Evtaria.DataAccess.Mobile.Profiles
 					p => new MobiModels.AlertsOffOptions()
 					{
 						UserId = userId,
-						AlertsOff = (p.PROFSTATUS & (int)EAProfileStateTypes.AlertsOff) != 0,
+						AlertsOff = (p.PROFSTATUS & (int)Evtaria.Common.Definitions.UserStatus.AlertingUnavailable) != 0,
 						AlertsOffUntil = p.ProfilesExtension.AlertsOffUntil
 					}).FirstOrDefault();
 				if (options == null)
@@ -127,17 +121,17 @@ namespace Evtaria.DataAccess.Mobile.Profiles
 				dbProfile.ProfilesExtension.AlertsOffUntil = options.AlertsOff ? options.AlertsOffUntil : null;
 				if (options.AlertsOff)
 				{
-					dbProfile.PROFSTATUS |= (int)EAProfileStateTypes.AlertsOff;
+					dbProfile.PROFSTATUS |= (int)Evtaria.Common.Definitions.UserStatus.AlertingUnavailable;
 				}
 				else
 				{
-					dbProfile.PROFSTATUS &= ~(int)EAProfileStateTypes.AlertsOff;
+					dbProfile.PROFSTATUS &= ~(int)Evtaria.Common.Definitions.UserStatus.AlertingUnavailable;
 				}
 				dataContext.SubmitChanges();
 
 				// The echoed values are read back from the saved entity, so the caller sees what
 				// was actually stored.
-				options.AlertsOff = ((dbProfile.PROFSTATUS & (int)EAProfileStateTypes.AlertsOff) != 0);
+				options.AlertsOff = ((dbProfile.PROFSTATUS & (int)Evtaria.Common.Definitions.UserStatus.AlertingUnavailable) != 0);
 				options.AlertsOffUntil = dbProfile.ProfilesExtension.AlertsOffUntil;
 	
 				return options;

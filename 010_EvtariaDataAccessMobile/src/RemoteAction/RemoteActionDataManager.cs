@@ -14,6 +14,8 @@ using Evtaria.Models.Profiles;
 using Evtaria.Common.Conversion;
 using Evtaria.DataAccess.EA.Profiles;
 
+using EntityTypes = Evtaria.Common.Definitions.EnterpriseAlert.EntityTypes;
+
 namespace Evtaria.DataAccess.Mobile.RemoteAction
 {
     /// <summary>
@@ -49,7 +51,7 @@ namespace Evtaria.DataAccess.Mobile.RemoteAction
                             })
                             .ToArray(),
                         PinRequired = (RemoteActionOptions)Enum.Parse(typeof(RemoteActionOptions), a.Options.ToString()) != RemoteActionOptions.NoOption,
-                        DisplayOnDashboard = (a.DashboardOptions & (int)RemoteActionDashboardOption.DisplayOnDashboard) > 0
+                        DisplayOnDashboard = (a.DashboardOptions & (int)Evtaria.Models.RemoteActions.RemoteActionDashboardOptions.DisplayOnDashboard) > 0
                     }).ToList(), 180);
         }
 
@@ -74,7 +76,7 @@ namespace Evtaria.DataAccess.Mobile.RemoteAction
                     UserID = userInfo.Id,
                     UserName = userInfo.Name,
                     RemoteActionName = ra == null ? "" : ra.Name,
-                    Status = status.ConvertEnum<Models.RemoteActions.RemoteJobStatus, Models.Mobile.RemoteAction.Enumerations.RemoteJobStatus>()
+                    Status = EnumHelper.ConvertEnum<Models.RemoteActions.RemoteJobStatus, Models.Mobile.RemoteAction.Enumerations.RemoteJobStatus>(status)
                 };
 
                 return alertTimeline;
@@ -100,17 +102,17 @@ namespace Evtaria.DataAccess.Mobile.RemoteAction
                     UserID = userInfo.Id,
                     UserName = userInfo.Name,
                     RemoteActionName = ra == null ? "" : ra.Name,
-                    Status = status.ToString().ParseToEnum<RemoteJobStatus>(true)
+                    Status = EnumHelper.ParseToEnum(status.ToString(), true, default(RemoteJobStatus))
                 };
 
                 // The timeline row points to an entity, so the user's profile entity is created
                 // when it is not there yet.
-                var entity = context.Entities.FirstOrDefault(e => e.EntityType == (int)EntityTypes.Profile && e.EntityID == userInfo.Id);
+                var entity = context.Entities.FirstOrDefault(e => e.EntityType == (int)EntityTypes.User && e.EntityID == userInfo.Id);
                 if (entity == null)
                 {
                     entity = new Entity
                     {
-                        EntityType = (int)EntityTypes.Profile,
+                        EntityType = (int)EntityTypes.User,
                         EntityID = userInfo.Id,
                         Deleted = false,
                         Name = userInfo.Name,
@@ -122,7 +124,7 @@ namespace Evtaria.DataAccess.Mobile.RemoteAction
                     context.Entities.InsertOnSubmit(entity);
                 }
 
-                context.AlertTimelines.InsertOnSubmit(new AlertTimeline
+                context.AlertTimelines.InsertOnSubmit(new Evtaria.DataAccess.EA.Database.AlertTimeline
                 {
                     AlertID = alertTimeline.AlertID,
                     ReferenceID = alertTimeline.ReferenceID,
@@ -150,11 +152,11 @@ namespace Evtaria.DataAccess.Mobile.RemoteAction
                 Id = job.ID,
                 Name = job.RemoteActionsHistory.Name,
                 Description = job.RemoteActionsHistory.Description,
-                Status = job.Status.ToString().ParseToEnum<RemoteJobStatus>(true),
+                Status = EnumHelper.ParseToEnum(job.Status.ToString(), true, default(RemoteJobStatus)),
                 StatusDescription = job.StatusDescription,
-                Options = job.Options,
+                Options = job.Options ?? 0,
                 CreationDate = job.CreationTime,
-                ActionType = job.RemoteActionsHistory.ActionType.ToString().ParseToEnum<RemoteActionTypes>(true),
+                ActionType = EnumHelper.ParseToEnum(job.RemoteActionsHistory.ActionType.ToString(), true, default(RemoteActionTypes)),
                 Definition = job.RemoteActionsHistory.RemoteAction.RemoteActionDefinition.Name,
                 DefinitionDescription = job.RemoteActionsHistory.RemoteAction.RemoteActionDefinition.Description,
                 ModuleConnection = job.RemoteActionsHistory.RemoteAction.RemoteActionDefinition.ModuleService
@@ -223,7 +225,7 @@ namespace Evtaria.DataAccess.Mobile.RemoteAction
                     ReferenceType = AlertTimelineItemType.REMOTEJOB,
                     ReferenceID = j.ID,
                     RemoteActionName = j.RemoteActionsHistory.RemoteAction != null ? j.RemoteActionsHistory.RemoteAction.Name : j.RemoteActionsHistory.Name,
-                    Status = EnumHelper.ConvertEnum<RemoteJobStatus>(j.Status),
+                    Status = EnumHelper.ConvertEnum(j.Status, default(RemoteJobStatus)),
                     Timestamp = j.CreationTime,
                     UserDisplayName = j.MMPROFILE != null ? j.MMPROFILE.ADRNAME ?? j.MMPROFILE.PROFNAME : j.ProfileName,
                     UserName = j.ProfileName,

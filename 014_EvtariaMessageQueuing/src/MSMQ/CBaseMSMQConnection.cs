@@ -261,9 +261,9 @@ namespace Evtaria.MessageQueuing.MSMQ
         else
           m_MessageQueueOut = new MessageQueue(strMQNameOut);
 
-        // Both queues use the ActiveX formatter, so sender and receiver agree on the body
-        // encoding.
-        m_MessageQueueOut.Formatter = new ActiveXMessageFormatter();
+        // Both queues use the binary formatter (Mono has no ActiveX one), so sender and receiver
+        // agree on the body encoding.
+        m_MessageQueueOut.Formatter = new BinaryMessageFormatter();
 
       }
 
@@ -280,7 +280,7 @@ namespace Evtaria.MessageQueuing.MSMQ
         else
           m_MessageQueueIn = new MessageQueue(strMQNameIn);
 
-        m_MessageQueueIn.Formatter = new ActiveXMessageFormatter();
+        m_MessageQueueIn.Formatter = new BinaryMessageFormatter();
 
       }
 
@@ -340,7 +340,7 @@ namespace Evtaria.MessageQueuing.MSMQ
       if( !m_bInitialized || ( m_MessageQueueIn == null ))
         throw new CMSMQExeption("This MSMQ connection is not correct initialized ! (call Init() first)");
 
-      message.Formatter = new ActiveXMessageFormatter();
+      message.Formatter = new BinaryMessageFormatter();
       try
       {
         m_MessageQueueIn.Send(message);
@@ -365,7 +365,7 @@ namespace Evtaria.MessageQueuing.MSMQ
       if( !m_bInitialized || (m_MessageQueueOut == null))
         throw new CMSMQExeption("This MSMQ connection is not correct initialized ! (call Init() first)");
 
-      message.Formatter = new ActiveXMessageFormatter();
+      message.Formatter = new BinaryMessageFormatter();
 
       // The lock on the queue object serializes sends from several threads on the one out queue.
       lock( m_MessageQueueOut )

@@ -40,7 +40,7 @@ namespace Evtaria.MessageQueuing.MSMQ
           return;
 
         MessageQueue queue1 = (MessageQueue) source;
-        if ( !queue1.CanRead )
+        if ( !queue1.CanReadQueue() )
           return;
 
         Message message = null;

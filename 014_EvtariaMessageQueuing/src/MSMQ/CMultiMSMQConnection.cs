@@ -117,7 +117,7 @@ namespace Evtaria.MessageQueuing.MSMQ
         }
 
         MessageQueue queue1 = (MessageQueue) source;
-        if ( !queue1.CanRead )
+        if ( !queue1.CanReadQueue() )
         {
           Logger.LogError("Message queue can't read");
           return;

@@ -72,7 +72,7 @@ namespace Evtaria.MessageQueuing.MSMQ
       if( !m_bInitialized )
         return;
 
-      if( !m_MessageQueueIn.CanRead )
+      if( !m_MessageQueueIn.CanReadQueue() )
         return;
 
       if( m_CheckAndHandleXmlMessage == null )
@@ -80,16 +80,18 @@ namespace Evtaria.MessageQueuing.MSMQ
 
       lock(m_MessageQueueIn)
       {
+        // Mono has no cursor; its enumerator holds the messages it walked until it is closed.
+        MessageEnumerator cursor = null;
         try
         {
           // mutipeek ..
           int nCountMessages = 0, nCountHandledMessages = 0;
           bool bNoMatchForAll = false;
 
-          Cursor cursor = m_MessageQueueIn.CreateCursor(); 
+          cursor = m_MessageQueueIn.GetMessageEnumerator(); 
           // The first peek waits up to 10 seconds; the loop ends once a peek returns null or
           // throws on timeout, and the empty catch swallows that.
-          Message message = m_MessageQueueIn.Peek(new System.TimeSpan(0,0,0,10), cursor, PeekAction.Current);
+          Message message = cursor.MoveNext(new System.TimeSpan(0,0,0,10)) ? cursor.Current : null;
           while( message != null )
           {
             if (message.Label.ToUpper()=="NOMIME")
@@ -103,17 +105,17 @@ namespace Evtaria.MessageQueuing.MSMQ
                   {
                     case MessageHandlerResult.MessageRejected:
                       // remove the message from the queue
-                      m_MessageQueueIn.Receive(System.TimeSpan.Zero, cursor);
+                      cursor.RemoveCurrent();
 
-                      message = m_MessageQueueIn.Peek(System.TimeSpan.Zero, cursor, PeekAction.Current);
+                      message = cursor.MoveNext(System.TimeSpan.Zero) ? cursor.Current : null;
 
                       ++nCountHandledMessages;
                       break;
                     case MessageHandlerResult.MessageHandled:
                       // remove the message from the queue
-                      m_MessageQueueIn.Receive(System.TimeSpan.Zero, cursor);
+                      cursor.RemoveCurrent();
 
-                      message = m_MessageQueueIn.Peek(System.TimeSpan.Zero, cursor, PeekAction.Current);
+                      message = cursor.MoveNext(System.TimeSpan.Zero) ? cursor.Current : null;
 
                       ++nCountHandledMessages;
                       break;
@@ -125,13 +127,13 @@ namespace Evtaria.MessageQueuing.MSMQ
                     case MessageHandlerResult.NoMatch:
                     default:
                       // take the next ..
-                      message = m_MessageQueueIn.Peek( new System.TimeSpan(0,0,0,10), cursor, PeekAction.Next);
+                      message = cursor.MoveNext(new System.TimeSpan(0,0,0,10)) ? cursor.Current : null;
                       break;
                   }
                 }
                 else
                 {
-                  message = m_MessageQueueIn.Peek( new System.TimeSpan(0,0,0,10), cursor, PeekAction.Next);
+                  message = cursor.MoveNext(new System.TimeSpan(0,0,0,10)) ? cursor.Current : null;
                 }
               }
               else
@@ -141,7 +143,7 @@ namespace Evtaria.MessageQueuing.MSMQ
             }
             else
             {
-              message = m_MessageQueueIn.Peek( new System.TimeSpan(0,0,0,10), cursor, PeekAction.Next);
+              message = cursor.MoveNext(new System.TimeSpan(0,0,0,10)) ? cursor.Current : null;
             }
 
             if( bNoMatchForAll )
@@ -166,6 +168,11 @@ namespace Evtaria.MessageQueuing.MSMQ
         }	
         catch
         {
+        }
+        finally
+        {
+          if( cursor != null )
+            cursor.Close();
         }
       }
     }

@@ -428,7 +428,8 @@ namespace Evtaria.MessageQueuing.MSMQ2
                 queue = new MessageQueue(msmqInfo.DirectFormatNameFull);
             }
 
-            queue.Formatter = new ActiveXMessageFormatter();
+            // Mono has no ActiveX formatter; the binary one is used at both ends.
+            queue.Formatter = new BinaryMessageFormatter();
 
             return queue;
         }
@@ -581,7 +582,7 @@ namespace Evtaria.MessageQueuing.MSMQ2
                 throw new MSMQExeption("This MSMQ connection is not correct initialized! (call Init() first)");
             }
 
-            message.Formatter = new ActiveXMessageFormatter();
+            message.Formatter = new BinaryMessageFormatter();
 
             try
             {
@@ -701,7 +702,7 @@ namespace Evtaria.MessageQueuing.MSMQ2
             }
 
             message.Extension = extension.ToBytes();
-            message.Formatter = new ActiveXMessageFormatter();
+            message.Formatter = new BinaryMessageFormatter();
 
             try
             {
@@ -805,7 +806,7 @@ namespace Evtaria.MessageQueuing.MSMQ2
                 }
 
                 MessageQueue mqueue = (MessageQueue)source;
-                if (mqueue.CanRead == false)
+                if (mqueue.CanReadQueue() == false)
                 {
                     this.Logger.LogWarn(this, "MessageQueueIn_ReceiveCompleted", this.ToString(), "Cannot receive from queue. Reading from In-Queue not possible!");
                     return;

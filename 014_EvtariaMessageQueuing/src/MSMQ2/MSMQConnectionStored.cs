@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading;
 using System.Messaging;
 using Evtaria.Xml;
@@ -169,7 +170,7 @@ namespace Evtaria.MessageQueuing.MSMQ2
 						{
 							IsReceivingValid = false;
 						}
-						if (!MessageQueueIn.CanRead)
+						if (!MessageQueueIn.CanReadQueue())
 						{
 							if (m_nReaderErrorsInSeries == 0)
 							{
@@ -186,7 +187,7 @@ namespace Evtaria.MessageQueuing.MSMQ2
 						nHandledMessagesTotal = 0;
 						bool bHandlersDisabled = false;
 
-						using (Cursor cursorQueue = MessageQueueIn.CreateCursor())
+						using (MessageEnumerator enumQueue = MessageQueueIn.GetMessageEnumerator())
 						{
 							if (m_eventStopMessageReceiver.WaitOne(0) ||
 							m_threadMessageReceiver != Thread.CurrentThread)
@@ -194,10 +195,14 @@ namespace Evtaria.MessageQueuing.MSMQ2
 
 							MessagingProcessor.OnMessageReceiverNewIteration();
 
-							Message message = MessageQueueIn.Peek(
-								new TimeSpan(0, 0, 0, 10), 
-								cursorQueue, 
-								PeekAction.Current);
+							// Mono's enumerator holds back the messages it walked until it is closed, so the
+							// queue is listed first and each message is then received by its ID.
+							Queue<Message> queueMessages = new Queue<Message>();
+							while (enumQueue.MoveNext(queueMessages.Count == 0 ? new TimeSpan(0, 0, 0, 10) : TimeSpan.Zero))
+								queueMessages.Enqueue(enumQueue.Current);
+							enumQueue.Close();
+
+							Message message = queueMessages.Count > 0 ? queueMessages.Dequeue() : null;
 							while (message != null)
 							{
 								InboundReaderCurrentPosition++;
@@ -211,10 +216,7 @@ namespace Evtaria.MessageQueuing.MSMQ2
 								if (checkResult == MessageHandlerResults.MessageHandled)
 								{
 									// Message received and handled, do next
-									message = MessageQueueIn.Peek(
-										TimeSpan.Zero, 
-										cursorQueue,
-										PeekAction.Next);
+									message = queueMessages.Count > 0 ? queueMessages.Dequeue() : null;
 									nHandledMessagesTotal++;
 								}
 								else if (checkResult == MessageHandlerResults.MessageInvalid)
@@ -224,10 +226,7 @@ namespace Evtaria.MessageQueuing.MSMQ2
 									Logger.LogError(this, nameof(MessageReceiverProc),
 										ToString(),
 										"Invalid message received: " + message.Body?.ToString());
-									message = MessageQueueIn.Peek(
-										TimeSpan.Zero, 
-										cursorQueue,
-										PeekAction.Next);
+									message = queueMessages.Count > 0 ? queueMessages.Dequeue() : null;
 								}
 								else if (checkResult == MessageHandlerResults.CannotHandleAnyMessageNow)
 								{
@@ -239,16 +238,13 @@ namespace Evtaria.MessageQueuing.MSMQ2
 								else
 								{
 									// Still message to process later
-									message = MessageQueueIn.Peek(
-										TimeSpan.Zero, 
-										cursorQueue,
-										PeekAction.Next);
+									message = queueMessages.Count > 0 ? queueMessages.Dequeue() : null;
 								}
 								if (bHandlersDisabled)
 									break;
 							} // while (message != null)
 						
-						} // using (Cursor cursorQueue = MessageQueueIn.CreateCursor())
+						} // using (MessageEnumerator enumQueue = MessageQueueIn.GetMessageEnumerator())
 
 						if (InboundReaderCurrentPosition > 0 && nHandledMessagesTotal == 0)
 						{
@@ -350,8 +346,9 @@ namespace Evtaria.MessageQueuing.MSMQ2
 					{
 						if(MessagingProcessor.CanHandleXMLMessages)
 						{
-							// Now we realy receive it from the queue if available
-							if(MessageQueueIn.ReceiveById(message.Id, TimeSpan.Zero) != null)
+							// Now we realy receive it from the queue if available. Mono's queue hands a message
+							// out only after a wait, so each receive by ID waits up to a second.
+							if(MessageQueueIn.ReceiveById(message.Id, new TimeSpan(0, 0, 0, 1)) != null)
 							{
 								bReceived = true;
 								// Handle message
@@ -378,7 +375,7 @@ namespace Evtaria.MessageQueuing.MSMQ2
 						// Now we really receive it from the queue if available
 						if (!bReceived)
 						{
-							bReceived = MessageQueueIn.ReceiveById(message.Id, TimeSpan.Zero) != null;
+							bReceived = MessageQueueIn.ReceiveById(message.Id, new TimeSpan(0, 0, 0, 1)) != null;
 						}
 
 						if (bReceived)
@@ -423,7 +420,7 @@ namespace Evtaria.MessageQueuing.MSMQ2
 						// Message invalid
 						if (!bReceived)
 						{
-							bReceived = MessageQueueIn.ReceiveById(message.Id, TimeSpan.Zero) != null;
+							bReceived = MessageQueueIn.ReceiveById(message.Id, new TimeSpan(0, 0, 0, 1)) != null;
 						}
 						return MessageHandlerResults.MessageInvalid;
 
@@ -442,7 +439,7 @@ namespace Evtaria.MessageQueuing.MSMQ2
 						// XML and native MSMQ message
 						if (!bReceived)
 						{
-							bReceived = MessageQueueIn.ReceiveById(message.Id, TimeSpan.Zero) != null;
+							bReceived = MessageQueueIn.ReceiveById(message.Id, new TimeSpan(0, 0, 0, 1)) != null;
 						}
 						return MessageHandlerResults.MessageHandled;
 

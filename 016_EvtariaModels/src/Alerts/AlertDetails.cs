@@ -341,12 +341,12 @@ namespace Evtaria.Models.Alerts
                 //A notification is current one if:
                 //- MsgIndex is greater then 0 and
                 //- SendingTime is smaller then now and
-                //- MessageStatus is PENDING or SUSPENDED, or
-                //- MessageStatus is ACTIVEONHOLD and there is no parent alert or its workflow is ManualAck
+                //- MessageStatus is UNKNOWN or WITHHELD, or
+                //- MessageStatus is BUFFERED and there is no parent alert or its workflow is ManualAck
                 var result = Notifications.FirstOrDefault(a => ((a.MsgIndex ?? 0) > 0) &&
-                    ((a.AlertMessageStatus == TicketMessageStatus.MSGSTATUS_PENDING) ||
-                    (a.AlertMessageStatus == TicketMessageStatus.MSGSTATUS_SUSPENDED) ||
-                    ((a.AlertMessageStatus == TicketMessageStatus.MSGSTATUS_ACTIVEONHOLD) && (ParentAlert == null || ParentAlert.Workflow == WorkflowActions.ManualAck)))
+                    ((a.AlertMessageStatus == TicketMessageStatus.Unknown) ||
+                    (a.AlertMessageStatus == TicketMessageStatus.Withheld) ||
+                    ((a.AlertMessageStatus == TicketMessageStatus.Buffered) && (ParentAlert == null || ParentAlert.Workflow == WorkflowActions.ManualAck)))
                     && a.SendingTime < DateTime.UtcNow);
                 return result;
             }

@@ -78,11 +78,11 @@ namespace Evtaria.Models.Alerts
 			{
 				switch (AlertMessageStatus)
 				{
-					case TicketMessageStatus.ResponseAcknowledged:
-					case TicketMessageStatus.ResponseFailed:
-					case TicketMessageStatus.ResponseReceived:
-					case TicketMessageStatus.ResponseSuccessful:
-					case TicketMessageStatus.EscalatedAcknowledged:
+					case TicketMessageStatus.Acknowledged:
+					case TicketMessageStatus.NotAccepted:
+					case TicketMessageStatus.Answered:
+					case TicketMessageStatus.Closed:
+					case TicketMessageStatus.Forwarded:
 						return true;
 					default:
 						return false;
@@ -91,7 +91,7 @@ namespace Evtaria.Models.Alerts
 		}
 
 		/// <summary>
-		/// ResponseFailed counts as an available response but not a positive one;
+		/// NotAccepted counts as an available response but not a positive one;
 		/// IsResponseNegative covers it instead.
 		/// </summary>
 		public bool IsResponsePositive
@@ -100,10 +100,10 @@ namespace Evtaria.Models.Alerts
 			{
 				switch (AlertMessageStatus)
 				{
-					case TicketMessageStatus.ResponseSuccessful:
-					case TicketMessageStatus.EscalatedAcknowledged:
-					case TicketMessageStatus.ResponseReceived:
-					case TicketMessageStatus.ResponseAcknowledged:
+					case TicketMessageStatus.Closed:
+					case TicketMessageStatus.Forwarded:
+					case TicketMessageStatus.Answered:
+					case TicketMessageStatus.Acknowledged:
 						return true;
 					default:
 						return false;
@@ -115,7 +115,7 @@ namespace Evtaria.Models.Alerts
 		{
 			get
 			{
-				return AlertMessageStatus == TicketMessageStatus.ResponseFailed;
+				return AlertMessageStatus == TicketMessageStatus.NotAccepted;
 			}
 		}
 
@@ -123,7 +123,7 @@ namespace Evtaria.Models.Alerts
 		{
 			get
 			{
-				return AlertMessageStatus == TicketMessageStatus.ConditionExpired;
+				return AlertMessageStatus == TicketMessageStatus.Unanswered;
 			}
 		}
 
@@ -133,7 +133,7 @@ namespace Evtaria.Models.Alerts
 			{
 				// Pending means no message has been assigned yet: MsgIndex null or 0. The same
 				// status with MsgIndex above 0 counts as in progress.
-				return AlertMessageStatus == TicketMessageStatus.NotificationPending && (!MsgIndex.HasValue || MsgIndex.Value == 0);
+				return AlertMessageStatus == TicketMessageStatus.Unknown && (!MsgIndex.HasValue || MsgIndex.Value == 0);
 			}
 		}
 
@@ -143,8 +143,8 @@ namespace Evtaria.Models.Alerts
 			{
 				switch (AlertMessageStatus)
 				{
-					case TicketMessageStatus.NotificationPending:
-					case TicketMessageStatus.NotificationInProcess:
+					case TicketMessageStatus.Unknown:
+					case TicketMessageStatus.Buffered:
 						return MsgIndex.HasValue && MsgIndex.Value > 0;
 					default:
 						return false;
@@ -156,7 +156,7 @@ namespace Evtaria.Models.Alerts
 		{
 			get
 			{
-				// Any status other than NotificationPending or NotificationInProcess counts as
+				// Any status other than Unknown or Buffered counts as
 				// sent once MsgIndex is positive, including failed ones.
 				return MsgIndex.HasValue && MsgIndex.Value > 0 && !IsNotificationInProgress;
 			}
@@ -168,16 +168,15 @@ namespace Evtaria.Models.Alerts
 			{
 				switch (AlertMessageStatus)
 				{
-					case TicketMessageStatus.NotificationDeliveryConfirmationTimeoutOccurred:
-					case TicketMessageStatus.NotificationSendingFailed:
-					// ResponseFailed and ConditionExpired count as failed here while also feeding
+					case TicketMessageStatus.Error:
+					case TicketMessageStatus.Failed:
+					// NotAccepted and Unanswered count as failed here while also feeding
 					// IsResponseNegative and IsNotificationUnanswered.
-					case TicketMessageStatus.ResponseFailed:
-					case TicketMessageStatus.ConditionExpired:
-					case TicketMessageStatus.WaitForNotificationResultTimeoutOccurred:
-					case TicketMessageStatus.NotificationOutboundModuleNotFoundOrDisabled:
-					case TicketMessageStatus.NotificationSendingAborted:
-					case TicketMessageStatus.ResponseAlreadyOccupied:
+					case TicketMessageStatus.NotAccepted:
+					case TicketMessageStatus.Unanswered:
+					case TicketMessageStatus.SoftwareError:
+					case TicketMessageStatus.Withheld:
+					case TicketMessageStatus.UserUnavailable:
 						return true;
 					default:
 						return false;
@@ -191,10 +190,10 @@ namespace Evtaria.Models.Alerts
 			{
 				switch (AlertMessageStatus)
 				{
-					case TicketMessageStatus.ResponseAcknowledged:
-					case TicketMessageStatus.EscalatedAcknowledged:
-					case TicketMessageStatus.ResponseReceived:
-					case TicketMessageStatus.ResponseSuccessful:
+					case TicketMessageStatus.Acknowledged:
+					case TicketMessageStatus.Forwarded:
+					case TicketMessageStatus.Answered:
+					case TicketMessageStatus.Closed:
 						return true;
 					default:
 						return false;

@@ -39,6 +39,20 @@ namespace Evtaria.Models.Profiles
             set;
         }
 
+        [DataMember()]
+        public string FirstName
+        {
+            get;
+            set;
+        }
+
+        [DataMember()]
+        public string LastName
+        {
+            get;
+            set;
+        }
+
         public override string ToString()
         {
             // Id 0 or negative shows the name alone, e.g. "jdoe"; Id 42 shows "jdoe (42)".

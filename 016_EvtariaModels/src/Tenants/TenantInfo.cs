@@ -7,6 +7,28 @@ namespace Evtaria.Models.Tenants
     [DataContract]
     public class TenantInfo
     {
+        /// <summary>
+        /// The id standing for "public", an entity assignment without a tenant. Tenant ids start
+        /// at 1, and -1 stands for all tenants, so 0 is free for it.
+        /// </summary>
+        public const int PublicTenant = 0;
+
+        public TenantInfo()
+        {
+        }
+
+        /// <summary>
+        /// From a row of the older tenant table. TenantInfo holds no reference, so strReference
+        /// is not kept.
+        /// </summary>
+        public TenantInfo(int nID, string strName, string strDescription, string strReference, int? nOptions)
+        {
+            ID = nID;
+            Name = strName;
+            Description = strDescription;
+            Options = (TenantOptions)(nOptions ?? 0);
+        }
+
         [DataMember]
         public int ID { get; set; }
 

@@ -3,6 +3,7 @@ using Evtaria.DataAccess.EA.Common;
 using System;
 using System.Collections.Specialized;
 using Evtaria.Common.Definitions.EnterpriseAlert;
+using Constants = Evtaria.Common.Definitions.EnterpriseAlert.Constants;
 using Evtaria.Modules.VoIPModule.Tracking;
 using Evtaria.Xml;
 using Evtaria.Xml.Meta.EnterpriseAlert;

@@ -1,4 +1,5 @@
 using Evtaria.Common.Definitions.EnterpriseAlert;
+using Constants = Evtaria.Common.Definitions.EnterpriseAlert.Constants;
 using Evtaria.Xml;
 
 namespace Evtaria.Modules.VoIPModule.Common
@@ -41,18 +42,18 @@ namespace Evtaria.Modules.VoIPModule.Common
                 case "delivered":
                 case "delivered_read":
                 case "flood_protected":
-                    return Constants.TicketMessageStatus.Success;
+                    return Constants.TicketMessageStatus.Delivered;
 
                 case "failed":
                 case "failed_final":
                 case "rejected":
                 case "notdelivered":
-                    return Constants.TicketMessageStatus.Error;
+                    return Constants.TicketMessageStatus.Failed;
 
                 // Unlisted statuses, including buffered and transmitted ones, count as still
                 // pending.
                 default: //BUFFERED, TRANSMITTED
-                    return Constants.TicketMessageStatus.Created;
+                    return Constants.TicketMessageStatus.Buffered;
             }
         }
 

@@ -376,17 +376,17 @@ namespace Evtaria.Web.UI
                 switch (action)
                 {
                     case Evtaria.Models.Alerts.AlertActions.Acknowledge:
-                        targetStatus = (Common.Definitions.EnterpriseAlert.Constants.TicketMessageStatus.Acked).ToString();
+                        targetStatus = (Common.Definitions.EnterpriseAlert.Constants.TicketMessageStatus.Acknowledged).ToString();
                         resultString = PAGE_WEB_STRINGS.ALERT_CENTER_ACTION_RESULT_ACKNOWLEDGED;
                         break;
                     case Evtaria.Models.Alerts.AlertActions.Decline:
-                        targetStatus = (Common.Definitions.EnterpriseAlert.Constants.TicketMessageStatus.Declined).ToString();
+                        targetStatus = (Common.Definitions.EnterpriseAlert.Constants.TicketMessageStatus.NotAccepted).ToString();
                         resultString = PAGE_WEB_STRINGS.ALERT_CENTER_ACTION_RESULT_DECLINED;
                         break;
                     case Evtaria.Models.Alerts.AlertActions.MoveToClosed:
                     // Both closing actions map to the same tracking-closed status.
                     case Evtaria.Models.Alerts.AlertActions.FromOverdueToClosed:
-                        targetStatus = Evtaria.Common.Definitions.EnterpriseAlert.Constants.TicketMessageStatus.TrackingClosed.ToString();
+                        targetStatus = Evtaria.Common.Definitions.EnterpriseAlert.Constants.TicketMessageStatus.Closed.ToString();
                         resultString = PAGE_WEB_STRINGS.ALERT_CENTER_ACTION_RESULT_CLOSED;
                         break;
                     case Evtaria.Models.Alerts.AlertActions.Cancel:

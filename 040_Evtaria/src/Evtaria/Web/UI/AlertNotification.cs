@@ -97,7 +97,7 @@ namespace Evtaria.Web.UI
                 {
                     return false;
                 }
-                if (TicketMessage.MSGINDEX == 0 && this.MessageStatus == TicketMessageStatus.JUST_CREATED && Alert.Status == AlertStatus.active && this.Abandoned == false)
+                if (TicketMessage.MSGINDEX == 0 && this.MessageStatus == TicketMessageStatus.Unknown && Alert.Status == AlertStatus.active && this.Abandoned == false)
                 {
                     return true;
                 }
@@ -120,7 +120,7 @@ namespace Evtaria.Web.UI
                     {
                         if (this.TicketMessage.MSGINDEX > 0)
                         {
-                            return (this.TicketMessage.MessageStatus == TicketMessageStatus.JUST_CREATED);
+                            return (this.TicketMessage.MessageStatus == TicketMessageStatus.Unknown);
                         }
                     }
                 }
@@ -134,7 +134,7 @@ namespace Evtaria.Web.UI
         /// </summary>
         public bool IsActiveBuffered
         {
-            get { return this.IsCurrentMessage && this.TicketMessage != null && TicketMessage.MessageStatus == TicketMessageStatus.ACTIVE_BUFFERED; }
+            get { return this.IsCurrentMessage && this.TicketMessage != null && TicketMessage.MessageStatus == TicketMessageStatus.Buffered; }
         }
 
 
@@ -240,7 +240,7 @@ namespace Evtaria.Web.UI
             // This is the same not-yet-submitted condition as IsPending, except for the abandoned
             // check, which is done inside. A SENDINGTIME already in the past gives a negative span
             // here.
-            if (ticketMessage.MSGINDEX == 0 && this.MessageStatus == TicketMessageStatus.JUST_CREATED && Alert.Status == AlertStatus.active)
+            if (ticketMessage.MSGINDEX == 0 && this.MessageStatus == TicketMessageStatus.Unknown && Alert.Status == AlertStatus.active)
             {
                 // In case of not submitted yet.
                 // Calculate estimated submission time.
@@ -286,12 +286,12 @@ namespace Evtaria.Web.UI
 
             DataboundField status = new DataboundField();
 
-            if (Abandoned || msgStatus == TicketMessageStatus.WITHHELD)
+            if (Abandoned || msgStatus == TicketMessageStatus.Withheld)
             {
                 // Set Status field.
-                status.ImageUrl = AlertNotificationManager.GetMessageStatusImageUrl(TicketMessageStatus.WITHHELD);
+                status.ImageUrl = AlertNotificationManager.GetMessageStatusImageUrl(TicketMessageStatus.Withheld);
                 status.ImageTooltip = StringTable.TICKET_MSG_STATUS_WITHHELD_DESC;
-                status.Text = AlertNotificationManager.GetMessageStatusFromStringTable(TicketMessageStatus.WITHHELD);
+                status.Text = AlertNotificationManager.GetMessageStatusFromStringTable(TicketMessageStatus.Withheld);
                 status.TextTooltip = StringTable.TICKET_MSG_STATUS_WITHHELD_DESC;
             }
             else if (this.OutboundMessage != null)
@@ -306,7 +306,7 @@ namespace Evtaria.Web.UI
                 }
                 else if (Alert.Status != AlertStatus.active && outboundStatus == MessageStatuses.SUBMITTING)
                 {
-                    status.ImageUrl = AlertNotificationManager.GetMessageStatusImageUrl(TicketMessageStatus.JUST_CREATED);
+                    status.ImageUrl = AlertNotificationManager.GetMessageStatusImageUrl(TicketMessageStatus.Unknown);
                     status.ImageTooltip = StringTable.ALERT_DETAILS_NM_NOT_SENT;
                     status.Text = StringTable.ALERT_DETAILS_NM_NOT_SENT;
                 }
@@ -324,15 +324,15 @@ namespace Evtaria.Web.UI
             {
                 // Without an outbound index (MSGINDEX 0), the message is shown as not sent unless
                 // it is withheld or still waiting on an active alert. Waiting means JUST_CREATED.
-                if (msgStatus != TicketMessageStatus.WITHHELD && ((Alert.Status != AlertStatus.active && TicketMessage.MSGINDEX == 0) || (Alert.Status == AlertStatus.active && msgStatus != TicketMessageStatus.JUST_CREATED && TicketMessage.MSGINDEX == 0)))
+                if (msgStatus != TicketMessageStatus.Withheld && ((Alert.Status != AlertStatus.active && TicketMessage.MSGINDEX == 0) || (Alert.Status == AlertStatus.active && msgStatus != TicketMessageStatus.Unknown && TicketMessage.MSGINDEX == 0)))
                 {
-                    status.ImageUrl = AlertNotificationManager.GetMessageStatusImageUrl(TicketMessageStatus.JUST_CREATED);
+                    status.ImageUrl = AlertNotificationManager.GetMessageStatusImageUrl(TicketMessageStatus.Unknown);
                     status.ImageTooltip = StringTable.ALERT_DETAILS_NM_NOT_SENT;
                     status.Text = status.ImageTooltip;
                 }
                 else
                 {
-                    if (Alert.Status == AlertStatus.active && msgStatus == TicketMessageStatus.JUST_CREATED)
+                    if (Alert.Status == AlertStatus.active && msgStatus == TicketMessageStatus.Unknown)
                     {
                         status.ImageTooltip = AlertNotificationManager.GetMessageStatusFromStringTable(msgStatus);
                         status.ImageUrl = "~/images/Ticket_Messages/user_arrow2.png";
@@ -359,8 +359,8 @@ namespace Evtaria.Web.UI
             {
                 if (string.IsNullOrEmpty(TicketMessage.SENDINGMEDIUM) || TicketMessage.SENDINGMEDIUM == "-")
                 {
-                    status.ImageUrl = AlertNotificationManager.GetMessageStatusImageUrl(TicketMessageStatus.NOCHANNEL);
-                    status.ImageTooltip = AlertNotificationManager.GetMessageStatusFromStringTable(TicketMessageStatus.NOCHANNEL);
+                    status.ImageUrl = AlertNotificationManager.GetMessageStatusImageUrl(TicketMessageStatus.Omitted);
+                    status.ImageTooltip = AlertNotificationManager.GetMessageStatusFromStringTable(TicketMessageStatus.Omitted);
                     status.Text = status.ImageTooltip;
                     text = StringTable.ALERT_MSG_NO_NOTIFICATION_PROFILE;
                 }
@@ -402,7 +402,7 @@ namespace Evtaria.Web.UI
                     DateTime priorityDueDateOfItem = this.SendingTime.Add(this.ChannelTimeout);
 
                     // Due date lies beyond the reply timeout.
-                    if (this.ReplyTimeOut.HasValue && priorityDueDateOfItem > this.ReplyTimeOut.GetValueOrDefault() && this.MessageStatus != TicketMessageStatus.WITHHELD)
+                    if (this.ReplyTimeOut.HasValue && priorityDueDateOfItem > this.ReplyTimeOut.GetValueOrDefault() && this.MessageStatus != TicketMessageStatus.Withheld)
                     {
                         this.IsReservedMessage = true;
                     }
@@ -410,15 +410,15 @@ namespace Evtaria.Web.UI
 
                 return;
             }
-            else if (!this.TicketMessage.STATUS.Equals(TicketMessageStatus.JUST_CREATED.ToString(), StringComparison.CurrentCultureIgnoreCase) &&
-                     !this.TicketMessage.STATUS.Equals(TicketMessageStatus.ACTIVE_BUFFERED.ToString(), StringComparison.CurrentCultureIgnoreCase) &&
-                     !this.TicketMessage.STATUS.Equals(TicketMessageStatus.RECEIVED.ToString(), StringComparison.CurrentCultureIgnoreCase))
+            else if (!this.TicketMessage.STATUS.Equals(TicketMessageStatus.Unknown.ToString(), StringComparison.CurrentCultureIgnoreCase) &&
+                     !this.TicketMessage.STATUS.Equals(TicketMessageStatus.Buffered.ToString(), StringComparison.CurrentCultureIgnoreCase) &&
+                     !this.TicketMessage.STATUS.Equals(TicketMessageStatus.Delivered.ToString(), StringComparison.CurrentCultureIgnoreCase))
             {
                 return;
             }
 
             // Skip received messages unless the alert priority is 2.
-            if (this.TicketMessage.STATUS == TicketMessageStatus.RECEIVED.ToString() && this.Alert.PRIORITY != 2)
+            if (this.TicketMessage.STATUS == TicketMessageStatus.Delivered.ToString() && this.Alert.PRIORITY != 2)
             {
                 return;
             }

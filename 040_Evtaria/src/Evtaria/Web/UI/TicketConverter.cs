@@ -335,7 +335,7 @@ namespace Evtaria.Web.UI
             }
             catch (Exception)
             {
-                return Constants.TicketMessageStatus.None;
+                return Constants.TicketMessageStatus.Unknown;
             }
         }
 
@@ -351,9 +351,9 @@ namespace Evtaria.Web.UI
             // share an icon, and so do UserUnavailable and Omitted.
             switch (ticketMessageStatus)
             {
-                case Constants.TicketMessageStatus.None:
+                case Constants.TicketMessageStatus.Unknown:
                     return "~/images/Ticket_Messages/mail_unknown.png";
-                case Constants.TicketMessageStatus.Accepted:
+                case Constants.TicketMessageStatus.Acknowledged:
                     return "~/images/Ticket_Messages/mail_user.png";
                 case Constants.TicketMessageStatus.Forwarded:
                     return "~/images/Ticket_Messages/mail_forwarded.png";
@@ -361,17 +361,17 @@ namespace Evtaria.Web.UI
                     return "~/images/Ticket_Messages/mail_arrow.png";
                 case Constants.TicketMessageStatus.Unanswered:
                     return "~/images/Ticket_Messages/mail_bullet.png";
-                case Constants.TicketMessageStatus.SoftwareError:
+                case Constants.TicketMessageStatus.Error:
                     return GetImageUrlForSoftwareError();
-                case Constants.TicketMessageStatus.ProviderError:
+                case Constants.TicketMessageStatus.Failed:
                     return "~/images/Ticket_Messages/mail_error.png";
                 case Constants.TicketMessageStatus.Buffered:
                     return "~/images/Ticket_Messages/mailbox_full.png";
                 case Constants.TicketMessageStatus.Delivered:
                     return "~/images/Ticket_Messages/mail_preferences.png";
-                case Constants.TicketMessageStatus.NonDeliverable:
+                case Constants.TicketMessageStatus.SoftwareError:
                     return GetImageUrlForSoftwareError();
-                case Constants.TicketMessageStatus.Finished:
+                case Constants.TicketMessageStatus.Closed:
                     return "~/images/Ticket_Messages/mail_ok.png";
                 case Constants.TicketMessageStatus.Answered:
                     return "~/images/Ticket_Messages/mail_preferences.png";
@@ -401,9 +401,9 @@ namespace Evtaria.Web.UI
         {
             switch (ticketMessageStatus)
             {
-                case Constants.TicketMessageStatus.None:
+                case Constants.TicketMessageStatus.Unknown:
                     return StringTable.TICKET_MSG_STATUS_NONE;
-                case Constants.TicketMessageStatus.Accepted:
+                case Constants.TicketMessageStatus.Acknowledged:
                     return StringTable.TICKET_MSG_STATUS_ACCEPTED;
                 case Constants.TicketMessageStatus.Forwarded:
                     return StringTable.TICKET_MSG_STATUS_FORWARDED;
@@ -411,19 +411,19 @@ namespace Evtaria.Web.UI
                     return StringTable.TICKET_MSG_STATUS_NOTACCEPTED;
                 case Constants.TicketMessageStatus.Unanswered:
                     return StringTable.TICKET_MSG_STATUS_UNANSWERED;
-                case Constants.TicketMessageStatus.SoftwareError:
+                case Constants.TicketMessageStatus.Error:
                     return StringTable.TICKET_MSG_STATUS_ERROR;
-                case Constants.TicketMessageStatus.ProviderError:
+                case Constants.TicketMessageStatus.Failed:
                     return StringTable.TICKET_MSG_STATUS_FAILED;
                 case Constants.TicketMessageStatus.Buffered:
                     return StringTable.TICKET_MSG_STATUS_BUFFERED;
                 case Constants.TicketMessageStatus.Delivered:
                     return StringTable.TICKET_MSG_STATUS_DELIVERED;
-                case Constants.TicketMessageStatus.NonDeliverable:
+                case Constants.TicketMessageStatus.SoftwareError:
                     // NonDeliverable uses the general software-error text, not a TICKET_MSG_
                     // resource. This fits the error icon it shares with SoftwareError.
                     return StringTable.STATUS_SOFTWARE_ERROR;
-                case Constants.TicketMessageStatus.Finished:
+                case Constants.TicketMessageStatus.Closed:
                     return StringTable.TICKET_MSG_STATUS_FINISHED;
                 case Constants.TicketMessageStatus.Answered:
                     return StringTable.TICKET_MSG_STATUS_ANSWERED;

@@ -10,7 +10,7 @@ using Evtaria.Web.Security.EnterpriseAlert;
 
 using Evtaria.Common;
 using Evtaria.Common.Definitions.EnterpriseAlert;
-using Evtaria.Common.Definitions.EnterpriseAlert.Constants;
+using Constants = Evtaria.Common.Definitions.EnterpriseAlert.Constants;
 
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.DataAccess.EA.Monitoring;
@@ -106,7 +106,7 @@ namespace Evtaria.Web.UI
             if (!IsActive)
             {
                 // remove all pending
-                AlertNotifications.RemoveAll(delegate(AlertNotification a) { return a.MessageStatus == Constants.TicketMessageStatus.PendingData; });
+                AlertNotifications.RemoveAll(delegate(AlertNotification a) { return a.MessageStatus == Constants.TicketMessageStatus.Unknown; });
             }
 
             // This is true only when every remaining notification has index 0 and unknown status.
@@ -366,9 +366,9 @@ namespace Evtaria.Web.UI
                     return UserNotificationWorkflowStatuses.Acknowledged;
                 case Constants.TicketMessageStatus.Closed:
                     return UserNotificationWorkflowStatuses.Closed;
-                case Constants.TicketMessageStatus.Declined:
+                case Constants.TicketMessageStatus.NotAccepted:
                     return UserNotificationWorkflowStatuses.Declined;
-                case Constants.TicketMessageStatus.Unavailable:
+                case Constants.TicketMessageStatus.UserUnavailable:
                     return UserNotificationWorkflowStatuses.Unavailable;
                 case Constants.TicketMessageStatus.Forwarded:
                     return UserNotificationWorkflowStatuses.Forwarded;
@@ -425,14 +425,14 @@ namespace Evtaria.Web.UI
                     switch (userStatus.Value)
                     {
                         case Constants.TicketMessageStatus.Unknown:
-                        case Constants.TicketMessageStatus.PartnerError:
-                        case Constants.TicketMessageStatus.Obsolete:
+                        case Constants.TicketMessageStatus.SoftwareError:
+                        case Constants.TicketMessageStatus.Omitted:
                             return UserNotificationWorkflowStatuses.Failed;
-                        case Constants.TicketMessageStatus.Busy:
+                        case Constants.TicketMessageStatus.Error:
                             return UserNotificationWorkflowStatuses.Error;
-                        case Constants.TicketMessageStatus.Invalid:
+                        case Constants.TicketMessageStatus.Failed:
                             return UserNotificationWorkflowStatuses.Failed;
-                        case Constants.TicketMessageStatus.Expired:
+                        case Constants.TicketMessageStatus.Unanswered:
                         case Constants.TicketMessageStatus.Delivered:
                             return UserNotificationWorkflowStatuses.NoReply;
                         default:
@@ -455,23 +455,23 @@ namespace Evtaria.Web.UI
                 case UserNotificationWorkflowStatuses.Forwarded:
                     return AlertNotificationManager.GetMessageStatusImageUrl(Constants.TicketMessageStatus.Forwarded);
                 case UserNotificationWorkflowStatuses.Declined:
-                    return AlertNotificationManager.GetMessageStatusImageUrl(Constants.TicketMessageStatus.Declined);
+                    return AlertNotificationManager.GetMessageStatusImageUrl(Constants.TicketMessageStatus.NotAccepted);
                 case UserNotificationWorkflowStatuses.Acknowledged:
                     return AlertNotificationManager.GetMessageStatusImageUrl(Constants.TicketMessageStatus.Acknowledged);
                 case UserNotificationWorkflowStatuses.Closed:
                     return AlertNotificationManager.GetMessageStatusImageUrl(Constants.TicketMessageStatus.Closed);
                 case UserNotificationWorkflowStatuses.Unavailable:
-                    return AlertNotificationManager.GetMessageStatusImageUrl(Constants.TicketMessageStatus.Unavailable);
+                    return AlertNotificationManager.GetMessageStatusImageUrl(Constants.TicketMessageStatus.UserUnavailable);
                 case UserNotificationWorkflowStatuses.AcknowledgedDelivered:
                     return "~/images/Ticket_Messages/mail_user.png";
                 case UserNotificationWorkflowStatuses.Delivered:
                     return AlertNotificationManager.GetMessageStatusImageUrl(Constants.TicketMessageStatus.Delivered);
                 case UserNotificationWorkflowStatuses.NoReply:
-                    return AlertNotificationManager.GetMessageStatusImageUrl(Constants.TicketMessageStatus.Expired);
+                    return AlertNotificationManager.GetMessageStatusImageUrl(Constants.TicketMessageStatus.Unanswered);
                 case UserNotificationWorkflowStatuses.Failed:
-                    return AlertNotificationManager.GetMessageStatusImageUrl(Constants.TicketMessageStatus.Invalid);
+                    return AlertNotificationManager.GetMessageStatusImageUrl(Constants.TicketMessageStatus.Failed);
                 case UserNotificationWorkflowStatuses.Error:
-                    return AlertNotificationManager.GetMessageStatusImageUrl(Constants.TicketMessageStatus.Busy);
+                    return AlertNotificationManager.GetMessageStatusImageUrl(Constants.TicketMessageStatus.Error);
                 case UserNotificationWorkflowStatuses.Unprocessed:
                     return AlertNotificationManager.GetMessageStatusImageUrl(Constants.TicketMessageStatus.Unknown);
 
@@ -492,7 +492,7 @@ namespace Evtaria.Web.UI
                     return Evtaria.Web.UI.Resources.StringTable.TICKET_USER_STATUS_WAITING;
 
                 case UserNotificationWorkflowStatuses.Declined:
-                    return AlertNotificationManager.GetMessageStatusFromStringTable(Constants.TicketMessageStatus.Declined);
+                    return AlertNotificationManager.GetMessageStatusFromStringTable(Constants.TicketMessageStatus.NotAccepted);
                 case UserNotificationWorkflowStatuses.Forwarded:
                     return AlertNotificationManager.GetMessageStatusFromStringTable(Constants.TicketMessageStatus.Forwarded);
                 case UserNotificationWorkflowStatuses.Acknowledged:
@@ -500,16 +500,16 @@ namespace Evtaria.Web.UI
                 case UserNotificationWorkflowStatuses.Closed:
                     return AlertNotificationManager.GetMessageStatusFromStringTable(Constants.TicketMessageStatus.Closed);
                 case UserNotificationWorkflowStatuses.Unavailable:
-                    return AlertNotificationManager.GetMessageStatusFromStringTable(Constants.TicketMessageStatus.Unavailable);
+                    return AlertNotificationManager.GetMessageStatusFromStringTable(Constants.TicketMessageStatus.UserUnavailable);
                 case UserNotificationWorkflowStatuses.AcknowledgedDelivered:                
                 case UserNotificationWorkflowStatuses.Delivered:
                     return AlertNotificationManager.GetMessageStatusFromStringTable(Constants.TicketMessageStatus.Delivered);
                 case UserNotificationWorkflowStatuses.NoReply:
-                    return AlertNotificationManager.GetMessageStatusFromStringTable(Constants.TicketMessageStatus.Expired);
+                    return AlertNotificationManager.GetMessageStatusFromStringTable(Constants.TicketMessageStatus.Unanswered);
                 case UserNotificationWorkflowStatuses.Failed:
-                    return AlertNotificationManager.GetMessageStatusFromStringTable(Constants.TicketMessageStatus.Invalid);
+                    return AlertNotificationManager.GetMessageStatusFromStringTable(Constants.TicketMessageStatus.Failed);
                 case UserNotificationWorkflowStatuses.Error:
-                    return AlertNotificationManager.GetMessageStatusFromStringTable(Constants.TicketMessageStatus.Busy);
+                    return AlertNotificationManager.GetMessageStatusFromStringTable(Constants.TicketMessageStatus.Error);
                 case UserNotificationWorkflowStatuses.Unprocessed:
                     return AlertNotificationManager.GetMessageStatusFromStringTable(Constants.TicketMessageStatus.Unknown);
 

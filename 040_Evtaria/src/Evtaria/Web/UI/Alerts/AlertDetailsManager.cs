@@ -10,6 +10,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.Security;
 using Evtaria.Models.Alerts;
 using Evtaria.Common.Definitions.EnterpriseAlert;
+using Constants = Evtaria.Common.Definitions.EnterpriseAlert.Constants;
 using System.Runtime.Serialization;
 using Evtaria.Web.UI.Modules;
 using Evtaria.Web.UI;
@@ -243,7 +244,7 @@ namespace Evtaria.Web.UI.Alerts
         /// </summary>
         public static bool DeclineAlert(int nAlertId)
         {
-            string strMessageState = Constants.TicketMessageStatus.Declined.ToString().ToLower();
+            string strMessageState = Constants.TicketMessageStatus.NotAccepted.ToString().ToLower();
             UpdateAlert(nAlertId, strMessageState, Resources.StringTable.PAGE_TICKET_ACTION_DECLINE);
             return true;
         }
@@ -644,7 +645,7 @@ namespace Evtaria.Web.UI.Alerts
                     // A notification that was read but not answered is held back. The "no reply"
                     // part is added later, once the next step, the next recipient, a later close
                     // or the end of the list shows that no answer came.
-                    if(notification.AlertMessageStatus == Constants.TicketMessageStatus.ReadNotAnswered)
+                    if(notification.AlertMessageStatus == Constants.TicketMessageStatus.Unanswered)
                     {
                         if(notification.ParentUserNotification != null)
                         {
@@ -934,11 +935,11 @@ namespace Evtaria.Web.UI.Alerts
             {
                 tsChannelInterval = TimeSpan.FromSeconds(0);
             }
-            if (notification.AlertMessageStatus == Constants.TicketMessageStatus.ReceivedNeedReminder)
+            if (notification.AlertMessageStatus == Constants.TicketMessageStatus.Delivered)
             {
                 return notification.LastTimeStamp + tsChannelInterval.Value;
             }
-            else if (notification.AlertMessageStatus == Constants.TicketMessageStatus.Reminder)
+            else if (notification.AlertMessageStatus == Constants.TicketMessageStatus.Unanswered)
             {
                 return notification.LastTimeStamp + TimeSpan.FromSeconds(10);
             }

@@ -6,6 +6,7 @@ using System.Linq;
 
 using Evtaria.Common.Definitions;
 using Evtaria.Common.Definitions.EnterpriseAlert;
+using Constants = Evtaria.Common.Definitions.EnterpriseAlert.Constants;
 using Evtaria.DataAccess.EA;
 using Evtaria.DataAccess.EA.Alerts;
 using Evtaria.Models;

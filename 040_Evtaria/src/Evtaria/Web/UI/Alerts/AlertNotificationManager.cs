@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 using Evtaria.Common.Definitions;
 using Evtaria.Common.Definitions.EnterpriseAlert;
+using Constants = Evtaria.Common.Definitions.EnterpriseAlert.Constants;
 using EADB = Evtaria.DataAccess.EA.Database;
 using Evtaria.Xml;
 using Evtaria.Common;
@@ -22,21 +23,21 @@ namespace Evtaria.Web.UI.Alerts
         /// </summary>
         private static List<Constants.TicketMessageStatus> m_listBestMessageStatusOrder = new List<Constants.TicketMessageStatus>(new Constants.TicketMessageStatus[]
                     {
-                        Constants.TicketMessageStatus.TMS_FINISHED,
-                        Constants.TicketMessageStatus.TMS_ACCEPTED,
-                        Constants.TicketMessageStatus.TMS_NOTACCEPTED,
-                        Constants.TicketMessageStatus.TMS_USERUNAVAILABLE,
-                        Constants.TicketMessageStatus.TMS_DELIVERED,
-                        Constants.TicketMessageStatus.TMS_BUFFERED,
-                        Constants.TicketMessageStatus.TMS_NONE,
-                        Constants.TicketMessageStatus.TMS_UNANSWERED,
-                        Constants.TicketMessageStatus.TMS_FAILED,
-                        Constants.TicketMessageStatus.TMS_ERROR,
-                        Constants.TicketMessageStatus.TMS_ABANDONED,
-                        Constants.TicketMessageStatus.TMS_FORWARDED,
-                        Constants.TicketMessageStatus.TMS_SOFTWAREERROR,
-                        Constants.TicketMessageStatus.TMS_ANSWERED,
-                        Constants.TicketMessageStatus.TMS_OMITTED
+                        Constants.TicketMessageStatus.Closed,
+                        Constants.TicketMessageStatus.Acknowledged,
+                        Constants.TicketMessageStatus.NotAccepted,
+                        Constants.TicketMessageStatus.UserUnavailable,
+                        Constants.TicketMessageStatus.Delivered,
+                        Constants.TicketMessageStatus.Buffered,
+                        Constants.TicketMessageStatus.Unknown,
+                        Constants.TicketMessageStatus.Unanswered,
+                        Constants.TicketMessageStatus.Failed,
+                        Constants.TicketMessageStatus.Error,
+                        Constants.TicketMessageStatus.Withheld,
+                        Constants.TicketMessageStatus.Forwarded,
+                        Constants.TicketMessageStatus.SoftwareError,
+                        Constants.TicketMessageStatus.Answered,
+                        Constants.TicketMessageStatus.Omitted
                     });
 
         /// <summary>
@@ -56,52 +57,52 @@ namespace Evtaria.Web.UI.Alerts
         {
             switch (ticketMessageStatus)
             {
-                case Constants.TicketMessageStatus.TMS_NONE:
+                case Constants.TicketMessageStatus.Unknown:
                     return "~/images/Ticket_Messages/mail_unknown.png";
 
-                case Constants.TicketMessageStatus.TMS_ACCEPTED:
+                case Constants.TicketMessageStatus.Acknowledged:
                     return "~/images/Ticket_Messages/alert_user.png";
 
-                case Constants.TicketMessageStatus.TMS_NOTACCEPTED:
+                case Constants.TicketMessageStatus.NotAccepted:
                     return "~/images/Ticket_Messages/user_arrow.png";
 
-                case Constants.TicketMessageStatus.TMS_UNANSWERED:
+                case Constants.TicketMessageStatus.Unanswered:
                     return "~/images/Ticket_Messages/user_ball_glass_red.png";
 
-                case Constants.TicketMessageStatus.TMS_ERROR:
+                case Constants.TicketMessageStatus.Error:
                     return "~/images/Ticket_Messages/application_error.png";
 
-                case Constants.TicketMessageStatus.TMS_FAILED:
+                case Constants.TicketMessageStatus.Failed:
                     return "~/images/Ticket_Messages/mail_error.png";
 
-                case Constants.TicketMessageStatus.TMS_BUFFERED:
+                case Constants.TicketMessageStatus.Buffered:
                     return "~/images/Ticket_Messages/mailbox_full.png";
 
-                case Constants.TicketMessageStatus.TMS_DELIVERED:
+                case Constants.TicketMessageStatus.Delivered:
                     return "~/images/Ticket_Messages/mail_preferences.png";
 
-                case Constants.TicketMessageStatus.TMS_SOFTWAREERROR:
+                case Constants.TicketMessageStatus.SoftwareError:
                     return "~/images/Ticket_Messages/application_error.png";
 
-                case Constants.TicketMessageStatus.TMS_FINISHED:
+                case Constants.TicketMessageStatus.Closed:
                     return "~/images/Ticket_Messages/alarm_16_ok.png";
 
-                case Constants.TicketMessageStatus.TMS_ANSWERED:
+                case Constants.TicketMessageStatus.Answered:
                     return "~/images/Ticket_Messages/mail_preferences.png";
 
-                case Constants.TicketMessageStatus.TMS_USERUNAVAILABLE:
+                case Constants.TicketMessageStatus.UserUnavailable:
                     return "~/images/Ticket_Messages/user_unavailable.png";
 
-                case Constants.TicketMessageStatus.TMS_OMITTED:
+                case Constants.TicketMessageStatus.Omitted:
                     return "~/images/Ticket_Messages/mail_up.png";
 
-                case Constants.TicketMessageStatus.TMS_ABANDONED:
+                case Constants.TicketMessageStatus.Withheld:
                     return "~/images/Ticket_Messages/mail_ball_grey.png";
 
-                case Constants.TicketMessageStatus.TMS_FORWARDED:
+                case Constants.TicketMessageStatus.Forwarded:
                     return "~/images/Ticket_Messages/mail_forwarded.png";
 
-                case Constants.TicketMessageStatus.TMS_FLOOD_PROTECTED:
+                case Constants.TicketMessageStatus.FloodProtected:
                     return "~/images/Ticket_Messages/mail_protect.png";
             }
 
@@ -115,52 +116,52 @@ namespace Evtaria.Web.UI.Alerts
         {
             switch (ticketMessageStatus)
             {
-                case Constants.TicketMessageStatus.TMS_NONE:
+                case Constants.TicketMessageStatus.Unknown:
                     return Resources.StringTable.ALERT_DETAILS_NM_NOT_SENT;
 
-                case Constants.TicketMessageStatus.TMS_ACCEPTED:
+                case Constants.TicketMessageStatus.Acknowledged:
                     return Resources.StringTable.TICKET_MSG_STATUS_ACCEPTED;
 
-                case Constants.TicketMessageStatus.TMS_NOTACCEPTED:
+                case Constants.TicketMessageStatus.NotAccepted:
                     return Resources.StringTable.TICKET_MSG_STATUS_NOTACCEPTED;
 
-                case Constants.TicketMessageStatus.TMS_UNANSWERED:
+                case Constants.TicketMessageStatus.Unanswered:
                     return Resources.StringTable.TICKET_MSG_STATUS_UNANSWERED;
 
-                case Constants.TicketMessageStatus.TMS_ERROR:
+                case Constants.TicketMessageStatus.Error:
                     return Resources.StringTable.TICKET_MSG_STATUS_ERROR;
 
-                case Constants.TicketMessageStatus.TMS_FAILED:
+                case Constants.TicketMessageStatus.Failed:
                     return Resources.StringTable.TICKET_MSG_STATUS_FAILED;
 
-                case Constants.TicketMessageStatus.TMS_BUFFERED:
+                case Constants.TicketMessageStatus.Buffered:
                     return Resources.StringTable.TICKET_MSG_STATUS_BUFFERED;
 
-                case Constants.TicketMessageStatus.TMS_DELIVERED:
+                case Constants.TicketMessageStatus.Delivered:
                     return Resources.StringTable.TICKET_MSG_STATUS_DELIVERED;
 
-                case Constants.TicketMessageStatus.TMS_SOFTWAREERROR:
+                case Constants.TicketMessageStatus.SoftwareError:
                     return Resources.StringTable.STATUS_SOFTWARE_ERROR;
 
-                case Constants.TicketMessageStatus.TMS_FINISHED:
+                case Constants.TicketMessageStatus.Closed:
                     return Resources.StringTable.TICKET_MSG_STATUS_FINISHED;
 
-                case Constants.TicketMessageStatus.TMS_ANSWERED:
+                case Constants.TicketMessageStatus.Answered:
                     return Resources.StringTable.TICKET_MSG_STATUS_ANSWERED;
 
-                case Constants.TicketMessageStatus.TMS_USERUNAVAILABLE:
+                case Constants.TicketMessageStatus.UserUnavailable:
                     return Resources.StringTable.TICKET_MSG_STATUS_USER_UNAVAILABLE;
 
-                case Constants.TicketMessageStatus.TMS_OMITTED:
+                case Constants.TicketMessageStatus.Omitted:
                     return Resources.StringTable.TICKET_MSG_STATUS_OMITTED;
 
-                case Constants.TicketMessageStatus.TMS_ABANDONED:
+                case Constants.TicketMessageStatus.Withheld:
                     return Resources.StringTable.TICKET_MSG_STATUS_ABANDONED;
 
-                case Constants.TicketMessageStatus.TMS_FORWARDED:
+                case Constants.TicketMessageStatus.Forwarded:
                     return Resources.StringTable.TICKET_MSG_STATUS_FORWARDED;
 
-                case Constants.TicketMessageStatus.TMS_FLOOD_PROTECTED:
+                case Constants.TicketMessageStatus.FloodProtected:
                     return Resources.StringTable.TICKET_MSG_STATUS_FLOOD_PROTECTED;
             }
 
@@ -178,13 +179,13 @@ namespace Evtaria.Web.UI.Alerts
             // also count as user statuses.
             switch (messageStatus)
             {
-                case Constants.TicketMessageStatus.TMS_ACCEPTED:
-                case Constants.TicketMessageStatus.TMS_NOTACCEPTED:
-                case Constants.TicketMessageStatus.TMS_UNANSWERED:
-                case Constants.TicketMessageStatus.TMS_FINISHED:
-                case Constants.TicketMessageStatus.TMS_ANSWERED:
-                case Constants.TicketMessageStatus.TMS_USERUNAVAILABLE:
-                case Constants.TicketMessageStatus.TMS_FORWARDED:
+                case Constants.TicketMessageStatus.Acknowledged:
+                case Constants.TicketMessageStatus.NotAccepted:
+                case Constants.TicketMessageStatus.Unanswered:
+                case Constants.TicketMessageStatus.Closed:
+                case Constants.TicketMessageStatus.Answered:
+                case Constants.TicketMessageStatus.UserUnavailable:
+                case Constants.TicketMessageStatus.Forwarded:
                     return true;
             }
 

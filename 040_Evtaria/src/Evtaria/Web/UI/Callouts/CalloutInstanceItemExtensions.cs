@@ -1,4 +1,5 @@
 using Evtaria.Common.Definitions.EnterpriseAlert;
+using Constants = Evtaria.Common.Definitions.EnterpriseAlert.Constants;
 using Evtaria.Common.Definitions;
 using Evtaria.Models.Callouts;
 using Evtaria.Web.UI.Alerts;
@@ -192,15 +193,15 @@ namespace Evtaria.Web.UI.Callouts
             // The person's state is the highest-ranking message status in this order. Open or
             // NotSent count only while the alert itself is still Open. Anything else falls back to
             // SendingFailure.
-            Constants.TicketMessageStatus status = alertMessages.Any(m => m.Status == Constants.TicketMessageStatus.DeliverySucceeded) ? Constants.TicketMessageStatus.DeliverySucceeded :
-                alertMessages.Any(m => m.Status == Constants.TicketMessageStatus.Accepted) ? Constants.TicketMessageStatus.Accepted :
+            Constants.TicketMessageStatus status = alertMessages.Any(m => m.Status == Constants.TicketMessageStatus.Delivered) ? Constants.TicketMessageStatus.Delivered :
+                alertMessages.Any(m => m.Status == Constants.TicketMessageStatus.Acknowledged) ? Constants.TicketMessageStatus.Acknowledged :
                 alertMessages.Any(m => m.Status == Constants.TicketMessageStatus.NotAccepted) ? Constants.TicketMessageStatus.NotAccepted :
-                alertMessages.Any(m => m.Status == Constants.TicketMessageStatus.NoReplyReceived) ? Constants.TicketMessageStatus.NoReplyReceived :
-                alertMessages.Any(m => m.Status == Constants.TicketMessageStatus.Validated) ? Constants.TicketMessageStatus.Validated :
-                alertMessages.Any(m => m.Status == Constants.TicketMessageStatus.AllReadReceived) ? Constants.TicketMessageStatus.AllReadReceived :
-                alertMessages.Any(m => m.Status == Constants.TicketMessageStatus.NoReply) ? Constants.TicketMessageStatus.NoReply :
-                alertStatus == AlertStatus.Open && (alertMessages.Any(m => m.Status == Constants.TicketMessageStatus.Open) || alertMessages.Any(m => m.Status == Constants.TicketMessageStatus.NotSent)) ? Constants.TicketMessageStatus.Open : 
-                Constants.TicketMessageStatus.SendingFailure;
+                alertMessages.Any(m => m.Status == Constants.TicketMessageStatus.Unanswered) ? Constants.TicketMessageStatus.Unanswered :
+                alertMessages.Any(m => m.Status == Constants.TicketMessageStatus.Delivered) ? Constants.TicketMessageStatus.Delivered :
+                alertMessages.Any(m => m.Status == Constants.TicketMessageStatus.Delivered) ? Constants.TicketMessageStatus.Delivered :
+                alertMessages.Any(m => m.Status == Constants.TicketMessageStatus.Unanswered) ? Constants.TicketMessageStatus.Unanswered :
+                alertStatus == AlertStatus.Open && (alertMessages.Any(m => m.Status == Constants.TicketMessageStatus.Open) || alertMessages.Any(m => m.Status == Constants.TicketMessageStatus.Unknown)) ? Constants.TicketMessageStatus.Open : 
+                Constants.TicketMessageStatus.Failed;
 
             user.SetState(status);
 
@@ -214,9 +215,9 @@ namespace Evtaria.Web.UI.Callouts
             // person's channel list. They still count in the person's state and time.
             foreach (CalloutAlertMessageInfo alertMessage in alertMessages)
             {
-                if (alertMessage.Status != Constants.TicketMessageStatus.SendSucceeded &&
-                    alertMessage.Status != Constants.TicketMessageStatus.AcceptSucceeded &&
-                    alertMessage.Status != Constants.TicketMessageStatus.NoReply)
+                if (alertMessage.Status != Constants.TicketMessageStatus.Delivered &&
+                    alertMessage.Status != Constants.TicketMessageStatus.Delivered &&
+                    alertMessage.Status != Constants.TicketMessageStatus.Unanswered)
                 {
                     CalloutInstanceChannel channel = alertMessage.ToCalloutInstanceChannel();
                     user.Channels.Add(channel);
@@ -479,18 +480,16 @@ namespace Evtaria.Web.UI.Callouts
             // it was.
             switch (status)
             {
-                case Constants.TicketMessageStatus.NotSent:
+                case Constants.TicketMessageStatus.Unknown:
                 case Constants.TicketMessageStatus.Open:
                     item.StateCssClass = "open";
                     break;
 
-                case Constants.TicketMessageStatus.SendingFailure:
-                case Constants.TicketMessageStatus.DeliveryFailed:
-                case Constants.TicketMessageStatus.NoDeliveryReceivedFailure:
+                case Constants.TicketMessageStatus.Failed:
                     item.StateCssClass = "failed";
                     break;
 
-                case Constants.TicketMessageStatus.Accepted:
+                case Constants.TicketMessageStatus.Acknowledged:
                     item.StateCssClass = "accepted";
                     break;
 
@@ -498,18 +497,11 @@ namespace Evtaria.Web.UI.Callouts
                     item.StateCssClass = "notAccepted";
                     break;
 
-                case Constants.TicketMessageStatus.NoReplyReceived:
-                case Constants.TicketMessageStatus.NoReply:
+                case Constants.TicketMessageStatus.Unanswered:
                     item.StateCssClass = "noReply";
                     break;
 
-                case Constants.TicketMessageStatus.Validated:
-                case Constants.TicketMessageStatus.DeliverySucceeded:
                 case Constants.TicketMessageStatus.Delivered:
-                case Constants.TicketMessageStatus.AcceptSucceeded:
-                case Constants.TicketMessageStatus.SendSucceeded:
-                case Constants.TicketMessageStatus.BroadcastSucceeded:
-                case Constants.TicketMessageStatus.AllReadReceived:
                     item.StateCssClass = "succeeded";
                     break;
             }

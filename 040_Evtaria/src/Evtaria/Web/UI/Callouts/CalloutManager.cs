@@ -543,8 +543,8 @@ namespace Evtaria.Web.UI.Callouts
                 LoadAlertMessageOutboundInfos = true, 
                 MaxAlertMessages = ApplicationSettings.CalloutDetailsMaxMessagesPerAlert,
                 AlertMessageStatusFilter = failedOnly ? 
-                    new [] { TicketMessageStatus.Failed, TicketMessageStatus.Expired, TicketMessageStatus.FailedWithoutRule, 
-                                TicketMessageStatus.ReadUnknown, TicketMessageStatus.Pending, TicketMessageStatus.New, TicketMessageStatus.MessageSuppressed } 
+                    new [] { TicketMessageStatus.Failed, TicketMessageStatus.Unanswered, TicketMessageStatus.Failed, 
+                                TicketMessageStatus.Unknown, TicketMessageStatus.Unknown, TicketMessageStatus.Unknown, TicketMessageStatus.Omitted } 
                     : null,
             };
             return CalloutDataManager.GetCalloutAlertInfos(instanceId, qp, runIndex).ToCalloutInstanceRun(runIndex, updateIndex, retryIndex);

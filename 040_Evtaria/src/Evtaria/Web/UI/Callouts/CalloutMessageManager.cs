@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Evtaria.Common.Definitions.EnterpriseAlert;
+using Constants = Evtaria.Common.Definitions.EnterpriseAlert.Constants;
 using Evtaria.Models.Groups;
 using Evtaria.Web.UI.Users;
 using Evtaria.Models.Providers;
@@ -66,12 +67,12 @@ namespace Evtaria.Web.UI.Callouts
                 }
 
                 //     all failed
-                if (messages.All(m => m.Status == Constants.TicketMessageStatus.DeliveryFailed ||
-                                        m.Status == Constants.TicketMessageStatus.BusyOnPhone ||
-                                        m.Status == Constants.TicketMessageStatus.NotCallable ||
-                                        m.Status == Constants.TicketMessageStatus.NoWorkingContactDetail ||
-                                        m.Status == Constants.TicketMessageStatus.NoCallAnalysis ||
-                                        m.Status == Constants.TicketMessageStatus.NoAnswer))
+                if (messages.All(m => m.Status == Constants.TicketMessageStatus.Failed ||
+                                        m.Status == Constants.TicketMessageStatus.UserUnavailable ||
+                                        m.Status == Constants.TicketMessageStatus.Failed ||
+                                        m.Status == Constants.TicketMessageStatus.Omitted ||
+                                        m.Status == Constants.TicketMessageStatus.Failed ||
+                                        m.Status == Constants.TicketMessageStatus.Failed))
                 {
                     // Every attempt failed, so the last one stands for the recipient.
                     var oMessage = messages.Last();
@@ -81,7 +82,7 @@ namespace Evtaria.Web.UI.Callouts
                 }
 
                 //    message acknowledged
-                CalloutAlertMessageInfo message = messages.FirstOrDefault(m => m.Status == Constants.TicketMessageStatus.Confirmed || (alertInfo.Priority != (int)Policies.CalloutPriority.ServiceCall && m.Status == Constants.TicketMessageStatus.Progress));
+                CalloutAlertMessageInfo message = messages.FirstOrDefault(m => m.Status == Constants.TicketMessageStatus.Acknowledged || (alertInfo.Priority != (int)Policies.CalloutPriority.ServiceCall && m.Status == Constants.TicketMessageStatus.Delivered));
                 if (message != null)
                 {
                     // A reply text the user typed is kept, and only a blank one gets the default
@@ -93,7 +94,7 @@ namespace Evtaria.Web.UI.Callouts
                 }
 
                 //    message declined
-                message = messages.FirstOrDefault(m => m.Status == Constants.TicketMessageStatus.Declined);
+                message = messages.FirstOrDefault(m => m.Status == Constants.TicketMessageStatus.NotAccepted);
                 if (message != null)
                 {
                     if (message.ReplyText == null || message.ReplyText.Trim().Length == 0)
@@ -118,7 +119,7 @@ namespace Evtaria.Web.UI.Callouts
                     // Only the latest attempt decides the not-replied and forwarded states.
                     CalloutAlertMessageInfo oMessage = messages.Last();
                     // message not replied
-                    if (oMessage.Status == Constants.TicketMessageStatus.NotReplied)
+                    if (oMessage.Status == Constants.TicketMessageStatus.Unanswered)
                     {
                         oMessage.ReplyText = Resources.StringTable.CALLOUTS_USER_STATUS_NOT_REPLIED;
                         userMessages.Add(oMessage);
@@ -137,7 +138,7 @@ namespace Evtaria.Web.UI.Callouts
                     if (alertInfo.Status != AlertStatus.Processing)
                     {
                         oMessage.ReplyText = Resources.StringTable.CALLOUTS_USER_STATUS_NOT_REPLIED;
-                        oMessage.Status = Constants.TicketMessageStatus.NotReplied;
+                        oMessage.Status = Constants.TicketMessageStatus.Unanswered;
                         userMessages.Add(oMessage);
                         continue;
                     }
@@ -153,21 +154,21 @@ namespace Evtaria.Web.UI.Callouts
                     if ((alertInfo.Status == AlertStatus.Overdue) || (alertInfo.Status == AlertStatus.HeadlineOverdue) || DateTime.UtcNow >= alertInfo.Timeout)
                     {
                         oMessage.ReplyText = Resources.StringTable.CALLOUTS_USER_STATUS_NOT_REPLIED;
-                        oMessage.Status = Constants.TicketMessageStatus.NotReplied;
+                        oMessage.Status = Constants.TicketMessageStatus.Unanswered;
                         userMessages.Add(oMessage);
                         continue;
                     }
 
                     // in progress
                     oMessage.ReplyText = Resources.StringTable.CALLOUTS_USER_STATUS_IN_PROGRESS;
-                    oMessage.Status = Constants.TicketMessageStatus.Progress;
+                    oMessage.Status = Constants.TicketMessageStatus.Delivered;
                     userMessages.Add(oMessage);
                     continue;
                 }
 
 
                 //  message sw inProgress
-                message = messages.LastOrDefault(m => m.Status == Constants.TicketMessageStatus.Progress || m.Status == Constants.TicketMessageStatus.Queued);
+                message = messages.LastOrDefault(m => m.Status == Constants.TicketMessageStatus.Delivered || m.Status == Constants.TicketMessageStatus.Buffered);
                 if (message != null)
                 {
                     message.ReplyText = Resources.StringTable.CALLOUTS_USER_STATUS_IN_PROGRESS;
@@ -180,7 +181,7 @@ namespace Evtaria.Web.UI.Callouts
                 if (message != null)
                 {
                     message.ReplyText = Resources.StringTable.CALLOUTS_USER_STATUS_IN_PROGRESS;
-                    message.Status = Constants.TicketMessageStatus.Progress;
+                    message.Status = Constants.TicketMessageStatus.Delivered;
                     userMessages.Add(message);
                     continue;
                 }
@@ -204,15 +205,15 @@ namespace Evtaria.Web.UI.Callouts
                         return "UserImagePanel Blue";
                     else
                         return "UserImagePanel Gray";
-                case Constants.TicketMessageStatus.Queued:
+                case Constants.TicketMessageStatus.Buffered:
                     return "UserImagePanel Blue";
-                case Constants.TicketMessageStatus.Progress:
+                case Constants.TicketMessageStatus.Delivered:
                     // Matches the acknowledgement rule in MergeUserMessages. A null alertInfo is
                     // treated like a service call.
                     return (alertInfo != null && alertInfo.Priority != (int)Policies.CalloutPriority.ServiceCall) ? "UserImagePanel Green" : "UserImagePanel Blue";
                 case Constants.TicketMessageStatus.Forwarded:
                     return "UserImagePanel Blue";
-                case Constants.TicketMessageStatus.Confirmed:
+                case Constants.TicketMessageStatus.Acknowledged:
                 case Constants.TicketMessageStatus.Closed:
                     return "UserImagePanel Green";
                 default:

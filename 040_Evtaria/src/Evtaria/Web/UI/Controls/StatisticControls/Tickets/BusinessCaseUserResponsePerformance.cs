@@ -4,6 +4,7 @@ using Telerik.WebControls;
 using Evtaria.Web.UI.TicketConverter;
 using Evtaria.Common.Definitions.Statistic;
 using Evtaria.Common.Definitions.EnterpriseAlert;
+using Constants = Evtaria.Common.Definitions.EnterpriseAlert.Constants;
 
 namespace Evtaria.Web.UI.Controls.StatisticControls.Tickets
 {
@@ -30,10 +31,10 @@ namespace Evtaria.Web.UI.Controls.StatisticControls.Tickets
 		override protected void AddStatisticFilters( )
 		{
 			// Flag combination of the two message states this filter works with.
-			var inprogressAndClosed = Constants.TicketMessageStatus.Finished | Constants.TicketMessageStatus.InProgress;
+			var inprogressAndClosed = Constants.TicketMessageStatus.Closed | Constants.TicketMessageStatus.Open;
 			// FilterOptions.None leaves no item checked at start. FinishedByUser is passed as the
 			// constructor's third argument.
-			var statusFinishedByUser = new StatisticFilterFinalMsgState( FilterOptions.None, inprogressAndClosed, Constants.TicketMessageStatus.FinishedByUser ) { ItemsFilterControl = { FilterItems = { MultiSelect = true }, Visible = true, FilterTitle = Resources.StringTable.STATISTIC_LABEL_FILTER_REPORT_ONLY_FOR_MSG_STATES, FilterLabel = { Text = Resources.StringTable.STATISTIC_LABEL_FILTER_ONLY_FOR_MSG_STATES } } };
+			var statusFinishedByUser = new StatisticFilterFinalMsgState( FilterOptions.None, inprogressAndClosed, Constants.TicketMessageStatus.Closed ) { ItemsFilterControl = { FilterItems = { MultiSelect = true }, Visible = true, FilterTitle = Resources.StringTable.STATISTIC_LABEL_FILTER_REPORT_ONLY_FOR_MSG_STATES, FilterLabel = { Text = Resources.StringTable.STATISTIC_LABEL_FILTER_ONLY_FOR_MSG_STATES } } };
 
 			m_listStatisticFilters.Add( statusFinishedByUser );
 		}

@@ -77,16 +77,16 @@ namespace Evtaria.Web.UI.Controls.StatisticControls.Tickets
             // can never appear in the filter, even if statusToAdd names it.
             Evtaria.Common.Definitions.EnterpriseAlert.Constants.TicketMessageStatus[] statusOrder = new Evtaria.Common.Definitions.EnterpriseAlert.Constants.TicketMessageStatus[]
             {
-                Evtaria.Common.Definitions.EnterpriseAlert.Constants.TicketMessageStatus.FormReceived,
-                Evtaria.Common.Definitions.EnterpriseAlert.Constants.TicketMessageStatus.Opened,
-                Evtaria.Common.Definitions.EnterpriseAlert.Constants.TicketMessageStatus.Notified,
+                Evtaria.Common.Definitions.EnterpriseAlert.Constants.TicketMessageStatus.Answered,
+                Evtaria.Common.Definitions.EnterpriseAlert.Constants.TicketMessageStatus.Open,
+                Evtaria.Common.Definitions.EnterpriseAlert.Constants.TicketMessageStatus.Delivered,
                 Evtaria.Common.Definitions.EnterpriseAlert.Constants.TicketMessageStatus.Acknowledged,
-                Evtaria.Common.Definitions.EnterpriseAlert.Constants.TicketMessageStatus.Held,
-                Evtaria.Common.Definitions.EnterpriseAlert.Constants.TicketMessageStatus.InProcess,
-                Evtaria.Common.Definitions.EnterpriseAlert.Constants.TicketMessageStatus.HeldRedelivering,
-                Evtaria.Common.Definitions.EnterpriseAlert.Constants.TicketMessageStatus.Redelivering,
+                Evtaria.Common.Definitions.EnterpriseAlert.Constants.TicketMessageStatus.Withheld,
+                Evtaria.Common.Definitions.EnterpriseAlert.Constants.TicketMessageStatus.Buffered,
+                Evtaria.Common.Definitions.EnterpriseAlert.Constants.TicketMessageStatus.UserUnavailable,
+                Evtaria.Common.Definitions.EnterpriseAlert.Constants.TicketMessageStatus.Forwarded,
                 Evtaria.Common.Definitions.EnterpriseAlert.Constants.TicketMessageStatus.Closed,
-                Evtaria.Common.Definitions.EnterpriseAlert.Constants.TicketMessageStatus.SendAgain,
+                Evtaria.Common.Definitions.EnterpriseAlert.Constants.TicketMessageStatus.Unanswered,
                 Evtaria.Common.Definitions.EnterpriseAlert.Constants.TicketMessageStatus.Failed
             };
 
