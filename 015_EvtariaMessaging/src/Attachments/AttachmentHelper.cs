@@ -161,7 +161,7 @@ namespace Evtaria.Messaging.Attachments
             string strAttachmentsType = xmlMessage.GetNodeValue("mm_message/mm_attachments/item/@type");
 
             ComMimeMessage cStorMime;
-            cStorMime = (ComMimeMessage)Marshal.GetTypeFromCLSID(new Guid("ABA75F38-44D6-48F3-AC31-00CD0F8728DE")).InvokeMember("", BindingFlags.CreateInstance, null, null, null);
+            cStorMime = new ComMimeMessage();
 
             if (!String.IsNullOrEmpty(strAttachments))
             {
@@ -272,7 +272,7 @@ namespace Evtaria.Messaging.Attachments
                     if (mimeMessage.GetPartContentType(i).IndexOf("multipart") >= 0)
                     {
                         #region multipart part
-                        ComMimeMessage cmm = (ComMimeMessage)Marshal.GetTypeFromCLSID(new Guid("ABA75F38-44D6-48F3-AC31-00CD0F8728DE")).InvokeMember("", BindingFlags.CreateInstance, null, null, null);
+                        ComMimeMessage cmm = new ComMimeMessage();
                         string hdr = mimeMessage.GetPartHeader(i);
                         string body = mimeMessage.GetPartBody(i);
                         cmm.SetMimeMessage(hdr + "\r\n\r\n" + body);
@@ -323,7 +323,7 @@ namespace Evtaria.Messaging.Attachments
                     if (strContentType.IndexOf("multipart") >= 0)
                     {
                         #region multipart part
-                        ComMimeMessage cmm = (ComMimeMessage)Marshal.GetTypeFromCLSID(new Guid("ABA75F38-44D6-48F3-AC31-00CD0F8728DE")).InvokeMember("", BindingFlags.CreateInstance, null, null, null);
+                        ComMimeMessage cmm = new ComMimeMessage();
                         string hdr = mimeMessage.GetPartHeader(i);
                         string body = mimeMessage.GetPartBody(i);
                         cmm.SetMimeMessage(hdr + "\r\n\r\n" + body);

@@ -61,7 +61,7 @@ namespace Evtaria.Messaging.CiscoRisPort {
 
         public Evtaria.Common.Logging.CTraceLogger Logger { get; set; }
 
-        public Evtaria.Common.Logging.CTraceLogger.ELoggingLevel LoggingLevel { get; set; } = Evtaria.Common.Logging.CTraceLogger.ELoggingLevel.UNSET;
+        public Evtaria.Common.Logging.CTraceLogger.ELoggingLevel LoggingLevel { get; set; } = Evtaria.Common.Logging.CTraceLogger.ELoggingLevel.OFF;
 
         public RISService() {
             this.Url = global::Evtaria.Messaging.Properties.Settings.Default.Evtaria_Messaging_CiscoRisPort_RISService;

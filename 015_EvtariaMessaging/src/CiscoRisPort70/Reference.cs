@@ -60,7 +60,7 @@ namespace Evtaria.Messaging.CiscoRisPort70 {
         public bool IsTraceResponseEnabled { get; set; }
         public string ComponentName { get; set; }
         public Evtaria.Common.Logging.CTraceLogger Logger { get; set; }
-        public Evtaria.Common.Logging.CTraceLogger.ELoggingLevel LoggingLevel { get; set; } = Evtaria.Common.Logging.CTraceLogger.ELoggingLevel.Info;
+        public Evtaria.Common.Logging.CTraceLogger.ELoggingLevel LoggingLevel { get; set; } = Evtaria.Common.Logging.CTraceLogger.ELoggingLevel.INFO;
 
         /// <remarks/>
         public RISService70() {

@@ -1,4 +1,3 @@
-using Evtaria.Common.Shared.Contracts;
 using Evtaria.Messaging.EventParsing.Extensions;
 using Evtaria.Messaging.EventParsing.Models;
 using Evtaria.Messaging.EventParsing.Reader;

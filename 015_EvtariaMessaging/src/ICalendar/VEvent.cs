@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Evtaria.Messaging.ICalendar.Common;
-using Evtaria.Messaging.ICalendar.Exceptions;
 using Evtaria.Messaging.ICalendar.Properties;
 
 namespace Evtaria.Messaging.ICalendar

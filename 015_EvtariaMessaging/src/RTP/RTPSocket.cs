@@ -57,10 +57,10 @@ namespace Evtaria.Messaging.RTP
             {
                 m_LogRTPCommunication = value;
                 if (TransportRTP != null)
-                    TransportRTP.DebugLoggingCommunicationFormat = value ? Evtaria.Messaging.Transports.Transport.DebugLoggingCommunicationFormats.Raw : Evtaria.Messaging.Transports.Transport.DebugLoggingCommunicationFormats.None;
+                    TransportRTP.DebugLoggingCommunicationFormat = value ? Evtaria.Messaging.Transports.Transport.DebugLoggingCommunicationFormats.Hex : Evtaria.Messaging.Transports.Transport.DebugLoggingCommunicationFormats.NoLogging;
 
                 if (TransportRTCP != null)
-                    TransportRTCP.DebugLoggingCommunicationFormat = value ? Evtaria.Messaging.Transports.Transport.DebugLoggingCommunicationFormats.Raw : Evtaria.Messaging.Transports.Transport.DebugLoggingCommunicationFormats.None;
+                    TransportRTCP.DebugLoggingCommunicationFormat = value ? Evtaria.Messaging.Transports.Transport.DebugLoggingCommunicationFormats.Hex : Evtaria.Messaging.Transports.Transport.DebugLoggingCommunicationFormats.NoLogging;
             }
         }
 

@@ -220,7 +220,7 @@ namespace Evtaria.Messaging.RTP
             // Uses the current rollover counter, so the tag must be computed after
             // UpdateCipherSession for this packet.
             byte[] rocBytes = BitConverter.GetBytes(this.RolloverCounter);
-            rocBytes.SystemByteOrderToBigEndian();
+            BinaryConverter.SystemByteOrderToBigEndian(rocBytes);
             Buffer.BlockCopy(rocBytes, 0, sha1Data, packetBytes.Length + packet.Payload.Length, sizeof(UInt32));
 
             // Convert from Bits (cryptosuite) to Bytes
@@ -263,11 +263,11 @@ namespace Evtaria.Messaging.RTP
             // bytes 14-15 stay zero for the block counter.
             byte[] iv = new byte[16];
             byte[] byteSSRC = BitConverter.GetBytes(packet.Header.SSRC);
-            byteSSRC.SystemByteOrderToBigEndian();
+            BinaryConverter.SystemByteOrderToBigEndian(byteSSRC);
             Buffer.BlockCopy(byteSSRC, 0, iv, 4, sizeof(UInt32));
 
             byte[] bytePacketIndex = BitConverter.GetBytes(nPacketIndex);
-            bytePacketIndex.SystemByteOrderToBigEndian();
+            BinaryConverter.SystemByteOrderToBigEndian(bytePacketIndex);
             // Skips the top 2 of the 8 big-endian index bytes, keeping a 48-bit index.
             Buffer.BlockCopy(bytePacketIndex, 2, iv, 8, 6);
 
@@ -294,7 +294,7 @@ namespace Evtaria.Messaging.RTP
 
 
             byte[] byteKeyDerivationRate = BitConverter.GetBytes(nPacketIndexDivKDR);
-            byteKeyDerivationRate.SystemByteOrderToBigEndian();
+            BinaryConverter.SystemByteOrderToBigEndian(byteKeyDerivationRate);
             byte[] bytesDivKeyDerivationRate = new byte[16];
             // index / KDR goes big-endian into bytes 8-15; byte 7 is then overwritten with the
             // label for each key.

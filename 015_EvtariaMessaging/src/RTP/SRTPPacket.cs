@@ -45,7 +45,7 @@ namespace Evtaria.Messaging.RTP
                 // e.g. a 1-byte MKI goes into byte 7.
                 byte[] byteMKI = new byte[Math.Max((int)nMKILength, 8)];
                 Buffer.BlockCopy(byteData, nBytePos, byteMKI, nMKILength < 8 ? 8 - nMKILength : 0, nMKILength);
-                byteMKI.BigEndianToSystemByteOrder();
+                BinaryConverter.BigEndianToSystemByteOrder(byteMKI);
                 // If the MKI is longer than 8 bytes, only its last 8 bytes count, read after the
                 // byte order conversion.
                 nMKI = BitConverter.ToUInt64(byteMKI, nMKILength > 8 ? nMKILength - 8 : 0);
@@ -90,7 +90,7 @@ namespace Evtaria.Messaging.RTP
             if(MKILength > 0)
             {
                 byte[] byteMKI = BitConverter.GetBytes(MKI);
-                byteMKI.SystemByteOrderToBigEndian();
+                BinaryConverter.SystemByteOrderToBigEndian(byteMKI);
                 // Writes the low MKILength bytes of the big-endian MKI; if MKILength is over 8, it
                 // pads with leading zeros.
                 Buffer.BlockCopy(byteMKI, MKILength < byteMKI.Length ? byteMKI.Length - MKILength : 0, headerbytes, nbyteposHeader + (MKILength > byteMKI.Length ? MKILength - byteMKI.Length : 0), MKILength);

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Text;
-using Evtaria.Messaging.SDP.Constants;
 
 namespace Evtaria.Messaging.SDP {
     /// <summary>

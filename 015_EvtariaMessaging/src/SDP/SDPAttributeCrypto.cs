@@ -87,7 +87,7 @@ namespace Evtaria.Messaging.SDP
                 "Parameter not in crypto attribute Data format");
 
             var cryptoSuite = SRTPCryptoSuite.FromName(parts[1]);
-            if (cryptoSuite == null || cryptoSuite.SuiteID == SRTPCryptoSuite.CryptoSuiteIDs.Unknown)
+            if (cryptoSuite == null || cryptoSuite.SuiteID == SRTPCryptoSuite.CryptoSuiteIDs.None)
                 throw new ArgumentException(string.Format("Suite '{0}' in crypto attribute not supported.",
                     parts[1]));
 

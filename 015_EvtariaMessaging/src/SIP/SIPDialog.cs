@@ -50,7 +50,7 @@ namespace Evtaria.Messaging.SIP
                 // Record-Route headers come back in the answer in the order the proxies added
                 // them, so the calling side reverses them to get the route set in the order
                 // requests must follow.
-                sipDialog.Routes.AddRange(response.RecordRoutes.Reverse().Select(r => new SIPRoute(r)));
+                sipDialog.Routes.AddRange(response.RecordRoutes.AsEnumerable().Reverse().Select(r => new SIPRoute(r)));
             }
             if(response.Contact != null && response.Contact.Length > 0)
                 sipDialog.RemoteTarget = response.Contact[0].UserAddress.Address;

@@ -4,7 +4,6 @@ using Evtaria.Messaging.SIP.Messages;
 using Evtaria.Messaging.SIP.Transactions;
 using Evtaria.Messaging.Transports;
 using Evtaria.Messaging.RTP;
-using Evtaria.Messaging.Utility;
 using Evtaria.Messaging.DTMF;
 using Evtaria.Common.Logging;
 
@@ -294,18 +293,18 @@ namespace Evtaria.Messaging.SIP
 		{
 			try
 			{
-				if (request.Method != RequestMethods.ACK && request.Method != RequestMethods.BYE && request.Method != RequestMethods.CANCEL && request.Method != RequestMethods.INFO && request.Method != RequestMethods.INVITE && request.Method != RequestMethods.NOTIFY)
+				if (request.Method != SIPMethods.ACK && request.Method != SIPMethods.BYE && request.Method != SIPMethods.CANCEL && request.Method != SIPMethods.INFO && request.Method != SIPMethods.INVITE && request.Method != SIPMethods.NOTIFY)
 				{
 					this.Logger.LogWarn(this, "HandleRequest", this.CallIDAsString, "SIP Request of method {0} is not supported", request.Method);
 					return;
 				}
 				// An ACK ends the peer's INVITE exchange and needs no response.
-				if (request.Method == RequestMethods.ACK)
+				if (request.Method == SIPMethods.ACK)
 				{
 					return;
 				}
 
-				if (request.Method == RequestMethods.INVITE
+				if (request.Method == SIPMethods.INVITE
 					&& this.OnReInvite != null)
 				{
 					try
@@ -335,7 +334,7 @@ namespace Evtaria.Messaging.SIP
 
 				this.Logger.LogInfo(this, "HandleRequest", this.CallIDAsString, "Receive SIP Request {0}...", request.Method);
 
-				if (request.Method == RequestMethods.BYE)
+				if (request.Method == SIPMethods.BYE)
 				{
 					this.Logger.LogInfo(this, "HandleRequest", this.CallIDAsString, "Send Response: OK");
 					// Cleanup and Stop run only once the transaction terminates, after the OK has
@@ -347,7 +346,7 @@ namespace Evtaria.Messaging.SIP
 					this.CallCompleted();
 					this.RTPSession.Stop();
 				}
-				else if (request.Method == RequestMethods.CANCEL)
+				else if (request.Method == SIPMethods.CANCEL)
 				{
 					this.Logger.LogInfo(this, "HandleRequest", this.CallIDAsString, "Send Response: OK");
 					transaction.OnTerminated += this.SessionTerminated;
@@ -355,12 +354,12 @@ namespace Evtaria.Messaging.SIP
 					this.CallCompleted();
 					this.RTPSession.Stop();
 				}
-				else if (request.Method == RequestMethods.INVITE)
+				else if (request.Method == SIPMethods.INVITE)
 				{
 					this.Logger.LogInfo(this, "HandleRequest", this.CallIDAsString, "Send Response: Not Acceptable Here");
 					transaction.SendError(SIPStatusCodes.Not_Acceptable_Here);
 				}
-				else if (request.Method == RequestMethods.INFO)
+				else if (request.Method == SIPMethods.INFO)
 				{
 					if (request is SIPRequestInfo)
 					{
@@ -385,7 +384,7 @@ namespace Evtaria.Messaging.SIP
 						transaction.SendError(SIPStatusCodes.Unsupported_Media_Type);
 					}
 				}
-				else if (request.Method == RequestMethods.NOTIFY)
+				else if (request.Method == SIPMethods.NOTIFY)
 				{
 					this.Logger.LogInfo(this, "HandleRequest", this.CallIDAsString, "Send Response: OK");
 					// The OK goes out before the handler runs, so a slow or failing handler cannot

@@ -42,7 +42,7 @@ namespace Evtaria.Messaging.SOAP
         public override void Initialize(object initializer)
         {
             Logger = new CTraceLogger("Soap.log", true);
-            Logger.SetLoggingLevel((int)CTraceLogger.ELoggingLevel.Normal);
+            Logger.SetLoggingLevel((int)CTraceLogger.ELoggingLevel.INFO);
         }
 
         public override void ProcessMessage(SoapMessage message)
@@ -50,7 +50,7 @@ namespace Evtaria.Messaging.SOAP
             ITraceable traceable = GetTraceable(message);
 
             SoapType types = SoapType.None;
-            CTraceLogger.ELoggingLevel loggingLevel = CTraceLogger.ELoggingLevel.Normal;
+            CTraceLogger.ELoggingLevel loggingLevel = CTraceLogger.ELoggingLevel.INFO;
 
             // Without an ITraceable client (any server-side message included), both directions are
             // traced at Normal level.

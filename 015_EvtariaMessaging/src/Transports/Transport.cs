@@ -87,7 +87,9 @@ namespace Evtaria.Messaging.Transports
         {
             get
             {
-                if (Socket != null && Socket.Connected)
+                // Only a stream socket is connected to one peer; Mono also reports a UDP socket
+                // that has sent or received as connected, yet it has no remote end point.
+                if (Socket != null && Socket.Connected && Socket.SocketType == SocketType.Stream)
                 {
                     m_RemoteEndPoint = Socket.RemoteEndPoint as IPEndPoint;
                 }
@@ -264,7 +266,7 @@ namespace Evtaria.Messaging.Transports
 
         public void LogDataToSend(byte[] bytesData, EndPoint epRemote)
         {
-            if (Logger.LoggingLevel == CTraceLogger.ELoggingLevel.LEVEL_DEBUG)
+            if (Logger.LoggingLevel == CTraceLogger.ELoggingLevel.DEBUG)
             {
                 if (DebugLoggingCommunicationFormat == DebugLoggingCommunicationFormats.NumberOfBytes)
                     Logger.LogDebug(this, "SendData", base.ToString(), "Sending {0} bytes to {1}", bytesData.Length, epRemote.ToString());
@@ -276,7 +278,7 @@ namespace Evtaria.Messaging.Transports
         }
         public void LogReceivedData(ReceivedDataArgs args)
         {
-            if (args.Data != null && args.Data.Length > 0 && Logger.LoggingLevel == CTraceLogger.ELoggingLevel.LEVEL_DEBUG)
+            if (args.Data != null && args.Data.Length > 0 && Logger.LoggingLevel == CTraceLogger.ELoggingLevel.DEBUG)
             {
                 if (DebugLoggingCommunicationFormat == DebugLoggingCommunicationFormats.NumberOfBytes)
                     Logger.LogDebug(this, "ReceiveData", base.ToString(), "Receiving {0} bytes from {1}", args.Data.Length, args.EndPoint.ToString());
@@ -651,14 +653,14 @@ namespace Evtaria.Messaging.Transports
 
         private bool RemoteServerCertificateValidationCallback(object sender, System.Security.Cryptography.X509Certificates.X509Certificate certificate, System.Security.Cryptography.X509Certificates.X509Chain chain, System.Net.Security.SslPolicyErrors sslPolicyErrors)
         {
-            if ((AcceptServerCertificates & TLSAcceptServerCertificates.AllIfBySystemTrusted) > 0)
+            if ((AcceptServerCertificates & TLSAcceptServerCertificates.Valid) > 0)
             {
                 System.Security.Cryptography.X509Certificates.X509Certificate2 certificate2 = certificate as System.Security.Cryptography.X509Certificates.X509Certificate2;
                 if (certificate2 == null)
                     certificate2 = new System.Security.Cryptography.X509Certificates.X509Certificate2(certificate);
                 return sslPolicyErrors == System.Net.Security.SslPolicyErrors.None && (chain.ChainStatus == null || chain.ChainStatus.Length == 0);
             }
-            else if ((AcceptServerCertificates & TLSAcceptServerCertificates.Defined) > 0)
+            else if ((AcceptServerCertificates & TLSAcceptServerCertificates.Specified) > 0)
             {
                 return certificate.Equals(AcceptServerCertificate);
             }

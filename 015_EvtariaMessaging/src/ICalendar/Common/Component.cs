@@ -6,7 +6,6 @@ using System.Reflection;
 using System.IO;
 using System.Text;
 
-using Evtaria.Common.Util;
 using Evtaria.Common.Text;
 using System.Collections;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Evtaria.Common.Util;
 using Evtaria.Common.Text;
 
 namespace Evtaria.Messaging.ICalendar.Common
@@ -146,7 +145,7 @@ namespace Evtaria.Messaging.ICalendar.Common
                     }
                     else
                     {
-                        return StringHelper.JoinAsQuotedString(Values, ',', '"', StringJoinQuoteOptions.None);
+                        return StringHelper.JoinAsQuotedString(Values, ',', '"', StringJoinQuoteOptions.QuoteItemIfNeeded);
                     }
 				}
 

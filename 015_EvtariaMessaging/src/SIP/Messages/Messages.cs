@@ -903,7 +903,7 @@ namespace Evtaria.Messaging.SIP.Messages
                     else
                         ackRequest.Uri = recordRoute.Uri;
 
-                    ackRequest.Routes = response.RecordRoutes.Reverse().Select(r => new SIPRoute(r)).ToArray();
+                    ackRequest.Routes = response.RecordRoutes.AsEnumerable().Reverse().Select(r => new SIPRoute(r)).ToArray();
                 }
             }
 

@@ -65,7 +65,7 @@ namespace Evtaria.Messaging.SIP.Messages
         /// <summary>
         /// http://tools.ietf.org/html/rfc3261#section-7.3.3
         /// </summary>
-        public static readonly Dictionary<string, string> COMPACT_FORMS = new Dictionary<string, string>(new EqualityComparerIgnoreCase<string>())
+        public static readonly Dictionary<string, string> COMPACT_FORMS = new Dictionary<string, string>(StringComparer.InvariantCultureIgnoreCase)
         {   
             { "Contact", "m" }
         ,   { "Content-Encoding", "e" }

@@ -374,7 +374,7 @@ namespace Evtaria.Messaging.SIP.Transactions
 
 			// Response received
 			// Depending on the status, the transaction will be completed or the request will be re-send or we will wait for the next response...
-			if ( response.Status.StatusCode == SIPStatusCodes.Unauthorized || response.Status.StatusCode == SIPStatusCodes.ProxyAuthenticationRequired )
+			if ( response.Status.SIPStatusCode == SIPStatusCodes.Unauthorized || response.Status.SIPStatusCode == SIPStatusCodes.Proxy_Authentication_Required )
 			{
 				// Pushes the next resend back so it does not race the authorized request sent
 				// below.
@@ -387,7 +387,7 @@ namespace Evtaria.Messaging.SIP.Transactions
 
 				SendMessage( m_SIPRequestInitial );
 			}
-			else if ( response.Status.StatusCode >= SIPStatusCodes.Trying && response.Status.StatusCode < SIPStatusCodes.Ok )
+			else if ( response.Status.SIPStatusCode >= SIPStatusCodes.Trying && response.Status.SIPStatusCode < SIPStatusCodes.Ok )
 			{
 				// Repeated provisional responses are absorbed and only the first one changes the
 				// state.
@@ -417,7 +417,7 @@ namespace Evtaria.Messaging.SIP.Transactions
 
                 TransactionState = SIPTransactionStates.Completed;
 
-                if ( response.Status.StatusCode == SIPStatusCodes.Ok || response.Status.StatusCode == SIPStatusCodes.Accepted )
+                if ( response.Status.SIPStatusCode == SIPStatusCodes.Ok || response.Status.SIPStatusCode == SIPStatusCodes.Accepted )
                 {
                     Logger.LogInfo( this, "HandleReceivedData", Identifier, "Receive success response." );
 

@@ -39,7 +39,7 @@ namespace Evtaria.Messaging.SIP.Transactions
         {
             // A provisional response is allowed only before a final one. After Completed or
             // Terminated the call does nothing.
-            if ((TransactionState != SIPTransactionStates.Created) && (TransactionState != SIPTransactionStates.Proceeding))
+            if ((TransactionState != SIPTransactionStates.Trying) && (TransactionState != SIPTransactionStates.Proceeding))
             {
                 return;
             }
@@ -56,7 +56,7 @@ namespace Evtaria.Messaging.SIP.Transactions
         public void SendFinalResponse(SIPStatusCodes statusCode)
         {
             // A second final response is ignored, because the state is already Completed.
-            if ((TransactionState != SIPTransactionStates.Created) && (TransactionState != SIPTransactionStates.Proceeding))
+            if ((TransactionState != SIPTransactionStates.Trying) && (TransactionState != SIPTransactionStates.Proceeding))
             {
                 return;
             }
