@@ -75,7 +75,27 @@ namespace Evtaria.Web.Helper
             tagIds,
             tags,
             tenantIds,
-            error
+            error,
+            TabControlSelectionChangedGET,
+            MMShadowedIDs,
+            MMTaskMode,
+            MMTABLE_TAG,
+            SUBID,
+            SUBEXTID,
+            LISTID,
+            ACTIVE_INPUT,
+            ADDITIONAL,
+            ADDITIONAL_REPLACETARGET,
+            DutyAccount,
+            EnumTask,
+            InputName,
+            PageNavigation,
+            SCHEDULEPAGINGPAGE,
+            SchedulerParams,
+            SchedulerTime,
+            WP_MANAGEHOLIDAYS_ACTION,
+            WP_MANAGEHOLIDAYS_ACTIVEINPUT,
+            WP_MANAGEHOLIDAYS_POST_ID
         }
     }
 

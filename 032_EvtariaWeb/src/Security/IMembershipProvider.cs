@@ -2,7 +2,7 @@ using System.Collections.Specialized;
 using System.Web.UI;
 using Evtaria.Common.Definitions;
 using Evtaria.Xml;
-using Evtaria.Xml.XMLMessagePriorities;
+using static Evtaria.Xml.XMLMessagePriorities;
 
 namespace Evtaria.Web.Security
 {    

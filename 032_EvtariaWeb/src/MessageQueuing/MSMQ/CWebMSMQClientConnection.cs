@@ -188,9 +188,9 @@ namespace Evtaria.Web.MessageQueuing.MSMQ
             {
                 msmqWebMSMQClientEvents = new CMSMQConnection();
                 msmqWebMSMQClientEvents.MachineName = ".";
-                msmqWebMSMQClientEvents.MessageQueueHandlerLocation = CBaseMSMQConnection.EMessageQueueHandlerLocation.CLIENTHANDLER;
-                msmqWebMSMQClientEvents.MessageQueueScope = CBaseMSMQConnection.EMessageQueueScope.DIRECT;
-                msmqWebMSMQClientEvents.MessageQueueType = CBaseMSMQConnection.EMessageQueueType.PRIVATEQUEUE;
+                msmqWebMSMQClientEvents.MessageQueueHandlerLocation = CBaseMSMQConnection.EMessageQueueHandlerLocation.ClientSide;
+                msmqWebMSMQClientEvents.MessageQueueScope = CBaseMSMQConnection.EMessageQueueScope.Private;
+                msmqWebMSMQClientEvents.MessageQueueType = CBaseMSMQConnection.EMessageQueueType.Out;
                 msmqWebMSMQClientEvents.MessageQueueSuffixOut = "";
                 msmqWebMSMQClientEvents.MessageQueueName = "mmevents";    
                 
@@ -253,9 +253,9 @@ namespace Evtaria.Web.MessageQueuing.MSMQ
                 m_msmqConnection.MachineName = ".";
                 // Server-side callers handle messages on the host; everyone else handles them on
                 // the client.
-                m_msmqConnection.MessageQueueHandlerLocation = (bServerSide == true) ? CBaseMSMQConnection.EMessageQueueHandlerLocation.HOSTHANDLER : CBaseMSMQConnection.EMessageQueueHandlerLocation.CLIENTHANDLER;
-                m_msmqConnection.MessageQueueScope = CBaseMSMQConnection.EMessageQueueScope.DIRECT;
-                m_msmqConnection.MessageQueueType = CBaseMSMQConnection.EMessageQueueType.NAMEDQUEUE;
+                m_msmqConnection.MessageQueueHandlerLocation = (bServerSide == true) ? CBaseMSMQConnection.EMessageQueueHandlerLocation.ServerSide : CBaseMSMQConnection.EMessageQueueHandlerLocation.ClientSide;
+                m_msmqConnection.MessageQueueScope = CBaseMSMQConnection.EMessageQueueScope.Private;
+                m_msmqConnection.MessageQueueType = CBaseMSMQConnection.EMessageQueueType.InOut;
                 return m_msmqConnection.Init();
             }
             // Reached when the connection is initialized but still invalid after Exit, and in that

@@ -292,8 +292,8 @@ namespace Evtaria.Web.MessageQueuing.MSMQ
                 (m_msmqConnection as CMultiMSMQConnection).XmlMessageHandler = XmlMessageHandler;
                 m_msmqConnection.MessageQueueName = strMessageQueue;
                 m_msmqConnection.MachineName = ".";
-                m_msmqConnection.MessageQueueHandlerLocation = (bServerSide ? CMSMQConnection.EMessageQueueHandlerLocation.Server : CMSMQConnection.EMessageQueueHandlerLocation.Client);
-                m_msmqConnection.MessageQueueScope = CMSMQConnection.EMessageQueueScope.Remote;
+                m_msmqConnection.MessageQueueHandlerLocation = (bServerSide ? CMSMQConnection.EMessageQueueHandlerLocation.ServerSide : CMSMQConnection.EMessageQueueHandlerLocation.ClientSide);
+                m_msmqConnection.MessageQueueScope = CMSMQConnection.EMessageQueueScope.Private;
                 m_msmqConnection.MessageQueueType = CMSMQConnection.EMessageQueueType.InOut;
                 return m_msmqConnection.Init();
             }
@@ -352,8 +352,8 @@ namespace Evtaria.Web.MessageQueuing.MSMQ
             {
                 eventConnection = new CMSMQConnection();
                 eventConnection.MachineName = ".";
-                eventConnection.MessageQueueHandlerLocation = CMSMQConnection.EMessageQueueHandlerLocation.Client;
-                eventConnection.MessageQueueScope = CMSMQConnection.EMessageQueueScope.Remote;
+                eventConnection.MessageQueueHandlerLocation = CMSMQConnection.EMessageQueueHandlerLocation.ClientSide;
+                eventConnection.MessageQueueScope = CMSMQConnection.EMessageQueueScope.Private;
                 eventConnection.MessageQueueType = CMSMQConnection.EMessageQueueType.Out;
                 eventConnection.MessageQueueSuffixOut = "";
                 eventConnection.MessageQueueName = "mmevents";

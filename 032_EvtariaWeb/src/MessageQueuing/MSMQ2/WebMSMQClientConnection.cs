@@ -101,7 +101,7 @@ namespace Evtaria.Web.MessageQueuing.MSMQ2
 		{
 			return GetWebMSMQClient(new WebMSMQConnectionSettings(){
 							MessageQueueName = strMessageQueue,
-							HandlerLocation = bServerSide ? MessageQueueHandlerLocations.Local : MessageQueueHandlerLocations.Remote});
+							HandlerLocation = bServerSide ? MessageQueueHandlerLocations.ServerSide : MessageQueueHandlerLocations.ClientSide});
 		}
 
 		/// <summary>
@@ -177,9 +177,9 @@ namespace Evtaria.Web.MessageQueuing.MSMQ2
 				{
 					eventsConnection = new MSMQConnection() {
 																MessageQueueMachineName = ".",
-																HandlerLocation = MessageQueueHandlerLocations.Remote,
+																HandlerLocation = MessageQueueHandlerLocations.ClientSide,
 																MessageQueueScope = MessageQueueScopes.Private, 
-																MessageQueueType = MessageQueueTypes.Receive, 
+																MessageQueueType = MessageQueueTypes.Out, 
 																MessageQueueSuffixOut = "",
 																MessageQueueName = "mmevents"
 															};
@@ -209,7 +209,7 @@ namespace Evtaria.Web.MessageQueuing.MSMQ2
 			{
 				if (this.MSMQConnection != null)
 				{
-					if (settings.Logger.LoggingLevel == CTraceLogger.ELoggingLevel.Debug)
+					if (settings.Logger.LoggingLevel == CTraceLogger.ELoggingLevel.DEBUG)
 						this.MSMQConnection.Logger = settings.Logger;
 					else
 						this.MSMQConnection.Logger = CTraceLogger.GetDefaultLogger();
@@ -270,7 +270,7 @@ namespace Evtaria.Web.MessageQueuing.MSMQ2
 					
 					msmqConnection.EnableMultiConnectionAtOneMachine = settings.EnableMultiConnectionAtOneMachine;
 					
-					if (settings.Logger.LoggingLevel == CTraceLogger.ELoggingLevel.Debug)
+					if (settings.Logger.LoggingLevel == CTraceLogger.ELoggingLevel.DEBUG)
 						msmqConnection.Logger = settings.Logger;
 					else
 						msmqConnection.Logger = CTraceLogger.CreateNewDefaultLogger();
@@ -821,7 +821,7 @@ namespace Evtaria.Web.MessageQueuing.MSMQ2
 						if (this.MSMQConnection.EnableMultiConnectionAtOneMachine)
 						{
 							Logger.LogDebug(this, "CheckXMLMessage", ToString(), "Receive message for default xml message handler but no handler is registered on this connection!");
-							return MessageHandlerCheckResults.CanNotHandleMessageNow;
+							return MessageHandlerCheckResults.CannotHandleMessageNow;
 						}
 						
 						Logger.LogWarn(this, "CheckXMLMessage", ToString(), "Receive message for default xml message handler but no handler is registered!");
@@ -829,7 +829,7 @@ namespace Evtaria.Web.MessageQueuing.MSMQ2
 						if (Logger.IsDebugLogging)
 							Logger.LogDebugFormat("Discarding message, because the message has no handler: {0}", xmlMessage == null ? "" : xmlMessage.ToString());
 
-						return MessageHandlerCheckResults.CanNotHandleMessageDiscardIt;
+						return MessageHandlerCheckResults.DiscardMessage;
 					}
 				}
 				
@@ -838,7 +838,7 @@ namespace Evtaria.Web.MessageQueuing.MSMQ2
 				if (!int.TryParse(strClientID, out nClientID))
 				{
 					Logger.LogError(this, "CheckXMLMessage", ToString(), "Receive message for web client " + strClientID + ". Could not convert to int!");
-					return MessageHandlerCheckResults.CanNotHandleMessageOccursException;
+					return MessageHandlerCheckResults.MessageInvalid;
 				}
 
 				lock(m_dictWebMSMQClients)
@@ -848,7 +848,7 @@ namespace Evtaria.Web.MessageQueuing.MSMQ2
 						if (this.MSMQConnection.EnableMultiConnectionAtOneMachine)
 						{
 							Logger.LogDebug(this, "CheckXMLMessage", ToString(), "Receive message for web client " + strClientID + " but client not registered!");
-							return MessageHandlerCheckResults.CanNotHandleMessageNow;
+							return MessageHandlerCheckResults.CannotHandleMessageNow;
 						}
 						else
 						{
@@ -860,12 +860,12 @@ namespace Evtaria.Web.MessageQueuing.MSMQ2
 								Logger.LogDebug(this, "CheckXMLMessage", ToString(), "Receive module settings message for web client " + strClientID + " but client not registered! Buffering message for 30 seconds to put back to queue on exit.");
 								
 								this.MSMQConnection.BufferMessageToPutBackToQueueOnExit(xmlMessage, TimeSpan.FromSeconds(30));
-								return MessageHandlerCheckResults.CanNotHandleMessageDiscardIt;
+								return MessageHandlerCheckResults.DiscardMessage;
 							}
 							else
 							{
 								Logger.LogWarn(this, "CheckXMLMessage", ToString(), "Receive message for web client " + strClientID + " but client not registered!");
-								return MessageHandlerCheckResults.CanNotHandleMessageDiscardIt;
+								return MessageHandlerCheckResults.DiscardMessage;
 							}
 						}
 					}
@@ -879,7 +879,7 @@ namespace Evtaria.Web.MessageQueuing.MSMQ2
 			catch (Exception ex)
 			{
 				Logger.LogError(this, "CheckXMLMessage", ToString(), Logger.FormatExceptionLogString(ex));
-				return MessageHandlerCheckResults.CanNotHandleMessageOccursException;
+				return MessageHandlerCheckResults.MessageInvalid;
 			}
 		}
 		
@@ -897,12 +897,12 @@ namespace Evtaria.Web.MessageQueuing.MSMQ2
 					{
 						Logger.LogDebug(this, "HandleXMLMessage", ToString(), "Receive message with empty web client ID! Default message handler will handle the message.");
 						DefaultXmlMessageHandler(xmlMessage);
-						return MessageHandlerResults.HandlingSuccess;
+						return MessageHandlerResults.MessageHandled;
 					}
 					else
 					{
 						Logger.LogWarn(this, "HandleXMLMessage", ToString(), "Receive message for default xml message handler but no handler is registered!");
-						return MessageHandlerResults.HandlingSuccess;
+						return MessageHandlerResults.MessageHandled;
 					}
 				}
 				
@@ -910,7 +910,7 @@ namespace Evtaria.Web.MessageQueuing.MSMQ2
 				if (!int.TryParse(strClientID, out nClientID))
 				{
 					Logger.LogError(this, "HandleXMLMessage", ToString(), "Receive message for web client " + strClientID + ". Could not convert to int!");
-					return MessageHandlerResults.HandlingFailed;
+					return MessageHandlerResults.MessageInvalid;
 				}
 
 				lock(m_dictWebMSMQClients)
@@ -920,7 +920,7 @@ namespace Evtaria.Web.MessageQueuing.MSMQ2
 						Logger.LogDebug(this, "HandleXMLMessage", ToString(), "Receive message for web client " + strClientID + " but client not registered!");
 						// The client may have unregistered after CheckXMLMessage let the message
 						// through; success is returned so that the message is not handled again.
-						return MessageHandlerResults.HandlingSuccess;
+						return MessageHandlerResults.MessageHandled;
 					}
 					
 					WebMSMQClient webMSMQClient = m_dictWebMSMQClients[nClientID];
@@ -929,19 +929,19 @@ namespace Evtaria.Web.MessageQueuing.MSMQ2
 					if (webMSMQClient.HandleReceivedMessage(xmlMessage))
 					{
 						Logger.LogDebug(this, "HandleXMLMessage", ToString(), "Message handled by web client " + strClientID + ".");
-						return MessageHandlerResults.HandlingSuccess;
+						return MessageHandlerResults.MessageHandled;
 					}
 					else
 					{
 						Logger.LogError(this, "HandleXMLMessage", ToString(), "Message forwarded to web client " + strClientID + " but handling of message failed.");
-						return MessageHandlerResults.HandlingFailed;
+						return MessageHandlerResults.MessageInvalid;
 					}
 				}
 			}
 			catch (Exception ex)
 			{
 				Logger.LogError(this, "HandleXMLMessage", ToString(), Logger.FormatExceptionLogString(ex));
-				return MessageHandlerResults.HandlingFailed;
+				return MessageHandlerResults.MessageInvalid;
 			}
 		}
 		

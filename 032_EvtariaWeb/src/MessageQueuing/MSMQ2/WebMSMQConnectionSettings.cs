@@ -219,14 +219,14 @@ namespace Evtaria.Web.MessageQueuing.MSMQ2
     {
 			EnableMultiConnectionAtOneMachine = false;
       EnableStoredConnection = true;
-      HandlerLocation = MessageQueueHandlerLocations.WebExe;
+      HandlerLocation = MessageQueueHandlerLocations.ClientSide;
       Logger = CTraceLogger.GetDefaultLogger();
       // "." resolves to the local machine name, so a new instance starts with exactly one machine,
       // the current host.
       MessageQueueMachineName = ".";
       MessageQueueName = "";
-      MessageQueueType = MessageQueueTypes.Web;
-      ProcessingOptions = ProcessingOptions.ProcessNoTransaction;
+      MessageQueueType = MessageQueueTypes.InOut;
+      ProcessingOptions = ProcessingOptions.None;
       this.TransactionIDHandling = TransactionIDHandling.OverrideSubService;
       UnregFromAppIfNoClientRegistered = false;
       ValidityTimeOfMessagesLeavedInQueue = MSMQConstants.DEFAULT_VALIDITY_OF_MESSAGES_LEAVED_IN_QUEUE;

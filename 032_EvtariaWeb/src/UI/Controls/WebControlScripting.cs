@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Web;
+using System.Web.UI;
 using System.Web.UI.WebControls;
 
 

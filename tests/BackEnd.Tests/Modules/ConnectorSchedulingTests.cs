@@ -1,0 +1,101 @@
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Threading;
+using Evtaria.Modules.EA;
+using Evtaria.Modules.SnmpConnector;
+using Evtaria.Xml;
+using Xunit;
+
+namespace BackEnd.Tests.Modules
+{
+    /// <summary>
+    /// When a connector service hands the messages it is given to its source: at once, or gathered
+    /// into one batch while they keep arriving within the coherence interval.
+    /// </summary>
+    public class ConnectorSchedulingTests
+    {
+        /// <summary>
+        /// A connector source that only notes the size of each batch and when it came.
+        /// </summary>
+        private sealed class BatchRecordingConnector : ConnectorSubService
+        {
+            public readonly List<int> Batches = new List<int>();
+            public readonly Stopwatch Clock = Stopwatch.StartNew();
+            public long LastBatchAtMs;
+
+            protected override void HandleMessage(CXMLMessage xmlMessage) { }
+
+            protected override ConnectorServiceHandleResult<CXMLMessage> ConnectorSource_HandleMessages(CXMLMessage[] arrayMessages)
+            {
+                lock (Batches)
+                {
+                    Batches.Add(arrayMessages.Length);
+                    LastBatchAtMs = Clock.ElapsedMilliseconds;
+                    Monitor.PulseAll(Batches);
+                }
+                return new ConnectorServiceHandleResult<CXMLMessage>(true) { HandledItems = arrayMessages };
+            }
+
+            protected override ConnectorServiceTaskResult ConnectorSource_CheckThirdPartySystemConnectivity() { return new ConnectorServiceTaskResult(true); }
+
+            protected override ConnectorServiceSettings ConnectorSource_GetSettings() { return new ConnectorServiceSettings(); }
+
+            protected override ConnectorServiceTaskResult ConnectorSource_Initialize() { return new ConnectorServiceTaskResult(true); }
+
+            protected override ConnectorServiceTaskResult ConnectorSource_Uninitialize() { return new ConnectorServiceTaskResult(true); }
+
+            public string WaitForBatches(int nCount, int nTimeoutMs = 5000)
+            {
+                lock (Batches)
+                {
+                    while (Batches.Count < nCount && Monitor.Wait(Batches, nTimeoutMs)) { }
+                    return string.Join(",", Batches);
+                }
+            }
+        }
+
+        private static BatchRecordingConnector Connector(int nCoherenceMs, int nMaxWithinInterval)
+        {
+            RecordingCommunicator.InstallInto(SnmpConnectorMainModule.Instance);
+            var connector = new BatchRecordingConnector { MainModule = SnmpConnectorMainModule.Instance, Name = "Batches", MaxMessagesWithinInterval = nMaxWithinInterval };
+            connector.IntervalsAndDelays.CoherenceMessagesInterval = nCoherenceMs;
+            return connector;
+        }
+
+        [Fact]
+        public void TheFirstMessageGoesAtOnceAndTheFollowingOnesAsOneBatchAfterTheInterval()
+        {
+            BatchRecordingConnector connector = Connector(800, 35);
+
+            connector.AddMessage(new CXMLMessage());
+            Assert.Equal("1", connector.WaitForBatches(1));
+            // the handling thread empties the queue right after its batch
+            Thread.Sleep(100);
+
+            long lSentAtMs = connector.Clock.ElapsedMilliseconds;
+            for (int i = 0; i < 3; i++)
+                connector.AddMessage(new CXMLMessage());
+
+            Assert.Equal("1,3", connector.WaitForBatches(2));
+            Assert.True(connector.LastBatchAtMs - lSentAtMs >= 700, (connector.LastBatchAtMs - lSentAtMs).ToString());
+        }
+
+        [Fact]
+        public void MoreMessagesThanTheMaximumWithinTheIntervalGoAtOnce()
+        {
+            BatchRecordingConnector connector = Connector(5000, 2);
+
+            connector.AddMessage(new CXMLMessage());
+            Assert.Equal("1", connector.WaitForBatches(1));
+            // the handling thread empties the queue right after its batch
+            Thread.Sleep(100);
+
+            long lSentAtMs = connector.Clock.ElapsedMilliseconds;
+            for (int i = 0; i < 3; i++)
+                connector.AddMessage(new CXMLMessage());
+
+            Assert.Equal("1,3", connector.WaitForBatches(2));
+            Assert.True(connector.LastBatchAtMs - lSentAtMs < 2000, (connector.LastBatchAtMs - lSentAtMs).ToString());
+        }
+    }
+}
