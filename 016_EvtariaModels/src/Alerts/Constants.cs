@@ -37,8 +37,7 @@ namespace Evtaria.Models.Alerts
     }
         
     /// <summary>
-    /// Value 6 is skipped; AllVisible is 7. The values from 8 on are the dashboard counts only;
-    /// no view status column holds them.
+    /// Value 6 is skipped; AllVisible is 7.
     /// </summary>
     public enum AlertStatusViews
     {
@@ -49,19 +48,5 @@ namespace Evtaria.Models.Alerts
         Closed              = 4,        // View_AlertsClosed
         InternalFF          = 5,        // stg_All
         AllVisible          = 7,        // stg_All
-        New                 = 8,
-        OpenInMailbox       = 9,
-        WaitingForNextNotificationRound = 10,
-        Escalated           = 11,
-        Unconfirmed         = 12,
-        Unread              = 13,
-        Pending             = 14,
-        Assigned            = 15,
-        Taken               = 16,
-        ClosedByAcknowledgement = 17,
-        ClosedByResolutionNote = 18,
-        ClosedByAction      = 19,
-        Total               = 20,       // all alerts, closed ones included
-        Alerts              = 21,       // New + Open + OpenInMailbox + WaitingForNextNotificationRound
     }
 } // namespace

@@ -4,8 +4,8 @@ namespace Evtaria.Xml {
 	using System.Xml;
 	using System.Xml.Serialization;
 
-	[XmlRoot("Dictionary")]
-	public class SerializableDictionary1<TKey, TValue>
+	[XmlRoot("dictionary")]
+	public class SerializableDictionary<TKey, TValue>
 		: Dictionary<TKey, TValue>, IXmlSerializable {
 		public string ItemNodeName { get; set; }
 		
@@ -17,7 +17,7 @@ namespace Evtaria.Xml {
 		
 		public bool SerializeValueAsXmlAttribute { get; set; }
 		
-		public SerializableDictionary1() {
+		public SerializableDictionary() {
 			ItemNodeName = "Item";
 			KeyNodeName = "Key";
 			ValueNodeName = "Value";
@@ -25,7 +25,7 @@ namespace Evtaria.Xml {
 			SerializeValueAsXmlAttribute = false;
 		}
 		
-		public SerializableDictionary1(IDictionary<TKey, TValue> dict) {
+		public SerializableDictionary(IDictionary<TKey, TValue> dict) {
 			ItemNodeName = "Item";
 			KeyNodeName = "Key";
 			ValueNodeName = "Value";

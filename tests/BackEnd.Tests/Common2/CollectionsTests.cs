@@ -17,6 +17,9 @@ namespace BackEnd.Tests.Common2
             var cache = new KeyValueCache<int, string>(TimeSpan.FromMilliseconds(300));
             cache[1] = "one";
             cache.Add(2, "two");
+            var list = new ListCache<string>(TimeSpan.FromMilliseconds(300));
+            list.Add("item");
+            Assert.Equal(new[] { "item" }, list);
 
             Assert.Equal("one", cache[1]);
             Assert.True(cache.ContainsKey(2));
@@ -30,6 +33,7 @@ namespace BackEnd.Tests.Common2
             string strValue;
             Assert.False(cache.TryGetValue(2, out strValue));
             Assert.Empty(cache.Values);
+            Assert.Empty(list);
 
             // An expired key takes a new entry through Add.
             cache.Add(2, "new");
