@@ -288,7 +288,7 @@ namespace Evtaria.Web.UI.Controls.ItemSelectionControl
             {
                 // The exception object is built but not thrown, so a failed query returns whatever
                 // rows were added before the failure, possibly none.
-                new WebUIException(WebUIException.MMErrors.DBQueryFailed, ex);
+                new WebUIException(WebUIException.MMErrors.DatabaseReadFailed, ex);
             }
 
             // Sorted even on failure, so callers always get results ordered by name.

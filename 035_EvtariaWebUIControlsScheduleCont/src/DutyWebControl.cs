@@ -83,7 +83,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
         protected Color m_colorLinkColorCalendar = Color.Black;
         protected string m_strImageUrlHeaderBackground = WebResourceHelper.GetInstance().GetWebResourceUrl("images.header_background.gif");
         protected string m_strCalendarSkinId = "";
-        protected WebControlScripting m_ScriptCode = new WebControlScripting();
+        protected WebControlScripting m_ScriptCode = new WebControlScripting(WebControlScripting.ScriptLanguage.javascript);
         protected Page m_Page = (Page)HttpContext.Current.Handler;
         protected Table m_calendarTable;
         protected WebControlCalendar m_dtPicker;
@@ -482,14 +482,16 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
             int nCurrentCell = 0;
 
             rowCurrent = new TableRow();
-            nCurrentCell = rowCurrent.Cells.Add(new TableCell());
+            rowCurrent.Cells.Add(new TableCell());
+            nCurrentCell = rowCurrent.Cells.Count - 1;
             rowCurrent.Cells[nCurrentCell].Controls.Add(this.DateTimePicker);
             rowCurrent.Cells[nCurrentCell].Style.Add(HtmlTextWriterStyle.VerticalAlign, "top");
             rowCurrent.Cells[nCurrentCell].Style.Add(HtmlTextWriterStyle.Height, "10px");
 
             TableCell cellWeekView = new TableCell();
             cellWeekView.RowSpan = 2;
-            nCurrentCell = rowCurrent.Cells.Add(cellWeekView);
+            rowCurrent.Cells.Add(cellWeekView);
+            nCurrentCell = rowCurrent.Cells.Count - 1;
             rowCurrent.Cells[nCurrentCell].Controls.Add(this.GetWebControlWeekView());
             rowCurrent.Cells[nCurrentCell].Style.Add(HtmlTextWriterStyle.PaddingLeft, "10px");
             rowCurrent.Cells[nCurrentCell].Width = new Unit(100f, UnitType.Percentage);
@@ -498,7 +500,8 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 
 
             rowCurrent = new TableRow();
-            nCurrentCell = rowCurrent.Cells.Add(new TableCell());
+            rowCurrent.Cells.Add(new TableCell());
+            nCurrentCell = rowCurrent.Cells.Count - 1;
             // Controls[0] is the first child added to this control, which is m_ScriptCode from
             // OnDutyRenderControl. It is moved into the lower-left cell under the calendar.
             if (this.Controls.Count > 0)
@@ -529,7 +532,8 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 
             #region Date Range Row
             rowCurrent = new TableRow();
-            nCurrentCell = rowCurrent.Cells.Add(new TableCell());
+            rowCurrent.Cells.Add(new TableCell());
+            nCurrentCell = rowCurrent.Cells.Count - 1;
             // 8 columns: one for the time labels plus seven weekdays.
             rowCurrent.Cells[nCurrentCell].ColumnSpan = 8;
             rowCurrent.Cells[nCurrentCell].CssClass = CSS_CLASS_WEEKVIEW_TITLE;
@@ -540,12 +544,14 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 
             #region Weekday Column Header Row
             rowCurrent = new TableRow();
-            nCurrentCell = rowCurrent.Cells.Add(new TableCell());
+            rowCurrent.Cells.Add(new TableCell());
+            nCurrentCell = rowCurrent.Cells.Count - 1;
             rowCurrent.Cells[nCurrentCell].CssClass = CSS_CLASS_WEEKVIEW_TIMESDAYS_CELL;
 
             foreach (DayOfWeek dayWeek in this.WeekDates.Keys)
             {
-                nCurrentCell = rowCurrent.Cells.Add(new TableCell());
+                rowCurrent.Cells.Add(new TableCell());
+                nCurrentCell = rowCurrent.Cells.Count - 1;
                 rowCurrent.Cells[nCurrentCell].Controls.Add(new LiteralControl(CultureInfo.CurrentCulture.DateTimeFormat.GetAbbreviatedDayName(dayWeek)));
                 rowCurrent.Cells[nCurrentCell].CssClass = CSS_CLASS_WEEKVIEW_DAYS;
 
@@ -571,14 +577,16 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 
                 #region Full Hour Row
                 rowCurrent = new TableRow();
-                nCurrentCell = rowCurrent.Cells.Add(new TableCell());
+                rowCurrent.Cells.Add(new TableCell());
+                nCurrentCell = rowCurrent.Cells.Count - 1;
                 rowCurrent.Cells[nCurrentCell].Text = new DateTime(1,1,1,nHour,0,0, CultureInfo.CurrentCulture.Calendar).ToShortTimeString();
                 rowCurrent.Cells[nCurrentCell].CssClass = CSS_CLASS_WEEKVIEW_TIMES;
                 #endregion
 
                 #region Half Hour Row
                 TableRow rowHalfHourCurrent = new TableRow();
-                nCurrentCell = rowHalfHourCurrent.Cells.Add(new TableCell());
+                rowHalfHourCurrent.Cells.Add(new TableCell());
+                nCurrentCell = rowHalfHourCurrent.Cells.Count - 1;
                 rowHalfHourCurrent.Cells[nCurrentCell].Text = new DateTime(1, 1, 1, nHour, 30, 0, CultureInfo.CurrentCulture.Calendar).ToShortTimeString();
                 rowHalfHourCurrent.Cells[nCurrentCell].CssClass = CSS_CLASS_WEEKVIEW_TIMES;
                 #endregion
@@ -598,7 +606,8 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
                     }
 
                     dutyCellCurrent = GetAccountForDutyDisplayTime(WeekDates[dayWeek], nHour, 0);
-                    nCurrentCell = rowCurrent.Cells.Add(new TableCell());
+                    rowCurrent.Cells.Add(new TableCell());
+                    nCurrentCell = rowCurrent.Cells.Count - 1;
                     if (dutyCellCurrent != null)
                     {
                         // A cell that holds a duty temporarily carries the duty's hash code as its
@@ -620,7 +629,8 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
                     }
 
                     dutyCellCurrent = GetAccountForDutyDisplayTime(WeekDates[dayWeek], nHour, 30);
-                    nCurrentCell = rowHalfHourCurrent.Cells.Add(new TableCell());
+                    rowHalfHourCurrent.Cells.Add(new TableCell());
+                    nCurrentCell = rowHalfHourCurrent.Cells.Count - 1;
                     if (dutyCellCurrent != null)
                     {
                         string strDutyHash = dutyCellCurrent.GetHashCode().ToString();

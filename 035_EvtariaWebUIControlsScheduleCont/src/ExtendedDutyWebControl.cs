@@ -559,7 +559,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
             DateTimeHelper dtHelper = new DateTimeHelper();
 
             // Simple Duty
-            if (dutyInfo.DutyRangeType == DutyDayRangeType.Day)
+            if (dutyInfo.DutyRangeType == DutyDayRangeType.Single)
             {
                 lblDutyEnd.Text = DateTimeHelper.ToTimeString(ToDisplayTime(dutyInfo.DutyAccount.DutyStart)) + " - " + DateTimeHelper.ToTimeString(ToDisplayTime(dutyInfo.DutyAccount.DutyEndVisible));
             }
@@ -590,7 +590,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
             // Only the Day or Start segment of a duty gets the checkbox and spacer, so a duty
             // spanning several days has a single checkbox. The checkbox ID comes from IDDuty, so
             // repeated IDs in one grid would clash.
-            if (dutyInfo.DutyRangeType == DutyDayRangeType.Day || dutyInfo.DutyRangeType == DutyDayRangeType.Start)
+            if (dutyInfo.DutyRangeType == DutyDayRangeType.Single || dutyInfo.DutyRangeType == DutyDayRangeType.Start)
             {
                 CheckBox chxSelected = new CheckBox();
                 chxSelected.ID = "ID_CHK_DUTY_" + dutyInfo.DutyAccount.IDDuty.ToString();
@@ -629,7 +629,8 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 
             row = new TableRow();
 
-            iCellIndex = row.Cells.Add(new TableCell());
+            row.Cells.Add(new TableCell());
+            iCellIndex = row.Cells.Count - 1;
 
             row.Cells[iCellIndex].ColumnSpan = 8;
 
@@ -645,13 +646,15 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 
             row = new TableRow();
 
-            iCellIndex = row.Cells.Add(new TableCell());
+            row.Cells.Add(new TableCell());
+            iCellIndex = row.Cells.Count - 1;
 
             row.Cells[iCellIndex].CssClass = CSS_CLASS_WEEKVIEW_TIMESDAYS_CELL;
 
             foreach (DayOfWeek day in WeekDates.Keys)
             {
-                iCellIndex = row.Cells.Add(new TableCell());
+                row.Cells.Add(new TableCell());
+                iCellIndex = row.Cells.Count - 1;
                 row.Cells[iCellIndex].Controls.Add(new LiteralControl(CultureInfo.CurrentCulture.DateTimeFormat.GetAbbreviatedDayName(day)));
                 row.Cells[iCellIndex].CssClass = CSS_CLASS_WEEKVIEW_DAYS;
 
@@ -681,14 +684,16 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 
                 TableRow row1 = new TableRow();
 
-                iCellIndex = row1.Cells.Add(new TableCell());
+                row1.Cells.Add(new TableCell());
+                iCellIndex = row1.Cells.Count - 1;
                 row1.Cells[iCellIndex].Text = DateTimeHelper.ToTimeString(new DateTime(1, 1, 1, h, 0, 0, CultureInfo.CurrentCulture.Calendar));
                 row1.Cells[iCellIndex].CssClass = CSS_CLASS_WEEKVIEW_TIMES;
                 row1.Cells[iCellIndex].HorizontalAlign = HorizontalAlign.Center;
 
                 TableRow row2 = new TableRow();
 
-                iCellIndex = row2.Cells.Add(new TableCell());
+                row2.Cells.Add(new TableCell());
+                iCellIndex = row2.Cells.Count - 1;
                 row2.Cells[iCellIndex].Text = DateTimeHelper.ToTimeString(new DateTime(1, 1, 1, h, 30, 0, CultureInfo.CurrentCulture.Calendar));
                 row2.Cells[iCellIndex].CssClass = CSS_CLASS_WEEKVIEW_TIMES;
                 row2.Cells[iCellIndex].HorizontalAlign = HorizontalAlign.Center;
@@ -710,7 +715,8 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 
                     account = GetAccountForDutyDisplayTime(WeekDates[day], h, 0);
 
-                    iCellIndex = row1.Cells.Add(new TableCell());
+                    row1.Cells.Add(new TableCell());
+                    iCellIndex = row1.Cells.Count - 1;
 
                     if (account != null)
                     {
@@ -732,7 +738,8 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 
                     account = GetAccountForDutyDisplayTime(WeekDates[day], h, 30);
 
-                    iCellIndex = row2.Cells.Add(new TableCell());
+                    row2.Cells.Add(new TableCell());
+                    iCellIndex = row2.Cells.Count - 1;
 
                     if (account != null)
                     {

@@ -54,7 +54,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
           if ((! dateTimeHelper.IsValidTimeSpan(CopySourceStart, CopySourceEnd))
             || (! dateTimeHelper.IsValidTimeSpan(InsertStart, InsertEnd)))
           {
-            throw new WebUIException(Evtaria.Web.UI.Controls.ScheduleControl.Properties.Resources.ERROR_MESSAGE_COPY_FILL_BAD_TIMESPANS);
+            throw new WebUIException(Properties.Resources.ERROR_MESSAGE_COPY_FILL_BAD_TIMESPANS);
           }
 
           bool bIncludeHolidays = true;
@@ -71,15 +71,15 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
           {
             // The message names the account type, which is a group unless the schedule is an
             // escalation schedule.
-            string strAccountType = ScheduleControl.Properties.Resources.ACCOUNT_TYPE_GROUP;
-            if (this.ScheduleType == Evtaria.Web.UI.Controls.ScheduleControl.ScheduleTypes.EscSchedule)
-              strAccountType = ScheduleControl.Properties.Resources.ACCOUNT_TYPE_ESC;
+            string strAccountType = Properties.Resources.ACCOUNT_TYPE_GROUP;
+            if (this.ScheduleType == Evtaria.Web.UI.Controls.ScheduleControl.ScheduleControl.ScheduleTypes.EscSchedule)
+              strAccountType = Properties.Resources.ACCOUNT_TYPE_ESC;
             throw new WebUIException(string.Format(
-              ScheduleControl.Properties.Resources.ERROR_MESSAGE_DUTY_SLOT_INUSE, strAccountType));
+              Properties.Resources.ERROR_MESSAGE_DUTY_SLOT_INUSE, strAccountType));
           }
 
           if(!this.DatabaseInsertDudyTimes(slotsToFill.ToArray()))
-            throw new WebUIException(WebUIException.MMErrors.DATABASE_FAILURE);
+            throw new WebUIException(WebUIException.MMErrors.DatabaseInsertFailed);
 
           // The close script is registered only after the insert succeeded; on failure the popup
           // stays open and shows an alert.
@@ -90,7 +90,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
         {
           // ODBC errors are turned into a WebUIException so the outer handler shows them as an
           // alert.
-          throw new WebUIException(WebUIException.MMErrors.DATABASE_FAILURE, ex);
+          throw new WebUIException(WebUIException.MMErrors.DatabaseInsertFailed, ex);
         }
         catch (WebUIException ex)
         {
@@ -151,7 +151,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 
       System.Web.UI.WebControls.Image imgActiveCalendarInput = new System.Web.UI.WebControls.Image();
       imgActiveCalendarInput.ImageUrl = ImageUrlHandpoint;
-      imgActiveCalendarInput.ToolTip = ScheduleControl.Properties.Resources.WP_SCHEDULETIMESPAN_TOOLTIP_ACTIVECALENDARINPUT;
+      imgActiveCalendarInput.ToolTip = Properties.Resources.WP_SCHEDULETIMESPAN_TOOLTIP_ACTIVECALENDARINPUT;
 
       // Build input control
       System.Web.UI.WebControls.Table tableInput = new System.Web.UI.WebControls.Table();
@@ -162,66 +162,79 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
       System.Web.UI.WebControls.TableRow row = null;
       int iAddedColumn = 0;
       row = new System.Web.UI.WebControls.TableRow();
-      iAddedColumn = row.Cells.Add(new System.Web.UI.WebControls.TableCell());
-      iAddedColumn = row.Cells.Add(new System.Web.UI.WebControls.TableCell());
-      row.Cells[iAddedColumn].Controls.Add(new LiteralControl(ScheduleControl.Properties.Resources.WP_SCHEDULETIMESPAN_DAY_FROM));
-      iAddedColumn = row.Cells.Add(new System.Web.UI.WebControls.TableCell());
+      row.Cells.Add(new System.Web.UI.WebControls.TableCell());
+      iAddedColumn = row.Cells.Count - 1;
+      row.Cells.Add(new System.Web.UI.WebControls.TableCell());
+      iAddedColumn = row.Cells.Count - 1;
+      row.Cells[iAddedColumn].Controls.Add(new LiteralControl(Properties.Resources.WP_SCHEDULETIMESPAN_DAY_FROM));
+      row.Cells.Add(new System.Web.UI.WebControls.TableCell());
+      iAddedColumn = row.Cells.Count - 1;
       row.Cells[iAddedColumn].Controls.Add(new LiteralControl(
-        string.Format(ScheduleControl.Properties.Resources.WP_SCHEDULETIMESPAN_TIME_FROM,
+        string.Format(Properties.Resources.WP_SCHEDULETIMESPAN_TIME_FROM,
         CultureInfo.CurrentCulture.DateTimeFormat.ShortTimePattern)));
       tableInput.Rows.Add(row);
 
       row = new System.Web.UI.WebControls.TableRow();
-      iAddedColumn = row.Cells.Add(new System.Web.UI.WebControls.TableCell());
+      row.Cells.Add(new System.Web.UI.WebControls.TableCell());
+      iAddedColumn = row.Cells.Count - 1;
       // The hand image marks whichever day input the calendar is currently filling; the other one
       // gets a clear pixel to keep the column width.
       if (ViewState[VIEWSTATE_KEY_ACTIVE_INPUT] != null
         && m_inputCopySrcDayStart.ID == ViewState[VIEWSTATE_KEY_ACTIVE_INPUT].ToString())
       {
-        m_inputCopySrcDayStart.ToolTip = ScheduleControl.Properties.Resources.WP_SCHEDULETIMESPAN_TOOLTIP_ACTIVECALENDARINPUT;
+        m_inputCopySrcDayStart.ToolTip = Properties.Resources.WP_SCHEDULETIMESPAN_TOOLTIP_ACTIVECALENDARINPUT;
         row.Cells[iAddedColumn].Controls.Add(imgActiveCalendarInput);
       }
       else
       {
         row.Cells[iAddedColumn].Controls.Add(WebPage.GetClearPixelImage());
       }
-      iAddedColumn = row.Cells.Add(new System.Web.UI.WebControls.TableCell());
+      row.Cells.Add(new System.Web.UI.WebControls.TableCell());
+      iAddedColumn = row.Cells.Count - 1;
       row.Cells[iAddedColumn].Controls.Add(m_inputCopySrcDayStart);
-      iAddedColumn = row.Cells.Add(new System.Web.UI.WebControls.TableCell());
+      row.Cells.Add(new System.Web.UI.WebControls.TableCell());
+      iAddedColumn = row.Cells.Count - 1;
       row.Cells[iAddedColumn].Controls.Add(inputCopySrcStart);
       tableInput.Rows.Add(row);
 
       row = new System.Web.UI.WebControls.TableRow();
-      iAddedColumn = row.Cells.Add(new System.Web.UI.WebControls.TableCell());
+      row.Cells.Add(new System.Web.UI.WebControls.TableCell());
+      iAddedColumn = row.Cells.Count - 1;
       // This is a spacer row between the start and end rows.
       row.Cells[iAddedColumn].Controls.Add(new LiteralControl("<br />"));
       tableInput.Rows.Add(row);
 
       row = new System.Web.UI.WebControls.TableRow();
-      iAddedColumn = row.Cells.Add(new System.Web.UI.WebControls.TableCell());
-      iAddedColumn = row.Cells.Add(new System.Web.UI.WebControls.TableCell());
-      row.Cells[iAddedColumn].Controls.Add(new LiteralControl(ScheduleControl.Properties.Resources.WP_SCHEDULETIMESPAN_DAY_TO));
-      iAddedColumn = row.Cells.Add(new System.Web.UI.WebControls.TableCell());
+      row.Cells.Add(new System.Web.UI.WebControls.TableCell());
+      iAddedColumn = row.Cells.Count - 1;
+      row.Cells.Add(new System.Web.UI.WebControls.TableCell());
+      iAddedColumn = row.Cells.Count - 1;
+      row.Cells[iAddedColumn].Controls.Add(new LiteralControl(Properties.Resources.WP_SCHEDULETIMESPAN_DAY_TO));
+      row.Cells.Add(new System.Web.UI.WebControls.TableCell());
+      iAddedColumn = row.Cells.Count - 1;
       row.Cells[iAddedColumn].Controls.Add(new LiteralControl(
-        string.Format(ScheduleControl.Properties.Resources.WP_SCHEDULETIMESPAN_TIME_TO,
+        string.Format(Properties.Resources.WP_SCHEDULETIMESPAN_TIME_TO,
         CultureInfo.CurrentCulture.DateTimeFormat.ShortTimePattern)));
       tableInput.Rows.Add(row);
 
       row = new System.Web.UI.WebControls.TableRow();
-      iAddedColumn = row.Cells.Add(new System.Web.UI.WebControls.TableCell());
+      row.Cells.Add(new System.Web.UI.WebControls.TableCell());
+      iAddedColumn = row.Cells.Count - 1;
       if (ViewState[VIEWSTATE_KEY_ACTIVE_INPUT] != null
         && m_inputCopySrcDayEnd.ID == ViewState[VIEWSTATE_KEY_ACTIVE_INPUT].ToString())
       {
-        m_inputCopySrcDayEnd.ToolTip = ScheduleControl.Properties.Resources.WP_SCHEDULETIMESPAN_TOOLTIP_ACTIVECALENDARINPUT;
+        m_inputCopySrcDayEnd.ToolTip = Properties.Resources.WP_SCHEDULETIMESPAN_TOOLTIP_ACTIVECALENDARINPUT;
         row.Cells[iAddedColumn].Controls.Add(imgActiveCalendarInput);
       }
       else
       {
         row.Cells[iAddedColumn].Controls.Add(WebPage.GetClearPixelImage());
       }
-      iAddedColumn = row.Cells.Add(new System.Web.UI.WebControls.TableCell());
+      row.Cells.Add(new System.Web.UI.WebControls.TableCell());
+      iAddedColumn = row.Cells.Count - 1;
       row.Cells[iAddedColumn].Controls.Add(m_inputCopySrcDayEnd);
-      iAddedColumn = row.Cells.Add(new System.Web.UI.WebControls.TableCell());
+      row.Cells.Add(new System.Web.UI.WebControls.TableCell());
+      iAddedColumn = row.Cells.Count - 1;
       row.Cells[iAddedColumn].Controls.Add(inputCopySrcEnd);
       tableInput.Rows.Add(row);
 

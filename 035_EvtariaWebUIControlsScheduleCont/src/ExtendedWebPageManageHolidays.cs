@@ -31,9 +31,9 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
         "../styles/ddmenuPageIE.css";
       m_SaveMenu.StyleSheetNonIE =
         "../styles/ddmenuPageNonIE.css";
-      m_SaveMenu.MenuItems.Add(new Evtaria.Web.UI.Controls.DropDownMenu.DDMenuItem(ScheduleControl.Properties.Resources.BUTTON_TEXT_SAVE, ImageUrlSave, ID_SAVE_BUTTON, true));
-      m_SaveMenu.MenuItems.Add(new Evtaria.Web.UI.Controls.DropDownMenu.DDMenuItem(ScheduleControl.Properties.Resources.BUTTON_TEXT_CLOSE, strCancelScript, ImageUrlClose));
-      m_SaveMenu.Align = Evtaria.Web.UI.Controls.DropDownMenu.DDMenuControl.MenuAlign.LEFT;
+      m_SaveMenu.MenuItems.Add(new Evtaria.Web.UI.Controls.DropDownMenu.DDMenuItem(Properties.Resources.BUTTON_TEXT_SAVE, ImageUrlSave, ID_SAVE_BUTTON, true));
+      m_SaveMenu.MenuItems.Add(new Evtaria.Web.UI.Controls.DropDownMenu.DDMenuItem(Properties.Resources.BUTTON_TEXT_CLOSE, strCancelScript, ImageUrlClose));
+      m_SaveMenu.Align = Evtaria.Web.UI.Controls.DropDownMenu.DDMenuControl.MenuAlign.Left;
 
       // The skin is applied only when MenuSkinID is set, so the default stylesheets stay in place
       // otherwise.

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Web.UI;
 using System.Data.Odbc;
 
-using Evtaria.Database.OnCallSchedule;
 using Evtaria.Web.Helper;
 
 namespace Evtaria.Web.UI.Controls.ScheduleControl
@@ -53,14 +52,14 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 
           if (!DatabaseIsDutySlotFree(newAccountDuties))
           {
-            string strAccountType = ScheduleControl.Properties.Resources.ACCOUNT_TYPE_GROUP;
-            if (this.ScheduleType == Evtaria.Web.UI.Controls.ScheduleControl.ScheduleTypes.EscSchedule)
-              strAccountType = ScheduleControl.Properties.Resources.ACCOUNT_TYPE_ESC;
+            string strAccountType = Properties.Resources.ACCOUNT_TYPE_GROUP;
+            if (this.ScheduleType == Evtaria.Web.UI.Controls.ScheduleControl.ScheduleControl.ScheduleTypes.EscSchedule)
+              strAccountType = Properties.Resources.ACCOUNT_TYPE_ESC;
             throw new WebUIException(string.Format(
-              ScheduleControl.Properties.Resources.ERROR_MESSAGE_DUTY_SLOT_INUSE, strAccountType));
+              Properties.Resources.ERROR_MESSAGE_DUTY_SLOT_INUSE, strAccountType));
           }
           if (!DatabaseInsertDudyTimes(newAccountDuties.ToArray()))
-            throw new WebUIException(WebUIException.MMErrors.DATABASE_FAILURE);
+            throw new WebUIException(WebUIException.MMErrors.DatabaseInsertFailed);
 
           strScript = "LeavePopUpWindowExt();";
           Page.ClientScript.RegisterStartupScript(this.GetType(), this.GetHashCode().ToString(), strScript, true);
@@ -68,7 +67,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
         catch (OdbcException oE)
         {
           // ODBC failures here get the caller-save error code, unlike the other pages.
-          throw new WebUIException(WebUIException.MMErrors.DATABASE_FAILURE_ON_CALLER_SAVE, oE);
+          throw new WebUIException(WebUIException.MMErrors.DatabaseInsertFailed, oE);
         }
         catch (WebUIException wuiE)
         {
@@ -79,7 +78,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
         {
           // Any other exception is wrapped as an internal error, so it always reaches the alert
           // handler.
-          throw new WebUIException(WebUIException.MMErrors.INTERNAL_ERROR, excE);
+          throw new WebUIException(WebUIException.MMErrors.InternalError, excE);
         }
       }
       catch (WebUIException excE)
@@ -104,7 +103,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
         if (AccountIDs.Length > 26)
         {
           throw new WebUIException(string.Format(
-            ScheduleControl.Properties.Resources.ERROR_MESSAGE_SHIFTWORK_TO_MANY_SHIFTS,
+            Properties.Resources.ERROR_MESSAGE_SHIFTWORK_TO_MANY_SHIFTS,
             26));
         }
         // The save runs only when the posted form contains the save button's own ID as a value.
@@ -112,7 +111,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
         {
           PerformSaveAction();
         }
-        Page.Header.Title = ScheduleControl.Properties.Resources.WP_SCHEDULESHIFTWORK_TITLE;
+        Page.Header.Title = Properties.Resources.WP_SCHEDULESHIFTWORK_TITLE;
         return(true);
       }
       catch (WebUIException ws)

@@ -40,10 +40,10 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 
           if (!dateTimeHelper.IsValidTimeSpan(m_dutyAccount.DutyStart, m_dutyAccount.DutyEnd))
           {
-            throw new WebUIException(Evtaria.Web.UI.Controls.ScheduleControl.Properties.Resources.ERROR_MESSAGE_DATETIME_NO_TIMESPAN);
+            throw new WebUIException(Properties.Resources.ERROR_MESSAGE_DATETIME_NO_TIMESPAN);
           }
 
-          List<Evtaria.Database.OnCallSchedule.Holiday> allHolidaysInTap = null;
+          List<Holiday> allHolidaysInTap = null;
           bool bIncludeHolidays = true;
           // The holidays in the range are loaded only when the include-holidays box is not ticked,
           // so they can be left out; otherwise the list stays null.
@@ -57,11 +57,11 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
           Dictionary<int, DateTime[]> accountsToFillNew = GetDutiesToInsert(bIncludeHolidays, ref allHolidaysInTap);
           if (!DatabaseIsDutySlotFree(accountsToFillNew))
           {
-            string strAccountType = ScheduleControl.Properties.Resources.ACCOUNT_TYPE_GROUP;
-            if (this.m_dutyAccount.Type == Evtaria.Web.UI.Controls.ScheduleControl.ScheduleTypes.EscSchedule)
-              strAccountType = ScheduleControl.Properties.Resources.ACCOUNT_TYPE_ESC;
+            string strAccountType = Properties.Resources.ACCOUNT_TYPE_GROUP;
+            if (this.m_dutyAccount.Type == Evtaria.Web.UI.Controls.ScheduleControl.ScheduleControl.ScheduleTypes.EscSchedule)
+              strAccountType = Properties.Resources.ACCOUNT_TYPE_ESC;
             throw new WebUIException(string.Format(
-              ScheduleControl.Properties.Resources.ERROR_MESSAGE_DUTY_SLOT_INUSE, strAccountType));
+              Properties.Resources.ERROR_MESSAGE_DUTY_SLOT_INUSE, strAccountType));
           }
           // Unlike the copy page, nothing here checks the return value of the insert.
           DatabaseInsertNewDuties(accountsToFillNew);
@@ -73,7 +73,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
         }
         catch (OdbcException ex)
         {
-          throw new WebUIException(WebUIException.MMErrors.DATABASE_FAILURE, ex);
+          throw new WebUIException(WebUIException.MMErrors.DatabaseInsertFailed, ex);
         }
         catch (WebUIException ex)
         {
@@ -82,7 +82,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
         }
         catch (Exception ex)
         {
-          throw new WebUIException(WebUIException.MMErrors.INTERNAL_ERROR, ex);
+          throw new WebUIException(WebUIException.MMErrors.InternalError, ex);
         }
       }
       catch (WebUIException ex)

@@ -113,7 +113,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
       catch (TimeSpanParseException ex)
       {
         string strAlert = "";
-        WebControlScripting wcScripting = new WebControlScripting(WebControlScripting.ScriptLanguage.JAVA_SCRIPT);
+        WebControlScripting wcScripting = new WebControlScripting(WebControlScripting.ScriptLanguage.javascript);
         string strClearTextboxTextFkt = "ClearTextboxText";
 
         // An error in the date clears the matching day textbox and calendar selection; an error in
@@ -123,18 +123,18 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
           if (ex is TimeSpanStartParseException)
           {
             wcScripting.Text += string.Format("{0}('{1}');", strClearTextboxTextFkt, ID_INPUT_DUTYDAY_START);
-            this.m_Calendar.ClearMarkupRangeSelections(Evtaria.Web.UI.Controls.Calendar.WebControlCalendar.MarkupRangeComponents.CALENDARRANGE_TIMESPAN_SELECTIONSTART);
+            this.m_Calendar.ClearMarkupRangeSelections(Evtaria.Web.UI.Controls.Calendar.WebControlCalendar.MarkupRangeComponents.Start);
           }
           else
           {
             wcScripting.Text += string.Format("{0}('{1}');", strClearTextboxTextFkt, ID_INPUT_DUTYDAY_END);
-            this.m_Calendar.ClearMarkupRangeSelections(Evtaria.Web.UI.Controls.Calendar.WebControlCalendar.MarkupRangeComponents.CALENDARRANGE_TIMESPAN_SELECTIONEND);
+            this.m_Calendar.ClearMarkupRangeSelections(Evtaria.Web.UI.Controls.Calendar.WebControlCalendar.MarkupRangeComponents.End);
           }
-          strAlert = string.Format(ScheduleControl.Properties.Resources.ERROR_MESSAGE_DATETIME_SELECTION_DATE, CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern);
+          strAlert = string.Format(Properties.Resources.ERROR_MESSAGE_DATETIME_SELECTION_DATE, CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern);
         }
         else
         {
-          strAlert = string.Format(ScheduleControl.Properties.Resources.ERROR_MESSAGE_DATETIME_SELECTION_TIME, CultureInfo.CurrentCulture.DateTimeFormat.ShortTimePattern);
+          strAlert = string.Format(Properties.Resources.ERROR_MESSAGE_DATETIME_SELECTION_TIME, CultureInfo.CurrentCulture.DateTimeFormat.ShortTimePattern);
         }
         string strScript = string.Format("alert('{0}')", strAlert);
         Page.ClientScript.RegisterStartupScript(
@@ -145,7 +145,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
       catch (HalfHourTimeException ex)
       {
         // We have to round to half hour interval
-        string strScript = string.Format("alert('{0}')", ScheduleControl.Properties.Resources.ERROR_MESSAGE_DATETIME_SELECTION_TIME_INTERVAL);
+        string strScript = string.Format("alert('{0}')", Properties.Resources.ERROR_MESSAGE_DATETIME_SELECTION_TIME_INTERVAL);
         Page.ClientScript.RegisterStartupScript(
           strScript.GetType(), strScript.GetHashCode().ToString(), strScript, true);
         return (ex);
@@ -183,25 +183,25 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 
           if (!dateTimeHelper.IsValidTimeSpan(m_dutyAccount.DutyStart, m_dutyAccount.DutyEnd))
           {
-            throw new WebUIException(Evtaria.Web.UI.Controls.ScheduleControl.Properties.Resources.ERROR_MESSAGE_DATETIME_NO_TIMESPAN);
+            throw new WebUIException(Properties.Resources.ERROR_MESSAGE_DATETIME_NO_TIMESPAN);
           }
 
           // The duty is checked against the slots that are already in use; the message names a
           // group or an escalation account.
           if (!DatabaseIsDutySlotFree())
           {
-            string strAccountType = ScheduleControl.Properties.Resources.ACCOUNT_TYPE_GROUP;
-            if (this.m_dutyAccount.Type == Evtaria.Web.UI.Controls.ScheduleControl.ScheduleTypes.EscSchedule)
-              strAccountType = ScheduleControl.Properties.Resources.ACCOUNT_TYPE_ESC;
+            string strAccountType = Properties.Resources.ACCOUNT_TYPE_GROUP;
+            if (this.m_dutyAccount.Type == Evtaria.Web.UI.Controls.ScheduleControl.ScheduleControl.ScheduleTypes.EscSchedule)
+              strAccountType = Properties.Resources.ACCOUNT_TYPE_ESC;
             throw new WebUIException(string.Format(
-              ScheduleControl.Properties.Resources.ERROR_MESSAGE_DUTY_SLOT_INUSE, strAccountType));
+              Properties.Resources.ERROR_MESSAGE_DUTY_SLOT_INUSE, strAccountType));
           }
 
 
 
           // For any task other than new or edit, nothing is written, but the close script still
           // runs.
-          if (m_Task == Tasks.NewTimespan)
+          if (m_Task == Tasks.AddTimespan)
           {
             DatabaseInsertNewDuty();
           }
@@ -215,7 +215,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
         }
         catch (OdbcException ex)
         {
-          throw new WebUIException(WebUIException.MMErrors.DATABASE_FAILURE, ex);
+          throw new WebUIException(WebUIException.MMErrors.DatabaseInsertFailed, ex);
         }
         catch (WebUIException ex)
         {
@@ -257,7 +257,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 
       System.Web.UI.WebControls.Image imgActiveCalendarInput = new System.Web.UI.WebControls.Image();
       imgActiveCalendarInput.ImageUrl = ImageUrlHandpoint;
-      imgActiveCalendarInput.ToolTip = ScheduleControl.Properties.Resources.WP_SCHEDULETIMESPAN_TOOLTIP_ACTIVECALENDARINPUT;
+      imgActiveCalendarInput.ToolTip = Properties.Resources.WP_SCHEDULETIMESPAN_TOOLTIP_ACTIVECALENDARINPUT;
 
       // Build input control
       System.Web.UI.WebControls.Table tableInput = new System.Web.UI.WebControls.Table();
@@ -268,70 +268,83 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
       System.Web.UI.WebControls.TableRow row = null;
       int iAddedColumn = 0;
       row = new System.Web.UI.WebControls.TableRow();
-      iAddedColumn = row.Cells.Add(new System.Web.UI.WebControls.TableCell());
-      iAddedColumn = row.Cells.Add(new System.Web.UI.WebControls.TableCell());
-      row.Cells[iAddedColumn].Controls.Add(new LiteralControl(ScheduleControl.Properties.Resources.WP_SCHEDULETIMESPAN_DAY_FROM + PROPERTY_APPENDIX));
+      row.Cells.Add(new System.Web.UI.WebControls.TableCell());
+      iAddedColumn = row.Cells.Count - 1;
+      row.Cells.Add(new System.Web.UI.WebControls.TableCell());
+      iAddedColumn = row.Cells.Count - 1;
+      row.Cells[iAddedColumn].Controls.Add(new LiteralControl(Properties.Resources.WP_SCHEDULETIMESPAN_DAY_FROM + PROPERTY_APPENDIX));
       row.Cells[iAddedColumn].CssClass = "TableCellLabel";
-      iAddedColumn = row.Cells.Add(new System.Web.UI.WebControls.TableCell());
+      row.Cells.Add(new System.Web.UI.WebControls.TableCell());
+      iAddedColumn = row.Cells.Count - 1;
       row.Cells[iAddedColumn].Controls.Add(new LiteralControl(
-        string.Format(ScheduleControl.Properties.Resources.WP_SCHEDULETIMESPAN_TIME_FROM,
+        string.Format(Properties.Resources.WP_SCHEDULETIMESPAN_TIME_FROM,
         CultureInfo.CurrentCulture.DateTimeFormat.ShortTimePattern)));
       row.Cells[iAddedColumn].CssClass = "TableCellLabel";
 
       tableInput.Rows.Add(row);
 
       row = new System.Web.UI.WebControls.TableRow();
-      iAddedColumn = row.Cells.Add(new System.Web.UI.WebControls.TableCell());
+      row.Cells.Add(new System.Web.UI.WebControls.TableCell());
+      iAddedColumn = row.Cells.Count - 1;
       if (ViewState[VIEWSTATE_KEY_ACTIVE_INPUT] != null
         && m_inputDutyDayStart.ID == ViewState[VIEWSTATE_KEY_ACTIVE_INPUT].ToString())
       {
-        m_inputDutyDayStart.ToolTip = ScheduleControl.Properties.Resources.WP_SCHEDULETIMESPAN_TOOLTIP_ACTIVECALENDARINPUT;
+        m_inputDutyDayStart.ToolTip = Properties.Resources.WP_SCHEDULETIMESPAN_TOOLTIP_ACTIVECALENDARINPUT;
         row.Cells[iAddedColumn].Controls.Add(imgActiveCalendarInput);
       }
       else
       {
         row.Cells[iAddedColumn].Controls.Add(WebPage.GetClearPixelImage());
       }
-      iAddedColumn = row.Cells.Add(new System.Web.UI.WebControls.TableCell());
+      row.Cells.Add(new System.Web.UI.WebControls.TableCell());
+      iAddedColumn = row.Cells.Count - 1;
       row.Cells[iAddedColumn].Controls.Add(m_inputDutyDayStart);
-      iAddedColumn = row.Cells.Add(new System.Web.UI.WebControls.TableCell());
+      row.Cells.Add(new System.Web.UI.WebControls.TableCell());
+      iAddedColumn = row.Cells.Count - 1;
       row.Cells[iAddedColumn].Controls.Add(inputTimeStart);
       tableInput.Rows.Add(row);
 
       row = new System.Web.UI.WebControls.TableRow();
-      iAddedColumn = row.Cells.Add(new System.Web.UI.WebControls.TableCell());
+      row.Cells.Add(new System.Web.UI.WebControls.TableCell());
+      iAddedColumn = row.Cells.Count - 1;
       // This is a spacer row between the start and end rows.
       row.Cells[iAddedColumn].Controls.Add(new LiteralControl("<br /><br />"));
       tableInput.Rows.Add(row);
 
       row = new System.Web.UI.WebControls.TableRow();
-      iAddedColumn = row.Cells.Add(new System.Web.UI.WebControls.TableCell());
-      iAddedColumn = row.Cells.Add(new System.Web.UI.WebControls.TableCell());
-      row.Cells[iAddedColumn].Controls.Add(new LiteralControl(ScheduleControl.Properties.Resources.WP_SCHEDULETIMESPAN_DAY_TO
+      row.Cells.Add(new System.Web.UI.WebControls.TableCell());
+      iAddedColumn = row.Cells.Count - 1;
+      row.Cells.Add(new System.Web.UI.WebControls.TableCell());
+      iAddedColumn = row.Cells.Count - 1;
+      row.Cells[iAddedColumn].Controls.Add(new LiteralControl(Properties.Resources.WP_SCHEDULETIMESPAN_DAY_TO
         + PROPERTY_APPENDIX));
       row.Cells[iAddedColumn].CssClass = "TableCellLabel";
-      iAddedColumn = row.Cells.Add(new System.Web.UI.WebControls.TableCell());
+      row.Cells.Add(new System.Web.UI.WebControls.TableCell());
+      iAddedColumn = row.Cells.Count - 1;
       row.Cells[iAddedColumn].Controls.Add(new LiteralControl(
-        string.Format(ScheduleControl.Properties.Resources.WP_SCHEDULETIMESPAN_TIME_TO,
+        string.Format(Properties.Resources.WP_SCHEDULETIMESPAN_TIME_TO,
         CultureInfo.CurrentCulture.DateTimeFormat.ShortTimePattern)));
       row.Cells[iAddedColumn].CssClass = "TableCellLabel";
       tableInput.Rows.Add(row);
 
       row = new System.Web.UI.WebControls.TableRow();
-      iAddedColumn = row.Cells.Add(new System.Web.UI.WebControls.TableCell());
+      row.Cells.Add(new System.Web.UI.WebControls.TableCell());
+      iAddedColumn = row.Cells.Count - 1;
       if (ViewState[VIEWSTATE_KEY_ACTIVE_INPUT] != null
         && m_inputDutyDayEnd.ID == ViewState[VIEWSTATE_KEY_ACTIVE_INPUT].ToString())
       {
-        m_inputDutyDayEnd.ToolTip = ScheduleControl.Properties.Resources.WP_SCHEDULETIMESPAN_TOOLTIP_ACTIVECALENDARINPUT;
+        m_inputDutyDayEnd.ToolTip = Properties.Resources.WP_SCHEDULETIMESPAN_TOOLTIP_ACTIVECALENDARINPUT;
         row.Cells[iAddedColumn].Controls.Add(imgActiveCalendarInput);
       }
       else
       {
         row.Cells[iAddedColumn].Controls.Add(WebPage.GetClearPixelImage());
       }
-      iAddedColumn = row.Cells.Add(new System.Web.UI.WebControls.TableCell());
+      row.Cells.Add(new System.Web.UI.WebControls.TableCell());
+      iAddedColumn = row.Cells.Count - 1;
       row.Cells[iAddedColumn].Controls.Add(m_inputDutyDayEnd);
-      iAddedColumn = row.Cells.Add(new System.Web.UI.WebControls.TableCell());
+      row.Cells.Add(new System.Web.UI.WebControls.TableCell());
+      iAddedColumn = row.Cells.Count - 1;
       row.Cells[iAddedColumn].Controls.Add(inputTimeEnd);
       tableInput.Rows.Add(row);
 

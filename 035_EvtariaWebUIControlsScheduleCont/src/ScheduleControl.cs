@@ -547,27 +547,27 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
                 // The comparison is exact and case-sensitive. A missing or unknown page name keeps
                 // the duty management page chosen above. Note the spelling
                 // "WebPageScheduleShiftwork", with a lowercase w.
-                if (Evtaria.Web.Helper.WebIOHelper.GetInstance().GetRequestParamString(Evtaria.Web.Helper.RequestParam.ReqParams.WebPageName) == "WebPageDutyManagement")
+                if (Evtaria.Web.Helper.WebIOHelper.GetInstance().GetRequestParamString(Evtaria.Web.Helper.RequestParam.ReqParams.webpage) == "WebPageDutyManagement")
                 {
                     page = this.WebPageDutyManagement;
                 }
-                else if (Evtaria.Web.Helper.WebIOHelper.GetInstance().GetRequestParamString(Evtaria.Web.Helper.RequestParam.ReqParams.WebPageName) == "WebPageScheduleTimespan")
+                else if (Evtaria.Web.Helper.WebIOHelper.GetInstance().GetRequestParamString(Evtaria.Web.Helper.RequestParam.ReqParams.webpage) == "WebPageScheduleTimespan")
                 {
                     page = this.WebPageScheduleTimespan;
                 }
-                else if (Evtaria.Web.Helper.WebIOHelper.GetInstance().GetRequestParamString(Evtaria.Web.Helper.RequestParam.ReqParams.WebPageName) == "WebPageScheduleTimeblock")
+                else if (Evtaria.Web.Helper.WebIOHelper.GetInstance().GetRequestParamString(Evtaria.Web.Helper.RequestParam.ReqParams.webpage) == "WebPageScheduleTimeblock")
                 {
                     page = this.WebPageScheduleTimeblock;
                 }
-                else if (Evtaria.Web.Helper.WebIOHelper.GetInstance().GetRequestParamString(Evtaria.Web.Helper.RequestParam.ReqParams.WebPageName) == "WebPageScheduleShiftwork")
+                else if (Evtaria.Web.Helper.WebIOHelper.GetInstance().GetRequestParamString(Evtaria.Web.Helper.RequestParam.ReqParams.webpage) == "WebPageScheduleShiftwork")
                 {
                     page = this.WebPageScheduleShiftWork;
                 }
-                else if (Evtaria.Web.Helper.WebIOHelper.GetInstance().GetRequestParamString(Evtaria.Web.Helper.RequestParam.ReqParams.WebPageName) == "WebPageCopyFill")
+                else if (Evtaria.Web.Helper.WebIOHelper.GetInstance().GetRequestParamString(Evtaria.Web.Helper.RequestParam.ReqParams.webpage) == "WebPageCopyFill")
                 {
                     page = this.WebPageCopyFill;
                 }
-                else if (Evtaria.Web.Helper.WebIOHelper.GetInstance().GetRequestParamString(Evtaria.Web.Helper.RequestParam.ReqParams.WebPageName) == "WebPageManageHolidays")
+                else if (Evtaria.Web.Helper.WebIOHelper.GetInstance().GetRequestParamString(Evtaria.Web.Helper.RequestParam.ReqParams.webpage) == "WebPageManageHolidays")
                 {
                     page = this.WebPageManageHolidays;
                 }
@@ -691,7 +691,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
                 }
                 catch (Exception ex)
                 {
-                    throw new Evtaria.Web.UI.WebUIException(Evtaria.Web.UI.WebUIException.MMErrors.GeneralError, ex);
+                    throw new Evtaria.Web.UI.WebUIException(Evtaria.Web.UI.WebUIException.MMErrors.InternalError, ex);
                 }
             }
             catch (Evtaria.Web.UI.WebUIException ex)
@@ -731,7 +731,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
                 }
                 catch (Exception ex)
                 {
-                    throw new Evtaria.Web.UI.WebUIException(Evtaria.Web.UI.WebUIException.MMErrors.GeneralError, ex);
+                    throw new Evtaria.Web.UI.WebUIException(Evtaria.Web.UI.WebUIException.MMErrors.InternalError, ex);
                 }
             }
             catch (Evtaria.Web.UI.WebUIException ex)
@@ -812,7 +812,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
                 }
                 catch (OdbcException ex)
                 {
-                    throw new Evtaria.Web.UI.WebUIException(Evtaria.Web.UI.WebUIException.MMErrors.DatabaseError, ex);
+                    throw new Evtaria.Web.UI.WebUIException(Evtaria.Web.UI.WebUIException.MMErrors.DatabaseGeneric, ex);
                 }
                 catch (Evtaria.Web.UI.WebUIException ex)
                 {
@@ -820,13 +820,13 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
                 }
                 catch (Exception ex)
                 {
-                    throw new Evtaria.Web.UI.WebUIException(Evtaria.Web.UI.WebUIException.MMErrors.GeneralError, ex);
+                    throw new Evtaria.Web.UI.WebUIException(Evtaria.Web.UI.WebUIException.MMErrors.InternalError, ex);
                 }
             }
             catch (Evtaria.Web.UI.WebUIException ex)
             {
                 //alert error message if exception is thrown
-                Evtaria.Web.UI.WebControlScripting script = new Evtaria.Web.UI.WebControlScripting(Evtaria.Web.UI.WebControlScripting.ScriptLanguage.JavaScript);
+                Evtaria.Web.UI.Controls.WebControlScripting script = new Evtaria.Web.UI.Controls.WebControlScripting(Evtaria.Web.UI.Controls.WebControlScripting.ScriptLanguage.javascript);
                 script.AddJSWindowAlert(ex.Message);
                 script.RenderControl(writer);
             }

@@ -261,9 +261,8 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 
 		protected StateBag ViewState 
 		{
-            // ParentScheduleControl must be set before ViewState is used, or this throws
-            // NullReferenceException.
-            get { return ParentScheduleControl.ViewState; }
+            // The view state of the schedule control created last; null before any was created.
+            get { return ScheduleControl.ViewState; }
 		}
 
 		public bool IncludeDescriptionHeaderStyleSheet
@@ -290,7 +289,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 				// request.
 				if(m_nScheduleID == -1)
 				{
-					m_nScheduleID = WebIOHelper.GetInstance().GetRequestParamInt(RequestParam.ReqParams.Id);
+					m_nScheduleID = WebIOHelper.GetInstance().GetRequestParamInt(RequestParam.ReqParams.id);
 				}
 
 				return m_nScheduleID;
@@ -733,7 +732,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 			// The count range runs from dutyStart.DutyStart to dutyEnd.DutyEnd. An empty array or
 			// a null array, or an unknown ScheduleType, leaves the values null. A null duty throws
 			// below, and an unknown type throws the query-error exception.
-			DutyAccount.DetermineStartAndEndAccount(arrayDutyAccounts, out dutyStart, out dutyEnd);
+			DutyAccount.DetermineStartAndEndAccount(arrayDutyAccounts, ref dutyStart, ref dutyEnd);
 
 			int? nCount = null;
 			if (ScheduleType == ScheduleControl.ScheduleTypes.GroupSchedule)
@@ -750,7 +749,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 			// error rather than treated as zero.
 			if (!nCount.HasValue)
 			{
-				throw new WebUIException(WebUIException.MMErrors.DatabaseQueryError);
+				throw new WebUIException(WebUIException.MMErrors.DatabaseReadFailed);
 			}
 			if (nCount > 0)
 			{

@@ -7,23 +7,11 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using Evtaria.Common.Constants;
-using Evtaria.Common.Constants.AccessConstants;
-using Evtaria.Common.Constants.DatabaseIdentifier;
-using Evtaria.Common.Constants.GlobalConstants;
 using Evtaria.Database;
-using Evtaria.Database.Access;
-using Evtaria.Database.Access.Account;
-using Evtaria.Database.Access.AccountAssignment;
-using Evtaria.Database.Access.AccountPresentConstraints;
-using Evtaria.Database.Access.ActionParameter;
-using Evtaria.Database.Access.MessageRecipients;
-using Evtaria.Database.Access.Notification;
 using Evtaria.Web.Helper;
 using Evtaria.Web.UI.Controls.Calendar;
 using Evtaria.Web.UI.Controls.DropDownMenu;
-using Evtaria.Web.UI.Controls.JavaScript;
 using Evtaria.Web.UI.Controls.MessageMasterTable;
-using Evtaria.Web.UI.Controls.PopUpWindow;
 using Evtaria.Web.UI.Controls.ScheduleControl.Properties;
 using TableCell = System.Web.UI.WebControls.TableCell;
 using TableRow = System.Web.UI.WebControls.TableRow;
@@ -202,9 +190,9 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 				}
 				catch (TimeSpanParseException exParse)
 				{
-					WebControlScripting scriptingClear = new WebControlScripting(WebControlScripting.ScriptLanguage.JavaScript);
+					WebControlScripting scriptingClear = new WebControlScripting(WebControlScripting.ScriptLanguage.javascript);
 					
-					if (exParse.PartCausedError == TimeSpanParseException.ErrorPart.Date)
+					if (exParse.PartCausedError == TimeSpanParseException.ErrorParts.Date)
 					{
 						errorMessage = string.Format(Resources.ERROR_MESSAGE_DATETIME_SELECTION_DATE, CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern);
 						
@@ -212,12 +200,12 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 						if (exParse is TimeSpanStartParseException)
 						{
 							functionFieldName = ID_INPUT_COPYSRC_DAY_START;
-							m_Calendar.ClearMarkupRangeSelections(WebControlCalendar.MarkupRangeComponents.SelectedRange | WebControlCalendar.MarkupRangeComponents.RangeStart);
+							m_Calendar.ClearMarkupRangeSelections(WebControlCalendar.MarkupRangeComponents.Range | WebControlCalendar.MarkupRangeComponents.Start);
 						}
 						else
 						{
 							functionFieldName = ID_INPUT_COPYSRC_DAY_END;
-							m_Calendar.ClearMarkupRangeSelections(WebControlCalendar.MarkupRangeComponents.SelectedRange | WebControlCalendar.MarkupRangeComponents.RangeEnd);
+							m_Calendar.ClearMarkupRangeSelections(WebControlCalendar.MarkupRangeComponents.Range | WebControlCalendar.MarkupRangeComponents.End);
 						}
 						
 						scriptingClear.Text += string.Format("{0}('{1}');", strTextboxClearMethodName, functionFieldName);
@@ -272,9 +260,9 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 				}
 				catch (TimeSpanParseException exParse)
 				{
-					WebControlScripting scriptingClear = new WebControlScripting(WebControlScripting.ScriptLanguage.JavaScript);
+					WebControlScripting scriptingClear = new WebControlScripting(WebControlScripting.ScriptLanguage.javascript);
 					
-					if (exParse.PartCausedError == TimeSpanParseException.ErrorPart.Date)
+					if (exParse.PartCausedError == TimeSpanParseException.ErrorParts.Date)
 					{
 						errorMessage = string.Format(Resources.ERROR_MESSAGE_DATETIME_SELECTION_DATE, CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern);
 						
@@ -313,19 +301,19 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 			}
 			catch (TimeSpanParseException ex)
 			{
-				WebControlScripting scripting = new WebControlScripting(WebControlScripting.ScriptLanguage.JavaScript);
+				WebControlScripting scripting = new WebControlScripting(WebControlScripting.ScriptLanguage.javascript);
 				scripting.AddJSWindowAlert(ex.Message);
 				Page.Controls.Add(scripting);
 			}
 			catch (HalfHourTimeException)
 			{
-				WebControlScripting scripting = new WebControlScripting(WebControlScripting.ScriptLanguage.JavaScript);
+				WebControlScripting scripting = new WebControlScripting(WebControlScripting.ScriptLanguage.javascript);
 				scripting.AddJSWindowAlert(Resources.ERROR_MESSAGE_DATETIME_SELECTION_TIME_INTERVAL);
 				Page.Controls.Add(scripting);
 			}
 			catch (WebUIException ex)
 			{
-				WebControlScripting scripting = new WebControlScripting(WebControlScripting.ScriptLanguage.JavaScript);
+				WebControlScripting scripting = new WebControlScripting(WebControlScripting.ScriptLanguage.javascript);
 				scripting.AddJSWindowAlert(ex.Message);
 				Page.Controls.Add(scripting);
 			}
@@ -365,7 +353,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 					{
 						// initialize calendar , reset time range variable for allowed timespan to perform
 						// a configuration
-						m_Calendar.ClearMarkupRangeSelections(WebControlCalendar.MarkupRangeComponents.MarkupRangeEnds);
+						m_Calendar.ClearMarkupRangeSelections(WebControlCalendar.MarkupRangeComponents.Start | WebControlCalendar.MarkupRangeComponents.End);
 					}
 					
 					if (!WebIOHelper.GetInstance().IsUserEventAvailable(m_Calendar.ID))
@@ -394,7 +382,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 				}
 				catch (Exception ex)
 				{
-					throw new WebUIException(WebUIException.MMErrors.APPLICATION_ERROR, ex);
+					throw new WebUIException(WebUIException.MMErrors.InternalError, ex);
 				}
 			}
 			catch (WebUIException ex)
@@ -450,7 +438,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 
 					if (!DatabaseInsertDudyTimes(listToInsert.ToArray()))
 					{
-						throw new WebUIException(WebUIException.MMErrors.DATABASE_ERROR);
+						throw new WebUIException(WebUIException.MMErrors.DatabaseInsertFailed);
 					}
 
 					script = "LeavePopUpWindow();";
@@ -458,7 +446,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 				}
 				catch (OdbcException ex)
 				{
-					throw new WebUIException(WebUIException.MMErrors.DATABASE_ERROR, ex);
+					throw new WebUIException(WebUIException.MMErrors.DatabaseInsertFailed, ex);
 				}
 				catch (WebUIException ex)
 				{
@@ -805,28 +793,33 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 			int     newTD = 0;
 			
 			newTR = new TableRow();
-			newTD = newTR.Cells.Add(new TableCell());
+			newTR.Cells.Add(new TableCell());
+			newTD = newTR.Cells.Count - 1;
 			newTR.Cells[newTD].Controls.Add(m_Calendar);
 			tableOptions.Rows.Add(newTR);
 	
 			newTR = new TableRow();
-			newTD = newTR.Cells.Add(new TableCell());
+			newTR.Cells.Add(new TableCell());
+			newTD = newTR.Cells.Count - 1;
 			newTR.Cells[newTD].Controls.Add(new LiteralControl("<br /><br />"));
 			tableOptions.Rows.Add(newTR);
 			
 			newTR = new TableRow();
-			newTD = newTR.Cells.Add(new TableCell());
+			newTR.Cells.Add(new TableCell());
+			newTD = newTR.Cells.Count - 1;
 			newTR.Cells[newTD].Controls.Add(new LiteralControl(Resources.WP_COPYFILL_OPTIONS + PROPERTY_APPENDIX));
 			newTR.Cells[newTD].CssClass = CSS_CLASS_TD_LABEL;
 			tableOptions.Rows.Add(newTR);
 			
 			newTR = new TableRow();
-			newTD = newTR.Cells.Add(new TableCell());
+			newTR.Cells.Add(new TableCell());
+			newTD = newTR.Cells.Count - 1;
 			newTR.Cells[newTD].Controls.Add(new LiteralControl("<br />"));
 			tableOptions.Rows.Add(newTR);
 			
 			newTR = new TableRow();
-			newTD = newTR.Cells.Add(new TableCell());
+			newTR.Cells.Add(new TableCell());
+			newTD = newTR.Cells.Count - 1;
 			newTR.Cells[newTD].Controls.Add(chkIncludeHolidays);
 
 			newTR.Cells[newTD].CssClass = CSS_CLASS_OPTIONS_CELL;
@@ -849,24 +842,28 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 			
 			// label handpoint - copy source - label start end - label duty-start-end
 			newTR = new TableRow();
-			newTD = newTR.Cells.Add(new TableCell());
+			newTR.Cells.Add(new TableCell());
+			newTD = newTR.Cells.Count - 1;
 			newTR.Cells[newTD].Controls.Add(new LiteralControl(Resources.WP_COPYFILL_LABEL_COPY_SOURCE + PROPERTY_APPENDIX));
 			newTR.Cells[newTD].CssClass = CSS_CLASS_TD_LABEL;
 			tableSchedulePanel.Rows.Add(newTR);
 
 			newTR = new TableRow();
-			newTD = newTR.Cells.Add(new TableCell());
+			newTR.Cells.Add(new TableCell());
+			newTD = newTR.Cells.Count - 1;
 			newTR.Cells[newTD].Controls.Add(GetWebControlInputFieldsCopySrc());
 			tableSchedulePanel.Rows.Add(newTR);
 
 			newTR = new TableRow();
-			newTD = newTR.Cells.Add(new TableCell());
+			newTR.Cells.Add(new TableCell());
+			newTD = newTR.Cells.Count - 1;
 			newTR.Cells[newTD].Controls.Add(new LiteralControl(Resources.WP_COPYFILL_LABEL_INSERT_START_END + PROPERTY_APPENDIX));
 			newTR.Cells[newTD].CssClass = CSS_CLASS_TD_LABEL;
 			tableSchedulePanel.Rows.Add(newTR);
 
 			newTR = new TableRow();
-			newTD = newTR.Cells.Add(new TableCell());
+			newTR.Cells.Add(new TableCell());
+			newTD = newTR.Cells.Count - 1;
 			newTR.Cells[newTD].Controls.Add(GetWebControlInputFieldsInsertStartEnd());
 			tableSchedulePanel.Rows.Add(newTR);
 			
@@ -917,18 +914,22 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 			
 			newTR = new TableRow();
 			
-			newTD = newTR.Cells.Add(new TableCell());
+			newTR.Cells.Add(new TableCell());
+			newTD = newTR.Cells.Count - 1;
 			
-			newTD = newTR.Cells.Add(new TableCell());
+			newTR.Cells.Add(new TableCell());
+			newTD = newTR.Cells.Count - 1;
 			newTR.Cells[newTD].Controls.Add(new LiteralControl(Resources.WP_SCHEDULETIMESPAN_DAY_FROM));
 			
-			newTD = newTR.Cells.Add(new TableCell());
+			newTR.Cells.Add(new TableCell());
+			newTD = newTR.Cells.Count - 1;
 			newTR.Cells[newTD].Controls.Add(new LiteralControl(string.Format(Resources.WP_SCHEDULETIMESPAN_TIME_FROM, CultureInfo.CurrentCulture.DateTimeFormat.ShortTimePattern)));
 			
 			tableScheduleInput.Rows.Add(newTR);
 
 			newTR = new TableRow();
-			newTD = newTR.Cells.Add(new TableCell());
+			newTR.Cells.Add(new TableCell());
+			newTD = newTR.Cells.Count - 1;
 			
 			if ((ViewState[VIEWSTATE_KEY_ACTIVE_INPUT] != null)
 				&& (m_inputCopySrcDayStart.ID == ViewState[VIEWSTATE_KEY_ACTIVE_INPUT].ToString()) )
@@ -942,32 +943,39 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 				newTR.Cells[newTD].Controls.Add(GetClearPixelImage());
 			}
 			
-			newTD = newTR.Cells.Add(new TableCell());
+			newTR.Cells.Add(new TableCell());
+			newTD = newTR.Cells.Count - 1;
 			newTR.Cells[newTD].Controls.Add(m_inputCopySrcDayStart);
 			
-			newTD = newTR.Cells.Add(new TableCell());
+			newTR.Cells.Add(new TableCell());
+			newTD = newTR.Cells.Count - 1;
 			newTR.Cells[newTD].Controls.Add(taTimeStart);
 			
 			tableScheduleInput.Rows.Add(newTR);
 
 			newTR = new TableRow();
-			newTD = newTR.Cells.Add(new TableCell());
+			newTR.Cells.Add(new TableCell());
+			newTD = newTR.Cells.Count - 1;
 			newTR.Cells[newTD].Controls.Add(new LiteralControl("<br />"));
 			tableScheduleInput.Rows.Add(newTR);
 
 			newTR = new TableRow();
-			newTD = newTR.Cells.Add(new TableCell());
+			newTR.Cells.Add(new TableCell());
+			newTD = newTR.Cells.Count - 1;
 			
-			newTD = newTR.Cells.Add(new TableCell());
+			newTR.Cells.Add(new TableCell());
+			newTD = newTR.Cells.Count - 1;
 			newTR.Cells[newTD].Controls.Add(new LiteralControl(Resources.WP_SCHEDULETIMESPAN_DAY_TO));
 			
-			newTD = newTR.Cells.Add(new TableCell());
+			newTR.Cells.Add(new TableCell());
+			newTD = newTR.Cells.Count - 1;
 			newTR.Cells[newTD].Controls.Add(new LiteralControl(string.Format(Resources.WP_SCHEDULETIMESPAN_TIME_TO, CultureInfo.CurrentCulture.DateTimeFormat.ShortTimePattern)));
 			
 			tableScheduleInput.Rows.Add(newTR);
 
 			newTR = new TableRow();
-			newTD = newTR.Cells.Add(new TableCell());
+			newTR.Cells.Add(new TableCell());
+			newTD = newTR.Cells.Count - 1;
 			if ((ViewState[VIEWSTATE_KEY_ACTIVE_INPUT] != null)
 			    && (m_inputCopySrcDayEnd.ID == ViewState[VIEWSTATE_KEY_ACTIVE_INPUT].ToString()) )
 			{
@@ -980,10 +988,12 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 				newTR.Cells[newTD].Controls.Add(GetClearPixelImage());
 			}
 
-			newTD = newTR.Cells.Add(new TableCell());
+			newTR.Cells.Add(new TableCell());
+			newTD = newTR.Cells.Count - 1;
 			newTR.Cells[newTD].Controls.Add(m_inputCopySrcDayEnd);
 			
-			newTD = newTR.Cells.Add(new TableCell());
+			newTR.Cells.Add(new TableCell());
+			newTD = newTR.Cells.Count - 1;
 			newTR.Cells[newTD].Controls.Add(taTimeEnd);
 			
 			tableScheduleInput.Rows.Add(newTR);
@@ -1035,18 +1045,22 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 			
 			newTR = new TableRow();
 			
-			newTD = newTR.Cells.Add(new TableCell());
+			newTR.Cells.Add(new TableCell());
+			newTD = newTR.Cells.Count - 1;
 			
-			newTD = newTR.Cells.Add(new TableCell());
+			newTR.Cells.Add(new TableCell());
+			newTD = newTR.Cells.Count - 1;
 			newTR.Cells[newTD].Controls.Add(new LiteralControl(Resources.WP_SCHEDULETIMESPAN_DAY_FROM));
 			
-			newTD = newTR.Cells.Add(new TableCell());
+			newTR.Cells.Add(new TableCell());
+			newTD = newTR.Cells.Count - 1;
 			newTR.Cells[newTD].Controls.Add(new LiteralControl(string.Format(Resources.WP_SCHEDULETIMESPAN_TIME_FROM, CultureInfo.CurrentCulture.DateTimeFormat.ShortTimePattern)));
 			
 			tableScheduleInput.Rows.Add(newTR);
 
 			newTR = new TableRow();
-			newTD = newTR.Cells.Add(new TableCell());
+			newTR.Cells.Add(new TableCell());
+			newTD = newTR.Cells.Count - 1;
 			
 			if ((ViewState[VIEWSTATE_KEY_ACTIVE_INPUT] != null) 
 				&& (m_inputInsertDayStart.ID == ViewState[VIEWSTATE_KEY_ACTIVE_INPUT].ToString()) )
@@ -1060,33 +1074,40 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 				newTR.Cells[newTD].Controls.Add(GetClearPixelImage());
 			}
 			
-			newTD = newTR.Cells.Add(new TableCell());
+			newTR.Cells.Add(new TableCell());
+			newTD = newTR.Cells.Count - 1;
 			newTR.Cells[newTD].Controls.Add(m_inputInsertDayStart);
 			
-			newTD = newTR.Cells.Add(new TableCell());
+			newTR.Cells.Add(new TableCell());
+			newTD = newTR.Cells.Count - 1;
 			newTR.Cells[newTD].Controls.Add(taTimeStart);
 			
 			tableScheduleInput.Rows.Add(newTR);
 
 			newTR = new TableRow();
-			newTD = newTR.Cells.Add(new TableCell());
+			newTR.Cells.Add(new TableCell());
+			newTD = newTR.Cells.Count - 1;
 			newTR.Cells[newTD].Controls.Add(new LiteralControl("<br />"));
 			tableScheduleInput.Rows.Add(newTR);
 
 			newTR = new TableRow();
 			
-			newTD = newTR.Cells.Add(new TableCell());
+			newTR.Cells.Add(new TableCell());
+			newTD = newTR.Cells.Count - 1;
 			
-			newTD = newTR.Cells.Add(new TableCell());
+			newTR.Cells.Add(new TableCell());
+			newTD = newTR.Cells.Count - 1;
 			newTR.Cells[newTD].Controls.Add(new LiteralControl(Resources.WP_SCHEDULETIMESPAN_DAY_TO));
 			
-			newTD = newTR.Cells.Add(new TableCell());
+			newTR.Cells.Add(new TableCell());
+			newTD = newTR.Cells.Count - 1;
 			newTR.Cells[newTD].Controls.Add(new LiteralControl(string.Format(Resources.WP_SCHEDULETIMESPAN_TIME_TO, CultureInfo.CurrentCulture.DateTimeFormat.ShortTimePattern)));
 			
 			tableScheduleInput.Rows.Add(newTR);
 
 			newTR = new TableRow();
-			newTD = newTR.Cells.Add(new TableCell());
+			newTR.Cells.Add(new TableCell());
+			newTD = newTR.Cells.Count - 1;
 			if ((ViewState[VIEWSTATE_KEY_ACTIVE_INPUT] != null) 
 			    && (m_inputInsertDayEnd.ID == ViewState[VIEWSTATE_KEY_ACTIVE_INPUT].ToString()) )
 			{
@@ -1099,10 +1120,12 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 				newTR.Cells[newTD].Controls.Add(GetClearPixelImage());
 			}
 			
-			newTD = newTR.Cells.Add(new TableCell());
+			newTR.Cells.Add(new TableCell());
+			newTD = newTR.Cells.Count - 1;
 			newTR.Cells[newTD].Controls.Add(m_inputInsertDayEnd);
 			
-			newTD = newTR.Cells.Add(new TableCell());
+			newTR.Cells.Add(new TableCell());
+			newTD = newTR.Cells.Count - 1;
 			newTR.Cells[newTD].Controls.Add(taTimeEnd);
 			
 			tableScheduleInput.Rows.Add(newTR);

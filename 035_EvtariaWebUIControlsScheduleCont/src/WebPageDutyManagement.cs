@@ -183,7 +183,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
                 {
                     if(System.Web.HttpContext.Current.Request.HttpMethod == "GET")
                     {
-                        Actions? pageAction = WebIOHelper.GetInstance().GetRequestParamEnum(typeof(Actions), RequestParam.ReqParams.ACTION) as Actions?;
+                        Actions? pageAction = WebIOHelper.GetInstance().GetRequestParamEnum(typeof(Actions), RequestParam.ReqParams.action) as Actions?;
 
                         if(pageAction == Actions.DeleteVisibleDuties)
                         {
@@ -207,7 +207,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
                 }
                 catch(System.Data.Odbc.OdbcException ex)
                 {
-                    throw new WebUIException(WebUIException.MMErrors.NO_DATA, ex);
+                    throw new WebUIException(WebUIException.MMErrors.DatabaseReadFailed, ex);
                 }
 
                 // HACK - Holding the changed date
@@ -236,7 +236,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
                 }
                 catch(System.Data.Odbc.OdbcException ex)
                 {
-                    throw new WebUIException(WebUIException.MMErrors.DATABASE_READ, ex);
+                    throw new WebUIException(WebUIException.MMErrors.DatabaseReadFailed, ex);
                 }
 
                 return true;
@@ -261,7 +261,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
         protected virtual void VisibleMonthChanged(object sender, MonthChangedEventArgs e)
         {
             // HACK - Holding the changed date
-            Calendar cal = sender as Calendar;
+            System.Web.UI.WebControls.Calendar cal = sender as System.Web.UI.WebControls.Calendar;
             System.Web.HttpContext.Current.Session.Add("VIEWSTATE_KEY_LAST_DATE", cal.VisibleDate);
         }
 
@@ -274,11 +274,11 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 
             List<RequestParam> listParams = new List<RequestParam>();
             listParams = new List<RequestParam>();
-            listParams.Add(new RequestParam(RequestParam.ReqParams.CONTROL, "ScheduleControl"));
-            listParams.Add(new RequestParam(RequestParam.ReqParams.WEBPAGE, "WebPageScheduleTimespan"));
-            listParams.Add(new RequestParam(RequestParam.ReqParams.TASK, WebPageScheduleTimespan.Tasks.EditTimespan.ToString()));
-            listParams.Add(new RequestParam(RequestParam.ReqParams.TYPE, ScheduleType.ToString()));
-            listParams.Add(new RequestParam(RequestParam.ReqParams.ID, ScheduleID.ToString()));
+            listParams.Add(new RequestParam(RequestParam.ReqParams.control, "ScheduleControl"));
+            listParams.Add(new RequestParam(RequestParam.ReqParams.webpage, "WebPageScheduleTimespan"));
+            listParams.Add(new RequestParam(RequestParam.ReqParams.task, WebPageScheduleTimespan.Tasks.EditTimespan.ToString()));
+            listParams.Add(new RequestParam(RequestParam.ReqParams.type, ScheduleType.ToString()));
+            listParams.Add(new RequestParam(RequestParam.ReqParams.id, ScheduleID.ToString()));
             listParams.Add(new RequestParam(RequestParam.ReqParams.SUBID, dutyInfo.DutyAccount.IDDuty.ToString()));
             string strQueryString = WebIOHelper.GetInstance().GetCompiledRequestUrl(listParams);
 
@@ -291,7 +291,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
                 dutyInfo.WebControl.Attributes.Add("onclick", string.Format("MouseclickDuty('{0}')", strQueryString));
             }
             
-            if(dutyInfo.DutyRangeType == DutyRangeType.SINGLE)
+            if(dutyInfo.DutyRangeType == DutyWebControl.DutyDayRangeType.Single)
             {
                 dutyInfo.WebControl.Attributes.Add("onmouseover", string.Format("MouseoverDuty(new Array('{0}'), '{1}')", 
                     dutyInfo.WebControl.ID, CSS_CLASS_WEEKVIEW_TIMEFRAME_DUTY_OVER));
@@ -354,10 +354,10 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
                 
                 List<RequestParam> listParams = new List<RequestParam>();
                 listParams = new List<RequestParam>();
-                listParams.Add(new RequestParam(RequestParam.ReqParams.CONTROL, "ScheduleControl"));
-                listParams.Add(new RequestParam(RequestParam.ReqParams.TYPE, ScheduleType.ToString()));
-                listParams.Add(new RequestParam(RequestParam.ReqParams.ID, ScheduleID.ToString()));
-                listParams.Add(new RequestParam(RequestParam.ReqParams.ACTION, Actions.DeleteVisibleDuties.ToString()));
+                listParams.Add(new RequestParam(RequestParam.ReqParams.control, "ScheduleControl"));
+                listParams.Add(new RequestParam(RequestParam.ReqParams.type, ScheduleType.ToString()));
+                listParams.Add(new RequestParam(RequestParam.ReqParams.id, ScheduleID.ToString()));
+                listParams.Add(new RequestParam(RequestParam.ReqParams.action, Actions.DeleteVisibleDuties.ToString()));
                 listParams.Add(new RequestParam(RequestParam.ReqParams.LISTID, strIDs));
                 object[] arrayParams = new object[] { 
                     Resources.ERROR_MESSAGE_CONFIRM_DEL_VISIBLE, 
@@ -393,7 +393,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
                     MMDB.ConnectionString = Settings.Default.MMXSPConnectionString;
 
                     // SQL Del Query
-                    if(ScheduleType == ScheduleControl.ScheduleTypes.Schedule)
+                    if(ScheduleType == ScheduleControl.ScheduleTypes.GroupSchedule)
                     {
                         strQuery = string.Format(strPreQuery, "MMGROUPSCHEDULES");
                     }
@@ -417,7 +417,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 
                     if(!MMDB.ExecuteSQL(strQuery))
                     {
-                        throw new WebUIException(WebUIException.MMErrors.NO_DATA);
+                        throw new WebUIException(WebUIException.MMErrors.DatabaseDeleteFailed);
                     }
                 }
                 catch(WebUIException exMM)
@@ -426,7 +426,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
                 }
                 catch(Exception ex)
                 {
-                    throw new WebUIException(WebUIException.MMErrors.MISC, ex);
+                    throw new WebUIException(WebUIException.MMErrors.InternalError, ex);
                 }
             }
             catch(WebUIException ex)
@@ -445,7 +445,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
                 {
                     int nAffectedDuties = 0;
 
-                    if(ScheduleType == ScheduleControl.ScheduleTypes.Schedule)
+                    if(ScheduleType == ScheduleControl.ScheduleTypes.GroupSchedule)
                     {
                         //Check if account has groupduties
                         DataSetSchedulesTableAdapters.MMGROUPSCHEDULESTableAdapter adapter =
@@ -453,7 +453,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
                         int? nCount = adapter.GetGroupDutyCountByAccountID(nAccountID);
                         if(!nCount.HasValue)
                         {
-                            throw new WebUIException(WebUIException.MMErrors.DATABASE);
+                            throw new WebUIException(WebUIException.MMErrors.DatabaseReadFailed);
                         }
                         if(nCount == 0)
                         {
@@ -471,7 +471,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
                         int? nCount = adapter.GetEscDutyCountByAccountID(nAccountID);
                         if(!nCount.HasValue)
                         {
-                            throw new WebUIException(WebUIException.MMErrors.DATABASE);
+                            throw new WebUIException(WebUIException.MMErrors.DatabaseReadFailed);
                         }
                         if(nCount == 0)
                         {
@@ -484,7 +484,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 
                     if(nAffectedDuties <= 0)
                     {
-                        throw new WebUIException(WebUIException.MMErrors.NO_DATA);
+                        throw new WebUIException(WebUIException.MMErrors.DatabaseDeleteFailed);
                     }
                 }
                 catch(WebUIException exMM)
@@ -493,7 +493,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
                 }
                 catch(Exception ex)
                 {
-                    throw new WebUIException(WebUIException.MMErrors.MISC, ex);
+                    throw new WebUIException(WebUIException.MMErrors.InternalError, ex);
                 }
             }
             catch(WebUIException ex)
@@ -518,7 +518,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
                     MMDB.ConnectionString = Settings.Default.MMXSPConnectionString;
 
                     // SQL Del Query
-                    if(ScheduleType == ScheduleControl.ScheduleTypes.Schedule)
+                    if(ScheduleType == ScheduleControl.ScheduleTypes.GroupSchedule)
                     {
                         strQuery = string.Format(strPreQuery, "MMGROUPSCHEDULES");
                         strColumnID = "GROUPID";
@@ -529,7 +529,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
                         int? nCount = adapter.GetGroupDutyCountByAccountIDs(arrayIDs);
                         if(!nCount.HasValue)
                         {
-                            throw new WebUIException(WebUIException.MMErrors.DATABASE);
+                            throw new WebUIException(WebUIException.MMErrors.DatabaseReadFailed);
                         }
                         if(nCount == 0)
                         {
@@ -548,7 +548,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
                         int? nCount = adapter.GetEscDutyCountByAccountIDs(arrayIDs);
                         if(!nCount.HasValue)
                         {
-                            throw new WebUIException(WebUIException.MMErrors.DATABASE);
+                            throw new WebUIException(WebUIException.MMErrors.DatabaseReadFailed);
                         }
                         if(nCount == 0)
                         {
@@ -570,7 +570,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 
                     if(!MMDB.ExecuteSQL(strQuery))
                     {
-                        throw new WebUIException(WebUIException.MMErrors.NO_DATA);
+                        throw new WebUIException(WebUIException.MMErrors.DatabaseDeleteFailed);
                     }
                 }
                 catch(WebUIException exMM)
@@ -579,7 +579,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
                 }
                 catch(Exception ex)
                 {
-                    throw new WebUIException(WebUIException.MMErrors.MISC, ex);
+                    throw new WebUIException(WebUIException.MMErrors.InternalError, ex);
                 }
             }
             catch(WebUIException ex)
@@ -606,7 +606,8 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 
             // AccountControl and Duty Table
             row = new TableRow();
-            nCellIndex = row.Cells.Add(new TableCell());
+            row.Cells.Add(new TableCell());
+            nCellIndex = row.Cells.Count - 1;
             row.ID = "m_trDuty";
             row.Cells[nCellIndex].ID = "m_tcDuty";
             row.Cells[nCellIndex].Controls.Add(m_DutyControl);
@@ -616,13 +617,15 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 
             // Space
             row = new TableRow();
-            nCellIndex = row.Cells.Add(new TableCell());
+            row.Cells.Add(new TableCell());
+            nCellIndex = row.Cells.Count - 1;
             row.Cells[nCellIndex].Controls.Add(new LiteralControl("<br /><br />"));
             tablePage.Rows.Add(row);
             
             // Navigation Buttons
             row = new TableRow();
-            nCellIndex = row.Cells.Add(new TableCell());
+            row.Cells.Add(new TableCell());
+            nCellIndex = row.Cells.Count - 1;
             row.Cells[nCellIndex].Controls.Add(m_MenuBottom);
             tablePage.Rows.Add(row);
 
@@ -634,7 +637,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
             Account[] accounts = null;
             string strAccounsHeader = "";
 
-            if(ScheduleType == ScheduleControl.ScheduleTypes.Schedule)
+            if(ScheduleType == ScheduleControl.ScheduleTypes.GroupSchedule)
             {
                 strAccounsHeader = Resources.ACCOUNTS_GROUPS;
 
@@ -793,19 +796,19 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 
             // Copy Fill
             List<RequestParam> listParamsCopyFill = new List<RequestParam>();
-            listParamsCopyFill.Add(new RequestParam(RequestParam.ReqParams.CONTROL, "ScheduleControl"));
-            listParamsCopyFill.Add(new RequestParam(RequestParam.ReqParams.WEBPAGE, "WebPageCopyFill"));
-            listParamsCopyFill.Add(new RequestParam(RequestParam.ReqParams.TYPE, ScheduleType.ToString()));
-            listParamsCopyFill.Add(new RequestParam(RequestParam.ReqParams.ID, ScheduleID.ToString()));
+            listParamsCopyFill.Add(new RequestParam(RequestParam.ReqParams.control, "ScheduleControl"));
+            listParamsCopyFill.Add(new RequestParam(RequestParam.ReqParams.webpage, "WebPageCopyFill"));
+            listParamsCopyFill.Add(new RequestParam(RequestParam.ReqParams.type, ScheduleType.ToString()));
+            listParamsCopyFill.Add(new RequestParam(RequestParam.ReqParams.id, ScheduleID.ToString()));
             object[] arrayParamsCopyFill = new object[] { listParamsCopyFill };
             string strActionCopyFill = WebIOHelper.GetInstance().GetCompiledRequestUrl("ShowScheduleCopyFill", arrayParamsCopyFill);
 
             // Manage Holidays
             List<RequestParam> listParamsHoliday = new List<RequestParam>();
-            listParamsHoliday.Add(new RequestParam(RequestParam.ReqParams.CONTROL, "ScheduleControl"));
-            listParamsHoliday.Add(new RequestParam(RequestParam.ReqParams.WEBPAGE, "WebPageManageHolidays"));
-            listParamsHoliday.Add(new RequestParam(RequestParam.ReqParams.TYPE, ScheduleType.ToString()));
-            listParamsHoliday.Add(new RequestParam(RequestParam.ReqParams.ID, ScheduleID.ToString()));
+            listParamsHoliday.Add(new RequestParam(RequestParam.ReqParams.control, "ScheduleControl"));
+            listParamsHoliday.Add(new RequestParam(RequestParam.ReqParams.webpage, "WebPageManageHolidays"));
+            listParamsHoliday.Add(new RequestParam(RequestParam.ReqParams.type, ScheduleType.ToString()));
+            listParamsHoliday.Add(new RequestParam(RequestParam.ReqParams.id, ScheduleID.ToString()));
 
             object[] arrayParamsHoliday = new object[] { listParamsHoliday };
             string strActionHolidays = WebIOHelper.GetInstance().GetCompiledRequestUrl("ShowScheduleHolidayManagement", arrayParamsHoliday);
@@ -815,7 +818,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
             m_MenuBottom.StyleSheetMain = "../styles/ddmenuMessagebox.css";
             m_MenuBottom.StyleSheetIE = "../styles/ddmenuPageIE.css";
             m_MenuBottom.StyleSheetNonIE = "../styles/ddmenuPageNonIE.css";
-            m_MenuBottom.Align = DDMenuControl.MenuAlign.LEFT;
+            m_MenuBottom.Align = DDMenuControl.MenuAlign.Left;
             if(!string.IsNullOrEmpty(MenuSkinID))
             {
                 m_MenuBottom.SkinID = MenuSkinID;
@@ -871,38 +874,38 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 
             // ShowScheduleTimespan STRING
             listParams = new List<RequestParam>();
-            listParams.Add(new RequestParam(RequestParam.ReqParams.CONTROL, "ScheduleControl"));
-            listParams.Add(new RequestParam(RequestParam.ReqParams.WEBPAGE, "WebPageScheduleTimespan"));
-            listParams.Add(new RequestParam(RequestParam.ReqParams.TASK, WebPageScheduleTimespan.Tasks.AddTimespan.ToString()));
-            listParams.Add(new RequestParam(RequestParam.ReqParams.TYPE, ScheduleType.ToString()));
-            listParams.Add(new RequestParam(RequestParam.ReqParams.ID, ScheduleID.ToString()));
+            listParams.Add(new RequestParam(RequestParam.ReqParams.control, "ScheduleControl"));
+            listParams.Add(new RequestParam(RequestParam.ReqParams.webpage, "WebPageScheduleTimespan"));
+            listParams.Add(new RequestParam(RequestParam.ReqParams.task, WebPageScheduleTimespan.Tasks.AddTimespan.ToString()));
+            listParams.Add(new RequestParam(RequestParam.ReqParams.type, ScheduleType.ToString()));
+            listParams.Add(new RequestParam(RequestParam.ReqParams.id, ScheduleID.ToString()));
             listParams.Add(new RequestParam(RequestParam.ReqParams.SUBID, ""));
             arrayParams = new object[] { listParams };
             string strSchedule = WebIOHelper.GetInstance().GetCompiledRequestUrl("ShowScheduleTimespanWindow", arrayParams);
 
             // ShowScheduleTimeBlock STRING
             listParams = new List<RequestParam>();
-            listParams.Add(new RequestParam(RequestParam.ReqParams.CONTROL, "ScheduleControl"));
-            listParams.Add(new RequestParam(RequestParam.ReqParams.WEBPAGE, "WebPageScheduleTimeblock"));
-            listParams.Add(new RequestParam(RequestParam.ReqParams.TYPE, ScheduleType.ToString()));
-            listParams.Add(new RequestParam(RequestParam.ReqParams.ID, ScheduleID.ToString()));
+            listParams.Add(new RequestParam(RequestParam.ReqParams.control, "ScheduleControl"));
+            listParams.Add(new RequestParam(RequestParam.ReqParams.webpage, "WebPageScheduleTimeblock"));
+            listParams.Add(new RequestParam(RequestParam.ReqParams.type, ScheduleType.ToString()));
+            listParams.Add(new RequestParam(RequestParam.ReqParams.id, ScheduleID.ToString()));
             listParams.Add(new RequestParam(RequestParam.ReqParams.SUBID, ""));
             arrayParams = new object[] { listParams };
             string strShiftWork = WebIOHelper.GetInstance().GetCompiledRequestUrl("ShowScheduleTimeblockWindow", arrayParams);
             listParams = new List<RequestParam>();
-            listParams.Add(new RequestParam(RequestParam.ReqParams.CONTROL, "ScheduleControl"));
-            listParams.Add(new RequestParam(RequestParam.ReqParams.TYPE, ScheduleType.ToString()));
-            listParams.Add(new RequestParam(RequestParam.ReqParams.ID, ScheduleID.ToString()));
+            listParams.Add(new RequestParam(RequestParam.ReqParams.control, "ScheduleControl"));
+            listParams.Add(new RequestParam(RequestParam.ReqParams.type, ScheduleType.ToString()));
+            listParams.Add(new RequestParam(RequestParam.ReqParams.id, ScheduleID.ToString()));
             listParams.Add(new RequestParam(RequestParam.ReqParams.SUBID, ""));
             arrayParams = new object[] { listParams };
             WebIOHelper.GetInstance().GetCompiledRequestUrl("ShowScheduleTimeblockWindow", arrayParams);
 
             // DeleteSchedule
             listParams = new List<RequestParam>();
-            listParams.Add(new RequestParam(RequestParam.ReqParams.CONTROL, "ScheduleControl"));
-            listParams.Add(new RequestParam(RequestParam.ReqParams.ACTION, Actions.DeleteDutiesByAccount.ToString()));
-            listParams.Add(new RequestParam(RequestParam.ReqParams.TYPE, ScheduleType.ToString()));
-            listParams.Add(new RequestParam(RequestParam.ReqParams.ID, ScheduleID.ToString()));
+            listParams.Add(new RequestParam(RequestParam.ReqParams.control, "ScheduleControl"));
+            listParams.Add(new RequestParam(RequestParam.ReqParams.action, Actions.DeleteDutiesByAccount.ToString()));
+            listParams.Add(new RequestParam(RequestParam.ReqParams.type, ScheduleType.ToString()));
+            listParams.Add(new RequestParam(RequestParam.ReqParams.id, ScheduleID.ToString()));
             listParams.Add(new RequestParam(RequestParam.ReqParams.SUBID, ""));
             arrayParams = new object[] { 
                     Resources.ERROR_MESSAGE_CONFIRM_DEL_ACCOUNT, 
@@ -950,10 +953,10 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 
             // ShowScheduleShiftWork STRING
             listParams = new List<RequestParam>();
-            listParams.Add(new RequestParam(RequestParam.ReqParams.CONTROL, "ScheduleControl"));
-            listParams.Add(new RequestParam(RequestParam.ReqParams.WEBPAGE, "WebPageScheduleShiftwork"));
-            listParams.Add(new RequestParam(RequestParam.ReqParams.TYPE, ScheduleType.ToString()));
-            listParams.Add(new RequestParam(RequestParam.ReqParams.ID, ScheduleID.ToString()));
+            listParams.Add(new RequestParam(RequestParam.ReqParams.control, "ScheduleControl"));
+            listParams.Add(new RequestParam(RequestParam.ReqParams.webpage, "WebPageScheduleShiftwork"));
+            listParams.Add(new RequestParam(RequestParam.ReqParams.type, ScheduleType.ToString()));
+            listParams.Add(new RequestParam(RequestParam.ReqParams.id, ScheduleID.ToString()));
             listParams.Add(new RequestParam(RequestParam.ReqParams.SUBEXTID, Convert.ToBase64String(new ASCIIEncoding().GetBytes(m_DutyControl.VisibleDate.ToLongDateString()))));
             listParams.Add(new RequestParam(RequestParam.ReqParams.LISTID, ""));
             arrayParams = new object[] { listParams };
@@ -961,10 +964,10 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 
             // DeleteSchedule
             listParams = new List<RequestParam>();
-            listParams.Add(new RequestParam(RequestParam.ReqParams.CONTROL, "ScheduleControl"));
-            listParams.Add(new RequestParam(RequestParam.ReqParams.ACTION, Actions.DeleteDutiesByAccounts.ToString()));
-            listParams.Add(new RequestParam(RequestParam.ReqParams.TYPE, ScheduleType.ToString()));
-            listParams.Add(new RequestParam(RequestParam.ReqParams.ID, ScheduleID.ToString()));
+            listParams.Add(new RequestParam(RequestParam.ReqParams.control, "ScheduleControl"));
+            listParams.Add(new RequestParam(RequestParam.ReqParams.action, Actions.DeleteDutiesByAccounts.ToString()));
+            listParams.Add(new RequestParam(RequestParam.ReqParams.type, ScheduleType.ToString()));
+            listParams.Add(new RequestParam(RequestParam.ReqParams.id, ScheduleID.ToString()));
             listParams.Add(new RequestParam(RequestParam.ReqParams.LISTID, ""));
             arrayParams = new object[] { 
                     Resources.ERROR_MESSAGE_CONFIRM_DEL_ACCOUNTS, 

@@ -223,13 +223,13 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
             }
             catch(Exception e)
             {
-                throw new Evtaria.Web.UI.WebUIException(Evtaria.Web.UI.WebUIException.MMErrors.WP_HOLIDAYMNG_HANDLEACTIONS, e);
+                throw new Evtaria.Web.UI.WebUIException(Evtaria.Web.UI.WebUIException.MMErrors.InternalError, e);
             }
             }
             catch(Evtaria.Web.UI.WebUIException uiEx)
             {
                 // show the error message as alert
-                WebControlScripting scripting = new WebControlScripting(WebControlScripting.ScriptLanguage.JavaScript);
+                WebControlScripting scripting = new WebControlScripting(WebControlScripting.ScriptLanguage.javascript);
                 scripting.AddJSWindowAlert(uiEx.Message);
                 this.Page.Controls.Add(scripting);
             }
@@ -258,8 +258,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
             this.MMTableHolidays.CssClassEmptyTableCell = CSS_CLASS_TABLE_EMPTY_OVERVIEW;
             this.MMTableHolidays.MessageOnEmptyTable = Properties.Resources.WP_HOLIDAYMANAGEMENT_NO_HOLIDAYS;
             this.MMTableHolidays.CssClass = this.CssClassHolidayOverviewTable;
-            this.MMTableHolidays.TableControlsToAppend = Evtaria.Web.UI.Controls.MessageMasterTable.MMTable.TableControls.All 
-                & (~Evtaria.Web.UI.Controls.MessageMasterTable.MMTable.TableControls.DescriptionHeader);
+            this.MMTableHolidays.TableControlsToAppend = Evtaria.Web.UI.Controls.MessageMasterTable.MMTable.TableControls.All;
             this.MMTableHolidays.CellPadding = 0;
             this.MMTableHolidays.CellSpacing = 0;
 
@@ -329,7 +328,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
             // check if calendar reference must be reinitialised 
             if(this.Page.Request.HttpMethod == "GET")
             {
-                m_Calendar.ClearMarkupRangeSelections(Evtaria.Web.UI.Controls.Calendar.WebControlCalendar.MarkupRangeComponents.Calendar);
+                m_Calendar.ClearMarkupRangeSelections(Evtaria.Web.UI.Controls.Calendar.WebControlCalendar.MarkupRangeComponents.All);
             }
 
             // The last selected range is redrawn only when the calendar itself did not raise this
@@ -353,7 +352,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
         }
         catch(Exception e)
         {
-                throw new Evtaria.Web.UI.WebUIException(Evtaria.Web.UI.WebUIException.MMErrors.WP_HOLIDAYMNG_HANDLEACTIONS, e);
+                throw new Evtaria.Web.UI.WebUIException(Evtaria.Web.UI.WebUIException.MMErrors.InternalError, e);
         }
         }
         catch(Evtaria.Web.UI.WebUIException e)
@@ -423,12 +422,12 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
             {
                 if(!DatabaseUpdateHoliday(this.HolidayBuffer))
                 {
-                    throw new Web.UI.WebUIException(Web.UI.WebUIException.MMErrors.WP_HOLIDAYMNG_HANDLEUPDATE);
+                    throw new Web.UI.WebUIException(Web.UI.WebUIException.MMErrors.DatabaseUpdateFailed);
                 }
             }
             catch (System.Data.Odbc.OdbcException e)
             {
-                    throw new Web.UI.WebUIException(Web.UI.WebUIException.MMErrors.WP_HOLIDAYMNG_HANDLEUPDATE, e);
+                    throw new Web.UI.WebUIException(Web.UI.WebUIException.MMErrors.DatabaseUpdateFailed, e);
             }
 
             // now fill inputs with holidaybuffer
@@ -448,13 +447,13 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
             {
                 if(!DatabaseAddHoliday(this.HolidayBuffer))
                 {
-                    throw new Web.UI.WebUIException(Web.UI.WebUIException.MMErrors.WP_HOLIDAYMNG_HANDLEADD);
+                    throw new Web.UI.WebUIException(Web.UI.WebUIException.MMErrors.DatabaseInsertFailed);
                 }
 
             }
             catch (System.Data.Odbc.OdbcException e)
             {
-                    throw new Web.UI.WebUIException(Web.UI.WebUIException.MMErrors.WP_HOLIDAYMNG_HANDLEADD, e);
+                    throw new Web.UI.WebUIException(Web.UI.WebUIException.MMErrors.DatabaseInsertFailed, e);
             }
 
             // now fill inputs must not be set
@@ -470,7 +469,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
             }
             catch (System.Data.Odbc.OdbcException e)
             {
-                throw new Web.UI.WebUIException(Web.UI.WebUIException.MMErrors.WP_HOLIDAYMNG_HANDLEEDIT, e);
+                throw new Web.UI.WebUIException(Web.UI.WebUIException.MMErrors.DatabaseReadFailed, e);
             }
         }
 
@@ -504,12 +503,12 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
                 // delete all in database which are checked 
                 if(!DatabaseDeleteHolidays(liIDs.ToArray()))
                 {
-                    throw new Web.UI.WebUIException(Web.UI.WebUIException.MMErrors.WP_HOLIDAYMNG_HANDLEDELETE);
+                    throw new Web.UI.WebUIException(Web.UI.WebUIException.MMErrors.DatabaseDeleteFailed);
                 }
             }
             catch (System.Data.Odbc.OdbcException e)
             {
-                    throw new Web.UI.WebUIException(Web.UI.WebUIException.MMErrors.WP_HOLIDAYMNG_HANDLEDELETE, e);
+                    throw new Web.UI.WebUIException(Web.UI.WebUIException.MMErrors.DatabaseDeleteFailed, e);
             }
         }
 
@@ -672,7 +671,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
             // check if already at ID page but page is empty due to deletion of last record -> show one page with empty table and no arrows left/right
             if(this.MMTableHolidays.Paging.RecordCount == 0)
             {
-                this.MMTableHolidays.TableControlsToAppend = Web.UI.Controls.MessageMasterTable.MMTable.TableControls.MenuAdditionalControls;
+                this.MMTableHolidays.TableControlsToAppend = Web.UI.Controls.MessageMasterTable.MMTable.TableControls.NoControls;
             }
 
             // add header to the table
@@ -694,30 +693,37 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
             row = new TableRow();
             row.CssClass = CSS_CLASS_OVERVIEW_TABLE_HEADER;
 
-            nCount = row.Cells.Add(new TableCell()); // checkbox 
+            row.Cells.Add(new TableCell()); // checkbox 
+            nCount = row.Cells.Count - 1;
             row.Cells[nCount].Style.Add(HtmlTextWriterStyle.Width, "5%");
 
-            nCount = row.Cells.Add(new TableCell());
+            row.Cells.Add(new TableCell());
+            nCount = row.Cells.Count - 1;
             row.Cells[nCount].Text = Properties.Resources.WP_HOLIDAYMANAGEMENT_OVERVIEW_ACTIVE;
             row.Cells[nCount].Style.Add(HtmlTextWriterStyle.Width, "8%");
 
-            nCount = row.Cells.Add(new TableCell());
+            row.Cells.Add(new TableCell());
+            nCount = row.Cells.Count - 1;
             row.Cells[nCount].Text = Properties.Resources.WP_HOLIDAYMANAGEMENT_OVERVIEW_NAME;
             row.Cells[nCount].Style.Add(HtmlTextWriterStyle.Width, "20%");
 
-            nCount = row.Cells.Add(new TableCell());
+            row.Cells.Add(new TableCell());
+            nCount = row.Cells.Count - 1;
             row.Cells[nCount].Text = Properties.Resources.WP_HOLIDAYMANAGEMENT_OVERVIEW_DESCRIPTION;
             row.Cells[nCount].Style.Add(HtmlTextWriterStyle.Width, "25%");
 
-            nCount = row.Cells.Add(new TableCell());
+            row.Cells.Add(new TableCell());
+            nCount = row.Cells.Count - 1;
             row.Cells[nCount].Text = Properties.Resources.WP_HOLIDAYMANAGEMENT_OVERVIEW_DATE;
             row.Cells[nCount].Style.Add(HtmlTextWriterStyle.Width, "23%");
 
-            nCount = row.Cells.Add(new TableCell());
+            row.Cells.Add(new TableCell());
+            nCount = row.Cells.Count - 1;
             row.Cells[nCount].Text = Properties.Resources.WP_HOLIDAYMANAGEMENT_OVERVIEW_VALIDITY;
             row.Cells[nCount].Style.Add(HtmlTextWriterStyle.Width, "25%");
 
-            nCount = row.Cells.Add(new TableCell()); // edit
+            row.Cells.Add(new TableCell()); // edit
+            nCount = row.Cells.Count - 1;
 
             table.AddRow(row, true);
         }
@@ -728,7 +734,8 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
             int nCount = 0;
             HyperLink link = null;
 
-            nCount = row.Cells.Add(new TableCell()); // checkbox at first
+            row.Cells.Add(new TableCell()); // checkbox at first
+            nCount = row.Cells.Count - 1;
 
             // add checkbox for deleting rows
             CheckBox chkRow = new CheckBox();
@@ -738,7 +745,8 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
             chkRow.CssClass = CSS_CLASS_CHECKBOX;
             row.Cells[nCount].Controls.Add(chkRow);
 
-            nCount = row.Cells.Add(new TableCell());
+            row.Cells.Add(new TableCell());
+            nCount = row.Cells.Count - 1;
             link = new HyperLink();
             if(holiday.IsActive)
             {
@@ -752,24 +760,29 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
             }
             row.Cells[nCount].Controls.Add(link);
 
-            nCount = row.Cells.Add(new TableCell());    
+            row.Cells.Add(new TableCell());
+            nCount = row.Cells.Count - 1;    
             row.Cells[nCount].ToolTip = holiday.Name;
             // The cell shows at most MAX_STRING_LEN characters plus "...", and the tooltip holds
             // the full text. The text is encoded for HTML after truncating so that the cut cannot
             // split an entity.
             row.Cells[nCount].Text = System.Web.HttpUtility.HtmlEncode(holiday.Name.Length > MAX_STRING_LEN ? holiday.Name.Substring(0, MAX_STRING_LEN) + "..." : holiday.Name);
 
-            nCount = row.Cells.Add(new TableCell());
+            row.Cells.Add(new TableCell());
+            nCount = row.Cells.Count - 1;
             row.Cells[nCount].ToolTip = holiday.Description;
             row.Cells[nCount].Text = System.Web.HttpUtility.HtmlEncode(holiday.Description.Length > MAX_STRING_LEN ? holiday.Description.Substring(0, MAX_STRING_LEN) + "..." : holiday.Description);
 
-            nCount = row.Cells.Add(new TableCell());
+            row.Cells.Add(new TableCell());
+            nCount = row.Cells.Count - 1;
             row.Cells[nCount].Text = holiday.Date;
 
-            nCount = row.Cells.Add(new TableCell());
+            row.Cells.Add(new TableCell());
+            nCount = row.Cells.Count - 1;
             row.Cells[nCount].Text = holiday.Validity;
 
-            nCount = row.Cells.Add(new TableCell());  
+            row.Cells.Add(new TableCell());
+            nCount = row.Cells.Count - 1;  
             link = new HyperLink();
             link.ImageUrl = ImageUrlEdit;
             // The second call adds the action to the URL produced by the first, so the edit link
@@ -884,18 +897,22 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
             }
 
             row = new TableRow();
-            nCount = row.Cells.Add(new TableCell());
+            row.Cells.Add(new TableCell());
+            nCount = row.Cells.Count - 1;
             row.Cells[nCount].Text = Properties.Resources.WP_HOLIDAYMANAGEMENT_OVERVIEW_NAME + PROPERTY_APPENDIX;
             row.Cells[nCount].CssClass = CSS_CLASS_PROPERTY_TD;
-            nCount = row.Cells.Add(new TableCell());
+            row.Cells.Add(new TableCell());
+            nCount = row.Cells.Count - 1;
             row.Cells[nCount].Controls.Add(txtName);
             tbl.Rows.Add(row);
 
             row = new TableRow();
-            nCount = row.Cells.Add(new TableCell());
+            row.Cells.Add(new TableCell());
+            nCount = row.Cells.Count - 1;
             row.Cells[nCount].Text = Properties.Resources.WP_HOLIDAYMANAGEMENT_OVERVIEW_DESCRIPTION + PROPERTY_APPENDIX;
             row.Cells[nCount].CssClass = CSS_CLASS_PROPERTY_TD;
-            nCount = row.Cells.Add(new TableCell());
+            row.Cells.Add(new TableCell());
+            nCount = row.Cells.Count - 1;
             row.Cells[nCount].Controls.Add(txtDescription);
             tbl.Rows.Add(row);
 
@@ -906,26 +923,32 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
             this.m_inputDate.ToolTip = strTooltip;
 
             row = new TableRow();
-            nCount = row.Cells.Add(new TableCell());
+            row.Cells.Add(new TableCell());
+            nCount = row.Cells.Count - 1;
             row.Cells[nCount].Text = Properties.Resources.WP_HOLIDAYMANAGEMENT_OVERVIEW_DATE + PROPERTY_APPENDIX;
             row.Cells[nCount].CssClass = CSS_CLASS_PROPERTY_TD;
-            nCount = row.Cells.Add(new TableCell());
+            row.Cells.Add(new TableCell());
+            nCount = row.Cells.Count - 1;
             row.Cells[nCount].Controls.Add(m_inputDate);
             tbl.Rows.Add(row);
 
             row = new TableRow();
-            nCount = row.Cells.Add(new TableCell());
+            row.Cells.Add(new TableCell());
+            nCount = row.Cells.Count - 1;
             row.Cells[nCount].Text = Properties.Resources.WP_HOLIDAYMANAGEMENT_OVERVIEW_ACTIVE + PROPERTY_APPENDIX;
             row.Cells[nCount].CssClass = CSS_CLASS_PROPERTY_TD;
-            nCount = row.Cells.Add(new TableCell());
+            row.Cells.Add(new TableCell());
+            nCount = row.Cells.Count - 1;
             row.Cells[nCount].Controls.Add(chkActive);
             tbl.Rows.Add(row);
 
             row = new TableRow();
-            nCount = row.Cells.Add(new TableCell());
+            row.Cells.Add(new TableCell());
+            nCount = row.Cells.Count - 1;
             row.Cells[nCount].Text = Properties.Resources.WP_HOLIDAYMANAGEMENT_LABEL_PERMANENT + PROPERTY_APPENDIX; 
             row.Cells[nCount].CssClass = CSS_CLASS_PROPERTY_TD;
-            nCount = row.Cells.Add(new TableCell());
+            row.Cells.Add(new TableCell());
+            nCount = row.Cells.Count - 1;
             row.Cells[nCount].Controls.Add(chkPermanent);
             tbl.Rows.Add(row);
 
@@ -1050,7 +1073,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
             this.m_SaveMenu.StyleSheetNonIE = "../styles/ddmenuPageNonIE.css";
             this.m_SaveMenu.MenuItems.Add(new DropDownMenu.DDMenuItem(Properties.Resources.BUTTON_TEXT_SAVE, ImageUrlSave, ID_SAVE_BUTTON, true));
             this.m_SaveMenu.MenuItems.Add(new DropDownMenu.DDMenuItem(Properties.Resources.BUTTON_TEXT_CLOSE, strCloseUrl, ImageUrlClose));
-            this.m_SaveMenu.Align = DropDownMenu.DDMenuControl.MenuAlign.Center;
+            this.m_SaveMenu.Align = DropDownMenu.DDMenuControl.MenuAlign.Left;
 
             // set skin menu
             if(!String.IsNullOrEmpty(MenuSkinID))

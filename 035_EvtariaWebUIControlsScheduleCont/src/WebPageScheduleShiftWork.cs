@@ -95,7 +95,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
                         Properties.Resources.ERROR_MESSAGE_SHIFTWORK_BAD_INPUT_ROTATION_START, e);
                 }
                 try { FromPostParseHolidaysToExclude(); }
-                catch (Exception e) { throw new WebUIException(WebUIException.MMErrors.UNKNOWN, e); }
+                catch (Exception e) { throw new WebUIException(WebUIException.MMErrors.InternalError, e); }
 
                 // Failsave for misconfigured shift table
                 if (DutyAccounts.Length != ShiftIdentifiers.Length)
@@ -468,7 +468,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
                     // Store data in database
                     if (!DatabaseInsertDudyTimes(listDutiesToSchedule.ToArray()))
                     {
-                        throw new Evtaria.Web.UI.WebUIException(Evtaria.Web.UI.WebUIException.MMErrors.STORE_DATA_ERROR);
+                        throw new Evtaria.Web.UI.WebUIException(Evtaria.Web.UI.WebUIException.MMErrors.DatabaseInsertFailed);
                     }
 
                     // Close window
@@ -479,12 +479,12 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
                 // Database Errors
                 catch (System.Data.Odbc.OdbcException e)
                 {
-                    throw new WebUIException(WebUIException.MMErrors.DATABASE_ERROR, e);
+                    throw new WebUIException(WebUIException.MMErrors.DatabaseInsertFailed, e);
                 }
 
                 // Any exception shall rethrow a WebException - the message of which shall be shown to the user
                 catch (WebUIException e) { throw e; }
-                catch (Exception e) { throw new WebUIException(WebUIException.MMErrors.UNKNOWN, e); }
+                catch (Exception e) { throw new WebUIException(WebUIException.MMErrors.InternalError, e); }
             }
             catch (WebUIException e)
             {
@@ -754,7 +754,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
             }
 
             // Please note that the following lines tightly depend on the place holder order in SQL-String
-            if (ScheduleType == ScheduleControl.ScheduleTypes.DutySchedule)
+            if (ScheduleType == ScheduleControl.ScheduleTypes.GroupSchedule)
             {
                 strAccountNameColumnName = "GROUPNAME";
                 strSql = String.Format(strSql, strAccountNameColumnName, "MMGROUPS");
@@ -828,18 +828,21 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
             // Setup first part of shift work: the definition of the times
             //
             tableRow = new TableRow();
-            nColumnIndex = tableRow.Cells.Add(new TableCell());
+            tableRow.Cells.Add(new TableCell());
+            nColumnIndex = tableRow.Cells.Count - 1;
             tableRow.Cells[nColumnIndex].Controls.Add(GetWebControlDutyTimes());
 
             // Aligning column
-            nColumnIndex = tableRow.Cells.Add(new TableCell());
+            tableRow.Cells.Add(new TableCell());
+            nColumnIndex = tableRow.Cells.Count - 1;
             tableRow.Cells[nColumnIndex].CssClass = CSS_CLASS_CELL_SPACER;
 
 
             //
             // Setup second part of shift work: the selection of the rotation properties
             //
-            nColumnIndex = tableRow.Cells.Add(new TableCell());
+            tableRow.Cells.Add(new TableCell());
+            nColumnIndex = tableRow.Cells.Count - 1;
             tableRow.Cells[nColumnIndex].Controls.Add(GetWebControlRotationProperties());
 
             // Commit row
@@ -848,7 +851,8 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 
             // Add save button
             tableRow = new TableRow();
-            nColumnIndex = tableRow.Cells.Add(new TableCell());
+            tableRow.Cells.Add(new TableCell());
+            nColumnIndex = tableRow.Cells.Count - 1;
             tableRow.Cells[nColumnIndex].ColumnSpan = 3;
             tableRow.Cells[nColumnIndex].Controls.Add(new LiteralControl("<br /><br />"));
             // The save menu is created here if HandleWebRequest has not created it yet.
@@ -879,7 +883,8 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
             int nColumnIndex = 0;
 
             tableRow = new TableRow();
-            nColumnIndex = tableRow.Cells.Add(new TableCell());
+            tableRow.Cells.Add(new TableCell());
+            nColumnIndex = tableRow.Cells.Count - 1;
             tableRow.Cells[nColumnIndex].CssClass = CSS_CLASS_SUPER_PROPERTY_LABEL;
             tableRow.Cells[nColumnIndex].Text = Properties.Resources.WP_SCHEDULESHIFTWORK_LABEL_DUTYTIMES + PROPERTY_APPENDIX;
 
@@ -897,7 +902,8 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
             {
                 // Create row for a shift
                 tableRow = new TableRow();
-                nColumnIndex = tableRow.Cells.Add(new TableCell());
+                tableRow.Cells.Add(new TableCell());
+                nColumnIndex = tableRow.Cells.Count - 1;
                 tableRow.Cells[nColumnIndex].CssClass = CSS_CLASS_PROPERTY_LABEL;
                 tableRow.Cells[nColumnIndex].Text = String.Format(
                     Properties.Resources.WP_SCHEDULESHIFTWORK_LABEL_DURYTIME_INDEX, (nAccIdx + 1), Convert.ToChar(nAccIdx + 65)) + PROPERTY_APPENDIX;
@@ -921,7 +927,8 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
                     Convert.ToChar(nAccIdx + 65), ShiftTimeFormat);
                 textBoxShiftWork.Text = String.Format(Properties.Resources.WP_SCHEDULESHIFTWORK_LABEL_DURYTIME_FORMAT,
                     dtShiftStart.ToShortTimeString(), dtShiftEnd.ToShortTimeString());
-                nColumnIndex = tableRow.Cells.Add(new TableCell());
+                tableRow.Cells.Add(new TableCell());
+                nColumnIndex = tableRow.Cells.Count - 1;
                 tableRow.Cells[nColumnIndex].Controls.Add(textBoxShiftWork);
 
                 // Commit row
@@ -1007,7 +1014,8 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
             // Super label row
             //
             tableRow = new TableRow();
-            nColumnIndex = tableRow.Cells.Add(new TableCell());
+            tableRow.Cells.Add(new TableCell());
+            nColumnIndex = tableRow.Cells.Count - 1;
             tableRow.Cells[nColumnIndex].Text = Properties.Resources.WP_SCHEDULESHIFTWORK_LABEL_ROTATION + PROPERTY_APPENDIX;
             tableRow.Cells[nColumnIndex].CssClass = CSS_CLASS_SUPER_PROPERTY_LABEL;
             tableRow.Cells[nColumnIndex].ColumnSpan = 2;
@@ -1017,10 +1025,12 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
             // Rotation Period
             //
             tableRow = new TableRow();
-            nColumnIndex = tableRow.Cells.Add(new TableCell());
+            tableRow.Cells.Add(new TableCell());
+            nColumnIndex = tableRow.Cells.Count - 1;
             tableRow.Cells[nColumnIndex].Text = Properties.Resources.WP_SCHEDULESHIFTWORK_LABEL_ROTATION_PERIOD + PROPERTY_APPENDIX;
             tableRow.Cells[nColumnIndex].CssClass = CSS_CLASS_PROPERTY_LABEL;
-            nColumnIndex = tableRow.Cells.Add(new TableCell());
+            tableRow.Cells.Add(new TableCell());
+            nColumnIndex = tableRow.Cells.Count - 1;
             tableRow.Cells[nColumnIndex].Controls.Add(dropDownListRotationPeriod);
             tableShiftWork.Rows.Add(tableRow);
 
@@ -1028,10 +1038,12 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
             // Include public holidays
             //
             tableRow = new TableRow();
-            nColumnIndex = tableRow.Cells.Add(new TableCell());
+            tableRow.Cells.Add(new TableCell());
+            nColumnIndex = tableRow.Cells.Count - 1;
             tableRow.Cells[nColumnIndex].Text = Properties.Resources.WP_SCHEDULESHIFTWORK_LABEL_ROTATION_INCLUDE_HOLIDAYS;
             tableRow.Cells[nColumnIndex].CssClass = CSS_CLASS_PROPERTY_LABEL;
-            nColumnIndex = tableRow.Cells.Add(new TableCell());
+            tableRow.Cells.Add(new TableCell());
+            nColumnIndex = tableRow.Cells.Count - 1;
             tableRow.Cells[nColumnIndex].Controls.Add(checkboxIncludePublicHolidays);
             tableShiftWork.Rows.Add(tableRow);
 
@@ -1040,10 +1052,12 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
             // Start account
             //
             tableRow = new TableRow();
-            nColumnIndex = tableRow.Cells.Add(new TableCell());
+            tableRow.Cells.Add(new TableCell());
+            nColumnIndex = tableRow.Cells.Count - 1;
             tableRow.Cells[nColumnIndex].CssClass = CSS_CLASS_PROPERTY_LABEL;
             tableRow.Cells[nColumnIndex].Text = Properties.Resources.WP_SCHEDULESHIFTWORK_LABEL_ROTATION_STARTWITH + PROPERTY_APPENDIX;
-            nColumnIndex = tableRow.Cells.Add(new TableCell());
+            tableRow.Cells.Add(new TableCell());
+            nColumnIndex = tableRow.Cells.Count - 1;
             tableRow.Cells[nColumnIndex].Controls.Add(dropDownListStartAccount);
 
             // Commit Row
@@ -1053,10 +1067,12 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
             // Rotation rhythm
             //
             tableRow = new TableRow();
-            nColumnIndex = tableRow.Cells.Add(new TableCell());
+            tableRow.Cells.Add(new TableCell());
+            nColumnIndex = tableRow.Cells.Count - 1;
             tableRow.Cells[nColumnIndex].CssClass = CSS_CLASS_PROPERTY_LABEL;
             tableRow.Cells[nColumnIndex].Text = Properties.Resources.WP_SCHEDULESHIFTWORK_LABEL_ROTATION_RHYTHM + PROPERTY_APPENDIX;
-            nColumnIndex = tableRow.Cells.Add(new TableCell());
+            tableRow.Cells.Add(new TableCell());
+            nColumnIndex = tableRow.Cells.Count - 1;
             tableRow.Cells[nColumnIndex].Controls.Add(textBoxRotationRhythm);
 
             // Commit Row

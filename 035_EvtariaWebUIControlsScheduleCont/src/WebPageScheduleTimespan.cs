@@ -8,8 +8,6 @@ using System.Web.UI.HtmlControls;
 using Evtaria.Web.UI.Controls.ScheduleControl;
 using Evtaria.Web.UI.Controls.ScheduleControl.DataSetSchedulesTableAdapters;
 using Evtaria.Web.UI.Controls.Calendar;
-using Evtaria.Web.UI.Controls.CommandbarControl;
-using Evtaria.Web.Inputbox;
 using Evtaria.Web.Helper;
 using System.Globalization;
 
@@ -124,19 +122,19 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
             catch (TimeSpanParseException exTimeParse)
             {
                 string sAlertMessage = "";
-                WebControlScripting cScripting = new WebControlScripting(WebControlScripting.ScriptLanguage.JavaScript);
+                WebControlScripting cScripting = new WebControlScripting(WebControlScripting.ScriptLanguage.javascript);
 
-                if (exTimeParse.PartCausedError == DateTimeHelper.DateTimeParts.Date)
+                if (exTimeParse.PartCausedError == TimeSpanParseException.ErrorParts.Date)
                 {
                     if (exTimeParse is TimeSpanStartParseException)
                     {
                         cScripting.Text += string.Format("{0}('{1}');", "ClearTextboxText", ID_INPUT_DUTYDAY_START);
-                        m_Calendar.ClearMarkupRangeSelections(WebControlCalendar.MarkupRangeComponents.RageStart);
+                        m_Calendar.ClearMarkupRangeSelections(WebControlCalendar.MarkupRangeComponents.Start);
                     }
                     else
                     {
                         cScripting.Text += string.Format("{0}('{1}');", "ClearTextboxText", ID_INPUT_DUTYDAY_END);
-                        m_Calendar.ClearMarkupRangeSelections(WebControlCalendar.MarkupRangeComponents.RageEnd);
+                        m_Calendar.ClearMarkupRangeSelections(WebControlCalendar.MarkupRangeComponents.End);
                     }
                     sAlertMessage = string.Format(Properties.Resources.ERROR_MESSAGE_DATETIME_SELECTION_DATE, System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern);
                 }
@@ -150,7 +148,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
             }
             catch (HalfHourTimeException)
             {
-                WebControlScripting cScripting = new WebControlScripting(WebControlScripting.ScriptLanguage.JavaScript);
+                WebControlScripting cScripting = new WebControlScripting(WebControlScripting.ScriptLanguage.javascript);
 
                 cScripting.AddJSWindowAlert(Properties.Resources.ERROR_MESSAGE_DATETIME_SELECTION_TIME_INTERVAL);
                 Page.Controls.Add(cScripting);
@@ -213,7 +211,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
                     Page.ClientScript.RegisterStartupScript(this.GetType(), "FocusScript", sFocusTextbox, true);
 
                     if (Page.Request.HttpMethod == "GET")
-                        m_Calendar.ClearMarkupRangeSelections(WebControlCalendar.MarkupRangeComponents.None);
+                        m_Calendar.ClearMarkupRangeSelections(WebControlCalendar.MarkupRangeComponents.All);
 
                     if (!WebIOHelper.GetInstance().IsUserEventAvailable(m_Calendar.ID))
                         m_Calendar.MarkupLastSelectedRange();
@@ -231,7 +229,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
                 }
                 catch (System.Data.Odbc.OdbcException odbce)
                 {
-                    throw new WebUIException(WebUIException.MMErrors.DatabaseOperation, odbce);
+                    throw new WebUIException(WebUIException.MMErrors.DatabaseGeneric, odbce);
                 }
                 catch (WebUIException exSched)
                 {
@@ -239,7 +237,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
                 }
                 catch (Exception exGeneric)
                 {
-                    throw new WebUIException(WebUIException.MMErrors.SystemCall, exGeneric);
+                    throw new WebUIException(WebUIException.MMErrors.InternalError, exGeneric);
                 }
             }
             catch (WebUIException ex)
@@ -286,7 +284,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
                 }
                 catch (System.Data.Odbc.OdbcException odbce)
                 {
-                    throw new WebUIException(WebUIException.MMErrors.DatabaseSaveDuty, odbce);
+                    throw new WebUIException(WebUIException.MMErrors.DatabaseGeneric, odbce);
                 }
                 catch (WebUIException webuiex)
                 {
@@ -314,7 +312,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
                 MMGROUPSCHEDULESTableAdapter groupScheduleTableAdapter = new MMGROUPSCHEDULESTableAdapter();
                 DataSetSchedules.MMGROUPSCHEDULESDataTable groupScheduleDataTable = groupScheduleTableAdapter.GetGroupDutyByID(nDutyID);
                 if (groupScheduleDataTable.Rows.Count != 1)
-                    throw new WebUIException(WebUIException.MMErrors.DatabaseOperation);
+                    throw new WebUIException(WebUIException.MMErrors.DatabaseReadFailed);
 
                 cGroupDuty = (DataSetSchedules.MMGROUPSCHEDULESRow)groupScheduleDataTable.Rows[0];
                 m_dutyAccount.IDAccount = cGroupDuty.GROUPID;
@@ -327,7 +325,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
                 MMESCSCHEDULESTableAdapter escScheduleTableAdapter = new MMESCSCHEDULESTableAdapter();
                 DataSetSchedules.MMESCSCHEDULESDataTable escscheduleDataTable = escScheduleTableAdapter.GetEscDutyByID(nDutyID);
                 if (escscheduleDataTable.Rows.Count != 1)
-                    throw new WebUIException(WebUIException.MMErrors.DatabaseOperation);
+                    throw new WebUIException(WebUIException.MMErrors.DatabaseReadFailed);
 
                 cEscDuty = (DataSetSchedules.MMESCSCHEDULESRow)escscheduleDataTable.Rows[0];
                 m_dutyAccount.IDAccount = cEscDuty.ESCGROUPID;
@@ -362,7 +360,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
             }
 
             if (nResultRowsExisting == null)
-                throw new WebUIException(WebUIException.MMErrors.DatabaseOperation);
+                throw new WebUIException(WebUIException.MMErrors.DatabaseReadFailed);
 
             if (nResultRowsExisting > nTimespansWithSelectedDates)
                 return false;
@@ -390,7 +388,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
             }
 
             if (nRowAffectedCheck < 1)
-                throw new WebUIException(WebUIException.MMErrors.DatabaseSaveDuty);
+                throw new WebUIException(WebUIException.MMErrors.DatabaseInsertFailed);
         }
 
         protected void DatabaseUpdateDuty()
@@ -413,7 +411,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
             }
 
             if (nRowAffectedCheck < 1)
-                throw new WebUIException(WebUIException.MMErrors.DBNoAffectedRow);
+                throw new WebUIException(WebUIException.MMErrors.DatabaseUpdateFailed);
         }
 
         private void Calendar_SelectionChanged(object sender, EventArgs e)
@@ -502,18 +500,22 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
             TableRow rowInput = null;
             int nCellIndex = 0;
             rowInput = new TableRow();
-            nCellIndex = rowInput.Cells.Add(new TableCell()); // place holder for highlight image
-            nCellIndex = rowInput.Cells.Add(new TableCell());
+            rowInput.Cells.Add(new TableCell()); // place holder for highlight image
+            nCellIndex = rowInput.Cells.Count - 1;
+            rowInput.Cells.Add(new TableCell());
+            nCellIndex = rowInput.Cells.Count - 1;
             rowInput.Cells[nCellIndex].Controls.Add(new LiteralControl(Properties.Resources.WP_SCHEDULETIMESPAN_DAY_FROM + PROPERTY_APPENDIX));
             rowInput.Cells[nCellIndex].CssClass = CSS_CLASS_TD_LABEL;
-            nCellIndex = rowInput.Cells.Add(new TableCell());
+            rowInput.Cells.Add(new TableCell());
+            nCellIndex = rowInput.Cells.Count - 1;
             rowInput.Cells[nCellIndex].Controls.Add(new LiteralControl(string.Format(Properties.Resources.WP_SCHEDULETIMESPAN_TIME_FROM, System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortTimePattern)));
             rowInput.Cells[nCellIndex].CssClass = CSS_CLASS_TD_LABEL;
             tableInputLabels.Rows.Add(rowInput);
 
             rowInput = new TableRow();
 
-            nCellIndex = rowInput.Cells.Add(new TableCell());
+            rowInput.Cells.Add(new TableCell());
+            nCellIndex = rowInput.Cells.Count - 1;
             if (ViewState[VIEWSTATE_KEY_ACTIVE_INPUT] != null &&
                 m_inputDutyDayStart.ID == ViewState[VIEWSTATE_KEY_ACTIVE_INPUT].ToString())
             {
@@ -525,31 +527,38 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
                 rowInput.Cells[nCellIndex].Controls.Add(GetClearPixelImage());
             }
 
-            nCellIndex = rowInput.Cells.Add(new TableCell());
+            rowInput.Cells.Add(new TableCell());
+            nCellIndex = rowInput.Cells.Count - 1;
             rowInput.Cells[nCellIndex].Controls.Add(m_inputDutyDayStart);
 
-            nCellIndex = rowInput.Cells.Add(new TableCell());
+            rowInput.Cells.Add(new TableCell());
+            nCellIndex = rowInput.Cells.Count - 1;
             rowInput.Cells[nCellIndex].Controls.Add(inputDutyTimeActiveStart);
             tableInputLabels.Rows.Add(rowInput);
 
             rowInput = new TableRow();
-            nCellIndex = rowInput.Cells.Add(new TableCell());
+            rowInput.Cells.Add(new TableCell());
+            nCellIndex = rowInput.Cells.Count - 1;
             rowInput.Cells[nCellIndex].Controls.Add(new LiteralControl("<br /><br />"));
             tableInputLabels.Rows.Add(rowInput);
 
             rowInput = new TableRow();
-            nCellIndex = rowInput.Cells.Add(new TableCell()); // place holder for highlight image
-            nCellIndex = rowInput.Cells.Add(new TableCell());
+            rowInput.Cells.Add(new TableCell()); // place holder for highlight image
+            nCellIndex = rowInput.Cells.Count - 1;
+            rowInput.Cells.Add(new TableCell());
+            nCellIndex = rowInput.Cells.Count - 1;
             rowInput.Cells[nCellIndex].Controls.Add(new LiteralControl(Properties.Resources.WP_SCHEDULETIMESPAN_DAY_TO + PROPERTY_APPENDIX));
             rowInput.Cells[nCellIndex].CssClass = CSS_CLASS_TD_LABEL;
-            nCellIndex = rowInput.Cells.Add(new TableCell());
+            rowInput.Cells.Add(new TableCell());
+            nCellIndex = rowInput.Cells.Count - 1;
             rowInput.Cells[nCellIndex].Controls.Add(new LiteralControl(string.Format(Properties.Resources.WP_SCHEDULETIMESPAN_TIME_TO, System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortTimePattern)));
             rowInput.Cells[nCellIndex].CssClass = CSS_CLASS_TD_LABEL;
             tableInputLabels.Rows.Add(rowInput);
 
             rowInput = new TableRow();
 
-            nCellIndex = rowInput.Cells.Add(new TableCell());
+            rowInput.Cells.Add(new TableCell());
+            nCellIndex = rowInput.Cells.Count - 1;
             if (ViewState[VIEWSTATE_KEY_ACTIVE_INPUT] != null &&
                 m_inputDutyDayEnd.ID == ViewState[VIEWSTATE_KEY_ACTIVE_INPUT].ToString())
             {
@@ -561,10 +570,12 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
                 rowInput.Cells[nCellIndex].Controls.Add(GetClearPixelImage());
             }
 
-            nCellIndex = rowInput.Cells.Add(new TableCell());
+            rowInput.Cells.Add(new TableCell());
+            nCellIndex = rowInput.Cells.Count - 1;
             rowInput.Cells[nCellIndex].Controls.Add(m_inputDutyDayEnd);
 
-            nCellIndex = rowInput.Cells.Add(new TableCell());
+            rowInput.Cells.Add(new TableCell());
+            nCellIndex = rowInput.Cells.Count - 1;
             rowInput.Cells[nCellIndex].Controls.Add(inputDutyTimeActiveEnd);
             tableInputLabels.Rows.Add(rowInput);
 

@@ -199,7 +199,8 @@ namespace Evtaria.Web.UI.Controls.TabControl
                 tableTabName.CellPadding = 0;
                 tableTabName.CellSpacing = 0;
                 TableRow rowTabName = new TableRow();
-                nTableCellIndex = rowTabName.Cells.Add(new TableCell());
+                rowTabName.Cells.Add(new TableCell());
+                nTableCellIndex = rowTabName.Cells.Count - 1;
                 rowTabName.Cells[nTableCellIndex].Controls.Add(textTabName);
 
                 rowTabName.Cells[nTableCellIndex].ID = ID_TAB_NAME_CELL + tab.ID;
@@ -213,7 +214,8 @@ namespace Evtaria.Web.UI.Controls.TabControl
                 // the inactive or disabled class, other tabs are counted as active as well.
                 if (tabCell.CssClass == CssClassActiveTab)
                 {
-                    nActiveTabIndex = mainRowTabs.Cells.Add(tabCell);
+                    mainRowTabs.Cells.Add(tabCell);
+                    nActiveTabIndex = mainRowTabs.Cells.Count - 1;
                     nActiveTableCellIndex = nTabIndex;
                 }
                 else
@@ -238,7 +240,8 @@ namespace Evtaria.Web.UI.Controls.TabControl
             // column by column.
             for (int i = 0; i < mainRowTabs.Cells.Count; i++ )
             {
-                nBackgroundIconIndex = topSpacerRow.Cells.Add(new TableCell() { CssClass = CssClassTopSpacerCell });
+                topSpacerRow.Cells.Add(new TableCell() { CssClass = CssClassTopSpacerCell });
+                nBackgroundIconIndex = topSpacerRow.Cells.Count - 1;
             }
 
             // The border row will only be created if the tab is enabled at all
@@ -250,7 +253,8 @@ namespace Evtaria.Web.UI.Controls.TabControl
                 bottomBorderRow = new TableRow();
                 for(int i=0; i < mainRowTabs.Cells.Count; i++)
                 {
-                    nBackgroundIconIndex = bottomBorderRow.Cells.Add(new TableCell());
+                    bottomBorderRow.Cells.Add(new TableCell());
+                    nBackgroundIconIndex = bottomBorderRow.Cells.Count - 1;
                     bottomBorderRow.Cells[nBackgroundIconIndex].CssClass = CssClassActiveTabBordering;
                     if( i == nActiveTabIndex)
                     {

@@ -773,11 +773,11 @@ namespace Evtaria.Web.UI.Controls.TabControl
                     {
                         // The choice between GET and POST only decides which client script
                         // function the mousedown calls. The URL is the same for both.
-                        tabCell.Attributes.Add("onmousedown", WebIOHelper.GetInstance().GetCompiledRequestUrl("SendTabSelectionChangedGET", strTabUrl));
+                        tabCell.Attributes.Add("onmousedown", WebIOHelper.GetInstance().GetCompiledRequestUrl("SendTabSelectionChangedGET", new object[] { strTabUrl }));
                     }
                     else if (RequestMethod == HTTPMethod.POST)
                     {
-                        tabCell.Attributes.Add("onmousedown", WebIOHelper.GetInstance().GetCompiledRequestUrl("SendTabSelectionChangedPOST", strTabUrl, ID_HIDDEN_INPUT_SELECTION_CHANGED_INDICATOR));
+                        tabCell.Attributes.Add("onmousedown", WebIOHelper.GetInstance().GetCompiledRequestUrl("SendTabSelectionChangedPOST", new object[] { strTabUrl, ID_HIDDEN_INPUT_SELECTION_CHANGED_INDICATOR }));
                     }
                 }
 
@@ -817,7 +817,8 @@ namespace Evtaria.Web.UI.Controls.TabControl
                 tableTabName.CellPadding = 0;
                 tableTabName.CellSpacing = 0;
                 TableRow rowTabName = new TableRow();
-                nTableCellIndex = rowTabName.Cells.Add(new TableCell());
+                rowTabName.Cells.Add(new TableCell());
+                nTableCellIndex = rowTabName.Cells.Count - 1;
                 rowTabName.Cells[nTableCellIndex].Controls.Add(controlTabName);
 
                 rowTabName.Cells[nTableCellIndex].ID = ID_TAB_NAME_CELL + tab.ID;
@@ -827,7 +828,8 @@ namespace Evtaria.Web.UI.Controls.TabControl
 
                 if (tabCell.CssClass == m_strCssClassActiveTab)
                 {
-                    nActiveTabIndex = mainRowTabs.Cells.Add(tabCell);
+                    mainRowTabs.Cells.Add(tabCell);
+                    nActiveTabIndex = mainRowTabs.Cells.Count - 1;
                     // Only the active tab's controls are added to the page, so controls in other
                     // tabs do not take part in this request's rendering.
                     activeTabContent = tab.Controls;
@@ -848,7 +850,8 @@ namespace Evtaria.Web.UI.Controls.TabControl
             TableRow topSpacerRow = new TableRow();
             for (int i = 0; i < mainRowTabs.Cells.Count; i++)
             {
-                int nBackgroundIconIndex = topSpacerRow.Cells.Add(new TableCell() { CssClass = m_strCssClassTopSpacerCell });
+                topSpacerRow.Cells.Add(new TableCell() { CssClass = m_strCssClassTopSpacerCell });
+                int nBackgroundIconIndex = topSpacerRow.Cells.Count - 1;
             }
 
             // The border row will only be created if the tab is enabled at all
@@ -858,7 +861,8 @@ namespace Evtaria.Web.UI.Controls.TabControl
                 bottomBorderRow = new TableRow();
                 for (int i = 0; i < mainRowTabs.Cells.Count; i++)
                 {
-                    int nBackgroundIconIndex = bottomBorderRow.Cells.Add(new TableCell());
+                    bottomBorderRow.Cells.Add(new TableCell());
+                    int nBackgroundIconIndex = bottomBorderRow.Cells.Count - 1;
                     bottomBorderRow.Cells[nBackgroundIconIndex].CssClass = m_strCssClassActiveTabBordering;
                     if (i == nActiveTabIndex)
                     {
@@ -897,8 +901,8 @@ namespace Evtaria.Web.UI.Controls.TabControl
                         {
                             // ClientID is read after the cell is in the row. The client script
                             // swaps css classes by the element's ID.
-                            cell.Attributes.Add("onmouseover", WebIOHelper.GetInstance().GetCompiledRequestUrl("OnTabOver", cell.ClientID, m_strCssClassInActiveTabOver));
-                            cell.Attributes.Add("onmouseout", WebIOHelper.GetInstance().GetCompiledRequestUrl("OnTabOut", cell.ClientID, m_strCssClassInactiveTab));
+                            cell.Attributes.Add("onmouseover", WebIOHelper.GetInstance().GetCompiledRequestUrl("OnTabOver", new object[] { cell.ClientID, m_strCssClassInActiveTabOver }));
+                            cell.Attributes.Add("onmouseout", WebIOHelper.GetInstance().GetCompiledRequestUrl("OnTabOut", new object[] { cell.ClientID, m_strCssClassInactiveTab }));
                         }
                         else
                         {
@@ -923,7 +927,8 @@ namespace Evtaria.Web.UI.Controls.TabControl
 				// content in pixels.
 				tableTabContents.CellSpacing = TabContentOffset;
                 TableRow rowTabContents = new TableRow();
-                int nIndex = rowTabContents.Cells.Add(new TableCell());
+                rowTabContents.Cells.Add(new TableCell());
+                int nIndex = rowTabContents.Cells.Count - 1;
                 foreach (Control control in activeTabContent)
                 {
                     rowTabContents.Cells[nIndex].Controls.Add(control);

@@ -12,6 +12,7 @@ namespace Evtaria.Web.UI.Controls.StatisticControls
     {
         #region Instance Member Variables
 
+        private WebControlCheckBoxList m_cbListFilterItems;
         private string[] m_astrInitialCheckedFilterItemIDs;
         #endregion
 

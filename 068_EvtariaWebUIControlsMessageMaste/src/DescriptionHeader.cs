@@ -194,7 +194,8 @@ namespace Evtaria.Web.UI.Controls.MessageMasterTable
       TableRow rowNew = null;
 
       rowNew = new TableRow();
-      iCount = rowNew.Cells.Add(new TableCell());
+      rowNew.Cells.Add(new TableCell());
+      iCount = rowNew.Cells.Count - 1;
 
       Label labelCaption = new Label();
       labelCaption.Text = this.Title;
@@ -297,7 +298,8 @@ namespace Evtaria.Web.UI.Controls.MessageMasterTable
         }
 
         rowAutoRefresh = new TableRow();
-        iCount = rowAutoRefresh.Cells.Add(new TableCell());
+        rowAutoRefresh.Cells.Add(new TableCell());
+        iCount = rowAutoRefresh.Cells.Count - 1;
         rowAutoRefresh.Cells[iCount].Controls.Add(chkAutoRefresh);
         rowAutoRefresh.Cells[iCount].CssClass = CSS_CLASS_REFRESH_CHECKBOX_CELL;
         tableAutoRefresh.Rows.Add(rowAutoRefresh);
@@ -314,15 +316,18 @@ namespace Evtaria.Web.UI.Controls.MessageMasterTable
         Image imgAnimation = new Image();
         imgAnimation.ImageUrl = this.AutoRefreshCounterImageUrl;
         imgAnimation.CssClass = CSS_CLASS_REFRESH_PROGRESS_IMAGE;
-        iCount = rowProcessInfo.Cells.Add(new TableCell());
+        rowProcessInfo.Cells.Add(new TableCell());
+        iCount = rowProcessInfo.Cells.Count - 1;
         rowProcessInfo.Cells[iCount].Controls.Add(imgAnimation);
-        iCount = rowProcessInfo.Cells.Add(new TableCell());
+        rowProcessInfo.Cells.Add(new TableCell());
+        iCount = rowProcessInfo.Cells.Count - 1;
         rowProcessInfo.Cells[iCount].Controls.Add(new System.Web.UI.LiteralControl(StringTable.AUTOREFRESH_REFRESHING));
         rowProcessInfo.Cells[iCount].Style.Add(HtmlTextWriterStyle.PaddingLeft, "3px");
 
         tableProcess.Rows.Add(rowProcessInfo);
         rowAutoRefresh = new TableRow();
-        iCount = rowAutoRefresh.Cells.Add(new TableCell());
+        rowAutoRefresh.Cells.Add(new TableCell());
+        iCount = rowAutoRefresh.Cells.Count - 1;
         rowAutoRefresh.Cells[iCount].Controls.Add(tableProcess);
         tableAutoRefresh.Rows.Add(rowAutoRefresh);
 
@@ -333,22 +338,27 @@ namespace Evtaria.Web.UI.Controls.MessageMasterTable
         tableControlInformation.CellSpacing = 0;
         tableControlInformation.CellPadding = 0;
         TableRow rowControlInformation = new TableRow();
-        iCount = rowControlInformation.Cells.Add(new TableCell());
+        rowControlInformation.Cells.Add(new TableCell());
+        iCount = rowControlInformation.Cells.Count - 1;
         rowControlInformation.Cells[iCount].Controls.Add(new System.Web.UI.LiteralControl(StringTable.AUTOREFRESH_REFRESH_IN));
-        iCount = rowControlInformation.Cells.Add(new TableCell());
+        rowControlInformation.Cells.Add(new TableCell());
+        iCount = rowControlInformation.Cells.Count - 1;
         // This empty cell has its own ID so the seconds remaining can be written into it. Its text
         // comes from outside this class.
         rowControlInformation.Cells[iCount].ID = this.AutoRefreshCounterID;
-        iCount = rowControlInformation.Cells.Add(new TableCell());
+        rowControlInformation.Cells.Add(new TableCell());
+        iCount = rowControlInformation.Cells.Count - 1;
         rowControlInformation.Cells[iCount].Controls.Add(new System.Web.UI.LiteralControl(StringTable.AUTOREFRESH_SECONDS));
         tableControlInformation.Rows.Add(rowControlInformation);
         rowAutoRefresh = new TableRow();
-        iCount = rowAutoRefresh.Cells.Add(new TableCell());
+        rowAutoRefresh.Cells.Add(new TableCell());
+        iCount = rowAutoRefresh.Cells.Count - 1;
         rowAutoRefresh.Cells[iCount].Controls.Add(tableControlInformation);
         tableAutoRefresh.Rows.Add(rowAutoRefresh);
 
         rowNew = new TableRow();
-        iCount = rowNew.Cells.Add(new TableCell());
+        rowNew.Cells.Add(new TableCell());
+        iCount = rowNew.Cells.Count - 1;
         rowNew.Cells[iCount].Controls.Add(tableAutoRefresh);
         rowNew.Cells[iCount].CssClass = CSS_CLASS_REFRESH_CELL;
 
@@ -362,7 +372,8 @@ namespace Evtaria.Web.UI.Controls.MessageMasterTable
         if (listTags != null && listTags.Count > 0)
         {
           rowNew = new TableRow();
-          iCount = rowNew.Cells.Add(new TableCell());
+          rowNew.Cells.Add(new TableCell());
+          iCount = rowNew.Cells.Count - 1;
           
           if (HideTagAll == false)
           {
@@ -390,7 +401,8 @@ namespace Evtaria.Web.UI.Controls.MessageMasterTable
 
           tableLeftMain.Rows.Add(rowNew);
         }
-        iCount = rowMain.Cells.Add(new TableCell());
+        rowMain.Cells.Add(new TableCell());
+        iCount = rowMain.Cells.Count - 1;
         rowMain.Cells[iCount].Controls.Add(tableLeftMain);
         rowMain.Cells[iCount].CssClass = CSS_CLASS_LEFT_CELL;
       }
@@ -401,10 +413,11 @@ namespace Evtaria.Web.UI.Controls.MessageMasterTable
         if (this.TagsDictionary.Keys.Count > 0)
         {
           rowNew = new TableRow();
-          iCount = rowNew.Cells.Add(new TableCell()
+          rowNew.Cells.Add(new TableCell()
           {
             CssClass = CSS_CLASS_TITLE_TAGS
           });
+          iCount = rowNew.Cells.Count - 1;
 
           if (HideTagAll == false)
           {
@@ -413,7 +426,7 @@ namespace Evtaria.Web.UI.Controls.MessageMasterTable
             linkAll.NavigateUrl = WebIOHelper.GetInstance().RemoveRequestParamsFromActualUrl(new RequestParam.ReqParams[] { RequestParam.ReqParams.MMShadowedIDs });
             linkAll.CssClass = string.IsNullOrEmpty(strSelectedTag) ? CSS_CLASS_TITLE_TAGS_LINK_SELECTED : CSS_CLASS_TITLE_TAGS_LINK;
             // The URL is wrapped again here; the plain list branch does not do this.
-            linkAll.NavigateUrl = WebIOHelper.GetInstance().GetCompiledRequestUrl("MMTablePost", linkAll.NavigateUrl);
+            linkAll.NavigateUrl = WebIOHelper.GetInstance().GetCompiledRequestUrl("MMTablePost", new object[] { linkAll.NavigateUrl });
             rowNew.Cells[iCount].Controls.Add(linkAll);
           }
           foreach (string strTag in this.TagsDictionary.Keys)
@@ -426,7 +439,7 @@ namespace Evtaria.Web.UI.Controls.MessageMasterTable
               linkTag.Text = strTag;
               linkTag.NavigateUrl = WebIOHelper.GetInstance().AddRequestParamToExistingUrl(RequestParam.ReqParams.MMShadowedIDs, strTag);
               linkTag.CssClass = strTag.Equals(strSelectedTag) ? CSS_CLASS_TITLE_TAGS_LINK_SELECTED : CSS_CLASS_TITLE_TAGS_LINK;
-              linkTag.NavigateUrl = WebIOHelper.GetInstance().GetCompiledRequestUrl("MMTablePost", linkTag.NavigateUrl);
+              linkTag.NavigateUrl = WebIOHelper.GetInstance().GetCompiledRequestUrl("MMTablePost", new object[] { linkTag.NavigateUrl });
 
               linkTag.Style.Add(HtmlTextWriterStyle.MarginRight, "2px");
 
@@ -444,18 +457,21 @@ namespace Evtaria.Web.UI.Controls.MessageMasterTable
           }
           tableLeftMain.Rows.Add(rowNew);
         }
-        iCount = rowMain.Cells.Add(new TableCell());
+        rowMain.Cells.Add(new TableCell());
+        iCount = rowMain.Cells.Count - 1;
         rowMain.Cells[iCount].Controls.Add(tableLeftMain);
         rowMain.Cells[iCount].CssClass = CSS_CLASS_LEFT_CELL;
       }
 
       if (ShowDetailsToggleButton == true)
       {
-        iCount = rowMain.Cells.Add(new TableCell());
+        rowMain.Cells.Add(new TableCell());
+        iCount = rowMain.Cells.Count - 1;
         rowMain.Cells[iCount].Controls.Add(GetWebControlShowDetailsToggleButton());
       }
 
-      iCount = rowMain.Cells.Add(new TableCell());
+      rowMain.Cells.Add(new TableCell());
+      iCount = rowMain.Cells.Count - 1;
       if (this.PagingVisible == true)
       {
         rowMain.Cells[iCount].Controls.Add(GetWebControlPagingInfos(pagingInformation, strTableID));
@@ -520,7 +536,8 @@ namespace Evtaria.Web.UI.Controls.MessageMasterTable
       if ((this.PagingInfos & PagingInformations.ItemCount) == PagingInformations.ItemCount)
       {
         row = new TableRow();
-        iCount = row.Cells.Add(new TableCell());
+        row.Cells.Add(new TableCell());
+        iCount = row.Cells.Count - 1;
         row.Cells[iCount].Text = String.Format(StringTable.DESCRIPTION_HEADER_ITEM_COUNT, pagingInformation.TotalRecordCount.ToString());
         tableResult.Rows.Add(row);
       }
@@ -531,7 +548,8 @@ namespace Evtaria.Web.UI.Controls.MessageMasterTable
         if (pagingInformation.RecordsFrom <= pagingInformation.RecordsTo)
         {
           row = new TableRow();
-          iCount = row.Cells.Add(new TableCell());
+          row.Cells.Add(new TableCell());
+          iCount = row.Cells.Count - 1;
           row.Cells[iCount].Text = String.Format(StringTable.DESCRIPTION_HEADER_ITEM_RANGE, pagingInformation.RecordsFrom.ToString(), pagingInformation.RecordsTo.ToString());
           tableResult.Rows.Add(row);
         }
@@ -547,7 +565,8 @@ namespace Evtaria.Web.UI.Controls.MessageMasterTable
           String sLastPage = Convert.ToString(pagingInformation.LastPageIndex + 1);
 
           row = new TableRow();
-          iCount = row.Cells.Add(new TableCell());
+          row.Cells.Add(new TableCell());
+          iCount = row.Cells.Count - 1;
           row.Cells[iCount].Text = String.Format(StringTable.DESCRIPTION_HEADER_ITEM_PAGERANGE, sCurrentPage, sLastPage);
           tableResult.Rows.Add(row);
         }
@@ -561,7 +580,8 @@ namespace Evtaria.Web.UI.Controls.MessageMasterTable
         if (customInfo != null)
         {
           row = new TableRow();
-          iCount = row.Cells.Add(new TableCell());
+          row.Cells.Add(new TableCell());
+          iCount = row.Cells.Count - 1;
           row.Cells[iCount].Controls.Add(customInfo);
           tableResult.Rows.Add(row);
         }

@@ -49,6 +49,7 @@ namespace Evtaria.Web.UI.Controls.MessageMasterTable
 			BackButton				= 1 << 5,
 			SendButton				= 1 << 6,
 			CloseButton				= 1 << 7,
+			All						= CheckboxSelectAll | DeleteButton | AddButton | RefreshButton | SaveButton | BackButton | SendButton | CloseButton,
 		};
 		#endregion
 
@@ -917,7 +918,7 @@ namespace Evtaria.Web.UI.Controls.MessageMasterTable
 				// A null table ID gives the menu an ID of "_additionalMenu".
 				m_menuAdditionalControls.ID					= (this.ID ?? "") + "_additionalMenu";
 				this.m_menuAdditionalControls.CssID			= this.m_strAdditionalMenuID;
-				this.m_menuAdditionalControls.Align			= DDMenuControl.MenuAlign.AlignLeft;
+				this.m_menuAdditionalControls.Align			= DDMenuControl.MenuAlign.Left;
 				m_menuAdditionalControls.SkinID = this.MenuSkinID;
 
 				this.AddFileIncludesToPage();
@@ -1087,7 +1088,8 @@ namespace Evtaria.Web.UI.Controls.MessageMasterTable
 			//Add header description
 			TableRow tr = new TableRow();
 			int nIndex = 0;
-			nIndex = tr.Cells.Add(new TableCell());
+			tr.Cells.Add(new TableCell());
+			nIndex = tr.Cells.Count - 1;
 			tr.Cells[nIndex].CssClass = m_strCssClassEmptyTableCell;
 			tr.Cells[nIndex].Controls.Add(new LiteralControl(m_strMessageOnEmptyTable));
 
@@ -1245,7 +1247,7 @@ namespace Evtaria.Web.UI.Controls.MessageMasterTable
 				if (ResetSelectedTagOnPaging)
 					hl.NavigateUrl = WebIOHelper.GetInstance().RemoveRequestParameterFromURI(hl.NavigateUrl, RequestParam.ReqParams.MMTABLE_TAG.ToString());
 				if (PostOnPagingNavigation)
-					hl.NavigateUrl = WebIOHelper.GetInstance().GetCompiledRequestUrl("MMTablePost", hl.NavigateUrl);
+					hl.NavigateUrl = WebIOHelper.GetInstance().GetCompiledRequestUrl("MMTablePost", new object[] { hl.NavigateUrl });
 				hl.Text						= StringTable.PAGE_TABLECONTROLS_BTN_FIRSTPAGE;
 				panelControlRowPageControl.Controls.Add(hl);
 			}
@@ -1262,7 +1264,7 @@ namespace Evtaria.Web.UI.Controls.MessageMasterTable
 				if (ResetSelectedTagOnPaging)
 					hl.NavigateUrl = WebIOHelper.GetInstance().RemoveRequestParameterFromURI(hl.NavigateUrl, RequestParam.ReqParams.MMTABLE_TAG.ToString());
 				if (PostOnPagingNavigation)
-					hl.NavigateUrl = WebIOHelper.GetInstance().GetCompiledRequestUrl("MMTablePost", hl.NavigateUrl);
+					hl.NavigateUrl = WebIOHelper.GetInstance().GetCompiledRequestUrl("MMTablePost", new object[] { hl.NavigateUrl });
 				hl.Text						= StringTable.PAGE_TABLECONTROLS_BTN_PREVIOUS;
 				panelControlRowPageControl.Controls.Add(hl);
 			}
@@ -1280,7 +1282,7 @@ namespace Evtaria.Web.UI.Controls.MessageMasterTable
 				if (ResetSelectedTagOnPaging)
 					hl.NavigateUrl = WebIOHelper.GetInstance().RemoveRequestParameterFromURI(hl.NavigateUrl, RequestParam.ReqParams.MMTABLE_TAG.ToString());
 				if (PostOnPagingNavigation)
-					hl.NavigateUrl = WebIOHelper.GetInstance().GetCompiledRequestUrl("MMTablePost", hl.NavigateUrl);
+					hl.NavigateUrl = WebIOHelper.GetInstance().GetCompiledRequestUrl("MMTablePost", new object[] { hl.NavigateUrl });
 				hl.Text						= StringTable.PAGE_TABLECONTROLS_BTN_NEXT;
 				panelControlRowPageControl.Controls.Add(hl);
 			}
@@ -1294,7 +1296,7 @@ namespace Evtaria.Web.UI.Controls.MessageMasterTable
 				if (ResetSelectedTagOnPaging)
 					hl.NavigateUrl = WebIOHelper.GetInstance().RemoveRequestParameterFromURI(hl.NavigateUrl, RequestParam.ReqParams.MMTABLE_TAG.ToString());
 				if (PostOnPagingNavigation)
-					hl.NavigateUrl = WebIOHelper.GetInstance().GetCompiledRequestUrl("MMTablePost", hl.NavigateUrl);
+					hl.NavigateUrl = WebIOHelper.GetInstance().GetCompiledRequestUrl("MMTablePost", new object[] { hl.NavigateUrl });
 				hl.Text						= StringTable.PAGE_TABLECONTROLS_BTN_LASTPAGE;
 				panelControlRowPageControl.Controls.Add(hl);
 			}
@@ -1413,7 +1415,7 @@ namespace Evtaria.Web.UI.Controls.MessageMasterTable
 				hl.NavigateUrl              = WebIOHelper.GetInstance().AddRequestParameterToURI(Page.Request.Url.PathAndQuery, "page", "0");
 				hl.NavigateUrl              = WebIOHelper.GetInstance().AddRequestParameterToURI(hl.NavigateUrl, m_strParamsOnNavigate);
 				if (PostOnPagingNavigation)
-					hl.NavigateUrl = WebIOHelper.GetInstance().GetCompiledRequestUrl("MMTablePost", hl.NavigateUrl);
+					hl.NavigateUrl = WebIOHelper.GetInstance().GetCompiledRequestUrl("MMTablePost", new object[] { hl.NavigateUrl });
 				hl.Text						= StringTable.PAGE_TABLECONTROLS_BTN_FIRSTPAGE;
 				hl.Style.Add(HtmlTextWriterStyle.PaddingRight, "5px");
 				currentRow.Cells[1].Controls.Add(hl);
@@ -1427,7 +1429,7 @@ namespace Evtaria.Web.UI.Controls.MessageMasterTable
 				hl.NavigateUrl              = WebIOHelper.GetInstance().AddRequestParameterToURI(Page.Request.Url.PathAndQuery, "page", lNext.ToString());
 				hl.NavigateUrl              = WebIOHelper.GetInstance().AddRequestParameterToURI(hl.NavigateUrl, m_strParamsOnNavigate);
 				if (PostOnPagingNavigation)
-					hl.NavigateUrl = WebIOHelper.GetInstance().GetCompiledRequestUrl("MMTablePost", hl.NavigateUrl);
+					hl.NavigateUrl = WebIOHelper.GetInstance().GetCompiledRequestUrl("MMTablePost", new object[] { hl.NavigateUrl });
 				hl.Text						= StringTable.PAGE_TABLECONTROLS_BTN_PREVIOUS;
 				hl.Style.Add(HtmlTextWriterStyle.PaddingRight, "5px");
 				currentRow.Cells[1].Controls.Add(hl);
@@ -1441,7 +1443,7 @@ namespace Evtaria.Web.UI.Controls.MessageMasterTable
 				hl.NavigateUrl              = WebIOHelper.GetInstance().AddRequestParameterToURI(Page.Request.Url.PathAndQuery, "page", lPrev.ToString());
 				hl.NavigateUrl              = WebIOHelper.GetInstance().AddRequestParameterToURI(hl.NavigateUrl, m_strParamsOnNavigate);
 				if (PostOnPagingNavigation)
-					hl.NavigateUrl = WebIOHelper.GetInstance().GetCompiledRequestUrl("MMTablePost", hl.NavigateUrl);
+					hl.NavigateUrl = WebIOHelper.GetInstance().GetCompiledRequestUrl("MMTablePost", new object[] { hl.NavigateUrl });
 				hl.Text						= StringTable.PAGE_TABLECONTROLS_BTN_NEXT;
 				hl.Style.Add(HtmlTextWriterStyle.PaddingRight, "5px");
 				currentRow.Cells[1].Controls.Add(hl);
@@ -1454,7 +1456,7 @@ namespace Evtaria.Web.UI.Controls.MessageMasterTable
 				hl.NavigateUrl              = WebIOHelper.GetInstance().AddRequestParameterToURI(Page.Request.Url.PathAndQuery, "page", LastPageIndex.ToString());
 				hl.NavigateUrl              = WebIOHelper.GetInstance().AddRequestParameterToURI(hl.NavigateUrl, m_strParamsOnNavigate);
 				if (PostOnPagingNavigation)
-					hl.NavigateUrl = WebIOHelper.GetInstance().GetCompiledRequestUrl("MMTablePost", hl.NavigateUrl);
+					hl.NavigateUrl = WebIOHelper.GetInstance().GetCompiledRequestUrl("MMTablePost", new object[] { hl.NavigateUrl });
 				hl.Text						= StringTable.PAGE_TABLECONTROLS_BTN_LASTPAGE;
 				hl.Style.Add(HtmlTextWriterStyle.PaddingRight, "5px");
 				currentRow.Cells[1].Controls.Add(hl);

@@ -560,7 +560,7 @@ namespace Evtaria.Web.UI.Controls.SearchControl
             DDMenuControl ddMenu = new DDMenuControl(Page, false);
 
             ddMenu.CssID = DefaultAdditionalMenuID;
-            ddMenu.Align = DDMenuControl.MenuAlign.LEFT;
+            ddMenu.Align = DDMenuControl.MenuAlign.Left;
             if (!string.IsNullOrEmpty(MenuSkinID))
             {
                 ddMenu.SkinID = MenuSkinID;

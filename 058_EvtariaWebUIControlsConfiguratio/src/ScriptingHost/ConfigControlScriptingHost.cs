@@ -916,7 +916,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.ScriptingHost
 				ddmcMenu.ApplyStyleSheetSkin(Page);
 			}
 
-			ddmcMenu.Align = DDMenuControl.MenuAlign.RIGHT;
+			ddmcMenu.Align = DDMenuControl.MenuAlign.Right;
 
 
 			// add items

@@ -6,6 +6,8 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
+using Evtaria.Common.DateAndTime;
+
 namespace Evtaria.Web.UI.Controls.Calendar
 {
 	/// <summary>
@@ -117,10 +119,10 @@ namespace Evtaria.Web.UI.Controls.Calendar
 		/// </summary>
 		public void SetTimeFrame(TimeFrame timeFrame)
 		{
-			m_tbDateStart.Text = timeFrame.From.ToShortDateString();
-			m_tbTimeStart.Text = timeFrame.From.ToShortTimeString();
-			m_tbDateEnd.Text = timeFrame.Until.ToShortDateString();
-			m_tbTimeEnd.Text = timeFrame.Until.ToShortTimeString();
+			m_tbDateStart.Text = timeFrame.Start.ToShortDateString();
+			m_tbTimeStart.Text = timeFrame.Start.ToShortTimeString();
+			m_tbDateEnd.Text = timeFrame.End.ToShortDateString();
+			m_tbTimeEnd.Text = timeFrame.End.ToShortTimeString();
 		}
 		public string CssClassTable
 		{
@@ -288,14 +290,19 @@ namespace Evtaria.Web.UI.Controls.Calendar
 			// exists.
 			if (m_ddlistTimeFramePresets.Items.Count > 0) {
 				tableRow = new TableRow();
-				iCell = tableRow.Cells.Add(new TableCell());
-				iCell = tableRow.Cells.Add(new TableCell());
+				tableRow.Cells.Add(new TableCell());
+				iCell = tableRow.Cells.Count - 1;
+				tableRow.Cells.Add(new TableCell());
+				iCell = tableRow.Cells.Count - 1;
 				tableRow.Cells[iCell].Controls.Add(this.m_labelDateTimePreset);
-				iCell = tableRow.Cells.Add(new TableCell());
+				tableRow.Cells.Add(new TableCell());
+				iCell = tableRow.Cells.Count - 1;
 				tableInput.Rows.Add(tableRow);
 				tableRow = new TableRow();
-				iCell = tableRow.Cells.Add(new TableCell());
-				iCell = tableRow.Cells.Add(new TableCell());
+				tableRow.Cells.Add(new TableCell());
+				iCell = tableRow.Cells.Count - 1;
+				tableRow.Cells.Add(new TableCell());
+				iCell = tableRow.Cells.Count - 1;
 				tableRow.Cells[iCell].Controls.Add(m_ddlistTimeFramePresets);
 				m_ddlistTimeFramePresets.CssClass = m_strCssClassTextBox;
 				tableInput.Rows.Add(tableRow);
@@ -305,20 +312,26 @@ namespace Evtaria.Web.UI.Controls.Calendar
 				m_ddlistTimeFramePresets.SelectedIndexChanged += new EventHandler(m_ddlistTimeFramePresets_SelectedIndexChanged);
 
 				tableRow = new TableRow();
-				iCell = tableRow.Cells.Add(new TableCell());
+				tableRow.Cells.Add(new TableCell());
+				iCell = tableRow.Cells.Count - 1;
 				tableRow.Cells[0].Controls.Add(new LiteralControl("<br /><br />"));
 				tableInput.Rows.Add(tableRow);
 			}
 			tableRow = new TableRow();
-			iCell = tableRow.Cells.Add(new TableCell());
-			iCell = tableRow.Cells.Add(new TableCell());
+			tableRow.Cells.Add(new TableCell());
+			iCell = tableRow.Cells.Count - 1;
+			tableRow.Cells.Add(new TableCell());
+			iCell = tableRow.Cells.Count - 1;
 			tableRow.Cells[iCell].Controls.Add(this.m_labelDateStart);
-			iCell = tableRow.Cells.Add(new TableCell());
+			tableRow.Cells.Add(new TableCell());
+			iCell = tableRow.Cells.Count - 1;
 			tableRow.Cells[iCell].Controls.Add(this.m_labelTimeStart);
 			tableInput.Rows.Add(tableRow);
 			tableRow = new TableRow();
-			iCell = tableRow.Cells.Add(m_tdDateStart);
-			iCell = tableRow.Cells.Add(new TableCell());
+			tableRow.Cells.Add(m_tdDateStart);
+			iCell = tableRow.Cells.Count - 1;
+			tableRow.Cells.Add(new TableCell());
+			iCell = tableRow.Cells.Count - 1;
 			tableRow.Cells[iCell].Controls.Add(m_tbDateStart);
 
 			if (m_bEnableTime == true) {
@@ -328,25 +341,32 @@ namespace Evtaria.Web.UI.Controls.Calendar
 				// gives 7 characters.
 				m_tbTimeStart.MaxLength = CultureInfo.CurrentCulture.DateTimeFormat.ShortTimePattern.Length;
 
-				iCell = tableRow.Cells.Add(new TableCell());
+				tableRow.Cells.Add(new TableCell());
+				iCell = tableRow.Cells.Count - 1;
 				tableRow.Cells[iCell].Controls.Add(m_tbTimeStart);
 			}
 			tableInput.Rows.Add(tableRow);
 			tableRow = new TableRow();
 
-			iCell = tableRow.Cells.Add(new TableCell());
+			tableRow.Cells.Add(new TableCell());
+			iCell = tableRow.Cells.Count - 1;
 			tableRow.Cells[0].Controls.Add(new LiteralControl("<br /><br />"));
 			tableInput.Rows.Add(tableRow);
 			tableRow = new TableRow();
-			iCell = tableRow.Cells.Add(new TableCell());
-			iCell = tableRow.Cells.Add(new TableCell());
+			tableRow.Cells.Add(new TableCell());
+			iCell = tableRow.Cells.Count - 1;
+			tableRow.Cells.Add(new TableCell());
+			iCell = tableRow.Cells.Count - 1;
 			tableRow.Cells[iCell].Controls.Add(this.m_labelDateEnd);
-			iCell = tableRow.Cells.Add(new TableCell());
+			tableRow.Cells.Add(new TableCell());
+			iCell = tableRow.Cells.Count - 1;
 			tableRow.Cells[iCell].Controls.Add(this.m_labelTimeEnd);
 			tableInput.Rows.Add(tableRow);
 			tableRow = new TableRow();
-			iCell = tableRow.Cells.Add(m_tdDateEnd);
-			iCell = tableRow.Cells.Add(new TableCell());
+			tableRow.Cells.Add(m_tdDateEnd);
+			iCell = tableRow.Cells.Count - 1;
+			tableRow.Cells.Add(new TableCell());
+			iCell = tableRow.Cells.Count - 1;
 			tableRow.Cells[iCell].Controls.Add(m_tbDateEnd);
 
 			if (m_bEnableTime == true) {
@@ -354,7 +374,8 @@ namespace Evtaria.Web.UI.Controls.Calendar
 				m_tbTimeEnd.CssClass = m_strCssClassTextBox;
 				m_tbTimeEnd.MaxLength = CultureInfo.CurrentCulture.DateTimeFormat.ShortTimePattern.Length;
 
-				iCell = tableRow.Cells.Add(new TableCell());
+				tableRow.Cells.Add(new TableCell());
+				iCell = tableRow.Cells.Count - 1;
 				tableRow.Cells[iCell].Controls.Add(m_tbTimeEnd);
 			}
 			tableInput.Rows.Add(tableRow);

@@ -143,4 +143,9 @@ namespace Evtaria.Web.UI.Controls.Dialog
         }
         #endregion
     }
+    public delegate void DialogClosingDelegate(object sender, DialogClosingEventArgs e);
+
+    public delegate void DialogClosedDelegate(object sender, DialogClosedEventArgs e);
+
+    public delegate void WizardCompletedDelegate(object sender, WizardCompletedEventArgs e);
 }

@@ -217,15 +217,18 @@ namespace Evtaria.Web.UI.Controls.HeaderInfo
 
             int iIndex = 0;
             // Cells.Add returns the new cell's index, which is used to style the cell just added.
-            iIndex = row.Cells.Add(new TableCell());
+            row.Cells.Add(new TableCell());
+            iIndex = row.Cells.Count - 1;
             row.Cells[iIndex].Controls.Add(m_imgContent);
             row.Cells[iIndex].CssClass = this.CssClassContentImage;
 
-            iIndex = row.Cells.Add(new TableCell());
+            row.Cells.Add(new TableCell());
+            iIndex = row.Cells.Count - 1;
             row.Cells[iIndex].Controls.Add(m_imgInfoTypeIcon);
             row.Cells[iIndex].CssClass = this.CssClassInfoTypeIcon;
 
-            iIndex = row.Cells.Add(new TableCell());
+            row.Cells.Add(new TableCell());
+            iIndex = row.Cells.Count - 1;
             row.Cells[iIndex].Controls.Add(lbText);
             row.Cells[iIndex].CssClass = this.CssClassInfoText;
 

@@ -1,0 +1,246 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Web;
+using System.Web.UI;
+
+using Evtaria.Web.UI.Controls.ExtendedComposite;
+
+namespace Evtaria.Web.UI.Controls.PopupSelection
+{
+    /// <summary>
+    /// Pick list over a tree of TreeListItems. As a drop-down list it renders a select of the
+    /// items, indented by level; as a text box or combo box it renders a text input (the combo box
+    /// offering the items as suggestions). The posted value comes back under the control's
+    /// UniqueID.
+    /// </summary>
+    public class PopupSelectionControl : ExtendedCompositeControl, IPostBackDataHandler
+    {
+        #region enums
+
+        public enum ControlModes
+        {
+            DropDownList,
+            TextBox,
+            ComboBox
+        }
+
+        #endregion
+
+        #region members
+
+        private const string VIEWSTATE_KEY_VALUE = "Value";
+        private const string VIEWSTATE_KEY_CONTROL_MODE = "ControlMode";
+
+        private List<TreeListItem> m_listItems = new List<TreeListItem>();
+
+        #endregion
+
+        #region properties
+
+        public List<TreeListItem> Items
+        {
+            get { return m_listItems; }
+        }
+
+        public ControlModes ControlMode
+        {
+            get { return ViewState[VIEWSTATE_KEY_CONTROL_MODE] == null ? ControlModes.DropDownList : (ControlModes)ViewState[VIEWSTATE_KEY_CONTROL_MODE]; }
+            set { ViewState[VIEWSTATE_KEY_CONTROL_MODE] = value; }
+        }
+
+        /// <summary>
+        /// The typed text or the value of the chosen item.
+        /// </summary>
+        public string Value
+        {
+            get { return ViewState[VIEWSTATE_KEY_VALUE] as string ?? ""; }
+            set { ViewState[VIEWSTATE_KEY_VALUE] = value; }
+        }
+
+        public string SelectedValue
+        {
+            get { return SelectedItem == null ? "" : SelectedItem.Value; }
+            set { Value = value; }
+        }
+
+        /// <summary>
+        /// The first item, in tree order, whose value is the current value; null if none.
+        /// </summary>
+        public TreeListItem SelectedItem
+        {
+            get
+            {
+                foreach (TreeListItem item in GetAllItems())
+                {
+                    if (item.Value == Value)
+                        return item;
+                }
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Index in the flattened item list; -1 when no item holds the value.
+        /// </summary>
+        public int SelectedIndex
+        {
+            get { return GetAllItems().FindIndex(item => item.Value == Value); }
+            set
+            {
+                List<TreeListItem> listItems = GetAllItems();
+                Value = (value >= 0 && value < listItems.Count) ? listItems[value].Value : "";
+            }
+        }
+
+        public bool ClientSideItemsAvailable { get; set; }
+
+        /// <summary>
+        /// Script run in the browser when an item is chosen; the chosen value is in strValue.
+        /// </summary>
+        public string ClientOnSelectDelegate { get; set; }
+
+        /// <summary>
+        /// Longest text shown for the chosen item; 0 shows the whole text.
+        /// </summary>
+        public int MaxTextSelectedLength { get; set; }
+
+        public string JavascriptId
+        {
+            get { return "psc_" + this.ClientID; }
+        }
+
+        #endregion
+
+        #region methods
+
+        public void ClearTextBoxAndSelectedValue(bool bClearValue)
+        {
+            if (bClearValue)
+                Value = "";
+        }
+
+        public void RecreateItemChildControls()
+        {
+            RecreateChildControls();
+            OnChildItemControlsCreated(this, EventArgs.Empty);
+        }
+
+        private List<TreeListItem> GetAllItems()
+        {
+            List<TreeListItem> listItems = new List<TreeListItem>();
+            AddItems(listItems, m_listItems);
+            return listItems;
+        }
+
+        private static void AddItems(List<TreeListItem> listTarget, List<TreeListItem> listSource)
+        {
+            foreach (TreeListItem item in listSource)
+            {
+                listTarget.Add(item);
+                AddItems(listTarget, item.Items);
+            }
+        }
+
+        protected override void CreateChildControls()
+        {
+            Controls.Clear();
+            OnChildControlsCreated(this, EventArgs.Empty);
+        }
+
+        protected override void OnPreRender(EventArgs e)
+        {
+            base.OnPreRender(e);
+            if (Page != null)
+                Page.RegisterRequiresPostBack(this);
+        }
+
+        protected override HtmlTextWriterTag TagKey
+        {
+            get { return HtmlTextWriterTag.Span; }
+        }
+
+        protected override void RenderContents(HtmlTextWriter writer)
+        {
+            string strOnChange = String.IsNullOrEmpty(ClientOnSelectDelegate) ? null : "var strValue = this.value; " + ClientOnSelectDelegate;
+            if (ControlMode == ControlModes.DropDownList)
+            {
+                writer.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID);
+                writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID + "_list");
+                if (!Enabled)
+                    writer.AddAttribute(HtmlTextWriterAttribute.Disabled, "disabled");
+                if (strOnChange != null)
+                    writer.AddAttribute("onchange", strOnChange);
+                writer.RenderBeginTag(HtmlTextWriterTag.Select);
+                RenderOptions(writer, m_listItems, 0, true);
+                writer.RenderEndTag();
+                return;
+            }
+
+            string strText = Value;
+            TreeListItem selectedItem = SelectedItem;
+            if (selectedItem != null)
+                strText = selectedItem.Text;
+            if (MaxTextSelectedLength > 0 && strText.Length > MaxTextSelectedLength)
+                strText = strText.Substring(0, MaxTextSelectedLength);
+
+            writer.AddAttribute(HtmlTextWriterAttribute.Type, "text");
+            writer.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID);
+            writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID + "_text");
+            writer.AddAttribute(HtmlTextWriterAttribute.Value, strText);
+            if (!Enabled)
+                writer.AddAttribute(HtmlTextWriterAttribute.Disabled, "disabled");
+            if (strOnChange != null)
+                writer.AddAttribute("onchange", strOnChange);
+            if (ControlMode == ControlModes.ComboBox)
+                writer.AddAttribute("list", ClientID + "_items");
+            writer.RenderBeginTag(HtmlTextWriterTag.Input);
+            writer.RenderEndTag();
+
+            if (ControlMode == ControlModes.ComboBox)
+            {
+                writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID + "_items");
+                writer.RenderBeginTag("datalist");
+                RenderOptions(writer, m_listItems, 0, false);
+                writer.RenderEndTag();
+            }
+        }
+
+        private void RenderOptions(HtmlTextWriter writer, List<TreeListItem> listItems, int nLevel, bool bMarkSelected)
+        {
+            foreach (TreeListItem item in listItems)
+            {
+                if (!item.Visible)
+                    continue;
+                writer.AddAttribute(HtmlTextWriterAttribute.Value, item.Value);
+                if (bMarkSelected && item.Value == Value)
+                    writer.AddAttribute(HtmlTextWriterAttribute.Selected, "selected");
+                if (!item.Enabled || !item.Selectable)
+                    writer.AddAttribute(HtmlTextWriterAttribute.Disabled, "disabled");
+                writer.RenderBeginTag(HtmlTextWriterTag.Option);
+                writer.WriteEncodedText(new string('\u00A0', nLevel * 2) + item.Text);
+                writer.RenderEndTag();
+                RenderOptions(writer, item.Items, nLevel + 1, bMarkSelected);
+            }
+        }
+
+        #endregion
+
+        #region IPostBackDataHandler
+
+        public bool LoadPostData(string postDataKey, NameValueCollection postCollection)
+        {
+            string strPosted = postCollection[postDataKey];
+            if (strPosted == null || strPosted == Value)
+                return false;
+            Value = strPosted;
+            return true;
+        }
+
+        public void RaisePostDataChangedEvent()
+        {
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,80 @@
+using System;
+using System.Linq;
+using Evtaria.DataAccess.EA;
+using Evtaria.DataAccess.EA.AccessControl;
+using Evtaria.DataAccess.EA.Database;
+using Evtaria.Models.AccessControl;
+using Xunit;
+
+namespace BackEnd.Tests.DataAccess
+{
+    /// <summary>
+    /// Scopes of entities and sites of users, which decide what an administrator of a tenant or
+    /// site may see and edit.
+    /// </summary>
+    public class AccessControlScopeTests
+    {
+        static AccessControlScopeTests()
+        {
+            DataAccessDatabase.Connect();
+        }
+
+        [Fact]
+        public void AScopeIsAddedOncePerEntityScopeAndType()
+        {
+            int nPolicyId = DataAccessDatabase.NewId();
+            int nTeamId = DataAccessDatabase.NewId();
+            using (MMEADataContext context = BaseDataManager.GetDataContext())
+            {
+                EntityScopeDataManager.AddScope<PolicyScope>(context, new EntityScope(nPolicyId, ScopeTypes.Team, nTeamId));
+                context.SubmitChanges();
+                EntityScopeDataManager.AddScope<PolicyScope>(context, new EntityScope(nPolicyId, ScopeTypes.Team, nTeamId));
+                EntityScopeDataManager.AddScope<PolicyScope>(context, new EntityScope(nPolicyId, ScopeTypes.Site, nTeamId));
+                context.SubmitChanges();
+            }
+            using (MMEADataContext context = BaseDataManager.GetDataContext())
+            {
+                Assert.Equal(2, EntityScopeDataManager.GetScopes<PolicyScope>(context, nPolicyId).Count());
+                PolicyScope teamScope = EntityScopeDataManager.GetScopes<PolicyScope>(context, nPolicyId, ScopeTypes.Team).Single();
+                Assert.Equal(nTeamId, teamScope.ScopeID);
+                Assert.Empty(EntityScopeDataManager.GetScopes<PolicyScope>(context, nPolicyId, ScopeTypes.Tenant));
+            }
+        }
+
+        [Fact]
+        public void ASiteAdministratorSeesOnlyRoleMembersOfHisSites()
+        {
+            int nSiteId = DataAccessDatabase.NewId();
+            int nOtherSiteId = DataAccessDatabase.NewId();
+            int nRoleId, nAdminId, nSameSiteId, nOtherSiteUserId;
+            using (MMEADataContext context = BaseDataManager.GetDataContext())
+            {
+                var role = new Role { Name = "Operators", Enabled = true, Type = 0 };
+                var admin = new MMPROFILE { PROFNAME = "admin" + nSiteId, ADRNAME = "Admin" };
+                var sameSite = new MMPROFILE { PROFNAME = "same" + nSiteId, ADRNAME = "A same site" };
+                var otherSite = new MMPROFILE { PROFNAME = "other" + nSiteId, ADRNAME = "B other site" };
+                context.Roles.InsertOnSubmit(role);
+                context.MMPROFILEs.InsertAllOnSubmit(new[] { admin, sameSite, otherSite });
+                context.SubmitChanges();
+                nRoleId = role.ID; nAdminId = admin.ID; nSameSiteId = sameSite.ID; nOtherSiteUserId = otherSite.ID;
+
+                EntityScopeDataManager.AddScope<ProfileScope>(context, new EntityScope(nAdminId, ScopeTypes.Site, nSiteId));
+                EntityScopeDataManager.AddScope<ProfileScope>(context, new EntityScope(nSameSiteId, ScopeTypes.Site, nSiteId));
+                EntityScopeDataManager.AddScope<ProfileScope>(context, new EntityScope(nOtherSiteUserId, ScopeTypes.Site, nOtherSiteId));
+                context.SubmitChanges();
+                // A membership set by the directory synchronization is marked as such.
+                RoleDataManager.SetRolesForUser(context, nSameSiteId, true, nRoleId);
+                RoleDataManager.SetRolesForUser(context, nOtherSiteUserId, nRoleId);
+            }
+
+            Assert.Equal(new[] { nSameSiteId }, RoleDataManager.GetRoleMembersTenant(nRoleId, nAdminId).Select(m => m.Id));
+            var members = RoleDataManager.GetRoleMembers(nRoleId);
+            Assert.Equal(new[] { nSameSiteId, nOtherSiteUserId }, members.Select(m => m.Id));
+            Assert.Equal(new[] { true, false }, members.Select(m => m.IsSynchronized));
+            using (MMEADataContext context = BaseDataManager.GetDataContext())
+            {
+                Assert.Equal(nOtherSiteId, RoleDataManager.GetUserSiteID(context, nOtherSiteUserId));
+            }
+        }
+    }
+}

@@ -1,0 +1,88 @@
+using System;
+using System.Data.Linq;
+using System.Linq;
+using Evtaria.DataAccess.EA.Database;
+using Evtaria.DataAccess.EA.Profiles;
+using Xunit;
+
+namespace BackEnd.Tests.DataAccess
+{
+    /// <summary>
+    /// A user's notification profile (media chain and time frames) written and read back through
+    /// the data manager and MMEADataContext on the MariaDB of 011_EvtariaDatabase/sql/create.sh.
+    /// </summary>
+    public class NotificationProfilesTests
+    {
+        static NotificationProfilesTests()
+        {
+            DataAccessDatabase.Connect();
+        }
+
+        static NotificationProfile NewProfile(int nUserId, params int[] mediaTypeIds)
+        {
+            var profile = new NotificationProfile { ProfileID = nUserId, Options = 0, MediaChain = new MediaChain { Options = 0 } };
+            int nOrder = 10;
+            foreach (int nMediaTypeId in mediaTypeIds)
+            {
+                profile.MediaChain.MediaChainItems.Add(new MediaChainItem { MediaTypeID = nMediaTypeId, Order = nOrder, Options = 0 });
+                nOrder += 10;
+            }
+            profile.TimeFrameProfile = new TimeFrameProfile { Name = "Office", Description = "", Options = 0, Type = 1 };
+            profile.TimeFrameProfile.TimeFramesPerDays.Add(new TimeFramesPerDay { FirstDayIndex = 1, LastDayIndex = 5, TimePerDayBegin = 480, TimePerDayEnd = 1020, Options = 0 });
+            return profile;
+        }
+
+        [Fact]
+        public void ProfileWithChainAndTimeFramesIsStoredAndReadBack()
+        {
+            int nUserId = DataAccessDatabase.NewId();
+            NotificationProfilesDataManager.UpdateNotificationProfile(NewProfile(nUserId, 3, 1));
+
+            NotificationProfile stored = NotificationProfilesDataManager.GetNotificationProfiles(nUserId).Single();
+            Assert.Equal(new[] { 3, 1 }, stored.MediaChain.MediaChainItems.OrderBy(i => i.Order).Select(i => i.MediaTypeID));
+            Assert.Equal("Office", stored.TimeFrameProfile.Name);
+            TimeFramesPerDay frame = stored.TimeFrameProfile.TimeFramesPerDays.Single();
+            Assert.Equal(480, frame.TimePerDayBegin);
+            Assert.Equal(1020, frame.TimePerDayEnd);
+            Assert.Empty(NotificationProfilesDataManager.GetNotificationProfiles(DataAccessDatabase.NewId()));
+        }
+
+        [Fact]
+        public void UpdateReusesStoredItemsRenumbersThemAndDropsTheRest()
+        {
+            int nUserId = DataAccessDatabase.NewId();
+            NotificationProfilesDataManager.UpdateNotificationProfile(NewProfile(nUserId, 1, 2, 3));
+            NotificationProfile stored = NotificationProfilesDataManager.GetNotificationProfiles(nUserId).Single();
+            int[] storedIds = stored.MediaChain.MediaChainItems.Select(i => i.ID).OrderBy(id => id).ToArray();
+
+            NotificationProfile changed = NewProfile(nUserId, 7, 5);
+            changed.ID = stored.ID;
+            changed.TimeFrameProfile.Name = "Night";
+            changed.TimeFrameProfile.TimeFramesPerDays.Single().TimePerDayBegin = 1200;
+            NotificationProfilesDataManager.UpdateNotificationProfile(changed);
+
+            NotificationProfile updated = NotificationProfilesDataManager.GetNotificationProfiles(nUserId).Single();
+            var items = updated.MediaChain.MediaChainItems.OrderBy(i => i.Order).ToList();
+            Assert.Equal(new[] { 1, 2 }, items.Select(i => i.Order));
+            Assert.Equal(new[] { 7, 5 }, items.Select(i => i.MediaTypeID));
+            Assert.Equal(storedIds.Take(2), items.Select(i => i.ID));
+            Assert.Equal("Night", updated.TimeFrameProfile.Name);
+            Assert.Equal(1200, updated.TimeFrameProfile.TimeFramesPerDays.Single().TimePerDayBegin);
+        }
+
+        [Fact]
+        public void BackupKeepsOneEntryPerMediaTypeAndMarksAMissingItem()
+        {
+            int nUserId = DataAccessDatabase.NewId();
+            NotificationProfilesDataManager.UpdateNotificationProfile(NewProfile(nUserId, 4));
+
+            NotificationProfilesDataManager.BackupMediaChainItem(nUserId, 4, null);
+            NotificationProfilesDataManager.BackupMediaChainItem(nUserId, 4, null);
+            NotificationProfilesDataManager.BackupMediaChainItem(nUserId, 9, null);
+
+            MediaChainItemsBackup backup = NotificationProfilesDataManager.GetMediaChainItemsBackup(nUserId, 4, null).Single();
+            Assert.Equal(10, backup.Order);
+            Assert.Equal(-1, NotificationProfilesDataManager.GetMediaChainItemsBackup(nUserId, 9, null).Single().Order);
+        }
+    }
+}

@@ -1,0 +1,92 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Evtaria.DataAccess.EA;
+using Evtaria.DataAccess.EA.Database;
+using Evtaria.DataAccess.EA.OnCall;
+using Evtaria.Models.OnCall;
+using Xunit;
+
+namespace BackEnd.Tests.DataAccess
+{
+    /// <summary>
+    /// The holiday and shift ranges of an on-call plan that planning and the rotation job rest on.
+    /// </summary>
+    public class OnCallRulesTests
+    {
+        static OnCallRulesTests()
+        {
+            DataAccessDatabase.Connect();
+        }
+
+        static List<DateTime> Holidays(int nPlanId)
+        {
+            return OnCallDataManager.GetHolidays(nPlanId, null, false).Select(h => h.Holiday).ToList();
+        }
+
+        [Fact]
+        public void SavingOneYearLeavesTheOtherYearsAlone()
+        {
+            int nPlanId = DataAccessDatabase.NewId();
+            OnCallDataManager.SetHolidays(nPlanId, new List<DateTime> { new DateTime(2024, 12, 24), new DateTime(2025, 12, 25) });
+
+            // Only 2025 is replaced; a date of another year in the list is neither stored nor
+            // removes anything.
+            OnCallDataManager.SetHolidays(nPlanId, 2025, new List<DateTime> { new DateTime(2025, 1, 6), new DateTime(2026, 1, 1) });
+            Assert.Equal(new[] { new DateTime(2024, 12, 24), new DateTime(2025, 1, 6) }, Holidays(nPlanId));
+
+            OnCallDataManager.SetHolidays(nPlanId, 2025, new List<DateTime>());
+            Assert.Equal(new[] { new DateTime(2024, 12, 24) }, Holidays(nPlanId));
+
+            // Without a year the list is the whole set.
+            OnCallDataManager.SetHolidays(nPlanId, new List<DateTime> { new DateTime(2030, 5, 1) });
+            Assert.Equal(new[] { new DateTime(2030, 5, 1) }, Holidays(nPlanId));
+        }
+
+        [Fact]
+        public void YearRangesEndBeforeTheNextYearAndDateRangesIncludeBothEnds()
+        {
+            int nPlanId = DataAccessDatabase.NewId();
+            var all = new List<DateTime> { new DateTime(2023, 12, 31), new DateTime(2024, 1, 1), new DateTime(2025, 7, 4), new DateTime(2026, 12, 31), new DateTime(2027, 1, 1) };
+            OnCallDataManager.SetHolidays(nPlanId, all);
+
+            Assert.Equal(new[] { new DateTime(2025, 7, 4) }, OnCallDataManager.GetHolidays(nPlanId, 2025, false).Select(h => h.Holiday));
+            Assert.Equal(new[] { new DateTime(2024, 1, 1), new DateTime(2025, 7, 4), new DateTime(2026, 12, 31) },
+                OnCallDataManager.GetHolidays(nPlanId, 2025, true).Select(h => h.Holiday));
+            Assert.Equal(new[] { new DateTime(2024, 1, 1), new DateTime(2025, 7, 4) },
+                OnCallDataManager.GetHolidays(nPlanId, new DateTime(2024, 1, 1), new DateTime(2025, 7, 4)).Select(h => h.Holiday));
+        }
+
+        [Fact]
+        public void ShiftsOverlapOnTheSameLevelAndRotationsOnAny()
+        {
+            int nPlanId = DataAccessDatabase.NewId();
+            var day = new DateTime(2025, 3, 10);
+            using (MMEADataContext context = BaseDataManager.GetDataContext())
+            {
+                var user = new OnCallPlanUser { OnCallPlanID = nPlanId, ProfileDisplayName = "on call", Options = 0 };
+                context.OnCallPlanUsers.InsertOnSubmit(user);
+                context.SubmitChanges();
+                context.OnCallPlanShifts.InsertAllOnSubmit(new[]
+                {
+                    new OnCallPlanShift { OnCallPlanUserID = user.ID, DateStart = day.AddHours(8), DateEnd = day.AddHours(16), Hierarchy = 0, Options = 0 },
+                    new OnCallPlanShift { OnCallPlanUserID = user.ID, DateStart = day.AddDays(1), DateEnd = day.AddDays(2), Hierarchy = 0, Options = (int)OnCallShiftOptions.AbsoluteTimes },
+                    new OnCallPlanShift { OnCallPlanUserID = user.ID, DateStart = day.AddDays(3), DateEnd = day.AddDays(4), Hierarchy = 1, Options = (int)OnCallShiftOptions.AbsoluteTimes },
+                });
+                context.OnCallRotations.InsertOnSubmit(new OnCallRotation { OnCallPlanID = nPlanId, DateStart = day.AddDays(10), DateEnd = day.AddDays(12), Interval = 1, Options = 0 });
+                context.SubmitChanges();
+            }
+
+            // A range that only touches the shift's end still overlaps.
+            Assert.True(OnCallDataManager.IsOverlapping(nPlanId, day.AddHours(16), day.AddHours(20), OnCallShiftTypes.Shift));
+            Assert.False(OnCallDataManager.IsOverlapping(nPlanId, day.AddHours(17), day.AddHours(20), OnCallShiftTypes.Shift));
+            // On level 0, shifts with absolute times are left out; on a higher level they count.
+            Assert.False(OnCallDataManager.IsOverlapping(nPlanId, day.AddDays(1), day.AddDays(2), OnCallShiftTypes.Shift));
+            Assert.False(OnCallDataManager.IsOverlapping(nPlanId, day.AddDays(3), day.AddDays(4), OnCallShiftTypes.Shift));
+            Assert.True(OnCallDataManager.IsOverlapping(nPlanId, day.AddDays(3), day.AddDays(4), OnCallShiftTypes.Shift, 1));
+            // Rotations are only looked at when asked for.
+            Assert.False(OnCallDataManager.IsOverlapping(nPlanId, day.AddDays(11), day.AddDays(11), OnCallShiftTypes.Shift));
+            Assert.True(OnCallDataManager.IsOverlapping(nPlanId, day.AddDays(11), day.AddDays(11), OnCallShiftTypes.All));
+        }
+    }
+}
