@@ -7,17 +7,17 @@ CREATE TABLE [AccessControlLists] (
 	[AccountID] INT NOT NULL,
 	[Permission] INT,
 	[AccountType] INT NOT NULL,
-	[AccessControlItemID] INT,
+	[AccessControlItemID] INT NOT NULL,
 	PRIMARY KEY ([ID])
 );
 
 CREATE TABLE [ActiveDirectoryObjects] (
 	[ID] INT NOT NULL AUTO_INCREMENT,
 	[ObjectType] SMALLINT NOT NULL,
-	[ObjectID] INT NOT NULL,
+	[ObjectID] INT,
 	[Guid] VARCHAR(255),
 	[DistinguishedName] VARCHAR(255),
-	[Options] INT,
+	[Options] INT NOT NULL,
 	[Name] VARCHAR(255),
 	[EmployeeID] VARCHAR(255),
 	[SyncCount] INT NOT NULL,
@@ -175,7 +175,7 @@ CREATE TABLE [CloudTeams] (
 	[OwnerID] INT,
 	[OwnerExternalID] VARCHAR(255),
 	[LastUpdate] DATETIME(3) NOT NULL,
-	[Options] INT,
+	[Options] INT NOT NULL,
 	PRIMARY KEY ([ID])
 );
 
@@ -200,7 +200,7 @@ CREATE TABLE [CloudTeamRemoteActions] (
 	[CrudStatus] INT NOT NULL,
 	[ExternalID] VARCHAR(255),
 	[LastUpdate] DATETIME(3) NOT NULL,
-	[Options] INT,
+	[Options] INT NOT NULL,
 	PRIMARY KEY ([ID])
 );
 
@@ -212,7 +212,7 @@ CREATE TABLE [CloudTeamRemoteJobs] (
 	[ExternalStatus] INT NOT NULL,
 	[ExternalID] VARCHAR(255),
 	[LastUpdate] DATETIME(3) NOT NULL,
-	[Options] INT,
+	[Options] INT NOT NULL,
 	PRIMARY KEY ([ID])
 );
 
@@ -461,7 +461,7 @@ CREATE TABLE [MediaChainItems] (
 	[ID] INT NOT NULL AUTO_INCREMENT,
 	[MediaChainID] INT NOT NULL,
 	[MediaTypeID] INT NOT NULL,
-	[[Order]] INT NOT NULL,
+	[Order] INT NOT NULL,
 	[Options] INT,
 	PRIMARY KEY ([ID])
 );
@@ -533,7 +533,10 @@ CREATE TABLE [EmergencyCalloutAlerts] (
 
 CREATE TABLE [EmergencyCalloutScopes] (
 	[ID] INT NOT NULL AUTO_INCREMENT,
-	[EntityID] INT,
+	[EntityID] INT NOT NULL,
+	[ScopeType] INT NOT NULL,
+	[ScopeID] INT NOT NULL,
+	[Options] INT NOT NULL DEFAULT 0,
 	PRIMARY KEY ([ID])
 );
 
@@ -609,6 +612,10 @@ CREATE TABLE [EventProviders] (
 
 CREATE TABLE [EventProviderScopes] (
 	[ID] INT NOT NULL AUTO_INCREMENT,
+	[EntityID] INT NOT NULL,
+	[ScopeType] INT NOT NULL,
+	[ScopeID] INT NOT NULL,
+	[Options] INT NOT NULL DEFAULT 0,
 	PRIMARY KEY ([ID])
 );
 
@@ -659,7 +666,7 @@ CREATE TABLE [FirstStepsItems] (
 	[Description] LONGTEXT NOT NULL,
 	[Text] LONGTEXT NOT NULL,
 	[VideoTag] LONGTEXT,
-	[[Order]] INT NOT NULL,
+	[Order] INT NOT NULL,
 	[Options] INT NOT NULL,
 	PRIMARY KEY ([ID])
 );
@@ -705,7 +712,7 @@ CREATE TABLE [MediaChainItemsBackup] (
 	[ID] INT NOT NULL AUTO_INCREMENT,
 	[MediaChainID] INT NOT NULL,
 	[MediaTypeID] INT NOT NULL,
-	[[Order]] INT NOT NULL,
+	[Order] INT NOT NULL,
 	[Options] INT,
 	PRIMARY KEY ([ID])
 );
@@ -987,6 +994,7 @@ CREATE TABLE [MMPROFILES] (
 	[DISTNAME] VARCHAR(512),
 	[ADRFAX] VARCHAR(100),
 	[TimeZoneID] INT,
+	[ADRFNAME] VARCHAR(255),
 	PRIMARY KEY ([ID])
 );
 
@@ -1101,12 +1109,16 @@ CREATE TABLE [MaintenanceWindows] (
 	[RecurrenceID] INT,
 	[RecurrenceObject] LONGTEXT,
 	[Enabled] TINYINT(1) NOT NULL,
-	[Options] INT,
+	[Options] INT NOT NULL,
 	PRIMARY KEY ([ID])
 );
 
 CREATE TABLE [MaintenanceWindowScopes] (
 	[ID] INT NOT NULL AUTO_INCREMENT,
+	[EntityID] INT NOT NULL,
+	[ScopeType] INT NOT NULL,
+	[ScopeID] INT NOT NULL,
+	[Options] INT NOT NULL DEFAULT 0,
 	PRIMARY KEY ([ID])
 );
 
@@ -1114,7 +1126,7 @@ CREATE TABLE [MaintenanceWindowTags] (
 	[ID] INT NOT NULL AUTO_INCREMENT,
 	[MaintenanceWindowID] INT NOT NULL,
 	[TagID] INT NOT NULL,
-	[Options] INT,
+	[Options] INT NOT NULL,
 	PRIMARY KEY ([ID])
 );
 
@@ -1241,7 +1253,7 @@ CREATE TABLE [Modules] (
 CREATE TABLE [ModuleConfigurations] (
 	[Configuration] LONGTEXT,
 	[ModuleID] INT NOT NULL,
-	[ServerID] INT NOT NULL,
+	[ServerID] INT,
 	[Options] INT,
 	[Timestamp] DATETIME(3),
 	[ConfigurationOptions] INT,
@@ -1252,7 +1264,7 @@ CREATE TABLE [ModuleConfigurations] (
 CREATE TABLE [ModuleConfigurationItems] (
 	[ID] INT NOT NULL AUTO_INCREMENT,
 	[ModuleID] INT NOT NULL,
-	[ServerID] INT NOT NULL,
+	[ServerID] INT,
 	[ServiceID] VARCHAR(255),
 	[Status] VARCHAR(255),
 	[StatusCode] INT NOT NULL,
@@ -1265,7 +1277,6 @@ CREATE TABLE [ModuleConfigurationItems] (
 	[Name] VARCHAR(255),
 	[IsActive] TINYINT(1) NOT NULL,
 	[UpdateFiles] TINYINT(1) NOT NULL,
-	[Instance] VARCHAR(255),
 	PRIMARY KEY ([ID])
 );
 
@@ -1278,6 +1289,10 @@ CREATE TABLE [ModuleConfigurationItemFiles] (
 
 CREATE TABLE [ModuleConfigurationItemScopes] (
 	[ID] INT NOT NULL AUTO_INCREMENT,
+	[EntityID] INT NOT NULL,
+	[ScopeType] INT NOT NULL,
+	[ScopeID] INT NOT NULL,
+	[Options] INT NOT NULL DEFAULT 0,
 	PRIMARY KEY ([ID])
 );
 
@@ -1288,9 +1303,8 @@ CREATE TABLE [ModuleConfigurationUpdates] (
 	[Configuration] LONGTEXT,
 	[TimeStamp] DATETIME(3),
 	[Options] INT,
-	[Status] INT NOT NULL,
+	[Status] VARCHAR(255),
 	[StatusCode] INT NOT NULL,
-	[Instance] VARCHAR(255),
 	PRIMARY KEY ([ID])
 );
 
@@ -1305,7 +1319,7 @@ CREATE TABLE [ModuleConfigurationUpdateFiles] (
 
 CREATE TABLE [ModuleServices] (
 	[ID] INT NOT NULL AUTO_INCREMENT,
-	[ModuleID] INT,
+	[ModuleID] INT NOT NULL,
 	[ServiceID] VARCHAR(255),
 	[Options] INT,
 	PRIMARY KEY ([ID])
@@ -1313,9 +1327,9 @@ CREATE TABLE [ModuleServices] (
 
 CREATE TABLE [ModuleServiceEvents] (
 	[ID] INT NOT NULL AUTO_INCREMENT,
-	[ModuleServiceID] INT,
+	[ModuleServiceID] INT NOT NULL,
 	[ObjectID] VARCHAR(255),
-	[State] INT NOT NULL,
+	[State] TINYINT UNSIGNED NOT NULL,
 	[ExternalTimestamp] DATETIME(3) NOT NULL,
 	[ServiceTimestamp] DATETIME(3) NOT NULL,
 	[Options] INT,
@@ -1527,6 +1541,7 @@ CREATE TABLE [Policies] (
 	[OwnerID] INT,
 	[PolicyFlags] INT NOT NULL,
 	[PolicyOptions] INT NOT NULL,
+	[Type] INT NOT NULL DEFAULT 0,
 	PRIMARY KEY ([ID])
 );
 
@@ -1535,6 +1550,9 @@ CREATE TABLE [PolicyExecutionHistories] (
 	[EventType] INT NOT NULL,
 	[EventID] INT NOT NULL,
 	[PolicyID] INT NOT NULL,
+	[TriggerStatus] TINYINT UNSIGNED NOT NULL DEFAULT 0,
+	[ResultID] INT,
+	[ResultType] INT NOT NULL DEFAULT 0,
 	PRIMARY KEY ([ID])
 );
 
@@ -1545,11 +1563,16 @@ CREATE TABLE [PolicyExecutionJournals] (
 	[ResultType] INT NOT NULL,
 	[EventType] INT NOT NULL,
 	[Timestamp] DATETIME(3),
+	[TriggerStatus] TINYINT UNSIGNED NOT NULL DEFAULT 0,
 	PRIMARY KEY ([EventID], [PolicyID])
 );
 
 CREATE TABLE [PolicyScopes] (
 	[ID] INT NOT NULL AUTO_INCREMENT,
+	[EntityID] INT NOT NULL,
+	[ScopeType] INT NOT NULL,
+	[ScopeID] INT NOT NULL,
+	[Options] INT NOT NULL DEFAULT 0,
 	PRIMARY KEY ([ID])
 );
 
@@ -1588,9 +1611,10 @@ CREATE TABLE [ProfileRoles] (
 CREATE TABLE [ProfileScopes] (
 	[ScopeID] INT NOT NULL,
 	[ScopeType] INT NOT NULL,
-	[EntityID] INT,
-	[ProfileID] INT NOT NULL,
-	PRIMARY KEY ([ScopeID], [ProfileID])
+	[EntityID] INT NOT NULL,
+	[ID] INT NOT NULL AUTO_INCREMENT,
+	[Options] INT NOT NULL DEFAULT 0,
+	PRIMARY KEY ([ID])
 );
 
 CREATE TABLE [ProfilesExtensions] (
@@ -1663,7 +1687,7 @@ CREATE TABLE [RemoteActionDefinitions] (
 	[ExecutionData] VARCHAR(255),
 	[ServiceID] VARCHAR(255),
 	[ModuleID] INT,
-	[ModuleServiceID] INT,
+	[ModuleService] VARCHAR(255),
 	PRIMARY KEY ([ID])
 );
 
@@ -1831,7 +1855,10 @@ CREATE TABLE [RolePermissions] (
 
 CREATE TABLE [ScheduleScopes] (
 	[ID] INT NOT NULL AUTO_INCREMENT,
-	[EntityID] INT,
+	[EntityID] INT NOT NULL,
+	[ScopeType] INT NOT NULL,
+	[ScopeID] INT NOT NULL,
+	[Options] INT NOT NULL DEFAULT 0,
 	PRIMARY KEY ([ID])
 );
 
@@ -1882,6 +1909,10 @@ CREATE TABLE [SubscriptionFeedManagers] (
 
 CREATE TABLE [SubscriptionFeedScopes] (
 	[ID] INT NOT NULL AUTO_INCREMENT,
+	[EntityID] INT NOT NULL,
+	[ScopeType] INT NOT NULL,
+	[ScopeID] INT NOT NULL,
+	[Options] INT NOT NULL DEFAULT 0,
 	PRIMARY KEY ([ID])
 );
 
@@ -1927,7 +1958,10 @@ CREATE TABLE [SubscriptionUserContactAddresses] (
 
 CREATE TABLE [SubscriptionUserScopes] (
 	[ID] INT NOT NULL AUTO_INCREMENT,
-	[EntityID] INT,
+	[EntityID] INT NOT NULL,
+	[ScopeType] INT NOT NULL,
+	[ScopeID] INT NOT NULL,
+	[Options] INT NOT NULL DEFAULT 0,
 	PRIMARY KEY ([ID])
 );
 
@@ -1973,6 +2007,10 @@ CREATE TABLE [TeamRoles] (
 
 CREATE TABLE [TeamScopes] (
 	[ID] INT NOT NULL AUTO_INCREMENT,
+	[EntityID] INT NOT NULL,
+	[ScopeType] INT NOT NULL,
+	[ScopeID] INT NOT NULL,
+	[Options] INT NOT NULL DEFAULT 0,
 	PRIMARY KEY ([ID])
 );
 
@@ -2011,6 +2049,16 @@ CREATE TABLE [TimeFramesPerDays] (
 	[DaysInterval] INT,
 	[DaysIntervalStart] DATETIME(3),
 	[Options] INT,
+	[TimeFrameProfileID] INT NOT NULL,
+	PRIMARY KEY ([ID])
+);
+
+CREATE TABLE [TimeFrameProfiles] (
+	[ID] INT NOT NULL AUTO_INCREMENT,
+	[Name] VARCHAR(255),
+	[Description] VARCHAR(255),
+	[Options] INT,
+	[Type] INT NOT NULL,
 	PRIMARY KEY ([ID])
 );
 
@@ -2077,6 +2125,8 @@ CREATE TABLE [OnCallPlanHolidays] (
 -- fn_GetGlobalSystemAdminIDs have no MariaDB form and are not created, nor are the views
 -- vw_Stats_EAEventsCount(2), which nothing reads and whose Direction no table holds.
 
+-- In a procedure a parameter hides a column of the same name (case is not told apart), so
+-- such columns are named through their table.
 DELIMITER //
 
 CREATE PROCEDURE [sp_StatsGetSimpleTableCount](IN tableName VARCHAR(255))
@@ -2117,14 +2167,14 @@ END //
 CREATE PROCEDURE [sp_AttachmentsClear](IN type INT, IN olderThanDays INT)
 BEGIN
 	DELETE FROM [FileContentReferences] WHERE [FileContentID] IN
-		(SELECT [ID] FROM [FileContents] WHERE [Type] = type AND [Timestamp] < UTC_TIMESTAMP() - INTERVAL olderThanDays DAY);
-	DELETE FROM [FileContents] WHERE [Type] = type AND [Timestamp] < UTC_TIMESTAMP() - INTERVAL olderThanDays DAY;
+		(SELECT f.[ID] FROM [FileContents] f WHERE f.[Type] = type AND f.[Timestamp] < UTC_TIMESTAMP() - INTERVAL olderThanDays DAY);
+	DELETE f FROM [FileContents] f WHERE f.[Type] = type AND f.[Timestamp] < UTC_TIMESTAMP() - INTERVAL olderThanDays DAY;
 END //
 
 -- 0 when the mailbox has the mail already, else the ID of the new row.
 CREATE PROCEDURE [sp_TrackMailMessage](IN mailboxId INT, IN mailId VARCHAR(255), IN dateReceived DATETIME(3), IN options INT)
 BEGIN
-	IF EXISTS (SELECT 1 FROM [MailBoxMessages] WHERE [MailBoxID] = mailboxId AND [MailID] = mailId) THEN
+	IF EXISTS (SELECT 1 FROM [MailBoxMessages] m WHERE m.[MailBoxID] = mailboxId AND m.[MailID] = mailId) THEN
 		SELECT 0 AS [Column1];
 	ELSE
 		INSERT INTO [MailBoxMessages] ([MailBoxID], [MailID], [DateReceived], [Options]) VALUES (mailboxId, mailId, dateReceived, options);
@@ -2136,7 +2186,7 @@ END //
 CREATE PROCEDURE [sp_ServiceActionGetID](IN moduleId INT, IN serviceId INT, IN action VARCHAR(255))
 BEGIN
 	DECLARE nId INT;
-	SET nId = (SELECT [ID] FROM [ServiceActionSynches] WHERE [ModuleID] = moduleId AND [ServiceID] <=> serviceId AND [Action] = action LIMIT 1);
+	SET nId = (SELECT s.[ID] FROM [ServiceActionSynches] s WHERE s.[ModuleID] = moduleId AND s.[ServiceID] <=> serviceId AND s.[Action] = action LIMIT 1);
 	IF nId IS NULL THEN
 		INSERT INTO [ServiceActionSynches] ([ModuleID], [ServiceID], [Action], [ReservedUntil], [ServerTimestamp], [ServerInstanceID], [Options])
 			VALUES (moduleId, serviceId, action, UTC_TIMESTAMP(3), UTC_TIMESTAMP(3), 0, 0);
@@ -2157,7 +2207,7 @@ proc: BEGIN
 		SELECT -1 AS [RETURN_VALUE];
 		LEAVE proc;
 	END IF;
-	SELECT [ServerInstanceID], [ReservedFrom], [ReservedUntil] INTO nOwner, dtFrom, dtUntil FROM [ServiceActionSynches] WHERE [ID] = reserveId;
+	SELECT s.[ServerInstanceID], s.[ReservedFrom], s.[ReservedUntil] INTO nOwner, dtFrom, dtUntil FROM [ServiceActionSynches] s WHERE s.[ID] = reserveId;
 	IF nOwner IS NULL THEN
 		SELECT 0 AS [RETURN_VALUE];
 		LEAVE proc;
@@ -2182,15 +2232,15 @@ END //
 -- As sp_ServiceActionReserve without reserving; hands back what the entry holds.
 CREATE PROCEDURE [sp_ServiceActionGetReserveStatus](IN reserveId INT, IN serverInstanceId INT, IN reserveBegin DATETIME(3),
 	INOUT lastReserveBegin DATETIME(3), INOUT lastReserveEnd DATETIME(3), INOUT reservedServerInstanceId INT,
-	INOUT serverTimestamp DATETIME(3), IN reserveOffsetSeconds INT, IN timeoutOffsetSeconds INT)
+	INOUT serverTimestamp DATETIME(3), IN reserveOffsetSeconds INT, IN timeoutOffsetSeconds INT, IN options INT)
 proc: BEGIN
 	IF reserveId IS NULL OR reserveId < 1 OR serverInstanceId IS NULL OR serverInstanceId < 1 THEN
 		SELECT -1 AS [RETURN_VALUE];
 		LEAVE proc;
 	END IF;
-	SELECT [ReservedFrom], [ReservedUntil], [ServerInstanceID], [ServerTimestamp]
+	SELECT s.[ReservedFrom], s.[ReservedUntil], s.[ServerInstanceID], s.[ServerTimestamp]
 		INTO lastReserveBegin, lastReserveEnd, reservedServerInstanceId, serverTimestamp
-		FROM [ServiceActionSynches] WHERE [ID] = reserveId;
+		FROM [ServiceActionSynches] s WHERE s.[ID] = reserveId;
 	IF reservedServerInstanceId IS NULL THEN
 		SELECT 0 AS [RETURN_VALUE];
 	ELSEIF reservedServerInstanceId <> 0 AND reservedServerInstanceId <> serverInstanceId
@@ -2267,8 +2317,8 @@ END //
 
 CREATE PROCEDURE [sp_BufferTenantInconsistencies](IN tenantId INT, IN entityTypes INT, IN relationTypes INT, IN entityId INT)
 BEGIN
-	UPDATE [TenantInconsistencies] SET [LastOccurence] = UTC_TIMESTAMP(3)
-		WHERE (tenantId IS NULL OR [TenantID] = tenantId)
+	UPDATE [TenantInconsistencies] i SET i.[LastOccurence] = UTC_TIMESTAMP(3)
+		WHERE (tenantId IS NULL OR i.[TenantID] = tenantId)
 			AND (entityTypes IS NULL OR ([ParentEntityType] & entityTypes) <> 0 OR ([ChildEntityType] & entityTypes) <> 0)
 			AND (relationTypes IS NULL OR ([RelationType] & relationTypes) <> 0)
 			AND (entityId IS NULL OR [ParentEntityID] = entityId OR [ChildEntityID] = entityId);
@@ -2351,3 +2401,11 @@ BEGIN
 END //
 
 DELIMITER ;
+
+CREATE TABLE [MMSGROUPS] (
+	[ID] INT NOT NULL AUTO_INCREMENT,
+	[SGROUP] VARCHAR(255) NOT NULL,
+	[DESCRIPTION] VARCHAR(255),
+	[SGROUPACTIVE] INT,
+	PRIMARY KEY ([ID])
+);

@@ -194,7 +194,7 @@ namespace Evtaria.Web.UI.Controls.ItemSelectionControl
             {
                 SelectionObject selectionObject = new SelectionObject(category);
                 selectionObject.Name = account.Name;
-                selectionObject.ImageUrl = account.GetUserImageUrl(Helper.IconSize.Small);
+                selectionObject.ImageUrl = account.GetUserImageUrl(IconSize.Size16x16);
 
                 listAccounts.Add(selectionObject);
             }

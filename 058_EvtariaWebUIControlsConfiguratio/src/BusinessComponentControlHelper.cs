@@ -153,7 +153,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                 try { mediaType = MediaType.MediaTypesFromString(row.MSGTYPE); }
                 catch(Exception)
                 {
-                    mediaType = MediaType.MediaTypes.None;
+                    mediaType = MediaType.MediaTypes.Unknown;
                 }
 				
                 // The route passes when all of its media type bits are inside the filter. For
@@ -194,21 +194,21 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
 
             //  SMS Dynamic
 
-            if(CheckMediaType(mediaTypeFilter, MediaType.MediaTypes.SMS)) {
+            if(CheckMediaType(mediaTypeFilter, MediaType.MediaTypes.Sms)) {
                 AddPopupItem(new TreeListItem(ComponentStringTable.ROUTING_SMS, RoutingManager.Instance.FormatAddress("SMS"), true,
-                             SupportedMediaTypes.Types[MediaType.MediaTypes.SMS].IconPath), popupSelection, itemRoutePrefix);
+                             SupportedMediaTypes.Types[MediaType.MediaTypes.Sms].IconPath), popupSelection, itemRoutePrefix);
             }
 
             //  MMS Dynamic
-            if(CheckMediaType(mediaTypeFilter, MediaType.MediaTypes.MMS)) {
+            if(CheckMediaType(mediaTypeFilter, MediaType.MediaTypes.Mms)) {
                 AddPopupItem(new TreeListItem( ComponentStringTable.ROUTING_MMS, RoutingManager.Instance.FormatAddress("MMS"), true, 
-                             SupportedMediaTypes.Types[MediaType.MediaTypes.MMS].IconPath ), popupSelection, itemRoutePrefix);
+                             SupportedMediaTypes.Types[MediaType.MediaTypes.Mms].IconPath ), popupSelection, itemRoutePrefix);
             }
 
             //  Email Dynamic
-            if(CheckMediaType(mediaTypeFilter, MediaType.MediaTypes.EMAIL)) {
+            if(CheckMediaType(mediaTypeFilter, MediaType.MediaTypes.Email)) {
                 AddPopupItem(new TreeListItem( ComponentStringTable.ROUTING_EMAIL, RoutingManager.Instance.FormatAddress("E-mail"), true, 
-                             SupportedMediaTypes.Types[MediaType.MediaTypes.EMAIL].IconPath ), popupSelection, itemRoutePrefix);
+                             SupportedMediaTypes.Types[MediaType.MediaTypes.Email].IconPath ), popupSelection, itemRoutePrefix);
             }
 		}
         /// <summary>
@@ -268,16 +268,16 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
 			}
 			else
 			{
-				bIncludeNorthBoundComponents		= (moduleCategory.Value & ModuleCategories.NORTHBOUND)		== ModuleCategories.NORTHBOUND;
-				bIncludeSouthBoundComponents		= (moduleCategory.Value & ModuleCategories.SOUTHBOUND)		== ModuleCategories.SOUTHBOUND;
+				bIncludeNorthBoundComponents		= (moduleCategory.Value & ModuleCategories.Northbound)		== ModuleCategories.Northbound;
+				bIncludeSouthBoundComponents		= (moduleCategory.Value & ModuleCategories.Southbound)		== ModuleCategories.Southbound;
 			}
 			if(bIncludeNorthBoundComponents)
 			{
-                LoadItemsBusinessComponentsAndServices(popupSelection, parentItem, ModuleCategories.NORTHBOUND, mediaTypes, messageProcessingType, bIncludeLinks, bIncludeCategoryNode, bSouthboundComponentsSelectable, bNorthboundComponentsSelectable, bComponentsWithLinksSelectable);
+                LoadItemsBusinessComponentsAndServices(popupSelection, parentItem, ModuleCategories.Northbound, mediaTypes, messageProcessingType, bIncludeLinks, bIncludeCategoryNode, bSouthboundComponentsSelectable, bNorthboundComponentsSelectable, bComponentsWithLinksSelectable);
 			}
 			if(bIncludeSouthBoundComponents)
 			{
-                LoadItemsBusinessComponentsAndServices(popupSelection, parentItem, ModuleCategories.SOUTHBOUND, mediaTypes, messageProcessingType, bIncludeLinks, bIncludeCategoryNode, bSouthboundComponentsSelectable, bNorthboundComponentsSelectable, bComponentsWithLinksSelectable);
+                LoadItemsBusinessComponentsAndServices(popupSelection, parentItem, ModuleCategories.Southbound, mediaTypes, messageProcessingType, bIncludeLinks, bIncludeCategoryNode, bSouthboundComponentsSelectable, bNorthboundComponentsSelectable, bComponentsWithLinksSelectable);
 			}
 		}
 
@@ -296,11 +296,11 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
 		{
 			bool bCategoryItemSelectable = true;
 			// Any other category keeps its nodes selectable.
-			if(moduleCategory == ModuleCategories.SOUTHBOUND)
+			if(moduleCategory == ModuleCategories.Southbound)
 			{
 				bCategoryItemSelectable = bSouthboundComponentsSelectable;
 			}
-			else if(moduleCategory == ModuleCategories.NORTHBOUND)
+			else if(moduleCategory == ModuleCategories.Northbound)
 			{
 				bCategoryItemSelectable = bNorthboundComponentsSelectable;
 			}
@@ -308,15 +308,15 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
             List<string> filterComponentTypes = new List<string>();
             if(null == businessComponents)
             {
-			    if(moduleCategory == ModuleCategories.NORTHBOUND)
+			    if(moduleCategory == ModuleCategories.Northbound)
 			    {
                     // A null processing type is treated as BiDirectional and loads the full
                     // northbound set.
-                    MessageProcessingType curMessageProcessingType = messageProcessingType != null ? (MessageProcessingType)messageProcessingType : MessageProcessingType.BiDirectional;
+                    MessageProcessingType curMessageProcessingType = messageProcessingType != null ? (MessageProcessingType)messageProcessingType : MessageProcessingType.Sending | MessageProcessingType.Receiving;
                     switch(curMessageProcessingType)
                     {
                         // Only the SMPP server is a viable option for outbound only systems
-                        case MessageProcessingType.Outbound:
+                        case MessageProcessingType.Sending:
                             filterComponentTypes.Add("SMPP Server");
                             if (bIncludeLinks)
                                 filterComponentTypes.Add("E-Mail");
@@ -327,11 +327,11 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                     }
 			    }
 
-			    else if(moduleCategory == ModuleCategories.SOUTHBOUND)
+			    else if(moduleCategory == ModuleCategories.Southbound)
 			    {
 				    filterComponentTypes.AddRange(BusinessComponentManager.SOUTHBOUND_BUSINESS_COMPONENTS);
 			    }
-                else if(moduleCategory == ModuleCategories.SYSTEM)
+                else if(moduleCategory == ModuleCategories.System)
                 {
                     filterComponentTypes.AddRange(BusinessComponentManager.SYSTEM_BUSINESS_COMPONENTS);
                 }
@@ -365,17 +365,17 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
 
 			if(bIncludeCategoryNode)
 			{
-				if(moduleCategory == ModuleCategories.SOUTHBOUND)
+				if(moduleCategory == ModuleCategories.Southbound)
 				{
                     // The category node is not selectable and becomes the parent of everything
                     // added after it.
-                    parentItem = popupSelection.AddItem( ComponentStringTable.CATEGORY_SOUTHBOUND, ModuleCategories.SOUTHBOUND.ToString(),
-                                                        ConfigEventCategories.Categories[ModuleCategories.SOUTHBOUND].IconPath, false, parentItem );
+                    parentItem = popupSelection.AddItem( ComponentStringTable.CATEGORY_SOUTHBOUND, ModuleCategories.Southbound.ToString(),
+                                                        ConfigEventCategories.Categories[ModuleCategories.Southbound].IconPath, false, parentItem );
 				}
-				else if(moduleCategory == ModuleCategories.NORTHBOUND)
+				else if(moduleCategory == ModuleCategories.Northbound)
 				{
-                    parentItem = popupSelection.AddItem( ComponentStringTable.CATEGORY_NORTHBOUND, ModuleCategories.NORTHBOUND.ToString(),
-                                                        ConfigEventCategories.Categories[ModuleCategories.NORTHBOUND].IconPath, false, parentItem );
+                    parentItem = popupSelection.AddItem( ComponentStringTable.CATEGORY_NORTHBOUND, ModuleCategories.Northbound.ToString(),
+                                                        ConfigEventCategories.Categories[ModuleCategories.Northbound].IconPath, false, parentItem );
 				}
 			}
 
@@ -385,7 +385,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
 			Dictionary<string, TreeListItem> businessComponentTreeListItems = new Dictionary<string, TreeListItem>();
             // In link mode there is one node per component type rather than per component, so
             // services can hang below it.
-            if (bIncludeLinks && (moduleCategory == ModuleCategories.SOUTHBOUND || moduleCategory == ModuleCategories.NORTHBOUND))
+            if (bIncludeLinks && (moduleCategory == ModuleCategories.Southbound || moduleCategory == ModuleCategories.Northbound))
 			{
 				foreach(string businessComponentTypeName in businessComponentManager.GetBusinessComponentTypes(businessComponents))
 				{
@@ -528,14 +528,14 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                                 string strCompName = null;
                                 // Inbound needs a receive address and outbound a send address. The
                                 // address that is found also becomes the item value.
-                                if(messageProcessingType != null && messageProcessingType == MessageProcessingType.Inbound)
+                                if(messageProcessingType != null && messageProcessingType == MessageProcessingType.Receiving)
                                 {
                                     if( (strCompName = bcs.ReceiveAddress) == null || strCompName.Length == 0 )
                                     {
                                         bIsFilteredComponentService		                                = false;
                                     }
                                 }
-                                if(messageProcessingType != null && messageProcessingType == MessageProcessingType.Outbound)
+                                if(messageProcessingType != null && messageProcessingType == MessageProcessingType.Sending)
                                 {
                                     if( ( strCompName = bcs.SendAddress) == null || strCompName.Length == 0 )
                                     {

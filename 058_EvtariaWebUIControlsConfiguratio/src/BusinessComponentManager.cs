@@ -730,7 +730,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
             BusinessComponent businessComponent = BusinessComponent.GetBusinessComponent(businessConfig);
             BusinessComponentService businessComponentService = businessConfig as BusinessComponentService;
             string strModuleAddress = null;
-            if (messageProcessingType.Equals(Evtaria.Common.Definitions.EnterpriseAlert.MessageProcessingType.IncomingMessages))
+            if (messageProcessingType.Equals(Evtaria.Common.Definitions.EnterpriseAlert.MessageProcessingType.Receiving))
             {
                 if (businessComponentService != null)
                 {
@@ -741,7 +741,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                     strModuleAddress = businessComponent.Components[0].ComponentInformation.ModuleAddress;
                 }
             }
-            else if (messageProcessingType.Equals(Evtaria.Common.Definitions.EnterpriseAlert.MessageProcessingType.OutgoingMessages))
+            else if (messageProcessingType.Equals(Evtaria.Common.Definitions.EnterpriseAlert.MessageProcessingType.Sending))
             {
                 if (businessComponentService != null)
                 {

@@ -127,7 +127,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                             // The first member whose list allows OUTGOING wins; a list flagged
                             // both ways also counts here, so the same address can be send and
                             // receive.
-                            if ((member.ParentConfigurationList.ConfigItemList.MessageProcessing & ConfigItemGlobalList.MessageProcessingType.OUTGOING) == ConfigItemGlobalList.MessageProcessingType.OUTGOING)
+                            if ((member.ParentConfigurationList.ConfigItemList.MessageProcessing & Evtaria.Common.Definitions.EnterpriseAlert.MessageProcessingType.Sending) == Evtaria.Common.Definitions.EnterpriseAlert.MessageProcessingType.Sending)
                             {
                                 return member.Address;
                             }
@@ -164,7 +164,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                     {
                         if (member.IsNewListMember == false || member.IsModified == true) //do not return source values of new list members that weren't modified
                         {
-                            if ((member.ParentConfigurationList.ConfigItemList.MessageProcessing & ConfigItemGlobalList.MessageProcessingType.INCOMING) == ConfigItemGlobalList.MessageProcessingType.INCOMING)
+                            if ((member.ParentConfigurationList.ConfigItemList.MessageProcessing & Evtaria.Common.Definitions.EnterpriseAlert.MessageProcessingType.Receiving) == Evtaria.Common.Definitions.EnterpriseAlert.MessageProcessingType.Receiving)
                             {
                                 return member.Address;
                             }

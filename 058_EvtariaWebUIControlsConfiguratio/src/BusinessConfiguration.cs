@@ -2,7 +2,6 @@ using Evtaria.Web.UI.Controls.ConfigurationControl;
 using Evtaria.Configuration.Items;
 
 using Evtaria.Common.Collections;
-using Evtaria.Configuration.Items.Containers;
 
 namespace Evtaria.Web.UI.Controls.ConfigurationControl
 {

@@ -5,7 +5,6 @@ using System.Collections;
 
 using Evtaria.Common.Collections;
 using Evtaria.Configuration.Items;
-using Evtaria.Configuration.Items.Containers;
 
 namespace Evtaria.Web.UI.Controls.ConfigurationControl
 {
@@ -415,7 +414,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                     {
                         // Takes at most one item per name: the first non-null one that is visible,
                         // or any when bOnlyVisible is false.
-                        if ((bOnlyVisible && configItem.ShowFormat != WebShowFormat.ShowFormats.None) || !bOnlyVisible)
+                        if ((bOnlyVisible && configItem.ShowFormat != WebShowFormat.ShowFormats.Unvisible) || !bOnlyVisible)
                         {
                             list.Add(configItem);
                             break;
@@ -468,7 +467,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                 {
                     if (configItem != null)
                     {
-                        if ((bOnlyVisible && configItem.ShowFormat != WebShowFormat.ShowFormats.None) || !bOnlyVisible)
+                        if ((bOnlyVisible && configItem.ShowFormat != WebShowFormat.ShowFormats.Unvisible) || !bOnlyVisible)
                         {
                             // One entry per name because of the break, so Add cannot meet a
                             // duplicate key here.

@@ -101,12 +101,12 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                 {
                     if(bOnlyVisible)
                     {
-                        bool visibility = (int)curCI.ShowFormat != (int)ShowFormats.HIDDEN;
+                        bool visibility = (int)curCI.ShowFormat != (int)WebShowFormat.ShowFormats.Unvisible;
                         if(visibility == false)
                         {
                             foreach(WebShowFormat format in curCI.WebShowFormats)
                             {
-                                if((int)format.Visibility != (int)Visibilities.HIDDEN)
+                                if((int)format.Visibility != (int)WebShowFormat.ShowFormats.Unvisible)
                                 {
                                     visibility = true;
                                     break;

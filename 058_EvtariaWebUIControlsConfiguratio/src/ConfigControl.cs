@@ -1407,7 +1407,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
 
       foreach (ConfigItemBase itemMeta in itemListMeta.ListDescriptor.Values)
       {
-        if (itemMeta.ValueType == ConfigItemBase.ValueTypes.ConfigValueList)
+        if (itemMeta.ValueType == ConfigItemBase.ValueTypes.List)
         {
           ConfigItemList itemSubList = itemListMemberToEdit.GetValueAsConfigItemList(itemMeta.Name);
           int nTempSubMemberId = 1;
@@ -1496,7 +1496,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
       foreach (string strConfigItemKey in dictConfigItemLists.Keys)
       {
         ConfigItemList itemList = (ConfigItemList)dictConfigItemLists[strConfigItemKey];
-        if (itemList.ShowFormat != ConfigItemBase.ShowFormats.Invisible)
+        if (itemList.ShowFormat != WebShowFormat.ShowFormats.Unvisible)
         {
           Control listControl = GetListSettings(itemList);
           if (listControl != null)
@@ -1592,11 +1592,11 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
 
       if (this.User.DefaultItemPermissions.IsAddPermissionGranted())
       {
-        listTable.TableControlsToAppend |= MMTable.TableControls.AddMenu;
+        listTable.TableControlsToAppend |= MMTable.TableControls.AddButton;
       }
       if (this.User.DefaultItemPermissions.IsDeletePermissionGranted())
       {
-        listTable.TableControlsToAppend |= MMTable.TableControls.DeleteMenu;
+        listTable.TableControlsToAppend |= MMTable.TableControls.DeleteButton;
       }
 
       listTable.CellPadding = 0;
@@ -1609,7 +1609,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
       listTable.DescriptionHeader.Tooltip = ConfigItemBase.GetWebFormattedDescription(configItemList.DescriptionWithMarkup);
       listTable.DescriptionHeader.TooltipHeader = configItemList.Display;
 
-      if (configItemList.ShowFormat == ConfigItemBase.ShowFormats.Invisible)
+      if (configItemList.ShowFormat == WebShowFormat.ShowFormats.Unvisible)
       {
         return listTable;
       }
@@ -1678,7 +1678,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
         foreach (string strKey in listDescriptor.Keys)
         {
           ConfigItemBase itemMeta = (ConfigItemBase)listDescriptor[strKey];
-          if ((itemMeta.ShowFormat & ConfigItemBase.ShowFormats.SummaryPage) == ConfigItemBase.ShowFormats.SummaryPage)
+          if ((itemMeta.ShowFormat & WebShowFormat.ShowFormats.ShowOnSummaryPage) == WebShowFormat.ShowFormats.ShowOnSummaryPage)
           {
             string strValue = configListMember.GetValue(itemMeta.Name);
 
@@ -1746,7 +1746,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
         foreach (string strKey in listDescriptor.Keys)
         {
           ConfigItemBase itemMeta = (ConfigItemBase)listDescriptor[strKey];
-          if ((itemMeta.ShowFormat & ConfigItemBase.ShowFormats.SummaryPage) == ConfigItemBase.ShowFormats.SummaryPage)
+          if ((itemMeta.ShowFormat & WebShowFormat.ShowFormats.ShowOnSummaryPage) == WebShowFormat.ShowFormats.ShowOnSummaryPage)
           {
             TableCell tcTitle = new TableCell();
             Label labelTitle = new Label();
@@ -1811,13 +1811,13 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                                              nLenghtPerLine, 1, bCutLength);
       }
 
-      if ((itemMeta.ApplicableShowFormat & ConfigItemBase.ApplicableShowFormat.Password) ==
-          ConfigItemBase.ApplicableShowFormat.Password)
+      if ((itemMeta.ApplicableShowFormat & WebShowFormat.ShowFormats.Password) ==
+          WebShowFormat.ShowFormats.Password)
       {
         outputText = new string('*', outputText.Length);
       }
 
-      if (itemMeta.ValueType == ConfigItemBase.ValueTypes.ListMemberId)
+      if (itemMeta.ValueType == ConfigItemBase.ValueTypes.ListRef)
       {
         string refListName = itemMeta.Attributes["ref"];
         int refListMemberId = 0;
@@ -1870,7 +1870,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
 
       if (this.User.DefaultItemPermissions.IsEditPermissionGranted())
       {
-        table.TableControlsToAppend |= MMTable.TableControls.RefreshMenu;
+        table.TableControlsToAppend |= MMTable.TableControls.RefreshButton;
       }
 
       table.CellPadding = 0;
@@ -1924,7 +1924,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
 
         TableRow row = SingleConfigItemRow(itemMeta, itemMeta.Value, false, bShowCheckMarks, false, uiActions, out configItemUIElementID);
 
-        if (itemMeta.ShowFormat != ConfigItemBase.ShowFormats.Invisible || itemMeta.WebShowFormats.Length > 0)
+        if (itemMeta.ShowFormat != WebShowFormat.ShowFormats.Unvisible || itemMeta.WebShowFormats.Length > 0)
         {
           row.ID = string.Format(ID_CONFIGITEM_TABLE_ROW, configItemUIElementID);
           configItemRowIDs.Add(row.ID);
@@ -1994,7 +1994,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
 
       table.Page = this.m_Page;
 
-      table.TableControlsToAppend = MMTable.TableControls.BackSave;
+      table.TableControlsToAppend = MMTable.TableControls.BackButton | MMTable.TableControls.SaveButton;
       table.CellPadding = 0;
       table.CellSpacing = 0;
       table.Width = new Unit("100%");
@@ -2071,7 +2071,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
           uiActions = ConfigItemClientManager.UIElementClientActions.PublishConfigValue;
         }
 
-        if (itemMeta.ValueType == ConfigItemBase.ValueTypes.ConfigValueList)
+        if (itemMeta.ValueType == ConfigItemBase.ValueTypes.List)
         {
           if (configListMemberToEdit != null)
           {
@@ -2091,12 +2091,12 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
           }
         }
 
-        if (itemMeta.ShowFormat != ConfigItemBase.ShowFormats.Invisible || itemMeta.WebShowFormats.Length > 0)
+        if (itemMeta.ShowFormat != WebShowFormat.ShowFormats.Unvisible || itemMeta.WebShowFormats.Length > 0)
         {
           trTemp = null;
-          if (!bTempItemsSavedFromPreviousEdit || (itemMeta.ShowFormat & ConfigItemBase.ShowFormats.ReadOnly) != ConfigItemBase.ShowFormats.ReadOnly)
+          if (!bTempItemsSavedFromPreviousEdit || (itemMeta.ShowFormat & WebShowFormat.ShowFormats.ReadOnly) != WebShowFormat.ShowFormats.ReadOnly)
           {
-            if (itemMeta.ValueType == ConfigItemBase.ValueTypes.ConfigValueList)
+            if (itemMeta.ValueType == ConfigItemBase.ValueTypes.List)
             {
               trTemp = SingleConfigItemRowForValueList(itemMeta, configSubList, (configListMemberToEdit == null), bShowCheckMarks, bTempItemsSavedFromPreviousEdit, uiActions, out configItemUIElementID);
             }
@@ -2138,12 +2138,14 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
       }
 
       trTemp = new TableRow();
-      nTemp = trTemp.Cells.Add(new TableCell());
+      trTemp.Cells.Add(new TableCell());
+      nTemp = trTemp.Cells.Count - 1;
       trTemp.Cells[nTemp].Controls.Add(table);
       tableOverall.Rows.Add(trTemp);
 
       trTemp = new TableRow();
-      nTemp = trTemp.Cells.Add(new TableCell());
+      trTemp.Cells.Add(new TableCell());
+      nTemp = trTemp.Cells.Count - 1;
       trTemp.Cells[nTemp].Controls.Add(new LiteralControl("<br />"));
       tableOverall.Rows.Add(trTemp);
 
@@ -2226,15 +2228,15 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
       bool bShowMandatorySymbol = false;
       if (!this.CorrectMandatoryDependency)
       {
-        bShowMandatorySymbol = bShowMandatorySymbol || (configItemMeta.ShowFormat == ConfigItemBase.ShowFormats.Invisible && configItemMeta.WebShowFormats.Length > 0 && (configItemMeta.WebShowFormats[0].Visibility & ConfigItemBase.Visibility.Mandatory) == ConfigItemBase.Visibility.Mandatory);
+        bShowMandatorySymbol = bShowMandatorySymbol || (configItemMeta.ShowFormat == WebShowFormat.ShowFormats.Unvisible && configItemMeta.WebShowFormats.Length > 0 && (configItemMeta.WebShowFormats[0].Visibility & WebShowFormat.ShowFormats.Mandatory) == WebShowFormat.ShowFormats.Mandatory);
       }
       else
       {
-        bShowMandatorySymbol = bShowMandatorySymbol || (configItemMeta.ShowFormat == ConfigItemBase.ShowFormats.Invisible && configItemMeta.WebShowFormats.Length > 0 && (configItemMeta.WebShowFormats[0].Visibility & ConfigItemBase.Visibility.Mandatory) == ConfigItemBase.Visibility.Mandatory && configItemMeta.Values.Length == 0);
+        bShowMandatorySymbol = bShowMandatorySymbol || (configItemMeta.ShowFormat == WebShowFormat.ShowFormats.Unvisible && configItemMeta.WebShowFormats.Length > 0 && (configItemMeta.WebShowFormats[0].Visibility & WebShowFormat.ShowFormats.Mandatory) == WebShowFormat.ShowFormats.Mandatory && configItemMeta.Values.Length == 0);
         // just mandatory because for controls that can nothing display, a check is not that important
       }
-      bShowMandatorySymbol = bShowMandatorySymbol || (((configItemMeta.ShowFormat & ConfigItemBase.ShowFormats.Mandatory) == ConfigItemBase.ShowFormats.Mandatory) && configItemMeta.Values.Length == 0);
-      bShowMandatorySymbol = bShowMandatorySymbol || ((configItemMeta.ShowFormat & ConfigItemBase.ShowFormats.Mandatory) == ConfigItemBase.ShowFormats.Mandatory && configItemMeta.Values.Length > 0 &&
+      bShowMandatorySymbol = bShowMandatorySymbol || (((configItemMeta.ShowFormat & WebShowFormat.ShowFormats.Mandatory) == WebShowFormat.ShowFormats.Mandatory) && configItemMeta.Values.Length == 0);
+      bShowMandatorySymbol = bShowMandatorySymbol || ((configItemMeta.ShowFormat & WebShowFormat.ShowFormats.Mandatory) == WebShowFormat.ShowFormats.Mandatory && configItemMeta.Values.Length > 0 &&
                                                 configItemMeta.DefaultValue.Length == 0 && (strRequestAction == ControlAction.ADD_ITEM || string.IsNullOrEmpty(strConfigItemValue)));
       if (bShowMandatorySymbol && configItemMeta.ValueType != ConfigItemBase.ValueTypes.Boolean)
       {
@@ -2327,7 +2329,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
       trOut.Cells.Add(tdOut);
       tableOut.Rows.Add(trOut);
 
-      bool bShowReadOnlyText = (((itemMeta.ShowFormat & ConfigItemBase.ShowFormats.ReadOnly) == ConfigItemBase.ShowFormats.ReadOnly) || (((itemMeta.ShowFormat & ConfigItemBase.ShowFormats.LineReadOnly) == ConfigItemBase.ShowFormats.LineReadOnly) && !bIsNewMember));
+      bool bShowReadOnlyText = (((itemMeta.ShowFormat & WebShowFormat.ShowFormats.ReadOnly) == WebShowFormat.ShowFormats.ReadOnly) || (((itemMeta.ShowFormat & WebShowFormat.ShowFormats.ReadOnlyOnModify) == WebShowFormat.ShowFormats.ReadOnlyOnModify) && !bIsNewMember));
 
       string[] astrIdsOfVisibleConfigItems;
       if (itemMeta.ValueType == ConfigItemBase.ValueTypes.Boolean)
@@ -2411,8 +2413,8 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
         tableHelper.Rows.Add(rowHelper);
         tdOut.Controls.Add(tableHelper);
       }
-      else if (itemMeta.ValueType == ConfigItemBase.ValueTypes.BitX &&
-               (itemMeta.ApplicableShowFormat & ConfigItemBase.ApplicableShowFormat.Password) == 0)
+      else if (itemMeta.ValueType == ConfigItemBase.ValueTypes.Flags &&
+               (itemMeta.ApplicableShowFormat & WebShowFormat.ShowFormats.Password) == 0)
       {
         WebControlCheckBoxList webCheckBoxList = new WebControlCheckBoxList();
         webCheckBoxList.ID = strConfigItemUIElementID = itemMeta.Name;
@@ -2440,10 +2442,10 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
           }
         }
       }
-      else if (itemMeta.Values.Length > 0 && (itemMeta.ApplicableShowFormat & ConfigItemBase.ApplicableShowFormat.Password) == 0)
+      else if (itemMeta.Values.Length > 0 && (itemMeta.ApplicableShowFormat & WebShowFormat.ShowFormats.Password) == 0)
       {
         ListBox ddlItemEdit = new ListBox();
-        if (itemMeta.ValueType == ConfigItemBase.ValueTypes.BitX)
+        if (itemMeta.ValueType == ConfigItemBase.ValueTypes.Flags)
         {
           ddlItemEdit.Rows = 5;
           ddlItemEdit.SelectionMode = ListSelectionMode.Multiple;
@@ -2469,7 +2471,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
           ListItem ltItemTemp = new ListItem(strValueAndInfo, strValueToAdd);
           ddlItemEdit.Items.Add(ltItemTemp);
 
-          if (itemMeta.ValueType == ConfigItemBase.ValueTypes.BitX)
+          if (itemMeta.ValueType == ConfigItemBase.ValueTypes.Flags)
           {
             try
             {
@@ -2483,7 +2485,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
           }
         }
 
-        if (itemMeta.ValueType != ConfigItemBase.ValueTypes.BitX)
+        if (itemMeta.ValueType != ConfigItemBase.ValueTypes.Flags)
         {
           ddlItemEdit.SelectedValue = strValue;
           if (ddlItemEdit.SelectedValue != strValue && (itemMeta.ShowFormat & ConfigItemBase.ShowFormats.ExtendableListBox) == ConfigItemBase.ShowFormats.ExtendableListBox)
@@ -2548,8 +2550,8 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
       {
         Label s = new Label();
         s.ID = strConfigItemUIElementID = itemMeta.Name;
-        if ((itemMeta.ApplicableShowFormat & ConfigItemBase.ApplicableShowFormat.Password) ==
-            ConfigItemBase.ApplicableShowFormat.Password)
+        if ((itemMeta.ApplicableShowFormat & WebShowFormat.ShowFormats.Password) ==
+            WebShowFormat.ShowFormats.Password)
         {
           s.Text = "*****";
         }
@@ -2563,8 +2565,8 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
       else
       {
         TextBox tbEdit = new TextBox();
-        if ((itemMeta.ApplicableShowFormat & ConfigItemBase.ApplicableShowFormat.Password) ==
-            ConfigItemBase.ApplicableShowFormat.Password)
+        if ((itemMeta.ApplicableShowFormat & WebShowFormat.ShowFormats.Password) ==
+            WebShowFormat.ShowFormats.Password)
         {
           tbEdit.TextMode = TextBoxMode.Password;
           if (GetRequestParameterInt(RequestParameters.ID) != -1)
@@ -2573,12 +2575,12 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
             tbEdit.Attributes.Add("onfocus", "this.value=''");
           }
         }
-        tbEdit.Enabled = ((itemMeta.ShowFormat & ConfigItemBase.ShowFormats.ReadOnly) == 0);
+        tbEdit.Enabled = ((itemMeta.ShowFormat & WebShowFormat.ShowFormats.ReadOnly) == 0);
         tbEdit.ID = strConfigItemUIElementID = itemMeta.Name;
         tbEdit.Text = strValue;
         tbEdit.MaxLength = itemMeta.Maxlength;
         if (m_nUseTextAreaOnTextLength >= 0 && strValue.Length >= m_nUseTextAreaOnTextLength &&
-            (itemMeta.ApplicableShowFormat & ConfigItemBase.ApplicableShowFormat.Password) == 0)
+            (itemMeta.ApplicableShowFormat & WebShowFormat.ShowFormats.Password) == 0)
         {
           tbEdit.TextMode = TextBoxMode.MultiLine;
           tbEdit.Rows = 4;
@@ -2644,9 +2646,9 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
       tableOut.CellSpacing = 0;
       tableOut.CellPadding = 0;
 
-      bool bShowReadOnlyText = (((itemMeta.ShowFormat & ConfigItemBase.ShowFormats.ReadOnly) == ConfigItemBase.ShowFormats.ReadOnly) || (((itemMeta.ShowFormat & ConfigItemBase.ShowFormats.LineReadOnly) == ConfigItemBase.ShowFormats.LineReadOnly) && !bIsNewMember));
+      bool bShowReadOnlyText = (((itemMeta.ShowFormat & WebShowFormat.ShowFormats.ReadOnly) == WebShowFormat.ShowFormats.ReadOnly) || (((itemMeta.ShowFormat & WebShowFormat.ShowFormats.ReadOnlyOnModify) == WebShowFormat.ShowFormats.ReadOnlyOnModify) && !bIsNewMember));
 
-      if (itemMeta.ValueType == ConfigItemBase.ValueTypes.ConfigValueList)
+      if (itemMeta.ValueType == ConfigItemBase.ValueTypes.List)
       {
         List<ConfigItemListMember> listMembers = new List<ConfigItemListMember>(configItemValueList.Members.Values);
 
@@ -2694,7 +2696,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
 
             listTableRow.Cells.Add(listTableCell);
 
-            if (member.ID > 0 && (subItemMeta.ShowFormat & ConfigItemBase.ShowFormats.LineReadOnly) > 0)
+            if (member.ID > 0 && (subItemMeta.ShowFormat & WebShowFormat.ShowFormats.ReadOnlyOnModify) > 0)
             {
               Label labelTemp = new Label();
               labelTemp.ToolTip = ConfigItemBase.GetWebFormattedDescription(subItemMeta.DescriptionWithMarkup);
@@ -2849,16 +2851,19 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                                               "JavaScript:window.close();", strClosePath));
 
       trOut = new TableRow();
-      nIndexTemp = trOut.Cells.Add(new TableCell());
+      trOut.Cells.Add(new TableCell());
+      nIndexTemp = trOut.Cells.Count - 1;
       trOut.Cells[nIndexTemp].Controls.Add(labelDescription);
       tableOut.Rows.Add(trOut);
       trOut = new TableRow();
-      nIndexTemp = trOut.Cells.Add(new TableCell());
+      trOut.Cells.Add(new TableCell());
+      nIndexTemp = trOut.Cells.Count - 1;
       trOut.Cells[nIndexTemp].Controls.Add(tbOut);
       tableOut.Rows.Add(trOut);
 
       trOut = new TableRow();
-      nIndexTemp = trOut.Cells.Add(new TableCell());
+      trOut.Cells.Add(new TableCell());
+      nIndexTemp = trOut.Cells.Count - 1;
       trOut.Cells[nIndexTemp].Controls.Add(new LiteralControl("<br />"));
       trOut.Cells[nIndexTemp].Controls.Add(ddMenuBottomLeftMenu);
       tableOut.Rows.Add(trOut);
@@ -2896,17 +2901,17 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
         bool configItemWasVisible = Array.IndexOf(idsOfVisibleConfigItems, string.Format(ID_CONFIGITEM_TABLE_ROW, itemMeta.Name)) != -1;
         if (configItemWasVisible || this.SaveInvisibleItems)
         {
-          if ((itemMeta.ShowFormat & ConfigItemBase.ShowFormats.ReadOnly) == 0)
+          if ((itemMeta.ShowFormat & WebShowFormat.ShowFormats.ReadOnly) == 0)
           {
             string strValue = null;
             bool bWriteIntoGlobalVariables = (this.ItemsOnGlobalSettings == null || this.ItemsOnGlobalSettings.Contains(itemMeta.Name));
-            if (!this.SaveInvisibleItems && itemMeta.ShowFormat == ConfigItemBase.ShowFormats.Invisible)
+            if (!this.SaveInvisibleItems && itemMeta.ShowFormat == WebShowFormat.ShowFormats.Unvisible)
             {
               bWriteIntoGlobalVariables = false;
             }
             if (bWriteIntoGlobalVariables)
             {
-              if (itemMeta.ValueType == ConfigItemBase.ValueTypes.BitX)
+              if (itemMeta.ValueType == ConfigItemBase.ValueTypes.Flags)
               {
                 string[] checkedCheckBoxIDs = WebControlCheckBoxList.GetCheckedCheckBoxIDs(itemMeta.Name, HttpContext.Current.Request.Form);
 
@@ -2933,8 +2938,8 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                 strValue = ConvertToOrderedList(strValue);
               }
 
-              if ((itemMeta.ApplicableShowFormat & ConfigItemBase.ApplicableShowFormat.Password) ==
-                  ConfigItemBase.ApplicableShowFormat.Password && strValue == "")
+              if ((itemMeta.ApplicableShowFormat & WebShowFormat.ShowFormats.Password) ==
+                  WebShowFormat.ShowFormats.Password && strValue == "")
               {
                 strValue = globalItems[itemMeta.Name].Value;
               }
@@ -3124,7 +3129,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
       {
         string strValue;
 
-        if (itemMeta.ValueType == ConfigItemBase.ValueTypes.ConfigValueList)
+        if (itemMeta.ValueType == ConfigItemBase.ValueTypes.List)
         {
           ConfigItemList configSubList = configListMemberToEdit.GetValueAsConfigItemList(itemMeta.Name);
           string strResultText;
@@ -3152,7 +3157,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
           strValue = GetRequestParameter(itemMeta.Name);
           if (itemMeta.ValueType == ConfigItemBase.ValueTypes.Boolean)
           {
-            if ((itemMeta.ShowFormat != ConfigItemBase.ShowFormats.Invisible) || (itemMeta.WebShowFormats.Length > 0))
+            if ((itemMeta.ShowFormat != WebShowFormat.ShowFormats.Unvisible) || (itemMeta.WebShowFormats.Length > 0))
             {
               strValue = (strValue != null) ? "1" : "0";
             }
@@ -3160,13 +3165,13 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
 
           if (strValue != null)
           {
-            if (itemMeta.ValueType == ConfigItemBase.ValueTypes.BitX)
+            if (itemMeta.ValueType == ConfigItemBase.ValueTypes.Flags)
             {
               strValue = ConvertToFlags(strValue);
             }
 
-            if ((itemMeta.ApplicableShowFormat & ConfigItemBase.ApplicableShowFormat.Password) ==
-              ConfigItemBase.ApplicableShowFormat.Password)
+            if ((itemMeta.ApplicableShowFormat & WebShowFormat.ShowFormats.Password) ==
+              WebShowFormat.ShowFormats.Password)
             {
               if (strValue == "" ||
                   strValue.Equals(DEFAULT_PWD) == true)
@@ -3202,9 +3207,9 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
             }
           }
 
-          if ((itemMeta.ShowFormat & ConfigItemBase.ShowFormats.ReadOnly) == 0)
+          if ((itemMeta.ShowFormat & WebShowFormat.ShowFormats.ReadOnly) == 0)
           {
-            if ((itemMeta.ShowFormat & ConfigItemBase.ShowFormats.LineReadOnly) == ConfigItemBase.ShowFormats.LineReadOnly)
+            if ((itemMeta.ShowFormat & WebShowFormat.ShowFormats.ReadOnlyOnModify) == WebShowFormat.ShowFormats.ReadOnlyOnModify)
             {
               strValue = configListMemberToEdit.GetValue(itemMeta.Name);
             }
@@ -3337,8 +3342,8 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
 
       if (strValue == "")
       {
-        if ((((itemMeta.ShowFormat & ConfigItemBase.ShowFormats.Mandatory) == ConfigItemBase.ShowFormats.Mandatory) ||
-                       (itemMeta.ShowFormat == ConfigItemBase.ShowFormats.Invisible && itemMeta.WebShowFormats.Length > 0 && (itemMeta.WebShowFormats[0].Visibility & ConfigItemBase.Visibility.Mandatory) == ConfigItemBase.Visibility.Mandatory)))
+        if ((((itemMeta.ShowFormat & WebShowFormat.ShowFormats.Mandatory) == WebShowFormat.ShowFormats.Mandatory) ||
+                       (itemMeta.ShowFormat == WebShowFormat.ShowFormats.Unvisible && itemMeta.WebShowFormats.Length > 0 && (itemMeta.WebShowFormats[0].Visibility & WebShowFormat.ShowFormats.Mandatory) == WebShowFormat.ShowFormats.Mandatory)))
         {
           strResultText = bResultTextWithFieldName ?
             string.Format(StringTable.VALIDITY_FIELD_EMPTY, itemMeta.Display) :
@@ -3361,8 +3366,8 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
         return true;
       }
 
-      if (itemMeta.ValueType == ConfigItemBase.ValueTypes.Float ||
-          itemMeta.ValueType == ConfigItemBase.ValueTypes.Decimal)
+      if (itemMeta.ValueType == ConfigItemBase.ValueTypes.Double ||
+          itemMeta.ValueType == ConfigItemBase.ValueTypes.Double)
       {
         double dTemp;
         if (!double.TryParse(strValue.Replace(".", CultureInfo.CurrentCulture.NumberFormat.CurrencyDecimalSeparator), out dTemp))
@@ -3440,8 +3445,8 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
         return true;
       }
 
-      if (itemMeta.ValueType == ConfigItemBase.ValueTypes.Text ||
-          itemMeta.ValueType == ConfigItemBase.ValueTypes.EmailAddress ||
+      if (itemMeta.ValueType == ConfigItemBase.ValueTypes.String ||
+          itemMeta.ValueType == ConfigItemBase.ValueTypes.Email ||
           itemMeta.ValueType == ConfigItemBase.ValueTypes.XML)
       {
         if (strValue == "")
@@ -3452,7 +3457,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
         if (itemMeta.Values == null || itemMeta.Values.Length == 0)
         {
           if (itemMeta.ValueType != ConfigItemBase.ValueTypes.XML &&
-              (itemMeta.ApplicableShowFormat & ConfigItemBase.ApplicableShowFormat.Password) == 0)
+              (itemMeta.ApplicableShowFormat & WebShowFormat.ShowFormats.Password) == 0)
           {
             if (strValue.IndexOfAny(this.UNSUPPORTED_CONFIG_VALUE_CHARACTERS) >= 0)
             {
@@ -3486,7 +3491,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
           }
         }
 
-        if (itemMeta.ValueType == ConfigItemBase.ValueTypes.Text)
+        if (itemMeta.ValueType == ConfigItemBase.ValueTypes.String)
         {
           if (itemMeta.Maxlength > 0 && strValue.Length > itemMeta.Maxlength)
           {
@@ -3498,7 +3503,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
           return true;
         }
 
-        if (itemMeta.ValueType == ConfigItemBase.ValueTypes.EmailAddress)
+        if (itemMeta.ValueType == ConfigItemBase.ValueTypes.Email)
         {
           // verify valid email format
           int nPosAt = strValue.IndexOf('@');
@@ -3537,7 +3542,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
         }
       }
 
-      if (itemMeta.ValueType == ConfigItemBase.ValueTypes.BitX)
+      if (itemMeta.ValueType == ConfigItemBase.ValueTypes.Flags)
       {
         return true;
       }
@@ -3547,7 +3552,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
         return true;
       }
 
-      if (itemMeta.ValueType == ConfigItemBase.ValueTypes.ListMemberId)
+      if (itemMeta.ValueType == ConfigItemBase.ValueTypes.ListRef)
       {
         return true;
       }

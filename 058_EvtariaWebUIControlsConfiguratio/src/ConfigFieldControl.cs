@@ -11,8 +11,6 @@ using System.Collections.Generic;
 using Evtaria.Xml;
 using Evtaria.Common.Unicode;
 using Evtaria.Common.CommLinks;
-using Evtaria.Web.UI.Controls.CmdUtil;
-using Evtaria.Configuration.Import;
 using Evtaria.Common.Definitions;
 using Evtaria.Configuration.Items;
 using Evtaria.Database;
@@ -159,7 +157,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                     // Server-configurable items are always read-only; items flagged Readonly stay
                     // editable only while the member is new.
                     Boolean isReadOnly = isServerConfigurable || 
-                        (((m_configItem.ShowFormat & ConfigItemBase.ShowFormats.Readonly) == ConfigItemBase.ShowFormats.Readonly) &&
+                        (((m_configItem.ShowFormat & WebShowFormat.ShowFormats.ReadOnly) == WebShowFormat.ShowFormats.ReadOnly) &&
                          !IsNewMember);
 
                     Readonly = isReadOnly;
@@ -168,7 +166,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                     // enabled entry) or has no default; a non-empty value list that also has a
                     // default makes it not mandatory.
                     Boolean isValid = m_configItem.Values.Length != 0 || m_configItem.ValueType == ConfigItemBase.ValueTypes.Type_EnabledEntry;
-                    Boolean bIsRequiredFIeld = (m_configItem.ShowFormat & ConfigItemBase.ShowFormats.Required) ==  ConfigItemBase.ShowFormats.Required;
+                    Boolean bIsRequiredFIeld = (m_configItem.ShowFormat & WebShowFormat.ShowFormats.Mandatory) ==  WebShowFormat.ShowFormats.Mandatory;
                     bIsRequiredFIeld = bIsRequiredFIeld && (!isValid || m_configItem.DefaultValue.Length == 0);
                     Mandatory = bIsRequiredFIeld;
                 }
@@ -304,8 +302,8 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
             // example "é" (233) passes and "€" (8364) fails.
             if (!UnicodeSupported)
             {
-                if (itemMeta.ValueType == ConfigItemBase.ValueTypes.Type_NormalString
-                   || itemMeta.ValueType == ConfigItemBase.ValueTypes.Type_Email
+                if (itemMeta.ValueType == ConfigItemBase.ValueTypes.String
+                   || itemMeta.ValueType == ConfigItemBase.ValueTypes.Email
                    || itemMeta.ValueType == ConfigItemBase.ValueTypes.Type_Password
                    || itemMeta.ValueType == ConfigItemBase.ValueTypes.Type_PathName
                    || itemMeta.ValueType == ConfigItemBase.ValueTypes.Type_SelectListItems
@@ -334,7 +332,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
             }
             // Booleans must be exactly "0" or "1"; an empty string fails here before the required
             // check runs.
-            if (itemMeta.ValueType == ConfigItemBase.ValueTypes.Type_Boolean)
+            if (itemMeta.ValueType == ConfigItemBase.ValueTypes.Boolean)
             {
                 if (strValue == "0" || strValue == "1")
                 {
@@ -355,10 +353,10 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                 List<ConfigItemGlobal> configItemGlobals = Column.ConfigItems;
                 // The dependency search runs only when the item itself is not flagged required but
                 // its first web show format's visibility includes Required.
-                if (!((itemMeta.ShowFormat & ConfigItemBase.ShowFormats.Required) == ConfigItemBase.ShowFormats.Required) && 
+                if (!((itemMeta.ShowFormat & WebShowFormat.ShowFormats.Mandatory) == WebShowFormat.ShowFormats.Mandatory) && 
                     itemMeta.WebShowFormats.Length > 0 &&
-                    ((itemMeta.WebShowFormats[0].Visibility & ConfigItemBase.ShowFormats.Required)
-                        == ConfigItemBase.ShowFormats.Required))
+                    ((itemMeta.WebShowFormats[0].Visibility & WebShowFormat.ShowFormats.Mandatory)
+                        == WebShowFormat.ShowFormats.Mandatory))
                 {
 
                     foreach (WebShowFormat webShowFormat in itemMeta.WebShowFormats)
@@ -414,7 +412,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                 // Because && binds tighter than ||, the validator check guards only the flag-based
                 // case; a requirement found through dependencies reports an error even when a
                 // RequiredFieldValidator exists.
-                if (bRequired || ((itemMeta.ShowFormat & ConfigItemBase.ShowFormats.Required) == ConfigItemBase.ShowFormats.Required)
+                if (bRequired || ((itemMeta.ShowFormat & WebShowFormat.ShowFormats.Mandatory) == WebShowFormat.ShowFormats.Mandatory)
                     && !ContainsRequiredFieldValidator) // prevent double requiredfield validators
                 {
                     strResultText = String.Format(StringTable.VALIDITY_REQUIRED, ConfigItem.Display.Trim());
@@ -425,7 +423,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                     return true;
                 }
             }
-            if (itemMeta.ValueType == ConfigItemBase.ValueTypes.Type_DateTime)
+            if (itemMeta.ValueType == ConfigItemBase.ValueTypes.DateTime)
             {
                 DateTime dateTime;
                 if (!DateTime.TryParse(strValue, out dateTime))
@@ -437,7 +435,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                 }
                 return true;
             }
-            if (itemMeta.ValueType == ConfigItemBase.ValueTypes.Type_Int32 || itemMeta.ValueType == ConfigItemBase.ValueTypes.Type_Int64)
+            if (itemMeta.ValueType == ConfigItemBase.ValueTypes.Integer || itemMeta.ValueType == ConfigItemBase.ValueTypes.Integer)
             {
                 Double dValue;
                 // Dots are swapped for the culture's currency separator so "1.5" parses under a
@@ -460,12 +458,12 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                 }
                 return true;
             }
-            if (itemMeta.ValueType == ConfigItemBase.ValueTypes.Type_LongInteger && 
+            if (itemMeta.ValueType == ConfigItemBase.ValueTypes.Integer && 
                 (itemMeta.ShowFormat & ConfigItemBase.ShowFormats.Multiline) == ConfigItemBase.ShowFormats.Multiline)
             {
                 return true;
             }
-            if (itemMeta.ValueType == ConfigItemBase.ValueTypes.Type_LongInteger && 
+            if (itemMeta.ValueType == ConfigItemBase.ValueTypes.Integer && 
                 (itemMeta.ShowFormat & ConfigItemBase.ShowFormats.Multiline) != ConfigItemBase.ShowFormats.Multiline)
             {
                 try
@@ -517,8 +515,8 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                 return true;
             }
 
-            if (itemMeta.ValueType == ConfigItemBase.ValueTypes.Type_NormalString || itemMeta.ValueType == ConfigItemBase.ValueTypes.Type_Password ||
-                itemMeta.ValueType == ConfigItemBase.ValueTypes.Type_Url || itemMeta.ValueType == ConfigItemBase.ValueTypes.Type_Email ||
+            if (itemMeta.ValueType == ConfigItemBase.ValueTypes.String || itemMeta.ValueType == ConfigItemBase.ValueTypes.Type_Password ||
+                itemMeta.ValueType == ConfigItemBase.ValueTypes.URL || itemMeta.ValueType == ConfigItemBase.ValueTypes.Email ||
                 itemMeta.ValueType == ConfigItemBase.ValueTypes.Type_SelectListItemsLocaleSupport)
             {
                 if (strValue == "")
@@ -529,7 +527,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                 // values skip them.
                 if (itemMeta.Values == null || itemMeta.Values.Length == 0)
                 {
-                    if (itemMeta.ValueType != ConfigItemBase.ValueTypes.Type_Url &&
+                    if (itemMeta.ValueType != ConfigItemBase.ValueTypes.URL &&
                         !((itemMeta.ApplicableShowFormat & ConfigItemBase.ShowFormats.TextArea) == ConfigItemBase.ShowFormats.TextArea) &&
                         strValue.IndexOfAny(UNSUPPORTED_CONFIG_VALUE_CHARACTERS) >= 0)
                     {
@@ -556,7 +554,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                     strResultText = StringTable.VALIDITY_UNSUPPORTED_UNICODE_CHARACTERS;
                     return false;
                 }
-                else if (itemMeta.ValueType == ConfigItemBase.ValueTypes.Type_NormalString || itemMeta.ValueType == ConfigItemBase.ValueTypes.Type_Password)
+                else if (itemMeta.ValueType == ConfigItemBase.ValueTypes.String || itemMeta.ValueType == ConfigItemBase.ValueTypes.Type_Password)
                 {
                     // Maxlength of 0 or less means no length limit; the limit counts UTF-16 chars.
                     if (itemMeta.Maxlength > 0 && strValue.Length > itemMeta.Maxlength)
@@ -566,7 +564,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                     }
                     return true;
                 }
-                else if (itemMeta.ValueType == ConfigItemBase.ValueTypes.Type_Email)
+                else if (itemMeta.ValueType == ConfigItemBase.ValueTypes.Email)
                 {
                     // The value needs an '@' after the first character and a '.' at index 3 or
                     // later; the order of the two is not checked.
@@ -580,7 +578,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                         return false;
                     }
                 }
-                else if (itemMeta.ValueType == ConfigItemBase.ValueTypes.Type_Url)
+                else if (itemMeta.ValueType == ConfigItemBase.ValueTypes.URL)
                 {
                     // URL values are accepted only when they load as XML.
                     CXMLMessage xmltester = new CXMLMessage();

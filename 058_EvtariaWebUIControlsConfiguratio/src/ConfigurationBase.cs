@@ -109,7 +109,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                     return (CTraceLogger.ELoggingLevel)iLevel;
                 }
                 else
-                    return CTraceLogger.ELoggingLevel.eNothing;
+                    return CTraceLogger.ELoggingLevel.OFF;
             }
             set
             {
@@ -322,7 +322,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                     
                 // Hidden means exactly _SHOW_FORMAT_HIDDEN; an item with that flag combined with
                 // others still counts as visible.
-                if (bOnlyVisible && configItem.ShowFormat != WebShowFormat.ShowFormats._SHOW_FORMAT_HIDDEN ||
+                if (bOnlyVisible && configItem.ShowFormat != WebShowFormat.ShowFormats.Unvisible ||
                     !bOnlyVisible)
                 {
                     configItems.Add(configItem);
@@ -393,7 +393,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                 if (configItem == null)
                     continue;
 
-                if (bOnlyVisible && configItem.ShowFormat != WebShowFormat.ShowFormats._SHOW_FORMAT_HIDDEN ||
+                if (bOnlyVisible && configItem.ShowFormat != WebShowFormat.ShowFormats.Unvisible ||
                     !bOnlyVisible)
                 {
                     configItems.Add(configItem.Name, configItem);

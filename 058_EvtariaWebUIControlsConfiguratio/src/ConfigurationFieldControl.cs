@@ -139,7 +139,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                 {
                     // A primary key is readonly only for existing members; IsNewMember must be set
                     // before ConfigItem for a new member's key to stay editable.
-                    bool bReadOnly = (m_configItem.ShowFormat & ConfigItemBase.ShowFormats.Readonly) == ConfigItemBase.ShowFormats.Readonly ||
+                    bool bReadOnly = (m_configItem.ShowFormat & WebShowFormat.ShowFormats.ReadOnly) == WebShowFormat.ShowFormats.ReadOnly ||
                         ((m_configItem.ShowFormat & ConfigItemBase.ShowFormats.Primarykey) == ConfigItemBase.ShowFormats.Primarykey &&
                         !IsNewMember);
 
@@ -149,7 +149,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                         (m_configItem.ValueType == ConfigItemBase.ValueTypes.BUTTON);
                     // A NotNull item chosen from a combobox or button is mandatory only when it
                     // has no default value, since otherwise the default already fills it.
-                    bool bIsInShowFormat = (m_configItem.ShowFormat & ConfigItemBase.ShowFormats.NotNull) == ConfigItemBase.ShowFormats.NotNull &&
+                    bool bIsInShowFormat = (m_configItem.ShowFormat & WebShowFormat.ShowFormats.Mandatory) == WebShowFormat.ShowFormats.Mandatory &&
                         ((!bValueByCombobox) || (m_configItem.DefaultValue.Length == 0));
                     m_bMandatory = bIsInShowFormat;
                 }
@@ -297,10 +297,10 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
             {
 
                 if (itemMeta.ValueType == ConfigItemBase.ValueTypes.LARGEBUSINESSTEXT ||
-                    itemMeta.ValueType == ConfigItemBase.ValueTypes.EMAILADDRESS ||
-                    itemMeta.ValueType == ConfigItemBase.ValueTypes.LIST ||
-                    itemMeta.ValueType == ConfigItemBase.ValueTypes.NUMBER ||
-                    itemMeta.ValueType == ConfigItemBase.ValueTypes.TEXT ||
+                    itemMeta.ValueType == ConfigItemBase.ValueTypes.Email ||
+                    itemMeta.ValueType == ConfigItemBase.ValueTypes.List ||
+                    itemMeta.ValueType == ConfigItemBase.ValueTypes.Integer ||
+                    itemMeta.ValueType == ConfigItemBase.ValueTypes.String ||
                     itemMeta.ValueType == ConfigItemBase.ValueTypes.PASSWORD)
                 {
                     bool bUnsupportedUnicodeChars = false;
@@ -325,7 +325,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
             }
             // A flag is checked before the empty test, so an empty flag is out of range instead of
             // missing.
-            if (itemMeta.ValueType == ConfigItemBase.ValueTypes.FLAG)
+            if (itemMeta.ValueType == ConfigItemBase.ValueTypes.Flags)
             {
                 if (strValue == "0" || strValue == "1")
                 {
@@ -344,9 +344,9 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
 
                 // A field that is optional by itself is still required when its first web show
                 // format marks it NotNull and a dependency it relies on is met.
-                if ((itemMeta.ShowFormat & ConfigItemBase.ShowFormats.NotNull) != ConfigItemBase.ShowFormats.NotNull &&
+                if ((itemMeta.ShowFormat & WebShowFormat.ShowFormats.Mandatory) != WebShowFormat.ShowFormats.Mandatory &&
                 itemMeta.WebShowFormats.Length > 0 &&
-                (itemMeta.WebShowFormats[0].Visibility & ConfigItemBase.ShowFormats.NotNull) == ConfigItemBase.ShowFormats.NotNull)
+                (itemMeta.WebShowFormats[0].Visibility & WebShowFormat.ShowFormats.Mandatory) == WebShowFormat.ShowFormats.Mandatory)
                 {
                     foreach (WebShowFormat showFormat in itemMeta.WebShowFormats)
                     {
@@ -405,7 +405,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
 
                 // check if item is mandatory
                 if (bDependentOnSelectionOfAnItemValue ||
-                    (((itemMeta.ShowFormat & ConfigItemBase.ShowFormats.NotNull) == ConfigItemBase.ShowFormats.NotNull) &&
+                    (((itemMeta.ShowFormat & WebShowFormat.ShowFormats.Mandatory) == WebShowFormat.ShowFormats.Mandatory) &&
                     (!ContainsRequiredFieldValidator)))
                 {
                     strResultText = String.Format(StringTable.VALIDITY_REQUIRED, ConfigItem.Display.Trim());
@@ -413,7 +413,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                 }
                 return true;
             }
-            else if (itemMeta.ValueType == ConfigItemBase.ValueTypes.DATE)
+            else if (itemMeta.ValueType == ConfigItemBase.ValueTypes.DateTime)
             {
                 DateTime dt;
                 // Parsing uses the current culture, so the format named in the message is only a
@@ -425,8 +425,8 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                 }
                 return true;
             }
-            else if (itemMeta.ValueType == ConfigItemBase.ValueTypes.DEC ||
-                itemMeta.ValueType == ConfigItemBase.ValueTypes.FLOAT)
+            else if (itemMeta.ValueType == ConfigItemBase.ValueTypes.Double ||
+                itemMeta.ValueType == ConfigItemBase.ValueTypes.Double)
             {
                 double dValue;
                 // Swapping "." for the culture separator lets "3.5" parse under a comma culture.
@@ -449,13 +449,13 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                 }
                 return true;
             }
-            else if (itemMeta.ValueType == ConfigItemBase.ValueTypes.INT &&
+            else if (itemMeta.ValueType == ConfigItemBase.ValueTypes.Integer &&
                 (itemMeta.ShowFormat & ConfigItemBase.ShowFormats.Telephone) == ConfigItemBase.ShowFormats.Telephone)
             {
                 // if ShowFormat Is "Telephone" do NOT check that String is limited to integers 
                 return true;
             }
-            else if (itemMeta.ValueType == ConfigItemBase.ValueTypes.INT &&
+            else if (itemMeta.ValueType == ConfigItemBase.ValueTypes.Integer &&
                 (itemMeta.ShowFormat & ConfigItemBase.ShowFormats.Telephone) != ConfigItemBase.ShowFormats.Telephone)
             {
                 try
@@ -510,8 +510,8 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                 }
                 return true;
             }
-            else if (itemMeta.ValueType == ConfigItemBase.ValueTypes.TEXT ||
-                itemMeta.ValueType == ConfigItemBase.ValueTypes.EMAILADDRESS ||
+            else if (itemMeta.ValueType == ConfigItemBase.ValueTypes.String ||
+                itemMeta.ValueType == ConfigItemBase.ValueTypes.Email ||
                 itemMeta.ValueType == ConfigItemBase.ValueTypes.XML ||
                 itemMeta.ValueType == ConfigItemBase.ValueTypes.LARGEBUSINESSTEXT ||
                 itemMeta.ValueType == ConfigItemBase.ValueTypes.PASSWORD)
@@ -525,7 +525,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                 {
                     // Text chosen from a fixed Values list skips the character check.
                     if (itemMeta.ValueType != ConfigItemBase.ValueTypes.XML &&
-                    (itemMeta.ApplicableShowFormat & ConfigItemBase.ShowFormats.Password) != ConfigItemBase.ShowFormats.Password &&
+                    (itemMeta.ApplicableShowFormat & WebShowFormat.ShowFormats.Password) != WebShowFormat.ShowFormats.Password &&
                     strValue.IndexOfAny(UNSUPPORTED_CONFIG_VALUE_CHARACTERS) >= 0)
                     {
                         // get unsupported chars
@@ -554,7 +554,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                     }
                 }
 
-                if (itemMeta.ValueType == ConfigItemBase.ValueTypes.TEXT ||
+                if (itemMeta.ValueType == ConfigItemBase.ValueTypes.String ||
                     itemMeta.ValueType == ConfigItemBase.ValueTypes.LARGEBUSINESSTEXT)
                 {
                     // A Maxlength of 0 or less means no limit.
@@ -566,7 +566,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
 
                     return true;
                 }
-                else if (itemMeta.ValueType == ConfigItemBase.ValueTypes.EMAILADDRESS)
+                else if (itemMeta.ValueType == ConfigItemBase.ValueTypes.Email)
                 {
                     if (strValue.IndexOf('@') > 0 && strValue.IndexOf('.') > 2) // xxx@xxx.xx minimal form
                     {
@@ -594,7 +594,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                 return true;
             }
 
-            else if (itemMeta.ValueType == ConfigItemBase.ValueTypes.BOOL)
+            else if (itemMeta.ValueType == ConfigItemBase.ValueTypes.Boolean)
             {
                 return true;
             }

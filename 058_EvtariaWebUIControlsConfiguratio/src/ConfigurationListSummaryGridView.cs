@@ -67,7 +67,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
             Columns.Clear();
 
             // on all configurations add first column for selecting rows (for deletion)          
-            CheckBoxField checkBoxField = new CheckBoxField();
+            GridViewColumns.CheckBoxField checkBoxField = new GridViewColumns.CheckBoxField();
             checkBoxField.HeaderText = "";
             Columns.Add(checkBoxField);
 

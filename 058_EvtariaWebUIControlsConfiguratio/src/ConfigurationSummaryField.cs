@@ -84,7 +84,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                 strValue = "";
             }
             string strValueForShow;
-            if (configItem.ValueType == ConfigItemBase.ValueTypes.FLAG)
+            if (configItem.ValueType == ConfigItemBase.ValueTypes.Flags)
             {
                 System.Web.UI.Page page = this.Control.Page;
 
@@ -118,7 +118,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
             {
                 strValueForShow = StringHelper.FormatText(strValue, nLengthPerLine, 1, bCutLength);
             }
-            if ((configItem.ShowFormat & ConfigItemBase.ShowFormats.Password) == ConfigItemBase.ShowFormats.Password)
+            if ((configItem.ShowFormat & WebShowFormat.ShowFormats.Password) == WebShowFormat.ShowFormats.Password)
             {
                 for (int i = 0; i < strValueForShow.Length; i++)
                 {

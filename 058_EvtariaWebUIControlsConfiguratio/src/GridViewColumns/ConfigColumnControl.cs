@@ -981,7 +981,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
 								PopupSelection.PopupSelectionControl popupSelectionControl = (PopupSelectionControl)mainControl;
 								// Flag popups are stored as the OR of the checked values. For
 								// example, checking 1 and 4 stores "5".
-								if (configControl.ConfigItem.ValueType == ConfigItemBase.ValueTypes.Flag)
+								if (configControl.ConfigItem.ValueType == ConfigItemBase.ValueTypes.Flags)
 								{
 									value = ConvertToFlags(popupSelectionControl.SelectedValues);
 								}
@@ -1003,7 +1003,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
 							// For a child item shown as a password, the placeholder blank password
 							// is left unsaved, so an untouched password field keeps its stored
 							// value.
-							if (((configControl.ConfigItem.ShowFormat & ConfigItemBase.ShowFormats.IsPassword) == ConfigItemBase.ShowFormats.IsPassword) &&
+							if (((configControl.ConfigItem.ShowFormat & WebShowFormat.ShowFormats.Password) == WebShowFormat.ShowFormats.Password) &&
 								(value.Equals(Web.Helpers.PasswordHelper.BlankPassword)))
 							{
 								bConfigValueModified = false;
@@ -1335,7 +1335,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
 
 			// The slider has priority over the value type. Boolean, Flag, and MultiValueList
 			// follow, then any item with a Values list, and finally a text box.
-			if ((configItem.ShowFormat & ConfigItemBase.ShowFormats.UseSlider) != 0)
+			if ((configItem.ShowFormat & WebShowFormat.ShowFormats.Slider) != 0)
 			{
 				ConstructSlider(configControl);
 			}
@@ -1343,11 +1343,11 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
 			{
 				ConstructEditCheckBoxControl(configControl);
 			}
-			else if (configItem.ValueType == ConfigItemBase.ValueTypes.Flag)
+			else if (configItem.ValueType == ConfigItemBase.ValueTypes.Flags)
 			{
 				ConstructEditFlagControl(configControl);
 			}
-			else if (configItem.ValueType == ConfigItemBase.ValueTypes.MultiValueList)
+			else if (configItem.ValueType == ConfigItemBase.ValueTypes.StringList)
 			{
 				ConstructEditMultiValueControl(configControl);
 			}
@@ -1424,7 +1424,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
 				{
 					if (this.CutLongText)
 					{
-						m_webDisplayTextMeasurer.CutText(ref textText, ref cuttedText, this.ColumnWidth);
+						m_webDisplayTextMeasurer.CutText(ref textText, out cuttedText, this.ColumnWidth);
 					}
 				}
 			}
@@ -1591,7 +1591,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
 					popupSelectionControl = configControl.MainControl as PopupSelectionControl;
 					// On a rebuild, only the text and selection are cleared. The existing items
 					// are kept and re-checked below instead of being added again.
-					popupSelectionControl.ClearTextBoxAndSelectedValue();
+					popupSelectionControl.ClearTextBoxAndSelectedValue(true);
 				}
 				bCreateChildItems = false;
 			}
@@ -1675,7 +1675,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
 			if (configControl.Readonly)
 			{
 				Label valueReadOnlyLabel = ConstructValueReadOnlyLabel(configControl);
-				if ((configItem.ShowFormat & ConfigItemBase.ShowFormats.IsPassword) == ConfigItemBase.ShowFormats.IsPassword)
+				if ((configItem.ShowFormat & WebShowFormat.ShowFormats.Password) == WebShowFormat.ShowFormats.Password)
 				{
 					valueReadOnlyLabel.Text = Web.Helpers.PasswordHelper.BlankPasswordDisplay;
 				}
@@ -1691,12 +1691,12 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
 				if (configControl.MainControl == null)
 				{
 					textBox = new TextBox();
-					if ((configItem.ShowFormat & ConfigItemBase.ShowFormats.IsPassword) == ConfigItemBase.ShowFormats.IsPassword)
+					if ((configItem.ShowFormat & WebShowFormat.ShowFormats.Password) == WebShowFormat.ShowFormats.Password)
 					{
 						textBox.TextMode = TextBoxMode.Password;
 					}
 
-					textBox.Enabled = ((configItem.ShowFormat & ConfigItemBase.ShowFormats.IsReadonly) == 0);
+					textBox.Enabled = ((configItem.ShowFormat & WebShowFormat.ShowFormats.ReadOnly) == 0);
 					textBox.ID = GetConfigItemID(configItem);
 
 					// A zero or negative Maxlength on the item means the column's MaxTextBoxLength
@@ -1736,7 +1736,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
 				// placeholder as its value attribute. Otherwise the attribute is empty.
 				// ExtractValuesFromCell treats the placeholder as "unchanged" only for child
 				// items.
-				if ((configItem.ShowFormat & ConfigItemBase.ShowFormats.IsPassword) == ConfigItemBase.ShowFormats.IsPassword)
+				if ((configItem.ShowFormat & WebShowFormat.ShowFormats.Password) == WebShowFormat.ShowFormats.Password)
 				{
 					if (configItem.Parent != null)
 					{
@@ -1849,7 +1849,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
                     if (configControl.MainControl is PopupSelectionControl)
                     {
                         popupSelectionControl = configControl.MainControl as PopupSelectionControl;
-                        popupSelectionControl.ClearTextBoxAndSelectedValue();
+                        popupSelectionControl.ClearTextBoxAndSelectedValue(true);
                     }
 					bCreateChildItems = false;
 				}
@@ -1869,7 +1869,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
 				// is empty or the item is not mandatory, and only on first creation, so rebuilds
 				// do not duplicate it.
 				if (configItem.Value == String.Empty ||
-					((configItem.ShowFormat & ConfigItemBase.ShowFormats.IsMandatory) == 0))
+					((configItem.ShowFormat & WebShowFormat.ShowFormats.Mandatory) == 0))
 				{
 					if (bCreateChildItems)
 					{
@@ -1882,7 +1882,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
                 bool bTimeZonesAdded = false;
 
                 #region Predefined predefined time-zones
-                if (configItem.ValueType == ConfigItemBase.ValueTypes.MultiValueList)
+                if (configItem.ValueType == ConfigItemBase.ValueTypes.StringList)
                 {
                     if (configItem.Values == null || configItem.Values.Length == 0)
                     {
@@ -1945,7 +1945,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
                                 }
                                 #endregion
 
-                                if (configItem.ValueType == ConfigItemBase.ValueTypes.Flag)
+                                if (configItem.ValueType == ConfigItemBase.ValueTypes.Flags)
                                 {
                                     item.CanCheck = true;
                                 }
@@ -2031,7 +2031,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
                                 }
                                 #endregion
 
-                                if (configItem.ValueType == ConfigItemBase.ValueTypes.Flag)
+                                if (configItem.ValueType == ConfigItemBase.ValueTypes.Flags)
                                 {
                                     item.CanCheck = true;
                                 }
@@ -2050,7 +2050,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
                                 }
                             }
 
-                            if (configItem.ValueType == ConfigItemBase.ValueTypes.Flag)
+                            if (configItem.ValueType == ConfigItemBase.ValueTypes.Flags)
                             {
                                 // A non-numeric entry or stored value makes the conversion throw.
                                 // It is ignored, and the item keeps its previous selection state.
@@ -2074,7 +2074,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
 
                 // Flag lists carry their selection in the item check states, so no single selected
                 // value is set for them.
-                if (configItem.ValueType != ConfigItemBase.ValueTypes.Flag)
+                if (configItem.ValueType != ConfigItemBase.ValueTypes.Flags)
                 {
                     // A free-text (combo) item whose value is not in the list falls back to the
                     // default value. When only list values are allowed, the current value is
@@ -2144,9 +2144,9 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
             }
             else
             {
-                myPopupSelectionControl.ControlMode = PopupSelection.PopupSelectionControl.ControlModes.Combo;
+                myPopupSelectionControl.ControlMode = PopupSelection.PopupSelectionControl.ControlModes.ComboBox;
             }
-            if (configItem.ValueType == ConfigItemBase.ValueTypes.Flag)
+            if (configItem.ValueType == ConfigItemBase.ValueTypes.Flags)
             {
                 myPopupSelectionControl.CheckboxesEnabled = true;
             }
@@ -2310,7 +2310,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
 
 						if (textBox != null)
 						{
-							validateArgs.IsValid = CharacterValidationHelper.DoValidation(textBox.Text, fieldControl.ConfigItem.Display, ref strMessage);
+							validateArgs.IsValid = CharacterValidationHelper.DoValidation(textBox.Text, fieldControl.ConfigItem.Display, out strMessage);
 							customValidator.ErrorMessage = strMessage;
 							customValidator.ToolTip = strMessage;
 						}

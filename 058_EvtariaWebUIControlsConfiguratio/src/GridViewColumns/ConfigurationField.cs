@@ -16,12 +16,10 @@ using Evtaria.Web.UI.Controls.CheckBoxList;
 using Evtaria.Web.UI.Controls.ConfigurationControl;
 using Evtaria.Web.UI.Controls.DataControlFields;
 using Evtaria.Web.UI.Controls.DataGrid;
-using Evtaria.Web.UI.Controls.GridViewColumns;
 using Evtaria.Web.UI.Controls.PopupSelection;
 using Evtaria.Web.UI.Controls.Validators;
 using Evtaria.Web.UI;
 
-using StringTable = Evtaria.Common.StringTable;
 
 #endregion
 
@@ -660,7 +658,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
                             // For a password that belongs to a parent, the blank placeholder
                             // written at render time means "unchanged". The stored value is then
                             // left as it is, but the item is still returned so callers see it.
-                            if (configControl.ConfigItem.Parent != null && (configControl.ConfigItem.ShowFormat & evtaria.confFormat.password) == evtaria.confFormat.password &&
+                            if (configControl.ConfigItem.Parent != null && (configControl.ConfigItem.ShowFormat & WebShowFormat.ShowFormats.Password) == WebShowFormat.ShowFormats.Password &&
                                 strValue.Equals(PasswordHelper.BlankPassword))
                             {
                                 bSetConfigValue = false;
@@ -988,15 +986,15 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
         {
             ConfigItemGlobal configItem = configControl.ConfigItem;
 
-            if (configItem.ValueType == ConfigItemGlobal.ValueTypes.boolean)
+            if (configItem.ValueType == ConfigItemGlobal.ValueTypes.Boolean)
             {
                 ConstructEditCheckBoxControl(configControl);
             }
-            else if (configItem.ValueType == ConfigItemGlobal.ValueTypes.values_dependent__order)
+            else if (configItem.ValueType == ConfigItemGlobal.ValueTypes.OrderedList)
             {
                 ConstructEditOrderedListControl(configControl);
             }
-            else if (configItem.ValueType == ConfigItemGlobal.ValueTypes.flags)
+            else if (configItem.ValueType == ConfigItemGlobal.ValueTypes.Flags)
             {
                 ConstructEditFlagControl(configControl);
             }
@@ -1004,7 +1002,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
             {
                 ConstructEditModuleAddressControl(configControl);
             }
-            else if (configItem.ValueType == ConfigItemGlobal.ValueTypes.PriceSetId)
+            else if (configItem.ValueType == ConfigItemGlobal.ValueTypes.PriceSet)
             {
                 ConstructEditPriceSet(configControl);
             }
@@ -1095,7 +1093,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
                     if (this.CutLongText)
                     {
                         string strSubstituteText = null;
-                        this.m_webDisplayTextMeasurer.CutText(ref strConfigItemDisplay, ref strSubstituteText, this.ColumnWidth);
+                        this.m_webDisplayTextMeasurer.CutText(ref strConfigItemDisplay, out strSubstituteText, this.ColumnWidth);
                     }
                 }
             }
@@ -1300,7 +1298,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
             if (configControl.Readonly)
             {
                 label = ConstructValueReadOnlyLabel(configControl);
-                if ((configItem.ShowFormat & evtaria.confFormat.password) == evtaria.confFormat.password)
+                if ((configItem.ShowFormat & WebShowFormat.ShowFormats.Password) == WebShowFormat.ShowFormats.Password)
                 {
                     label.Text = PasswordHelper.BlankPasswordDisplay;
                 }
@@ -1315,13 +1313,13 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
                 if (configControl.MainControl == null)
                 {
                     mainControl = new TextBox();
-                    if ((configItem.ShowFormat & evtaria.confFormat.password) == evtaria.confFormat.password)
+                    if ((configItem.ShowFormat & WebShowFormat.ShowFormats.Password) == WebShowFormat.ShowFormats.Password)
                     {
                         mainControl.TextMode = TextBoxMode.Password;
                     }
                     // The box is disabled when the readonly_t format bit is set. This is separate
                     // from configControl.Readonly.
-                    mainControl.Enabled = (configItem.ShowFormat & evtaria.confFormat.readonly_t) == 0;
+                    mainControl.Enabled = (configItem.ShowFormat & WebShowFormat.ShowFormats.ReadOnly) == 0;
                     mainControl.ID = ConfigurationField.GetConfigItemID(configItem);
 
                     // A maximum length of zero or less on the item falls back to MaxTextBoxLength,
@@ -1364,7 +1362,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
                 // is a blank placeholder whenever the item has a parent or was modified.
                 // Submitting that placeholder back is then recognised in ExtractValuesFromCell and
                 // does not overwrite the stored password.
-                if ((configItem.ShowFormat & evtaria.confFormat.password) == evtaria.confFormat.password)
+                if ((configItem.ShowFormat & WebShowFormat.ShowFormats.Password) == WebShowFormat.ShowFormats.Password)
                 {
                     if (configItem.Parent != null)
                     {
@@ -1410,7 +1408,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
                         mainControl = configControl.MainControl as PopupSelectionControl;
                         // On reuse the old text and selection are cleared before the items are
                         // loaded again.
-                        mainControl.ClearTextBoxAndSelectedValue();
+                        mainControl.ClearTextBoxAndSelectedValue(true);
                     }
                     bNewMainControl = false;
                 }
@@ -1426,7 +1424,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
                         }
                     }
                     mainControl.SkinID = m_strSkinIDPopupSelectionControl;
-                    mainControl.ControlMode = PopupSelectionControl.ControlModes.Textbox;
+                    mainControl.ControlMode = PopupSelectionControl.ControlModes.TextBox;
                     bNewMainControl = true;
                     mainControl.ID = ConfigurationField.GetConfigItemID(configItem);
 
@@ -1467,13 +1465,13 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
                 // Route mode applies only when the value starts with "/Routing" and the filter
                 // allows routes. Otherwise component display is used if the filter allows
                 // components or enterprise alerts.
-                if ((configItem.InterfaceFilter == InterfaceFilters.UNDEFINED
-                    || (configItem.InterfaceFilter & InterfaceFilters.ROUTE) == InterfaceFilters.ROUTE)
+                if ((configItem.InterfaceFilter == InterfaceFilters.None
+                    || (configItem.InterfaceFilter & InterfaceFilters.Routing) == InterfaceFilters.Routing)
                     && configItem.Value.StartsWith("/Routing"))
                 {
                     bRoutes = true;
                 }
-                else if (configItem.InterfaceFilter == InterfaceFilters.UNDEFINED
+                else if (configItem.InterfaceFilter == InterfaceFilters.None
                     || (configItem.InterfaceFilter & InterfaceFilters.COMPONENT) == InterfaceFilters.COMPONENT
                     || (configItem.InterfaceFilter & InterfaceFilters.ENTERPRISE_ALERT) == InterfaceFilters.ENTERPRISE_ALERT)
                 {
@@ -1520,7 +1518,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
                     if (configControl.MainControl is PopupSelectionControl)
                     {
                         mainControl = configControl.MainControl as PopupSelectionControl;
-                        mainControl.ClearTextBoxAndSelectedValue();
+                        mainControl.ClearTextBoxAndSelectedValue(true);
                     }
                     bNewMainControl = false;
                 }
@@ -1536,7 +1534,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
                         }
                     }
                     mainControl.SkinID = m_strSkinIDPopupSelectionControl;
-                    mainControl.ControlMode = PopupSelectionControl.ControlModes.Textbox;
+                    mainControl.ControlMode = PopupSelectionControl.ControlModes.TextBox;
                     bNewMainControl = true;
                     mainControl.ID = ConfigurationField.GetConfigItemID(configItem);
 
@@ -1554,25 +1552,25 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
                 // one call. The later branches handle only one kind each.
                 if ((((configItem.InterfaceFilter & InterfaceFilters.ENTERPRISE_ALERT) == InterfaceFilters.ENTERPRISE_ALERT)
                     && ((configItem.InterfaceFilter & InterfaceFilters.COMPONENT) == InterfaceFilters.COMPONENT))
-                    || configItem.InterfaceFilter == InterfaceFilters.UNDEFINED)
+                    || configItem.InterfaceFilter == InterfaceFilters.None)
                 {
                     BusinessComponentControlHelper.LoadCommunicationInterfaces(mainControl, null, null, null, configItem.DirectionFilter, true, false, true, false);
                 }
                 else if ((configItem.InterfaceFilter & InterfaceFilters.ENTERPRISE_ALERT) == InterfaceFilters.ENTERPRISE_ALERT
-                    || configItem.InterfaceFilter == InterfaceFilters.UNDEFINED)
+                    || configItem.InterfaceFilter == InterfaceFilters.None)
                 {
                     BusinessComponentControlHelper.LoadCommunicationInterfaces(mainControl, null, ModuleCategories.EnterpriseAlert, null, configItem.DirectionFilter, true, false, false, false);
                 }
                 else if ((configItem.InterfaceFilter & InterfaceFilters.COMPONENT) == InterfaceFilters.COMPONENT
-                    || configItem.InterfaceFilter == InterfaceFilters.UNDEFINED)
+                    || configItem.InterfaceFilter == InterfaceFilters.None)
                 {
                     BusinessComponentControlHelper.LoadCommunicationInterfaces(mainControl, null, ModuleCategories.BusinessComponent, null, configItem.DirectionFilter, true, true, false, false);
                 }
                 // Routes are added on top of whatever interfaces were loaded above.
-                if ((configItem.InterfaceFilter & InterfaceFilters.ROUTE) == InterfaceFilters.ROUTE
-                    || configItem.InterfaceFilter == InterfaceFilters.UNDEFINED)
+                if ((configItem.InterfaceFilter & InterfaceFilters.Routing) == InterfaceFilters.Routing
+                    || configItem.InterfaceFilter == InterfaceFilters.None)
                 {
-                    BusinessComponentControlHelper.LoadItemsRouting(mainControl, null, true);
+                    BusinessComponentControlHelper.LoadItemsRouting(mainControl, null, true, true, null);
                 }
 
                 mainControl.SelectedValue = configItem.Value;
@@ -1617,7 +1615,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
                     else if (configControl.MainControl is PopupSelectionControl)
                     {
                         popupSelectionControl = configControl.MainControl as PopupSelectionControl;
-                        popupSelectionControl.ClearTextBoxAndSelectedValue();
+                        popupSelectionControl.ClearTextBoxAndSelectedValue(true);
                     }
                     bNewMainControl = false;
                 }
@@ -1625,7 +1623,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
                 {
                     // Flag items take a multi-select list box. All other value types use a popup,
                     // in tree mode when the tree format bit is set.
-                    if (configItem.ValueType == ConfigItemGlobal.ValueTypes.flags)
+                    if (configItem.ValueType == ConfigItemGlobal.ValueTypes.Flags)
                     {
                         listBox = new ListBox();
                         if (this.InputControlStylingEnabled)
@@ -1643,11 +1641,11 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
                         }
                         else
                         {
-                            popupSelectionControl.ControlMode = PopupSelectionControl.ControlModes.Textbox;
+                            popupSelectionControl.ControlMode = PopupSelectionControl.ControlModes.TextBox;
                         }
                     }
                     bNewMainControl = true;
-                    if (configItem.ValueType == ConfigItemGlobal.ValueTypes.flags)
+                    if (configItem.ValueType == ConfigItemGlobal.ValueTypes.Flags)
                     {
                         listBox.Enabled = !configControl.Readonly;
                         listBox.ID = ConfigurationField.GetConfigItemID(configItem);
@@ -1674,7 +1672,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
                     this.ConstructDefaultValidators(configControl);
                 }
 
-                if (configItem.ValueType == ConfigItemGlobal.ValueTypes.flags)
+                if (configItem.ValueType == ConfigItemGlobal.ValueTypes.Flags)
                 {
                     listBox.Rows = 5;
                     listBox.SelectionMode = ListSelectionMode.Multiple;
@@ -1725,7 +1723,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
                         if (bNewMainControl)
                         {
                             treeListItem = new TreeListItem(strOptions, strValue);
-                            if (configItem.ValueType == ConfigItemGlobal.ValueTypes.flags)
+                            if (configItem.ValueType == ConfigItemGlobal.ValueTypes.Flags)
                             {
                                 listItem = treeListItem.GetListItem();
                                 listBox.Items.Add(listItem);
@@ -1740,7 +1738,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
                         else
                         {
                             //find an existing item
-                            if (configItem.ValueType == ConfigItemGlobal.ValueTypes.flags)
+                            if (configItem.ValueType == ConfigItemGlobal.ValueTypes.Flags)
                             {
                                 // A reused control is matched by value. Options that are not found
                                 // get no selection update.
@@ -1752,7 +1750,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
                             }
                         }
 
-                        if (configItem.ValueType == ConfigItemGlobal.ValueTypes.flags)
+                        if (configItem.ValueType == ConfigItemGlobal.ValueTypes.Flags)
                         {
                             try
                             {
@@ -1776,7 +1774,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
                         lstValueList.Add(strValue);
                     }
                 }
-                if (configItem.ValueType != ConfigItemGlobal.ValueTypes.flags)
+                if (configItem.ValueType != ConfigItemGlobal.ValueTypes.Flags)
                 {
                     // Outside tree mode, a value that is not among the options falls back to the
                     // default value.
@@ -1956,7 +1954,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
                                                           {
                                                               var textBox = fieldControl.MainControl as TextBox;
                                                               validateArgs.IsValid = CharacterValidationHelper.DoValidation(textBox.Text,
-                                                                                                                           fieldControl.ConfigItem.Display, ref strErrorMessage);
+                                                                                                                           fieldControl.ConfigItem.Display, out strErrorMessage);
                                                               // The message comes from the helper and replaces
                                                               // both the error message and the tooltip on every
                                                               // validation.

@@ -14,11 +14,9 @@ using Evtaria.Common.Definitions;
 using Evtaria.Common.Logging;
 using System.IO;
 using Evtaria.Configuration.Components;
-using Evtaria.Configuration.Values;
 using Evtaria.Web.UI.Controls;
 using Evtaria.Web.UI.Controls.DropDownMenu;
 using Evtaria.Web.Helper;
-using Evtaria.Web.UI.Localize;
 using Evtaria.Web.Security;
 using Evtaria.Configuration;
 
@@ -414,7 +412,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.ScriptingHost
 
 				// Only descriptor items flagged FIRST_LEVEL_TO_SHOW get a column;
 				// AddHeaderToListTable uses the same test, so headers and cells line up.
-				if ((member.ShowFormat & ShowPosition.FIRST_LEVEL_TO_SHOW) != 0)
+				if ((member.ShowFormat & WebShowFormat.ShowFormats.ShowOnSummaryPage) != 0)
 				{
 					// show configuration to the admin user
 
@@ -522,7 +520,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.ScriptingHost
 			{
 				ConfigItemBase member = listDescriptor[strConfigName];
 
-				if ((member.ShowFormat & ShowPosition.FIRST_LEVEL_TO_SHOW) != 0)
+				if ((member.ShowFormat & WebShowFormat.ShowFormats.ShowOnSummaryPage) != 0)
 				{
 					tcell = new TableCell();
 
@@ -765,8 +763,8 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.ScriptingHost
 			mmTable.AdditionalMenuID = AdditionalMenuID;
 
 			mmTable.Page = Page;
-			mmTable.TableControlsToAppend = MMTable.TableControls.BACK_BUTTON
-											| MMTable.TableControls.SAVE_BUTTON;
+			mmTable.TableControlsToAppend = MMTable.TableControls.BackButton
+											| MMTable.TableControls.SaveButton;
 
 			mmTable.CellPadding = 0;
 			mmTable.CellSpacing = 0;
@@ -961,7 +959,8 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.ScriptingHost
 
 			#region add table to tablerow
 
-			nID = trow.Cells.Add(new TableCell());
+			trow.Cells.Add(new TableCell());
+			nID = trow.Cells.Count - 1;
 			trow.Cells[nID].Controls.Add(mmTable);
 
 			#endregion
@@ -970,7 +969,8 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.ScriptingHost
 			// add some distance
 			trow = new TableRow();
 
-			nID = trow.Cells.Add(new TableCell());
+			trow.Cells.Add(new TableCell());
+			nID = trow.Cells.Count - 1;
 			trow.Cells[nID].Controls.Add(new LiteralControl("<br />"));
 
 			tableEditCode.Rows.Add(trow);
@@ -1095,7 +1095,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.ScriptingHost
 			TableRow trow = null;
 			int nID = -1;
 
-			string strApplicationName = WebIOHelper.GetInstance().GetRequestParamString(RequestParam.ReqParams.NAME);
+			string strApplicationName = WebIOHelper.GetInstance().GetRequestParamString(RequestParam.ReqParams.name);
 
 			if (m_InfoMessage == null)
 				m_InfoMessage = new CInfoMessage(string.Format(StringTable.INFO_TEXT_SCRIPTINGHOST_SEND_TEST_MESSAGE,
@@ -1111,13 +1111,13 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.ScriptingHost
 
 			mmTable.DescriptionHeader.IsActive = true;
 			mmTable.DescriptionHeader.Title = StringTable.CONFIG_SCRIPTHOST_LABEL_TEST_MSG;
-			mmTable.DescriptionHeader.PagingInfos = DescriptionHeader.PagingInformations.NO_PAGING;
+			mmTable.DescriptionHeader.PagingInfos = DescriptionHeader.PagingInformations.None;
 
 			mmTable.CssClass = MMTableListMemberEditCssClass;
 
 			mmTable.AdditionalMenuID = AdditionalMenuID;
 
-			mmTable.TableControlsToAppend = MMTable.TableControls.BACK_BUTTON;
+			mmTable.TableControlsToAppend = MMTable.TableControls.BackButton;
 
 
 			#region row for completion
@@ -1200,7 +1200,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.ScriptingHost
 
 				foreach (ComponentInformation componentInformation in mediaTypeComponents.Values)
 				{
-					if (componentInformation.MediaType == MediaType.MediaTypes.None)
+					if (componentInformation.MediaType == MediaType.MediaTypes.Unknown)
 						continue;
 
 					string usedMediaType = componentInformation.MediaTypeAsString;
@@ -1423,7 +1423,8 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.ScriptingHost
 
 			#region add table to tablerow
 
-			nID = trow.Cells.Add(new TableCell());
+			trow.Cells.Add(new TableCell());
+			nID = trow.Cells.Count - 1;
 			trow.Cells[nID].Controls.Add(mmTable);
 
 			#endregion
@@ -1432,7 +1433,8 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.ScriptingHost
 			// add some distance
 			trow = new TableRow();
 
-			nID = trow.Cells.Add(new TableCell());
+			trow.Cells.Add(new TableCell());
+			nID = trow.Cells.Count - 1;
 			trow.Cells[nID].Controls.Add(new LiteralControl("<br />"));
 
 			tableSendTestMessage.Rows.Add(trow);
@@ -1547,11 +1549,11 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.ScriptingHost
 
 			mmTable.TableControlsToAppend = MMTable.TableControls.MESSAGE_ON_EMPTY_TABLE |
 											MMTable.TableControls.PAGING_MANAGER |
-											MMTable.TableControls.BACK_BUTTON;
+											MMTable.TableControls.BackButton;
 
 			// enable delete only if user has delete permission
 			if (User.DefaultItemPermissions.IsDeletePermissionGranted())
-				mmTable.TableControlsToAppend = mmTable.TableControlsToAppend | MMTable.TableControls.DELETE_BUTTON;
+				mmTable.TableControlsToAppend = mmTable.TableControlsToAppend | MMTable.TableControls.DeleteButton;
 
 			mmTable.CellPadding = 0;
 			mmTable.CellSpacing = 0;
@@ -1720,7 +1722,8 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.ScriptingHost
 			#region add table to tablerow
 			trow = new TableRow();
 
-			nID = trow.Cells.Add(new TableCell());
+			trow.Cells.Add(new TableCell());
+			nID = trow.Cells.Count - 1;
 			trow.Cells[nID].Controls.Add(mmTable);
 
 			#endregion
@@ -1729,7 +1732,8 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.ScriptingHost
 			// add some distance
 			trow = new TableRow();
 
-			nID = trow.Cells.Add(new TableCell());
+			trow.Cells.Add(new TableCell());
+			nID = trow.Cells.Count - 1;
 			trow.Cells[nID].Controls.Add(new LiteralControl("<br />"));
 
 			tableViewLogs.Rows.Add(trow);

@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web;
-using Evtaria.Common.UnionCollections;
 using Evtaria.Web.UI.Controls.ConfigurationControl.ScriptingHost;
 using Evtaria.Xml;
 using System.Web.UI.WebControls;
-using Evtaria.Web.UI.Controls.ValidationViewer;
 
 namespace Evtaria.Web.UI.Controls.ConfigurationControl.ScriptingHost
 {

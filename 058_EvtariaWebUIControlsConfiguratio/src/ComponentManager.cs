@@ -1,0 +1,291 @@
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.Data.Odbc;
+using System.Web;
+
+using Evtaria.Common.Definitions;
+using Evtaria.Common.Licensing;
+using Evtaria.Common.ModuleSettings;
+using Evtaria.Configuration.Components;
+using Evtaria.Configuration.Items;
+using Evtaria.Database;
+using Evtaria.Xml;
+
+namespace Evtaria.Web.UI.Controls.ConfigurationControl
+{
+    /// <summary>
+    /// The portal's view of the server's components: the modules the MMEA database registers
+    /// (Modules), which of them the server's licence covers, and the module settings the server
+    /// hands the portal. The server is reached over its message queue (ConfigManager), the
+    /// database over the portal's ODBC connection string.
+    /// </summary>
+    public class ComponentManager : IDisposable
+    {
+        #region Inner Types
+
+        public delegate void ComponentInformationRetrievedDelegate(ComponentManager sender, ComponentInformation componentInformation);
+
+        public delegate void ModuleLicenseUpdatedDelegate(ComponentManager sender, EventArgs e);
+
+        public delegate void ModuleSettingsUpdatedDelegate(ComponentManager sender, EventArgs e);
+
+        #endregion Inner Types
+
+        #region Members
+
+        public const string InstanceNullError = "The component manager could not be initialized.";
+
+        public static event ComponentInformationRetrievedDelegate ComponentInformationRetrieved;
+
+        public static event ModuleLicenseUpdatedDelegate ModuleLicenseUpdated;
+
+        public static event ModuleSettingsUpdatedDelegate ModuleSettingsUpdated;
+
+        public static HttpContext CurrentHttpContext { get; set; }
+
+        private static ComponentManager s_instance = null;
+
+        private static readonly object s_lock = new object();
+
+        private readonly ConfigManager m_server = new ConfigManager();
+
+        private readonly DatabaseHelper m_database;
+
+        private readonly string m_strServerQueue;
+
+        private ModuleSettings m_moduleSettings = null;
+
+        private LicenseInfo m_licenseInfo = null;
+
+        private Dictionary<string, ComponentInformation> m_dictComponents = null;
+
+        private readonly Dictionary<string, string> m_dictQueues = new Dictionary<string, string>();
+
+        #endregion Members
+
+        #region Properties
+
+        public TimeSpan RequestTimeout
+        {
+            get { return m_server.RequestTimeout; }
+            set { m_server.RequestTimeout = value; }
+        }
+
+        public string LastError { get; private set; }
+
+        #endregion Properties
+
+        private ComponentManager(string strServerQueue, string strConnectionString)
+        {
+            m_database = new DatabaseHelper(strConnectionString);
+            m_strServerQueue = strServerQueue;
+            m_server.Init(strServerQueue, false);
+        }
+
+        /// <summary>
+        /// The one manager of the application: null when the web configuration names no server
+        /// queue (mmea:ServerQueue) or no ODBC connection (ConnectionStringMMXSPODBC).
+        /// </summary>
+        public static ComponentManager GetInstance()
+        {
+            lock (s_lock)
+            {
+                if (s_instance == null)
+                {
+                    string strServerQueue = ConfigurationManager.AppSettings["mmea:ServerQueue"];
+                    ConnectionStringSettings connectionString = ConfigurationManager.ConnectionStrings["ConnectionStringMMXSPODBC"];
+                    if (string.IsNullOrEmpty(strServerQueue) || connectionString == null)
+                        return null;
+                    s_instance = new ComponentManager(strServerQueue, connectionString.ConnectionString);
+                }
+                return s_instance;
+            }
+        }
+
+        /// <summary>
+        /// The name a list member is shown under: its "Name" value.
+        /// </summary>
+        public static string FindListMemberName(ConfigItemListMember listMember)
+        {
+            return listMember == null ? null : listMember.GetValue("Name");
+        }
+
+        public void Dispose()
+        {
+        }
+
+        public ConfigException GetLastError()
+        {
+            return string.IsNullOrEmpty(LastError) ? null : new ConfigException(LastError, 0, (ConfigException.EErrorType)m_server.LastErrorType, ConfigException.EMessageType.Error);
+        }
+
+        /// <summary>
+        /// Asks the server for the portal's module settings, which carry the licence too.
+        /// </summary>
+        private bool RequestModuleSettings(bool bRequestServerAlways)
+        {
+            if (m_moduleSettings != null && !bRequestServerAlways)
+                return true;
+
+            CXMLMessage xmlResponse;
+            if (!m_server.SendAndReceiveMessage(ModuleSettings.CreateModuleSettingsRequest(CXMLMessage.CreateModuleAddress(m_strServerQueue, "ComponentManager")), out xmlResponse))
+            {
+                LastError = m_server.LastError;
+                return false;
+            }
+
+            ModuleSettings moduleSettings = new ModuleSettings();
+            moduleSettings.FromXMLMessage(xmlResponse);
+            LicenseInfo licenseInfo = new LicenseInfo();
+            licenseInfo.FromXMLMessage(xmlResponse, m_strServerQueue);
+
+            bool bSettingsChanged = m_moduleSettings != null;
+            bool bLicenseChanged = m_licenseInfo != null;
+            m_moduleSettings = moduleSettings;
+            m_licenseInfo = licenseInfo;
+            if (bSettingsChanged && ModuleSettingsUpdated != null)
+                ModuleSettingsUpdated(this, EventArgs.Empty);
+            if (bLicenseChanged && ModuleLicenseUpdated != null)
+                ModuleLicenseUpdated(this, EventArgs.Empty);
+            return true;
+        }
+
+        public bool IsServerRunning(bool bRequestServerAlways)
+        {
+            return RequestModuleSettings(bRequestServerAlways);
+        }
+
+        public ModuleSettings GetModuleSettings(bool bRequestServerAlways)
+        {
+            return RequestModuleSettings(bRequestServerAlways) ? m_moduleSettings : new ModuleSettings();
+        }
+
+        public LicenseInfo GetLicenseInfo(bool bRequestServerAlways)
+        {
+            return RequestModuleSettings(bRequestServerAlways) ? m_licenseInfo : null;
+        }
+
+        public bool SendMessage(CXMLMessage xmlMessage)
+        {
+            CXMLMessage xmlResponse;
+            if (m_server.SendAndReceiveMessage(xmlMessage, out xmlResponse))
+                return true;
+            LastError = m_server.LastError;
+            return false;
+        }
+
+        /// <summary>
+        /// Every module the database registers, by name; null when the database can't be read.
+        /// </summary>
+        public Dictionary<string, ComponentInformation> GetAllComponents(bool bRequestServerAlways)
+        {
+            if (m_dictComponents != null && !bRequestServerAlways)
+                return m_dictComponents;
+
+            Dictionary<string, ComponentInformation> dictComponents = new Dictionary<string, ComponentInformation>();
+            LicenseInfo licenseInfo = GetLicenseInfo(bRequestServerAlways);
+            try
+            {
+                OdbcCommand command = new OdbcCommand("SELECT ModuleName, DisplayName, Description, QueueName, MediaTypes, Status FROM Modules");
+                using (OdbcDataReader reader = m_database.ExecuteSQLQuery(command, true))
+                {
+                    while (reader.Read())
+                    {
+                        ComponentInformation information = new ComponentInformation();
+                        information.Name = reader.GetString(0);
+                        information.ModuleName = information.Name;
+                        information.DisplayName = reader.IsDBNull(1) ? information.Name : reader.GetString(1);
+                        information.Description = reader.IsDBNull(2) ? "" : reader.GetString(2);
+                        information.MediaType = MediaType.MediaTypesFromString(reader.IsDBNull(4) ? "" : reader.GetString(4));
+                        information.LoadComponent = reader.GetInt32(5) != 0;
+                        information.Licensed = IsQueueLicensed(licenseInfo, reader.IsDBNull(3) ? null : reader.GetString(3));
+                        m_dictQueues[information.Name] = reader.IsDBNull(3) ? null : reader.GetString(3);
+                        dictComponents[information.Name] = information;
+                    }
+                }
+                command.Connection.Close();
+            }
+            catch (Exception ex)
+            {
+                LastError = ex.Message;
+                return null;
+            }
+
+            m_dictComponents = dictComponents;
+            if (ComponentInformationRetrieved != null)
+            {
+                foreach (ComponentInformation information in dictComponents.Values)
+                    ComponentInformationRetrieved(this, information);
+            }
+            return dictComponents;
+        }
+
+        public ComponentInformation GetComponentInformation(string strComponentName, bool bRequestServerAlways)
+        {
+            Dictionary<string, ComponentInformation> dictComponents = GetAllComponents(bRequestServerAlways);
+            return dictComponents != null && dictComponents.ContainsKey(strComponentName) ? dictComponents[strComponentName] : null;
+        }
+
+        /// <summary>
+        /// The modules that the server's licence covers.
+        /// </summary>
+        public Dictionary<string, ComponentInformation> GetLicensedComponents(bool bRequestServerAlways)
+        {
+            Dictionary<string, ComponentInformation> dictComponents = GetAllComponents(bRequestServerAlways);
+            if (dictComponents == null)
+                return null;
+            Dictionary<string, ComponentInformation> dictLicensed = new Dictionary<string, ComponentInformation>();
+            foreach (ComponentInformation information in dictComponents.Values)
+            {
+                if (information.Licensed)
+                    dictLicensed[information.Name] = information;
+            }
+            return dictLicensed;
+        }
+
+        public bool IsComponentLicensed(string strComponentName, bool bRequestServerAlways)
+        {
+            ComponentInformation information = GetComponentInformation(strComponentName, bRequestServerAlways);
+            return information != null && information.Licensed;
+        }
+
+        private static bool IsQueueLicensed(LicenseInfo licenseInfo, string strQueue)
+        {
+            return strQueue != null && licenseInfo != null && licenseInfo.Initialized && licenseInfo.ModuleLicenses.ContainsKey(strQueue);
+        }
+
+        /// <summary>
+        /// The configuration queue of a licensed module; null otherwise.
+        /// </summary>
+        public string GetConfigMessageQueue(string strComponentName)
+        {
+            if (!IsComponentLicensed(strComponentName, false))
+            {
+                LastError = string.Format(StringTable.INFO_TEXT_COMPONENT_NOT_LICENSED, strComponentName);
+                return null;
+            }
+            return m_dictQueues[strComponentName];
+        }
+
+        /// <summary>
+        /// Starts or stops a module: its status in the database.
+        /// </summary>
+        public bool SetComponentState(string strComponentName, bool bActive)
+        {
+            OdbcCommand command = new OdbcCommand("UPDATE Modules SET Status = ? WHERE ModuleName = ?");
+            command.Parameters.Add(new OdbcParameter() { Value = bActive ? 1 : 0 });
+            command.Parameters.Add(new OdbcParameter() { Value = strComponentName });
+            try
+            {
+                m_database.ExecuteNonQuery(command, true);
+                return true;
+            }
+            catch (Exception ex)
+            {
+                LastError = ex.Message;
+                return false;
+            }
+        }
+    }
+}
