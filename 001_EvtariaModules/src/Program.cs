@@ -27,9 +27,8 @@ namespace Evtaria.Modules
             WindowsService service = WindowsService.GetInstance();
             service.MainModule = new ADSynchronizer.ADSynchronizerMain();
             service.ServiceName = ADSynchronizer.StringTable.SERVICE_NAME;
-            // The service is registered for manual start, so it does not run at boot unless its
-            // start type is changed.
-            service.StartType = WindowsService.ServiceStartType.manual;
+            // The module starts on its own thread, so OnStart returns at once.
+            service.StartType = WindowsService.ServiceStartType.Asynchron;
 
             ServiceBase.Run(new ServiceBase[] { service });
 

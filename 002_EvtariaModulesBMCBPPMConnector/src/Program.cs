@@ -34,7 +34,7 @@ namespace Evtaria.Modules.BMCBPPMConnector
             WindowsService service = WindowsService.GetInstance();
             service.MainModule = BMCBPPMModuleMain.Instance;
             service.ServiceName = StringTable.SERVICE_NAME;
-            service.StartType = WindowsService.ServiceStartType.Automatic;
+            service.StartType = WindowsService.ServiceStartType.Asynchron;
 
             // Blocks until the service stops.
             ServiceBase.Run(new ServiceBase[] { service });

@@ -39,8 +39,8 @@ namespace Evtaria.Modules.ConnectorHost
 
             winservice = WindowsService.GetInstance();
             winservice.MainModule = ConnectorHostMain.Instance;
-            // STYPE_MANUAL is set here, while the installer registers the service as Automatic.
-            winservice.StartType = WindowsService.ServiceStartType.STYPE_MANUAL;
+            // The module starts on its own thread, so OnStart returns at once.
+            winservice.StartType = WindowsService.ServiceStartType.Asynchron;
             winservice.ServiceName = StringTable.SERVICE_NAME;
             // ServiceBase.Run blocks until the service stops.
             ServiceBase.Run(new ServiceBase[] { winservice }); return 0;

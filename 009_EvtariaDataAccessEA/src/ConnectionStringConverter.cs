@@ -53,7 +53,7 @@ namespace Evtaria.DataAccess.EA
         {
             // Matching is case-insensitive under the current culture; when several entries list
             // the same name, the first one in XML order wins.
-            return Keywords.Where(kws => kws.KeywordsSQL.Contains(strSQLKeyword, StringComparer.CurrentCultureIgnoreCase)).FirstOrDefault();
+            return Keywords.Where(kws => kws.KeywordsSQLAsString.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Contains(strSQLKeyword, StringComparer.CurrentCultureIgnoreCase)).FirstOrDefault();
         }
 
         private ConnectionStringKeyword GetODBCKeyword(String strODBCKeyword)

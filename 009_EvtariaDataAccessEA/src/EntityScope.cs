@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data.Linq;
 using System.Linq;
+using System.Linq.Expressions;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.Models.AccessControl;
 
@@ -67,7 +68,7 @@ namespace Evtaria.DataAccess.EA
 
             // A scope is identified by the triple of entity, scope ID and scope type; the same
             // scope ID under a different type counts as a separate scope.
-            if (table.Where(sc => scope.EntityID == sc.EntityID && scope.ScopeID == sc.ScopeID && (int) scope.ScopeType == sc.ScopeType)
+            if (table.Where(OnTable<T>(sc => scope.EntityID == sc.EntityID && scope.ScopeID == sc.ScopeID && (int) scope.ScopeType == sc.ScopeType))
                 .FirstOrDefault() != null)
             {
                 // Duplicates are skipped silently, so calling this twice for the same triple
@@ -114,7 +115,7 @@ namespace Evtaria.DataAccess.EA
 
             // Deferred query; enumerating it below hits the database, and each Where built on it
             // is another query.
-            IQueryable<T> entityScopes = table.Where(sc => sc.EntityID == nEntityID);
+            IQueryable<T> entityScopes = table.Where(OnTable<T>(sc => sc.EntityID == nEntityID));
 
             IEnumerable<T> entityScopesToDelete = null;
             // Each pass overwrites entityScopesToDelete, so after the loop it holds only the rows
@@ -122,7 +123,7 @@ namespace Evtaria.DataAccess.EA
             // never read.
             foreach (T sc in entityScopes)
             {
-                entityScopesToDelete = entityScopes.Where(s => s.ScopeID == sc.ScopeID && s.ScopeType == sc.ScopeType);
+                entityScopesToDelete = entityScopes.Where(OnTable<T>(s => s.ScopeID == sc.ScopeID && s.ScopeType == sc.ScopeType));
             }
 
             // Stays null when the entity has no scope rows, so nothing is deleted. Count() runs
@@ -152,16 +153,45 @@ namespace Evtaria.DataAccess.EA
                     string.Format("Table of Type '{0}' could not be found.", typeof(T)));
             }
 
-            IQueryable<T> scopes = table.Where(sc => sc.EntityID == nEntityID);
+            IQueryable<T> scopes = table.Where(OnTable<T>(sc => sc.EntityID == nEntityID));
             if (type != null)
             {
                 // Filters on the stored int value of the enum; a null type returns scopes of every
                 // type.
-                scopes = scopes.Where(sc => sc.ScopeType == (int)type);
+                scopes = scopes.Where(OnTable<T>(sc => sc.ScopeType == (int)type));
             }
 
             // Materialised here so the result stays usable after the context is disposed.
             return scopes.ToList();
+        }
+
+        /// <summary>
+        /// LINQ to SQL maps the columns of the scope table, not the members of IEntityScope, so the
+        /// condition is turned to the table type's own members before it is sent.
+        /// </summary>
+        private static Expression<Func<T, bool>> OnTable<T>(Expression<Func<T, bool>> condition)
+            where T : class, IEntityScope
+        {
+            return (Expression<Func<T, bool>>)new ScopeMemberMapper(typeof(T)).Visit(condition);
+        }
+
+        private class ScopeMemberMapper : ExpressionVisitor
+        {
+            private readonly Type m_tableType;
+
+            public ScopeMemberMapper(Type tableType)
+            {
+                m_tableType = tableType;
+            }
+
+            protected override Expression VisitMember(MemberExpression node)
+            {
+                if (node.Member.DeclaringType == typeof(IEntityScope) && node.Expression != null && node.Expression.Type == m_tableType)
+                {
+                    return Expression.Property(Visit(node.Expression), m_tableType.GetProperty(node.Member.Name));
+                }
+                return base.VisitMember(node);
+            }
         }
     }
 }

@@ -46,7 +46,7 @@ namespace Evtaria.Modules.EA
 		protected ConnectorModuleMain(bool bStoredQueue)
 			: base(bStoredQueue)
 		{
-			m_RequiredServerInformationForStartUp = RequiredServerInformationForStartUp.Authentication;
+			m_RequiredServerInformationForStartUp = RequiredServerInformationForStartUp.ModuleSettings;
 
 			ModuleCommunicator = new ModuleCommunicator2(this, bStoredQueue);
 
@@ -123,7 +123,7 @@ namespace Evtaria.Modules.EA
 					Logger.LogError(this,
 						"StartJobAndActionManager", "",
 						string.Format("JobAndActionManager could not be started. Next try in {0} seconds...", m_TimerStartJobAndActionManager.Interval.Value.TotalSeconds));
-					HandleException(ex, ExceptionLevel.Module);
+					HandleException(ex, ExceptionLevel.Error, ExceptionFlags.None, null);
 				}
 			}
 		}
@@ -203,7 +203,7 @@ namespace Evtaria.Modules.EA
 			catch (Exception ex)
 			{
 				Logger.LogError(this, "AfterConfigureService", "", "Could not import action definitions.");
-				HandleException(ex, ExceptionLevel.Module);
+				HandleException(ex, ExceptionLevel.Error, ExceptionFlags.None, null);
 			}
 
 		}
@@ -234,7 +234,7 @@ namespace Evtaria.Modules.EA
 				{
 					Logger.LogError(this, "OnNewModuleSettings", MMServiceName,
 						"Could not initialize database connection by given connection string.");
-					HandleException(ex, ExceptionLevel.Module);
+					HandleException(ex, ExceptionLevel.Error, ExceptionFlags.None, null);
 				}
 			}
 		}

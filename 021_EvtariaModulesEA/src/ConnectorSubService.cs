@@ -266,7 +266,7 @@ namespace Evtaria.Modules.EA
                 catch (ModuleException nsocException)
                 {
                     WriteEventLogEntryThrottled(NTEventLogEntry.EntrySourceHandleMessageError);
-                    MainModule.HandleException(nsocException, ExceptionLevel.EL_WARN, ExceptionFlags.None, this);
+                    MainModule.HandleException(nsocException, ExceptionLevel.Warning, ExceptionFlags.None, this);
 
                     CanHandleMessages = false;
                     CanHandleMessages = ConnectorSource_TryReInitialize();
@@ -365,8 +365,8 @@ namespace Evtaria.Modules.EA
                 {
                     WriteEventLogEntryThrottled(NTEventLogEntry.EntrySourceInitializeError);
                     MainModule.HandleException(nsocException,
-                                               ExceptionLevel.EL_WARN,
-                                               ExceptionFlags.NTEventLogEntry,
+                                               ExceptionLevel.Warning,
+                                               ExceptionFlags.WriteEventLogEntry,
                                                4202,
                                                this);
 
@@ -450,7 +450,7 @@ namespace Evtaria.Modules.EA
             catch (ModuleException nsocException)
             {
                 WriteEventLogEntryThrottled(NTEventLogEntry.EntrySourcePollingError);
-                MainModule.HandleException(nsocException, ExceptionLevel.EL_WARN, ExceptionFlags.None, this);
+                MainModule.HandleException(nsocException, ExceptionLevel.Warning, ExceptionFlags.None, this);
 
                 HandleFailedRemoteSystemAccess(m_timerThirdPartySystemPolling);
             }
@@ -518,7 +518,7 @@ namespace Evtaria.Modules.EA
             catch (ModuleException nsocException)
             {
                 WriteEventLogEntryThrottled(NTEventLogEntry.EntrySourcePollingError);
-                MainModule.HandleException(nsocException, ExceptionLevel.EL_WARN, ExceptionFlags.None, this);
+                MainModule.HandleException(nsocException, ExceptionLevel.Warning, ExceptionFlags.None, this);
 
                 HandleFailedRemoteSystemAccess(m_timerThirdPartySystemConnectionMonitoring);
             }
@@ -598,7 +598,7 @@ namespace Evtaria.Modules.EA
             {
                 WriteEventLogEntryThrottled(NTEventLogEntry.EntrySourceUnknownError, exc.GetType().FullName, exc.Message,
                                             exc.StackTrace);
-                MainModule.HandleException(exc, ExceptionLevel.EL_FATAL_ERROR, ExceptionFlags.None, this);
+                MainModule.HandleException(exc, ExceptionLevel.Fatal, ExceptionFlags.None, this);
             }
 
             base.Start();
@@ -657,7 +657,7 @@ namespace Evtaria.Modules.EA
             {
                 WriteEventLogEntryThrottled(NTEventLogEntry.EntrySourceUnInitializeWarning);
                 MainModule.HandleException(nsocException,
-                                           ExceptionLevel.EL_INFO,
+                                           ExceptionLevel.Warning,
                                            ExceptionFlags.None,
                                            this);
             }

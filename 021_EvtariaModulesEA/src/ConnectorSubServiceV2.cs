@@ -165,7 +165,7 @@ public abstract class ConnectorSubServiceV2 : SubServiceEA
         catch (Exception e)
         {
             WriteEventLogEntryThrottled(NTEventLogEntry.EntrySourceUnknownError, e.GetType().FullName, e.Message, e.StackTrace);
-            MainModule.HandleException(e, ExceptionLevel.Critical, ExceptionFlags.Generic, this);
+            MainModule.HandleException(e, ExceptionLevel.Fatal, ExceptionFlags.None, this);
         }
         base.Start();
     }
@@ -199,7 +199,7 @@ public abstract class ConnectorSubServiceV2 : SubServiceEA
         catch (ModuleException e2)
         {
             WriteEventLogEntryThrottled(NTEventLogEntry.EntrySourceUnInitializeWarning);
-            MainModule.HandleException(e2, ExceptionLevel.Warning, ExceptionFlags.Generic, this);
+            MainModule.HandleException(e2, ExceptionLevel.Warning, ExceptionFlags.None, this);
         }
         base.Stop();
         Stopping = false;
@@ -386,7 +386,7 @@ public abstract class ConnectorSubServiceV2 : SubServiceEA
     private void HandleFailedInitialization(Exception exception)
     {
         WriteEventLogEntryThrottled(NTEventLogEntry.EntrySourceInitializeError);
-        MainModule.HandleException(exception, ExceptionLevel.Error, ExceptionFlags.Message, 4202, this);
+        MainModule.HandleException(exception, ExceptionLevel.Error, ExceptionFlags.SendInfoMessage, 4202, this);
         Initializing = false;
         Reinitializing = false;
         // A null initialization timer means the timers were disposed by Stop, so no retry is
@@ -460,7 +460,7 @@ public abstract class ConnectorSubServiceV2 : SubServiceEA
     private void HandleFailedUninitialization(Exception exception)
     {
         WriteEventLogEntryThrottled(NTEventLogEntry.EntrySourceUnInitializeWarning);
-        MainModule.HandleException(exception, ExceptionLevel.Warning, ExceptionFlags.Generic, this);
+        MainModule.HandleException(exception, ExceptionLevel.Warning, ExceptionFlags.None, this);
         Uninitializing = false;
     }
     #endregion
@@ -664,7 +664,7 @@ public abstract class ConnectorSubServiceV2 : SubServiceEA
         catch (Exception exception)
         {
             base.Logger.LogError("Error while handling successful connection check. Connection check functionality may be stopped now.");
-            MainModule.HandleException(exception, ExceptionLevel.Error, ExceptionFlags.Generic, this);
+            MainModule.HandleException(exception, ExceptionLevel.Error, ExceptionFlags.None, this);
         }
     }
 
@@ -682,13 +682,13 @@ public abstract class ConnectorSubServiceV2 : SubServiceEA
             }
             StopConnectionCheckTimer();
             WriteEventLogEntryThrottled(NTEventLogEntry.EntrySourceConnectionMonitoringError);
-            MainModule.HandleException(exception, ExceptionLevel.Error, ExceptionFlags.Generic, this);
+            MainModule.HandleException(exception, ExceptionLevel.Error, ExceptionFlags.None, this);
             Reinitialize();
         }
         catch (Exception exception2)
         {
             base.Logger.LogError("Error while handling failed connection check. Connection check functionality may be stopped now.");
-            MainModule.HandleException(exception2, ExceptionLevel.Error, ExceptionFlags.Generic, this);
+            MainModule.HandleException(exception2, ExceptionLevel.Error, ExceptionFlags.None, this);
         }
     }
     #endregion
@@ -701,7 +701,7 @@ public abstract class ConnectorSubServiceV2 : SubServiceEA
     protected void HandleFailedConnectionAccess(Exception exception)
     {
         base.Logger.LogError("Connection access failed.");
-        MainModule.HandleException(exception, ExceptionLevel.Error, ExceptionFlags.Message, this);
+        MainModule.HandleException(exception, ExceptionLevel.Error, ExceptionFlags.SendInfoMessage, this);
         if (base.CanHandleMessages)
         {
             lock (base.XmlMessages)
@@ -735,7 +735,7 @@ public abstract class ConnectorSubServiceV2 : SubServiceEA
     /// </summary>
     protected virtual ConnectorServiceTaskResult ConnectorSource_HandleMessage(CXMLMessage xmlMessage)
     {
-        return new ConnectorServiceTaskResult(wasSuccessful: true);
+        return new ConnectorServiceTaskResult(bWasSuccessful: true);
     }
 
     /// <summary>
@@ -747,7 +747,7 @@ public abstract class ConnectorSubServiceV2 : SubServiceEA
     protected virtual ConnectorServiceHandleResult<CXMLMessage> ConnectorSource_HandleMessages(CXMLMessage[] arrayMessages)
     {
         List<CXMLMessage> list = new List<CXMLMessage>(arrayMessages);
-        ConnectorServiceHandleResult<CXMLMessage> connectorServiceHandleResult = new ConnectorServiceHandleResult<CXMLMessage>(wasSuccessful: true);
+        ConnectorServiceHandleResult<CXMLMessage> connectorServiceHandleResult = new ConnectorServiceHandleResult<CXMLMessage>(bWasSuccessful: true);
         CXMLMessage[] array = arrayMessages;
         foreach (CXMLMessage cXMLMessage in array)
         {
@@ -875,7 +875,7 @@ public abstract class ConnectorSubServiceV2 : SubServiceEA
         catch (Exception exception)
         {
             base.Logger.LogError("Error while (re)starting connection check timer. Connection check functionality may be stopped now.");
-            MainModule.HandleException(exception, ExceptionLevel.Error, ExceptionFlags.Generic, this);
+            MainModule.HandleException(exception, ExceptionLevel.Error, ExceptionFlags.None, this);
         }
     }
 
@@ -910,7 +910,7 @@ public abstract class ConnectorSubServiceV2 : SubServiceEA
         catch (Exception exception)
         {
             base.Logger.LogError("Error while (re)starting message handling timer.");
-            MainModule.HandleException(exception, ExceptionLevel.Error, ExceptionFlags.Generic, this);
+            MainModule.HandleException(exception, ExceptionLevel.Error, ExceptionFlags.None, this);
         }
     }
 
@@ -926,7 +926,7 @@ public abstract class ConnectorSubServiceV2 : SubServiceEA
         catch (Exception exception)
         {
             base.Logger.LogError("Error while stopping message handling timer.");
-            MainModule.HandleException(exception, ExceptionLevel.Error, ExceptionFlags.Generic, this);
+            MainModule.HandleException(exception, ExceptionLevel.Error, ExceptionFlags.None, this);
         }
     }
 
@@ -959,7 +959,7 @@ public abstract class ConnectorSubServiceV2 : SubServiceEA
         catch (Exception exception)
         {
             base.Logger.LogError("Error while (re)starting polling timer.");
-            MainModule.HandleException(exception, ExceptionLevel.Error, ExceptionFlags.Generic, this);
+            MainModule.HandleException(exception, ExceptionLevel.Error, ExceptionFlags.None, this);
         }
     }
 
@@ -977,7 +977,7 @@ public abstract class ConnectorSubServiceV2 : SubServiceEA
         catch (Exception exception)
         {
             base.Logger.LogError("Error while stopping polling timer.");
-            MainModule.HandleException(exception, ExceptionLevel.Error, ExceptionFlags.Generic, this);
+            MainModule.HandleException(exception, ExceptionLevel.Error, ExceptionFlags.None, this);
         }
     }
 

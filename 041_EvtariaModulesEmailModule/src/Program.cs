@@ -24,8 +24,8 @@ namespace Evtaria.Modules.EmailModule
 
 			var winService = WindowsService.GetInstance();
 			winService.MainModule = EmailMainModule.Instance;
-			// Runs as a delayed auto start service under the string table name.
-			winService.StartType = WindowsService.ServiceStartType.DelayedAutoStart;
+			// Starts the module on its own thread and runs under the string table name.
+			winService.StartType = WindowsService.ServiceStartType.Asynchron;
 			winService.ServiceName = StringTable.SERVICE_NAME;
 		   
 			System.ServiceProcess.ServiceBase.Run(new System.ServiceProcess.ServiceBase[] { winService });

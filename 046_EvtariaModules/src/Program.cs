@@ -28,7 +28,7 @@ namespace Evtaria.Modules
             // the service control manager.
             windowsService = WindowsService.GetInstance();
             windowsService.MainModule = ITMConnector.ITMConnectorMainModule.Instance;
-            windowsService.StartType = WindowsService.ServiceStartType.AutoStart;
+            windowsService.StartType = WindowsService.ServiceStartType.Asynchron;
             windowsService.ServiceName = StringTable.SERVICE_NAME;
 
             System.ServiceProcess.ServiceBase[] ServicesToRun = new System.ServiceProcess.ServiceBase[] { WindowsService.GetInstance() };

@@ -347,7 +347,7 @@ namespace Evtaria.Modules.BMCRConnector
 			winService.ServiceName = StringTable.SERVICE_NAME;
 			// Start type is set on the service object here, apart from the installer's
 			// ServiceStartMode.Automatic.
-			winService.StartType = WindowsService.ServiceStartType.DelayedAutostart;
+			winService.StartType = WindowsService.ServiceStartType.Asynchron;
 
 			ServiceBase[] ServicesToRun = new ServiceBase[]{
 				winService

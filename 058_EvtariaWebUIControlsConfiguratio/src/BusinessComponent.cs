@@ -232,7 +232,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
 
         private string m_strType;
 
-        private ModuleCategories m_moduleCategory = ModuleCategories.BusinessComponent;
+        private ModuleCategories m_moduleCategory = ModuleCategories.System;
 
         private List<SourceBusinessComponentParameter> m_globalSourceParameters = new List<SourceBusinessComponentParameter>();
 
@@ -442,31 +442,31 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                 switch (strType = this.m_strType)
                 {
                     case "EMAIL":
-                        this.m_moduleCategory = ModuleCategories.EmailOutBusinessComponent;
+                        this.m_moduleCategory = ModuleCategories.Northbound;
                         this.m_category = BusinessComponentCategory.Northbound;
                         return;
                     case "XMSC":
-                        this.m_moduleCategory = ModuleCategories.XMSCBusinessComponent;
+                        this.m_moduleCategory = ModuleCategories.Southbound;
                         this.m_category = BusinessComponentCategory.Southbound;
                         return;
                     case "XMS":
-                        this.m_moduleCategory = ModuleCategories.XMSCBusinessComponent;
+                        this.m_moduleCategory = ModuleCategories.Southbound;
                         this.m_category = BusinessComponentCategory.Southbound;
                         return;
                     case "SMTPSERVER":
-                        this.m_moduleCategory = ModuleCategories.EmailOutBusinessComponent;
+                        this.m_moduleCategory = ModuleCategories.Northbound;
                         this.m_category = BusinessComponentCategory.Northbound;
                         return;
                     case "TWOWAYSOAP":
-                        this.m_moduleCategory = ModuleCategories.EmailOutBusinessComponent;
+                        this.m_moduleCategory = ModuleCategories.Northbound;
                         this.m_category = BusinessComponentCategory.Northbound;
                         return;
                     case "SMPPSERVER":
-                        this.m_moduleCategory = ModuleCategories.EmailOutBusinessComponent;
+                        this.m_moduleCategory = ModuleCategories.Northbound;
                         this.m_category = BusinessComponentCategory.Northbound;
                         return;
                     default:
-                        this.m_moduleCategory = ModuleCategories.BusinessComponent;
+                        this.m_moduleCategory = ModuleCategories.System;
                         this.m_category = BusinessComponentCategory.System;
                         break;
                 }

@@ -20,7 +20,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
         public Dictionary<string, HTTPSOAPTemplate> MM7Templates { get { return m_MM7Templates; } }
         public Dictionary<string, HTTPSOAPTemplate> HTTPSOAPTemplates { get { return m_HTTPSOAPTemplates; } }
 
-        public override Evtaria.Common.Definitions.MediaType.MediaTypes MediaType { get { return Evtaria.Common.Definitions.MediaType.MediaTypes.HTTPSOAP; } }
+        public override Evtaria.Common.Definitions.MediaType.MediaTypes MediaType { get { return Evtaria.Common.Definitions.MediaType.MediaTypes.Other; } }
 
         protected Dictionary<ConfigurationList.ConfigurationListMember,bool> m_dictMM7ConfigLists = new Dictionary<ConfigurationList.ConfigurationListMember,bool>();
 
@@ -157,7 +157,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                 // mark the service request, if one of its config list members is an MM7.
                 if (m_dictMM7ConfigLists.ContainsKey(member) && m_dictMM7ConfigLists[member])
                 {
-                    businesComponentService.MediaType = Evtaria.Common.Definitions.MediaType.MediaTypes.MM7;
+                    businesComponentService.MediaType = Evtaria.Common.Definitions.MediaType.MediaTypes.Mms;
                     break;
                 }
             }

@@ -1295,14 +1295,14 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
       // save item
       if (Page.Request.Form["saveItem"] == "saveItem")
       {
-        if (WebIOHelper.GetInstance().GetRequestParamString(RequestParam.ReqParams.REQUESTED_ACTION).Equals(ControlAction.ADD_ITEM))
+        if (WebIOHelper.GetInstance().GetRequestParamString(RequestParam.ReqParams.action).Equals(ControlAction.ADD_ITEM))
         {
           if (!this.User.DefaultItemPermissions.IsAddPermissionGranted())
           {
             throw new SecurityException();
           }
         }
-        else if (WebIOHelper.GetInstance().GetRequestParamString(RequestParam.ReqParams.REQUESTED_ACTION).Equals(ControlAction.EDIT_ITEM))
+        else if (WebIOHelper.GetInstance().GetRequestParamString(RequestParam.ReqParams.action).Equals(ControlAction.EDIT_ITEM))
         {
           if (!this.User.DefaultItemPermissions.IsEditPermissionGranted())
           {
@@ -1586,7 +1586,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
       listTable.AdditionalMenuID = this.m_strAdditionalMenuCssID;
       listTable.Page = this.m_Page;
 
-      listTable.TableControlsToAppend = MMTable.TableControls.ViewHead;
+      listTable.TableControlsToAppend = MMTable.TableControls.NoControls;
 
       EnsureMMTableDesign(ref listTable);
 
@@ -1864,7 +1864,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
       table.AdditionalMenuID = this.m_strAdditionalMenuCssID;
       table.Page = this.m_Page;
 
-      table.TableControlsToAppend = MMTable.TableControls.ViewBackSave;
+      table.TableControlsToAppend = MMTable.TableControls.BackButton | MMTable.TableControls.SaveButton;
 
       EnsureMMTableDesign(ref table);
 
@@ -2276,7 +2276,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
 
     protected string GetQualifiedConfigValue(ConfigItemBase configItem, string strValueAndInfo)
     {
-      if ((configItem.ShowFormat & ConfigItemBase.ShowFormats.RightAlignedValue) == ConfigItemBase.ShowFormats.RightAlignedValue)
+      if ((configItem.ShowFormat & WebShowFormat.ShowFormats.ShowAll) == WebShowFormat.ShowFormats.ShowAll)
       {
         return strValueAndInfo;
       }
@@ -2347,7 +2347,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
         
         tdOut.Controls.Add(checkBoxEdit);
       }
-      else if (itemMeta.ValueType == ConfigItemBase.ValueTypes.DropDownList)
+      else if (itemMeta.ValueType == ConfigItemBase.ValueTypes.OrderedList)
       {
 
         ListBox lbItemDDLChosen = new ListBox();
@@ -2453,7 +2453,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
         else
         {
           ddlItemEdit.Rows = 1;
-          if (strValue == string.Empty || (itemMeta.ApplicableShowFormat & ConfigItemBase.ApplicableShowFormat.ForceUserInput) == 0)
+          if (strValue == string.Empty || (itemMeta.ApplicableShowFormat & WebShowFormat.ShowFormats.Mandatory) == 0)
           {
             ddlItemEdit.Items.Add("");
           }
@@ -2488,7 +2488,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
         if (itemMeta.ValueType != ConfigItemBase.ValueTypes.Flags)
         {
           ddlItemEdit.SelectedValue = strValue;
-          if (ddlItemEdit.SelectedValue != strValue && (itemMeta.ShowFormat & ConfigItemBase.ShowFormats.ExtendableListBox) == ConfigItemBase.ShowFormats.ExtendableListBox)
+          if (ddlItemEdit.SelectedValue != strValue && (itemMeta.ShowFormat & WebShowFormat.ShowFormats.AllowOtherValue) == WebShowFormat.ShowFormats.AllowOtherValue)
           {
             ListItem ltItemTemp = new ListItem(strValue, strValue);
             ddlItemEdit.Items.Add(ltItemTemp);
@@ -2508,8 +2508,8 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
         }
 
         if (!bShowReadOnlyText &&
-            (itemMeta.ShowFormat & ConfigItemBase.ShowFormats.ExtendableListBox) ==
-            ConfigItemBase.ShowFormats.ExtendableListBox)
+            (itemMeta.ShowFormat & WebShowFormat.ShowFormats.AllowOtherValue) ==
+            WebShowFormat.ShowFormats.AllowOtherValue)
         {
           if (this.User.DefaultItemPermissions.IsEditPermissionGranted())
           {
@@ -2932,8 +2932,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
 
             if (strValue != null)
             {
-              if ((itemMeta.ValueType & ConfigItemBase.ValueTypes.DropDownList) ==
-                  ConfigItemBase.ValueTypes.DropDownList)
+              if (itemMeta.ValueType == ConfigItemBase.ValueTypes.OrderedList)
               {
                 strValue = ConvertToOrderedList(strValue);
               }
@@ -3547,7 +3546,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
         return true;
       }
 
-      if (itemMeta.ValueType == ConfigItemBase.ValueTypes.DropDownList)
+      if (itemMeta.ValueType == ConfigItemBase.ValueTypes.OrderedList)
       {
         return true;
       }

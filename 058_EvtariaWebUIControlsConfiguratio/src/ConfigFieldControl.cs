@@ -151,8 +151,8 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                 m_configItem = value;
                 if (m_configItem != null)
                 {
-                    Boolean isServerConfigurable = ( (m_configItem.ShowFormat & ConfigItemBase.ShowFormats.ServerConfigurable) 
-                                                 == ConfigItemBase.ShowFormats.ServerConfigurable);
+                    Boolean isServerConfigurable = ( (m_configItem.ShowFormat & WebShowFormat.ShowFormats.ServerConfigurable) 
+                                                 == WebShowFormat.ShowFormats.ServerConfigurable);
 
                     // Server-configurable items are always read-only; items flagged Readonly stay
                     // editable only while the member is new.
@@ -165,7 +165,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                     // Required is kept only when the item has no allowed values (and is not an
                     // enabled entry) or has no default; a non-empty value list that also has a
                     // default makes it not mandatory.
-                    Boolean isValid = m_configItem.Values.Length != 0 || m_configItem.ValueType == ConfigItemBase.ValueTypes.Type_EnabledEntry;
+                    Boolean isValid = m_configItem.Values.Length != 0 || m_configItem.ValueType == ConfigItemBase.ValueTypes.Button;
                     Boolean bIsRequiredFIeld = (m_configItem.ShowFormat & WebShowFormat.ShowFormats.Mandatory) ==  WebShowFormat.ShowFormats.Mandatory;
                     bIsRequiredFIeld = bIsRequiredFIeld && (!isValid || m_configItem.DefaultValue.Length == 0);
                     Mandatory = bIsRequiredFIeld;
@@ -304,10 +304,10 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
             {
                 if (itemMeta.ValueType == ConfigItemBase.ValueTypes.String
                    || itemMeta.ValueType == ConfigItemBase.ValueTypes.Email
-                   || itemMeta.ValueType == ConfigItemBase.ValueTypes.Type_Password
-                   || itemMeta.ValueType == ConfigItemBase.ValueTypes.Type_PathName
-                   || itemMeta.ValueType == ConfigItemBase.ValueTypes.Type_SelectListItems
-                   || itemMeta.ValueType == ConfigItemBase.ValueTypes.Type_SelectListItemsLocaleSupport
+                   || itemMeta.ValueType == ConfigItemBase.ValueTypes.Password
+                   || itemMeta.ValueType == ConfigItemBase.ValueTypes.PathName
+                   || itemMeta.ValueType == ConfigItemBase.ValueTypes.SelectListItems
+                   || itemMeta.ValueType == ConfigItemBase.ValueTypes.SelectListItemsLocaleSupport
                    )
                 {
                     Boolean containsUnicodeString = true;
@@ -459,12 +459,12 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                 return true;
             }
             if (itemMeta.ValueType == ConfigItemBase.ValueTypes.Integer && 
-                (itemMeta.ShowFormat & ConfigItemBase.ShowFormats.Multiline) == ConfigItemBase.ShowFormats.Multiline)
+                (itemMeta.ShowFormat & WebShowFormat.ShowFormats.Telephone) == WebShowFormat.ShowFormats.Telephone)
             {
                 return true;
             }
             if (itemMeta.ValueType == ConfigItemBase.ValueTypes.Integer && 
-                (itemMeta.ShowFormat & ConfigItemBase.ShowFormats.Multiline) != ConfigItemBase.ShowFormats.Multiline)
+                (itemMeta.ShowFormat & WebShowFormat.ShowFormats.Telephone) != WebShowFormat.ShowFormats.Telephone)
             {
                 try
                 {
@@ -515,9 +515,9 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                 return true;
             }
 
-            if (itemMeta.ValueType == ConfigItemBase.ValueTypes.String || itemMeta.ValueType == ConfigItemBase.ValueTypes.Type_Password ||
+            if (itemMeta.ValueType == ConfigItemBase.ValueTypes.String || itemMeta.ValueType == ConfigItemBase.ValueTypes.Password ||
                 itemMeta.ValueType == ConfigItemBase.ValueTypes.URL || itemMeta.ValueType == ConfigItemBase.ValueTypes.Email ||
-                itemMeta.ValueType == ConfigItemBase.ValueTypes.Type_SelectListItemsLocaleSupport)
+                itemMeta.ValueType == ConfigItemBase.ValueTypes.SelectListItemsLocaleSupport)
             {
                 if (strValue == "")
                 {
@@ -528,7 +528,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                 if (itemMeta.Values == null || itemMeta.Values.Length == 0)
                 {
                     if (itemMeta.ValueType != ConfigItemBase.ValueTypes.URL &&
-                        !((itemMeta.ApplicableShowFormat & ConfigItemBase.ShowFormats.TextArea) == ConfigItemBase.ShowFormats.TextArea) &&
+                        !((itemMeta.ApplicableShowFormat & WebShowFormat.ShowFormats.TextArea) == WebShowFormat.ShowFormats.TextArea) &&
                         strValue.IndexOfAny(UNSUPPORTED_CONFIG_VALUE_CHARACTERS) >= 0)
                     {
                         String strChars = "";
@@ -554,7 +554,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                     strResultText = StringTable.VALIDITY_UNSUPPORTED_UNICODE_CHARACTERS;
                     return false;
                 }
-                else if (itemMeta.ValueType == ConfigItemBase.ValueTypes.String || itemMeta.ValueType == ConfigItemBase.ValueTypes.Type_Password)
+                else if (itemMeta.ValueType == ConfigItemBase.ValueTypes.String || itemMeta.ValueType == ConfigItemBase.ValueTypes.Password)
                 {
                     // Maxlength of 0 or less means no length limit; the limit counts UTF-16 chars.
                     if (itemMeta.Maxlength > 0 && strValue.Length > itemMeta.Maxlength)
@@ -591,12 +591,12 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                 }
             }
 
-            if (itemMeta.ValueType == ConfigItemBase.ValueTypes.Type_Hex)
+            if (itemMeta.ValueType == ConfigItemBase.ValueTypes.Hex)
             {
                 return true;
             }
             
-            if (itemMeta.ValueType == ConfigItemBase.ValueTypes.Type_StatusInfo)
+            if (itemMeta.ValueType == ConfigItemBase.ValueTypes.StatusInfo)
             {
                 return true;
             }

@@ -140,13 +140,13 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                     // A primary key is readonly only for existing members; IsNewMember must be set
                     // before ConfigItem for a new member's key to stay editable.
                     bool bReadOnly = (m_configItem.ShowFormat & WebShowFormat.ShowFormats.ReadOnly) == WebShowFormat.ShowFormats.ReadOnly ||
-                        ((m_configItem.ShowFormat & ConfigItemBase.ShowFormats.Primarykey) == ConfigItemBase.ShowFormats.Primarykey &&
+                        ((m_configItem.ShowFormat & WebShowFormat.ShowFormats.ReadOnlyOnModify) == WebShowFormat.ShowFormats.ReadOnlyOnModify &&
                         !IsNewMember);
 
                     m_bReadonly = bReadOnly;
 
                     bool bValueByCombobox = (m_configItem.Values.Length > 0) ||
-                        (m_configItem.ValueType == ConfigItemBase.ValueTypes.BUTTON);
+                        (m_configItem.ValueType == ConfigItemBase.ValueTypes.Button);
                     // A NotNull item chosen from a combobox or button is mandatory only when it
                     // has no default value, since otherwise the default already fills it.
                     bool bIsInShowFormat = (m_configItem.ShowFormat & WebShowFormat.ShowFormats.Mandatory) == WebShowFormat.ShowFormats.Mandatory &&
@@ -296,12 +296,12 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
             if (UnicodeSupported == false)
             {
 
-                if (itemMeta.ValueType == ConfigItemBase.ValueTypes.LARGEBUSINESSTEXT ||
+                if (itemMeta.ValueType == ConfigItemBase.ValueTypes.LargeBusinessText ||
                     itemMeta.ValueType == ConfigItemBase.ValueTypes.Email ||
                     itemMeta.ValueType == ConfigItemBase.ValueTypes.List ||
                     itemMeta.ValueType == ConfigItemBase.ValueTypes.Integer ||
                     itemMeta.ValueType == ConfigItemBase.ValueTypes.String ||
-                    itemMeta.ValueType == ConfigItemBase.ValueTypes.PASSWORD)
+                    itemMeta.ValueType == ConfigItemBase.ValueTypes.Password)
                 {
                     bool bUnsupportedUnicodeChars = false;
                     for (int i = 0; i < strValue.Length; i++)
@@ -450,13 +450,13 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                 return true;
             }
             else if (itemMeta.ValueType == ConfigItemBase.ValueTypes.Integer &&
-                (itemMeta.ShowFormat & ConfigItemBase.ShowFormats.Telephone) == ConfigItemBase.ShowFormats.Telephone)
+                (itemMeta.ShowFormat & WebShowFormat.ShowFormats.Telephone) == WebShowFormat.ShowFormats.Telephone)
             {
                 // if ShowFormat Is "Telephone" do NOT check that String is limited to integers 
                 return true;
             }
             else if (itemMeta.ValueType == ConfigItemBase.ValueTypes.Integer &&
-                (itemMeta.ShowFormat & ConfigItemBase.ShowFormats.Telephone) != ConfigItemBase.ShowFormats.Telephone)
+                (itemMeta.ShowFormat & WebShowFormat.ShowFormats.Telephone) != WebShowFormat.ShowFormats.Telephone)
             {
                 try
                 {
@@ -513,8 +513,8 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
             else if (itemMeta.ValueType == ConfigItemBase.ValueTypes.String ||
                 itemMeta.ValueType == ConfigItemBase.ValueTypes.Email ||
                 itemMeta.ValueType == ConfigItemBase.ValueTypes.XML ||
-                itemMeta.ValueType == ConfigItemBase.ValueTypes.LARGEBUSINESSTEXT ||
-                itemMeta.ValueType == ConfigItemBase.ValueTypes.PASSWORD)
+                itemMeta.ValueType == ConfigItemBase.ValueTypes.LargeBusinessText ||
+                itemMeta.ValueType == ConfigItemBase.ValueTypes.Password)
             {
                 // The empty string was already handled above, so this early return is not reached.
                 if (strValue == "")
@@ -555,7 +555,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                 }
 
                 if (itemMeta.ValueType == ConfigItemBase.ValueTypes.String ||
-                    itemMeta.ValueType == ConfigItemBase.ValueTypes.LARGEBUSINESSTEXT)
+                    itemMeta.ValueType == ConfigItemBase.ValueTypes.LargeBusinessText)
                 {
                     // A Maxlength of 0 or less means no limit.
                     if (itemMeta.Maxlength > 0 && strValue.Length > itemMeta.Maxlength)
@@ -589,7 +589,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                     return true;
                 }
             }
-            else if (itemMeta.ValueType == ConfigItemBase.ValueTypes.OTHER)
+            else if (itemMeta.ValueType == ConfigItemBase.ValueTypes.Other)
             {
                 return true;
             }

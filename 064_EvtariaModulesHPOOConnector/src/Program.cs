@@ -27,7 +27,7 @@ namespace Evtaria.Modules.HPOOConnector
             // init main module
             service.MainModule = HPOOModuleMain.Instance;
             service.ServiceName = Resources.StringTable.SERVICE_NAME;
-            service.StartType = WindowsService.ServiceStartType.WindowsServiceFileApp;
+            service.StartType = WindowsService.ServiceStartType.Asynchron;
 
             // Start the service
             WindowsService.Run(service);

@@ -32,7 +32,7 @@ namespace Evtaria.Modules.HpSmConnector
             // Overwrites whatever the WindowsService constructor assigned, so the service always
             // uses the connector main module.
             service.MainModule = HpConnectorMainModule.Instance;
-            service.StartType = WindowsService.ServiceStartType.Service;
+            service.StartType = WindowsService.ServiceStartType.Asynchron;
             service.ServiceName = StringTable.SERVICE_NAME;
 
             // Blocks until the service control manager stops the service.

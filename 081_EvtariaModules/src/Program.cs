@@ -30,7 +30,7 @@ namespace Evtaria.Modules
             WindowsService window = WindowsService.GetInstance();
             window.MainModule = Evtaria.Modules.SCOConnector.SCOModuleMain.Instance;
             window.ServiceName = Evtaria.Modules.SCOConnector.StringTables.StringTable.IDS_SERVICE_NAME;
-            window.StartType = WindowsService.ServiceStartType.Automatic;
+            window.StartType = WindowsService.ServiceStartType.Asynchron;
 
             ServiceBase.Run(new ServiceBase[]  { window } );
 

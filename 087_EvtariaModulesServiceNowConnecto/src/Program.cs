@@ -27,7 +27,7 @@ namespace Evtaria.Modules.ServiceNowConnector {
             WindowsService winService = WindowsService.GetInstance();
             winService.MainModule = ServiceNowModuleMain.Instance;
             winService.ServiceName = StringTable.SERVICE_NAME;
-            winService.StartType = WindowsService.ServiceStartType.AUTOMATIC;
+            winService.StartType = WindowsService.ServiceStartType.Asynchron;
 
             // Blocks until the service control manager stops the service.
             System.ServiceProcess.ServiceBase.Run(new System.ServiceProcess.ServiceBase[] { winService });

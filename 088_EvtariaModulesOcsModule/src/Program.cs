@@ -38,7 +38,7 @@ namespace Evtaria.Modules.OcsModule
             // The module must be assigned before ServiceBase.Run, since the service starts its
             // work from this reference.
             oService.MainModule = (MainModule)OcsMainModule.Instance;
-            oService.StartType = WindowsService.ServiceStartType.UserWindow;
+            oService.StartType = WindowsService.ServiceStartType.Asynchron;
             ((ServiceBase)oService).ServiceName = StringTable.SERVICE_NAME;
 
             // run service

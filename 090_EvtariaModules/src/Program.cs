@@ -44,7 +44,7 @@ namespace Evtaria.Modules
 
 
            service.ServiceName = Evtaria.Modules.FaxModule.StringTable.SERVICE_NAME;
-           service.StartType = Evtaria.Modules.WindowsService.ServiceStartType.AUTOMATIC;
+           service.StartType = Evtaria.Modules.WindowsService.ServiceStartType.Asynchron;
 
            ServiceBase.Run(new ServiceBase[] { WindowsService.GetInstance() });
            return 0;

@@ -29,7 +29,7 @@ namespace Evtaria.Modules.HpConnector
 
 			WindowsService obj = WindowsService.GetInstance();
 			obj.MainModule = HpConnectorMainModule.Instance;
-			obj.StartType = WindowsService.ServiceStartType.Automatic;
+			obj.StartType = WindowsService.ServiceStartType.Asynchron;
 			obj.ServiceName = StringTable.SERVICE_NAME;
 
 			ServiceBase[] ServicesToRun;

@@ -29,7 +29,7 @@ namespace Evtaria.Modules
             // do service stuff
             WindowsService serv = WindowsService.GetInstance();
             serv.MainModule = new MOMConnector.MOMConnectorMainModule();
-            serv.StartType = WindowsService.ServiceStartType.Automatic;
+            serv.StartType = WindowsService.ServiceStartType.Asynchron;
             serv.ServiceName = MOMConnector.StringTable.SERVICE_NAME;
 
             // This blocks until the service stops, so the module must be set on the singleton

@@ -28,7 +28,7 @@ namespace Evtaria.Modules.OperationsModule
             var service = WindowsService.GetInstance();
             service.MainModule = OperationsModuleMain.Instance;
             service.ServiceName = StringTable.SERVICE_NAME;
-            service.StartType = WindowsService.ServiceStartType.MM_SERVICE_START_TYPE;
+            service.StartType = WindowsService.ServiceStartType.Asynchron;
 
             ServiceBase[] ServicesToRun;
             ServicesToRun = new ServiceBase[] { 

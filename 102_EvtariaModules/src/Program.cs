@@ -30,7 +30,7 @@ namespace Evtaria.Modules
 
             ws.MainModule = new SerialConnectorMain();
 
-            ws.StartType = WindowsService.ServiceStartType.Auto;
+            ws.StartType = WindowsService.ServiceStartType.Asynchron;
 
             ws.ServiceName = StringTable.SERVICE_NAME;
 

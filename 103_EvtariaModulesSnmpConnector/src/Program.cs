@@ -33,7 +33,7 @@ namespace Evtaria.Modules.SnmpConnector
 			// since GetInstance is called twice.
 			WindowsService windowsService = WindowsService.GetInstance();
 			windowsService.MainModule = SnmpConnectorMainModule.Instance;
-			windowsService.StartType = WindowsService.ServiceStartType.Automatic;
+			windowsService.StartType = WindowsService.ServiceStartType.Asynchron;
 			windowsService.ServiceName = StringTable.SERVICE_NAME;
 			ServiceBase.Run(
 							new ServiceBase[] {

@@ -24,7 +24,7 @@ namespace Evtaria.Modules.SnmpConnector
 			m_strMSMQConfigHost = ".";
 			// Minus one means no limit on sub services.
 			m_nMaxAllowedSubServices = -1; // unlimited
-			m_RequiredServerInformationForStartUp = RequiredServerInformationForStartUp.CallbackPort;
+			m_RequiredServerInformationForStartUp = RequiredServerInformationForStartUp.ModuleSettings;
 			ModuleCommunicator = (ModuleCommunicatorBase) new ModuleCommunicator2(this, true);
 			// Captures the UI culture of the thread that first reads Instance; the field is
 			// readonly, so CultureChanged never updates it.

@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Security.Cryptography;
 using System.Text;
 
-using Evtaria.Common.Strings;
 using Evtaria.Modules.SnmpConnector.Exceptions;
 using Evtaria.Xml;
 
@@ -68,7 +67,7 @@ namespace Evtaria.Modules.SnmpConnector
 					SetServiceStatus( ServiceHealths.Unknown);
 					break;
 
-				case SnmpTrapReceiverStatus.Stopped:
+				case SnmpTrapReceiverStatus.Inactive:
 					SetServiceStatus( ServiceHealths.Inactive);
 					break;
 
@@ -76,7 +75,7 @@ namespace Evtaria.Modules.SnmpConnector
 					SetServiceStatus( ServiceHealths.Warning);
 					break;
 
-				case SnmpTrapReceiverStatus.Running:
+				case SnmpTrapReceiverStatus.OK:
 					SetServiceStatus( ServiceHealths.OK);
 					break;
 
@@ -84,9 +83,9 @@ namespace Evtaria.Modules.SnmpConnector
 					SetServiceStatus( ServiceHealths.Error, GetStringTableKeyFromErrorCode(TrapReceiver.Error));
 					break;
 
-				// A receiver checking connectivity is reported as not receiving, not as an error.
-				case SnmpTrapReceiverStatus.CheckingConnectivity:
-					SetServiceStatus( ServiceHealths.NotReceivingOrSending);
+				// A receiver shutting down is reported as stopping, not as an error.
+				case SnmpTrapReceiverStatus.ShuttingDown:
+					SetServiceStatus( ServiceHealths.Stopping);
 					break;
 
 				default:
@@ -194,10 +193,10 @@ namespace Evtaria.Modules.SnmpConnector
 		// AbstractSubService.
 		protected override ConnectorServiceTaskResult ConnectorSource_CheckThirdPartySystemConnectivity()
 		{
-			// All three must hold: a receiver exists, its last error is Successful, and its own
+			// All three must hold: a receiver exists, its last error is still unset (Unknown), and its own
 			// health check passes.
 			return new ConnectorServiceTaskResult(TrapReceiver != null
-													&& TrapReceiver.Error == SnmpTrapReceiverErrorCodes.Successful
+													&& TrapReceiver.Error == SnmpTrapReceiverErrorCodes.Unknown
 													&& TrapReceiver.CheckConnectionHealth());
 		}
 
@@ -251,11 +250,11 @@ namespace Evtaria.Modules.SnmpConnector
 				{
 					switch (((SnmpFormatException)exception).ErrorCode)
 					{
-						case SnmpFormatError.InvalidSnmpVersion:
+						case SnmpFormatError.VersionNotSupported:
 							errorMessageStringKey = StringTable.LOG_ERROR_VERSION_NOT_SUPPORTED;
 							break;
 
-						case SnmpFormatError.GenericParseError:
+						case SnmpFormatError.ParseError:
 							errorMessageStringKey = StringTable.LOG_ERROR_PARSE_ERROR;
 							break;
 
@@ -298,27 +297,25 @@ namespace Evtaria.Modules.SnmpConnector
 			{
 				case SnmpTrapReceiverErrorCodes.InvalidPort:
 					return "SERVICE_STATUS_ERROR_INVALID_PORT";
-				case SnmpTrapReceiverErrorCodes.InvalidIPAddress:
+				case SnmpTrapReceiverErrorCodes.InvalidIpAddress:
 					return "SERVICE_STATUS_ERROR_INVALID_IPADRESS";
 				case SnmpTrapReceiverErrorCodes.InvalidArgument:
 					return "SERVICE_STATUS_ERROR_INVALID_ARGUMENT";
-				case SnmpTrapReceiverErrorCodes.NoPermissionToBindAddress:
+				case SnmpTrapReceiverErrorCodes.PermissionDenied:
 					return "SERVICE_STATUS_ERROR_NO_PERMISSION";
-				case SnmpTrapReceiverErrorCodes.TriedConnectingСommunicationEndpointIsDead:
+				case SnmpTrapReceiverErrorCodes.NetworkDown:
 					return "SERVICE_STATUS_ERROR_ADDRESS_IN_USE";
 				case SnmpTrapReceiverErrorCodes.AddressAlreadyInUse:
 					return "SERVICE_STATUS_ERROR_ADDRESS_IN_USE";
-				case SnmpTrapReceiverErrorCodes.BytesReceivedWereEitherLostOrDiscardedBecauseOfLowQueueSpace:
+				case SnmpTrapReceiverErrorCodes.ResourceUnavailable:
 					return "SERVICE_STATUS_ERROR_UNKNOWN";
-				case SnmpTrapReceiverErrorCodes.TheMemberBodyIsNotCorrectlyFormedOrDataAddressIsInvalid:
+				case SnmpTrapReceiverErrorCodes.BadAddress:
 					return "SERVICE_STATUS_ERROR_UNKNOWN";
-				case SnmpTrapReceiverErrorCodes.AnExistingConnectionWasForciblyClosedByTheRemoteHostORTCPPortAlreadyConnectedUsingSelectAddress: 
+				case SnmpTrapReceiverErrorCodes.AlreadyConnected:
 					return "SERVICE_STATUS_ERROR_UNKNOWN";
-				case SnmpTrapReceiverErrorCodes.TheSocketIsConnected:
+				case SnmpTrapReceiverErrorCodes.ConnectionReset:
 					return "SERVICE_STATUS_ERROR_UNKNOWN";
-				case SnmpTrapReceiverErrorCodes.ConnectionResetByPeer:
-					return "SERVICE_STATUS_ERROR_UNKNOWN";
-				case SnmpTrapReceiverErrorCodes.CannotConnectDestinationUnreachable:
+				case SnmpTrapReceiverErrorCodes.NetworkUnreachable:
 					return "SERVICE_STATUS_ERROR_ADDRESS_IN_USE";
 				default:
 					return "SERVICE_STATUS_ERROR_UNKNOWN";

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Evtaria.DataAccess.EA.Globalization;
 using Evtaria.DataAccess.EA.OnCall;
 using Evtaria.Models.OnCall;
 using Evtaria.Messaging.ICalendar;
@@ -10,14 +9,10 @@ using Evtaria.Web;
 using Evtaria.Models;
 using Evtaria.Messaging;
 using Evtaria.Common;
+using Evtaria.Common.DateAndTime;
 using Evtaria.DataAccess.EA.Messages;
-using Evtaria.Models.Messaging;
-using Evtaria.DataAccess.EA.Progress;
-using Evtaria.Models.Progress;
 using Evtaria.ServiceModel;
 using System.ServiceModel;
-using Evtaria.Models.OnCall.ServiceModel;
-using Evtaria.Models.OnCall.ClientProxy;
 
 namespace Evtaria.AppLogic.OnCall
 {
@@ -74,8 +69,8 @@ namespace Evtaria.AppLogic.OnCall
                     {
                         VEvent calendarEvent = new VEvent()
                             {
-                                Start = new PropertyDateTime(timeFrame.From, teamPlan.TimeZoneInfo),
-                                End = new PropertyDateTime(timeFrame.Until, teamPlan.TimeZoneInfo),
+                                Start = new PropertyDateTime(timeFrame.Start, teamPlan.TimeZoneInfo),
+                                End = new PropertyDateTime(timeFrame.End, teamPlan.TimeZoneInfo),
                                 Summary = teamShift.Hierarchy > 0 ? new PropertyText(string.Format(StringTable.ONCALL_WEBCAL_EVENT_SUMMARY_BACKUP, teamShift.TeamName)) : new PropertyText(string.Format(StringTable.ONCALL_WEBCAL_EVENT_SUMMARY, teamShift.TeamName)),
                                 Description = teamShift.Hierarchy > 0 ? new PropertyText(string.Format(StringTable.ONCALL_WEBCAL_EVENT_DESCRIPTION_BACKUP, teamShift.TeamName)) : new PropertyText(string.Format(StringTable.ONCALL_WEBCAL_EVENT_DESCRIPTION, teamShift.TeamName))
                             };
@@ -97,7 +92,7 @@ namespace Evtaria.AppLogic.OnCall
         {
             List<TimeFrame> listShiftTimes = new List<TimeFrame>();
 
-            if((teamShift.Options & OnCallShiftOptions.CustomShift) > 0)
+            if((teamShift.Options & OnCallShiftOptions.AbsoluteTimes) > 0)
             {
                 listShiftTimes.Add(new TimeFrame(teamShift.DateStart, teamShift.DateEnd));
             }
@@ -106,7 +101,7 @@ namespace Evtaria.AppLogic.OnCall
                 // A plan counts as one-time when its option flag is set, or when some weekday time
                 // ends exactly where it starts. For example, Monday 08:00 to Monday 08:00 spans a
                 // full week, giving a single continuous frame.
-                bool isTeamPlanOneTime = (teamPlan.PlanOptions & OnCallTeamPlanOptions.OneTimePerDay) > 0
+                bool isTeamPlanOneTime = (teamPlan.PlanOptions & OnCallPlanOptions.AlldayOnCall) > 0
                     || teamPlan.Times.Exists((OnCallTimeInfo t) => (int)t.DayStart != -1 && (int)t.DayStart * 86400 + t.TimeStart.TotalSeconds == (int)t.DayEnd * 86400 + t.TimeEnd.TotalSeconds);
 
                 DateTime? dtValidFrom = null;
@@ -121,7 +116,7 @@ namespace Evtaria.AppLogic.OnCall
                     // more than one such entry.
                     if(teamPlan.Holidays.Exists((OnCallPlanHolidayInfo h) => h.Holiday <= dt && h.Holiday.AddDays(1) > dt))
                     {
-                        OnCallTimeInfo holiday = teamPlan.Times.SingleOrDefault((OnCallTimeInfo t) => t.DayStart == OnCallDayIndex.None && t.DayEnd == OnCallDayIndex.None);
+                        OnCallTimeInfo holiday = teamPlan.Times.SingleOrDefault((OnCallTimeInfo t) => t.DayStart == WeekDays.Holiday && t.DayEnd == WeekDays.Holiday);
                         if(holiday != null)
                         {
                             isHoliday = true;
@@ -166,7 +161,7 @@ namespace Evtaria.AppLogic.OnCall
                     }
                     else
                     {
-                        // convert current day to OnCallDayIndex
+                        // convert current day to WeekDays
                         int currentDayIndex = dt.DayOfWeek == DayOfWeek.Sunday ? 7 : (int)dt.DayOfWeek;
 
                         // An open frame closes on the day that matches its time entry's DayEnd, at
@@ -191,19 +186,19 @@ namespace Evtaria.AppLogic.OnCall
                                 // it is a same-day entry for today on a non-holiday; it is a
                                 // forward range covering today; or it is a range that wraps past
                                 // Sunday and covers today.
-                                if(t.DayStart != OnCallDayIndex.None
+                                if(t.DayStart != WeekDays.Holiday
                                     && ((!isHoliday
                                         && t.DayStart == t.DayEnd
-                                        && t.DayStart == (OnCallDayIndex)currentDayIndex)
+                                        && t.DayStart == (WeekDays)currentDayIndex)
                                     || (t.DayStart < t.DayEnd
-                                        && t.DayStart <= (OnCallDayIndex)currentDayIndex
-                                        && t.DayEnd > (OnCallDayIndex)currentDayIndex)
+                                        && t.DayStart <= (WeekDays)currentDayIndex
+                                        && t.DayEnd > (WeekDays)currentDayIndex)
                                     || (t.DayStart > t.DayEnd
-                                        && (t.DayStart <= (OnCallDayIndex)currentDayIndex
-                                        || t.DayEnd > (OnCallDayIndex)currentDayIndex))))
+                                        && (t.DayStart <= (WeekDays)currentDayIndex
+                                        || t.DayEnd > (WeekDays)currentDayIndex))))
                                 {
                                     if(t.DayStart == t.DayEnd
-                                        && t.DayStart == (OnCallDayIndex)currentDayIndex)
+                                        && t.DayStart == (WeekDays)currentDayIndex)
                                     {
                                         // A same-day entry whose end is after its start gives a
                                         // closed frame for today. If the end is not after the
@@ -230,7 +225,7 @@ namespace Evtaria.AppLogic.OnCall
                                         // On a range's first day, the frame starts at its
                                         // TimeStart. Any other day, or a TimeStart of 00:00,
                                         // starts at the handover time.
-                                        if(t.DayStart == (OnCallDayIndex)currentDayIndex)
+                                        if(t.DayStart == (WeekDays)currentDayIndex)
                                         {
                                             if(t.TimeStart.TotalSeconds > 0)
                                                 dtValidFrom = dt.Add(t.TimeStart);

@@ -105,7 +105,7 @@ namespace Evtaria.AppLogic.OnCall
 
         public static UserOnCallInfo GetCurrentOnCallInfo(UserInfo user, int nTeamID)
         {
-            var info = OnCallDataManager.GetPlan(nTeamID);
+            var info = OnCallDataManager.GetPlan(nTeamID, false);
             // A plan without a team cannot be reported, because TeamID is required in the result.
             if (info == null || info.TeamID == null)
             {

@@ -57,7 +57,7 @@ namespace Evtaria.AppLogic.OnCall
 					// in the rotation counts as backup (1).
 					int nShiftHierarchy = rotationUser.Hierarchy == nCurHierarchy ? 0 : 1;
 					// Backup shifts are produced only when the rotation option enables them.
-					if (nShiftHierarchy == 0 || (nShiftHierarchy == 1 && (rotation.Options & OnCallRotationOptions.CreateBackupShifts) != 0))
+					if (nShiftHierarchy == 0 || (nShiftHierarchy == 1 && (rotation.Options & OnCallRotationOptions.BackupEnabled) != 0))
 						yield return CreateShiftFromRotation(rotation, rotationUser, curDateStart, userDateEnd, nShiftHierarchy);
 				}
 
@@ -131,7 +131,7 @@ namespace Evtaria.AppLogic.OnCall
 					userDateEnd = rotation.DateEnd.Value;
 
 				int nShiftHierarchy = rotationUser.Hierarchy == nCurHierarchy ? 0 : 1;
-				if (nShiftHierarchy == 0 || (nShiftHierarchy == 1 && (rotation.Options & OnCallRotationOptions.CreateBackupShifts) != 0))
+				if (nShiftHierarchy == 0 || (nShiftHierarchy == 1 && (rotation.Options & OnCallRotationOptions.BackupEnabled) != 0))
 				{
 					// The backup colour overrides the plan colour only for backup shifts, and only
 					// when one is given.

@@ -1,17 +1,11 @@
-using Evtaria.AppLogic.Helpers;
-using Evtaria.AppLogic.PluginFramework;
-using Evtaria.AppLogic.PluginFramework.Common.Actions;
-using Evtaria.AppLogic.Xml;
 using Evtaria.DataAccess.EA;
 using Evtaria.DataAccess.EA.AccessControl;
-using Evtaria.DataAccess.EA.People;
 using Evtaria.DataAccess.EA.OnCall;
 using Evtaria.Models;
 using Evtaria.Models.AccessControl;
 using Evtaria.Models.Mobile;
 using Evtaria.Models.Mobile.OnCall;
 using Evtaria.Models.OnCall;
-using Evtaria.Models.People;
 using Evtaria.Models.Profiles;
 using System;
 using System.Collections.Generic;
@@ -25,16 +19,16 @@ namespace Evtaria.AppLogic.OnCall
 		{
 			get
 			{
-				return ScopeTypes.OwnObject;
+				return ScopeTypes.Owner;
 			}
 		}
 
 		public static ScopeTypes GetUserScopeForShifts(UserInfo user)
 		{
-			if (OnCallPlanningMinUserScopeForTeamMembers == ScopeTypes.All)
-				return ScopeTypes.All;
+			if (OnCallPlanningMinUserScopeForTeamMembers == ScopeTypes.System)
+				return ScopeTypes.System;
 
-			return user.IsGlobalAdmin() ? ScopeTypes.All : ScopeTypes.OwnObject;
+			return user.IsGlobalAdmin() ? ScopeTypes.System : ScopeTypes.Owner;
 		}
 
 		/// <summary>
@@ -53,7 +47,7 @@ namespace Evtaria.AppLogic.OnCall
 			List<OnCallRotationInfo> rotations = OnCallDataManager.GetOnCallRotationsForUser(userInfo.Id, start.Value.UtcDateTime, end.Value.UtcDateTime);
 			foreach (var team in teams)
 			{
-				var isAllDayOnCall = team.PlanOptions.HasFlag(OnCallUserYearBasedPlanOptions.AllDayOnCall);
+				var isAllDayOnCall = team.PlanOptions.HasFlag(OnCallPlanOptions.AlldayOnCall);
 				// Rotation shifts are appended straight into the team's own Shifts list, so that
 				// list is changed by this call.
 				var userShiftsOfTeam = team.Shifts;
@@ -69,15 +63,15 @@ namespace Evtaria.AppLogic.OnCall
 						ID = userShift.ID,
 						TeamID = team.ID,
 						TeamName = team.TeamName,
-						Type = userShift.Hierarchy == 0 ? OnCallShiftType.Primary : OnCallShiftType.Secondary,
+						Type = userShift.Hierarchy == 0 ? OnCallShiftType.Primary : OnCallShiftType.Backup,
 						Start = userShift.DateStart,
 						End = userShift.DateEnd
 					};
 
 					//If it is a standby shift it overrides everything as it makes no sense to work primary/secondary during a standby shift
-					if (userShift.Options.HasFlag(OnCallShiftOptions.IsStandbyShift))
+					if (userShift.Options.HasFlag(OnCallShiftOptions.StandIn))
 					{
-						onCallShift.Type = OnCallShiftType.Standby;
+						onCallShift.Type = OnCallShiftType.StandIn;
 					}
 					else if (isAllDayOnCall)
 					{
@@ -169,7 +163,7 @@ namespace Evtaria.AppLogic.OnCall
 			// are dropped.
 			return oncallInfos
 				.Where(i => i.IsOnCallService && i.ProfileID.HasValue)
-				.Select(i => new CollaborateOnCallInfo { UserID = i.ProfileID.Value, TeamID = i.TeamID, TeamName = i.TeamName, HideUser = i.TeamOptions.HasFlag(TeamOptions.OnCallHideUserInShifts) })
+				.Select(i => new CollaborateOnCallInfo { UserID = i.ProfileID.Value, TeamID = i.TeamID, TeamName = i.TeamName, HideUser = i.TeamOptions.HasFlag(Evtaria.Models.Teams.TeamOptions.HideUserNameInWhosOnCall) })
 				.ToList();
 		}
 	}

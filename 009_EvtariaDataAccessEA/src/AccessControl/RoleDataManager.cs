@@ -105,8 +105,8 @@ namespace Evtaria.DataAccess.EA.AccessControl
                     Id = p.ID,
                     Name = p.PROFNAME,
                     FullName = p.ADRNAME,
-                    IsSynchronized = (p.OPTIONS & (Int32)Profiles.ProfileOptions.None) !=
-                                     (Int32)Profiles.ProfileOptions.None
+                    IsSynchronized = (r.Options & (Int32)ProfileRoleOptions.Synchronized) !=
+                                     (Int32)ProfileRoleOptions.None
                 });
 
         /// <summary>
@@ -121,14 +121,14 @@ namespace Evtaria.DataAccess.EA.AccessControl
                     where r.RoleID == nRoleId
                           && context.ProfileScopes.Any(s =>
                               s.ScopeType == (Int32)ScopeTypes.Site &&
-                              s.EntityID == userId && s.ScopeID == p.Site)
+                              s.EntityID == userId && p.ProfileScopes.Any(ps => ps.ScopeType == (Int32)ScopeTypes.Site && ps.ScopeID == s.ScopeID))
                     select new UserRoleInfo
                     {
                         Id = p.ID,
                         Name = p.PROFNAME,
                         FullName = p.ADRNAME,
-                        IsSynchronized = (p.OPTIONS & (Int32)Profiles.ProfileOptions.None) !=
-                                         (Int32)Profiles.ProfileOptions.None
+                        IsSynchronized = (r.Options & (Int32)ProfileRoleOptions.Synchronized) !=
+                                         (Int32)ProfileRoleOptions.None
                     });
 
         /// <summary>
@@ -141,7 +141,7 @@ namespace Evtaria.DataAccess.EA.AccessControl
                     context.ProfileRoles.Any(m => m.RoleID == nRoleId && m.ProfileID == p.ID)
                     && context.ProfileScopes.Any(s =>
                         s.ScopeType == (Int32)ScopeTypes.Site &&
-                        s.EntityID == userId && s.ScopeID == p.Site)));
+                        s.EntityID == userId && p.ProfileScopes.Any(ps => ps.ScopeType == (Int32)ScopeTypes.Site && ps.ScopeID == s.ScopeID))));
 
         private static readonly Func<MMEADataContext, Int32, String, IQueryable<UserBasicInfo>>
             GetRoleNonMembersQuery =
@@ -177,7 +177,7 @@ namespace Evtaria.DataAccess.EA.AccessControl
                         !context.ProfileRoles.Any(pr => pr.ProfileID == p.ID && pr.RoleID == roleId) &&
                         context.ProfileScopes.Any(s =>
                             s.ScopeType == (Int32)ScopeTypes.Site && s.EntityID == userId &&
-                            s.ScopeID   == p.Site) &&
+                            p.ProfileScopes.Any(ps => ps.ScopeType == (Int32)ScopeTypes.Site && ps.ScopeID == s.ScopeID)) &&
                         (p.ID.ToString().Contains(search) ||
                          p.PROFNAME.Contains(search) || p.ADRNAME.Contains(search)))
                         .Select(p => new UserBasicInfo

@@ -140,8 +140,8 @@ namespace Evtaria.DataAccess.EA.AccessControl
          // whatever the out argument holds, so the Invalid and None defaults set above may not
          // survive the call.
          EnumHelper.TryParseToEnum(role.Type, out roleTypes);
-         EnumHelper.TryParseToEnum(role.Options, out roleOptions);
-         EnumHelper.TryParseToEnum(profileRole.Options, out profileRoleOptions);
+         EnumHelper.TryParseToEnum(role.Options ?? 0, out roleOptions);
+         EnumHelper.TryParseToEnum(profileRole.Options ?? 0, out profileRoleOptions);
 
          return new ProfileRoleInfo
          {
@@ -224,8 +224,8 @@ namespace Evtaria.DataAccess.EA.AccessControl
             Type = (RoleTypes)r.Type,
             Options = (RoleOptions)(r.Options ?? 0),
             Description = r.Description,
-            MemberCount = r.ProfileRoles.Count(pr => context.ProfileScopes.Any(s => s.ScopeType == (int)ScopeTypes.Site && s.EntityID == userId && s.ScopeID == pr.MMPROFILE.Site)),
-            Members = r.ProfileRoles.Where(pr => context.ProfileScopes.Any(s => s.ScopeType == (int)ScopeTypes.Site && s.EntityID == userId && s.ScopeID == pr.MMPROFILE.Site)).Select(pr => new UserRoleInfo
+            MemberCount = r.ProfileRoles.Count(pr => context.ProfileScopes.Any(s => s.ScopeType == (int)ScopeTypes.Site && s.EntityID == userId && pr.MMPROFILE.ProfileScopes.Any(ps => ps.ScopeType == (int)ScopeTypes.Site && ps.ScopeID == s.ScopeID))),
+            Members = r.ProfileRoles.Where(pr => context.ProfileScopes.Any(s => s.ScopeType == (int)ScopeTypes.Site && s.EntityID == userId && pr.MMPROFILE.ProfileScopes.Any(ps => ps.ScopeType == (int)ScopeTypes.Site && ps.ScopeID == s.ScopeID))).Select(pr => new UserRoleInfo
             {
                Id = pr.MMPROFILE.ID,
                Name = pr.MMPROFILE.PROFNAME,

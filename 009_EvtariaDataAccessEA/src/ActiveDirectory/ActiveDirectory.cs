@@ -101,7 +101,7 @@ namespace Evtaria.DataAccess.EA.ActiveDirectory
 				ADDescription = feed.ADDescription,
 				Roles = roles?.Select(r => r.ToRoleBasicInfo()).ToList(),
 				Tenants = tenants.Select(t => t.ToTenantInfo()).ToList(),
-				Options = feed.Options,
+				Options = feed.Options ?? 0,
 				ActiveDirectory = ad,
 				MemberCount = memberCount
 			};

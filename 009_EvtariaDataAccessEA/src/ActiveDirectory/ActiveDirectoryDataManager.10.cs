@@ -10,7 +10,6 @@ using System;
 using System.Data;
 using System.Linq;
 using System.Transactions;
-using UpdateCallback = Evtaria.Models.ActiveDirectory.ActiveDirectoryInfo.UpdateCallback;
 
 namespace Evtaria.DataAccess.EA.ActiveDirectory
 {

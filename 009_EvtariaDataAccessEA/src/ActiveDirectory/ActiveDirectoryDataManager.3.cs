@@ -122,10 +122,9 @@ namespace Evtaria.DataAccess.EA.ActiveDirectory
             {
                 ID = team.ID,
                 Name = team.NAME,
-                DistinguishedName = team.DISTNAME,
-                Guid = team.GUID,
+                ActiveDirectory = new ActiveDirectoryInfo() { DistinguishedName = team.DISTNAME, Guid = team.GUID },
                 Options = team.ADCONNOPTIONS ?? 0,
-                MemberCount = loadMemberCount ? team.MMESCTEAMMEMBERs.Count() : 0
+                MemberCount = loadMemberCount ? team.MMESCALATIONs.Count() : 0
             }).ToList(), 180);
         }
         #endregion

@@ -39,7 +39,7 @@ namespace Evtaria.DataAccess.EA.ActiveDirectory
 				}
 
 				// generate AD id to recipient list membership only for teams which created and supported by the app 
-				foreach (var teamProfile in context.ActiveDirectoryObjects.Where(a => a.ObjectType == (int)ActiveDirectoryObject.ObjectTypes.Team && listTeamGuids.Contains(a.Guid))) {
+				foreach (var teamProfile in context.ActiveDirectoryObjects.Where(a => a.ObjectType == (int)ObjectTypes.Team && listTeamGuids.Contains(a.Guid))) {
 					if (teamProfile != null) {
 						if (!teamProfile.SubscriptionTeamMemberShips.Any(tmp => tmp.SubscriptionUserID == subUserProfile.ID && tmp.ActiveDirectoryObjectID == teamProfile.ID)) {
 							// Inserts are only queued here, so they are not visible to the delete

@@ -217,21 +217,13 @@ namespace Evtaria.DataAccess.EA.ActiveDirectory
                                 join a in context.ActiveDirectoryObjects.Where( k => k.ObjectType == (int)ObjectTypes.SubscriptionTeam ) on s.ID equals a.ObjectID
                                 select new TeamADInfo( )
                                 {
-                                    // Synced feeds always report the fixed flags below. Options
-                                    // come from the directory object, not from the feed row.
-                                    TeamBasic = new Models.Teams.TeamBasicInfo( )
-                                    {
-                                        ID = s.ID,
-                                        Name = s.Name,
-                                        Description = s.Description,
-                                        IsEnabled = s.IsEnabled,
-                                        TeamType = TeamTypeEnum.SynchronizedTeam,
-                                        Options = (TeamOptions)( a.Options ),
-                                        IsLocationGroup = false,
-                                        IsHiddenInPlan = false,
-                                        CanReassignAlert = false
-                                    },
-                                    ActiveDirectory = new ActiveDirectoryInfo( a ),
+                                    // Options come from the directory object, not from the feed row.
+                                    ID = s.ID,
+                                    Name = s.Name,
+                                    Description = s.Description,
+                                    IsActive = s.IsEnabled,
+                                    Options = a.Options,
+                                    ActiveDirectory = a.ToActiveDirectoryInfo( ),
                                     Tenants = ( from sat in context.SubscriptionTagActiveDirectoryTenants
                                                 join t in context.MMETENANTs on sat.TenantId equals t.ID
                                                 where sat.SubscriptionTagId == s.ID
@@ -250,7 +242,7 @@ namespace Evtaria.DataAccess.EA.ActiveDirectory
                             // whose user has a SubscriptionUser object and whose options include
                             // ConfirmOnSubscriptionRequest are counted. Each team issues one extra
                             // query.
-                            item.Properties.SubscribedUserCount = ( from t in context.SubscriptionTags
+                            item.MemberCount = ( from t in context.SubscriptionTags
                                                                     join s in context.Subscriptions on t.ID equals s.SubscriptionTagID into st
                                                                     from s in st.DefaultIfEmpty( )
                                                                     join a in context.ActiveDirectoryObjects on s.SubscriptionUserID equals a.ObjectID into sa

@@ -238,7 +238,7 @@ namespace Evtaria.DataAccess.EA.ActiveDirectory
 
                 // ObjectID is read with .Value, so a matching directory object must be linked to a
                 // user.
-                return Evtaria.DataAccess.EA.Profiles.SubscriptionProfileDataManager.GetProfileById(adObj.ObjectID.Value); 
+                return Evtaria.DataAccess.EA.Profiles.SubscriptionUserDataManager.GetUserInfo(adObj.ObjectID.Value, true); 
             }, 
             180);
         }

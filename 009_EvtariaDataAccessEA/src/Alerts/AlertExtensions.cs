@@ -28,7 +28,7 @@ namespace Evtaria.DataAccess.EA.Alerts
                            CreationDate = annotation.CreationDate,
                            Message = annotation.ResponseText,
                            UserEntity = annotation.Entity == null ? null : annotation.Entity.ToEntityInfo(),
-                           Options = annotation.Options
+                           Options = annotation.Options ?? 0
                        };
         }
 
@@ -83,7 +83,7 @@ namespace Evtaria.DataAccess.EA.Alerts
                                                           AlertStatus.Open),
                                ViewStatus =
                                    EnumHelper.ConvertEnum(
-                                       destDetails.ViewStatus, AlertStatusViews.NotSet),
+                                       destDetails.ViewStatus, AlertStatusViews.None),
                                StatusChangeReason = destDetails.StatusDescription,
                                Severity =
                                    EnumHelper.ConvertEnum(
@@ -96,7 +96,7 @@ namespace Evtaria.DataAccess.EA.Alerts
                                Media = destDetails.Medium,
                                AlertingTimes =
                                    EnumHelper.ParseToEnum<EAAlertingTimes>(
-                                       destDetails.AlertingTimes, EAAlertingTimes.Unset),
+                                       destDetails.AlertingTimes, EAAlertingTimes.Always),
                                Options =
                                    EnumHelper.ParseToEnum<AlertOptions>(
                                        destDetails.AlertOptions, AlertOptions.None),

@@ -2,7 +2,9 @@ using System.Collections.Generic;
 using System.Data.Linq;
 using System.Data.Linq.SqlClient;
 using System.Linq;
+using Evtaria.Common.Definitions;
 using Evtaria.Common.Definitions.EnterpriseAlert;
+using Evtaria.Common.Definitions.EnterpriseAlert.Constants;
 using Evtaria.Common.Helper;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.Models.Alerts;
@@ -103,9 +105,9 @@ namespace Evtaria.DataAccess.EA.Alerts
                         select new
                         {
                             q = y,
-                            isMultiDest = (y.DestinationType == null || y.DestinationType == SubscriberTypes.SubscriberGroup ||
-                                           y.DestinationType == SubscriberTypes.RosterGroup || y.DestinationType == SubscriberTypes.DynamicGroup ||
-                                           y.DestinationType == SubscriberTypes.MultipleUsers)
+                            isMultiDest = (y.DestinationType == null || y.DestinationType == (int)EntityTypes.Team ||
+                                           y.DestinationType == (int)EntityTypes.Schedule || y.DestinationType == (int)EntityTypes.Feed ||
+                                           y.DestinationType == (int)EntityTypes.CloudTeam)
                         };
                 var query1 =
                     from q1 in q
@@ -184,29 +186,29 @@ namespace Evtaria.DataAccess.EA.Alerts
         }
 
         /// <summary>
-        /// Picks one status for a ticket by priority: urgent accepted, then accepted, then closed,
-        /// and initial when there are no notifications or none of those statuses.
+        /// Picks one status for a ticket by priority: answered, then acknowledged, then closed,
+        /// and unknown when there are no notifications or none of those statuses.
         /// </summary>
         public static int? GetRelevantTicketMessageStatus(IQueryable<AlertNotificationDetail> notificationDetails)
         {
             // Loaded once so the three checks below run in memory instead of querying three times.
             List<AlertNotificationDetail> liMessageNotifications = notificationDetails.ToList();
-            if (liMessageNotifications.Any(d => d.Status == TicketMessageStates.UrgentAccepted))
+            if (liMessageNotifications.Any(d => d.Status == (int)TicketMessageStatus.Answered))
             {
-                return TicketMessageStates.UrgentAccepted;
+                return (int)TicketMessageStatus.Answered;
             }
 
-            if (liMessageNotifications.Any(d => d.Status == TicketMessageStates.Accepted))
+            if (liMessageNotifications.Any(d => d.Status == (int)TicketMessageStatus.Acknowledged))
             {
-                return TicketMessageStates.Accepted;
+                return (int)TicketMessageStatus.Acknowledged;
             }
 
-            if (liMessageNotifications.Any(d => d.Status == TicketMessageStates.Closed))
+            if (liMessageNotifications.Any(d => d.Status == (int)TicketMessageStatus.Closed))
             {
-                return TicketMessageStates.Closed;
+                return (int)TicketMessageStatus.Closed;
             }
 
-            return TicketMessageStates.Initial;
+            return (int)TicketMessageStatus.Unknown;
         }
 
         public static List<Alert> GetAlertInfos(UserInfo userInfo, ScopeTypes scope, bool isGSA, AlertStatusViews? status, AlertSeverities? severity,
@@ -269,8 +271,8 @@ namespace Evtaria.DataAccess.EA.Alerts
                 query = query.OrderByDescending(q => q.ID);
 
                 //Split Active and Closed Alerts
-                IQueryable<AlertsQuery> queryActive = query.Where(a => (a.Status == (int)TicketStates.Open || a.Status == (int)TicketStates.Accepted));
-                IQueryable<AlertsQuery> queryClosed = query.Where(a => (a.Status != (int)TicketStates.Open && a.Status != (int)TicketStates.Accepted));
+                IQueryable<AlertsQuery> queryActive = query.Where(a => (a.Status == (int)AlertStatus.Open || a.Status == (int)AlertStatus.Accepted));
+                IQueryable<AlertsQuery> queryClosed = query.Where(a => (a.Status != (int)AlertStatus.Open && a.Status != (int)AlertStatus.Accepted));
 
                 // Keeps the newest closed alerts, because the query is already sorted by
                 // descending ID.
@@ -333,19 +335,19 @@ namespace Evtaria.DataAccess.EA.Alerts
         {
             // Closed here uses the same status rule as the delete clauses: anything except open,
             // accepted and none.
-            return ExecuteNonTableLocking(30, (context) => context.AlertDetails.Where(t => t.Status != (int)TicketStates.Open && t.Status != (int)TicketStates.Accepted && t.Status != (int)TicketStates.None).Count());
+            return ExecuteNonTableLocking(30, (context) => context.AlertDetails.Where(t => t.Status != (int)AlertStatus.Open && t.Status != (int)AlertStatus.Accepted && t.Status != (int)AlertStatus.None).Count());
         }
 
         public static int GetClosedAlertMessagesCount()
         {
             // Counts notification rows whose message status has left initial.
-            return ExecuteNonTableLocking(30, context => context.AlertNotificationDetails.Where(d => d.MessageStatus != TicketMessageStates.Initial).Count());
+            return ExecuteNonTableLocking(30, context => context.AlertNotificationDetails.Where(d => d.MessageStatus != (int)MessageStatuses.none).Count());
         }
 
         public static DateTime? GetOldestClosedTimeStamp()
         {
             // The lowest ID stands for the oldest closed alert; returns null when there is none.
-            return ExecuteNonTableLocking(30, (context) => context.AlertDetails.Where(t => t.Status != (int)TicketStates.Open && t.Status != (int)TicketStates.Accepted && t.Status != (int)TicketStates.None)
+            return ExecuteNonTableLocking(30, (context) => context.AlertDetails.Where(t => t.Status != (int)AlertStatus.Open && t.Status != (int)AlertStatus.Accepted && t.Status != (int)AlertStatus.None)
                             .OrderBy(t => t.ID).Select(t => t.TimeStamp).FirstOrDefault());
         }
     }

@@ -94,8 +94,8 @@ namespace Evtaria.DataAccess.EA.Alerts
             public int ShortID { get; set; }
             public byte ViewStatus { get; set; }
             public byte Type { get; set; }
-            public int Severity { get; set; }
-            public int Status { get; set; }
+            public byte Severity { get; set; }
+            public byte Status { get; set; }
             public int? DestinationID { get; set; }
             public int? DestinationType { get; set; }
             public string DestinationName { get; set; }
@@ -138,14 +138,14 @@ namespace Evtaria.DataAccess.EA.Alerts
         /// either side has Source 1.
         /// </summary>
         private static readonly Func<MMEADataContext, int, IQueryable<AlertDetail>> GetAlertDetailsQueryTeam = (context, teamId) =>
-            context.AlertDetails.Where(a => context.ProfilesGroupsGroupScopes.Any(g => g.GroupID == teamId && g.GroupScopes == a.ID && (g.Source == 1 || a.Source == 1)));
+            context.AlertDetails.Where(a => context.ProfilesGroupsGroupScopes.Any(g => g.GroupID == teamId && g.GroupScopes == a.ID && (g.Source == 1 || a.SourceType == 1)));
 
         /// <summary>
         /// Self scope is the team scope for the user ID plus rows where both the group scope and
         /// the alert have Source 0. Concat does not remove duplicates.
         /// </summary>
         private static readonly Func<MMEADataContext, int, IQueryable<AlertDetail>> GetAlertDetailsQuerySelf = (context, userId) =>
-            GetAlertDetailsQueryTeam(context, userId).Concat(context.AlertDetails.Where(a => context.ProfilesGroupsGroupScopes.Any(g => g.GroupID == userId && g.GroupScopes == a.ID && g.Source == 0 && a.Source == 0)));
+            GetAlertDetailsQueryTeam(context, userId).Concat(context.AlertDetails.Where(a => context.ProfilesGroupsGroupScopes.Any(g => g.GroupID == userId && g.GroupScopes == a.ID && g.Source == 0 && a.SourceType == 0)));
 
 
         private static readonly Func<MMEADataContext, int, EntityTypes, IQueryable<AlertDetail>> GetAlertDetailsQueryTenant =
@@ -162,30 +162,30 @@ namespace Evtaria.DataAccess.EA.Alerts
             (context, userId) => FilterQueryByUserTenants(context, userId, GetAlertDetailsQuerySelf(context, userId));
 
         /// <summary>
-        /// Only New and Open count as active statuses.
+        /// Only Open and Accepted count as active statuses.
         /// </summary>
         internal static readonly List<int> AlertStatusActive = new List<int>
         {
             (int)AlertStatus.Open,
-            (int)AlertStatus.Open
+            (int)AlertStatus.Accepted
         };
 
-        private static readonly List<int> ALERT_TYPES_USER = new List<int>
+        private static readonly List<int?> ALERT_TYPES_USER = new List<int?>
         {
             (int)AlertTypes.User
         };
 
-        private static readonly List<int> ALERT_TYPES_TEAM = new List<int>
+        private static readonly List<int?> ALERT_TYPES_TEAM = new List<int?>
         {
            (int)AlertTypes.Team, (int)AlertTypes.STeam
         };
 
-        private static readonly List<int> ALERT_TYPES_SCHEDULE = new List<int>
+        private static readonly List<int?> ALERT_TYPES_SCHEDULE = new List<int?>
         {
             (int) AlertTypes.Group, (int)AlertTypes.SGroup
         };
 
-        private static readonly List<int> ALERT_TYPES_SUBSCRIPTION = new List<int>
+        private static readonly List<int?> ALERT_TYPES_SUBSCRIPTION = new List<int?>
         {
             (int)AlertTypes.Feed
         };
@@ -277,15 +277,15 @@ namespace Evtaria.DataAccess.EA.Alerts
         {
             return ExecuteNonTableLocking(30, context =>
             {
-                // AlertStatus.Open | AlertStatus.Open is passed as one value; GetAlertsByStatus
-                // compares its ToString() text with the STATUS column.
+                // GetAlertsByStatus compares the status's ToString() text with the STATUS column;
+                // an open alert that is acknowledged is told apart by its messages below.
                 var activeAlerts = GetAlertsByStatus(context, nProfileId, strProfileName,
-                    AlertStatus.Open | AlertStatus.Open);
+                    AlertStatus.Open);
 
                 // An active alert counts as Acknowledged when any of its messages has an
-                // ACKNOWLEDGED value above zero; otherwise it counts as Open.
+                // acknowledged status; otherwise it counts as Open.
                 var mapped = activeAlerts.Select<MMTICKET, AlertStatusViews>(t =>
-                        t.TICKETMESSAGEs.Any(tm => tm.ACKNOWLEDGED.HasValue && tm.ACKNOWLEDGED > 0)
+                        t.MMTICKETMESSAGEs.Any(tm => tm.STATUS == "acknowledged")
                             ? AlertStatusViews.Acknowledged
                             : AlertStatusViews.Open).ToList();
 

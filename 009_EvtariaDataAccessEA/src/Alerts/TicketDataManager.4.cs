@@ -47,7 +47,7 @@ namespace Evtaria.DataAccess.EA.Alerts
         {
             // The context is disposed when the block ends, so the query must be fully run inside
             // it, as ToDictionary does here.
-            using (MMEADataContext context = GetNewDataContext())
+            using (MMEADataContext context = GetDataContext())
             {
                 GetAlertsParameters parameters = new GetAlertsParameters(scope, userInfo, isGSA)
                 {
@@ -70,7 +70,7 @@ namespace Evtaria.DataAccess.EA.Alerts
                               EntityFilter entityFilter, 
                               string strSearchText)
         {
-            using (MMEADataContext context = GetNewDataContext())
+            using (MMEADataContext context = GetDataContext())
             {
                 GetAlertsParameters parameters = new GetAlertsParameters(scope, userInfo, isGSA)
                 {
@@ -82,15 +82,11 @@ namespace Evtaria.DataAccess.EA.Alerts
                 // With a 15-minute interval from 10:00, the window is 10:00 up to but not
                 // including 10:15.
                 DateTime dtEnd = dtStart.AddMinutes(iMinutesInterval);
-                // OriginalTimeSpan is compared as a file-time number, so both bounds are converted
-                // the same way to keep the comparison consistent.
-                long lStart = dtStart.ToFileTime();
-                long lEnd = dtEnd.ToFileTime();
                 // The window is half-open: an alert at exactly dtEnd falls into the next window.
-                // Only alerts whose view state is below Active are kept.
+                // Only alerts whose view state is below Closed are kept.
                 IQueryable<AlertsQuery> result = GetAlertInfoBase(context, parameters)
-                    .Where(q => q.ViewStatus < (byte)AlertStatusViews.Active
-                        && q.OriginalTimeSpan >= lStart && q.OriginalTimeSpan < lEnd );//select only those alerts with timefrom/timeto/message on given time interval
+                    .Where(q => q.ViewStatus < (byte)AlertStatusViews.Closed
+                        && q.TimeStamp >= dtStart && q.TimeStamp < dtEnd );//select only those alerts with timefrom/timeto/message on given time interval
 
                 #region Count only counts the amount of alerts per state
 

@@ -1,6 +1,7 @@
 using Evtaria.Common;
 using Evtaria.Common.Definitions;
 using Evtaria.Common.Definitions.EnterpriseAlert;
+using Evtaria.Common.Definitions.EnterpriseAlert.Constants;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.Models.Profiles;
 using System;
@@ -71,12 +72,12 @@ namespace Evtaria.DataAccess.EA.Alerts
             using (MMEADataContext context = GetDataContext())
             {
                 // A null OPTIONS value counts as not deleted.
-                var query = context.MMTICKETs.Where(t => ((t.OPTIONS == null || (t.OPTIONS.Value & (int)TicketOptions.IsDeleted) == 0) && t.STATUS == strStatus));
+                var query = context.MMTICKETs.Where(t => ((t.OPTIONS == null || (t.OPTIONS.Value & (int)AlertOptions.InternalFFTicket) == 0) && t.STATUS == strStatus));
                 if (bVisibleOnly)
                 {
                     // Applied on top of the status and deleted filters, so only visible tickets of
                     // that status are counted.
-                    query = query.Where(t => t.OPTIONS != (int)TicketOptions.IsHidden);
+                    query = query.Where(t => t.OPTIONS != (int)AlertOptions.DontDisplayInOverdueTable);
                 }
                 return query.Count();
             }
@@ -93,16 +94,16 @@ namespace Evtaria.DataAccess.EA.Alerts
             	IQueryable<MMTICKET> matchingTickets =
                 	from t in context.MMTICKETs
 			where (t.STATUS == "accepted" || t.STATUS == "notaccepted" || t.STATUS == "unanswered" || t.STATUS == "failed" || t.STATUS == "closed" || t.STATUS == "canceled" || t.STATUS == "open") &&
-                	(t.OPTIONS == null || (t.OPTIONS.Value & (int)TicketOptions.IsDeleted) == 0) &&
+                	(t.OPTIONS == null || (t.OPTIONS.Value & (int)AlertOptions.InternalFFTicket) == 0) &&
                 (
-                     (t.TYPE != (int)AlertTypes.CustomerManual && t.TYPE != (int)AlertTypes.Manual && t.MMTICKETMESSAGEs.Count > 0 && t.MMTICKETMESSAGEs.Where(m => m.MSGINDEX > 0).OrderByDescending(m => m.SENDINGTIME).First().PROFNAME == strUsername)  ||
-                     ((t.TYPE == (int)AlertTypes.CustomerManual || t.TYPE == (int)AlertTypes.Manual) && t.MMTICKETMESSAGEs.Where(m => m.PROFNAME == strUsername).Count() > 0)
+                     (t.TYPE != (int)AlertTypes.SGroup && t.TYPE != (int)AlertTypes.Group && t.MMTICKETMESSAGEs.Count > 0 && t.MMTICKETMESSAGEs.Where(m => m.MSGINDEX > 0).OrderByDescending(m => m.SENDINGTIME).First().PROFNAME == strUsername)  ||
+                     ((t.TYPE == (int)AlertTypes.SGroup || t.TYPE == (int)AlertTypes.Group) && t.MMTICKETMESSAGEs.Where(m => m.PROFNAME == strUsername).Count() > 0)
                	)
                 select t;
 
             	if (bVisibleOnly)
 				{
-                    matchingTickets = matchingTickets.Where(t => t.OPTIONS != (int)TicketOptions.IsHidden);
+                    matchingTickets = matchingTickets.Where(t => t.OPTIONS != (int)AlertOptions.DontDisplayInOverdueTable);
 				}
 
                 return matchingTickets.ToList<MMTICKET>();
@@ -128,7 +129,7 @@ namespace Evtaria.DataAccess.EA.Alerts
                 // their timeout has not passed, and the timeout is compared with the current UTC
                 // time.
                 return conts.Where(h => h.m.STATUS == openStatus &&
-                  (h.m.MMTICKET.STATUS == AlertStatus.Open.ToString().ToLower() || h.m.MMTICKET.STATUS == AlertStatus.Accepted.ToString().ToLower() || (((h.m.MMTICKET.TYPE == (int)AlertTypes.CustomerManual) || (h.m.MMTICKET.TYPE == (int)AlertTypes.Manual))
+                  (h.m.MMTICKET.STATUS == AlertStatus.Open.ToString().ToLower() || h.m.MMTICKET.STATUS == AlertStatus.Accepted.ToString().ToLower() || (((h.m.MMTICKET.TYPE == (int)AlertTypes.SGroup) || (h.m.MMTICKET.TYPE == (int)AlertTypes.Group))
                         && h.m.MMTICKET.TICKETTIMEOUT.HasValue && h.m.MMTICKET.TICKETTIMEOUT.Value >= DateTime.UtcNow))).Select(h => h.m).Distinct().ToList();
             }
         }
@@ -158,15 +159,15 @@ namespace Evtaria.DataAccess.EA.Alerts
                 // With no media type given, the enterprise-alert media path of the device is used.
                 if (string.IsNullOrEmpty(strMediaTypeTo))
                 {
-                    strMediaTypeTo = MediaType.GetMediaPathForDevice(MediaType.MediaTypes.WebPortal, strDevice);
+                    strMediaTypeTo = MediaType.GetRoutingService(MediaType.MediaTypes.WebPortal, strDevice);
                 }
 
                 // Counts only non-deleted messages in an open, delayed or in-progress state that
                 // were sent between the last refresh and now.
                 return context.MMTICKETMESSAGEs.Where(m => m.PROFNAME == strProfileName && m.SENDINGMEDIUM == strMediaTypeTo &&
                     m.SENDINGTIME <= DateTime.UtcNow && m.SENDINGTIME >= dtLastRefresh &&
-                        ((m.MMTICKET.OPTIONS == null || (m.MMTICKET.OPTIONS.Value & (int)TicketOptions.IsDeleted) == 0)) &&
-                            (m.STATUS == MessageStatuses.Open.ToString() || m.STATUS == MessageStatuses.Delayed.ToString() || m.STATUS == MessageStatuses.InProgress.ToString()))
+                        ((m.MMTICKET.OPTIONS == null || (m.MMTICKET.OPTIONS.Value & (int)AlertOptions.InternalFFTicket) == 0)) &&
+                            (m.STATUS == TicketMessageStatus.Open.ToString() || m.STATUS == TicketMessageStatus.Withheld.ToString() || m.STATUS == TicketMessageStatus.Buffered.ToString()))
                     .Count();
             }
         }
@@ -181,8 +182,8 @@ namespace Evtaria.DataAccess.EA.Alerts
                 // Messages without a sending medium are left out along with every terminal or
                 // remote status.
                 return context.MMTICKETMESSAGEs.Where(m => m.PROFNAME == strProfileName &&
-                    m.STATUS != MessageStatuses.Canceled.ToString() && m.STATUS != MessageStatuses.Cleared.ToString() &&
-                        m.STATUS != MessageStatuses.Closed.ToString() && m.STATUS != MessageStatuses.Discarded.ToString() && m.STATUS != MessageStatuses.Remote.ToString() && !String.IsNullOrEmpty(m.SENDINGMEDIUM))
+                    m.STATUS != TicketMessageStatus.NotAccepted.ToString() && m.STATUS != TicketMessageStatus.Unanswered.ToString() &&
+                        m.STATUS != TicketMessageStatus.Closed.ToString() && m.STATUS != TicketMessageStatus.Omitted.ToString() && m.STATUS != TicketMessageStatus.Forwarded.ToString() && !String.IsNullOrEmpty(m.SENDINGMEDIUM))
                     .Count();
             }
         }

@@ -1,5 +1,6 @@
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.Models.AccessControl;
+using Evtaria.Models.Alerts;
 using Evtaria.Models.Profiles;
 using System;
 using System.Collections.Generic;
@@ -68,9 +69,9 @@ namespace Evtaria.DataAccess.EA.Alerts
             var query = GetAlertTagInfosQuery(this.context, userInfo, scopeAlerts, scopePolicies, isGSA);
 
             
-            // A row counts only when its view status is unanswered and its Count is positive.
+            // A row counts only when its view status is overdue (unanswered) and its Count is positive.
             return query
-                    .Where(q => (q.ViewStatus == (int)TicketViewStatus.Unanswered || q.ViewStatus == (int)TicketViewStatus.UnansweredIncident) && q.Count > 0)
+                    .Where(q => q.ViewStatus == (int)AlertStatusViews.Overdue && q.Count > 0)
                     .Select(q => q.Id)
                     .Count();
         }

@@ -18,7 +18,6 @@ using Evtaria.Models.Reports;
 using Evtaria.Models;
 using System.Drawing;
 using Evtaria.DataAccess.EA.OnCall;
-using static Evtaria.DataAccess.EA.DataModel.AlertsJoinExtended;
 
 namespace Evtaria.DataAccess.EA.Alerts
 {
@@ -117,9 +116,9 @@ namespace Evtaria.DataAccess.EA.Alerts
 
         public static Alert GetAlert(int alertId, AlertsLoadWith loadWith = AlertsLoadWith.None, EntityFilter entityTenantFilter = null)
         {
-            // A null filter means a tenant-wide lookup. Either way there is no user and the call
-            // runs with global-admin rights.
-            var scope = entityTenantFilter == null ? ScopeTypes.Tenant : ScopeTypes.Site;
+            // There is no user and the call runs with global-admin rights over every alert; a
+            // filter narrows them to the alerts of its entity.
+            var scope = ScopeTypes.System;
             var getParams = new GetAlertsParameters(scope, null, true)
             {
                 EntityFilter = entityTenantFilter,
@@ -199,12 +198,12 @@ namespace Evtaria.DataAccess.EA.Alerts
         {
             switch (status)
             {
-                case TicketMessageStatus.Followup: return AlertActions.FollowUp;
-                case TicketMessageStatus.Escalation: return AlertActions.Escalate;
+                case TicketMessageStatus.Followup: return AlertActions.Update;
+                case TicketMessageStatus.Escalated: return AlertActions.Forward;
                 case TicketMessageStatus.Forwarded: return AlertActions.Forward;
-                case TicketMessageStatus.EventGroup: return AlertActions.AddToGroup;
-                case TicketMessageStatus.ResolutionNote: return AlertActions.ResolutionNote;
-                default: return AlertActions.None;
+                case TicketMessageStatus.EventGroup: return AlertActions.Update;
+                case TicketMessageStatus.Annotated: return AlertActions.Close;
+                default: return AlertActions.Undefined;
             }
         }
 
@@ -355,118 +354,21 @@ namespace Evtaria.DataAccess.EA.Alerts
             {
                 var options = new GetAlertsParameters(scope, userInfo, isGSA)
                 {
-                    SearchText = strSearchText,
+                    Search = strSearchText,
                     EntityFilter = entityFilter
                 };
                 options.Severity = severity;
 
                 var query = GetAlertInfoBase(context, options);
 
-                var result = query.GroupBy(t => t.Status_).Select(g =>
+                // One count per view status that occurs, as the alerts' ViewStatus holds it; a
+                // view with no alerts has no key, which the callers read as zero.
+                return query.GroupBy(t => t.ViewStatus).Select(g =>
                     new
                     {
-                        Status = (Constants.TicketState)g.Key,
+                        Status = (AlertStatusViews)g.Key,
                         Count = g.Count()
-                    }).ToList();
-
-                // The New view counts only New alerts that still have the ReceiptState_New bit
-                // set.
-                var resultTotalNew = query.Count(t => t.Status_ == (int)Constants.TicketState.New
-                    && (t.Options & MMONCALL_RECEIPTS.ReceiptState_New) > 0);
-
-                // The Open view excludes alerts waiting for the next round, alerts still flagged
-                // new, and alerts held in a group postbox.
-                var resultTotalOpen = query.Count(t => t.Status_ == (int)Constants.TicketState.Open
-                    && (t.Options & MMONCALL_RECEIPTS.ReceiptState_WaitingForNextNotificationRound) == 0
-                    && (t.Options & MMONCALL_RECEIPTS.ReceiptState_New) == 0
-                    && t.GroupsPostboxId == null);
-
-                // Open alerts that sit in a group postbox are counted separately from plain Open.
-                var resultTotalOpenInMailbox = query.Count(t => t.Status_ == (int)Constants.TicketState.Open
-                    && t.GroupsPostboxId > 0);
-
-                var resultTotalWaitingForNextNotificationRound = query.Count(t => t.Status_ == (int)Constants.TicketState.Open
-                    && (t.Options & MMONCALL_RECEIPTS.ReceiptState_WaitingForNextNotificationRound) > 0);
-
-                // Escalated counts only closed alerts that carry the escalated option bit.
-                var resultTotalEscalated = query.Count(a => a.Options.Value.BitwiseAnd(MMTICKETS.TICKETOPTION_ESCALATED) > 0 && a.Status_ == (int)Constants.TicketState.Closed);
-
-                // The Alerts view is the sum of the four unclosed views above.
-                var resultTicketUnclosed = resultTotalNew + resultTotalOpen
-                    + resultTotalOpenInMailbox + resultTotalWaitingForNextNotificationRound;
-
-                // Total covers every status, closed ones included.
-                var resultTotal = result.Select(t => t.Count).Sum();
-
-                var dictStatus = new Dictionary<AlertStatusViews, int>
-                {
-                    [AlertStatusViews.New] = resultTotalNew,
-                    [AlertStatusViews.Open] = resultTotalOpen,
-                    [AlertStatusViews.OpenInMailbox] = resultTotalOpenInMailbox,
-                    [AlertStatusViews.WaitingForNextNotificationRound] = resultTotalWaitingForNextNotificationRound,
-                    [AlertStatusViews.Escalated] = resultTotalEscalated
-                };
-
-                // Only statuses that occur in the grouped result get a key. The caller must allow
-                // for missing keys such as Unread or Closed when none exist. New and Open are not
-                // handled here, so the refined counts above stay in place.
-                foreach (var item in result)
-                {
-                    switch (item.Status)
-                    {
-                        case Constants.TicketState.Unconfirmed:
-                            {
-                                dictStatus[AlertStatusViews.Unconfirmed] = item.Count;
-                                break;
-                            }
-                        case Constants.TicketState.Unread:
-                            {
-                                dictStatus[AlertStatusViews.Unread] = item.Count;
-                                break;
-                            }
-                        case Constants.TicketState.Pending:
-                            {
-                                dictStatus[AlertStatusViews.Pending] = item.Count;
-                                break;
-                            }
-                        case Constants.TicketState.Assigned:
-                            {
-                                dictStatus[AlertStatusViews.Assigned] = item.Count;
-                                break;
-                            }
-                        case Constants.TicketState.Taken:
-                            {
-                                dictStatus[AlertStatusViews.Taken] = item.Count;
-                                break;
-                            }
-                        case Constants.TicketState.Closed:
-                            {
-                                dictStatus[AlertStatusViews.Closed] = item.Count;
-                                break;
-                            }
-                        case Constants.TicketState.ClosedByAcknowledge:
-                            {
-                                dictStatus[AlertStatusViews.ClosedByAcknowledgement] = item.Count;
-                                break;
-                            }
-                        case Constants.TicketState.ClosedByResolutionNote:
-                            {
-                                dictStatus[AlertStatusViews.ClosedByResolutionNote] = item.Count;
-                                break;
-                            }
-                        case Constants.TicketState.ClosedByAction:
-                            {
-                                dictStatus[AlertStatusViews.ClosedByAction] = item.Count;
-                                break;
-                            }
-                    }
-                }
-
-                dictStatus[AlertStatusViews.Total] = resultTotal;
-                dictStatus[AlertStatusViews.Alerts] = resultTicketUnclosed;
-                dictStatus[AlertStatusViews.Escalated] = resultTotalEscalated;
-
-                return dictStatus;
+                    }).ToDictionary(t => t.Status, t => t.Count);
             });
         }
 
@@ -503,15 +405,13 @@ namespace Evtaria.DataAccess.EA.Alerts
             {
                 var options = new GetAlertsParameters(scope, userInfo, isGSA)
                 {
-                    SearchText = strSearchText,
+                    Search = strSearchText,
                     EntityFilter = entityFilter
                 };
 
                 options.Severity = severity;
                 // Only alerts opened from dtStart to now are counted, so bucket keys start at 0.
-                options.OpenDateRange = new DateRange(dtStart, DateTime.UtcNow, "UTC");
-
-                var query = GetAlertInfoBase(context, options);
+                var query = GetAlertInfoBase(context, options).Where(alert => alert.TimeStamp >= dtStart && alert.TimeStamp <= DateTime.UtcNow);
 
                 return (from alert in query
                         group 1 by new
@@ -519,7 +419,7 @@ namespace Evtaria.DataAccess.EA.Alerts
                             // DateDiffMinute runs on the server, and the integer division puts
                             // each alert in a bucket. For example, an alert opened 95 minutes
                             // after start with a 60-minute interval falls in bucket 1.
-                            gap = SqlMethods.DateDiffMinute(dtStart, alert.OpenDate) / iMinutesInterval
+                            gap = SqlMethods.DateDiffMinute(dtStart, alert.TimeStamp) / iMinutesInterval
                         } into g
                         select new
                         {

@@ -275,7 +275,7 @@ namespace Evtaria.DataAccess.EA.Alerts
                 context =>
                 {
                     // The username is lowercased once outside the query so it can be compared with
-                    // the lowercased USERNAME column.
+                    // the lowercased PROFNAME column.
                     var username = strUsername.ToLower();
                     // This is a cross join of profiles, profile groups and contacts, with no
                     // condition tying the groups or contacts to the profile. Because of that, a
@@ -285,9 +285,9 @@ namespace Evtaria.DataAccess.EA.Alerts
                         from profileGroup in context.MMPROFILEGROUPs
                         from contact in context.MMCONTACTs
                         from ticket in context.MMTICKETs
-                        where profile.USERNAME != null
-                            && profile.USERNAME.ToLower() == username
-                            && ((ticket.DESTINATION == profile.NAME) ||
+                        where profile.PROFNAME != null
+                            && profile.PROFNAME.ToLower() == username
+                            && ((ticket.DESTINATION == profile.PROFNAME) ||
                                 (ticket.DESTINATION == profileGroup.NAME) ||
                                 (ticket.DESTINATION == contact.PHONENUMBER) ||
                                 (ticket.DESTINATION == contact.MOBILE) ||
@@ -522,7 +522,7 @@ namespace Evtaria.DataAccess.EA.Alerts
                             tm.PROFID == userId
                             && tm.PROFTYPE == (int)EntityTypes.User
                             && tm.STATUS == openStatus
-                            && (deviceType == null || tm.MEDIATYPE_TO == deviceType))
+                            && (deviceType == null || tm.SENDINGMEDIUM == deviceType))
                         .ToList());
         }
 
@@ -596,8 +596,8 @@ namespace Evtaria.DataAccess.EA.Alerts
                         .Where(t =>
                             t.STATUS == "pushed"
                             && t.PROFNAME == strProfileName
-                            && String.Compare(t.MEDIATYPE_TO, strDevice, true) == 0
-                            && (strMediaTypeTo == null || string.Compare(t.MEDIATYPE_FROM, strMediaTypeTo) == 0))
+                            && String.Compare(t.SENDINGMEDIUM, strDevice, true) == 0
+                            && (strMediaTypeTo == null || string.Compare(t.REPLYMEDIUM, strMediaTypeTo) == 0))
                         .Count());
         }
 

@@ -919,7 +919,7 @@ namespace Evtaria.DataAccess.EA.Callouts
 			{
 				// Unlike the count above, this matches exact status values from the array. A null
 				// array applies no filter.
-				ticketMessages = ticketMessages.Where(tm => msgStatusFilter.Cast<int>().Contains(tm.AlertNotificationDetail.Status));
+				ticketMessages = ticketMessages.Where(tm => msgStatusFilter.Cast<int>().Contains(tm.AlertNotificationDetail.Status.Value));
 			}
 
 			return ticketMessages.Count();

@@ -21,7 +21,7 @@ namespace Evtaria.DataAccess.EA.Database
 		
 		private int _AccountType;
 		
-		private System.Nullable<int> _AccessControlItemID;
+		private int _AccessControlItemID;
 		
 		private EntityRef<AccessControlItem> _AccessControlItem;
 		
@@ -106,9 +106,9 @@ namespace Evtaria.DataAccess.EA.Database
 			}
 		}
 		
-		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_AccessControlItemID", DbType="Int")]
+		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_AccessControlItemID", DbType="Int NOT NULL")]
 		[global::System.Runtime.Serialization.DataMember(Order=5)]
-		public System.Nullable<int> AccessControlItemID
+		public int AccessControlItemID
 		{
 			get
 			{
@@ -144,7 +144,7 @@ namespace Evtaria.DataAccess.EA.Database
 					}
 					else
 					{
-						this._AccessControlItemID = null;
+						this._AccessControlItemID = default(int);
 					}
 					this.SendPropertyChanged("AccessControlItem");
 				}

@@ -17,13 +17,13 @@ namespace Evtaria.DataAccess.EA.Database
 		
 		private short _ObjectType;
 		
-		private int _ObjectID;
+		private System.Nullable<int> _ObjectID;
 		
 		private string _Guid;
 		
 		private string _DistinguishedName;
 		
-		private System.Nullable<int> _Options;
+		private int _Options;
 		
 		private string _Name;
 		
@@ -78,9 +78,9 @@ namespace Evtaria.DataAccess.EA.Database
 			}
 		}
 		
-		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_ObjectID", DbType="Int NOT NULL")]
+		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_ObjectID", DbType="Int")]
 		[global::System.Runtime.Serialization.DataMember(Order=3)]
-		public int ObjectID
+		public System.Nullable<int> ObjectID
 		{
 			get
 			{
@@ -135,9 +135,9 @@ namespace Evtaria.DataAccess.EA.Database
 			}
 		}
 		
-		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_Options", DbType="Int")]
+		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_Options", DbType="Int NOT NULL")]
 		[global::System.Runtime.Serialization.DataMember(Order=6)]
-		public System.Nullable<int> Options
+		public int Options
 		{
 			get
 			{

@@ -37,7 +37,7 @@ namespace Evtaria.DataAccess.EA.Database
 		
 		private System.DateTime _LastUpdate;
 		
-		private System.Nullable<int> _Options;
+		private int _Options;
 		
 		private EntityRef<MMPROFILE_Min> _MMPROFILE_Min;
 		
@@ -282,9 +282,9 @@ namespace Evtaria.DataAccess.EA.Database
 			}
 		}
 		
-		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_Options", DbType="Int")]
+		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_Options", DbType="Int NOT NULL")]
 		[global::System.Runtime.Serialization.DataMember(Order=13)]
-		public System.Nullable<int> Options
+		public int Options
 		{
 			get
 			{

@@ -27,7 +27,7 @@ namespace Evtaria.DataAccess.EA.Database
 		
 		private System.DateTime _LastUpdate;
 		
-		private System.Nullable<int> _Options;
+		private int _Options;
 		
 		private EntityRef<CloudTeamRemoteAction> _CloudTeamRemoteAction;
 		
@@ -169,9 +169,9 @@ namespace Evtaria.DataAccess.EA.Database
 			}
 		}
 		
-		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_Options", DbType="Int")]
+		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_Options", DbType="Int NOT NULL")]
 		[global::System.Runtime.Serialization.DataMember(Order=8)]
-		public System.Nullable<int> Options
+		public int Options
 		{
 			get
 			{

@@ -8,8 +8,6 @@ using System.Xml.Linq;
 
 using Evtaria.Common;
 using Evtaria.Xml;
-using Evtaria.Xml.Extensions;
-using Evtaria.Models.EnterpriseAlert.Events;
 using Evtaria.DataAccess.EA.Policies;
 using INotifyPropertyChanging = global::System.ComponentModel.INotifyPropertyChanging;
 using INotifyPropertyChanged = global::System.ComponentModel.INotifyPropertyChanged;

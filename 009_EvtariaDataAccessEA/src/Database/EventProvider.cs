@@ -39,7 +39,7 @@ namespace Evtaria.DataAccess.EA.Database
 		
 		private string _ProviderDisplayName;
 		
-		private int _RelatedMediaType;
+		private Evtaria.Common.Definitions.MediaType.MediaTypes _RelatedMediaType;
 		
 		private string _ImageUrl;
 		
@@ -313,7 +313,7 @@ namespace Evtaria.DataAccess.EA.Database
 		
 		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_RelatedMediaType", DbType="Int NOT NULL")]
 		[global::System.Runtime.Serialization.DataMember(Order=14)]
-		public int RelatedMediaType
+		public Evtaria.Common.Definitions.MediaType.MediaTypes RelatedMediaType
 		{
 			get
 			{
@@ -476,6 +476,29 @@ namespace Evtaria.DataAccess.EA.Database
 			{
 				this._EAEvents.Assign(value);
 			}
+		}
+		
+		/// <summary>
+		/// True once SetParameters has run on a provider whose parameters were loaded with it.
+		/// </summary>
+		public bool IsLoaded { get; private set; }
+		
+		/// <summary>
+		/// Called only after the parameters were eager-loaded with the provider; marks them as
+		/// present, so they can be read after the context is gone.
+		/// </summary>
+		internal void SetParameters()
+		{
+			this.EventParameters.Load();
+			IsLoaded = true;
+		}
+		
+		/// <summary>
+		/// A provider can stand for several media types; any one of them matches.
+		/// </summary>
+		public bool MatchesMediaType(Evtaria.Common.Definitions.MediaType.MediaTypes mediaType)
+		{
+			return (this.RelatedMediaType & mediaType) != 0;
 		}
 		
 		public event PropertyChangingEventHandler PropertyChanging;

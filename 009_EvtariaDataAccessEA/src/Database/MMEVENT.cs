@@ -230,6 +230,14 @@ namespace Evtaria.DataAccess.EA.Database
 		
 		public System.Collections.Generic.List<Evtaria.DataAccess.EA.Policies.PolicyTriggerInfo> TriggeredPolicies { get; set; }
 		
+		/// <summary>
+		/// The list is kept by reference, as EAEvent.LoadDetails does.
+		/// </summary>
+		internal void LoadDetails(MMEADataContext dataContext, System.Collections.Generic.List<Evtaria.DataAccess.EA.Policies.PolicyTriggerInfo> policies)
+		{
+			TriggeredPolicies = policies;
+		}
+		
 		public event PropertyChangingEventHandler PropertyChanging;
 		
 		public event PropertyChangedEventHandler PropertyChanged;

@@ -426,6 +426,16 @@ namespace Evtaria.DataAccess.EA.Database
 			}
 		}
 		
+		/// <summary>
+		/// Runs while the context is still open: the sending profile is loaded through it, and the
+		/// triggered policies are kept by reference.
+		/// </summary>
+		internal void LoadDetails(MMEADataContext dataContext, System.Collections.Generic.List<Evtaria.DataAccess.EA.Policies.PolicyTriggerInfo> policies)
+		{
+			var profile = this.MMPROFILE;
+			TriggeredPolicies = policies;
+		}
+		
 		public event PropertyChangingEventHandler PropertyChanging;
 		
 		public event PropertyChangedEventHandler PropertyChanged;

@@ -501,6 +501,14 @@ namespace Evtaria.DataAccess.EA.Database
 			}
 		}
 		
+		/// <summary>
+		/// An outbound record has no association and no triggered policies: all its details are
+		/// its columns, which are loaded with the row.
+		/// </summary>
+		internal void LoadDetails(MMEADataContext dataContext)
+		{
+		}
+		
 		public event PropertyChangingEventHandler PropertyChanging;
 		
 		public event PropertyChangedEventHandler PropertyChanged;

@@ -101,6 +101,8 @@ namespace Evtaria.DataAccess.EA.Database
 		
 		private System.Nullable<int> _TimeZoneID;
 		
+		private string _ADRFNAME;
+		
 		private EntitySet<RemoteJob> _RemoteJobs;
 		
 		private EntitySet<NotificationProfile> _NotificationProfiles;
@@ -1138,6 +1140,25 @@ namespace Evtaria.DataAccess.EA.Database
 					this._TimeZoneID = value;
 					this.SendPropertyChanged("TimeZoneID");
 					this.OnTimeZoneIDChanged();
+				}
+			}
+		}
+		
+		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_ADRFNAME", DbType="NVarChar(255)")]
+		[global::System.Runtime.Serialization.DataMember(Order=1)]
+		public string ADRFNAME
+		{
+			get
+			{
+				return this._ADRFNAME;
+			}
+			set
+			{
+				if ((this._ADRFNAME != value))
+				{
+					this.SendPropertyChanging();
+					this._ADRFNAME = value;
+					this.SendPropertyChanged("ADRFNAME");
 				}
 			}
 		}

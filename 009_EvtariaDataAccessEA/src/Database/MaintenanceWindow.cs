@@ -29,7 +29,7 @@ namespace Evtaria.DataAccess.EA.Database
 		
 		private bool _Enabled;
 		
-		private System.Nullable<int> _Options;
+		private int _Options;
 		
 		private EntityRef<MMPROFILE_Min> _MMPROFILE_Min;
 		
@@ -196,9 +196,9 @@ namespace Evtaria.DataAccess.EA.Database
 			}
 		}
 		
-		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_Options", DbType="Int")]
+		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_Options", DbType="Int NOT NULL")]
 		[global::System.Runtime.Serialization.DataMember(Order=9)]
-		public System.Nullable<int> Options
+		public int Options
 		{
 			get
 			{

@@ -8,12 +8,20 @@ namespace Evtaria.DataAccess.EA.Database
 
 	[global::System.Data.Linq.Mapping.TableAttribute(Name="dbo.MaintenanceWindowScopes")]
 	[global::System.Runtime.Serialization.DataContractAttribute()]
-	public partial class MaintenanceWindowScope : INotifyPropertyChanging, INotifyPropertyChanged
+	public partial class MaintenanceWindowScope : IEntityScope, INotifyPropertyChanging, INotifyPropertyChanged
 	{
 		
 		private static PropertyChangingEventArgs emptyChangingEventArgs = new PropertyChangingEventArgs(String.Empty);
 		
 		private int _ID;
+		
+		private int _EntityID;
+		
+		private int _ScopeType;
+		
+		private int _ScopeID;
+		
+		private int _Options;
 		
 		public MaintenanceWindowScope()
 		{
@@ -35,6 +43,82 @@ namespace Evtaria.DataAccess.EA.Database
 					this.SendPropertyChanging();
 					this._ID = value;
 					this.SendPropertyChanged("ID");
+				}
+			}
+		}
+		
+		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_EntityID", DbType="Int NOT NULL")]
+		[global::System.Runtime.Serialization.DataMember(Order=2)]
+		public int EntityID
+		{
+			get
+			{
+				return this._EntityID;
+			}
+			set
+			{
+				if ((this._EntityID != value))
+				{
+					this.SendPropertyChanging();
+					this._EntityID = value;
+					this.SendPropertyChanged("EntityID");
+				}
+			}
+		}
+		
+		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_ScopeType", DbType="Int NOT NULL")]
+		[global::System.Runtime.Serialization.DataMember(Order=3)]
+		public int ScopeType
+		{
+			get
+			{
+				return this._ScopeType;
+			}
+			set
+			{
+				if ((this._ScopeType != value))
+				{
+					this.SendPropertyChanging();
+					this._ScopeType = value;
+					this.SendPropertyChanged("ScopeType");
+				}
+			}
+		}
+		
+		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_ScopeID", DbType="Int NOT NULL")]
+		[global::System.Runtime.Serialization.DataMember(Order=4)]
+		public int ScopeID
+		{
+			get
+			{
+				return this._ScopeID;
+			}
+			set
+			{
+				if ((this._ScopeID != value))
+				{
+					this.SendPropertyChanging();
+					this._ScopeID = value;
+					this.SendPropertyChanged("ScopeID");
+				}
+			}
+		}
+		
+		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_Options", DbType="Int NOT NULL")]
+		[global::System.Runtime.Serialization.DataMember(Order=5)]
+		public int Options
+		{
+			get
+			{
+				return this._Options;
+			}
+			set
+			{
+				if ((this._Options != value))
+				{
+					this.SendPropertyChanging();
+					this._Options = value;
+					this.SendPropertyChanged("Options");
 				}
 			}
 		}

@@ -19,7 +19,7 @@ namespace Evtaria.DataAccess.EA.Database
 		
 		private int _TagID;
 		
-		private System.Nullable<int> _Options;
+		private int _Options;
 		
 		private EntityRef<Tag> _Tag;
 		
@@ -85,9 +85,9 @@ namespace Evtaria.DataAccess.EA.Database
 			}
 		}
 		
-		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_Options", DbType="Int")]
+		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_Options", DbType="Int NOT NULL")]
 		[global::System.Runtime.Serialization.DataMember(Order=4)]
-		public System.Nullable<int> Options
+		public int Options
 		{
 			get
 			{

@@ -125,10 +125,34 @@ namespace Evtaria.DataAccess.EA.Database
 			}
 		}
 		
+		private void attach_MediaChainItems(MediaChainItem entity)
+		{
+			this.SendPropertyChanging();
+			entity.MediaChain = this;
+		}
+		
+		private void detach_MediaChainItems(MediaChainItem entity)
+		{
+			this.SendPropertyChanging();
+			entity.MediaChain = null;
+		}
+		
+		private void attach_MediaChainItemsBackups(MediaChainItemsBackup entity)
+		{
+			this.SendPropertyChanging();
+			entity.MediaChain = this;
+		}
+		
+		private void detach_MediaChainItemsBackups(MediaChainItemsBackup entity)
+		{
+			this.SendPropertyChanging();
+			entity.MediaChain = null;
+		}
+		
 		private void Initialize()
 		{
-			this._MediaChainItems = new EntitySet<MediaChainItem>();
-			this._MediaChainItemsBackups = new EntitySet<MediaChainItemsBackup>();
+			this._MediaChainItems = new EntitySet<MediaChainItem>(new Action<MediaChainItem>(this.attach_MediaChainItems), new Action<MediaChainItem>(this.detach_MediaChainItems));
+			this._MediaChainItemsBackups = new EntitySet<MediaChainItemsBackup>(new Action<MediaChainItemsBackup>(this.attach_MediaChainItemsBackups), new Action<MediaChainItemsBackup>(this.detach_MediaChainItemsBackups));
 			this._NotificationProfiles = new EntitySet<NotificationProfile>();
 		}
 		

@@ -83,7 +83,7 @@ namespace Evtaria.DataAccess.EA.Database {
             {
                 // Off is passed as the fallback for a stored number that ParseToEnum cannot
                 // turn into the enum.
-                return this.ConfigurationUpdateMode.ParseToEnum<Evtaria.Modules.ConfigurationUpdateModes>(Evtaria.Modules.ConfigurationUpdateModes.Off);
+                return EnumHelper.ParseToEnum<Evtaria.Modules.ConfigurationUpdateModes>(this.ConfigurationUpdateMode, Evtaria.Modules.ConfigurationUpdateModes.Off);
             }
             set
             {

@@ -17,7 +17,7 @@ namespace Evtaria.DataAccess.EA.Database
 		
 		private int _ModuleID;
 		
-		private int _ServerID;
+		private System.Nullable<int> _ServerID;
 		
 		private System.Nullable<int> _Options;
 		
@@ -76,7 +76,7 @@ namespace Evtaria.DataAccess.EA.Database
 		
 		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_ServerID", DbType="Int NOT NULL", IsPrimaryKey=true)]
 		[global::System.Runtime.Serialization.DataMember(Order=3)]
-		public int ServerID
+		public System.Nullable<int> ServerID
 		{
 			get
 			{

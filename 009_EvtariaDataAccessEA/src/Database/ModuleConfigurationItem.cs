@@ -17,7 +17,7 @@ namespace Evtaria.DataAccess.EA.Database
 		
 		private int _ModuleID;
 		
-		private int _ServerID;
+		private System.Nullable<int> _ServerID;
 		
 		private string _ServiceID;
 		
@@ -43,7 +43,7 @@ namespace Evtaria.DataAccess.EA.Database
 		
 		private bool _UpdateFiles;
 		
-		private string _Instance;
+		private EntityRef<Instance> _Instance;
 		
 		private EntityRef<Module> _Module;
 		
@@ -92,9 +92,9 @@ namespace Evtaria.DataAccess.EA.Database
 			}
 		}
 		
-		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_ServerID", DbType="Int NOT NULL")]
+		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_ServerID", DbType="Int")]
 		[global::System.Runtime.Serialization.DataMember(Order=3)]
-		public int ServerID
+		public System.Nullable<int> ServerID
 		{
 			get
 			{
@@ -339,20 +339,27 @@ namespace Evtaria.DataAccess.EA.Database
 			}
 		}
 		
-		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_Instance", DbType="NVarChar(255)")]
-		[global::System.Runtime.Serialization.DataMember(Order=16)]
-		public string Instance
+		[global::System.Data.Linq.Mapping.AssociationAttribute(Name="Instance_ModuleConfigurationItem", Storage="_Instance", ThisKey="ServerID", OtherKey="ID", IsForeignKey=true)]
+		public Instance Instance
 		{
 			get
 			{
-				return this._Instance;
+				return this._Instance.Entity;
 			}
 			set
 			{
-				if ((this._Instance != value))
+				if (((this._Instance.Entity != value) || (this._Instance.HasLoadedOrAssignedValue == false)))
 				{
 					this.SendPropertyChanging();
-					this._Instance = value;
+					this._Instance.Entity = value;
+					if ((value != null))
+					{
+						this._ServerID = value.ID;
+					}
+					else
+					{
+						this._ServerID = null;
+					}
 					this.SendPropertyChanged("Instance");
 				}
 			}
@@ -415,6 +422,7 @@ namespace Evtaria.DataAccess.EA.Database
 		
 		private void Initialize()
 		{
+			this._Instance = default(EntityRef<Instance>);
 			this._Module = default(EntityRef<Module>);
 			this._ModuleConfigurationItemFiles = new EntitySet<ModuleConfigurationItemFile>();
 		}

@@ -25,11 +25,11 @@ namespace Evtaria.DataAccess.EA.Database
 		
 		private System.Nullable<int> _Options;
 		
-		private int _Status;
+		private string _Status;
 		
 		private int _StatusCode;
 		
-		private string _Instance;
+		private EntityRef<Instance> _Instance;
 		
 		private EntityRef<Module> _Module;
 		
@@ -154,9 +154,9 @@ namespace Evtaria.DataAccess.EA.Database
 			}
 		}
 		
-		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_Status", DbType="Int NOT NULL")]
+		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_Status", DbType="NVarChar(255)")]
 		[global::System.Runtime.Serialization.DataMember(Order=7)]
-		public int Status
+		public string Status
 		{
 			get
 			{
@@ -192,20 +192,27 @@ namespace Evtaria.DataAccess.EA.Database
 			}
 		}
 		
-		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_Instance", DbType="NVarChar(255)")]
-		[global::System.Runtime.Serialization.DataMember(Order=9)]
-		public string Instance
+		[global::System.Data.Linq.Mapping.AssociationAttribute(Name="Instance_ModuleConfigurationUpdate", Storage="_Instance", ThisKey="ServerID", OtherKey="ID", IsForeignKey=true)]
+		public Instance Instance
 		{
 			get
 			{
-				return this._Instance;
+				return this._Instance.Entity;
 			}
 			set
 			{
-				if ((this._Instance != value))
+				if (((this._Instance.Entity != value) || (this._Instance.HasLoadedOrAssignedValue == false)))
 				{
 					this.SendPropertyChanging();
-					this._Instance = value;
+					this._Instance.Entity = value;
+					if ((value != null))
+					{
+						this._ServerID = value.ID;
+					}
+					else
+					{
+						this._ServerID = default(int);
+					}
 					this.SendPropertyChanged("Instance");
 				}
 			}
@@ -250,6 +257,15 @@ namespace Evtaria.DataAccess.EA.Database
 			}
 		}
 		
+		/// <summary>
+		/// The status is stored as its number and its text.
+		/// </summary>
+		public void SetStatus(Evtaria.Modules.ModuleConfigurationUpdateStatus status, string strStatus)
+		{
+			this.StatusCode = (int)status;
+			this.Status = strStatus;
+		}
+		
 		public event PropertyChangingEventHandler PropertyChanging;
 		
 		public event PropertyChangedEventHandler PropertyChanged;
@@ -272,6 +288,7 @@ namespace Evtaria.DataAccess.EA.Database
 		
 		private void Initialize()
 		{
+			this._Instance = default(EntityRef<Instance>);
 			this._Module = default(EntityRef<Module>);
 			this._ModuleConfigurationUpdateFiles = new EntitySet<ModuleConfigurationUpdateFile>();
 		}

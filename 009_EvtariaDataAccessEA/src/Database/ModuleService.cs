@@ -15,7 +15,7 @@ namespace Evtaria.DataAccess.EA.Database
 		
 		private int _ID;
 		
-		private System.Nullable<int> _ModuleID;
+		private int _ModuleID;
 		
 		private string _ServiceID;
 		
@@ -51,9 +51,9 @@ namespace Evtaria.DataAccess.EA.Database
 			}
 		}
 		
-		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_ModuleID", DbType="Int")]
+		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_ModuleID", DbType="Int NOT NULL")]
 		[global::System.Runtime.Serialization.DataMember(Order=2)]
-		public System.Nullable<int> ModuleID
+		public int ModuleID
 		{
 			get
 			{
@@ -127,7 +127,7 @@ namespace Evtaria.DataAccess.EA.Database
 					}
 					else
 					{
-						this._ModuleID = null;
+						this._ModuleID = default(int);
 					}
 					this.SendPropertyChanged("Module");
 				}

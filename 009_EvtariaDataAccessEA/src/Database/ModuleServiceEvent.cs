@@ -15,11 +15,11 @@ namespace Evtaria.DataAccess.EA.Database
 		
 		private int _ID;
 		
-		private System.Nullable<int> _ModuleServiceID;
+		private int _ModuleServiceID;
 		
 		private string _ObjectID;
 		
-		private int _State;
+		private byte _State;
 		
 		private System.DateTime _ExternalTimestamp;
 		
@@ -51,9 +51,9 @@ namespace Evtaria.DataAccess.EA.Database
 			}
 		}
 		
-		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_ModuleServiceID", DbType="Int")]
+		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_ModuleServiceID", DbType="Int NOT NULL")]
 		[global::System.Runtime.Serialization.DataMember(Order=2)]
-		public System.Nullable<int> ModuleServiceID
+		public int ModuleServiceID
 		{
 			get
 			{
@@ -89,9 +89,9 @@ namespace Evtaria.DataAccess.EA.Database
 			}
 		}
 		
-		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_State", DbType="Int NOT NULL")]
+		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_State", DbType="TinyInt NOT NULL")]
 		[global::System.Runtime.Serialization.DataMember(Order=4)]
-		public int State
+		public byte State
 		{
 			get
 			{

@@ -27,6 +27,8 @@ namespace Evtaria.DataAccess.EA.Database
 		
 		private EntityRef<MMPROFILE> _MMPROFILE;
 		
+		private EntityRef<TimeFrameProfile> _TimeFrameProfile;
+		
 		public NotificationProfile()
 		{
 			this.Initialize();
@@ -175,6 +177,32 @@ namespace Evtaria.DataAccess.EA.Database
 			}
 		}
 		
+		[global::System.Data.Linq.Mapping.AssociationAttribute(Name="TimeFrameProfile_NotificationProfile", Storage="_TimeFrameProfile", ThisKey="TimeFrameProfileID", OtherKey="ID", IsForeignKey=true)]
+		public TimeFrameProfile TimeFrameProfile
+		{
+			get
+			{
+				return this._TimeFrameProfile.Entity;
+			}
+			set
+			{
+				if (((this._TimeFrameProfile.Entity != value) || (this._TimeFrameProfile.HasLoadedOrAssignedValue == false)))
+				{
+					this.SendPropertyChanging();
+					this._TimeFrameProfile.Entity = value;
+					if ((value != null))
+					{
+						this._TimeFrameProfileID = value.ID;
+					}
+					else
+					{
+						this._TimeFrameProfileID = null;
+					}
+					this.SendPropertyChanged("TimeFrameProfile");
+				}
+			}
+		}
+		
 		public event PropertyChangingEventHandler PropertyChanging;
 		
 		public event PropertyChangedEventHandler PropertyChanged;
@@ -199,6 +227,7 @@ namespace Evtaria.DataAccess.EA.Database
 		{
 			this._MediaChain = default(EntityRef<MediaChain>);
 			this._MMPROFILE = default(EntityRef<MMPROFILE>);
+			this._TimeFrameProfile = default(EntityRef<TimeFrameProfile>);
 		}
 		
 		[global::System.Runtime.Serialization.OnDeserializingAttribute()]

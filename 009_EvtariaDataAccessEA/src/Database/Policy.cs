@@ -71,6 +71,8 @@ namespace Evtaria.DataAccess.EA.Database
 		
 		private int _PolicyOptions;
 		
+		private int _Type;
+		
 		private EntityRef<EventProvider> _EventProvider;
 		
 		private EntityRef<MMPROFILE_Min> _MMPROFILE_Min;
@@ -639,6 +641,25 @@ namespace Evtaria.DataAccess.EA.Database
 					this.SendPropertyChanging();
 					this._PolicyOptions = value;
 					this.SendPropertyChanged("PolicyOptions");
+				}
+			}
+		}
+		
+		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_Type", DbType="Int NOT NULL")]
+		[global::System.Runtime.Serialization.DataMember(Order=30)]
+		public int Type
+		{
+			get
+			{
+				return this._Type;
+			}
+			set
+			{
+				if ((this._Type != value))
+				{
+					this.SendPropertyChanging();
+					this._Type = value;
+					this.SendPropertyChanged("Type");
 				}
 			}
 		}

@@ -21,6 +21,12 @@ namespace Evtaria.DataAccess.EA.Database
 		
 		private int _PolicyID;
 		
+		private byte _TriggerStatus;
+		
+		private System.Nullable<int> _ResultID;
+		
+		private int _ResultType;
+		
 		public PolicyExecutionHistory()
 		{
 			this.Initialize();
@@ -98,6 +104,63 @@ namespace Evtaria.DataAccess.EA.Database
 					this.SendPropertyChanging();
 					this._PolicyID = value;
 					this.SendPropertyChanged("PolicyID");
+				}
+			}
+		}
+		
+		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_TriggerStatus", DbType="TinyInt NOT NULL")]
+		[global::System.Runtime.Serialization.DataMember(Order=5)]
+		public byte TriggerStatus
+		{
+			get
+			{
+				return this._TriggerStatus;
+			}
+			set
+			{
+				if ((this._TriggerStatus != value))
+				{
+					this.SendPropertyChanging();
+					this._TriggerStatus = value;
+					this.SendPropertyChanged("TriggerStatus");
+				}
+			}
+		}
+		
+		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_ResultID", DbType="Int")]
+		[global::System.Runtime.Serialization.DataMember(Order=6)]
+		public System.Nullable<int> ResultID
+		{
+			get
+			{
+				return this._ResultID;
+			}
+			set
+			{
+				if ((this._ResultID != value))
+				{
+					this.SendPropertyChanging();
+					this._ResultID = value;
+					this.SendPropertyChanged("ResultID");
+				}
+			}
+		}
+		
+		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_ResultType", DbType="Int NOT NULL")]
+		[global::System.Runtime.Serialization.DataMember(Order=7)]
+		public int ResultType
+		{
+			get
+			{
+				return this._ResultType;
+			}
+			set
+			{
+				if ((this._ResultType != value))
+				{
+					this.SendPropertyChanging();
+					this._ResultType = value;
+					this.SendPropertyChanged("ResultType");
 				}
 			}
 		}

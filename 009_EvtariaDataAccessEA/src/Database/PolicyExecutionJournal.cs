@@ -25,6 +25,8 @@ namespace Evtaria.DataAccess.EA.Database
 		
 		private System.Nullable<System.DateTime> _Timestamp;
 		
+		private byte _TriggerStatus;
+		
 		public PolicyExecutionJournal()
 		{
 			this.Initialize();
@@ -140,6 +142,25 @@ namespace Evtaria.DataAccess.EA.Database
 					this.SendPropertyChanging();
 					this._Timestamp = value;
 					this.SendPropertyChanged("Timestamp");
+				}
+			}
+		}
+		
+		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_TriggerStatus", DbType="TinyInt NOT NULL")]
+		[global::System.Runtime.Serialization.DataMember(Order=7)]
+		public byte TriggerStatus
+		{
+			get
+			{
+				return this._TriggerStatus;
+			}
+			set
+			{
+				if ((this._TriggerStatus != value))
+				{
+					this.SendPropertyChanging();
+					this._TriggerStatus = value;
+					this.SendPropertyChanged("TriggerStatus");
 				}
 			}
 		}

@@ -8,7 +8,7 @@ namespace Evtaria.DataAccess.EA.Database
 
 	[global::System.Data.Linq.Mapping.TableAttribute(Name="dbo.ProfileScopes")]
 	[global::System.Runtime.Serialization.DataContractAttribute()]
-	public partial class ProfileScope : INotifyPropertyChanging, INotifyPropertyChanged
+	public partial class ProfileScope : IEntityScope, INotifyPropertyChanging, INotifyPropertyChanged
 	{
 		
 		private static PropertyChangingEventArgs emptyChangingEventArgs = new PropertyChangingEventArgs(String.Empty);
@@ -17,9 +17,11 @@ namespace Evtaria.DataAccess.EA.Database
 		
 		private int _ScopeType;
 		
-		private System.Nullable<int> _EntityID;
+		private int _EntityID;
 		
-		private int _ProfileID;
+		private int _ID;
+		
+		private int _Options;
 		
 		private EntityRef<MMPROFILE_Min> _MMPROFILE_Min;
 		
@@ -30,7 +32,7 @@ namespace Evtaria.DataAccess.EA.Database
 			this.Initialize();
 		}
 		
-		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_ScopeID", DbType="Int NOT NULL", IsPrimaryKey=true)]
+		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_ScopeID", DbType="Int NOT NULL")]
 		[global::System.Runtime.Serialization.DataMember(Order=1)]
 		public int ScopeID
 		{
@@ -68,9 +70,9 @@ namespace Evtaria.DataAccess.EA.Database
 			}
 		}
 		
-		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_EntityID", DbType="Int")]
+		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_EntityID", DbType="Int NOT NULL")]
 		[global::System.Runtime.Serialization.DataMember(Order=3)]
-		public System.Nullable<int> EntityID
+		public int EntityID
 		{
 			get
 			{
@@ -87,21 +89,40 @@ namespace Evtaria.DataAccess.EA.Database
 			}
 		}
 		
-		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_ProfileID", DbType="Int NOT NULL", IsPrimaryKey=true)]
+		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_ID", AutoSync=AutoSync.OnInsert, DbType="Int NOT NULL IDENTITY", IsPrimaryKey=true, IsDbGenerated=true)]
 		[global::System.Runtime.Serialization.DataMember(Order=4)]
-		public int ProfileID
+		public int ID
 		{
 			get
 			{
-				return this._ProfileID;
+				return this._ID;
 			}
 			set
 			{
-				if ((this._ProfileID != value))
+				if ((this._ID != value))
 				{
 					this.SendPropertyChanging();
-					this._ProfileID = value;
-					this.SendPropertyChanged("ProfileID");
+					this._ID = value;
+					this.SendPropertyChanged("ID");
+				}
+			}
+		}
+		
+		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_Options", DbType="Int NOT NULL")]
+		[global::System.Runtime.Serialization.DataMember(Order=5)]
+		public int Options
+		{
+			get
+			{
+				return this._Options;
+			}
+			set
+			{
+				if ((this._Options != value))
+				{
+					this.SendPropertyChanging();
+					this._Options = value;
+					this.SendPropertyChanged("Options");
 				}
 			}
 		}
@@ -125,7 +146,7 @@ namespace Evtaria.DataAccess.EA.Database
 					}
 					else
 					{
-						this._EntityID = null;
+						this._EntityID = default(int);
 					}
 					this.SendPropertyChanged("MMPROFILE_Min");
 				}
@@ -151,7 +172,7 @@ namespace Evtaria.DataAccess.EA.Database
 					}
 					else
 					{
-						this._EntityID = null;
+						this._EntityID = default(int);
 					}
 					this.SendPropertyChanged("MMPROFILE");
 				}

@@ -747,6 +747,26 @@ namespace Evtaria.DataAccess.EA.Database
 			}
 		}
 		
+		/// <summary>
+		/// Runs while the context is still open, since lazy loading fails after disposal: the
+		/// definition, the parameters with their definitions and the tags are loaded; the
+		/// execution infos add the credential and the owner the action runs with.
+		/// </summary>
+		public void LoadDetails(bool loadExecutionInfos)
+		{
+			var definition = this.RemoteActionDefinition;
+			foreach (RemoteActionParameter parameter in this.RemoteActionParameters)
+			{
+				var definitionParameter = parameter.RemoteActionDefinitionParameter;
+			}
+			this.RemoteActionTags.Load();
+			if (loadExecutionInfos)
+			{
+				var credential = this.AccountCredential;
+				var owner = this.MMPROFILE;
+			}
+		}
+		
 		public event PropertyChangingEventHandler PropertyChanging;
 		
 		public event PropertyChangedEventHandler PropertyChanged;

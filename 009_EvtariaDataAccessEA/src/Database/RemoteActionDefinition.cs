@@ -45,11 +45,9 @@ namespace Evtaria.DataAccess.EA.Database
 		
 		private System.Nullable<int> _ModuleID;
 		
-		private System.Nullable<int> _ModuleServiceID;
+		private string _ModuleService;
 		
 		private EntityRef<Module> _Module;
-		
-		private EntityRef<ModuleService> _ModuleService;
 		
 		private EntitySet<RemoteActionDefinitionParameter> _RemoteActionDefinitionParameters;
 		
@@ -364,21 +362,21 @@ namespace Evtaria.DataAccess.EA.Database
 			}
 		}
 		
-		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_ModuleServiceID", DbType="Int")]
+		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_ModuleService", DbType="NVarChar(255)")]
 		[global::System.Runtime.Serialization.DataMember(Order=17)]
-		public System.Nullable<int> ModuleServiceID
+		public string ModuleService
 		{
 			get
 			{
-				return this._ModuleServiceID;
+				return this._ModuleService;
 			}
 			set
 			{
-				if ((this._ModuleServiceID != value))
+				if ((this._ModuleService != value))
 				{
 					this.SendPropertyChanging();
-					this._ModuleServiceID = value;
-					this.SendPropertyChanged("ModuleServiceID");
+					this._ModuleService = value;
+					this.SendPropertyChanged("ModuleService");
 				}
 			}
 		}
@@ -405,32 +403,6 @@ namespace Evtaria.DataAccess.EA.Database
 						this._ModuleID = null;
 					}
 					this.SendPropertyChanged("Module");
-				}
-			}
-		}
-		
-		[global::System.Data.Linq.Mapping.AssociationAttribute(Name="ModuleService_RemoteActionDefinition", Storage="_ModuleService", ThisKey="ModuleServiceID", OtherKey="ID", IsForeignKey=true)]
-		public ModuleService ModuleService
-		{
-			get
-			{
-				return this._ModuleService.Entity;
-			}
-			set
-			{
-				if (((this._ModuleService.Entity != value) || (this._ModuleService.HasLoadedOrAssignedValue == false)))
-				{
-					this.SendPropertyChanging();
-					this._ModuleService.Entity = value;
-					if ((value != null))
-					{
-						this._ModuleServiceID = value.ID;
-					}
-					else
-					{
-						this._ModuleServiceID = null;
-					}
-					this.SendPropertyChanged("ModuleService");
 				}
 			}
 		}
@@ -484,7 +456,6 @@ namespace Evtaria.DataAccess.EA.Database
 		private void Initialize()
 		{
 			this._Module = default(EntityRef<Module>);
-			this._ModuleService = default(EntityRef<ModuleService>);
 			this._RemoteActionDefinitionParameters = new EntitySet<RemoteActionDefinitionParameter>();
 			this._RemoteActions = new EntitySet<RemoteAction>();
 		}

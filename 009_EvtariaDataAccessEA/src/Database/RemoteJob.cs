@@ -453,6 +453,21 @@ namespace Evtaria.DataAccess.EA.Database
 			}
 		}
 		
+		/// <summary>
+		/// Runs while the context is still open, since lazy loading fails after disposal: the
+		/// action with its details, the parameters, the credential and the creating profile.
+		/// </summary>
+		public void LoadDetails()
+		{
+			if (this.RemoteAction != null)
+			{
+				this.RemoteAction.LoadDetails(true);
+			}
+			this.RemoteJobParameters.Load();
+			var credential = this.AccountCredential;
+			var profile = this.MMPROFILE;
+		}
+		
 		public event PropertyChangingEventHandler PropertyChanging;
 		
 		public event PropertyChangedEventHandler PropertyChanged;

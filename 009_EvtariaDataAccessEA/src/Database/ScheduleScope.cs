@@ -8,14 +8,20 @@ namespace Evtaria.DataAccess.EA.Database
 
 	[global::System.Data.Linq.Mapping.TableAttribute(Name="dbo.ScheduleScopes")]
 	[global::System.Runtime.Serialization.DataContractAttribute()]
-	public partial class ScheduleScope : INotifyPropertyChanging, INotifyPropertyChanged
+	public partial class ScheduleScope : IEntityScope, INotifyPropertyChanging, INotifyPropertyChanged
 	{
 		
 		private static PropertyChangingEventArgs emptyChangingEventArgs = new PropertyChangingEventArgs(String.Empty);
 		
 		private int _ID;
 		
-		private System.Nullable<int> _EntityID;
+		private int _EntityID;
+		
+		private int _ScopeType;
+		
+		private int _ScopeID;
+		
+		private int _Options;
 		
 		private EntityRef<MMESCSGROUP> _MMESCSGROUP;
 		
@@ -43,9 +49,9 @@ namespace Evtaria.DataAccess.EA.Database
 			}
 		}
 		
-		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_EntityID", DbType="Int")]
+		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_EntityID", DbType="Int NOT NULL")]
 		[global::System.Runtime.Serialization.DataMember(Order=2)]
-		public System.Nullable<int> EntityID
+		public int EntityID
 		{
 			get
 			{
@@ -58,6 +64,63 @@ namespace Evtaria.DataAccess.EA.Database
 					this.SendPropertyChanging();
 					this._EntityID = value;
 					this.SendPropertyChanged("EntityID");
+				}
+			}
+		}
+		
+		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_ScopeType", DbType="Int NOT NULL")]
+		[global::System.Runtime.Serialization.DataMember(Order=3)]
+		public int ScopeType
+		{
+			get
+			{
+				return this._ScopeType;
+			}
+			set
+			{
+				if ((this._ScopeType != value))
+				{
+					this.SendPropertyChanging();
+					this._ScopeType = value;
+					this.SendPropertyChanged("ScopeType");
+				}
+			}
+		}
+		
+		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_ScopeID", DbType="Int NOT NULL")]
+		[global::System.Runtime.Serialization.DataMember(Order=4)]
+		public int ScopeID
+		{
+			get
+			{
+				return this._ScopeID;
+			}
+			set
+			{
+				if ((this._ScopeID != value))
+				{
+					this.SendPropertyChanging();
+					this._ScopeID = value;
+					this.SendPropertyChanged("ScopeID");
+				}
+			}
+		}
+		
+		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_Options", DbType="Int NOT NULL")]
+		[global::System.Runtime.Serialization.DataMember(Order=5)]
+		public int Options
+		{
+			get
+			{
+				return this._Options;
+			}
+			set
+			{
+				if ((this._Options != value))
+				{
+					this.SendPropertyChanging();
+					this._Options = value;
+					this.SendPropertyChanged("Options");
 				}
 			}
 		}
@@ -81,7 +144,7 @@ namespace Evtaria.DataAccess.EA.Database
 					}
 					else
 					{
-						this._EntityID = null;
+						this._EntityID = default(int);
 					}
 					this.SendPropertyChanged("MMESCSGROUP");
 				}

@@ -29,6 +29,10 @@ namespace Evtaria.DataAccess.EA.Database
 		
 		private System.Nullable<int> _Options;
 		
+		private int _TimeFrameProfileID;
+		
+		private EntityRef<TimeFrameProfile> _TimeFrameProfile;
+		
 		public TimeFramesPerDay()
 		{
 			this.Initialize();
@@ -186,6 +190,58 @@ namespace Evtaria.DataAccess.EA.Database
 			}
 		}
 		
+		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_TimeFrameProfileID", DbType="Int NOT NULL")]
+		[global::System.Runtime.Serialization.DataMember(Order=9)]
+		public int TimeFrameProfileID
+		{
+			get
+			{
+				return this._TimeFrameProfileID;
+			}
+			set
+			{
+				if ((this._TimeFrameProfileID != value))
+				{
+					this.SendPropertyChanging();
+					this._TimeFrameProfileID = value;
+					this.SendPropertyChanged("TimeFrameProfileID");
+				}
+			}
+		}
+		
+		[global::System.Data.Linq.Mapping.AssociationAttribute(Name="TimeFrameProfile_TimeFramesPerDay", Storage="_TimeFrameProfile", ThisKey="TimeFrameProfileID", OtherKey="ID", IsForeignKey=true)]
+		public TimeFrameProfile TimeFrameProfile
+		{
+			get
+			{
+				return this._TimeFrameProfile.Entity;
+			}
+			set
+			{
+				TimeFrameProfile previousValue = this._TimeFrameProfile.Entity;
+				if (((previousValue != value) || (this._TimeFrameProfile.HasLoadedOrAssignedValue == false)))
+				{
+					this.SendPropertyChanging();
+					if ((previousValue != null))
+					{
+						this._TimeFrameProfile.Entity = null;
+						previousValue.TimeFramesPerDays.Remove(this);
+					}
+					this._TimeFrameProfile.Entity = value;
+					if ((value != null))
+					{
+						value.TimeFramesPerDays.Add(this);
+						this._TimeFrameProfileID = value.ID;
+					}
+					else
+					{
+						this._TimeFrameProfileID = default(int);
+					}
+					this.SendPropertyChanged("TimeFrameProfile");
+				}
+			}
+		}
+		
 		public event PropertyChangingEventHandler PropertyChanging;
 		
 		public event PropertyChangedEventHandler PropertyChanged;
@@ -208,6 +264,7 @@ namespace Evtaria.DataAccess.EA.Database
 		
 		private void Initialize()
 		{
+			this._TimeFrameProfile = default(EntityRef<TimeFrameProfile>);
 		}
 		
 		[global::System.Runtime.Serialization.OnDeserializingAttribute()]

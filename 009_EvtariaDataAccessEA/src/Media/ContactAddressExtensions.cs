@@ -52,7 +52,7 @@ namespace Evtaria.DataAccess.EA.Media
                 DeviceId = profileContactAddress.DeviceId,
                 DeviceVersion = profileContactAddress.DeviceVersion,
                 DeviceName = profileContactAddress.DeviceName,
-                Options = EnumHelper.ParseToEnum(profileContactAddress.Options, ContactAddressOptions.None),
+                Options = EnumHelper.ParseToEnum(profileContactAddress.Options, Evtaria.Models.Profiles.ContactAddressOptions.None),
                 AppVersion = profileContactAddress.AppVersion,
                 Timestamp = profileContactAddress.Timestamp,
                 Meta = profileContactAddress.Meta,

@@ -1902,7 +1902,7 @@ namespace Evtaria.DataAccess.EA.Profiles
                     profile.ProfilesExtension.FileContent = new FileContent() {
                         Content = strImageBase64, 
                         MimeType = "image/png", 
-                        Encoding = (int)Evtaria.Common.Definitions.FileContent.Encodings.Base64, 
+                        Encoding = (int)Evtaria.Models.FileEncoding.Base64, 
                         Name = profile.PROFNAME,
                         Timestamp = DateTime.UtcNow
                     };

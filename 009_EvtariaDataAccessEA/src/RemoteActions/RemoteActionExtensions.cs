@@ -95,7 +95,7 @@ namespace Evtaria.DataAccess.EA.RemoteActions
                 ActionDefinitionParameterId = parameter.ActionDefinitionParameterID,
                 Name = parameter.Name,
                 DisplayName = parameter.DisplayName,
-                Type = EnumHelper.ParseToEnum<RemoteParameterTypes>(parameter.RemoteActionDefinitionParameter?.Type, default(RemoteParameterTypes)),
+                Type = EnumHelper.ParseToEnum<RemoteParameterTypes>((int?)parameter.RemoteActionDefinitionParameter?.Type, default(RemoteParameterTypes)),
                 DefaultValue = parameter.DefaultValue,
                 Values = parameter.Values?.Split(new[] { ';' }, System.StringSplitOptions.RemoveEmptyEntries),
                 Options = EnumHelper.ParseToEnum<RemoteParameterOptions>(parameter.Options, default(RemoteParameterOptions)),

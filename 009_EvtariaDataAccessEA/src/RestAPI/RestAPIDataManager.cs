@@ -17,7 +17,7 @@ namespace Evtaria.DataAccess.EA.RestAPI
         /// client's configuration item ID.
         /// </summary>
         static readonly Func<MMEADataContext, RestAPIClient, ModuleConfigurationItem> GetOutboundWebhookConfigItem =
-            (context, apiClient) => context.Modules.Single(m => (m.Provider.Name == Evtaria.Common.Constants.ComponentNames.OUTBOUND_WEBHOOKS))
+            (context, apiClient) => context.Modules.Single(m => (m.ModuleName == Evtaria.Common.Constants.ComponentNames.OUTBOUND_WEBHOOKS))
                 .ModuleConfigurationItems.FirstOrDefault(mci => mci.ServiceID == apiClient.ModuleConfigurationItem.ID.ToString());
 
         /// <summary>

@@ -14,7 +14,7 @@ namespace Evtaria.DataAccess.EA.Tags
             return new TagInfo
             { 
                 Id = tag.ID, 
-                Type = Common.Conversion.EnumHelper.ParseToEnum<TagTypes>(tag.Type, default(TagTypes)), 
+                Type = Common.Conversion.EnumHelper.ParseToEnum<global::Evtaria.Models.Tags.TagTypes>(tag.Type, default(global::Evtaria.Models.Tags.TagTypes)), 
                 Name = tag.Name 
             };
         }
@@ -28,7 +28,7 @@ namespace Evtaria.DataAccess.EA.Tags
             return new TagInfo
             {
                 Id = tag.ID,
-                Type = TagTypes.RemoteAction,
+                Type = global::Evtaria.Models.Tags.TagTypes.RemoteAction,
                 Name = tag.Tag.Name
             };
         }

@@ -413,7 +413,7 @@ namespace Evtaria.Modules.EA.Communication
             }
 
             WriteEventLogEntryThrottled(NTEventLogEntry.EntrySourceInitializeError);
-            MainModule.HandleException(exception, ExceptionLevel.Error, ExceptionFlags.Console, 4202, this);
+            MainModule.HandleException(exception, ExceptionLevel.Error, ExceptionFlags.SendInfoMessage, 4202, this);
             // The flags are cleared before the retry is scheduled so the retry is not skipped as
             // already running.
             Initializing = false;
@@ -907,7 +907,7 @@ namespace Evtaria.Modules.EA.Communication
             Logger.LogError("Connection access failed.");
 
             WriteEventLogEntryThrottled(NTEventLogEntry.EntrySourceHandleMessageError);
-            MainModule.HandleException(exception, ExceptionLevel.Error, ExceptionFlags.Console, this);
+            MainModule.HandleException(exception, ExceptionLevel.Error, ExceptionFlags.SendInfoMessage, this);
 
             // Reads the base flag directly because the overridden getter also depends on the
             // initialization state.

@@ -9,6 +9,10 @@ namespace Evtaria.Modules.EA.RemoteActions
     using Evtaria.DataAccess.EA.Database;
     using Evtaria.DataAccess.EA.Kernel;
     using Evtaria.Models.RemoteActions;
+    using RemoteAction = Evtaria.DataAccess.EA.Database.RemoteAction;
+    using RemoteActionParameter = Evtaria.DataAccess.EA.Database.RemoteActionParameter;
+    using RemoteActionDefinition = Evtaria.DataAccess.EA.Database.RemoteActionDefinition;
+    using RemoteJob = Evtaria.DataAccess.EA.Database.RemoteJob;
 
     /// <summary>
     /// Handles Data Access for Remote Actions
@@ -142,10 +146,10 @@ namespace Evtaria.Modules.EA.RemoteActions
                 context.LoadOptions = loadOptions;
 
                 var runningJobs = from jobs in context.RemoteJobs 
-                                    where ((jobs.RemoteAction.RemoteActionDefinition.Options & (int) RemoteActionOptions.RequiresSameServerInstance) == 0 ||
+                                    where ((jobs.RemoteAction.RemoteActionDefinition.Options & (int) RemoteActionDefinitionOptions.ExecutableAtCurrentServerOnly) == 0 ||
                                         jobs.RemoteAction.RemoteActionDefinition.ServerID == CurrentServerInstance.ID) &&
                                         jobs.RemoteAction.RemoteActionDefinition.Type == (int) jobExecutor.JobTypeSupported &&
-                                        jobs.Status == (int) RemoteJobStatus.InProgress &&
+                                        jobs.Status == (int) RemoteJobStatus.Running &&
                                         (jobs.RemoteAction.RemoteActionDefinition.ModuleService == jobExecutor.ModuleService
                                          || jobs.RemoteAction.RemoteActionDefinition.ModuleService == null &&
                                          jobExecutor.ModuleService == null)
@@ -275,7 +279,7 @@ namespace Evtaria.Modules.EA.RemoteActions
                 // Same null handling for ModuleService as in GetRunningJobs. The first
                 // FirstOrDefault wins if several jobs share the reference ID.
                 var dbJob = (from jobs in context.RemoteJobs
-                             where (jobs.RemoteAction.RemoteActionDefinition.Options & (int)RemoteActionOptions.RequiresSameServerInstance) == 0 ||
+                             where (jobs.RemoteAction.RemoteActionDefinition.Options & (int)RemoteActionDefinitionOptions.ExecutableAtCurrentServerOnly) == 0 ||
                                    jobs.RemoteAction.RemoteActionDefinition.ServerID == CurrentServerInstance.ID
                              where jobs.InternalReferenceID == strInternalReferenceID
                              where jobs.RemoteAction.RemoteActionDefinition.Type == (int)jobExecutor.JobTypeSupported
@@ -363,7 +367,7 @@ namespace Evtaria.Modules.EA.RemoteActions
                 // ModuleService for every executor.
                 var dbActionDefinations = (from rad in context.RemoteActionDefinitions
                                            where rad.Type == (int)jobExecutor.JobTypeSupported
-                                           where (rad.Options & (int)RemoteActionOptions.RequiresSameServerInstance) == 0 ||
+                                           where (rad.Options & (int)RemoteActionDefinitionOptions.ExecutableAtCurrentServerOnly) == 0 ||
                                                  rad.ServerID == ActionDataManager.CurrentServerInstance.ID
                                            where rad.ModuleService == null || rad.ModuleService == jobExecutor.ModuleService
                                            select rad).ToList();
@@ -698,7 +702,7 @@ namespace Evtaria.Modules.EA.RemoteActions
                 context.LoadOptions = loadOptions;
 
                 RemoteJob dbJob = (from jobs in context.RemoteJobs
-                                   where (jobs.RemoteAction.RemoteActionDefinition.Options & (int)RemoteActionOptions.RequiresSameServerInstance) == 0 ||
+                                   where (jobs.RemoteAction.RemoteActionDefinition.Options & (int)RemoteActionDefinitionOptions.ExecutableAtCurrentServerOnly) == 0 ||
                                                         jobs.RemoteAction.RemoteActionDefinition.ServerID == ActionDataManager.CurrentServerInstance.ID
                                    where (jobs.ID == nJobID || nJobID == 0 && jobs.InternalReferenceID == strInternalReferenceID)
                                    where jobs.RemoteAction.RemoteActionDefinition.Type == (int)jobExecutor.JobTypeSupported

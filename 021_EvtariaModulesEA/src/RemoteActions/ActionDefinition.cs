@@ -1,6 +1,7 @@
 using Evtaria.DataAccess.EA;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.Models.RemoteActions;
+using RemoteActionDefinition = Evtaria.DataAccess.EA.Database.RemoteActionDefinition;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -107,7 +108,7 @@ namespace Evtaria.Modules.EA.RemoteActions
             // any server may run it.
             if (ExecutableAtCurrentServerOnly)
             {
-                entity.Options |= (int)RemoteActionDefinitionOptions.ExecutableOnLocalServerOnly;
+                entity.Options |= (int)RemoteActionDefinitionOptions.ExecutableAtCurrentServerOnly;
                 entity.ServerID = nServerID;
             }
             else

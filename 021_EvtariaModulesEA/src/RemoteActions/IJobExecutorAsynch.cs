@@ -1,5 +1,3 @@
-using Evtaria.Models.EA;
-
 namespace Evtaria.Modules.EA.RemoteActions
 {
     public interface IJobExecutorAsynch : IJobExecutor

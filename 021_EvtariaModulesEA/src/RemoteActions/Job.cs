@@ -1,8 +1,8 @@
-using Evtaria.DataAccess.EA.Database.Views;
 using Evtaria.Common.Conversion;
 using Evtaria.DataAccess.EA;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.Models.RemoteActions;
+using RemoteJob = Evtaria.DataAccess.EA.Database.RemoteJob;
 using System;
 using System.Collections.Generic;
 

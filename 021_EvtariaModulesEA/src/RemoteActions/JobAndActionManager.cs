@@ -432,7 +432,7 @@ namespace Evtaria.Modules.EA.RemoteActions
                     }
                     catch (Exception ex)
                     {
-                        CallbackHandler.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.EventLog, -1, this, wrapper.SubServiceName, wrapper.Logger);
+                        CallbackHandler.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.WriteEventLogEntry, -1, this, wrapper.SubServiceName, wrapper.Logger);
                     }
                 }
             }
@@ -522,7 +522,7 @@ namespace Evtaria.Modules.EA.RemoteActions
 
         private void HandleJobExecutionError(JobExecutorWrapperAsynch wrapper, JobExecutionException ex)
         {
-            CallbackHandler.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.EventLog, ex.ErrorCode, this, wrapper.SubServiceName, this.Logger);
+            CallbackHandler.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.WriteEventLogEntry, ex.ErrorCode, this, wrapper.SubServiceName, this.Logger);
         }
 
         private bool SqlEventingInitialized { get; set; }
@@ -667,7 +667,7 @@ namespace Evtaria.Modules.EA.RemoteActions
             }
             catch (Exception ex)
             {
-                CallbackHandler.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.EventLog, -1, this, job.ToString(), Logger);
+                CallbackHandler.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.WriteEventLogEntry, -1, this, job.ToString(), Logger);
             }
         }
 

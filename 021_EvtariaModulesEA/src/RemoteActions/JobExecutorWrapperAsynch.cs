@@ -179,7 +179,7 @@ namespace Evtaria.Modules.EA.RemoteActions
 		 public JobExecutionStatus ExecuteJob(Job job)
 		 {
 			  VerifyStatusBeforeExecuteJob(job);
-			  if (job.Status != RemoteJobStatus.Pending && job.Status != RemoteJobStatus.Started)
+			  if (job.Status != RemoteJobStatus.Ready && job.Status != RemoteJobStatus.Running)
 			  {
 				   JobExecutionStatus status1 = new JobExecutionStatus();
 				   status1.LastTimestamp = job.LastTimestamp;
@@ -207,7 +207,7 @@ namespace Evtaria.Modules.EA.RemoteActions
 							 {
 								  JobExecutionStatus executionStatus = JobExecutor.ExecuteJob(job);
 								  UpdateJobStatus(job, executionStatus);
-								  if (executionStatus.Status == RemoteJobStatus.Pending || executionStatus.Status == RemoteJobStatus.Started)
+								  if (executionStatus.Status == RemoteJobStatus.Ready || executionStatus.Status == RemoteJobStatus.Running)
 								  {
 									   if (OnJobExecutionStarted != null)
 									   {
@@ -237,7 +237,7 @@ namespace Evtaria.Modules.EA.RemoteActions
 						JobExecutionStatus status = new JobExecutionStatus();
 						status.LastTimestamp = DateTime.UtcNow;
 						status.ResultCode = E.ErrorCode;
-						status.Status = RemoteJobStatus.Failed;
+						status.Status = RemoteJobStatus.Error;
 						status.StatusDescription = E.Message;
 						UpdateJobStatus(job, status);
 						return status;
@@ -249,8 +249,8 @@ namespace Evtaria.Modules.EA.RemoteActions
 			  JobExecutionStatus statusRunning = new JobExecutionStatus();
 			  statusRunning.LastTimestamp = DateTime.UtcNow;
 			  statusRunning.ResultCode = 0;
-			  statusRunning.Status = RemoteJobStatus.Started;
-			  statusRunning.StatusDescription = Job.StatusToString(RemoteJobStatus.Started);
+			  statusRunning.Status = RemoteJobStatus.Running;
+			  statusRunning.StatusDescription = Job.StatusToString(RemoteJobStatus.Running);
 
 			  Thread threadExecuteJob = new Thread(() =>
 			  {
@@ -286,7 +286,7 @@ namespace Evtaria.Modules.EA.RemoteActions
 						 JobExecutionStatus status2 = new JobExecutionStatus();
 						 status2.LastTimestamp = DateTime.UtcNow;
 						 status2.ResultCode = E.ErrorCode;
-						 status2.Status = RemoteJobStatus.Failed;
+						 status2.Status = RemoteJobStatus.Error;
 						 status2.StatusDescription = E.Message;
 						 UpdateJobStatus(job, status2);
 					}
@@ -365,7 +365,7 @@ namespace Evtaria.Modules.EA.RemoteActions
 							  break;
 						 }
 					}
-					var nextJob = this.ActionDataManager.GetNextJob(JobExecutor);
+					var nextJob = ActionDataManager.GetNextJob(JobExecutor);
 					if (nextJob != null)
 					{
 						 try
@@ -386,7 +386,7 @@ namespace Evtaria.Modules.EA.RemoteActions
 							  JobExecutionStatus jobExecutionError = new JobExecutionStatus();
 							  jobExecutionError.LastTimestamp = DateTime.UtcNow;
 							  jobExecutionError.ResultCode = -1;
-							  jobExecutionError.Status = RemoteJobStatus.Failed;
+							  jobExecutionError.Status = RemoteJobStatus.Error;
 							  jobExecutionError.StatusDescription = E.Message;
 							  UpdateJobStatus(nextJob, jobExecutionError);
 						 }
@@ -480,7 +480,7 @@ namespace Evtaria.Modules.EA.RemoteActions
 			  {
 					if (OnJobExecutionCompleted != null)
 					{
-						 if (status.Status == RemoteJobStatus.Failed || status.Status == RemoteJobStatus.Completed)
+						 if (status.Status == RemoteJobStatus.Error || status.Status == RemoteJobStatus.Executed)
 						 {
 							  Job job = GetRunningJob(nJobID);
 							  if (job != null)
@@ -509,7 +509,7 @@ namespace Evtaria.Modules.EA.RemoteActions
 			  {
 					if (OnJobExecutionCompleted != null)
 					{
-						 if (status.Status == RemoteJobStatus.Failed || status.Status == RemoteJobStatus.Completed)
+						 if (status.Status == RemoteJobStatus.Error || status.Status == RemoteJobStatus.Executed)
 						 {
 							  Job job = GetRunningJob(strReferenceID);
 							  if (job != null)
@@ -538,7 +538,7 @@ namespace Evtaria.Modules.EA.RemoteActions
 			  {
 					if (OnJobExecutionCompleted != null)
 					{
-						 if (status.Status == RemoteJobStatus.Failed || status.Status == RemoteJobStatus.Completed)
+						 if (status.Status == RemoteJobStatus.Error || status.Status == RemoteJobStatus.Executed)
 						 {
 							  OnJobExecutionCompleted(this, new EventArgsJobExecutionCompleted(job, status));
 						 }
@@ -573,7 +573,7 @@ namespace Evtaria.Modules.EA.RemoteActions
 						 job.InternalReferenceID = status.ReferenceID;
 					}
 
-					if (status.Status != RemoteJobStatus.Started)
+					if (status.Status != RemoteJobStatus.Running)
 					{
 						 if (jobRunning != null)
 						 {
@@ -636,7 +636,7 @@ namespace Evtaria.Modules.EA.RemoteActions
 		                AND (Jobs.[StartTime] <= @StartTime OR Jobs.[StartTime] IS NULL)
 		                AND (Jobs.[Status] = {0} OR Jobs.[Status] = {1})		                
 		                AND (Definitions.[Type] = @Type)
-		                AND (Definitions.[ModuleService] = @ModuleService)", (int)RemoteJobStatus.Pending, (int)RemoteJobStatus.Started);
+		                AND (Definitions.[ModuleService] = @ModuleService)", (int)RemoteJobStatus.Ready, (int)RemoteJobStatus.Running);
 					m_cmdSelectNewJobForExecutor = new SqlCommand(strSql, m_sqlConnection);
 					m_cmdSelectNewJobForExecutor.CommandType = CommandType.Text;
 					m_cmdSelectNewJobForExecutor.Parameters.AddWithValue("@ServerID", ActionDataManager.CurrentServerInstance.ID);
@@ -748,8 +748,8 @@ namespace Evtaria.Modules.EA.RemoteActions
 						 adapter.Fill(table);
 						 // Status values are compared as strings because the column is read back
 						 // as a boxed object.
-						 nJobsRunning = table.AsEnumerable().Where(job => job["Status"].ToString() == ((int)RemoteJobStatus.Started).ToString()).Count();
-						 nJobsReady = table.AsEnumerable().Where(job => job["Status"].ToString() == ((int)RemoteJobStatus.Pending).ToString()).Count();
+						 nJobsRunning = table.AsEnumerable().Where(job => job["Status"].ToString() == ((int)RemoteJobStatus.Running).ToString()).Count();
+						 nJobsReady = table.AsEnumerable().Where(job => job["Status"].ToString() == ((int)RemoteJobStatus.Ready).ToString()).Count();
 					}
 					Logger.LogInfo(this, "RegisterForNewJobSqlEvent", "", "Event handler for new jobs registered.");
 					Logger.LogInfo(this, "RegisterForNewJobSqlEvent", "", String.Format("{0} jobs running and {1} jobs ready to execute.", nJobsRunning, nJobsReady));

@@ -95,7 +95,8 @@ namespace Evtaria.Web.Helper
             SchedulerTime,
             WP_MANAGEHOLIDAYS_ACTION,
             WP_MANAGEHOLIDAYS_ACTIVEINPUT,
-            WP_MANAGEHOLIDAYS_POST_ID
+            WP_MANAGEHOLIDAYS_POST_ID,
+            PAGE_SECURITY_TOKEN
         }
     }
 

@@ -2079,7 +2079,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
                     // A free-text (combo) item whose value is not in the list falls back to the
                     // default value. When only list values are allowed, the current value is
                     // selected directly.
-                    if ((configItem.ShowFormat & ConfigItemBase.ShowFormats.OnlyValuesFromListAreAllowed) == 0 &&
+                    if ((configItem.ShowFormat & WebShowFormat.ShowFormats.OnlyValuesFromListAreAllowed) == 0 &&
                         !addedItems.Contains(configItem.Value))
                     {
 						// Try to use the predefined default value
@@ -2095,7 +2095,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
 
                     // If the list-only selection did not take the current value, that value is
                     // added as its own item so it stays visible rather than being lost.
-                    if ((popupSelectionControl.SelectedValue != configItem.Value) && ((configItem.ShowFormat & ConfigItemBase.ShowFormats.OnlyValuesFromListAreAllowed) == ConfigItemBase.ShowFormats.OnlyValuesFromListAreAllowed))
+                    if ((popupSelectionControl.SelectedValue != configItem.Value) && ((configItem.ShowFormat & WebShowFormat.ShowFormats.OnlyValuesFromListAreAllowed) == WebShowFormat.ShowFormats.OnlyValuesFromListAreAllowed))
                     {
                         // The current value may not have been added, because of whatever reason.
                         // However if only list-values are allowed this situation produces a "Non-existent value"-error-message:
@@ -2118,7 +2118,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
         #endregion
 
         /// <summary>
-        /// Creates the popup used by list and flag items. The mode is Solid when only list values
+        /// Creates the popup used by list and flag items. The mode is DropDownList when only list values
         /// are allowed and Combo otherwise, and checkboxes are enabled only for Flag items.
         /// </summary>
         private PopupSelectionControl NewPopupSelectionControl(ConfigFieldControl configControl, ConfigItemGlobal configItem, string strSkinID)
@@ -2138,9 +2138,9 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
                 myPopupSelectionControl.ControlWidth = ColumnWidth;
             }
             myPopupSelectionControl.SkinID = strSkinID;
-            if ((configItem.ShowFormat & ConfigItemBase.ShowFormats.OnlyValuesFromListAreAllowed) == ConfigItemBase.ShowFormats.OnlyValuesFromListAreAllowed)
+            if ((configItem.ShowFormat & WebShowFormat.ShowFormats.OnlyValuesFromListAreAllowed) == WebShowFormat.ShowFormats.OnlyValuesFromListAreAllowed)
             {
-                myPopupSelectionControl.ControlMode = PopupSelection.PopupSelectionControl.ControlModes.Solid;
+                myPopupSelectionControl.ControlMode = PopupSelection.PopupSelectionControl.ControlModes.DropDownList;
             }
             else
             {
@@ -2208,7 +2208,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
 		/// </summary>
 		protected string GetQualifiedConfigValue(ConfigItemGlobal configItem, string strValueAndInfo)
 		{
-			if ((configItem.ShowFormat & ConfigItemBase.ShowFormats.ShowAll) == ConfigItemBase.ShowFormats.ShowAll)
+			if ((configItem.ShowFormat & WebShowFormat.ShowFormats.ShowAll) == WebShowFormat.ShowFormats.ShowAll)
 			{
 				return strValueAndInfo; //information is not formatted
 			}

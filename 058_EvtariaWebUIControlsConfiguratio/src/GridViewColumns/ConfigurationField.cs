@@ -1472,8 +1472,8 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
                     bRoutes = true;
                 }
                 else if (configItem.InterfaceFilter == InterfaceFilters.None
-                    || (configItem.InterfaceFilter & InterfaceFilters.COMPONENT) == InterfaceFilters.COMPONENT
-                    || (configItem.InterfaceFilter & InterfaceFilters.ENTERPRISE_ALERT) == InterfaceFilters.ENTERPRISE_ALERT)
+                    || (configItem.InterfaceFilter & InterfaceFilters.Southbound) == InterfaceFilters.Southbound
+                    || (configItem.InterfaceFilter & InterfaceFilters.Northbound) == InterfaceFilters.Northbound)
                 {
                     bComponents = true;
                 }
@@ -1487,7 +1487,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
                     {
                         if (configBase is BusinessComponent)
                         {
-                            label.Text = BusinessComponentControlHelper.GetServiceDisplay(ModuleCategories.BusinessComponent, configItem.Value);
+                            label.Text = BusinessComponentControlHelper.GetServiceDisplay(ModuleCategories.System, configItem.Value);
                         }
                         else if (configBase is BusinessComponentService)
                         {
@@ -1550,21 +1550,21 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
 
                 // Both alerts and components, or no filter at all, load every interface kind in
                 // one call. The later branches handle only one kind each.
-                if ((((configItem.InterfaceFilter & InterfaceFilters.ENTERPRISE_ALERT) == InterfaceFilters.ENTERPRISE_ALERT)
-                    && ((configItem.InterfaceFilter & InterfaceFilters.COMPONENT) == InterfaceFilters.COMPONENT))
+                if ((((configItem.InterfaceFilter & InterfaceFilters.Northbound) == InterfaceFilters.Northbound)
+                    && ((configItem.InterfaceFilter & InterfaceFilters.Southbound) == InterfaceFilters.Southbound))
                     || configItem.InterfaceFilter == InterfaceFilters.None)
                 {
                     BusinessComponentControlHelper.LoadCommunicationInterfaces(mainControl, null, null, null, configItem.DirectionFilter, true, false, true, false);
                 }
-                else if ((configItem.InterfaceFilter & InterfaceFilters.ENTERPRISE_ALERT) == InterfaceFilters.ENTERPRISE_ALERT
+                else if ((configItem.InterfaceFilter & InterfaceFilters.Northbound) == InterfaceFilters.Northbound
                     || configItem.InterfaceFilter == InterfaceFilters.None)
                 {
-                    BusinessComponentControlHelper.LoadCommunicationInterfaces(mainControl, null, ModuleCategories.EnterpriseAlert, null, configItem.DirectionFilter, true, false, false, false);
+                    BusinessComponentControlHelper.LoadCommunicationInterfaces(mainControl, null, ModuleCategories.Northbound, null, configItem.DirectionFilter, true, false, false, false);
                 }
-                else if ((configItem.InterfaceFilter & InterfaceFilters.COMPONENT) == InterfaceFilters.COMPONENT
+                else if ((configItem.InterfaceFilter & InterfaceFilters.Southbound) == InterfaceFilters.Southbound
                     || configItem.InterfaceFilter == InterfaceFilters.None)
                 {
-                    BusinessComponentControlHelper.LoadCommunicationInterfaces(mainControl, null, ModuleCategories.BusinessComponent, null, configItem.DirectionFilter, true, true, false, false);
+                    BusinessComponentControlHelper.LoadCommunicationInterfaces(mainControl, null, ModuleCategories.System, null, configItem.DirectionFilter, true, true, false, false);
                 }
                 // Routes are added on top of whatever interfaces were loaded above.
                 if ((configItem.InterfaceFilter & InterfaceFilters.Routing) == InterfaceFilters.Routing
@@ -1622,7 +1622,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
                 else
                 {
                     // Flag items take a multi-select list box. All other value types use a popup,
-                    // in tree mode when the tree format bit is set.
+                    // as a drop-down list when only list values are allowed.
                     if (configItem.ValueType == ConfigItemGlobal.ValueTypes.Flags)
                     {
                         listBox = new ListBox();
@@ -1635,9 +1635,9 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
                     {
                         popupSelectionControl = new PopupSelectionControl();
                         popupSelectionControl.SkinID = m_strSkinIDPopupSelectionControl;
-                        if ((configItem.ShowFormat & evtaria.confFormat.tree) == evtaria.confFormat.tree)
+                        if ((configItem.ShowFormat & WebShowFormat.ShowFormats.OnlyValuesFromListAreAllowed) == WebShowFormat.ShowFormats.OnlyValuesFromListAreAllowed)
                         {
-                            popupSelectionControl.ControlMode = PopupSelectionControl.ControlModes.PopupTree;
+                            popupSelectionControl.ControlMode = PopupSelectionControl.ControlModes.DropDownList;
                         }
                         else
                         {
@@ -1680,8 +1680,8 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
                 else
                 {
                     // The "choose an item" line is added only to new popups, and only when the
-                    // value is empty or the create bit is missing.
-                    if (configItem.Value == string.Empty || (configItem.ShowFormat & evtaria.confFormat.create) == 0)
+                    // value is empty or the Mandatory bit is missing.
+                    if (configItem.Value == string.Empty || (configItem.ShowFormat & WebShowFormat.ShowFormats.Mandatory) == 0)
                     {
                         if (bNewMainControl)
                         {
@@ -1776,9 +1776,9 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
                 }
                 if (configItem.ValueType != ConfigItemGlobal.ValueTypes.Flags)
                 {
-                    // Outside tree mode, a value that is not among the options falls back to the
+                    // Unless only list values are allowed, a value that is not among the options falls back to the
                     // default value.
-                    if ((configItem.ShowFormat & evtaria.confFormat.tree) != evtaria.confFormat.tree && !lstValueList.Contains(configItem.Value))
+                    if ((configItem.ShowFormat & WebShowFormat.ShowFormats.OnlyValuesFromListAreAllowed) != WebShowFormat.ShowFormats.OnlyValuesFromListAreAllowed && !lstValueList.Contains(configItem.Value))
                     {
                         popupSelectionControl.SelectedValue = configItem.DefaultValue;
                     }
@@ -1786,9 +1786,9 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
                     {
                         popupSelectionControl.SelectedValue = configItem.Value;
                     }
-                    // In tree mode, a value the popup could not select is added as its own item,
+                    // When only list values are allowed, a value the popup could not select is added as its own item,
                     // so that it stays selectable.
-                    if (popupSelectionControl.SelectedValue != configItem.Value && (configItem.ShowFormat & evtaria.confFormat.tree) == evtaria.confFormat.tree)
+                    if (popupSelectionControl.SelectedValue != configItem.Value && (configItem.ShowFormat & WebShowFormat.ShowFormats.OnlyValuesFromListAreAllowed) == WebShowFormat.ShowFormats.OnlyValuesFromListAreAllowed)
                     {
                         var item = new TreeListItem(configItem.Value, configItem.Value);
                         OnPopulatingItem(popupSelectionControl, item, configItem);
@@ -1844,8 +1844,8 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
 
         protected string GetQualifiedConfigValue(ConfigItemGlobal configItem, string strValueAndInfo)
         {
-            // With the from_to format, the option text is itself the value and is never split.
-            if ((configItem.ShowFormat & evtaria.confFormat.from_to) == evtaria.confFormat.from_to)
+            // With the ShowAll format, the option text is itself the value and is never split.
+            if ((configItem.ShowFormat & WebShowFormat.ShowFormats.ShowAll) == WebShowFormat.ShowFormats.ShowAll)
             {
                 return strValueAndInfo;
             }

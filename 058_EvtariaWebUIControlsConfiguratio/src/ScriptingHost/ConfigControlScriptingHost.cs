@@ -316,12 +316,12 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.ScriptingHost
 			{
                 // Add and edit need different permissions; any other SHOW value gets no extra
                 // check here.
-                if (WebIOHelper.GetInstance().GetRequestParamString(RequestParam.ReqParams.SHOW).Equals("add"))
+                if (WebIOHelper.GetInstance().GetRequestParamString(RequestParam.ReqParams.action).Equals("add"))
                 {
                     if (!this.User.DefaultItemPermissions.IsAddPermissionGranted())
                         throw new SecurityException();
                 }
-                else if (WebIOHelper.GetInstance().GetRequestParamString(RequestParam.ReqParams.SHOW).Equals("edit"))
+                else if (WebIOHelper.GetInstance().GetRequestParamString(RequestParam.ReqParams.action).Equals("edit"))
                 {
                     if (!this.User.DefaultItemPermissions.IsEditPermissionGranted())
                         throw new SecurityException();
@@ -1137,9 +1137,9 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.ScriptingHost
 
 			// Back leads to the code editor: the SHOW parameter is dropped and set again to
 			// editCode.
-			mmTable.UrlOnBack = WebIOHelper.GetInstance().RemoveRequestParamsFromActualUrl(RequestParam.ReqParams.SHOW);
+			mmTable.UrlOnBack = WebIOHelper.GetInstance().RemoveRequestParamsFromActualUrl(RequestParam.ReqParams.action);
 			mmTable.UrlOnBack =
-				   WebIOHelper.GetInstance().AddRequestParamToExistingUrl(RequestParam.ReqParams.SHOW,
+				   WebIOHelper.GetInstance().AddRequestParamToExistingUrl(RequestParam.ReqParams.action,
 					   ControlActionScriptingHost.EDIT_CODE, mmTable.UrlOnBack);
 
 			#region ADD HEADER
@@ -1547,9 +1547,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.ScriptingHost
 			mmTable.Page = Page;
 
 
-			mmTable.TableControlsToAppend = MMTable.TableControls.MESSAGE_ON_EMPTY_TABLE |
-											MMTable.TableControls.PAGING_MANAGER |
-											MMTable.TableControls.BackButton;
+			mmTable.TableControlsToAppend = MMTable.TableControls.BackButton;
 
 			// enable delete only if user has delete permission
 			if (User.DefaultItemPermissions.IsDeletePermissionGranted())

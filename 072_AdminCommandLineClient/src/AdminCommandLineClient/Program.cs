@@ -111,7 +111,14 @@ namespace AdminCommandLineClient
                 // -1 attaches to the parent process's console, so output goes to the cmd window
                 // that started the tool. AllocConsole is not used here, so no new window is
                 // opened.
-                AttachConsole(-1);
+                try
+                {
+                    AttachConsole(-1);
+                }
+                catch (EntryPointNotFoundException)
+                {
+                    // No kernel32 (Mono on Linux): the output already goes to the parent's terminal.
+                }
             }
 
             #endregion
@@ -251,7 +258,7 @@ namespace AdminCommandLineClient
                                 // is swallowed, and the host name is then derived from the network
                                 // settings instead.
                                 BaseDataManager.SetDatabaseConnection(strDbConn2, true);
-                                ALERT_MANAGER_DOMAIN = KeyValueCollectionManager.GetValueString("MMEA", "DNPostfix");
+                                ALERT_MANAGER_DOMAIN = KeyValueCollectionManager.GetValueString("MMEA", "DNPostfix", null);
                             }
                         }
                         catch { }

@@ -182,7 +182,7 @@ namespace AdminCommandLineClient
                     // A heartbeat written within the last five minutes, in either direction, is
                     // taken to mean that another run is in progress. In that case the method
                     // returns OK without changing any data.
-                    string strHeart = KeyValueCollectionManager.GetValueString("MMEA", "UTCHeartbeat");
+                    string strHeart = KeyValueCollectionManager.GetValueString("MMEA", "UTCHeartbeat", null);
                     DateTime dtTimeStamp;
                     if (!string.IsNullOrEmpty(strHeart) && DateTime.TryParseExact(strHeart, "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.None, out dtTimeStamp))
                     {
@@ -227,7 +227,7 @@ namespace AdminCommandLineClient
 
                         // UTCMaxId is the highest ID still to be converted in the current table.
                         // When set, it means a previous run stopped partway through this table.
-                        int? iUpgradedFromId = Evtaria.Common.Conversion.Converter.GetInt(KeyValueCollectionManager.GetValueString("MMEA", "UTCMaxId"));
+                        int? iUpgradedFromId = Evtaria.Common.Conversion.Converter.GetInt(KeyValueCollectionManager.GetValueString("MMEA", "UTCMaxId", null));
 
                         // Each pass converts up to 1000 rows whose IDs lie just below
                         // iUpgradedFromId, then moves the boundary down below that chunk.
@@ -423,7 +423,7 @@ namespace AdminCommandLineClient
                 List<TableInfos> listTables = GetTablesToUpgrade();
 
                 //Check which tables already upgraded
-                int? iLatestUpgradedTableIndex = Evtaria.Common.Conversion.Converter.GetInt(KeyValueCollectionManager.GetValueString("MMEA", "UTCUpgraded"));
+                int? iLatestUpgradedTableIndex = Evtaria.Common.Conversion.Converter.GetInt(KeyValueCollectionManager.GetValueString("MMEA", "UTCUpgraded", null));
                 if (iLatestUpgradedTableIndex != null)
                 {
                     // Tables with an Index up to the stored UTCUpgraded value are skipped. This

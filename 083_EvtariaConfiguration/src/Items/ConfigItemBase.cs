@@ -33,7 +33,16 @@ namespace Evtaria.Configuration.Items
             TimeZone = 18,
             ApiKey = 19,
             Time = 20,
-            StringList = 21
+            StringList = 21,
+            Password = 22,
+            PathName = 23,
+            SelectListItems = 24,
+            SelectListItemsLocaleSupport = 25,
+            Hex = 26,
+            StatusInfo = 27,
+            Button = 28,
+            LargeBusinessText = 29,
+            Other = 30
         };
 
         /// <summary>

@@ -74,6 +74,31 @@ namespace Evtaria.Configuration.Items
 			/// Items are rendered using a html-option element.
 			/// </summary>
 			SubListItemRadioButton = 512,
+
+			/// <summary>
+			/// Specifies that the value is set by the server and is always displayed as readonly.
+			/// </summary>
+			ServerConfigurable = 1024,
+
+			/// <summary>
+			/// Specifies that an integer property holds a telephone number, which is not checked to be digits only.
+			/// </summary>
+			Telephone = 2048,
+
+			/// <summary>
+			/// Specifies that a text property is edited in a text area, where '"' and '&' are allowed.
+			/// </summary>
+			TextArea = 4096,
+
+			/// <summary>
+			/// Specifies that a property takes only the values of its list; a value missing from the list is kept as an item.
+			/// </summary>
+			OnlyValuesFromListAreAllowed = 8192,
+
+			/// <summary>
+			/// Specifies that the entries of a list are stored as shown ("value - info" is not split).
+			/// </summary>
+			ShowAll = 16384,
 		}
 
 		/// <summary>

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Web;
 using System.Web.UI;
+using System.Web.UI.WebControls;
 
 using Evtaria.Web.UI.Controls.ExtendedComposite;
 
@@ -110,6 +111,30 @@ namespace Evtaria.Web.UI.Controls.PopupSelection
             get { return "psc_" + this.ClientID; }
         }
 
+        /// <summary>
+        /// Set by the grid while its page is loaded the first time.
+        /// </summary>
+        public bool InitialLoad { get; set; }
+
+        /// <summary>
+        /// Width of the select or text input; empty leaves it to the style sheet.
+        /// </summary>
+        public Unit ControlWidth { get; set; } = Unit.Empty;
+
+        /// <summary>
+        /// Several items can be chosen: the items render as a multiple select and the chosen ones
+        /// are marked Selected; see SelectedValues.
+        /// </summary>
+        public bool CheckboxesEnabled { get; set; }
+
+        /// <summary>
+        /// Values of the items marked Selected, in tree order.
+        /// </summary>
+        public string[] SelectedValues
+        {
+            get { return GetAllItems().FindAll(item => item.Selected).ConvertAll(item => item.Value).ToArray(); }
+        }
+
         #endregion
 
         #region methods
@@ -118,6 +143,28 @@ namespace Evtaria.Web.UI.Controls.PopupSelection
         {
             if (bClearValue)
                 Value = "";
+        }
+
+        /// <summary>
+        /// Adds an item below parentItem, or at the top level when it is null, and returns it.
+        /// </summary>
+        public TreeListItem AddItem(string strText, string strValue, string strImageUrl, bool bSelectable, TreeListItem parentItem)
+        {
+            TreeListItem item = new TreeListItem(strText, strValue, true, strImageUrl);
+            item.Selectable = bSelectable;
+            if (parentItem == null)
+                m_listItems.Add(item);
+            else
+                parentItem.Items.Add(item);
+            return item;
+        }
+
+        /// <summary>
+        /// The first item, in tree order, with the value; null if none.
+        /// </summary>
+        public TreeListItem FindItem(string strValue)
+        {
+            return GetAllItems().Find(item => item.Value == strValue);
         }
 
         public void RecreateItemChildControls()
@@ -163,10 +210,14 @@ namespace Evtaria.Web.UI.Controls.PopupSelection
         protected override void RenderContents(HtmlTextWriter writer)
         {
             string strOnChange = String.IsNullOrEmpty(ClientOnSelectDelegate) ? null : "var strValue = this.value; " + ClientOnSelectDelegate;
-            if (ControlMode == ControlModes.DropDownList)
+            if (!ControlWidth.IsEmpty)
+                writer.AddStyleAttribute(HtmlTextWriterStyle.Width, ControlWidth.ToString());
+            if (ControlMode == ControlModes.DropDownList || CheckboxesEnabled)
             {
                 writer.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID);
                 writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID + "_list");
+                if (CheckboxesEnabled)
+                    writer.AddAttribute(HtmlTextWriterAttribute.Multiple, "multiple");
                 if (!Enabled)
                     writer.AddAttribute(HtmlTextWriterAttribute.Disabled, "disabled");
                 if (strOnChange != null)
@@ -213,7 +264,7 @@ namespace Evtaria.Web.UI.Controls.PopupSelection
                 if (!item.Visible)
                     continue;
                 writer.AddAttribute(HtmlTextWriterAttribute.Value, item.Value);
-                if (bMarkSelected && item.Value == Value)
+                if (bMarkSelected && (CheckboxesEnabled ? item.Selected : item.Value == Value))
                     writer.AddAttribute(HtmlTextWriterAttribute.Selected, "selected");
                 if (!item.Enabled || !item.Selectable)
                     writer.AddAttribute(HtmlTextWriterAttribute.Disabled, "disabled");
@@ -231,6 +282,14 @@ namespace Evtaria.Web.UI.Controls.PopupSelection
         public bool LoadPostData(string postDataKey, NameValueCollection postCollection)
         {
             string strPosted = postCollection[postDataKey];
+            if (CheckboxesEnabled)
+            {
+                // A multiple select posts every chosen value under the same key.
+                List<string> listPosted = new List<string>(postCollection.GetValues(postDataKey) ?? new string[0]);
+                foreach (TreeListItem item in GetAllItems())
+                    item.Selected = listPosted.Contains(item.Value);
+                return false;
+            }
             if (strPosted == null || strPosted == Value)
                 return false;
             Value = strPosted;

@@ -90,7 +90,11 @@ namespace BackEnd.Tests.Alerts
                 var message = new MMTICKETMESSAGE { TICKETID = nAlertId, PROFNAME = "user" + nUserId, PROFID = nUserId, PROFTYPE = (int)EntityTypes.User, MSGINDEX = 1, SENDINGTIME = DateTime.UtcNow, SENDINGMEDIUM = "Sms", STATUS = "acknowledged", ALERTDESTID = 7 };
                 dc.MMTICKETMESSAGEs.InsertOnSubmit(message);
                 dc.AlertResponses.InsertOnSubmit(new AlertResponse { AlertID = nAlertId, ProfileID = nUserId, ProfileName = "user" + nUserId, MediaType = "Sms", ServiceFrom = "test", Timestamp = DateTime.UtcNow, AlertAction = (int)AlertActions.Accept, ResponseText = "ok", AlertDestinationID = 7 });
+                AlertDetail detail = dc.AlertDetails.Single(a => a.ID == nAlertId);
+                var destination = new AlertDestinationDetail { AlertID = nAlertId, Status = detail.Status, ViewStatus = detail.ViewStatus, Severity = detail.Severity, TimeStamp = detail.TimeStamp, Type = detail.Type, Medium = "Sms", DestinationID = nUserId, DestinationEntityID = detail.DestinationEntityID, DeliveriesRequired = 1, AcknowledgementsRequired = 1 };
+                dc.GetTable<AlertDestinationDetail>().InsertOnSubmit(destination);
                 dc.SubmitChanges();
+                detail.AlertDestinationID = destination.ID;
                 dc.AlertNotificationDetails.InsertOnSubmit(new AlertNotificationDetail { ID = message.ID, Status = (int)TicketMessageStatus.Acknowledged, MMTICKETMESSAGEID = message.ID });
                 dc.SubmitChanges();
             }
@@ -103,8 +107,10 @@ namespace BackEnd.Tests.Alerts
             Assert.Equal(nUserId, listed.Destination.ID);
             Assert.Equal("User " + nUserId, listed.Destination.DisplayName);
 
-            Alert alert = TicketDataManager.GetAlert(nAlertId, AlertsLoadWith.GeneralDetails | AlertsLoadWith.UserNotifications);
+            Alert alert = TicketDataManager.GetAlertDetails(null, ScopeTypes.System, true, nAlertId);
             Assert.Equal(strToken, alert.Subject);
+            Assert.Equal("Sms", alert.Details.Media);
+            Assert.Equal(nUserId, Assert.Single(alert.Details.AlertDestinations).Destination.ID);
             AlertUserNotification userNotification = Assert.Single(alert.Details.UserNotifications);
             Assert.Equal(7, userNotification.AlertDestinationId);
             Assert.Equal(TicketMessageStatus.Acknowledged, Assert.Single(userNotification.Notifications).AlertMessageStatus);

@@ -1,6 +1,6 @@
 using System;
-using System.Data.Linq;
 using System.Linq;
+using Evtaria.DataAccess.EA;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.DataAccess.EA.Profiles;
 using Xunit;
@@ -16,6 +16,20 @@ namespace BackEnd.Tests.DataAccess
         static NotificationProfilesTests()
         {
             DataAccessDatabase.Connect();
+        }
+
+        /// <summary>
+        /// The media types a chain item names are the user's manifests.
+        /// </summary>
+        static int[] NewManifests(int nUserId, params string[] mediaTypes)
+        {
+            using (MMEADataContext context = BaseDataManager.GetDataContext())
+            {
+                var manifests = mediaTypes.Select(m => new MediaTypesManifest { MediaType = m, ProfileID = nUserId, Options = 0 }).ToList();
+                context.MediaTypesManifests.InsertAllOnSubmit(manifests);
+                context.SubmitChanges();
+                return manifests.Select(m => m.ID).ToArray();
+            }
         }
 
         static NotificationProfile NewProfile(int nUserId, params int[] mediaTypeIds)
@@ -36,10 +50,11 @@ namespace BackEnd.Tests.DataAccess
         public void ProfileWithChainAndTimeFramesIsStoredAndReadBack()
         {
             int nUserId = DataAccessDatabase.NewId();
-            NotificationProfilesDataManager.UpdateNotificationProfile(NewProfile(nUserId, 3, 1));
+            int[] manifests = NewManifests(nUserId, "SMS", "EMAIL");
+            NotificationProfilesDataManager.UpdateNotificationProfile(NewProfile(nUserId, manifests[1], manifests[0]));
 
             NotificationProfile stored = NotificationProfilesDataManager.GetNotificationProfiles(nUserId).Single();
-            Assert.Equal(new[] { 3, 1 }, stored.MediaChain.MediaChainItems.OrderBy(i => i.Order).Select(i => i.MediaTypeID));
+            Assert.Equal(new[] { manifests[1], manifests[0] }, stored.MediaChain.MediaChainItems.OrderBy(i => i.Order).Select(i => i.MediaTypeID));
             Assert.Equal("Office", stored.TimeFrameProfile.Name);
             TimeFramesPerDay frame = stored.TimeFrameProfile.TimeFramesPerDays.Single();
             Assert.Equal(480, frame.TimePerDayBegin);
@@ -51,11 +66,12 @@ namespace BackEnd.Tests.DataAccess
         public void UpdateReusesStoredItemsRenumbersThemAndDropsTheRest()
         {
             int nUserId = DataAccessDatabase.NewId();
-            NotificationProfilesDataManager.UpdateNotificationProfile(NewProfile(nUserId, 1, 2, 3));
+            int[] manifests = NewManifests(nUserId, "SMS", "EMAIL", "VOICE", "PUSH");
+            NotificationProfilesDataManager.UpdateNotificationProfile(NewProfile(nUserId, manifests[0], manifests[1], manifests[2]));
             NotificationProfile stored = NotificationProfilesDataManager.GetNotificationProfiles(nUserId).Single();
             int[] storedIds = stored.MediaChain.MediaChainItems.Select(i => i.ID).OrderBy(id => id).ToArray();
 
-            NotificationProfile changed = NewProfile(nUserId, 7, 5);
+            NotificationProfile changed = NewProfile(nUserId, manifests[3], manifests[1]);
             changed.ID = stored.ID;
             changed.TimeFrameProfile.Name = "Night";
             changed.TimeFrameProfile.TimeFramesPerDays.Single().TimePerDayBegin = 1200;
@@ -64,7 +80,7 @@ namespace BackEnd.Tests.DataAccess
             NotificationProfile updated = NotificationProfilesDataManager.GetNotificationProfiles(nUserId).Single();
             var items = updated.MediaChain.MediaChainItems.OrderBy(i => i.Order).ToList();
             Assert.Equal(new[] { 1, 2 }, items.Select(i => i.Order));
-            Assert.Equal(new[] { 7, 5 }, items.Select(i => i.MediaTypeID));
+            Assert.Equal(new[] { manifests[3], manifests[1] }, items.Select(i => i.MediaTypeID));
             Assert.Equal(storedIds.Take(2), items.Select(i => i.ID));
             Assert.Equal("Night", updated.TimeFrameProfile.Name);
             Assert.Equal(1200, updated.TimeFrameProfile.TimeFramesPerDays.Single().TimePerDayBegin);

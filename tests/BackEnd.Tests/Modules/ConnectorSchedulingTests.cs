@@ -12,6 +12,7 @@ namespace BackEnd.Tests.Modules
     /// When a connector service hands the messages it is given to its source: at once, or gathered
     /// into one batch while they keep arriving within the coherence interval.
     /// </summary>
+    [Collection("SnmpConnectorMainModule")]
     public class ConnectorSchedulingTests
     {
         /// <summary>

@@ -55,6 +55,12 @@ namespace BackEnd.Tests.Modules
             }
         }
 
+        public CXMLMessage[] All(Func<CXMLMessage, bool> match)
+        {
+            lock (m_listSent)
+                return m_listSent.Where(match).ToArray();
+        }
+
         /// <summary>
         /// Waits until a message sent so far matches; null after the timeout.
         /// </summary>
@@ -75,6 +81,7 @@ namespace BackEnd.Tests.Modules
         }
     }
 
+    [Collection("SnmpConnectorMainModule")]
     public class SnmpConnectorTests
     {
         // Two SNMPv2c traps as snmptrap sends them ("-v 2c -c public"): 1.3.6.1.4.1.8072.2.3.0.1

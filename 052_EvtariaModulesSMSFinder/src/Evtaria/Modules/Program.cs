@@ -37,7 +37,7 @@ namespace Evtaria.Modules
             service.MainModule = new SMSFinderModuleMain();
 
             // The start type is set before Run so it is in place for the service framework.
-            service.StartType = WindowsService.ServiceStartType.Automatic;
+            service.StartType = WindowsService.ServiceStartType.Asynchron;
 
             // We assign the Service Name
             service.ServiceName = StringTable.SERVICE_NAME;

@@ -42,7 +42,7 @@ namespace Evtaria.Modules
 			// service host reads them once it starts.
 			workerService.MainModule = (MainModule)OPCConnector.OPCConnectorMainModule.MainModule;
 			workerService.ServiceName = OPCConnector.StringTable.SERVICE_NAME;
-			workerService.StartType = WindowsService.ServiceStartType.START_TYPE_AUTO;
+			workerService.StartType = WindowsService.ServiceStartType.Asynchron;
 
 			// GetInstance returns the same singleton that was configured above, so the settings
 			// made on workerService carry over.

@@ -36,7 +36,7 @@ namespace Evtaria.Modules
 
             WindowsService windowsService = WindowsService.GetInstance();
             windowsService.MainModule = new SCSMConnectorMainModule();
-            windowsService.StartType = WindowsService.ServiceStartType.Service;
+            windowsService.StartType = WindowsService.ServiceStartType.Asynchron;
             windowsService.ServiceName = SCSMConnector.StringTable.SERVICE_NAME;
             // Configuration has to be finished before Run, which blocks until the service stops.
             ServiceBase.Run( new ServiceBase[] { WindowsService.GetInstance() } );

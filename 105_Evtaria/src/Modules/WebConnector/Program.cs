@@ -28,7 +28,7 @@ namespace Evtaria.Modules.WebConnector
 			WindowsService winService = WindowsService.GetInstance();
 			winService.MainModule = WebConnectorMain.Instance;
 			winService.ServiceName = StringTable.SERVICE_NAME;
-			winService.StartType = WindowsService.ServiceStartType.ssAutomatic;
+			winService.StartType = WindowsService.ServiceStartType.Asynchron;
 
 			ServiceBase[] ServicesToRun;
 			ServicesToRun = new ServiceBase[]

@@ -1,0 +1,80 @@
+// Stands in for the Enterprise Alert server's "Internal MQ Manager", which the modules ask for
+// their settings on start and hand their events to; the server is not part of this code. A plain
+// stand-in: on each module queue it is given it answers GetModuleSettings with the same settings
+// (the MMEA database connection string, no licence), and prints every other message a module
+// hands on.
+using System;
+using System.Collections.Generic;
+using System.Messaging;
+using System.Threading;
+using Evtaria.MessageQueuing;
+using Evtaria.MessageQueuing.MSMQ2;
+using Evtaria.Xml;
+
+namespace ServerStandIn
+{
+    static class Program
+    {
+        /// <summary>
+        /// ServerStandIn.exe "DB connection string" queue [queue...], e.g. mmsnmpconnector mmevents;
+        /// runs until killed.
+        /// </summary>
+        static int Main(string[] args)
+        {
+            if (args.Length < 2)
+            {
+                Console.Error.WriteLine("usage: ServerStandIn.exe <DB connection string> <module queue> [<module queue> ...]");
+                return 2;
+            }
+
+            var listConnections = new List<MSMQConnectionStored>();
+            for (int i = 1; i < args.Length; i++)
+            {
+                var connection = new MSMQConnectionStored
+                {
+                    MessageQueueName = args[i],
+                    HandlerLocation = MessageQueueHandlerLocations.ClientSide,
+                    MessageQueueScope = MessageQueueScopes.Private,
+                    MessageQueueType = MessageQueueTypes.InOut,
+                    CreateQueueIfNotExists = true
+                };
+                connection.MessagingProcessor = new MessagingProcessor
+                {
+                    XmlMessageChecker = xmlMessage => MessageHandlerCheckResults.CanHandleMessage,
+                    XmlMessageHandler = xmlMessage => Handle(connection, xmlMessage, args[0])
+                };
+                connection.Init();
+                // The module opens only queues that exist; Mono's RabbitMQ provider declares a queue
+                // on its first use, so the one the module reads from is touched here.
+                using (var queueOut = new MessageQueue(@".\Private$\" + connection.MessageQueueNameOut))
+                {
+                    try { queueOut.Peek(TimeSpan.Zero); }
+                    catch (MessageQueueException) { }
+                }
+                listConnections.Add(connection);
+                Console.WriteLine("Listening on {0} (reading {1}, answering into {2}).", args[i], connection.MessageQueueNameIn, connection.MessageQueueNameOut);
+            }
+
+            Thread.Sleep(Timeout.Infinite);
+            return 0;
+        }
+
+        private static MessageHandlerResults Handle(MSMQConnectionStored connection, CXMLMessage xmlMessage, string strDBConnectionString)
+        {
+            if (xmlMessage.GetNodeValue("mm_message/mm_header/@type") == "command"
+                && xmlMessage.GetNodeValue("mm_message/mm_command/@name") == "GetModuleSettings")
+            {
+                string strModule = xmlMessage.GetNodeValue("mm_message/mm_header/@service_from");
+                CXMLMessage xmlSettings = CXMLMessage.CreateCommandMessage(0, CXMLMessage.CreateModuleAddress("Internal MQ Manager"), strModule, "ModuleSettings");
+                xmlSettings.PutCommandParameter("DBConnectionString", strDBConnectionString);
+                connection.SendMessage(xmlSettings);
+                Console.WriteLine("Module settings sent to {0}.", strModule);
+            }
+            else
+            {
+                Console.WriteLine(xmlMessage.GetXml());
+            }
+            return MessageHandlerResults.MessageHandled;
+        }
+    }
+}
