@@ -2409,3 +2409,58 @@ CREATE TABLE [MMSGROUPS] (
 	[SGROUPACTIVE] INT,
 	PRIMARY KEY ([ID])
 );
+
+-- Tables that AdminCommandLineClient's UTC upgrade names: its raw SQL reads their [ID] and
+-- shifts the listed time columns.
+CREATE TABLE [MMGROUPSCHEDULES] (
+	[ID] INT NOT NULL AUTO_INCREMENT,
+	[GROUPID] INT NOT NULL,
+	[SGROUPID] INT NOT NULL,
+	[ACTIVE] INT NOT NULL,
+	[RELATIONBEGIN] DATETIME(3) NOT NULL,
+	[RELATIONEND] DATETIME(3) NOT NULL,
+	PRIMARY KEY ([ID])
+);
+
+CREATE TABLE [MMATTACHMENTS] (
+	[ID] INT NOT NULL AUTO_INCREMENT,
+	[CREATETIME] DATETIME(3),
+	PRIMARY KEY ([ID])
+);
+
+CREATE TABLE [MMSEND] (
+	[ID] INT NOT NULL AUTO_INCREMENT,
+	[TIMETOSEND] DATETIME(3),
+	PRIMARY KEY ([ID])
+);
+
+CREATE TABLE [MMSPLITTINGPARTS] (
+	[ID] INT NOT NULL AUTO_INCREMENT,
+	[MSGTIMESTAMP] DATETIME(3),
+	[LASTTIMESTAMP] DATETIME(3),
+	PRIMARY KEY ([ID])
+);
+
+CREATE TABLE [MMSPOOLER] (
+	[ID] INT NOT NULL AUTO_INCREMENT,
+	[TIMETOSEND] DATETIME(3),
+	[VALIDUNTIL] DATETIME(3),
+	PRIMARY KEY ([ID])
+);
+
+CREATE TABLE [PolicyExecutions] (
+	[ID] INT NOT NULL AUTO_INCREMENT,
+	[LastExecutionTimestamp] DATETIME(3),
+	PRIMARY KEY ([ID])
+);
+
+ALTER TABLE [MMOUTBOUND] ADD [VALIDUNTIL] DATETIME(3);
+ALTER TABLE [PolicyExecutionHistories] ADD [StoreUntil] DATETIME(3), ADD [Timestamp] DATETIME(3);
+ALTER TABLE [PolicyExecutionJournals] ADD [ID] INT NOT NULL AUTO_INCREMENT UNIQUE;
+
+-- The upgrade names these tables in the singular, the entity mappings in the plural: the
+-- singular names are views on the same rows (a view on one table takes UPDATE).
+CREATE VIEW [RemoteActionsHistory] AS SELECT * FROM [RemoteActionsHistorys];
+CREATE VIEW [ServiceActionSynch] AS SELECT * FROM [ServiceActionSynches];
+CREATE VIEW [PolicyExecutionHistory] AS SELECT * FROM [PolicyExecutionHistories];
+CREATE VIEW [PolicyExecutionJournal] AS SELECT * FROM [PolicyExecutionJournals];

@@ -2,7 +2,7 @@
 // The connection, command and transaction below wrap MySqlConnector's and send the code's T-SQL
 // to MariaDB 10.11 started with sql_mode=MSSQL (database "dbo"): a SQL Server connection string
 // is turned into a MariaDB one, and what MariaDB does not speak (TOP, SCOPE_IDENTITY, NOLOCK,
-// GETDATE/GETUTCDATE, EXEC of a procedure) is rewritten. LINQ to SQL contexts are built on SqlServerConnection.
+// GETDATE/GETUTCDATE, DATEADD/DATEDIFF, CONVERT, EXEC of a procedure) is rewritten. LINQ to SQL contexts are built on SqlServerConnection.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -163,8 +163,10 @@ namespace SqlServerStandIn
             get { return m_Transaction; }
             set
             {
+                // As with SQL Server, a transaction that has been committed or rolled back is left
+                // out (its Connection is null then), so a context keeps working after it.
                 m_Transaction = (SqlServerTransaction)value;
-                m_Command.Transaction = m_Transaction == null ? null : m_Transaction.Inner;
+                m_Command.Transaction = m_Transaction == null || m_Transaction.Inner.Connection == null ? null : m_Transaction.Inner;
             }
         }
 
@@ -284,11 +286,36 @@ namespace SqlServerStandIn
         private static readonly Regex NOLOCK = new Regex(@"\s*(WITH\s*)?\(\s*NOLOCK\s*\)", RegexOptions.IgnoreCase);
         private static readonly Regex GETUTCDATE = new Regex(@"\bGETUTCDATE\s*\(\s*\)", RegexOptions.IgnoreCase);
         private static readonly Regex GETDATE = new Regex(@"\bGETDATE\s*\(\s*\)", RegexOptions.IgnoreCase);
+        private static readonly Regex TYPED_FUNCTION = new Regex(@"\b(DATEADD|DATEDIFF|CONVERT)\s*\(\s*(\w+)\s*,", RegexOptions.IgnoreCase);
+        private static readonly Regex INTEGER_DIVISION = new Regex(@"^\s*/(?=\s*(@\w+|\d+)\b(?!\.))");
+
+        /// <summary>
+        /// The date parts of DATEADD/DATEDIFF, by their SQL Server names and abbreviations.
+        /// </summary>
+        private static readonly Dictionary<string, string> DATE_PARTS = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
+        {
+            { "year", "YEAR" }, { "yy", "YEAR" }, { "yyyy", "YEAR" }, { "quarter", "QUARTER" }, { "qq", "QUARTER" }, { "q", "QUARTER" },
+            { "month", "MONTH" }, { "mm", "MONTH" }, { "m", "MONTH" }, { "week", "WEEK" }, { "wk", "WEEK" }, { "ww", "WEEK" },
+            { "day", "DAY" }, { "dd", "DAY" }, { "d", "DAY" }, { "hour", "HOUR" }, { "hh", "HOUR" },
+            { "minute", "MINUTE" }, { "mi", "MINUTE" }, { "n", "MINUTE" }, { "second", "SECOND" }, { "ss", "SECOND" }, { "s", "SECOND" },
+        };
+
+        /// <summary>
+        /// The types of CONVERT that LINQ to SQL names without a length, as CAST takes them.
+        /// </summary>
+        private static readonly Dictionary<string, string> CONVERT_TYPES = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
+        {
+            { "Int", "SIGNED" }, { "BigInt", "SIGNED" }, { "SmallInt", "SIGNED" }, { "TinyInt", "SIGNED" },
+            { "NVarChar", "CHAR" }, { "VarChar", "CHAR" }, { "NChar", "CHAR" }, { "Char", "CHAR" }, { "Float", "DOUBLE" }, { "Real", "DOUBLE" },
+        };
 
         /// <summary>
         /// Rewrites T-SQL for MariaDB: "SELECT TOP (n) x ..." becomes "SELECT x ... LIMIT n" (the
         /// LIMIT closes the SELECT's own parenthesis level), SCOPE_IDENTITY() becomes
-        /// LAST_INSERT_ID() (a statement of its own), NOLOCK hints are dropped, GETDATE/GETUTCDATE become NOW/UTC_TIMESTAMP.
+        /// LAST_INSERT_ID() (a statement of its own), NOLOCK hints are dropped, GETDATE/GETUTCDATE become NOW/UTC_TIMESTAMP,
+        /// "DATEADD(minute, n, x)" becomes "DATE_ADD(x, INTERVAL (n) MINUTE)" and "DATEDIFF(minute, a, b)"
+        /// "TIMESTAMPDIFF(MINUTE, a, b)", "CONVERT(Int, x)" "CAST(x AS SIGNED)"; a whole number (DATEDIFF, CONVERT to
+        /// Int) divided by a whole number divides as whole numbers (DIV), as in SQL Server.
         /// </summary>
         internal static string ToMariaDb(string strSql)
         {
@@ -302,6 +329,34 @@ namespace SqlServerStandIn
             strSql = GETDATE.Replace(strSql, "NOW()");
 
             Match match;
+            int nFrom = 0;
+            while ((match = TYPED_FUNCTION.Match(strSql, nFrom)).Success)
+            {
+                nFrom = match.Index + 1;
+                string strFunction = match.Groups[1].Value.ToUpperInvariant();
+                string strType;
+                int nEnd;
+                List<string> args = Arguments(strSql, match.Index + match.Length, out nEnd);
+                string strCall = null;
+                if (strFunction == "CONVERT")
+                {
+                    if (args.Count == 1 && CONVERT_TYPES.TryGetValue(match.Groups[2].Value, out strType))
+                        strCall = "CAST(" + args[0] + " AS " + strType + ")";
+                }
+                else if (args.Count == 2 && DATE_PARTS.TryGetValue(match.Groups[2].Value, out strType))
+                {
+                    strCall = strFunction == "DATEADD"
+                        ? "DATE_ADD(" + args[1] + ", INTERVAL (" + args[0] + ") " + strType + ")"
+                        : "TIMESTAMPDIFF(" + strType + ", " + args[0] + ", " + args[1] + ")";
+                }
+                if (strCall == null)
+                    continue;
+                string strRest = strSql.Substring(nEnd);
+                if (strCall.StartsWith("TIMESTAMPDIFF") || strCall.EndsWith("SIGNED)"))
+                    strRest = INTEGER_DIVISION.Replace(strRest, " DIV");
+                strSql = strSql.Substring(0, match.Index) + strCall + strRest;
+            }
+
             while ((match = TOP.Match(strSql)).Success)
             {
                 string strCount = match.Groups[3].Success ? match.Groups[3].Value : match.Groups[4].Value;
@@ -346,6 +401,41 @@ namespace SqlServerStandIn
                     return TrimEnd(strSql, i);
             }
             return TrimEnd(strSql, strSql.Length);
+        }
+
+        /// <summary>
+        /// The arguments of a call from nStart (after its first argument's comma) up to its closing
+        /// parenthesis, split at the commas of its own level; nEnd is the position after the parenthesis.
+        /// </summary>
+        private static List<string> Arguments(string strSql, int nStart, out int nEnd)
+        {
+            var args = new List<string>();
+            int nDepth = 0;
+            int nArg = nStart;
+            for (int i = nStart; i < strSql.Length; i++)
+            {
+                char c = strSql[i];
+                if (c == '\'' || c == '[' || c == '"' || c == '`')
+                {
+                    i = strSql.IndexOf(c == '[' ? ']' : c, i + 1);
+                    if (i < 0)
+                        break;
+                }
+                else if (c == '(')
+                    nDepth++;
+                else if ((c == ')' && nDepth-- == 0) || (c == ',' && nDepth == 0))
+                {
+                    args.Add(strSql.Substring(nArg, i - nArg).Trim());
+                    nArg = i + 1;
+                    if (c == ')')
+                    {
+                        nEnd = i + 1;
+                        return args;
+                    }
+                }
+            }
+            nEnd = strSql.Length;
+            return new List<string>();
         }
 
         private static int TrimEnd(string strSql, int nEnd)

@@ -45,6 +45,19 @@ namespace BackEnd.Tests.Admin
         }
 
         [Fact]
+        public void UpgradeUtcShiftsLocalTimesToUtcOnce()
+        {
+            Execute("DELETE FROM KeyValueCollections WHERE Component = 'MMEA' AND `Key` LIKE 'UTC%'");
+            int nId = InsertProfile(Guid.NewGuid().ToString("N"), null);
+            Execute("UPDATE MMPROFILES SET VALIDFROM = '2026-01-01 12:00:00' WHERE ID = " + nId);
+            DateTime dtUtc = new DateTime(2026, 1, 1, 12, 0, 0) - TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now);
+
+            Assert.Equal(0, Run("-task:UpgradeUTC", "-conn:" + ODBC_CONNECTION));
+            Assert.Equal(dtUtc, DateTime.Parse(Scalar("SELECT VALIDFROM FROM MMPROFILES WHERE ID = " + nId)));
+            Assert.Equal(2, Run("-task:UpgradeUTC", "-conn:" + ODBC_CONNECTION));
+        }
+
+        [Fact]
         public void MissingConnectionAndUnknownTasksAreRefused()
         {
             Assert.Equal(-1, Run("-task:HashPWD"));
