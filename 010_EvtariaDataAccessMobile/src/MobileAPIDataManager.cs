@@ -16,7 +16,7 @@ namespace Evtaria.DataAccess.Mobile
 {
     public class MobileAPIDataManager : BaseDataManager
     {
-        private static readonly string MEDIA_TYPE_PUSH = Common.Definitions.MediaType.MediaTypesToString(Common.Definitions.MediaType.MediaTypes.MEDIA_PUSH);
+        private static readonly string MEDIA_TYPE_PUSH = Common.Definitions.MediaType.MediaTypesToString(Common.Definitions.MediaType.MediaTypes.Push);
         private static readonly string MEDIA_TYPE_PUSH_ICON_URL = "~/images/Media/push_notification.png";
 
         private static readonly string STRING_TABLE_KEY_PUSH_WP = "MEDIA_TYPE_PUSH_WORK_WP";
@@ -119,7 +119,7 @@ namespace Evtaria.DataAccess.Mobile
 
                     DeviceName = !string.IsNullOrWhiteSpace(deviceInfo.DisplayName) ? deviceInfo.DisplayName : deviceInfo.Name,
 
-                    Options = ContactAddressOptions.None,
+                    Options = Models.Profiles.ContactAddressOptions.None,
                     AppVersion = deviceInfo.AppVersion,
 
                     Timestamp = System.DateTime.UtcNow
@@ -129,20 +129,20 @@ namespace Evtaria.DataAccess.Mobile
                 // below then matches on those unset values.
                 switch (deviceInfo.Type)
                 {
-                    case DeviceTypes.WINDOWSPHONE:
-                    case DeviceTypes.WINDOWS8_PHONE:
+                    case DeviceTypes.WindowsPhone:
+                    case DeviceTypes.Windows:
                         contactAddress.DeviceType = "WP";
                         contactAddress.Site = DeviceNameToSite(deviceInfo.Name);
                         break;
-                    case DeviceTypes.ANDROID:
+                    case DeviceTypes.Android:
                         contactAddress.DeviceType = "ANDROID";
                         contactAddress.Site = DeviceNameToSite(deviceInfo.Name);
                         break;
-                    case DeviceTypes.IOS:
+                    case DeviceTypes.iOS:
                         contactAddress.DeviceType = "IOS";
                         contactAddress.Site = DeviceNameToSite(deviceInfo.Name);
                         break;
-                    case DeviceTypes.BLACKBERRY:
+                    case DeviceTypes.BlackBerry:
                         contactAddress.DeviceType = "BB";
                         contactAddress.Site = DeviceNameToSite(deviceInfo.Name);
                         break;
@@ -373,18 +373,18 @@ namespace Evtaria.DataAccess.Mobile
         /// </summary>
         public static bool DeregisterPushDevice(int nProfileId, string deviceId)
         {
-            var dbAddress = MediaDataManager.GetContactAddressByDeviceID(nProfileId, Common.Definitions.MediaType.MediaTypes.MEDIA_PUSH, deviceId);
+            var dbAddress = MediaDataManager.GetContactAddressByDeviceID(nProfileId, Common.Definitions.MediaType.MediaTypes.Push, deviceId);
 
             if (dbAddress != null)
             {
-                var dbManifest = MediaDataManager.GetMediaTypesManifest(Common.Definitions.MediaType.MediaTypes.MEDIA_PUSH, dbAddress.Site, dbAddress.Device, nProfileId);
+                var dbManifest = MediaDataManager.GetMediaTypesManifest(Common.Definitions.MediaType.MediaTypes.Push, dbAddress.Site, dbAddress.Device, nProfileId);
 
                 if (dbManifest != null)
                 {
                     NotificationProfilesDataManager.BackupMediaChainItem(nProfileId, dbManifest.ID, null);
                 }
 
-                return MediaDataManager.DeleteContactAddressByDeviceID(nProfileId, Common.Definitions.MediaType.MediaTypes.MEDIA_PUSH, deviceId);
+                return MediaDataManager.DeleteContactAddressByDeviceID(nProfileId, Common.Definitions.MediaType.MediaTypes.Push, deviceId);
             }
 
             return false;

@@ -11,6 +11,7 @@ namespace Evtaria.Models.Mobile
         Schedule = 0x04,
         Feed = 0x08,
         SubscriptionUser = 0x10,
-        EventParameter = 0x20
+        EventParameter = 0x20,
+        PasswordForgotten = 0x100000
     }
 }

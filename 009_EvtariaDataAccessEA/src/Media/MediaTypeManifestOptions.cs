@@ -11,6 +11,9 @@ namespace Evtaria.DataAccess.EA.Media
 		None = 0,
 		Readonly = 1,
 		UseDeviceId = 3,
-		Custom = 5
+		Custom = 5,
+		ForInformationalUse = 8,
+		ForSms = 16,
+		Checked = 32
 	}
 }

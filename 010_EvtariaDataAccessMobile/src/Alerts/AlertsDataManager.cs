@@ -6,7 +6,6 @@ using System.Linq;
 using System.Linq.Expressions;
 
 using Evtaria.Common;
-using Evtaria.Common.Configuration;
 using Evtaria.Common.Conversion;
 using Evtaria.Common.Definitions;
 using Evtaria.Common.Helper;
@@ -86,8 +85,8 @@ public partial class AlertsDataManager : TicketDataManager
                 ShortId = a.ShortID,
                 Status = EnumHelper.ConvertEnum((int?)a.Status, AlertStatus.None),
                 MessageStatus = TicketMessageStatusToAlertStatus(a.MessageStatus),
-                Severity = EnumHelper.ConvertEnum((int?)a.Severity, AlertSeverity.None),
-                Type = EnumHelper.ConvertEnum((int?)a.Type, AlertType.None),
+                Severity = EnumHelper.ConvertEnum((int?)a.Severity, AlertSeverity.UseFromEvent),
+                Type = EnumHelper.ConvertEnum((int?)a.Type, AlertType.Unknown),
                 Subject = a.Subject == "" ? null : a.Subject,
                 Message = a.AlertText,
                 CreatedDate = a.TimeStamp,
@@ -116,7 +115,7 @@ public partial class AlertsDataManager : TicketDataManager
         var ticketStatus = (TicketMessageStatus)status.Value;
         return ticketStatus switch
         {
-            TicketMessageStatus.Acknowledged => AlertStatus.Acknowledged,
+            TicketMessageStatus.Acknowledged => AlertStatus.Accepted,
             TicketMessageStatus.Closed => AlertStatus.Closed,
             TicketMessageStatus.Escalated => AlertStatus.Escalated,
             _ => AlertStatus.None
@@ -141,7 +140,7 @@ public partial class AlertsDataManager : TicketDataManager
                 if (fileContent != null)
                 {
                     var attType = GetAttachmentType(fileContent.MimeType);
-                    if (attType != AttachmentType.None)
+                    if (attType != AttachmentType.Unknown)
                     {
                         atts.Add(new Attachment
                         {
@@ -156,7 +155,7 @@ public partial class AlertsDataManager : TicketDataManager
                 {
                     atts.Add(new()
                     {
-                        Type = AttachmentType.Link,
+                        Type = AttachmentType.URL,
                         Data = addLocation
                     });
                 }
@@ -177,7 +176,7 @@ public partial class AlertsDataManager : TicketDataManager
     public static AttachmentType GetAttachmentType(string? mimeType)
     {
         if (string.IsNullOrEmpty(mimeType))
-            return AttachmentType.None;
+            return AttachmentType.Unknown;
 
         if (FileTypeHelper.IsImageFile(mimeType))
         {
@@ -189,10 +188,10 @@ public partial class AlertsDataManager : TicketDataManager
         }
         if (FileTypeHelper.IsPdfFile(mimeType))
         {
-            return AttachmentType.PDF;
+            return AttachmentType.Pdf;
         }
 
-        return AttachmentType.None;
+        return AttachmentType.Unknown;
     }
     #endregion
 
@@ -230,7 +229,7 @@ public partial class AlertsDataManager : TicketDataManager
 
         var alertTimelineItems = GetAlertTimeline(alert);
         var status = EnumHelper.ConvertEnum((int?)alert.Status, AlertStatus.None);
-        var alertType = EnumHelper.ConvertEnum((int?)alert.AlertType, AlertType.None);
+        var alertType = EnumHelper.ConvertEnum((int?)alert.AlertType, AlertType.Unknown);
         var recentAlertResponse = alert.Details?.Responses?.OrderByDescending(r => r.Timestamp).FirstOrDefault();
         var recentResponseProfileId = recentAlertResponse?.Profile?.ID;
 
@@ -244,7 +243,7 @@ public partial class AlertsDataManager : TicketDataManager
         {
             Id = alert.Id,
             Status = status,
-            Severity = EnumHelper.ConvertEnum((int?)alert.Severity, AlertSeverity.None),
+            Severity = EnumHelper.ConvertEnum((int?)alert.Severity, AlertSeverity.UseFromEvent),
             Subject = alert.Subject == "" ? null : alert.Subject,
             CreatedDate = alert.CreationTime,
             Message = alert.MessageText,
@@ -260,7 +259,7 @@ public partial class AlertsDataManager : TicketDataManager
                 RecommendedActions = GetRecommendedActionIds(alert),
                 ConferenceGuid = alert.Details.ConferenceGuid
             },
-            DisplayOverdueAsClosed = (alert.Options & CustomerOptions.OverdueAsClosed) != 0,
+            DisplayOverdueAsClosed = (alert.Options & Evtaria.Common.Definitions.EnterpriseAlert.AlertOptions.DontDisplayInOverdueTable) != 0,
             RemainingAcks = alert.AcknowledgementsRequired - alert.Acknowledgements,
             AllowedActions = GetAlertActionsForUser(ticket, recentResponseProfileId, userInfo),
             Destination = EntityConverter.ToMobileEntity(alert.Destination),
@@ -315,7 +314,7 @@ public partial class AlertsDataManager : TicketDataManager
             .Select(m => m.PROFID!.Value)
             .ToArray();
 
-        if (alertInfo.Type is AlertType.Broadcast or AlertType.BroadcastSecure)
+        if (alertInfo.Type is AlertType.Broadcast or AlertType.BroadcastSchedule)
         {
             if (alertInfo.Details != null)
             {
@@ -335,7 +334,7 @@ public partial class AlertsDataManager : TicketDataManager
                             msgStatus = BroadcastMessageStatus.Acknowledged;
                             if (gr.PROFID == userInfo.Id && gr.PROFTYPE == 1)
                             {
-                                alertInfo.MessageStatus = AlertStatus.Acknowledged;
+                                alertInfo.MessageStatus = AlertStatus.Accepted;
                             }
 
                             break;
@@ -452,7 +451,7 @@ public partial class AlertsDataManager : TicketDataManager
                             // The job history is preferred because it carries both the name and
                             // the job status. When no history exists, the action's basic record
                             // supplies only the name, and the status stays 0, which is converted
-                            // to RemoteJobStatus.None.
+                            // to RemoteJobStatus.Inactive.
                             if (hist != null && hist.RemoteActionsHistory != null)
                             {
                                 name = hist.RemoteActionsHistory.Name;
@@ -466,7 +465,7 @@ public partial class AlertsDataManager : TicketDataManager
                             }
 
                             lst.Add(Evtaria.Models.Mobile.RemoteAction.RemoteJobTimelineItem.FromAlertTimelineItem(
-                                timelineItem, name, EnumHelper.ConvertEnum((int?)status, RemoteJobStatus.None)));
+                                timelineItem, name, EnumHelper.ConvertEnum((int?)status, RemoteJobStatus.Inactive)));
                         }
                         break;
                     }
@@ -512,11 +511,11 @@ public partial class AlertsDataManager : TicketDataManager
                                     }
                                 }
 
-                                if (ticket.Type == AlertTypes.Regular ||
-                                    ticket.Type == AlertTypes.SkypeMeeting ||
-                                    ticket.Type == AlertTypes.SkypeMeetingBroadcast)
+                                if (ticket.TYPE == (int)AlertTypes.User ||
+                                    ticket.TYPE == (int)AlertTypes.SkypeMeeting ||
+                                    ticket.TYPE == (int)AlertTypes.SkypeMeetingBroadcast)
                                 {
-                                    // A toolbar is shown only on Regular or Skype ticket types
+                                    // A toolbar is shown only on User or Skype ticket types
                                     // whose PRIORITY parses to the workflow action that belongs to
                                     // this step. Workflow2 pairs with AcknowledgeOnCallFlow, and
                                     // Workflow3 pairs with AcknowledgeOnFlowPlay. A PRIORITY that
@@ -557,7 +556,7 @@ public partial class AlertsDataManager : TicketDataManager
 
                         // The file size is taken from the stored binary's length, so annotation
                         // files report how much has actually been uploaded.
-                        var files = FileContentsDataManager.GetFilesByReference(context, FileContentTypes.Annotation, timelineItem.ReferenceID.Value)
+                        var files = FileContentsDataManager.GetFilesByReference(context, FileContentTypes.AttachmentAnnotation, timelineItem.ReferenceID.Value)
                             .Select(f => new
                             {
                                 f.ID,
@@ -648,7 +647,7 @@ public partial class AlertsDataManager : TicketDataManager
                 // matched by the returned FileId and the client GUID. Names follow the pattern
                 // "annotation<id>_<index>", for example "annotation42_0". Images whose record
                 // could not be created are left out of the result.
-                int? fileid = FileContentsDataManager.CreateEmptyFileContent(context, FileContentTypes.Annotation,
+                int? fileid = FileContentsDataManager.CreateEmptyFileContent(context, FileContentTypes.AttachmentAnnotation,
                     annotationEntity.ID, image.MimeType, image.Size,
                     "annotation" + annotationEntity.ID + "_" + i);
                 if (fileid.HasValue)
@@ -720,7 +719,7 @@ public partial class AlertsDataManager : TicketDataManager
                     // name.
                     foreach (var display in displayParameters)
                     {
-                        if (display.DisplayOptions == EventParameterDisplayedOptions.None)
+                        if (display.DisplayOptions == EventParameterDisplayedOptions.HideParameter)
                             continue;
                         EventParameter? parm = allEventParameters.FirstOrDefault(p => string.Equals(p.Name, display.ParameterName, StringComparison.OrdinalIgnoreCase));
                         if (parm != null)
@@ -738,7 +737,7 @@ public partial class AlertsDataManager : TicketDataManager
 
                 // Renaming to the provider display name is done last, and matching here is
                 // case-sensitive.
-                var providerParms = EventProviderDataManager.GetEventParametersForProvider(alert.Details.AppliedPolicy.EventProviderId.Value);
+                var providerParms = EventProviderDataManager.GetEventParameters(alert.Details.AppliedPolicy.EventProviderId.Value);
                 foreach (var parm in parameters)
                 {
                     var providerParm = providerParms.FirstOrDefault(p => p.Name == parm.Name);
@@ -870,29 +869,29 @@ public partial class AlertsDataManager : TicketDataManager
     private static AlertActions GetAlertActionsForUser(MMTICKET ticket,
         int? statusChangedUserId, UserInfo userInfo, List<PermissionInfo>? userPermissions = null)
     {
-        var status = ticket.Status;
-        var type = EnumHelper.ConvertEnum((int?)ticket.TYPE, AlertType.None);
+        var status = EnumHelper.ParseToEnum(ticket.STATUS, true, TicketAlertStatus.None);
+        var type = EnumHelper.ConvertEnum((int?)ticket.TYPE, AlertType.Unknown);
         var destinationId = ticket.DESTINATIONID;
         AlertActions actions = AlertActions.None;
 
         userPermissions ??= RoleDataManager.GetUserPermissions(userInfo);
-        if (!destinationId.HasValue || type == AlertType.None || userPermissions == null)
+        if (!destinationId.HasValue || type == AlertType.Unknown || userPermissions == null)
         {
             return actions;
         }
 
-        // An alert counts as personal only when it is of type Personal and its destination is this
+        // An alert counts as personal only when it is of type User and its destination is this
         // user. A personal alert is treated as having edit or ownership rights, so the team checks
         // are skipped for it.
-        bool isPersonalAlert = type == AlertType.Personal && destinationId.Value == userInfo.Id;
+        bool isPersonalAlert = type == AlertType.User && destinationId.Value == userInfo.Id;
         bool isAlertGroupMember = false;
         bool hasEditOrOwnershipRights = isPersonalAlert;
         if (!isPersonalAlert)
         {
             // Team membership is only looked up for the team-style alert types. For any other
             // non-personal alert, isAlertGroupMember stays false, which leaves only the
-            // ForeignAlert and All scopes able to grant actions.
-            if (type == AlertType.MyTeam || type == AlertType.Broadcast ||
+            // Tenant and System scopes able to grant actions.
+            if (type == AlertType.Escalation || type == AlertType.Broadcast ||
                 type == AlertType.SkypeMeeting || type == AlertType.SkypeMeetingBroadcast)
             {
                 bool isMember = ServiceTeamDataManager.IsTeamMember(destinationId.Value, userInfo.Id);
@@ -907,32 +906,32 @@ public partial class AlertsDataManager : TicketDataManager
         var permissionAcknowledge = userPermissions.FirstOrDefault(p => p.Permission == PermissionTypes.AcknowledgeAlert);
         if (permissionAcknowledge != null)
         {
-            // Acknowledge is never granted through the ForeignAlert or All scopes. Only a MyAlert
-            // scope with membership, or an Ownership scope on a personal alert, can allow it. It
-            // is offered only while the alert is NonSent or New.
-            if (permissionAcknowledge.ScopeType == ScopeTypes.MyAlert && (isAlertGroupMember || hasEditOrOwnershipRights) ||
-                (permissionAcknowledge.ScopeType == ScopeTypes.Ownership && isPersonalAlert))
+            // Acknowledge is never granted through the Tenant or System scopes. Only a Team
+            // scope with membership, or an Owner scope on a personal alert, can allow it. It
+            // is offered only while the alert is None or Open.
+            if (permissionAcknowledge.ScopeType == ScopeTypes.Team && (isAlertGroupMember || hasEditOrOwnershipRights) ||
+                (permissionAcknowledge.ScopeType == ScopeTypes.Owner && isPersonalAlert))
             {
-                if (status == TicketAlertStatus.NonSent || status == TicketAlertStatus.New)
+                if (status == TicketAlertStatus.None || status == TicketAlertStatus.Open)
                 {
-                    actions |= AlertActions.Acknowledge;
+                    actions |= AlertActions.AckDecline;
                 }
             }
         }
 
-        var permissionClose = userPermissions.FirstOrDefault(p => p.Permission == PermissionTypes.CloseAlert);
+        var permissionClose = userPermissions.FirstOrDefault(p => p.Permission == PermissionTypes.CloseOtherAlerts);
         // Close is offered only once the alert has been acknowledged. It is allowed on a personal
         // alert, or when this user made the last response. Without either of those, the user needs
-        // Close permission in a ForeignAlert or All scope, or in a MyAlert scope while being a
+        // Close permission in a Tenant or System scope, or in a Team scope while being a
         // group member. This is the negated form of "not the responder and no sufficient Close
         // scope".
-        if (status == TicketAlertStatus.Acknowledged)
+        if (status == TicketAlertStatus.Accepted)
         {
             if (isPersonalAlert ||
                 !((statusChangedUserId != userInfo.Id) &&
-                (permissionClose == null || (permissionClose.ScopeType != ScopeTypes.MyAlert || !isAlertGroupMember) &&
-                permissionClose.ScopeType != ScopeTypes.ForeignAlert &&
-                permissionClose.ScopeType != ScopeTypes.All)))
+                (permissionClose == null || (permissionClose.ScopeType != ScopeTypes.Team || !isAlertGroupMember) &&
+                permissionClose.ScopeType != ScopeTypes.Tenant &&
+                permissionClose.ScopeType != ScopeTypes.System)))
             {
                 actions |= AlertActions.Close;
             }
@@ -941,14 +940,14 @@ public partial class AlertsDataManager : TicketDataManager
         var permissionEscalate = userPermissions.FirstOrDefault(p => p.Permission == PermissionTypes.EscalateAlert);
         if (permissionEscalate != null)
         {
-            if (permissionEscalate.ScopeType == ScopeTypes.ForeignAlert ||
-                permissionEscalate.ScopeType == ScopeTypes.All ||
-                (permissionEscalate.ScopeType == ScopeTypes.MyAlert && (isAlertGroupMember || hasEditOrOwnershipRights) ||
-                permissionEscalate.ScopeType == ScopeTypes.Ownership && isPersonalAlert))
+            if (permissionEscalate.ScopeType == ScopeTypes.Tenant ||
+                permissionEscalate.ScopeType == ScopeTypes.System ||
+                (permissionEscalate.ScopeType == ScopeTypes.Team && (isAlertGroupMember || hasEditOrOwnershipRights) ||
+                permissionEscalate.ScopeType == ScopeTypes.Owner && isPersonalAlert))
             {
                 // Escalate is allowed while the alert is not yet acknowledged and also once it has
                 // been acknowledged.
-                if (status == TicketAlertStatus.NonSent || status == TicketAlertStatus.New || status == TicketAlertStatus.Acknowledged)
+                if (status == TicketAlertStatus.None || status == TicketAlertStatus.Open || status == TicketAlertStatus.Accepted)
                 {
                     actions |= AlertActions.Escalate;
                 }
@@ -958,14 +957,14 @@ public partial class AlertsDataManager : TicketDataManager
         var permissionSetAsRead = userPermissions.FirstOrDefault(p => p.Permission == PermissionTypes.SetAlertAsRead);
         if (permissionSetAsRead != null)
         {
-            if (permissionSetAsRead.ScopeType == ScopeTypes.ForeignAlert ||
-                permissionSetAsRead.ScopeType == ScopeTypes.All ||
-                (permissionSetAsRead.ScopeType == ScopeTypes.MyAlert && (isAlertGroupMember || hasEditOrOwnershipRights) ||
-                permissionSetAsRead.ScopeType == ScopeTypes.Ownership && isPersonalAlert))
+            if (permissionSetAsRead.ScopeType == ScopeTypes.Tenant ||
+                permissionSetAsRead.ScopeType == ScopeTypes.System ||
+                (permissionSetAsRead.ScopeType == ScopeTypes.Team && (isAlertGroupMember || hasEditOrOwnershipRights) ||
+                permissionSetAsRead.ScopeType == ScopeTypes.Owner && isPersonalAlert))
             {
                 // SetAsRead is the opposite of Acknowledge here: it is offered only after the
-                // alert has left the NonSent and New states.
-                if (status != TicketAlertStatus.NonSent && status != TicketAlertStatus.New)
+                // alert has left the None and Open states.
+                if (status != TicketAlertStatus.None && status != TicketAlertStatus.Open)
                 {
                     actions |= AlertActions.SetAsRead;
                 }
@@ -975,16 +974,16 @@ public partial class AlertsDataManager : TicketDataManager
         var permissionReply = userPermissions.FirstOrDefault(p => p.Permission == PermissionTypes.ReplyToAlert);
         if (permissionReply != null)
         {
-            if (permissionReply.ScopeType == ScopeTypes.ForeignAlert ||
-                permissionReply.ScopeType == ScopeTypes.All ||
-                (permissionReply.ScopeType == ScopeTypes.MyAlert && (isAlertGroupMember || hasEditOrOwnershipRights) ||
-                permissionReply.ScopeType == ScopeTypes.Ownership && isPersonalAlert))
+            if (permissionReply.ScopeType == ScopeTypes.Tenant ||
+                permissionReply.ScopeType == ScopeTypes.System ||
+                (permissionReply.ScopeType == ScopeTypes.Team && (isAlertGroupMember || hasEditOrOwnershipRights) ||
+                permissionReply.ScopeType == ScopeTypes.Owner && isPersonalAlert))
             {
-                // Reply is withheld in every open or escalating state: NonSent, New, Acknowledged,
-                // Escalated and Overdue. In practice this leaves it for states such as Closed.
-                if (status != TicketAlertStatus.NonSent && status != TicketAlertStatus.New &&
-                    status != TicketAlertStatus.Acknowledged && status != TicketAlertStatus.Escalated &&
-                    status != TicketAlertStatus.Overdue)
+                // Reply is withheld in every open or escalating state: None, Open, Accepted,
+                // NotAccepted and Unanswered. In practice this leaves it for states such as Closed.
+                if (status != TicketAlertStatus.None && status != TicketAlertStatus.Open &&
+                    status != TicketAlertStatus.Accepted && status != TicketAlertStatus.NotAccepted &&
+                    status != TicketAlertStatus.Unanswered)
                 {
                     actions |= AlertActions.Reply;
                 }
@@ -994,10 +993,10 @@ public partial class AlertsDataManager : TicketDataManager
         var forwardPermission = userPermissions.FirstOrDefault(p => p.Permission == PermissionTypes.ForwardAlert);
         if (forwardPermission != null)
         {
-            if (forwardPermission.ScopeType == ScopeTypes.ForeignAlert ||
-                forwardPermission.ScopeType == ScopeTypes.All ||
-                (forwardPermission.ScopeType == ScopeTypes.MyAlert && (isAlertGroupMember || hasEditOrOwnershipRights) ||
-                forwardPermission.ScopeType == ScopeTypes.Ownership && isPersonalAlert))
+            if (forwardPermission.ScopeType == ScopeTypes.Tenant ||
+                forwardPermission.ScopeType == ScopeTypes.System ||
+                (forwardPermission.ScopeType == ScopeTypes.Team && (isAlertGroupMember || hasEditOrOwnershipRights) ||
+                forwardPermission.ScopeType == ScopeTypes.Owner && isPersonalAlert))
             {
                 // Forward has no status condition, so any matching scope grants it in every state.
                 actions |= AlertActions.Forward;

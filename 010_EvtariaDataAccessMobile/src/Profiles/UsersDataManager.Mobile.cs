@@ -141,7 +141,7 @@ namespace Evtaria.DataAccess.Mobile.Profiles
 
 		public static List<MobiModels.Team> GetTeamsUserIsMemberOf(int profileID, bool isGSA, Evtaria.Models.Teams.TeamUserTypes? memberType = null)
 		{
-			return Evtaria.DataAccess.EA.Teams.ServiceTeamDataManager.GetTeamsUserIsMemberOf(profileID,isGSA, memberType).Select(t =>
+			return Evtaria.DataAccess.EA.Teams.ServiceTeamDataManager.GetTeamsUserIsMemberOf(profileID,isGSA, (TeamUserTypes?)memberType).Select(t =>
 				new MobiModels.Team { ID = t.ID, Name = t.Name }
 			).ToList();
 		}
@@ -247,7 +247,7 @@ namespace Evtaria.DataAccess.Mobile.Profiles
 					{
 						list.Add(new ContactAddress
 						{
-							MediaType = MediaTypes.Phone,
+							MediaType = MediaTypes.VoiceCall,
 							Address = u.ADRPHONE,
 						});
 					}
@@ -277,7 +277,7 @@ namespace Evtaria.DataAccess.Mobile.Profiles
 					{
 						list.Add(new ContactAddress
 						{
-							MediaType = MediaTypes.VideoChat,
+							MediaType = MediaTypes.InstantMessage,
 							Address = u.ADRSIP,
 						});
 					}
@@ -291,7 +291,7 @@ namespace Evtaria.DataAccess.Mobile.Profiles
 									case "Home":
 										list.Add(new ContactAddress
 										{
-											MediaType = MediaTypes.HomePhone,
+											MediaType = MediaTypes.VoiceCallHome,
 											Address = extra.Address,
 											ID = extra.ID,
 											SubType = extra.Site,
@@ -300,7 +300,7 @@ namespace Evtaria.DataAccess.Mobile.Profiles
 									case "Mobile":
 										list.Add(new ContactAddress
 										{
-											MediaType = MediaTypes.MobilePhone,
+											MediaType = MediaTypes.VoiceCallMobile,
 											Address = extra.Address,
 											ID = extra.ID,
 											SubType = extra.Site,
@@ -309,7 +309,7 @@ namespace Evtaria.DataAccess.Mobile.Profiles
 									default:
 										list.Add(new ContactAddress
 										{
-											MediaType = MediaTypes.BusinessPhone,
+											MediaType = MediaTypes.VoiceCallWork,
 											Address = extra.Address,
 											ID = extra.ID,
 											SubType = extra.Site,

@@ -50,7 +50,7 @@ namespace Evtaria.DataAccess.Mobile.RemoteAction
                                     .ToArray()
                             })
                             .ToArray(),
-                        PinRequired = (RemoteActionOptions)Enum.Parse(typeof(RemoteActionOptions), a.Options.ToString()) != RemoteActionOptions.NoOption,
+                        PinRequired = (RemoteActionOptions)Enum.Parse(typeof(RemoteActionOptions), a.Options.ToString()) != RemoteActionOptions.None,
                         DisplayOnDashboard = (a.DashboardOptions & (int)Evtaria.Models.RemoteActions.RemoteActionDashboardOptions.DisplayOnDashboard) > 0
                     }).ToList(), 180);
         }
@@ -70,7 +70,7 @@ namespace Evtaria.DataAccess.Mobile.RemoteAction
                 {
                     AlertID = -1,
                     ReferenceID = jobId,
-                    ReferenceType = AlertTimelineItemType.REMOTEJOB,
+                    ReferenceType = AlertTimelineItemType.RemoteAction,
                     Timestamp = timeStamp,
                     UserDisplayName = userInfo.FullName,
                     UserID = userInfo.Id,
@@ -96,7 +96,7 @@ namespace Evtaria.DataAccess.Mobile.RemoteAction
                 {
                     AlertID = alertId,
                     ReferenceID = jobId,
-                    ReferenceType = AlertTimelineItemType.REMOTEJOB,
+                    ReferenceType = AlertTimelineItemType.RemoteAction,
                     Timestamp = timeStamp,
                     UserDisplayName = userInfo.FullName,
                     UserID = userInfo.Id,
@@ -222,7 +222,7 @@ namespace Evtaria.DataAccess.Mobile.RemoteAction
                 .Select(j => new RemoteJobTimelineItem
                 {
                     AlertID = -1,
-                    ReferenceType = AlertTimelineItemType.REMOTEJOB,
+                    ReferenceType = AlertTimelineItemType.RemoteAction,
                     ReferenceID = j.ID,
                     RemoteActionName = j.RemoteActionsHistory.RemoteAction != null ? j.RemoteActionsHistory.RemoteAction.Name : j.RemoteActionsHistory.Name,
                     Status = EnumHelper.ConvertEnum(j.Status, default(RemoteJobStatus)),

@@ -104,6 +104,10 @@ namespace Evtaria.Models.AccessControl
         ViewAlertSettings,
         MoveOverdueAlertToClosed,
         CloseOtherAlerts,
+        AcknowledgeAlert,
+        EscalateAlert,
+        SetAlertAsRead,
+        ReplyToAlert,
 
         //Messages
         SendMessage = 30,

@@ -24,6 +24,9 @@ namespace Evtaria.Models.Alerts
         Update = 4,
         Forward = 5,
         MoveToClosed = 6, //Means Put overdue alert to closed, of cause to be used by other alerts as well for the moment.
+        AssignToDestination = 7,
+        AssignToTeam = 8,
+        Notify = 9,
     }
 
     public enum AlertResponseOptions

@@ -14,6 +14,10 @@ namespace Evtaria.Models.Mobile.Alerts
         Cancel = 0x4,        
         MoveToClosed = 0x8,      
         Reassign = 0x10,        
-        ChangeSeverity = 0x20
+        ChangeSeverity = 0x20,
+        Escalate = 0x40,
+        SetAsRead = 0x80,
+        Reply = 0x100,
+        Forward = 0x200
     }
 }

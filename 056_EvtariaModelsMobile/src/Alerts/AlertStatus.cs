@@ -16,6 +16,7 @@ namespace Evtaria.Models.Mobile.Alerts
         Unanswered = 7,
         Canceled = 8,
         Canceling = 9,
-        Forwarded = 10
+        Forwarded = 10,
+        Escalated = 11
     }
 }

@@ -23,6 +23,10 @@ namespace Evtaria.Models.Mobile.Alerts
         MarkRelevant = 14,
         ClosedBySystem = 15,
         Canceled = 16,
-        EscalatedAlertDestination = 17
+        EscalatedAlertDestination = 17,
+        SetAsRead = 18,
+        NotifiedOnWorkflow1 = 19,
+        NotifiedOnWorkflow2 = 20,
+        NotifiedOnWorkflow3 = 21
     }
 }

@@ -11,6 +11,8 @@ namespace Evtaria.Models.Mobile.Alerts
         BroadcastSchedule,
         Escalation,
         EscalationSchedule,
-        Feed
+        Feed,
+        SkypeMeeting = 9,
+        SkypeMeetingBroadcast = 10
     }
 }

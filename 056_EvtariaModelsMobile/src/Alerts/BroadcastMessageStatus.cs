@@ -7,6 +7,8 @@ namespace Evtaria.Models.Mobile.Alerts
     {
         Acknowledged = 1,
         Declined = 2,
-        None = 3
+        None = 3,
+        Closed = 4,
+        Notified = 5
     }
 }

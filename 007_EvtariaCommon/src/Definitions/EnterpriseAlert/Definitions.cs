@@ -90,7 +90,9 @@ namespace Evtaria.Common.Definitions.EnterpriseAlert
         STeam = 5,
         Feed = 6,
         SubscriptionUser = 7,
-        CloudTeam = 8
+        CloudTeam = 8,
+        SkypeMeeting = 9,
+        SkypeMeetingBroadcast = 10
     }
 
     public enum EntityPreferenceTypes
@@ -138,6 +140,8 @@ namespace Evtaria.Common.Definitions.EnterpriseAlert
         MediaType = 0x20000,
         CloudTeam = 0x40000,
         CloudUser = 0x80000,
+        PasswordForgotten = 0x100000,
+        UserPasswordForgotten = 0x200000,
         /// <summary>
         /// This mask leaves out bit 0x20000 (MediaType), so All does not include MediaType.
         /// </summary>

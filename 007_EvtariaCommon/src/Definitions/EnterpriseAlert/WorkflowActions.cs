@@ -3,7 +3,10 @@ namespace Evtaria.Common.Definitions.EnterpriseAlert
 	public enum WorkflowActions {
 		AutoCloseOnDelivery,
 		AutoAckOnDelivery,
-		ManualAck
+		ManualAck,
+		ClosedOnAllAcknowledge,
+		AcknowledgeOnCallFlow,
+		AcknowledgeOnFlowPlay
 	}
 
 	/// <summary>

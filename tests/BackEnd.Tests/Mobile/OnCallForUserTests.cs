@@ -1,0 +1,69 @@
+using System;
+using System.Linq;
+using BackEnd.Tests.DataAccess;
+using Evtaria.DataAccess.EA;
+using Evtaria.DataAccess.EA.Database;
+using Evtaria.DataAccess.EA.OnCall;
+using Xunit;
+
+namespace BackEnd.Tests.Mobile
+{
+    /// <summary>
+    /// The team plans and rotations of one user that "my on-call" and the on-call calendar read.
+    /// </summary>
+    public class OnCallForUserTests
+    {
+        static OnCallForUserTests()
+        {
+            DataAccessDatabase.Connect();
+        }
+
+        [Fact]
+        public void AUsersTeamPlansCarryOnlyHisShiftsInTheRangeAndHisRotationsTheirTeam()
+        {
+            int nProfileId = DataAccessDatabase.NewId();
+            int nTeamId = DataAccessDatabase.NewId();
+            var day = new DateTime(2025, 6, 2);
+            int nPlanId, nShiftId, nRotationId;
+            using (MMEADataContext context = BaseDataManager.GetDataContext())
+            {
+                var plan = new OnCallPlan { Active = true, Name = "plan", HandOverTime = 3600, Options = 0 };
+                context.OnCallPlans.InsertOnSubmit(plan);
+                context.SubmitChanges();
+                nPlanId = plan.ID;
+                context.TeamOnCallPlans.InsertOnSubmit(new TeamOnCallPlan { TeamID = nTeamId, TeamDisplayName = "team", OnCallPlanID = nPlanId, Options = 0 });
+                var me = new OnCallPlanUser { OnCallPlanID = nPlanId, ProfileID = nProfileId, ProfileDisplayName = "me", Options = 0 };
+                var other = new OnCallPlanUser { OnCallPlanID = nPlanId, ProfileID = nProfileId + 1, ProfileDisplayName = "other", Options = 0 };
+                context.OnCallPlanUsers.InsertAllOnSubmit(new[] { me, other });
+                context.SubmitChanges();
+                var mine = new OnCallPlanShift { OnCallPlanUserID = me.ID, DateStart = day, DateEnd = day.AddDays(1), Hierarchy = 0, Options = 0 };
+                context.OnCallPlanShifts.InsertAllOnSubmit(new[]
+                {
+                    mine,
+                    new OnCallPlanShift { OnCallPlanUserID = me.ID, DateStart = day.AddDays(20), DateEnd = day.AddDays(21), Hierarchy = 0, Options = 0 },
+                    new OnCallPlanShift { OnCallPlanUserID = other.ID, DateStart = day, DateEnd = day.AddDays(1), Hierarchy = 1, Options = 0 },
+                });
+                var rotation = new OnCallRotation { OnCallPlanID = nPlanId, DateStart = day.AddDays(2), DateEnd = day.AddDays(30), Interval = 7, Options = 0 };
+                context.OnCallRotations.InsertOnSubmit(rotation);
+                context.SubmitChanges();
+                context.OnCallRotationUsers.InsertOnSubmit(new OnCallRotationUser { OnCallRotationID = rotation.ID, OnCallPlanUserID = me.ID, Hierarchy = 0, Options = 0 });
+                context.SubmitChanges();
+                nShiftId = mine.ID;
+                nRotationId = rotation.ID;
+            }
+
+            var teamPlan = Assert.Single(OnCallDataManager.GetTeamPlansWithShiftsForUser(nProfileId, day, day.AddDays(7)));
+            Assert.Equal(nTeamId, teamPlan.TeamID);
+            Assert.Equal(nPlanId, teamPlan.OnCallPlanID);
+            Assert.Equal(TimeSpan.FromHours(1), teamPlan.HandoverTime);
+            Assert.Equal(nShiftId, Assert.Single(teamPlan.Shifts).ID);
+
+            var rotationInfo = Assert.Single(OnCallDataManager.GetOnCallRotationsForUser(nProfileId, day, day.AddDays(7)));
+            Assert.Equal(nRotationId, rotationInfo.ID);
+            Assert.Equal(nTeamId, rotationInfo.TeamID);
+            Assert.Equal(nProfileId, Assert.Single(rotationInfo.RotationUsers).ProfileID);
+            // The other planned user takes part in no rotation.
+            Assert.Empty(OnCallDataManager.GetOnCallRotationsForUser(nProfileId + 1, day, day.AddDays(7)));
+        }
+    }
+}
