@@ -252,7 +252,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
 
         private static bool IsQueueLicensed(LicenseInfo licenseInfo, string strQueue)
         {
-            return strQueue != null && licenseInfo != null && licenseInfo.Initialized && licenseInfo.ModuleLicenses.ContainsKey(strQueue);
+            return strQueue != null && licenseInfo != null && licenseInfo.Initialized && licenseInfo.ModuleLicenses.ContainsKey(strQueue) && licenseInfo.ModuleLicenses[strQueue].Licensed;
         }
 
         /// <summary>

@@ -137,7 +137,7 @@ namespace Evtaria.DataAccess.EA.AccessControl
          if (role == null) return null;
 
          // TryParseToEnum results are not checked; a stored value that fails to parse leaves
-         // whatever the out argument holds, so the Invalid and None defaults set above may not
+         // whatever the out argument holds, so the Custom and None defaults set above may not
          // survive the call.
          EnumHelper.TryParseToEnum(role.Type, out roleTypes);
          EnumHelper.TryParseToEnum(role.Options ?? 0, out roleOptions);

@@ -241,7 +241,7 @@ namespace Evtaria.DataAccess.EA.OnCall
         {
             foreach (var rotation in rotations)
             {
-                // The Scheduled layer considers only rotations with BreaksInItLayer; every other
+                // The Backup layer considers only rotations with BackupEnabled; every other
                 // layer considers all rotations.
                 if ((layer != OnCallShiftLayers.Backup || rotation.Options.HasFlag(OnCallRotationOptions.BackupEnabled)))
                 {
@@ -333,7 +333,7 @@ namespace Evtaria.DataAccess.EA.OnCall
                                     // gets the leftover days. In the example the first two get 7
                                     // days each, the third gets 3, and the next one gets 0.
                                     int nDaysFull = (int)Math.Floor(dMax * rotation.Interval + (dRemainingCycles > 0 ? rotation.Interval : nRemainingDays));
-                                    // For Scheduled the count is inverted: it counts the days in
+                                    // For Backup the count is inverted: it counts the days in
                                     // range when this person is not in their own block.
                                     if (layer == OnCallShiftLayers.Backup) { nDaysFull = nFullDaysLeft - nDaysFull; }
                                     // A zero count means the rest of the members get nothing

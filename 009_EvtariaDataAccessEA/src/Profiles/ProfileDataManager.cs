@@ -1018,8 +1018,7 @@ namespace Evtaria.DataAccess.EA.Profiles
 				// Hash-Password
 				mpro.PROFPWD = CryptHelper.ComputeHash(mpro.ID, strPassword);
 
-                // An unknown time zone id throws here, after the row is already inserted by the
-                // first SubmitChanges. The password hash, roles and scope are then never saved.
+                // An unknown time zone id leaves the time zone unset.
                 mpro.TimeZoneID = TimeZonesDataManager.GetIdByTimeZoneId(context, strTimezoneID);
 
                 // Roles, the default site scope and the password hash are written in one second
@@ -1050,8 +1049,7 @@ namespace Evtaria.DataAccess.EA.Profiles
                 // Insert into PROFILES
                 var profile = ToMMPROFILE(userInfo);
 
-                // The time zone is resolved before the insert. An unknown id throws, and then no
-                // row is written.
+                // The time zone is resolved before the insert; an unknown id leaves it unset.
                 profile.TimeZoneID = TimeZonesDataManager.GetIdByTimeZoneId(context, userInfo.TimeZoneID);
 
                 context.MMPROFILEs.InsertOnSubmit(profile);
@@ -1783,7 +1781,7 @@ namespace Evtaria.DataAccess.EA.Profiles
 				if (profile == null)
 					return false;
 
-				// An unknown time zone id throws, and nothing is saved.
+				// An unknown time zone id clears the time zone.
 				profile.TimeZoneID = TimeZonesDataManager.GetIdByTimeZoneId(context, strTimeZoneId);
 
 				context.SubmitChanges();
