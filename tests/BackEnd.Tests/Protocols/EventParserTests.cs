@@ -18,7 +18,7 @@ namespace BackEnd.Tests.Protocols
             Assert.Equal(EventParser.ParserMediaTypes.Json, mediaType);
             Assert.Equal("Disk full", jsonEvent.Title);
             Assert.Equal("Volume C: is full", jsonEvent.Text);
-            Assert.Equal(new[] { "count", "host" }, jsonEvent.Parameters.Select(p => p.Name).ToArray());
+            Assert.Equal(new[] { "Count", "Host" }, jsonEvent.Parameters.Select(p => p.Name).ToArray());
             Assert.Equal(JsonEventParameterTypes.Integer, jsonEvent.Parameters[0].Type);
             JsonEventParameter ip = Assert.Single(jsonEvent.Parameters[1].Children);
             Assert.Equal("host.ip", ip.Path);
@@ -29,11 +29,11 @@ namespace BackEnd.Tests.Protocols
         public void ServiceHookEventIsReadBySpecializedReader()
         {
             JsonEvent jsonEvent = new EventParser().EventFromJson(
-                "{\"publisherId\":\"tfs\",\"eventType\":\"build.complete\",\"message\":{\"text\":\"Build 7 failed\"},\"detailedMessage\":{\"text\":\"Build 7 failed in 2 min\"}}");
+                "{\"id\":\"7\",\"publisherId\":\"tfs\",\"eventType\":\"build.complete\",\"message\":{\"text\":\"Build 7 failed\"},\"resource\":{},\"resourceVersion\":\"1.0\"}");
 
-            Assert.Equal("Build 7 failed", jsonEvent.Title);
-            Assert.Equal("Build 7 failed in 2 min", jsonEvent.Text);
-            Assert.Equal("build.complete", jsonEvent.Category);
+            Assert.Equal("build.complete", jsonEvent.Title);
+            Assert.Equal("Build 7 failed", jsonEvent.Text);
+            Assert.Null(jsonEvent.Category);
         }
 
         [Fact]

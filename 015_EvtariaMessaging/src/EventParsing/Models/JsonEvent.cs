@@ -1,24 +1,33 @@
-using Newtonsoft.Json.Linq;
-using System.Collections.Generic;
+namespace Evtaria.Messaging.EventParsing.Models {
+    using System.Collections.Generic;
 
-namespace Evtaria.Messaging.EventParsing.Models
-{
+    using Newtonsoft.Json;
+    using Newtonsoft.Json.Linq;
+
     /// <summary>
-    /// An event read from JSON, XML or plain text: its title, text, severity and category, and the
-    /// values it carried as parameters. RawJson is the JSON it was read from, or null for text.
+    /// Uniform event sent to the alerting service. Text and title are required on
+    /// deserialisation, so readers hand back empty strings for them rather than null.
     /// </summary>
-    public class JsonEvent
-    {
-        public string Title { get; set; }
-
-        public string Text { get; set; }
-
-        public Severities Severity { get; set; }
-
-        public string Category { get; set; }
-
+    [JsonObject]
+    public class JsonEvent {
+        [JsonProperty(PropertyName = "prms", Required = Required.Default)]
         public List<JsonEventParameter> Parameters { get; set; }
 
-        public JToken RawJson { get; set; }
+        [JsonProperty(PropertyName = "sev", Required = Required.Default)]
+        public Severities Severity { get; set; }
+
+        [JsonProperty(PropertyName = "cat", Required = Required.Default)]
+        public string Category { get; set; }
+
+        [JsonProperty(PropertyName = "txt", Required = Required.Always)]
+        public string Text { get; set; }
+
+        [JsonProperty(PropertyName = "ttl", Required = Required.Always)]
+        public string Title { get; set; }
+
+        /// <summary>
+        /// No JsonProperty attribute, so it is serialised under its own name "RawJson".
+        /// </summary>
+        public JContainer RawJson { get; set; }
     }
 }

@@ -1,43 +1,31 @@
-using System.Collections.Generic;
-
-namespace Evtaria.Messaging.EventParsing.Models
-{
-    /// <summary>
-    /// Value types of event parameters. Object and Array parameters carry no value of their own;
-    /// their members are in Children.
-    /// </summary>
-    public enum JsonEventParameterTypes
-    {
-        String,
-
-        Integer,
-
-        DateTime,
-
-        Object,
-
-        Array
-    }
+namespace Evtaria.Messaging.EventParsing.Models {
+    using Newtonsoft.Json;
 
     /// <summary>
-    /// One value of an event. Path is the JSON path of its token (as JToken.Path gives it), so a
-    /// parameter can be found again from a token selected in the raw JSON.
+    /// One flattened token of the incoming payload; Children holds nested tokens. Note the
+    /// serialised key is spelled "chldren".
     /// </summary>
-    public class JsonEventParameter
-    {
+    [JsonObject]
+    public class JsonEventParameter {
+        [JsonProperty(PropertyName = "chldren")]
+        public JsonEventParameter[] Children { get; set; }
+
+        [JsonProperty(PropertyName = "name", Required = Required.Always)]
         public string Name { get; set; }
 
-        public string Value { get; set; }
-
-        public JsonEventParameterTypes Type { get; set; }
-
-        /// <summary>
-        /// Position among its siblings, in the order read.
-        /// </summary>
-        public int Order { get; set; }
-
+        [JsonProperty(PropertyName = "path", Required = Required.Always)]
         public string Path { get; set; }
 
-        public List<JsonEventParameter> Children { get; set; }
+        [JsonProperty(PropertyName = "type")]
+        public JsonEventParameterTypes Type { get; set; }
+
+        [JsonProperty(PropertyName = "val")]
+        public string Value { get; set; }
+
+        /// <summary>
+        /// Its setter is internal, so only this assembly can assign Order; it has no JsonProperty
+        /// attribute.
+        /// </summary>
+        public int Order { get; internal set; }
     }
 }

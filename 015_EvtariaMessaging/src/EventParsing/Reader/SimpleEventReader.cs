@@ -1,33 +1,41 @@
-using Evtaria.Messaging.EventParsing.Extensions;
-using Evtaria.Messaging.EventParsing.Models;
-using Newtonsoft.Json.Linq;
-using System.Collections.Generic;
-using System.Linq;
-
 namespace Evtaria.Messaging.EventParsing.Reader
 {
+    using System.Collections.Generic;
+    using System.Linq;
+    using global::Evtaria.Messaging.EventParsing.Extensions;
+    using global::Evtaria.Messaging.EventParsing.Models;
+
     /// <summary>
-    /// Last resort for any object: the whole JSON becomes the text, and its properties the
-    /// parameters. It reads even an empty object.
+    /// Last-resort reader: accepts any non-null object and keeps only its parameters, leaving
+    /// title, text, severity and category at their defaults.
     /// </summary>
     public class SimpleEventReader : ITypeReader<JsonEvent>
     {
         public TypeReaderTypes Type => TypeReaderTypes.Simple;
 
-        public bool CanRead(JObject jObject)
+        public bool Read(Newtonsoft.Json.Linq.JObject jObject, out JsonEvent target)
         {
-            return jObject != null;
+            target = null;
+
+            try
+            {
+                var parameters = ReadParameters(jObject);
+
+                // Return if json is not simple
+                if (!parameters.Any()) return false;
+
+                target = new JsonEvent()
+                {
+                    Parameters = new List<JsonEventParameter>(parameters),
+                };
+
+                return true;
+            }
+            catch { return false; }
         }
 
-        public bool Read(JObject jObject, out JsonEvent target)
-        {
-            target = new JsonEvent
-            {
-                Text = jObject.ToString(),
-                Severity = Severities.Major,
-                Parameters = new List<JsonEventParameter>(jObject.ToEventParameters())
-            };
-            return true;
-        }
+        protected IList<JsonEventParameter> ReadParameters(Newtonsoft.Json.Linq.JObject jObject) => jObject?.ToEventParameters()?.ToList();
+
+        public bool CanRead(Newtonsoft.Json.Linq.JObject jObject) => jObject != null;
     }
 }
