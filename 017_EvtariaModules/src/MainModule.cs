@@ -251,11 +251,11 @@ namespace Evtaria.Modules
             get
             {
                 // An unset or vanished base directory falls back to the folder of this assembly,
-                // with a trailing backslash.
+                // with a trailing directory separator.
                 if (m_strBaseDirectory == null || !Directory.Exists(m_strBaseDirectory))
                 {
                     string strDir = Assembly.GetExecutingAssembly().Location;
-                    int nPos = strDir.LastIndexOf("\\");
+                    int nPos = strDir.LastIndexOf(Path.DirectorySeparatorChar);
                     m_strBaseDirectory = strDir.Substring(0, nPos + 1);
                 }
 
@@ -266,7 +266,7 @@ namespace Evtaria.Modules
                 if (!string.IsNullOrEmpty(value) && Directory.Exists(value))
                 {
                     m_strBaseDirectory = value;
-                    if (!m_strBaseDirectory.EndsWith("\\")) m_strBaseDirectory += "\\";
+                    if (!m_strBaseDirectory.EndsWith(Path.DirectorySeparatorChar.ToString())) m_strBaseDirectory += Path.DirectorySeparatorChar;
                 }
             }
         }

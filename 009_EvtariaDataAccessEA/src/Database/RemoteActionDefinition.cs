@@ -25,7 +25,7 @@ namespace Evtaria.DataAccess.EA.Database
 		
 		private System.Nullable<int> _Options;
 		
-		private int _ServerID;
+		private System.Nullable<int> _ServerID;
 		
 		private int _Type;
 		
@@ -33,7 +33,7 @@ namespace Evtaria.DataAccess.EA.Database
 		
 		private System.Nullable<int> _Status;
 		
-		private int _ReferenceID;
+		private string _ReferenceID;
 		
 		private string _Command;
 		
@@ -172,9 +172,9 @@ namespace Evtaria.DataAccess.EA.Database
 			}
 		}
 		
-		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_ServerID", DbType="Int NOT NULL")]
+		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_ServerID", DbType="Int")]
 		[global::System.Runtime.Serialization.DataMember(Order=7)]
-		public int ServerID
+		public System.Nullable<int> ServerID
 		{
 			get
 			{
@@ -248,9 +248,9 @@ namespace Evtaria.DataAccess.EA.Database
 			}
 		}
 		
-		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_ReferenceID", DbType="Int NOT NULL")]
+		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_ReferenceID", DbType="NVarChar(255)")]
 		[global::System.Runtime.Serialization.DataMember(Order=11)]
-		public int ReferenceID
+		public string ReferenceID
 		{
 			get
 			{

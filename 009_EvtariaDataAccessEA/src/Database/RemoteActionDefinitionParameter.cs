@@ -23,7 +23,7 @@ namespace Evtaria.DataAccess.EA.Database
 		
 		private Evtaria.Models.RemoteActions.RemoteParameterTypes _Type;
 		
-		private int _ReferenceID;
+		private string _ReferenceID;
 		
 		private System.Nullable<int> _Options;
 		
@@ -135,9 +135,9 @@ namespace Evtaria.DataAccess.EA.Database
 			}
 		}
 		
-		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_ReferenceID", DbType="Int NOT NULL")]
+		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_ReferenceID", DbType="NVarChar(255)")]
 		[global::System.Runtime.Serialization.DataMember(Order=6)]
-		public int ReferenceID
+		public string ReferenceID
 		{
 			get
 			{

@@ -43,6 +43,7 @@ namespace Evtaria.Modules.Communication
                 {
                     HandlerLocation = MessageQueueHandlerLocations.ServerSide,
                     MessageQueueScope = MessageQueueScopes.Private,
+                    CreateQueueIfNotExists = true,
                     MessageQueueType = MessageQueueTypes.InOut,
                     Logger = mainModule.Logger,
                     ThrowSendingExceptions = true,
@@ -60,6 +61,7 @@ namespace Evtaria.Modules.Communication
                 {
                     HandlerLocation = MessageQueueHandlerLocations.ServerSide,
                     MessageQueueScope = MessageQueueScopes.Private,
+                    CreateQueueIfNotExists = true,
                     MessageQueueType = MessageQueueTypes.InOut,
                     Logger = mainModule.Logger,
                     ThrowSendingExceptions = true,
@@ -75,6 +77,7 @@ namespace Evtaria.Modules.Communication
             {
                 HandlerLocation = MessageQueueHandlerLocations.ServerSide,
                 MessageQueueScope = MessageQueueScopes.Private,
+                CreateQueueIfNotExists = true,
                 MessageQueueType = MessageQueueTypes.InOut,
                 Logger = mainModule.Logger,
                 ThrowSendingExceptions = true,
@@ -89,6 +92,7 @@ namespace Evtaria.Modules.Communication
             {
                 HandlerLocation = MessageQueueHandlerLocations.ServerSide,
                 MessageQueueScope = MessageQueueScopes.Private,
+                CreateQueueIfNotExists = true,
                 MessageQueueType = MessageQueueTypes.Out,
                 MessageQueueSuffixOut = "",
                 MessageQueueName = "mmevents",

@@ -34,7 +34,7 @@ namespace Evtaria.Modules.EA.RemoteActions
             entity.Name = Name;
             entity.DisplayName = DisplayName;
             entity.DefaultValue = DefaultValue;
-            entity.Type = (int)Type;
+            entity.Type = Type;
             entity.ReferenceID = ReferenceID;
             entity.Options = (int)Options;
             // Throws if Order is null, so callers must fill every Order first, as

@@ -59,7 +59,7 @@ namespace Evtaria.Modules.EA.RemoteActions
 
         public int ActionID
         {
-            get { return Entity.ActionID; }
+            get { return Entity.ActionID.Value; }
         }
 
         public int? ProfileID
@@ -124,7 +124,7 @@ namespace Evtaria.Modules.EA.RemoteActions
 
         public int Options
         {
-            get { return Entity.Options; }
+            get { return Entity.Options.GetValueOrDefault(); }
         }
 
         #region Database View Properties
@@ -151,7 +151,7 @@ namespace Evtaria.Modules.EA.RemoteActions
 
         public int ActionOptions
         {
-            get { return Entity.RemoteAction.Options; }
+            get { return Entity.RemoteAction.Options.GetValueOrDefault(); }
         }
 
         public RemoteActionTypes Type
@@ -216,7 +216,7 @@ namespace Evtaria.Modules.EA.RemoteActions
 
         public int DefinitionOptions
         {
-            get { return Entity.RemoteAction.RemoteActionDefinition.Options; }
+            get { return Entity.RemoteAction.RemoteActionDefinition.Options.GetValueOrDefault(); }
         }
 
         public AccountCredential Credentials

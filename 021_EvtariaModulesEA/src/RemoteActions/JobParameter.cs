@@ -64,12 +64,12 @@ namespace Evtaria.Modules.EA.RemoteActions
 
         public int ActionParameterOptions
         {
-            get { return Entity.RemoteActionParameter.Options; }
+            get { return Entity.RemoteActionParameter.Options.GetValueOrDefault(); }
         }
 
         public int ParameterDefinitionOptions
         {
-            get { return Entity.RemoteActionParameter.RemoteActionDefinitionParameter.Options; }
+            get { return Entity.RemoteActionParameter.RemoteActionDefinitionParameter.Options.GetValueOrDefault(); }
         }
 
         public string ParameterDefinitionReferenceID

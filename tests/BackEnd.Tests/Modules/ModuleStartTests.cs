@@ -103,16 +103,15 @@ namespace BackEnd.Tests.Modules
             int nPort;
             using (var probe = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
                 nPort = ((IPEndPoint)probe.Client.LocalEndPoint).Port;
-            // The module reads SnmpConnector.xml from its working directory.
+            // The module reads SnmpConnector.xml from its base directory.
             string strDir = Path.Combine(Path.GetTempPath(), "snmpconnector-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(strDir);
             string strConfigFile = Path.Combine(strDir, "SnmpConnector.xml");
             File.WriteAllText(strConfigFile, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SnmpConnector.xml"))
                 .Replace("<param name=\"Port\"><value>162</value></param>", "<param name=\"Port\"><value>" + nPort + "</value></param>"));
-            string strOldDir = Environment.CurrentDirectory;
-            Environment.CurrentDirectory = strDir;
 
             SnmpConnectorMainModule module = SnmpConnectorMainModule.Instance;
+            module.BaseDirectory = strDir;
             RecordingCommunicator recorder = RecordingCommunicator.InstallInto(module);
             var stopServer = new ManualResetEvent(false);
             new Thread(() => AnswerSettingsRequests(module, recorder, stopServer)).Start();
@@ -134,7 +133,6 @@ namespace BackEnd.Tests.Modules
             finally
             {
                 stopServer.Set();
-                Environment.CurrentDirectory = strOldDir;
                 // the module also writes beside the directory, names joined with a backslash
                 foreach (string strLeft in Directory.GetFileSystemEntries(Path.GetTempPath(), Path.GetFileName(strDir) + "*"))
                 {
