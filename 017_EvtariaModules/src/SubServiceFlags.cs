@@ -29,5 +29,10 @@ namespace Evtaria.Modules
         /// updated while startup. If this flag is set the log file may be updated
         /// asynchronously when the module would be restarted (due to <see cref="MainModuleFlags.KeepSubServicesRunningOnConfigFromOtherServer"/>).
         DontUpdateLogFilePath = 2, 
+
+        /// <summary>
+        /// The sub service has properties of its own.
+        /// </summary>
+        HasProperties = 4,
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Specialized;
 using System.Linq;
 using Evtaria.Xml;
-using Evtaria.Modules.Utilities;
 using System.IO.Ports;
 using System.Threading;
 using Evtaria.Common.Conversion;
@@ -751,6 +750,7 @@ namespace Evtaria.Modules.SerialConnector
 						{
 							m_SerialConnector.Logger.LogError( this, "MessageHandler", Name, "Could not parse timeout for receiving a reply for the message. No reply will be received!" );
 							m_SerialConnector.SendInfoMessage( this, "error", StringTable.LOG_ERROR_PARSING_RECEIVE_TIMEOUT, -1 );
+							nTimeout = -1;
 						}
 					}
 				
@@ -811,7 +811,7 @@ namespace Evtaria.Modules.SerialConnector
 			catch( ModuleException err )
 			{
 				// general error handler when exception has been raised
-				m_SerialConnector.HandleException( err, ExceptionLevel.ServiceLevel, ExceptionFlags.PriorLogErrorMessage, this );
+				m_SerialConnector.HandleException( err, ExceptionLevel.Error, ExceptionFlags.None, this );
 				// A failing status report must not escape the message handler.
 				try
 				{
@@ -895,7 +895,7 @@ namespace Evtaria.Modules.SerialConnector
 			catch( ModuleException err )
 			{
 				// general error handler when exception has been raised
-				m_SerialConnector.HandleException( err, ExceptionLevel.ServiceLevel, ExceptionFlags.PriorLogErrorMessage, this );
+				m_SerialConnector.HandleException( err, ExceptionLevel.Error, ExceptionFlags.None, this );
 			}
 		}
 
@@ -973,7 +973,7 @@ namespace Evtaria.Modules.SerialConnector
 			catch( ModuleException err )
 			{
 				// general error handler when exception has been raised
-				m_SerialConnector.HandleException( err, ExceptionLevel.ServiceLevel, ExceptionFlags.PriorLogErrorMessage, this );
+				m_SerialConnector.HandleException( err, ExceptionLevel.Error, ExceptionFlags.None, this );
 			}
 		}
 
