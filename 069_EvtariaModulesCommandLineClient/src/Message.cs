@@ -78,7 +78,7 @@ namespace Evtaria.Modules.CommandLineClient
                 strUsername,
                 strPassword,
                 0,
-                (int)CXMLMessage.SystemOptions.JSYS_USE_AGENT
+                (int)XMLMessageSysOptions.JSYS_USE_AGENT
                 );
         }
 
@@ -106,7 +106,7 @@ namespace Evtaria.Modules.CommandLineClient
                 strUserName,
                 strPassword,
                 0,
-                (int)CXMLMessage.SystemOptions.JSYS_USE_AGENT
+                (int)XMLMessageSysOptions.JSYS_USE_AGENT
                 );
 
         }
@@ -136,7 +136,7 @@ namespace Evtaria.Modules.CommandLineClient
             msg.PutNode("mm_message/mm_header/@msg_options",
                 nOptions.ToString());
             msg.PutNode("mm_message/mm_header/@sys_options",
-                ((int)CXMLMessage.SystemOptions.JSYS_USE_AGENT).ToString());
+                ((int)XMLMessageSysOptions.JSYS_USE_AGENT).ToString());
 
             m_Message = msg;
         }
@@ -172,7 +172,7 @@ namespace Evtaria.Modules.CommandLineClient
             // SKIP_USER_COMMANDS is always set on ticket creation, whatever the caller passes in
             // nOptions.
             int nOpt = 0;
-            nOpt = nOpt | (int)CXMLMessage.MessageOptions.SKIP_USER_COMMANDS;
+            nOpt = nOpt | (int)XMLMessageOptions.SKIP_USER_COMMANDS;
             nOpt = nOpt | nOptions;
 
             m_MessageType = MessageType.CreateTicket;
@@ -193,7 +193,7 @@ namespace Evtaria.Modules.CommandLineClient
                 strUsername,
                 strPassword,
                 0,
-                (int)CXMLMessage.SystemOptions.JSYS_USE_AGENT
+                (int)XMLMessageSysOptions.JSYS_USE_AGENT
                 );
 
             // The external id is carried as a meta item. CreateGetStatusTicket later sends the

@@ -39,9 +39,9 @@ namespace Evtaria.Modules.CommandLineClient
 
             // The connection is configured as external-handler, local-scope and alias before Init,
             // which opens the queue.
-            mq.MessageQueueHandlerLocation = CStoreMSMQConnection.EMessageQueueHandlerLocation.MessageQueueHandlerLocationExternalHandler; 
-            mq.MessageQueueScope = CStoreMSMQConnection.EMessageQueueScope.MessageQueueScopeLocal; 
-            mq.MessageQueueType = CStoreMSMQConnection.EMessageQueueType.MessageQueueTypeAlias; 
+            mq.MessageQueueHandlerLocation = CStoreMSMQConnection.EMessageQueueHandlerLocation.ServerSide; 
+            mq.MessageQueueScope = CStoreMSMQConnection.EMessageQueueScope.Private; 
+            mq.MessageQueueType = CStoreMSMQConnection.EMessageQueueType.InOut; 
             mq.XmlMessageHandler = new CStoreMSMQConnection.XmlMessageHandlerDelegate(this.HandleXMLMessage); 
 
             mq.MachineName = "."; 
@@ -90,13 +90,13 @@ namespace Evtaria.Modules.CommandLineClient
             if(xml.GetNodeValue("mm_message/mm_header/@sessionid") == m_strUniqueID)
             {
                 HandleXMLMessage(xml); 
-                return(CStoreMSMQConnection.MessageHandlerResult.MESSAGE_OUTOFBAND);
+                return(CStoreMSMQConnection.MessageHandlerResult.MessageHandled);
             }
             if(IsExpiredMessage(xml))
-                return CStoreMSMQConnection.MessageHandlerResult.MESSAGE_DELETE;
+                return CStoreMSMQConnection.MessageHandlerResult.MessageRejected;
 
             
-            return CStoreMSMQConnection.MessageHandlerResult.MESSAGE_SKIP;
+            return CStoreMSMQConnection.MessageHandlerResult.NoMatch;
         }
         private bool IsExpiredMessage(CXMLMessage xml)
         {

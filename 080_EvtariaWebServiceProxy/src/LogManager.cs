@@ -17,7 +17,7 @@ namespace Evtaria.WebService.Proxy
 
         private static CTraceLogger DefaultLogger
         {
-            get { return new CTraceLogger() { EnableLogging = false, LoggingLevel = CTraceLogger.ELoggingLevel.NoLogging, EnableTrace = false }; }
+            get { return new CTraceLogger() { EnableLogging = false, LoggingLevel = CTraceLogger.ELoggingLevel.OFF, EnableTrace = false }; }
         }
 
         public static CTraceLogger Logger
@@ -54,7 +54,7 @@ namespace Evtaria.WebService.Proxy
                         {
                             m_logger = new CTraceLogger();
                             m_logger.EnableLogging = false;
-                            m_logger.LoggingLevel = CTraceLogger.ELoggingLevel.NoLogging;
+                            m_logger.LoggingLevel = CTraceLogger.ELoggingLevel.OFF;
                             m_logger.EnableTrace = false;
                         }
                     }

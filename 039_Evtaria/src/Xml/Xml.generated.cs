@@ -48,6 +48,7 @@ namespace Evtaria.Xml
     READNOTIFICATION = 0x800,
     CREATEALERTTICKET = 0x1000,
     BASICMESSAGE = 0x2000,
+    SKIP_USER_COMMANDS = 0x4000,
   }
 
   /// <summary>
@@ -69,6 +70,7 @@ namespace Evtaria.Xml
     SEND_RESPONSE_TO_OPPOSITE = 0x100,
     PREVENT_SPLITTING       = 0x200,
     LOG_ONLY                = 0x400,
+    JSYS_USE_AGENT          = 0x800,
   }
 
   /// <summary>

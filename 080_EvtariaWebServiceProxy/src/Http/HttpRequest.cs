@@ -199,7 +199,7 @@ namespace Evtaria.WebService.Proxy.Http
                 return;
             }
 
-            if (LogManager.Logger.LoggingLevel == CTraceLogger.ELoggingLevel.Debug)
+            if (LogManager.Logger.LoggingLevel == CTraceLogger.ELoggingLevel.DEBUG)
             {
                 try
                 {
