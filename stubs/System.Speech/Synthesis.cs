@@ -1,15 +1,23 @@
 // Stands in for the .NET Framework's System.Speech (speech synthesis), which Mono does not ship
 // and which works on Windows only. The synthesizer offers one voice and "speaks" silence: for each
 // text it writes to the output stream as much silent audio, in the format asked for, as reading
-// the text aloud would take.
+// the text aloud would take. Built with MICROSOFT_SPEECH defined, the same file stands in for
+// Microsoft.Speech, the synthesizer of the Microsoft Speech Platform runtime (stubs/Microsoft.Speech).
+using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Globalization;
 using System.IO;
-using System.Speech.AudioFormat;
 using System.Threading.Tasks;
+#if MICROSOFT_SPEECH
+using Microsoft.Speech.AudioFormat;
+
+namespace Microsoft.Speech.Synthesis
+#else
+using System.Speech.AudioFormat;
 
 namespace System.Speech.Synthesis
+#endif
 {
     public enum VoiceGender
     {
