@@ -91,6 +91,13 @@ namespace Evtaria.Modules
         protected override void OnStop()
         {
             m_MainModule.StopModule();
+
+            // Under Mono, System.Messaging's RabbitMQ provider keeps a thread for each pending
+            // receive and its pooled AMQP connections in the foreground, where MSMQ has none, so the
+            // process would outlive its stopped service. It ends as on Windows, a moment after
+            // mono-service has returned from the service and removed its lock file.
+            if (Type.GetType("Mono.Runtime") != null)
+                new System.Threading.Thread(() => { System.Threading.Thread.Sleep(1000); Environment.Exit(ExitCode); }) { IsBackground = true }.Start();
         }
 
         /// <summary>
