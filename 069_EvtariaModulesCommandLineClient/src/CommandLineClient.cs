@@ -26,6 +26,11 @@ namespace Evtaria.Modules.CommandLineClient
             QueueManager qm = new QueueManager( msg );
    
             Console.WriteLine( qm.SendMessage() );
+
+            // Under Mono, System.Messaging's RabbitMQ provider keeps its pooled AMQP connections
+            // in the foreground, so the process ends here, as it does on Windows.
+            if (Type.GetType("Mono.Runtime") != null)
+                Environment.Exit(0);
 		}
 	}
 }
