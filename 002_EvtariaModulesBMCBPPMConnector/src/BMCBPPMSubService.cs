@@ -7,6 +7,7 @@ using Evtaria.Modules.BMCBPPMConnector.Exceptions;
 using Evtaria.Modules.BMCBPPMConnector.Resources;
 using Evtaria.Modules.EA;
 using Evtaria.Xml;
+using Evtaria.Xml.InfoMessages;
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -194,7 +195,7 @@ namespace Evtaria.Modules.BMCBPPMConnector
                 }
                 else
                 {
-                    HandleException("Error while checking connection health.", ex, (int)BMCBPPMErrorCodes.ServiceHandlerCheckHealthConnectionErrorUnknown);
+                    HandleException("Error while checking connection health.", ex, ErrorCodes.BMCBPPMConnector.ConnectionError);
                 }
             }
             return new ConnectorServiceTaskResult { WasSuccessful = false };
@@ -250,7 +251,7 @@ namespace Evtaria.Modules.BMCBPPMConnector
         {
             try
             {
-                SetServiceStatus(ServiceHealths.Configuring);
+                SetServiceStatus(ServiceHealths.Starting);
                 // The flags enum is turned into its member names, e.g. "Open, Closed" becomes
                 // ["Open", "Closed"]; None yields a single "None" entry.
                 var statuses = MapEAClosedToEventStatuses.ToString().Replace(" ", "").Split(new[] { "," }, StringSplitOptions.RemoveEmptyEntries);
@@ -298,7 +299,7 @@ namespace Evtaria.Modules.BMCBPPMConnector
                 }
                 else
                 {
-                    HandleException("An error occurred while connecting.", ex, (int)BMCBPPMErrorCodes.ServiceHandlerInitConnectionError);
+                    HandleException("An error occurred while connecting.", ex, ErrorCodes.BMCBPPMConnector.ConnectionError);
                 }
             }
             return new ConnectorServiceTaskResult { WasSuccessful = false };
@@ -428,7 +429,7 @@ namespace Evtaria.Modules.BMCBPPMConnector
                 }
                 else
                 {
-                    HandleException("Error while polling external items.", ex, (int)BMCBPPMErrorCodes.ServiceHandlerPolling);
+                    HandleException("Error while polling external items.", ex, ErrorCodes.BMCBPPMConnector.UnknownEMQueryError);
                 }
             }
             finally
@@ -496,7 +497,7 @@ namespace Evtaria.Modules.BMCBPPMConnector
         {
             MainModule.SendInfoMessage("error", strContextError, exception.ErrorCode);
 
-            SetServiceStatus(ServiceHealths.Serviceerror, exception.ErrorStringKey);
+            SetServiceStatus(ServiceHealths.Error, exception.ErrorStringKey);
         }
         /// <summary>
         /// Logs the full exception, sends it with its stack trace to the main module, and puts the
@@ -516,7 +517,7 @@ namespace Evtaria.Modules.BMCBPPMConnector
 
             MainModule.SendInfoMessage("error", strContextError + strExceptionData, errorCode);
 
-            SetServiceStatus(ServiceHealths.Serviceerror);
+            SetServiceStatus(ServiceHealths.Error);
         }
         #endregion
 

@@ -39,7 +39,7 @@ namespace Evtaria.Modules.BMCBPPMConnector
         /// </summary>
         public Evtaria.Models.RemoteActions.RemoteActionTypes JobTypeSupported => throw new NotImplementedException();
 
-        public RemoteExecuteNextJobOptions ExecuteNextJobOptions => RemoteExecuteNextJobOptions.ALWAYS_EXECUTE_JOB;
+        public RemoteExecuteNextJobOptions ExecuteNextJobOptions => RemoteExecuteNextJobOptions.None;
 
         public string ModuleService
         {
@@ -88,7 +88,7 @@ namespace Evtaria.Modules.BMCBPPMConnector
         /// This is the value the framework sees; keep it in step with the ReferenceID "1" used in
         /// ExecuteJob and GetActionDefinitionCreateIncident.
         /// </summary>
-        Evtaria.Models.RemoteActions.RemoteActionTypes IJobExecutor.JobTypeSupported => Evtaria.Models.RemoteActions.RemoteActionTypes.BMCRemedyCreateIncident;
+        Evtaria.Models.RemoteActions.RemoteActionTypes IJobExecutor.JobTypeSupported => Evtaria.Models.RemoteActions.RemoteActionTypes.BMCRTask;
 
         public Evtaria.Modules.EA.RemoteActions.JobExecutionStatus ExecuteJob(Evtaria.Modules.EA.RemoteActions.Job job)
         {
@@ -118,7 +118,7 @@ namespace Evtaria.Modules.BMCBPPMConnector
                     JobExecutionStatus status = new JobExecutionStatus
                     {
                         LastTimestamp = DateTime.UtcNow,
-                        Status = RemoteJobStatus.GENERAL_ERROR,
+                        Status = RemoteJobStatus.Error,
                         StatusDescription = x.InnerException.Message
                     };
 
@@ -129,13 +129,13 @@ namespace Evtaria.Modules.BMCBPPMConnector
 
                 // Every other failure goes through the module's exception handling before it is
                 // returned as an error status, so the caller never sees the exception.
-                MainModule.HandleException(x, ExceptionLevel.ERROR, ExceptionFlags.LOG_PROCESSED_EXCEPTIONS, -1, SubService);
+                MainModule.HandleException(x, ExceptionLevel.Error, ExceptionFlags.WriteEventLogEntry, -1, SubService);
 
                 JobExecutionStatus processedJobErrorStatus = new JobExecutionStatus
                 {
                     LastTimestamp = DateTime.UtcNow,
                     ReferenceID = job.ActionDefinitionReferenceID,
-                    Status = RemoteJobStatus.GENERAL_ERROR,
+                    Status = RemoteJobStatus.Error,
                     StatusDescription = msg
                 };
 
@@ -161,7 +161,7 @@ namespace Evtaria.Modules.BMCBPPMConnector
                 Name = Resources.StringTable.TASK_NAME_CREATE_INCIDENT,
                 ReferenceID = 1.ToString(),
                 Description = null,
-                Options = RemoteActionDefinitionOptions.NONE
+                Options = RemoteActionDefinitionOptions.None
             };
             // Support groups are fetched live from the connection, so building definitions needs a
             // working connection, and a failure here propagates to the caller.
@@ -228,7 +228,7 @@ namespace Evtaria.Modules.BMCBPPMConnector
                 Name = strParamID,
                 DisplayName = strParamDisplay,
                 ReferenceID = strParamID,
-                Options = RemoteParameterOptions.NONE
+                Options = RemoteParameterOptions.None
             };
 
             if (values != null)
@@ -281,7 +281,7 @@ namespace Evtaria.Modules.BMCBPPMConnector
             JobExecutionStatus status = new JobExecutionStatus
             {
                 LastTimestamp = DateTime.UtcNow,
-                Status = RemoteJobStatus.SUCCESS_WITHOUT_STATUS_PROGRESS,
+                Status = RemoteJobStatus.Executed,
                 StatusDescription = string.Format(Resources.StringTable.TASK_STATUS_EVENT_CREATED, strFriendlyId)
             };
             return status;

@@ -1344,6 +1344,29 @@ CREATE TABLE [ModuleServiceProperties] (
 	PRIMARY KEY ([ModuleServiceID], [Name])
 );
 
+-- The incidents and events the BMC Remedy and BMC BPPM connectors track per service.
+CREATE TABLE [BMCREvents] (
+	[ID] INT NOT NULL AUTO_INCREMENT,
+	[IncidentID] VARCHAR(50) NOT NULL,
+	[ServiceName] LONGTEXT NOT NULL,
+	[SupportGroup] LONGTEXT NOT NULL,
+	[InsertTimestamp] DATETIME(3) NOT NULL,
+	[Impact] LONGTEXT NOT NULL,
+	[ServiceType] LONGTEXT NOT NULL,
+	[Status] LONGTEXT NOT NULL,
+	[Urgency] LONGTEXT NOT NULL,
+	[Priority] LONGTEXT NOT NULL,
+	PRIMARY KEY ([ID])
+);
+
+CREATE TABLE [BMCBPPMEvents] (
+	[ID] INT NOT NULL AUTO_INCREMENT,
+	[EventID] LONGTEXT NOT NULL,
+	[ServiceName] LONGTEXT NOT NULL,
+	[InsertTimestamp] DATETIME(3) NOT NULL,
+	PRIMARY KEY ([ID])
+);
+
 CREATE TABLE [ModuleServiceRelations] (
 	[ModuleServiceID] INT NOT NULL,
 	[RelatedModuleServiceID] INT NOT NULL,
@@ -2286,11 +2309,18 @@ END //
 CREATE PROCEDURE [sp_RemoteExecuteNextJob](IN serverInstanceId INT, IN timestamp DATETIME(3), IN jobType INT, IN moduleService VARCHAR(255), IN options INT)
 BEGIN
 	DECLARE nJobId INT;
-	SET nJobId = (SELECT j.[ID] FROM [RemoteJobs] j WHERE j.[JobStatus] = 1 AND j.[StartTime] <= timestamp ORDER BY j.[StartTime], j.[ID] LIMIT 1);
+	SET nJobId = (SELECT j.[ID] FROM [RemoteJobs] j
+		INNER JOIN [RemoteActions] a ON a.[ID] = j.[ActionID]
+		INNER JOIN [RemoteActionDefinitions] d ON d.[ID] = a.[ActionDefinitionID]
+		WHERE j.[JobStatus] = 1 AND j.[StartTime] <= timestamp
+			AND d.[Type] = jobType AND (d.[ModuleService] = moduleService OR (d.[ModuleService] IS NULL AND moduleService IS NULL))
+			AND ((IFNULL(d.[Options], 0) & 1) = 0 OR d.[ServerID] = serverInstanceId)
+		ORDER BY j.[StartTime], j.[ID] LIMIT 1);
 	IF nJobId IS NOT NULL THEN
 		UPDATE [RemoteJobs] SET [JobStatus] = 2, [ServerID] = serverInstanceId, [LastTimestamp] = timestamp WHERE [ID] = nJobId;
 	END IF;
 	SELECT * FROM [RemoteJobs] WHERE [ID] = nJobId;
+	SELECT IF(nJobId IS NULL, 0, 1) AS [RETURN_VALUE];
 END //
 
 -- A remote action made from its definition, with the definition's parameters.
@@ -2464,3 +2494,31 @@ CREATE VIEW [RemoteActionsHistory] AS SELECT * FROM [RemoteActionsHistorys];
 CREATE VIEW [ServiceActionSynch] AS SELECT * FROM [ServiceActionSynches];
 CREATE VIEW [PolicyExecutionHistory] AS SELECT * FROM [PolicyExecutionHistories];
 CREATE VIEW [PolicyExecutionJournal] AS SELECT * FROM [PolicyExecutionJournals];
+
+-- The Operations Manager connector's alert tracking: one row per forwarded alert.
+CREATE TABLE [SCOMEvents] (
+	[ID] INT NOT NULL AUTO_INCREMENT,
+	[ObjectID] VARCHAR(50) NOT NULL,
+	[Timestamp] DATETIME(3) NOT NULL,
+	[Options] INT NOT NULL,
+	[IsAlertNew] TINYINT(1),
+	[LastModifiedTime] DATETIME(3),
+	PRIMARY KEY ([ID]),
+	KEY ([ObjectID])
+);
+
+-- Tracks an alert by its id: a new one is inserted (RETURN_VALUE 1), a tracked one gets the
+-- new last modified time (RETURN_VALUE 0).
+DELIMITER //
+CREATE PROCEDURE [sp_TrackScomEvent](IN guid VARCHAR(50), IN stamp DATETIME(3), IN lastModifiedTime DATETIME(3), IN options INT)
+BEGIN
+	IF EXISTS (SELECT 1 FROM [SCOMEvents] e WHERE e.[ObjectID] = guid) THEN
+		UPDATE [SCOMEvents] SET [LastModifiedTime] = lastModifiedTime, [IsAlertNew] = 0 WHERE [ObjectID] = guid;
+		SELECT 0 AS [RETURN_VALUE];
+	ELSE
+		INSERT INTO [SCOMEvents] ([ObjectID], [Timestamp], [Options], [IsAlertNew], [LastModifiedTime])
+			VALUES (guid, stamp, options, 1, lastModifiedTime);
+		SELECT 1 AS [RETURN_VALUE];
+	END IF;
+END //
+DELIMITER ;

@@ -276,7 +276,7 @@ namespace Evtaria.Modules {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to New status [{0}]. Last error: [{1}]. Identity [{2}]..
+        ///   Looks up a localized string similar to New status [{0}]..
         /// </summary>
         internal static string SERVICE_NEW_STATUS {
             get {
@@ -285,7 +285,7 @@ namespace Evtaria.Modules {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to New status [{0}]. Last error: [{1}]. ErrorCode [{2}]. Identity [{3}]..
+        ///   Looks up a localized string similar to New status [{0}]. ErrorCode [{1}]..
         /// </summary>
         internal static string SERVICE_NEW_STATUS_WITH_ERRORCODE {
             get {

@@ -34,5 +34,11 @@ namespace Evtaria.Modules
         /// The sub service has properties of its own.
         /// </summary>
         HasProperties = 4,
+
+        /// <summary>
+        /// The sub service stands as one instance at least, configured or not (a predefined
+        /// service).
+        /// </summary>
+        AT_LEAST_ONE_INSTANCE = 8,
     }
 }

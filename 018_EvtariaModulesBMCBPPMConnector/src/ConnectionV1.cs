@@ -56,7 +56,7 @@ namespace Evtaria.Modules.BMCBPPMConnector
 			{
 				string strError = "The specified date key " + Settings.NewEventsQueryDateSlot + " is not supported for new events. Supported keys: " + string.Join(",", dateSlotsAsArray);
 				Logger.LogError(strError);
-				throw new ConnectionException(strError, ConnectionStatusCodes.Error, 19000, "SERVICE_STATUS_ERROR_CONNECTION");
+				throw new ConnectionException(strError, ConnectionStatusCodes.ErrorConnection, 19000, "SERVICE_STATUS_ERROR_CONNECTION");
 			}
 
 			foreach (EventManagerInfo eventManager in Settings.EventManager)
@@ -96,7 +96,7 @@ namespace Evtaria.Modules.BMCBPPMConnector
 				catch (Exception ex)
 				{
 					Logger.LogError("Failed to connect to the event manager '" + strEventManager + "'." + ex);
-					throw new ConnectionException("Connection to event manager " + strEventManager + " failed. ", ConnectionStatusCodes.Error, 19000, "SERVICE_STATUS_ERROR_CONNECTION");
+					throw new ConnectionException("Connection to event manager " + strEventManager + " failed. ", ConnectionStatusCodes.ErrorConnection, 19000, "SERVICE_STATUS_ERROR_CONNECTION");
 				}
 			}
 
@@ -150,19 +150,19 @@ namespace Evtaria.Modules.BMCBPPMConnector
 				case WebExceptionStatus.SecureChannelFailure:
 				case WebExceptionStatus.TrustFailure:
 					Logger.LogError("Failed to connect to web service. SSL error. " + webException.Message);
-					throw new ConnectionException("SSL Error.", ConnectionStatusCodes.Error, 19002, "SERVICE_STATUS_ERROR_SSL");
+					throw new ConnectionException("SSL Error.", ConnectionStatusCodes.ErrorConnection, 19002, "SERVICE_STATUS_ERROR_SSL");
 				case WebExceptionStatus.Timeout:
 					Logger.LogError("Failed to connect to web service. Timeout.");
-					throw new ConnectionException("Connection Timeout.", ConnectionStatusCodes.Unavailable, 19003, "SERVICE_STATUS_ERROR_TIMEOUT");
+					throw new ConnectionException("Connection Timeout.", ConnectionStatusCodes.ErrorTimeout, 19003, "SERVICE_STATUS_ERROR_TIMEOUT");
 				default:
 					Logger.LogError($"Failed to connect to web service : {Settings.WebServiceUrl}. {webException.Message}");
-					throw new ConnectionException("Connection to web service failed. ", ConnectionStatusCodes.Error, 19000, "SERVICE_STATUS_ERROR_CONNECTION");
+					throw new ConnectionException("Connection to web service failed. ", ConnectionStatusCodes.ErrorConnection, 19000, "SERVICE_STATUS_ERROR_CONNECTION");
 				}
 			}
 			catch (Exception ex)
 			{
 				Logger.LogError("Connection to web service: " + Settings.WebServiceUrl + " failed. " + ex.Message);
-				throw new ConnectionException("Connection to web service failed. ", ConnectionStatusCodes.Error, 19000, "SERVICE_STATUS_ERROR_CONNECTION");
+				throw new ConnectionException("Connection to web service failed. ", ConnectionStatusCodes.ErrorConnection, 19000, "SERVICE_STATUS_ERROR_CONNECTION");
 			}
 
 			return true;
@@ -191,7 +191,7 @@ namespace Evtaria.Modules.BMCBPPMConnector
 			if (DictEventManager == null)
 			{
 				Logger.LogError("Failed to poll new events. EventManagers are null.");
-				throw new ConnectionException("Third party pulling failed. ", ConnectionStatusCodes.Error, 19000, "SERVICE_STATUS_ERROR_CONNECTION");
+				throw new ConnectionException("Third party pulling failed. ", ConnectionStatusCodes.ErrorConnection, 19000, "SERVICE_STATUS_ERROR_CONNECTION");
 			}
 
 			foreach (KeyValuePair<string, long> pairEventManager in DictEventManager)
@@ -302,7 +302,7 @@ namespace Evtaria.Modules.BMCBPPMConnector
 				catch (FormatException ex)
 				{
 					Logger.LogError("Failed to format query for new events. " + ex.Message);
-					throw new ConnectionException("Formatting the query for new events failed. " + Environment.NewLine + ex.Message, ConnectionStatusCodes.QueryError, 19050, "SERVICE_STATUS_ERROR_QUERY");
+					throw new ConnectionException("Formatting the query for new events failed. " + Environment.NewLine + ex.Message, ConnectionStatusCodes.ErrorInvalidQuery, 19050, "SERVICE_STATUS_ERROR_QUERY");
 				}
 				catch (Exception ex)
 				{
@@ -338,9 +338,9 @@ namespace Evtaria.Modules.BMCBPPMConnector
 					Logger.LogError("Failed to pull events from all selected event manager. " + Environment.NewLine + strAllFailedEventManagerExceptions);
 					if (strAllFailedEventManagerExceptions.Contains("Error in query"))
 					{
-						throw new ConnectionException("Third party pulling failed. Custom query for new events is wrong. " + Environment.NewLine + strAllFailedEventManagerExceptions, ConnectionStatusCodes.QueryError, 19050, "SERVICE_STATUS_ERROR_QUERY");
+						throw new ConnectionException("Third party pulling failed. Custom query for new events is wrong. " + Environment.NewLine + strAllFailedEventManagerExceptions, ConnectionStatusCodes.ErrorInvalidQuery, 19050, "SERVICE_STATUS_ERROR_QUERY");
 					}
-					throw new ConnectionException("Third party pulling failed. " + strAllFailedEventManagerExceptions, ConnectionStatusCodes.Error, 19000, "SERVICE_STATUS_ERROR_CONNECTION");
+					throw new ConnectionException("Third party pulling failed. " + strAllFailedEventManagerExceptions, ConnectionStatusCodes.ErrorConnection, 19000, "SERVICE_STATUS_ERROR_CONNECTION");
 				}
 			}
 
@@ -381,7 +381,7 @@ namespace Evtaria.Modules.BMCBPPMConnector
 			if (DictEventManager == null)
 			{
 				Logger.LogError("Failed to poll new events. EventManagers are null.");
-				throw new ConnectionException("Third party pulling failed. ", ConnectionStatusCodes.Error, 19000, "SERVICE_STATUS_ERROR_CONNECTION");
+				throw new ConnectionException("Third party pulling failed. ", ConnectionStatusCodes.ErrorConnection, 19000, "SERVICE_STATUS_ERROR_CONNECTION");
 			}
 
 			foreach (KeyValuePair<string, long> pairEventManager in DictEventManager)
@@ -497,7 +497,7 @@ namespace Evtaria.Modules.BMCBPPMConnector
 				catch (FormatException ex)
 				{
 					Logger.LogError("Failed to format query for modified events. " + ex.Message);
-					throw new ConnectionException("Formatting the query for modified events failed. " + Environment.NewLine + ex.Message, ConnectionStatusCodes.QueryError, 19050, "SERVICE_STATUS_ERROR_QUERY");
+					throw new ConnectionException("Formatting the query for modified events failed. " + Environment.NewLine + ex.Message, ConnectionStatusCodes.ErrorInvalidQuery, 19050, "SERVICE_STATUS_ERROR_QUERY");
 				}
 				catch (Exception ex)
 				{
@@ -537,9 +537,9 @@ namespace Evtaria.Modules.BMCBPPMConnector
 					Logger.LogError("Failed to pull modified events from all selected event manager. " + Environment.NewLine + strAllFailedEventManagerExceptions);
 					if (strAllFailedEventManagerExceptions.Contains("Error in query"))
 					{
-						throw new ConnectionException("Third party pulling failed. Custom query for modified events is wrong. " + Environment.NewLine + strAllFailedEventManagerExceptions, ConnectionStatusCodes.QueryError, 19050, "SERVICE_STATUS_ERROR_QUERY");
+						throw new ConnectionException("Third party pulling failed. Custom query for modified events is wrong. " + Environment.NewLine + strAllFailedEventManagerExceptions, ConnectionStatusCodes.ErrorInvalidQuery, 19050, "SERVICE_STATUS_ERROR_QUERY");
 					}
-					throw new ConnectionException("Third party pulling failed. " + strAllFailedEventManagerExceptions, ConnectionStatusCodes.Error, 19000, "SERVICE_STATUS_ERROR_CONNECTION");
+					throw new ConnectionException("Third party pulling failed. " + strAllFailedEventManagerExceptions, ConnectionStatusCodes.ErrorConnection, 19000, "SERVICE_STATUS_ERROR_CONNECTION");
 				}
 			}
 
@@ -622,7 +622,7 @@ namespace Evtaria.Modules.BMCBPPMConnector
 					//we can just read it on the next polling try.
 					try
 					{
-						if (Service.EnableSoapPduLogging(Logger, CTraceLogger.ELoggingLevel.Debug))
+						if (Service.EnableSoapPduLogging(Logger, CTraceLogger.ELoggingLevel.DEBUG))
 						{
 							Service.RetrieveQueryResults(retrieveDataInfo);
 						}
@@ -858,7 +858,7 @@ namespace Evtaria.Modules.BMCBPPMConnector
 						try
 						{
 							AddNewAnnotation(listNotifications,
-								$"The status of alert with ID {strTicketId} changed to ''{Constants.TicketStatus.FromInternalTicketStatus(strNewStatus)}'' in EA.");
+								$"The status of alert with ID {strTicketId} changed to ''{Evtaria.Common.Definitions.EnterpriseAlert.Constants.TicketStatus.FromInternalTicketStatus(strNewStatus)}'' in EA.");
 							ArrayOf_String aosNotifications = new ArrayOf_String
 							{
 								string_element = listNotifications.ToArray()
@@ -1232,7 +1232,7 @@ namespace Evtaria.Modules.BMCBPPMConnector
 			catch (Exception ex)
 			{
 				Logger.LogError("Failed to retrieve connected event manager. " + ex.Message);
-				throw new ConnectionException("Unknown Error.", ConnectionStatusCodes.Error, 19001, "SERVICE_STATUS_ERROR_CONNECTION");
+				throw new ConnectionException("Unknown Error.", ConnectionStatusCodes.ErrorConnection, 19001, "SERVICE_STATUS_ERROR_CONNECTION");
 			}
 		}
 
@@ -1308,23 +1308,23 @@ namespace Evtaria.Modules.BMCBPPMConnector
 			}
 			if (string.Equals(sev, Severities.OK))
 			{
-				return AlertSeverities.Information;
+				return AlertSeverities.Low;
 			}
 			if (string.Equals(sev, Severities.INFO))
 			{
-				return AlertSeverities.Information;
+				return AlertSeverities.Low;
 			}
 			if (string.Equals(sev, Severities.UNKNOWN))
 			{
-				return AlertSeverities.Information;
+				return AlertSeverities.Low;
 			}
 			if (string.Equals(sev, Severities.MINOR))
 			{
-				return AlertSeverities.Warning;
+				return AlertSeverities.Major;
 			}
 			if (string.Equals(sev, Severities.WARNING))
 			{
-				return AlertSeverities.Warning;
+				return AlertSeverities.Major;
 			}
 			if (string.Equals(sev, Severities.MAJOR))
 			{

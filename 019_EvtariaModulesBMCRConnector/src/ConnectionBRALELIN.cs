@@ -1,14 +1,12 @@
 using Evtaria.Common.Definitions;
 using Evtaria.Common.Definitions.EnterpriseAlert;
 using Evtaria.Common.Logging;
-using Evtaria.Modules.BMCRConnector.AdministrationInterface;
 using Evtaria.Modules.BMCRConnector.Data;
 using Evtaria.Modules.BMCRConnector.Events;
 using Evtaria.Modules.BMCRConnector.Exceptions;
 using Evtaria.Modules.BMCRConnector.Extensions;
 using Evtaria.Modules.BMCRConnector.IncidentInterface;
 using Evtaria.Modules.BMCRConnector.Incidents;
-using Evtaria.Modules.BMCRConnector.Inspection;
 using Evtaria.Modules.BMCRConnector.Models;
 using Evtaria.Xml;
 using System;
@@ -151,19 +149,19 @@ namespace Evtaria.Modules.BMCRConnector
                 if ((ex.Status == WebExceptionStatus.TrustFailure) || ex.Status == WebExceptionStatus.SecureChannelFailure)
                 {
                     Logger.LogError("Failed to connect to web service. SSL error. " + Logger.FormatExceptionLogString(ex));
-                    throw new ConnectionException("SSL Error.", statusCode:ConnectionStatusCodes.ExciptionOccurred, 18001, "SERVICE_STATUS_ERROR_SSL");
+                    throw new ConnectionException("SSL Error.", connectionStatus: ConnectionStatusCodes.ErrorConnection, 18001, "SERVICE_STATUS_ERROR_SSL");
                 }
                 else
                 {
                     if (ex.Status == WebExceptionStatus.Timeout)
                     {
                         Logger.LogError("Failed to connect to web service. Timeout.");
-                        throw new ConnectionException("Connection Timeout.", statusCode:ConnectionStatusCodes.TimeOut, 18002, "SERVICE_STATUS_ERROR_TIMEOUT");
+                        throw new ConnectionException("Connection Timeout.", connectionStatus: ConnectionStatusCodes.ErrorTimeout, 18002, "SERVICE_STATUS_ERROR_TIMEOUT");
                     }
                     else
                     {
                         Logger.LogError($"Failed to connect to web service : " + Service.Url + ". " + Logger.FormatExceptionLogString(ex));
-                        throw new ConnectionException("Connection to web service failed. ", statusCode: ConnectionStatusCodes.ExciptionOccurred, 18000, "SERVICE_STATUS_ERROR_CONNECTION");
+                        throw new ConnectionException("Connection to web service failed. ", connectionStatus: ConnectionStatusCodes.ErrorConnection, 18000, "SERVICE_STATUS_ERROR_CONNECTION");
                     }
                 }
             }
@@ -178,17 +176,17 @@ namespace Evtaria.Modules.BMCRConnector
                 else if (ex.Message.Contains("ARERR [623]"))
                 {
                     Logger.LogError("Connection to web service failed. Authentication failed.");
-                    throw new ConnectionException("Authentication failed. ", statusCode:ConnectionStatusCodes.ExciptionOccurred, 18010, "SERVICE_STATUS_ERROR_AUTHENTICATION");
+                    throw new ConnectionException("Authentication failed. ", connectionStatus: ConnectionStatusCodes.ErrorConnection, 18010, "SERVICE_STATUS_ERROR_AUTHENTICATION");
                 }
                 else if (ex.Message.Contains("ERROR (8957)") || ex.Message.Contains("ERROR (313)"))
                 {
                     Logger.LogError("Failed to connect to web service. Invalid date format. " + Logger.FormatExceptionLogString(innerException));
-                    throw new ConnectionException("Failed to connect to web service. Invalid date format. ", statusCode: ConnectionStatusCodes.ExciptionOccurred, 18020, "SERVICE_STATUS_ERROR_DATE_FORMAT");
+                    throw new ConnectionException("Failed to connect to web service. Invalid date format. ", connectionStatus: ConnectionStatusCodes.ErrorConnection, 18020, "SERVICE_STATUS_ERROR_DATE_FORMAT");
                 }
                 else
                 {
                     Logger.LogError($"Connection to web service: " + Service.Url + " failed. " + Logger.FormatExceptionLogString(ex));
-                    throw new ConnectionException("Connection to web service failed. ", statusCode: ConnectionStatusCodes.ExciptionOccurred, 18000, "SERVICE_STATUS_ERROR_CONNECTION");
+                    throw new ConnectionException("Connection to web service failed. ", connectionStatus: ConnectionStatusCodes.ErrorConnection, 18000, "SERVICE_STATUS_ERROR_CONNECTION");
                 }
             }
 
@@ -251,7 +249,7 @@ namespace Evtaria.Modules.BMCRConnector
                 }
                 else if (ex.Message.Contains("ERROR (8957)") || ex.Message.Contains("ERROR (313)"))
                 {
-                    throw new ConnectionException("Third party pulling failed. Invalid date format. ", statusCode: ConnectionStatusCodes.ExciptionOccurred, 18020, "SERVICE_STATUS_ERROR_DATE_FORMAT");
+                    throw new ConnectionException("Third party pulling failed. Invalid date format. ", connectionStatus: ConnectionStatusCodes.ErrorConnection, 18020, "SERVICE_STATUS_ERROR_DATE_FORMAT");
                 }
 
                 throw;
@@ -299,7 +297,7 @@ namespace Evtaria.Modules.BMCRConnector
             if (Service == null)
             {
                 Logger.LogError("Failed to pull modified Incidents. Service-Client is null.");
-                return new PullResult(newestReportedDate); 
+                return new PullResult(newestReportedDate, 0); 
             }
 
             try
@@ -313,7 +311,7 @@ namespace Evtaria.Modules.BMCRConnector
                 catch (Exception ex)
                 {
                     Logger.LogError("Failed to retrieve modified Incidents from EA DB. " + Logger.FormatExceptionLogString(ex));
-                    return new PullResult(newestReportedDate);
+                    return new PullResult(newestReportedDate, 0);
                 }
 
                 var incidentsPulledSuccessfully = true;
@@ -371,7 +369,7 @@ namespace Evtaria.Modules.BMCRConnector
                         if (iRetryCount > MAX_RETRIES)
                         {                                
                             Logger.LogDebug("RetryCount > maximum retries. Throwing exception...");
-                            throw new ConnectionException("Polling failed." + Environment.NewLine + wEx, statusCode: ConnectionStatusCodes.ExciptionOccurred, 18000, "SERVICE_STATUS_ERROR_CONNECTION");
+                            throw new ConnectionException("Polling failed." + Environment.NewLine + wEx, connectionStatus: ConnectionStatusCodes.ErrorConnection, 18000, "SERVICE_STATUS_ERROR_CONNECTION");
                         }
                         else
                         {
@@ -470,7 +468,7 @@ namespace Evtaria.Modules.BMCRConnector
                                 ModifiedIncidentEvents.Add(new QueryItemEA
                                 {
                                     EventId = updatedEvent.IncidentID,
-                                    ChangeType = AlertChangeType.StateChanged,
+                                    ChangeType = AlertChangeType.Closed,
                                     EventSeverity = IncidentSeverityToEASeverity(incident.Priority),
                                     DictParams = properties
                                 });
@@ -486,7 +484,7 @@ namespace Evtaria.Modules.BMCRConnector
                                 {
                                     EventId = updatedEvent.IncidentID,
                                     EventSeverity = IncidentSeverityToEASeverity(incident.Priority),
-                                    ChangeType = AlertChangeType.Change,
+                                    ChangeType = AlertChangeType.Modified,
                                     DictParams = properties
                                 });
 
@@ -572,16 +570,16 @@ namespace Evtaria.Modules.BMCRConnector
                 // If an error 302 occurs there are no incidents younger then the query date.
                 if (ex.Message.Contains("ERROR (302)"))
                 {
-                    return new PullResult(newestReportedDate);
+                    return new PullResult(newestReportedDate, 0);
                 }
                 else if (ex.Message.Contains("ERROR (8957)"))
                 {
                     Logger.LogError("Failed to pull incidents. Invalid Date format." + Logger.FormatExceptionLogString(ex));
-                    throw new ConnectionException("Third party pulling failed. Invalid date format. ", statusCode: ConnectionStatusCodes.ExciptionOccurred, 18020, "SERVICE_STATUS_ERROR_DATE_FORMAT");
+                    throw new ConnectionException("Third party pulling failed. Invalid date format. ", connectionStatus: ConnectionStatusCodes.ErrorConnection, 18020, "SERVICE_STATUS_ERROR_DATE_FORMAT");
                 }
 
                 var thrownEx = Logger.FormatExceptionLogString(ex);
-                throw new ConnectionException("Third party pulling failed. " + thrownEx, statusCode:ConnectionStatusCodes.ExciptionOccurred, 18000, "SERVICE_STATUS_ERROR_CONNECTION");
+                throw new ConnectionException("Third party pulling failed. " + thrownEx, connectionStatus: ConnectionStatusCodes.ErrorConnection, 18000, "SERVICE_STATUS_ERROR_CONNECTION");
             }
         }
 
@@ -604,7 +602,7 @@ namespace Evtaria.Modules.BMCRConnector
 
         public override Task<string> CreateIncident(BMCRConnector.Incidents.IncidentEntity newIncident, string EAUserName)
         {
-            throw new JobException("Failed to create new incident. Creation of a new Incident is not supported by this webservice client.", JobStatusCodes.ExciptionOccurred, 18030, "TASK_STATUS_INCIDENT_ERROR_UNKNOWN_OPERATION");
+            throw new JobException("Failed to create new incident. Creation of a new Incident is not supported by this webservice client.", JobStatusCodes.ErrorUnsupportedOperation, 18030, "TASK_STATUS_INCIDENT_ERROR_UNKNOWN_OPERATION");
         }
         #endregion
 
@@ -691,19 +689,19 @@ namespace Evtaria.Modules.BMCRConnector
 
             if (string.Equals(prio, Severities.LOW))
             {
-                return AlertSeverities.LOW;
+                return AlertSeverities.Low;
             }
             else if (string.Equals(prio, Severities.MEDIUM))
             {
-                return AlertSeverities.MEDIUM;
+                return AlertSeverities.Major;
             }
             else if (string.Equals(prio, Severities.HIGH))
             {
-                return AlertSeverities.HIGH;
+                return AlertSeverities.Critical;
             }
             else if (string.Equals(prio, Severities.CRITICAL))
             {
-                return AlertSeverities.HIGH;
+                return AlertSeverities.Critical;
             }
 
             return null;

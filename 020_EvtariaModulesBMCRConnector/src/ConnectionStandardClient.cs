@@ -16,10 +16,7 @@ using Evtaria.Modules.BMCRConnector.Extensions;
 using Evtaria.Modules.BMCRConnector.Incidents;
 using Evtaria.Modules.BMCRConnector.IncidentServiceInterface;
 using Evtaria.Modules.BMCRConnector.Models;
-using Evtaria.Modules.BMCRConnector.Models.COM;
 using Evtaria.Modules.BMCRConnector.Standard_IncidentInterface;
-using Evtaria.NetworkTools;
-using Evtaria.SystemUtils;
 using Evtaria.Xml;
 
 namespace Evtaria.Modules.BMCRConnector
@@ -83,17 +80,17 @@ namespace Evtaria.Modules.BMCRConnector
                 if (ew.Status == WebExceptionStatus.TrustFailure || ew.Status == WebExceptionStatus.SecureChannelFailure)
                 {
                     Logger.LogError("Failed to connect to web service. SSL error. " + ew.Message);
-                    throw new ConnectionException("SSL Error.", ConnectionStatusCodes.ERROR, 18001, "SERVICE_STATUS_ERROR_SSL");
+                    throw new ConnectionException("SSL Error.", ConnectionStatusCodes.ErrorConnection, 18001, "SERVICE_STATUS_ERROR_SSL");
                 }
                 else if (ew.Status == WebExceptionStatus.Timeout)
                 {
                     Logger.LogError("Failed to connect to web service. Timeout.");
-                    throw new ConnectionException("Connection Timeout.", ConnectionStatusCodes.WARNING, 18002, "SERVICE_STATUS_ERROR_TIMEOUT");
+                    throw new ConnectionException("Connection Timeout.", ConnectionStatusCodes.ErrorTimeout, 18002, "SERVICE_STATUS_ERROR_TIMEOUT");
                 }
                 else
                 {
                     Logger.LogError($"Failed to connect to web service : " + Settings.WebServiceUrl + ". " + ew.Message);
-                    throw new ConnectionException("Connection to web service failed. ", ConnectionStatusCodes.ERROR, 18000, "SERVICE_STATUS_ERROR_CONNECTION");
+                    throw new ConnectionException("Connection to web service failed. ", ConnectionStatusCodes.ErrorConnection, 18000, "SERVICE_STATUS_ERROR_CONNECTION");
                 }
             }
             catch (Exception ex)  // ERROR (302) is OK here. Result with 0 elements is OK.
@@ -105,17 +102,17 @@ namespace Evtaria.Modules.BMCRConnector
                 else if (ex.Message.Contains("ARERR [623]"))
                 {
                     Logger.LogError(("Connection to web service failed. Authentication failed."));
-                    throw new ConnectionException("Authentication failed. ", ConnectionStatusCodes.ERROR, 18010, "SERVICE_STATUS_ERROR_AUTHENTICATION");
+                    throw new ConnectionException("Authentication failed. ", ConnectionStatusCodes.ErrorConnection, 18010, "SERVICE_STATUS_ERROR_AUTHENTICATION");
                 }
                 else if (ex.Message.Contains("ERROR (8957)") || ex.Message.Contains("ERROR (313)"))
                 {
                     Logger.LogError("Failed to connect to web service. Invalid date format. " + ex.ToString());
-                    throw new ConnectionException("Failed to connect to web service. Invalid date format. ", ConnectionStatusCodes.ERROR, 18020, "SERVICE_STATUS_ERROR_DATE_FORMAT");
+                    throw new ConnectionException("Failed to connect to web service. Invalid date format. ", ConnectionStatusCodes.ErrorConnection, 18020, "SERVICE_STATUS_ERROR_DATE_FORMAT");
                 }
                 else
                 {
                     Logger.LogError(("Connection to web service: " + Settings.WebServiceUrl + " failed. " + ex.Message));
-                    throw new ConnectionException("Connection to web service failed. ", ConnectionStatusCodes.ERROR, 18000, "SERVICE_STATUS_ERROR_CONNECTION");
+                    throw new ConnectionException("Connection to web service failed. ", ConnectionStatusCodes.ErrorConnection, 18000, "SERVICE_STATUS_ERROR_CONNECTION");
                 }
             }
 
@@ -160,7 +157,7 @@ namespace Evtaria.Modules.BMCRConnector
                 }
                 else if (ex.Message.Contains("ERROR (8957)") || ex.Message.Contains("ERROR (313)"))
                 {
-                    throw new ConnectionException("Third party pulling failed. Invalid date format. ", ConnectionStatusCodes.ERROR, 18020, "SERVICE_STATUS_ERROR_DATE_FORMAT");
+                    throw new ConnectionException("Third party pulling failed. Invalid date format. ", ConnectionStatusCodes.ErrorConnection, 18020, "SERVICE_STATUS_ERROR_DATE_FORMAT");
                 }
                 else
                 {
@@ -192,7 +189,7 @@ namespace Evtaria.Modules.BMCRConnector
                 {
                     throw new ConnectionException("Polling failed due to a XML mismatch. That's most " +
                         "likely caused by a modified Remedy web service. As a result the configured " +
-                        "Client cannot be used for this web service." + Environment.NewLine + ex.ToString(), ConnectionStatusCodes.ERROR,
+                        "Client cannot be used for this web service." + Environment.NewLine + ex.ToString(), ConnectionStatusCodes.ErrorConnection,
                         18042, "SERVICE_STATUS_ERROR_INVALID_RESPONSE");
                 }
                 catch (Exception ex)  // ERROR (302) is OK here. Result with 0 elements is OK.
@@ -236,7 +233,7 @@ namespace Evtaria.Modules.BMCRConnector
                             {
                                 EventId = incident.Incident_Number,
                                 EventSeverity = IncidentSeverityToEASeverity(incident.Priority),
-                                ChangeType = AlertChangeType.Create,
+                                ChangeType = AlertChangeType.New,
                                 DictParams = new Dictionary<string, object>(incidentDict),
                             });
 
@@ -289,12 +286,12 @@ namespace Evtaria.Modules.BMCRConnector
                 else if (ex.Message.Contains("ERROR (8957)"))
                 {
                     Logger.LogError("Failed to pull incidents. " + ex.ToString());
-                    throw new ConnectionException("Third party pulling failed. Invalid date format. ", ConnectionStatusCodes.ERROR, 18020, "SERVICE_STATUS_ERROR_DATE_FORMAT");
+                    throw new ConnectionException("Third party pulling failed. Invalid date format. ", ConnectionStatusCodes.ErrorConnection, 18020, "SERVICE_STATUS_ERROR_DATE_FORMAT");
                 }
                 else
                 {
                     Logger.LogError("Failed to pull incidents. " + ex.ToString());
-                    throw new ConnectionException("Third party pulling failed. ", ConnectionStatusCodes.ERROR, 18000, "SERVICE_STATUS_ERROR_CONNECTION");
+                    throw new ConnectionException("Third party pulling failed. ", ConnectionStatusCodes.ErrorConnection, 18000, "SERVICE_STATUS_ERROR_CONNECTION");
                 }
             }
         }
@@ -347,7 +344,7 @@ namespace Evtaria.Modules.BMCRConnector
                 {
                     throw new ConnectionException("Polling failed due to a XML mismatch. That's most likely caused by a modified Remedy " +
                         "web service. As a result the configured Client cannot be used for this web service." + Environment.NewLine + ex.ToString(),
-                        ConnectionStatusCodes.ERROR, 18042, "SERVICE_STATUS_ERROR_INVALID_RESPONSE");
+                        ConnectionStatusCodes.ErrorConnection, 18042, "SERVICE_STATUS_ERROR_INVALID_RESPONSE");
                 }
                 catch (Exception ex)  // ERROR (302) is OK here. Result with 0 elements is OK.
                 {
@@ -416,7 +413,7 @@ namespace Evtaria.Modules.BMCRConnector
                                 qil.Add(new QueryItemEA()
                                 {
                                     EventId = trackedEvent.IncidentID,
-                                    ChangeType = AlertChangeType.Annotation,
+                                    ChangeType = AlertChangeType.Closed,
                                     EventSeverity = IncidentSeverityToEASeverity(incident.Priority),
                                     DictParams = incidentDict
                                 });
@@ -428,7 +425,7 @@ namespace Evtaria.Modules.BMCRConnector
                                 {
                                     EventId = trackedEvent.IncidentID,
                                     EventSeverity = IncidentSeverityToEASeverity(incident.Priority),
-                                    ChangeType = AlertChangeType.Msgstate,
+                                    ChangeType = AlertChangeType.Modified,
                                     DictParams = incidentDict,
                                 });
                                 var updatedEvent = Extensions.TrackedEvent.FromExternalIncident(incident, strSubServiceName);
@@ -620,11 +617,11 @@ namespace Evtaria.Modules.BMCRConnector
             string Closure_Product_Name = "";
 
             Status_ReasonType? Status_Reason = Status_ReasonType.NoFurtherActionRequired;
-            Reported_SourceType? Reported_Source = Reported_SourceType.Other;
-            ImpactType? Impact = ImpactType.Item3ModerateLimited;
+            Standard_IncidentInterface.Reported_SourceType? Reported_Source = Standard_IncidentInterface.Reported_SourceType.Other;
+            Standard_IncidentInterface.ImpactType? Impact = Standard_IncidentInterface.ImpactType.Item3ModerateLimited;
             Service_TypeType? Service_Type = Standard_IncidentInterface.Service_TypeType.UserServiceRequest;
             StatusType Status = StatusType.New;
-            UrgencyType? Urgency = UrgencyType.Item3Medium;
+            Standard_IncidentInterface.UrgencyType? Urgency = Standard_IncidentInterface.UrgencyType.Item3Medium;
 
             string strAckComment = strResolutionText;
             var strWorkInfoSummary = "The incident was " + strNewEAAlertStatus + " in EA.";
@@ -1132,7 +1129,7 @@ namespace Evtaria.Modules.BMCRConnector
         public override async Task<string> CreateIncident(IncidentEntity newIncident, string EAUserName)
         {
             throw new JobException("Remote-Creation of an Incident is not supported when using the standard client.",
-                JobStatusCodes.MALFORMED_PARAMETERS, 18030, "TASK_STATUS_INCIDENT_ERROR_PARAMS");
+                JobStatusCodes.ErrorUnsupportedOperation, 18030, "TASK_STATUS_INCIDENT_ERROR_PARAMS");
         }
 
         private static bool IgnoreCertificate(object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors error)
@@ -1153,11 +1150,11 @@ namespace Evtaria.Modules.BMCRConnector
                     {
                         if (p.Name == Slots.Urgency)
                         {
-                            incidentDict.Add(p.Name, GetUrgencyString((UrgencyType)p.GetValue(incident))); // Convert to int is not working in standard client (Cast Error)
+                            incidentDict.Add(p.Name, GetUrgencyString((Standard_IncidentInterface.UrgencyType)p.GetValue(incident))); // Convert to int is not working in standard client (Cast Error)
                         }
                         else if (p.Name == Slots.Impact)
                         {
-                            incidentDict.Add(p.Name, GetImpactString((ImpactType)p.GetValue(incident))); // Convert to int is not working in standard client (Cast Error)
+                            incidentDict.Add(p.Name, GetImpactString((Standard_IncidentInterface.ImpactType)p.GetValue(incident))); // Convert to int is not working in standard client (Cast Error)
                         }
                         else
                         {
@@ -1199,21 +1196,21 @@ namespace Evtaria.Modules.BMCRConnector
             }
             else if (String.Equals(strSeverity, Severities.MEDIUM))
             {
-                return AlertSeverities.Medium;
+                return AlertSeverities.Major;
             }
             else if (String.Equals(strSeverity, Severities.HIGH))
             {
-                return AlertSeverities.High;
+                return AlertSeverities.Critical;
             }
             else if (String.Equals(strSeverity, Severities.CRITICAL))
             {
-                return AlertSeverities.High;
+                return AlertSeverities.Critical;
             }
 
             return null;
         }
 
-        private string GetUrgencyString(UrgencyType? urgency)
+        private string GetUrgencyString(Standard_IncidentInterface.UrgencyType? urgency)
         {
             if (urgency == null || !urgency.HasValue)
             {
@@ -1226,19 +1223,19 @@ namespace Evtaria.Modules.BMCRConnector
                 return null;
             }
 
-            if (Equals(urgency, UrgencyType.Item4Low))
+            if (Equals(urgency, Standard_IncidentInterface.UrgencyType.Item4Low))
             {
                 return Urgencies.LOW;
             }
-            else if (Equals(urgency, UrgencyType.Item3Medium))
+            else if (Equals(urgency, Standard_IncidentInterface.UrgencyType.Item3Medium))
             {
                 return Urgencies.MEDIUM;
             }
-            else if (Equals(urgency, UrgencyType.Item2High))
+            else if (Equals(urgency, Standard_IncidentInterface.UrgencyType.Item2High))
             {
                 return Urgencies.HIGH;
             }
-            else if (Equals(urgency, UrgencyType.Item1Critical))
+            else if (Equals(urgency, Standard_IncidentInterface.UrgencyType.Item1Critical))
             {
                 return Urgencies.CRITICAL;
             }
@@ -1246,7 +1243,7 @@ namespace Evtaria.Modules.BMCRConnector
             return null;
         }
 
-        private string GetImpactString(ImpactType? impact)
+        private string GetImpactString(Standard_IncidentInterface.ImpactType? impact)
         {
             if (impact == null || !impact.HasValue)
             {
@@ -1258,19 +1255,19 @@ namespace Evtaria.Modules.BMCRConnector
                 return null;
             }
 
-            if (Equals(impact, ImpactType.Item4MinorLocalized))
+            if (Equals(impact, Standard_IncidentInterface.ImpactType.Item4MinorLocalized))
             {
                 return Impacts.Minor;
             }
-            else if (Equals(impact, ImpactType.Item3ModerateLimited))
+            else if (Equals(impact, Standard_IncidentInterface.ImpactType.Item3ModerateLimited))
             {
                 return Impacts.Moderate;
             }
-            else if (Equals(impact, ImpactType.Item2SignificantLarge))
+            else if (Equals(impact, Standard_IncidentInterface.ImpactType.Item2SignificantLarge))
             {
                 return Impacts.Significant;
             }
-            else if (Equals(impact, ImpactType.Item1ExtensiveWidespread))
+            else if (Equals(impact, Standard_IncidentInterface.ImpactType.Item1ExtensiveWidespread))
             {
                 return Impacts.Extensive;
             }

@@ -105,7 +105,7 @@ namespace Evtaria.Modules.ServiceNowConnector
             }
             catch(Exception e)
             {
-                throw new ServiceConnectorException("An unexpected error occurred while initializing the connection to the Service Now instance.", ServiceConnectorStatus.SciUnexpected, 20184, e);
+                throw new ServiceConnectorException("An unexpected error occurred while initializing the connection to the Service Now instance.", ServiceConnectorStatus.ErrorUnknown, 20184, e);
             }
         }
 
@@ -127,7 +127,7 @@ namespace Evtaria.Modules.ServiceNowConnector
             }
             catch (Exception e)
             {
-                throw new ServiceConnectorException("An unexpected error occurred while checking connection health.", ServiceConnectorStatus.SciUnexpected, 20141, e);
+                throw new ServiceConnectorException("An unexpected error occurred while checking connection health.", ServiceConnectorStatus.ErrorUnknown, 20141, e);
             }
         }
 
@@ -154,7 +154,7 @@ namespace Evtaria.Modules.ServiceNowConnector
             }
             catch (Exception e)
             {
-                throw new ServiceConnectorException("An unexpected error occurred while querying assignment groups.", ServiceConnectorStatus.SciUnexpected, 20141, e);
+                throw new ServiceConnectorException("An unexpected error occurred while querying assignment groups.", ServiceConnectorStatus.ErrorUnknown, 20141, e);
             }
             finally
             {
@@ -220,7 +220,7 @@ namespace Evtaria.Modules.ServiceNowConnector
                         continue;
                     }
 
-                    var fIncidentState = EnumHelper.ParseToEnum(incident.State, States.Unknown);
+                    var fIncidentState = EnumHelper.ParseToEnum(incident.State, States.None);
 
                     var cacheEntry = GetIncidentCacheEntryFromDB(Settings.ConnectionId, incident.Id);
 
@@ -228,9 +228,9 @@ namespace Evtaria.Modules.ServiceNowConnector
                     if (Alert.IsFinalState(fIncidentState))
                     {
                         // A final state with no cache entry, or a cache entry whose state is
-                        // Unknown, means this connector never raised an alert for the incident, so
+                        // None, means this connector never raised an alert for the incident, so
                         // nothing needs closing and the incident is skipped.
-                        if (cacheEntry == null || cacheEntry.State == States.Unknown)
+                        if (cacheEntry == null || cacheEntry.State == States.None)
                         {
                             // The incident might be from another installation using the same parameters (different buffer),
                             // sharing the same webservice proxy, so we simply ignore it.
@@ -254,7 +254,7 @@ namespace Evtaria.Modules.ServiceNowConnector
                         bool bIsUpdateByConnector = false;
                         switch (Settings.UpdateType)
                         {
-                            case UpdateTypes.ByImport:
+                            case UpdateTypes.ImportSet:
 
                                 // compare status: if state = -2 -> Incident was updated by connector before and the update is not yet reflected into 
                                 // the modification count of the incident got from ServiceNow. Accordingly, we assume that the incident update got
@@ -273,7 +273,7 @@ namespace Evtaria.Modules.ServiceNowConnector
 
                                 break;
 
-                            case UpdateTypes.ByTable:
+                            case UpdateTypes.Direct:
 
                                 // compare modified counter: if received modified counter and modified counter stored in cache are equal, we assume
                                 // that the incident was updated by the connector before AND that no user changed incident afterwards.
@@ -305,7 +305,7 @@ namespace Evtaria.Modules.ServiceNowConnector
                     //   a) OR there is a cache entry but its state is unknown (in this case all information got deleted, because incident reached a final state)
                     //
                     //   b) OR the modification count is zero (meaning that the Incident did not already go into production so far)
-                    var bIsAlertNew = (cacheEntry == null || cacheEntry.State == States.Unknown || incident.ModifiedCount == 0);
+                    var bIsAlertNew = (cacheEntry == null || cacheEntry.State == States.None || incident.ModifiedCount == 0);
 
                     var alert = await IncidentToAlert(incident, bIsAlertNew);
                     // A new entry starts with a ReassignmentCount of 0, so a first-seen incident
@@ -347,7 +347,7 @@ namespace Evtaria.Modules.ServiceNowConnector
             catch (Exception e)
             {
                 Logger.LogError("Unexpected Error: " + e.Message + ". Response: \r\n" + response);
-                throw new ServiceConnectorException("An unexpected error occurred while querying incidents.", ServiceConnectorStatus.SciUnexpected, 20141, e);
+                throw new ServiceConnectorException("An unexpected error occurred while querying incidents.", ServiceConnectorStatus.ErrorUnknown, 20141, e);
             }
             finally
             {
@@ -385,7 +385,7 @@ namespace Evtaria.Modules.ServiceNowConnector
             }
             catch (Exception e)
             {
-                throw new ServiceConnectorException("An unexpected error occurred while updating incidents.", ServiceConnectorStatus.SciUnexpected, 20171, e);
+                throw new ServiceConnectorException("An unexpected error occurred while updating incidents.", ServiceConnectorStatus.ErrorUnknown, 20171, e);
             }
             finally
             {
@@ -406,7 +406,7 @@ namespace Evtaria.Modules.ServiceNowConnector
                 Logger.LogDebugFormat("Unique Alert ID: {0} | Incident ID: {1}", alert.AlertUniqueId, alert.IncidentId);
                 var updateIncident = new IncidentResponse { Id = alert.IncidentId };
                 var blnUpdateRequired = false;
-                var bAcknowledged = string.Equals(alert.AlertStatus, nameof(AlertStatus.Acknowledged), StringComparison.OrdinalIgnoreCase);
+                var bAcknowledged = string.Equals(alert.AlertStatus, nameof(AlertStatus.Accepted), StringComparison.OrdinalIgnoreCase);
                 var bClosed = string.Equals(alert.AlertStatus, nameof(AlertStatus.Closed), StringComparison.OrdinalIgnoreCase);
 
                 // Annotation notifications only add a comment. Assignee and state changes are
@@ -508,7 +508,7 @@ namespace Evtaria.Modules.ServiceNowConnector
                     var incidentCacheEntry = GetIncidentCacheEntry(alert.IncidentId);
                     switch (Settings.UpdateType)
                     {
-                        case UpdateTypes.ByTable:
+                        case UpdateTypes.Direct:
                             {
                                 // If the table update returns no modification count, the previous
                                 // stored count is kept, and the next poll may let this connector's
@@ -520,7 +520,7 @@ namespace Evtaria.Modules.ServiceNowConnector
 
                                 break;
                             }
-                        case UpdateTypes.ByImport:
+                        case UpdateTypes.ImportSet:
                             incidentCacheEntry.ModifiedCountAfterEAUpdate = UPDATE_STATUS_IMPORT_SET_ALREADY_UPDATED;
                             break;
                     }
@@ -529,12 +529,12 @@ namespace Evtaria.Modules.ServiceNowConnector
                     incidentCacheEntry.State = alert.State;
                     SetIncidentCacheEntry(incidentCacheEntry, Settings.ConnectionId, alert.IncidentId);
 
-                    alert.AlertUpateStatus = AlertUpateStatus.Updated;
+                    alert.AlertUpateStatus = AlertUpateStatus.Success;
                 }
                 else
                 {
                     Logger.LogDebug("No update required");
-                    alert.AlertUpateStatus = AlertUpateStatus.NoUpdateRequired;
+                    alert.AlertUpateStatus = AlertUpateStatus.NotRequired;
                 }
             }
             catch (WebException eWeb)
@@ -542,7 +542,7 @@ namespace Evtaria.Modules.ServiceNowConnector
                 var eSci = ToServiceConnectorException(eWeb, string.Format("An error occurred while updating incident with ID {0}.", alert.IncidentId));
 
                 Logger.LogErrorFormat("{0} | Exception: {1}", eSci.Message, Logger.FormatExceptionLogString(eWeb));
-                alert.AlertUpateStatus = AlertUpateStatus.Failed;
+                alert.AlertUpateStatus = AlertUpateStatus.Error;
                 alert.AlertUpdateReason = eSci.Message;
             }
             catch (Exception e)
@@ -555,7 +555,7 @@ namespace Evtaria.Modules.ServiceNowConnector
                     e = e.InnerException;
                 }
 
-                alert.AlertUpateStatus = AlertUpateStatus.Failed;
+                alert.AlertUpateStatus = AlertUpateStatus.Error;
                 alert.AlertUpdateReason = e.Message;
             }
             finally
@@ -695,7 +695,7 @@ namespace Evtaria.Modules.ServiceNowConnector
                 Urgency = incident.Urgency,
                 Priority = incident.Priority,
                 Category = incident.Category,
-                State = EnumHelper.ParseToEnum(incident.State, States.Unknown),
+                State = EnumHelper.ParseToEnum(incident.State, States.None),
                 Escalated = incident.Escalated,
                 ContactType = incident.ContactType,
                 ProblemId = incident.ProblemId,
@@ -800,22 +800,22 @@ namespace Evtaria.Modules.ServiceNowConnector
                     case HttpStatusCode.Unauthorized:
                         return new ServiceConnectorException(string.Format("{0} The user '{1}' could not be authenticated.",
                                 strError, Settings.Username),
-                            ServiceConnectorStatus.SciAuthenticationFailed, bIsInitialization ? 20181 : 20162, exWeb);
+                            ServiceConnectorStatus.ErrorAuthentication, bIsInitialization ? 20181 : 20162, exWeb);
 
                     case HttpStatusCode.Forbidden:
                         return new ServiceConnectorException(string.Format("{0} The user '{1}' is not allowed to access the web service.",
                                 strError, Settings.Username),
-                            ServiceConnectorStatus.SciAutorisationFailed, bIsInitialization ? 20181 : 20162, exWeb);
+                            ServiceConnectorStatus.ErrorForbidden, bIsInitialization ? 20181 : 20162, exWeb);
 
                     case HttpStatusCode.NotFound:
                         return new ServiceConnectorException(string.Format("{0} No valid endpoint found at '{1}'.", strError,
-                                Settings.WebServiceUrl), ServiceConnectorStatus.SciEndpointFailed, bIsInitialization ? 20186 : 20163,
+                                Settings.WebServiceUrl), ServiceConnectorStatus.ErrorNotFound, bIsInitialization ? 20186 : 20163,
                             exWeb);
 
                     default:
                         return new ServiceConnectorException(
                             string.Format("{0} | HTTP Status: {1} ({2})", strError, (int)response.StatusCode, response.StatusCode),
-                            ServiceConnectorStatus.SciNetworkError, bIsInitialization ? 20180 : 20161, exWeb);
+                            ServiceConnectorStatus.ErrorConnection, bIsInitialization ? 20180 : 20161, exWeb);
                 }
             }
 
@@ -824,15 +824,15 @@ namespace Evtaria.Modules.ServiceNowConnector
             {
                 case WebExceptionStatus.NameResolutionFailure:
                     return new ServiceConnectorException(string.Format("{0} | Status: {1}", strError, exWeb.Status),
-                        ServiceConnectorStatus.SciEndpointFailed, bIsInitialization ? 20186 : 20163, exWeb);
+                        ServiceConnectorStatus.ErrorNotFound, bIsInitialization ? 20186 : 20163, exWeb);
 
                 case WebExceptionStatus.Timeout:
                     return new ServiceConnectorException(string.Format("{0} A timeout occured. | Status: {1}", strError, exWeb.Status),
-                        ServiceConnectorStatus.SciReadTimeOut, bIsInitialization ? 20185 : 20164, exWeb);
+                        ServiceConnectorStatus.ErrorTimeout, bIsInitialization ? 20185 : 20164, exWeb);
 
                 default:
                     return new ServiceConnectorException(string.Format("{0} | Status: {1}", strError, exWeb.Status),
-                        ServiceConnectorStatus.SciNetworkError, bIsInitialization ? 20180 : 20161, exWeb);
+                        ServiceConnectorStatus.ErrorConnection, bIsInitialization ? 20180 : 20161, exWeb);
             }
         }
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.IO;
 using System.Net;
 using System.Text;
@@ -9,9 +10,10 @@ namespace Evtaria.Web
 {
     /// <summary>
     /// Builds an HTTP POST request from parameters and files, sent URL-encoded or as
-    /// multipart/form-data.
+    /// multipart/form-data, from MIME parts, sent as multipart/mixed or related, or from raw
+    /// content.
     /// </summary>
-    public class CPostWebRequest
+    public class CPostWebRequest : CWebRequest
     {
         /// <summary>
         /// The content types a post request is sent with. They are compared with the start of a
@@ -28,6 +30,8 @@ namespace Evtaria.Web
         private readonly string m_strUrl;
         private readonly string m_strContentType;
         private readonly string m_strBoundary = "----------" + Guid.NewGuid().ToString("N");
+        private readonly string m_strPartsContentType;
+        private readonly MemoryStream m_content = new MemoryStream();
         private readonly List<KeyValuePair<string, string>> m_parameters = new List<KeyValuePair<string, string>>();
         private readonly MemoryStream m_files = new MemoryStream();
 
@@ -37,9 +41,48 @@ namespace Evtaria.Web
             m_strContentType = strContentType;
         }
 
+        /// <summary>
+        /// A multipart/mixed or related request whose parts are split by strBoundary; the first
+        /// part's type is strPartsContentType.
+        /// </summary>
+        public CPostWebRequest(string strUrl, string strContentType, string strBoundary, string strPartsContentType)
+            : this(strUrl, strContentType)
+        {
+            m_strBoundary = strBoundary;
+            m_strPartsContentType = strPartsContentType;
+        }
+
         public void AddParameter(string strName, string strValue)
         {
             m_parameters.Add(new KeyValuePair<string, string>(strName, strValue ?? ""));
+        }
+
+        /// <summary>
+        /// Without bUrlEncode the values are taken as already URL-encoded and decoded first.
+        /// </summary>
+        public void AddParameters(NameValueCollection parameters, bool bUrlEncode)
+        {
+            foreach (string strName in parameters.AllKeys)
+            {
+                foreach (string strValue in parameters.GetValues(strName) ?? new string[] { "" })
+                    AddParameter(strName, bUrlEncode ? strValue : HttpUtility.UrlDecode(strValue));
+            }
+        }
+
+        /// <summary>
+        /// Raw content, sent before the parameters and parts.
+        /// </summary>
+        public void AddAsciiPostContent(string strContent)
+        {
+            WriteAscii(m_content, strContent);
+        }
+
+        public void AddMimePart(string strHeader, string strBody, Encoding encoding)
+        {
+            WriteAscii(m_files, "--" + m_strBoundary + "\r\n" + strHeader + "\r\n\r\n");
+            byte[] body = encoding.GetBytes(strBody);
+            m_files.Write(body, 0, body.Length);
+            WriteAscii(m_files, "\r\n");
         }
 
         public void AddFileParameter(string strName, string strFileName, string strContentType, string strContent)
@@ -62,7 +105,7 @@ namespace Evtaria.Web
         /// <summary>
         /// Creates the request with its body written.
         /// </summary>
-        public HttpWebRequest GenerateWebRequest()
+        public override HttpWebRequest GenerateWebRequest()
         {
             byte[] body = GetBody();
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(m_strUrl);
@@ -70,6 +113,8 @@ namespace Evtaria.Web
             request.ContentType = m_strContentType == ContentTypes.MULTIPART_FORMDATA
                 ? m_strContentType + "; boundary=" + m_strBoundary
                 : m_strContentType;
+            if (m_strContentType == ContentTypes.MULTIPART_MIXED || m_strContentType == ContentTypes.MULTIPART_RELATED)
+                request.ContentType = m_strContentType + "; type=\"" + m_strPartsContentType + "\"; boundary=\"" + m_strBoundary + "\"";
             request.ContentLength = body.Length;
             using (Stream stream = request.GetRequestStream())
                 stream.Write(body, 0, body.Length);
@@ -79,8 +124,17 @@ namespace Evtaria.Web
         private byte[] GetBody()
         {
             MemoryStream body = new MemoryStream();
+            m_content.WriteTo(body);
+            if (m_strContentType == ContentTypes.MULTIPART_MIXED || m_strContentType == ContentTypes.MULTIPART_RELATED)
+            {
+                m_files.WriteTo(body);
+                WriteAscii(body, "--" + m_strBoundary + "--\r\n");
+                return body.ToArray();
+            }
             if (m_strContentType != ContentTypes.MULTIPART_FORMDATA)
             {
+                if (m_parameters.Count == 0)
+                    return body.ToArray();
                 List<string> pairs = new List<string>();
                 foreach (KeyValuePair<string, string> parameter in m_parameters)
                     pairs.Add(HttpUtility.UrlEncode(parameter.Key) + "=" + HttpUtility.UrlEncode(parameter.Value));

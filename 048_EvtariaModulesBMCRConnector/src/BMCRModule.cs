@@ -2,7 +2,6 @@ using Evtaria.Common.Exceptions;
 using Evtaria.Modules.BMCRConnector.Exceptions;
 using Evtaria.Modules.BMCRConnector.Incidents;
 using Evtaria.Modules.BMCRConnector.Resources;
-using Evtaria.Modules.BMCRConnector.StandardClient;
 using Evtaria.Modules.BMCRConnector.Testing;
 using Evtaria.Modules.EA.RemoteActions;
 using Evtaria.Modules.Testing;
@@ -119,7 +118,7 @@ namespace Evtaria.Modules.BMCRConnector
 		{
 			get
 			{
-				return RemoteActionTypes.BMCRTicket;
+				return RemoteActionTypes.BMCRTask;
 			}
 		}
 
@@ -162,18 +161,18 @@ namespace Evtaria.Modules.BMCRConnector
 					return new JobExecutionStatus()
 					{
 						LastTimestamp = DateTime.UtcNow,
-						Status = RemoteJobStatus.RemoteResponseInvalid,
+						Status = RemoteJobStatus.Error,
 						StatusDescription = ex.InnerException.Message
 					};
 				}
 
 				string message = String.Format(StringTable.TASK_STATUS_INCIDENT_ERROR_UNKNOWN, ex.Message);
-				MainModule.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.Notify | ExceptionFlags.Log, -1, SubService);
+				MainModule.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.SendInfoMessage | ExceptionFlags.WriteEventLogEntry, -1, SubService);
 				return new JobExecutionStatus()
 				{
 					LastTimestamp = DateTime.UtcNow,
 					ReferenceID = job.ActionDefinitionReferenceID,
-					Status = RemoteJobStatus.RemoteResponseInvalid,
+					Status = RemoteJobStatus.Error,
 					StatusDescription = message
 				};
 			}
@@ -318,7 +317,7 @@ namespace Evtaria.Modules.BMCRConnector
 			return new JobExecutionStatus()
 			{
 				LastTimestamp = DateTime.UtcNow,
-				Status = RemoteJobStatus.RemoteExecutionCompleted,
+				Status = RemoteJobStatus.Executed,
 				StatusDescription = String.Format(StringTable.TASK_STATUS_INCIDENT_CREATED, incidentNumber)
 			};
 		}

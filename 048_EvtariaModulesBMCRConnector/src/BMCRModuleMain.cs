@@ -1,4 +1,3 @@
-using Evtaria.Models.EA;
 using Evtaria.Modules.EA;
 using Evtaria.Modules.EA.RemoteActions;
 using Evtaria.Xml;
@@ -169,7 +168,7 @@ namespace Evtaria.Modules.BMCRConnector
 						{
 							failedImports.Add((je as JobExecutor).Name);
 							Logger.LogError(this, "HandleCommandMessage", "", "Error importing Action Definitions for {0}.", new object[] { je.Name });
-							HandleException(ex, ExceptionLevel.Main);
+							HandleException(ex, ExceptionLevel.Error, ExceptionFlags.None, null);
 						}
 					}
 
@@ -192,7 +191,7 @@ namespace Evtaria.Modules.BMCRConnector
 				catch (Exception ex)
 				{
 					Logger.LogError(this, "HandleCommandMessage", "", "Error executing Command {0}.", new object[] { "ImportRemoteActions" });
-					HandleException(ex, ExceptionLevel.Main);
+					HandleException(ex, ExceptionLevel.Error, ExceptionFlags.None, null);
 					// If the request could not be cast, commandMessage is still null at this
 					// point. If the failure came after the response was built, commandMessage
 					// holds the response, not the request.

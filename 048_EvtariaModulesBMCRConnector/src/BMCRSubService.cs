@@ -112,7 +112,7 @@ namespace Evtaria.Modules.BMCRConnector
 		{
 			try
 			{
-				SetServiceStatus(ServiceHealths.SERVICE_INITIALIZING);
+				SetServiceStatus(ServiceHealths.Starting);
 
 				var connectionSettings = new ConnectionSettings
 				{
@@ -154,7 +154,7 @@ namespace Evtaria.Modules.BMCRConnector
 				var result = ServiceConnection.Connect();
 				if (result)
 				{
-					SetServiceStatus(ServiceHealths.SERVICE_OK);
+					SetServiceStatus(ServiceHealths.OK);
 
 					// Sync connection fields with connection settings as they might have been modified by the service connection.
 					if (QueryDateFormat != connectionSettings.QueryDateFormat)
@@ -265,7 +265,7 @@ namespace Evtaria.Modules.BMCRConnector
 					Logger.LogDebug("Skipping polling of mod. incidents due to initial start up.");
 				}
 
-				SetServiceStatus(ServiceHealths.SERVICE_OK);
+				SetServiceStatus(ServiceHealths.OK);
 
 				return new ConnectorServicePollingResult(newIncidents.IncidentCount, true);
 			}
@@ -356,13 +356,13 @@ namespace Evtaria.Modules.BMCRConnector
 		protected void HandleException(string strContextError, ConnectionException exception)
 		{
 			MainModule.SendInfoMessage("error", strContextError, exception.ErrorCode);
-			SetServiceStatus(ServiceHealths.SERVICE_LAST_ERROR, exception.ErrorStringKey);
+			SetServiceStatus(ServiceHealths.Error, exception.ErrorStringKey);
 		}
 
 		protected void HandleException(string strContextError, Exception exception, int errorCode)
 		{
 			MainModule.SendInfoMessage("error", $"{strContextError}: {exception.ToString()}", errorCode);
-			SetServiceStatus(ServiceHealths.SERVICE_LAST_ERROR);
+			SetServiceStatus(ServiceHealths.Error);
 		}
 
 		private void OnEventsReceived(IEnumerable<EAEvent> receivedEvents)
@@ -373,7 +373,7 @@ namespace Evtaria.Modules.BMCRConnector
 				var sendMessageStatus = MainModule.SendMessage(xmlMessage, receivedEvent.UtcTimestamp);
 				// An event that is not forwarded is only logged at info level. It is not retried
 				// here.
-				if (sendMessageStatus != BMCRModuleMain.SendMessageStatusCodes.Success)
+				if (sendMessageStatus != BMCRModuleMain.SendMessageStatusCodes.MessageSent)
 				{
 					Logger.LogInfo($"The item with id '{receivedEvent.EventId}' was not forwarded to the Enterprise Alert server. Reason: {Enum.GetName(typeof(BMCRModuleMain.SendMessageStatusCodes), sendMessageStatus)}");
 				}

@@ -75,15 +75,15 @@ namespace Evtaria.Modules.BMCRConnector
 				if (webEx.Status == WebExceptionStatus.TrustFailure || webEx.Status == WebExceptionStatus.SecureChannelFailure)
 				{
 					base.Logger.LogError("Failed to connect to web service. SSL error. " + webEx.Message);
-					throw new ConnectionException("SSL Error.", ConnectionStatusCodes.Error, 18001, "SERVICE_STATUS_ERROR_SSL");
+					throw new ConnectionException("SSL Error.", ConnectionStatusCodes.ErrorConnection, 18001, "SERVICE_STATUS_ERROR_SSL");
 				}
 				if (webEx.Status == WebExceptionStatus.Timeout)
 				{
 					base.Logger.LogError("Failed to connect to web service. Timeout.");
-					throw new ConnectionException("Connection Timeout.", ConnectionStatusCodes.Timeout, 18002, "SERVICE_STATUS_ERROR_TIMEOUT");
+					throw new ConnectionException("Connection Timeout.", ConnectionStatusCodes.ErrorTimeout, 18002, "SERVICE_STATUS_ERROR_TIMEOUT");
 				}
 				base.Logger.LogError(string.Format("Failed to connect to web service : " + Service.Url + ". " + webEx.Message));
-				throw new ConnectionException("Connection to web service failed. ", ConnectionStatusCodes.Error, 18000, "SERVICE_STATUS_ERROR_CONNECTION");
+				throw new ConnectionException("Connection to web service failed. ", ConnectionStatusCodes.ErrorConnection, 18000, "SERVICE_STATUS_ERROR_CONNECTION");
 			}
 			catch (Exception ex)
 			{
@@ -94,15 +94,15 @@ namespace Evtaria.Modules.BMCRConnector
 				if (ex.Message.Contains("ARERR [623]"))
 				{
 					base.Logger.LogError("Connection to web service failed. Authentication failed.");
-					throw new ConnectionException("Authentication failed. ", ConnectionStatusCodes.Error, 18010, "SERVICE_STATUS_ERROR_AUTHENTICATION");
+					throw new ConnectionException("Authentication failed. ", ConnectionStatusCodes.ErrorConnection, 18010, "SERVICE_STATUS_ERROR_AUTHENTICATION");
 				}
 				if (ex.Message.Contains("ERROR (8957)") || ex.Message.Contains("ERROR (313)"))
 				{
 					base.Logger.LogError("Failed to connect to web service. Invalid date format. " + ex.ToString());
-					throw new ConnectionException("Failed to connect to web service. Invalid date format. ", ConnectionStatusCodes.Error, 18020, "SERVICE_STATUS_ERROR_DATE_FORMAT");
+					throw new ConnectionException("Failed to connect to web service. Invalid date format. ", ConnectionStatusCodes.ErrorConnection, 18020, "SERVICE_STATUS_ERROR_DATE_FORMAT");
 				}
 				base.Logger.LogError(string.Format("Connection to web service: " + Service.Url + " failed. " + ex.Message));
-				throw new ConnectionException("Connection to web service failed. ", ConnectionStatusCodes.Error, 18000, "SERVICE_STATUS_ERROR_CONNECTION");
+				throw new ConnectionException("Connection to web service failed. ", ConnectionStatusCodes.ErrorConnection, 18000, "SERVICE_STATUS_ERROR_CONNECTION");
 			}
 			return true;
 		}
@@ -142,7 +142,7 @@ namespace Evtaria.Modules.BMCRConnector
 				}
 				if (e.Message.Contains("ERROR (8957)") || e.Message.Contains("ERROR (313)"))
 				{
-					throw new ConnectionException("Third party pulling failed. Invalid date format. ", ConnectionStatusCodes.Error, 18020, "SERVICE_STATUS_ERROR_DATE_FORMAT");
+					throw new ConnectionException("Third party pulling failed. Invalid date format. ", ConnectionStatusCodes.ErrorConnection, 18020, "SERVICE_STATUS_ERROR_DATE_FORMAT");
 				}
 				throw;
 			}
@@ -185,12 +185,12 @@ namespace Evtaria.Modules.BMCRConnector
 						failCount++;
 						if (failCount > tryCount)
 						{
-							throw new ConnectionException("Polling failed." + Environment.NewLine + we, ConnectionStatusCodes.Error, 18000, "SERVICE_STATUS_ERROR_CONNECTION");
+							throw new ConnectionException("Polling failed." + Environment.NewLine + we, ConnectionStatusCodes.ErrorConnection, 18000, "SERVICE_STATUS_ERROR_CONNECTION");
 						}
 					}
 					catch (InvalidOperationException ioe)
 					{
-						throw new ConnectionException("Polling failed due to a XML mismatch. That's most likely caused by a modified Remedy web service. As a result the configured Client cannot be used for this web service." + Environment.NewLine + ioe, ConnectionStatusCodes.Error, 18042, "SERVICE_STATUS_ERROR_INVALID_RESPONSE");
+						throw new ConnectionException("Polling failed due to a XML mismatch. That's most likely caused by a modified Remedy web service. As a result the configured Client cannot be used for this web service." + Environment.NewLine + ioe, ConnectionStatusCodes.ErrorConnection, 18042, "SERVICE_STATUS_ERROR_INVALID_RESPONSE");
 					}
 					catch (Exception e)
 					{
@@ -290,10 +290,10 @@ namespace Evtaria.Modules.BMCRConnector
 				if (exp.Message.Contains("ERROR (8957)"))
 				{
 					base.Logger.LogError("Failed to pull incidents. " + exp.ToString());
-					throw new ConnectionException("Third party pulling failed. Invalid date format. ", ConnectionStatusCodes.Error, 18020, "SERVICE_STATUS_ERROR_DATE_FORMAT");
+					throw new ConnectionException("Third party pulling failed. Invalid date format. ", ConnectionStatusCodes.ErrorConnection, 18020, "SERVICE_STATUS_ERROR_DATE_FORMAT");
 				}
 				base.Logger.LogError("Failed to pull incidents. " + exp.ToString());
-				throw new ConnectionException("Third party pulling failed. ", ConnectionStatusCodes.Error, 18000, "SERVICE_STATUS_ERROR_CONNECTION");
+				throw new ConnectionException("Third party pulling failed. ", ConnectionStatusCodes.ErrorConnection, 18000, "SERVICE_STATUS_ERROR_CONNECTION");
 			}
 		}
 
@@ -360,12 +360,12 @@ namespace Evtaria.Modules.BMCRConnector
 						if (failCount > tryCount)
 						{
 							Logger.LogDebug("RetryCount > maximum retries. Throwing exception...");
-							throw new ConnectionException("Polling failed." + Environment.NewLine + wex, ConnectionStatusCodes.Error, 18000, "SERVICE_STATUS_ERROR_CONNECTION");
+							throw new ConnectionException("Polling failed." + Environment.NewLine + wex, ConnectionStatusCodes.ErrorConnection, 18000, "SERVICE_STATUS_ERROR_CONNECTION");
 						}
 					}
 					catch (InvalidOperationException ioe)
 					{
-						throw new ConnectionException("Polling failed due to a XML mismatch. That's most likely caused by a modified Remedy web service. As a result the configured Client cannot be used for this web service." + Environment.NewLine + ioe, ConnectionStatusCodes.Error, 18042, "SERVICE_STATUS_ERROR_INVALID_RESPONSE");
+						throw new ConnectionException("Polling failed due to a XML mismatch. That's most likely caused by a modified Remedy web service. As a result the configured Client cannot be used for this web service." + Environment.NewLine + ioe, ConnectionStatusCodes.ErrorConnection, 18042, "SERVICE_STATUS_ERROR_INVALID_RESPONSE");
 					}
 					catch (Exception exp)
 					{
@@ -441,7 +441,7 @@ namespace Evtaria.Modules.BMCRConnector
 								queryItems.Add(new QueryItemEA
 								{
 									EventId = trackedEvent.IncidentID,
-									ChangeType = AlertChangeType.Close,
+									ChangeType = AlertChangeType.Closed,
 									EventSeverity = IncidentSeverityToEASeverity(filteredResult.Priority),
 									DictParams = dictParams
 								});
@@ -453,7 +453,7 @@ namespace Evtaria.Modules.BMCRConnector
 								{
 									EventId = trackedEvent.IncidentID,
 									EventSeverity = IncidentSeverityToEASeverity(filteredResult.Priority),
-									ChangeType = AlertChangeType.Update,
+									ChangeType = AlertChangeType.Modified,
 									DictParams = dictParams
 								});
 								EventDataManager.UpdateRegisteredIncident(Extensions.TrackedEvent.FromExternalIncident(filteredResult, strSubServiceName));
@@ -699,11 +699,11 @@ namespace Evtaria.Modules.BMCRConnector
 			{
 				if (!string.IsNullOrEmpty(newIncident.AssigneeFirstName) && string.IsNullOrEmpty(newIncident.AssigneeLastName))
 				{
-					throw new JobException("Failed to create new incident. When you enter the first name of the assignee, please also enter the last name.", JobStatusCodes.InvalidParameters, 18030, "TASK_STATUS_INCIDENT_ERROR_PARAMS");
+					throw new JobException("Failed to create new incident. When you enter the first name of the assignee, please also enter the last name.", JobStatusCodes.ErrorParameters, 18030, "TASK_STATUS_INCIDENT_ERROR_PARAMS");
 				}
 				if (string.IsNullOrEmpty(newIncident.AssigneeFirstName) && !string.IsNullOrEmpty(newIncident.AssigneeLastName))
 				{
-					throw new JobException("Failed to create new incident. When you enter the last name of the assignee, please also enter the first name.", JobStatusCodes.InvalidParameters, 18030, "TASK_STATUS_INCIDENT_ERROR_PARAMS");
+					throw new JobException("Failed to create new incident. When you enter the last name of the assignee, please also enter the first name.", JobStatusCodes.ErrorParameters, 18030, "TASK_STATUS_INCIDENT_ERROR_PARAMS");
 				}
 				strAssigneeName = string.Empty;
 				incidentStatus = StatusType.New;
@@ -723,14 +723,14 @@ namespace Evtaria.Modules.BMCRConnector
 			}
 			catch
 			{
-				throw new JobException("Failed to create new incident. Could not retrieve support groups. ", JobStatusCodes.Error, 18030, "TASK_STATUS_INCIDENT_ERROR_GENERAL");
+				throw new JobException("Failed to create new incident. Could not retrieve support groups. ", JobStatusCodes.ErrorUnknown, 18030, "TASK_STATUS_INCIDENT_ERROR_GENERAL");
 			}
 			OutputMapping9GetListValues assignedSupportGroup = results.FirstOrDefault((OutputMapping9GetListValues g) => g.SupportGroupName == newIncident.SupportGroup);
 			try
 			{
 				if (assignedSupportGroup == null)
 				{
-					throw new JobException("Entered support group either doesn't exist, the user has insufficient permissions to access that support group or it is disabled. ", JobStatusCodes.InvalidParameters, 18030, "TASK_STATUS_INCIDENT_ERROR_PARAMS");
+					throw new JobException("Entered support group either doesn't exist, the user has insufficient permissions to access that support group or it is disabled. ", JobStatusCodes.ErrorParameters, 18030, "TASK_STATUS_INCIDENT_ERROR_PARAMS");
 				}
 				string strDateFormatted = base.FormatQueryDate(DateTime.Now);
 				string strResult = await Task.Run(() => Service.HelpDesk_Submit_Service(assignedSupportGroup.SupportGroupName, "", assignedSupportGroup.SupportCompany, assignedSupportGroup.SupportOrganization, strAssigneeName, null, null, null, null, null, null, null, null, null, null, null, "", impact, true, "", null, null, null, null, null, null, null, Reported_SourceType.Other, true, null, null, null, null, serviceType, true, incidentStatus, "CREATE", null, true, newIncident.Description, "Created via EA remote action by EA user " + EAUserName + ".", urgency, true, null, null, Work_Info_TypeType.General, true, strDateFormatted, Work_Info_SourceType.Other, true, null, true, null, true, null, null, true, null, null, null, null, null, null, null, null, null, null, null, 0, true, base.Settings.Username, "", ""));
@@ -748,10 +748,10 @@ namespace Evtaria.Modules.BMCRConnector
 			{
 				if (exp.Message.Contains("ERROR (1291053)"))
 				{
-					throw new JobException("Failed to create new incident. One or more entered parameters are invalid.", JobStatusCodes.InvalidParameters, 18030, "TASK_STATUS_INCIDENT_ERROR_PARAMS");
+					throw new JobException("Failed to create new incident. One or more entered parameters are invalid.", JobStatusCodes.ErrorParameters, 18030, "TASK_STATUS_INCIDENT_ERROR_PARAMS");
 				}
 				base.Logger.LogError(this, "CreateIncident", "", "Failed to create new incident: " + base.Logger.FormatExceptionLogString(exp));
-				throw new JobException("Failed to create new incident. ", JobStatusCodes.Error, 18030, "TASK_STATUS_INCIDENT_ERROR_GENERAL");
+				throw new JobException("Failed to create new incident. ", JobStatusCodes.ErrorUnknown, 18030, "TASK_STATUS_INCIDENT_ERROR_GENERAL");
 			}
 		}
 
@@ -818,19 +818,19 @@ namespace Evtaria.Modules.BMCRConnector
 			}
 			if (string.Equals(strPriority, Severities.LOW))
 			{
-				return AlertSeverities.AL_LOW;
+				return AlertSeverities.Low;
 			}
 			if (string.Equals(strPriority, Severities.MEDIUM))
 			{
-				return AlertSeverities.AL_MEDIUM;
+				return AlertSeverities.Major;
 			}
 			if (string.Equals(strPriority, Severities.HIGH))
 			{
-				return AlertSeverities.AL_HIGH;
+				return AlertSeverities.Critical;
 			}
 			if (string.Equals(strPriority, Severities.CRITICAL))
 			{
-				return AlertSeverities.AL_HIGH;
+				return AlertSeverities.Critical;
 			}
 			return null;
 		}

@@ -56,7 +56,7 @@ namespace Evtaria.Modules.SMSFinder
             {
                 // With MessageOptions null the lifted & gives null, the comparison is false, and
                 // no notification is reported.
-                if ((MessageOptions & (int) EMessageOptions.DeliveryNotification) == (int) EMessageOptions.DeliveryNotification)
+                if ((MessageOptions & (int) XMLMessageOptions.NOTIFICATION) == (int) XMLMessageOptions.NOTIFICATION)
                 {
                     return true;
                 }
@@ -67,7 +67,7 @@ namespace Evtaria.Modules.SMSFinder
                 // The setter only ever sets the bit. Assigning false still turns notification on
                 // and never clears it.
                 int nValue = MessageOptions ?? 0;
-                nValue |= (int)EMessageOptions.DeliveryNotification;
+                nValue |= (int)XMLMessageOptions.NOTIFICATION;
                 MessageOptions = nValue;
             }
         }

@@ -316,7 +316,7 @@ namespace Evtaria.Modules.SMSFinder
                 }
                 catch (SMSFinderModuleException e)
                 {
-                    Module.HandleException(e, ExceptionLevel.ServiceError, ExceptionFlags.DBContinuable, SubService);
+                    Module.HandleException(e, ExceptionLevel.Error, ExceptionFlags.WriteEventLogEntry, SubService);
                     // Waits one interval after an error so a database that stays down is not
                     // retried in a tight loop.
                     m_statusCheckStopEvent.WaitOne(m_nStatusCheckInterval, false);

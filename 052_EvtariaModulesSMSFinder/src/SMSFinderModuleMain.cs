@@ -1,19 +1,13 @@
 using System;
 using System.Collections.Generic;
 using Evtaria.Xml;
-using Evtaria.Common.Logger;
 using System.Globalization;
 using System.Resources;
-using Evtaria.Common.Utilities;
 using System.Security;
-using Evtaria.Common.PhoneticSpelling;
-using Evtaria.Common.Modulecommunication;
-using Evtaria.Common.ConfigurationHandling;
 using Evtaria.Common;
 using Evtaria.Common.ModuleSettings;
-using Evtaria.Common.Encryption;
+using System.IO;
 using System.Reflection;
-using Evtaria.Common.Threading.Locking;
 using System.Collections.Concurrent;
 using Evtaria.Common.Definitions;
 
@@ -40,7 +34,7 @@ namespace Evtaria.Modules.SMSFinder
             m_strMSMQHost = ".";
             m_strMSMQConfigName = "mmsmsfinder-cfg";
             m_strMSMQConfigHost = ".";
-            m_RequiredServerInformationForStartUp = RequiredServerInformationForStartUp.REQUIREKERNELCONNECTIONINFO;
+            m_RequiredServerInformationForStartUp = RequiredServerInformationForStartUp.ModuleSettings;
             m_nMaxAllowedSubServices = 10;
             m_unexpectedExceptionHandler = new UnexpectedExceptionHandler<SMSFinderModuleMain, SMSFinderSubService>(this);
 
@@ -48,7 +42,7 @@ namespace Evtaria.Modules.SMSFinder
         }
 
         /// <summary>
-        /// LastIndexOf("\\") + 1 keeps the trailing backslash. For example, C:\svc\mod.dll gives
+        /// LastIndexOf(Path.DirectorySeparatorChar) + 1 keeps the trailing separator. For example, C:\svc\mod.dll gives
         /// C:\svc\SMSFinder.xml.
         /// </summary>
         protected override string ConfigFilePath
@@ -56,7 +50,7 @@ namespace Evtaria.Modules.SMSFinder
             get
             {
                 string modulePath = Assembly.GetExecutingAssembly().Location;
-                int lastIndexOf = modulePath.LastIndexOf("\\");
+                int lastIndexOf = modulePath.LastIndexOf(Path.DirectorySeparatorChar);
                 return modulePath.Substring(0, lastIndexOf + 1) + "SMSFinder.xml";
             }
         }
@@ -66,7 +60,7 @@ namespace Evtaria.Modules.SMSFinder
             get
             {
                 string modulePath = Assembly.GetExecutingAssembly().Location;
-                int lastIndexOf = modulePath.LastIndexOf("\\");
+                int lastIndexOf = modulePath.LastIndexOf(Path.DirectorySeparatorChar);
                 return modulePath.Substring(0, lastIndexOf + 1) + "SMSFinder.log";
             }
         }
@@ -172,12 +166,12 @@ namespace Evtaria.Modules.SMSFinder
         }
 
         /// <summary>
-        /// The returned path keeps its trailing backslash, so file names can be appended directly.
+        /// The returned path keeps its trailing separator, so file names can be appended directly.
         /// </summary>
         public string GetModuleDirectory()
         {
             string modulePath = Assembly.GetExecutingAssembly().Location;
-            int lastIndexOf = modulePath.LastIndexOf("\\");
+            int lastIndexOf = modulePath.LastIndexOf(Path.DirectorySeparatorChar);
             return modulePath.Substring(0, lastIndexOf + 1);
         }
 

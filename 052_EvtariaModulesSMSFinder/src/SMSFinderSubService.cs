@@ -209,8 +209,8 @@ namespace Evtaria.Modules.SMSFinder
             }
             catch (SMSFinderModuleException e)
             {
-                base.MainModule.HandleException(e, ExceptionLevel.Critical,
-                    ExceptionFlags.LogError | ExceptionFlags.SendNotificationMessage, this);
+                base.MainModule.HandleException(e, ExceptionLevel.Fatal,
+                    ExceptionFlags.WriteEventLogEntry | ExceptionFlags.SendInfoMessage, this);
             }
             finally
             {
@@ -243,7 +243,7 @@ namespace Evtaria.Modules.SMSFinder
                 this.m_stoppingServiceEvent = new ManualResetEvent(false);
 
                 // Status is unknown at moment
-                SetServiceStatus(ServiceHealths.UNKNOWN);
+                SetServiceStatus(ServiceHealths.Unknown);
 
                 if (IsActive)
                 {
@@ -258,7 +258,7 @@ namespace Evtaria.Modules.SMSFinder
                     // Check connection
                     if (!m_sender.TestConnection(this.Address, this.Port))
                     {
-                        SetServiceStatus(ServiceHealths.CRITICAL_ERROR, "STATUS_ERROR_INIT_SEND");
+                        SetServiceStatus(ServiceHealths.Error, "STATUS_ERROR_INIT_SEND");
                     }
 
                     // Start Listening service
@@ -316,17 +316,17 @@ namespace Evtaria.Modules.SMSFinder
 
         protected override void UpdateServiceStatus()
         {
-            // Only INACTIVE and listener failure are set here. Otherwise the health stays as the
+            // Only Inactive and listener failure are set here. Otherwise the health stays as the
             // last health check or send left it.
             if (!IsActive)
             {
-                SetServiceStatus(ServiceHealths.INACTIVE);
+                SetServiceStatus(ServiceHealths.Inactive);
                 return;
             }
 
             if (this.m_receiver != null && this.m_receiver.ErrorListening)
             {
-                SetServiceStatus(ServiceHealths.CRITICAL_ERROR, "STATUS_ERROR_LISTENING");
+                SetServiceStatus(ServiceHealths.Error, "STATUS_ERROR_LISTENING");
             }
         }
 
@@ -346,7 +346,7 @@ namespace Evtaria.Modules.SMSFinder
             UpdateServiceStatus();
 
             bool isErrorStatus = this.ServiceStatus.ServiceHealth ==
-                ServiceHealths.CRITICAL_ERROR;
+                ServiceHealths.Error;
 
             nvcProperties.Add("Status",
                 ServiceStatusToString(culture));
@@ -369,7 +369,7 @@ namespace Evtaria.Modules.SMSFinder
 
                 if (!m_sender.TestConnection(this.Address, this.Port))
                 {
-                    SetServiceStatus(ServiceHealths.CRITICAL_ERROR,
+                    SetServiceStatus(ServiceHealths.Error,
                         "STATUS_ERROR_HEALTH_CHECK");
                 }
                 else
@@ -384,7 +384,7 @@ namespace Evtaria.Modules.SMSFinder
             {
                 Logger.LogError("Failed to connect to the iSMS modem. " + e.ToString());
 
-                SetServiceStatus(ServiceHealths.CRITICAL_ERROR,
+                SetServiceStatus(ServiceHealths.Error,
                     "STATUS_ERROR_HEALTH_CHECK");
             }
         }
@@ -474,7 +474,7 @@ namespace Evtaria.Modules.SMSFinder
 
                     // The checks run in this order: transport exception, HTTP status, parse error,
                     // device "Err", missing ID, empty ID. Each one ends in the outer catch:
-                    // CRITICAL_ERROR, a notification and a "failed" status.
+                    // Error, a notification and a "failed" status.
                     if (httpResponse.InternalException != null)
                     {
                         throw new SMSFinderModuleException(StringTable.LOG_ERROR_UNEXPECTED_SEND, httpResponse.InternalException);
@@ -590,9 +590,9 @@ namespace Evtaria.Modules.SMSFinder
             }
             catch (SMSFinderModuleException e)
             {
-                SetServiceStatus(ServiceHealths.CRITICAL_ERROR, "STATUS_ERROR_SENDING");
-                MainModule.HandleException(e, ExceptionLevel.Critical,
-                    ExceptionFlags.SendNotificationMessage, this);
+                SetServiceStatus(ServiceHealths.Error, "STATUS_ERROR_SENDING");
+                MainModule.HandleException(e, ExceptionLevel.Fatal,
+                    ExceptionFlags.SendInfoMessage, this);
 
                 // Reporting the failure may itself throw, and that must not escape HandleMessage.
                 try

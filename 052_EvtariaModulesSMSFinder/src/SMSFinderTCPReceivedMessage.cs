@@ -50,7 +50,7 @@ namespace Evtaria.Modules.SMSFinder
             CXMLMessage msgRet = CXMLMessage.CreateUserMessage();
 
             msgRet.PutNode("mm_message/mm_header/@subtype", "inbound");
-            msgRet.PutNode("mm_message/mm_header/@mediatype_from", MediaType.MediaTypesToString(MediaType.MediaTypes.MT_SMSINCOMING));
+            msgRet.PutNode("mm_message/mm_header/@mediatype_from", MediaType.MediaTypesToString(MediaType.MediaTypes.Sms));
             if (!string.IsNullOrEmpty(Username))
             {
                 msgRet.PutNode("mm_message/mm_header/@username", Username);

@@ -1,6 +1,5 @@
 using System.Text;
 using System.Net.Sockets;
-using Evtaria.Common.Threading.Locking;
 using Evtaria.Xml;
 
 namespace Evtaria.Modules.SMSFinder

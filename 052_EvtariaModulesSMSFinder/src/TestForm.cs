@@ -30,9 +30,9 @@ namespace Evtaria.Modules.SMSFinder
         private void m_btSendSMS_Click(object sender, EventArgs e)
         {
             // send sms test
-            SMSFinderHttpSender sender = new SMSFinderHttpSender((SMSFinderSubService)null);
+            SMSFinderHttpSender smsSender = new SMSFinderHttpSender((SMSFinderSubService)null);
 
-            HttpRequestResponse requestResponse = sender.SendMessage(m_strIP, m_iPort, m_strUsername, m_strPassword,
+            HttpRequestResponse requestResponse = smsSender.SendMessage(m_strIP, m_iPort, m_strUsername, m_strPassword,
                 m_txtTo.Text, m_txtMessageText.Text, false);
 
             CustomMessageBox messageBox = new CustomMessageBox();
@@ -46,10 +46,10 @@ namespace Evtaria.Modules.SMSFinder
         private void m_btQueryMessage_Click(object sender, EventArgs e)
         {
             // query status test
-            SMSFinderHttpSender sender = new SMSFinderHttpSender((SMSFinderSubService)null);
+            SMSFinderHttpSender smsSender = new SMSFinderHttpSender((SMSFinderSubService)null);
 
             // The ID typed into the form is queried, for example one returned by a send.
-            HttpRequestResponse requestResponse = sender.QueryMessageStatus(m_strIP, m_iPort, m_strUsername, m_strPassword, m_txtMsgId.Text);
+            HttpRequestResponse requestResponse = smsSender.QueryMessageStatus(m_strIP, m_iPort, m_strUsername, m_strPassword, m_txtMsgId.Text);
 
             CustomMessageBox messageBox = new CustomMessageBox();
             messageBox.SetText(requestResponse.GetDebugString());

@@ -114,11 +114,11 @@ namespace RemoteCLI
 						// Enum.Parse throws ArgumentException for names that are not members. This
 						// branch turns that into the unknown-command exit code rather than the
 						// generic error.
-						return (int)ExitCodes.ErrorCTN_UNKNOWN_COMMAND;
+						return (int)ExitCodes.ERROR_INVALID_OPERATION;
 					}
 					catch (Exception ex) {
 						ErrorHelper.WriteError(ex);
-						return (int)ExitCodes.UnknownError;
+						return (int)ExitCodes.ERROR_UNKNOWN;
 					}
 				}
 				// check for synchronized flag
@@ -207,7 +207,7 @@ namespace RemoteCLI
 				}
 				// Any code other than Successful stops the run before the command executes, and
 				// that code becomes the exit code.
-				if (nConnectResult != (int)ExitCodes.Successful)
+				if (nConnectResult != (int)ExitCodes.SUCCESSFULL)
 				{
 					return nConnectResult;
 				}
@@ -230,12 +230,12 @@ namespace RemoteCLI
 					return Client.ExecuteAbout();
 				case Commands.HELP:
 					WriteHelpText();
-					return (int)ExitCodes.Successful;
+					return (int)ExitCodes.SUCCESSFULL;
 				case Commands.REGISTER:			// register/unregister are needed for compatibility
 					RegisterEventProvider registerArgs;
 					if ((registerArgs = CheckRegisterEventProviderParameters()) == null)
 					{
-						return (int)ExitCodes.ErrorCTN_INVALID_ARGS;
+						return (int)ExitCodes.ERROR_INVALID_ARGUMENT;
 					}
 					return Client.ExecuteRegisterEventProvider(registerArgs);
 				case Commands.RAISE:
@@ -244,14 +244,14 @@ namespace RemoteCLI
 					Reset resetArgs;
 					if ((resetArgs = CheckResetParameters()) == null)
 					{
-						return (int)ExitCodes.ErrorCTN_INVALID_ARGS;
+						return (int)ExitCodes.ERROR_INVALID_ARGUMENT;
 					}
 					return Client.ExecuteResetEvent(resetArgs);
 				case Commands.CLOSE:
 					CloseAlert closeAlertArgs;
 					if ((closeAlertArgs = CheckCloseAlertParameters()) == null)
 					{
-						return (int)ExitCodes.ErrorCTN_INVALID_ARGS;
+						return (int)ExitCodes.ERROR_INVALID_ARGUMENT;
 					}
 					return Client.ExecuteCloseAlert(closeAlertArgs);
 				case Commands.GETSTATUS:
@@ -263,7 +263,7 @@ namespace RemoteCLI
 							GetEventStatus getEventStatusArgs;
 							if ((getEventStatusArgs = CheckGetEventStatusParameters()) == null)
 							{
-								return (int)ExitCodes.ErrorCTN_INVALID_ARGS;
+								return (int)ExitCodes.ERROR_INVALID_ARGUMENT;
 							}
 							return ExecuteGetEventStatus(getEventStatusArgs);
 						}
@@ -272,11 +272,11 @@ namespace RemoteCLI
 							// check parameters for GetTicketStatus
 							GetTicketStatus getAlarmStatusArgs;
 							AlertStatus ticketStatus;
-							int nResult = (int)ExitCodes.UnknownError;
+							int nResult = (int)ExitCodes.ERROR_UNKNOWN;
 
 							if ((getAlarmStatusArgs = CheckGetTicketStatusParameters()) == null)
 							{
-								return (int)ExitCodes.ErrorCTN_INVALID_ARGS;
+								return (int)ExitCodes.ERROR_INVALID_ARGUMENT;
 							}
 							nResult = Client.ExecuteGetAlertStatus(getAlarmStatusArgs, out ticketStatus);
 							// Negative results are errors and pass through as they are. A
@@ -304,7 +304,7 @@ namespace RemoteCLI
 							// Try to configure URL
 							if ((nResult = Client.Connect()) < 0)
 								return nResult;
-							if ((nResult = Client.ExecuteAbout()) == (int)ExitCodes.Successful)
+							if ((nResult = Client.ExecuteAbout()) == (int)ExitCodes.SUCCESSFULL)
 							{
 								Properties.Settings.Default.Save();
 								Console.WriteLine(StringTable.HOST_CONFIGURED);
@@ -312,7 +312,7 @@ namespace RemoteCLI
 							return nResult;
 						}
 						Console.WriteLine(StringTable.REQUIRED_URL);
-						return (int)ExitCodes.ErrorCTN_UNKNOWN_COMMAND;
+						return (int)ExitCodes.ERROR_INVALID_OPERATION;
 					}
 				case Commands.SETPROVIDER:
 					{
@@ -322,10 +322,10 @@ namespace RemoteCLI
 						{
 							Properties.Settings.Default.Provider = sProviderSetting;
 							Properties.Settings.Default.Save();
-							return (int)ExitCodes.Successful;
+							return (int)ExitCodes.SUCCESSFULL;
 						}
 						Console.WriteLine(StringTable.REQUIRED_PROVIDER);
-						return (int)ExitCodes.ErrorCTN_UNKNOWN_COMMAND;
+						return (int)ExitCodes.ERROR_INVALID_OPERATION;
 					}
 				case Commands.SETLOGIN:
 					{
@@ -338,10 +338,10 @@ namespace RemoteCLI
 							Properties.Settings.Default.UserName = userSetting;
 							Properties.Settings.Default.Password = passwordSetting;
 							Properties.Settings.Default.Save();
-							return (int)ExitCodes.Successful;
+							return (int)ExitCodes.SUCCESSFULL;
 						}
 						Console.WriteLine(StringTable.NO_USER_OR_PASSWORD);
-						return (int)ExitCodes.ErrorCTN_UNKNOWN_COMMAND;
+						return (int)ExitCodes.ERROR_INVALID_OPERATION;
 					}
 				case Commands.DELSETTINGS:
 					// The server address is kept. Only the login and provider defaults are
@@ -352,20 +352,20 @@ namespace RemoteCLI
 
 					Properties.Settings.Default.Save();
 					Console.WriteLine(StringTable.SETTINGS_DELETED);
-					return (int)ExitCodes.Successful;
+					return (int)ExitCodes.SUCCESSFULL;
 				case Commands.UNREGISTER:
 					{
 						UnregisterEventProvider unregisterArgs;
 						if ((unregisterArgs = CheckUnregisterEventProviderParameters()) == null)
 						{
-							return (int)ExitCodes.ErrorCTN_INVALID_ARGS;
+							return (int)ExitCodes.ERROR_INVALID_ARGUMENT;
 						}
 						return Client.ExecuteUnregisterEventProvider(unregisterArgs);
 					}
 			}
 
 			// This is reached only by commands that have no case above.
-			return (int)ExitCodes.Successful;
+			return (int)ExitCodes.SUCCESSFULL;
 		}
 
 
@@ -378,11 +378,11 @@ namespace RemoteCLI
 		{
 			// check parameters for RaiseEvent
 			RaiseEvent raiseEventArgs;
-			int nResult = (int)ExitCodes.UnknownError;
+			int nResult = (int)ExitCodes.ERROR_UNKNOWN;
 
 			if ((raiseEventArgs = CheckRaiseEventParameters()) == null)
 			{
-				return (int)ExitCodes.ErrorCTN_INVALID_ARGS;
+				return (int)ExitCodes.ERROR_INVALID_ARGUMENT;
 			}
 			nResult = Client.ExecuteRaiseEvent(raiseEventArgs);
 
@@ -406,7 +406,7 @@ namespace RemoteCLI
 			}
 
 			// get status with idRefer of the new event
-			nResult = (int)ExitCodes.UnknownError;
+			nResult = (int)ExitCodes.ERROR_UNKNOWN;
 
 			// wait a second, this is we have to wait first before asking for an event status...
 			System.Threading.Thread.Sleep(500);
@@ -418,7 +418,7 @@ namespace RemoteCLI
 			while (DateTime.UtcNow < dtStart.AddSeconds(Properties.Settings.Default.SyncTimeout))
 			{
 				nResult = Client.ExecuteGetEventStatus(CheckGetEventStatusParameters(), out eventStatus);
-				if (nResult != (int)ExitCodes.ErrorEV_ALARMS_PROCESSING) // still processing?
+				if (nResult != (int)ExitCodes.EVENT_NOTFOUND) // still processing?
 				{
 					break;
 				}
@@ -459,17 +459,17 @@ namespace RemoteCLI
 		}
 
 		/// <summary>
-		/// Unknown strings map to StatEV_NONE, because default shares that case.
+		/// Unknown strings map to EVENT_TRIGGERED, because default shares that case.
 		/// </summary>
 		private int ConvertEventStatusToInt(string strStatus)
 		{
 			switch (strStatus)
 			{
 				default:
-				case "none":				return (int)ExitCodes.StatEV_NONE;
-				case "rule_applied":		return (int)ExitCodes.StatEV_RULE_APPLIED;
-				case "duplicate":			return (int)ExitCodes.StatEV_DUPLICATE;
-				case "ticket_created":		return (int)ExitCodes.StatEV_TICKET_CREATED;
+				case "none":				return (int)ExitCodes.EVENT_TRIGGERED;
+				case "rule_applied":		return (int)ExitCodes.EVENT_TRIGGERED;
+				case "duplicate":			return (int)ExitCodes.EVENT_DUPLICATE;
+				case "ticket_created":		return (int)ExitCodes.EVENT_ALERT_CREATED;
 			}
 		}
 
@@ -482,22 +482,22 @@ namespace RemoteCLI
 		{
 			if (status.AppliedPolicies == 0)
 			{
-				return (int)ExitCodes.StatEV_NONE;
+				return (int)ExitCodes.EVENT_TRIGGERED;
 			}
 			if (status.AlertsCreated == 0)
 			{
 				if (status.Duplicates > 0)
 				{
-					return (int)ExitCodes.StatEV_DUPLICATE;
+					return (int)ExitCodes.EVENT_DUPLICATE;
 				}
 				else
 				{
-					return (int)ExitCodes.StatEV_RULE_APPLIED;
+					return (int)ExitCodes.EVENT_TRIGGERED;
 				}
 			}
 			else
 			{
-				return (int)ExitCodes.StatEV_TICKET_CREATED;
+				return (int)ExitCodes.EVENT_ALERT_CREATED;
 			}
 
 		}
@@ -505,51 +505,51 @@ namespace RemoteCLI
 
 		/// <summary>
 		/// Several server spellings map to the same code. For example, "acknowledged" and
-		/// "accepted" both give StatAL_ACCEPTED.
+		/// "accepted" both give ALERT_ACCEPTED.
 		/// </summary>
 		private int ConvertTicketStatusToInt(string strStatus)
 		{
 			switch (strStatus)
 			{
-				default:					return (int)ExitCodes.Successful;
-				case "none":				return (int)ExitCodes.StatAL_NONE;
+				default:					return (int)ExitCodes.SUCCESSFULL;
+				case "none":				return (int)ExitCodes.ALERT_INITIATED;
 				case "accepted":
-				case "acknowledged":		return (int)ExitCodes.StatAL_ACCEPTED;
-				case "open":				return (int)ExitCodes.StatAL_OPEN;
+				case "acknowledged":		return (int)ExitCodes.ALERT_ACCEPTED;
+				case "open":				return (int)ExitCodes.ALERT_OPEN;
 				case "closed":				
-				case "resolved":			return (int)ExitCodes.StatAL_CLOSED;
+				case "resolved":			return (int)ExitCodes.ALERT_CLOSED;
 				case "unanswered":			
-				case "no_reply":			return (int)ExitCodes.StatAL_UNANSWERED;
-				case "canceled": 			return (int)ExitCodes.StatAL_CANCELED;
-				case "forwarded":			return (int)ExitCodes.StatAL_FORWARDED;
-				case "error":				return (int)ExitCodes.ErrorAL_ERROR;
-				case "failed":				return (int)ExitCodes.ErrorAL_FAILED;
+				case "no_reply":			return (int)ExitCodes.ALERT_UNANSWERED;
+				case "canceled": 			return (int)ExitCodes.ALERT_CANCELED;
+				case "forwarded":			return (int)ExitCodes.ALERT_FORWARDED;
+				case "error":				return (int)ExitCodes.ALERT_ERROR;
+				case "failed":				return (int)ExitCodes.ALERT_FAILED;
 				case "notaccepted":			
-				case "declined":			return (int)ExitCodes.ErrorAL_NOTACCEPTED;
+				case "declined":			return (int)ExitCodes.ALERT_DECLINED;
 			}
 		}
 
 		/// <summary>
 		/// Unlisted statuses map to Successful. Canceling and Canceled share one code. The three
-		/// failure statuses map to the ErrorTV range, which Program still reports as an alarm
+		/// failure statuses map to the ALERT_DECLINED..ALERT_ERROR range, which Program still reports as an alarm
 		/// status rather than an error.
 		/// </summary>
 		private int ConvertAlertStatusToInt(AlertStatus status)
 		{
 			switch(status)
 			{
-				default:							return (int)ExitCodes.Successful;
-				case AlertStatus.None:				return (int)ExitCodes.StatAL_NONE;
-				case AlertStatus.Accepted:			return (int)ExitCodes.StatAL_ACCEPTED;
-				case AlertStatus.Open:				return (int)ExitCodes.StatAL_OPEN;
-				case AlertStatus.Closed:			return (int)ExitCodes.StatAL_CLOSED;
-				case AlertStatus.Unanswered:		return (int)ExitCodes.StatAL_UNANSWERED;
-				case AlertStatus.Canceled:			return (int)ExitCodes.StatAL_CANCELED;
-				case AlertStatus.Canceling:			return (int)ExitCodes.StatAL_CANCELED;
-				case AlertStatus.Forwarded:			return (int)ExitCodes.StatAL_FORWARDED;
-				case AlertStatus.Error:				return (int)ExitCodes.ErrorTV_ERROR;
-				case AlertStatus.Failed:			return (int)ExitCodes.ErrorTV_FAILED;
-				case AlertStatus.NotAccepted:		return (int)ExitCodes.ErrorTV_NOTACCEPTED;
+				default:							return (int)ExitCodes.SUCCESSFULL;
+				case AlertStatus.None:				return (int)ExitCodes.ALERT_INITIATED;
+				case AlertStatus.Accepted:			return (int)ExitCodes.ALERT_ACCEPTED;
+				case AlertStatus.Open:				return (int)ExitCodes.ALERT_OPEN;
+				case AlertStatus.Closed:			return (int)ExitCodes.ALERT_CLOSED;
+				case AlertStatus.Unanswered:		return (int)ExitCodes.ALERT_UNANSWERED;
+				case AlertStatus.Canceled:			return (int)ExitCodes.ALERT_CANCELED;
+				case AlertStatus.Canceling:			return (int)ExitCodes.ALERT_CANCELED;
+				case AlertStatus.Forwarded:			return (int)ExitCodes.ALERT_FORWARDED;
+				case AlertStatus.Error:				return (int)ExitCodes.ALERT_ERROR;
+				case AlertStatus.Failed:			return (int)ExitCodes.ALERT_FAILED;
+				case AlertStatus.NotAccepted:		return (int)ExitCodes.ALERT_DECLINED;
 			}
 		}
 		#endregion

@@ -12,7 +12,7 @@ namespace RemoteCLI
 	{
 		/// <summary>
 		/// The exit code is the value returned by the command. Negative values are errors, or the
-		/// alarm statuses in the ErrorAL..ErrorTV range.
+		/// alarm statuses in the ALERT_DECLINED..ALERT_ERROR range.
 		/// </summary>
 		static int Main(string[] args)
 		{
@@ -20,7 +20,7 @@ namespace RemoteCLI
 			if (!File.Exists(Assembly.GetEntryAssembly().GetName().Name + ".exe.config"))
 			{
 				Console.WriteLine(StringTable.CONFIGURATION_NOT_FOUND);
-				return (int)ExitCodes.ErrorCTN_VALUE_MISSING;
+				return (int)ExitCodes.ERROR_CONFIGURATION;
 			}
 
 			String config = File.ReadAllText(Assembly.GetEntryAssembly().GetName().Name + ".exe.config");
@@ -29,7 +29,7 @@ namespace RemoteCLI
 			if (!config.Contains("EventProviderAPIWSSoap") || !config.Contains("RemoteCLI") || !config.Contains("EAWebServiceURL"))
 			{
 				Console.WriteLine(StringTable.CONFIGURATION_INVALID);
-				return (int)ExitCodes.ErrorCTN_VALUE_MISSING;
+				return (int)ExitCodes.ERROR_CONFIGURATION;
 			}
 
 			int nResult;
@@ -43,7 +43,7 @@ namespace RemoteCLI
 			catch (Exception ex)
 			{
 				ErrorHelper.WriteError(ex);
-				nResult = (int)ExitCodes.UnknownError;
+				nResult = (int)ExitCodes.ERROR_UNKNOWN;
 				// Only this path prints the bare code.
 				Console.WriteLine(nResult);
 			}
@@ -79,10 +79,10 @@ namespace RemoteCLI
             else
             {
                 ExitCodes exit = (ExitCodes)nResult;
-                // This range check depends on the enum order, with ErrorAL_NOTACCEPTED below
-                // ErrorTV_ERROR. Codes in the range are reported as an alarm status labelled
+                // This range check depends on the enum order, with ALERT_DECLINED below
+                // ALERT_ERROR. Codes in the range are reported as an alarm status labelled
                 // successful, not as an error.
-                if (exit >= ExitCodes.ErrorAL_NOTACCEPTED && exit <= ExitCodes.ErrorTV_ERROR)
+                if (exit >= ExitCodes.ALERT_DECLINED && exit <= ExitCodes.ALERT_ERROR)
                 {
                     return string.Format("{0} (AlarmStatus: {1} ({2}))", StringTable.SUCCESSFUL, nResult, (ExitCodes)nResult);
                 }

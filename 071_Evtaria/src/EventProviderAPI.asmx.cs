@@ -11,7 +11,6 @@ using Evtaria.Common.Definitions.EnterpriseAlert;
 using Evtaria.Web.Services.WebService;
 using Evtaria.Web.WebService;
 using Evtaria.Web.EnterpriseAlert;
-using Evtaria.Web.EnterpriseAlert.Configuration;
 using Evtaria.Xml;
 using App_GlobalResources = Evtaria.WebService.EAWebService.App_GlobalResources;
 
@@ -106,7 +105,7 @@ public class EventProviderAPI : HttpInterfaceBasePage
         var nProviderID = MessageMasterProxy.RegisterEventProvider(
             strProviderName, providerGuid, strProviderName,
             strProviderDescription,
-            EventProviderTypes.HTTP_EVENT,
+            EventProviderTypes.StandardAPIEventProvider,
             eventParameters.ToArray(), strResponseURIAddress);
 
         return string.Format(
@@ -136,7 +135,7 @@ public class EventProviderAPI : HttpInterfaceBasePage
             strUsername, strPassword);
 
         MessageMasterProxy.UnregisterEventProvider(
-            strProviderName, EventProviderTypes.HTTP_EVENT);
+            strProviderName, EventProviderTypes.StandardAPIEventProvider);
 
         return App_GlobalResources.StringTable.HTTP_RESPONSE_OK;
     }
@@ -179,7 +178,7 @@ public class EventProviderAPI : HttpInterfaceBasePage
             ProcessAttachments(Attachments, AttachmentURIs);
 
         var messageStatus = MessageMasterProxy.APIRaiseEvent(
-            strProviderName, EventProviderTypes.HTTP_EVENT,
+            strProviderName, EventProviderTypes.StandardAPIEventProvider,
             eventParameters.ToArray(), eventAttachmentURIs, strExternalID);
 
         if (messageStatus.LastStatus != "transmitted")
@@ -234,7 +233,7 @@ public class EventProviderAPI : HttpInterfaceBasePage
             ProcessAttachments(Attachments, AttachmentURIs);
 
         MessageMasterProxy.APIRaiseEventAsync(
-            strProviderName, EventProviderTypes.HTTP_EVENT,
+            strProviderName, EventProviderTypes.StandardAPIEventProvider,
             eventParameters.ToArray(), eventAttachmentURIs, strExternalID);
 
         return App_GlobalResources.StringTable.HTTP_RESPONSE_OK;
@@ -280,7 +279,7 @@ public class EventProviderAPI : HttpInterfaceBasePage
             ConvertEventParameters(dictEventParameters);
 
         var messageStatus = MessageMasterProxy.APISubmitEventUpdate(
-            strProviderName, EventProviderTypes.HTTP_EVENT,
+            strProviderName, EventProviderTypes.StandardAPIEventProvider,
             nEventID, strExternalID, strDescription, bResetEvents,
             eventParameters.ToArray());
 
@@ -509,7 +508,7 @@ public class EventProviderAPI : HttpInterfaceBasePage
     {
         MessageMasterProxy.CheckRequiredMethodArgument("strProviderName", strProviderName);
         MessageMasterProxy.CheckRequiredMethodArgument("nTicketID", nTicketID == 0 ? null : nTicketID.ToString());
-        if (string.IsNullOrEmpty(Constants.TicketStatus.ToInternalTicketStatus(strNewTicketStatus)))
+        if (string.IsNullOrEmpty(Evtaria.Common.Definitions.EnterpriseAlert.Constants.TicketStatus.ToInternalTicketStatus(strNewTicketStatus)))
         {
             MessageMasterProxy.CheckRequiredMethodArgument("strNewTicketStatus", null);
         }

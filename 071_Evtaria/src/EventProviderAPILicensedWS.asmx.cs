@@ -10,7 +10,6 @@ using System.Web.Services.Protocols;
 using Evtaria.Common.Definitions;
 using Evtaria.Common.Definitions.EnterpriseAlert;
 using Evtaria.Web.EnterpriseAlert;
-using Evtaria.Web.EnterpriseAlert.Configuration;
 using Evtaria.Web.WebService;
 using Evtaria.Xml;
 using Evtaria.Web.Services.WebService;
@@ -313,7 +312,7 @@ public class EventProviderAPILicensedWS
         }
 
         var messageStatus = MessageMasterProxy.RaiseEventForLicensedEventProvider(
-            ProviderName, EventProviderTypes.HTTP_EVENT,
+            ProviderName, EventProviderTypes.StandardAPIEventProvider,
             EventParameters, strAttachmentURIs, strExternalID, null, null);
 
         if (messageStatus.LastStatus != "transmitted")
@@ -421,7 +420,7 @@ public class EventProviderAPILicensedWS
 
         var messageStatus =
             MessageMasterProxy.RaiseEventForLicensedEventProvider(
-                ProviderName, EventProviderTypes.HTTP_EVENT,
+                ProviderName, EventProviderTypes.StandardAPIEventProvider,
                 EventParameters, strAttachmentURIs, strExternalID,
                 TimeStamp, Signature);
 

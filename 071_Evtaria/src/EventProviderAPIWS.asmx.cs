@@ -12,7 +12,7 @@ using Evtaria.Common.ModuleSettings;
 using Evtaria.Common.Definitions.EnterpriseAlert;
 using Evtaria.Web.EnterpriseAlert;
 
-[WebServiceBinding(ConformsTo = WsiProfiles.BasicProfile1_1), WebService(Namespace = "http://eventprovider.example/WebInterface/EnterpriseAlert")]
+[WebServiceBinding(ConformsTo = WsiProfiles.BasicProfile1_1), WebService(Namespace = "http://evtaria.com/WebInterface/EnterpriseAlert")]
 public class EventProviderAPIWS 
 {
     protected MainModule m_WebInterfaceManager;
@@ -118,7 +118,7 @@ public class EventProviderAPIWS
         Guid UUID = Guid.NewGuid();
         // ProviderName is passed twice, once in each of the proxy's two name slots.
         return MessageMasterProxy.RegisterEventProvider(ProviderName, UUID, ProviderName, 
-            ProviderDescription, EventProviderTypes.Interface, EventParameters, addr);
+            ProviderDescription, EventProviderTypes.StandardAPIEventProvider, EventParameters, addr);
     }
 
     /// <summary>
@@ -141,7 +141,7 @@ public class EventProviderAPIWS
         MessageMasterProxy.CheckRequiredMethodArgument("ProviderName", ProviderName);
         MessageMasterProxy.Logon(Username, Password);
 
-        MessageMasterProxy.UnregisterEventProvider(ProviderName, EventProviderTypes.Interface);
+        MessageMasterProxy.UnregisterEventProvider(ProviderName, EventProviderTypes.StandardAPIEventProvider);
     }
 
     #region Event Functions
@@ -186,7 +186,7 @@ public class EventProviderAPIWS
 
         MessageStatus TransmitStatus;
 
-        TransmitStatus = MessageMasterProxy.APIRaiseEvent(ProviderName,EventProviderTypes.Interface, EventParameters, strAttachment, ExternalID);
+        TransmitStatus = MessageMasterProxy.APIRaiseEvent(ProviderName,EventProviderTypes.StandardAPIEventProvider, EventParameters, strAttachment, ExternalID);
 
         // Any status other than the exact lowercase string "transmitted" becomes a fault carrying
         // the proxy's code and description, so callers see a SOAP fault rather than a -1 return.
@@ -203,7 +203,7 @@ public class EventProviderAPIWS
         MessageMasterProxy.LogonAndVerify(Username, Password);
 
         string strAttachment = this.ProcessAttachments(EventAttachments);           
-        MessageMasterProxy.APIRaiseEventAsync(ProviderName, EventProviderTypes.Interface, EventParameters, strAttachment, ExternalID);         
+        MessageMasterProxy.APIRaiseEventAsync(ProviderName, EventProviderTypes.StandardAPIEventProvider, EventParameters, strAttachment, ExternalID);         
     }
 
     /// <summary>
@@ -311,7 +311,7 @@ public class EventProviderAPIWS
         MessageStatus TransmitStatus;
         // EventID and ExternalID are both forwarded unchanged; which one wins is decided by the
         // proxy.
-        TransmitStatus = MessageMasterProxy.APISubmitEventUpdate(ProviderName, EventProviderTypes.Interface, EventID, ExternalID, Description, ResetEvents, EventParameters);
+        TransmitStatus = MessageMasterProxy.APISubmitEventUpdate(ProviderName, EventProviderTypes.StandardAPIEventProvider, EventID, ExternalID, Description, ResetEvents, EventParameters);
 
         if (TransmitStatus.LastStatus != "transmitted")
             throw new MMHttpInterfaceException(TransmitStatus.StatusDescription, TransmitStatus.StatusCode);

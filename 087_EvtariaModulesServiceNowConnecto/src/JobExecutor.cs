@@ -15,7 +15,7 @@ namespace Evtaria.Modules.ServiceNowConnector
 {
     /// <summary>
     /// Executes remote jobs for one ServiceNow sub-service; only the create-incident action is
-    /// supported, and every failure is turned into a Failed status instead of being thrown.
+    /// supported, and every failure is turned into an Error status instead of being thrown.
     /// </summary>
     public class JobExecutor : IJobExecutor
     {
@@ -65,8 +65,8 @@ namespace Evtaria.Modules.ServiceNowConnector
         /// </summary>
         public string ModuleServiceOld => string.Format("{0}/{1}", ((Modules.EA.ConnectorModuleMain)ServiceNowModuleMain.Instance).MMServiceName, SubService.Name);
 
-        RemoteActionTypes IJobExecutor.JobTypeSupported => RemoteActionTypes.JobTypeExecution;
-        RemoteExecuteNextJobOptions IJobExecutor.ExecuteNextJobOptions => RemoteExecuteNextJobOptions.SameThread;
+        RemoteActionTypes IJobExecutor.JobTypeSupported => RemoteActionTypes.ServiceNow;
+        RemoteExecuteNextJobOptions IJobExecutor.ExecuteNextJobOptions => RemoteExecuteNextJobOptions.None;
         public int? ModuleID => SubService?.MainModule.ModuleID;
         public string ServiceID => SubService?.ServiceID.ToString();
         JobExecutionStatus IJobExecutor.GetJobStatus(Job job)
@@ -81,7 +81,7 @@ namespace Evtaria.Modules.ServiceNowConnector
 
         /// <summary>
         /// Dispatches on the reference ID, which must be the numeric string of
-        /// RemoteActionDefinition.CreateIncident; any other or null ID ends up as a Failed status
+        /// TaskTypes.CreateIncident; any other or null ID ends up as an Error status
         /// through the general catch.
         /// </summary>
         JobExecutionStatus IJobExecutor.ExecuteJob(Job job)
@@ -90,7 +90,7 @@ namespace Evtaria.Modules.ServiceNowConnector
             {
                 // return awaited results of the executed job
                 if (job.ActionDefinitionReferenceID != null
-                    && job.ActionDefinitionReferenceID.Equals(((int)RemoteActionDefinition.CreateIncident).ToString()))
+                    && job.ActionDefinitionReferenceID.Equals(((int)TaskTypes.CreateIncident).ToString()))
                 {
                     // Create Incident
                     return ExecuteJobCreateIncident(job);
@@ -109,7 +109,7 @@ namespace Evtaria.Modules.ServiceNowConnector
                     return new JobExecutionStatus
                     {
                         LastTimestamp = DateTime.UtcNow,
-                        Status = RemoteJobStatus.Failed,
+                        Status = RemoteJobStatus.Error,
                         StatusDescription = $"{ae.InnerExceptions[0].Message}"
                     };
                 }
@@ -118,12 +118,12 @@ namespace Evtaria.Modules.ServiceNowConnector
                     // Any other wrapped error is reported through the module's exception handling
                     // and returned with the unknown-error text.
                     string strStatusDescription = string.Format(StringTable.TASK_STATUS_INCIDENT_ERROR_UNKNOWN, ae.Message);
-                    MainModule.HandleException(ae, ExceptionLevel.Error, ExceptionFlags.RemoteExecutorException | ExceptionFlags.SendingEMStatusMessageFailed, -1, SubService);
+                    MainModule.HandleException(ae, ExceptionLevel.Error, ExceptionFlags.WriteEventLogEntry | ExceptionFlags.SendInfoMessage, -1, SubService);
                     return new JobExecutionStatus
                     {
                         LastTimestamp = DateTime.UtcNow,
                         ReferenceID = job.ActionDefinitionReferenceID,
-                        Status = RemoteJobStatus.Failed,
+                        Status = RemoteJobStatus.Error,
                         StatusDescription = strStatusDescription
                     };
                 }
@@ -135,19 +135,19 @@ namespace Evtaria.Modules.ServiceNowConnector
                 return new JobExecutionStatus
                 {
                     LastTimestamp = DateTime.UtcNow,
-                    Status = RemoteJobStatus.Failed,
+                    Status = RemoteJobStatus.Error,
                     StatusDescription = $"{ex.Message}"
                 };
             }
             catch (Exception ex)
             {
                 string strStatusDescription = string.Format(StringTable.TASK_STATUS_INCIDENT_ERROR_UNKNOWN, ex.Message);
-                MainModule.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.RemoteExecutorException | ExceptionFlags.SendingEMStatusMessageFailed, -1, SubService);
+                MainModule.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.WriteEventLogEntry | ExceptionFlags.SendInfoMessage, -1, SubService);
                 return new JobExecutionStatus
                 {
                     LastTimestamp = DateTime.UtcNow,
                     ReferenceID = job.ActionDefinitionReferenceID,
-                    Status = RemoteJobStatus.Failed,
+                    Status = RemoteJobStatus.Error,
                     StatusDescription = strStatusDescription
                 };
             }
@@ -200,7 +200,7 @@ namespace Evtaria.Modules.ServiceNowConnector
             return new JobExecutionStatus()
             {
                 LastTimestamp = DateTime.UtcNow,
-                Status = RemoteJobStatus.Completed,
+                Status = RemoteJobStatus.Executed,
                 StatusDescription = string.Format(StringTable.TASK_STATUS_INCIDENT_CREATED, createdIncident.Number)
             };
         }
@@ -236,7 +236,7 @@ namespace Evtaria.Modules.ServiceNowConnector
                 ExecutableAtCurrentServerOnly = false,
                 Location = $"\\{StringTable.TASK_NAME_CREATE_INCIDENT}",
                 Name = StringTable.TASK_NAME_CREATE_INCIDENT,
-                ReferenceID = ((int)RemoteActionDefinition.CreateIncident).ToString(),
+                ReferenceID = ((int)TaskTypes.CreateIncident).ToString(),
                 Description = null,
                 Options = RemoteActionDefinitionOptions.None
             };

@@ -52,7 +52,7 @@ namespace Evtaria.Modules.ServiceNowConnector
             m_strMSMQConfigHost = ".";
             // -1 is passed to the base class as the sub-service limit.
             m_nMaxAllowedSubServices = -1;
-            m_RequiredServerInformationForStartUp = RequiredServerInformationForStartUp.NONE;
+            m_RequiredServerInformationForStartUp = RequiredServerInformationForStartUp.None;
 
             // Both intervals are null, so definitions are imported on command and job status is
             // not polled on a timer.
@@ -144,7 +144,7 @@ namespace Evtaria.Modules.ServiceNowConnector
                         {
                             listFailure.Add((jobExecutor as JobExecutor).Name);
                             Logger.LogError(this, "HandleCommandMessage", "", "Error importing Action Definitions for {0}.", jobExecutor.Name);
-                            HandleException(ex, ExceptionLevel.Error, ExceptionFlags.None);
+                            HandleException(ex, ExceptionLevel.Error, ExceptionFlags.None, null);
                         }
                     }
 
@@ -165,7 +165,7 @@ namespace Evtaria.Modules.ServiceNowConnector
                 catch (Exception e)
                 {
                     Logger.LogError(this, "HandleCommandMessage", "", "Error executing Command {0}.", "ImportRemoteActions");
-                    HandleException(e, ExceptionLevel.Error, ExceptionFlags.None);
+                    HandleException(e, ExceptionLevel.Error, ExceptionFlags.None, null);
                     // Errors outside the per-service loop are answered with an error status
                     // instead of the response message.
                     SendStatusMessage(xmlMessage, "error", -1, e.Message);

@@ -3,7 +3,7 @@ using Evtaria.DataAccess.EA;
 using Evtaria.Modules;
 using Evtaria.Modules.EA;
 using Evtaria.Modules.ServiceNowConnector.Common;
-using Evtaria.Modules.ServiceNowConnector.Configuration.Data;
+using Evtaria.Modules.ServiceNowConnector.Data;
 using Evtaria.Modules.ServiceNowConnector.Exceptions;
 using Evtaria.Modules.ServiceNowConnector.Models;
 using Evtaria.Modules.ServiceNowConnector.Resources;
@@ -101,7 +101,7 @@ namespace Evtaria.Modules.ServiceNowConnector
             return new ConnectorServiceSettings()
             {
                 ThirdPartyPolling = true,
-                ThirdPartyPollingMode = ConnectorPollingMode.AlertsOnly
+                ThirdPartyPollingMode = ConnectorPollingMode.Normal
             };
         }
 
@@ -111,7 +111,7 @@ namespace Evtaria.Modules.ServiceNowConnector
             {
                 try
                 {
-                    SetServiceStatus(ServiceHealths.Initializing);
+                    SetServiceStatus(ServiceHealths.Starting);
 
                     ServiceConnectorSettings connectorSettings = new ServiceConnectorSettings()
                     {
@@ -137,7 +137,7 @@ namespace Evtaria.Modules.ServiceNowConnector
 
                     var task = ServiceConnector.Initialize();
                     // Wait returns false on timeout without cancelling the task; the status
-                    // becomes Unknown instead of ServerError and the job executor stays inactive.
+                    // becomes Unknown instead of Error and the job executor stays inactive.
                     if (!task.Wait(TIMEOUT_INITIALIZE))
                     {
                         Logger.LogInfoFormat("Initialization timed out. The initialization task did not complete within {0}ms.", TIMEOUT_INITIALIZE);
@@ -146,9 +146,9 @@ namespace Evtaria.Modules.ServiceNowConnector
                     }
 
                     bool wasSuccessfull = task.Result;
-                    // Health is set to Healthy and the executor is activated even when the task
+                    // Health is set to OK and the executor is activated even when the task
                     // returns false; only the returned result carries that failure.
-                    SetServiceStatus(ServiceHealths.Healthy);
+                    SetServiceStatus(ServiceHealths.OK);
                     m_jobExecutor.IsActive = true;
                     return new ConnectorServiceTaskResult { WasSuccessful = wasSuccessfull };
                 }
@@ -166,7 +166,7 @@ namespace Evtaria.Modules.ServiceNowConnector
                     // each inner exception through HandleInnerException.
                     if (e.InnerExceptions != null)
                     {
-                        HandleException(e.Message, e, ServiceConnectorStatus.UnknownError, 20184);
+                        HandleException(e.Message, e, ServiceConnectorStatus.ErrorUnknown, 20184);
                         e.Handle(HandleInnerException);
                     }
                 }
@@ -179,7 +179,7 @@ namespace Evtaria.Modules.ServiceNowConnector
             }
             catch (Exception e)
             {
-                HandleException("Unknown error while initializing the connection.", e, ServiceConnectorStatus.UnknownError, 20184);
+                HandleException("Unknown error while initializing the connection.", e, ServiceConnectorStatus.ErrorUnknown, 20184);
             }
 
             return new ConnectorServiceTaskResult { WasSuccessful = false };
@@ -214,7 +214,7 @@ namespace Evtaria.Modules.ServiceNowConnector
 
                     if (e.InnerExceptions != null)
                     {
-                        HandleException(e.Message, e, ServiceConnectorStatus.UnknownError, 20171);
+                        HandleException(e.Message, e, ServiceConnectorStatus.ErrorUnknown, 20171);
                         e.Handle(HandleInnerException);
                     }
                 }
@@ -225,7 +225,7 @@ namespace Evtaria.Modules.ServiceNowConnector
             }
             catch (Exception e)
             {
-                HandleException("Unknown error while checking connection health.", e, ServiceConnectorStatus.UnknownError, 20171);
+                HandleException("Unknown error while checking connection health.", e, ServiceConnectorStatus.ErrorUnknown, 20171);
             }
 
             return new ConnectorServiceTaskResult { WasSuccessful = false };
@@ -257,7 +257,7 @@ namespace Evtaria.Modules.ServiceNowConnector
 
                     if (e.InnerExceptions != null)
                     {
-                        HandleException(e.Message, e, ServiceConnectorStatus.UnknownError, 20171);
+                        HandleException(e.Message, e, ServiceConnectorStatus.ErrorUnknown, 20171);
                         e.Handle(HandleInnerException);
                     }
                 }
@@ -268,7 +268,7 @@ namespace Evtaria.Modules.ServiceNowConnector
             }
             catch (Exception e)
             {
-                HandleException("Unknown error while polling incidents.", e, ServiceConnectorStatus.UnknownError, 20171);
+                HandleException("Unknown error while polling incidents.", e, ServiceConnectorStatus.ErrorUnknown, 20171);
             }
 
             return new ConnectorServicePollingResult(0) { WasSuccessful = false };
@@ -299,14 +299,14 @@ namespace Evtaria.Modules.ServiceNowConnector
                 var iStatus = ServiceNowModuleMain.Instance.SendMessage(message, alert.LastTimestamp, "SendMessage");
                 switch (iStatus)
                 {
-                    case MainModule.SendMessageStatusCodes.Success:
+                    case MainModule.SendMessageStatusCodes.MessageSent:
                         Logger.LogInfo(string.Format(CultureInfo.CurrentCulture, Resources.StringTable.INFO_FORWARD_SUCCESSFUL, step, alert.IncidentId, alert.ShortDescription));
                         listForwardedAlerts.Add(alert);
                         break;
-                    case MainModule.SendMessageStatusCodes.Duplicate:
+                    case MainModule.SendMessageStatusCodes.DuplicateDetected:
                         Logger.LogInfo(string.Format(CultureInfo.CurrentCulture, Resources.StringTable.INFO_FORWARD_DUPLICATE, step, alert.IncidentId, alert.ShortDescription));
                         break;
-                    case MainModule.SendMessageStatusCodes.Failed:
+                    case MainModule.SendMessageStatusCodes.Error:
                         Logger.LogError(string.Format(CultureInfo.CurrentCulture, Resources.StringTable.INFO_FORWARD_FAILED, step, alert.IncidentId, alert.ShortDescription));
                         break;
                     default:
@@ -380,12 +380,12 @@ namespace Evtaria.Modules.ServiceNowConnector
                     }
 
                     string message;
-                    if (alert.AlertUpateStatus == AlertUpateStatus.UpdateSuccessful)
+                    if (alert.AlertUpateStatus == AlertUpateStatus.Success)
                     {
                         message = string.Format(CultureInfo.CurrentCulture, Resources.StringTable.STATUS_MESSAGE_ALERT_UPDATE_SUCCESSFUL, alert.AlertUniqueId);
                         ServiceNowModuleMain.Instance.SendStatusMessage(alertMessageProcessing.Message, "transmitted", 0, message);
                     }
-                    else if (alert.AlertUpateStatus == AlertUpateStatus.UpdateNotRequired)
+                    else if (alert.AlertUpateStatus == AlertUpateStatus.NotRequired)
                     {
                         message = $"Update of alert with unique ID {alert.AlertUniqueId} processed, but no update of the corresponding ServiceNow incident required.";
                         ServiceNowModuleMain.Instance.SendStatusMessage(alertMessageProcessing.Message, "transmitted", 0, message);
@@ -424,8 +424,8 @@ namespace Evtaria.Modules.ServiceNowConnector
             }
             catch (Exception e)
             {
-                SetServiceStatusByConnectorStatus(ServiceConnectorStatus.UnknownError, e);
-                throw new ServiceConnectorException(StringTable.LOG_ERROR_GENERIC_ISSUE_HANDLE_MESSAGES, ServiceConnectorStatus.UnknownError, e);
+                SetServiceStatusByConnectorStatus(ServiceConnectorStatus.ErrorUnknown, e);
+                throw new ServiceConnectorException(StringTable.LOG_ERROR_GENERIC_ISSUE_HANDLE_MESSAGES, ServiceConnectorStatus.ErrorUnknown, e);
             }
         }
 
@@ -479,7 +479,7 @@ namespace Evtaria.Modules.ServiceNowConnector
         }
 
         /// <summary>
-        /// A null status leaves health unchanged; every other status sets ServerError and differs
+        /// A null status leaves health unchanged; every other status sets Error and differs
         /// only in the resource key of the message.
         /// </summary>
         protected void SetServiceStatusByConnectorStatus(ServiceConnectorStatus? connectorStatus, Exception ex = null)
@@ -491,26 +491,26 @@ namespace Evtaria.Modules.ServiceNowConnector
 
             switch(connectorStatus.Value)
             {
-                case ServiceConnectorStatus.NotFound:
-                    SetServiceStatus(ServiceHealths.ServerError, ex, "SERVICE_STATUS_ERROR_NOT_FOUND");
+                case ServiceConnectorStatus.ErrorNotFound:
+                    SetServiceStatus(ServiceHealths.Error, ex, "SERVICE_STATUS_ERROR_NOT_FOUND");
                     break;
-                case ServiceConnectorStatus.AuthenticationError:
-                    SetServiceStatus(ServiceHealths.ServerError, ex, "SERVICE_STATUS_ERROR_AUTHENTICATION");
+                case ServiceConnectorStatus.ErrorAuthentication:
+                    SetServiceStatus(ServiceHealths.Error, ex, "SERVICE_STATUS_ERROR_AUTHENTICATION");
                     break;
-                case ServiceConnectorStatus.ForbiddenError:
-                    SetServiceStatus(ServiceHealths.ServerError, ex, "SERVICE_STATUS_ERROR_FORBIDDEN");
+                case ServiceConnectorStatus.ErrorForbidden:
+                    SetServiceStatus(ServiceHealths.Error, ex, "SERVICE_STATUS_ERROR_FORBIDDEN");
                     break;
-                case ServiceConnectorStatus.RequestException:
-                    SetServiceStatus(ServiceHealths.ServerError, ex, "SERVICE_STATUS_ERROR_CONNECTION");
+                case ServiceConnectorStatus.ErrorConnection:
+                    SetServiceStatus(ServiceHealths.Error, ex, "SERVICE_STATUS_ERROR_CONNECTION");
                     break;
-                case ServiceConnectorStatus.UnknownError:
-                    SetServiceStatus(ServiceHealths.ServerError, ex, "SERVICE_STATUS_ERROR_UNKNOWN");
+                case ServiceConnectorStatus.ErrorUnknown:
+                    SetServiceStatus(ServiceHealths.Error, ex, "SERVICE_STATUS_ERROR_UNKNOWN");
                     break;
-                case ServiceConnectorStatus.Timeout:
-                    SetServiceStatus(ServiceHealths.ServerError, ex, "SERVICE_STATUS_ERROR_TIMEOUT");
+                case ServiceConnectorStatus.ErrorTimeout:
+                    SetServiceStatus(ServiceHealths.Error, ex, "SERVICE_STATUS_ERROR_TIMEOUT");
                     break;
                 default:
-                    SetServiceStatus(ServiceHealths.ServerError, ex, "SERVICE_STATUS_ERROR_UNKNOWN");
+                    SetServiceStatus(ServiceHealths.Error, ex, "SERVICE_STATUS_ERROR_UNKNOWN");
                     break;
             };
         }

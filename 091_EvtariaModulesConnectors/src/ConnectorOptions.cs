@@ -25,5 +25,9 @@ namespace Evtaria.Modules.Connectors
 		/// the <see cref="Evtaria.Models.Events.EventParameterCollection"/>.
 		/// </remarks>
 		DynamicEventParameters = 0x01,
+		/// <summary>
+		/// Connector takes the responses to the alerts it raised back to its system.
+		/// </summary>
+		AcceptsResponseBack = 0x02,
 	}
 }

@@ -90,17 +90,17 @@ namespace Evtaria.Modules.BMCRConnector
         if (wex.Status == WebExceptionStatus.TrustFailure || wex.Status == WebExceptionStatus.SecureChannelFailure)
         {
           Logger.LogError("Failed to connect to web service. SSL error. " + wex.Message);
-          throw new ConnectionException("SSL Error.", ConnectionStatusCodes.Error, 18001, "SERVICE_STATUS_ERROR_SSL");
+          throw new ConnectionException("SSL Error.", ConnectionStatusCodes.ErrorConnection, 18001, "SERVICE_STATUS_ERROR_SSL");
         }
         else if (wex.Status == WebExceptionStatus.Timeout)
         {
           Logger.LogError("Failed to connect to web service. Timeout.");
-          throw new ConnectionException("Connection Timeout.", ConnectionStatusCodes.Pending, 18002, "SERVICE_STATUS_ERROR_TIMEOUT");
+          throw new ConnectionException("Connection Timeout.", ConnectionStatusCodes.ErrorTimeout, 18002, "SERVICE_STATUS_ERROR_TIMEOUT");
         }
         else
         {
           Logger.LogError($"Failed to connect to web service : " + Service.Url + ". " + wex.Message);
-          throw new ConnectionException("Connection to web service failed. ", ConnectionStatusCodes.Error, 18000, "SERVICE_STATUS_ERROR_CONNECTION");
+          throw new ConnectionException("Connection to web service failed. ", ConnectionStatusCodes.ErrorConnection, 18000, "SERVICE_STATUS_ERROR_CONNECTION");
         }
       }
       catch (Exception e)
@@ -112,17 +112,17 @@ namespace Evtaria.Modules.BMCRConnector
         else if (e.Message.Contains("ARERR [623]"))
         {
           Logger.LogError("Connection to web service failed. Authentication failed.");
-          throw new ConnectionException("Authentication failed. ", ConnectionStatusCodes.Error, 18010, "SERVICE_STATUS_ERROR_AUTHENTICATION");
+          throw new ConnectionException("Authentication failed. ", ConnectionStatusCodes.ErrorConnection, 18010, "SERVICE_STATUS_ERROR_AUTHENTICATION");
         }
         else if (e.Message.Contains("ERROR (8957)") || e.Message.Contains("ERROR (313)"))
         {
           Logger.LogError("Failed to connect to web service. Invalid date format. " + e.ToString());
-          throw new ConnectionException("Failed to connect to web service. Invalid date format. ", ConnectionStatusCodes.Error, 18020, "SERVICE_STATUS_ERROR_DATE_FORMAT");
+          throw new ConnectionException("Failed to connect to web service. Invalid date format. ", ConnectionStatusCodes.ErrorConnection, 18020, "SERVICE_STATUS_ERROR_DATE_FORMAT");
         }
         else
         {
           Logger.LogError($"Connection to web service: " + Service.Url + $" failed. " + e.Message);
-          throw new ConnectionException("Connection to web service failed. ", ConnectionStatusCodes.Error, 18000, "SERVICE_STATUS_ERROR_CONNECTION");
+          throw new ConnectionException("Connection to web service failed. ", ConnectionStatusCodes.ErrorConnection, 18000, "SERVICE_STATUS_ERROR_CONNECTION");
         }
       }
 
@@ -167,7 +167,7 @@ namespace Evtaria.Modules.BMCRConnector
         }
         else if (e.Message.Contains("ERROR (8957)")) //Invalid Incident Quali Format.
         {
-          throw new ConnectionException("Third party pulling failed. Invalid date format. ", ConnectionStatusCodes.Error, 18020, "SERVICE_STATUS_ERROR_DATE_FORMAT");
+          throw new ConnectionException("Third party pulling failed. Invalid date format. ", ConnectionStatusCodes.ErrorConnection, 18020, "SERVICE_STATUS_ERROR_DATE_FORMAT");
         }
         else
         {
@@ -206,7 +206,7 @@ namespace Evtaria.Modules.BMCRConnector
         catch (InvalidOperationException ex)
         {
           throw new ConnectionException("Polling failed due to a XML mismatch. That's most likely caused by a modified Remedy web service. As a " +
-              "result the configured Client cannot be used for this web service." + Environment.NewLine + ex.ToString(), ConnectionStatusCodes.Error, 18042, "SERVICE_STATUS_ERROR_INVALID_RESPONSE");
+              "result the configured Client cannot be used for this web service." + Environment.NewLine + ex.ToString(), ConnectionStatusCodes.ErrorConnection, 18042, "SERVICE_STATUS_ERROR_INVALID_RESPONSE");
         }
         catch (Exception e)
         {
@@ -253,7 +253,7 @@ namespace Evtaria.Modules.BMCRConnector
                   {
                     EventId = incident.Incident_Number,
                     EventSeverity = IncidentSeverityToEASeverity(incident.Priority),
-                    ChangeType = AlertChangeType.NewAlert,
+                    ChangeType = AlertChangeType.New,
                     DictParams = new Dictionary<string, object>(currentValues)
                   }
               );
@@ -315,14 +315,14 @@ namespace Evtaria.Modules.BMCRConnector
         else if (e.Message.Contains("ERROR (8957)"))
         {
           Logger.LogError("Failed to pull incidents. " + e.ToString());
-          throw new ConnectionException("Third party pulling failed. Invalid date format. ", ConnectionStatusCodes.Error, 18020, "SERVICE_STATUS_ERROR_DATE_FORMAT");
+          throw new ConnectionException("Third party pulling failed. Invalid date format. ", ConnectionStatusCodes.ErrorConnection, 18020, "SERVICE_STATUS_ERROR_DATE_FORMAT");
         }
         else
         {
           Logger.LogDebug("Failed to pull incidents. Exception:");
           Logger.LogDebug(e.ToString());
           Logger.LogError("Failed to pull incidents. " + e.ToString());
-          throw new ConnectionException("Third party pulling failed." + e.ToString(), ConnectionStatusCodes.Error, 18000, "SERVICE_STATUS_ERROR_CONNECTION");
+          throw new ConnectionException("Third party pulling failed." + e.ToString(), ConnectionStatusCodes.ErrorConnection, 18000, "SERVICE_STATUS_ERROR_CONNECTION");
         }
       }
     }
@@ -373,7 +373,7 @@ namespace Evtaria.Modules.BMCRConnector
         catch (InvalidOperationException ex)
         {
           throw new ConnectionException("Polling failed due to a XML mismatch. That's most likely caused by a modified Remedy web service. As a " +
-              "result the configured Client cannot be used for this web service." + Environment.NewLine + ex.ToString(), ConnectionStatusCodes.Error, 18042, "SERVICE_STATUS_ERROR_INVALID_RESPONSE");
+              "result the configured Client cannot be used for this web service." + Environment.NewLine + ex.ToString(), ConnectionStatusCodes.ErrorConnection, 18042, "SERVICE_STATUS_ERROR_INVALID_RESPONSE");
         }
         catch (Exception ex)
         {
@@ -454,7 +454,7 @@ namespace Evtaria.Modules.BMCRConnector
                       new QueryItemEA()
                       {
                         EventId = trackedEvent.IncidentID,
-                        ChangeType = AlertChangeType.Close,
+                        ChangeType = AlertChangeType.Closed,
                         EventSeverity = IncidentSeverityToEASeverity(itemToSend.Priority),
                         DictParams = currentValues
                       }
@@ -470,7 +470,7 @@ namespace Evtaria.Modules.BMCRConnector
                       {
                         EventId = trackedEvent.IncidentID,
                         EventSeverity = IncidentSeverityToEASeverity(itemToSend.Priority),
-                        ChangeType = AlertChangeType.UpdateAlert,
+                        ChangeType = AlertChangeType.Modified,
                         DictParams = currentValues
                       }
                     );
@@ -846,15 +846,15 @@ namespace Evtaria.Modules.BMCRConnector
       }
       else if (!string.IsNullOrEmpty(newIncident.AssigneeFirstName) && string.IsNullOrEmpty(newIncident.AssigneeLastName))
       {
-        throw new JobException("Failed to create new incident. When you enter the first name of the assignee, please also enter the last name.", JobStatusCodes.Error, 18030, "TASK_STATUS_INCIDENT_ERROR_PARAMS");
+        throw new JobException("Failed to create new incident. When you enter the first name of the assignee, please also enter the last name.", JobStatusCodes.ErrorParameters, 18030, "TASK_STATUS_INCIDENT_ERROR_PARAMS");
       }
       else if (!string.IsNullOrEmpty(newIncident.AssigneeFirstName) && string.IsNullOrEmpty(newIncident.AssigneeLastName))
       {
-        throw new JobException("Failed to create new incident. When you enter the first name of the assignee, please also enter the last name.", JobStatusCodes.Error, 18030, "TASK_STATUS_INCIDENT_ERROR_PARAMS");
+        throw new JobException("Failed to create new incident. When you enter the first name of the assignee, please also enter the last name.", JobStatusCodes.ErrorParameters, 18030, "TASK_STATUS_INCIDENT_ERROR_PARAMS");
       }
       else if (string.IsNullOrEmpty(newIncident.AssigneeFirstName) && !string.IsNullOrEmpty(newIncident.AssigneeLastName))
       {
-        throw new JobException("Failed to create new incident. When you enter the last name of the assignee, please also enter the first name.", JobStatusCodes.Error, 18030, "TASK_STATUS_INCIDENT_ERROR_PARAMS");
+        throw new JobException("Failed to create new incident. When you enter the last name of the assignee, please also enter the first name.", JobStatusCodes.ErrorParameters, 18030, "TASK_STATUS_INCIDENT_ERROR_PARAMS");
       }
       else
       {
@@ -881,7 +881,7 @@ namespace Evtaria.Modules.BMCRConnector
       }
       catch
       {
-        throw new JobException("Failed to create new incident. Could not retrieve support groups. ", JobStatusCodes.Warning, 18030, "TASK_STATUS_INCIDENT_ERROR_GENERAL");
+        throw new JobException("Failed to create new incident. Could not retrieve support groups. ", JobStatusCodes.ErrorUnknown, 18030, "TASK_STATUS_INCIDENT_ERROR_GENERAL");
       }
 
       assignedSupportGroup = supportGroups.FirstOrDefault(g => g.SupportGroupName == newIncident.SupportGroup);
@@ -890,7 +890,7 @@ namespace Evtaria.Modules.BMCRConnector
       {
         if (assignedSupportGroup == null)
         {
-          throw new JobException("Entered support group either doesn't exist, the user has insufficient permissions to access that support group or it is disabled. ", JobStatusCodes.Error, 18030, "TASK_STATUS_INCIDENT_ERROR_PARAMS");
+          throw new JobException("Entered support group either doesn't exist, the user has insufficient permissions to access that support group or it is disabled. ", JobStatusCodes.ErrorParameters, 18030, "TASK_STATUS_INCIDENT_ERROR_PARAMS");
         }
 
         string strDateFormatted = FormatQueryDate(DateTime.Now);
@@ -986,12 +986,12 @@ namespace Evtaria.Modules.BMCRConnector
       {
         if (ex.Message.Contains("ERROR (1291053)"))
         {
-          throw new JobException("Failed to create new incident. One or more entered parameters are invalid.", JobStatusCodes.Error, 18030, "TASK_STATUS_INCIDENT_ERROR_PARAMS");
+          throw new JobException("Failed to create new incident. One or more entered parameters are invalid.", JobStatusCodes.ErrorParameters, 18030, "TASK_STATUS_INCIDENT_ERROR_PARAMS");
         }
         else
         {
           Logger.LogError(this, nameof(CreateIncident), "", "Failed to create new incident: " + Logger.FormatExceptionLogString(ex));
-          throw new JobException("Failed to create new incident. ", JobStatusCodes.Warning, 18030, "TASK_STATUS_INCIDENT_ERROR_GENERAL");
+          throw new JobException("Failed to create new incident. ", JobStatusCodes.ErrorUnknown, 18030, "TASK_STATUS_INCIDENT_ERROR_GENERAL");
         }
       }
     }
@@ -1055,11 +1055,11 @@ namespace Evtaria.Modules.BMCRConnector
       }
       if (string.Equals(priorityStr, Severities.LOW))
       {
-        return AlertSeverities.Normal;
+        return AlertSeverities.Low;
       }
       if (string.Equals(priorityStr, Severities.MEDIUM))
       {
-        return AlertSeverities.Minor;
+        return AlertSeverities.Low;
       }
       if (string.Equals(priorityStr, Severities.HIGH))
       {

@@ -49,7 +49,23 @@ namespace Microsoft.Web.Administration
 
     public class Application
     {
+        private readonly List<VirtualDirectory> m_virtualDirectories = new List<VirtualDirectory>();
+
         public string ApplicationPoolName { get; set; }
+
+        public string Path { get; set; }
+
+        public List<VirtualDirectory> VirtualDirectories
+        {
+            get { return m_virtualDirectories; }
+        }
+    }
+
+    public class VirtualDirectory
+    {
+        public string Path { get; set; }
+
+        public string PhysicalPath { get; set; }
     }
 
     public class BindingCollection : List<Binding>
@@ -66,7 +82,8 @@ namespace Microsoft.Web.Administration
                 Protocol = "https",
                 EndPoint = new IPEndPoint(address, int.Parse(parts[1])),
                 CertificateHash = certificateHash,
-                CertificateStoreName = certificateStoreName
+                CertificateStoreName = certificateStoreName,
+                Host = parts.Length > 2 ? parts[2] : ""
             };
             Add(binding);
             return binding;
@@ -82,5 +99,10 @@ namespace Microsoft.Web.Administration
         public byte[] CertificateHash { get; set; }
 
         public string CertificateStoreName { get; set; }
+
+        /// <summary>
+        /// The host header of the binding; empty for a binding to every host name.
+        /// </summary>
+        public string Host { get; set; }
     }
 }

@@ -2,7 +2,10 @@
 // their settings on start and hand their events to; the server is not part of this code. A plain
 // stand-in: on each module queue it is given it answers GetModuleSettings with the same settings
 // (the MMEA database connection string, no licence), and prints every other message a module
-// hands on.
+// hands on. Each line it reads from its standard input is a message the server sends to the
+// first module queue (e.g. an event for a channel module to hand on). A queue given as
+// "web:NAME" is a web service's: the web services are the client side of their queue, so the
+// stand-in takes the server side there.
 using System;
 using System.Collections.Generic;
 using System.Messaging;
@@ -16,8 +19,9 @@ namespace ServerStandIn
     static class Program
     {
         /// <summary>
-        /// ServerStandIn.exe "DB connection string" queue [queue...], e.g. mmsnmpconnector mmevents;
-        /// runs until killed.
+        /// ServerStandIn.exe "DB connection string" queue [queue...], e.g. mmsnmpconnector mmevents
+        /// or web:mmwebservice;
+        /// runs until killed, sending each message that a line of its input holds.
         /// </summary>
         static int Main(string[] args)
         {
@@ -30,10 +34,11 @@ namespace ServerStandIn
             var listConnections = new List<MSMQConnectionStored>();
             for (int i = 1; i < args.Length; i++)
             {
+                bool bWebService = args[i].StartsWith("web:");
                 var connection = new MSMQConnectionStored
                 {
-                    MessageQueueName = args[i],
-                    HandlerLocation = MessageQueueHandlerLocations.ClientSide,
+                    MessageQueueName = bWebService ? args[i].Substring(4) : args[i],
+                    HandlerLocation = bWebService ? MessageQueueHandlerLocations.ServerSide : MessageQueueHandlerLocations.ClientSide,
                     MessageQueueScope = MessageQueueScopes.Private,
                     MessageQueueType = MessageQueueTypes.InOut,
                     CreateQueueIfNotExists = true
@@ -53,6 +58,13 @@ namespace ServerStandIn
                 }
                 listConnections.Add(connection);
                 Console.WriteLine("Listening on {0} (reading {1}, answering into {2}).", args[i], connection.MessageQueueNameIn, connection.MessageQueueNameOut);
+            }
+
+            string strLine;
+            while ((strLine = Console.ReadLine()) != null)
+            {
+                if (strLine.Trim().Length > 0)
+                    listConnections[0].SendMessage(new CXMLMessage(strLine));
             }
 
             Thread.Sleep(Timeout.Infinite);

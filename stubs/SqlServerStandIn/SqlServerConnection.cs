@@ -213,7 +213,8 @@ namespace SqlServerStandIn
         protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior)
         {
             PrepareExec();
-            return m_Command.ExecuteReader(behavior);
+            DbDataReader reader = m_Command.ExecuteReader(behavior);
+            return m_ReturnValue == null ? reader : new SqlServerDataReader(reader, m_ReturnValue);
         }
 
         private static readonly Regex EXEC = new Regex(@"^\s*EXEC(?:UTE)?\s+(?:@\w+\s*=\s*)?((?:\[?\w+\]?\.)?\[?\w+\]?)(.*)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
@@ -444,6 +445,67 @@ namespace SqlServerStandIn
                 nEnd--;
             return nEnd;
         }
+    }
+
+    /// <summary>
+    /// The rows of a procedure that also gives a return value: the procedure selects it after
+    /// them, as a last row with the one column RETURN_VALUE, which is read into the return value
+    /// parameter when the reader moves past the rows, as SQL Server sets it once they are read.
+    /// </summary>
+    public class SqlServerDataReader : DbDataReader
+    {
+        private readonly DbDataReader m_Reader;
+        private readonly DbParameter m_ReturnValue;
+
+        internal SqlServerDataReader(DbDataReader reader, DbParameter returnValue)
+        {
+            m_Reader = reader;
+            m_ReturnValue = returnValue;
+        }
+
+        public override bool NextResult()
+        {
+            if (!m_Reader.NextResult())
+                return false;
+            if (m_Reader.FieldCount != 1 || m_Reader.GetName(0) != "RETURN_VALUE")
+                return true;
+            if (m_Reader.Read() && !m_Reader.IsDBNull(0))
+                m_ReturnValue.Value = Convert.ToInt32(m_Reader.GetValue(0));
+            return NextResult();
+        }
+
+        public override void Close() { while (!m_Reader.IsClosed && NextResult()) { } m_Reader.Close(); }
+        public override bool Read() { return m_Reader.Read(); }
+        public override int Depth { get { return m_Reader.Depth; } }
+        public override int FieldCount { get { return m_Reader.FieldCount; } }
+        public override bool HasRows { get { return m_Reader.HasRows; } }
+        public override bool IsClosed { get { return m_Reader.IsClosed; } }
+        public override int RecordsAffected { get { return m_Reader.RecordsAffected; } }
+        public override object this[int ordinal] { get { return m_Reader[ordinal]; } }
+        public override object this[string name] { get { return m_Reader[name]; } }
+        public override bool GetBoolean(int ordinal) { return m_Reader.GetBoolean(ordinal); }
+        public override byte GetByte(int ordinal) { return m_Reader.GetByte(ordinal); }
+        public override long GetBytes(int ordinal, long dataOffset, byte[] buffer, int bufferOffset, int length) { return m_Reader.GetBytes(ordinal, dataOffset, buffer, bufferOffset, length); }
+        public override char GetChar(int ordinal) { return m_Reader.GetChar(ordinal); }
+        public override long GetChars(int ordinal, long dataOffset, char[] buffer, int bufferOffset, int length) { return m_Reader.GetChars(ordinal, dataOffset, buffer, bufferOffset, length); }
+        public override string GetDataTypeName(int ordinal) { return m_Reader.GetDataTypeName(ordinal); }
+        public override DateTime GetDateTime(int ordinal) { return m_Reader.GetDateTime(ordinal); }
+        public override decimal GetDecimal(int ordinal) { return m_Reader.GetDecimal(ordinal); }
+        public override double GetDouble(int ordinal) { return m_Reader.GetDouble(ordinal); }
+        public override System.Collections.IEnumerator GetEnumerator() { return ((System.Collections.IEnumerable)m_Reader).GetEnumerator(); }
+        public override Type GetFieldType(int ordinal) { return m_Reader.GetFieldType(ordinal); }
+        public override float GetFloat(int ordinal) { return m_Reader.GetFloat(ordinal); }
+        public override Guid GetGuid(int ordinal) { return m_Reader.GetGuid(ordinal); }
+        public override short GetInt16(int ordinal) { return m_Reader.GetInt16(ordinal); }
+        public override int GetInt32(int ordinal) { return m_Reader.GetInt32(ordinal); }
+        public override long GetInt64(int ordinal) { return m_Reader.GetInt64(ordinal); }
+        public override string GetName(int ordinal) { return m_Reader.GetName(ordinal); }
+        public override int GetOrdinal(string name) { return m_Reader.GetOrdinal(name); }
+        public override DataTable GetSchemaTable() { return m_Reader.GetSchemaTable(); }
+        public override string GetString(int ordinal) { return m_Reader.GetString(ordinal); }
+        public override object GetValue(int ordinal) { return m_Reader.GetValue(ordinal); }
+        public override int GetValues(object[] values) { return m_Reader.GetValues(values); }
+        public override bool IsDBNull(int ordinal) { return m_Reader.IsDBNull(ordinal); }
     }
 
     /// <summary>

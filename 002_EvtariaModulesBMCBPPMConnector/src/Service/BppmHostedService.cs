@@ -24,18 +24,18 @@ namespace Evtaria.Modules.BMCBPPMConnector.Service
             Main = mainModule ?? throw new ArgumentNullException(nameof(mainModule));
         }
 
-        private List<Models.BMCBPPM.StatusDescription> GetStatusDescriptions(string strKey)
+        private List<Evtaria.Models.BMCBPPM.StatusDescription> GetStatusDescriptions(string strKey)
         {
-            return new List<Models.BMCBPPM.StatusDescription>
+            return new List<Evtaria.Models.BMCBPPM.StatusDescription>
             {
                 // Default-Resources
-                new Models.BMCBPPM.StatusDescription
+                new Evtaria.Models.BMCBPPM.StatusDescription
                 {
                     CultureCode = StringResourceManager.CULTURE_DEFAULT.Name,
                     Description = StringResourceManager.GetString(this.Main.ResourceManager, strKey, StringResourceManager.CULTURE_DEFAULT)
                 },
                 // German-Resources
-                new Models.BMCBPPM.StatusDescription
+                new Evtaria.Models.BMCBPPM.StatusDescription
                 {
                     CultureCode = StringResourceManager.CULTURE_DE_DE.Name,
                     Description = StringResourceManager.GetString(this.Main.ResourceManager, strKey, StringResourceManager.CULTURE_DE_DE)
@@ -45,18 +45,18 @@ namespace Evtaria.Modules.BMCBPPMConnector.Service
 
         #region ISMAXEventManager
 
-        public Models.BMCBPPM.CallResult<List<Models.BMCBPPM.EventManagerInfo>> ValidateConnectionAndGetEventManager(Models.BMCBPPM.ConnectionSettings connectionSettings)
+        public Evtaria.Models.BMCBPPM.CallResult<List<Evtaria.Models.BMCBPPM.EventManagerInfo>> ValidateConnectionAndGetEventManager(Evtaria.Models.BMCBPPM.ConnectionSettings connectionSettings)
         {
             // Blocks until the async work finishes; the synchronous contract method must return a
             // completed result.
-            Task<Models.BMCBPPM.CallResult<List<Models.BMCBPPM.EventManagerInfo>>> retVal = OnValidateConnectionAndGetEventManager(connectionSettings);
+            Task<Evtaria.Models.BMCBPPM.CallResult<List<Evtaria.Models.BMCBPPM.EventManagerInfo>>> retVal = OnValidateConnectionAndGetEventManager(connectionSettings);
             retVal.Wait();
             // If the task faulted, Result throws an AggregateException instead of returning a
             // CallResult.
             return retVal.Result;
         }
 
-        public async Task<Models.BMCBPPM.CallResult<List<Models.BMCBPPM.EventManagerInfo>>> OnValidateConnectionAndGetEventManager(Models.BMCBPPM.ConnectionSettings connectionSettings)
+        public async Task<Evtaria.Models.BMCBPPM.CallResult<List<Evtaria.Models.BMCBPPM.EventManagerInfo>>> OnValidateConnectionAndGetEventManager(Evtaria.Models.BMCBPPM.ConnectionSettings connectionSettings)
         {
             BMCBPPMSubService subService = null;
             // If there is no subservice specified, we are using the main webservice address
@@ -69,9 +69,9 @@ namespace Evtaria.Modules.BMCBPPMConnector.Service
                 if (subService == null)
                 {
                     // Cant find subservice with the id this.Settings.SubService
-                    return new Models.BMCBPPM.CallResult<List<Models.BMCBPPM.EventManagerInfo>>
+                    return new Evtaria.Models.BMCBPPM.CallResult<List<Evtaria.Models.BMCBPPM.EventManagerInfo>>
                     {
-                        Status = Models.BMCBPPM.CallStatuses.Error,
+                        Status = Evtaria.Models.BMCBPPM.CallStatuses.Error,
                         StatusCode = 7,
                         StatusDescriptions = this.GetStatusDescriptions("ERROR_SUB_SERVICE_NOT_FOUND")
                     };
@@ -100,9 +100,9 @@ namespace Evtaria.Modules.BMCBPPMConnector.Service
                     errorTrace = eConnection.ErrorStringKey;
                 }
                 // Return
-                return new Models.BMCBPPM.CallResult<List<Models.BMCBPPM.EventManagerInfo>>
+                return new Evtaria.Models.BMCBPPM.CallResult<List<Evtaria.Models.BMCBPPM.EventManagerInfo>>
                 {
-                    Status = Models.BMCBPPM.CallStatuses.Error,
+                    Status = Evtaria.Models.BMCBPPM.CallStatuses.Error,
                     StatusDescriptions = this.GetStatusDescriptions(errorTrace),
                     StatusCode = errorCode
                 };
@@ -113,9 +113,9 @@ namespace Evtaria.Modules.BMCBPPMConnector.Service
                 // Any exception here becomes an Error result, so callers never see the thrown
                 // exception.
                 var callResult = connection.GetEventManager();
-                return new Models.BMCBPPM.CallResult<List<Models.BMCBPPM.EventManagerInfo>>
+                return new Evtaria.Models.BMCBPPM.CallResult<List<Evtaria.Models.BMCBPPM.EventManagerInfo>>
                 {
-                    Status = Models.BMCBPPM.CallStatuses.OK,
+                    Status = Evtaria.Models.BMCBPPM.CallStatuses.OK,
                     Data = callResult
                 };
             }
@@ -131,9 +131,9 @@ namespace Evtaria.Modules.BMCBPPMConnector.Service
                     errorTrace = eConnection.ErrorStringKey;
                 }
                 // Return
-                return new Models.BMCBPPM.CallResult<List<Models.BMCBPPM.EventManagerInfo>>
+                return new Evtaria.Models.BMCBPPM.CallResult<List<Evtaria.Models.BMCBPPM.EventManagerInfo>>
                 {
-                    Status = Models.BMCBPPM.CallStatuses.Error,
+                    Status = Evtaria.Models.BMCBPPM.CallStatuses.Error,
                     StatusDescriptions = this.GetStatusDescriptions(errorTrace),
                     StatusCode = errorCode
                 };

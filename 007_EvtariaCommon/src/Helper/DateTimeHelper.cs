@@ -57,6 +57,39 @@ namespace Evtaria.Common.Helper
             return new DateTime(dateTime.Year, dateTime.Month, dateTime.Day, dateTime.Hour, dateTime.Minute, dateTime.Second);
         }
 
+        /// <summary>
+        /// The module side uses the system's own time zone ids (IANA ids under Mono on Linux):
+        /// an id converts when the system knows it, to the id the system gives it.
+        /// </summary>
+        public static bool TryIanaToWindows(string strIanaId, out string strWindowsId)
+        {
+            strWindowsId = FindSystemTimeZone(strIanaId)?.Id;
+            return strWindowsId != null && strWindowsId != strIanaId;
+        }
+
+        public static bool TryWindowsToIana(string strWindowsId, out string strIanaId)
+        {
+            strIanaId = FindSystemTimeZone(strWindowsId)?.Id;
+            return strIanaId != null;
+        }
+
+        public static System.Collections.ObjectModel.ReadOnlyCollection<TimeZoneInfo> GetSupportedWindowsTimeZones()
+        {
+            return TimeZoneInfo.GetSystemTimeZones();
+        }
+
+        private static TimeZoneInfo FindSystemTimeZone(string strId)
+        {
+            try
+            {
+                return string.IsNullOrEmpty(strId) ? null : TimeZoneInfo.FindSystemTimeZoneById(strId);
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
         public static DateTime MergeDates(DateTime dtDate, DateTime dtTime)
         {
             // The result has Kind Unspecified whatever the inputs were. Seconds come from dtTime

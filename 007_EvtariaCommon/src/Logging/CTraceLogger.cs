@@ -139,7 +139,7 @@ namespace Evtaria.Common.Logging
                     string path = file.Directory.FullName;
                     // A trailing separator is ensured so that callers can simply append a file
                     // name.
-                    if (!path.EndsWith("\\")) path += "\\";
+                    if (!path.EndsWith(Path.DirectorySeparatorChar.ToString())) path += Path.DirectorySeparatorChar;
                     return path;
                 }
                 catch (Exception ex)
@@ -898,7 +898,7 @@ namespace Evtaria.Common.Logging
                 m_bEnableLogFileRotation = bEnableLogFileRotation;
                 try
                 {
-                    // Normalizes the stored path to a full directory with a trailing backslash
+                    // Normalizes the stored path to a full directory with a trailing separator
                     // plus the file name, so later directory and name lookups are consistent.
                     m_strLogFilePath = LoggingDir + LogFileName;
                     string strCurrentLogFileName = CurrentLogFileName;

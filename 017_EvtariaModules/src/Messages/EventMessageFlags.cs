@@ -18,6 +18,11 @@ namespace Evtaria.Modules.Messages
         /// parameter-operation on the message will have no effect
         /// meaning the parameters are not persistent.
         /// </summary>
-        DontRegisterParameters = 1
+        DontRegisterParameters = 1,
+
+        /// <summary>
+        /// The event only carries data (a reset or a heartbeat) and raises no alert of its own.
+        /// </summary>
+        DataOnly = 2
     }
 }

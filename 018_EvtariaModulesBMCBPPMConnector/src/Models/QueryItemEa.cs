@@ -47,9 +47,9 @@ namespace Evtaria.Modules.BMCBPPMConnector.Models
 					{
 						// A value with Unspecified kind is treated as local time when converted to
 						// UTC.
-						parameters.SetParamIfHasValue(p.Key, 
+						parameters.SetParamIfHasValue<DateTime>(p.Key, 
 							((DateTime?)p.Value).Value.ToUniversalTime(), 
-							XmlEventParameterTypes.Datetime);
+							XmlEventParameterTypes.DateTime);
 					}
 
 					if (valueType == typeof(string))

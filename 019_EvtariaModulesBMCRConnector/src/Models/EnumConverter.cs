@@ -1,5 +1,6 @@
 using Evtaria.Modules.BMCRConnector.Exceptions;
 using Evtaria.Modules.BMCRConnector.IncidentInterface;
+using Evtaria.Xml.InfoMessages;
 
 namespace Evtaria.Modules.BMCRConnector.Models
 {
@@ -52,7 +53,7 @@ namespace Evtaria.Modules.BMCRConnector.Models
             }
             else
             {
-                throw new JobException($"Failed to create new incident. Invalid Urgency. ", JobStatusCodes.TASK_STATUS_INCIDENT_ERROR_PARAMS, (int)ErrorCodes.TASK_STATUS_INCIDENT_ERROR_PARAMS, nameof(ErrorCodes.TASK_STATUS_INCIDENT_ERROR_PARAMS));
+                throw new JobException($"Failed to create new incident. Invalid Urgency. ", JobStatusCodes.ErrorParameters, ErrorCodes.BMCRConnector.RemoteActionError, "TASK_STATUS_INCIDENT_ERROR_PARAMS");
             }
         }
 
@@ -80,7 +81,7 @@ namespace Evtaria.Modules.BMCRConnector.Models
             }
             else
             {
-                throw new JobException($"Failed to create new incident. Invalid Impact. ", JobStatusCodes.TASK_STATUS_INCIDENT_ERROR_PARAMS, (int)ErrorCodes.TASK_STATUS_INCIDENT_ERROR_PARAMS, nameof(ErrorCodes.TASK_STATUS_INCIDENT_ERROR_PARAMS));
+                throw new JobException($"Failed to create new incident. Invalid Impact. ", JobStatusCodes.ErrorParameters, ErrorCodes.BMCRConnector.RemoteActionError, "TASK_STATUS_INCIDENT_ERROR_PARAMS");
             }
         }
 
@@ -108,7 +109,7 @@ namespace Evtaria.Modules.BMCRConnector.Models
             }
             else
             {
-                throw new JobException($"Failed to create new incident. Invalid Service Type. ", JobStatusCodes.TASK_STATUS_INCIDENT_ERROR_PARAMS, (int)ErrorCodes.TASK_STATUS_INCIDENT_ERROR_PARAMS, nameof(ErrorCodes.TASK_STATUS_INCIDENT_ERROR_PARAMS));
+                throw new JobException($"Failed to create new incident. Invalid Service Type. ", JobStatusCodes.ErrorParameters, ErrorCodes.BMCRConnector.RemoteActionError, "TASK_STATUS_INCIDENT_ERROR_PARAMS");
             }
         }
     }

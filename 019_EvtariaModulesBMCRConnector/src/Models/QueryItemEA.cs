@@ -48,7 +48,7 @@ namespace Evtaria.Modules.BMCRConnector.Models
                     {
                         // Local and Unspecified kinds are taken as local time: 10:00 on a UTC+2
                         // host is sent as 08:00 UTC.
-                        parameters.SetParamIfHasValue(kvp.Key, (((DateTime?)kvp.Value).Value.ToUniversalTime()));
+                        parameters.SetParamIfHasValue<DateTime>(kvp.Key, (((DateTime?)kvp.Value).Value.ToUniversalTime()));
                     }
 
                     #endregion

@@ -7,10 +7,6 @@ namespace Evtaria.Modules.BMCRConnector.CreateInterface {
     
     
     /// <remarks/>
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.6.1055.0")]
-    public delegate void HelpDesk_Submit_ServiceCompletedEventHandler(object sender, HelpDesk_Submit_ServiceCompletedEventArgs e);
-    
-    /// <remarks/>
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:HPD_IncidentInterface_Create_WS")]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.6.1055.0")]
     [System.Serializable()]

@@ -219,10 +219,6 @@ namespace Evtaria.Modules.BMCRConnector.IncidentServiceInterface {
 
     
     /// <remarks/>
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.6.1055.0")]
-    public delegate void Process_EventCompletedEventHandler(object sender, Process_EventCompletedEventArgs e);
-    
-    /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.6.1055.0")]
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:HPD_IncidentServiceInterface")]

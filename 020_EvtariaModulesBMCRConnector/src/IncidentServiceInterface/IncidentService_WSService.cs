@@ -7,14 +7,6 @@ namespace Evtaria.Modules.BMCRConnector.IncidentServiceInterface {
     
     
     /// <remarks/>
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.6.1055.0")]
-    public delegate void Create_IncidentCompletedEventHandler(object sender, Create_IncidentCompletedEventArgs e);
-    
-    /// <remarks/>
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.6.1055.0")]
-    public delegate void Add_WorkInfoCompletedEventHandler(object sender, Add_WorkInfoCompletedEventArgs e);
-    
-    /// <remarks/>
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:HPD_IncidentServiceInterface")]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.6.1055.0")]
     [System.Serializable()]

@@ -52,7 +52,7 @@ namespace Evtaria.Modules.BMCRConnector.Models
             {
                 // Any text without one of the four words is rejected as an incident parameter
                 // error, code 18030.
-                throw new JobException("Failed to create new incident. Invalid Urgency. ", JobStatusCodes.DSJobError, 18030, "TASK_STATUS_INCIDENT_ERROR_PARAMS");
+                throw new JobException("Failed to create new incident. Invalid Urgency. ", JobStatusCodes.ErrorParameters, 18030, "TASK_STATUS_INCIDENT_ERROR_PARAMS");
 			}
         }
 
@@ -78,7 +78,7 @@ namespace Evtaria.Modules.BMCRConnector.Models
             }
             else
             {
-                throw new JobException("Failed to create new incident. Invalid Impact. ", JobStatusCodes.DSJobError, 18030, "TASK_STATUS_INCIDENT_ERROR_PARAMS");
+                throw new JobException("Failed to create new incident. Invalid Impact. ", JobStatusCodes.ErrorParameters, 18030, "TASK_STATUS_INCIDENT_ERROR_PARAMS");
             }
         }
 
@@ -105,7 +105,7 @@ namespace Evtaria.Modules.BMCRConnector.Models
             }
             else
             {
-                throw new JobException("Failed to create new incident. Invalid Service Type. ", JobStatusCodes.DSJobError, 18030, "TASK_STATUS_INCIDENT_ERROR_PARAMS");
+                throw new JobException("Failed to create new incident. Invalid Service Type. ", JobStatusCodes.ErrorParameters, 18030, "TASK_STATUS_INCIDENT_ERROR_PARAMS");
             }
         }
     }

@@ -307,7 +307,7 @@ namespace Evtaria.Modules.ServiceNowConnector.Net
             {
                 if (invalidRequestError != null)
                 {
-                    throw new ServiceConnectorException(string.Format("Unexpected error returned while querying incidents. Error: {0} | Reason: {1}", invalidRequestError.Error, invalidRequestError.Reason), ServiceConnectorStatus.NotOKButRetrying);                
+                    throw new ServiceConnectorException(string.Format("Unexpected error returned while querying incidents. Error: {0} | Reason: {1}", invalidRequestError.Error, invalidRequestError.Reason), ServiceConnectorStatus.ErrorUnknown, null);                
                 }              
             }
             // A null result here means either no Records or a missing body without a parsable
@@ -347,7 +347,7 @@ namespace Evtaria.Modules.ServiceNowConnector.Net
             {
                 if (invalidRequestError != null)
                 {
-                    throw new ServiceConnectorException(string.Format("Unexpected error returned while querying incidents. Error: {0} | Reason: {1}", invalidRequestError.Error, invalidRequestError.Reason), ServiceConnectorStatus.NotOKButRetrying);
+                    throw new ServiceConnectorException(string.Format("Unexpected error returned while querying incidents. Error: {0} | Reason: {1}", invalidRequestError.Error, invalidRequestError.Reason), ServiceConnectorStatus.ErrorUnknown, null);
                 }   
             }
             // The raw response body is returned even when no records were parsed, so callers can
@@ -520,7 +520,7 @@ namespace Evtaria.Modules.ServiceNowConnector.Net
             {
                 if (invalidRequestError != null)
                 {
-                    throw new ServiceConnectorException(string.Format("Unexpected error returned while querying assignment groups. Error: {0} | Reason: {1}", invalidRequestError.Error, invalidRequestError.Reason), ServiceConnectorStatus.NotOKButRetrying);
+                    throw new ServiceConnectorException(string.Format("Unexpected error returned while querying assignment groups. Error: {0} | Reason: {1}", invalidRequestError.Error, invalidRequestError.Reason), ServiceConnectorStatus.ErrorUnknown, null);
                 }
             }
             // Null means no records were parsed and no error could be parsed either. A service
@@ -657,7 +657,7 @@ namespace Evtaria.Modules.ServiceNowConnector.Net
             // ("Not found", "bad id", "abc") reads "...ID abc. Error: Not found | Reason: bad id".
             if (invalidRequestError != null || ex != null)
             {
-                throw new ServiceConnectorException(String.Format(strExceptionText, strError, strReason, strItemId), ServiceConnectorStatus.NotOKButRetrying);
+                throw new ServiceConnectorException(String.Format(strExceptionText, strError, strReason, strItemId), ServiceConnectorStatus.ErrorUnknown, null);
             }
         }
 
@@ -706,7 +706,7 @@ namespace Evtaria.Modules.ServiceNowConnector.Net
             }
             else
             {
-                return new ServiceConnectorException(string.Format("Unexpected error while accessing the ServiceNow web service. Error: {0} | Reason: {1}", error.Message, error.Reason), ServiceConnectorStatus.NotOKButRetrying);
+                return new ServiceConnectorException(string.Format("Unexpected error while accessing the ServiceNow web service. Error: {0} | Reason: {1}", error.Message, error.Reason), ServiceConnectorStatus.ErrorUnknown, null);
             }
         }
 

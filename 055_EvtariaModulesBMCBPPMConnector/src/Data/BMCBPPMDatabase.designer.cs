@@ -16,12 +16,12 @@ namespace Evtaria.Modules.BMCBPPMConnector.Data
 		private static System.Data.Linq.Mapping.MappingSource mappingSource = new AttributeMappingSource();
 		
 		public BMCBPPMDataContext() : 
-				base(global::Evtaria.Modules.BMCBPPMConnector.Properties.Settings.Default.MMEAConnectionString, mappingSource)
+				base(new global::SqlServerStandIn.SqlServerConnection(global::Evtaria.Modules.BMCBPPMConnector.Properties.Settings.Default.MMEAConnectionString), mappingSource)
 		{
 		}
 		
 		public BMCBPPMDataContext(string connection) : 
-				base(connection, mappingSource)
+				base(new global::SqlServerStandIn.SqlServerConnection(connection), mappingSource)
 		{
 		}
 		
@@ -31,7 +31,7 @@ namespace Evtaria.Modules.BMCBPPMConnector.Data
 		}
 		
 		public BMCBPPMDataContext(string connection, System.Data.Linq.Mapping.MappingSource mappingSource) : 
-				base(connection, mappingSource)
+				base(new global::SqlServerStandIn.SqlServerConnection(connection), mappingSource)
 		{
 		}
 		

@@ -45,12 +45,12 @@ namespace Evtaria.Modules.BMCBPPMConnector.Events
             // Create a MM event message and fill with relevant data.
             var mmMessage = CXMLMessage.CreateEventMessage(strServiceFrom: strServiceFrom,
                                                            strServiceTo: string.Empty,
-                                                           strSourceGuid: "ConnectorEvent",
+                                                           strEventType: "ConnectorEvent",
                                                            strEventName: "NewConnectorEvent",	// new event
-                                                           nIncidentId: 0,
-                                                           strSubject: string.Empty,
-                                                           strBody: string.Empty,
-                                                           strBodyHtml: string.Empty);
+                                                           nSessionId: 0,
+                                                           strStrRef: string.Empty,
+                                                           strUsername: string.Empty,
+                                                           strPassword: string.Empty);
 
             // Set mandatory fields.
             mmMessage.SetNodeValue(@"mm_message/mm_header/@subtype", "inbound");

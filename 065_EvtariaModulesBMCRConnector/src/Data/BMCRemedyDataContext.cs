@@ -2,6 +2,7 @@ using System.Data;
 using System.Data.Linq;
 using System.Data.Linq.Mapping;
 using Evtaria.Modules.BMCRConnector.Properties;
+using SqlServerStandIn;
 
 namespace Evtaria.Modules.BMCRConnector.Data
 {
@@ -22,13 +23,13 @@ namespace Evtaria.Modules.BMCRConnector.Data
         /// Connects with the MMEAConnectionString application setting.
         /// </summary>
         public BMCRemedyDataContext() :
-                base(Settings.Default.MMEAConnectionString, mappingSource)
+                base(new SqlServerConnection(Settings.Default.MMEAConnectionString), mappingSource)
         {
             OnCreated();
         }
 
         public BMCRemedyDataContext(string connection) :
-                base(connection, mappingSource)
+                base(new SqlServerConnection(connection), mappingSource)
         {
             OnCreated();
         }
@@ -40,7 +41,7 @@ namespace Evtaria.Modules.BMCRConnector.Data
         }
 
         public BMCRemedyDataContext(string connection, MappingSource mappingSource) :
-                base(connection, mappingSource)
+                base(new SqlServerConnection(connection), mappingSource)
         {
             OnCreated();
         }

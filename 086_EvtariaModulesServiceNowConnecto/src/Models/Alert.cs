@@ -42,7 +42,7 @@ namespace Evtaria.Modules.ServiceNowConnector.Models
         /// </summary>
         public string AlertMessage { get; set; }
         /// <summary>
-        /// Derived only from Urgency: 1 maps to Critical, 2 to Error, 3 to Minor; null, 0 or any
+        /// Derived only from Urgency: 1 maps to Critical, 2 to Major, 3 to Low; null, 0 or any
         /// other value gives no severity, so no EAEventSeverity is written.
         /// </summary>
         public AlertSeverities? AlertSeverity
@@ -50,8 +50,8 @@ namespace Evtaria.Modules.ServiceNowConnector.Models
             get => Urgency switch
             {
                 1 => AlertSeverities.Critical,
-                2 => AlertSeverities.Error,
-                3 => AlertSeverities.Minor,
+                2 => AlertSeverities.Major,
+                3 => AlertSeverities.Low,
                 _ => (AlertSeverities?)null
             };
         }
@@ -347,30 +347,30 @@ namespace Evtaria.Modules.ServiceNowConnector.Models
             // Empty strings and null values are skipped, so the receiver sees only the fields that
             // were set.
             XmlEventParameterCollection param = new XmlEventParameterCollection();
-            param.SetParamIfNotEmpty("IncidentId", IncidentId, XmlEventParameterTypes.NotSpecified);
-            param.SetParamIfNotEmpty("Number", Number, XmlEventParameterTypes.NotSpecified);
-            param.SetParamIfNotEmpty("Description", Description, XmlEventParameterTypes.NotSpecified);
-            param.SetParamIfNotEmpty("ShortDescription", ShortDescription, XmlEventParameterTypes.NotSpecified);
+            param.SetParamIfNotEmpty("IncidentId", IncidentId, XmlEventParameterTypes.Undefined);
+            param.SetParamIfNotEmpty("Number", Number, XmlEventParameterTypes.Undefined);
+            param.SetParamIfNotEmpty("Description", Description, XmlEventParameterTypes.Undefined);
+            param.SetParamIfNotEmpty("ShortDescription", ShortDescription, XmlEventParameterTypes.Undefined);
             param.SetParamIfHasValue("ModifiedCount", ModifiedCount);
-            param.SetParamIfNotEmpty("AssignmentGroupId", AssignmentGroupId, XmlEventParameterTypes.NotSpecified);
-            param.SetParamIfNotEmpty("AssignmentGroupName", AssignmentGroupName, XmlEventParameterTypes.NotSpecified);
+            param.SetParamIfNotEmpty("AssignmentGroupId", AssignmentGroupId, XmlEventParameterTypes.Undefined);
+            param.SetParamIfNotEmpty("AssignmentGroupName", AssignmentGroupName, XmlEventParameterTypes.Undefined);
             // Written as "1" or "0" and left out entirely when the value is unknown.
             if (AssignmentGroupChanged.HasValue) param.SetParam("AssignmentGroupChanged", AssignmentGroupChanged.Value ? "1" : "0");
-            param.SetParamIfNotEmpty("AssignedTo", AssignedTo, XmlEventParameterTypes.NotSpecified);
-            param.SetParamIfNotEmpty("AssignedToName", AssignedToName, XmlEventParameterTypes.NotSpecified);
-            param.SetParamIfNotEmpty("AssignedToUserName", AssignedToUserName, XmlEventParameterTypes.NotSpecified);
-            param.SetParamIfNotEmpty("OpenedBy", OpenedBy, XmlEventParameterTypes.NotSpecified);
-            param.SetParamIfNotEmpty("OpenedByName", OpenedByName, XmlEventParameterTypes.NotSpecified);
-            param.SetParamIfNotEmpty("OpenedByUserName", OpenedByUserName, XmlEventParameterTypes.NotSpecified);
-            param.SetParamIfNotEmpty("CallerId", CallerId, XmlEventParameterTypes.NotSpecified);
-            param.SetParamIfNotEmpty("CallerName", CallerName, XmlEventParameterTypes.NotSpecified);
-            param.SetParamIfNotEmpty("CallerUserName", CallerUserName, XmlEventParameterTypes.NotSpecified);
-            param.SetParamIfNotEmpty("ConfigurationItemId", ConfigurationItemId, XmlEventParameterTypes.NotSpecified);
-            param.SetParamIfNotEmpty("ConfigurationItemName", ConfigurationItemName, XmlEventParameterTypes.NotSpecified);
-            param.SetParamIfNotEmpty("CreatedBy", CreatedBy, XmlEventParameterTypes.NotSpecified);
-            param.SetParamIfNotEmpty("UpdatedBy", UpdatedBy, XmlEventParameterTypes.NotSpecified);
-            param.SetParamIfNotEmpty("ResolvedBy", ResolvedBy, XmlEventParameterTypes.NotSpecified);
-            param.SetParamIfNotEmpty("ClosedBy", ClosedBy, XmlEventParameterTypes.NotSpecified);
+            param.SetParamIfNotEmpty("AssignedTo", AssignedTo, XmlEventParameterTypes.Undefined);
+            param.SetParamIfNotEmpty("AssignedToName", AssignedToName, XmlEventParameterTypes.Undefined);
+            param.SetParamIfNotEmpty("AssignedToUserName", AssignedToUserName, XmlEventParameterTypes.Undefined);
+            param.SetParamIfNotEmpty("OpenedBy", OpenedBy, XmlEventParameterTypes.Undefined);
+            param.SetParamIfNotEmpty("OpenedByName", OpenedByName, XmlEventParameterTypes.Undefined);
+            param.SetParamIfNotEmpty("OpenedByUserName", OpenedByUserName, XmlEventParameterTypes.Undefined);
+            param.SetParamIfNotEmpty("CallerId", CallerId, XmlEventParameterTypes.Undefined);
+            param.SetParamIfNotEmpty("CallerName", CallerName, XmlEventParameterTypes.Undefined);
+            param.SetParamIfNotEmpty("CallerUserName", CallerUserName, XmlEventParameterTypes.Undefined);
+            param.SetParamIfNotEmpty("ConfigurationItemId", ConfigurationItemId, XmlEventParameterTypes.Undefined);
+            param.SetParamIfNotEmpty("ConfigurationItemName", ConfigurationItemName, XmlEventParameterTypes.Undefined);
+            param.SetParamIfNotEmpty("CreatedBy", CreatedBy, XmlEventParameterTypes.Undefined);
+            param.SetParamIfNotEmpty("UpdatedBy", UpdatedBy, XmlEventParameterTypes.Undefined);
+            param.SetParamIfNotEmpty("ResolvedBy", ResolvedBy, XmlEventParameterTypes.Undefined);
+            param.SetParamIfNotEmpty("ClosedBy", ClosedBy, XmlEventParameterTypes.Undefined);
             param.SetParamIfHasValue("Impact", Impact);
             // The display parameters carry the enum form next to the raw number; a value with no
             // matching enum member yields no display parameter.
@@ -385,16 +385,16 @@ namespace Evtaria.Modules.ServiceNowConnector.Models
             param.SetParamIfHasValue("Escalated", Escalated);
             param.SetParamIfHasValue("Reopened", Reopened);
             param.SetParamIfHasValue("ReassignmentCount", ReassignmentCount);
-            param.SetParamIfNotEmpty("ContactType", ContactType, XmlEventParameterTypes.NotSpecified);
-            param.SetParamIfNotEmpty("ProblemId", ProblemId, XmlEventParameterTypes.NotSpecified);
-            param.SetParamIfNotEmpty("Category", Category, XmlEventParameterTypes.NotSpecified);
-            param.SetParamIfNotEmpty("CloseCode", CloseCode, XmlEventParameterTypes.NotSpecified);
+            param.SetParamIfNotEmpty("ContactType", ContactType, XmlEventParameterTypes.Undefined);
+            param.SetParamIfNotEmpty("ProblemId", ProblemId, XmlEventParameterTypes.Undefined);
+            param.SetParamIfNotEmpty("Category", Category, XmlEventParameterTypes.Undefined);
+            param.SetParamIfNotEmpty("CloseCode", CloseCode, XmlEventParameterTypes.Undefined);
             param.SetParamIfHasValue("Knowledge", Knowledge);
-            param.SetParamIfHasValue("CreatedOn", CreatedOn, XmlEventParameterTypes.Date);
-            param.SetParamIfHasValue("OpenedAt", OpenedAt, XmlEventParameterTypes.Date);
-            param.SetParamIfHasValue("UpdatedOn", UpdatedOn, XmlEventParameterTypes.Date);
-            param.SetParamIfHasValue("ResolvedAt", ResolvedAt, XmlEventParameterTypes.Date);
-            param.SetParamIfHasValue("ClosedAt", ClosedAt, XmlEventParameterTypes.Date);
+            param.SetParamIfHasValue("CreatedOn", CreatedOn, XmlEventParameterTypes.DateTime);
+            param.SetParamIfHasValue("OpenedAt", OpenedAt, XmlEventParameterTypes.DateTime);
+            param.SetParamIfHasValue("UpdatedOn", UpdatedOn, XmlEventParameterTypes.DateTime);
+            param.SetParamIfHasValue("ResolvedAt", ResolvedAt, XmlEventParameterTypes.DateTime);
+            param.SetParamIfHasValue("ClosedAt", ClosedAt, XmlEventParameterTypes.DateTime);
 
             // The parameter collection is attached only after every field is set, so later
             // additions must come before this call.

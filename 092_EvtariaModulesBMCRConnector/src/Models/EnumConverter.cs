@@ -69,7 +69,7 @@ namespace Evtaria.Modules.BMCRConnector.Models
 
             throw new JobException(
                     $"Failed to create new incident. Invalid Urgency. ",
-                    JobStatusCodes.Failure,
+                    JobStatusCodes.ErrorParameters,
                     18030,
                     "TASK_STATUS_INCIDENT_ERROR_PARAMS");
         }
@@ -105,7 +105,7 @@ namespace Evtaria.Modules.BMCRConnector.Models
 
             throw new JobException(
                     $"Failed to create new incident. Invalid Impact. ",
-                    JobStatusCodes.Failure,
+                    JobStatusCodes.ErrorParameters,
                     18030,
                     "TASK_STATUS_INCIDENT_ERROR_PARAMS");
         }
@@ -141,7 +141,7 @@ namespace Evtaria.Modules.BMCRConnector.Models
 
             throw new JobException(
                     $"Failed to create new incident. Invalid Service Type. ",
-                    JobStatusCodes.Failure,
+                    JobStatusCodes.ErrorParameters,
                     18030,
                     "TASK_STATUS_INCIDENT_ERROR_PARAMS");
         }

@@ -20,8 +20,6 @@ using Evtaria.Common.Logging;
 using Evtaria.Common.Conversion;
 using Evtaria.Common.CommLinks;
 
-using Evtaria.Xml.DataAccess;                                   // Designer output
-using Evtaria.DataAccess.DataSetComponents.CommonModules;		// Designer output
 
 using Evtaria.Configuration;
 
@@ -29,9 +27,7 @@ using Evtaria.MessageQueuing.MSMQ;
 
 // Messaging
 using Evtaria.Modules;
-using Evtaria.Modules.DataAccess;
 
-using Evtaria.Messaging.Contracts;
 
 using Evtaria.Web.WebRequestHandler;
 using Evtaria.DataAccess.EA;
@@ -176,10 +172,10 @@ namespace Evtaria.Web.Services.WebService
             {
                 switch (Status)
                 {
-                    case ServiceStatus.OK:                  return ServiceHealths.Ok;
-                    case ServiceStatus.Inactive:            return ServiceHealths.Paused;
-                    case ServiceStatus.InvalidWebHandler:   return ServiceHealths.Failure;
-                    case ServiceStatus.NotLicensed:         return ServiceHealths.Failure;
+                    case ServiceStatus.OK:                  return ServiceHealths.OK;
+                    case ServiceStatus.Inactive:            return ServiceHealths.Inactive;
+                    case ServiceStatus.InvalidWebHandler:   return ServiceHealths.Error;
+                    case ServiceStatus.NotLicensed:         return ServiceHealths.Error;
                     default:                                return ServiceHealths.Unknown;
                 }
             }
@@ -374,7 +370,7 @@ namespace Evtaria.Web.Services.WebService
             m_Logger.EnableTrace = (nLoggingLevel == 1);
 
             if (nLoggingLevel > 0)
-                m_Logger.LoggingLevel = (CTraceLogger.ELoggingLevel)Evtaria.Common.Conversion.EnumHelper.ParseToEnum(typeof(CTraceLogger.ELoggingLevel), nLoggingLevel.ToString(), CTraceLogger.ELoggingLevel.Debug);
+                m_Logger.LoggingLevel = (CTraceLogger.ELoggingLevel)Evtaria.Common.Conversion.EnumHelper.ParseToEnum(typeof(CTraceLogger.ELoggingLevel), nLoggingLevel.ToString(), CTraceLogger.ELoggingLevel.DEBUG);
 
             // Null if the key is absent, which makes LoadGenericWebHandler throw.
             m_strGenericWebHandlerDefinition = colProperties["HttpRequestHandler"];

@@ -91,7 +91,7 @@ namespace Evtaria.Web.Services.WebService
                 Logger.LogFatal(this, "Init", MMServiceName,
                     "Error loading configuration: " + Logger.FormatExceptionLogString(e));
                 HandleException(e, ExceptionLevel.Fatal,
-                    ExceptionFlags.Eventlog | ExceptionFlags.Message, 4002, null);
+                    ExceptionFlags.WriteEventLogEntry | ExceptionFlags.SendInfoMessage, 4002, null);
                 // "throw (e)" resets the stack trace to this method; the full trace has already
                 // been written by the two calls above.
                 throw (e);
@@ -144,7 +144,7 @@ namespace Evtaria.Web.Services.WebService
                 // Re-read on each call while an HTTP context exists, and kept for calls made
                 // without one.
                 if (HttpContext.Current != null && HttpContext.Current.Server != null)
-                    m_strBaseDirectory = HttpContext.Current.Server.MapPath("~\\");
+                    m_strBaseDirectory = HttpContext.Current.Server.MapPath("~/");
                 return m_strBaseDirectory;
             }
         }
@@ -259,7 +259,7 @@ namespace Evtaria.Web.Services.WebService
                     // talks to the kernel.
                     MessageMasterProxy.InitModuleSettings(ModuleInformation);
                     MessageMasterProxy.ModuleSettingsReceived += new MessageMasterProxy.ModuleSettingsReceivedDelegate(HandleNewModuleSettings);
-                    MessageMasterProxy.PushMessageFromKernelReceived += new XmlMessageHandlerDelegate(HandlePushMessageFromKernel);
+                    MessageMasterProxy.PushMessageFromKernelReceived += new Evtaria.Web.MessageQueuing.XmlMessageHandlerDelegate(HandlePushMessageFromKernel);
 
                     if (!MessageMasterProxy.CheckLicense())
                     {
@@ -279,7 +279,7 @@ namespace Evtaria.Web.Services.WebService
                 if (m_MessageMasterProxy != null)
                 {
                     m_MessageMasterProxy.ModuleSettingsReceived -= new MessageMasterProxy.ModuleSettingsReceivedDelegate(HandleNewModuleSettings);
-                    m_MessageMasterProxy.PushMessageFromKernelReceived -= new XmlMessageHandlerDelegate(HandlePushMessageFromKernel);
+                    m_MessageMasterProxy.PushMessageFromKernelReceived -= new Evtaria.Web.MessageQueuing.XmlMessageHandlerDelegate(HandlePushMessageFromKernel);
                     m_MessageMasterProxy.Exit();
                     m_MessageMasterProxy = null;
                 }
@@ -353,7 +353,7 @@ namespace Evtaria.Web.Services.WebService
                 }
 
                 // This early return does not restore EnableLogging, so logging stays off here.
-                Logger.SetLogFilePath(LogFilePath);
+                Logger.SetLogFilePath(LogFilePath, true);
                 return false;
             }
 
@@ -389,7 +389,7 @@ namespace Evtaria.Web.Services.WebService
                 }
                 else
                 {
-                    Logger.SetLogFilePath(LogFilePath);
+                    Logger.SetLogFilePath(LogFilePath, true);
                 }
                 Logger.EnableLogging = enableLogging;
                 debugResult = false;
@@ -506,7 +506,7 @@ namespace Evtaria.Web.Services.WebService
                 Logger.SetLogFilePath(strLoggingDir + LogFileName, true);
             }
             else
-                Logger.SetLogFilePath(LogFilePath);
+                Logger.SetLogFilePath(LogFilePath, true);
         }
 
         private void ConfigureMSMQ(CXMLMessage xmlConfig)
@@ -601,7 +601,7 @@ namespace Evtaria.Web.Services.WebService
                 moduleConfig.Options = 0;
                 moduleConfig.Configuration = xmlConfig.GetXml();
                 moduleConfig.Timestamp = DateTimeHelper.RemoveMilliseconds(DateTime.UtcNow);
-                ModuleDataManager.UpdateModuleConfiguration(moduleConfig);
+                ModuleDataManager.UpdateModuleConfiguration(moduleConfig, FlagsEditMode.None);
 
                 var moduleConfigurationItems = GetModuleConfigurationItems();
                 if (moduleConfigurationItems != null && moduleConfigurationItems.Count > 0)
@@ -618,7 +618,7 @@ namespace Evtaria.Web.Services.WebService
         }
 
         /// <summary>
-        /// The default reports one active item for the module with status ServiceRunning;
+        /// The default reports one active item for the module with status OK;
         /// subclasses can return more items.
         /// </summary>
         protected virtual List<ModuleConfigurationItem> GetModuleConfigurationItems()
@@ -631,11 +631,11 @@ namespace Evtaria.Web.Services.WebService
                     LastStatusUpdate = DateTimeHelper.RemoveMilliseconds(DateTime.UtcNow),
                     Name = MMServiceName,
                     Options = 0,
-                    Status = ServiceHealths.ServiceRunning.ToString(),
-                    StatusCode = (int)ServiceHealths.ServiceRunning,
+                    Status = ServiceHealths.OK.ToString(),
+                    StatusCode = (int)ServiceHealths.OK,
                     ErrorCode = 0,
-                    StatusDescription = ServiceHealths.ServiceRunning.ToString(),
-                    StatusDescription_DE = ServiceHealths.ServiceRunning.ToString(),
+                    StatusDescription = ServiceHealths.OK.ToString(),
+                    StatusDescription_DE = ServiceHealths.OK.ToString(),
                     QueueStatus = 0,
                 });
             return list;
@@ -710,7 +710,7 @@ namespace Evtaria.Web.Services.WebService
                             TimeStamp = DateTimeHelper.RemoveMilliseconds(DateTime.UtcNow),
                             Options = 0
                         };
-                        configurationUpdate.SetStatus(ModuleConfigurationUpdateStatus.Created, "New");
+                        configurationUpdate.SetStatus(ModuleConfigurationUpdateStatus.New, "New");
 
                         configurationUpdate.ModuleConfigurationUpdateFiles.AddRange(
                             GetModuleConfigurationUpdateFiles(xmlConfigMessage));
@@ -815,7 +815,7 @@ namespace Evtaria.Web.Services.WebService
                     {
                         Logger.LogError(this, "CheckAndApplyConfigurationUpdates", MMServiceName,
                             "Could not apply configuration update with id={0}: XML is invalid.", configUpdate.ID);
-                        configUpdate.SetStatus(ModuleConfigurationUpdateStatus.ErrorInvalidValues, "Configuration XML invalid");
+                        configUpdate.SetStatus(ModuleConfigurationUpdateStatus.XMLError, "Configuration XML invalid");
                         configUpdate.TimeStamp = DateTimeHelper.RemoveMilliseconds(DateTime.UtcNow);
 
                         ignoreConfigUpdates.Add(configUpdate);
@@ -828,7 +828,7 @@ namespace Evtaria.Web.Services.WebService
                     {
                         Logger.LogWarn(this, "CheckAndApplyConfigurationUpdates", MMServiceName,
                             "Could not apply configuration update with id={0}: Configuration version is different.", configUpdate.ID);
-                        configUpdate.SetStatus(ModuleConfigurationUpdateStatus.ErrorInvalidConfigurationVersion, "Configuration XML incompatible");
+                        configUpdate.SetStatus(ModuleConfigurationUpdateStatus.ConfigurationIncompatible, "Configuration XML incompatible");
                         configUpdate.TimeStamp = DateTimeHelper.RemoveMilliseconds(DateTime.UtcNow);
 
                         ignoreConfigUpdates.Add(configUpdate);
@@ -845,7 +845,7 @@ namespace Evtaria.Web.Services.WebService
                     {
                         Logger.LogError(this, "CheckAndApplyConfigurationUpdates", MMServiceName,
                             "Error applying configuration update with id={0}: Configuration Error.", configUpdate.ID);
-                        configUpdate.SetStatus(ModuleConfigurationUpdateStatus.ErrorConfiguration, "Configuration Error");
+                        configUpdate.SetStatus(ModuleConfigurationUpdateStatus.ConfigurationError, "Configuration Error");
                         configUpdate.TimeStamp = DateTimeHelper.RemoveMilliseconds(DateTime.UtcNow);
 
                         ignoreConfigUpdates.Add(configUpdate);
@@ -949,7 +949,7 @@ namespace Evtaria.Web.Services.WebService
                 Logger.SetLogFilePath(strLoggingDir + LogFileName, true);
             }
             else
-                Logger.SetLogFilePath(LogFilePath);
+                Logger.SetLogFilePath(LogFilePath, true);
 
             bRetVal &= MessageMasterProxy.LoadSettingsFromXMLMessage(xmlMessage, bLoadConfig);
             return bRetVal;
@@ -1082,7 +1082,7 @@ namespace Evtaria.Web.Services.WebService
 
                 // Fatal and Error both map to an Error event log entry; other levels write
                 // nothing.
-                if ((flags & ExceptionFlags.Eventlog) == ExceptionFlags.Eventlog)
+                if ((flags & ExceptionFlags.WriteEventLogEntry) == ExceptionFlags.WriteEventLogEntry)
                 {
                     switch (exLevel)
                     {
@@ -1099,7 +1099,7 @@ namespace Evtaria.Web.Services.WebService
                 }
 
                 // Warnings go to the kernel as "warning"; Fatal and other levels go as "error".
-                if ((flags & ExceptionFlags.Message) == ExceptionFlags.Message)
+                if ((flags & ExceptionFlags.SendInfoMessage) == ExceptionFlags.SendInfoMessage)
                 {
                     string strType = "error";
                     if (exLevel == ExceptionLevel.Warning)

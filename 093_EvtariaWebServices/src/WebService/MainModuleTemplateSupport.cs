@@ -62,7 +62,7 @@ namespace Evtaria.Web.Services.WebService
             {
                 if (HttpContext.Current != null && HttpContext.Current.Server != null)
                 {
-                    return HttpContext.Current.Server.MapPath("~\\WebHandler\\\\");
+                    return HttpContext.Current.Server.MapPath("~/WebHandler/");
                 }
                 else
                 {
@@ -533,7 +533,7 @@ namespace Evtaria.Web.Services.WebService
         private ModuleConfigurationItem GetModuleConfigurationItem(MMWebHandler webHandler)
         {
             int queueStatus = -1;
-            if (webHandler.ServiceHealth == ServiceHealths.Running || webHandler.ServiceHealth == ServiceHealths.Starting || webHandler.ServiceHealth == ServiceHealths.ComponentError)
+            if (webHandler.ServiceHealth == ServiceHealths.OK || webHandler.ServiceHealth == ServiceHealths.Starting || webHandler.ServiceHealth == ServiceHealths.Warning)
             {
                 queueStatus = 0;
             }
@@ -560,7 +560,7 @@ namespace Evtaria.Web.Services.WebService
                 Options = 0
             };
 
-            configItem.UpdateFiles = webHandler.ServiceHealth == ServiceHealths.Running;
+            configItem.UpdateFiles = webHandler.ServiceHealth == ServiceHealths.OK;
             if (configItem.UpdateFiles)
             {
                 configItem.ModuleConfigurationItemFiles.AddRange(this.GetModuleConfigurationItemFiles(webHandler).Select(f => new ModuleConfigurationItemFile() { FileContent = f, Options = 0 }));
@@ -579,10 +579,10 @@ namespace Evtaria.Web.Services.WebService
         {
             List<ModuleConfigurationUpdateFile> listContent = new List<ModuleConfigurationUpdateFile>();
 
-            ModuleConfiguration moduleConfiguration = new ModuleConfiguration();
+            Evtaria.Modules.ModuleConfiguration moduleConfiguration = new Evtaria.Modules.ModuleConfiguration();
             moduleConfiguration.FromConfigMessage(xmlConfigMessage);
 
-            List<int> modifyIDList = moduleConfiguration.GetListMemberIDsToModify("Services", ModifyOperation.ModifyOrAdd);
+            List<int> modifyIDList = moduleConfiguration.GetListMemberIDsToModify("Services", ModifyOperation.Modify | ModifyOperation.Add);
             foreach (int nID in modifyIDList)
             {
                 MMWebHandler webHandler = this.GetWebHandler(nID);
@@ -957,7 +957,7 @@ namespace Evtaria.Web.Services.WebService
                 // this is the case, if the web handler is located in a subdirectory
                 if (webHandler.GenericWebHandlerDir != this.GenericWebHandlerDir && webHandler.GenericWebHandlerDir.StartsWith(this.GenericWebHandlerDir))
                 {
-                    webHandler.GenericWebHandlerDir.CopyDirectory(strSourceDir, CopyDirectoryFlags.Recursive | CopyDirectoryFlags.Overwrite);
+                    IOHelper.CopyDirectory(webHandler.GenericWebHandlerDir, strSourceDir, CopyDirectoryFlags.Recursive | CopyDirectoryFlags.OverwriteAllFiles);
                 }
                 else
                 {
@@ -1001,8 +1001,8 @@ namespace Evtaria.Web.Services.WebService
                 }
                 strTargetDir += webHandler.Name;
 
-                CopyDirectoryFlags copyFlags = CopyDirectoryFlags.Recursive | CopyDirectoryFlags.CopyFilesIfNewer;
-                strSourceDir.CopyDirectory(strTargetDir, copyFlags);
+                CopyDirectoryFlags copyFlags = CopyDirectoryFlags.Recursive | CopyDirectoryFlags.OverwriteOlderFiles;
+                IOHelper.CopyDirectory(strSourceDir, strTargetDir, copyFlags);
             }
             catch (Exception ex)
             {
@@ -1136,7 +1136,7 @@ namespace Evtaria.Web.Services.WebService
                 string strKeyNameLicenseServiceRestrictions = strRequestName;
 
                 LicenseInfo licenseInfo = new LicenseInfo();
-                if (licenseInfo.FromXMLMessage(xmlMessageAnswer, "mmhttpsvr", strKeyNameLicenseServiceRestrictions) != LicenseInfo.ParsingResult.AllOK)
+                if (licenseInfo.FromXMLMessage(xmlMessageAnswer, "mmhttpsvr", strKeyNameLicenseServiceRestrictions) != LicenseInfo.ParsingResult.Parsed)
                 {
                     throw new LicenseRestrictionException("Invalid response for license check from kernel received.");
                 }

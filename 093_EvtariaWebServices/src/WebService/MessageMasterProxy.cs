@@ -6,7 +6,6 @@ using Evtaria.Common.Definitions;
 using Evtaria.Common.Definitions.XSP;
 using Evtaria.Web.MessageQueuing;
 using Evtaria.Xml;
-using Evtaria.Xml.Conversion;
 using Evtaria.Web.WebRequestHandler;
 using Evtaria.Common.Security;
 using Evtaria.Common.Conversion;
@@ -115,7 +114,7 @@ namespace Evtaria.Web.Services.WebService
         }
         /// <summary>
         /// Sends a request and waits for one reply. Any sys_options bits the caller already set are
-        /// kept, and RequestResponse is added to them.
+        /// kept, and REQUEST_STATUS is added to them.
         /// </summary>
         public virtual void SendAndReceiveMessage(CXMLMessage xmlRequest, out CXMLMessage xmlResponse)
         {
@@ -123,8 +122,8 @@ namespace Evtaria.Web.Services.WebService
 
             // A missing or unparsable sys_options value falls back to none, so the flag below is
             // added to an empty set.
-            XMLMessageSysOptions nSysOptions = EnumHelper.ParseToEnum<XMLMessageSysOptions>(xmlRequest.GetNodeValue("mm_message/mm_header/@sys_options"), XMLMessageSysOptions.none);
-            nSysOptions |= XMLMessageSysOptions.RequestResponse;
+            XMLMessageSysOptions nSysOptions = EnumHelper.ParseToEnum<XMLMessageSysOptions>(xmlRequest.GetNodeValue("mm_message/mm_header/@sys_options"), XMLMessageSysOptions.NONE);
+            nSysOptions |= XMLMessageSysOptions.REQUEST_STATUS;
             xmlRequest.PutNode("mm_message/mm_header/@sys_options", (int)nSysOptions);
 
             ModuleCommunicator.SendAndReceiveMessage(xmlRequest, out xmlResponse);
@@ -137,8 +136,8 @@ namespace Evtaria.Web.Services.WebService
         {
             PrepareMessageForSending(xmlRequest);
 
-            XMLMessageSysOptions nSysOptions = EnumHelper.ParseToEnum<XMLMessageSysOptions>(xmlRequest.GetNodeValue("mm_message/mm_header/@sys_options"), XMLMessageSysOptions.none);
-            nSysOptions |= XMLMessageSysOptions.RequestResponse;
+            XMLMessageSysOptions nSysOptions = EnumHelper.ParseToEnum<XMLMessageSysOptions>(xmlRequest.GetNodeValue("mm_message/mm_header/@sys_options"), XMLMessageSysOptions.NONE);
+            nSysOptions |= XMLMessageSysOptions.REQUEST_STATUS;
             xmlRequest.PutNode("mm_message/mm_header/@sys_options", (int)nSysOptions);
 
             ModuleCommunicator.SendAndReceiveMessages(xmlRequest, delegateHandleReceivedMessage, out aXMLMessagesReceived);
@@ -321,7 +320,7 @@ namespace Evtaria.Web.Services.WebService
 
         /// <summary>
         /// Fire-and-forget send. sys_options is replaced entirely rather than merged, and
-        /// WaitForResponse is left out, so no reply is awaited.
+        /// REQUEST_STATUS is left out, so no reply is awaited.
         /// </summary>
         protected void SendMessageAsynch(CXMLMessage xmlMessage, bool bAuthenticate)
         {
@@ -329,10 +328,10 @@ namespace Evtaria.Web.Services.WebService
             string strPassword;
             GetLoginData(out strUsername, out strPassword);
             xmlMessage.PutNode("mm_message/mm_header/@username", strUsername);
-            XMLMessageSysOptions nSysOptions = XMLMessageSysOptions.FullMQAddress;
+            XMLMessageSysOptions nSysOptions = XMLMessageSysOptions.PRESERVE_SERVICE_FROM;
             if (bAuthenticate)
             {
-                nSysOptions |= XMLMessageSysOptions.UsePasswordAuthentication;
+                nSysOptions |= XMLMessageSysOptions.AUTHENTICATE;
                 // The password goes into the header only when authentication is requested.
                 // Otherwise only the username is sent.
                 xmlMessage.PutNode("mm_message/mm_header/@password", strPassword);
@@ -373,10 +372,10 @@ namespace Evtaria.Web.Services.WebService
             string strPassword;
             GetLoginData(out strUsername, out strPassword);
             xmlMessage.PutNode("mm_message/mm_header/@username", strUsername);
-            XMLMessageSysOptions nSysOptions = XMLMessageSysOptions.WaitForResponse | XMLMessageSysOptions.FullMQAddress;
+            XMLMessageSysOptions nSysOptions = XMLMessageSysOptions.REQUEST_STATUS | XMLMessageSysOptions.PRESERVE_SERVICE_FROM;
             if (bAuthenticate)
             {
-                nSysOptions |= XMLMessageSysOptions.UsePasswordAuthentication;
+                nSysOptions |= XMLMessageSysOptions.AUTHENTICATE;
                 xmlMessage.PutNode("mm_message/mm_header/@password", strPassword);
             }
             xmlMessage.PutNode("mm_message/mm_header/@sys_options", ((int)(nSysOptions)).ToString());
@@ -405,7 +404,7 @@ namespace Evtaria.Web.Services.WebService
                         // Only a status from the module named in service_to ends the wait.
                         if (IsResponseFromModule(xmlReceived, xmlMessage.GetServiceModuleName("mm_message/mm_header/@service_to"), "status"))
                         {
-                            return HandleReceivedMessageResult.Finished;
+                            return HandleReceivedMessageResult.StopReceiving;
                         }
                         else
                         {
@@ -413,7 +412,7 @@ namespace Evtaria.Web.Services.WebService
                             // and anything other than "transmitted" throws, which aborts the wait.
                             // Other messages are ignored, and the wait goes on.
                             CheckForValidStatusResponseOfMQManager(xmlReceived);
-                            return HandleReceivedMessageResult.Continue;
+                            return HandleReceivedMessageResult.ReceiveMore;
                         }
                     },
                     out aXMLMessagesReceived
@@ -459,7 +458,7 @@ namespace Evtaria.Web.Services.WebService
         {
             if (xmlMessage.GetNodeValue("mm_message/mm_header/@type") == "user")
             {
-                return HandleReceivedMessageResult.Finished;
+                return HandleReceivedMessageResult.StopReceiving;
             }
             else if (xmlMessage.GetNodeValue("mm_message/mm_header/@type") == "status" &&
                 xmlMessage.GetNodeValue("mm_message/mm_status/@status") != "transmitted")
@@ -468,7 +467,7 @@ namespace Evtaria.Web.Services.WebService
             }
             else
             {
-                return HandleReceivedMessageResult.Continue;
+                return HandleReceivedMessageResult.ReceiveMore;
             }
         }
         /// <summary>
@@ -478,7 +477,7 @@ namespace Evtaria.Web.Services.WebService
         {
             if (xmlMessage.GetNodeValue("mm_message/mm_header/@type") == "config")
             {
-                return HandleReceivedMessageResult.Finished;
+                return HandleReceivedMessageResult.StopReceiving;
             }
             else if (xmlMessage.GetNodeValue("mm_message/mm_header/@type") == "status" &&
                 xmlMessage.GetNodeValue("mm_message/mm_status/@status") != "transmitted")
@@ -487,7 +486,7 @@ namespace Evtaria.Web.Services.WebService
             }
             else
             {
-                return HandleReceivedMessageResult.Continue;
+                return HandleReceivedMessageResult.ReceiveMore;
             }
         }
         /// <summary>
@@ -549,8 +548,8 @@ namespace Evtaria.Web.Services.WebService
                 xmlMessage.PutNode("mm_message/mm_header/@subtype", "outbound");
             }
 
-            // sys_options is replaced, not merged. FullMQAddress is not set on this path.
-            XMLMessageSysOptions nSysOptions = XMLMessageSysOptions.WaitForResponse | XMLMessageSysOptions.UsePasswordAuthentication;
+            // sys_options is replaced, not merged. PRESERVE_SERVICE_FROM is not set on this path.
+            XMLMessageSysOptions nSysOptions = XMLMessageSysOptions.REQUEST_STATUS | XMLMessageSysOptions.AUTHENTICATE;
             xmlMessage.PutNode("mm_message/mm_header/@sys_options", ((int)(nSysOptions)).ToString());
 
             CXMLMessage[] aXMLMessagesReceived;
@@ -602,7 +601,7 @@ namespace Evtaria.Web.Services.WebService
             xmlMessage.PutNode("mm_message/mm_header/@username", strUsername);
             xmlMessage.PutNode("mm_message/mm_header/@password", strPassword);
 
-            XMLMessageSysOptions nSysOptions = XMLMessageSysOptions.WaitForResponse | XMLMessageSysOptions.UsePasswordAuthentication;
+            XMLMessageSysOptions nSysOptions = XMLMessageSysOptions.REQUEST_STATUS | XMLMessageSysOptions.AUTHENTICATE;
             xmlMessage.PutNode("mm_message/mm_header/@sys_options", ((int)(nSysOptions)).ToString());
 
             CXMLMessage[] aXMLMessagesReceived;
@@ -747,7 +746,7 @@ namespace Evtaria.Web.Services.WebService
             xmlRequest.PutNode("mm_message/mm_header/@username", strUsername);
             xmlRequest.PutNode("mm_message/mm_header/@password", strPassword);
 
-            XMLMessageSysOptions nSysOptions = XMLMessageSysOptions.WaitForResponse | XMLMessageSysOptions.UsePasswordAuthentication;
+            XMLMessageSysOptions nSysOptions = XMLMessageSysOptions.REQUEST_STATUS | XMLMessageSysOptions.AUTHENTICATE;
             xmlRequest.PutNode("mm_message/mm_header/@sys_options", ((int)(nSysOptions)).ToString());
 
             // Seclevel = Check Menu RightId
@@ -848,19 +847,19 @@ namespace Evtaria.Web.Services.WebService
             lock (this)
             {
                 Evtaria.Common.Licensing.LicenseInfo li = new Evtaria.Common.Licensing.LicenseInfo();
-                if (li.FromXMLMessage(xmlMessage, MessageQueue) == Evtaria.Common.Licensing.LicenseInfo.ParsingResult.OK)
+                if (li.FromXMLMessage(xmlMessage, MessageQueue) == Evtaria.Common.Licensing.LicenseInfo.ParsingResult.Parsed)
                 {
                     m_LicenseInfo = li;
                 }
                 
                 ModuleSettings newModuleSettings = new ModuleSettings();
                 ModuleSettings.ParsingResult nResult = newModuleSettings.FromXMLMessage(xmlMessage);
-                if (nResult == ModuleSettings.ParsingResult.Pushed)
+                if (nResult == ModuleSettings.ParsingResult.NoModuleSettingsMessage)
                 {
                     // Message is not a settings message
-                    return HandleReceivedMessageResult.Continue;
+                    return HandleReceivedMessageResult.ReceiveMore;
                 }
-                else if (nResult == ModuleSettings.ParsingResult.OK)
+                else if (nResult == ModuleSettings.ParsingResult.Parsed)
                 {
                     // Valid Module Settings received
                     if (newModuleSettings.Initialized)
@@ -870,12 +869,12 @@ namespace Evtaria.Web.Services.WebService
                         OnNewModuleSettings(newModuleSettings);
                         m_ModuleSettings = newModuleSettings;
                     }
-                    return HandleReceivedMessageResult.Finished;
+                    return HandleReceivedMessageResult.StopReceiving;
                 }
                 else
                 {
                     // Valid Module Settings message but settings are invalid
-                    return HandleReceivedMessageResult.Finished;
+                    return HandleReceivedMessageResult.StopReceiving;
                 }
             }
         }
@@ -890,7 +889,7 @@ namespace Evtaria.Web.Services.WebService
             lock (this)
             {
                 Evtaria.Common.Licensing.LicenseInfo li = new Evtaria.Common.Licensing.LicenseInfo();
-                if (li.FromXMLMessage(xmlMessage, MessageQueue) == Evtaria.Common.Licensing.LicenseInfo.ParsingResult.OK)
+                if (li.FromXMLMessage(xmlMessage, MessageQueue) == Evtaria.Common.Licensing.LicenseInfo.ParsingResult.Parsed)
                 {
                     m_LicenseInfo = li;
                 }
@@ -898,7 +897,7 @@ namespace Evtaria.Web.Services.WebService
 
                 ModuleSettings newModuleSettings = new ModuleSettings();
                 ModuleSettings.ParsingResult nResult = newModuleSettings.FromXMLMessage(xmlMessage);
-                if (nResult == ModuleSettings.ParsingResult.OK)
+                if (nResult == ModuleSettings.ParsingResult.Parsed)
                 {
                     // Message is a valid settings message
                     if (newModuleSettings.Initialized)
@@ -915,7 +914,7 @@ namespace Evtaria.Web.Services.WebService
                     if (ModuleSettingsReceived != null)
                         ModuleSettingsReceived(m_ModuleSettings);
                 }
-                else if (nResult == ModuleSettings.ParsingResult.Pushed)
+                else if (nResult == ModuleSettings.ParsingResult.NoModuleSettingsMessage)
                 {
                     // Message is a message pushed from the core
                     if (PushMessageFromKernelReceived != null)

@@ -57,7 +57,7 @@ namespace Evtaria.Web.Services.WebTemplates
 				if (m_Logger == null)
 				{
 					m_Logger = new CTraceLogger(TemplateDirectory + @"TemplateInstaller.log", false);
-                    m_Logger.LoggingLevel = CTraceLogger.ELoggingLevel.Debug;
+                    m_Logger.LoggingLevel = CTraceLogger.ELoggingLevel.DEBUG;
 				}
 
 				return m_Logger; 
@@ -232,7 +232,7 @@ namespace Evtaria.Web.Services.WebTemplates
                 // ExtractTemplatePack guarantees. The pack must contain the folders "WebRequester"
                 // and "WebHandler". Existing files in the target are overwritten.
                 IOHelper.CopyDirectory(templatePack.TemplatePackDirectory + "WebRequester", strWebRequesterDirectory,
-                    CopyDirectoryFlags.Recurse | CopyDirectoryFlags.Overwrite, null);
+                    CopyDirectoryFlags.Recursive | CopyDirectoryFlags.OverwriteAllFiles, null);
             }
             catch (Exception ex)
             {
@@ -248,7 +248,7 @@ namespace Evtaria.Web.Services.WebTemplates
                     strWebHandlerDirectory);
 
                 IOHelper.CopyDirectory(templatePack.TemplatePackDirectory + "WebHandler", strWebHandlerDirectory, 
-                    CopyDirectoryFlags.Recurse | CopyDirectoryFlags.Overwrite, null);
+                    CopyDirectoryFlags.Recursive | CopyDirectoryFlags.OverwriteAllFiles, null);
             }
             catch (Exception ex)
             {
@@ -534,7 +534,7 @@ namespace Evtaria.Web.Services.WebTemplates
                         "Copying web requester files from {0} to temporary directory", strRespTmplDirectory);
 
                     IOHelper.CopyDirectory(strRespTmplDirectory, strTempExportDir + "WebRequester",
-                        CopyDirectoryFlags.Recurse, null);
+                        CopyDirectoryFlags.Recursive, null);
                 }
             }
             catch (Exception ex)
@@ -553,7 +553,7 @@ namespace Evtaria.Web.Services.WebTemplates
                         "Copying web handler files from {0} to temporary directory", strReqTmplDirectory);
 
                     IOHelper.CopyDirectory(strReqTmplDirectory, strTempExportDir + "WebHandler",
-                        CopyDirectoryFlags.Recurse, null);
+                        CopyDirectoryFlags.Recursive, null);
                 }
             }
             catch (Exception ex)
@@ -1311,7 +1311,7 @@ namespace Evtaria.Web.Services.WebTemplates
 
             // The queue client waits 30 seconds for the reply. A false result means no answer came
             // within that time.
-            if (!CWebMSMQClientConnection.GetWebMSMQClient("mmhttpclnt-cfg", true).SendAndReceiveMessage(xmlRequest, ref xmlResponse, new TimeSpan(0, 0, 30)))
+            if (!CWebMSMQClientConnection.GetWebMSMQClient("mmhttpclnt-cfg", true).SendAndReceiveMessage(xmlRequest, out xmlResponse, new TimeSpan(0, 0, 30)))
                 throw new TemplatePackInstallerException(StringTable.ERROR_TEMPLATEPACK_INSTALLER_CONFIGURE_CLIENT_TIMEOUT);
             else
                 return xmlResponse;

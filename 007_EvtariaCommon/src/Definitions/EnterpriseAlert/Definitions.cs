@@ -165,7 +165,11 @@ namespace Evtaria.Common.Definitions.EnterpriseAlert
         EventsLogOnlyWhereFilterMatched = 4,
         ServiceFromParameterDisabled = 8,
         EventSeveritySupported = 0x10,
-        CanEditParameters = 0x20
+        CanEditParameters = 0x20,
+        ForwardingEnabled = 0x40,
+        ResponseBackEnabled = 0x80,
+        // Set on providers registered by a network client: their owner may manage their scope.
+        ManageScopeEnabled = 0x100
     }
 
     /// <summary>

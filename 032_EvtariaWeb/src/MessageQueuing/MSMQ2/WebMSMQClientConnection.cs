@@ -181,7 +181,8 @@ namespace Evtaria.Web.MessageQueuing.MSMQ2
 																MessageQueueScope = MessageQueueScopes.Private, 
 																MessageQueueType = MessageQueueTypes.Out, 
 																MessageQueueSuffixOut = "",
-																MessageQueueName = "mmevents"
+																MessageQueueName = "mmevents",
+																CreateQueueIfNotExists = true
 															};
 					try
 					{
@@ -257,9 +258,9 @@ namespace Evtaria.Web.MessageQueuing.MSMQ2
 					if (!IsInitialized) 
 					{
 						if (settings.EnableStoredConnection)
-							msmqConnection = new MSMQConnectionStored(){MessageQueueScope = MessageQueueScopes.Private};
+							msmqConnection = new MSMQConnectionStored(){MessageQueueScope = MessageQueueScopes.Private, CreateQueueIfNotExists = true};
 						else
-							msmqConnection = new MSMQConnection(){MessageQueueScope = MessageQueueScopes.Private};
+							msmqConnection = new MSMQConnection(){MessageQueueScope = MessageQueueScopes.Private, CreateQueueIfNotExists = true};
 						
 						msmqConnection.HandlerLocation = settings.HandlerLocation;
 						msmqConnection.MessageQueueType = settings.MessageQueueType;

@@ -1,11 +1,8 @@
 using Evtaria.Common.Definitions.EnterpriseAlert;
 using Evtaria.Common.ModuleSettings;
 using Evtaria.Common.Logging;
-using Evtaria.DataAccess.EA.Administration;
-using Evtaria.DataAccess.EA.DBObjects;
 using Evtaria.Messaging;
 using Evtaria.Modules;
-using Evtaria.Web.Services.EnterpriseAlert;
 using Evtaria.Web.Services.WebService;
 using Evtaria.Xml;
 using System;
@@ -101,7 +98,7 @@ namespace Evtaria.Web.EnterpriseAlert
             // A handler whose name is already registered as a third-party event provider reuses
             // that stored service ID, so restarts keep the database row and the configured handler
             // pointing at the same ID.
-            Guid? eventProviderServiceID = this.MessageMasterProxyEA.GetEventProviderServiceID(webHandler.Name, EventProviderTypes.ThirdPartyConnector);
+            Guid? eventProviderServiceID = this.MessageMasterProxyEA.GetEventProviderServiceID(webHandler.Name, EventProviderTypes.InternalConnectorModule);
             if (eventProviderServiceID.HasValue)
             {
                 webHandler.ServiceID = eventProviderServiceID.Value;
@@ -128,9 +125,9 @@ namespace Evtaria.Web.EnterpriseAlert
                 return;
             }
 
-            // Only handlers whose status is ProductLicense become event providers; any other
+            // Only handlers whose status is OK become event providers; any other
             // status is ignored here and in edit, remove and load.
-            if (webHandler.Status != MMWebHandler.ServiceStatus.ProductLicense)
+            if (webHandler.Status != MMWebHandler.ServiceStatus.OK)
             {
                 return;
             }
@@ -147,8 +144,8 @@ namespace Evtaria.Web.EnterpriseAlert
 
             // Any existing registration is dropped first so the new one replaces it with current
             // parameters and license data rather than colliding with it.
-            if (MessageMasterProxyEA.IsProviderRegistered(webHandler.Name, EventProviderTypes.ThirdPartyConnector))
-                MessageMasterProxyEA.UnregisterEventProvider(eaEventProvider.Name, EventProviderTypes.ThirdPartyConnector);
+            if (MessageMasterProxyEA.IsProviderRegistered(webHandler.Name, EventProviderTypes.InternalConnectorModule))
+                MessageMasterProxyEA.UnregisterEventProvider(eaEventProvider.Name, EventProviderTypes.InternalConnectorModule);
 
             EvtariaSignedProviderLicenseInfo licenseInfo = new EvtariaSignedProviderLicenseInfo();
             licenseInfo.LicenseName = webHandler.LicenseName;
@@ -158,7 +155,7 @@ namespace Evtaria.Web.EnterpriseAlert
 
             MessageMasterProxyEA.RegisterEventProvider(
                     licenseInfo, 
-                    webHandler.Name, webHandler.ServiceID, webHandler.Name, "", EventProviderTypes.ThirdPartyConnector, metaData.Parameters, sMMAddress);
+                    webHandler.Name, webHandler.ServiceID, webHandler.Name, "", EventProviderTypes.InternalConnectorModule, metaData.Parameters, sMMAddress);
 
             // The base call runs only after registration succeeds; a throw above leaves the base
             // add undone.
@@ -172,13 +169,13 @@ namespace Evtaria.Web.EnterpriseAlert
                 return;
             }
 
-            if (webHandler.Status != MMWebHandler.ServiceStatus.ProductLicense)
+            if (webHandler.Status != MMWebHandler.ServiceStatus.OK)
             {
                 return;
             }
 
             // Removal is keyed on the provider's name, matching how it was registered.
-            MessageMasterProxyEA.UnregisterEventProvider(eaEventProvider.Name, EventProviderTypes.ThirdPartyConnector);
+            MessageMasterProxyEA.UnregisterEventProvider(eaEventProvider.Name, EventProviderTypes.InternalConnectorModule);
 
 
         }
@@ -190,7 +187,7 @@ namespace Evtaria.Web.EnterpriseAlert
                 return;
             }
 
-            if (webHandlerNew.Status != MMWebHandler.ServiceStatus.ProductLicense)
+            if (webHandlerNew.Status != MMWebHandler.ServiceStatus.OK)
             {
                 return;
             }
@@ -210,7 +207,7 @@ namespace Evtaria.Web.EnterpriseAlert
       
             // Edit modifies the existing row in place instead of unregistering, so the service ID
             // stays unchanged.
-            MessageMasterProxyEA.ModifyEventProvider(webHandlerNew.Name, EventProviderTypes.ThirdPartyConnector, parameterDefinitions.ToArray(), sMMAddress);
+            MessageMasterProxyEA.ModifyEventProvider(webHandlerNew.Name, EventProviderTypes.InternalConnectorModule, parameterDefinitions.ToArray(), sMMAddress);
 
             base.OnWebHandlerEdit(webHandlerOld, webHandlerNew);
         }
@@ -229,14 +226,14 @@ namespace Evtaria.Web.EnterpriseAlert
                 {
                     // Already registered handlers are left untouched even if their metadata has
                     // changed since.
-                    if (!MessageMasterProxyEA.IsProviderRegistered(webHandler.Name, EventProviderTypes.ThirdPartyConnector))
+                    if (!MessageMasterProxyEA.IsProviderRegistered(webHandler.Name, EventProviderTypes.InternalConnectorModule))
                     {
                         if (!(webHandler.GenericWebHandlerInstance is WebRequestHandler.EnterpriseAlert.IEAEventProvider eaEventProvider))
                         {
                             continue;
                         }
 
-                        if (webHandler.Status != MMWebHandler.ServiceStatus.ProductLicense)
+                        if (webHandler.Status != MMWebHandler.ServiceStatus.OK)
                         {
                             continue;
                         }
@@ -259,7 +256,7 @@ namespace Evtaria.Web.EnterpriseAlert
 
                         MessageMasterProxyEA.RegisterEventProvider(
                                 licenseInfo,
-                                webHandler.Name, webHandler.ServiceID, webHandler.Name, "", EventProviderTypes.ThirdPartyConnector, metaData.Parameters, sMMAddress);
+                                webHandler.Name, webHandler.ServiceID, webHandler.Name, "", EventProviderTypes.InternalConnectorModule, metaData.Parameters, sMMAddress);
                     }
                 }
                 catch (Exception ex)
@@ -272,7 +269,7 @@ namespace Evtaria.Web.EnterpriseAlert
             {
                 // This pass runs after the first, so providers just registered above have matching
                 // handlers and survive.
-                string[] registeredProvider = MessageMasterProxyEA.GetRegisteredEventProviders(EventProviderTypes.ThirdPartyConnector);
+                string[] registeredProvider = MessageMasterProxyEA.GetRegisteredEventProviders(EventProviderTypes.InternalConnectorModule);
                 foreach (string provider in registeredProvider)
                 {
                     // Per-provider errors are logged so the remaining providers are still checked.
@@ -282,7 +279,7 @@ namespace Evtaria.Web.EnterpriseAlert
                         if (this.GetWebHandler(provider) == null)
                         {
                             this.Logger.LogWarn(this, "AfterLoadingSetting", "", "No web handler for registered Event provider {0} found. Unregistering event provider", provider);
-                            MessageMasterProxyEA.UnregisterEventProvider(provider, EventProviderTypes.ThirdPartyConnector);
+                            MessageMasterProxyEA.UnregisterEventProvider(provider, EventProviderTypes.InternalConnectorModule);
                         }
                     }
                     catch (Exception ex)

@@ -2,11 +2,8 @@ using Evtaria.Common.ModuleSettings;
 using Evtaria.DataAccess.EA;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.Common.Logging;
-using Evtaria.DataAccess.EA.Administration;
-using Evtaria.DataAccess.EA.DBObjects;
 using Evtaria.Messaging;
 using Evtaria.Modules;
-using Evtaria.Web.Services.EnterpriseAlert;
 using Evtaria.Web.Services.WebService;
 using Evtaria.Xml;
 using System.Web;
@@ -17,7 +14,7 @@ namespace Evtaria.Web.EnterpriseAlert
     /// <summary>
     /// Hosts the event provider interface and holds the HTTP status code returned on failure.
     /// </summary>
-    public class MainModuleEventProvider : MainModule
+    public class MainModuleEventProvider : Evtaria.Web.Services.WebService.MainModule
     {
         private const string APPLICATION_KEY_MAIN_MODULE_FOR_EVENT_PROVIDER = "MAIN_MODULE_FOR_EVENT_PROVIDER";
 

@@ -50,9 +50,9 @@ namespace Evtaria.Web.EnterpriseAlert
             ConnectionSettings.EnableStoredConnection = true;
 
             ConnectionSettings.Logger = this.Logger;
-            ConnectionSettings.MessageQueueType = MessageQueueTypes.DirectTransactional;
-            ConnectionSettings.ProcessingOptions = ProcessingOptions.Normal;
-            ConnectionSettings.TransactionIDHandling = TransactionIDHandling.ProvidedTransactionId;
+            ConnectionSettings.MessageQueueType = MessageQueueTypes.InOut;
+            ConnectionSettings.ProcessingOptions = ProcessingOptions.None;
+            ConnectionSettings.TransactionIDHandling = TransactionIDHandling.AppendToServiceAddress;
         }
 
         public int ModuleID
@@ -110,7 +110,7 @@ namespace Evtaria.Web.EnterpriseAlert
                 Xml.Commands.ModuleSettings.KernelOptions options = moduleSettings.KernelInstanceOptionsLocal;
                 if (strThisInstanceAddress != null)
                 {
-                    if ((options & Xml.Commands.ModuleSettings.KernelOptions.InterfaceEnabled) == Xml.Commands.ModuleSettings.KernelOptions.InterfaceEnabled)
+                    if ((options & Xml.Commands.ModuleSettings.KernelOptions.ActiveActive) == Xml.Commands.ModuleSettings.KernelOptions.ActiveActive)
                     {
                         aKernelInstances = new string[] { strThisInstanceAddress };
                     }
@@ -153,7 +153,7 @@ namespace Evtaria.Web.EnterpriseAlert
         #region Providersupport
         public bool IsProviderRegistered(string strName, EventProviderTypes type)
         {
-            if (type == EventProviderTypes.Network)
+            if (type == EventProviderTypes.TemplateBasedConnector)
             {
                 VerifyAndGetLogonUser();
             }
@@ -192,7 +192,7 @@ namespace Evtaria.Web.EnterpriseAlert
         public int RegisterEventProvider(EvtariaSignedProviderLicenseInfo licInfo, string strName, Guid serviceID, string strDisplayName, string strDescription, EventProviderTypes type, EventParameterDefinition[] aEventParameters, string strResponseServiceAddress)
         {
             User user = null;
-            if (type == EventProviderTypes.Network && (licInfo == null || licInfo.SecurityMode == EventProviderSecurityMode.Basic))
+            if (type == EventProviderTypes.TemplateBasedConnector && (licInfo == null || licInfo.SecurityMode == EventProviderSecurityMode.Basic))
             {
                 user = VerifyAndGetLogonUser();
             }
@@ -260,7 +260,7 @@ namespace Evtaria.Web.EnterpriseAlert
                 }
 
                 var validOptions = Evtaria.Common.Definitions.EnterpriseAlert.EventProviderOptions.None;
-                if (type == EventProviderTypes.Network)
+                if (type == EventProviderTypes.TemplateBasedConnector)
                 {
                     validOptions |= Evtaria.Common.Definitions.EnterpriseAlert.EventProviderOptions.ManageScopeEnabled;
                 }
@@ -323,14 +323,14 @@ namespace Evtaria.Web.EnterpriseAlert
                         {
                             if (DataAccess.EA.Profiles.ProfileDataManager.IsUserGlobalSystemAdmin((int)ownerUserId))
                             {
-                                DataAccess.EA.Tenants.TenantDataManager.SetTenantsOfEntity(nEngEVProviderId, EntityTypes.Tenant, new int[] { -1 });
+                                DataAccess.EA.Tenants.TenantDataManager.SetTenantsOfEntity(nEngEVProviderId, EntityTypes.ModuleService, new int[] { -1 });
                             }
                             else
                             {
                                 var tenants = DataAccess.EA.Tenants.TenantDataManager.GetTenantIdsOfEntity((int)ownerUserId, EntityTypes.User);
                                 if (tenants != null && tenants.Any())
                                 {
-                                    DataAccess.EA.Tenants.TenantDataManager.SetTenantsOfEntity(nEngEVProviderId, EntityTypes.Tenant, tenants);
+                                    DataAccess.EA.Tenants.TenantDataManager.SetTenantsOfEntity(nEngEVProviderId, EntityTypes.ModuleService, tenants);
                                 }
                             }
                         }
@@ -444,7 +444,7 @@ namespace Evtaria.Web.EnterpriseAlert
 
             CheckEventIDOrExternalID(strProviderName, nEventID, strExternalID);
 
-            return AuthRaiseEvent(strProviderName, EventProviderTypes.Network, aEventParameters, null, strExternalID, null, null, true, true, nEventID, bResetEventsAndCloseCorrespondingAlerts, strDescription);
+            return AuthRaiseEvent(strProviderName, EventProviderTypes.TemplateBasedConnector, aEventParameters, null, strExternalID, null, null, true, true, nEventID, bResetEventsAndCloseCorrespondingAlerts, strDescription);
         }
 
         public Services.WebService.MessageStatus APIRaiseEvent(string strProviderName, EventProviderTypes type, EventParameter[] aEventParameters, string strAttachments, string strExternalID)
@@ -579,7 +579,7 @@ namespace Evtaria.Web.EnterpriseAlert
 
         internal void APIResetEvent(string strProviderName, int nEventID, string strExternalEventID, string strDescription)
         {
-            AuthResetEvent(strProviderName, EventProviderTypes.Network, nEventID, strExternalEventID, strDescription, null, null);
+            AuthResetEvent(strProviderName, EventProviderTypes.TemplateBasedConnector, nEventID, strExternalEventID, strDescription, null, null);
         }
 
         private void AuthResetEvent(string strProviderName, EventProviderTypes type, int nEventID, string strExternalEventID, string strDescription, string strSignature, string strTimeStamp)
@@ -609,7 +609,7 @@ namespace Evtaria.Web.EnterpriseAlert
 
         internal void APICloseAlert(string strProviderName, int nAlertID, string strDescription)
         {
-            AuthCloseAlert(strProviderName, EventProviderTypes.Network, nAlertID, strDescription, null, null);
+            AuthCloseAlert(strProviderName, EventProviderTypes.TemplateBasedConnector, nAlertID, strDescription, null, null);
         }
 
         private void AuthCloseAlert(string strProviderName, EventProviderTypes type, int nAlertID, string strDescription, string strSignature, string strTimeStamp)
@@ -642,7 +642,7 @@ namespace Evtaria.Web.EnterpriseAlert
         [Obsolete]
         public Services.WebService.MessageStatus APIUpdateTicket(string strProviderName, int nTicketID, string strNewTicketStatus, string strDescription)
         {
-            return AuthUpdateTicket(strProviderName, EventProviderTypes.Network, nTicketID, strNewTicketStatus, strDescription, null, null);
+            return AuthUpdateTicket(strProviderName, EventProviderTypes.TemplateBasedConnector, nTicketID, strNewTicketStatus, strDescription, null, null);
         }
 
         [Obsolete]
@@ -942,7 +942,7 @@ namespace Evtaria.Web.EnterpriseAlert
                     var nMSID = Evtaria.DataAccess.EA.Modules.ModuleServiceDataManager.GetModuleServiceID(ModuleID, provider.ServiceID.ToString());
                     if (nMSID > 0)
                     {
-                        provider.TenantIDs = DataAccess.EA.Tenants.TenantDataManager.GetTenantIdsOfEntity(nMSID, EntityTypes.Tenant)?.ToArray();
+                        provider.TenantIDs = DataAccess.EA.Tenants.TenantDataManager.GetTenantIdsOfEntity(nMSID, EntityTypes.ModuleService)?.ToArray();
                     }
                 }
 
@@ -953,7 +953,7 @@ namespace Evtaria.Web.EnterpriseAlert
 
             if (!string.IsNullOrEmpty(provider.LicenseName))
             {
-                if (type == EventProviderTypes.Custom)
+                if (type == EventProviderTypes.InternalConnectorModule)
                 {
                     bEnforceLoginCheck = false;
                 }
@@ -1052,7 +1052,7 @@ namespace Evtaria.Web.EnterpriseAlert
                     throw new UnauthorizedAccessException("Invalid username or password");
                 }
 
-                var role = Common.Definitions.EnterpriseAlert.SystemRoles.None;
+                var role = Common.Definitions.EnterpriseAlert.SystemRoles.Unknown;
                 if (info.Roles.Any(r => r.Type == Models.AccessControl.RoleTypes.Administrator))
                 {
                     role = Common.Definitions.EnterpriseAlert.SystemRoles.Administrator;
@@ -1062,7 +1062,7 @@ namespace Evtaria.Web.EnterpriseAlert
                 {
                     var standard_permissions = Evtaria.DataAccess.EA.AccessControl.RoleDataManager.GetUserPermissions(info, true);
 
-                    if (!standard_permissions.Exists(p => p.Permission == Models.AccessControl.Permission.CustomProviderAccessInEventProviderFilter && ((p.ScopeType & Models.AccessControl.ScopeTypes.Network) > 0)))
+                    if (!standard_permissions.Exists(p => p.Permission == Models.AccessControl.PermissionTypes.UseEventSource && ((p.ScopeType & Models.AccessControl.ScopeTypes.Yes) > 0)))
                     {
                         throw new UnauthorizedAccessException("No access.");
                     }
@@ -1093,7 +1093,7 @@ namespace Evtaria.Web.EnterpriseAlert
 
             var passwordStored = Evtaria.DataAccess.EA.Profiles.ProfileDataManager.GetProfilePassword(info.Id);
 
-            var role = Common.Definitions.EnterpriseAlert.SystemRoles.None;
+            var role = Common.Definitions.EnterpriseAlert.SystemRoles.Unknown;
             if (info.Roles.Any(r => r.Type == Models.AccessControl.RoleTypes.Administrator))
             {
                 role = Common.Definitions.EnterpriseAlert.SystemRoles.Administrator;
@@ -1103,7 +1103,7 @@ namespace Evtaria.Web.EnterpriseAlert
             {
                 var standard_permissions = Evtaria.DataAccess.EA.AccessControl.RoleDataManager.GetUserPermissions(info, true);
 
-                if (!standard_permissions.Exists(p => p.Permission == Models.AccessControl.Permission.CustomProviderAccessInEventProviderFilter && ((p.ScopeType & Models.AccessControl.ScopeTypes.Network) > 0)))
+                if (!standard_permissions.Exists(p => p.Permission == Models.AccessControl.PermissionTypes.UseEventSource && ((p.ScopeType & Models.AccessControl.ScopeTypes.Yes) > 0)))
                 {
                     throw new UnauthorizedAccessException("No access.");
                 }
@@ -1132,17 +1132,17 @@ namespace Evtaria.Web.EnterpriseAlert
             }
 
             var serviceID = Guid.NewGuid();
-            return RegisterEventProvider(info.EvtariaSignedProvider, strInstanceName, serviceID, strDisplayName, strDescription, EventProviderTypes.Network, aEventParameters, strResponseServiceAddress);
+            return RegisterEventProvider(info.EvtariaSignedProvider, strInstanceName, serviceID, strDisplayName, strDescription, EventProviderTypes.TemplateBasedConnector, aEventParameters, strResponseServiceAddress);
         }
 
         public void UnregisterLicensedEventProvider(string strProviderName, string strTimeStamp, string strSignature)
         {
-            UnregisterEventProvider(strProviderName, EventProviderTypes.Network, strTimeStamp, strSignature);
+            UnregisterEventProvider(strProviderName, EventProviderTypes.TemplateBasedConnector, strTimeStamp, strSignature);
         }
 
         public Services.WebService.MessageStatus RaiseEventForLicensedEventProvider(string strProviderName, EventProviderTypes type, EventParameter[] aEventParameters, string strAttachments, string strExternalID, string strTimeStamp, string strSignature)
         {
-            return AuthRaiseEvent(strProviderName, EventProviderTypes.Network, aEventParameters, strAttachments, strExternalID, strTimeStamp, strSignature, true);
+            return AuthRaiseEvent(strProviderName, EventProviderTypes.TemplateBasedConnector, aEventParameters, strAttachments, strExternalID, strTimeStamp, strSignature, true);
         }
 
         public EventStatus GetEventStatusForLicensedEventProvider(int nEventID, string strProviderName, string strExternalEventID, string strLicenseName, string strTimeStamp, string strSignature)
@@ -1173,7 +1173,7 @@ namespace Evtaria.Web.EnterpriseAlert
 
         public void VerifyLicensedProviderAndCredentials(string strProviderName, string strTimeStamp, string strSignature)
         {
-            VerifyProviderAndCredentials(strProviderName, EventProviderTypes.Network, strSignature, strTimeStamp);
+            VerifyProviderAndCredentials(strProviderName, EventProviderTypes.TemplateBasedConnector, strSignature, strTimeStamp);
         }
 
         private void VerifyEventProviderLicensed(EventProviderLicenseInfo licInfo, string strLicenseName)
@@ -1239,7 +1239,7 @@ namespace Evtaria.Web.EnterpriseAlert
 
             Evtaria.Common.Licensing.LicenseInfo licenseInfo = new Common.Licensing.LicenseInfo();
             var loadResult = licenseInfo.FromXMLMessage(xmlGetSubModuleSettingsResponse, MessageQueue, strModuleName);
-            if (loadResult == Common.Licensing.LicenseInfo.ParsingResult.Success)
+            if (loadResult == Common.Licensing.LicenseInfo.ParsingResult.Parsed)
             {
                 info.IsLicenseInfoValid = true;
                 info.AllowedClients = licenseInfo.Clients;
@@ -1418,7 +1418,7 @@ namespace Evtaria.Web.EnterpriseAlert
                 });
             }
 
-            var result = AuthRaiseEvent(eventProvider.Name, EventProviderTypes.Custom, eventParams.ToArray(), eaEvent.Attachments, eaEvent.ExternalID, null, null, true);
+            var result = AuthRaiseEvent(eventProvider.Name, EventProviderTypes.InternalConnectorModule, eventParams.ToArray(), eaEvent.Attachments, eaEvent.ExternalID, null, null, true);
 
             return new WebRequestHandler.EnterpriseAlert.EAEventRaiseResult
             {
@@ -1458,7 +1458,7 @@ namespace Evtaria.Web.EnterpriseAlert
 
         void WebRequestHandler.EnterpriseAlert.IMessageMasterProxyEA.UpdateTicket(WebRequestHandler.EnterpriseAlert.IEAEventProvider eventProvider, int nTicketID, string strNewTicketStatus, string strDescription)
         {
-            AuthUpdateTicket(eventProvider.Name, EventProviderTypes.Custom, nTicketID, strNewTicketStatus, strDescription, null, null);
+            AuthUpdateTicket(eventProvider.Name, EventProviderTypes.InternalConnectorModule, nTicketID, strNewTicketStatus, strDescription, null, null);
         }
         #endregion
     }

@@ -52,7 +52,7 @@ namespace Evtaria.Web.EnterpriseAlert
 			eventMessage.PutNode("mm_message/mm_header/@strref", "");
 			eventMessage.PutEventParameter("EAAlertID", nAlertID.ToString());
 			eventMessage.PutEventParameter("Description", strDescription);
-			eventMessage.PutEventParameter("NewStatus", Constants.TicketStatus.ToInternalTicketStatus("resolved"));
+			eventMessage.PutEventParameter("NewStatus", Evtaria.Common.Definitions.EnterpriseAlert.Constants.TicketStatus.ToInternalTicketStatus("resolved"));
 			SendMessage(eventMessage);
 		}
 
@@ -76,7 +76,7 @@ namespace Evtaria.Web.EnterpriseAlert
 			return new Evtaria.Web.EnterpriseAlert.AlertStatusInfo
 			{
 				AlertID = eaTicket.ID,
-				Status = eaTicket.Status,
+				Status = Evtaria.Common.Conversion.EnumHelper.ParseToEnum<Evtaria.Common.Definitions.EnterpriseAlert.AlertStatus>(eaTicket.STATUS, true, Evtaria.Common.Definitions.EnterpriseAlert.AlertStatus.None),
 				Reason = eaTicket.STATUSCHANGEREASON,
 				StatusChangeUser = eaTicket.STATUSCHANGEUSER
 			};
@@ -158,8 +158,8 @@ namespace Evtaria.Web.EnterpriseAlert
 				res.AlertIDs = triggeredPolicies.Where(i => i.ExecutionInfo.ResultId.HasValue && i.ExecutionInfo.ResultId.Value > 0)
 				                      	.Select(i => (int) i.ExecutionInfo.ResultId).ToArray();
 				res.AlertsCreated = res.AlertIDs.Length;
-				res.AlertsDelayed = triggeredPolicies.Count(i => i.TriggerStatus == TriggerStatuses.Delayed);
-				res.Duplicates = triggeredPolicies.Count(i => i.TriggerStatus == TriggerStatuses.Duplicate);
+				res.AlertsDelayed = triggeredPolicies.Count(i => i.TriggerStatus == TriggerStatuses.AlertDelayed);
+				res.Duplicates = triggeredPolicies.Count(i => i.TriggerStatus == TriggerStatuses.DuplicateSuppressed);
 			}
 			
 			// Return event status info
@@ -226,7 +226,7 @@ namespace Evtaria.Web.EnterpriseAlert
 			eventMessage.PutEventParameter("TicketEventID", nEventID.ToString());
 			eventMessage.PutEventParameter("ExternalID", strExternalEventID);
 			eventMessage.PutEventParameter("Description", strDescription);
-			eventMessage.PutEventParameter("NewStatus", Constants.TicketStatus.ToInternalTicketStatus("resolved"));
+			eventMessage.PutEventParameter("NewStatus", Evtaria.Common.Definitions.EnterpriseAlert.Constants.TicketStatus.ToInternalTicketStatus("resolved"));
 			SendMessage(eventMessage);
 		}
 

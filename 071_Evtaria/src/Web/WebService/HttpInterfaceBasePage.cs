@@ -480,7 +480,7 @@ namespace Evtaria.Web.WebService
 
                     // Credentials could perhaps not preloaded from CryptHelper, use user and password transmitted with message
                     MainModule.MessageMasterProxy.Logon(oMessage.GetNodeValue("mm_message/mm_header/@username"), oMessage.GetNodeValue("mm_message/mm_header/@password"));
-                    MainModule.MessageMasterProxy.VerifyUserCredentials(new SystemRoles[] { SystemRoles.System });
+                    MainModule.MessageMasterProxy.VerifyUserCredentials(new SystemRoles[] { SystemRoles.Administrator });
                 }
 
 				// do configuration

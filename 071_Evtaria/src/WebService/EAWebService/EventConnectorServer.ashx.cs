@@ -101,12 +101,12 @@ namespace Evtaria.WebService.EAWebService
 
             if (wHandler != null)
             {
-                if (wHandler.Status != MMWebHandler.ServiceStatus.Started)
+                if (wHandler.Status != MMWebHandler.ServiceStatus.OK)
                 {
                     wHandler.Init(false);
 
                     //verify the status
-                    if (wHandler.Status != MMWebHandler.ServiceStatus.Started)
+                    if (wHandler.Status != MMWebHandler.ServiceStatus.OK)
                     {
                         this.MessageMasterProxy.Logger.LogError(this, "ProcessRequest", "",
                             "Handler " + wHandler.Name + " has invalid handler status: " + wHandler.StatusAsString + ".");

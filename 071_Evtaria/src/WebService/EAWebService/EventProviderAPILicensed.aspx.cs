@@ -206,7 +206,7 @@ namespace Evtaria.WebService.EAWebService
 
 
             // always external
-            var eStatus = this.MessageMasterProxy.RaiseEventForLicensedEventProvider(strProviderName, Common.Definitions.EnterpriseAlert.EventProviderTypes.External,  
+            var eStatus = this.MessageMasterProxy.RaiseEventForLicensedEventProvider(strProviderName, Common.Definitions.EnterpriseAlert.EventProviderTypes.TemplateBasedConnector,  
                 eventParameters.ToArray(), strDownloadablePath, strExternalID, null, null);
 
             if (eStatus.LastStatus != "transmitted")
@@ -263,7 +263,7 @@ namespace Evtaria.WebService.EAWebService
             }
 
             // always external
-            var eStatus = this.MessageMasterProxy.RaiseEventForLicensedEventProvider(strProviderName, Common.Definitions.EnterpriseAlert.EventProviderTypes.External,  
+            var eStatus = this.MessageMasterProxy.RaiseEventForLicensedEventProvider(strProviderName, Common.Definitions.EnterpriseAlert.EventProviderTypes.TemplateBasedConnector,  
                 eventParameters.ToArray(), strDownloadablePath, strExternalID, strTimeStamp, strSignature);
 
             if (eStatus.LastStatus != "transmitted")

@@ -96,7 +96,7 @@ namespace Evtaria.Web.Services.WebService.Communication
             // HttpContext.Current.
             IWebMSMQClient pMSMQClient = CreateWebMSMQClient();            
 
-            if (!pMSMQClient.SendAndReceiveMessage(xmlRequest, ref xmlResponse, RequestTimeout))
+            if (!pMSMQClient.SendAndReceiveMessage(xmlRequest, out xmlResponse, RequestTimeout))
             {
                 DestroyWebMSMQClient(pMSMQClient);
                 throw new TimeoutException(StringTable.ERROR_MESSAGEMASTER_RESPONSE_TIMEOUT);

@@ -69,12 +69,12 @@ namespace Evtaria.Web.Services.WebService.Communication
         {
             get
             {
-                return this.ConnectionSettings.HandlerLocation == MessageQueueHandlerLocations.Server;
+                return this.ConnectionSettings.HandlerLocation == MessageQueueHandlerLocations.ServerSide;
             }
             set
             {
                 // True selects server-side handling, false selects client-side.
-                this.ConnectionSettings.HandlerLocation = value ? MessageQueueHandlerLocations.Server : MessageQueueHandlerLocations.Client;
+                this.ConnectionSettings.HandlerLocation = value ? MessageQueueHandlerLocations.ServerSide : MessageQueueHandlerLocations.ClientSide;
             }
         }
 
@@ -136,7 +136,7 @@ namespace Evtaria.Web.Services.WebService.Communication
             IWebMSMQClient pMSMQClient = CreateWebMSMQClient();
 
             TimeSpan reqTimeout = this.RequestTimeout;
-            if (!pMSMQClient.SendAndReceiveMessage(xmlRequest, ref xmlResponse, reqTimeout))
+            if (!pMSMQClient.SendAndReceiveMessage(xmlRequest, out xmlResponse, reqTimeout))
             {
                 DestroyWebMSMQClient(pMSMQClient);
                 throw new TimeoutException(StringTable.ERROR_MESSAGEMASTER_RESPONSE_TIMEOUT);

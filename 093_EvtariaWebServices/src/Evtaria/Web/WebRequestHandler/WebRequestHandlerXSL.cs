@@ -114,12 +114,12 @@ namespace Evtaria.Web.WebRequestHandler
          else
          {
             //send/receive -> option send
-            XMLMessageSysOptions infoFlag = XMLMessageSysOptions.EnableSendProcessing | XMLMessageSysOptions.EnableReceiveProcessing;
+            XMLMessageSysOptions infoFlag = XMLMessageSysOptions.PRESERVE_SERVICE_FROM | XMLMessageSysOptions.SEND_RESPONSE_TO_OPPOSITE;
 
             //get result code if the message is not just a media command
             if (strRequestType != "command")
             {
-               infoFlag = infoFlag | XMLMessageSysOptions.GetResultCode;
+               infoFlag = infoFlag | XMLMessageSysOptions.REQUEST_STATUS;
             }
 
             xmlRequest.PutNode("mm_message/mm_header/@sys_options", ((int)infoFlag).ToString());
@@ -321,7 +321,7 @@ namespace Evtaria.Web.WebRequestHandler
                   string strPartHeader = "";
                   string strPartBody = "";
 
-                  if (ah.FindFirstTextPart(mime, iFirstTextPart, ref strPartHeader, ref strPartBody))
+                  if (ah.FindFirstTextPart(mime, iFirstTextPart, out strPartHeader, out strPartBody))
                   {
                      strBody = strPartBody;
 
@@ -657,7 +657,7 @@ namespace Evtaria.Web.WebRequestHandler
             string strCheckData = "";
             CryptHelper crypto = new CryptHelper();
 
-            if (licenseData.Signature.Type == ProviderLicenseDataXsl.SignatureType.ByName)
+            if (licenseData.Signature.Type == ProviderLicenseDataXsl.SignatureType.LicenseName)
             {
                strCheckData = licenseData.LicenseName;
             }

@@ -1,0 +1,201 @@
+// Stands in for IIS, which hosts the web services (xsp4 from Debian fails under this Mono: the TLS
+// types it names were removed from Mono.Security). A plain stand-in: it hosts one ASP.NET site
+// folder (pages and Web.config at the top, assemblies in bin/) on a loopback address; an
+// HttpListener takes each request and hands it to ASP.NET's HttpRuntime in the site's domain.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Threading;
+using System.Web;
+using System.Web.Hosting;
+
+namespace WebHostStandIn
+{
+    static class Program
+    {
+        /// <summary>
+        /// WebHostStandIn.exe SITEFOLDER PORT; runs until killed.
+        /// </summary>
+        static int Main(string[] args)
+        {
+            if (args.Length < 2)
+            {
+                Console.Error.WriteLine("usage: WebHostStandIn.exe <site folder> <port>");
+                return 2;
+            }
+            string strRoot = Path.GetFullPath(args[0]).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+
+            // ASP.NET loads the host type in the site's domain from the site's bin folder.
+            string strSelf = typeof(Program).Assembly.Location;
+            string strSelfInBin = Path.Combine(strRoot, "bin", Path.GetFileName(strSelf));
+            if (!string.Equals(Path.GetFullPath(strSelf), Path.GetFullPath(strSelfInBin)))
+            {
+                File.Copy(strSelf, strSelfInBin, true);
+            }
+
+            Host host = (Host)ApplicationHost.CreateApplicationHost(typeof(Host), "/", strRoot);
+            string strPrefix = string.Format("http://127.0.0.1:{0}/", args[1]);
+            host.Listen(strPrefix, strRoot);
+            Console.WriteLine("Serving {0} on {1}", strRoot, strPrefix);
+            Thread.Sleep(Timeout.Infinite);
+            return 0;
+        }
+    }
+
+    /// <summary>
+    /// Lives in the site's domain and hands each request to HttpRuntime.
+    /// </summary>
+    public class Host : MarshalByRefObject
+    {
+        private HttpListener m_Listener;
+
+        public void Listen(string strPrefix, string strRoot)
+        {
+            m_Listener = new HttpListener();
+            m_Listener.Prefixes.Add(strPrefix);
+            m_Listener.Start();
+            new Thread(() =>
+            {
+                while (m_Listener.IsListening)
+                {
+                    HttpListenerContext context = m_Listener.GetContext();
+                    ThreadPool.QueueUserWorkItem(_ => HttpRuntime.ProcessRequest(new ListenerWorkerRequest(context, strRoot)));
+                }
+            }) { IsBackground = true }.Start();
+        }
+
+        public override object InitializeLifetimeService()
+        {
+            return null;
+        }
+    }
+
+    /// <summary>
+    /// One request: read from the listener's request, the response kept until the end and then
+    /// written whole.
+    /// </summary>
+    class ListenerWorkerRequest : HttpWorkerRequest
+    {
+        private readonly HttpListenerContext m_Context;
+        private readonly string m_strRoot;
+        private readonly MemoryStream m_Body = new MemoryStream();
+        private readonly List<KeyValuePair<string, string>> m_listHeaders = new List<KeyValuePair<string, string>>();
+        private int m_nStatus = 200;
+        private string m_strStatus = "OK";
+
+        public ListenerWorkerRequest(HttpListenerContext context, string strRoot)
+        {
+            m_Context = context;
+            m_strRoot = strRoot;
+        }
+
+        private HttpListenerRequest Request { get { return m_Context.Request; } }
+
+        public override string GetUriPath() { return Request.Url.AbsolutePath; }
+        public override string GetQueryString() { return Request.Url.Query.TrimStart('?'); }
+        public override string GetRawUrl() { return Request.RawUrl; }
+        public override string GetHttpVerbName() { return Request.HttpMethod; }
+        public override string GetHttpVersion() { return "HTTP/" + Request.ProtocolVersion; }
+        public override string GetRemoteAddress() { return Request.RemoteEndPoint.Address.ToString(); }
+        public override int GetRemotePort() { return Request.RemoteEndPoint.Port; }
+        public override string GetLocalAddress() { return Request.LocalEndPoint.Address.ToString(); }
+        public override int GetLocalPort() { return Request.LocalEndPoint.Port; }
+        public override string GetServerName() { return Request.Url.Host; }
+        public override string GetAppPath() { return "/"; }
+        public override string GetAppPathTranslated() { return m_strRoot; }
+        public override string GetFilePath() { return GetUriPath(); }
+        public override string GetFilePathTranslated() { return MapPath(GetUriPath()); }
+        public override string GetPathInfo() { return ""; }
+        public override string MapPath(string strVirtualPath)
+        {
+            return Path.Combine(m_strRoot, strVirtualPath.TrimStart('/').Replace('/', Path.DirectorySeparatorChar));
+        }
+
+        public override string GetKnownRequestHeader(int index)
+        {
+            return Request.Headers[GetKnownRequestHeaderName(index)];
+        }
+
+        public override string GetUnknownRequestHeader(string strName)
+        {
+            return Request.Headers[strName];
+        }
+
+        public override string[][] GetUnknownRequestHeaders()
+        {
+            var listHeaders = new List<string[]>();
+            foreach (string strName in Request.Headers.AllKeys)
+            {
+                if (GetKnownRequestHeaderIndex(strName) < 0)
+                    listHeaders.Add(new string[] { strName, Request.Headers[strName] });
+            }
+            return listHeaders.ToArray();
+        }
+
+        public override byte[] GetPreloadedEntityBody() { return null; }
+        public override bool IsEntireEntityBodyIsPreloaded() { return false; }
+        public override int GetTotalEntityBodyLength() { return (int)Math.Max(0, Request.ContentLength64); }
+        public override int ReadEntityBody(byte[] buffer, int size) { return Request.InputStream.Read(buffer, 0, size); }
+        public override int ReadEntityBody(byte[] buffer, int offset, int size) { return Request.InputStream.Read(buffer, offset, size); }
+
+        public override void SendStatus(int nStatusCode, string strStatusDescription)
+        {
+            m_nStatus = nStatusCode;
+            m_strStatus = strStatusDescription;
+        }
+
+        public override void SendKnownResponseHeader(int index, string strValue)
+        {
+            m_listHeaders.Add(new KeyValuePair<string, string>(GetKnownResponseHeaderName(index), strValue));
+        }
+
+        public override void SendUnknownResponseHeader(string strName, string strValue)
+        {
+            m_listHeaders.Add(new KeyValuePair<string, string>(strName, strValue));
+        }
+
+        public override void SendResponseFromMemory(byte[] data, int length) { m_Body.Write(data, 0, length); }
+
+        public override void SendResponseFromFile(string strFileName, long offset, long length)
+        {
+            using (FileStream fs = File.OpenRead(strFileName))
+            {
+                fs.Seek(offset, SeekOrigin.Begin);
+                byte[] data = new byte[length];
+                SendResponseFromMemory(data, fs.Read(data, 0, data.Length));
+            }
+        }
+
+        public override void SendResponseFromFile(IntPtr handle, long offset, long length)
+        {
+            throw new NotSupportedException();
+        }
+
+        public override void FlushResponse(bool bFinalFlush) { }
+
+        public override void EndOfRequest()
+        {
+            HttpListenerResponse response = m_Context.Response;
+            try
+            {
+                response.StatusCode = m_nStatus;
+                response.StatusDescription = m_strStatus;
+                foreach (var header in m_listHeaders)
+                {
+                    if (header.Key.Equals("Content-Type", StringComparison.OrdinalIgnoreCase))
+                        response.ContentType = header.Value;
+                    else if (!header.Key.Equals("Content-Length", StringComparison.OrdinalIgnoreCase)
+                             && !header.Key.Equals("Transfer-Encoding", StringComparison.OrdinalIgnoreCase))
+                        response.AddHeader(header.Key, header.Value);
+                }
+                response.ContentLength64 = m_Body.Length;
+                m_Body.WriteTo(response.OutputStream);
+            }
+            finally
+            {
+                response.Close();
+            }
+        }
+    }
+}
