@@ -2257,7 +2257,8 @@ CREATE PROCEDURE [sp_ServiceActionGetReserveStatus](IN reserveId INT, IN serverI
 	INOUT lastReserveBegin DATETIME(3), INOUT lastReserveEnd DATETIME(3), INOUT reservedServerInstanceId INT,
 	INOUT serverTimestamp DATETIME(3), IN reserveOffsetSeconds INT, IN timeoutOffsetSeconds INT, IN options INT)
 proc: BEGIN
-	IF reserveId IS NULL OR reserveId < 1 OR serverInstanceId IS NULL OR serverInstanceId < 1 THEN
+	-- A status test may come without an instance (null): then any live reservation is another's.
+	IF reserveId IS NULL OR reserveId < 1 OR serverInstanceId < 1 THEN
 		SELECT -1 AS [RETURN_VALUE];
 		LEAVE proc;
 	END IF;
@@ -2266,7 +2267,7 @@ proc: BEGIN
 		FROM [ServiceActionSynches] s WHERE s.[ID] = reserveId;
 	IF reservedServerInstanceId IS NULL THEN
 		SELECT 0 AS [RETURN_VALUE];
-	ELSEIF reservedServerInstanceId <> 0 AND reservedServerInstanceId <> serverInstanceId
+	ELSEIF reservedServerInstanceId <> 0 AND reservedServerInstanceId <> IFNULL(serverInstanceId, 0)
 			AND lastReserveEnd + INTERVAL IFNULL(timeoutOffsetSeconds, 0) SECOND >= UTC_TIMESTAMP(3) THEN
 		SELECT -2 AS [RETURN_VALUE];
 	ELSEIF reserveBegin IS NOT NULL AND lastReserveBegin IS NOT NULL

@@ -23,6 +23,7 @@ namespace Evtaria.Modules.MOMConnector
         InvalidUrl = 12,
         ConnectorInstallError = 13,
         SDKServiceNotRunning = 14,
-        SDKErrorDueToInstalledSCSMConsole = 15
+        SDKErrorDueToInstalledSCSMConsole = 15,
+        NotInstalled = 16
     }
 }

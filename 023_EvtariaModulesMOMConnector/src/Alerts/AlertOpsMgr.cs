@@ -360,9 +360,9 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                 msgOptions = (XMLMessageOptions)Enum.Parse(typeof(XMLMessageOptions), xmlMessage.GetNodeValue("mm_message/mm_header/@msg_options"));
             }
             catch (Exception) { }
-            // Only the NewMessage flag matters here. Other option bits set alongside it are
+            // Only the CREATEALERTTICKET flag matters here. Other option bits set alongside it are
             // ignored.
-            if ((msgOptions & XMLMessageOptions.NewMessage) == XMLMessageOptions.NewMessage)
+            if ((msgOptions & XMLMessageOptions.CREATEALERTTICKET) == XMLMessageOptions.CREATEALERTTICKET)
             {
                 AlertType = AlertTypes.New;
             }
@@ -1738,11 +1738,11 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                 case AlertSeverity.Warning:
                 case AlertSeverity.SecurityIssue:
                 case AlertSeverity.ServiceUnavailable:
-                    return AlertSeverities.Warning;
+                    return AlertSeverities.Major;
                 case AlertSeverity.Success:
                 case AlertSeverity.Information:
                 case AlertSeverity.MatchMonitorHealth:
-                    return AlertSeverities.Normal;
+                    return AlertSeverities.Low;
                 // Null tells ConvertToXml to leave out the EAEventSeverity meta item.
                 case AlertSeverity.Unknown:
                 default:

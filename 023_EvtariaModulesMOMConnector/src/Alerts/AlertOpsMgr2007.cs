@@ -4,8 +4,6 @@ using System.Reflection;
 using System.Xml;
 using Evtaria.Common.Logging;
 using Evtaria.Common.Reflection;
-using Evtaria.Common.Xml;
-using Evtaria.DataAccess.EA.LinqToSql;
 using Evtaria.Modules;
 using Evtaria.Xml;
 
@@ -974,7 +972,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
 			// Maintenance mode is written as 0 or 1, matching the "1" test used when parsing, and
 			// is omitted when unknown.
 			if (this.MonitoringObjectInMaintenanceMode != null)
-				eventParameters.SetParamIfHasValue(EAEventParameters2007.MonitoringObjectInMaintenanceMode, Convert.ToInt32(this.MonitoringObjectInMaintenanceMode.Value));
+				eventParameters.SetParamIfNotNull(EAEventParameters2007.MonitoringObjectInMaintenanceMode, Convert.ToInt32(this.MonitoringObjectInMaintenanceMode.Value));
 			eventParameters.SetParamIfNotEmpty(EAEventParameters2007.MonitoringObjectName, this.MonitoringObjectName);
 			eventParameters.SetParamIfNotEmpty(EAEventParameters2007.PrincipalName, this.PrincipalName);
 			eventParameters.SetParamIfNotNull(EAEventParameters2007.Priority, this.Priority);
@@ -987,11 +985,11 @@ namespace Evtaria.Modules.MOMConnector.Alerts
 
 			// A time still at DEFAULT_TIMESTAMP is treated as never set and left out.
 			if (TimeLastMaintenanceModeModified != AlertOpsMgr.DEFAULT_TIMESTAMP)
-				eventParameters.SetParamIfHasValue("TimeLastMaintenanceModeModified", this.TimeLastMaintenanceModeModified, XmlEventParameterTypes.DateTime);
+				eventParameters.SetParamIfNotNull("TimeLastMaintenanceModeModified", this.TimeLastMaintenanceModeModified, XmlEventParameterTypes.DateTime);
 			if (TimeLastModifiedByNonConnector != AlertOpsMgr.DEFAULT_TIMESTAMP)
-				eventParameters.SetParamIfHasValue("TimeLastModifiedByNonConnector", this.TimeLastModifiedByNonConnector, XmlEventParameterTypes.DateTime);
+				eventParameters.SetParamIfNotNull("TimeLastModifiedByNonConnector", this.TimeLastModifiedByNonConnector, XmlEventParameterTypes.DateTime);
 			if (TimeResolutionStateLastModified != AlertOpsMgr.DEFAULT_TIMESTAMP)
-				eventParameters.SetParamIfHasValue("TimeResolutionStateLastModified", this.TimeResolutionStateLastModified, XmlEventParameterTypes.DateTime);
+				eventParameters.SetParamIfNotNull("TimeResolutionStateLastModified", this.TimeResolutionStateLastModified, XmlEventParameterTypes.DateTime);
 
 			xmlMessage.PutEventParameters(eventParameters, true);
 			#endregion

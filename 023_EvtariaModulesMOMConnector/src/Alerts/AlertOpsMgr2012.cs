@@ -53,8 +53,8 @@ namespace Evtaria.Modules.MOMConnector.Alerts
             };
             // Empty Groups or Classes are left out of the message, so a round trip of empty values
             // is not preserved.
-            parameters.SetParamIfNotEmpty(EAEventParameters2012.Groups, Groups, XmlEventParameterTypes.Variant);
-            parameters.SetParamIfNotEmpty(EAEventParameters2012.Classes, Classes, XmlEventParameterTypes.Variant);
+            parameters.SetParamIfNotEmpty(EAEventParameters2012.Groups, Groups, XmlEventParameterTypes.Undefined);
+            parameters.SetParamIfNotEmpty(EAEventParameters2012.Classes, Classes, XmlEventParameterTypes.Undefined);
 
             // Adds the 2012 parameters to the message already built by the base class, so the base
             // conversion must run first.

@@ -4,6 +4,7 @@ using System.Data.Linq;
 using System.Data.Linq.Mapping;
 using System.Reflection;
 using Evtaria.Modules.MOMConnector.Properties;
+using SqlServerStandIn;
 
 namespace Evtaria.Modules.MOMConnector.Data
 {
@@ -21,13 +22,13 @@ namespace Evtaria.Modules.MOMConnector.Data
         /// server with integrated security.
         /// </summary>
         public SCOMDataContext()
-            : base(Settings.Default.MMEAConnectionString, mappingSource)
+            : base(new SqlServerConnection(Settings.Default.MMEAConnectionString), mappingSource)
         {
             // Empty
         }
 
         public SCOMDataContext(string connection)
-            : base(connection, mappingSource)
+            : base(new SqlServerConnection(connection), mappingSource)
         {
             // Empty
         }
@@ -39,7 +40,7 @@ namespace Evtaria.Modules.MOMConnector.Data
         }
 
         public SCOMDataContext(string connection, MappingSource mappingSource)
-            : base(connection, mappingSource)
+            : base(new SqlServerConnection(connection), mappingSource)
         {
             // Empty
         }

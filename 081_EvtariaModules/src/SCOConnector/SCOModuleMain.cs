@@ -7,7 +7,6 @@ using System.Linq;
 using Evtaria.Common;
 using Evtaria.DataAccess.EA;
 using Evtaria.Modules.EA;
-using Evtaria.Modules.EA.Automations;
 using Evtaria.Xml;
 
 
@@ -67,7 +66,7 @@ namespace Evtaria.Modules.SCOConnector
             // A value of -1 is passed to the base class as the sub-service limit.
             m_nMaxAllowedSubServices = -1;
 
-            m_RequiredServerInformationForStartUp = RequiredServerInformationForStartUp.OnlyRootConnections;
+            m_RequiredServerInformationForStartUp = RequiredServerInformationForStartUp.ModuleSettings;
 
             JobAndActionManager.ActionDefinitionImportInterval = TimeSpan.FromDays( 1 );
             JobAndActionManager.JobStatusUpdateInterval = TimeSpan.FromSeconds( 5 );
@@ -188,9 +187,9 @@ namespace Evtaria.Modules.SCOConnector
                                     bool subServiceStatusOK = true;
                                     if (subService is SCOSubService) {
                                         SCOSubService.ServiceStatuses serviceStatus = (subService as SCOSubService).SubServiceStatus;
-                                        // A sub-service whose status is not ssOn is reported as
+                                        // A sub-service whose status is not OK is reported as
                                         // failed without an import attempt.
-                                        if (serviceStatus != SCOSubService.ServiceStatuses.ssOn) {
+                                        if (serviceStatus != SCOSubService.ServiceStatuses.OK) {
                                             subServiceStatusOK = false;
                                             subServicesImportFailure.Add(subService.Name);
                                             this.Logger.LogError(this, "HandleCommandMessage", String.Empty, "Error importing Action Definitions for {0}. The status of the service is currently: {1}.", subService.Name, serviceStatus.ToString());
@@ -203,7 +202,7 @@ namespace Evtaria.Modules.SCOConnector
                                 } catch (Exception exc) {
                                     subServicesImportFailure.Add(subService.Name);
                                     this.Logger.LogError(this, "HandleCommandMessage", String.Empty, "Error importing Action Definitions for {0}.", subService.Name);
-                                    base.HandleException(exc);
+                                    base.HandleException(exc, ExceptionLevel.Error, ExceptionFlags.None, null);
                                 }
                             }
                         }
@@ -226,7 +225,7 @@ namespace Evtaria.Modules.SCOConnector
                     this.Logger.LogInfo(this, "HandleCommandMessage", String.Empty, "Command {0} executed. Import success for {1}, failed for {2}.", "ImportRemoteActions", String.Join(", ", subServicesImportSuccess.ToArray()), String.Join(", ", subServicesImportFailure.ToArray()));
                 } catch (Exception exc) {
                     this.Logger.LogError(this, "HandleCommandMessage", String.Empty, "Error executing Command {0}.", "ImportRemoteActions");
-                    base.HandleException(exc);
+                    base.HandleException(exc, ExceptionLevel.Error, ExceptionFlags.None, null);
 
                     this.SendStatusMessage(xmlMessage, "error", -1, exc.Message);
                 }

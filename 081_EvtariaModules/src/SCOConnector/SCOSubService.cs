@@ -12,7 +12,6 @@ using Evtaria.DataAccess.EA.RemoteActions;
 using Evtaria.Models.RemoteActions;
 using Evtaria.Modules.EA;
 using Evtaria.Modules.EA.RemoteActions;
-using Evtaria.Modules.SCOConnector.ConnectorData;
 using Evtaria.Modules.SCOConnector.Exceptions;
 using Evtaria.Modules.SCOConnector.SCOServiceClients;
 using Evtaria.Modules.SCOConnector.ServiceProvider;
@@ -58,9 +57,9 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 
 	SubService IJobExecutor.SubService => this;
 
-	public RemoteActionTypes JobTypeSupported => RemoteActionTypes.Runbook;
+	public RemoteActionTypes JobTypeSupported => RemoteActionTypes.Orchestrator;
 
-	public RemoteExecuteNextJobOptions ExecuteNextJobOptions => RemoteExecuteNextJobOptions.SoftExecute;
+	public RemoteExecuteNextJobOptions ExecuteNextJobOptions => RemoteExecuteNextJobOptions.None;
 
 	private SCOModuleMain ScoConnectorMain => SCOModuleMain.Instance;
 
@@ -169,52 +168,52 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 		if (!base.IsActive)
 		{
 			m_subServiceStatus = ServiceStatuses.Inactive;
-			SetServiceStatus(ServiceHealths.SERVICE_STATUS_OK);
+			SetServiceStatus(ServiceHealths.OK);
 			return;
 		}
 		switch (ScoConnectorMain.JobAndActionManager.GetJobExecutorStatus(this))
 		{
-		case JobExecutorStatus.Disconnected:
-			SetServiceStatus(ServiceHealths.SERVICE_STATUS_OK);
+		case JobExecutorStatus.Inactive:
+			SetServiceStatus(ServiceHealths.OK);
 			return;
-		case JobExecutorStatus.ConnectedError_Database:
-			SetServiceStatus(ServiceHealths.SERVICE_STATUS_ERROR, "SERVICE_STATUS_ERROR_DB");
+		case JobExecutorStatus.DBError:
+			SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_DB");
 			return;
-		case JobExecutorStatus.ConnectedError_Unknown:
-			SetServiceStatus(ServiceHealths.SERVICE_STATUS_ERROR, "SERVICE_STATUS_ERROR_UNKNOWN");
+		case JobExecutorStatus.UnknownError:
+			SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_UNKNOWN");
 			return;
 		}
 		switch (m_subServiceStatus)
 		{
 		case ServiceStatuses.OK:
-			SetServiceStatus(ServiceHealths.SERVICE_STATUS_CONNECTED);
+			SetServiceStatus(ServiceHealths.OK);
 			break;
 		case ServiceStatuses.Connecting:
-			SetServiceStatus(ServiceHealths.SERVICE_STATUS_CONNECTING, "SERVICE_STATUS_CONNECTING");
+			SetServiceStatus(ServiceHealths.Starting, "SERVICE_STATUS_CONNECTING");
 			break;
 		case ServiceStatuses.Inactive:
-			SetServiceStatus(ServiceHealths.SERVICE_STATUS_OK);
+			SetServiceStatus(ServiceHealths.OK);
 			break;
 		case ServiceStatuses.ConnectionError:
-			SetServiceStatus(ServiceHealths.SERVICE_STATUS_ERROR, "SERVICE_STATUS_ERROR_CONNECTION");
+			SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_CONNECTION");
 			break;
 		case ServiceStatuses.AuthenticationError:
-			SetServiceStatus(ServiceHealths.SERVICE_STATUS_ERROR, "SERVICE_STATUS_ERROR_AUTHENTICATION");
+			SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_AUTHENTICATION");
 			break;
 		case ServiceStatuses.InvalidServerUri:
-			SetServiceStatus(ServiceHealths.SERVICE_STATUS_ERROR, "SERVICE_STATUS_INVALID_SERVER_URI");
+			SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_INVALID_SERVER_URI");
 			break;
 		case ServiceStatuses.InvalidServicePort:
-			SetServiceStatus(ServiceHealths.SERVICE_STATUS_ERROR, "SERVICE_STATUS_INVALID_SERVICE_PORT");
+			SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_INVALID_SERVICE_PORT");
 			break;
 		case ServiceStatuses.ServiceProviderError:
-			SetServiceStatus(ServiceHealths.SERVICE_STATUS_ERROR, "SERVICE_STATUS_INVALID_SERVICE_PROVIDER");
+			SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_INVALID_SERVICE_PROVIDER");
 			break;
 		case ServiceStatuses.ServiceProviderAccess:
-			SetServiceStatus(ServiceHealths.SERVICE_STATUS_ERROR, "SERVICE_STATUS_INVALID_SERVICE_ACCESS");
+			SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_INVALID_SERVICE_ACCESS");
 			break;
 		default:
-			SetServiceStatus(ServiceHealths.SERVICE_STATUS_ERROR, "SERVICE_STATUS_ERROR_UNKNOWN");
+			SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_UNKNOWN");
 			break;
 		}
 	}
@@ -285,7 +284,7 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 					text = string.Format(ErrorMessages.ERROR_QUERY_EX, base.Name);
 				}
 				base.Logger.LogWarn(this, "ExecuteJob", null, text);
-				((MainModule)ScoConnectorMain).HandleException(new Exception(text, ex2), ExceptionLevel.Error, ExceptionFlags.NoRestart | ExceptionFlags.DoNotSendErrorMessage, -1, this);
+				((MainModule)ScoConnectorMain).HandleException(new Exception(text, ex2), ExceptionLevel.Error, ExceptionFlags.None, -1, this);
 			}
 			catch (System.Data.Services.Client.DataServiceRequestException ex3)
 			{
@@ -308,7 +307,7 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 					text = string.Format(ErrorMessages.ERROR_QUERY_EX, base.Name);
 				}
 				base.Logger.LogWarn(this, "ExecuteJob", null, text);
-				((MainModule)ScoConnectorMain).HandleException(new Exception(text, ex3), ExceptionLevel.Error, ExceptionFlags.NoRestart | ExceptionFlags.DoNotSendErrorMessage, -1, this);
+				((MainModule)ScoConnectorMain).HandleException(new Exception(text, ex3), ExceptionLevel.Error, ExceptionFlags.None, -1, this);
 			}
 			catch (WebException ex4)
 			{
@@ -327,7 +326,7 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 		}
 		catch (SCOConnectorException ex6)
 		{
-			((MainModule)ScoConnectorMain).HandleException(ex6, ExceptionLevel.Critical, ExceptionFlags.NoRestart | ExceptionFlags.DoNotSendErrorMessage, -1, this);
+			((MainModule)ScoConnectorMain).HandleException(ex6, ExceptionLevel.Fatal, ExceptionFlags.None, -1, this);
 		}
 		// Reached after a handled data service error or a wrapped SCOConnectorException. text
 		// holds whatever the catch branch recorded.
@@ -374,7 +373,7 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 				}
 				base.Logger.LogWarn(this, "GetActionDefinitions", null, text);
 				ApplicationException innerException2 = new ApplicationException(text, ex);
-				((MainModule)ScoConnectorMain).HandleException(innerException2, ExceptionLevel.Error, ExceptionFlags.NoRestart | ExceptionFlags.DoNotSendErrorMessage, -1, this);
+				((MainModule)ScoConnectorMain).HandleException(innerException2, ExceptionLevel.Error, ExceptionFlags.None, -1, this);
 				throw innerException2;
 			}
 			catch (System.Data.Services.Client.DataServiceRequestException ex2)
@@ -392,7 +391,7 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 				}
 				base.Logger.LogWarn(this, "GetActionDefinitions", null, text2);
 				ApplicationException innerException3 = new ApplicationException(text2, ex2);
-				((MainModule)ScoConnectorMain).HandleException(innerException3, ExceptionLevel.Error, ExceptionFlags.NoRestart | ExceptionFlags.DoNotSendErrorMessage, -1, this);
+				((MainModule)ScoConnectorMain).HandleException(innerException3, ExceptionLevel.Error, ExceptionFlags.None, -1, this);
 				throw innerException3;
 			}
 			catch (WebException innerException4)
@@ -410,7 +409,7 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 		}
 		catch (SCOConnectorException arg)
 		{
-			((MainModule)ScoConnectorMain).HandleException(arg, ExceptionLevel.Critical, ExceptionFlags.NoRestart | ExceptionFlags.DoNotSendErrorMessage, -1, this);
+			((MainModule)ScoConnectorMain).HandleException(arg, ExceptionLevel.Fatal, ExceptionFlags.None, -1, this);
 			throw;
 		}
 		catch
@@ -453,7 +452,7 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 				}
 				base.Logger.LogError(this, "GetJobStatus", null, StringTable.EXCEPTION_DATASERVICE_CONNECTION);
 				text = ex2.Message;
-				((MainModule)ScoConnectorMain).HandleException(ex2, ExceptionLevel.Error, ExceptionFlags.NoRestart | ExceptionFlags.DoNotSendErrorMessage, -1, this);
+				((MainModule)ScoConnectorMain).HandleException(ex2, ExceptionLevel.Error, ExceptionFlags.None, -1, this);
 			}
 			catch (System.Data.Services.Client.DataServiceRequestException ex3)
 			{
@@ -467,7 +466,7 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 				}
 				base.Logger.LogWarn(this, "GetJobStatus", null, StringTable.EXCEPTION_DATASERVICE_LOGIN);
 				text = ex3.Message;
-				((MainModule)ScoConnectorMain).HandleException(ex3, ExceptionLevel.Error, ExceptionFlags.NoRestart | ExceptionFlags.DoNotSendErrorMessage, -1, this);
+				((MainModule)ScoConnectorMain).HandleException(ex3, ExceptionLevel.Error, ExceptionFlags.None, -1, this);
 			}
 			catch (WebException ex4)
 			{
@@ -481,7 +480,7 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 				SubServiceStatus = ServiceStatuses.Unknown;
 				base.Logger.LogError(this, "GetJobStatus", null, ex5.Message);
 				text = ex5.Message;
-				((MainModule)ScoConnectorMain).HandleException(ex5, ExceptionLevel.Error, ExceptionFlags.NoRestart | ExceptionFlags.DoNotSendErrorMessage, -1, this);
+				((MainModule)ScoConnectorMain).HandleException(ex5, ExceptionLevel.Error, ExceptionFlags.None, -1, this);
 			}
 			catch (Exception ex6)
 			{
@@ -493,7 +492,7 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 		}
 		catch (SCOConnectorException ex7)
 		{
-			((MainModule)ScoConnectorMain).HandleException(ex7, ExceptionLevel.Critical, ExceptionFlags.NoRestart | ExceptionFlags.DoNotSendErrorMessage, -1, this);
+			((MainModule)ScoConnectorMain).HandleException(ex7, ExceptionLevel.Fatal, ExceptionFlags.None, -1, this);
 		}
 		return new JobExecutionStatus
 		{
@@ -560,7 +559,7 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 		}
 		catch (SCOConnectorException ex)
 		{
-			((MainModule)ScoConnectorMain).HandleException(ex, ExceptionLevel.Critical, ExceptionFlags.NoRestart | ExceptionFlags.DoNotSendErrorMessage, -1, this);
+			((MainModule)ScoConnectorMain).HandleException(ex, ExceptionLevel.Fatal, ExceptionFlags.None, -1, this);
 			return false;
 		}
 		base.Logger.LogDebug(this, "InitializeScoClient", null, "SCO Client is successfully initialized.");
@@ -630,7 +629,7 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 		}
 		catch (SCOConnectorException ex)
 		{
-			((MainModule)ScoConnectorMain).HandleException(ex, ExceptionLevel.Critical, ExceptionFlags.NoRestart | ExceptionFlags.DoNotSendErrorMessage, -1, null);
+			((MainModule)ScoConnectorMain).HandleException(ex, ExceptionLevel.Fatal, ExceptionFlags.None, -1, null);
 			return false;
 		}
 		return true;

@@ -49,7 +49,7 @@ namespace Evtaria.Modules.MOMConnector
             m_nMaxHandleMessagesAtOnce = 10;
 
             // we require connection to a MM Server for the StartSteps
-            m_RequiredServerInformationForStartUp = RequiredServerInformationForStartUp.MMServer;
+            m_RequiredServerInformationForStartUp = RequiredServerInformationForStartUp.ModuleSettings;
 
             // Replace the ModuleCommunicator with our own instance that uses custom
             // Binding and Behavior parameters (required for Mode "Standalone")
@@ -174,9 +174,9 @@ namespace Evtaria.Modules.MOMConnector
             }
             catch (ConnectorServiceException e)
             {
-                // A connector failure is treated as fatal and stops the whole module, while any
+                // A connector failure is reported to the server as fatal, while any
                 // other exception is only logged.
-                base.HandleException(e, ExceptionLevel.Fatal, ExceptionFlags.StopModule, null);
+                base.HandleException(e, ExceptionLevel.Fatal, ExceptionFlags.SendInfoMessage, null);
             }
             catch (Exception e)
             {
@@ -214,8 +214,8 @@ namespace Evtaria.Modules.MOMConnector
             }
             catch (ConnectorServiceException e)
             {
-                // A connector failure stops the module, as in the task query.
-                base.HandleException(e, ExceptionLevel.Fatal, ExceptionFlags.StopModule, null);
+                // A connector failure is reported to the server as fatal, as in the task query.
+                base.HandleException(e, ExceptionLevel.Fatal, ExceptionFlags.SendInfoMessage, null);
             }
             catch (Exception e)
             {
@@ -267,8 +267,8 @@ namespace Evtaria.Modules.MOMConnector
             }
             catch (Exception e)
             {
-                // A failure while switching culture stops the module.
-                HandleException(e, ExceptionLevel.Error, ExceptionFlags.StopModule, null);
+                // A failure while switching culture is reported to the server.
+                HandleException(e, ExceptionLevel.Error, ExceptionFlags.SendInfoMessage, null);
             }
         }
 

@@ -163,7 +163,7 @@ namespace Evtaria.Modules.MOMConnector
             return new Evtaria.Modules.EA.ConnectorServiceSettings()
             {
                 ThirdPartyPolling = true,
-                ThirdPartyPollingMode = Evtaria.Modules.EA.ConnectorPollingMode.Standard,
+                ThirdPartyPollingMode = Evtaria.Modules.EA.ConnectorPollingMode.Normal,
             };
         }
 
@@ -197,57 +197,57 @@ namespace Evtaria.Modules.MOMConnector
                     SetServiceStatus(ServiceHealths.Inactive);
                     break;
 
-                case ServiceStatuses.Initializing:
-                    SetServiceStatus(ServiceHealths.Initializing);
+                case ServiceStatuses.Starting:
+                    SetServiceStatus(ServiceHealths.Starting);
                     break;
 
                 case ServiceStatuses.NotInstalled:
-                    SetServiceStatus(ServiceHealths.NotInstalled);
+                    SetServiceStatus(ServiceHealths.Warning);
                     break;
 
-                case ServiceStatuses.ErrorAuthentication:
+                case ServiceStatuses.AuthenticationError:
                     SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_AUTHENTICATION");
                     break;
 
-                case ServiceStatuses.ErrorSDKMissing:
+                case ServiceStatuses.SDKMissing:
                     // Only the SDK-missing case passes the extra arguments on; every other case
                     // ignores them.
                     SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_SDK_MISSING", args);
                     break;
 
-                case ServiceStatuses.ErrorResStateAlreadyExists:
+                case ServiceStatuses.ResolutionStateAlreadyExists:
                     SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_RESOLUTION_STATE_ALREADY_EXISTS");
                     break;
 
-                case ServiceStatuses.ErrorUnsupportedVersion:
+                case ServiceStatuses.Unsupported_Version:
                     SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_UNSUPPORTED_VERSION");
                     break;
 
-                case ServiceStatuses.ErrorINVALIDGUID:
+                case ServiceStatuses.InvalidGuid:
                     SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_INVALID_GUID");
                     break;
 
-                case ServiceStatuses.ErrorINVALIDSTATUSGUID:
+                case ServiceStatuses.InvalidStatus:
                     SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_INVALID_STATUS");
                     break;
 
-                case ServiceStatuses.ErrorINVALIDURL:
+                case ServiceStatuses.InvalidUrl:
                     SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_INVALID_URL");
                     break;
 
-                case ServiceStatuses.ErrorCONNECTORINSTALL:
+                case ServiceStatuses.ConnectorInstallError:
                     SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_CONNECTOR_INSTALL");
                     break;
 
-                case ServiceStatuses.ErrorSDKSERVICENOTRUNNING:
+                case ServiceStatuses.SDKServiceNotRunning:
                     SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_SDK_SERVICE_NOT_RUNNING");
                     break;
 
-                case ServiceStatuses.ErrorSDKSCSMCONSOLEINSTALLED:
+                case ServiceStatuses.SDKErrorDueToInstalledSCSMConsole:
                     SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_SDK_SCSM_CONSOLE_INSTALLED");
                     break;
 
-                case ServiceStatuses.ErrorEMPTYGUID:
+                case ServiceStatuses.EmptyGuid:
                     SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_EMPTY_GUID");
                     break;
 
@@ -267,7 +267,7 @@ namespace Evtaria.Modules.MOMConnector
             try
             {
                 // Initial Status: Intializing....
-                SetStatus(ServiceStatuses.Initializing);
+                SetStatus(ServiceStatuses.Starting);
 
                 // Adding local handlers to connector events...
 
@@ -298,7 +298,7 @@ namespace Evtaria.Modules.MOMConnector
                 // Setup or Initialize may already have changed the status, for example through a
                 // callback. OK is only set if the status is still Initializing, so an earlier
                 // error is not overwritten.
-                if (this.Status == ServiceStatuses.Initializing)
+                if (this.Status == ServiceStatuses.Starting)
                 {
                     SetStatus(ServiceStatuses.OK);
                     Logger.LogInfo(this, "Init", string.Empty, "Product Connector successfully initialized in OpsMgr.");
@@ -319,10 +319,10 @@ namespace Evtaria.Modules.MOMConnector
                     // Every handled failure first sets the matching status and then rethrows as
                     // MOMConnectorException. Initialization therefore never returns a failed
                     // result, only throws.
-                    SetStatus(ServiceStatuses.ErrorSDKMissing, StringTable.SERVICE_DISPLAY_NAME);
+                    SetStatus(ServiceStatuses.SDKMissing, StringTable.SERVICE_DISPLAY_NAME);
 
                     string strErrorMessage = string.Format(StringTable.LOG_ERROR_SDK_MISSING, StringTable.SERVICE_DISPLAY_NAME);
-                    MainModule.SendInfoMessage(this, "error", strErrorMessage);
+                    MainModule.SendInfoMessage(this, "error", strErrorMessage, 4202);
 
                     throw new MOMConnectorException(strErrorMessage, exc); // Re-Throw new Exception
                 }
@@ -333,7 +333,7 @@ namespace Evtaria.Modules.MOMConnector
             }
             catch (ResolutionStateExistsException exc)
             {
-                SetStatus(ServiceStatuses.ErrorResStateAlreadyExists);
+                SetStatus(ServiceStatuses.ResolutionStateAlreadyExists);
 
                 throw new MOMConnectorException(string.Format(StringTable.LOG_ERROR_RESOLUTIONSTATE_EXISTS, exc.ResolutionState), exc); // Re-Throw new Exception
             }
@@ -345,7 +345,7 @@ namespace Evtaria.Modules.MOMConnector
             }
             catch (UnsupportedOpsMgrVersion exc)
             {
-                SetStatus(ServiceStatuses.ErrorUnsupportedVersion);
+                SetStatus(ServiceStatuses.Unsupported_Version);
 
                 string strSupportedVersion = string.Format("{0}.{1}", exc.SupportedOpsMgrMajorVersion, exc.SupportedOpsMgrMinorVersion);
                 string strAvailableVersion = string.Format("{0}.{1}", exc.AvailableOpsMgrMajorVersion, exc.AvailableOpsMgrMinorVersion);
@@ -372,7 +372,7 @@ namespace Evtaria.Modules.MOMConnector
             }
             catch (Exception exc)
             {
-                SetStatus(ServiceStatuses.ErrorUnknown);
+                SetStatus(ServiceStatuses.UnknownError);
 
                 throw new MOMConnectorException(StringTable.LOG_ERROR_GENERIC_ISSUE_CONNECTORSETUP, exc); // Re-Throw new Exception
             }
@@ -512,10 +512,16 @@ namespace Evtaria.Modules.MOMConnector
             }
             catch (Exception exc)
             {
-                SetStatus(ServiceStatuses.ErrorUnknown);
+                SetStatus(ServiceStatuses.UnknownError);
 
                 throw new MOMConnectorException(StringTable.LOG_ERROR_GENERIC_ISSUE_HANDLEMESSAGE, exc); // Re-Throw new Exception
             }
+        }
+
+        protected override void HandleMessage(CXMLMessage xmlMessage)
+        {
+            // A single message takes the same path as a batch.
+            ConnectorSource_HandleMessages(new CXMLMessage[] { xmlMessage });
         }
 
         protected override Evtaria.Modules.EA.ConnectorServiceTaskResult ConnectorSource_CheckConnectionHealth()
@@ -573,7 +579,7 @@ namespace Evtaria.Modules.MOMConnector
                 }
                 catch (Exception exc)
                 {
-                    SetStatus(ServiceStatuses.ErrorUnknown);
+                    SetStatus(ServiceStatuses.UnknownError);
                     throw new MOMConnectorException(StringTable.LOG_ERROR_GENERIC_ISSUE_PULLALERTS, exc); // Re-Throw new Exception
                 }
                 #endregion
@@ -603,7 +609,7 @@ namespace Evtaria.Modules.MOMConnector
                 string strMessage = StringTable.INFO_ERROR_SAVE_CONFIGURATION;
                 Logger.LogError(this, "OnConnectorIDReceived", string.Empty, strMessage);
                 MOMConnector.WriteEventLogEntry(strMessage, EventLogEntryType.Error);
-                MOMConnector.SendInfoMessage(this, "error", strMessage);
+                MOMConnector.SendInfoMessage(this, "error", strMessage, 4100);
             }
         }
 
@@ -646,31 +652,31 @@ namespace Evtaria.Modules.MOMConnector
                 // The send time is the alert's last modification converted to local time.
                 MainModule.SendMessageStatusCodes sendMessageCode = MOMConnector.SendMessage(newMessage, alert.TimeLastModified.ToLocalTime());
 
-                if (LogWholeXMLMessage && sendMessageCode == MainModule.SendMessageStatusCodes.Failed)
+                if (LogWholeXMLMessage && sendMessageCode == MainModule.SendMessageStatusCodes.Error)
                     Logger.LogError(string.Format("Unable to transmit following alert {0}", newMessage.GetXml()));
 
                 // When the override setting is on, a failed send is rewritten to OK. The alert is
                 // then returned as successful even though it never arrived. The full XML log above
                 // must stay before this line, because it only fires while the code is still
                 // Failed.
-                if (AlwaysAcknowledgeSCOMAlerts && sendMessageCode == MainModule.SendMessageStatusCodes.Failed)
+                if (AlwaysAcknowledgeSCOMAlerts && sendMessageCode == MainModule.SendMessageStatusCodes.Error)
                 {
-                    sendMessageCode = MainModule.SendMessageStatusCodes.OK;
+                    sendMessageCode = MainModule.SendMessageStatusCodes.MessageSent;
                     Logger.LogError(string.Format("The new alert with unique event id \"{0}\" COULD NOT BE FORWARDED to MMEA. Alert acknowledge override used. -> {1}",
                         newMessage.GetNodeValue("mm_message/mm_header/@timestamp"), GetAlertSummaryString(alert)));
                 }
 
-                if (sendMessageCode == MainModule.SendMessageStatusCodes.Failed)
+                if (sendMessageCode == MainModule.SendMessageStatusCodes.Error)
                 {
                     Logger.LogError(string.Format("The new alert with unique event id \"{0}\" COULD NOT BE FORWARDED to MMEA -> {1}",
                         newMessage.GetNodeValue("mm_message/mm_header/@timestamp"), GetAlertSummaryString(alert)));
                 }
-                else if (sendMessageCode == MainModule.SendMessageStatusCodes.DoubleEventProblem)
+                else if (sendMessageCode == MainModule.SendMessageStatusCodes.DuplicateDetected)
                 {
                     Logger.LogInfo(string.Format("The new alert with unique event id \"{0}\" has been recognised as DUPLICATE event and will be processed by the connector on other HA Server -> {1}",
                         newMessage.GetNodeValue("mm_message/mm_header/@timestamp"), GetAlertSummaryString(alert)));
                 }
-                else if (sendMessageCode == MainModule.SendMessageStatusCodes.OK)
+                else if (sendMessageCode == MainModule.SendMessageStatusCodes.MessageSent)
                 {
                     Logger.LogInfo(string.Format("The new alert with unique event id \"{0}\" has been SUCCESSFULLY FORWARDED to MMEA -> {1}",
                         newMessage.GetNodeValue("mm_message/mm_header/@timestamp"), GetAlertSummaryString(alert)));
@@ -717,29 +723,29 @@ namespace Evtaria.Modules.MOMConnector
 
                 MainModule.SendMessageStatusCodes sendMessageCode = MOMConnector.SendMessage(newMessage, alert.TimeLastModified.ToLocalTime());
 
-                if (LogWholeXMLMessage && sendMessageCode == MainModule.SendMessageStatusCodes.Failed)
+                if (LogWholeXMLMessage && sendMessageCode == MainModule.SendMessageStatusCodes.Error)
                     Logger.LogError(string.Format("Unable to transmit following alert {0}", newMessage.GetXml()));
 
                 // Here too a failed update is rewritten to OK when the override setting is on, so
                 // it is reported as forwarded.
-                if (AlwaysAcknowledgeSCOMAlerts && sendMessageCode == MainModule.SendMessageStatusCodes.Failed)
+                if (AlwaysAcknowledgeSCOMAlerts && sendMessageCode == MainModule.SendMessageStatusCodes.Error)
                 {
-                    sendMessageCode = MainModule.SendMessageStatusCodes.OK;
+                    sendMessageCode = MainModule.SendMessageStatusCodes.MessageSent;
                     Logger.LogError(string.Format("The alert update with unique event id \"{0}\" COULD NOT BE FORWARDED to MMEA. Alert acknowledge override used. -> {1}",
                         newMessage.GetNodeValue("mm_message/mm_header/@timestamp"), GetAlertSummaryString(alert)));
                 }
 
-                if (sendMessageCode == MainModule.SendMessageStatusCodes.Failed)
+                if (sendMessageCode == MainModule.SendMessageStatusCodes.Error)
                 {
                     Logger.LogError(string.Format("The alert update with unique event id \"{0}\" COULD NOT BE FORWARDED to MMEA -> {1}",
                         newMessage.GetNodeValue("mm_message/mm_header/@timestamp"), GetAlertSummaryString(alert)));
                 }
-                else if (sendMessageCode == MainModule.SendMessageStatusCodes.DoubleEventProblem)
+                else if (sendMessageCode == MainModule.SendMessageStatusCodes.DuplicateDetected)
                 {
                     Logger.LogInfo(string.Format("The alert update with unique event id \"{0}\" has been recognised as DUPLICATE event and will be processed by the connector on other HA Server -> {1}",
                         newMessage.GetNodeValue("mm_message/mm_header/@timestamp"), GetAlertSummaryString(alert)));
                 }
-                else if (sendMessageCode == MainModule.SendMessageStatusCodes.OK)
+                else if (sendMessageCode == MainModule.SendMessageStatusCodes.MessageSent)
                 {
                     Logger.LogInfo(string.Format("The alert update with unique event id \"{0}\" has been SUCCESSFULLY FORWARDED to MMEA -> {1}",
                        newMessage.GetNodeValue("mm_message/mm_header/@timestamp"), GetAlertSummaryString(alert)));

@@ -40,7 +40,9 @@ namespace Evtaria.Common.Definitions.EnterpriseAlert
         FloodAlert = 32,
         IsConference = 64,
         ReiterateTicketDestination = 128,
-        TicketWillBeContinued = 256
+        TicketWillBeContinued = 256,
+        ShowAsNew = 512,
+        AcceptanceTimeout = 1024
     }
 
     public enum AlertSeverities

@@ -416,7 +416,7 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2012
                     {
                         throw new ConnectorInitializationException(
                             "The monitoring connector GUID is empty, and thus invalid.",
-                            ServiceStatuses.CONNECTORID_EMPTY,
+                            ServiceStatuses.EmptyGuid,
                             null
                             );
                     }
@@ -683,7 +683,7 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2012
                             if (bIsNewAlert)
                             {
                                 //Flag the alert as new
-                                newAlertOpsMgr.AlertType = AlertOpsMgr.AlertTypes.NewAlert;
+                                newAlertOpsMgr.AlertType = AlertOpsMgr.AlertTypes.New;
 
                                 //Add the new alert to the internal collection
                                 listInternalNewAlerts.Add(newAlertOpsMgr);
@@ -1953,14 +1953,14 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2012
                         newMonitoringConnector = GetMonitoringConnector(managementGroup, strConnectorName);
 
                         // A bare rethrow here is caught by the handler below and becomes
-                        // ConnectorInstallationException with ALREADYINSTALLED.
+                        // ConnectorInstallationException with ConnectorInstallError.
                         if (newMonitoringConnector == null) throw;
                     }
                     catch (Exception ex)
                     {
                         throw new ConnectorInstallationException(
                             "Installation of the Monitoring Connector failed.",
-                            ServiceStatuses.ALREADYINSTALLED,
+                            ServiceStatuses.ConnectorInstallError,
                             ex
                         );
                     }
@@ -1969,28 +1969,28 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2012
                 {
                     throw new ConnectorInstallationException(
                         "Installation of the Monitoring Connector failed.",
-                        ServiceStatuses.ALREADYINSTALLED,
+                        ServiceStatuses.ConnectorInstallError,
                         ex);
                 }
                 catch (Microsoft.EnterpriseManagement.Common.ServerDisconnectedException ex)
                 {
                     throw new ConnectorInstallationException(
                         "Installation of the Monitoring Connector failed.",
-                        ServiceStatuses.ALREADYINSTALLED,
+                        ServiceStatuses.ConnectorInstallError,
                         ex);
                 }
                 catch (ServiceNotRunningException ex)
                 {
                     throw new ConnectorInstallationException(
                         "Installation of the Monitoring Connector failed. The SDK Service is not running.",
-                        ServiceStatuses.SDKSERVICEUNRESPONSIVE,
+                        ServiceStatuses.SDKServiceNotRunning,
                         ex);
                 }
 
                 if (newMonitoringConnector == null)
                 {
                     throw new ConnectorInstallationException(
-                        "Installation of the Monitoring Connector failed. The returned Monitoring Connector is null.", ServiceStatuses.ALREADYINSTALLED, null
+                        "Installation of the Monitoring Connector failed. The returned Monitoring Connector is null.", ServiceStatuses.ConnectorInstallError, null
                     );
                 }
 
@@ -2008,7 +2008,7 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2012
             {
                 throw new ConnectorInstallationException(
                     "An unexpected error occurred while trying to the setup a Product Connector in SCOM. This problem might happen if the Run-As account of the \"MOM Connector\" Windows Service does not have appropriate permissions in SCOM.",
-                    ServiceStatuses.ALREADYINSTALLED, e
+                    ServiceStatuses.ConnectorInstallError, e
                 );
             }
         }
@@ -2068,7 +2068,7 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2012
             {
                 throw new ConnectorInitializationException(
                     String.Format("Installing a default subscription for the monitoring connector with GUID '{0}' failed. The SDK Service is not running.", connectorGuid),
-                    ServiceStatuses.SDKSERVICEUNRESPONSIVE,
+                    ServiceStatuses.SDKServiceNotRunning,
                     ex
                     );
             }
@@ -2095,12 +2095,12 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2012
         }
 
         /// <summary>
-        /// NOTRESPONDING is the default status. A disconnect keeps it unchanged, so callers can
+        /// UnknownError is the default status. A disconnect keeps it unchanged, so callers can
         /// retry later, and only the listed SDK exception types change the message or the status.
         /// </summary>
         private void GetConnectorExceptionData(Exception exCausedBy, ref string message, out ServiceStatuses status)
         {
-            status = ServiceStatuses.NOTRESPONDING;
+            status = ServiceStatuses.UnknownError;
 
             if (exCausedBy is Microsoft.EnterpriseManagement.Common.ServerDisconnectedException)
             {
@@ -2110,7 +2110,7 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2012
             else if (exCausedBy is ServiceNotRunningException)
             {
                 message += " The SDK Service is not running.";
-                status = ServiceStatuses.SDKSERVICEUNRESPONSIVE;
+                status = ServiceStatuses.SDKServiceNotRunning;
                 return;
             }
             else if (exCausedBy is TypeLoadException || exCausedBy is System.MissingMethodException)
@@ -2124,19 +2124,19 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2012
                 message += "for SCOM Console v1801 to \"C:\\Program Files\\Microsoft System Center\\Operations Manager\\Console\\SDK Binaries\"\r\n";
                 message += "and restart the \"Enterprise Alert® SCOM Connector\" Windows Service.\r\n";
                 message += "-----------------------------------------";
-                status = ServiceStatuses.SDKMISMATCH;
+                status = ServiceStatuses.SDKErrorDueToInstalledSCSMConsole;
                 return;
             }
             else if (exCausedBy is SecurityNegotiationException)
             {
                 message += " The configured user could not be authenticated.";
-                status = ServiceStatuses.CONNECTORUSER_NOTAUTHENTICATED;
+                status = ServiceStatuses.AuthenticationError;
                 return;
             }
             else if (exCausedBy is UnauthorizedAccessEnterpriseManagementException)
             {
                 message += " The configured user could not be authenticated or does not have sufficient access rights.";
-                status = ServiceStatuses.CONNECTORUSER_NOTAUTHENTICATED;
+                status = ServiceStatuses.AuthenticationError;
                 return;
             }
         }

@@ -338,10 +338,10 @@ namespace Evtaria.Modules.SCOConnector.SCOServiceClients
                                     parameterDefinition.Type = RemoteParameterTypes.String;
                                     break;
                                 case SCORCH_PARAMETER_TYPE_BOOL:
-                                    parameterDefinition.Type = RemoteParameterTypes.Bool;
+                                    parameterDefinition.Type = RemoteParameterTypes.Boolean;
                                     break;
                                 case SCORCH_PARAMETER_TYPE_INT:
-                                    parameterDefinition.Type = RemoteParameterTypes.Int;
+                                    parameterDefinition.Type = RemoteParameterTypes.Integer;
                                     break;
                                 case SCORCH_PARAMETER_TYPE_DATE:
                                     parameterDefinition.Type = RemoteParameterTypes.String;
@@ -585,7 +585,7 @@ namespace Evtaria.Modules.SCOConnector.SCOServiceClients
                         return new JobExecutionStatus()
                         {
                             LastTimestamp = DateTime.UtcNow,
-                            Status = RemoteJobStatus.Waiting,
+                            Status = RemoteJobStatus.Running,
                             StatusDescription = ErrorMessages.WARNING_RUNBOOK_NOT_STARTED
                         };
                     }
@@ -611,17 +611,17 @@ namespace Evtaria.Modules.SCOConnector.SCOServiceClients
                     {
                         case SCORCH_JOB_STATUS_RUNNING:
                         case SCORCH_JOB_STATUS_PENDING:
-                            jobStatus.Status = RemoteJobStatus.Waiting;
+                            jobStatus.Status = RemoteJobStatus.Running;
                             break;
                         case SCORCH_JOB_STATUS_COMPLETED:
-                            jobStatus.Status = RemoteJobStatus.Success;
+                            jobStatus.Status = RemoteJobStatus.Executed;
                             break;
                         case SCORCH_JOB_STATUS_CANCELED:
                         case SCORCH_JOB_STATUS_FAILED:
                         // Any status not listed, including one the server adds later, counts as an
                         // error.
                         default:
-                            jobStatus.Status = RemoteJobStatus.ActionError;
+                            jobStatus.Status = RemoteJobStatus.Error;
                             break;
                     }
                     // always log [INFO]
@@ -629,7 +629,7 @@ namespace Evtaria.Modules.SCOConnector.SCOServiceClients
 
                     // Output parameters are read only once the job has finished; while waiting,
                     // the raw server status is the description.
-                    if (jobStatus.Status != RemoteJobStatus.Waiting)
+                    if (jobStatus.Status != RemoteJobStatus.Running)
                     {
                         // First() throws when no runbook instance exists yet; the catch turns that
                         // into the generic status rather than failing the whole status query.
@@ -676,7 +676,7 @@ namespace Evtaria.Modules.SCOConnector.SCOServiceClients
                 {
                     // A job that isn't found is reported as an action error instead of an
                     // exception, so the retry loop doesn't repeat the query.
-                    jobStatus.Status = RemoteJobStatus.ActionError;
+                    jobStatus.Status = RemoteJobStatus.Error;
                     jobStatus.StatusDescription = ErrorMessages.ERROR_RUNBOOK_NOT_FOUND;
                     Logger.LogError(ErrorMessages.ERROR_RUNBOOK_NOT_FOUND);
                 }

@@ -167,7 +167,7 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2005
         {
             DetermineInstallationStatus();
 
-            if (InstallationState == ConnectorInstallationStates.NotInstalled)
+            if (InstallationState == ConnectorInstallationStates.Uninstalled)
             {
                 InstallConnector();
             }
@@ -243,7 +243,7 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2005
                 return nPulledAlerts;
             }
 
-            Data AlertsData = CFWebService.GetData(this.ConnectorID, this.AlertTypesToRetrieve, this.MaxAlertsAtOnce);
+            MCFWebService.Data AlertsData = CFWebService.GetData(this.ConnectorID, this.AlertTypesToRetrieve, this.MaxAlertsAtOnce);
 
             // This lock is shared with UpdateAlerts, so acknowledging pulled alerts and writing
             // updates never run at the same time on this instance.
@@ -313,7 +313,7 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2005
                 // alert.
                 foreach (AlertOpsMgr2005 alert in arrayAlert2005)
                 {
-                    foreach (AlertHistoryEntry entry in alert.AlertHistory)
+                    foreach (Alerts.AlertHistoryEntry entry in alert.AlertHistory)
                     {
                         // set time modified offset
                         if (!entry.TimeModifiedOffsetSpecified &&
@@ -396,7 +396,7 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2005
             }
 
             // No matching resolution state found in OpsMgr
-            m_InstallationState = ConnectorInstallationStates.NotInstalled;
+            m_InstallationState = ConnectorInstallationStates.Uninstalled;
             return;
         }
 

@@ -607,7 +607,7 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2005
                 currentCommandTransaction.Add(commandUpdateAlert);
                 
                 // generate add. history commands for each history entry
-                foreach (AlertHistoryEntry historyEntry in alertUpdate.AlertHistory)
+                foreach (Alerts.AlertHistoryEntry historyEntry in alertUpdate.AlertHistory)
                 {
                     OdbcCommand commandAddHistory = new OdbcCommand();
                     
@@ -760,7 +760,7 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2005
                         try
                         {
                             // roll-back
-                            WindowsService.GetInstance().GetModule<MOMConnectorMainModule>().HandleException(new MOMConnectorException("An exception occured while trying to update alert using the MCF stored procedure!", e), ExceptionLevel.Error, ExceptionFlags.Log, -1, null);
+                            WindowsService.GetInstance().GetModule<MOMConnectorMainModule>().HandleException(new MOMConnectorException("An exception occured while trying to update alert using the MCF stored procedure!", e), ExceptionLevel.Error, ExceptionFlags.None, -1, null);
                             // The exception is logged before the rollback is attempted. A rollback
                             // that throws is swallowed so that the remaining alerts are still
                             // processed.
@@ -776,7 +776,7 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2005
             catch (Exception e)
             {
                 // database error
-                WindowsService.GetInstance().GetModule<MOMConnectorMainModule>().HandleException(new MOMConnectorException("An exception occured while trying to update alert using the MCF stored procedure!", e), ExceptionLevel.Error, ExceptionFlags.Log, -1, null);
+                WindowsService.GetInstance().GetModule<MOMConnectorMainModule>().HandleException(new MOMConnectorException("An exception occured while trying to update alert using the MCF stored procedure!", e), ExceptionLevel.Error, ExceptionFlags.None, -1, null);
             }
             finally
             {
@@ -1022,7 +1022,7 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2005
                 currentCommandTransaction.Add(commandUpdateAlert);
 
                 // generate add. history commands for each history entry
-                foreach (AlertHistoryEntry historyEntry in alertUpdate.AlertHistory)
+                foreach (Alerts.AlertHistoryEntry historyEntry in alertUpdate.AlertHistory)
                 {
                     OdbcCommand commandAddHistory = new OdbcCommand();
                     // The VALUES list grows by one ",?" for each column appended to the column
@@ -1220,7 +1220,7 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2005
                         try
                         {
                             // roll-back
-                            WindowsService.GetInstance().GetModule<MOMConnectorMainModule>().HandleException(new MOMConnectorException("An exception occured while trying to update alert using a database INSERT operation!", e), ExceptionLevel.Error, ExceptionFlags.Log, -1, null);
+                            WindowsService.GetInstance().GetModule<MOMConnectorMainModule>().HandleException(new MOMConnectorException("An exception occured while trying to update alert using a database INSERT operation!", e), ExceptionLevel.Error, ExceptionFlags.None, -1, null);
                             // The exception is logged before the rollback. Rollback errors are
                             // swallowed so the next alert's transaction still runs.
                             transaction.Rollback();
@@ -1235,7 +1235,7 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2005
             catch (Exception e)
             {
                 // database error
-                WindowsService.GetInstance().GetModule<MOMConnectorMainModule>().HandleException(new MOMConnectorException("An exception occured while trying to update alert using a database INSERT!", e), ExceptionLevel.Error, ExceptionFlags.Log, -1, null);
+                WindowsService.GetInstance().GetModule<MOMConnectorMainModule>().HandleException(new MOMConnectorException("An exception occured while trying to update alert using a database INSERT!", e), ExceptionLevel.Error, ExceptionFlags.None, -1, null);
             }
             finally
             {

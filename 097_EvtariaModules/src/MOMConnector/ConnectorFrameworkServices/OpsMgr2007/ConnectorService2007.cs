@@ -3,7 +3,6 @@ using System.Configuration;
 using System.ServiceModel;
 using Evtaria.Modules.MOMConnector.Alerts;
 using Evtaria.Modules.MOMConnector.Exceptions;
-using Evtaria.Modules.MOMConnector.Logging;
 
 namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2007
 {
@@ -263,7 +262,7 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2007
 			try
 			{
 				DetermineInstallationStatus();
-				if (InstallationState == ConnectorInstallationStates.NotInstalled)
+				if (InstallationState == ConnectorInstallationStates.Uninstalled)
 				{
 					InstallConnector();
 				}
@@ -417,7 +416,7 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2007
 				return;
 			}
 
-			m_InstallationState = ConnectorInstallationStates.NotInstalled;
+			m_InstallationState = ConnectorInstallationStates.Uninstalled;
 		}
 
 		private void InstallConnector()

@@ -129,13 +129,13 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2007
             {
                 Logger.LogError(eEx.Message);
                 throw new ConnectorInitializationException("No endpoint found while initializing the connector service.",
-                    ServiceStatuses.ERROR_ENDPOINT_NOT_FOUND, eEx);
+                    ServiceStatuses.InvalidUrl, eEx);
             }
             catch (System.ServiceModel.Security.SecurityNegotiationException nmiEx)
             {
                 Logger.LogError(nmiEx.Message);
                 throw new ConnectorInitializationException("Authentication failed while initializing the connector service.",
-                    ServiceStatuses.ERROR_SECURITY_NEGOTIATION_FAILED, nmiEx);
+                    ServiceStatuses.AuthenticationError, nmiEx);
             }
             catch (Exception ex)
             {
@@ -161,13 +161,13 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2007
             {
                 Logger.LogError(eEx.Message);
                 throw new ConnectorInitializationException("No endpoint found while uninitializing the connector service.",
-                    ServiceStatuses.ERROR_ENDPOINT_NOT_FOUND, eEx);
+                    ServiceStatuses.InvalidUrl, eEx);
             }
             catch (System.ServiceModel.Security.SecurityNegotiationException nmiEx)
             {
                 Logger.LogError(nmiEx.Message);
                 throw new ConnectorInitializationException("Authentication failed while uninitializing the connector service.",
-                    ServiceStatuses.ERROR_SECURITY_NEGOTIATION_FAILED, nmiEx);
+                    ServiceStatuses.AuthenticationError, nmiEx);
             }
             catch (Exception ex)
             {
@@ -199,7 +199,7 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2007
                 // still left in Settings.ConnectorId.
                 if (Settings.ConnectorId == Guid.Empty)
                 {
-                    throw new ConnectorInstallationException("The received GUID from the MCF was empty.", ServiceStatuses.ERROR_CONNECTORID_EMPTY, null);
+                    throw new ConnectorInstallationException("The received GUID from the MCF was empty.", ServiceStatuses.EmptyGuid, null);
                 }
 
                 Logger.LogDebugFormat("Connector ID: {0}", Settings.ConnectorId);
@@ -215,13 +215,13 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2007
             {
                 Logger.LogError(eEx.Message);
                 throw new ConnectorInstallationException("No endpoint found while installing the product connector.",
-                    ServiceStatuses.ERROR_CONNECTORID_EMPTY, eEx);
+                    ServiceStatuses.EmptyGuid, eEx);
             }
             catch (System.ServiceModel.Security.SecurityNegotiationException nmiEx)
             {
                 Logger.LogError(nmiEx.Message);
                 throw new ConnectorInstallationException("Authentication failed while installing the product connector.",
-                    ServiceStatuses.ERROR_SECURITY_NEGOTIATION_FAILED, nmiEx);
+                    ServiceStatuses.AuthenticationError, nmiEx);
             }
             catch (Exception ex)
             {
@@ -317,7 +317,7 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2007
                     }
                     else
                     {
-                        newAlert.AlertType = AlertOpsMgr.AlertTypes.Updated;
+                        newAlert.AlertType = AlertOpsMgr.AlertTypes.Update;
 
                         // An updated alert whose newest history entry was written by this
                         // connector's own write action is not forwarded again. This stops the
@@ -371,13 +371,13 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2007
             {
                 CloseConnection();
                 throw new ConnectorServiceOperationException("No endpoint found while attempting to pull alerts from SCOM.",
-                    ServiceStatuses.ERROR_ENDPOINT_NOT_FOUND, eEx);
+                    ServiceStatuses.InvalidUrl, eEx);
             }
             catch (System.ServiceModel.Security.SecurityNegotiationException nmiEx)
             {
                 CloseConnection();
                 throw new ConnectorServiceOperationException("Authentication failed while attempting to pull alerts from SCOM.",
-                    ServiceStatuses.ERROR_SECURITY_NEGOTIATION_FAILED, nmiEx);
+                    ServiceStatuses.AuthenticationError, nmiEx);
             }
             catch (Exception ex)
             {
@@ -526,13 +526,13 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2007
             {
                 CloseConnection();
                 throw new ConnectorServiceOperationException("No endpoint found while attempting to update alerts in SCOM.",
-                    ServiceStatuses.ERROR_ENDPOINT_NOT_FOUND, eEx);
+                    ServiceStatuses.InvalidUrl, eEx);
             }
             catch (System.ServiceModel.Security.SecurityNegotiationException nmiEx)
             {
                 CloseConnection();
                 throw new ConnectorServiceOperationException("Authentication failed while attempting to update alerts in SCOM.",
-                    ServiceStatuses.ERROR_SECURITY_NEGOTIATION_FAILED, nmiEx);
+                    ServiceStatuses.AuthenticationError, nmiEx);
             }
             catch (Exception ex)
             {
@@ -577,12 +577,12 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2007
             catch (EndpointNotFoundException eEx)
             {
                 throw new ConnectorServiceAlertAcknowledgementException("No endpoint found while acknowledging alerts in SCOM.",
-                    ServiceStatuses.ERROR_ENDPOINT_NOT_FOUND, eEx);
+                    ServiceStatuses.InvalidUrl, eEx);
             }
             catch (System.ServiceModel.Security.SecurityNegotiationException nmiEx)
             {
                 throw new ConnectorServiceAlertAcknowledgementException("Authentication failed while acknowledging alerts in SCOM.",
-                    ServiceStatuses.ERROR_SECURITY_NEGOTIATION_FAILED, nmiEx);
+                    ServiceStatuses.AuthenticationError, nmiEx);
             }
             catch (FaultException fEx)
             {
