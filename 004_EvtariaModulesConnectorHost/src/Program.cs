@@ -3,13 +3,9 @@ using System.Data.SqlTypes;
 using System.ServiceProcess;
 using System.Windows.Forms;
 using Evtaria.Common.Definitions;
-using Evtaria.Common.Utils;
-using Evtaria.Models.Nodes;
 using Evtaria.Node;
 using Evtaria.Modules;
 
-using Evtaria.Modules.Node;
-using Evtaria.Modules.NodeNetwork;
 
 
 namespace Evtaria.Modules.ConnectorHost

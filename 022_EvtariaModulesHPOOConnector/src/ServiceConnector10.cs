@@ -95,7 +95,7 @@ namespace Evtaria.Modules.HPOOConnector
       }
       catch (Exception ex)
       {
-        throw new ServiceConnectorException("An unexpected error occurred while initializing the connection to the server.", ServiceConnectorStatus.UnexpectedError, 20184, ex);
+        throw new ServiceConnectorException("An unexpected error occurred while initializing the connection to the server.", ServiceConnectorStatus.ErrorUnknown, 20184, ex);
       }
     }
 
@@ -126,7 +126,7 @@ namespace Evtaria.Modules.HPOOConnector
       }
       catch (Exception ex)
       {
-        throw new ServiceConnectorException("An unexpected error occurred while checking connection health.", ServiceConnectorStatus.UnexpectedError, 20184, ex);
+        throw new ServiceConnectorException("An unexpected error occurred while checking connection health.", ServiceConnectorStatus.ErrorUnknown, 20184, ex);
       }
     }
 
@@ -155,7 +155,7 @@ namespace Evtaria.Modules.HPOOConnector
                 ReferenceID = libItem.ID,
                 Name = libItem.Name,
                 Location = libItem.Path,
-                Options = RemoteActionDefinitionOptions.Disabled // which means: the flows are disabled
+                Options = RemoteActionDefinitionOptions.None
               };
               Flow flow = await WebserviceClient.GetFlow(libItem.ID, true);
               StringBuilder sbDescription = new StringBuilder();
@@ -173,7 +173,7 @@ namespace Evtaria.Modules.HPOOConnector
                   DisplayName = input.Name,
                   DefaultValue = input.DefaultValue,
                   Type = ToRemoteParameterType(input.Type),
-                  Options = input.IsMandatory ? RemoteParameterOptions.Mandatory : RemoteParameterOptions.Default
+                  Options = input.IsMandatory ? RemoteParameterOptions.Required : RemoteParameterOptions.None
                 });
               }
               lstActions.Add(actDefn);
@@ -200,7 +200,7 @@ namespace Evtaria.Modules.HPOOConnector
       }
       catch (Exception ex)
       {
-        throw new ServiceConnectorException("An unexpected error occurred while getting action definitions from the server.", ServiceConnectorStatus.UnexpectedError, 20184, ex);
+        throw new ServiceConnectorException("An unexpected error occurred while getting action definitions from the server.", ServiceConnectorStatus.ErrorUnknown, 20184, ex);
       }
     }
 
@@ -259,7 +259,7 @@ namespace Evtaria.Modules.HPOOConnector
       }
       catch (Exception ex)
       {
-        throw new ServiceConnectorException(string.Format("An error occurred while executing job with ID {0} on the server.", job.ID), ServiceConnectorStatus.UnexpectedError, 20184, ex);
+        throw new ServiceConnectorException(string.Format("An error occurred while executing job with ID {0} on the server.", job.ID), ServiceConnectorStatus.ErrorUnknown, 20184, ex);
       }
     }
 
@@ -398,7 +398,7 @@ namespace Evtaria.Modules.HPOOConnector
           return jobExecStatus;
         }
         throw new ServiceConnectorException(string.Format("An error occurred while querying the status of job with ID {0} from the server.", job.ID),
-          ServiceConnectorStatus.UnexpectedError, 20184, ex);
+          ServiceConnectorStatus.ErrorUnknown, 20184, ex);
       }
     }
 
@@ -462,7 +462,7 @@ namespace Evtaria.Modules.HPOOConnector
       // The Job gets an in progress status, because the flow or rather the execution started.
       return new JobExecutionStatus()
       {
-        Status = RemoteJobStatus.InProgress,
+        Status = RemoteJobStatus.Running,
         ReferenceID = result.ExecutionId,
         LastTimestamp = DateTime.UtcNow
       };
@@ -590,7 +590,7 @@ namespace Evtaria.Modules.HPOOConnector
         {
           case "RESOLVED":
             {
-              return RemoteJobStatus.Completed;
+              return RemoteJobStatus.Executed;
             }
           case "ERROR":
             {
@@ -605,33 +605,33 @@ namespace Evtaria.Modules.HPOOConnector
         }
       }
       // A known ResultStatusType decides the outcome before Status is looked at, so a RESOLVED
-      // result counts as Completed even when Status is still set. An unknown or null type falls
+      // result counts as Executed even when Status is still set. An unknown or null type falls
       // through to the Status switch. Both switches compare case-sensitively, so lowercase values
       // reach the defaults.
       switch (summary.Status)
       {
         case "COMPLETED":
           {
-            return RemoteJobStatus.Completed;
+            return RemoteJobStatus.Executed;
           }
         case "FAILURE":
           {
             return RemoteJobStatus.Error;
           }
-        // A paused flow maps to Sent rather than InProgress, which marks a paused run as waiting
-        // apart from a running one.
+        // A paused flow still counts as running, so the job keeps being polled until it resumes
+        // and ends.
         case "PAUSED":
           {
-            return RemoteJobStatus.Sent;
+            return RemoteJobStatus.Running;
           }
         case "RESUMED":
           {
-            return RemoteJobStatus.InProgress;
+            return RemoteJobStatus.Running;
           }
         default:
-          // Any unrecognised or null Status is reported as InProgress, so the job keeps being
+          // Any unrecognised or null Status is reported as Running, so the job keeps being
           // polled and never settles to an end state from this mapping alone.
-          return RemoteJobStatus.InProgress;
+          return RemoteJobStatus.Running;
       }
     }
     internal static DateTime? UnixDateToDateTime(long nTimestamp)
@@ -672,24 +672,24 @@ namespace Evtaria.Modules.HPOOConnector
           case HttpStatusCode.Unauthorized:
             {
               string strArgs = string.Format("{0} The user '{1}' could not be authenticated.", strError, Settings.Username);
-              return new ServiceConnectorException(strArgs, ServiceConnectorStatus.AuthenticationError, bIsInitialization ? 20181 : 20162, exWeb);
+              return new ServiceConnectorException(strArgs, ServiceConnectorStatus.ErrorAuthentication, bIsInitialization ? 20181 : 20162, exWeb);
             }
           case HttpStatusCode.Forbidden:
             {
               string strArgs = string.Format("{0} The user '{1}' is not allowed to access the web service.", strError, Settings.Username);
-              return new ServiceConnectorException(strArgs, ServiceConnectorStatus.AuthorizationError, bIsInitialization ? 20181 : 20162, exWeb);
+              return new ServiceConnectorException(strArgs, ServiceConnectorStatus.ErrorForbidden, bIsInitialization ? 20181 : 20162, exWeb);
             }
           // A 404 at this point is treated as a wrong endpoint URL, a configuration error, and not
           // as a missing job.
           case HttpStatusCode.NotFound:
             {
               string strArgs = string.Format("{0} No valid endpoint found at '{1}'.", strError, Settings.WebserviceUrl);
-              return new ServiceConnectorException(strArgs, ServiceConnectorStatus.ConfigurationError, bIsInitialization ? 20186 : 20163, exWeb);
+              return new ServiceConnectorException(strArgs, ServiceConnectorStatus.ErrorNotFound, bIsInitialization ? 20186 : 20163, exWeb);
             }
           default:
             {
               string strArgs = string.Format("{0} | HTTP Status: {1} ({2}) | Response: {3} ", strError, (int)exResponse.StatusCode, exResponse.StatusCode, exResponse.StatusDescription);
-              return new ServiceConnectorException(strArgs, ServiceConnectorStatus.ConnectionError, bIsInitialization ? 20180 : 20161, exWeb);
+              return new ServiceConnectorException(strArgs, ServiceConnectorStatus.ErrorConnection, bIsInitialization ? 20180 : 20161, exWeb);
             }
         }
       }
@@ -698,17 +698,17 @@ namespace Evtaria.Modules.HPOOConnector
         case WebExceptionStatus.NameResolutionFailure:
           {
             string strArgs = string.Format("{0} | Status: {1}", strError, exWeb.Status);
-            return new ServiceConnectorException(strArgs, ServiceConnectorStatus.ConfigurationError, bIsInitialization ? 20186 : 20163, exWeb);
+            return new ServiceConnectorException(strArgs, ServiceConnectorStatus.ErrorNotFound, bIsInitialization ? 20186 : 20163, exWeb);
           }
         case WebExceptionStatus.Timeout:
           {
             string strArgs = string.Format("{0} A timeout occured. | Status: {1}", strError, exWeb.Status);
-            return new ServiceConnectorException(strArgs, ServiceConnectorStatus.Timeout, bIsInitialization ? 20185 : 20164, exWeb);
+            return new ServiceConnectorException(strArgs, ServiceConnectorStatus.ErrorTimeout, bIsInitialization ? 20185 : 20164, exWeb);
           }
         default:
           {
             string strArgs = string.Format("{0} | Status: {1}", strError, exWeb.Status);
-            return new ServiceConnectorException(strArgs, ServiceConnectorStatus.ConnectionError, bIsInitialization ? 20180 : 20161, exWeb);
+            return new ServiceConnectorException(strArgs, ServiceConnectorStatus.ErrorConnection, bIsInitialization ? 20180 : 20161, exWeb);
           }
       }
     }

@@ -131,6 +131,15 @@ namespace Evtaria.Modules.PushNotifications.Services
             }
         }
 
+        /// <summary>
+        /// Logs one inner exception of a failed notification and counts it as handled.
+        /// </summary>
+        protected virtual bool HandleNotificationException(Exception exception)
+        {
+            Logger.LogErrorFormat("Notification exception: {0}", Logger.FormatExceptionLogString(exception));
+            return true;
+        }
+
         #endregion
     }
 }

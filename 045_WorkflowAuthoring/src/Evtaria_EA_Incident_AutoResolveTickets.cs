@@ -5,13 +5,8 @@ namespace WorkflowAuthoring
     using System.ComponentModel.Design;
     using System.Workflow.ComponentModel;
     using System.Workflow.ComponentModel.Compiler;
-    using System.Workflow.ComponentModel.Serialization;
     using System.Workflow.ComponentModel.Design;
-    using System.Workflow.ComponentModel.Conditions;
-    using System.Workflow.ComponentModel.Design.ConnectionPoints;
-    using System.Workflow.ComponentModel.Design.Plugin;
     using System.Workflow.Activities;
-    using System.Workflow.Activities.Rules;
     using System.Windows.Forms;
     using System.Workflow.Runtime;
     using System.IO;

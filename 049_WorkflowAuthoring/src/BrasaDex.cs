@@ -3,12 +3,10 @@ namespace WorkflowAuthoring {
     using System.Diagnostics;
     using System.Linq;
     using System.Workflow.ComponentModel.Compiler;
-    using System.Workflow.ComponentModel.Serialization;
     using System.Workflow.ComponentModel;
     using System.Workflow.ComponentModel.Design;
     using System.Workflow.Runtime;
     using System.Workflow.Activities;
-    using System.Workflow.Activities.Rules;
     using Evtaria.EnterpriseAlert.Interop.SCSM.WF.Activities;
     using Microsoft.EnterpriseManagement.Workflow.Common;
     

@@ -35,7 +35,7 @@ namespace Evtaria.Modules.HPOOConnector
             m_strMSMQConfigHost = ".";
 
             m_nMaxAllowedSubServices = -1;
-            m_RequiredServerInformationForStartUp = RequiredServerInformationForStartUp.CorePublisher;
+            m_RequiredServerInformationForStartUp = RequiredServerInformationForStartUp.ModuleSettings;
 
             JobAndActionManager.ActionDefinitionImportInterval = new System.TimeSpan(24, 0, 0);
             JobAndActionManager.JobStatusUpdateInterval = new System.TimeSpan(0, 0, 5);
@@ -164,7 +164,7 @@ namespace Evtaria.Modules.HPOOConnector
                                 {
                                     var status = subService.ServiceStatus;
 
-                                    if (status.ServiceHealth != Evtaria.Modules.ServiceHealths.Okay)
+                                    if (status.ServiceHealth != Evtaria.Modules.ServiceHealths.OK)
                                     {
                                         import = false;
 
@@ -184,7 +184,7 @@ namespace Evtaria.Modules.HPOOConnector
                                 import_failed.Add(jobExecutor.Name);
 
                                 Logger.LogError(this, "HandleCommandMessage", "", "Error importing Action Definitions for {0}.", new object[] { jobExecutor.Name });
-                                HandleException(ex, ExceptionLevel.Critical, ExceptionFlags.NONE);
+                                HandleException(ex, ExceptionLevel.Fatal, ExceptionFlags.None, null);
                             }
                         }
                     }
@@ -202,7 +202,7 @@ namespace Evtaria.Modules.HPOOConnector
                 catch (System.Exception ex)
                 {
                     Logger.LogError(this, "HandleCommandMessage", "", "Error executing Command {0}.", new object[] { "ImportRemoteActions" });
-                    HandleException(ex, ExceptionLevel.Critical, ExceptionFlags.NONE);
+                    HandleException(ex, ExceptionLevel.Fatal, ExceptionFlags.None, null);
 
                     SendStatusMessage(xmlMessage, "error", -1, ex.Message);
                 }

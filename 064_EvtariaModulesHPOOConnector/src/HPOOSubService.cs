@@ -40,7 +40,7 @@ namespace Evtaria.Modules.HPOOConnector
         }
         public RemoteExecuteNextJobOptions ExecuteNextJobOptions
         {
-            get { return RemoteExecuteNextJobOptions.NONE; }
+            get { return RemoteExecuteNextJobOptions.None; }
         }
         public string ModuleService
         {
@@ -102,18 +102,18 @@ namespace Evtaria.Modules.HPOOConnector
                 return new JobExecutionStatus
                 {
                     LastTimestamp = System.DateTime.UtcNow,
-                    Status = RemoteJobStatus.Failed,
+                    Status = RemoteJobStatus.Error,
                     StatusDescription = e.Message,
                 };
             }
             catch (Exception e)
             {
                 string msg = "Unknown error while executing job on the server";
-                this.HandleException(msg, e, ServiceConnectorStatus.Unknown, 20171);
+                this.HandleException(msg, e, ServiceConnectorStatus.ErrorUnknown, 20171);
                 return new JobExecutionStatus
                 {
                     LastTimestamp = System.DateTime.UtcNow,
-                    Status = RemoteJobStatus.Failed,
+                    Status = RemoteJobStatus.Error,
                     StatusDescription = msg + ":" + e.Message,
                 };
             }
@@ -141,7 +141,7 @@ namespace Evtaria.Modules.HPOOConnector
             }
             catch (Exception e)
             {
-                this.HandleException("Unknown error while getting flows from the server.", e, ServiceConnectorStatus.Unknown, 20171);
+                this.HandleException("Unknown error while getting flows from the server.", e, ServiceConnectorStatus.ErrorUnknown, 20171);
             }
 
             return null;
@@ -168,7 +168,7 @@ namespace Evtaria.Modules.HPOOConnector
             }
             catch (Exception e)
             {
-                this.HandleException("Unknown error while getting flow execution status from the server.", e, ServiceConnectorStatus.Unknown, 20171);
+                this.HandleException("Unknown error while getting flow execution status from the server.", e, ServiceConnectorStatus.ErrorUnknown, 20171);
             }
             
             return null;
@@ -196,7 +196,7 @@ namespace Evtaria.Modules.HPOOConnector
             {
                 try
                 {
-                    SetServiceStatus(ServiceHealths.Inaccessbile);
+                    SetServiceStatus(ServiceHealths.Starting);
 
                     // breaking change 're module/config' from v9.5.25084.0: there was a service-name'd RemoteServiceId in the core model (which was
                     // called QueueName at this time; see EvtariaServicesModel.csdl) which provides a flow variable in the core model (e.g. used in 
@@ -227,12 +227,12 @@ namespace Evtaria.Modules.HPOOConnector
                     if (!completedNoInterrupt)
                     {
                         Logger.LogInfoFormat("Initialization timed out. The initialization task did not complete within {0}ms.", TIMEOUT_INITIALIZE);
-                        SetServiceStatus(ServiceHealths.Faulty, "SERVICE_STATUS_ERROR_TIMEOUT");
+                        SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_TIMEOUT");
                         return new ConnectorServiceTaskResult() { WasSuccessful = false };
                     }
 
                     bool successful = task.Result;
-                    SetServiceStatus(ServiceHealths.Okay);
+                    SetServiceStatus(ServiceHealths.OK);
 
                     return new ConnectorServiceTaskResult() { WasSuccessful = true };
                 }
@@ -247,7 +247,7 @@ namespace Evtaria.Modules.HPOOConnector
             }
             catch (Exception e)
             {
-                this.HandleException("Unknown error while initializing the connection.", e, ServiceConnectorStatus.Unknown, 20184);
+                this.HandleException("Unknown error while initializing the connection.", e, ServiceConnectorStatus.ErrorUnknown, 20184);
             }
 
             return new ConnectorServiceTaskResult() { WasSuccessful = false };
@@ -278,7 +278,7 @@ namespace Evtaria.Modules.HPOOConnector
             }
             catch (Exception e)
             {
-                this.HandleException("Unknown error while checking connection health.", e, ServiceConnectorStatus.Unknown, 20171);
+                this.HandleException("Unknown error while checking connection health.", e, ServiceConnectorStatus.ErrorUnknown, 20171);
             }
 
             return new ConnectorServiceTaskResult() { WasSuccessful = false };
@@ -316,27 +316,27 @@ namespace Evtaria.Modules.HPOOConnector
 
             switch (connectorStatus.Value)
             {
-                case ServiceConnectorStatus.NotFound:
-                    this.SetServiceStatus(ServiceHealths.GenericError, ex, "SERVICE_STATUS_ERROR_NOT_FOUND");
+                case ServiceConnectorStatus.ErrorNotFound:
+                    this.SetServiceStatus(ServiceHealths.Error, ex, "SERVICE_STATUS_ERROR_NOT_FOUND");
                     return;
-                case ServiceConnectorStatus.Unauthorized:
-                    this.SetServiceStatus(ServiceHealths.GenericError, ex, "SERVICE_STATUS_ERROR_AUTHENTICATION");
+                case ServiceConnectorStatus.ErrorAuthentication:
+                    this.SetServiceStatus(ServiceHealths.Error, ex, "SERVICE_STATUS_ERROR_AUTHENTICATION");
                     return;
-                case ServiceConnectorStatus.Forbidden:
-                    this.SetServiceStatus(ServiceHealths.GenericError, ex, "SERVICE_STATUS_ERROR_FORBIDDEN");
+                case ServiceConnectorStatus.ErrorForbidden:
+                    this.SetServiceStatus(ServiceHealths.Error, ex, "SERVICE_STATUS_ERROR_FORBIDDEN");
                     return;
-                case ServiceConnectorStatus.NoConnection:
-                    this.SetServiceStatus(ServiceHealths.GenericError, ex, "SERVICE_STATUS_ERROR_CONNECTION");
+                case ServiceConnectorStatus.ErrorConnection:
+                    this.SetServiceStatus(ServiceHealths.Error, ex, "SERVICE_STATUS_ERROR_CONNECTION");
                     return;
-                case ServiceConnectorStatus.Unknown:
-                    this.SetServiceStatus(ServiceHealths.GenericError, ex, "SERVICE_STATUS_ERROR_UNKNOWN");
+                case ServiceConnectorStatus.ErrorUnknown:
+                    this.SetServiceStatus(ServiceHealths.Error, ex, "SERVICE_STATUS_ERROR_UNKNOWN");
                     return;
-                case ServiceConnectorStatus.Timeout:
-                    this.SetServiceStatus(ServiceHealths.GenericError, ex, "SERVICE_STATUS_ERROR_TIMEOUT");
+                case ServiceConnectorStatus.ErrorTimeout:
+                    this.SetServiceStatus(ServiceHealths.Error, ex, "SERVICE_STATUS_ERROR_TIMEOUT");
                     return;
             }
 
-            this.SetServiceStatus(ServiceHealths.GenericError, ex, "SERVICE_STATUS_ERROR_UNKNOWN");
+            this.SetServiceStatus(ServiceHealths.Error, ex, "SERVICE_STATUS_ERROR_UNKNOWN");
         }
     }
 }

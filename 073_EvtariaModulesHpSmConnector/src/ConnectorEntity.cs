@@ -1,6 +1,7 @@
 using Evtaria.Common.Definitions.EnterpriseAlert;
 using Evtaria.Xml;
 using System;
+using System.Collections.Specialized;
 
 namespace Evtaria.Modules.HpSmConnector
 {
@@ -94,7 +95,7 @@ namespace Evtaria.Modules.HpSmConnector
             EAAlertResolutionText = EventManager.GetNodeValue(xmlMessage, "mm_message/mm_meta/item[@name=\"EAResolutionText\"]/value");
             EAAlertMessage = EventManager.GetNodeValue(xmlMessage, "mm_message/mm_body");
             XmlEventParameterCollection xmlEventParameterCollection = xmlMessage.GetEventParameters2();
-            XmlMetaItemCollection xmlMetaCollection = xmlMessage.GetMetaItems();
+            NameValueCollection xmlMetaCollection = xmlMessage.GetMetaItems();
             EAExternalId = EventManager.GetNodeValue(xmlMessage, "mm_message/mm_meta/item[@name=\"ExternalTicketID\"]/value");
             EAChangeType = xmlEventParameterCollection.GetParamEnumValue<AlertChangeType>("ChangeType");
             EAEventSeverity = xmlEventParameterCollection.GetParamEnumValue<AlertSeverities>("EAEventSeverity");

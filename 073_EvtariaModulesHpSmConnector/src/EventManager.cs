@@ -1,5 +1,4 @@
 using Evtaria.Common.Definitions.EnterpriseAlert;
-using Evtaria.Modules.HpSmConnector.Service_Interfaces;
 using Evtaria.Xml;
 using System;
 using System.Collections.Specialized;

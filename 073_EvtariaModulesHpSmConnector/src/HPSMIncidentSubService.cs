@@ -180,7 +180,7 @@ namespace Evtaria.Modules.HpSmConnector
                     // on close:
                     if ((hpsmObject != null) && (!string.IsNullOrEmpty(incidentEntity.Status)) && strlEACloseStatus.FindIndex(delegate (string s) { return s.Equals(incidentEntity.Status, StringComparison.InvariantCultureIgnoreCase); }) > -1)
                     {
-                        incidentEntity.EAChangeType = Xml.AlertChangeType.Closed;
+                        incidentEntity.EAChangeType = AlertChangeType.Closed;
                         listHandledEventsLocal.Add(incidentEntity);
                         Logger.LogDebug(string.Format("Removing tracking entry for incident '{0}' because it was resolved ({1}).", incidentEntity.IncidentID, incidentEntity.Status));
                         try
@@ -201,7 +201,7 @@ namespace Evtaria.Modules.HpSmConnector
                         // Check if incident has changed
                         if (incidentEntity.UpdatedTime != hpsmObject.UpdateTime)
                         {
-                            incidentEntity.EAChangeType = Xml.AlertChangeType.Modified;
+                            incidentEntity.EAChangeType = AlertChangeType.Modified;
                             listHandledEventsLocal.Add(incidentEntity);
                             Logger.LogDebug(string.Format("Incident '{0}' has changed. Forwarding as modified event.", incidentEntity.IncidentID));
                             try
@@ -249,7 +249,7 @@ namespace Evtaria.Modules.HpSmConnector
                         // forwarded.
                         if (incidentEntity.Status != null && strNewStatuses.Contains(incidentEntity.Status))
                         {
-                            incidentEntity.EAChangeType = Xml.AlertChangeType.New;
+                            incidentEntity.EAChangeType = AlertChangeType.New;
                             listHandledEventsLocal.Add(incidentEntity);
                             Logger.LogDebug(string.Format("Tracking new incident '{0}'.", incidentEntity.IncidentID));
                             try
@@ -260,7 +260,7 @@ namespace Evtaria.Modules.HpSmConnector
                                     ObjectID = incidentEntity.IncidentID,
                                     NewEventTime = DateTime.Now,
                                     UpdateTime = incidentEntity.UpdatedTime,
-                                    Options = (int)HPSMObject.ObjectOptions.None,
+                                    Options = 0,
                                     ModuleServiceID = iModuleServiceID
                                 };
                                 // If the insert fails, the New event is still forwarded. Because
@@ -453,7 +453,7 @@ namespace Evtaria.Modules.HpSmConnector
                     }
                     // The status is converted before the comparisons below, which expect the
                     // lower-case values "open", "acknowledged" and "resolved".
-                    incidentToUpdate.EAAlertStatus = Constants.TicketStatus.FromInternalTicketStatus(incidentToUpdate.EAAlertStatus);
+                    incidentToUpdate.EAAlertStatus = Common.Definitions.EnterpriseAlert.Constants.TicketStatus.FromInternalTicketStatus(incidentToUpdate.EAAlertStatus);
                 
                     // The current incident is needed for IsClosed and Status. If it is missing,
                     // the exception marks the message as failed.
@@ -673,18 +673,18 @@ namespace Evtaria.Modules.HpSmConnector
                 MainModule.SendMessageStatusCodes status = this.MainModule.SendMessage(messageXml, (entity).LastTimestamp, "SendMessage");
                 switch (status)
                 {
-                    case MainModule.SendMessageStatusCodes.Successful:
+                    case Modules.MainModule.SendMessageStatusCodes.MessageSent:
                         Logger.LogInfo(string.Format(CultureInfo.CurrentCulture, StringTable.INFO_FORWARD_SUCCESSFUL, strInfo, ((IncidentEntity)entity).EAExternalId, ((IncidentEntity)entity).EAEntityTitle));
                         listSuccess.Add(entity);
                         break;
 
                     // Duplicates and failures are logged only and are not included in the returned
                     // successes.
-                    case MainModule.SendMessageStatusCodes.Duplicate:
+                    case Modules.MainModule.SendMessageStatusCodes.DuplicateDetected:
                         Logger.LogInfo(string.Format(CultureInfo.CurrentCulture, StringTable.INFO_FORWARD_DUPLICATE, strInfo, ((IncidentEntity)entity).EAExternalId, ((IncidentEntity)entity).EAEntityTitle));
                         break;
 
-                    case MainModule.SendMessageStatusCodes.Failed:
+                    case Modules.MainModule.SendMessageStatusCodes.Error:
                         Logger.LogError(string.Format(CultureInfo.CurrentCulture, StringTable.INFO_FORWARD_FAILED, strInfo, ((IncidentEntity)entity).EAExternalId, ((IncidentEntity)entity).EAEntityTitle));
                         break;
 

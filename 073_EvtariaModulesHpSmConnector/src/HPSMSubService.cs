@@ -1,13 +1,9 @@
 using Evtaria.Common.Definitions;
 using Evtaria.Common.Definitions.EnterpriseAlert;
 using Evtaria.Common.Logging;
-using Evtaria.Common.Managers;
 using Evtaria.DataAccess;
 using Evtaria.DataAccess.EA;
-using Evtaria.DataAccess.EA.Filter;
 using Evtaria.Modules.EA;
-using Evtaria.Modules.HpSmConnector.Service_Interfaces;
-using Evtaria.TwoWayManager;
 using Evtaria.Xml;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

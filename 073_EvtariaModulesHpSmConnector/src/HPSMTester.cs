@@ -5,8 +5,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using Evtaria.Modules.HpSmConnector.Connectors.sc62server;
-using Evtaria.Modules.HpSmConnector.HPSM.sc62server.AttachmentManagement;
-using Evtaria.Modules.HpSmConnector.HPSM.sc62server.HpdKsServer;
 using Evtaria.Modules.HpSmConnector.HPSM.sc62server.IncidentManagement;
 
 namespace Evtaria.Modules.HpSmConnector

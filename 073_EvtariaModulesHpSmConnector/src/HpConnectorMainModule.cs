@@ -4,6 +4,7 @@ using Evtaria.Modules.EA.RemoteActions;
 using Evtaria.Xml;
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -40,9 +41,9 @@ namespace Evtaria.Modules.HpSmConnector
             m_nMaxHandleMessagesAtOnce = 10;
 
             // Startup checks
-            m_RequiredServerInformationForStartUp = RequiredServerInformationForStartUp.OnlyConnectorStartupParameters;
+            m_RequiredServerInformationForStartUp = RequiredServerInformationForStartUp.ModuleSettings;
 
-            ModuleCommunicator = new ModuleCommunicator2(this);
+            ModuleCommunicator = new ModuleCommunicator2(this, true);
             // Captured once from the constructing thread. CultureChanged updates
             // StringTable.Culture but never this readonly field.
             _cultureInfo = Thread.CurrentThread.CurrentUICulture;
@@ -92,7 +93,7 @@ namespace Evtaria.Modules.HpSmConnector
             // A null or empty connection string leaves the previous database connection in place.
             // The base result is returned either way.
             if (moduleSettings != null && !string.IsNullOrEmpty(moduleSettings.DBConnectionString))
-                DataAccess.EA.BaseDataManager.SetDatabaseConnection(moduleSettings.DBConnectionString);
+                DataAccess.EA.BaseDataManager.SetDatabaseConnection(moduleSettings.DBConnectionString, true);
 
             return result;
         }
@@ -146,9 +147,8 @@ namespace Evtaria.Modules.HpSmConnector
 
                 try
                 {
-                    Dictionary<string, string> parameters = xmlMessage.GetCommandParameters();
-                    // A missing "Services" parameter throws KeyNotFoundException, which the outer
-                    // catch reports as an error status.
+                    NameValueCollection parameters = xmlMessage.GetCommandParameters();
+                    // A missing "Services" parameter reads as null, which imports for every executor.
                     string strServices = parameters["Services"];
 
                     // Get the list of JobExecutors
@@ -177,7 +177,7 @@ namespace Evtaria.Modules.HpSmConnector
                             // Don't raise the exception here because we want to continue with other JobExecutors
                             listFailedServices.Add((jobExecutor as JobExecutor).Name);
                             Logger.LogError(this, "HandleCommandMessage", "", "Error importing Action Definitions for {0}.", jobExecutor.Name);
-                            HandleException(ex, ExceptionLevel.Error, ExceptionFlags.NoMail, null);
+                            HandleException(ex, ExceptionLevel.Error, ExceptionFlags.None, null);
                         }
                     }
                     // The response reuses the index and service values from the request header.
@@ -195,7 +195,7 @@ namespace Evtaria.Modules.HpSmConnector
                 catch (Exception ex)
                 {
                     Logger.LogError(this, "HandleCommandMessage", "", "Error executing Command {0}.", "ImportRemoteActions");
-                    HandleException(ex, ExceptionLevel.Error, ExceptionFlags.NoMail, null);
+                    HandleException(ex, ExceptionLevel.Error, ExceptionFlags.None, null);
                     SendStatusMessage(xmlMessage, "error", -1, ex.Message);
                 }
             }

@@ -1,8 +1,6 @@
 using Evtaria.Common;
 using Evtaria.Modules.EA;
 using Evtaria.Modules.HpSmConnector.Exceptions;
-using Evtaria.Modules.HpSmConnector.Utilities;
-using HPD_IncidentInterface_WS;
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -141,7 +139,7 @@ namespace Evtaria.Modules.HpSmConnector
         {
             ConnectorServiceSettings settings = new ConnectorServiceSettings();
             settings.ThirdPartyPolling = true;
-            settings.ThirdPartyPollingMode = ConnectorPollingMode.ConstantInterval;
+            settings.ThirdPartyPollingMode = ConnectorPollingMode.Normal;
             return settings;
         }
         #endregion
@@ -175,7 +173,7 @@ namespace Evtaria.Modules.HpSmConnector
             switch (Status)
             {
                 case ServiceStatuses.OK:
-                    SetServiceStatus(ServiceHealths.NoError);
+                    SetServiceStatus(ServiceHealths.OK);
                     break;
 
                 case ServiceStatuses.Inactive:
@@ -183,11 +181,11 @@ namespace Evtaria.Modules.HpSmConnector
                     break;
 
                 case ServiceStatuses.Starting:
-                    SetServiceStatus(ServiceHealths.Initializing);
+                    SetServiceStatus(ServiceHealths.Starting);
                     break;
 
                 case ServiceStatuses.Unitialized:
-                    SetServiceStatus(ServiceHealths.Uninitialized);
+                    SetServiceStatus(ServiceHealths.Unknown);
                     break;
 
                 case ServiceStatuses.ConnectionError:
@@ -251,9 +249,9 @@ namespace Evtaria.Modules.HpSmConnector
             {
                 SetStatus(ServiceStatuses.Starting);
                 // Fallback for when the call above left the health Undefined.
-                if (ServiceStatus.ServiceHealth == ServiceHealths.Undefined)
+                if (ServiceStatus.ServiceHealth == ServiceHealths.Unknown)
                 {
-                    SetServiceStatus(ServiceHealths.NoError, "SERVICE_STATUS_INITIALIZING");
+                    SetServiceStatus(ServiceHealths.OK, "SERVICE_STATUS_INITIALIZING");
                 }
                 Logger.LogDebug(StringTable.INFO_CONNECTOR_INITIALIZING);
                 SubServiceImplementor.Initialize();
@@ -398,7 +396,7 @@ namespace Evtaria.Modules.HpSmConnector
             {
                 if (!SlowdownOnExceptions)
                 {
-                    HpConnector.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.NoExceptionDbLog, ex.ErrorCode, this);
+                    HpConnector.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.SendInfoMessage, ex.ErrorCode, this);
                     return (new ConnectorServicePollingResult(0, false));
                 }
                 // Process the exception
@@ -433,7 +431,7 @@ namespace Evtaria.Modules.HpSmConnector
                     else
                     {
                         // Log error about exception occurance
-                        HpConnector.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.NoExceptionDbLog, -1, this);
+                        HpConnector.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.SendInfoMessage, -1, this);
                     }
                 }
             }
@@ -460,11 +458,11 @@ namespace Evtaria.Modules.HpSmConnector
             }
             catch (ModuleException me)
             {
-                HpConnector.HandleException(me, ExceptionLevel.Error, ExceptionFlags.NoExceptionDbLog, me.ErrorCode, this);
+                HpConnector.HandleException(me, ExceptionLevel.Error, ExceptionFlags.SendInfoMessage, me.ErrorCode, this);
             }
             catch (Exception ex)
             {
-                HpConnector.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.NoExceptionDbLog, -1, this);
+                HpConnector.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.SendInfoMessage, -1, this);
             }
             return false;
         }

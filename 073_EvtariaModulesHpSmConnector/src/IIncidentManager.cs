@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace Evtaria.Modules.HpSmConnector
 {
     /// <summary>
@@ -6,21 +8,26 @@ namespace Evtaria.Modules.HpSmConnector
     /// </summary>
     public interface IIncidentManager
     {
-        bool Open(string strServiceName, string strServiceInstance, string strServiceFrom);
+        List<string> GetIncidentIdsForQuery(string strQuery);
 
-        bool Close();
+        List<IncidentEntity> GetIncidents(List<string> listIncidentIds);
 
-        bool SearchIncidents(string strSearchString, out IncidentEntity[] incidents);
+        IncidentEntity GetIncident(string strIncidentID);
 
-        bool RetrieveIncidentByID(string strIncidentID, out IncidentEntity incident);
+        IncidentEntity GetIncidentWithoutJournalUpdates(string strIncidentID);
 
-        /// <summary>
-        /// strSolutionCode is optional and defaults to null.
-        /// </summary>
-        bool CloseIncidentById(string strIncidentID, string strClosureCode, string strSolution, string strClosedBy, string strCloseReason, string strSolutionCode = null);
+        void ResolveIncident(string strIncidentID, string strAnnotation, string strCloseCode, string strSolution);
 
-        bool AddIncidentWorkLogEntry(string strIncidentID, string strJournalUpdate, string strMessageType);
+        void CloseIncident(string strIncidentID, string strAnnotation, string strCloseCode, string strSolution);
 
-        bool UpdateIncident(IncidentEntity incident);
+        IncidentEntity CreateIncident(IncidentEntity incident);
+
+        void UpdateAnnotation(string strIncidentID, string strAnnotation);
+
+        void UpdateAssignee(string strIncidentID, string strAssignee);
+
+        void UpdateStatus(string strIncidentID, string strStatus);
+
+        void ReopenIncident(string strIncidentID);
     }
 }

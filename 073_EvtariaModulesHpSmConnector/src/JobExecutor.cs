@@ -345,7 +345,7 @@ namespace Evtaria.Modules.HpSmConnector
         /// <summary>
         /// Gets the task types supported by this job executor.
         /// </summary>
-        Evtaria.Models.RemoteActions.RemoteActionTypes Evtaria.Modules.EA.RemoteActions.IJobExecutor.JobTypeSupported { get { return Models.RemoteActions.RemoteActionTypes.WebServiceRequest; } }
+        Evtaria.Models.RemoteActions.RemoteActionTypes Evtaria.Modules.EA.RemoteActions.IJobExecutor.JobTypeSupported { get { return Models.RemoteActions.RemoteActionTypes.HPSMTask; } }
 
         /// <summary>
         /// Gets the next job execution options supported by this job executor.
@@ -436,7 +436,7 @@ namespace Evtaria.Modules.HpSmConnector
                 Evtaria.Modules.EA.RemoteActions.JobExecutionStatus mastixJob = new Evtaria.Modules.EA.RemoteActions.JobExecutionStatus()
                 {
                     LastTimestamp = DateTime.UtcNow,
-                    Status = Models.RemoteActions.RemoteJobStatus.Failed,
+                    Status = Models.RemoteActions.RemoteJobStatus.Error,
                     StatusDescription = ex.Message
                 };
                 return mastixJob;
@@ -446,13 +446,13 @@ namespace Evtaria.Modules.HpSmConnector
                 String strError = string.Format(StringTable.TASK_STATUS_INCIDENT_ERROR_UNKNOWN, e.Message);
                 // Any other error is handed to the main module's exception handling before the
                 // failed status is built.
-                this.MainModule.HandleException(e, ExceptionLevel.SubService, ExceptionFlags.Both, -1, this.SubService);
+                this.MainModule.HandleException(e, ExceptionLevel.Error, ExceptionFlags.WriteEventLogEntry | ExceptionFlags.SendInfoMessage, -1, this.SubService);
 
                 Evtaria.Modules.EA.RemoteActions.JobExecutionStatus mastixJob = new Evtaria.Modules.EA.RemoteActions.JobExecutionStatus()
                 {
                     LastTimestamp = DateTime.UtcNow,
                     ReferenceID = job.ActionDefinitionReferenceID,
-                    Status = Models.RemoteActions.RemoteJobStatus.Failed,
+                    Status = Models.RemoteActions.RemoteJobStatus.Error,
                     StatusDescription = strError
                 };
                 return mastixJob;
@@ -486,7 +486,7 @@ namespace Evtaria.Modules.HpSmConnector
             Evtaria.Modules.EA.RemoteActions.JobExecutionStatus resultJob = new Evtaria.Modules.EA.RemoteActions.JobExecutionStatus()
             {
                 LastTimestamp = DateTime.UtcNow,
-                Status = Models.RemoteActions.RemoteJobStatus.Success,
+                Status = Models.RemoteActions.RemoteJobStatus.Executed,
                 StatusDescription = String.Format(StringTable.TASK_STATUS_INCIDENT_CREATED, createdIncidentEntity.IncidentID)
             };
 
@@ -508,7 +508,7 @@ namespace Evtaria.Modules.HpSmConnector
             Evtaria.Modules.EA.RemoteActions.JobExecutionStatus resultJob = new Evtaria.Modules.EA.RemoteActions.JobExecutionStatus()
             {
                 LastTimestamp = DateTime.UtcNow,
-                Status = Models.RemoteActions.RemoteJobStatus.Success,
+                Status = Models.RemoteActions.RemoteJobStatus.Executed,
                 StatusDescription = String.Format(StringTable.TASK_STATUS_INCIDENT_ASSIGNEE_UPDATE, strAssignee, strIncidentId)
             };
 
@@ -530,7 +530,7 @@ namespace Evtaria.Modules.HpSmConnector
             Evtaria.Modules.EA.RemoteActions.JobExecutionStatus resultJob = new Evtaria.Modules.EA.RemoteActions.JobExecutionStatus()
             {
                 LastTimestamp = DateTime.UtcNow,
-                Status = Models.RemoteActions.RemoteJobStatus.Success,
+                Status = Models.RemoteActions.RemoteJobStatus.Executed,
                 StatusDescription = String.Format(StringTable.TASK_STATUS_INCIDENT_STATUS_UPDATE, strIncidentId, strStatus)
             };
 
@@ -562,7 +562,7 @@ namespace Evtaria.Modules.HpSmConnector
             Evtaria.Modules.EA.RemoteActions.JobExecutionStatus resultJob = new Evtaria.Modules.EA.RemoteActions.JobExecutionStatus()
             {
                 LastTimestamp = DateTime.UtcNow,
-                Status = Models.RemoteActions.RemoteJobStatus.Success,
+                Status = Models.RemoteActions.RemoteJobStatus.Executed,
                 StatusDescription = String.Format(StringTable.TASK_STATUS_INCIDENT_STATUS_CLOSE, strIncidentId)
             };
 
@@ -584,7 +584,7 @@ namespace Evtaria.Modules.HpSmConnector
             Evtaria.Modules.EA.RemoteActions.JobExecutionStatus resultJob = new Evtaria.Modules.EA.RemoteActions.JobExecutionStatus()
             {
                 LastTimestamp = DateTime.UtcNow,
-                Status = Models.RemoteActions.RemoteJobStatus.Success,
+                Status = Models.RemoteActions.RemoteJobStatus.Executed,
                 StatusDescription = String.Format(StringTable.TASK_STATUS_INCIDENT_STATUS_JOURNALUPDATE, strIncidentId)
             };
 
@@ -604,7 +604,7 @@ namespace Evtaria.Modules.HpSmConnector
             Evtaria.Modules.EA.RemoteActions.JobExecutionStatus resultJob = new Evtaria.Modules.EA.RemoteActions.JobExecutionStatus()
             {
                 LastTimestamp = DateTime.UtcNow,
-                Status = Models.RemoteActions.RemoteJobStatus.Success,
+                Status = Models.RemoteActions.RemoteJobStatus.Executed,
                 StatusDescription = String.Format(StringTable.TASK_STATUS_INCIDENT_STATUS_REOPEN, strIncidentId)
             };
 

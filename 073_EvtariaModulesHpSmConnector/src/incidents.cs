@@ -215,45 +215,45 @@ namespace Evtaria.Modules.HpSmConnector
 
             // Only values that are set are written, so a parameter missing from the message means
             // empty or null, not a cleared value.
-            col.SetParamIfNotEmpty("IncidentID", IncidentID, XmlEventParameterTypes.StringParam);
-            col.SetParamIfNotEmpty("Title", Title, XmlEventParameterTypes.StringParam);
-            col.SetParamIfHasValue<DateTime>("OpenTime", OpenTime, XmlEventParameterTypes.DateTimeParam);
-            col.SetParamIfHasValue<DateTime>("UpdatedTime", UpdatedTime, XmlEventParameterTypes.DateTimeParam);
-            col.SetParamIfHasValue<DateTime>("ClosedTime", ClosedTime, XmlEventParameterTypes.DateTimeParam);
-            col.SetParamIfNotEmpty("Status", Status, XmlEventParameterTypes.StringParam);
-            col.SetParamIfNotEmpty("OpenedBy", OpenedBy, XmlEventParameterTypes.StringParam);
-            col.SetParamIfNotEmpty("ClosedBy", ClosedBy, XmlEventParameterTypes.StringParam);
-            col.SetParamIfNotEmpty("TicketOwner", TicketOwner, XmlEventParameterTypes.StringParam);
-            col.SetParamIfNotEmpty("UpdatedBy", UpdatedBy, XmlEventParameterTypes.StringParam);
-            col.SetParamIfNotEmpty("Assignee", Assignee, XmlEventParameterTypes.StringParam);
-            col.SetParamIfNotEmpty("Category", Category, XmlEventParameterTypes.StringParam);
-            col.SetParamIfNotEmpty("Urgency", Urgency, XmlEventParameterTypes.StringParam);
-            col.SetParamIfNotEmpty("ClosureCode", ClosureCode, XmlEventParameterTypes.StringParam);
-            col.SetParamIfNotEmpty("AlertStatus", AlertStatus, XmlEventParameterTypes.StringParam);
-            col.SetParamIfNotEmpty("ProblemType", ProblemType, XmlEventParameterTypes.StringParam);
-            col.SetParamIfNotEmpty("ResolutionFixType", ResolutionFixType, XmlEventParameterTypes.StringParam);
-            col.SetParamIfNotEmpty("UserPriority", UserPriority, XmlEventParameterTypes.StringParam);
-            col.SetParamIfNotEmpty("AssignmentGroup", AssignmentGroup, XmlEventParameterTypes.StringParam);
-            col.SetParamIfNotEmpty("AffectedCI", AffectedCI, XmlEventParameterTypes.StringParam);
-            col.SetParamIfNotEmpty("Contact", Contact, XmlEventParameterTypes.StringParam);
-            col.SetParamIfNotEmpty("ContactLastName", ContactLastName, XmlEventParameterTypes.StringParam);
-            col.SetParamIfNotEmpty("ContactFirstName", ContactFirstName, XmlEventParameterTypes.StringParam);
-            col.SetParamIfNotEmpty("Company", Company, XmlEventParameterTypes.StringParam);
-            col.SetParamIfNotEmpty("Area", Area, XmlEventParameterTypes.StringParam);
+            col.SetParamIfNotEmpty("IncidentID", IncidentID, XmlEventParameterTypes.String);
+            col.SetParamIfNotEmpty("Title", Title, XmlEventParameterTypes.String);
+            col.SetParamIfHasValue<DateTime>("OpenTime", OpenTime, XmlEventParameterTypes.DateTime);
+            col.SetParamIfHasValue<DateTime>("UpdatedTime", UpdatedTime, XmlEventParameterTypes.DateTime);
+            col.SetParamIfHasValue<DateTime>("ClosedTime", ClosedTime, XmlEventParameterTypes.DateTime);
+            col.SetParamIfNotEmpty("Status", Status, XmlEventParameterTypes.String);
+            col.SetParamIfNotEmpty("OpenedBy", OpenedBy, XmlEventParameterTypes.String);
+            col.SetParamIfNotEmpty("ClosedBy", ClosedBy, XmlEventParameterTypes.String);
+            col.SetParamIfNotEmpty("TicketOwner", TicketOwner, XmlEventParameterTypes.String);
+            col.SetParamIfNotEmpty("UpdatedBy", UpdatedBy, XmlEventParameterTypes.String);
+            col.SetParamIfNotEmpty("Assignee", Assignee, XmlEventParameterTypes.String);
+            col.SetParamIfNotEmpty("Category", Category, XmlEventParameterTypes.String);
+            col.SetParamIfNotEmpty("Urgency", Urgency, XmlEventParameterTypes.String);
+            col.SetParamIfNotEmpty("ClosureCode", ClosureCode, XmlEventParameterTypes.String);
+            col.SetParamIfNotEmpty("AlertStatus", AlertStatus, XmlEventParameterTypes.String);
+            col.SetParamIfNotEmpty("ProblemType", ProblemType, XmlEventParameterTypes.String);
+            col.SetParamIfNotEmpty("ResolutionFixType", ResolutionFixType, XmlEventParameterTypes.String);
+            col.SetParamIfNotEmpty("UserPriority", UserPriority, XmlEventParameterTypes.String);
+            col.SetParamIfNotEmpty("AssignmentGroup", AssignmentGroup, XmlEventParameterTypes.String);
+            col.SetParamIfNotEmpty("AffectedCI", AffectedCI, XmlEventParameterTypes.String);
+            col.SetParamIfNotEmpty("Contact", Contact, XmlEventParameterTypes.String);
+            col.SetParamIfNotEmpty("ContactLastName", ContactLastName, XmlEventParameterTypes.String);
+            col.SetParamIfNotEmpty("ContactFirstName", ContactFirstName, XmlEventParameterTypes.String);
+            col.SetParamIfNotEmpty("Company", Company, XmlEventParameterTypes.String);
+            col.SetParamIfNotEmpty("Area", Area, XmlEventParameterTypes.String);
             col.SetParamIfHasValue("SlaAgreementID", SlaAgreementID);
-            col.SetParamIfNotEmpty("SiteCategory", SiteCategory, XmlEventParameterTypes.StringParam);
-            col.SetParamIfNotEmpty("Subarea", Subarea, XmlEventParameterTypes.StringParam);
-            col.SetParamIfNotEmpty("Location", Location, XmlEventParameterTypes.StringParam);
-            col.SetParamIfNotEmpty("Impact", Impact, XmlEventParameterTypes.StringParam);
-            col.SetParamIfNotEmpty("Folder", Folder, XmlEventParameterTypes.StringParam);
-            col.SetParamIfNotEmpty("Service", Service, XmlEventParameterTypes.StringParam);
+            col.SetParamIfNotEmpty("SiteCategory", SiteCategory, XmlEventParameterTypes.String);
+            col.SetParamIfNotEmpty("Subarea", Subarea, XmlEventParameterTypes.String);
+            col.SetParamIfNotEmpty("Location", Location, XmlEventParameterTypes.String);
+            col.SetParamIfNotEmpty("Impact", Impact, XmlEventParameterTypes.String);
+            col.SetParamIfNotEmpty("Folder", Folder, XmlEventParameterTypes.String);
+            col.SetParamIfNotEmpty("Service", Service, XmlEventParameterTypes.String);
             // Array entries are joined with Environment.NewLine. ParseFromXml splits on the same
             // separator, so an entry that itself contains a line break comes back as several
             // entries.
-            col.SetParamIfNotEmpty("Description", Description, Environment.NewLine, XmlEventParameterTypes.StringParam);
-            col.SetParamIfNotEmpty("Solution", Solution, Environment.NewLine, XmlEventParameterTypes.StringParam);
-            col.SetParamIfNotEmpty("Explanation", Explanation, Environment.NewLine, XmlEventParameterTypes.StringParam);
-            col.SetParamIfNotEmpty("JournalUpdates", JournalUpdates, Environment.NewLine, XmlEventParameterTypes.StringParam);
+            col.SetParamIfNotEmpty("Description", Description, Environment.NewLine, XmlEventParameterTypes.String);
+            col.SetParamIfNotEmpty("Solution", Solution, Environment.NewLine, XmlEventParameterTypes.String);
+            col.SetParamIfNotEmpty("Explanation", Explanation, Environment.NewLine, XmlEventParameterTypes.String);
+            col.SetParamIfNotEmpty("JournalUpdates", JournalUpdates, Environment.NewLine, XmlEventParameterTypes.String);
             xmlMsg.PutEventParameters(col, true);
 
             return xmlMsg;
@@ -617,7 +617,7 @@ namespace Evtaria.Modules.HpSmConnector
             {
                 case AlertSeverities.Critical:
                     return GetUrgencyText(Urgencies.Critical);
-                case AlertSeverities.Average:
+                case AlertSeverities.Major:
                     return GetUrgencyText(Urgencies.High);
                 case AlertSeverities.Low:
                     return GetUrgencyText(Urgencies.Low);
@@ -627,7 +627,7 @@ namespace Evtaria.Modules.HpSmConnector
         }
 
         /// <summary>
-        /// Urgency to alert severity: Critical gives Critical, High gives Average, and Average and
+        /// Urgency to alert severity: Critical gives Critical, High gives Major, and Average and
         /// Low both give Low.
         /// </summary>
         public static AlertSeverities? IncidentUrgencyToEASeverity(string strUrgency)
@@ -643,7 +643,7 @@ namespace Evtaria.Modules.HpSmConnector
                     return AlertSeverities.Critical;
                     
                 case Urgencies.High:
-                    return AlertSeverities.Average;
+                    return AlertSeverities.Major;
                     
                 // Because Average and Low both become Low severity, converting back through
                 // GetUrgencyText gives Low. Urgency "3" therefore ends up as "4" after a round

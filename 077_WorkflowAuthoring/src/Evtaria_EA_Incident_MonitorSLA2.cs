@@ -4,11 +4,9 @@ namespace WorkflowAuthoring
     using System.ComponentModel.Design;
     using System.Workflow.ComponentModel;
     using System.Workflow.ComponentModel.Compiler;
-    using System.Workflow.ComponentModel.Serialization;
     using System.Workflow.ComponentModel.Design;
     using System.Workflow.Runtime;
     using System.Workflow.Activities;
-    using System.Workflow.Activities.Rules;
     
     /// <summary>
     /// Ties this class to its markup file by path and checksum.

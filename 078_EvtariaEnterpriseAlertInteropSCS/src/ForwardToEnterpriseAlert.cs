@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Workflow.ComponentModel.Compiler;
-using System.Workflow.ComponentModel.Serialization;
 using System.Workflow.ComponentModel;
 using System.Workflow.ComponentModel.Design;
 
@@ -68,11 +67,11 @@ namespace Evtaria.EnterpriseAlert.Interop.SCSM.WF.Activities
                     client.ServerName = "localhost";
                     List<ManagementPackMeta> listMP = new List<ManagementPackMeta>();
                     listMP.Add(new ManagementPackMeta("Evtaria.EnterpriseAlert.Library", "1.0.0.0",
-                                                      ManagementPackMeta.MPTypes.Library, EVTARIA_MP_KEY_TOKEN));
+                                                      ManagementPackMeta.MPTypes.MP_sealed, EVTARIA_MP_KEY_TOKEN));
                     listMP.Add(new ManagementPackMeta("Evtaria.EnterpriseAlert.Templates", "1.0.0.0",
-                                                      ManagementPackMeta.MPTypes.Library, EVTARIA_MP_KEY_TOKEN));
+                                                      ManagementPackMeta.MPTypes.MP_sealed, EVTARIA_MP_KEY_TOKEN));
                     listMP.Add(new ManagementPackMeta("Evtaria.EnterpriseAlert.Resources", "1.0.0.0",
-                                                      ManagementPackMeta.MPTypes.Resource));
+                                                      ManagementPackMeta.MPTypes.MPB_unsealed));
 
 
                     // Packs are initialised in list order, and all of them before the item is

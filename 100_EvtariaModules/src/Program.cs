@@ -48,7 +48,7 @@ namespace Evtaria.Modules
             var service = WindowsService.GetInstance();
             service.MainModule = Evtaria.Modules.PushNotifications.PushNotificationsModuleMain.Instance;
             service.StartType = WindowsService.ServiceStartType.Asynchron;
-            service.ServiceName = Evtaria.Modules.PushNotifications.StringTable.SERVICE_NAME;
+            service.ServiceName = Evtaria.Modules.PushNotifications.Services.StringTable.SERVICE_NAME;
             System.ServiceProcess.ServiceBase.Run(new System.ServiceProcess.ServiceBase[] { service });
             return 0;
         }

@@ -1,4 +1,3 @@
-using Microsoft.ServiceModel.Samples;
 
 namespace Evtaria.Modules.SCSMConnector
 {

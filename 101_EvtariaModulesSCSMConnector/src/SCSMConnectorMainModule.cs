@@ -23,9 +23,9 @@ namespace Evtaria.Modules.SCSMConnector
             get
             {
                 // The file sits next to the assembly: "C:\Modules\SCSMConnector.dll" gives
-                // "C:\Modules\SCSMConnector.xml". The +1 keeps the trailing backslash.
+                // "C:\Modules\SCSMConnector.xml". The +1 keeps the trailing separator.
                 string strLocation = System.Reflection.Assembly.GetExecutingAssembly().Location;
-                int nLastIndexOf = strLocation.LastIndexOf("\\") + 1;
+                int nLastIndexOf = strLocation.LastIndexOf(System.IO.Path.DirectorySeparatorChar) + 1;
                 return strLocation.Substring(0, nLastIndexOf) + "SCSMConnector.xml";
             }
         }
@@ -36,7 +36,7 @@ namespace Evtaria.Modules.SCSMConnector
             get
             {
                 string strLocation = System.Reflection.Assembly.GetExecutingAssembly().Location;
-                int nLastIndexOf = strLocation.LastIndexOf("\\") + 1;
+                int nLastIndexOf = strLocation.LastIndexOf(System.IO.Path.DirectorySeparatorChar) + 1;
                 return strLocation.Substring(0, nLastIndexOf) + "SCSMConnector.log";
             }
         }
@@ -246,12 +246,12 @@ namespace Evtaria.Modules.SCSMConnector
         }
 
         /// <summary>
-        /// The returned path ends with a backslash.
+        /// The returned path ends with a directory separator.
         /// </summary>
         public string GetModuleDirectory()
         {
             string strLocation = System.Reflection.Assembly.GetExecutingAssembly().Location;
-            int nLastIndexOf = strLocation.LastIndexOf("\\");
+            int nLastIndexOf = strLocation.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
             return strLocation.Substring(0, nLastIndexOf + 1);
         }
 

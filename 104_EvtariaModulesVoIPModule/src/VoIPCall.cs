@@ -24,28 +24,18 @@ using Evtaria.Telephony.Voice;
 using Evtaria.Telephony.Multimedia;
 using Evtaria.Telephony.VoiceXml;
 using Evtaria.Xml;
-using Evtaria.Xml.Meta.EnterpriseAlert;
-using Evtaria.Xml.Meta.MemberManagement;
-using Evtaria.Xml.VoiceXml;
+using static Evtaria.Xml.Meta.EnterpriseAlert;
 using Evtaria.DataAccess.EA;
 using Evtaria.DataAccess.EA.Database;
-using Evtaria.DataAccess.EA.AddressBook;
 using Evtaria.DataAccess.EA.Profiles;
 using Evtaria.DataAccess.EA.OnCall;
-using Evtaria.DataAccess.EA.Alert;
-using Evtaria.Models.Resources;
 using Evtaria.Models.OnCall;
-using Evtaria.Models.EnterpriseAlert;
-using Evtaria.Models.EnterpriseAlert.OnCall;
 using Evtaria.Common.EnterpriseAlert;
-using Evtaria.Common.EnterpriseAlert.Alert;
 using Evtaria.Modules.EA;
-using Evtaria.Modules.EA.Alert;
 using Evtaria.Modules.VoIPModule.Common;
 using Evtaria.Modules.VoIPModule.Conferencing;
 using Evtaria.Modules.VoIPModule.CallTransfer;
 using Evtaria.Modules.VoIPModule.Audio;
-using Evtaria.Modules.VoIPModule.TeamCallHandling;
 
 namespace Evtaria.Modules.VoIPModule
 {
@@ -443,11 +433,11 @@ namespace Evtaria.Modules.VoIPModule
                 // While SENDONLY is set the remote party cannot talk over the announcement.
                 // SENDRECV is restored once the session has joined.
                 if (m_bUseOnHold)
-                    this.VoIPClient.SetSessionMediaState(sessionInitial, SDPMediaStates.SENDONLY);
+                    this.VoIPClient.SetSessionMediaState(sessionInitial, SDPMediaStates.SendOnly);
                 inicall.SendTTS("Please wait, the conference will be created.");
                 conference.AddSession(inicall);
                 if (m_bUseOnHold)
-                    this.VoIPClient.SetSessionMediaState(sessionInitial, SDPMediaStates.SENDRECV);
+                    this.VoIPClient.SetSessionMediaState(sessionInitial, SDPMediaStates.SendReceive);
             }
             AutoResetEvent evConferenceCompleted = new AutoResetEvent(false);
             conference.OnConferenceCompleted += (VoIPConference_Old conv) => { evConferenceCompleted.Set(); };
@@ -474,11 +464,11 @@ namespace Evtaria.Modules.VoIPModule
                             SIPVoIPSession voipsession = this.VoIPClient.InviteVoipSession(adrDestination, mediaChain, true);
                             VoIPSessionWithTTS ttscall = new VoIPSessionWithTTS(voipsession, this.VoiceInformation);
                             if (m_bUseOnHold)
-                                this.VoIPClient.SetSessionMediaState(voipsession, SDPMediaStates.SENDONLY);
+                                this.VoIPClient.SetSessionMediaState(voipsession, SDPMediaStates.SendOnly);
                             ttscall.SendTTS("Please wait, you will be joined.");
                             conference.AddSession(ttscall);
                             if (m_bUseOnHold)
-                                this.VoIPClient.SetSessionMediaState(voipsession, SDPMediaStates.SENDRECV);
+                                this.VoIPClient.SetSessionMediaState(voipsession, SDPMediaStates.SendReceive);
                         }
                         catch (Exception ex)
                         {
@@ -536,7 +526,7 @@ namespace Evtaria.Modules.VoIPModule
         private void TransferUnattended(SIPUserAddress destination)
         {
             if (m_bUseOnHold)
-                this.VoIPClient.SetSessionMediaState(this.VoIPSession, SDPMediaStates.SENDONLY);
+                this.VoIPClient.SetSessionMediaState(this.VoIPSession, SDPMediaStates.SendOnly);
 
             VoIPSessionWithTTS ini_tts = new VoIPSessionWithTTS(this.VoIPSession, this.VoiceInformation);
             // The announcement plays before the transfer request. Afterwards the session may no
@@ -563,7 +553,7 @@ namespace Evtaria.Modules.VoIPModule
         private void TransferAttended(SIPUserAddress destination)
         {
             if (m_bUseOnHold)
-                this.VoIPClient.SetSessionMediaState(this.VoIPSession, SDPMediaStates.SENDONLY);
+                this.VoIPClient.SetSessionMediaState(this.VoIPSession, SDPMediaStates.SendOnly);
 
             VoIPSessionWithTTS voipsessioninitiator = new VoIPSessionWithTTS(this.VoIPSession, this.VoiceInformation);
             voipsessioninitiator.SendTTS(string.Format("Please wait, you will be transfered to {0}.", destination.DisplayName));
@@ -577,7 +567,7 @@ namespace Evtaria.Modules.VoIPModule
                 transfersession = this.VoIPClient.InviteVoipSession(destination, this.VoIPSession.MediaChain);
                 voipsessiontransfer = new VoIPSessionWithTTS(transfersession, this.VoiceInformation);
                 if (m_bUseOnHold)
-                    this.VoIPClient.SetSessionMediaState(transfersession, SDPMediaStates.SENDONLY);
+                    this.VoIPClient.SetSessionMediaState(transfersession, SDPMediaStates.SendOnly);
                 voipsessiontransfer.SendTTS(string.Format("Please wait, you will be transfered to {0}.", this.VoIPSession.RemoteUserAddress.DisplayName));
             }
             catch (Exception ex)
@@ -1018,7 +1008,7 @@ namespace Evtaria.Modules.VoIPModule
                     Placeholders.ApplyAll(ref strCallNumber);
 
                     // try to get user via address by contact address
-                    MMPROFILE profile = ProfileDataManager.GetFirstProfileByAddress(strCallNumber, MediaType.MediaTypes.voicetext);
+                    MMPROFILE profile = ProfileDataManager.GetFirstProfileByAddress(strCallNumber, MediaType.MediaTypes.VTS);
                     if (profile != null)
                     {
                         this.UserID = profile.ID;
@@ -1030,7 +1020,7 @@ namespace Evtaria.Modules.VoIPModule
 
                     // try to get user name via address by subscription
                     string userFullName;
-                    string userName = ProfileDataManager.GetProfileOrSubscriptionUserNameByAddress(strCallNumber, MediaType.MediaTypes.voicetext, out userFullName);
+                    string userName = ProfileDataManager.GetProfileOrSubscriptionUserNameByAddress(strCallNumber, MediaType.MediaTypes.VTS, out userFullName);
                     if (!string.IsNullOrEmpty(userName))
                     {
                         // A match through a subscription has no profile, so ID 0 marks the user as
@@ -1125,7 +1115,7 @@ namespace Evtaria.Modules.VoIPModule
             // A destination call stops its dialog as soon as the source caller has left, and
             // raises a VoiceXML disconnect event instead of running on.
             if (this.CallTransferInfo != null && this.CallTransferInfo.DestinationCall == this && !this.CallTransferInfo.SourceConnected)
-                throw new VoiceXmlEventException(CatchEvents.ConnectionDisconnect);
+                throw new VoiceXmlEventException(CatchEvents.Disconnected);
         }
 
         public CallTransferInfo CallTransferInfo { get; set; }
@@ -1510,7 +1500,7 @@ namespace Evtaria.Modules.VoIPModule
             }
             catch (ModuleException moduleex)
             {
-                this.VoIPModuleMain.HandleException(moduleex, ExceptionLevel.Error, ExceptionFlags.EmailNotification, -1, this.VoIPSubService);
+                this.VoIPModuleMain.HandleException(moduleex, ExceptionLevel.Error, ExceptionFlags.SendInfoMessage, -1, this.VoIPSubService);
 
                 // After a module error the whole combined set is reported as failed and cleared,
                 // so the caller loop ends.
@@ -1802,7 +1792,7 @@ namespace Evtaria.Modules.VoIPModule
             if (connectTo is CallConnectOnCallPersonOfTeam)
             {
                 if (m_bUseOnHold)
-                    this.VoIPClient.SetSessionMediaState(VoIPSession, SDPMediaStates.SENDONLY);
+                    this.VoIPClient.SetSessionMediaState(VoIPSession, SDPMediaStates.SendOnly);
 
                 // create on-call alert
                 Placeholders.CalledNumber = CreateAddressForMMMessage(this.VoIPSession.LocalUserAddress);
@@ -1810,7 +1800,7 @@ namespace Evtaria.Modules.VoIPModule
 
                 string strAddress = Placeholders.ApplyAll(connectTo.Address);
                 string alertText = Placeholders.ApplyAll(args.AlertText);
-                OnCallContactAddressInfo contactInfo = OnCallDataManager.GetEntityContactAddress(MediaType.MediaTypes.voicetext, null, OnCallContactAddressTypes.NormalAddress, strAddress, ((CallConnectOnCallPersonOfTeam)connectTo).TeamCode);
+                OnCallContactAddressInfo contactInfo = OnCallDataManager.GetEntityContactAddress(MediaType.MediaTypes.VTS, null, OnCallContactAddressTypes.OnCallAddress, strAddress, ((CallConnectOnCallPersonOfTeam)connectTo).TeamCode);
                 Logger.LogInfo(this, "OnActionCallConnect", this.CallID, "Searching for team by address={0} and code={1}...", strAddress, ((CallConnectOnCallPersonOfTeam)connectTo).TeamCode);
                 // The first lookup uses the full user@host called number. If that finds no team,
                 // the lookup is repeated with only the user part.
@@ -1819,28 +1809,28 @@ namespace Evtaria.Modules.VoIPModule
                     Placeholders.CalledNumber = this.VoIPSession.LocalUserAddress.Address.UserName;
                     strAddress = Placeholders.ApplyAll(connectTo.Address);
                     Logger.LogInfo(this, "OnActionCallConnect", this.CallID, "Searching for team by address={0} and code={1}...", strAddress, ((CallConnectOnCallPersonOfTeam)connectTo).TeamCode);
-                    contactInfo = OnCallDataManager.GetEntityContactAddress(MediaType.MediaTypes.voicetext, null, OnCallContactAddressTypes.NormalAddress, strAddress, ((CallConnectOnCallPersonOfTeam)connectTo).TeamCode);
+                    contactInfo = OnCallDataManager.GetEntityContactAddress(MediaType.MediaTypes.VTS, null, OnCallContactAddressTypes.OnCallAddress, strAddress, ((CallConnectOnCallPersonOfTeam)connectTo).TeamCode);
                     if (contactInfo == null)
                         throw new VoiceXmlEventException(CatchEvents.TeamNotFound);
                 }
 
                 Logger.LogInfo(this, "OnActionCallConnect", this.CallID, "Team by address and code found. Creating on-call alert to call on-call person of team...");
                 AlertCreatingMessageInfo alertinfo = new AlertCreatingMessageInfo();
-                // An assignment group is alerted as an assignment group. Every other entity is
+                // A schedule is alerted as a schedule. Every other entity is
                 // alerted as a team.
-                alertinfo.RecipientType = contactInfo.EntityType == EntityTypes.AssignmentGroup ? EADestinationTypes.AssignmentGroup : EADestinationTypes.Team;
-                alertinfo.TeamProcedure = EATeamProcedures.OnCall;
+                alertinfo.RecipientType = contactInfo.EntityType == EntityTypes.Schedule ? EADestinationTypes.Schedule : EADestinationTypes.Team;
+                alertinfo.TeamProcedure = EATeamProcedures.On_Call;
                 alertinfo.AlertingTimes = EAAlertingTimes.AllDestinations;
-                alertinfo.AlertDelay = EADelayAlertUntil.ImmediateAlert;
+                alertinfo.AlertDelay = EADelayAlertUntil.NoDelay;
                 alertinfo.Recipient = contactInfo.EntityName;
                 alertinfo.RecipientID = contactInfo.EntityID;
                 alertinfo.AlertText = alertText;
                 // The on-call alert always goes out as a voice alert at low priority with no
                 // re-iterations, so only one round of calls is made.
-                alertinfo.MediaType = new MediaType(MediaType.MediaTypes.voicetext, "FF");
+                alertinfo.MediaType = new MediaType(MediaType.MediaTypes.VTS, "FF");
                 alertinfo.NotificationPriority = NotificationPriorities.Low;
-                alertinfo.Severity = EAAlertSeverities.Warning;
-                alertinfo.WorkflowAction = EAWorkflowActions.DistributeToTeam;
+                alertinfo.Severity = EAAlertSeverities.Low;
+                alertinfo.WorkflowAction = EAWorkflowActions.ManualAck;
                 alertinfo.AlertStatusChangeNotifyOriginator = false;
                 alertinfo.AlertStatusChangeNotifyManagers = false;
                 alertinfo.AlertStatusChangeNotifyEscMembers = false;
@@ -1956,16 +1946,16 @@ namespace Evtaria.Modules.VoIPModule
                     case CallStates.SourceDisconnected:
                         return;
                     case CallStates.TeamCallDeclined:
-                        throw new VoiceXmlEventException(CatchEvents.ConnectionFailureDecline);
+                        throw new VoiceXmlEventException(CatchEvents.TeamCallDeclined);
                     case CallStates.TeamNotOnCall:
-                        throw new VoiceXmlEventException(CatchEvents.ConnectionTeamNotOnCall);
+                        throw new VoiceXmlEventException(CatchEvents.TeamNotOnCall);
                     case CallStates.Unknown:
                     case CallStates.DestinationDisconnected:
                         Logger.LogWarn(this, "OnActionCallConnect", this.CallID, $"Aborting Call Connect because Kernel has not responded for last {timeout.TotalSeconds} seconds.");
                         break;
                 }
 
-                throw new VoiceXmlEventException(CatchEvents.ConnectionFailure);
+                throw new VoiceXmlEventException(CatchEvents.TeamCallFailed);
             }
         }
 
@@ -2004,15 +1994,15 @@ namespace Evtaria.Modules.VoIPModule
 
             // check connect status
             if (this.CallTransferInfo == null)
-                throw new VoiceXmlEventException(CatchEvents.ConnectionDisconnect);
+                throw new VoiceXmlEventException(CatchEvents.Disconnected);
             else if (this.CallTransferInfo.SourceCall == this)
                 throw new ApplicationException("Cannot connect to myself.");
             else if (!this.CallTransferInfo.SourceConnected)
-                throw new VoiceXmlEventException(CatchEvents.ConnectionDisconnect);
+                throw new VoiceXmlEventException(CatchEvents.Disconnected);
 
             // stop playing audio
             if (m_bUseOnHold)
-                this.VoIPClient.SetSessionMediaState(this.VoIPSession, SDPMediaStates.SENDONLY);
+                this.VoIPClient.SetSessionMediaState(this.VoIPSession, SDPMediaStates.SendOnly);
 
             // try to connect the calls
             AutoResetEvent eventSourceCallStateChanged = new AutoResetEvent(false);
@@ -2031,7 +2021,7 @@ namespace Evtaria.Modules.VoIPModule
             // The source state is checked again after the handler is attached. A hang-up between
             // the first check and the subscription is then still caught.
             if (!this.CallTransferInfo.SourceConnected)
-                throw new VoiceXmlEventException(CatchEvents.ConnectionDisconnect);
+                throw new VoiceXmlEventException(CatchEvents.Disconnected);
             this.CallTransferInfo.SetDestinationCall(this);
             // Setting DestinationAccepted wakes the source side's call connect wait.
             this.CallTransferInfo.SetCallState(CallStates.DestinationAccepted);
@@ -2060,7 +2050,7 @@ namespace Evtaria.Modules.VoIPModule
                         DropCall();
                         break;
                     }
-                    throw new VoiceXmlEventException(CatchEvents.ConnectionDisconnect);
+                    throw new VoiceXmlEventException(CatchEvents.Disconnected);
             }
         }
 
@@ -2155,7 +2145,7 @@ namespace Evtaria.Modules.VoIPModule
             VerifyConnection();
 
             if (m_bUseOnHold)
-                this.VoIPClient.SetSessionMediaState(this.VoIPSession, SDPMediaStates.SENDONLY);
+                this.VoIPClient.SetSessionMediaState(this.VoIPSession, SDPMediaStates.SendOnly);
 
             string fromAddress = CreateAddressForMMMessage(this.VoIPSession.LocalUserAddress);
             string toAddress = CreateAddressForMMMessage(this.VoIPSession.RemoteUserAddress);
@@ -2198,7 +2188,7 @@ namespace Evtaria.Modules.VoIPModule
             }
 
             // create alert message
-            string strServiceType = MediaType.MediaTypesToString(MediaType.MediaTypes.voicetext);
+            string strServiceType = MediaType.MediaTypesToString(MediaType.MediaTypes.VTS);
             CXMLMessage cxmlMessage = CXMLMessage.CreateUserMessage();
             cxmlMessage.PutNode("mm_message/mm_header/@subtype", "inbound");
             cxmlMessage.PutNode("mm_message/mm_header/@to", fromAddress);
@@ -2237,9 +2227,9 @@ namespace Evtaria.Modules.VoIPModule
             switch (confCompletedState)
             {
                 case ConferenceCompletedStates.Normal: break;
-                case ConferenceCompletedStates.TeamCallDeclined: throw new VoiceXmlEventException(CatchEvents.ConnectionFailureDecline);
-                case ConferenceCompletedStates.TeamCallFailed: throw new VoiceXmlEventException(CatchEvents.ConnectionFailure);
-                case ConferenceCompletedStates.TeamCallCancelled: throw new VoiceXmlEventException(CatchEvents.ConnectionFailure);
+                case ConferenceCompletedStates.TeamCallDeclined: throw new VoiceXmlEventException(CatchEvents.TeamCallDeclined);
+                case ConferenceCompletedStates.TeamCallFailed: throw new VoiceXmlEventException(CatchEvents.TeamCallFailed);
+                case ConferenceCompletedStates.TeamCallCancelled: throw new VoiceXmlEventException(CatchEvents.TeamCallFailed);
                 default: break;
             }
         }
@@ -2622,7 +2612,7 @@ namespace Evtaria.Modules.VoIPModule
 
                 // stop recording
                 recordedWave.AudioData = VoIPSession.RTPSession.RecordAudioStop();
-                AudioFormatManager.ConvertWave(recordedWave, Wave.Formats.Pcm);
+                AudioFormatManager.ConvertWave(recordedWave, Wave.Formats.PCM);
 
                 VerifyConnection();
 
@@ -2660,7 +2650,7 @@ namespace Evtaria.Modules.VoIPModule
                 Placeholders.ApplyAll(ref strCallNumber);
 
                 string userFullName;
-                string userName = ProfileDataManager.GetProfileOrSubscriptionUserNameByAddress(strCallNumber, MediaType.MediaTypes.voicetext, out userFullName);
+                string userName = ProfileDataManager.GetProfileOrSubscriptionUserNameByAddress(strCallNumber, MediaType.MediaTypes.VTS, out userFullName);
                 if (!string.IsNullOrEmpty(userFullName))
                     return userFullName;
                 if (!string.IsNullOrEmpty(userName))
@@ -2768,7 +2758,7 @@ namespace Evtaria.Modules.VoIPModule
             if (string.IsNullOrEmpty(userID) && this.UserID > 0)
                 cxmlMessage.PutNode("mm_message/mm_header/@userid", this.UserID.ToString());
 
-            string strMediaType = MediaType.MediaTypesToString(MediaType.MediaTypes.voicetext);
+            string strMediaType = MediaType.MediaTypesToString(MediaType.MediaTypes.VTS);
             cxmlMessage.PutNode("mm_message/mm_header/@service_from", ((MainModule)VoIPModuleMain).GetServiceFrom(this.VoIPSubService) + "/" + strMediaType);
             cxmlMessage.PutNode("mm_message/mm_header/@service_from_guid", this.VoIPSubService.ServiceID.ToString());
             cxmlMessage.PutNode("mm_message/mm_header/@mediatype_from", strMediaType);

@@ -19,9 +19,7 @@ using Evtaria.Modules.EA;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Authentication;
 using System.Text.RegularExpressions;
-using Evtaria.Common.Module;
 using Evtaria.Modules.EA.Communication;
-using Evtaria.Modules.EA.ModuleHandler;
 using Evtaria.Messaging.SIP.Transactions;
 using Evtaria.DataAccess.EA;
 using Evtaria.DataAccess.EA.Kernel;
@@ -31,7 +29,7 @@ using Evtaria.Common.Definitions;
 using Evtaria.Modules.VoIPModule.Common;
 using Evtaria.Modules.VoIPModule.Conferencing;
 using Evtaria.Modules.VoIPModule.CallTransfer;
-using Evtaria.Xml.Meta.EnterpriseAlert;
+using static Evtaria.Xml.Meta.EnterpriseAlert;
 using Evtaria.Common.Unicode;
 
 #pragma warning disable 0168
@@ -277,7 +275,7 @@ namespace Evtaria.Modules.VoIPModule
 			{
 				// In soft-suspend mode the service starts without connecting. A later health check
 				// or settings change resumes it.
-				if (MainModule.ModuleSettings?.Suspended == true && MainModule.ModuleSettings.SuspendMode == Xml.Commands.ModuleSettings.SuspendMode.SoftSuspend)
+				if (MainModule.ModuleSettings?.Suspended == true && MainModule.ModuleSettings.SuspendMode == Xml.Commands.ModuleSettings.SuspendMode.StopInternalProcessing)
 				{
 					Logger.LogInfo(this, nameof(CommunicationService_Initialize), this.Name, "Starting Service as suspended...");
 					this.IsSupended = true;
@@ -343,7 +341,7 @@ namespace Evtaria.Modules.VoIPModule
 		{
 			try
 			{
-				if (MainModule.ModuleSettings.SuspendMode == Xml.Commands.ModuleSettings.SuspendMode.SoftSuspend && !KernelInstanceDataManager.IsAvailable(false))
+				if (MainModule.ModuleSettings.SuspendMode == Xml.Commands.ModuleSettings.SuspendMode.StopInternalProcessing && !KernelInstanceDataManager.IsAvailable(false))
 				{
 					if (IsSupended)
 					{
@@ -360,7 +358,7 @@ namespace Evtaria.Modules.VoIPModule
 
 				if (IsSupended)
 				{
-					if (this.MainModule.ModuleSettings?.Suspended == true && this.MainModule.ModuleSettings.SuspendMode == Xml.Commands.ModuleSettings.SuspendMode.SoftSuspend)
+					if (this.MainModule.ModuleSettings?.Suspended == true && this.MainModule.ModuleSettings.SuspendMode == Xml.Commands.ModuleSettings.SuspendMode.StopInternalProcessing)
 					{
 						Logger.LogInfo(this, nameof(CommunicationService_CheckConnectionHealth), this.Name, "Service suspended -> Connection Check OK");
 						return new CommunicationServiceTaskResult(true);
@@ -455,15 +453,15 @@ namespace Evtaria.Modules.VoIPModule
 			MessageHandlerCheckResults baseCheckResult = base.CheckReceivedMessage(message); 
 
 			// Check for already existing VAC to same destination when we combine alert calls if not ok then retry
-			if (baseCheckResult == MessageHandlerCheckResults.OK && this.CombineAlertCalls)
+			if (baseCheckResult == MessageHandlerCheckResults.CanHandleMessage && this.CombineAlertCalls)
 			{
 				if (this.IsAlertCallToDestinationInProgress(message))
 				{
-					return MessageHandlerCheckResults.Failed;
+					return MessageHandlerCheckResults.MessageInvalid;
 				}
 				else
 				{
-					return MessageHandlerCheckResults.Retry;
+					return MessageHandlerCheckResults.CannotHandleMessageNow;
 				}
 			}
 
@@ -535,17 +533,17 @@ namespace Evtaria.Modules.VoIPModule
 					// init TTS word mappings
 					InitializeTTSWordMappings();
 
-					SetInitializationStatus(AsynchOperationStatus.ExternalConnectionInitialized, "Voice xml and word mappings successfully initialized.");
+					SetInitializationStatus(AsynchOperationStatus.Running, "Voice xml and word mappings successfully initialized.");
 
 					// init VoIP connection
 					VoIPInit();
 
-					SetInitializationStatus(AsynchOperationStatus.ExternalConnectionInitialized, "VoIP connection successfully initialzed.");
+					SetInitializationStatus(AsynchOperationStatus.Running, "VoIP connection successfully initialzed.");
 
 					StartReportingTimer();
 
 					// all ok
-					SetInitializationStatus(AsynchOperationStatus.AsynchOperationsCompleted, "Service successfully initialized.");
+					SetInitializationStatus(AsynchOperationStatus.Finished, "Service successfully initialized.");
 					SetStatus(ServiceStatuses.OK);
 
 					// Cleared only after every step has succeeded.
@@ -571,7 +569,7 @@ namespace Evtaria.Modules.VoIPModule
 					SetStatus(ServiceStatuses.UnknownError);
 				}
 
-				SetInitializationStatus(AsynchOperationStatus.AsynchOperationsFailed, "Unexpected error while initializing service.", initException);
+				SetInitializationStatus(AsynchOperationStatus.Failed, "Unexpected error while initializing service.", initException);
 				throw;
 			}
 		}
@@ -638,13 +636,13 @@ namespace Evtaria.Modules.VoIPModule
 				return;
 			}
 
-			if (moduleSettings.Suspended && moduleSettings.SuspendMode == Xml.Commands.ModuleSettings.SuspendMode.SoftSuspend && !this.IsSupended)
+			if (moduleSettings.Suspended && moduleSettings.SuspendMode == Xml.Commands.ModuleSettings.SuspendMode.StopInternalProcessing && !this.IsSupended)
 			{
 				Suspend();
 				return;
 			}
 
-			if (!moduleSettings.Suspended || moduleSettings.SuspendMode != Xml.Commands.ModuleSettings.SuspendMode.SoftSuspend)
+			if (!moduleSettings.Suspended || moduleSettings.SuspendMode != Xml.Commands.ModuleSettings.SuspendMode.StopInternalProcessing)
 			{
 				if (this.IsSupended)
 				{
@@ -661,7 +659,7 @@ namespace Evtaria.Modules.VoIPModule
 				}
 				catch(Exception ex)
 				{
-					this.VoIPModuleMain.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.ReportToEvent, this);
+					this.VoIPModuleMain.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.WriteEventLogEntry, this);
 				}
 			}
 		}
@@ -687,7 +685,7 @@ namespace Evtaria.Modules.VoIPModule
 			}
 			catch (Exception ex)
 			{
-				this.MainModule.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.ReportToStatusAndEvent, -1, this);
+				this.MainModule.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.SendInfoMessage | ExceptionFlags.WriteEventLogEntry, -1, this);
 			}
 		}
 
@@ -705,7 +703,7 @@ namespace Evtaria.Modules.VoIPModule
 			}
 			catch (Exception ex)
 			{
-				this.MainModule.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.ReportToStatusAndEvent, -1, this);
+				this.MainModule.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.SendInfoMessage | ExceptionFlags.WriteEventLogEntry, -1, this);
 			}
 		}
 
@@ -736,7 +734,7 @@ namespace Evtaria.Modules.VoIPModule
 			{
 				case ServiceStatuses.OK:
 					m_lastConnectionError = ServiceStatuses.OK;
-					SetServiceStatus(ServiceHealths.Ok);
+					SetServiceStatus(ServiceHealths.OK);
 					break;
 				case ServiceStatuses.Inactive:
 					m_lastConnectionError = ServiceStatuses.OK;
@@ -748,49 +746,49 @@ namespace Evtaria.Modules.VoIPModule
 					break;
 				case ServiceStatuses.Stopping:
 					m_lastConnectionError = ServiceStatuses.OK;
-					SetServiceStatus(ServiceHealths.StoppingOrSuspended);
+					SetServiceStatus(ServiceHealths.Stopping);
 					break;
 				case ServiceStatuses.Suspended:
 					m_lastConnectionError = ServiceStatuses.OK;
 					// A suspended service reports healthy health with a suspended description, so
 					// it does not show as failed.
-					SetServiceStatus(ServiceHealths.Ok, "SERVICE_STATUS_SUSPENDED");
+					SetServiceStatus(ServiceHealths.OK, "SERVICE_STATUS_SUSPENDED");
 					break;
 				case ServiceStatuses.Unitialized:
 					m_lastConnectionError = ServiceStatuses.OK;
-					SetServiceStatus(ServiceHealths.NeverStarted);
+					SetServiceStatus(ServiceHealths.Stopped);
 					break;
 				case ServiceStatuses.ConnectionError:
 					m_lastConnectionError = status;
-					SetServiceStatus(ServiceHealths.ConnectionAccesFailed, "SERVICE_STATUS_ERROR_CONNECTION");
+					SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_CONNECTION");
 					break;
 				case ServiceStatuses.ConnectionErrorLocalAddressInUse:
 					m_lastConnectionError = status;
-					SetServiceStatus(ServiceHealths.ConnectionAccesFailed, "SERVICE_STATUS_ERROR_CONNECTION_ADDRESS_IN_USE");
+					SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_CONNECTION_ADDRESS_IN_USE");
 					break;
 				case ServiceStatuses.AuthenticationError:
 					m_lastConnectionError = status;
-					SetServiceStatus(ServiceHealths.ConnectionAccesFailed, "SERVICE_STATUS_ERROR_AUTHENTICATION");
+					SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_AUTHENTICATION");
 					break;
 				case ServiceStatuses.ResponseTimeoutError:
 					m_lastConnectionError = status;
-					SetServiceStatus(ServiceHealths.ConnectionAccesFailed, "SERVICE_STATUS_ERROR_TIMEOUT");
+					SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_TIMEOUT");
 					break;
 				case ServiceStatuses.InvalidServerUri:
 					m_lastConnectionError = status;
-					SetServiceStatus(ServiceHealths.ConnectionAccesFailed, "SERVICE_STATUS_ERROR_INVALID_SERVER_URI");
+					SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_INVALID_SERVER_URI");
 					break;
 				case ServiceStatuses.InvalidSIPUri:
 					m_lastConnectionError = status;
-					SetServiceStatus(ServiceHealths.ConnectionAccesFailed, "SERVICE_STATUS_ERROR_INVALID_SIP_URI");
+					SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_INVALID_SIP_URI");
 					break;
 				case ServiceStatuses.InvalidServerCertificate:
 					m_lastConnectionError = status;
-					SetServiceStatus(ServiceHealths.ConnectionAccesFailed, "SERVICE_STATUS_ERROR_INVALID_SERVER_CERTIFICATE");
+					SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_INVALID_SERVER_CERTIFICATE");
 					break;
 				default:
 					m_lastConnectionError = ServiceStatuses.OK;
-					SetServiceStatus(ServiceHealths.ConnectionAccesFailed, "SERVICE_STATUS_ERROR_UNKNOWN");
+					SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_UNKNOWN");
 					break;
 			}
 		}
@@ -990,7 +988,7 @@ namespace Evtaria.Modules.VoIPModule
 		{
 			if (xmlMessage.GetNodeValue("mm_message/mm_header/@type") == "user")
 			{
-				if (MediaType.GetMediaTypeOfMessage(xmlMessage, false) == MediaType.MediaTypes.VoIP)
+				if (MediaType.GetMediaTypeOfMessage(xmlMessage, false) == MediaType.MediaTypes.VTS)
 				{
 					SendVoIPCall(xmlMessage);
 				}
@@ -1221,7 +1219,7 @@ namespace Evtaria.Modules.VoIPModule
 					serverCert = this.VoIPModuleMain.GetCertFromConfigDisplayName(this.TrunkServerCertificate);
 				}
 
-				if (this.AcceptServerCertificates == TLSAcceptServerCertificates.AcceptOnlySpecifiedServerCertificate)
+				if (this.AcceptServerCertificates == TLSAcceptServerCertificates.Specified)
 				{
 					acceptServerCert = this.VoIPModuleMain.GetCertFromConfigDisplayName(this.AcceptServerCertificate);
 				}
@@ -1366,8 +1364,8 @@ namespace Evtaria.Modules.VoIPModule
 		{
 			try
 			{
-				string strUsername_To = xmlMessage.GetNodeValue(CXMLMessage.XMLN_MM_MESSAGE + CXMLMessage.XMLN_MM_HEADER + CXMLMessage.XMLA_USERNAME_TO);
-				Int32 attrUserID_To = xmlMessage.GetNodeIntValue(CXMLMessage.XMLN_MM_MESSAGE + CXMLMessage.XMLN_MM_HEADER + CXMLMessage.XMLA_USERID_TO);
+				string strUsername_To = xmlMessage.GetNodeValue(XPaths.MM_HEADER_USERNAME_TO);
+				Int32 attrUserID_To = xmlMessage.GetNodeIntValue(XPaths.MM_HEADER_USERID_TO);
 
 				if (MaxParallelOutboundCalls == 0)
 				{
@@ -1378,7 +1376,7 @@ namespace Evtaria.Modules.VoIPModule
 					return;
 				}
 
-				Int32 MsgOptions = xmlMessage.GetNodeIntValue(CXMLMessage.XMLN_MM_MESSAGE + CXMLMessage.XMLN_MM_HEADER + CXMLMessage.XMLA_MSGOPTIONS);
+				Int32 MsgOptions = xmlMessage.GetNodeIntValue(XPaths.MM_HEADER_MSG_OPTIONS);
 				// A value of -1 means no options. Bit 64 asks for hex-encoded subject, body and
 				// VoiceXML to be decoded first.
 				if (MsgOptions != -1 && ((MsgOptions & 64) == 64))
@@ -1388,22 +1386,22 @@ namespace Evtaria.Modules.VoIPModule
 
 				// Determine outgoing address
 				//***************************
-				string dest_to = GetNodeValue(xmlMessage, CXMLMessage.XMLN_MM_MESSAGE + CXMLMessage.XMLN_MM_HEADER + CXMLMessage.XMLA_TO);
+				string dest_to = GetNodeValue(xmlMessage, XPaths.MM_HEADER_TO);
 
 				//***************************
 				// Subject
 				//***************************
-				string strSubject = GetNodeValue(xmlMessage, CXMLMessage.XMLN_MM_MESSAGE + CXMLMessage.XMLN_MM_HEADER + CXMLMessage.XMLA_SUBJECT);
+				string strSubject = GetNodeValue(xmlMessage, XPaths.MM_HEADER_SUBJECT);
 				//***************************
 				// Text
 				//***************************
-				string strText = GetNodeValue(xmlMessage, CXMLMessage.XMLN_MM_MESSAGE + CXMLMessage.XMLN_MM_BODY);
+				string strText = GetNodeValue(xmlMessage, XPaths.MM_BODY);
 
-				string voiceXml = xmlMessage.GetXml(CXMLMessage.XMLN_MM_MESSAGE + CXMLMessage.XMLN_MM_VXML);
+				string voiceXml = xmlMessage.GetXml(XPaths.MM_VOICE_XML);
 
-				string strFilePath = GetNodeValue(xmlMessage, CXMLMessage.XMLN_MM_MESSAGE + CXMLMessage.XMLN_MM_ATTACHMENTS + StringTable.ItemAttachments + CXMLMessage.XMLN_MM_VALUE);
+				string strFilePath = GetNodeValue(xmlMessage, XPaths.MM_ATTACHMENTS_ITEM_VALUE);
 				NameValueCollection eaSpecificMetaInfos = xmlMessage.GetMetaItems();
-				string UserFullName_to = eaSpecificMetaInfos[EAMetaItem.AttributeNames.EAUserFullNameTo];
+				string UserFullName_to = eaSpecificMetaInfos[USER_FULLNAME_TO];
 
 				var alertNotificationInfo = AlertNotificationInfo.FromXmlMessage(xmlMessage);
 
@@ -1486,18 +1484,18 @@ namespace Evtaria.Modules.VoIPModule
 							{
 								conference = VoIPConferenceManager.Instance.GetConference(ticketid);
 
-								var confOptions = eaSpecificMetaInfos["EAConferenceOptions"].ParseToEnum(EAConferenceOptions.None);
+								var confOptions = eaSpecificMetaInfos["EAConferenceOptions"].ParseToEnum(EAConferenceOptions.NoConferenceOptions);
 
 								if (conference == null)
 								{
-									var username_from = xmlMessage.GetNodeValue(CXMLMessage.XMLN_MM_MESSAGE + CXMLMessage.XMLN_MM_HEADER + CXMLMessage.XMLA_USERNAME);
-									var attrUserID_from = xmlMessage.GetNodeIntValue(CXMLMessage.XMLN_MM_MESSAGE + CXMLMessage.XMLN_MM_HEADER + CXMLMessage.XMLA_USERID);
+									var username_from = xmlMessage.GetNodeValue(XPaths.MM_HEADER_USERNAME);
+									var attrUserID_from = xmlMessage.GetNodeIntValue(XPaths.MM_HEADER_USERID);
 
 									// With WaitForInitiatorCall, calls to everyone except the
 									// initiator are held until the initiator's call joins.
 									// Conference_OnVoIPCallJoined then sends the held messages
 									// again.
-									if ((confOptions & EAConferenceOptions.WaitForInitiatorCall) > 0 && attrUserID_from != attrUserID_To)
+									if ((confOptions & EAConferenceOptions.WaitForInitiator) > 0 && attrUserID_from != attrUserID_To)
 									{
 										// Initiator has to be called first. First call is to recipient. Buffer message...
 										Logger.LogInfo(this, nameof(SendVoIPCall), "", "Call to initiator='{0}'({1}) not (yet) established and conference not created. Buffering call to recipient '{2}'({3})...",
@@ -1526,12 +1524,12 @@ namespace Evtaria.Modules.VoIPModule
 
 									Logger.LogInfo(this, nameof(SendVoIPCall), "", "New VoIP Conference with ID={0} created.", conference.ID.ToString());
 								}
-								else if ((confOptions & EAConferenceOptions.WaitForInitiatorCall) > 0)
+								else if ((confOptions & EAConferenceOptions.WaitForInitiator) > 0)
 								{
 									if (conference.GetCurrentNumberOfCalls() == 0 && conference.InitiatorID != attrUserID_To)
 									{
 										// The initiator has to be called first. Buffer message...
-										var username_from = xmlMessage.GetNodeValue(CXMLMessage.XMLN_MM_MESSAGE + CXMLMessage.XMLN_MM_HEADER + CXMLMessage.XMLA_USERNAME);
+										var username_from = xmlMessage.GetNodeValue(XPaths.MM_HEADER_USERNAME);
 										Logger.LogInfo(this, nameof(SendVoIPCall), "", "Call to initiator='{0}'({1}) of VoIP Conference with ID={2} not (yet) established. Buffering call to recipient '{3}'({4})...",
 											username_from, conference.InitiatorID, conference.ID.ToString(), strUsername_To, attrUserID_To);
 
@@ -1545,7 +1543,7 @@ namespace Evtaria.Modules.VoIPModule
 					}
 				}
 
-				var MultipleDestCallMode = xmlMessage.GetNodeValue(CXMLMessage.XMLN_MM_MESSAGE + CXMLMessage.XMLN_MM_HEADER + CXMLMessage.XMLA_CALLMODE).ParseToEnum(MultipleDestinationsCallMode.Separate);
+				var MultipleDestCallMode = xmlMessage.GetNodeValue(XPaths.MM_HEADER + "/@callmode").ParseToEnum(MultipleDestinationsCallMode.Separate);
 
 
 				if (string.IsNullOrEmpty(strFilePath) == false)
@@ -1631,15 +1629,15 @@ namespace Evtaria.Modules.VoIPModule
 							if (string.IsNullOrEmpty(eaTicketID) == false)
 							{
 								CXMLMessage xmlMessageInfo = CXMLMessage.CreateUserMessage();
-								xmlMessageInfo.PutNode(CXMLMessage.XMLN_MM_MESSAGE + CXMLMessage.XMLN_MM_HEADER + CXMLMessage.XMLA_SUBTYPE, CXMLMessage.SubTypeInbound);
-								xmlMessageInfo.PutNode(CXMLMessage.XMLN_MM_MESSAGE + CXMLMessage.XMLN_MM_HEADER + CXMLMessage.XMLA_TO, "");
-								xmlMessageInfo.PutNode(CXMLMessage.XMLN_MM_MESSAGE + CXMLMessage.XMLN_MM_HEADER + CXMLMessage.XMLA_USERNAME, strUsername_To);
-								xmlMessageInfo.PutNode(CXMLMessage.XMLN_MM_MESSAGE + CXMLMessage.XMLN_MM_HEADER + CXMLMessage.XMLA_USERID, attrUserID_To);
-								xmlMessageInfo.PutNode(CXMLMessage.XMLN_MM_MESSAGE + CXMLMessage.XMLN_MM_HEADER + CXMLMessage.XMLA_FROM, VoIPCall.CreateAddressForMMMessage(dest));
-								xmlMessageInfo.PutNode(CXMLMessage.XMLN_MM_MESSAGE + CXMLMessage.XMLN_MM_HEADER + CXMLMessage.XMLA_SERVICE_FROM, this.VoIPModuleMain.GetServiceFrom(this));
-								xmlMessageInfo.PutNode(CXMLMessage.XMLN_MM_MESSAGE + CXMLMessage.XMLN_MM_HEADER + CXMLMessage.XMLA_TIMESTAMP, DateTime.UtcNow);
-								xmlMessageInfo.PutNode(CXMLMessage.XMLN_MM_MESSAGE + CXMLMessage.XMLN_MM_HEADER + CXMLMessage.XMLA_SERVICE_FROM_GUID, this.ServiceID.ToString());
-								xmlMessageInfo.PutNode(CXMLMessage.XMLN_MM_MESSAGE + CXMLMessage.XMLN_MM_BODY, $"{eaTicketID}: 1");
+								xmlMessageInfo.PutNode(XPaths.MM_HEADER_SUBTYPE, XMLMessageSubTypes.INBOUND);
+								xmlMessageInfo.PutNode(XPaths.MM_HEADER_TO, "");
+								xmlMessageInfo.PutNode(XPaths.MM_HEADER_USERNAME, strUsername_To);
+								xmlMessageInfo.PutNode(XPaths.MM_HEADER_USERID, attrUserID_To);
+								xmlMessageInfo.PutNode(XPaths.MM_HEADER_FROM, VoIPCall.CreateAddressForMMMessage(dest));
+								xmlMessageInfo.PutNode(XPaths.MM_HEADER_SERVICE_FROM, this.VoIPModuleMain.GetServiceFrom(this));
+								xmlMessageInfo.PutNode(XPaths.MM_HEADER_TIMESTAMP, DateTime.UtcNow);
+								xmlMessageInfo.PutNode(XPaths.MM_HEADER_SERVICE_FROM_GUID, this.ServiceID.ToString());
+								xmlMessageInfo.PutNode(XPaths.MM_BODY, $"{eaTicketID}: 1");
 								VoIPMainModule.Instance.SendMessage(xmlMessageInfo);
 							}
 						}
@@ -1830,7 +1828,7 @@ namespace Evtaria.Modules.VoIPModule
 					// different lock.
 					this.m_nDeclinedCallsInbound++;
 
-					this.VoIPClient.DeclineIncommingCall(inviteTransaction, Messaging.SIP.Constants.SIPStatusCodes.BusyHere);
+					this.VoIPClient.DeclineIncommingCall(inviteTransaction, Messaging.SIP.Constants.SIPStatusCodes.Busy_Here);
 
 					string warnMessage = string.Format(StringTable.INFOMSG_WARN_REJECT_INBOUND_CALL, inviteTransaction.InitialRequest.From.UserAddress.ToString());
 					this.VoIPModuleMain.SendInfoMessage(this, "warning", warnMessage, 12206);
@@ -1991,8 +1989,8 @@ namespace Evtaria.Modules.VoIPModule
 
 			foreach (var message in messages)
 			{
-				var username_to = message.GetNodeValue(CXMLMessage.XMLN_MM_MESSAGE + CXMLMessage.XMLN_MM_HEADER + CXMLMessage.XMLA_USERNAME_TO);
-				var attrUserID_to = message.GetNodeIntValue(CXMLMessage.XMLN_MM_MESSAGE + CXMLMessage.XMLN_MM_HEADER + CXMLMessage.XMLA_USERID_TO);
+				var username_to = message.GetNodeValue(XPaths.MM_HEADER_USERNAME_TO);
+				var attrUserID_to = message.GetNodeIntValue(XPaths.MM_HEADER_USERID_TO);
 
 				Logger.LogInfo(this, nameof(SendVoIPCall), "", "Recipient='{0}'({1}) of VoIP Conference with ID={2} will be called now...", username_to, attrUserID_to, voipCall.VoIPConference.ID);
 
@@ -2143,7 +2141,7 @@ namespace Evtaria.Modules.VoIPModule
 			}
 			catch (Exception ex)
 			{
-				this.VoIPModuleMain.HandleException(ex, ExceptionLevel.Warning, ExceptionFlags.ReportToEvent, this);
+				this.VoIPModuleMain.HandleException(ex, ExceptionLevel.Warning, ExceptionFlags.WriteEventLogEntry, this);
 			}
 
 			if (!string.IsNullOrEmpty(strCultureName))
@@ -2336,37 +2334,29 @@ namespace Evtaria.Modules.VoIPModule
 
 				// get and decode data from msg_header->subject
 				strBuffer = message.GetNodeValue(
-					CXMLMessage.XMLN_MM_MESSAGE +
-					CXMLMessage.XMLN_MM_HEADER +
-					CXMLMessage.XMLA_SUBJECT);
+					XPaths.MM_HEADER_SUBJECT);
 				strBuffer = objUh.UnicodeHexToText(strBuffer);
 				// encode and put data into msg_header->subject
 				message.SetNodeValue(
-					CXMLMessage.XMLN_MM_MESSAGE +
-					CXMLMessage.XMLN_MM_HEADER +
-					CXMLMessage.XMLA_SUBJECT,
+					XPaths.MM_HEADER_SUBJECT,
 					strBuffer);
 
 				// get and decode data from msg_body
 				strBuffer = message.GetNodeValue(
-					CXMLMessage.XMLN_MM_MESSAGE +
-					CXMLMessage.XMLN_MM_BODY);
+					XPaths.MM_BODY);
 				strBuffer = objUh.UnicodeHexToText(strBuffer);
 				// encode and put data into msg_body
 				message.SetNodeValue(
-					CXMLMessage.XMLN_MM_MESSAGE +
-					CXMLMessage.XMLN_MM_BODY,
+					XPaths.MM_BODY,
 					strBuffer);
 
 				// get and decode data from <vxml/>
 				strBuffer = message.GetNodeValue(
-					CXMLMessage.XMLN_MM_MESSAGE +
-					CXMLMessage.XMLN_MM_VXML);
+					XPaths.MM_VOICE_XML);
 				strBuffer = objUh.UnicodeHexToText(strBuffer);
 				// encode and put data into <vxml/>
 				message.PutRawXml(
-					CXMLMessage.XMLN_MM_MESSAGE + 
-					CXMLMessage.XMLN_MM_VXML,
+					XPaths.MM_VOICE_XML,
 					strBuffer);
 			}
 			catch (Exception ex)

@@ -7,7 +7,7 @@ using System.Net;
 
 namespace Microsoft.Web.Administration
 {
-    public class ServerManager : IDisposable
+    public partial class ServerManager : IDisposable
     {
         private readonly SiteCollection m_sites = new SiteCollection();
 

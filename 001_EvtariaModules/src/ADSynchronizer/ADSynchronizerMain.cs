@@ -47,7 +47,7 @@ namespace Evtaria.Modules.ADSynchronizer
             m_nMaxAllowedSubServices = 0;
 
             // we need license information and module configuration for startup
-            m_RequiredServerInformationForStartUp = RequiredServerInformationForStartUp.Both;
+            m_RequiredServerInformationForStartUp = RequiredServerInformationForStartUp.ModuleSettings | RequiredServerInformationForStartUp.LicenseSettings;
 
             BaseDataManager.Logger = Logger;
             DataManager.Logger = Logger;
@@ -113,7 +113,7 @@ namespace Evtaria.Modules.ADSynchronizer
                 lock (this)
                 {
                     // set datamanager for settings
-                    BaseDataManager.SetDatabaseConnection(strDbConnection, setAsDefaultConnection: true);
+                    BaseDataManager.SetDatabaseConnection(strDbConnection, true);
                     IsDatabaseInitialized = true;
 
                     Logger.LogInfo(this, "OnNewModuleSettings", MMServiceName, 
@@ -152,7 +152,7 @@ namespace Evtaria.Modules.ADSynchronizer
         [ConfigurationParam] public string VirtualDirectory { get; set; }
         [ConfigurationParam] public AuthenticationModes AuthenticationMode { get; set; }
         [ConfigurationParam] public int SynchronizedMappings { get; set; }
-        [ConfigurationParam] public RegExRule[] RegExRules { get; set; }
+        [ConfigurationParam] public Models.RegExRule[] RegExRules { get; set; }
         #endregion
 
         protected override bool BeforeConfigureService(Xml.CXMLMessage xmlMessage, bool bServiceStart)
@@ -221,7 +221,7 @@ namespace Evtaria.Modules.ADSynchronizer
             {
                 Settings.Mappings = new PropertyMappings();
             }
-            Settings.RegExMappings = RegExRule.ToActiveDirectoryRegExRules(RegExRules);
+            Settings.RegExMappings = Models.RegExRule.ToActiveDirectoryRegExRules(RegExRules);
 
             Settings.Mappings.Mobile = GetPropertyMapping(message, "MobilePhoneMapping", MobilePhoneMapping);
             Settings.Mappings.VoiceWork = GetPropertyMapping(message, "VoiceWorkMapping", VoiceWorkMapping);
@@ -277,7 +277,7 @@ namespace Evtaria.Modules.ADSynchronizer
                 try
                 {
                     var authenticationMode = DataManager.GetLastAuthenticationMode();
-                    if (authenticationMode != AuthenticationModes.AnonymousNotSet)
+                    if (authenticationMode != AuthenticationModes.None)
                     {
                         Settings.AuthenticationMode = authenticationMode;
                     }
@@ -405,14 +405,14 @@ namespace Evtaria.Modules.ADSynchronizer
                     Logger.LogInfo("Automatic synchronization is not enabled. Skipping synchronization timer initialization.");
                 }
 
-                SetServiceStatus(ServiceHealths.Running);
+                SetServiceStatus(ServiceHealths.OK);
             }
             catch (Exception e)
             {
                 // Any startup failure is reported as fatal and the module is stopped, so a
                 // half-started timer is not left running.
                 var cse = new ModuleException("Unexecpected error while starting the AD Synchronizer.", e);
-                HandleException(cse, ExceptionLevel.FATAL, ExceptionFlags.All);
+                HandleException(cse, ExceptionLevel.Fatal, ExceptionFlags.WriteEventLogEntry | ExceptionFlags.SendInfoMessage, null);
                 Stop();
             }
         }
@@ -429,7 +429,7 @@ namespace Evtaria.Modules.ADSynchronizer
             catch (Exception e)
             {
                 var cse = new ModuleException("Unexecpected error while stopping the AD Synchronizer.", e);
-                HandleException(cse, ExceptionLevel.FATAL, ExceptionFlags.All);
+                HandleException(cse, ExceptionLevel.Fatal, ExceptionFlags.WriteEventLogEntry | ExceptionFlags.SendInfoMessage, null);
             }
         }
 
@@ -587,7 +587,7 @@ namespace Evtaria.Modules.ADSynchronizer
 
                 Logger.LogDebugFormat("Authentication Mode String: {0}", authenticationModeStr);
 
-                const AuthenticationModes authNone = AuthenticationModes.AnonymousNotSet;
+                const AuthenticationModes authNone = AuthenticationModes.None;
                 var authMode = authNone;
 
                 // The value must match a mode name exactly, including case. Anything else stays
@@ -683,7 +683,7 @@ namespace Evtaria.Modules.ADSynchronizer
             var statusMsg = CXMLMessage.CreateStatusMessage(xmlMessage.GetNodeIntValue("mm_message/mm_header/@index"),
                 "//" + m_strMSMQConfigName + xmlMessage.GetNodeValue("mm_message/mm_header/@service_to"),
                 xmlMessage.GetNodeValue("mm_message/mm_header/@service_from"),
-                strStatus, nErrorCode, strDescription, DateTime.UtcNow);
+                strStatus, nErrorCode, strDescription, DateTime.UtcNow, 0, "");
 
             SendMessage(statusMsg);
         }
@@ -738,7 +738,7 @@ namespace Evtaria.Modules.ADSynchronizer
                 var lastAuthenticationMode = DataManager.GetLastAuthenticationMode();
                 // If no mode is stored yet, the current one is recorded without touching the web
                 // site. Only a different stored mode makes the site's sign-in mode change.
-                if (lastAuthenticationMode == AuthenticationModes.AnonymousNotSet)
+                if (lastAuthenticationMode == AuthenticationModes.None)
                 {
                     DataManager.SetLastAuthenticationMode(settings.AuthenticationMode);
                 }
@@ -760,7 +760,7 @@ namespace Evtaria.Modules.ADSynchronizer
 
             if (Settings.RegExMappings != null)
             {
-                RegExRules = RegExRule.ToRegExRules(Settings.RegExMappings);
+                RegExRules = Models.RegExRule.ToRegExRules(Settings.RegExMappings);
             }
 
             // Check if synchronization is activated or to synchronization timer state

@@ -1,4 +1,3 @@
-using Evtaria.Common.Extensions;
 
 namespace Evtaria.Modules.ChannelHost.ChannelTypes
 {

@@ -38,12 +38,12 @@ namespace Evtaria.Modules.ChannelHost.SubModule
 		/// </summary>
 		public override MainModule.SendMessageResult SendUserMessage(UserMessage userMessage, DateTime? dtTimestampForDuplicateCheck)
 		{
-			if(userMessage.MediaType == MediaType.MediaTypes.None)
+			if(userMessage.MediaType == MediaType.MediaTypes.Unknown)
 			{
 				MediaType.MediaTypes? mediaTypeCapablities = ChannelHostSubService?.Channel?.Definition?.MediaTypes;
-				if (mediaTypeCapablities.HasValue && mediaTypeCapablities.Value != MediaType.MediaTypes.None)
+				if (mediaTypeCapablities.HasValue && mediaTypeCapablities.Value != MediaType.MediaTypes.Unknown)
 				{
-					userMessage.MediaType = mediaTypeCapablities.Value.ToEnumerable().FirstOrDefault(m => m != MediaType.MediaTypes.None);
+					userMessage.MediaType = mediaTypeCapablities.Value.ToEnumerable().FirstOrDefault(m => m != MediaType.MediaTypes.Unknown);
 				}
 			}
 			return base.SendUserMessage(userMessage, dtTimestampForDuplicateCheck);

@@ -4,7 +4,6 @@ using Evtaria.Modules.Channels;
 using Evtaria.Modules.ChannelHost.ChannelTypes;
 using Evtaria.Modules.ChannelHost.ChannelTypes.NodeJS;
 using Evtaria.Modules.EA.Communication;
-using Evtaria.Modules.EA.DLL;
 using Evtaria.Modules.Manifest;
 using Evtaria.Modules.SubModule;
 using Evtaria.Xml;
@@ -58,10 +57,10 @@ namespace Evtaria.Modules.ChannelHost.SubModule
             if (channelType != null)
             {
                 string strBaseFolder = Path.GetDirectoryName(channelType.FilePath);
-                if (channelType.LoadType == ChannelLoadTypes.ChannelAssemblyLoading)
+                if (channelType.LoadType == ChannelLoadTypes.Assemby)
                 {
                     Logger.LogInfo(this, strFunc, MMServiceName, "Loading channel of type " + channelType.TypeName + "...");
-                    DynamicObjectManager objMgr = new DynamicObjectManager(Logger, this.BaseDirectory);
+                    DynamicObjectManager objMgr = new DynamicObjectManager(Logger, this.BaseDirectory, null);
                     if (string.IsNullOrEmpty(channelType.TypeName) || string.IsNullOrEmpty(channelType.FilePath))
                     {
                         Logger.LogError(this, strFunc, MMServiceName, "No channel with definition name {0} found", SubModuleContext.ModuleName);
@@ -88,7 +87,7 @@ namespace Evtaria.Modules.ChannelHost.SubModule
                     if (integrityState == IntegrityStates.Valid)
                     {
                         Logger.LogInfo(this, strFunc, MMServiceName, "Channel of type " + channelType.TypeName + " has valid signature.");
-                        SubModuleContext.LicenseType = channelType.LicenseRequired ? SubModuleLicenseTypes.ProEdition : SubModuleLicenseTypes.Standard;
+                        SubModuleContext.LicenseType = channelType.LicenseRequired ? SubModuleLicenseTypes.SpecificServerLicenseRequired : SubModuleLicenseTypes.NoLicenseRequired;
                     }
                     else if (integrityState == IntegrityStates.Invalid)
                     {
@@ -179,7 +178,7 @@ namespace Evtaria.Modules.ChannelHost.SubModule
                     // that manifest.
                     newChannel = new NodeJSChannel(nodeChannel.Manifest); // clone
                 }
-                else if(ChannelType.LoadType == ChannelLoadTypes.ChannelAssemblyLoading)
+                else if(ChannelType.LoadType == ChannelLoadTypes.Assemby)
                 {
                     // Needs a public parameterless constructor. If it is missing, CreateInstance
                     // throws.
@@ -220,7 +219,7 @@ namespace Evtaria.Modules.ChannelHost.SubModule
         {
             if(Channel == null)
             {
-                return new ServiceStatus(ServiceHealths.NotOK, nameof(StringTable.SERVICE_STATUS_ERROR_INVALID_CHANNEL));
+                return new ServiceStatus(ServiceHealths.Error, nameof(StringTable.SERVICE_STATUS_ERROR_INVALID_CHANNEL));
             }
 
             SubModuleStatus status = base.GetSubModuleStatus();
@@ -233,16 +232,16 @@ namespace Evtaria.Modules.ChannelHost.SubModule
                 {
                     if (integrityState == IntegrityStates.Invalid)
                     {
-                        return new ServiceStatus(ServiceHealths.NotOK, nameof(StringTable.SERVICE_STATUS_ERROR_INVALID_SCRIPT_SIGNATURE));
+                        return new ServiceStatus(ServiceHealths.Error, nameof(StringTable.SERVICE_STATUS_ERROR_INVALID_SCRIPT_SIGNATURE));
                     }
-                    else if (integrityState == IntegrityStates.Missing && SubModuleContext.MaxAllowedSubServices == 0)
+                    else if (integrityState == IntegrityStates.NotApplicable && SubModuleContext.MaxAllowedSubServices == 0)
                     {
-                        return new ServiceStatus(ServiceHealths.NotOK, nameof(StringTable.SERVICE_STATUS_ERROR_MISSING_SCRIPT_SIGNATURE));
+                        return new ServiceStatus(ServiceHealths.Error, nameof(StringTable.SERVICE_STATUS_ERROR_MISSING_SCRIPT_SIGNATURE));
                     }
                 }
                 else if (status.StatusCode == ServiceHealths.Inactive && integrityState == IntegrityStates.Invalid)
                 {
-                    return new ServiceStatus(ServiceHealths.Suspended, nameof(StringTable.SERVICE_STATUS_WARN_INVALID_SCRIPT_SIGNATURE));
+                    return new ServiceStatus(ServiceHealths.Warning, nameof(StringTable.SERVICE_STATUS_WARN_INVALID_SCRIPT_SIGNATURE));
                 }
             }
             return new ServiceStatus(status.StatusCode);
@@ -260,7 +259,7 @@ namespace Evtaria.Modules.ChannelHost.SubModule
                 moduleInfo.DisplayName = ChannelType.DisplayName;
             }
 
-            moduleInfo.ConfigurationType = Models.Modules.ConfigurationTypes.CheckBoxWithExpander;
+            moduleInfo.ConfigurationType = Models.Modules.ConfigurationTypes.NotificationChannel;
             ChannelDefinition definition = Channel?.Definition;
             if (definition != null)
             {
@@ -292,8 +291,8 @@ namespace Evtaria.Modules.ChannelHost.SubModule
                 {
                     switch (type)
                     {
-                        case Common.Definitions.MediaType.MediaTypes.SMS:
-                        case Common.Definitions.MediaType.MediaTypes.SMSBinary:
+                        case Common.Definitions.MediaType.MediaTypes.Sms:
+                        case Common.Definitions.MediaType.MediaTypes.Mms:
                             return "sms";
                         case Common.Definitions.MediaType.MediaTypes.Email:
                             return "mail2";
@@ -301,11 +300,11 @@ namespace Evtaria.Modules.ChannelHost.SubModule
                             return "fax_machine";
                         case Common.Definitions.MediaType.MediaTypes.Pager:
                             return "pager";
-                        case Common.Definitions.MediaType.MediaTypes.Script:
+                        case Common.Definitions.MediaType.MediaTypes.Other:
                             return "server";
-                        case Common.Definitions.MediaType.MediaTypes.Telephone:
+                        case Common.Definitions.MediaType.MediaTypes.VTS:
                             return "telephone";
-                        case Common.Definitions.MediaType.MediaTypes.EnterpriseAlertAppOnLine:
+                        case Common.Definitions.MediaType.MediaTypes.PushIP:
                         case Common.Definitions.MediaType.MediaTypes.Push:
                             return "smartphone_cloud";
                     }

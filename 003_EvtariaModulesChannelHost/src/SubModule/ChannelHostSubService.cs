@@ -17,7 +17,7 @@ namespace Evtaria.Modules.ChannelHost.SubModule
 {
     /// <summary>
     /// Hosts one IChannel as a communication sub-service. It maps the channel's lifecycle and
-    /// health onto the service status. In HighAvailabilityModes.Single, whichever server holds the
+    /// health onto the service status. In HighAvailabilityModes.ActivePassive, whichever server holds the
     /// "Processing" reservation runs the channel, and the others stay suspended.
     /// </summary>
     public class ChannelHostSubService : CommunicationSubService
@@ -60,7 +60,7 @@ namespace Evtaria.Modules.ChannelHost.SubModule
                 Channel.Context = new ChannelContext(this);
             }
 
-            if (status.ServiceHealth == ServiceHealths.CommunicationInactive)
+            if (status.ServiceHealth == ServiceHealths.Inactive)
             {
                 IsActive = false;
             }
@@ -183,7 +183,7 @@ namespace Evtaria.Modules.ChannelHost.SubModule
                 }
 
                 if (serviceStatus.ServiceHealth == ServiceHealths.Invalid ||
-                    serviceStatus.ServiceHealth == ServiceHealths.ErrorOrStopped)
+                    serviceStatus.ServiceHealth == ServiceHealths.Error)
                 {
                     ChannelServiceStatus = ChannelServiceStatusCodes.Invalid;
                     SetServiceStatus(serviceStatus);
@@ -198,7 +198,7 @@ namespace Evtaria.Modules.ChannelHost.SubModule
 
                 // In Single mode each health check renews or contests the reservation. Losing it
                 // suspends this server, and regaining it resumes this server.
-                if (Channel.Definition.HighAvailabilityMode == HighAvailabilityModes.Single)
+                if (Channel.Definition.HighAvailabilityMode == HighAvailabilityModes.ActivePassive)
                 {
                     if (!ActionSynchronizer.Initialized)
                     {
@@ -232,7 +232,7 @@ namespace Evtaria.Modules.ChannelHost.SubModule
 
                 // Release the reservation so another server can take over before this failure is
                 // reported.
-                if (channelServiceStatus.ServiceHealth == ServiceHealths.ErrorOrStopped)
+                if (channelServiceStatus.ServiceHealth == ServiceHealths.Error)
                 {
                     ActionSynchronizer.ReleaseAction(ModuleServiceID, ActionReservationKeyProcessing);
                     throw new ModuleException("Service status is Error: " + channelServiceStatus.ToString());
@@ -272,7 +272,7 @@ namespace Evtaria.Modules.ChannelHost.SubModule
             }
             catch (Exception exception)
             {
-                MainModule.HandleException(exception, ExceptionLevel.ErrorAndStop, ExceptionFlags.UserInformed, -1, this);
+                MainModule.HandleException(exception, ExceptionLevel.Fatal, ExceptionFlags.SendInfoMessage, -1, this);
             }
         }
 
@@ -313,7 +313,7 @@ namespace Evtaria.Modules.ChannelHost.SubModule
             }
             catch (ModuleException exception)
             {
-                MainModule.HandleException(exception, ExceptionLevel.ErrorAndStop, ExceptionFlags.UserInformed, -1, this);
+                MainModule.HandleException(exception, ExceptionLevel.Fatal, ExceptionFlags.SendInfoMessage, -1, this);
                 // An error status the channel already set is kept. Only an optimistic Starting or
                 // OK becomes UnknownError.
                 if (ChannelServiceStatus == ChannelServiceStatusCodes.Starting ||
@@ -343,7 +343,7 @@ namespace Evtaria.Modules.ChannelHost.SubModule
                     if (Channel == null)
                     {
                         SetStatus(ChannelServiceStatusCodes.Invalid);
-                        SetInitializationStatus(AsynchOperationStatus.Completed, "Invalid channel definition.");
+                        SetInitializationStatus(AsynchOperationStatus.Finished, "Invalid channel definition.");
                         return;
                     }
 
@@ -353,23 +353,23 @@ namespace Evtaria.Modules.ChannelHost.SubModule
                     {
                         ChannelServiceStatus = ChannelServiceStatusCodes.NotLicensed;
                         SetServiceStatus(serviceStatus);
-                        SetInitializationStatus(AsynchOperationStatus.Completed, "Channel definition not licensed.");
+                        SetInitializationStatus(AsynchOperationStatus.Finished, "Channel definition not licensed.");
                         return;
                     }
 
                     if (serviceStatus.ServiceHealth == ServiceHealths.Invalid ||
-                        serviceStatus.ServiceHealth == ServiceHealths.ErrorOrStopped)
+                        serviceStatus.ServiceHealth == ServiceHealths.Error)
                     {
                         ChannelServiceStatus = ChannelServiceStatusCodes.Invalid;
                         SetServiceStatus(serviceStatus);
-                        SetInitializationStatus(AsynchOperationStatus.Completed, "Channel definition invalid.");
+                        SetInitializationStatus(AsynchOperationStatus.Finished, "Channel definition invalid.");
                         return;
                     }
 
                     if (IsActive == false)
                     {
                         SetStatus(ChannelServiceStatusCodes.Inactive);
-                        SetInitializationStatus(AsynchOperationStatus.Completed, "Channel inactive.");
+                        SetInitializationStatus(AsynchOperationStatus.Finished, "Channel inactive.");
                         return;
                     }
 
@@ -377,7 +377,7 @@ namespace Evtaria.Modules.ChannelHost.SubModule
                     // Resume only needs to call Start.
                     Channel.Init();
 
-                    if (Channel.Definition.HighAvailabilityMode == HighAvailabilityModes.Single)
+                    if (Channel.Definition.HighAvailabilityMode == HighAvailabilityModes.ActivePassive)
                     {
                         // Reservation lifetime is two check intervals, for example 2 × 60000 ms =
                         // 120 s. This must be set before the first ReserveAction.
@@ -400,7 +400,7 @@ namespace Evtaria.Modules.ChannelHost.SubModule
                     SetStatus(ChannelServiceStatusCodes.Starting);
                     Channel.Start();
 
-                    SetInitializationStatus(AsynchOperationStatus.Completed, "Service successfully initialized.");
+                    SetInitializationStatus(AsynchOperationStatus.Finished, "Service successfully initialized.");
 
                     if (ServiceStatus.ServiceHealth == ServiceHealths.Starting)
                     {
@@ -423,7 +423,7 @@ namespace Evtaria.Modules.ChannelHost.SubModule
             }
             catch (ModuleException exception)
             {
-                MainModule.HandleException(exception, ExceptionLevel.ErrorAndStop, ExceptionFlags.UserInformed, -1, this);
+                MainModule.HandleException(exception, ExceptionLevel.Fatal, ExceptionFlags.SendInfoMessage, -1, this);
 
                 if (ChannelServiceStatus == ChannelServiceStatusCodes.Starting ||
                     ChannelServiceStatus == ChannelServiceStatusCodes.OK)
@@ -441,7 +441,7 @@ namespace Evtaria.Modules.ChannelHost.SubModule
                     }
                 }
 
-                SetInitializationStatus(AsynchOperationStatus.Error, "Unexpected error while initializing service.", exception);
+                SetInitializationStatus(AsynchOperationStatus.Failed, "Unexpected error while initializing service.", exception);
             }
         }
 
@@ -483,10 +483,10 @@ namespace Evtaria.Modules.ChannelHost.SubModule
             switch (ChannelServiceStatus)
             {
                 case ChannelServiceStatusCodes.OK:
-                    SetServiceStatus(ServiceHealths.Active);
+                    SetServiceStatus(ServiceHealths.OK);
                     break;
                 case ChannelServiceStatusCodes.Inactive:
-                    SetServiceStatus(ServiceHealths.CommunicationInactive);
+                    SetServiceStatus(ServiceHealths.Inactive);
                     break;
                 case ChannelServiceStatusCodes.Starting:
                     SetServiceStatus(ServiceHealths.Starting);
@@ -495,16 +495,16 @@ namespace Evtaria.Modules.ChannelHost.SubModule
                     SetServiceStatus(ServiceHealths.Unknown);
                     break;
                 case ChannelServiceStatusCodes.Suspended:
-                    SetServiceStatus(ServiceHealths.Active, nameof(StringTable.SERVICE_STATUS_SUSPENDED));
+                    SetServiceStatus(ServiceHealths.OK, nameof(StringTable.SERVICE_STATUS_SUSPENDED));
                     break;
                 case ChannelServiceStatusCodes.NotLicensed:
-                    SetServiceStatus(ServiceHealths.ErrorOrStopped, nameof(StringTable.SERVICE_STATUS_ERROR_NOT_LICENSED));
+                    SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_NOT_LICENSED");
                     break;
                 case ChannelServiceStatusCodes.Invalid:
-                    SetServiceStatus(ServiceHealths.ErrorOrStopped, nameof(StringTable.SERVICE_STATUS_ERROR_INVALID_CHANNEL));
+                    SetServiceStatus(ServiceHealths.Error, nameof(StringTable.SERVICE_STATUS_ERROR_INVALID_CHANNEL));
                     break;
                 default:
-                    SetServiceStatus(ServiceHealths.ErrorOrStopped, nameof(StringTable.SERVICE_STATUS_ERROR_UNKNOWN));
+                    SetServiceStatus(ServiceHealths.Error, nameof(StringTable.SERVICE_STATUS_ERROR_UNKNOWN));
                     break;
             }
         }
@@ -515,7 +515,7 @@ namespace Evtaria.Modules.ChannelHost.SubModule
         /// </summary>
         public override void SetServiceStatus(ServiceStatus status)
         {
-            if (IsActive == false && status.ServiceHealth != ServiceHealths.CommunicationInactive)
+            if (IsActive == false && status.ServiceHealth != ServiceHealths.Inactive)
             {
                 SetStatus(ChannelServiceStatusCodes.Inactive);
                 return;
@@ -541,7 +541,7 @@ namespace Evtaria.Modules.ChannelHost.SubModule
 
             // Active health counts as a successful connection only when not suspended, because
             // suspended also reports Active.
-            if (status.ServiceHealth == ServiceHealths.Active && IsSupended == false)
+            if (status.ServiceHealth == ServiceHealths.OK && IsSupended == false)
             {
                 ReportSuccessfulConnectionAccess();
             }
@@ -619,8 +619,8 @@ namespace Evtaria.Modules.ChannelHost.SubModule
             }
             catch (Exception exception)
             {
-                SetServiceStatus(ServiceHealths.ErrorOrStopped, "STATUS_ERROR_SENDING");
-                MainModule.HandleException(exception, ExceptionLevel.CannotSendOutgoingMessage, ExceptionFlags.None, this);
+                SetServiceStatus(ServiceHealths.Error, "STATUS_ERROR_SENDING");
+                MainModule.HandleException(exception, ExceptionLevel.Error, ExceptionFlags.None, this);
 
                 try
                 {

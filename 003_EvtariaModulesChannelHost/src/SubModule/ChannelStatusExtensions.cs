@@ -32,18 +32,18 @@ namespace Evtaria.Modules.ChannelHost.SubModule
                 case ChannelStatusCodes.Warning:
                     return ServiceHealths.Warning;
                 case ChannelStatusCodes.Error:
-                    return ServiceHealths.ErrorOrStopped;
-                case ChannelStatusCodes.Unintialized:
+                    return ServiceHealths.Error;
+                case ChannelStatusCodes.Unknown:
                     return ServiceHealths.Unknown;
-                case ChannelStatusCodes.Inactive:
-                    return ServiceHealths.Passive;
+                case ChannelStatusCodes.Stopped:
+                    return ServiceHealths.Stopped;
                 case ChannelStatusCodes.OK:
-                    return ServiceHealths.Active;
+                    return ServiceHealths.OK;
                 case ChannelStatusCodes.Starting:
                     return ServiceHealths.Starting;
-                case ChannelStatusCodes.Suspended:
+                case ChannelStatusCodes.Stopping:
                 default:
-                    return ServiceHealths.NONE;
+                    return ServiceHealths.Unknown;
             }
         }
 
@@ -57,12 +57,12 @@ namespace Evtaria.Modules.ChannelHost.SubModule
             {
                 case ServiceHealths.Unknown:
                     return ChannelServiceStatusCodes.Unitialized;
-                case ServiceHealths.CommunicationInactive:
+                case ServiceHealths.Inactive:
                     return ChannelServiceStatusCodes.Inactive;
-                case ServiceHealths.Active:
-                case ServiceHealths.Passive:
+                case ServiceHealths.OK:
+                case ServiceHealths.Stopped:
                     return ChannelServiceStatusCodes.OK;
-                case ServiceHealths.ErrorOrStopped:
+                case ServiceHealths.Error:
                     return ChannelServiceStatusCodes.UnknownError;
                 case ServiceHealths.Starting:
                     return ChannelServiceStatusCodes.Starting;

@@ -48,7 +48,7 @@ namespace Evtaria.Modules.ConnectorHost.OutboundWebhooks
                     }
                     catch (Exception e)
                     {
-                        HandleException(e);
+                        HandleException(e, ExceptionLevel.Error, ExceptionFlags.None, null);
                     }
                 }
 
@@ -135,7 +135,7 @@ namespace Evtaria.Modules.ConnectorHost.OutboundWebhooks
             }
 
             // Copy old data directory to destination directory
-            IOHelper.CopyDirectory(oldFolderName, newFolderName);
+            IOHelper.CopyDirectory(oldFolderName, newFolderName, CopyDirectoryFlags.Recursive);
         }
 
         /// <summary>
@@ -253,7 +253,7 @@ namespace Evtaria.Modules.ConnectorHost.OutboundWebhooks
             }
 
             // Only the top-level files of the template are copied; its sub-folders are not.
-            IOHelper.CopyDirectory(templateDirectory, targetDirectory, CopyDirectoryFlags.ExcludeSubDirectories);
+            IOHelper.CopyDirectory(templateDirectory, targetDirectory, default(CopyDirectoryFlags));
 
             // targetDirectory is absolute, so the Path.Combine inside LoadOutboundWebHook keeps it
             // as it is.
@@ -267,7 +267,7 @@ namespace Evtaria.Modules.ConnectorHost.OutboundWebhooks
             // Set License Type
             if (SubModuleContext != null)
             {
-                SubModuleContext.LicenseType = SubModuleLicenseTypes.Licensed;
+                SubModuleContext.LicenseType = SubModuleLicenseTypes.SpecificServerLicenseRequired;
             }
 
             return true;
@@ -284,7 +284,7 @@ namespace Evtaria.Modules.ConnectorHost.OutboundWebhooks
         {
             var info = base.GetModuleInfo();
 
-            info.ConfigurationType = ConfigurationTypes.Special;
+            info.ConfigurationType = ConfigurationTypes.Internal;
 
             return info;
         }
@@ -307,7 +307,7 @@ namespace Evtaria.Modules.ConnectorHost.OutboundWebhooks
                     return;
                 }
 
-                var moduleServices = ModuleServiceDataManager.GetModuleServiceRelationInfos(moduleServiceId.Value, ModuleServiceRelationTypes.Service, true);
+                var moduleServices = ModuleServiceDataManager.GetModuleServiceRelationInfos(moduleServiceId.Value, ModuleServiceRelationTypes.ServerClient, true);
                 if (moduleServices == null || !moduleServices.Any())
                 {
                     return;
@@ -316,8 +316,8 @@ namespace Evtaria.Modules.ConnectorHost.OutboundWebhooks
                 // -1 marks the queue as unknown. A real count is only reported while the service
                 // is running or healthy.
                 var queueStatus = -1;
-                if (status.ServiceHealth == ServiceHealths.Started ||
-                    status.ServiceHealth == ServiceHealths.Initialized ||
+                if (status.ServiceHealth == ServiceHealths.OK ||
+                    status.ServiceHealth == ServiceHealths.Starting ||
                     status.ServiceHealth == ServiceHealths.Warning)
                 {
                     queueStatus = subService.MessagesStored + subService.MessagesInQueue;
@@ -344,7 +344,7 @@ namespace Evtaria.Modules.ConnectorHost.OutboundWebhooks
                         StatusDescription_DE = status.ToString(ResourceManager, System.Globalization.CultureInfo.GetCultureInfo("de-DE")),
                         QueueStatus = queueStatus,
                         LastStatusUpdate = DateTimeHelper.RemoveMilliseconds(DateTime.UtcNow),
-                        Options = ModuleConfigurationItemOptionFlags.None
+                        Options = (int)ModuleConfigurationItemOptionFlags.None
                     });
                 }
             }
@@ -392,9 +392,9 @@ namespace Evtaria.Modules.ConnectorHost.OutboundWebhooks
                 Path = zipFileName,
                 MimeType = "application/zip",
                 Timestamp = DateTimeHelper.RemoveMilliseconds(DateTime.UtcNow),
-                Encoding = ContentEncodingTypes.Binary,
-                Type = MediaObjectTypes.Persistent,
-                Options = FileContentOptionFlags.None,
+                Encoding = (int)ContentEncodingTypes.Binary,
+                Type = (int)MediaObjectTypes.Persistent,
+                Options = (int)FileContentOptionFlags.None,
                 ContentBinary = File.ReadAllBytes(zipFilePath)
             };
 

@@ -136,7 +136,7 @@ namespace Evtaria.Modules.ConnectorHost.OutboundWebhooks
                 // load or template creation.
                 if (_OutboundWebhook == null)
                 {
-                    SetServiceStatus(ServiceHealths.ConfigurationNotComplete);
+                    SetServiceStatus(ServiceHealths.Invalid);
                     return new CommunicationServiceTaskResult(true);
                 }
 
@@ -150,7 +150,7 @@ namespace Evtaria.Modules.ConnectorHost.OutboundWebhooks
                 SetServiceStatus(status);
 
                 // There is a problem with the script
-                if (status.ServiceHealth == ServiceHealths.FatalError)
+                if (status.ServiceHealth == ServiceHealths.Error)
                 {
                     // Thrown so the host treats the service as failed. The outer catch also sets
                     // FatalError before rethrowing.
@@ -171,7 +171,7 @@ namespace Evtaria.Modules.ConnectorHost.OutboundWebhooks
             }
             catch 
             {
-                SetServiceStatus(ServiceHealths.FatalError);
+                SetServiceStatus(ServiceHealths.Error);
                 throw;
             }
         }
@@ -198,18 +198,18 @@ namespace Evtaria.Modules.ConnectorHost.OutboundWebhooks
                     // template.
                     if (OutboundWebhook == null)
                     {
-                        SetServiceStatus(ServiceHealths.ConfigurationNotComplete);
+                        SetServiceStatus(ServiceHealths.Invalid);
                         return;
                     }
 
                     OutboundWebhook.Init();
 
                     // Set State
-                    SetServiceStatus(ServiceHealths.Initialized);
+                    SetServiceStatus(ServiceHealths.Starting);
 
                     OutboundWebhook.Start();
 
-                    SetServiceStatus(ServiceHealths.Started);
+                    SetServiceStatus(ServiceHealths.OK);
                 }
                 catch (ModuleException e)
                 {
@@ -228,9 +228,9 @@ namespace Evtaria.Modules.ConnectorHost.OutboundWebhooks
             }
             catch (ModuleException e)
             {
-                MainModule.HandleException(e, ExceptionLevel.Error, ExceptionFlags.LogExceptionToStderr, -1, this);
+                MainModule.HandleException(e, ExceptionLevel.Error, ExceptionFlags.WriteEventLogEntry, -1, this);
 
-                if (ServiceStatus.ServiceHealth == ServiceHealths.Initialized || ServiceStatus.ServiceHealth == ServiceHealths.Started)
+                if (ServiceStatus.ServiceHealth == ServiceHealths.Starting || ServiceStatus.ServiceHealth == ServiceHealths.OK)
                 {
                     if (e.NewServiceStatus != null)
                     {
@@ -238,7 +238,7 @@ namespace Evtaria.Modules.ConnectorHost.OutboundWebhooks
                     }
                     else
                     {
-                        SetServiceStatus(ServiceHealths.FatalError);
+                        SetServiceStatus(ServiceHealths.Error);
                     }
                 }
             }

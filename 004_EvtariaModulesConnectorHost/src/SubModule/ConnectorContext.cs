@@ -2,15 +2,11 @@ using System;
 using System.Linq;
 using Evtaria.Common.Definitions;
 using Evtaria.Common.Definitions.EnterpriseAlert;
-using Evtaria.Common.Utils;
 using Evtaria.Modules.Connectors;
 using Evtaria.Modules.ConnectorHost;
 using Evtaria.Modules.Messages;
 using Evtaria.Modules.SubModule;
-using Evtaria.Modules.EA.Api;
 using Evtaria.Xml;
-using Evtaria.Models.Api.Dto;
-using Evtaria.Models.Api.Enum;
 using Evtaria.Models.Events;
 
 namespace Evtaria.Modules.ConnectorHost.SubModule
@@ -32,7 +28,7 @@ namespace Evtaria.Modules.ConnectorHost.SubModule
         {
             // Parameters are recorded only when the provider asks to store them and the message
             // does not carry EmailRawInfoFlag.
-            if (EventProvider.Options.HasFlag(EventProviderOptions.StoreParameters) && !eventMessage.Flags.HasFlag(EventMessageFlags.EmailRawInfoFlag))
+            if (EventProvider.Options.HasFlag(EventProviderOptions.CanAddParameters) && !eventMessage.Flags.HasFlag(EventMessageFlags.DontRegisterParameters))
             {
                 // Registration happens only while no stored parameter has a non-empty Path, so
                 // once paths exist later events leave them unchanged.

@@ -1,10 +1,5 @@
 using Evtaria.Common.Definitions;
-using Evtaria.Common.Net;
 using Evtaria.Common.Text;
-using Evtaria.Common.Utils;
-using Evtaria.Models.Api.Dto;
-using Evtaria.Models.Api.Enum;
-using Evtaria.Models.Nodes;
 using Evtaria.Modules.ConnectorHost.ConnectorTypes;
 using Evtaria.Modules.SubModule;
 using Evtaria.Xml;

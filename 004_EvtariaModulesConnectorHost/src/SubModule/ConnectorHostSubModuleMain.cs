@@ -54,7 +54,7 @@ namespace Evtaria.Modules.ConnectorHost.SubModule
 			{
 				var baseDirectory = System.IO.Path.GetDirectoryName(connectorType.FilePath);
 
-				if (connectorType.LoadType == Modules.ConnectorHost.ConnectorTypes.ConnectorLoadTypes.Assembly)
+				if (connectorType.LoadType == Modules.ConnectorHost.ConnectorTypes.ConnectorLoadTypes.Assemby)
 				{
 					Logger.LogInfo(this, sMethod, MMServiceName, "Loading connector of type " + connectorType.TypeName + "...");
 
@@ -89,19 +89,19 @@ namespace Evtaria.Modules.ConnectorHost.SubModule
 					if (state == IntegrityStates.Valid)
 					{
 						Logger.LogInfo(this, sMethod, MMServiceName, "Connector of type " + connectorType.TypeName + " has valid signature.");
-						SubModuleContext.LicenseType = connectorType.LicenseRequired ? SubModuleLicenseTypes.Default : SubModuleLicenseTypes.NoLicenseRequired;
+						SubModuleContext.LicenseType = connectorType.LicenseRequired ? SubModuleLicenseTypes.SpecificServerLicenseRequired : SubModuleLicenseTypes.NoLicenseRequired;
 					}
 					else if (state == IntegrityStates.Invalid)
 					{
 						if (connectorType.LicenseRequired)
 						{
 							Logger.LogWarn(this, sMethod, MMServiceName, "Connector of type " + connectorType.TypeName + " has invalid signature. Server license check will be skipped to run script as custom if allowed.");
-							SubModuleContext.LicenseType = SubModuleLicenseTypes.CustomConnector;
+							SubModuleContext.LicenseType = SubModuleLicenseTypes.Custom;
 						}
 						else
 						{
 							Logger.LogWarn(this, sMethod, MMServiceName, "Connector of type " + connectorType.TypeName + " has invalid signature.");
-							SubModuleContext.LicenseType = SubModuleLicenseTypes.CustomConnector;
+							SubModuleContext.LicenseType = SubModuleLicenseTypes.Custom;
 						}
 					}
 					else
@@ -110,7 +110,7 @@ namespace Evtaria.Modules.ConnectorHost.SubModule
 						{
 							Logger.LogWarn(this, sMethod, MMServiceName, "Connector of type " + connectorType.TypeName + " does not have a signature. Server license check will be skipped to run script as custom if allowed.");
 						}
-						SubModuleContext.LicenseType = SubModuleLicenseTypes.CustomConnector;
+						SubModuleContext.LicenseType = SubModuleLicenseTypes.Custom;
 					}
 
 					Connector = new NodeJSConnector(manifest);
@@ -196,7 +196,7 @@ namespace Evtaria.Modules.ConnectorHost.SubModule
 					// rather than the shared instance.
 					connector = new NodeJSConnector(((NodeJSConnector)Connector).Manifest);
 				}
-				else if (ConnectorType.LoadType == Modules.ConnectorHost.ConnectorTypes.ConnectorLoadTypes.Assembly)
+				else if (ConnectorType.LoadType == Modules.ConnectorHost.ConnectorTypes.ConnectorLoadTypes.Assemby)
 				{
 					// Assembly connectors are recreated by type, so the connector type needs a
 					// public parameterless constructor. If Activator fails the cast, the sub
@@ -236,7 +236,7 @@ namespace Evtaria.Modules.ConnectorHost.SubModule
 			// check never runs without a connector.
 			if (Connector == null || ConnectorType == null)
 			{
-				return new ServiceStatus(ServiceHealths.Fatal, "SERVICE_STATUS_ERROR_INVALID_CONNECTOR");
+				return new ServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_INVALID_CONNECTOR");
 			}
 
 			var status = base.GetSubModuleStatus();
@@ -251,11 +251,11 @@ namespace Evtaria.Modules.ConnectorHost.SubModule
 				{
 					if (integrity == IntegrityStates.Invalid)
 					{
-						return new ServiceStatus(ServiceHealths.Fatal, "SERVICE_STATUS_ERROR_INVALID_SCRIPT_SIGNATURE");
+						return new ServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_INVALID_SCRIPT_SIGNATURE");
 					}
-					else if (integrity == IntegrityStates.Empty && SubModuleContext.MaxAllowedSubServices == 0)
+					else if (integrity == IntegrityStates.NotApplicable && SubModuleContext.MaxAllowedSubServices == 0)
 					{
-						return new ServiceStatus(ServiceHealths.Fatal, "SERVICE_STATUS_ERROR_MISSING_SCRIPT_SIGNATURE");
+						return new ServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_MISSING_SCRIPT_SIGNATURE");
 					}
 				}
 				else if (status.StatusCode == ServiceHealths.Warning && integrity == IntegrityStates.Invalid)
@@ -278,7 +278,7 @@ namespace Evtaria.Modules.ConnectorHost.SubModule
 				moduleInfo.DisplayName = this.ConnectorType.DisplayName;
 			}
 
-			moduleInfo.ConfigurationType = ConfigurationTypes.XmlAndServer;
+			moduleInfo.ConfigurationType = ConfigurationTypes.EventSource;
 
 			ConnectorDefinition definition = this.Connector?.Definition;
 			if(definition != null)

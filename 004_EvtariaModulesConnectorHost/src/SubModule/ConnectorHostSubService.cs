@@ -6,7 +6,6 @@ using Evtaria.Modules.Connectors;
 using System.Globalization;
 using Evtaria.Xml;
 using Evtaria.Modules.EA;
-using Evtaria.Modules.EA.Connectivity;
 using Evtaria.DataAccess.EA.Events;
 using Evtaria.Models.Events;
 using Evtaria.Common.Definitions.EnterpriseAlert;
@@ -83,7 +82,7 @@ namespace Evtaria.Modules.ConnectorHost.SubModule
         private void InitEventProvider()
         {
             this.EventProvider = EventProviderDataManager.GetEventProviderInfoByServiceId(this.ServiceID.ToString(),
-                    EventProviderTypes.ThirdParty, true);
+                    EventProviderTypes.InternalConnectorModule, true);
 
             if (this.EventProvider == null)
             {
@@ -101,7 +100,7 @@ namespace Evtaria.Modules.ConnectorHost.SubModule
                     ServiceID = this.ServiceID.ToString(),
                     Name = this.Name,
                     DisplayName = this.Name,
-                    Type = EventProviderTypes.ThirdParty,
+                    Type = EventProviderTypes.InternalConnectorModule,
                     CreatedAt = DateTime.UtcNow,
                     Options = options
                 };
@@ -210,8 +209,8 @@ namespace Evtaria.Modules.ConnectorHost.SubModule
         {
             return new ConnectorServiceSettings()
             {
-                ThirdPartyPolling = this.Connector?.Definition.PollingMode == PollingModes.Interval,
-                ThirdPartyPollingMode = ConnectorPollingMode.ActionFirst,
+                ThirdPartyPolling = this.Connector?.Definition.PollingMode == PollingModes.OnExternalCall,
+                ThirdPartyPollingMode = ConnectorPollingMode.Normal,
             };
         }
 
@@ -224,7 +223,7 @@ namespace Evtaria.Modules.ConnectorHost.SubModule
             }
             catch (Exception ex)
             {
-                MainModule.HandleException(ex, ExceptionLevel.OperationFatalError, ExceptionFlags.None, this);
+                MainModule.HandleException(ex, ExceptionLevel.Fatal, ExceptionFlags.None, this);
             }
 
             return base.AfterConfigure(bServiceStart);
@@ -305,9 +304,9 @@ namespace Evtaria.Modules.ConnectorHost.SubModule
                     return new ConnectorServiceTaskResult(true);
                 }
 
-                if (Connector.Definition.HighAvailabilityMode == HighAvailabilityModes.Active)
+                if (Connector.Definition.HighAvailabilityMode == HighAvailabilityModes.ActivePassive)
                 {
-                    if (Connector.Definition.PollingMode != PollingModes.Interval)
+                    if (Connector.Definition.PollingMode != PollingModes.OnExternalCall)
                     {
                         // Initialised lazily because Init may have returned before reaching the
                         // synchronizer, for example when the connector was invalid.
@@ -398,7 +397,7 @@ namespace Evtaria.Modules.ConnectorHost.SubModule
             }
             catch (Exception ex)
             {
-                MainModule.HandleException(ex, ExceptionLevel.OperationFatalError, ExceptionFlags.OriginIsOperation, -1, this);
+                MainModule.HandleException(ex, ExceptionLevel.Fatal, ExceptionFlags.WriteEventLogEntry, -1, this);
             }
         }
 
@@ -441,7 +440,7 @@ namespace Evtaria.Modules.ConnectorHost.SubModule
             }
             catch (ModuleException ex)
             {
-                MainModule.HandleException(ex, ExceptionLevel.OperationFatalError, ExceptionFlags.OriginIsOperation, -1, this);
+                MainModule.HandleException(ex, ExceptionLevel.Fatal, ExceptionFlags.WriteEventLogEntry, -1, this);
 
                 // An existing error or suspension status is kept; only an apparently healthy
                 // status is replaced.
@@ -495,12 +494,12 @@ namespace Evtaria.Modules.ConnectorHost.SubModule
 
                     Connector.Init();
 
-                    if(Connector.Definition.HighAvailabilityMode == HighAvailabilityModes.Active)
+                    if(Connector.Definition.HighAvailabilityMode == HighAvailabilityModes.ActivePassive)
                     {
                         // The lease is twice the interval at which it is renewed. For example, a
                         // 60-second check gives a 120-second lease, so one late renewal does not
                         // hand processing to another node.
-                        this.ActionSynchronizer.ReserveUntilOffset = Connector.Definition.PollingMode == PollingModes.Interval
+                        this.ActionSynchronizer.ReserveUntilOffset = Connector.Definition.PollingMode == PollingModes.OnExternalCall
                             ? TimeSpan.FromMilliseconds(this.IntervalsAndDelays.ThirdPartyPollingInterval * 2)
                             : TimeSpan.FromMilliseconds(this.IntervalsAndDelays.ThirdPartyConnectivityCheckInterval * 2);
 
@@ -557,7 +556,7 @@ namespace Evtaria.Modules.ConnectorHost.SubModule
             }
             catch (ModuleException ex)
             {
-                MainModule.HandleException(ex, ExceptionLevel.OperationFatalError, ExceptionFlags.OriginIsOperation, -1, this);
+                MainModule.HandleException(ex, ExceptionLevel.Fatal, ExceptionFlags.WriteEventLogEntry, -1, this);
 
                 if (this.ConnectorServiceStatus == ConnectorServiceStatusCodes.Starting
                     || this.ConnectorServiceStatus == ConnectorServiceStatusCodes.OK)
@@ -629,7 +628,7 @@ namespace Evtaria.Modules.ConnectorHost.SubModule
                     base.SetServiceStatus(ServiceHealths.Starting);
                     break;
                 case ConnectorServiceStatusCodes.Unitialized:
-                    base.SetServiceStatus(ServiceHealths.Uninitialized);
+                    base.SetServiceStatus(ServiceHealths.Unknown);
                     break;
                 case ConnectorServiceStatusCodes.Suspended:
                     base.SetServiceStatus(ServiceHealths.OK, "SERVICE_STATUS_SUSPENDED");
@@ -663,7 +662,7 @@ namespace Evtaria.Modules.ConnectorHost.SubModule
             if (IsSupended)
             {
                 if (status.ServiceHealth == ServiceHealths.Stopped
-                    || status.ServiceHealth == ServiceHealths.Uninitialized)
+                    || status.ServiceHealth == ServiceHealths.Unknown)
                 {
                     this.SetStatus(ConnectorServiceStatusCodes.Suspended);
                     return;
@@ -753,12 +752,12 @@ namespace Evtaria.Modules.ConnectorHost.SubModule
                 throw new Exception("No valid connector information loaded for handling message.");
             }
 
-            if (Connector.Definition.PollingMode != PollingModes.Interval)
+            if (Connector.Definition.PollingMode != PollingModes.OnExternalCall)
             {
                 throw new InvalidOperationException("Polling is disabled for this connection");
             }
 
-            if (Connector.Definition.HighAvailabilityMode == HighAvailabilityModes.Active)
+            if (Connector.Definition.HighAvailabilityMode == HighAvailabilityModes.ActivePassive)
             {
                 var reservation = this.ActionSynchronizer.ReserveAction(ModuleServiceID, ActionReservationKeyProcessing);
 
@@ -805,6 +804,11 @@ namespace Evtaria.Modules.ConnectorHost.SubModule
             }
 
             return new ConnectorServiceTaskResult(true);
+        }
+
+        protected override void HandleMessage(CXMLMessage xmlMessage)
+        {
+            ConnectorSource_HandleMessage(xmlMessage);
         }
     }
 }

@@ -30,8 +30,8 @@ namespace Evtaria.Modules.ConnectorHost.SubModule
                     return ServiceHealths.Starting;
                 case ConnectorStatusCodes.Stopped:
                     return ServiceHealths.Stopped;
-                case ConnectorStatusCodes.Unitialized:
-                    return ServiceHealths.Uninitialized;
+                case ConnectorStatusCodes.Unknown:
+                    return ServiceHealths.Unknown;
                 case ConnectorStatusCodes.OK:
                     return ServiceHealths.OK;
                 case ConnectorStatusCodes.Warning:
@@ -40,7 +40,7 @@ namespace Evtaria.Modules.ConnectorHost.SubModule
                     return ServiceHealths.Error;
                 // Codes not listed map to Undefined instead of throwing.
                 default:
-                    return ServiceHealths.Undefined;
+                    return ServiceHealths.Unknown;
             }
         }
 
@@ -48,7 +48,7 @@ namespace Evtaria.Modules.ConnectorHost.SubModule
         {
             switch (subModuleStatusCode)
             {
-                case ServiceHealths.Uninitialized:
+                case ServiceHealths.Unknown:
                     return ConnectorServiceStatusCodes.Unitialized;
                 case ServiceHealths.Inactive:
                     return ConnectorServiceStatusCodes.Inactive;

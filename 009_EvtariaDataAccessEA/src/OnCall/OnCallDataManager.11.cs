@@ -102,6 +102,41 @@ namespace Evtaria.DataAccess.EA.OnCall
             }
         }
 
+        /// <summary>
+        /// The team's, else the schedule's, contact address of the given medium, type, address and
+        /// code (a caller dials the address and enters the code); a null site or code matches any.
+        /// Null when there is none.
+        /// </summary>
+        public static OnCallContactAddressInfo GetEntityContactAddress(MediaType.MediaTypes mediaType, string strSite, OnCallContactAddressTypes type,
+                                                                       string strAddress, string strCode)
+        {
+            string strMediaType = MediaType.MediaTypesToString(mediaType);
+            using (MMEADataContext context = GetDataContext())
+            {
+                var addresses = context.TeamContactAddresses.Where(adr => adr.MediaType == strMediaType
+                    && adr.Type == (int)type
+                    && adr.Address == strAddress
+                    && (strSite == null || adr.Site == strSite)
+                    && (strCode == null || adr.Code == strCode));
+
+                OnCallContactAddressInfo teamAddress = addresses
+                    .Join(context.MMESCGROUPs, adr => adr.TeamID, t => t.ID, (adr, t) => new { adr, t })
+                    .Where(h => h.adr.EntityType == (int)EntityTypes.Team)
+                    .Select(h => CreateOnCallContactAddressInfo(h.adr, EntityTypes.Team, h.t.ESCGROUP))
+                    .FirstOrDefault();
+                if (teamAddress != null)
+                {
+                    return teamAddress;
+                }
+
+                return addresses
+                    .Join(context.MMESCSGROUPs, adr => adr.TeamID, s => s.ID, (adr, s) => new { adr, s })
+                    .Where(h => h.adr.EntityType == (int)EntityTypes.Schedule)
+                    .Select(h => CreateOnCallContactAddressInfo(h.adr, EntityTypes.Schedule, h.s.ESCSGROUP))
+                    .FirstOrDefault();
+            }
+        }
+
         private static OnCallContactAddressInfo CreateOnCallContactAddressInfo(TeamContactAddress address,
                                                                            EntityTypes entityType,
                                                                            string strEntityName)

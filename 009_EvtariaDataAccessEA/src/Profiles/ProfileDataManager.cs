@@ -2010,6 +2010,29 @@ namespace Evtaria.DataAccess.EA.Profiles
         /// so a profile without an image is queried again on every request.
         /// </summary>
         private static KeyValueCache<int, FileContent> m_cacheProfileImages = new KeyValueCache<int, FileContent>(TimeSpan.FromMinutes(30));
+
+        /// <summary>
+        /// Deletes the profiles that a directory account was synchronized into more than once:
+        /// of the profiles the directory objects of one account GUID point at, the oldest (lowest
+        /// id) stays. Returns how many were deleted.
+        /// </summary>
+        public static int DeleteDuplicateProfiles()
+        {
+            List<int> listDuplicateIds;
+            using (MMEADataContext context = GetDataContext())
+            {
+                listDuplicateIds = context.ActiveDirectoryObjects
+                    .Where(o => o.ObjectType == (short)Evtaria.DataAccess.EA.ActiveDirectory.ObjectTypes.Profile && o.ObjectID != null && o.Guid != null && o.Guid != string.Empty)
+                    .Select(o => new { o.Guid, ProfileID = o.ObjectID.Value })
+                    .ToList()
+                    .GroupBy(o => o.Guid)
+                    .SelectMany(g => g.Select(o => o.ProfileID).Distinct().OrderBy(id => id).Skip(1))
+                    .ToList();
+            }
+
+            UserDataManager.DeleteUsers(listDuplicateIds);
+            return listDuplicateIds.Count;
+        }
 	}
 }
 #pragma warning restore 108

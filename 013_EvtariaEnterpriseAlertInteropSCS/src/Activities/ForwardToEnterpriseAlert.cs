@@ -1,8 +1,6 @@
 using Evtaria.EnterpriseAlert.Interop.SCSM75.Framework.Server;
 using Microsoft.EnterpriseManagement.Common;
 using Microsoft.EnterpriseManagement.Configuration;
-using Microsoft.EnterpriseManagement.Core.RelationshipEngine;
-using Microsoft.EnterpriseManagement.UI.WorkItems;
 using Microsoft.EnterpriseManagement.Workflow.Common;
 using System;
 using System.Collections.Generic;
@@ -17,7 +15,6 @@ using System.Reflection;
 using System.Security.Cryptography.X509Certificates;
 using System.Workflow.ComponentModel;
 using System.Workflow.ComponentModel.Design;
-using System.Workflow.ComponentModel.Serialization;
 
 namespace Evtaria.EnterpriseAlert.Interop.SCSM75.Activities
 {

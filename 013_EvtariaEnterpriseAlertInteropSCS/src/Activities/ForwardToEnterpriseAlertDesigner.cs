@@ -2,7 +2,6 @@ using System.Workflow.ComponentModel.Design;
 using System.Workflow.ComponentModel;
 using Microsoft.EnterpriseManagement.Configuration;
 using Microsoft.EnterpriseManagement.Workflow.Common;
-using Microsoft.EnterpriseManagement.Internal.Development.HelpApi;
 using System.Xml.XPath;
 using System.ComponentModel.Design;
 using System.Drawing;

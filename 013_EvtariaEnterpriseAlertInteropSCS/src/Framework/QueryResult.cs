@@ -1,5 +1,4 @@
 using Microsoft.EnterpriseManagement.Common;
-using Microsoft.EnterpriseManagement.UI.Controls.IncidentManagement;
 using System;
 using System.Collections.Generic;
 using Evtaria.EnterpriseAlert.Interop.ITSM;

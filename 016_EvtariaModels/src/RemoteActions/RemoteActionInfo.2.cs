@@ -138,6 +138,8 @@ namespace Evtaria.Models.RemoteActions
         Script                  = 9,
         ServiceNow              = 10,
         BMCRTask                = 11,
+        Function                = 12,
+        Http                    = 13,
     }
 
     [Flags]

@@ -6,7 +6,7 @@ using System.Text;
 using System.IO;
 using System.Xml;
 using System.Web;
-using Evtaria.Common.HTTP;
+using Evtaria.Messaging.HTTP;
 
 namespace Evtaria.Modules.PushNotifications.Services.BlackBerry
 {

@@ -17,7 +17,7 @@ namespace Evtaria.Modules.PushNotifications.Services.Firebase.Http
         /// Both arguments are required. The SOCKS client is wrapped in a local proxy listening on
         /// the configured port, so HTTP clients can use it as an ordinary web proxy.
         /// </summary>
-        public static WebProxyLocal CreateWebProxy(SocksSettings socksSettings, CTraceLogger logger)
+        public static WebProxyLocal CreateWebProxy(Evtaria.Modules.Proxy.Socks.SocksSettings socksSettings, CTraceLogger logger)
         {
             if (socksSettings == null) throw new ArgumentNullException(nameof(socksSettings), $"{nameof(socksSettings)} must not be null");
             if (logger == null) throw new ArgumentNullException(nameof(logger), $"{nameof(logger)} must not be null");
@@ -36,7 +36,7 @@ namespace Evtaria.Modules.PushNotifications.Services.Firebase.Http
         /// Builds a SOCKS4 or SOCKS5 client from "host" or "host:port"; any other proxy type
         /// throws.
         /// </summary>
-        public static IProxyClient CreateSocksProxyClient(SocksSettings settings, CTraceLogger logger)
+        public static IProxyClient CreateSocksProxyClient(Evtaria.Modules.Proxy.Socks.SocksSettings settings, CTraceLogger logger)
         {
             if (string.IsNullOrWhiteSpace(settings.ProxyServer)) throw new ArgumentException($"{nameof(settings.ProxyServer)} must not be null or empty");
 
@@ -80,8 +80,8 @@ namespace Evtaria.Modules.PushNotifications.Services.Firebase.Http
                     Host = host,
                     Port = port,
                     Credentials = string.IsNullOrWhiteSpace(settings.Socks5Username) ? null : new NetworkCredential(settings.Socks5Username, settings.Socks5Password),
-                    SupportedTargetHostAddressTypes = EnumHelper.ConvertEnum((int)settings.Socks5AddressType, Socks5Settings.AddressTypesSupported.All),
-                    SupportedTargetHostIPAddressVersions = EnumHelper.ConvertEnum((int)settings.Socks5AddressType, Socks5Settings.IPAddressVersions.All),
+                    SupportedTargetHostAddressTypes = EnumHelper.ConvertEnum((int)settings.Socks5AddressType, Socks5Settings.AddressTypesSupported.DomainNameOrIP),
+                    SupportedTargetHostIPAddressVersions = EnumHelper.ConvertEnum((int)settings.Socks5IPVersions, Socks5Settings.IPAddressVersions.Version4 | Socks5Settings.IPAddressVersions.Version6),
                 })
                 {
                     Logger = logger,

@@ -216,7 +216,7 @@ namespace Evtaria.Modules.PushNotifications.Services.Apns
                 var sound = "default";
                 if (pushData.UserId.HasValue)
                 {
-                    var userMobileSetting = SettingsDataManager.GetUserMobileSettingsByDeviceType(pushData.UserId.Value, DeviceTypes.IOS.ToString());
+                    var userMobileSetting = SettingsDataManager.GetUserMobileSettingsByDeviceType(pushData.UserId.Value, DeviceTypes.iOS.ToString());
                     if (userMobileSetting != null)
                     {
                         // Severities other than 0, 1 and 2 keep "default", which later becomes

@@ -36,6 +36,11 @@ namespace Evtaria.Modules.PushNotifications.Services.Gcm
 
         private GcmServiceBroker BrokerV2 { get; set; }
 
+        /// <summary>
+        /// The configured endpoint (AndroidNotificationUrl); when empty, FCM's.
+        /// </summary>
+        public string NotificationUrl { get; set; }
+
         #endregion
 
         #region Methods
@@ -80,7 +85,7 @@ namespace Evtaria.Modules.PushNotifications.Services.Gcm
             var gcmBroker = new GcmServiceBroker(new GcmConfiguration(senderId, authToken, packageName)
             {
                 SslProtocols = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12 | SecurityProtocolType.Tls13,
-                GcmUrl = ENDPOINT_URL
+                GcmUrl = string.IsNullOrEmpty(NotificationUrl) ? ENDPOINT_URL : NotificationUrl
             });
             gcmBroker.OnNotificationFailed += OnNotificationFailed;
             gcmBroker.OnNotificationSucceeded += OnNotificationSucceeded;

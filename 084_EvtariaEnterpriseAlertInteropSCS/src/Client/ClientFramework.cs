@@ -127,6 +127,14 @@ namespace Evtaria.EnterpriseAlert.Interop.SCSM75SP1.Framework.Client
                     {
                         IWorkItem workItem = incidentManagementController.HandleEmo(emo);
                         queryResult.AddWorkItem(workItem);
+
+                        // The incident keeps its relationship and object, so that RemoveRelationship
+                        // and AcknowledgeEmo can clear them after processing.
+                        if (workItem is Incident incident)
+                        {
+                            incident.RelationShip = erel;
+                            incident.Emo = emo;
+                        }
                     }
                 }
 

@@ -1,3 +1,4 @@
+using System.Linq;
 using Evtaria.EnterpriseAlert.Interop.ITSM.IncidentManagement;
 using Evtaria.EnterpriseAlert.Interop.SCSM75SP1.Framework.Internal;
 
@@ -86,6 +87,29 @@ namespace Evtaria.EnterpriseAlert.Interop.SCSM75SP1.Framework.IncidentManagement
 		IIncident[] IIncidentManagementController.GetNonSpecificIncidents()
 		{
 			return GetNonSpecificBaseIncidents();
+		}
+
+		/// <summary>
+		/// The typed queries hand on the incidents of the asked kind.
+		/// </summary>
+		IIncidentDemandingAnalystAssignment[] IIncidentManagementController.GetIncidentsDemandingAnalystAssignment()
+		{
+			return GetBaseIncidentsDemandingAnalystAssignment().OfType<IIncidentDemandingAnalystAssignment>().ToArray();
+		}
+
+		IIncidentDemandingAnalystNotification[] IIncidentManagementController.GetIncidentsDemandingAnalystNotification()
+		{
+			return GetBaseIncidentsDemandingAnalystNotification().OfType<IIncidentDemandingAnalystNotification>().ToArray();
+		}
+
+		IIncidentDemandingEndUserNotification[] IIncidentManagementController.GetIncidentsDemandingEndUserNotification()
+		{
+			return GetBaseIncidentsDemandingEndUserNotification().OfType<IIncidentDemandingEndUserNotification>().ToArray();
+		}
+
+		IIncidentBeachingSLA[] IIncidentManagementController.GetSLABreachingIncidents()
+		{
+			return GetBaseSLABreachingIncidents().OfType<IIncidentBeachingSLA>().ToArray();
 		}
 
 		#endregion

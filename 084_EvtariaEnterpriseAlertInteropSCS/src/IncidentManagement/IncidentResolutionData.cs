@@ -10,7 +10,7 @@ namespace Evtaria.EnterpriseAlert.Interop.SCSM75SP1.Framework.IncidentManagement
 		#region Properties
 
 		public ResolutionInformation ResolutionInformation { get; set; }
-		public ITSM.IncidentManagement.Annotation Annotation { get; set; }
+		public Annotation Annotation { get; set; }
 		#endregion
 	}
 }

@@ -211,7 +211,7 @@ namespace Evtaria.Modules.PushNotifications
 
                     break;
 
-                case (int)Models.Modules.PushDevice.Windows:
+                case (int)Models.Modules.PushDevice.WindowsPhone:
 
                     this.m_pushService = new PushServiceWindows();
                     break;
@@ -228,11 +228,11 @@ namespace Evtaria.Modules.PushNotifications
                     }
                     else
                     {
-                        m_pushService = new PushServiceGcm();
+                        m_pushService = new PushServiceGcm() { NotificationUrl = this.AndroidNotificationUrl };
                     }
                     break;
 
-                case (int)Models.Modules.PushDevice.CiscoIP:
+                case (int)Models.Modules.PushDevice.CiscoIp:
                     {
                         this.m_pushService = new PushServiceCiscoIp()
                         {
@@ -498,7 +498,7 @@ namespace Evtaria.Modules.PushNotifications
                 this.HandleMessageResult(xmlMessage, pushResult);
 
                 // Exception Handling
-                PushMainModule.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.DoNotCreateAlertMessage, this);
+                PushMainModule.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.None, this);
             }
         }
 
@@ -529,7 +529,7 @@ namespace Evtaria.Modules.PushNotifications
                         listKeyValueCollections.Add(keyValueManagerPushModule.CreateKeyValue("BISRegistrationURL", "BB", "http://cp1131.pushapi.na.blackberry.com"));
                         listKeyValueCollections.Add(keyValueManagerPushModule.CreateKeyValue("ApplicationID", "BB", "YOUR_BIS_APPLICATION_ID"));
                     }
-                    else if (PushDevice == (int)Models.Modules.PushDevice.CiscoIP)
+                    else if (PushDevice == (int)Models.Modules.PushDevice.CiscoIp)
                     {
                         listKeyValueCollections.Add(keyValueManagerPushModule.CreateKeyValue("RisPortUrl", "CISCO", CiscoRisPortUrl));
                         listKeyValueCollections.Add(keyValueManagerPushModule.CreateKeyValue("CucmAuthEnabled", "CISCO", CiscoCucmAuth.ToString()));

@@ -59,11 +59,11 @@ namespace Evtaria.Modules.VoIPModule.Audio
         internal static RTPPayloadType CreateRTPAudioFormatFromWave(Wave wave)
         {
             RTPPayloadType.TypeIDs? payloadTypeID = null;
-            if (wave.AudioFormat == Wave.Formats.WAVE_FORMAT_ALAW)
+            if (wave.AudioFormat == Wave.Formats.ALAW)
             {
                 payloadTypeID = RTPPayloadType.TypeIDs.PCMA;
             }
-            else if (wave.AudioFormat == Wave.Formats.WAVE_FORMAT_MULAW)
+            else if (wave.AudioFormat == Wave.Formats.MULAW)
             {
                 payloadTypeID = RTPPayloadType.TypeIDs.PCMU;
             }
@@ -88,11 +88,11 @@ namespace Evtaria.Modules.VoIPModule.Audio
             Wave.Formats? waveFormat = null;
             if (rtpAudioFormat.TypeID == RTPPayloadType.TypeIDs.PCMA)
             {
-                waveFormat = Wave.Formats.WAVE_FORMAT_ALAW;
+                waveFormat = Wave.Formats.ALAW;
             }
             else if (rtpAudioFormat.TypeID == RTPPayloadType.TypeIDs.PCMU)
             {
-                waveFormat = Wave.Formats.WAVE_FORMAT_MULAW;
+                waveFormat = Wave.Formats.MULAW;
             }
             if (waveFormat != null && waveFormat.Value == wave.AudioFormat && wave.BitsPerSample == rtpAudioFormat.BitsPerSample &&
                 wave.ClockRate == rtpAudioFormat.ClockRate && wave.Channels == rtpAudioFormat.Channels)
@@ -109,9 +109,9 @@ namespace Evtaria.Modules.VoIPModule.Audio
         internal static bool CanConvertWaveFormatToSupportedRTPAudioFormats(Wave wave)
         {
             // Check audio format
-            if (wave.AudioFormat == Wave.Formats.WAVE_FORMAT_PCM
-                || wave.AudioFormat == Wave.Formats.WAVE_FORMAT_MULAW
-                || wave.AudioFormat == Wave.Formats.WAVE_FORMAT_ALAW)
+            if (wave.AudioFormat == Wave.Formats.PCM
+                || wave.AudioFormat == Wave.Formats.MULAW
+                || wave.AudioFormat == Wave.Formats.ALAW)
             {
                 // Check if sense of conversion
                 if (wave.ClockRate != 8000
@@ -129,11 +129,11 @@ namespace Evtaria.Modules.VoIPModule.Audio
             Wave.Formats? waveFormat = null;
             if (rtpAudioFormat.TypeID == RTPPayloadType.TypeIDs.PCMA)
             {
-                waveFormat = Wave.Formats.WAVE_FORMAT_ALAW;
+                waveFormat = Wave.Formats.ALAW;
             }
             else if (rtpAudioFormat.TypeID == RTPPayloadType.TypeIDs.PCMU)
             {
-                waveFormat = Wave.Formats.WAVE_FORMAT_MULAW;
+                waveFormat = Wave.Formats.MULAW;
             }
             // Bits per sample are not compared, because ConvertWave changes them itself.
             if (waveFormat != null
@@ -158,7 +158,7 @@ namespace Evtaria.Modules.VoIPModule.Audio
                 return;
             }
 
-            if (audioFormatSrc == Wave.Formats.WAVE_FORMAT_PCM && audioFormatDest == Wave.Formats.WAVE_FORMAT_MULAW)
+            if (audioFormatSrc == Wave.Formats.PCM && audioFormatDest == Wave.Formats.MULAW)
             {
                 // This branch treats the data as 16-bit little-endian PCM. With an odd byte count,
                 // reading audioData[i + 1] overruns the array and throws IndexOutOfRangeException.
@@ -180,7 +180,7 @@ namespace Evtaria.Modules.VoIPModule.Audio
                 return;
             }
 
-            if (audioFormatSrc == Wave.Formats.WAVE_FORMAT_PCM && audioFormatDest == Wave.Formats.WAVE_FORMAT_ALAW)
+            if (audioFormatSrc == Wave.Formats.PCM && audioFormatDest == Wave.Formats.ALAW)
             {
                 short[] audioDataPCM = new short[audioData.Length / 2];
                 var j = 0;
@@ -197,7 +197,7 @@ namespace Evtaria.Modules.VoIPModule.Audio
                 return;
             }
 
-            if (audioFormatSrc == Wave.Formats.WAVE_FORMAT_MULAW && audioFormatDest == Wave.Formats.WAVE_FORMAT_PCM)
+            if (audioFormatSrc == Wave.Formats.MULAW && audioFormatDest == Wave.Formats.PCM)
             {
                 var audioDataPCM = MuLaw.DecodeToPCM(audioData);
                 var audioDataByte = new byte[audioDataPCM.Length * 2];
@@ -215,7 +215,7 @@ namespace Evtaria.Modules.VoIPModule.Audio
                 return;
             }
 
-            if (audioFormatSrc == Wave.Formats.WAVE_FORMAT_ALAW && audioFormatDest == Wave.Formats.WAVE_FORMAT_PCM)
+            if (audioFormatSrc == Wave.Formats.ALAW && audioFormatDest == Wave.Formats.PCM)
             {
                 var audioDataPCM = ALaw.DecodeToPCM(audioData);
                 var audioDataByte = new byte[audioDataPCM.Length * 2];
@@ -233,7 +233,7 @@ namespace Evtaria.Modules.VoIPModule.Audio
 
             // Conversion between the two companded forms goes through PCM. The byte count and bit
             // depth are unchanged.
-            if (audioFormatSrc == Wave.Formats.WAVE_FORMAT_ALAW && audioFormatDest == Wave.Formats.WAVE_FORMAT_MULAW)
+            if (audioFormatSrc == Wave.Formats.ALAW && audioFormatDest == Wave.Formats.MULAW)
             {
                 var audioDataMuLaw = MuLaw.EncodeFromPCM(ALaw.DecodeToPCM(audioData));
                 wave.AudioData = audioDataMuLaw;
@@ -241,7 +241,7 @@ namespace Evtaria.Modules.VoIPModule.Audio
                 return;
             }
 
-            if (audioFormatSrc == Wave.Formats.WAVE_FORMAT_MULAW && audioFormatDest == Wave.Formats.WAVE_FORMAT_ALAW)
+            if (audioFormatSrc == Wave.Formats.MULAW && audioFormatDest == Wave.Formats.ALAW)
             {
                 wave.AudioData = ALaw.EncodeFromPCM(MuLaw.DecodeToPCM(audioData));
                 wave.AudioFormat = audioFormatDest;
@@ -258,11 +258,11 @@ namespace Evtaria.Modules.VoIPModule.Audio
             Wave.Formats? waveFormat = null;
             if (rtpAudioFormat.TypeID == RTPPayloadType.TypeIDs.PCMA)
             {
-                waveFormat = Wave.Formats.WAVE_FORMAT_ALAW;
+                waveFormat = Wave.Formats.ALAW;
             }
             else if (rtpAudioFormat.TypeID == RTPPayloadType.TypeIDs.PCMU)
             {
-                waveFormat = Wave.Formats.WAVE_FORMAT_MULAW;
+                waveFormat = Wave.Formats.MULAW;
             }
 
             if (waveFormat == null)

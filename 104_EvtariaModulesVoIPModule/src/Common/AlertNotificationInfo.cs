@@ -1,12 +1,10 @@
 using Evtaria.Common.Conversion;
-using Evtaria.DataAccess.EA.Common;
 using System;
 using System.Collections.Specialized;
 using Evtaria.Common.Definitions.EnterpriseAlert;
 using Constants = Evtaria.Common.Definitions.EnterpriseAlert.Constants;
-using Evtaria.Modules.VoIPModule.Tracking;
 using Evtaria.Xml;
-using Evtaria.Xml.Meta.EnterpriseAlert;
+using static Evtaria.Xml.Meta.EnterpriseAlert;
 
 namespace Evtaria.Modules.VoIPModule.Common
 {
@@ -37,7 +35,7 @@ namespace Evtaria.Modules.VoIPModule.Common
         /// </summary>
         public static AlertNotificationInfo FromXmlMessage(CXMLMessage xmlMessage)
         {
-            if (Evtaria.Common.Definitions.MediaType.GetMediaTypeOfMessage(xmlMessage, false) == Evtaria.Common.Definitions.MediaType.MediaTypes.Voice)
+            if (Evtaria.Common.Definitions.MediaType.GetMediaTypeOfMessage(xmlMessage, false) == Evtaria.Common.Definitions.MediaType.MediaTypes.VTS)
             {
                 NameValueCollection mm_meta = xmlMessage.GetMetaItems();
 
@@ -58,12 +56,12 @@ namespace Evtaria.Modules.VoIPModule.Common
                             type = AlertNotificationType.CallTransfer;
                         else
                         {
-                            var alertOptions = mm_meta["EAAlertOptions"].ParseToEnum(EAAlertOptions.None);
+                            var alertOptions = mm_meta["EAAlertOptions"].ParseToEnum(default(EAAlertOptions));
                             var broadcastOptions = mm_meta["EABroadcastOptions"].ParseToEnum(EABroadcastOptions.None);
 
-                            if (alertOptions.HasFlag(EAAlertOptions.Acknowledge))
+                            if (alertOptions.HasFlag(EAAlertOptions.JoinConference))
                                 type = AlertNotificationType.JoinConference;
-                            else if (broadcastOptions.HasFlag(EABroadcastOptions.Vote))
+                            else if (broadcastOptions.HasFlag(EABroadcastOptions.CreateConference))
                                 type = AlertNotificationType.CreateConference;
                         }
 

@@ -7,10 +7,10 @@ namespace Evtaria.Modules.VoIPModule.Common
     /// </summary>
     class DisconnectedException : VoiceXmlEventException
     {
-        public DisconnectedException() : base(CatchEvents.DisConnect)
+        public DisconnectedException() : base(CatchEvents.Disconnected)
         {}
         public DisconnectedException(string strMessage) : 
-            base(CatchEvents.DisConnect, strMessage)
+            base(CatchEvents.Disconnected, strMessage)
         {}
     }
 }

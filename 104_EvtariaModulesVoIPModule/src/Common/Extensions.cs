@@ -32,6 +32,14 @@ namespace Evtaria.Modules.VoIPModule.Common
         /// Keeps an existing ModuleException unchanged, so its original message is not wrapped a
         /// second time.
         /// </summary>
+        /// <summary>
+        /// The enum value a text names (case ignored); defaultValue for an empty or unknown text.
+        /// </summary>
+        internal static T ParseToEnum<T>(this string strValue, T defaultValue) where T : struct
+        {
+            return Evtaria.Common.Conversion.EnumHelper.ParseToEnum(strValue, true, defaultValue);
+        }
+
         internal static ModuleException ToModuleException(this Exception ex, string strMessage)
         {
             if (ex is ModuleException)

@@ -1,8 +1,7 @@
 using Evtaria.Common.Definitions;
 using Evtaria.DataAccess.EA.Callouts;
 using Evtaria.Modules.VoIPModule.Conferencing;
-using Evtaria.Modules.VoIPModule.Tracking;
-using Evtaria.Xml.Meta.EnterpriseAlert;
+using static Evtaria.Xml.Meta.EnterpriseAlert;
 using System.Linq;
 using Evtaria.Common.Conversion;
 
@@ -83,7 +82,7 @@ namespace Evtaria.Modules.VoIPModule.Common
         }
         /// <summary>
         /// True only when conferencing is licensed, the caller has a positive user id, and a voice
-        /// callout with this numeric code and the acknowledge option is executable for that user.
+        /// callout with this numeric code and a voice conference policy is executable for that user.
         /// </summary>
         private bool IsConference(string strAlertCode)
         {
@@ -98,7 +97,7 @@ namespace Evtaria.Modules.VoIPModule.Common
                 return false;
 
             return CalloutDataManager.CalloutWithNumericCodeExecutableByMediaExists(
-                strAlertCode, Evtaria.Common.Definitions.MediaType.MediaTypes.Voice, Evtaria.Models.Callouts.CalloutOptions.Acknowledge, nUserID);
+                strAlertCode, Evtaria.Common.Definitions.MediaType.MediaTypes.VTS, Evtaria.Models.Callouts.CalloutOptions.HasVoiceConferencePolicy, nUserID);
         }
         #endregion
     }

@@ -9,7 +9,7 @@ namespace Evtaria.Modules.VoIPModule.Common
     /*
      * Creates a placholder object to be used in TVXml and TTS files
      */
-    class VXmlPlaceholders
+    partial class VXmlPlaceholders
     {
         const string CALLBACK_NUMBER = "%PHONE_NUMBER_FOR_CALLBACK";
         const string CALLER_NUMBER = "%PHONE_NUMBER_CALLING_USER";

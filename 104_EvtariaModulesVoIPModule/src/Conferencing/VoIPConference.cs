@@ -94,7 +94,7 @@ namespace Evtaria.Modules.VoIPModule.Conferencing
 			
 			// Speech is rendered as 8 kHz 16-bit mono PCM.
 			this.AudioFormat = new SpeechAudioFormatInfo(8000, AudioBitsPerSample.Sixteen, AudioChannel.Mono);
-			this.m_timerStop = new CallbackTimer(this.StopTimerHandler, this, TimeSpan.FromMinutes(1));
+			this.m_timerStop = new CallbackTimer(this.StopTimerHandler, this, TimeSpan.FromMinutes(1), null);
 			this.m_AudioMixer = new RTPAudioMixer(voipClient.Logger);
 		}
 
@@ -165,7 +165,7 @@ namespace Evtaria.Modules.VoIPModule.Conferencing
 								}
 							case ConferenceCompletedStates.TeamCallFailed:
 								{
-									m_ConferenceEventCallback(CatchConferenceEventTypes.TeamCallNoAnswer, null);
+									m_ConferenceEventCallback(CatchConferenceEventTypes.TeamCallFailed, null);
 									break;
 								}
 							case ConferenceCompletedStates.TeamCallCancelled:
@@ -292,7 +292,7 @@ namespace Evtaria.Modules.VoIPModule.Conferencing
 					UserName = voipCall.UserFullName,
 					Participants = nParticipants
 				};
-				m_ConferenceEventCallback(CatchConferenceEventTypes.ConferenceParticipantJoined, conferenceEventArgs);
+				m_ConferenceEventCallback(CatchConferenceEventTypes.UserJoined, conferenceEventArgs);
 			}
 			// Any joining participant cancels a pending delayed stop.
 			this.m_timerStop.Stop();
@@ -326,7 +326,7 @@ namespace Evtaria.Modules.VoIPModule.Conferencing
 					UserName = voipCall.UserFullName,
 					Participants = nParticipants
 				};
-				m_ConferenceEventCallback(CatchConferenceEventTypes.ConferenceParticipantLeaved, conferenceEventArgs);
+				m_ConferenceEventCallback(CatchConferenceEventTypes.UserLeft, conferenceEventArgs);
 			}
 			
 			if (nParticipants <= 0)
@@ -436,7 +436,7 @@ namespace Evtaria.Modules.VoIPModule.Conferencing
 				Wave wave = Evtaria.Telephony.Multimedia.Wave.LoadFromFile(strFileName);
 				// Every sound file is converted to 8 kHz 8-bit mono A-law before it goes into the
 				// mixer.
-				AudioFormatManager.ConvertWave(wave, Wave.Formats.PcmG711APort8k8BitMono);
+				AudioFormatManager.ConvertWave(wave, Wave.Formats.ALAW);
 				
 				this.AudioMixerSession.SendPCMAudio(wave.AudioData, bAsync);
 				
@@ -593,7 +593,7 @@ namespace Evtaria.Modules.VoIPModule.Conferencing
 						if (null != wlActual)
 						{
 							nTimeout = wlActual.Break;
-							if (wlActual.Format == WaitLoop.Formats.TTS)
+							if (wlActual.Format == WaitLoop.Formats.Text)
 							{
 								// Text
 								this.m_AudioMixer.AudioMixerSession.OnAudioSent += fnOnAudioSent;

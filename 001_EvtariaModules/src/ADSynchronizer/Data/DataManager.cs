@@ -112,7 +112,7 @@ namespace Evtaria.Modules.ADSynchronizer.Data
             // Evaluated once per call, so the "start" and "end" lines always come as a pair even
             // if the logger or its level changes while the delegate runs. All three conditions
             // must hold: the config flag, a non-null Logger, and the Detailed level.
-            bool bDetailedLogging = DataLoggingEnabled && Logger != null && Logger.LoggingLevel == CTraceLogger.ELoggingLevel.Detailed;
+            bool bDetailedLogging = DataLoggingEnabled && Logger != null && Logger.LoggingLevel == CTraceLogger.ELoggingLevel.DEBUG;
 
             if (bDetailedLogging) // We don't want to log when we don't log detailed. It's really too much when it's always logged. Alternatively, the caller can log the call.
                 strName = LogPreexecution(parms);
@@ -133,7 +133,7 @@ namespace Evtaria.Modules.ADSynchronizer.Data
         protected static void Execute(Action executionDelegate, params object[] parms)
         {
             string strName = null;
-            bool bDetailedLogging = DataLoggingEnabled && Logger != null && Logger.LoggingLevel == CTraceLogger.ELoggingLevel.Detailed;
+            bool bDetailedLogging = DataLoggingEnabled && Logger != null && Logger.LoggingLevel == CTraceLogger.ELoggingLevel.DEBUG;
 
             if (bDetailedLogging) // We don't want to log when we don't log detailed. It's really too much when it's always logged. Alternatively, the caller can log the call.
                 strName = LogPreexecution(parms);

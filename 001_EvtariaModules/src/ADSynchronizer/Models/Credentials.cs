@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Evtaria.Common;
 using Evtaria.Models.ActiveDirectory;
-using Evtaria.Models.Configuration;
 using Acs = Evtaria.Models.ActiveDirectory;
 using Models = Evtaria.ActiveDirectory.Models;
 using System.Xml.Serialization;

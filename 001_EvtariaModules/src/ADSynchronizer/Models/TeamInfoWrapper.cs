@@ -30,7 +30,7 @@ namespace Evtaria.Modules.ADSynchronizer.Models
             {
                 // A team with no roles counts as neither subscription nor normal. With at least
                 // one role, exactly one of IsSubscriptionTeam and IsNormalTeam is true.
-                return Team != null && Team.Roles != null && Team.Roles.Count > 0 && Team.Roles.All(r => r.Type == Evtaria.Models.AccessControl.RoleTypes.SubscriptionMailUser);
+                return Team != null && Team.Roles != null && Team.Roles.Count > 0 && Team.Roles.All(r => r.Type == Evtaria.Models.AccessControl.RoleTypes.SubscriptionUser);
             }
         }
 
@@ -44,7 +44,7 @@ namespace Evtaria.Modules.ADSynchronizer.Models
             {
                 // A single role that is not SubscriptionMailUser makes the team normal, even when
                 // other roles are subscription roles.
-                return Team != null && Team.Roles != null && Team.Roles.Count > 0 && Team.Roles.Any(r => r.Type != Evtaria.Models.AccessControl.RoleTypes.SubscriptionMailUser);
+                return Team != null && Team.Roles != null && Team.Roles.Count > 0 && Team.Roles.Any(r => r.Type != Evtaria.Models.AccessControl.RoleTypes.SubscriptionUser);
             }
         }
 

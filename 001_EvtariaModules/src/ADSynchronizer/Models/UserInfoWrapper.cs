@@ -30,7 +30,7 @@ namespace Evtaria.Modules.ADSynchronizer.Models
             get
             {
                 return
-                    this.User != null && this.User.Roles != null && this.User.Roles.Any(r => r.Type == RoleTypes.SubscriptionMailUser);
+                    this.User != null && this.User.Roles != null && this.User.Roles.Any(r => r.Type == RoleTypes.SubscriptionUser);
             }
         }
 
@@ -39,7 +39,7 @@ namespace Evtaria.Modules.ADSynchronizer.Models
             get
             {
                 return
-                    this.User != null && this.User.Roles != null && this.User.Roles.Any(r => r.Type != RoleTypes.SubscriptionMailUser);
+                    this.User != null && this.User.Roles != null && this.User.Roles.Any(r => r.Type != RoleTypes.SubscriptionUser);
             }
         }
 

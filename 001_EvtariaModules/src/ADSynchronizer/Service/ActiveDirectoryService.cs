@@ -311,7 +311,7 @@ namespace Evtaria.Modules.ADSynchronizer.Service
 
 				// Having no forest available counts as an empty tree. Every other directory error
 				// is rethrown.
-				if (adException.ErrorReason == ErrorReasons.NoForestAvailable)
+				if (adException.ErrorReason == ErrorReasons.NoDomainOrForrest)
 				{
 					return results;
 				}
@@ -461,7 +461,7 @@ namespace Evtaria.Modules.ADSynchronizer.Service
 						else
 						{
 							// Update if not already the same
-							if ((team.Team.Options & TeamOptions.AutomaticallySynced) > 0)
+							if ((team.Team.Options & (int)TeamOptions.AD_Synchronized) > 0)
 							{
 								var rolesTmps = String.Join(", ", team.Team.Roles.Select(c => c.Name));
 								this.Logger.LogDebugFormat("Updating synced team '{0}'. Roles: {1} | Options: {2}", team.Team.Name, rolesTmps, team.Team.Options);
@@ -648,7 +648,7 @@ namespace Evtaria.Modules.ADSynchronizer.Service
 				AuthenticationModes authenticationMode = mainModule.Settings.AuthenticationMode;
 				// Unknown means no mode is stored in the configuration, so the live IIS state is
 				// read instead. Any stored mode wins over IIS.
-				if (authenticationMode == AuthenticationModes.Unknown)
+				if (authenticationMode == AuthenticationModes.None)
 				{
 					return new CallResult<AuthenticationModes>(IISManager.Instance.GetVirtualDirectoryAccess(strDirectoryPath));
 				}
@@ -692,7 +692,7 @@ namespace Evtaria.Modules.ADSynchronizer.Service
 
 				// Integrated sign-in is refused while no synchronized administrators exist. This
 				// check runs before the settings are touched, so a refused call changes nothing.
-				if (authenticationMode == AuthenticationModes.Integrated && !DataManager.HasSynchedAdmins())
+				if (authenticationMode == AuthenticationModes.Windows && !DataManager.HasSynchedAdmins())
 				{
 					return new CallResult(CallStatuses.Error, StringTable.ResourceManager, "ERROR_AUTHMODE_NO_ADMINS");
 				}
@@ -708,9 +708,9 @@ namespace Evtaria.Modules.ADSynchronizer.Service
 				AuthenticationModes currentMode = IISManager.Instance.GetVirtualDirectoryAccess(strDirectoryPath);
 				// Integrated and IntegratedWithKerberos count as one state here. Switching between
 				// them alone does not rewrite IIS, but it is still saved and recorded.
-				bool isIntegratedEnabled = currentMode.HasFlag(AuthenticationModes.Integrated) || currentMode.HasFlag(AuthenticationModes.IntegratedWithKerberos);
+				bool isIntegratedEnabled = currentMode.HasFlag(AuthenticationModes.Windows) || currentMode.HasFlag(AuthenticationModes.Hybrid);
 				bool isAnonymousEnabled = currentMode.HasFlag(AuthenticationModes.Anonymous);
-				bool isModeIntegratedEnabled = authenticationMode.HasFlag(AuthenticationModes.Integrated) || authenticationMode.HasFlag(AuthenticationModes.IntegratedWithKerberos);
+				bool isModeIntegratedEnabled = authenticationMode.HasFlag(AuthenticationModes.Windows) || authenticationMode.HasFlag(AuthenticationModes.Hybrid);
 				bool isModeAnonynonymousEnabled = authenticationMode.HasFlag(AuthenticationModes.Anonymous);
 
 				//  apply new settings
@@ -816,10 +816,10 @@ namespace Evtaria.Modules.ADSynchronizer.Service
 				{
 					case AuthenticationModes.Anonymous:
 						bEnableAnonymousAuthentication = true;
-						goto case AuthenticationModes.Integrated;
+						goto case AuthenticationModes.Windows;
 
-					case AuthenticationModes.IntegratedWithKerberos:
-						goto case AuthenticationModes.Integrated;
+					case AuthenticationModes.Hybrid:
+						goto case AuthenticationModes.Windows;
 
 					default:
 						{
@@ -827,7 +827,7 @@ namespace Evtaria.Modules.ADSynchronizer.Service
 							return new ServiceOperationResult { Status = "failed", StatusDescription = StringTable.ERROR_NO_AUTHMODE };
 						}
 
-					case AuthenticationModes.Integrated:
+					case AuthenticationModes.Windows:
 						 {
 							this.Logger.LogDebug("Setting IIS authentication configuration...");
 							try

@@ -1,10 +1,8 @@
 using Evtaria.ActiveDirectory;
-using Evtaria.ActiveDirectory.Definitions;
 using Evtaria.ActiveDirectory.Exceptions;
 using Evtaria.ActiveDirectory.Models;
 using Evtaria.Common.Definitions;
 using Evtaria.Common.Definitions.EnterpriseAlert;
-using Evtaria.Common.Extensions;
 using Evtaria.DataAccess.EA;
 using Evtaria.Models.AccessControl;
 using Evtaria.Models.ActiveDirectory;
@@ -843,7 +841,7 @@ namespace Evtaria.Modules.ADSynchronizer.Synchronization
                                     continue;
                                 }
 
-                                if (!DataManager.IsUserNameUnique(user.Name, ObjectTypes.User, user.ActiveDirectory.Guid, user.ActiveDirectory.DistinguishedName))
+                                if (!DataManager.IsUserNameUnique(user.Name, ObjectTypes.Profile, user.ActiveDirectory.Guid, user.ActiveDirectory.DistinguishedName))
                                 {
                                     detailBuilder.Clear();
                                     detailBuilder.AppendLine(string.Format("Skipping synchronization of user {0}, because an account with the same name already exists.", userWrapper.ToLogString()));
@@ -854,9 +852,9 @@ namespace Evtaria.Modules.ADSynchronizer.Synchronization
 
                                 // Subscription roles are dropped from normal users, who are stored
                                 // only as normal profiles.
-                                if (user.Roles?.Any(r => r.Type == RoleTypes.Subscription) == true)
+                                if (user.Roles?.Any(r => r.Type == RoleTypes.SubscriptionUser) == true)
                                 {
-                                    user.Roles.RemoveAll(r => r.Type == RoleTypes.Subscription);
+                                    user.Roles.RemoveAll(r => r.Type == RoleTypes.SubscriptionUser);
                                 }
                                 Logger.LogDebugFormat("Active Directory Profile Details: {0}", userWrapper.ToDetailLogString());
 
@@ -880,7 +878,7 @@ namespace Evtaria.Modules.ADSynchronizer.Synchronization
                                     {
                                         Logger.LogInfoFormat("Deleted Subscription user found: {0}.", subscriptionProfile.ToString());
                                     }
-                                    userInfo = CreateProfile(flags, user, subscriptionProfile, ObjectTypes.User);
+                                    userInfo = CreateProfile(flags, user, subscriptionProfile, ObjectTypes.Profile);
                                     if (null == userInfo)
                                         continue;
 
@@ -890,7 +888,7 @@ namespace Evtaria.Modules.ADSynchronizer.Synchronization
                                     if (subscriptionIds != null)
                                     {
                                         Logger.LogDebug(string.Format("Inserting {0} subscriptions into the database...", subscriptionIds.Count));
-                                        DataManager.InsertSubscriptions(userInfo.ActiveDirectory, subscriptionIds, ObjectTypes.User);
+                                        DataManager.InsertSubscriptions(userInfo.ActiveDirectory, subscriptionIds, ObjectTypes.Profile);
                                         Logger.LogDebug("Subscriptions inserted.");
                                     }
                                     synchronizationResult.Users.New++;
@@ -898,9 +896,9 @@ namespace Evtaria.Modules.ADSynchronizer.Synchronization
                                 }
                                 else
                                 {
-                                    userInfo.ActiveDirectory = DataManager.GetActiveDirectoryInfo(ObjectTypes.User, userInfo.Id);
+                                    userInfo.ActiveDirectory = DataManager.GetActiveDirectoryInfo(ObjectTypes.Profile, userInfo.Id);
 
-                                    var updRequired = UpdateProfile(user, userInfo, flags, ObjectTypes.User);
+                                    var updRequired = UpdateProfile(user, userInfo, flags, ObjectTypes.Profile);
 
                                     bool rolesChanged = false;
                                     // Roles are left untouched after query errors, since missing
@@ -1064,7 +1062,7 @@ namespace Evtaria.Modules.ADSynchronizer.Synchronization
                                 continue;
                             }
 
-                            if (!DataManager.IsUserNameUnique(user.Name, ObjectTypes.SubscriptionUser, user.ActiveDirectory.Guid, user.ActiveDirectory.DistinguishedName))
+                            if (!DataManager.IsUserNameUnique(user.Name, ObjectTypes.SubscriptionProfile, user.ActiveDirectory.Guid, user.ActiveDirectory.DistinguishedName))
                             {
                                 detailBuilder.Clear();
                                 detailBuilder.AppendLine(string.Format("Skipping synchronization of {0}, because an account the same name already exists.", userWrapper.ToLogString()));
@@ -1096,7 +1094,7 @@ namespace Evtaria.Modules.ADSynchronizer.Synchronization
                                     // sync flag is off are then taken from the deleted profile
                                     // rather than left empty. The same applies in reverse at 814.
                                     var subscriptionProfile = prfInvalidUsers.FirstOrDefault(p => p.ActiveDirectory.Guid == user.ActiveDirectory.Guid || p.ActiveDirectory.DistinguishedName == user.ActiveDirectory.DistinguishedName);
-                                    subscriptionUserInfo = CreateProfile(flags, user, subscriptionProfile, ObjectTypes.SubscriptionUser);
+                                    subscriptionUserInfo = CreateProfile(flags, user, subscriptionProfile, ObjectTypes.SubscriptionProfile);
                                     if (null == subscriptionUserInfo)
                                         continue;
 
@@ -1106,7 +1104,7 @@ namespace Evtaria.Modules.ADSynchronizer.Synchronization
                                     var subscriptionIds = GetSubscriptions(subscriptions, subscriptionUserInfo.ActiveDirectory);
                                     if (subscriptionIds != null)
                                     {
-                                        DataManager.InsertSubscriptions(subscriptionUserInfo.ActiveDirectory, subscriptionIds, ObjectTypes.SubscriptionUser);
+                                        DataManager.InsertSubscriptions(subscriptionUserInfo.ActiveDirectory, subscriptionIds, ObjectTypes.SubscriptionProfile);
                                     }
                                     synchronizationResult.SubscriptionUsers.New++;
                                     licSubscriptionCurrent++;
@@ -1114,7 +1112,7 @@ namespace Evtaria.Modules.ADSynchronizer.Synchronization
                                 else
                                 {
                                     isActive = true;
-                                    if (UpdateProfile(user, subscriptionUserInfo, flags, ObjectTypes.SubscriptionUser))
+                                    if (UpdateProfile(user, subscriptionUserInfo, flags, ObjectTypes.SubscriptionProfile))
                                     {
                                         Logger.LogInfoFormat("Updating AD subscription user profile {0} in the database.", userWrapper.ToLogString());
                                         DataManager.UpdateSyncedSubscriptionUser(subscriptionUserInfo);
@@ -1407,7 +1405,7 @@ namespace Evtaria.Modules.ADSynchronizer.Synchronization
             userInfo.Description = ValidateLength(userInfo.Description, 255, true, out bIsValid);
             bAllValid &= bIsValid;
 
-            if (SyncItemsHelper.IsFlagSet(syncItems, ADSyncItems.Department))
+            if (SyncItemsHelper.IsFlagSet(syncItems, ADSyncItems.Basic))
             {
                 userInfo.Department = ValidateLength(userInfo.Department, 100, true, out bIsValid);
                 bAllValid &= bIsValid;
@@ -1418,22 +1416,22 @@ namespace Evtaria.Modules.ADSynchronizer.Synchronization
                 bAllValid &= bIsValid;
             }
 
-            if (SyncItemsHelper.IsFlagSet(syncItems, ADSyncItems.EMail))
+            if (SyncItemsHelper.IsFlagSet(syncItems, ADSyncItems.Email))
             {
                 userInfo.Addresses.EMail = ValidateLength(userInfo.Addresses.EMail, 100, false, out bIsValid);
                 bAllValid &= bIsValid;
             }
-            if (SyncItemsHelper.IsFlagSet(syncItems, ADSyncItems.VoiceWork))
+            if (SyncItemsHelper.IsFlagSet(syncItems, ADSyncItems.TelephoneNumber))
             {
                 userInfo.Addresses.VoiceWork = ValidateLength(userInfo.Addresses.VoiceWork, 100, false, out bIsValid);
                 bAllValid &= bIsValid;
             }
-            if (SyncItemsHelper.IsFlagSet(syncItems, ADSyncItems.VoiceMobile))
+            if (SyncItemsHelper.IsFlagSet(syncItems, ADSyncItems.MobilePhone))
             {
                 userInfo.Addresses.VoiceMobile = ValidateLength(userInfo.Addresses.VoiceMobile, 255, false, out bIsValid);
                 bAllValid &= bIsValid;
             }
-            if (SyncItemsHelper.IsFlagSet(syncItems, ADSyncItems.VoiceHome))
+            if (SyncItemsHelper.IsFlagSet(syncItems, ADSyncItems.HomePhone))
             {
                 userInfo.Addresses.VoiceHome = ValidateLength(userInfo.Addresses.VoiceHome, 255, false, out bIsValid);
                 bAllValid &= bIsValid;
@@ -1453,7 +1451,7 @@ namespace Evtaria.Modules.ADSynchronizer.Synchronization
                 userInfo.Addresses.Pager = ValidateLength(userInfo.Addresses.Pager, 100, false, out bIsValid);
                 bAllValid &= bIsValid;
             }
-            if (SyncItemsHelper.IsFlagSet(syncItems, ADSyncItems.InstantMessage))
+            if (SyncItemsHelper.IsFlagSet(syncItems, ADSyncItems.SipAddress))
             {
                 userInfo.Addresses.InstantMessage = ValidateLength(userInfo.Addresses.InstantMessage, 100, false, out bIsValid);
                 bAllValid &= bIsValid;
@@ -1501,7 +1499,7 @@ namespace Evtaria.Modules.ADSynchronizer.Synchronization
 
             if (format != null && format.Value == true)
             {
-                foreach (RegExRule rule in Settings.RegExMappings)
+                foreach (Evtaria.Models.ActiveDirectory.RegExRule rule in Settings.RegExMappings)
                 {
                     try
                     {
@@ -1596,30 +1594,30 @@ namespace Evtaria.Modules.ADSynchronizer.Synchronization
             if ((syncItems & ADSyncItems.Fax) == ADSyncItems.Fax) { profileInfo.Addresses.Fax = userAD.Addresses.Fax; }
             else if (userBuffered != null) { profileInfo.Addresses.Fax = userBuffered.Addresses.Fax; }
 
-            if ((syncItems & ADSyncItems.EMail) == ADSyncItems.EMail) { profileInfo.Addresses.EMail = userAD.Addresses.EMail; }
+            if ((syncItems & ADSyncItems.Email) == ADSyncItems.Email) { profileInfo.Addresses.EMail = userAD.Addresses.EMail; }
             else if (userBuffered != null) { profileInfo.Addresses.EMail = userBuffered.Addresses.EMail; }
 
             if ((syncItems & ADSyncItems.Pager) == ADSyncItems.Pager) { profileInfo.Addresses.Pager = userAD.Addresses.Pager; }
             else if (userBuffered != null) { profileInfo.Addresses.Pager = userBuffered.Addresses.Pager; }
 
-            if ((syncItems & ADSyncItems.VoiceWork) == ADSyncItems.VoiceWork) { profileInfo.Addresses.VoiceWork = userAD.Addresses.VoiceWork; }
+            if ((syncItems & ADSyncItems.TelephoneNumber) == ADSyncItems.TelephoneNumber) { profileInfo.Addresses.VoiceWork = userAD.Addresses.VoiceWork; }
             else if (userBuffered != null) { profileInfo.Addresses.VoiceWork = userBuffered.Addresses.VoiceWork; }
 
-            if ((syncItems & ADSyncItems.VoiceMobile) == ADSyncItems.VoiceMobile) { profileInfo.Addresses.VoiceMobile = userAD.Addresses.VoiceMobile; }
+            if ((syncItems & ADSyncItems.MobilePhone) == ADSyncItems.MobilePhone) { profileInfo.Addresses.VoiceMobile = userAD.Addresses.VoiceMobile; }
             else if (userBuffered != null) { profileInfo.Addresses.VoiceMobile = userBuffered.Addresses.VoiceMobile; }
 
-            if ((syncItems & ADSyncItems.VoiceHome) == ADSyncItems.VoiceHome) { profileInfo.Addresses.VoiceHome = userAD.Addresses.VoiceHome; }
+            if ((syncItems & ADSyncItems.HomePhone) == ADSyncItems.HomePhone) { profileInfo.Addresses.VoiceHome = userAD.Addresses.VoiceHome; }
             else if (userBuffered != null) { profileInfo.Addresses.VoiceHome = userBuffered.Addresses.VoiceHome; }
 
             if ((syncItems & ADSyncItems.CiscoIpPhone) == ADSyncItems.CiscoIpPhone) { profileInfo.Addresses.CiscoIpPhone = userAD.Addresses.CiscoIpPhone; }
             else if (userBuffered != null) { profileInfo.Addresses.CiscoIpPhone = userBuffered.Addresses.CiscoIpPhone; }
 
-            if ((syncItems & ADSyncItems.InstantMessage) == ADSyncItems.InstantMessage) { profileInfo.Addresses.InstantMessage = userAD.Addresses.InstantMessage; }
+            if ((syncItems & ADSyncItems.SipAddress) == ADSyncItems.SipAddress) { profileInfo.Addresses.InstantMessage = userAD.Addresses.InstantMessage; }
             else if (userBuffered != null) { profileInfo.Addresses.InstantMessage = userBuffered.Addresses.InstantMessage; }
 
-            if (objectType == ObjectTypes.User)
+            if (objectType == ObjectTypes.Profile)
             {
-                if ((syncItems & ADSyncItems.Department) == ADSyncItems.Department) { profileInfo.Department = userAD.Department; }
+                if ((syncItems & ADSyncItems.Basic) == ADSyncItems.Basic) { profileInfo.Department = userAD.Department; }
                 else if (userBuffered != null) { profileInfo.Department = userBuffered.Department; }
 
                 if ((syncItems & ADSyncItems.CostCenter) == ADSyncItems.CostCenter) { profileInfo.CostCenter = userAD.CostCenter; }
@@ -1768,7 +1766,7 @@ namespace Evtaria.Modules.ADSynchronizer.Synchronization
                 userDatabase.Addresses.Fax = userActiveDirectory.Addresses.Fax;
                 bUpdRequired = true;
             }
-            if ((syncItems & ADSyncItems.EMail) == ADSyncItems.EMail && IsStringDifferent(userDatabase.Addresses.EMail, userActiveDirectory.Addresses.EMail))
+            if ((syncItems & ADSyncItems.Email) == ADSyncItems.Email && IsStringDifferent(userDatabase.Addresses.EMail, userActiveDirectory.Addresses.EMail))
             {
                 detailBuilder.AppendLine(string.Format("Email: {0} -> {1}", userDatabase.Addresses.EMail, userActiveDirectory.Addresses.EMail));
                 userDatabase.Addresses.EMail = userActiveDirectory.Addresses.EMail;
@@ -1780,19 +1778,19 @@ namespace Evtaria.Modules.ADSynchronizer.Synchronization
                 userDatabase.Addresses.Pager = userActiveDirectory.Addresses.Pager;
                 bUpdRequired = true;
             }
-            if ((syncItems & ADSyncItems.VoiceWork) == ADSyncItems.VoiceWork && IsStringDifferent(userDatabase.Addresses.VoiceWork, userActiveDirectory.Addresses.VoiceWork))
+            if ((syncItems & ADSyncItems.TelephoneNumber) == ADSyncItems.TelephoneNumber && IsStringDifferent(userDatabase.Addresses.VoiceWork, userActiveDirectory.Addresses.VoiceWork))
             {
                 detailBuilder.AppendLine(string.Format("Voice (Work): {0} -> {1}", userDatabase.Addresses.VoiceWork, userActiveDirectory.Addresses.VoiceWork));
                 userDatabase.Addresses.VoiceWork = userActiveDirectory.Addresses.VoiceWork;
                 bUpdRequired = true;
             }
-            if ((syncItems & ADSyncItems.VoiceMobile) == ADSyncItems.VoiceMobile && IsStringDifferent(userDatabase.Addresses.VoiceMobile, userActiveDirectory.Addresses.VoiceMobile))
+            if ((syncItems & ADSyncItems.MobilePhone) == ADSyncItems.MobilePhone && IsStringDifferent(userDatabase.Addresses.VoiceMobile, userActiveDirectory.Addresses.VoiceMobile))
             {
                 detailBuilder.AppendLine(string.Format("Voice (Mobile): {0} -> {1}", userDatabase.Addresses.VoiceMobile, userActiveDirectory.Addresses.VoiceMobile));
                 userDatabase.Addresses.VoiceMobile = userActiveDirectory.Addresses.VoiceMobile;
                 bUpdRequired = true;
             }
-            if ((syncItems & ADSyncItems.VoiceHome) == ADSyncItems.VoiceHome && IsStringDifferent(userDatabase.Addresses.VoiceHome, userActiveDirectory.Addresses.VoiceHome))
+            if ((syncItems & ADSyncItems.HomePhone) == ADSyncItems.HomePhone && IsStringDifferent(userDatabase.Addresses.VoiceHome, userActiveDirectory.Addresses.VoiceHome))
             {
                 detailBuilder.AppendLine(string.Format("Voice (Home): {0} -> {1}", userDatabase.Addresses.VoiceHome, userActiveDirectory.Addresses.VoiceHome));
                 userDatabase.Addresses.VoiceHome = userActiveDirectory.Addresses.VoiceHome;
@@ -1804,16 +1802,16 @@ namespace Evtaria.Modules.ADSynchronizer.Synchronization
                 userDatabase.Addresses.CiscoIpPhone = userActiveDirectory.Addresses.CiscoIpPhone;
                 bUpdRequired = true;
             }
-            if ((syncItems & ADSyncItems.InstantMessage) == ADSyncItems.InstantMessage && IsStringDifferent(userDatabase.Addresses.InstantMessage, userActiveDirectory.Addresses.InstantMessage))
+            if ((syncItems & ADSyncItems.SipAddress) == ADSyncItems.SipAddress && IsStringDifferent(userDatabase.Addresses.InstantMessage, userActiveDirectory.Addresses.InstantMessage))
             {
                 detailBuilder.AppendLine(string.Format("SIP Address: {0} -> {1}", userDatabase.Addresses.InstantMessage, userActiveDirectory.Addresses.InstantMessage));
                 userDatabase.Addresses.InstantMessage = userActiveDirectory.Addresses.InstantMessage;
                 bUpdRequired = true;
             }
 
-            if (objectType == ObjectTypes.User)
+            if (objectType == ObjectTypes.Profile)
             {
-                if ((syncItems & ADSyncItems.Department) == ADSyncItems.Department && IsStringDifferent(userDatabase.Department, userActiveDirectory.Department))
+                if ((syncItems & ADSyncItems.Basic) == ADSyncItems.Basic && IsStringDifferent(userDatabase.Department, userActiveDirectory.Department))
                 {
                     detailBuilder.AppendLine(string.Format("Department: {0} -> {1}", userDatabase.Department, userActiveDirectory.Department));
                     userDatabase.Department = userActiveDirectory.Department;

@@ -9,7 +9,7 @@ namespace Evtaria.Modules.ADSynchronizer.Synchronization
 	using System.DirectoryServices;
 	using System.Linq;
 	using Microsoft.Web.Administration;
-    using Models.ActiveDirectory;
+    using Evtaria.Models.ActiveDirectory;
     using Directory = System.DirectoryServices.DirectoryEntry;
 
     /// <summary>
@@ -108,7 +108,7 @@ namespace Evtaria.Modules.ADSynchronizer.Synchronization
                     return AuthenticationModes.Windows;
                 }
 
-                return AuthenticationModes.Unknown;
+                return AuthenticationModes.None;
             }
         }
         /// <summary>
@@ -143,7 +143,7 @@ namespace Evtaria.Modules.ADSynchronizer.Synchronization
                 try
                 {
 			        var section = config.GetSection("system.webServer/security/authentication/windowsAuthentication", strDirectoryPath);
-                    section["enabled"] = (authenticationMode == AuthenticationModes.Windows || authenticationMode == AuthenticationModes.WindowsAndExchange);
+                    section["enabled"] = (authenticationMode == AuthenticationModes.Windows || authenticationMode == AuthenticationModes.Hybrid);
                 }
                 catch (System.IO.FileNotFoundException)
                 {

@@ -34,7 +34,7 @@ namespace Evtaria.Modules.ADSynchronizer.Synchronization
 		internal static ADSyncItems GetSyncItems(PropertyMappings mappings, out string strLogging)
 		{
 			// Username is always present in the result, even when mappings is null.
-			var syncItems = ADSyncItems.Username;
+			var syncItems = ADSyncItems.Basic;
 
 			if (mappings == null)
 			{
@@ -48,7 +48,7 @@ namespace Evtaria.Modules.ADSynchronizer.Synchronization
 			// "== true" treats an unset flag the same as false.
 			if (mappings.Department.IsSynchronized == true)
 			{
-				syncItems |= ADSyncItems.Username;
+				syncItems |= ADSyncItems.Basic;
 				sb.AppendLine(string.Format("Department: {0}",mappings.Department.FieldValue));
 			}
 
@@ -79,7 +79,7 @@ namespace Evtaria.Modules.ADSynchronizer.Synchronization
 
 			if (mappings.EMail.IsSynchronized == true)
 			{
-				syncItems |= ADSyncItems.EMail;
+				syncItems |= ADSyncItems.Email;
 				sb.AppendLine(string.Format("Email: {0}",mappings.EMail.FieldValue));
 			}
 
@@ -92,25 +92,25 @@ namespace Evtaria.Modules.ADSynchronizer.Synchronization
 
 			if (mappings.InstantMessage.IsSynchronized == true)
 			{
-				syncItems |= ADSyncItems.InstantMessage;
+				syncItems |= ADSyncItems.SipAddress;
 				sb.AppendLine(string.Format("SIP Address: {0}",mappings.InstantMessage.FieldValue));
 			}
 
 			if (mappings.VoiceWork.IsSynchronized == true)
 			{
-				syncItems |= ADSyncItems.VoiceWork;
+				syncItems |= ADSyncItems.TelephoneNumber;
 				sb.AppendLine(string.Format("Voice (Work): {0}",mappings.VoiceWork.FieldValue));
 			}
 
 			if (mappings.VoiceMobile.IsSynchronized == true)
 			{
-				syncItems |= ADSyncItems.VoiceMobile;
+				syncItems |= ADSyncItems.MobilePhone;
 				sb.AppendLine(string.Format("Voice (Mobile): {0}",mappings.VoiceMobile.FieldValue));
 			}
 
 			if (mappings.VoiceHome.IsSynchronized == true)
 			{
-				syncItems |= ADSyncItems.VoiceHome;
+				syncItems |= ADSyncItems.HomePhone;
 				sb.AppendLine(string.Format("Voice (Home): {0}",mappings.VoiceHome.FieldValue));
 			}
 
@@ -140,7 +140,7 @@ namespace Evtaria.Modules.ADSynchronizer.Synchronization
 		internal static PropertyMappings SetSyncItems(PropertyMappings mappings, int nSyncItems)
 		{
 			// Username is passed to ConvertEnum as the fallback value for nSyncItems.
-			var syncItems = EnumHelper.ConvertEnum<ADSyncItems>(nSyncItems, ADSyncItems.Username);
+			var syncItems = EnumHelper.ConvertEnum<ADSyncItems>(nSyncItems, ADSyncItems.Basic);
 			return SetSyncItems(mappings, syncItems);
 		}
 		/// <summary>
@@ -156,15 +156,15 @@ namespace Evtaria.Modules.ADSynchronizer.Synchronization
 			if (mappings == null)
 				return null;
 
-			mappings.Department.IsSynchronized = IsFlagSet(syncItems, ADSyncItems.Username);
+			mappings.Department.IsSynchronized = IsFlagSet(syncItems, ADSyncItems.Basic);
 			mappings.CostCenter.IsSynchronized = IsFlagSet(syncItems, ADSyncItems.CostCenter);
 			mappings.EmployeeID.IsSynchronized = IsFlagSet(syncItems, ADSyncItems.EmployeeID);
 			mappings.Mobile.IsSynchronized = IsFlagSet(syncItems, ADSyncItems.Mobile);
-			mappings.EMail.IsSynchronized = IsFlagSet(syncItems, ADSyncItems.EMail);
-			mappings.InstantMessage.IsSynchronized = IsFlagSet(syncItems, ADSyncItems.InstantMessage);
-			mappings.VoiceWork.IsSynchronized = IsFlagSet(syncItems, ADSyncItems.VoiceWork);
-			mappings.VoiceMobile.IsSynchronized = IsFlagSet(syncItems, ADSyncItems.VoiceMobile);
-			mappings.VoiceHome.IsSynchronized = IsFlagSet(syncItems, ADSyncItems.VoiceHome);
+			mappings.EMail.IsSynchronized = IsFlagSet(syncItems, ADSyncItems.Email);
+			mappings.InstantMessage.IsSynchronized = IsFlagSet(syncItems, ADSyncItems.SipAddress);
+			mappings.VoiceWork.IsSynchronized = IsFlagSet(syncItems, ADSyncItems.TelephoneNumber);
+			mappings.VoiceMobile.IsSynchronized = IsFlagSet(syncItems, ADSyncItems.MobilePhone);
+			mappings.VoiceHome.IsSynchronized = IsFlagSet(syncItems, ADSyncItems.HomePhone);
 			mappings.Smartphone.IsSynchronized = IsFlagSet(syncItems, ADSyncItems.Smartphone);
 			mappings.CiscoIpPhone.IsSynchronized = IsFlagSet(syncItems, ADSyncItems.CiscoIpPhone);
 			mappings.Fax.IsSynchronized = IsFlagSet(syncItems, ADSyncItems.Fax);
@@ -205,7 +205,7 @@ namespace Evtaria.Modules.ADSynchronizer.Synchronization
 			{
 				if (mappings.EMail.FormatEnabled.Value == true)
 				{
-					syncItems |= ADSyncItems.EMail;
+					syncItems |= ADSyncItems.Email;
 				}
 			}
 
@@ -221,7 +221,7 @@ namespace Evtaria.Modules.ADSynchronizer.Synchronization
 			{
 				if (mappings.InstantMessage.FormatEnabled.Value == true)
 				{
-					syncItems |= ADSyncItems.InstantMessage;
+					syncItems |= ADSyncItems.SipAddress;
 				}
 			}
 
@@ -229,7 +229,7 @@ namespace Evtaria.Modules.ADSynchronizer.Synchronization
 			{
 				if (mappings.VoiceWork.FormatEnabled.Value == true)
 				{
-					syncItems |= ADSyncItems.VoiceWork;
+					syncItems |= ADSyncItems.TelephoneNumber;
 				}
 			}
 
@@ -237,7 +237,7 @@ namespace Evtaria.Modules.ADSynchronizer.Synchronization
 			{
 				if (mappings.VoiceMobile.FormatEnabled.Value == true)
 				{
-					syncItems |= ADSyncItems.VoiceMobile;
+					syncItems |= ADSyncItems.MobilePhone;
 				}
 			}
 
@@ -245,7 +245,7 @@ namespace Evtaria.Modules.ADSynchronizer.Synchronization
 			{
 				if (mappings.VoiceHome.FormatEnabled.Value == true)
 				{
-					syncItems |= ADSyncItems.VoiceHome;
+					syncItems |= ADSyncItems.HomePhone;
 				}
 			}
 
@@ -272,7 +272,7 @@ namespace Evtaria.Modules.ADSynchronizer.Synchronization
 		{
 			// Username is the fallback passed to ConvertEnum here as well, and this overload does
 			// not read that bit.
-			var syncItems = EnumHelper.ConvertEnum<ADSyncItems>(nSyncItemsToFormat, ADSyncItems.Username);
+			var syncItems = EnumHelper.ConvertEnum<ADSyncItems>(nSyncItemsToFormat, ADSyncItems.Basic);
 			return SetSyncItemsToFormat(mappings, syncItems);
 		}
 
@@ -290,11 +290,11 @@ namespace Evtaria.Modules.ADSynchronizer.Synchronization
 			// address bits that were passed in.
 			mappings.Mobile.FormatEnabled = IsFlagSet(syncItemsToFormat, ADSyncItems.Mobile);
 
-			mappings.EMail.FormatEnabled = IsFlagSet(syncItemsToFormat, ADSyncItems.EMail);
-			mappings.InstantMessage.FormatEnabled = IsFlagSet(syncItemsToFormat, ADSyncItems.InstantMessage);
-			mappings.VoiceWork.FormatEnabled = IsFlagSet(syncItemsToFormat, ADSyncItems.VoiceWork);
-			mappings.VoiceMobile.FormatEnabled = IsFlagSet(syncItemsToFormat, ADSyncItems.VoiceMobile);
-			mappings.VoiceHome.FormatEnabled = IsFlagSet(syncItemsToFormat, ADSyncItems.VoiceHome);
+			mappings.EMail.FormatEnabled = IsFlagSet(syncItemsToFormat, ADSyncItems.Email);
+			mappings.InstantMessage.FormatEnabled = IsFlagSet(syncItemsToFormat, ADSyncItems.SipAddress);
+			mappings.VoiceWork.FormatEnabled = IsFlagSet(syncItemsToFormat, ADSyncItems.TelephoneNumber);
+			mappings.VoiceMobile.FormatEnabled = IsFlagSet(syncItemsToFormat, ADSyncItems.MobilePhone);
+			mappings.VoiceHome.FormatEnabled = IsFlagSet(syncItemsToFormat, ADSyncItems.HomePhone);
 			mappings.Smartphone.FormatEnabled = IsFlagSet(syncItemsToFormat, ADSyncItems.Smartphone);
 			mappings.CiscoIpPhone.FormatEnabled = IsFlagSet(syncItemsToFormat, ADSyncItems.CiscoIpPhone);
 			mappings.Fax.FormatEnabled = IsFlagSet(syncItemsToFormat, ADSyncItems.Fax);

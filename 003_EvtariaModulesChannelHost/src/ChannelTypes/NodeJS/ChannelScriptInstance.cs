@@ -34,17 +34,17 @@ namespace Evtaria.Modules.ChannelHost.ChannelTypes.NodeJS
 				message = status.ToString();
 			}
 			// A status not listed in the switch maps to Normal.
-			var statusCode = ChannelStatusCodes.Normal;
+			var statusCode = ChannelStatusCodes.OK;
 			switch (status)
 			{
-				case ScriptRuntimeStatus.Crashed:
-					statusCode = ChannelStatusCodes.ErrorConnection;
+				case ScriptRuntimeStatus.Error:
+					statusCode = ChannelStatusCodes.Error;
 					break;
-				case ScriptRuntimeStatus.Running:
-					statusCode = ChannelStatusCodes.Running;
+				case ScriptRuntimeStatus.OK:
+					statusCode = ChannelStatusCodes.OK;
 					break;
-				case ScriptRuntimeStatus.Sleeping:
-					statusCode = ChannelStatusCodes.Suspended;
+				case ScriptRuntimeStatus.Stopping:
+					statusCode = ChannelStatusCodes.Stopping;
 					break;
 				case ScriptRuntimeStatus.Stopped:
 					statusCode = ChannelStatusCodes.Stopped;
@@ -52,7 +52,7 @@ namespace Evtaria.Modules.ChannelHost.ChannelTypes.NodeJS
 			}
 			// The message is never empty at this point, so the formatted constructor is always the
 			// one used.
-			this.ChannelStatus = string.IsNullOrEmpty(message) ? new ChannelStatus(statusCode) : new ChannelStatus(statusCode, ChannelStatusMessages.SERVICE_STATUS_FORMAT, message);
+			this.ChannelStatus = string.IsNullOrEmpty(message) ? new ChannelStatus(statusCode) : new ChannelStatus(statusCode, "SERVICE_STATUS_FORMAT", message);
 			Context.SetServiceStatus(this.ChannelStatus.ToServiceStatus(StringTable.ResourceManager));
 			this.Logger.LogInfo(this, nameof(SetScriptRuntimeStatus), this.ToString(), $"Script status changed to {status}: {message}");
 		}
@@ -99,7 +99,7 @@ namespace Evtaria.Modules.ChannelHost.ChannelTypes.NodeJS
 			var msg = new Messages.UserMessage(false)
 			{
 				To = Xml.CXMLMessage.CreateAddressString(mail.To, mail.Cc, null, false),
-				MediaType = Common.Definitions.MediaType.MediaTypes.TypeEMail,
+				MediaType = Common.Definitions.MediaType.MediaTypes.Email,
 				Message = message,
 				Subject = mail.Subject,
 				ServiceTo = "/Routing/E-mail",

@@ -1,3 +1,4 @@
+using Evtaria.Common.Helper;
 using Evtaria.Common.Definitions;
 using Evtaria.Modules.Manifest;
 using System.Collections.Generic;

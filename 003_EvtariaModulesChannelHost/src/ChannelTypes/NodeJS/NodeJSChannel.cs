@@ -41,8 +41,8 @@ namespace Evtaria.Modules.ChannelHost.ChannelTypes.NodeJS
 				DescriptionLong = this.Manifest.Data.Description,
 				Tags = this.Manifest.Data.Tags,
 				Icon = this.Manifest.Icon,
-				PollingMode = this.Manifest.MessagePattern?.BackgroundJobs == true ? PollingModes.Background : PollingModes.None,
-				HighAvailabilityMode = HighAvailabilityModes.Active,
+				PollingMode = this.Manifest.MessagePattern?.BackgroundJobs == true ? PollingModes.InternalProcedure : PollingModes.Off,
+				HighAvailabilityMode = HighAvailabilityModes.ActiveActive,
 				ResourceManager = this.Manifest.ExtendStringTableByConfig(typeof(StringTable))
 			};
 
@@ -53,7 +53,7 @@ namespace Evtaria.Modules.ChannelHost.ChannelTypes.NodeJS
 				{
 					Name = p.Name,
 					Type = p.GetParamType(),
-					Enrypt = p.Flags.HasFlag(ConfigurationParameterFlags.PassWord) || p.Type == ConfigurationParameterTypes.Password
+					Enrypt = p.Flags.HasFlag(ConfigurationParameterFlags.Secured) || p.Type == ConfigurationParameterTypes.Password
 				}).ToList()
 			};
 		}
@@ -91,19 +91,19 @@ namespace Evtaria.Modules.ChannelHost.ChannelTypes.NodeJS
 				if (_ScriptInstance?.IsRunning != true)
 				{
 					Context.Logger.LogError(this, nameof(CheckConnectionHealth), "", $"Node process with id {_NodeProcessId} no longer running.");
-					return new ChannelStatus(ChannelStatusCodes.ErrorConnection, "SERVICE_STATUS_ERROR_SCRIPT_NOT_RUNNING");
+					return new ChannelStatus(ChannelStatusCodes.Error, "SERVICE_STATUS_ERROR_SCRIPT_NOT_RUNNING");
 				}
 				else
 				{
 					Context.Logger.LogDebug(this, nameof(CheckConnectionHealth), "", $"Node process with id {_NodeProcessId} still running.");
 				}
 
-				return _ScriptInstance.ChannelStatus ?? new ChannelStatus(ChannelStatusCodes.Normal);
+				return _ScriptInstance.ChannelStatus ?? new ChannelStatus(ChannelStatusCodes.OK);
 			}
 			catch (Exception ex)
 			{
 				Context.Logger.LogError(this, nameof(CheckConnectionHealth), "", $"Error checking node process with id {_NodeProcessId}: " + Context.Logger.FormatExceptionLogString(ex));
-				return new ChannelStatus(ChannelStatusCodes.ErrorConnection, "SERVICE_STATUS_ERROR_SCRIPT_NOT_RUNNING");
+				return new ChannelStatus(ChannelStatusCodes.Error, "SERVICE_STATUS_ERROR_SCRIPT_NOT_RUNNING");
 			}
 		}
 
@@ -118,7 +118,7 @@ namespace Evtaria.Modules.ChannelHost.ChannelTypes.NodeJS
 					if (_ScriptInstance?.IsRunning != true)
 					{
 						Context.Logger.LogError(this, nameof(HandleMessage), "", "Cannot handle message. Script not running.");
-						Context.SendStatusMessage(userMessage.CreateStatus(MessageStatuses.Failed, -1, "Channel script not running."));
+						Context.SendStatusMessage(userMessage.CreateStatus(MessageStatuses.failed, -1, "Channel script not running."));
 						return;
 					}
 					_ScriptInstance.SendMessage(userMessage);
@@ -126,7 +126,7 @@ namespace Evtaria.Modules.ChannelHost.ChannelTypes.NodeJS
 				catch (Exception ex)
 				{
 					Context.Logger.LogError(this, nameof(HandleMessage), "", "Unable to handle user message: " + Context.Logger.FormatExceptionLogString(ex));
-					Context.SendStatusMessage(userMessage.CreateStatus(MessageStatuses.Failed, -1, "Unable to handle user message: " + ex.Message));
+					Context.SendStatusMessage(userMessage.CreateStatus(MessageStatuses.failed, -1, "Unable to handle user message: " + ex.Message));
 				}
 			}
 		}

@@ -1,6 +1,5 @@
 using Evtaria.Common.Logging;
 using Evtaria.Common.Security;
-using Evtaria.Modules.ChannelHost.ChannelTypes.NodeJS.ScriptChannels;
 using Evtaria.Modules.ChannelHost.SubModule;
 using Evtaria.Modules.Manifest;
 using System;

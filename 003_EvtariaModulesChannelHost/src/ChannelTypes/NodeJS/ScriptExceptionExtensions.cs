@@ -1,7 +1,4 @@
-using Evtaria.Models.Node;
 using Evtaria.Node;
-using Evtaria.Node.ChanInterface;
-using Evtaria.Node.EA;
 
 namespace Evtaria.Modules.ChannelHost.ChannelTypes.NodeJS
 {
@@ -11,7 +8,7 @@ namespace Evtaria.Modules.ChannelHost.ChannelTypes.NodeJS
         {
             return new ModuleException(scriptEx.ToLogString(), scriptEx.InnerException)
             {
-                NewServiceStatus = new Evtaria.Modules.ChannelHost.SubModule.ServiceStatus(Models.Services.ServiceHealths.Invalid, scriptEx.ScriptErrorCode.ToStatusStringTableKey())
+                NewServiceStatus = new ServiceStatus(ServiceHealths.Invalid, scriptEx.ScriptErrorCode.ToStatusStringTableKey())
             };
         }
 
@@ -19,9 +16,9 @@ namespace Evtaria.Modules.ChannelHost.ChannelTypes.NodeJS
         {
             switch (scriptErrorCode)
             {
-                case ScriptErrorCodes.ModuleMissing:
+                case ScriptErrorCodes.RequiredModuleMissing:
                     return "SERVICE_STATUS_ERROR_REQUIRED_MODULE_MISSING";
-                case ScriptErrorCodes.NodeInstance:
+                case ScriptErrorCodes.NodeInstanceUnavailable:
                     return "SERVICE_STATUS_ERROR_NODE_INSTANCE_UNAVAILABLE";
                 case ScriptErrorCodes.MainScriptMissing:
                     return "SERVICE_STATUS_ERROR_MAIN_SCRIPT_MISSING";
@@ -34,7 +31,7 @@ namespace Evtaria.Modules.ChannelHost.ChannelTypes.NodeJS
         {
             switch (scriptEx.ScriptErrorCode)
             {
-                case ScriptErrorCodes.ModuleMissing:
+                case ScriptErrorCodes.RequiredModuleMissing:
                     return "Required Node.js Modules missing. Please install all required package modules with npm. You will find a batch file for installing required modules in the Setup sub folder of the Enterprise Alert installation directory.";
                 case ScriptErrorCodes.MainScriptMissing:
                     return $"Main script file is missing. Please re-install the script. You can simply delete all script files and restart the Windows Service.";

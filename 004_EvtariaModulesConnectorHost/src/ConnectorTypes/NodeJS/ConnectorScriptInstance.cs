@@ -58,19 +58,19 @@ namespace Evtaria.Modules.ConnectorHost.ConnectorTypes.NodeJS
             switch ((int)status)
             {
                 case (int)ScriptRuntimeStatus.Error:
-                    code = ConnectorStatusCodes.OPERATION_CONNECTION_FAILED;
+                    code = ConnectorStatusCodes.Error;
                     break;
-                case (int)ScriptRuntimeStatus.Ok:
+                case (int)ScriptRuntimeStatus.OK:
                     code = ConnectorStatusCodes.OK;
                     break;
                 case (int)ScriptRuntimeStatus.Starting:
-                    code = ConnectorStatusCodes.OPERATION_STARTING;
+                    code = ConnectorStatusCodes.Starting;
                     break;
-                case (int)ScriptRuntimeStatus.OperationIgnored:
-                    code = ConnectorStatusCodes.OPERATION_IGNORED;
+                case (int)ScriptRuntimeStatus.Stopped:
+                    code = ConnectorStatusCodes.Stopped;
                     break;
-                case (int)ScriptRuntimeStatus.Warning:
-                    code = ConnectorStatusCodes.WARN;
+                case (int)ScriptRuntimeStatus.Stopping:
+                    code = ConnectorStatusCodes.Stopping;
                     break;
                 default:
                     code = default(ConnectorStatusCodes);
@@ -103,7 +103,7 @@ namespace Evtaria.Modules.ConnectorHost.ConnectorTypes.NodeJS
             }
             catch (Exception e)
             {
-                Context.HandleException(e, ExceptionLevel.XL_EXCEPTION_LEVEL_PROCESS_STOP, default(ExceptionFlags), -1, this);
+                Context.HandleException(e, ExceptionLevel.Fatal, default(ExceptionFlags), -1, this);
             }
         }
 
@@ -123,7 +123,7 @@ namespace Evtaria.Modules.ConnectorHost.ConnectorTypes.NodeJS
             }
             catch (Exception e)
             {
-                Context.HandleException(e, ExceptionLevel.XL_EXCEPTION_LEVEL_PROCESS_STOP, default(ExceptionFlags), -1, this);
+                Context.HandleException(e, ExceptionLevel.Fatal, default(ExceptionFlags), -1, this);
             }
         }
 
@@ -136,7 +136,7 @@ namespace Evtaria.Modules.ConnectorHost.ConnectorTypes.NodeJS
             var isNew = isNewByDefault;
             var parser = new EventParser()
             {
-                JsonReaderTypes = TypeReaderTypes.JsonText
+                JsonReaderTypes = TypeReaderTypes.All
             };
             JsonEvent jsonEvent = null;
             try
@@ -310,7 +310,7 @@ namespace Evtaria.Modules.ConnectorHost.ConnectorTypes.NodeJS
             var message = new UserMessage(false)
             {
                 To = CXMLMessage.CreateAddressString(mail.To, mail.Cc, null, false),
-                MediaType = MediaType.MediaTypes.XL_MEDIA_TYPE_EMAIL,
+                MediaType = MediaType.MediaTypes.Email,
                 Message = messageContent,
                 Subject = mail.Subject,
                 ServiceTo = "/Routing/E-mail",

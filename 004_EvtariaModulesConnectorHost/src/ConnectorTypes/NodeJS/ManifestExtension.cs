@@ -1,4 +1,5 @@
 using Evtaria.Common.Definitions;
+using Evtaria.Common.Helper;
 using Evtaria.Modules.Configuration;
 using Evtaria.Modules.Manifest;
 using Evtaria.Modules.Manifest.Configuration;
@@ -18,7 +19,7 @@ namespace Evtaria.Modules.ConnectorHost.ConnectorTypes.NodeJS
         /// </summary>
         public static void ConfigTimeZonesToWindows(this ModuleManifest manifest)
         {
-            if (manifest.ConfigTimeZoneFormat == TimezoneFormats.WINDOWS)
+            if (manifest.ConfigTimeZoneFormat == TimezoneFormats.Windows)
                 return;
 
             var configMeta = manifest?.GetConfigMetaData();
@@ -46,7 +47,7 @@ namespace Evtaria.Modules.ConnectorHost.ConnectorTypes.NodeJS
             }
 
             // The format is marked as Windows even when nothing was converted.
-            manifest.ConfigTimeZoneFormat = TimezoneFormats.WINDOWS;
+            manifest.ConfigTimeZoneFormat = TimezoneFormats.Windows;
 
         }
 
@@ -61,7 +62,7 @@ namespace Evtaria.Modules.ConnectorHost.ConnectorTypes.NodeJS
 
             bool ret = false;
 
-            foreach (var param in configMeta.Parameters.Where(p => p.Type == ConfigurationParameterTypes.TimeZone))
+            foreach (var param in configMeta.Parameters.Where(p => p.Type == ConfigurationParameterTypes.Timezone))
             {
                 // convert default value to Windows timezone
                 if (!string.IsNullOrEmpty(param.DefaultValue) && DateTimeHelper.TryIanaToWindows(param.DefaultValue, out string winDefaultValue))
@@ -134,7 +135,7 @@ namespace Evtaria.Modules.ConnectorHost.ConnectorTypes.NodeJS
 
                 if (!string.IsNullOrEmpty(value))
                 {
-                    if (configMeta.Parameters.FirstOrDefault(p => p.Type == ConfigurationParameterTypes.TimeZone && p.Name == param.Name) != null)
+                    if (configMeta.Parameters.FirstOrDefault(p => p.Type == ConfigurationParameterTypes.Timezone && p.Name == param.Name) != null)
                     {
                         // Values that cannot be converted keep their Windows form.
                         if (DateTimeHelper.TryWindowsToIana(value, out string iana))

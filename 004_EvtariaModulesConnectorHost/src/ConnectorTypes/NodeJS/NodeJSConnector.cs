@@ -38,10 +38,10 @@ namespace Evtaria.Modules.ConnectorHost.ConnectorTypes.NodeJS
                 DescriptionLong = this.Manifest.Data.Description,
                 Tags = this.Manifest.Data.Tags,
                 Icon = this.Manifest.Icon,
-                PollingMode = (this.Manifest.EventPattern?.PullEvents ?? false ? PollingModes.PullEvents : this.Manifest.EventPattern?.BackgroundJobs ?? false ? PollingModes.BackgroundJobs : PollingModes.None),
-                HighAvailabilityMode = HighAvailabilityModes.None,
+                PollingMode = (this.Manifest.EventPattern?.PullEvents ?? false ? PollingModes.OnExternalCall : this.Manifest.EventPattern?.BackgroundJobs ?? false ? PollingModes.InternalProcedure : PollingModes.Off),
+                HighAvailabilityMode = HighAvailabilityModes.ActiveActive,
                 ResourceManager = this.Manifest.ExtendStringTableByConfig(typeof(StringTable)),
-                Options = ConnectorOptions.AllowConnection,
+                Options = ConnectorOptions.None,
             };
 
             this.Configuration = new ConfigObject()
@@ -50,7 +50,7 @@ namespace Evtaria.Modules.ConnectorHost.ConnectorTypes.NodeJS
                 {
                     Name = p.Name,
                     Type = p.GetParamType(),
-                    Enrypt = p.Flags.HasFlag(ConfigurationParameterFlags.Secure) || p.Type == ConfigurationParameterTypes.Password,
+                    Enrypt = p.Flags.HasFlag(ConfigurationParameterFlags.Secured) || p.Type == ConfigurationParameterTypes.Password,
                 }).ToList()
             };
         }
@@ -73,7 +73,7 @@ namespace Evtaria.Modules.ConnectorHost.ConnectorTypes.NodeJS
                 if (_ScriptInstance?.IsRunning != true) //Test if process still alive
                 {
                     Context.Logger.LogError(this, "CheckConnectionHealth", "", $"Node process with id {_NodeProcessId} no longer running.");
-                    return new ConnectorStatus(ConnectorStatusCodes.ErrorConnectorNotAvailable, "SERVICE_STATUS_ERROR_SCRIPT_NOT_RUNNING");
+                    return new ConnectorStatus(ConnectorStatusCodes.Error, "SERVICE_STATUS_ERROR_SCRIPT_NOT_RUNNING");
                 }
 
                 Context.Logger.LogDebug(this, "CheckConnectionHealth", "", $"Node process with id {_NodeProcessId} still running.");
@@ -83,7 +83,7 @@ namespace Evtaria.Modules.ConnectorHost.ConnectorTypes.NodeJS
             catch (Exception ex)
             {
                 Context.Logger.LogError(this, "CheckConnectionHealth", "", $"Error checking node process with id {_NodeProcessId}: " + Context.Logger.FormatExceptionLogString(ex));
-                return new ConnectorStatus(ConnectorStatusCodes.ErrorConnectorNotAvailable, "SERVICE_STATUS_ERROR_SCRIPT_NOT_RUNNING");
+                return new ConnectorStatus(ConnectorStatusCodes.Error, "SERVICE_STATUS_ERROR_SCRIPT_NOT_RUNNING");
             }
         }
 

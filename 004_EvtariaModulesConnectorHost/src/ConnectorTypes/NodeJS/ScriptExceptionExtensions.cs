@@ -9,7 +9,7 @@ namespace Evtaria.Modules.ConnectorHost.ConnectorTypes.NodeJS
             return new ModuleException(scriptEx.ToLogString(), scriptEx.InnerException)
 
             {
-                NewServiceStatus = new ServiceStatus(ServiceHealths.ErrorConfiguration, scriptEx.ScriptErrorCode.ToStatusStringTableKey())
+                NewServiceStatus = new ServiceStatus(ServiceHealths.Error, scriptEx.ScriptErrorCode.ToStatusStringTableKey())
             };
         }
 
@@ -17,9 +17,9 @@ namespace Evtaria.Modules.ConnectorHost.ConnectorTypes.NodeJS
         {
             switch (scriptErrorCode)
             {
-                case ScriptErrorCodes.ModuleMissing:
+                case ScriptErrorCodes.RequiredModuleMissing:
                     return "SERVICE_STATUS_ERROR_REQUIRED_MODULE_MISSING";
-                case ScriptErrorCodes.NodeInstanceNotAvailable:
+                case ScriptErrorCodes.NodeInstanceUnavailable:
                     return "SERVICE_STATUS_ERROR_NODE_INSTANCE_UNAVAILABLE";
                 case ScriptErrorCodes.MainScriptMissing:
                     return "SERVICE_STATUS_ERROR_MAIN_SCRIPT_MISSING";
@@ -32,7 +32,7 @@ namespace Evtaria.Modules.ConnectorHost.ConnectorTypes.NodeJS
         {
             switch (scriptEx.ScriptErrorCode)
             {
-                case ScriptErrorCodes.ModuleMissing:
+                case ScriptErrorCodes.RequiredModuleMissing:
                     return "Required Node.js Modules missing. Please install all required package modules with npm. You will find a batch file for installing required modules in the Setup sub folder of the Enterprise Alert installation directory.";
                 case ScriptErrorCodes.MainScriptMissing:
                     return "Main script file is missing. Please re-install the script. You can simply delete all script files and restart the Windows Service.";

@@ -52,7 +52,7 @@ namespace Evtaria.Modules.ConnectorHost.OutboundWebhooks.NodeJS
                 {
                     Name = p.Name,
                     Type = p.GetParamType(),
-                    Enrypt = p.Flags.HasFlag(ConfigurationParameterFlags.EncryptParam) || p.Type == ConfigurationParameterTypes.Password
+                    Enrypt = p.Flags.HasFlag(ConfigurationParameterFlags.Secured) || p.Type == ConfigurationParameterTypes.Password
                 }).ToList()
             };
         }
@@ -95,14 +95,14 @@ namespace Evtaria.Modules.ConnectorHost.OutboundWebhooks.NodeJS
                 if (!_ScriptInstance.IsRunning)
                 {
                     Context.Logger.LogError(this, nameof(CheckServiceHealth), "", $"Node process with id {_NodeProcessId} no longer running.");
-                    return new OutboundWebhookStatus(ServiceHealths.FatalError, "SERVICE_STATUS_ERROR_SCRIPT_NOT_RUNNING");
+                    return new OutboundWebhookStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_SCRIPT_NOT_RUNNING");
                 }
                 else
                 {
                     Context.Logger.LogDebug(this, nameof(CheckServiceHealth), "", $"Node process with id {_NodeProcessId} still running.");
 
                     // Get last status from script (if no status present, we assume a started status)
-                    var status = _ScriptInstance.ServiceStatus ?? new OutboundWebhookStatus(ServiceHealths.Started);
+                    var status = _ScriptInstance.ServiceStatus ?? new OutboundWebhookStatus(ServiceHealths.OK);
                     // Calling this also stores the new hash, so a given change is reported only
                     // once.
                     status.RestartRequired = HasScriptContentChanged();
@@ -113,7 +113,7 @@ namespace Evtaria.Modules.ConnectorHost.OutboundWebhooks.NodeJS
             catch (Exception e)
             {
                 Context.Logger.LogError(this, nameof(CheckServiceHealth), "", $"Error checking node process with id {_NodeProcessId}: " + Context.Logger.FormatExceptionLogString(e));
-                return new OutboundWebhookStatus(ServiceHealths.FatalError, "SERVICE_STATUS_ERROR_SCRIPT_NOT_RUNNING");
+                return new OutboundWebhookStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_SCRIPT_NOT_RUNNING");
             }
         }
 

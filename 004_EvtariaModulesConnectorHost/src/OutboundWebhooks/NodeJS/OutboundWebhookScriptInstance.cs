@@ -40,23 +40,23 @@ namespace Evtaria.Modules.ConnectorHost.OutboundWebhooks.NodeJS
             }
 
             // Any runtime status not listed here maps to Undefined.
-            var serviceHealth = ServiceHealths.Undefined;
+            var serviceHealth = ServiceHealths.Unknown;
             switch (status)
             {
                 case ScriptRuntimeStatus.Error:
-                    serviceHealth = ServiceHealths.FatalError;
+                    serviceHealth = ServiceHealths.Error;
                     break;
                 case ScriptRuntimeStatus.Stopped:
-                    serviceHealth = ServiceHealths.UserStopped;
+                    serviceHealth = ServiceHealths.Stopped;
                     break;
-                case ScriptRuntimeStatus.Initialized:
-                    serviceHealth = ServiceHealths.Initialized;
+                case ScriptRuntimeStatus.Starting:
+                    serviceHealth = ServiceHealths.Starting;
                     break;
-                case ScriptRuntimeStatus.Running:
-                    serviceHealth = ServiceHealths.Started;
+                case ScriptRuntimeStatus.OK:
+                    serviceHealth = ServiceHealths.OK;
                     break;
-                case ScriptRuntimeStatus.Debug:
-                    serviceHealth = ServiceHealths.Debug;
+                case ScriptRuntimeStatus.Stopping:
+                    serviceHealth = ServiceHealths.Stopping;
                     break;
             }
 
@@ -117,8 +117,8 @@ namespace Evtaria.Modules.ConnectorHost.OutboundWebhooks.NodeJS
 
             var msg = new UserMessage()
             {
-                To = CXMLMessage.CreateAddressString(mail.To, mail.Cc),
-                MediaType = Common.Definitions.MediaType.MediaTypes.Mail,
+                To = CXMLMessage.CreateAddressString(mail.To, mail.Cc, null, false),
+                MediaType = Common.Definitions.MediaType.MediaTypes.Email,
                 Message = message,
                 Subject = mail.Subject,
                 ServiceTo = "/Routing/E-mail",

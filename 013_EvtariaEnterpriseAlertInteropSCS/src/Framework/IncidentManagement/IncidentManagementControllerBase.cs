@@ -1,3 +1,4 @@
+using System.Linq;
 using Evtaria.EnterpriseAlert.Interop.ITSM.IncidentManagement;
 
 namespace Evtaria.EnterpriseAlert.Interop.SCSM75.Framework.IncidentManagement
@@ -70,6 +71,29 @@ namespace Evtaria.EnterpriseAlert.Interop.SCSM75.Framework.IncidentManagement
             IIncident[] arrResult = GetNonSpecificBaseIncidents();
 
             return arrResult;
+        }
+
+        /// <summary>
+        /// The typed queries hand on the incidents of the asked kind.
+        /// </summary>
+        IIncidentDemandingAnalystAssignment[] IIncidentManagementController.GetIncidentsDemandingAnalystAssignment()
+        {
+            return GetBaseIncidentsDemandingAnalystAssignment().OfType<IIncidentDemandingAnalystAssignment>().ToArray();
+        }
+
+        IIncidentDemandingAnalystNotification[] IIncidentManagementController.GetIncidentsDemandingAnalystNotification()
+        {
+            return GetBaseIncidentsDemandingAnalystNotification().OfType<IIncidentDemandingAnalystNotification>().ToArray();
+        }
+
+        IIncidentDemandingEndUserNotification[] IIncidentManagementController.GetIncidentsDemandingEndUserNotification()
+        {
+            return GetBaseIncidentsDemandingEndUserNotification().OfType<IIncidentDemandingEndUserNotification>().ToArray();
+        }
+
+        IIncidentBeachingSLA[] IIncidentManagementController.GetSLABreachingIncidents()
+        {
+            return GetBaseSLABreachingIncidents().OfType<IIncidentBeachingSLA>().ToArray();
         }
     }
 }

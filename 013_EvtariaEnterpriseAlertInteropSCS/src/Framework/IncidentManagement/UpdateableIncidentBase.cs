@@ -1,5 +1,4 @@
 using System;
-using Evtaria.EnterpriseAlert.Interop.SCSM75.Framework.Internal.Mp;
 using Evtaria.EnterpriseAlert.Interop.ITSM.IncidentManagement;
 using  Evtaria.EnterpriseAlert.Interop.ITSM;
 using Annotation = Evtaria.EnterpriseAlert.Interop.SCSM75.Framework.IncidentManagement.Annotation;

@@ -320,6 +320,16 @@ namespace Evtaria.EnterpriseAlert.Interop.SCSM75.Framework.Internal
             idd.Commit(Emg);
         }
 
+        private void DeleteMPs()
+        {
+            // The product's packs that build on the library go first, the library last.
+            foreach (ManagementPack mp in new ManagementPack[] { ManagementPackEvtariaWorkflows, ManagementPackEvtariaConsole, ManagementPackEvtariaResources, ManagementPackEvtariaTemplates, ManagementPackEvtariaLib })
+            {
+                if (mp != null)
+                    Emg.ManagementPacks.UninstallManagementPack(mp);
+            }
+        }
+
         internal void Cleanup()
         {
             DeleteEAConnectors();
@@ -562,7 +572,7 @@ namespace Evtaria.EnterpriseAlert.Interop.SCSM75.Framework.Internal
             Logger.LogDebug(string.Format("Trying to install this MP: {0}", strFilePath));
             // Plain XML packs are imported directly; everything else is read as a bundle, and the
             // Console bundle gets its URL rewritten first.
-            if (mpMeta.MPType == ManagementPackMeta.MPTypes.XML || mpMeta.MPType == ManagementPackMeta.MPTypes.XML_unsealed)
+            if (mpMeta.MPType == ManagementPackMeta.MPTypes.MP_sealed || mpMeta.MPType == ManagementPackMeta.MPTypes.XML_unsealed)
             {
                 ManagementPack mpToImport = new ManagementPack(strFilePath);
                 this.Emg.ManagementPacks.ImportManagementPack(mpToImport);

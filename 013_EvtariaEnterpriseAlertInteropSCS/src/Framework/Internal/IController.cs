@@ -1,6 +1,5 @@
 using Microsoft.EnterpriseManagement.Common;
 using Evtaria.EnterpriseAlert.Interop.ITSM.IncidentManagement;
-using Microsoft.EnterpriseManagement.UI.Controls.IncidentManagement;
 using Evtaria.EnterpriseAlert.Interop.SCSM75.Framework.IncidentManagement;
 
 namespace Evtaria.EnterpriseAlert.Interop.SCSM75.Framework.Internal

@@ -62,7 +62,7 @@ namespace Evtaria.EnterpriseAlert.Interop.SCSM75.Framework.Internal
         {
             strMessage = this.PreFormatLogEntry(strMessage);
 
-            if (this.LoggingLevel == LoggingLevels.Full)
+            if (this.LoggingLevel == LoggingLevels.Debug)
             {
                 this.TryLogToFile(strMessage);
             }

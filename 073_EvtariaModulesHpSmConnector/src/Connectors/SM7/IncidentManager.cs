@@ -1,5 +1,4 @@
 using Evtaria.Modules.HpSmConnector.Exceptions;
-using Evtaria.Modules.HpSmConnector.Globalization;
 using Evtaria.Modules.HpSmConnector.HPSM.SM7.IncidentManagement;
 using System;
 using System.Collections.Generic;

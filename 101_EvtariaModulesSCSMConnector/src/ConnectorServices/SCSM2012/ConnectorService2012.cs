@@ -4,7 +4,6 @@ using System.Configuration;
 using System.Linq;
 using SC = Evtaria.EnterpriseAlert.Interop.SCSM75;
 using Evtaria.Common.Logging;
-using Evtaria.Modules.EA.Contracts;
 using Evtaria.Common;
 
 namespace Evtaria.Modules.SCSMConnector.ConnectorServices.SCSM2012
@@ -142,7 +141,9 @@ namespace Evtaria.Modules.SCSMConnector.ConnectorServices.SCSM2012
             {
                 SC.Framework.ConnectionSettings connectionSettings = new SC.Framework.ConnectionSettings();
                 connectionSettings.ServerName = this.ServiceManagerServer;
-                connectionSettings.ThreeLetterWindowsLanguageName = StringTable.Culture.ThreeLetterWindowsLanguageName;
+                // The string table has no culture of its own until the server sends a language;
+                // it then reads in the current UI culture.
+                connectionSettings.ThreeLetterWindowsLanguageName = (StringTable.Culture ?? System.Globalization.CultureInfo.CurrentUICulture).ThreeLetterWindowsLanguageName;
 
                 connectionSettings.ConnectorDisplayName = this.ConnectorName;
                 connectionSettings.DisplayEAWunderbar = this.DisplayMMEAPortalInSCSMConsole;
@@ -174,8 +175,8 @@ namespace Evtaria.Modules.SCSMConnector.ConnectorServices.SCSM2012
                 // Framework logging is one step more detailed than the host: host Debug maps to
                 // framework Verbose, and everything else maps to Debug.
                 var loggingLevel = SC.Framework.Internal.LoggingLevels.Debug; 
-                if (this.SubService.Logger.LoggingLevel == CTraceLogger.ELoggingLevel.eTLLDebug)
-                    loggingLevel = SC.Framework.Internal.LoggingLevels.Verbose; 
+                if (this.SubService.Logger.LoggingLevel == CTraceLogger.ELoggingLevel.DEBUG)
+                    loggingLevel = SC.Framework.Internal.LoggingLevels.Debug; 
                 // Plain concatenation with no separator, so LoggingDir has to end with a path
                 // separator.
                 var logFilePath = this.SubService.Logger.LoggingDir + this.SubService.Name;
@@ -214,13 +215,13 @@ namespace Evtaria.Modules.SCSMConnector.ConnectorServices.SCSM2012
         /// Resolves a pack file as &lt;module
         /// dir&gt;EvtariaMP\&lt;version&gt;\&lt;name&gt;.&lt;ext&gt;, with extension mp, mpb or
         /// xml by pack type. For example, name "X", version "1.0" and type MPB give
-        /// "...EvtariaMP\1.0\X.mpb". The module directory must end with a separator.
+        /// "...EvtariaMP\1.0\X.mpb", with the platform's separators.
         /// </summary>
         string Framework_OnMPFilePathRequired(SC.Framework.Client.ManagementPackMeta mpMetaInfo)
         {
             var fullConnectorConfigFilePathAndName = (this.SubService.MainModule as SCSMConnectorMainModule).GetModuleDirectory();
-            return $@"{fullConnectorConfigFilePathAndName}EvtariaMP\{mpMetaInfo.Version}\{mpMetaInfo.Name}.{(mpMetaInfo.MPType == SC.Framework.Client.ManagementPackMeta.MPTypes.MP ? "mp" :
-                    mpMetaInfo.MPType == SC.Framework.Client.ManagementPackMeta.MPTypes.MPB ? "mpb" : "xml")}";
+            return System.IO.Path.Combine(fullConnectorConfigFilePathAndName, "EvtariaMP", mpMetaInfo.Version, $@"{mpMetaInfo.Name}.{(mpMetaInfo.MPType == SC.Framework.Client.ManagementPackMeta.MPTypes.MP_sealed ? "mp" :
+                    mpMetaInfo.MPType == SC.Framework.Client.ManagementPackMeta.MPTypes.MPB_unsealed ? "mpb" : "xml")}");
         }
 
         string Framework_OnMMEAPortalUrlRequired()
@@ -365,9 +366,9 @@ namespace Evtaria.Modules.SCSMConnector.ConnectorServices.SCSM2012
                         var convertedItem = (Evtaria.Modules.SCSMConnector.IncidentAnalystComment)compatibleInteropItemToExecute;
                         Incident_AddAnalystComments(convertedItem);
                     }
-                    else if (compatibleInteropItemToExecute is Evtaria.Modules.SCSMConnector.IncidentCreate)
+                    else if (compatibleInteropItemToExecute is IncidentCreate)
                     {
-                        var convertedItem = (Evtaria.Modules.SCSMConnector.IncidentCreate)compatibleInteropItemToExecute;
+                        var convertedItem = (IncidentCreate)compatibleInteropItemToExecute;
                         Incident_Create(convertedItem);
                     }
 
@@ -472,7 +473,7 @@ namespace Evtaria.Modules.SCSMConnector.ConnectorServices.SCSM2012
         /// Creates an incident from a template. Success is reported only when Create returns; an
         /// exception propagates and nothing is reported.
         /// </summary>
-        void Incident_Create(Evtaria.Modules.SCSMConnector.IncidentCreate newIncident)
+        void Incident_Create(IncidentCreate newIncident)
         {
             var scIncident = Framework.GetCreateableIncident();
             scIncident.IncidentTemplateId = newIncident.IncidentTemplateId;
@@ -500,7 +501,7 @@ namespace Evtaria.Modules.SCSMConnector.ConnectorServices.SCSM2012
                 case ConnectorTasks.SynchronizeLifecycleStatus: return new EventFromEA();
                 case ConnectorTasks.AddAnnotation: return new EventFromEA();
                 case ConnectorTasks.IncidentAddAnalystComment: return new Evtaria.Modules.SCSMConnector.IncidentAnalystComment();
-                case ConnectorTasks.IncidentCreate: return new Evtaria.Modules.SCSMConnector.IncidentCreate();
+                case ConnectorTasks.IncidentCreate: return new IncidentCreate();
             }
 
             return null;

@@ -1,7 +1,6 @@
 using System.Xml;
 using System.Xml.Serialization;
 using Evtaria.Modules.SCSMConnector;
-using Evtaria.Modules.EA.Contracts;
 using Evtaria.Xml;
 using SCSM = Evtaria.EnterpriseAlert.Interop.SCSM75;
 

@@ -52,10 +52,10 @@ namespace Evtaria.Modules.SCSMConnector.ConnectorServices.SCSM2012
         switch (Urgency.Value)
         {
           case Urgencies.High:
-            return AlertSeverities.High;
+            return AlertSeverities.Critical;
 
           case Urgencies.Medium:
-            return AlertSeverities.Normal;
+            return AlertSeverities.Major;
 
           case Urgencies.Low:
             return AlertSeverities.Low;
@@ -239,7 +239,7 @@ namespace Evtaria.Modules.SCSMConnector.ConnectorServices.SCSM2012
     public CXMLMessage ConvertToXml()
     {
       // Create new Default Event
-      CXMLMessage xmlEvent = CXMLMessage.CreateEventMessage(string.Empty, string.Empty, "ConnectorEvent", "NewConnectorEvent");
+      CXMLMessage xmlEvent = CXMLMessage.CreateEventMessage(string.Empty, string.Empty, "ConnectorEvent", "NewConnectorEvent", 0, string.Empty, string.Empty, string.Empty);
 
       xmlEvent.SetNodeValue("mm_message/mm_header/@subtype", "inbound");
       xmlEvent.SetTimestamp(UniqueEventTimestamp);

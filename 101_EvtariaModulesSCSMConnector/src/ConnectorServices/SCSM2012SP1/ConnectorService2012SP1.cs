@@ -102,7 +102,9 @@ namespace Evtaria.Modules.SCSMConnector.ConnectorServices.SCSM2012SP1
             {
                 ConnectionSettings connSettings = new ConnectionSettings();
                 connSettings.ServerName = this.ServiceManagerServer;
-                connSettings.ThreeLetterWindowsLanguageName = StringTable.Culture.ThreeLetterWindowsLanguageName;
+                // The string table has no culture of its own until the server sends a language;
+                // it then reads in the current UI culture.
+                connSettings.ThreeLetterWindowsLanguageName = (StringTable.Culture ?? System.Globalization.CultureInfo.CurrentUICulture).ThreeLetterWindowsLanguageName;
                 connSettings.ConnectorDisplayName = ConnectorName;
                 connSettings.DisplayEAWunderbar = DisplayMMEAPortalInSCSMConsole;
 
@@ -118,12 +120,12 @@ namespace Evtaria.Modules.SCSMConnector.ConnectorServices.SCSM2012SP1
                 Framework.OnMMEAPortalUrlRequired += new ClientFramework.MMEAPortalUrlHandler(Framework_OnMMEAPortalUrlRequired);
                 Framework.OnMPFilePathRequired += new ClientFramework.MPFilePathRequired(Framework_OnMPFilePathRequired);
 
-                LoggingLevels logLevel = LoggingLevels.Verbose;
+                LoggingLevels logLevel = LoggingLevels.Debug;
                 // Only the lowest connector logging level turns framework logging off. Every other
                 // level maps to verbose.
-                if (SubService.Logger.LoggingLevel == Evtaria.Common.Logging.CTraceLogger.ELoggingLevel.LEVEL_1)
+                if (SubService.Logger.LoggingLevel == Evtaria.Common.Logging.CTraceLogger.ELoggingLevel.OFF)
                 {
-                    logLevel = LoggingLevels.None;
+                    logLevel = LoggingLevels.Error;
                 }
                 // The directory and the name are joined with nothing between them, so LoggingDir
                 // must already end in a separator.
@@ -160,9 +162,9 @@ namespace Evtaria.Modules.SCSMConnector.ConnectorServices.SCSM2012SP1
         private string Framework_OnMPFilePathRequired(ManagementPackMeta mpMetaInfo)
         {
             string txtMpDir = (SubService.MainModule as SCSMConnectorMainModule).GetModuleDirectory();
-            // Builds "<module dir>EvtariaMP\<version>\<name>.mp" for XML packs and ".mpb" for
-            // every other type. The module directory must already end in a separator.
-            return string.Format(@"{0}EvtariaMP\{1}\{2}.{3}", txtMpDir, mpMetaInfo.Version, mpMetaInfo.Name, mpMetaInfo.MPType == ManagementPackMeta.MPTypes.XML ? "mp" : "mpb");
+            // Builds "<module dir>EvtariaMP\<version>\<name>.mp" for sealed packs and ".mpb" for
+            // every other type, with the platform's separators.
+            return System.IO.Path.Combine(txtMpDir, "EvtariaMP", mpMetaInfo.Version, string.Format("{0}.{1}", mpMetaInfo.Name, mpMetaInfo.MPType == ManagementPackMeta.MPTypes.MP_sealed ? "mp" : "mpb"));
         }
 
         private string Framework_OnMMEAPortalUrlRequired()

@@ -1,5 +1,4 @@
 using Evtaria.EnterpriseAlert.Interop.SCSM75SP1.Framework.IncidentManagement;
-using Evtaria.Modules.EA.Connector.ToBrian;
 using Evtaria.Xml;
 using System;
 using System.Collections.Generic;
@@ -52,11 +51,11 @@ namespace Evtaria.Modules.SCSMConnector.ConnectorServices.SCSM2012SP1
 				switch (Urgency)
 				{
 					case Urgencies.High:
-						return Evtaria.Common.Definitions.EnterpriseAlert.AlertSeverities.ALERT_SEVERITY_CRITICAL;
+						return Evtaria.Common.Definitions.EnterpriseAlert.AlertSeverities.Critical;
 					case Urgencies.Medium:
-						return Evtaria.Common.Definitions.EnterpriseAlert.AlertSeverities.ALERT_SEVERITY_MAJOR;
+						return Evtaria.Common.Definitions.EnterpriseAlert.AlertSeverities.Major;
 					case Urgencies.Low:
-						return Evtaria.Common.Definitions.EnterpriseAlert.AlertSeverities.ALERT_SEVERITY_MINOR;
+						return Evtaria.Common.Definitions.EnterpriseAlert.AlertSeverities.Low;
 				}
 				return null;
 			}

@@ -99,19 +99,19 @@ namespace Evtaria.Modules.WebConnector
 				switch (m_Status)
 				{
 					case ServiceStatuses.OK:
-						SetServiceStatus(Evtaria.Common.Reporting.ServiceHealths.OK);
+						SetServiceStatus(ServiceHealths.OK);
 						break;
 					case ServiceStatuses.Inactive:
-						SetServiceStatus(Evtaria.Common.Reporting.ServiceHealths.Stopped);
+						SetServiceStatus(ServiceHealths.Stopped);
 						break;
 					case ServiceStatuses.InvalidCustomWebRequester:
-						SetServiceStatus(Evtaria.Common.Reporting.ServiceHealths.Warning, "HTTPCLIENT_SERVICE_STATUS_INVALID_WEB_REQUESTER");
+						SetServiceStatus(ServiceHealths.Warning, "HTTPCLIENT_SERVICE_STATUS_INVALID_WEB_REQUESTER");
 						break;
 					case ServiceStatuses.InvalidTargetURL:
-						SetServiceStatus(Evtaria.Common.Reporting.ServiceHealths.Warning, "HTTPCLIENT_SERVICE_STATUS_INVALID_URL");
+						SetServiceStatus(ServiceHealths.Warning, "HTTPCLIENT_SERVICE_STATUS_INVALID_URL");
 						break;
 					default:
-						SetServiceStatus(Evtaria.Common.Reporting.ServiceHealths.Unknown);
+						SetServiceStatus(ServiceHealths.Unknown);
 						break;
 				}
 			}
@@ -322,8 +322,8 @@ namespace Evtaria.Modules.WebConnector
 				try
 				{
 					//get config file path
-					string strConfigFilePath = strFilePath.Substring(0, strFilePath.LastIndexOf('\\'));
-					strConfigFilePath += @"\" + (m_CustomWebRequesterInstance as IConfigurable).ConfigFileName;
+					string strConfigFilePath = strFilePath.Substring(0, strFilePath.LastIndexOf(Path.DirectorySeparatorChar));
+					strConfigFilePath += Path.DirectorySeparatorChar + (m_CustomWebRequesterInstance as IConfigurable).ConfigFileName;
 
 					//load it
 					CXMLMessage xmlMessage = new CXMLMessage();

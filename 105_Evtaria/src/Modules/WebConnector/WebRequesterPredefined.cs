@@ -127,10 +127,10 @@ namespace Evtaria.Modules.WebConnector
 			// check if at least one request was successfull
 			if (nSuccessCount > 0)
 			{
-				XMLMessageOptions nMsgOptions = (XMLMessageOptions)Conversion.EnumHelper.ParseToEnum(
-					typeof(XMLMessageOptions), xmlMessage.GetNodeValue("mm_message/mm_header/@msg_options"), XMLMessageOptions.None);
+				XMLMessageOptions nMsgOptions = (XMLMessageOptions)Evtaria.Common.Conversion.EnumHelper.ParseToEnum(
+					typeof(XMLMessageOptions), xmlMessage.GetNodeValue("mm_message/mm_header/@msg_options"), XMLMessageOptions.NONE);
 
-				strStatus = ((nMsgOptions & XMLMessageOptions.PersistentMessage) == XMLMessageOptions.PersistentMessage) ?
+				strStatus = ((nMsgOptions & XMLMessageOptions.DEFERRED) == XMLMessageOptions.DEFERRED) ?
 					"buffered" : "transmitted";
 
 				if(nSuccessCount < nSentRequestCount)

@@ -89,7 +89,7 @@ namespace Evtaria.Web.WebRequester
 
 			// Subject and body arrive as unicode hex text under this flag and must be turned back
 			// into text before the template sees them.
-			if ((msgOptions & (int)Evtaria.Xml.XMLMessageOptions.Base64EncodedContent) == (int)Evtaria.Xml.XMLMessageOptions.Base64EncodedContent)
+			if ((msgOptions & (int)Evtaria.Xml.XMLMessageOptions.UCS2) == (int)Evtaria.Xml.XMLMessageOptions.UCS2)
 			{
 				// recreate message and decode unicode hex coded subject and body
 				string strDecMessage = inputXmlMessage.XmlDocument.DocumentElement.OuterXml;
@@ -154,8 +154,8 @@ namespace Evtaria.Web.WebRequester
 			// Each attribute below falls back to a default when missing, and an unparsable enum
 			// value also falls back, so a template only states what differs.
 			RequestMethod method = mmWebRequest.Attributes["method"] == null ?
-				RequestMethod.postmultipartformdata :
-				(RequestMethod)Common.Conversion.EnumHelper.ParseToEnum(typeof(RequestMethod), mmWebRequest.Attributes["method"].Value, true, RequestMethod.postmultipartformdata);
+				RequestMethod.POST :
+				(RequestMethod)Common.Conversion.EnumHelper.ParseToEnum(typeof(RequestMethod), mmWebRequest.Attributes["method"].Value, true, RequestMethod.POST);
 
 			XSLResultFormat xslResultFormat = mmWebRequest.Attributes["xslResultFormat"] == null ? 
 				XSLResultFormat.PlainText : 
@@ -233,7 +233,7 @@ namespace Evtaria.Web.WebRequester
 
 			WebRequest newWebRequest = null;
 
-			if(method == RequestMethod.get)
+			if(method == RequestMethod.GET)
 			{
 				this.Properties.Logger.LogDebug(this, "CreateWebRequest", "", "Create GET Request from xsl template");
 
@@ -438,17 +438,17 @@ namespace Evtaria.Web.WebRequester
 				result.GetXmlDocument().FirstChild.Attributes.RemoveAll();
 				// Header fields the template leaves empty are copied from the request, with
 				// service_from and service_to swapped so the reply goes back.
-				if(result.GetNodeValue("mm_message/mm_header/@service_from") == "")
+				if(string.IsNullOrEmpty(result.GetNodeValue("mm_message/mm_header/@service_from")))
 					result.PutNode("mm_message/mm_header/@service_from", request.GetNodeValue("mm_message/mm_header/@service_to"));
-				if(result.GetNodeValue("mm_message/mm_header/@service_to") == "")
+				if(string.IsNullOrEmpty(result.GetNodeValue("mm_message/mm_header/@service_to")))
 					result.PutNode("mm_message/mm_header/@service_to", request.GetNodeValue("mm_message/mm_header/@service_from") );
-				if(result.GetNodeValue("mm_message/mm_header/@sessionid") == "")
+				if(string.IsNullOrEmpty(result.GetNodeValue("mm_message/mm_header/@sessionid")))
 					result.PutNode("mm_message/mm_header/@sessionid", request.GetNodeValue("mm_message/mm_header/@sessionid"));
-				if(result.GetNodeValue("mm_message/mm_header/@index") == "")
+				if(string.IsNullOrEmpty(result.GetNodeValue("mm_message/mm_header/@index")))
 					result.PutNode("mm_message/mm_header/@index", request.GetNodeValue("mm_message/mm_header/@index"));
-				if(result.GetNodeValue("mm_message/mm_header/@to") == "")
+				if(string.IsNullOrEmpty(result.GetNodeValue("mm_message/mm_header/@to")))
 					result.PutNode("mm_message/mm_header/@to", request.GetNodeValue("mm_message/mm_header/@to"));
-				if(result.GetNodeValue("mm_message/mm_header/@strref") == "")
+				if(string.IsNullOrEmpty(result.GetNodeValue("mm_message/mm_header/@strref")))
 					result.PutNode("mm_message/mm_header/@strref", request.GetNodeValue("mm_message/mm_header/@strref"));
 				if(result.GetNodeValue("mm_message/mm_header/@type") == "status")
 				{
@@ -456,8 +456,8 @@ namespace Evtaria.Web.WebRequester
 					// notification on buffering.
 					if(result.GetNodeValue("mm_message/mm_status/@status") == "transmitted")
 					{
-						Evtaria.Xml.XMLMessageOptions msgOptions = (Evtaria.Xml.XMLMessageOptions)Evtaria.Common.Conversion.EnumHelper.ParseToEnum(typeof(Evtaria.Xml.XMLMessageOptions), request.GetNodeValue("mm_message/mm_header/@msg_options"), Evtaria.Xml.XMLMessageOptions.None);
-						if ((msgOptions & Evtaria.Xml.XMLMessageOptions.StatusNotificationOnBuffered) > 0)
+						Evtaria.Xml.XMLMessageOptions msgOptions = (Evtaria.Xml.XMLMessageOptions)Evtaria.Common.Conversion.EnumHelper.ParseToEnum(typeof(Evtaria.Xml.XMLMessageOptions), request.GetNodeValue("mm_message/mm_header/@msg_options"), Evtaria.Xml.XMLMessageOptions.NONE);
+						if ((msgOptions & Evtaria.Xml.XMLMessageOptions.NOTIFICATION) > 0)
 						{
 							result.PutNode("mm_message/mm_status/@status", "buffered");
 						}

@@ -25,11 +25,11 @@ namespace Evtaria.Modules.PushNotifications.Services
             {
                 switch (this.Logger.LoggingLevel)
                 {
-                    case CTraceLogger.ELoggingLevel.Debug: return PushSharpOld.Core.LogLevel.Debug;
-                    case CTraceLogger.ELoggingLevel.Info: return PushSharpOld.Core.LogLevel.Info;
-                    case CTraceLogger.ELoggingLevel.Warn: return PushSharpOld.Core.LogLevel.Warning;
-                    case CTraceLogger.ELoggingLevel.Error:
-                    case CTraceLogger.ELoggingLevel.Fatal: return PushSharpOld.Core.LogLevel.Error;
+                    case CTraceLogger.ELoggingLevel.DEBUG: return PushSharpOld.Core.LogLevel.Debug;
+                    case CTraceLogger.ELoggingLevel.INFO: return PushSharpOld.Core.LogLevel.Info;
+                    case CTraceLogger.ELoggingLevel.WARN: return PushSharpOld.Core.LogLevel.Warning;
+                    case CTraceLogger.ELoggingLevel.ERROR:
+                    case CTraceLogger.ELoggingLevel.FATAL: return PushSharpOld.Core.LogLevel.Error;
                     default: return PushSharpOld.Core.LogLevel.None;
                 }
             }
