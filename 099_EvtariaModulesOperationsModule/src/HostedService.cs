@@ -166,7 +166,7 @@ namespace Evtaria.Modules.OperationsModule
 			{
 				IISManager.SetHttpsBindingInIIS(strPublicDns, strSite, bCreateNewCertAlways, false, MainModule.Logger);
 
-				return new CallResult() { Status = CallStatuses.Success };
+				return new CallResult() { Status = CallStatuses.OK };
 			}
 			catch (Exception ex)
 			{
@@ -180,7 +180,7 @@ namespace Evtaria.Modules.OperationsModule
 			try
 			{
 				X509Certificate2 cert = IISManager.GetCertificateOfHttpsBinding(strSite, MainModule.Logger);
-				return new CallResult<X509Certificate2>(cert) { Status = CallStatuses.Success };
+				return new CallResult<X509Certificate2>(cert) { Status = CallStatuses.OK };
 			}
 			catch (Exception ex)
 			{
@@ -206,7 +206,7 @@ namespace Evtaria.Modules.OperationsModule
 				serviceLogFileCleaner.OnNewCleanerSettings();
 
 				this.Logger.LogInfo("LogFileCleaner", "LogFileCleaner config successfully changed. New Values: MaxLogsFolderSize: " + config.MaxLogFolderSize.ToString() + ", MaxFileAge: " + config.MaxFileAge.ToString() + ", TaskTimeIntervall: " + config.TaskTimeIntervall.ToString());
-				return new CallResult(CallStatuses.Success, "LogFileCleaner config successfully changed.");
+				return new CallResult(CallStatuses.OK, "LogFileCleaner config successfully changed.");
 			});
 		}
 
@@ -290,7 +290,7 @@ namespace Evtaria.Modules.OperationsModule
 				try
 				{
 					mobileAPI.UpdateUserAuthenticationSettings(settings);
-					return new CallResult() { Status = CallStatuses.Success };
+					return new CallResult() { Status = CallStatuses.OK };
 				}
 				catch (Exception ex)
 				{
@@ -307,7 +307,7 @@ namespace Evtaria.Modules.OperationsModule
 				try
 				{
 					mobileAPI.SetPublicDns(publicDnsInfo, bUpdateAllMobileAPIs);
-					return new CallResult() { Status = CallStatuses.Success };
+					return new CallResult() { Status = CallStatuses.OK };
 				}
 				catch (Exception ex)
 				{
@@ -332,7 +332,7 @@ namespace Evtaria.Modules.OperationsModule
 				try
 				{
 					mobileAPI.SetLoggingLevel(loggingLevel);
-					return new CallResult() { Status = CallStatuses.Success };
+					return new CallResult() { Status = CallStatuses.OK };
 				}
 				catch (Exception ex)
 				{

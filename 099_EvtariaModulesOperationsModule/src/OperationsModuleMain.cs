@@ -58,8 +58,8 @@ namespace Evtaria.Modules.OperationsModule
 			m_strMSMQConfigName = "mmopmodule-cfg";
 			m_strMSMQConfigHost = ".";
 
-			// Startup requires the server port information.
-			m_RequiredServerInformationForStartUp = RequiredServerInformationForStartUp.RSIFS_SERVER_PORT;
+			// Startup requires the module settings from the server.
+			m_RequiredServerInformationForStartUp = RequiredServerInformationForStartUp.ModuleSettings;
 		}
 
 		public CXMLMessage GetConfigFile()
@@ -81,14 +81,14 @@ namespace Evtaria.Modules.OperationsModule
 		}
 		
 		/// <summary>
-		/// Only the log file cleaner is enabled for this module, which is why the log cleaner calls
-		/// can find a running instance.
+		/// No main module flags: the log file cleaner runs as one of this module's services, which is
+		/// where the log cleaner calls find it.
 		/// </summary>
 		protected override MainModuleFlags Flags
 		{
 			get
 			{
-				return MainModuleFlags.LogFileCleaner;
+				return MainModuleFlags.None;
 			}
 		}
 				

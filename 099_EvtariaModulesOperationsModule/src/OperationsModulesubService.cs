@@ -1,10 +1,7 @@
-using Evtaria.Backend;
 using Evtaria.Cryptography;
 using Evtaria.DataAccess.EA;
 using Evtaria.DataAccess.EA.Database;
-using Evtaria.DataAccess.EA.Export.OperationsModule;
 using Evtaria.Models;
-using Evtaria.Models.MM.Operations;
 using Evtaria.Modules.OperationsModule.Services;
 using Evtaria.Xml;
 using System;
@@ -17,13 +14,8 @@ using System.Security.Cryptography.X509Certificates;
 using System.Web;
 using Evtaria.Common.Logging;
 using Evtaria.Common.ModuleSettings;
-using Evtaria.Common.Utils;
 using Evtaria.Models.Alerts;
-using Evtaria.Models.Alerts.Export;
 using Evtaria.Models.IIS;
-using Evtaria.Models.OC;
-using Evtaria.Models.OC.Export;
-using Evtaria.Models.Security;
 
 
 namespace Evtaria.Modules.OperationsModule

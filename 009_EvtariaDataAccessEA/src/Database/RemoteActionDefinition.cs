@@ -407,7 +407,7 @@ namespace Evtaria.DataAccess.EA.Database
 			}
 		}
 		
-		[global::System.Data.Linq.Mapping.AssociationAttribute(Name="RemoteActionDefinition_RemoteActionDefinitionParameter", Storage="_RemoteActionDefinitionParameters", ThisKey="ID", OtherKey="RemoteActionDefinitionID")]
+		[global::System.Data.Linq.Mapping.AssociationAttribute(Name="RemoteActionDefinition_RemoteActionDefinitionParameter", Storage="_RemoteActionDefinitionParameters", ThisKey="ID", OtherKey="ActionDefinitionID")]
 		public EntitySet<RemoteActionDefinitionParameter> RemoteActionDefinitionParameters
 		{
 			get
@@ -453,10 +453,22 @@ namespace Evtaria.DataAccess.EA.Database
 			}
 		}
 		
+		private void attach_RemoteActionDefinitionParameters(RemoteActionDefinitionParameter entity)
+		{
+			this.SendPropertyChanging();
+			entity.RemoteActionDefinition = this;
+		}
+		
+		private void detach_RemoteActionDefinitionParameters(RemoteActionDefinitionParameter entity)
+		{
+			this.SendPropertyChanging();
+			entity.RemoteActionDefinition = null;
+		}
+		
 		private void Initialize()
 		{
 			this._Module = default(EntityRef<Module>);
-			this._RemoteActionDefinitionParameters = new EntitySet<RemoteActionDefinitionParameter>();
+			this._RemoteActionDefinitionParameters = new EntitySet<RemoteActionDefinitionParameter>(new Action<RemoteActionDefinitionParameter>(this.attach_RemoteActionDefinitionParameters), new Action<RemoteActionDefinitionParameter>(this.detach_RemoteActionDefinitionParameters));
 			this._RemoteActions = new EntitySet<RemoteAction>();
 		}
 		

@@ -35,6 +35,8 @@ namespace Evtaria.DataAccess.EA.Database
 		
 		private System.Nullable<int> _RemoteActionDefinitionID;
 		
+		private EntityRef<RemoteActionDefinition> _RemoteActionDefinition;
+		
 		public RemoteActionDefinitionParameter()
 		{
 			this.Initialize();
@@ -251,6 +253,33 @@ namespace Evtaria.DataAccess.EA.Database
 		
 		public event PropertyChangingEventHandler PropertyChanging;
 		
+		[global::System.Data.Linq.Mapping.AssociationAttribute(Name="RemoteActionDefinition_RemoteActionDefinitionParameter", Storage="_RemoteActionDefinition", ThisKey="ActionDefinitionID", OtherKey="ID", IsForeignKey=true)]
+		public RemoteActionDefinition RemoteActionDefinition
+		{
+			get
+			{
+				return this._RemoteActionDefinition.Entity;
+			}
+			set
+			{
+				RemoteActionDefinition previousValue = this._RemoteActionDefinition.Entity;
+				if (((previousValue != value) || (this._RemoteActionDefinition.HasLoadedOrAssignedValue == false)))
+				{
+					this.SendPropertyChanging();
+					this._RemoteActionDefinition.Entity = value;
+					if ((value != null))
+					{
+						this._ActionDefinitionID = value.ID;
+					}
+					else
+					{
+						this._ActionDefinitionID = default(int);
+					}
+					this.SendPropertyChanged("RemoteActionDefinition");
+				}
+			}
+		}
+		
 		public event PropertyChangedEventHandler PropertyChanged;
 		
 		protected virtual void SendPropertyChanging()
@@ -271,6 +300,7 @@ namespace Evtaria.DataAccess.EA.Database
 		
 		private void Initialize()
 		{
+			this._RemoteActionDefinition = default(EntityRef<RemoteActionDefinition>);
 		}
 		
 		[global::System.Runtime.Serialization.OnDeserializingAttribute()]

@@ -25,7 +25,7 @@ namespace Evtaria.Modules.OperationsModule.Services
             // Returns true only when something changed and the save succeeded. A failed save is
             // logged and returns false. Open failures propagate as
             // OperationsModuleServiceException.
-            Configuration webConfig = ConfigManager.OpenWebConfig(config.WebConfigPath, config.ApplicationPath, config.SiteName);
+            System.Configuration.Configuration webConfig = ConfigManager.OpenWebConfig(config.WebConfigPath, config.ApplicationPath, config.SiteName);
             bool needsUpdate = false;
             // Blank values in the module settings leave the existing entries as they are, so the
             // connection string and logging values are never cleared.
@@ -86,7 +86,7 @@ namespace Evtaria.Modules.OperationsModule.Services
         /// A null configuration, a missing key or a null value returns strDefault. An empty value
         /// is returned as it is.
         /// </summary>
-        public static string GetAppSetting(Configuration configuration, string strKey, string strDefault = null)
+        public static string GetAppSetting(System.Configuration.Configuration configuration, string strKey, string strDefault = null)
         {
             if (configuration == null)
                 return strDefault;
@@ -97,7 +97,7 @@ namespace Evtaria.Modules.OperationsModule.Services
             return configuration.AppSettings.Settings[strKey].Value;
         }
 
-        internal static int GetAppSettingInt(Configuration configuration, string strKey, int nDefault)
+        internal static int GetAppSettingInt(System.Configuration.Configuration configuration, string strKey, int nDefault)
         {
             var strValue = ConfigManager.GetAppSetting(configuration, strKey);
             int nValue;
@@ -129,7 +129,7 @@ namespace Evtaria.Modules.OperationsModule.Services
         /// <summary>
         /// A value made only of whitespace counts as empty.
         /// </summary>
-        public static bool AppSettingExistsAndNotEmpty(Configuration configuration, string strKey)
+        public static bool AppSettingExistsAndNotEmpty(System.Configuration.Configuration configuration, string strKey)
         {
             if (configuration == null)
                 return false;
@@ -144,7 +144,7 @@ namespace Evtaria.Modules.OperationsModule.Services
         /// <param name="configuration"></param>
         /// <param name="strKey"></param>
         /// <param name="strValue"></param>
-        public static bool SetAppSetting(Configuration configuration, string strKey, string strValue)
+        public static bool SetAppSetting(System.Configuration.Configuration configuration, string strKey, string strValue)
         {
             if (configuration == null)
                 return false;
@@ -171,7 +171,7 @@ namespace Evtaria.Modules.OperationsModule.Services
         /// <param name="strKey">connection string name key that needs to be changed for the web.config</param>
         /// <param name="strConnectionString">connection strings to set</param>
         /// <returns></returns>
-        public static bool SetConnectionString(Configuration configuration, string strKey, string strConnectionString)
+        public static bool SetConnectionString(System.Configuration.Configuration configuration, string strKey, string strConnectionString)
         {
             // A blank new value never overwrites the existing connection string.
             if (string.IsNullOrWhiteSpace(strConnectionString))
@@ -187,7 +187,7 @@ namespace Evtaria.Modules.OperationsModule.Services
             return true;
         }
 
-        public static bool GetAndUpdateAppSetting(Configuration configuration, XmlDocument xml, string strKey)
+        public static bool GetAndUpdateAppSetting(System.Configuration.Configuration configuration, XmlDocument xml, string strKey)
         {
             var strValue = GetAppSetting(xml, strKey);
             // A setting that is missing or empty in the XML leaves the configuration unchanged and
@@ -197,7 +197,7 @@ namespace Evtaria.Modules.OperationsModule.Services
             return ConfigManager.SetAppSetting(configuration, strKey, strValue);
         }
 
-        public static void GetAndUpdateConnectionString(Configuration configuration, string strKey, XmlDocument xml)
+        public static void GetAndUpdateConnectionString(System.Configuration.Configuration configuration, string strKey, XmlDocument xml)
         {
             var node = xml.SelectSingleNode(string.Format("configuration/connectionStrings/add[@name='{0}']/@connectionString", strKey));
             // A missing node leaves the current connection string unchanged.
@@ -233,7 +233,7 @@ namespace Evtaria.Modules.OperationsModule.Services
                 System.Web.Configuration.WebConfigurationFileMap fileMap = new System.Web.Configuration.WebConfigurationFileMap();
                 fileMap.VirtualDirectories.Add(strApplicationPath, vdm);
 
-                Configuration configuration = System.Web.Configuration.WebConfigurationManager.OpenMappedWebConfiguration(fileMap, strApplicationPath, strSite);
+                System.Configuration.Configuration configuration = System.Web.Configuration.WebConfigurationManager.OpenMappedWebConfiguration(fileMap, strApplicationPath, strSite);
                 return configuration;
             }
             catch (Exception ex)

@@ -67,7 +67,7 @@ namespace Evtaria.Modules.OperationsModule.Services
 								continue;
 							}
 
-							Configuration webConfiguration;
+							System.Configuration.Configuration webConfiguration;
 							try
 							{
 
@@ -476,6 +476,6 @@ namespace Evtaria.Modules.OperationsModule.Services
 			}
 		}
 
-		public delegate bool IsMappedConfigDelegate(Configuration config);
+		public delegate bool IsMappedConfigDelegate(System.Configuration.Configuration config);
 	}
 }

@@ -62,39 +62,39 @@ namespace Evtaria.Modules.OperationsModule.Services
             UpdateFromModuleSettings(ParentService.MainModule.ModuleSettings);
         }
 
-        protected override List<Database.FileContent> OnGetModuleConfigurationFiles()
+        protected override List<Evtaria.DataAccess.EA.Database.FileContent> OnGetModuleConfigurationFiles()
         {
             lock (m_objOperationLock)
             {
                 // With no matching application on this machine, an empty list is returned rather
                 // than null, so nothing is shared.
                 if (LastConfiguration == null || LastConfiguration.Count == 0)
-                    return new List<Database.FileContent>();
+                    return new List<Evtaria.DataAccess.EA.Database.FileContent>();
 
                 // Only the first mapping's Web.config is shared; its ApplicationId goes into Path
                 // so a receiving machine can find the matching application.
                 FileInfo webConfig = new FileInfo(LastConfiguration[0].WebConfigPath);
-                Database.FileContent webConfigDB = new Database.FileContent()
+                Evtaria.DataAccess.EA.Database.FileContent webConfigDB = new Evtaria.DataAccess.EA.Database.FileContent()
                 {
                     Name = webConfig.Name,
                     Path = LastConfiguration[0].ApplicationId,
                     Timestamp = Evtaria.Common.Helper.DateTimeHelper.RemoveMilliseconds(DateTime.UtcNow),
-                    Encoding = Database.FileContent.EFileEncoding.base64,
-                    Type = Database.FileContent.EFileType.File,
-                    Options = Database.FileContent.EFileSyncOptions.None,
+                    Encoding = (int)Evtaria.Models.FileEncoding.Base64,
+                    Type = (int)Evtaria.Models.FileType.None,
+                    Options = (int)Evtaria.Common.Definitions.FileContentOptionFlags.None,
                     Content = Convert.ToBase64String(File.ReadAllBytes(webConfig.FullName))
                 };
 
-                List<Database.FileContent> listFiles = new List<Database.FileContent>();
+                List<Evtaria.DataAccess.EA.Database.FileContent> listFiles = new List<Evtaria.DataAccess.EA.Database.FileContent>();
                 listFiles.Add(webConfigDB);
                 return listFiles;
             }
         }
 
-        protected override void OnSetModuleConfigurationFiles(List<Database.FileContent> listFiles)
+        protected override void OnSetModuleConfigurationFiles(List<Evtaria.DataAccess.EA.Database.FileContent> listFiles)
         {
             // The name match ignores case, so "web.config" is also accepted.
-            Database.FileContent webConfig = listFiles.FirstOrDefault(f => f.Name.Equals("Web.config", StringComparison.InvariantCultureIgnoreCase));
+            Evtaria.DataAccess.EA.Database.FileContent webConfig = listFiles.FirstOrDefault(f => f.Name.Equals("Web.config", StringComparison.InvariantCultureIgnoreCase));
             if(webConfig == null)
             {
                 Logger.LogError("The Web.config file could not be found in the database to synchronize from. Synchronization aborted. ");
@@ -132,7 +132,7 @@ namespace Evtaria.Modules.OperationsModule.Services
                     return;
                 }
 
-                Configuration openedWebConfig = null;
+                System.Configuration.Configuration openedWebConfig = null;
                 try
                 {
                     openedWebConfig = ConfigManager.OpenWebConfig(appMapping.WebConfigPath, appMapping.ApplicationPath, appMapping.SiteName);

@@ -8,8 +8,6 @@ using System.Net.NetworkInformation;
 using System.Web;
 using System.Xml;
 using Evtaria.Common;
-using Evtaria.Common.Configuration;
-using Evtaria.Common.EncodingDecoding;
 using Evtaria.Common.Exceptions;
 using Evtaria.Common.Helper;
 using Evtaria.Common.Logging;
@@ -143,9 +141,9 @@ namespace Evtaria.Modules.OperationsModule.Services
                         Name = fi.Name,
                         Path = config.ApplicationMapping.ApplicationId,
                         Timestamp = DateTimeHelper.RemoveMilliseconds( DateTime.UtcNow ),
-                        Encoding = FileContentEncoding.Base64,
-                        Type = FileContentType.File,
-                        Options = FileUploadOption.None,
+                        Encoding = (int)Evtaria.Models.FileEncoding.Base64,
+                        Type = (int)Evtaria.Models.FileType.None,
+                        Options = (int)Evtaria.Common.Definitions.FileContentOptionFlags.None,
                         Content = Convert.ToBase64String( File.ReadAllBytes( fi.FullName ) ),
                     };
                     // A file that cannot be read is skipped, and the other applications are still
@@ -442,7 +440,7 @@ namespace Evtaria.Modules.OperationsModule.Services
                     ConfigManager.SetAppSetting( curWebConfig, "idserv:AuthorityEndpoint", config.IdentityProviderConfigurationUrl );
                 }
 
-                if( config.MobileAppAuthenticationType.HasFlag( AuthenticationTypes.Adfs ) )
+                if( config.MobileAppAuthenticationType.HasFlag( AuthenticationTypes.ActiveDirectory ) )
                 {
                     ConfigManager.SetAppSetting( curWebConfig, "idserv:AdfsEnabled", "true" );
                 }
@@ -453,11 +451,11 @@ namespace Evtaria.Modules.OperationsModule.Services
 
                 // IdentityServer takes precedence over ADFS for the auth mode when both flags are
                 // set. ADFS is still recorded separately through AdfsEnabled.
-                if( config.MobileAppAuthenticationType.HasFlag( AuthenticationTypes.IdentityServer ) )
+                if( config.MobileAppAuthenticationType.HasFlag( AuthenticationTypes.EnterpriseAlert ) )
                 {
                     ConfigManager.SetAppSetting( curWebConfig, "mapi:AuthMode", "IdentityServer" );
                 }
-                else if( config.MobileAppAuthenticationType.HasFlag( AuthenticationTypes.Adfs ) )
+                else if( config.MobileAppAuthenticationType.HasFlag( AuthenticationTypes.ActiveDirectory ) )
                 {
                     ConfigManager.SetAppSetting( curWebConfig, "mapi:AuthMode", "Adfs" );
                 }
@@ -471,7 +469,7 @@ namespace Evtaria.Modules.OperationsModule.Services
                 ConfigManager.SetAppSetting( curWebConfig, "idserv:RefreshTokenExpirationSliding", config.IdentityRefreshTokenExpirationSliding ? "true" : "false" );
 
                 // Set the public origin to the server name (portion of the URL before the first "/")
-                if( config.MobileAppAuthenticationType.HasFlag( AuthenticationTypes.IdentityServer ) )
+                if( config.MobileAppAuthenticationType.HasFlag( AuthenticationTypes.EnterpriseAlert ) )
                 {
                     string strPublicDNS = config.PublicDNS;
                     if( !String.IsNullOrEmpty( strPublicDNS ) )
@@ -490,7 +488,7 @@ namespace Evtaria.Modules.OperationsModule.Services
                     ConfigManager.SetAppSetting( curWebConfig, "idserv:PublicOriginEntered", config.PublicDNS );
                 }
 
-                if( config.MobileAppAuthenticationType.HasFlag( AuthenticationTypes.Adfs ) )
+                if( config.MobileAppAuthenticationType.HasFlag( AuthenticationTypes.ActiveDirectory ) )
                 {
                     ConfigManager.SetAppSetting( curWebConfig, "idadfs:AuthorityEndpoint", config.ADFSAuthorityEndpoint );
                     if ( !String.IsNullOrEmpty( config.ADFSAuthorityEndpoint ) )
@@ -625,7 +623,7 @@ namespace Evtaria.Modules.OperationsModule.Services
 
             UserAuthenticationConfigurationBase config = new UserAuthenticationConfigurationBase()
             {
-                MobileAppAuthenticationType = AuthenticationTypes.None,
+                MobileAppAuthenticationType = AuthenticationTypes.NoAuthentication,
                 PublicDNS = strIdServ_PublicOrigin,
                 IdentityAccessTokenLifetime = nIdServ_AccessTokenLifetime,
                 IdentityRefreshTokenLifetime = nIdServ_RefreshTokenLifetime,
@@ -635,23 +633,23 @@ namespace Evtaria.Modules.OperationsModule.Services
                 IdentityProviderConfigurationUrl = strIdServ_AuthorityEndpoint,
             };
 
-            config.MobileAppAuthenticationType = AuthenticationTypes.None;
+            config.MobileAppAuthenticationType = AuthenticationTypes.NoAuthentication;
             if( bAdfsEnabled )
             {
-                config.MobileAppAuthenticationType |= AuthenticationTypes.Adfs;
+                config.MobileAppAuthenticationType |= AuthenticationTypes.ActiveDirectory;
             }
             // This comparison is case-sensitive. "identityserver" does not set the flag.
             if( strAuthMode.Equals( "IdentityServer" ) )
             {
-                config.MobileAppAuthenticationType |= AuthenticationTypes.IdentityServer;
+                config.MobileAppAuthenticationType |= AuthenticationTypes.EnterpriseAlert;
             }
 
             // When neither ADFS nor IdentityServer is indicated, the application is reported as
             // IdentityServer.
-            if( AuthenticationTypes.None == config.MobileAppAuthenticationType )
+            if( AuthenticationTypes.NoAuthentication == config.MobileAppAuthenticationType )
             {
                 // Set default
-                config.MobileAppAuthenticationType = AuthenticationTypes.IdentityServer;
+                config.MobileAppAuthenticationType = AuthenticationTypes.EnterpriseAlert;
             }
 
             return config;

@@ -24,19 +24,19 @@ namespace Evtaria.Modules.OperationsModule.Services
         /// </summary>
         private static readonly EntityTypes[] ParentEntityTypesForIntegrityCheck =
         {
-            EntityTypes.EntityTypeContact,
-            EntityTypes.EntityTypeContactSchedule,
-            EntityTypes.EntityTypeDevice,
-            EntityTypes.EntityTypeEscalation,
-            EntityTypes.EntityTypeEscalationNotification,
-            EntityTypes.EntityTypePolicy,
-            EntityTypes.EntityTypeSet,
-            EntityTypes.EntityTypeTemplate
+            EntityTypes.User,
+            EntityTypes.Team,
+            EntityTypes.Schedule,
+            EntityTypes.Feed,
+            EntityTypes.Policy,
+            EntityTypes.RemoteAction,
+            EntityTypes.Callout,
+            EntityTypes.MessageRoute
         };
 
         /// <summary>
-        /// The reservation is kept in the database under a unique owner token, so only one server
-        /// instance runs the check at a time. ReserveUntilOffset is the window granted per
+        /// Without the cache the reservation is kept in the database under this server instance's
+        /// id, so only one server instance runs the check at a time. ReserveUntilOffset is the window granted per
         /// reservation or prolongation and is changed through
         /// TenantsIntegrityCheckTimeoutPerEntityType.
         /// </summary>
@@ -45,7 +45,7 @@ namespace Evtaria.Modules.OperationsModule.Services
             UseChache = false,
             ReserveUntilOffset = TimeSpan.FromMinutes(1),
             ReservationTimeout = TimeSpan.Zero,
-            ReservationOptions = Models.Modules.ServiceActionSynchOptions.LockInDataBaseWithUniqueOwnerToken
+            ReservationOptions = Models.Modules.ServiceActionSynchOptions.None
         };
 
         private CallbackTimer _timerRecalculation;
@@ -297,7 +297,7 @@ namespace Evtaria.Modules.OperationsModule.Services
             try
             {
                 // Inform user of action started...
-                ParentService.MainModule.SendInfoMessage("information", StringTable.INFO_TENANTS_INTEGRITY_CHECK_STARTED, (ushort)EADefinitions.SyslogInfoID.TenantsIntegrityCheckStarted);
+                ParentService.MainModule.SendInfoMessage("information", StringTable.INFO_TENANTS_INTEGRITY_CHECK_STARTED, (ushort)Evtaria.Xml.InfoMessages.ErrorCodes.Profiles.TenantsIntegrityCheckStarted);
 
                 int recalculationCounter = 1;
                 foreach (EntityTypes parentEntityTypesForIntegrityCheck in ParentEntityTypesForIntegrityCheck)
@@ -311,11 +311,11 @@ namespace Evtaria.Modules.OperationsModule.Services
                             // StartRecalculateTenantInconsistencies; each further type extends it
                             // by ReserveUntilOffset. If extending fails, the run stops without
                             // setting an end time or sending the reload.
-                            var reservationResult = ActionSynchronizer.ReserveAction(ParentService.ModuleServiceID, "IntegrityCheck", null, prolongActionTime: true);
+                            var reservationResult = ActionSynchronizer.ReserveAction(ParentService.ModuleServiceID, "IntegrityCheck", null, isRenewal: true);
                             if (!reservationResult.Reserved)
                             {
                                 Logger.LogWarn(this, "RecalculateAllTenantInconsistencies", "", $"Other server instance has got the window for integrity check, but this instance is currently in loop {recalculationCounter} for checking integrity of type {parentEntityTypesForIntegrityCheck}. The timeout per Entity type seams to be too low. Cannot continue here.");
-                                ParentService.MainModule.SendInfoMessage("warning", StringTable.INFO_TENANTS_INTEGRITY_CHECK_ABORTED, (ushort)EADefinitions.SyslogInfoID.TenantsIntegrityCheckAborted);
+                                ParentService.MainModule.SendInfoMessage("warning", StringTable.INFO_TENANTS_INTEGRITY_CHECK_ABORTED, (ushort)Evtaria.Xml.InfoMessages.ErrorCodes.Profiles.TenantsIntegrityCheckAborted);
 
                                 return;
                             }
@@ -352,7 +352,7 @@ namespace Evtaria.Modules.OperationsModule.Services
                 recalculationCounter--;
                 Logger.LogInfo(this, "RecalculateAllTenantInconsistencies", "", $"Integrity check for {recalculationCounter} entity types finished in {((DateTime)_statusTenantsIntegrityCheck.EndTime).Subtract((DateTime)_statusTenantsIntegrityCheck.StartTime).TotalSeconds.ToString("0.###")} seconds.");
 
-                ParentService.MainModule.SendInfoMessage("information", StringTable.INFO_TENANTS_INTEGRITY_CHECK_COMPLETED, (ushort)EADefinitions.SyslogInfoID.TenantsIntegrityCheckCompleted);
+                ParentService.MainModule.SendInfoMessage("information", StringTable.INFO_TENANTS_INTEGRITY_CHECK_COMPLETED, (ushort)Evtaria.Xml.InfoMessages.ErrorCodes.Profiles.TenantsIntegrityCheckCompleted);
 
                 // Sent only after all selected types completed. Aborted or failed runs do not
                 // trigger a reload.
@@ -362,7 +362,7 @@ namespace Evtaria.Modules.OperationsModule.Services
             {
                 // Stored in the status so GetIntegrityCheckStatus reports the failure.
                 _statusTenantsIntegrityCheck.SetError(StringTable.ResourceManager, "ERROR_INTEGRITY_CHECK");
-                ExceptionManager.HandleException(StringTable.SYSLOG_ERROR_INTEGRITY_CHECK, err, ExceptionOptions.LogExceptions | ExceptionOptions.SendErrorInfosToKernel, this.Logger, this.ParentService, (ushort)EADefinitions.SyslogInfoID.TenantsIntegrityCheckStartFailed);
+                ExceptionManager.HandleException(StringTable.SYSLOG_ERROR_INTEGRITY_CHECK, err, ExceptionOptions.LogExceptions | ExceptionOptions.SendErrorInfosToKernel, this.Logger, this.ParentService, (ushort)Evtaria.Xml.InfoMessages.ErrorCodes.Profiles.TenantsIntegrityCheckFailed);
             }
             finally
             {
@@ -405,7 +405,7 @@ namespace Evtaria.Modules.OperationsModule.Services
                 TenantEntityTypes allowedTenantLessEntityTypes = ((MainModule)OperationsModuleMain.Instance).ModuleSettings.AllowedTenantlessEntityTypes;
                 // The inverse is the set of types that must carry a tenant. None means every type
                 // may be tenantless, yet the data manager is still called.
-                TenantEntityTypes unallowedTenantedLessEntityTypes = allowedTenantLessEntityTypes.FlagsInvert();
+                TenantEntityTypes unallowedTenantedLessEntityTypes = EnumHelper.FlagsInvert(allowedTenantLessEntityTypes);
                 if (unallowedTenantedLessEntityTypes == TenantEntityTypes.None)
                 {
                     Logger.LogInfo(this, "AssignTenantToUnassignedEntities", "",
@@ -414,7 +414,7 @@ namespace Evtaria.Modules.OperationsModule.Services
                 else
                 {
                     Logger.LogInfo(this, "AssignTenantToUnassignedEntities", "",
-                        "Assigning tenants to unallowed tenantless entities of type(s) " + unallowedTenantedLessEntityTypes.FlagsToString() + "...");
+                        "Assigning tenants to unallowed tenantless entities of type(s) " + EnumHelper.FlagsToString(unallowedTenantedLessEntityTypes) + "...");
                 }
                 Int32 assignedEntitiesCount = TenantDataManager.AssignTenantToUnassignedEntities(allowedTenantLessEntityTypes);
                 if (assignedEntitiesCount > 0)

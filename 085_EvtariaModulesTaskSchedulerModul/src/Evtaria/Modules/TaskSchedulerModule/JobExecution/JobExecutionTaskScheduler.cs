@@ -157,7 +157,7 @@ namespace Evtaria.Modules.TaskSchedulerModule.JobExecution
         public SecureString Password { get; set; }
 
         /// <summary>Gets the jobs types supported by RemoteActions</summary>
-        public RemoteActionTypes JobTypeSupported { get { return RemoteActionTypes.Task; } }
+        public RemoteActionTypes JobTypeSupported { get { return RemoteActionTypes.TaskScheduler; } }
 
         /// <summary>Gets the include in next execution process definition.</summary>
         public RemoteExecuteNextJobOptions ExecuteNextJobOptions { get { return default(RemoteExecuteNextJobOptions); } }
@@ -250,10 +250,10 @@ namespace Evtaria.Modules.TaskSchedulerModule.JobExecution
                             ex)
                     {
                         ExceptionLevel = ExceptionLevel.Error,
-                        ExceptionFlags = ExceptionFlags.AddToExceptionLog,
+                        ExceptionFlags = ExceptionFlags.WriteEventLogEntry,
                         Source = this.Name,
                     };
-                    this.SubService.MainModule.HandleException(e, ExceptionLevel.Error, ExceptionFlags.AddToExceptionLog, this.SubService);
+                    this.SubService.MainModule.HandleException(e, ExceptionLevel.Error, ExceptionFlags.WriteEventLogEntry, this.SubService);
                 }   //End of catch block
             }   //End of foreach loop
             // The count reports only tasks imported without error, so it can be lower than the
@@ -390,7 +390,7 @@ namespace Evtaria.Modules.TaskSchedulerModule.JobExecution
                         return jobExecStatus;
                     case TaskStatus.Ready:
                         jobExecStatus.Status = RemoteJobStatus.Running;
-                        jobExecStatus.StatusDescription = Job.StatusToString(RemoteJobStatus.Pending);
+                        jobExecStatus.StatusDescription = Job.StatusToString(RemoteJobStatus.Ready);
                         jobExecStatus.ResultCode = 0;
                         Logger.LogDebug(this, "GetJobStatus", this.Name, "Task for Job {0} at {1} is ready for executing.", new object[] { job.ToString(), this.TargetMachine });
                         return jobExecStatus;
@@ -414,8 +414,8 @@ namespace Evtaria.Modules.TaskSchedulerModule.JobExecution
                         }   //End of if statement.
                         else
                         {
-                            jobExecStatus.Status = RemoteJobStatus.Success;
-                            jobExecStatus.StatusDescription = Job.StatusToString(RemoteJobStatus.Success);
+                            jobExecStatus.Status = RemoteJobStatus.Executed;
+                            jobExecStatus.StatusDescription = Job.StatusToString(RemoteJobStatus.Executed);
                             jobExecStatus.ResultCode = 0;
                             Logger.LogDebug(this, "GetJobStatus", this.Name, "Task for Job {0} at {1} was executed.", new object[] { job.ToString(), this.TargetMachine });
                         }   //End of else statement.
