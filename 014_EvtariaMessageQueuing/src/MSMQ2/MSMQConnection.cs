@@ -550,17 +550,14 @@ namespace Evtaria.MessageQueuing.MSMQ2
         {
             if (this.m_MessageQueueType != MessageQueueTypes.Out)
             {
-                this.MessageQueueIn.ReceiveCompleted += new ReceiveCompletedEventHandler(this.MessageQueueIn_ReceiveCompleted);
-                this.MessageQueueIn.BeginReceive();
+                // The completion comes to a callback: Mono's System.Messaging (RabbitMQ provider)
+                // never raises ReceiveCompleted, so a message received that way would be lost.
+                this.MessageQueueIn.BeginReceive(MessageQueue.InfiniteTimeout, this.MessageQueueIn, this.MessageQueueIn_ReceiveCompleted);
             }
         }
 
         protected virtual void ExitSpecific()
         {
-            if (this.m_MessageQueueType != MessageQueueTypes.Out)
-            {
-                this.MessageQueueIn.ReceiveCompleted -= new ReceiveCompletedEventHandler(this.MessageQueueIn_ReceiveCompleted);
-            }
         }
 
 
@@ -795,8 +792,9 @@ namespace Evtaria.MessageQueuing.MSMQ2
         /// receive is either started or skipped. The sleeps below also hold this lock, which delays
         /// Exit by that much.
         /// </summary>
-        private void MessageQueueIn_ReceiveCompleted(Object source, ReceiveCompletedEventArgs asyncResult)
+        private void MessageQueueIn_ReceiveCompleted(IAsyncResult asyncResult)
         {
+            Object source = asyncResult.AsyncState;
             lock (this.m_lockObjectInitExit)
             {
                 if (this.IsInitialized == false)
@@ -816,7 +814,7 @@ namespace Evtaria.MessageQueuing.MSMQ2
 
                 try
                 {
-                    message = mqueue.EndReceive(asyncResult.AsyncResult);
+                    message = mqueue.EndReceive(asyncResult);
 
                     // Exit cannot run while this lock is held, so this branch only catches a state
                     // change that happened before the lock was taken; in that case the message is
@@ -909,7 +907,7 @@ namespace Evtaria.MessageQueuing.MSMQ2
                 // The next receive is started only while initialized. After Exit no new receive is
                 // queued and this handler stops.
                 if (IsInitialized == true)
-                    mqueue.BeginReceive();
+                    mqueue.BeginReceive(MessageQueue.InfiniteTimeout, mqueue, this.MessageQueueIn_ReceiveCompleted);
             }
         }
 
