@@ -231,7 +231,7 @@ namespace Evtaria.Modules.OcsModule
 				// Report the service timeout to the watchdog thread
 				if (m_subService != null)
 					m_subService.ReportFailedConnectionAccess(exc);
-				OcsMainModule.Instance.HandleException(exc, ExceptionLevel.ESYSTEM, ExceptionFlags.NORECOVER, -1, m_subService);
+				OcsMainModule.Instance.HandleException(exc, ExceptionLevel.Error, ExceptionFlags.None, -1, m_subService);
 				if (m_xmlMessage != null)
 					OcsMainModule.Instance.SendStatusMessage(m_xmlMessage, "failed", 0, exc.Message);
 			}
@@ -303,7 +303,7 @@ namespace Evtaria.Modules.OcsModule
 				{
 					if (m_subService != null)
 						m_subService.ReportFailedConnectionAccess(exc);
-					OcsMainModule.Instance.HandleException(exc, ExceptionLevel.ESYSTEM, ExceptionFlags.NORECOVER, -1, m_subService);
+					OcsMainModule.Instance.HandleException(exc, ExceptionLevel.Error, ExceptionFlags.None, -1, m_subService);
 				}
 				else
 				{
@@ -368,7 +368,7 @@ namespace Evtaria.Modules.OcsModule
 				{
 					if (m_subService != null)
 						m_subService.ReportFailedConnectionAccess(exc);
-					OcsMainModule.Instance.HandleException(exc, ExceptionLevel.ESYSTEM, ExceptionFlags.NOTIFY, -1, m_subService);
+					OcsMainModule.Instance.HandleException(exc, ExceptionLevel.Error, ExceptionFlags.SendInfoMessage, -1, m_subService);
 				}
 				else
 				{
@@ -460,7 +460,7 @@ namespace Evtaria.Modules.OcsModule
 			}
 			catch (ServiceException exc)
 			{
-				OcsMainModule.Instance.HandleException(exc, ExceptionLevel.EWARNING, ExceptionFlags.NOTIFY, -1, m_subService);	
+				OcsMainModule.Instance.HandleException(exc, ExceptionLevel.Warning, ExceptionFlags.SendInfoMessage, -1, m_subService);	
 			}
 			finally
 			{
@@ -548,7 +548,7 @@ namespace Evtaria.Modules.OcsModule
 			}
 			catch (ModuleException exc)
 			{
-				OcsMainModule.Instance.HandleException(exc, ExceptionLevel.ESYSTEM, ExceptionFlags.NOTIFY, -1, m_subService);
+				OcsMainModule.Instance.HandleException(exc, ExceptionLevel.Error, ExceptionFlags.SendInfoMessage, -1, m_subService);
 				if (m_xmlMessage != null)
 					OcsMainModule.Instance.SendStatusMessage(m_xmlMessage, "failed", 0, exc.Message);
 			}
@@ -698,7 +698,7 @@ namespace Evtaria.Modules.OcsModule
 			}
 			catch (ServiceOperationException exc)
 			{
-				OcsMainModule.Instance.HandleException(exc, ExceptionLevel.ESYSTEM, ExceptionFlags.NOTIFY, -1, m_subService);
+				OcsMainModule.Instance.HandleException(exc, ExceptionLevel.Error, ExceptionFlags.SendInfoMessage, -1, m_subService);
 				if (m_xmlMessage != null)
 					OcsMainModule.Instance.SendStatusMessage(m_xmlMessage, "failed", 0, exc.Message);
 				if (m_subService != null)

@@ -198,7 +198,7 @@ namespace Evtaria.Modules.OcsModule
             m_strMSMQHost = ".";
             m_strMSMQConfigName = "mmocsmodule-cfg";
             m_strMSMQConfigHost = ".";
-            m_RequiredServerInformationForStartUp = RequiredServerInformationForStartUp.KernelLicense | RequiredServerInformationForStartUp.ModuleSettings;
+            m_RequiredServerInformationForStartUp = RequiredServerInformationForStartUp.LicenseSettings | RequiredServerInformationForStartUp.ModuleSettings;
 
             m_nMaxAllowedSubServices = -1;
             m_nMaxHandleMessagesAtOnce = 10;
@@ -222,7 +222,7 @@ namespace Evtaria.Modules.OcsModule
         public override bool SendStatusMessage(CXMLMessage xmlSourceMessage, string strStatus, int nResultCode, string strDescription)
         {
             // Track delivered messages, to prevent double voice notification
-            if (MediaType.GetMediaTypeOfMessage(xmlSourceMessage) == MediaType.MediaTypes.Locution
+            if (MediaType.GetMediaTypeOfMessage(xmlSourceMessage) == MediaType.MediaTypes.VTS
                 && (strStatus == "delivered" || strStatus == "transmitted"))
             {
                 int nAlertID;
@@ -315,7 +315,7 @@ namespace Evtaria.Modules.OcsModule
         /// </summary>
         internal bool IsDuplicateAlertMessage(CXMLMessage xmlMessage)
         {
-            if (MediaType.GetMediaTypeOfMessage(xmlMessage) == MediaType.MediaTypes.Locution)
+            if (MediaType.GetMediaTypeOfMessage(xmlMessage) == MediaType.MediaTypes.VTS)
             {
                 var mapNameValueMetaItems = xmlMessage.GetMetaItems();
 
@@ -412,7 +412,7 @@ namespace Evtaria.Modules.OcsModule
                 }
                 catch (Exception ex)
                 {
-                    this.HandleException(ex, ExceptionLevel.Critical, ExceptionFlags.Unknown, null);
+                    this.HandleException(ex, ExceptionLevel.Fatal, ExceptionFlags.None, null);
                 }
             }
 

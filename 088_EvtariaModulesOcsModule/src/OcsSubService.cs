@@ -249,28 +249,28 @@ namespace Evtaria.Modules.OcsModule {
                     SetServiceStatus( ServiceHealths.Starting );
                     break;
                 case ServiceStatuses.Unitialized:
-                    SetServiceStatus( ServiceHealths.NotFunctional );
+                    SetServiceStatus( ServiceHealths.Invalid );
                     break;
                 case ServiceStatuses.ConnectionError:
-                    SetServiceStatus( ServiceHealths.Failure, "SERVICE_STATUS_ERROR_CONNECTION" );
+                    SetServiceStatus( ServiceHealths.Error, "SERVICE_STATUS_ERROR_CONNECTION" );
                     break;
                 case ServiceStatuses.AuthenticationError:
-                    SetServiceStatus( ServiceHealths.Failure, "SERVICE_STATUS_ERROR_AUTHENTICATION" );
+                    SetServiceStatus( ServiceHealths.Error, "SERVICE_STATUS_ERROR_AUTHENTICATION" );
                     break;
                 case ServiceStatuses.ResponseTimeoutError:
-                    SetServiceStatus( ServiceHealths.Failure, "SERVICE_STATUS_ERROR_TIMEOUT" );
+                    SetServiceStatus( ServiceHealths.Error, "SERVICE_STATUS_ERROR_TIMEOUT" );
                     break;
                 case ServiceStatuses.InvalidServerUri:
-                    SetServiceStatus( ServiceHealths.Failure, "SERVICE_STATUS_ERROR_INVALID_SERVER_URI" );
+                    SetServiceStatus( ServiceHealths.Error, "SERVICE_STATUS_ERROR_INVALID_SERVER_URI" );
                     break;
                 case ServiceStatuses.InvalidSIPUri:
-                    SetServiceStatus( ServiceHealths.Failure, "SERVICE_STATUS_ERROR_INVALID_SIP_URI" );
+                    SetServiceStatus( ServiceHealths.Error, "SERVICE_STATUS_ERROR_INVALID_SIP_URI" );
                     break;
                 case ServiceStatuses.MessageHandlingDisabled:
-                    SetServiceStatus( ServiceHealths.Failure, "SERVICE_STATUS_ERROR_MESSAGE_HANDLING_DISABLED" );
+                    SetServiceStatus( ServiceHealths.Error, "SERVICE_STATUS_ERROR_MESSAGE_HANDLING_DISABLED" );
                     break;
                 default:
-                    SetServiceStatus( ServiceHealths.Failure, "SERVICE_STATUS_ERROR_UNKNOWN" );
+                    SetServiceStatus( ServiceHealths.Error, "SERVICE_STATUS_ERROR_UNKNOWN" );
                     break;
             }
         }
@@ -334,7 +334,7 @@ namespace Evtaria.Modules.OcsModule {
                     throw new ModuleException( StringTable.ERROR_SERVICE_INIT_UNKNOWN, exception );
                 }
             } catch ( Exception ex ) {
-                OcsMainModule.Instance.HandleException( ex, ExceptionLevel.Error, ExceptionFlags.Log, this );
+                OcsMainModule.Instance.HandleException( ex, ExceptionLevel.Error, ExceptionFlags.WriteEventLogEntry, this );
             }
         }
 
@@ -473,11 +473,11 @@ namespace Evtaria.Modules.OcsModule {
         #region methods - single calls
         protected override async void HandleMessage( CXMLMessage xmlMessage ) {
             switch ( Evtaria.Common.Definitions.MediaType.GetMediaTypeOfMessage( xmlMessage, false ) ) {
-                case Evtaria.Common.Definitions.MediaType.MediaTypes.InstantMessage: {
+                case Evtaria.Common.Definitions.MediaType.MediaTypes.IM: {
                         await SendInstantMessage( xmlMessage );
                         break;
                     }
-                case Evtaria.Common.Definitions.MediaType.MediaTypes.VoiceCall: {
+                case Evtaria.Common.Definitions.MediaType.MediaTypes.VTS: {
                         await SendVoiceCall( xmlMessage );
                         break;
                     }
@@ -544,7 +544,7 @@ namespace Evtaria.Modules.OcsModule {
                         platform.EndShutdown( result );
                     }
 
-                    SetUninitializationStatus( Evtaria.Modules.EA.AsynchOperationStatus.Uninitialized, "Collaboration platform uninitialized.", null );
+                    SetUninitializationStatus( Evtaria.Modules.EA.AsynchOperationStatus.Running, "Collaboration platform uninitialized.", null );
                     SetUninitializationStatus( Evtaria.Modules.EA.AsynchOperationStatus.Finished, "Uninitialization completed.", null );
                     Logger.LogInfo( StringTable.INFO_PLATFORM_SHUTDOWN );
                 } catch ( Exception exception ) {
@@ -578,7 +578,7 @@ namespace Evtaria.Modules.OcsModule {
 
                     // Stops here if the initialization status is gone or already later, so that no
                     // endpoint is created for an initialization that was abandoned.
-                    if ( !SetInitializationStatus(Evtaria.Modules.EA.AsynchOperationStatus.Initialized, "Collaboration platform initialized.", null) ) {
+                    if ( !SetInitializationStatus(Evtaria.Modules.EA.AsynchOperationStatus.Running, "Collaboration platform initialized.", null) ) {
                         return;
                     }
 
@@ -699,7 +699,7 @@ namespace Evtaria.Modules.OcsModule {
 
 					Logger.LogInfoFormat(StringTable.INFO_ENDPOINT_REGISTER_SUCCESS, endpoint.OwnerUri);
 
-					if (!SetInitializationStatus(Evtaria.Modules.EA.AsynchOperationStatus.Initialized, "Endpoint initialized."))
+					if (!SetInitializationStatus(Evtaria.Modules.EA.AsynchOperationStatus.Running, "Endpoint initialized."))
 					{
 						return;
 					}
@@ -758,7 +758,7 @@ namespace Evtaria.Modules.OcsModule {
             try {
                 try {
                     Endpoint.EndTerminate( result );
-                    SetUninitializationStatus( Evtaria.Modules.EA.AsynchOperationStatus.Uninitialized, "Local endpoint uninitialized.", null );
+                    SetUninitializationStatus( Evtaria.Modules.EA.AsynchOperationStatus.Running, "Local endpoint uninitialized.", null );
                     Logger.LogInfoFormat( StringTable.INFO_ENDPOINT_TERMINATED, Endpoint.OwnerUri );
                 } catch ( Exception exception ) {
                     throw new ServiceInitException(
@@ -766,7 +766,7 @@ namespace Evtaria.Modules.OcsModule {
                         exception );
                 }
             } catch ( ServiceException svException ) {
-                SetUninitializationStatus( Evtaria.Modules.EA.AsynchOperationStatus.Uninitialized, "Local endpoint uninitialization failed.", svException );
+                SetUninitializationStatus( Evtaria.Modules.EA.AsynchOperationStatus.Running, "Local endpoint uninitialization failed.", svException );
             } finally {
                 // The platform shutdown runs whether or not the endpoint ended cleanly.
                 TerminateCollaborationPlatform();
@@ -778,7 +778,7 @@ namespace Evtaria.Modules.OcsModule {
                 Endpoint.BeginTerminate( LocalEndpointTerminateCompleted, null );
                 Logger.LogInfo( StringTable.INFO_ENDPONT_TERMINATING );
             } catch (Exception exception) {
-                SetUninitializationStatus( Evtaria.Modules.EA.AsynchOperationStatus.Uninitialized, "Local endpoint uninitialization failed.", exception );
+                SetUninitializationStatus( Evtaria.Modules.EA.AsynchOperationStatus.Running, "Local endpoint uninitialization failed.", exception );
                 TerminateCollaborationPlatform();
             }
         }
@@ -804,7 +804,7 @@ namespace Evtaria.Modules.OcsModule {
                 try {
                     m_localPresence.EndPublishPresence( result );
 
-                    if ( !SetInitializationStatus(Evtaria.Modules.EA.AsynchOperationStatus.Initialized, "Local presence published.", null) ) {
+                    if ( !SetInitializationStatus(Evtaria.Modules.EA.AsynchOperationStatus.Running, "Local presence published.", null) ) {
                         return;
                     }
 
@@ -827,7 +827,7 @@ namespace Evtaria.Modules.OcsModule {
                         ExceptionManager.GetExceptionInformation( StringTable.ERROR_PRESENCE_LOCAL_PUBLISH, exception ), exception );
                 }
             } catch ( ServiceException svException ) {
-                OcsMainModule.Instance.HandleException( svException, ExceptionLevel.Warning, ExceptionFlags.Log, -1, this );
+                OcsMainModule.Instance.HandleException( svException, ExceptionLevel.Warning, ExceptionFlags.WriteEventLogEntry, -1, this );
             }
         }
 
@@ -835,7 +835,7 @@ namespace Evtaria.Modules.OcsModule {
             try {
                 try {
                     m_localPresence.EndDeletePresence( result );
-                    SetUninitializationStatus( Evtaria.Modules.EA.AsynchOperationStatus.Uninitialized, "Local presence uninitialized.", null );
+                    SetUninitializationStatus( Evtaria.Modules.EA.AsynchOperationStatus.Running, "Local presence uninitialized.", null );
                     Logger.LogInfo( StringTable.INFO_PRESENCE_LOCAL_REMOVED );
                 } catch ( PublishSubscribeException pubSubException ) {
                     throw new ServiceInitException(
@@ -854,7 +854,7 @@ namespace Evtaria.Modules.OcsModule {
                         ExceptionManager.GetExceptionInformation( StringTable.ERROR_PRESENCE_LOCAL_PUBLISH, exception ), exception );
                 }
             } catch ( ServiceException svException ) {
-                SetUninitializationStatus( Evtaria.Modules.EA.AsynchOperationStatus.Uninitialized, "Local presence uninitialization failed.", svException );
+                SetUninitializationStatus( Evtaria.Modules.EA.AsynchOperationStatus.Running, "Local presence uninitialization failed.", svException );
             } finally {
                 // This sits in finally so that the endpoint is ended even when deleting presence
                 // fails.
@@ -870,7 +870,7 @@ namespace Evtaria.Modules.OcsModule {
                     // on the chain by calling CommunicationService_InitializeCompleted.
                     m_localPresence.BeginPublishPresence( new[] { m_localPresenceStateUser, m_localPresenceStateMachine }, LocalPresencePublishCompleted, true );
 
-                    if ( !SetInitializationStatus(Evtaria.Modules.EA.AsynchOperationStatus.Initialized, "Local presence initialized.", null) ) {
+                    if ( !SetInitializationStatus(Evtaria.Modules.EA.AsynchOperationStatus.Running, "Local presence initialized.", null) ) {
                         return;
                     }
                 } catch ( PublishSubscribeException pubSubException ) {
@@ -904,7 +904,7 @@ namespace Evtaria.Modules.OcsModule {
                 m_localPresence = Endpoint.LocalOwnerPresence;
                 m_localPresence.BeginDeletePresence(new[] { m_localPresenceStateUser, m_localPresenceStateMachine }, LocalPresenceRemoveCompleted, false);
             } catch (Exception exception) {
-                SetUninitializationStatus( Evtaria.Modules.EA.AsynchOperationStatus.Uninitialized, "Local presence uninitialization failed.", exception );
+                SetUninitializationStatus( Evtaria.Modules.EA.AsynchOperationStatus.Running, "Local presence uninitialization failed.", exception );
                 // Continues the chain here, because the delete callback that would do it never
                 // runs.
                 TerminateLocalEndpoint();
@@ -987,7 +987,7 @@ namespace Evtaria.Modules.OcsModule {
                         exception );
                 }
             } catch ( ServiceException svException ) {
-                OcsMainModule.Instance.HandleException( svException, ExceptionLevel.Warning, ExceptionFlags.Log, -1, this );
+                OcsMainModule.Instance.HandleException( svException, ExceptionLevel.Warning, ExceptionFlags.WriteEventLogEntry, -1, this );
             }
         }
 
@@ -1039,7 +1039,7 @@ namespace Evtaria.Modules.OcsModule {
                                 Logger.LogWarn( strWarning );
                                 OcsMainModule.Instance.HandleException(
                                 new ServiceOperationException( strWarning, idEx ),
-                                    ExceptionLevel.Warning, ExceptionFlags.Log, -1, this );
+                                    ExceptionLevel.Warning, ExceptionFlags.WriteEventLogEntry, -1, this );
                             }
 
                             continue;
@@ -1131,11 +1131,11 @@ namespace Evtaria.Modules.OcsModule {
                 }
             } catch ( ServiceException svException ) {
                 SetStatus( svException.ServiceStatus );
-                OcsMainModule.Instance.HandleException( svException, ExceptionLevel.Error, ExceptionFlags.Log, -1, this );
+                OcsMainModule.Instance.HandleException( svException, ExceptionLevel.Error, ExceptionFlags.WriteEventLogEntry, -1, this );
                 HandleFailedConnectionAccess( svException, false );
             } catch ( ModuleException modException ) {
                 OcsMainModule.Instance.SendStatusMessage(xmlMessage, "failed", -1, modException.Message);
-                OcsMainModule.Instance.HandleException(modException, ExceptionLevel.Error, ExceptionFlags.Log, -1, this);
+                OcsMainModule.Instance.HandleException(modException, ExceptionLevel.Error, ExceptionFlags.WriteEventLogEntry, -1, this);
             }
 
             return false;
@@ -1171,7 +1171,7 @@ namespace Evtaria.Modules.OcsModule {
                 m_nQueuedCallsOutbound += MessagesStored;
                 m_nQueuedCallsOutboundDivisor++;
             } catch ( Exception ex ) {
-                OcsMainModule.Instance.HandleException( ex, ExceptionLevel.Error, ExceptionFlags.Log, -1, this );
+                OcsMainModule.Instance.HandleException( ex, ExceptionLevel.Error, ExceptionFlags.WriteEventLogEntry, -1, this );
             }
         }
 
@@ -1288,11 +1288,11 @@ namespace Evtaria.Modules.OcsModule {
                 }
             } catch ( ServiceException svException ) {
                 SetStatus( svException.ServiceStatus );
-                OcsMainModule.Instance.HandleException( svException, ExceptionLevel.Error, ExceptionFlags.Log, -1, this );
+                OcsMainModule.Instance.HandleException( svException, ExceptionLevel.Error, ExceptionFlags.WriteEventLogEntry, -1, this );
                 HandleFailedConnectionAccess( svException, false );
             } catch ( ModuleException modException ) {
                 OcsMainModule.Instance.SendStatusMessage( xmlMessage, "failed", -1, modException.Message );
-                OcsMainModule.Instance.HandleException( modException, ExceptionLevel.Error, ExceptionFlags.Log, -1, this );
+                OcsMainModule.Instance.HandleException( modException, ExceptionLevel.Error, ExceptionFlags.WriteEventLogEntry, -1, this );
             }
 
             return false;
@@ -1316,7 +1316,7 @@ namespace Evtaria.Modules.OcsModule {
                     m_listVoiceCallsOutbound.Clear();
                 }
             } catch ( Exception ex ) {
-                OcsMainModule.Instance.HandleException( ex, ExceptionLevel.Error, ExceptionFlags.Log, -1, this );
+                OcsMainModule.Instance.HandleException( ex, ExceptionLevel.Error, ExceptionFlags.WriteEventLogEntry, -1, this );
             }
         }
         #endregion
@@ -1375,10 +1375,10 @@ namespace Evtaria.Modules.OcsModule {
                 }
             } catch ( ServiceException svException ) {
                 SetStatus( svException.ServiceStatus );
-                OcsMainModule.Instance.HandleException( svException, ExceptionLevel.Error, ExceptionFlags.Log, -1, this );
+                OcsMainModule.Instance.HandleException( svException, ExceptionLevel.Error, ExceptionFlags.WriteEventLogEntry, -1, this );
                 HandleFailedConnectionAccess( svException, false );
             } catch ( ModuleException modException ) {
-                OcsMainModule.Instance.HandleException( modException, ExceptionLevel.Error, ExceptionFlags.Log, -1, this );
+                OcsMainModule.Instance.HandleException( modException, ExceptionLevel.Error, ExceptionFlags.WriteEventLogEntry, -1, this );
             }
         }
 
@@ -1412,10 +1412,10 @@ namespace Evtaria.Modules.OcsModule {
                 }
             } catch ( ServiceException svException ) {
                 SetStatus( svException.ServiceStatus );
-                OcsMainModule.Instance.HandleException( svException, ExceptionLevel.Error, ExceptionFlags.Log, -1, this );
+                OcsMainModule.Instance.HandleException( svException, ExceptionLevel.Error, ExceptionFlags.WriteEventLogEntry, -1, this );
                 HandleFailedConnectionAccess( svException, false );
             } catch ( ModuleException modException ) {
-                OcsMainModule.Instance.HandleException( modException, ExceptionLevel.Error, ExceptionFlags.Log, -1, this );
+                OcsMainModule.Instance.HandleException( modException, ExceptionLevel.Error, ExceptionFlags.WriteEventLogEntry, -1, this );
             }
         }
 
@@ -1433,7 +1433,7 @@ namespace Evtaria.Modules.OcsModule {
             try {
                 strLocale = OcsMainModule.Instance.CultureAlertTexts.Name;
             } catch ( Exception exception ) {
-                OcsMainModule.Instance.HandleException( exception, ExceptionLevel.Warning, ExceptionFlags.Log, this );
+                OcsMainModule.Instance.HandleException( exception, ExceptionLevel.Warning, ExceptionFlags.WriteEventLogEntry, this );
             }
             if ( !string.IsNullOrEmpty( strLocale ) ) {
                 string strExt = Path.GetExtension( VoiceXmlFile );

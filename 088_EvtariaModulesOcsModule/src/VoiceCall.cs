@@ -134,7 +134,7 @@ namespace Evtaria.Modules.OcsModule
             {
                 if (m_subService != null) m_subService.ReportFailedConnectionAccess(ex);
 
-                OcsMainModule.Instance.HandleException(ex, ExceptionLevel.ExceptionLevelGeneral, ExceptionFlags.ExceptionFlagSendStatusFailed | ExceptionFlags.ExceptionFlagWriteToLog, -1, m_subService);
+                OcsMainModule.Instance.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.SendInfoMessage | ExceptionFlags.WriteEventLogEntry, -1, m_subService);
 
                 if (m_xmlMessage != null) ((OcsMainModule)OcsMainModule.Instance).SendStatusMessage(m_xmlMessage, "failed", 0, ex.Message);
             }
@@ -333,7 +333,7 @@ namespace Evtaria.Modules.OcsModule
                 if (!m_bTerminating)
                 {
                     if (m_subService != null) m_subService.ReportFailedConnectionAccess(ex);
-                    OcsMainModule.Instance.HandleException(ex, ExceptionLevel.ExceptionLevelGeneral, ExceptionFlags.ExceptionFlagSendStatusFailed | ExceptionFlags.ExceptionFlagWriteToLog, -1, m_subService);
+                    OcsMainModule.Instance.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.SendInfoMessage | ExceptionFlags.WriteEventLogEntry, -1, m_subService);
                 }
                 else
                 {
@@ -395,7 +395,7 @@ namespace Evtaria.Modules.OcsModule
 
                     // This handler also sends the failed status itself below. That is why the
                     // flags omit ExceptionFlagSendStatusFailed, which would send it twice.
-                    OcsMainModule.Instance.HandleException(ex, ExceptionLevel.ExceptionLevelGeneral, ExceptionFlags.ExceptionFlagWriteToLog | ExceptionFlags.ExceptionFlagDoNotTerminateMainModule, -1, m_subService);
+                    OcsMainModule.Instance.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.WriteEventLogEntry, -1, m_subService);
                 }
                 else
                 {
@@ -491,7 +491,7 @@ namespace Evtaria.Modules.OcsModule
             {
                 // Errors during termination are logged only. The finally block still releases the
                 // waiter in TerminateCall.
-                OcsMainModule.Instance.HandleException(ex, ExceptionLevel.ExceptionLevelError, ExceptionFlags.ExceptionFlagWriteToLog | ExceptionFlags.ExceptionFlagDoNotTerminateMainModule, -1, m_subService);
+                OcsMainModule.Instance.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.WriteEventLogEntry, -1, m_subService);
             }
             finally
             {
@@ -775,7 +775,7 @@ namespace Evtaria.Modules.OcsModule
             }
             catch (ModuleException ex)
             {
-                OcsMainModule.Instance.HandleException(ex, ExceptionLevel.ExceptionLevelGeneral, ExceptionFlags.ExceptionFlagWriteToLog | ExceptionFlags.ExceptionFlagDoNotTerminateMainModule, -1, m_subService);
+                OcsMainModule.Instance.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.WriteEventLogEntry, -1, m_subService);
 
                 if (m_xmlMessage != null) ((OcsMainModule)OcsMainModule.Instance).SendStatusMessage(m_xmlMessage, "failed", 0, ex.Message);
             }
@@ -1064,7 +1064,7 @@ namespace Evtaria.Modules.OcsModule
             // attachments
             string strAttachments = message.GetNodeValue("mm_message/mm_attachments/item[@name=\"attachments\"]/value");
 
-            string strMediaType = Evtaria.Common.Definitions.MediaType.MediaTypesToString(Evtaria.Common.Definitions.MediaType.MediaTypes.Voice);
+            string strMediaType = Evtaria.Common.Definitions.MediaType.MediaTypesToString(Evtaria.Common.Definitions.MediaType.MediaTypes.VTS);
 
             // resolve placeholders
             ApplyPlaceholderAssignment(ref strBody);

@@ -76,7 +76,7 @@ namespace Evtaria.Modules.OcsModule.Common
             switch (nAvailability)
             {
                 case Constants.PRESENCE_CODE_AVAILABLE:
-                    return UserPresenceStates.Available;
+                    return UserPresenceStates.Online;
 
                 case Constants.PRESENCE_CODE_BUSY:
                 case Constants.PRESENCE_CODE_DND:
@@ -88,7 +88,7 @@ namespace Evtaria.Modules.OcsModule.Common
 
                 case Constants.PRESENCE_CODE_OFFLINE:
                 case Constants.PRESENCE_CODE_SIGNOUT:
-                    return UserPresenceStates.Off;
+                    return UserPresenceStates.Offline;
             }
 
             return UserPresenceStates.Unknown;

@@ -11,7 +11,7 @@ namespace Evtaria.Modules.OcsModule.Exceptions
     [Serializable]
     public class VoiceCallDisconnectedException : VoiceXmlEventException
     {
-        public VoiceCallDisconnectedException(String strMessage) : base(CatchEvents.Hangup, strMessage) {}
+        public VoiceCallDisconnectedException(String strMessage) : base(CatchEvents.DisconnectedException, strMessage) {}
     }
     #endregion
 }
