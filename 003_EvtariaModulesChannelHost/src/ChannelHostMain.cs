@@ -3,8 +3,10 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Resources;
+using System.ServiceModel;
 using Evtaria.Modules.Communication;
 using Evtaria.Modules.ChannelHost.ChannelTypes;
+using Evtaria.Modules.ChannelHost.CloudBridge;
 using Evtaria.Modules.ChannelHost.SubModule;
 using Evtaria.Modules.SubModule;
 
@@ -35,6 +37,23 @@ namespace Evtaria.Modules.ChannelHost
         }
 
         public string ChannelsDirectory => Path.Combine(BaseDirectory, CHANNELS_DIRECTORY_NAME);
+
+        /// <summary>
+        /// The cloud bridge, a service of its own beside the channels; the WCF service asks it
+        /// about the cloud teams.
+        /// </summary>
+        internal CloudBridgeSubService CloudBridge { get; private set; }
+
+        protected override ISubServicePredefined[] GetPredefinedSubServices()
+        {
+            CloudBridge = new CloudBridgeSubService(this) { Name = "CloudBridge" };
+            return new ISubServicePredefined[] { CloudBridge };
+        }
+
+        protected override ServiceHost CreateWCFServiceHost()
+        {
+            return new ServiceHost(new HostedService(this));
+        }
 
         protected override ISubModuleMain GetNewSubModuleMain()
         {

@@ -52,7 +52,7 @@ namespace Evtaria.Modules.ChannelHost
                 var cloudBridge = ChannelHostMain?.CloudBridge;
                 if(cloudBridge == null)
                 {
-                    return new CallResult<bool>(CallStatuses.Fail, StringTable.ResourceManager, "ERROR_SERVICE_NOT_AVAILABLE")
+                    return new CallResult<bool>(CallStatuses.Error, StringTable.ResourceManager, "ERROR_SERVICE_NOT_AVAILABLE")
                     {
                         StatusCode = 500
                     };
@@ -62,7 +62,7 @@ namespace Evtaria.Modules.ChannelHost
                 var teamMgr = cloudBridge.GetTeamMangerById(teamId);
                 if(teamMgr== null)
                 {
-                    return new CallResult<bool>(CallStatuses.Fail, StringTable.ResourceManager, "ERROR_TEAM_NOT_EXISTS")
+                    return new CallResult<bool>(CallStatuses.Error, StringTable.ResourceManager, "ERROR_TEAM_NOT_EXISTS")
                     {
                         StatusCode = 404
                     };
@@ -78,7 +78,7 @@ namespace Evtaria.Modules.ChannelHost
                 // The exception is logged with the team id and not rethrown, so the caller only
                 // sees ERROR_GENERAL.
                 Logger.LogError(this, "CloudTeamHasRemoteActionsFromOtherEAInstance", "", $"Error requesting Remote Actions for team {teamId}: " + this.Logger.FormatExceptionLogString(e));
-                return new CallResult<bool>(CallStatuses.Fail, StringTable.ResourceManager, "ERROR_GENERAL")
+                return new CallResult<bool>(CallStatuses.Error, StringTable.ResourceManager, "ERROR_GENERAL")
                 {
                     StatusCode = 500
                 }; 

@@ -1,4 +1,3 @@
-using Evtaria.Models.Dto;
 using Evtaria.Modules.ChannelHost.ChannelTypes;
 using System;
 

@@ -8,7 +8,6 @@ using Evtaria.Net.Jalrolio.Models.V2.RemoteActions.Actions;
 using Evtaria.Net.Jalrolio.Models.V2.RemoteActions.Base;
 using Evtaria.Net.Jalrolio.Models.V2.RemoteActions.Definitions;
 using Evtaria.Net.Jalrolio.Models.V2.RemoteActions.Jobs;
-using Evtaria.Net.Jalrolio.Models.V2.RemoteActions.Outputs;
 using Evtaria.Net.Jalrolio.Models.V2.Users;
 
 using System;
@@ -37,7 +36,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
                 Email = userDetails.Mail,
                 Name = string.IsNullOrWhiteSpace(userDetails.Name) ? userDetails.Mail : userDetails.Name,
                 LastUpdate = DateTime.UtcNow,
-                Options = CloudUserOptions.None
+                Options = 0
             };
         }
 
@@ -114,7 +113,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
         /// <param name="teamId"></param>
         /// <param name="eaSystemId"></param>
         /// <returns></returns>
-        public static RemoteActionEACreateOrUpdate ToApiCreateOrUpdate(this RemoteActionInfo action, string teamId, string eaSystemId)
+        public static RemoteActionEACreateOrUpdate ToApiCreateOrUpdate(this Evtaria.Models.RemoteActions.RemoteActionInfo action, string teamId, string eaSystemId)
         {
             return new RemoteActionEACreateOrUpdate()
             {
@@ -133,7 +132,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
         /// </summary>
         /// <param name="parameters"></param>
         /// <returns></returns>
-        public static List<RemoteActionParameter> ToApi(this List<RemoteActionParameterInfo> parameters)
+        public static List<Evtaria.Net.Jalrolio.Models.V2.RemoteActions.Base.RemoteActionParameter> ToApi(this List<RemoteActionParameterInfo> parameters)
         {
             if (parameters == null)
                 return null;
@@ -157,7 +156,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
         /// </summary>
         /// <param name="parameter"></param>
         /// <returns></returns>
-        public static RemoteActionParameter ToApi(this RemoteActionParameterInfo parameter)
+        public static Evtaria.Net.Jalrolio.Models.V2.RemoteActions.Base.RemoteActionParameter ToApi(this RemoteActionParameterInfo parameter)
         {
             // A single entry in Values is sent as the fixed Value. With zero entries, several
             // entries or a null array, DefaultValue is sent instead.
@@ -167,7 +166,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
             // null.
             var values = parameter.Values?.Length != 1 ? parameter.Values?.ToList() : null;
 
-            return new RemoteActionParameter()
+            return new Evtaria.Net.Jalrolio.Models.V2.RemoteActions.Base.RemoteActionParameter()
             {
                 Name = parameter.Name,
                 Value = value,
@@ -189,21 +188,21 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
         /// <summary>
         /// Converts to RemoteActionDefinitionStatus
         /// </summary>
-        public static RemoteActionDefinitionStatus ToApi(this RemoteActionStatus status)
+        public static RemoteActionDefinitionStatus ToApi(this Evtaria.Models.RemoteActions.RemoteActionStatus status)
         {
             switch (status)
             {
-                case RemoteActionStatus.Enabled:
+                case Evtaria.Models.RemoteActions.RemoteActionStatus.Active:
                     return RemoteActionDefinitionStatus.Enabled;
 
-                case RemoteActionStatus.Disabled:
+                case Evtaria.Models.RemoteActions.RemoteActionStatus.Inactive:
                     return RemoteActionDefinitionStatus.Disabled;
 
-                case RemoteActionStatus.Deprecated:
+                case Evtaria.Models.RemoteActions.RemoteActionStatus.Invalid:
                 // Any status that is not mapped, including a future enum member, is published as
                 // Deprecated rather than causing an error.
                 default:
-                    return RemoteActionDefinitionStatus.Deprecated;
+                    return RemoteActionDefinitionStatus.Invalid;
             }
         }
 
@@ -215,7 +214,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
         /// <param name="remoteJob"></param>
         /// <param name="action"></param>
         /// <returns></returns>
-        public static CloudTeamRemoteJobInfo ToEA(this RemoteJob remoteJob, CloudTeamRemoteActionInfo action)
+        public static CloudTeamRemoteJobInfo ToEA(this Evtaria.Net.Jalrolio.Models.V2.RemoteActions.Jobs.RemoteJob remoteJob, CloudTeamRemoteActionInfo action)
         {
             return new CloudTeamRemoteJobInfo()
             {
@@ -226,16 +225,16 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
                     ActionId = action.RemoteActionId,
                     CreationTime = DateTime.UtcNow,
                     LastTimestamp = DateTime.UtcNow,
-                    Options = EnumHelper.ParseToEnum((int)remoteJob.Options, RemoteJobOptions.None),
+                    Options = EnumHelper.ParseToEnum((int)remoteJob.Options, Evtaria.Models.RemoteActions.RemoteJobOptions.None),
                     Parameters = remoteJob.Parameters?.Select(p => p.ToEA(action.RemoteAction)).ToList(),
                     ReferenceId = remoteJob.Id,
-                    Status = RemoteJobStatus.Waiting,
-                    StatusDescription = RemoteJobStatus.Waiting.ToString(),
+                    Status = RemoteJobStatus.Ready,
+                    StatusDescription = RemoteJobStatus.Ready.ToString(),
                 },
-                Status = RemoteJobStatus.Waiting,
-                ExternalStatus = RemoteJobStatus.Waiting,
+                Status = RemoteJobStatus.Ready,
+                ExternalStatus = RemoteJobStatus.Ready,
                 LastUpdate = DateTime.UtcNow,
-                Options = CloudTeamRemoteJobOptions.None
+                Options = 0
             };
         }
 
@@ -245,7 +244,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
         /// <param name="parameter"></param>
         /// <param name="action"></param>
         /// <returns></returns>
-        public static RemoteJobParameterInfo ToEA(this RemoteJobParameter parameter, RemoteActionInfo action)
+        public static RemoteJobParameterInfo ToEA(this RemoteJobParameter parameter, Evtaria.Models.RemoteActions.RemoteActionInfo action)
         {
             // If several definition parameters share a name, the first one wins. The comparison is
             // ordinal and case-sensitive.
@@ -293,17 +292,17 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
         {
             switch (status)
             {
-                case RemoteJobStatus.Waiting:
+                case RemoteJobStatus.Ready:
                     return RemoteJobStatusCodes.Ready;
 
                 case RemoteJobStatus.Running:
-                    return RemoteJobStatusCodes.InProgress;
+                    return RemoteJobStatusCodes.Running;
 
-                case RemoteJobStatus.Complete:
-                    return RemoteJobStatusCodes.Complete;
+                case RemoteJobStatus.Executed:
+                    return RemoteJobStatusCodes.Executed;
 
-                case RemoteJobStatus.Failed:
-                    return RemoteJobStatusCodes.Failed;
+                case RemoteJobStatus.Error:
+                    return RemoteJobStatusCodes.Error;
 
                 // Local statuses without a cloud counterpart are reported as None.
                 default:
@@ -321,8 +320,8 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
         {
             switch (status)
             {
-                case CloudTeamStatusCodes.InvalidTeamId:
-                case CloudTeamStatusCodes.InvalidApiKey:
+                case CloudTeamStatusCodes.TeamNotFound:
+                case CloudTeamStatusCodes.ApiKeyInvalid:
                     return true;
 
                 default:

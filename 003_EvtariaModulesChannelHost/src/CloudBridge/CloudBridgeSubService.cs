@@ -7,7 +7,6 @@ using System.IO;
 using Evtaria.Common.Definitions.EnterpriseAlert;
 using Evtaria.Common.Definitions.EnterpriseAlert.Constants;
 using Evtaria.Common.Logging;
-using Evtaria.Common.DateTimeLocal;
 using Evtaria.Common.Collections;
 using Evtaria.Common.Timer;
 using Evtaria.DataAccess.EA;
@@ -29,11 +28,10 @@ using Evtaria.Common.Security;
 using Evtaria.DataAccess.EA.CloudTeams;
 using Evtaria.Net.Jalrolio;
 using Evtaria.Net.Jalrolio.Models.V2.Alerts;
-using Evtaria.Common.Definitions.MediaType;
 using Evtaria.Xml.UserMessages;
+using static Evtaria.Common.Definitions.MediaType;
 using Evtaria.Common.Localization;
 using System.Configuration.Install;
-using Evtaria.Common.Configuration;
 
 namespace Evtaria.Modules.ChannelHost.CloudBridge
 {
@@ -84,14 +82,14 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
             get { return IntervalsAndDelays.ConnectionHealthCheckInterval / 1000; }
         }
 
-        // Status: only INIT_EXECUTE, since it is a runtime subservice
+        // Status: no flags, since it is a runtime subservice
         public override SubServiceFlags Flags
         {
-            get { return SubServiceFlags.INIT_EXECUTE; }
+            get { return SubServiceFlags.None; }
         }
 
-        private Entity SystemUserEntity { get; set; }
-        private Entity UnknownUserEntity { get; set; }
+        private Evtaria.Models.Entity SystemUserEntity { get; set; }
+        private Evtaria.Models.Entity UnknownUserEntity { get; set; }
         #endregion
 
         #region Configuration
@@ -122,7 +120,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
         public int RemoteJobSynchInterval { get; set; } = 15;
 
         // Cache for sender entity resolution
-        private KeyValueCache<string, Entity> ExternalUsersCache = new KeyValueCache<string, Entity>(TimeSpan.FromMinutes(1));
+        private KeyValueCache<string, Evtaria.Models.Entity> ExternalUsersCache = new KeyValueCache<string, Evtaria.Models.Entity>(TimeSpan.FromMinutes(1));
         #endregion
 
         #region Runtime
@@ -219,7 +217,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
             CloudUsersDataManager.SynchronizeCloudTeamUsers(null, SPECIAL_USERS);
 
             var specialReferenceIds = SPECIAL_USERS.Select(u => u.Id).ToList();
-            List<Entity> entityCache = EntityDataManager.GetEntities(EntityTypes.CLOUD_TEAM_USER, specialReferenceIds);
+            List<Evtaria.Models.Entity> entityCache = EntityDataManager.GetEntities(EntityTypes.CloudUser, specialReferenceIds);
 
             SystemUserEntity = entityCache.FirstOrDefault(e => e.ID == SYSTEM_USER.Id);
             UnknownUserEntity = entityCache.FirstOrDefault(e => e.ID == UNKNOWN_USER.Id);
@@ -341,7 +339,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
                     catch (Exception ex)
                     {
                         Logger.LogError(this, nameof(LoadCloudTeams), Name, $"Error decrypting API key of team {team.ExternalName}: " + Logger.FormatExceptionLogString(ex));
-                        manager.UpdateCloudTeamStatus(CloudTeamStatusCodes.TeamApiKeyInvalid);
+                        manager.UpdateCloudTeamStatus(CloudTeamStatusCodes.ApiKeyInvalid);
                         localInfo.ApiKey = null;
                         continue;
                     }
@@ -470,7 +468,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
                         cloudTeam.Configurations.Add(config);
                     }
 
-                    config.StatusCode = cloudTeam.Enabled ? CloudTeamStatusCodes.Ok : CloudTeamStatusCodes.TeamDisabled;
+                    config.StatusCode = cloudTeam.Enabled ? CloudTeamStatusCodes.OK : CloudTeamStatusCodes.Inactive;
                     config.ApiKey = encryptedApiKey;
                     config.LastUpdate = DateTime.UtcNow;
 
@@ -519,7 +517,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
                 return;
             }
 
-            List<Entity> userEntities = EntityDataManager.GetEntities(EntityTypes.CLOUD_TEAM_USER, importedUsers.Select(u => u.Id).ToList());
+            List<Evtaria.Models.Entity> userEntities = EntityDataManager.GetEntities(EntityTypes.CloudUser, importedUsers.Select(u => u.Id).ToList());
 
             foreach (var userEntity in userEntities)
             {
@@ -601,7 +599,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
 
             string externalId = metaItems.GetParamValue("ExternalTicketID");
            
-            var ticketPriority = EnumHelper.ParseToEnum<WorkflowActionsCloudTeam>(metaItems.GetParamIntValue("EATicketPriority"), WorkflowActionsCloudTeam.NONE);
+            var ticketPriority = EnumHelper.ParseToEnum<WorkflowActionsCloudTeam>(metaItems.GetParamIntValue("EATicketPriority"), WorkflowActionsCloudTeam.Default);
 
             // Both ids are needed: the unique alert id keys the local locator entry and the
             // destination id ties it to the alert destination.
@@ -622,12 +620,12 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
                     Category = metaItems.GetParamValue("EASignlCategory"),
                     Text = xmlMessage.GetNodeValue("mm_message/mm_body"),
                     Title = xmlMessage.GetNodeValue("mm_message/mm_header/@subject"),
-                    Severity = EnumHelper.ParseToEnum<AlertSeverities>(metaItems.GetParamIntValue("EAAlertSeverity"), AlertSeverities.Normal),
+                    Severity = EnumHelper.ParseToEnum<Net.Jalrolio.Models.V2.Alerts.AlertSeverities>(metaItems.GetParamIntValue("EAAlertSeverity"), Net.Jalrolio.Models.V2.Alerts.AlertSeverities.Major),
                     Parameters = eventParameters.Select(p => new Net.Jalrolio.Events.EventParameterInfo()
                     {
                         Name = p.Name,
                         Value = p.Value,
-                        Type = p.Type == XmlEventParameterTypes.Link ? Net.Jalrolio.Events.EventParameterTypes.Link : Net.Jalrolio.Events.EventParameterTypes.Text
+                        Type = p.Type == XmlEventParameterTypes.Link ? Net.Jalrolio.Events.EventParameterTypes.Uri : Net.Jalrolio.Events.EventParameterTypes.String
                     }).ToList()
                 };
 
@@ -638,11 +636,11 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
                 raiseAlertRequest.Parameters.AddParameter("X-EA-ShortId", alertId.ToString());
 
                 // Map alerting scenarios
-                if (ticketPriority == WorkflowActionsCloudTeam.ACKONE)
+                if (ticketPriority == WorkflowActionsCloudTeam.SingleAck)
                 {
                     raiseAlertRequest.Parameters.AddParameter("X-S4-AlertingScenario", "multi_ack");
                 }
-                else if (ticketPriority == WorkflowActionsCloudTeam.ACKALL)
+                else if (ticketPriority == WorkflowActionsCloudTeam.MultiAck)
                 {
                     raiseAlertRequest.Parameters.AddParameter("X-S4-AlertingScenario", "single_ack");
                 }
@@ -663,7 +661,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
                             sResultMessage = $"Raising alert {alertUniqueId} for team {manager.Name} failed.";
                             Logger.LogError(this, nameof(HandleUserMessage), manager.Name, $"{sResultMessage} {raiseAlertApiResult.AsText()}");
                             MainModule.SendStatusMessage(xmlMessage, "failed", -1, sResultMessage);
-                            manager.UpdateCloudTeamStatus(CloudTeamStatusCodes.TeamApiKeyInvalid);
+                            manager.UpdateCloudTeamStatus(CloudTeamStatusCodes.ApiKeyInvalid);
                             break;
                         case 404:
                             sResultMessage = $"Raising alert {alertUniqueId} for team {manager.Name} failed. Team not found.";
@@ -702,7 +700,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
                     AlertDestinationId = alertDestId,
                     ExternalId = raiseAlertApiResult.Result.Id,
                     TeamId = teamId,
-                    Status = AlertStatus.PENDING,
+                    Status = AlertStatus.Open,
                     ExternalStatus = (int)raiseAlertApiResult.Result.Status.StatusCode,
                     LastUpdate = raiseAlertApiResult.Result.LastModified
                 });
@@ -755,7 +753,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
                 // those marked None. The rest are ordered by OrderIndex.
                 var result = Parameters
                     .Join(EventParameters, left => left.Name, right => right.ParameterName, (p, d) => new { p, d })
-                    .Where(a => a.d.DisplayOptions != EventParameterDisplayedOptions.None)
+                    .Where(a => a.d.DisplayOptions != EventParameterDisplayedOptions.HideParameter)
                     .OrderBy(a => a.d.OrderIndex)
                     .Select(a => a.p)
                     .ToList();
@@ -997,7 +995,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
             {
                 foreach (var historyEntry in alertInfo.History.HistoryEntries.Where(h => h.Timestamp > teamAlert.LastUpdate).OrderBy(h => h.Timestamp))
                 {
-                    if (historyEntry.Type == AlertHistoryInfoUserEntryType.Acknowledgement)
+                    if (historyEntry.Type == AlertHistoryInfoUserEntryType.AlertAcknowledged)
                     {
                         // Acknowledged Status is reset, if slaves are added to an ackall ticket and resolved later
                         // However, the acknowledgment annotation will be added at any time
@@ -1101,7 +1099,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
                 {
                     if (timelineEntry is TimelineEntryUser user)
                     {
-                        if (user.Type == TimelineEntryTypes.Acknowledgement)
+                        if (user.Type == TimelineEntryTypes.AlertAcknowledged)
                         {
                             // Acknowledged Status is reset, if slaves are added to an ackall ticket and resolved later
                             // However, the acknowledgment annotation will be added at any time
@@ -1117,7 +1115,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
                                 responses.Add(new AlertAnnotation(teamAlert.AlertId, timelineEntry.Timestamp, message, user.UserId, true));
                             }
                         }
-                        else if (user.Type == TimelineEntryTypes.Resolved)
+                        else if (user.Type == TimelineEntryTypes.AlertClosed)
                         {
                             responses.Add(new AlertResponse(teamAlert.AlertId, timelineEntry.Timestamp, TicketMessageStatus.Closed, null, user.UserId));
                         }
@@ -1163,7 +1161,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
                         // An ACKNOWLEDGED response is synthesized only while the local alert is
                         // PENDING or the cloud acknowledgement is newer than the last sync. The
                         // first acknowledger becomes the sender.
-                        if (teamAlert.Status == AlertStatus.PENDING || (acknowledgedTimestamp != null && acknowledgedTimestamp > teamAlert.LastUpdate))
+                        if (teamAlert.Status == AlertStatus.Open || (acknowledgedTimestamp != null && acknowledgedTimestamp > teamAlert.LastUpdate))
                         {
                             if (responses.All(r => r.NotificationStatus != TicketMessageStatus.Acknowledged))
                             {
@@ -1215,7 +1213,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
 
         private string ServiceFrom => CXMLMessage.CreateModuleAddress(MainModule.MSMQName, this.Name);
 
-        private void SendAlertAnnotation(CloudTeamLocalInfo team, CloudTeamAlertInfo teamAlert, DateTime timestamp, string description, Entity sender, bool systemAnnotation)
+        private void SendAlertAnnotation(CloudTeamLocalInfo team, CloudTeamAlertInfo teamAlert, DateTime timestamp, string description, Evtaria.Models.Entity sender, bool systemAnnotation)
         {
             CXMLMessage xmlMessage = CXMLMessage.CreateCommandMessage(
                 0,
@@ -1254,7 +1252,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
             Logger.LogInfo(this, nameof(SendAlertResponse), team.Name, $"Alert annotation sent to EA for alert {teamAlert.AlertId}, team {team.Name}.");
         }
 
-        internal void SendAlertResponse(CloudTeamLocalInfo team, CloudTeamAlertInfo teamAlert, DateTime timestamp, TicketMessageStatus notificationStatus, string description, Entity sender)
+        internal void SendAlertResponse(CloudTeamLocalInfo team, CloudTeamAlertInfo teamAlert, DateTime timestamp, TicketMessageStatus notificationStatus, string description, Evtaria.Models.Entity sender)
         {
             CXMLMessage xmlMessage = CXMLMessage.CreateCommandMessage(0,
                 ServiceFrom,
@@ -1291,11 +1289,11 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
             Logger.LogInfo(this, nameof(SendAlertResponse), team.Name, $"Alert response sent to EA for alert {teamAlert.AlertId}, team {team.Name}.");
         }
 
-        internal Entity ResolveExternalUser(CloudTeamLocalInfo team, string externalUserId)
+        internal Evtaria.Models.Entity ResolveExternalUser(CloudTeamLocalInfo team, string externalUserId)
         {
             try
             {
-                Entity userEntity;
+                Evtaria.Models.Entity userEntity;
 
                 // Cached entries expire after one minute, after which the entity is read again by
                 // reference. Lookup failures are logged and return null.
@@ -1304,7 +1302,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
                     return userEntity;
                 }
 
-                userEntity = EntityDataManager.GetEntityByReference(EntityTypes.CLOUD_TEAM_USER, externalUserId);
+                userEntity = EntityDataManager.GetEntityByReference(EntityTypes.CloudUser, externalUserId);
 
                 if (userEntity != null)
                 {
@@ -1335,7 +1333,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
                 var unresolvedUserIds = userIds.Except(users.Select(e => e.ReferenceID)).ToList();
                 if (unresolvedUserIds.Any())
                 {
-                    var newUserEntities = EntityDataManager.GetEntitiesByReference(EntityTypes.CLOUD_TEAM_USER, unresolvedUserIds);
+                    var newUserEntities = EntityDataManager.GetEntitiesByReference(EntityTypes.CloudUser, unresolvedUserIds);
                     foreach (var userEntity in newUserEntities)
                     {
                         ExternalUsersCache[userEntity.ReferenceID] = userEntity;

@@ -16,7 +16,6 @@ using Evtaria.Models.Alerts;
 using Evtaria.Models.CloudTeams;
 using Evtaria.Models.RemoteActions;
 using Evtaria.Net.Jalrolio;
-using Evtaria.Net.Jalrolio.External.Jalrolio;
 using Evtaria.Net.Jalrolio.Models.V2.Alerts;
 using Evtaria.Net.Jalrolio.Models.V2.RemoteActions.Actions;
 using Evtaria.Net.Jalrolio.Models.V2.RemoteActions.Jobs;
@@ -175,9 +174,9 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
             // Deleted wins over disabled, and disabled wins over a missing key. Whatever status
             // the caller passes in is replaced by these local conditions.
             if (Team.Deleted)
-                statusCode = CloudTeamStatusCodes.SystemMarkedForDeletion;
+                statusCode = CloudTeamStatusCodes.Deleted;
             else if (!Team.Enabled)
-                statusCode = CloudTeamStatusCodes.SystemDisabled;
+                statusCode = CloudTeamStatusCodes.Inactive;
             else if (string.IsNullOrEmpty(Team.ApiKey) || ApiClient == null)
                 statusCode = CloudTeamStatusCodes.ApiKeyMissing;
             
@@ -195,13 +194,13 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
         {
             if (!Team.Enabled)
             {
-                UpdateCloudTeamStatus(CloudTeamStatusCodes.SystemDisabled);
+                UpdateCloudTeamStatus(CloudTeamStatusCodes.Inactive);
                 return false;
             }
 
             // These statuses always re-check at once, so a team recovers from a missing key or a
             // temporary HTTP error without waiting a full interval.
-            force = force || Team.StatusCode == CloudTeamStatusCodes.NotYetChecked || 
+            force = force || Team.StatusCode == CloudTeamStatusCodes.Unknown || 
                 Team.StatusCode == CloudTeamStatusCodes.ApiThrowsTemporaryhttpError ||
                 Team.StatusCode == CloudTeamStatusCodes.ApiKeyMissing;
 
@@ -219,7 +218,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
             // The cached status is reused only if a real check has run in this process and the
             // last successful access in the database is younger than CheckApiInterval. For
             // example, with a 300 s interval and the last access 120 s ago, no request is sent.
-            if (!force && LastApiAccessStatus != CloudTeamStatusCodes.NotYetChecked && LastApiAccess.Add(CheckApiInterval) > DateTime.UtcNow)
+            if (!force && LastApiAccessStatus != CloudTeamStatusCodes.Unknown && LastApiAccess.Add(CheckApiInterval) > DateTime.UtcNow)
                 return LastApiAccessStatus;
 
             try
@@ -235,7 +234,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
                     case 404:
                         Logger.LogError(this, nameof(CheckApiAccess), Name,
                             $"External team {Team.ExternalName} does no longer exist. {teamResult.AsText()}");
-                        return CloudTeamStatusCodes.TeamDoesNotExist;
+                        return CloudTeamStatusCodes.TeamNotFound;
                     case 403:
                         Logger.LogError(this, nameof(CheckApiAccess), Name,
                             $"API access for team {Team.ExternalName} failed. {teamResult.AsText()}");
@@ -374,10 +373,10 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
         private const int RaiseAlertSleepFactorBeforeNextAttempt = 5;
         private const int GET_ALERTS_MAX_CHUNK_SIZE = 50;
 
-        public ApiResult<AlertDetails> RaiseAlert(RaiseAlertRequestInfo raiseRequest, int alertId)
+        public ApiResult<Evtaria.Net.Jalrolio.Models.V2.Alerts.AlertDetails> RaiseAlert(RaiseAlertRequestInfo raiseRequest, int alertId)
         {
             var maxAttempts = RaiseAlertMaxAttempts;
-            ApiResult<AlertDetails> result = null;
+            ApiResult<Evtaria.Net.Jalrolio.Models.V2.Alerts.AlertDetails> result = null;
             // There are at most RaiseAlertMaxAttempts (3) tries. The wait grows linearly: 5 s
             // after the first failure, 10 s after the second and 15 s after the third. The last
             // sleep comes before the loop ends, so a fully failing call blocks the thread for
@@ -416,7 +415,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
             return result;
         }
 
-        private ApiResult<AlertDetails> GetAlert(string alertId)
+        private ApiResult<Evtaria.Net.Jalrolio.Models.V2.Alerts.AlertDetails> GetAlert(string alertId)
         {
             return AsyncHelper.RunAsyncAndWait(() => ApiClient.Alerts.GetAlertDetails(alertId, CloudBridgeSubService.SYSTEM_USER_ID));
         }
@@ -517,7 +516,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
             var lastUpdate = teamAlert.LastUpdate;
             var alertForwarded = false;
             //Team alerts created by external users or teams are not forwarded to the cloud team.
-            if (sender?.Type != EntityType.EXTERNAL_USER && sender?.Type != EntityType.EXTERNAL_TEAM)
+            if (sender?.Type != EntityTypes.CloudUser && sender?.Type != EntityTypes.CloudTeam)
             {
                 // Forwarding is controlled per alert by a meta item in the message XML. Only the
                 // exact value 1 enables it. A missing value, missing message data or any other
@@ -553,7 +552,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
             // means the change was handled, not that an annotation was written.
             switch (status)
             {
-                case AlertStatus.Acknowledged:
+                case AlertStatus.Accepted:
                     if (string.IsNullOrWhiteSpace(text))
                         text = string.IsNullOrWhiteSpace(sender)
                             ? stringTable.GetString("CLOUD_ALERT_ACKNOWLEDGED_IN_EA", culture)
@@ -571,8 +570,8 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
                     return true;
                 // Discarded and cancelled both close the cloud alert, because the cloud side has
                 // no separate cancel call here.
-                case AlertStatus.Discarded:
-                case AlertStatus.Cancelled:
+                case AlertStatus.Canceling:
+                case AlertStatus.Canceled:
                     if (string.IsNullOrWhiteSpace(text))
                         text = string.IsNullOrWhiteSpace(sender)
                             ? stringTable.GetString("CLOUD_ALERT_CANCELED_IN_EA", culture)
@@ -591,7 +590,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
                     AnnotateTeamAlert(teamAlert, text, AlertUpdateTypes.Forwarded);
                     return true;
                 case AlertStatus.Failed:
-                case AlertStatus.DeliveryFailed:
+                case AlertStatus.Error:
                     if (string.IsNullOrWhiteSpace(text))
                         text = stringTable.GetString("CLOUD_ALERT_FAILED_IN_EA", culture);
                     AnnotateTeamAlert(teamAlert, text, AlertUpdateTypes.Failed);
@@ -601,13 +600,13 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
                         text = stringTable.GetString("CLOUD_ALERT_UNANSWERED_IN_EA", culture);
                     AnnotateTeamAlert(teamAlert, text, AlertUpdateTypes.NoReply);
                     return true;
-                case AlertStatus.Declined:
+                case AlertStatus.NotAccepted:
                     if (string.IsNullOrWhiteSpace(text))
                         text = stringTable.GetString("CLOUD_ALERT_DECLINED_IN_EA", culture);
                     AnnotateTeamAlert(teamAlert, text, AlertUpdateTypes.Declined);
                     return true;
-                case AlertStatus.AwaitingResponses:
-                // AwaitingResponses and unknown statuses are not forwarded, and false tells the
+                case AlertStatus.Open:
+                // Open and unknown statuses are not forwarded, and false tells the
                 // caller nothing was sent.
                 default:
                     return false;
@@ -657,9 +656,9 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
             if (SubService.AddSignlAnnotiationsOnAlertUpdates.HasFlag(alertUpdateType))
             {
                 Logger.LogInfo(this, nameof(AnnotateTeamAlert), Name, "Annotating alert with id " + teamAlert.ExternalId + ", team " + Name + ", alert "+alertUpdateType.ToString().ToLower()+".");
-                var changeInfo = new AlertAnnotationInfo
+                var changeInfo = new Evtaria.Net.Jalrolio.Models.V2.Alerts.AlertAnnotationInfo
                 {
-                    AnnotationType = AlertAnnotationTypes.Comment,
+                    AnnotationType = Evtaria.Net.Jalrolio.Models.V2.Alerts.AlertAnnotationTypes.Text,
                     Text = text,
                     UserId = CloudBridgeSubService.SYSTEM_USER_ID,
                 };
@@ -718,8 +717,8 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
                 // the boolean differs, and it selects closed alerts when false and active alerts
                 // when true.
                 var alerts = closedAlerts
-                    ? CloudTeamAlertsDataManager.GetCloudTeamAlerts(TeamId, false, AlertStatus.AwaitingResponses, AlertStatus.Acknowledged)
-                    : CloudTeamAlertsDataManager.GetCloudTeamAlerts(TeamId, true, AlertStatus.AwaitingResponses, AlertStatus.Acknowledged);
+                    ? CloudTeamAlertsDataManager.GetCloudTeamAlerts(TeamId, false, AlertStatus.Open, AlertStatus.Accepted)
+                    : CloudTeamAlertsDataManager.GetCloudTeamAlerts(TeamId, true, AlertStatus.Open, AlertStatus.Accepted);
 
                 if (alerts == null || !alerts.Any())
                 {
@@ -823,7 +822,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
                 // An acknowledged alert is dropped from tracking once it has been unchanged longer
                 // than AcknowledgedAlertsTimeout. A null LastModified never times out, because the
                 // lifted comparison is false.
-                if (alertDestinationDetails.ViewStatusAsAlertStatus == AlertStatus.Acknowledged &&
+                if (alertDestinationDetails.ViewStatusAsAlertStatus == AlertStatus.Accepted &&
                     alertDestinationDetails.LastModified?.Add(AcknowledgedAlertsTimeout) < DateTime.UtcNow)
                 {
                     // Get rid of it. No need to change its state etc.
@@ -1106,10 +1105,10 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
                     case CloudTeamRemoteActionCrudStatus.New:
                         HandleNewRemoteAction(action);
                         break;
-                    case CloudTeamRemoteActionCrudStatus.Changed:
+                    case CloudTeamRemoteActionCrudStatus.Modified:
                         HandleModifiedRemoteAction(action);
                         break;
-                    case CloudTeamRemoteActionCrudStatus.Delete:
+                    case CloudTeamRemoteActionCrudStatus.Deleted:
                         HandleDeletedRemoteAction(action);
                         break;
                 }
@@ -1133,7 +1132,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
                     // A row whose remote action no longer exists locally is marked for deletion in
                     // the cloud.
                     foreach (var a in RemoteActions.Where(ra => ra.RemoteActionId == null))
-                        a.CrudStatus = CloudTeamRemoteActionCrudStatus.Delete;
+                        a.CrudStatus = CloudTeamRemoteActionCrudStatus.Deleted;
 
                     var externalActions = spResult.Result;
 
@@ -1158,11 +1157,11 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
                     //actions deleted in SP
                     foreach (var a in RemoteActions.Where(a =>
                             a.RemoteActionId != null && !externalActions.Any(ex => ex.ExternalId == a.RemoteActionIdToApiExternalId(EASystemID)))
-                        .Where(a => a.CrudStatus != CloudTeamRemoteActionCrudStatus.New  && a.CrudStatus != CloudTeamRemoteActionCrudStatus.Delete))
+                        .Where(a => a.CrudStatus != CloudTeamRemoteActionCrudStatus.New  && a.CrudStatus != CloudTeamRemoteActionCrudStatus.Deleted))
                     {
                         if (externalActions.Any(ex => ex.Id == a.ExternalId))
                         {
-                            a.CrudStatus = CloudTeamRemoteActionCrudStatus.Changed;
+                            a.CrudStatus = CloudTeamRemoteActionCrudStatus.Modified;
                         }
                         else
                         {
@@ -1171,7 +1170,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
                         }
                     }
 
-                    var modifiedActions = RemoteActions.Where(a => a.CrudStatus != CloudTeamRemoteActionCrudStatus.OK).ToList();
+                    var modifiedActions = RemoteActions.Where(a => a.CrudStatus != CloudTeamRemoteActionCrudStatus.None).ToList();
 
                     //add actions not created by this EA instance
                     foreach (var eaAction in externalActions.Where(ex => 
@@ -1201,7 +1200,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
                             ExternalId = eaAction.Id,
                             Id = 0,
                             Name = eaAction.Name,
-                            CrudStatus = CloudTeamRemoteActionCrudStatus.Delete,
+                            CrudStatus = CloudTeamRemoteActionCrudStatus.Deleted,
                         };
                         modifiedActions.Add(externalAction);
                     }
@@ -1210,7 +1209,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
                 
                 var actions = CloudTeamRemoteActionsDataManager.GetCloudTeamRemoteActions(Team.Id, true);
                 foreach (var a in actions.Where(ra => ra.RemoteActionId == null))
-                    a.CrudStatus = CloudTeamRemoteActionCrudStatus.Delete;
+                    a.CrudStatus = CloudTeamRemoteActionCrudStatus.Deleted;
 
                 return actions;
             }
@@ -1255,7 +1254,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
 
                 result.ThrowIfError();
                 action.ExternalId = result.Result.Id;
-                action.CrudStatus = CloudTeamRemoteActionCrudStatus.OK;
+                action.CrudStatus = CloudTeamRemoteActionCrudStatus.None;
                 CloudTeamRemoteActionsDataManager.AddOrUpdateCloudTeamRemoteAction(action);
 
                 // Actions added during an incremental sync are appended, so the cache stays
@@ -1301,7 +1300,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
                 }
 
                 result.ThrowIfError();
-                action.CrudStatus = CloudTeamRemoteActionCrudStatus.OK;
+                action.CrudStatus = CloudTeamRemoteActionCrudStatus.None;
                 CloudTeamRemoteActionsDataManager.AddOrUpdateCloudTeamRemoteAction(action);
 
                 // Another instance with the same Id is replaced rather than duplicated in the
@@ -1404,7 +1403,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
             {
                 Logger.LogError(this, "HasRemoteActionsFromOtherEAInstance", Name, "ERROR at Loading Remote Actions");
                 Logger.LogError(this, "HasRemoteActionsFromOtherEAInstance", Name, $"Http Status: {spResult.HttpStatusCode}, {spResult.ErrorMessage} {spResult.ErrorDetails} Code: {spResult.ErrorCode}");
-                var res = new Evtaria.Models.CallResult<bool>(Evtaria.Models.CallStatuses.UnhandledException, StringTable.ResourceManager, "ERROR_API_REQUEST_FAILED");
+                var res = new Evtaria.Models.CallResult<bool>(Evtaria.Models.CallStatuses.Error, StringTable.ResourceManager, "ERROR_API_REQUEST_FAILED");
                 res.StatusCode = spResult.HttpStatusCode;
                 return res;
             }
@@ -1539,7 +1538,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
                             ? SubService.ResolveExternalUser(Team, creator.ReferenceId)?.Name
                             : creator.ReferenceName;
                     }
-                    else if (creator.Type == RemoteJobCreatorType.UserApiKey)
+                    else if (creator.Type == RemoteJobCreatorType.ApiKey)
                     {
                         profileName = string.IsNullOrEmpty(creator.ReferenceName)
                             ? "Api Key"
@@ -1555,8 +1554,8 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
                     }
                 }
 
-                job.RemoteJob.Status = Evtaria.Models.RemoteActions.RemoteJobStatus.Pending;
-                job.RemoteJob.Options = RemoteJobOptions.InstantStart;
+                job.RemoteJob.Status = Evtaria.Models.RemoteActions.RemoteJobStatus.Ready;
+                job.RemoteJob.Options = Evtaria.Models.RemoteActions.RemoteJobOptions.CreatedFromCloudTeam;
                 job.RemoteJob.ProfileName = profileName;
 
                 //Let EA insert the job
@@ -1584,7 +1583,7 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
                 Logger.LogInfo(this, nameof(HandleNewJobToExecute), Name, $"Updating job status in external system. Job ID: {job.RemoteJobId}...");
                 var status = new Evtaria.Net.Jalrolio.Models.V2.RemoteActions.Jobs.RemoteJobStatus
                 {
-                    StatusCode = RemoteJobStatusCodes.Started,
+                    StatusCode = RemoteJobStatusCodes.Running,
                     ExternalId = job.RemoteJobId.ToString(),
                     Description = job.RemoteJob.StatusDescription,
                     Timestamp = job.LastUpdate,
@@ -1619,8 +1618,8 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
 
                 // Final statuses end tracking. The link is deleted, so the job is never polled
                 // again.
-                if (job.RemoteJob.Status == Evtaria.Models.RemoteActions.RemoteJobStatus.Canceled ||
-                    job.RemoteJob.Status == Evtaria.Models.RemoteActions.RemoteJobStatus.Completed)
+                if (job.RemoteJob.Status == Evtaria.Models.RemoteActions.RemoteJobStatus.Inactive ||
+                    job.RemoteJob.Status == Evtaria.Models.RemoteActions.RemoteJobStatus.Executed)
                 {
                     Logger.LogInfo(this, nameof(HandleNewJobStatus), Name, $"Deleting Remote job {job.RemoteJobId} with final status {job.RemoteJob.Status} from CloudTeamRemoteJobs table. Action {action.Name}, Id {action.Id}, External Job Id: {job.ExternalId}...");
                     CloudTeamRemoteActionsDataManager.DeleteCloudTeamRemoteJob(job.Id);

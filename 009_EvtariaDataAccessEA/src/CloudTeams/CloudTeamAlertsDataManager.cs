@@ -22,6 +22,25 @@ namespace Evtaria.DataAccess.EA.CloudTeams
 		}
 
 		/// <summary>
+		/// The team's alerts whose status is one of the given (bInStatuses true) or none of them
+		/// (false).
+		/// </summary>
+		public static List<CloudTeamAlertInfo> GetCloudTeamAlerts(int teamId, bool bInStatuses, params AlertStatus[] statuses)
+		{
+			var nStatuses = statuses.Select(s => (int)s).ToList();
+			using (var dataContext = GetDataContext())
+			{
+				var alerts =
+					dataContext.CloudTeamAlerts
+						.Where(c => c.TeamID == teamId && nStatuses.Contains(c.Status) == bInStatuses)
+						.ToList()
+						.Select(c => c.ToCloudTeamAlertInfo(null))
+						.ToList();
+				return alerts;
+			}
+		}
+
+		/// <summary>
 		/// Alerts are keyed by AlertId, not by their own row ID; the row ID is copied back after
 		/// submit.
 		/// </summary>

@@ -269,6 +269,35 @@ namespace Evtaria.DataAccess.EA.CloudTeams
 			}
 		}
 
+		/// <summary>
+		/// The jobs of the team's actions; with changedOnly, those whose local status differs from
+		/// the status last reported to the cloud.
+		/// </summary>
+		public static List<CloudTeamRemoteJobInfo> GetCloudTeamRemoteJobsForTeam(int teamId, bool changedOnly)
+		{
+			using (var dataContext = GetDataContext())
+			{
+				return dataContext.CloudTeamRemoteJobs
+					.Where(j => j.CloudTeamRemoteAction.TeamID == teamId)
+					.ToList()
+					.Select(j => j.ToCloudTeamRemoteJobInfo(dataContext.RemoteJobs.FirstOrDefault(r => r.ID == j.RemoteJobID), dataContext.RemoteJobsHistories.FirstOrDefault(h => h.ID == j.RemoteJobID)))
+					.Where(j => !changedOnly || j.Status != j.ExternalStatus)
+					.ToList();
+			}
+		}
+
+		public static CloudTeamRemoteJobInfo GetCloudTeamRemoteJobByExternalId(int cloudTeamRemoteActionId, string externalId)
+		{
+			using (var dataContext = GetDataContext())
+			{
+				var job = dataContext.CloudTeamRemoteJobs.FirstOrDefault(j => j.CloudTeamRemoteActionID == cloudTeamRemoteActionId && j.ExternalID == externalId);
+				if (job == null)
+					return null;
+
+				return job.ToCloudTeamRemoteJobInfo(dataContext.RemoteJobs.FirstOrDefault(r => r.ID == job.RemoteJobID), dataContext.RemoteJobsHistories.FirstOrDefault(h => h.ID == job.RemoteJobID));
+			}
+		}
+
 		public static bool DeleteCloudTeamRemoteJob(int id)
 		{
 			using (var dataContext = GetDataContext())

@@ -2,7 +2,11 @@ using Evtaria.Common.Definitions.EnterpriseAlert;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.DataAccess.EA.Tenants;
 using Evtaria.Models.AccessControl;
+using System;
+using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
+using Evtaria.Models.CloudTeams;
 
 namespace Evtaria.DataAccess.EA.CloudTeams
 {
@@ -34,6 +38,92 @@ namespace Evtaria.DataAccess.EA.CloudTeams
 				default:
 					return context.CloudTeams.Where(c => false);
 			}
+		}
+
+		private const string KEY_VALUE_COMPONENT = "CloudTeams";
+
+		/// <summary>
+		/// Every cloud team with its configurations, one per server.
+		/// </summary>
+		public static List<CloudTeamInfo> GetCloudTeams()
+		{
+			using (var dataContext = GetDataContext())
+			{
+				return dataContext.CloudTeams.ToList().Select(c => c.ToCloudTeamInfo()).ToList();
+			}
+		}
+
+		public static void UpdateCloudTeam(CloudTeamInfo cloudTeamInfo)
+		{
+			using (var dataContext = GetDataContext())
+			{
+				var cloudTeam = dataContext.CloudTeams.FirstOrDefault(c => c.ID == cloudTeamInfo.Id);
+				if (cloudTeam == null)
+					return;
+
+				cloudTeam.Update(cloudTeamInfo);
+				dataContext.SubmitChanges();
+			}
+		}
+
+		/// <summary>
+		/// Writes the team's status into its configuration for the server.
+		/// </summary>
+		public static void UpdateCloudTeamStatus(CloudTeamLocalInfo team, int serverId)
+		{
+			using (var dataContext = GetDataContext())
+			{
+				var config = dataContext.GetTable<CloudTeamConfiguration>().FirstOrDefault(c => c.TeamID == team.Id && c.ServerID == serverId);
+				if (config == null)
+					return;
+
+				config.StatusCode = (int)team.StatusCode;
+				config.LastUpdate = DateTime.UtcNow;
+				dataContext.SubmitChanges();
+			}
+		}
+
+		/// <summary>
+		/// Deletes the team with its configurations, alerts and user assignments.
+		/// </summary>
+		public static void DeleteCloudTeam(int teamId)
+		{
+			using (var dataContext = GetDataContext())
+			{
+				var cloudTeam = dataContext.CloudTeams.FirstOrDefault(c => c.ID == teamId);
+				if (cloudTeam == null)
+					return;
+
+				dataContext.GetTable<CloudTeamConfiguration>().DeleteAllOnSubmit(dataContext.GetTable<CloudTeamConfiguration>().Where(c => c.TeamID == teamId));
+				dataContext.CloudTeamAlerts.DeleteAllOnSubmit(dataContext.CloudTeamAlerts.Where(a => a.TeamID == teamId));
+				dataContext.CloudTeamUsers.DeleteAllOnSubmit(dataContext.CloudTeamUsers.Where(u => u.TeamID == teamId));
+				dataContext.CloudTeams.DeleteOnSubmit(cloudTeam);
+				dataContext.SubmitChanges();
+			}
+		}
+
+		// The times of a team's last API access, user import and modified alert are kept as
+		// key/values of the team.
+		public static DateTime? GetLastApiAccess(int teamId) => GetTeamTimestamp(teamId, "LastApiAccess");
+		public static bool UpdateLastApiAccess(int teamId, DateTime value) => UpdateTeamTimestamp(teamId, "LastApiAccess", value);
+		public static DateTime? GetLastUserImport(int teamId) => GetTeamTimestamp(teamId, "LastUserImport");
+		public static bool UpdateLastUserImport(int teamId, DateTime value) => UpdateTeamTimestamp(teamId, "LastUserImport", value);
+		public static DateTime? GetLastModifiedAlert(int teamId) => GetTeamTimestamp(teamId, "LastModifiedAlert");
+		public static bool UpdateLastModifiedAlert(int teamId, DateTime value) => UpdateTeamTimestamp(teamId, "LastModifiedAlert", value);
+
+		private static DateTime? GetTeamTimestamp(int teamId, string strType)
+		{
+			string strValue = KeyValueCollectionManager.GetValueString(KEY_VALUE_COMPONENT, teamId.ToString(), strType);
+			DateTime value;
+			if (strValue == null || !DateTime.TryParse(strValue, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out value))
+				return null;
+			return value;
+		}
+
+		private static bool UpdateTeamTimestamp(int teamId, string strType, DateTime value)
+		{
+			KeyValueCollectionManager.UpdateValue(KEY_VALUE_COMPONENT, teamId.ToString(), strType, value.ToString("o", CultureInfo.InvariantCulture));
+			return true;
 		}
 	}
 }

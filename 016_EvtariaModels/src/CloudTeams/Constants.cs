@@ -13,6 +13,9 @@ namespace Evtaria.Models.CloudTeams
         GeneralError = 3000,
         ApiKeyInvalid = 3001,
         TeamNotFound = 3002,
+        ApiKeyMissing = 3003,
+        NoConnection = 3004,
+        ApiThrowsTemporaryhttpError = 3005,
 
         Unknown = 0,
         Inactive = 1,

@@ -185,6 +185,7 @@ namespace Evtaria.Models.RemoteActions
     /// </summary>
     public enum RemoteParameterTypes
     {
+        Unknown = -1,
         String = 0,
         Boolean,
         Integer,

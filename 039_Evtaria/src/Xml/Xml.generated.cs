@@ -102,5 +102,6 @@ namespace Evtaria.Xml
     Integer = 2,
     DateTime = 3,
     List = 4,
+    Link = 5,
   }
 }

@@ -14,5 +14,6 @@ namespace Evtaria.Net.Jalrolio.Models.Alerts
         AlertBreached = 5,
         AlertAcknowledgeUndo = 6,
         AlertCloseUndo = 7,
+        Annotation = 8,
     }
 }

@@ -16,6 +16,9 @@ namespace Evtaria.Net.Jalrolio.Models.Alerts
         NoReply = 0x08,
         Failed = 0x10,
         Error = 0x20,
+        Assigned = 0x40,
+        Escalated = 0x80,
+        Suppressed = 0x100,
       
     }
 }

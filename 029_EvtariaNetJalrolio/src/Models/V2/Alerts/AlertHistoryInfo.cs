@@ -1,4 +1,5 @@
 using Newtonsoft.Json;
+using System;
 using System.Collections.Generic;
 
 namespace Evtaria.Net.Jalrolio.Models.V2.Alerts
@@ -12,7 +13,13 @@ namespace Evtaria.Net.Jalrolio.Models.V2.Alerts
 		[JsonProperty("acknowledgements")]
 		public List<string> Acknowledgements { get; set; }
 
+		[JsonProperty("acknowledgedAt")]
+		public DateTime? AcknowledgedAt { get; set; }
+
 		[JsonProperty("closedBy")]
 		public string ClosedBy { get; set; }
+
+		[JsonProperty("closedAt")]
+		public DateTime? ClosedAt { get; set; }
 	}
 }

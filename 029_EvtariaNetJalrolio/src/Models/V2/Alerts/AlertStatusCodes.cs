@@ -15,5 +15,8 @@ namespace Evtaria.Net.Jalrolio.Models.V2.Alerts
         NoReply = 0x08,
         Failed = 0x10,
         Error = 0x20,
+        Assigned = 0x40,
+        Escalated = 0x80,
+        Suppressed = 0x100,
     }
 }

@@ -330,7 +330,11 @@ namespace Evtaria.Xml.Commands.ProfileManager
             /// <summary>
             /// If set, the endpoint that triggered the posting of this annotation will not receive it in case the posting user is originator.
             /// </summary>
-            DontSendToSourceUser = 1
+            DontSendToSourceUser = 1,
+            /// <summary>
+            /// The annotation was made by the system, not by a user.
+            /// </summary>
+            IsSystem = 2
         }
         
     }
