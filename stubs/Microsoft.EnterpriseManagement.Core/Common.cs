@@ -11,9 +11,23 @@ using Microsoft.EnterpriseManagement.Configuration;
 
 namespace Microsoft.EnterpriseManagement.Common
 {
-    public enum ObjectQueryOptions
+    public enum ObjectPropertyRetrievalBehavior
     {
-        Default = 0
+        All = 0,
+        None = 1
+    }
+
+    /// <summary>
+    /// How much of an object a query reads (here every object is read whole).
+    /// </summary>
+    public class ObjectQueryOptions
+    {
+        public static ObjectQueryOptions Default
+        {
+            get { return new ObjectQueryOptions(); }
+        }
+
+        public ObjectPropertyRetrievalBehavior DefaultPropertyRetrievalBehavior { get; set; }
     }
 
     public enum TraversalDepth

@@ -51,6 +51,22 @@ namespace Microsoft.EnterpriseManagement.Configuration
         public string Name { get; private set; }
         public string DisplayName { get; set; }
 
+        /// <summary>
+        /// The element's name as the pack's XML names it.
+        /// </summary>
+        public string InstanceName
+        {
+            get { return Name; }
+        }
+
+        /// <summary>
+        /// The element's name within its pack: "Pack!Name".
+        /// </summary>
+        public string Identifier
+        {
+            get { return m_ManagementPack.Name + "!" + Name; }
+        }
+
         public ManagementPack GetManagementPack()
         {
             return m_ManagementPack;

@@ -303,9 +303,9 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2012
                     //Connect to MOM
                     Logger.LogInfo(string.Format("Attempting to connect to the management group on server '{0}'...", Settings.ServerName));
 
-                    if (accessCredentialsType == ConnectorService.AccessCredentialsTypes.Predefined)
+                    if (accessCredentialsType == ConnectorService.AccessCredentialsTypes.CustomCredentials)
                     {
-                        ManagementGroup = ConnectToManagementGroup(Settings.ServerName, ConnectorService.AccessCredentialsTypes.Predefined, strDomain, strUsername, strPassword);
+                        ManagementGroup = ConnectToManagementGroup(Settings.ServerName, ConnectorService.AccessCredentialsTypes.CustomCredentials, strDomain, strUsername, strPassword);
                     }
                     else
                     {
@@ -1672,7 +1672,7 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2012
 
         private ManagementGroup ConnectToManagementGroup(string strServerName)
         {
-            return ConnectToManagementGroup(strServerName, ConnectorService.AccessCredentialsTypes.System);
+            return ConnectToManagementGroup(strServerName, ConnectorService.AccessCredentialsTypes.WindowsServiceRunAsAccount);
         }
 
         private ManagementGroup ConnectToManagementGroup(string strServerName, ConnectorService.AccessCredentialsTypes credentialsType, string strDomain = null, string strUserName = null, SecureString strPassword = null)
@@ -1687,7 +1687,7 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2012
                        ThreeLetterWindowsLanguageName = System.Threading.Thread.CurrentThread.CurrentCulture.ThreeLetterWindowsLanguageName
                    };
 
-                if (credentialsType == ConnectorService.AccessCredentialsTypes.Predefined)
+                if (credentialsType == ConnectorService.AccessCredentialsTypes.CustomCredentials)
                 {
                     // Predefined credentials need a user name, while the domain and password may
                     // be null.

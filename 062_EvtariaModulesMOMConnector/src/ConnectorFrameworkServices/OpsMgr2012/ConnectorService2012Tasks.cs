@@ -66,14 +66,14 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2012
                 if (null == typesToGet || typesToGet.Count() == 0)
                     return tasks;
 
-                if (typesToGet.Contains(RemoteScomTaskType.Agent))
+                if (typesToGet.Contains(RemoteScomTaskType.Task))
                 {
                     IEnumerable<ManagementPackTask> agentTasks = this.GetAgentTasks(monitoringObjectId, strUsername);
                     if (null != agentTasks)
                         tasks.AddRange(agentTasks.Select(ToRemoteScomTask));
                 }
 
-                if (typesToGet.Contains(RemoteScomTaskType.Console))
+                if (typesToGet.Contains(RemoteScomTaskType.ConsoleTask))
                 {
                     IEnumerable<ManagementPackConsoleTask> consoleTasks = this.GetConsoleTasks(monitoringObjectId, strUsername);
                     if (null != consoleTasks)
@@ -346,9 +346,9 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2012
                 DisplayName = task.DisplayName,
                 Description = task.Description,
                 TaskId = task.Id,
-                TaskType = RemoteScomTaskType.Agent,
+                TaskType = RemoteScomTaskType.Task,
                 Created = task.TimeAdded,
-                Status = RemoteActionStatus.Enabled,
+                Status = RemoteActionStatus.Active,
                 StatusDescription = task.Status.ToString(),
                 Parameters = new List<IRemoteActionParameter>(),
                 ManagementGroupId = this.ManagementGroup.Id
@@ -386,10 +386,10 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2012
                 Name = consoleTask.Name,
                 DisplayName = consoleTask.DisplayName,
                 TaskId = consoleTask.Id,
-                TaskType = RemoteScomTaskType.Console,
+                TaskType = RemoteScomTaskType.ConsoleTask,
                 Description = consoleTask.Description,
                 Created = consoleTask.TimeAdded,
-                Status = RemoteActionStatus.Enabled,
+                Status = RemoteActionStatus.Active,
                 StatusDescription = consoleTask.Status.ToString(),
                 Parameters = new List<IRemoteActionParameter>(),
                 ManagementGroupId = this.ManagementGroup.Id
@@ -428,7 +428,7 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2012
                 TaskId = diagnostic.Id,
                 TaskType = RemoteScomTaskType.Diagnostic,
                 Created = diagnostic.TimeAdded,
-                Status = RemoteActionStatus.Enabled,
+                Status = RemoteActionStatus.Active,
                 StatusDescription = diagnostic.Status.ToString(),
                 Parameters = new List<IRemoteActionParameter>(),
                 ManagementGroupId = this.ManagementGroup.Id
@@ -469,7 +469,7 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2012
                 TaskType = RemoteScomTaskType.Recovery,
                 Description = recovery.Description,
                 Created = recovery.TimeAdded,
-                Status = RemoteActionStatus.Enabled,
+                Status = RemoteActionStatus.Active,
                 StatusDescription = recovery.Status.ToString(),
                 Parameters = new List<IRemoteActionParameter>(),
                 ManagementGroupId = this.ManagementGroup.Id
@@ -509,7 +509,7 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2012
 
                 switch (remoteTask.TaskType)
                 {
-                    case RemoteScomTaskType.Agent:
+                    case RemoteScomTaskType.Task:
                         ExecuteAgentTask(remoteTask, monitoringObject);
                         break;
                     case RemoteScomTaskType.Diagnostic:

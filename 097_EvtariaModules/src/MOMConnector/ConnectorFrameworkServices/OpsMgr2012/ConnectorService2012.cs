@@ -624,8 +624,8 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2012
         #region RemoteActionIntegration: OpsMgr 2012
 
         /// <summary>
-        /// Returns null, not an empty list, when no proxy exists yet. Only execution, message and
-        /// audited execution tasks are requested.
+        /// Returns null, not an empty list, when no proxy exists yet. Only agent, console and
+        /// recovery tasks are requested.
         /// </summary>
         public override System.Collections.Generic.IList<RemoteScomTask> GetTasks(Guid monitoringObjectId, string strUsername)
         {
@@ -636,9 +636,9 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2012
             // define filter given for tasks
             var taskTypes = new List<RemoteScomTaskType>
            {
-             RemoteScomTaskType.Execution,
-             RemoteScomTaskType.Message,
-             RemoteScomTaskType.AuditedExecution
+             RemoteScomTaskType.Task,
+             RemoteScomTaskType.ConsoleTask,
+             RemoteScomTaskType.Recovery
            };
 
             try
