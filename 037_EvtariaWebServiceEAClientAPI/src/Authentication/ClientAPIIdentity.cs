@@ -1,10 +1,7 @@
 using Evtaria.WebService.EAClientAPI.Models;
-using Evtaria.WebService.EAClientAPI.Models.Account;
 using System;
 using System.Web;
-using Evtaria.WebService.EAClientAPI.Models.Contacts;
 using System.Security.Principal;
-using Evtaria.WebService.EAClientAPI.Models.Addressbooks;
 
 namespace Evtaria.WebService.EAClientAPI.Authentication
 {

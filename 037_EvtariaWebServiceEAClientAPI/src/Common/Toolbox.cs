@@ -9,7 +9,7 @@ using Evtaria.WebService.EAClientAPI.Models.Alerts;
 using Evtaria.Xml;
 using Evtaria.WebService.EAClientAPI.Data;
 using Evtaria.Common.Definitions;
-using Evtaria.Xml.Meta.EnterpriseAlert;
+using static Evtaria.Xml.Meta.EnterpriseAlert;
 using Evtaria.Common.Logging;
 using System.Data.Linq;
 using Evtaria.Common.Definitions.EnterpriseAlert.Constants;
@@ -57,7 +57,7 @@ namespace Evtaria.WebService.EAClientAPI.Common
         /// </summary>
         public static string GetServiceFrom()
         {
-            return string.Format("{0}/{1}", _strServiceName, MediaType.MediaTypesToString(MediaType.MediaTypes.Webservice));
+            return string.Format("{0}/{1}", _strServiceName, MediaType.MediaTypesToString(MediaType.MediaTypes.Push));
         }
 
         public static string GetMediaType()
@@ -94,18 +94,18 @@ namespace Evtaria.WebService.EAClientAPI.Common
             switch (strDevice)
             {
                 case "BB":
-                    return string.Format("{0}/{1}", MediaType.MediaTypesToString(MediaType.MediaTypes.Webservice), "Work");
+                    return string.Format("{0}/{1}", MediaType.MediaTypesToString(MediaType.MediaTypes.Push), "Work");
                 case "WP":
-                    return string.Format("{0}/{1}", MediaType.MediaTypesToString(MediaType.MediaTypes.Webservice), "Home");
+                    return string.Format("{0}/{1}", MediaType.MediaTypesToString(MediaType.MediaTypes.Push), "Home");
                 case "IOS":
-                    return string.Format("{0}/{1}", MediaType.MediaTypesToString(MediaType.MediaTypes.Webservice), "Mobile");
+                    return string.Format("{0}/{1}", MediaType.MediaTypesToString(MediaType.MediaTypes.Push), "Mobile");
                 case "ANDROID":
-                    return string.Format("{0}/{1}", MediaType.MediaTypesToString(MediaType.MediaTypes.Webservice), "Android");
-                // Cisco desk phones use the Cisco media type rather than the webservice one.
+                    return string.Format("{0}/{1}", MediaType.MediaTypesToString(MediaType.MediaTypes.Push), "Android");
+                // Cisco desk phones use the IP push media type rather than the push one.
                 case "CISCO":
-                    return string.Format("{0}/{1}", MediaType.MediaTypesToString(MediaType.MediaTypes.Cisco), "Cisco");
+                    return string.Format("{0}/{1}", MediaType.MediaTypesToString(MediaType.MediaTypes.PushIP), "Cisco");
                 default:
-                    return string.Format("{0}", MediaType.MediaTypesToString(MediaType.MediaTypes.Webservice));
+                    return string.Format("{0}", MediaType.MediaTypesToString(MediaType.MediaTypes.Push));
             }
         }
 
@@ -240,14 +240,14 @@ namespace Evtaria.WebService.EAClientAPI.Common
         /// <summary>
         /// Keeps at most nClosedTicketCount closed tickets and, separately, at most that many
         /// unsuccessful ones, keeping the newest, then sorts everything newest first. Returns null
-        /// on failure, e.g. an unparsable creation time.
+        /// on failure, e.g. a negative count.
         /// </summary>
-        public static List<Ticket> SortTickets(List<Ticket> listTickets, int nClosedTicketCount)
+        public static List<Alert> SortTickets(List<Alert> listTickets, int nClosedTicketCount)
         {
             try
             {
                 // take the tickets which are already closed
-                List<Ticket> closedTickets = listTickets.FindAll(t => t.Status == "closed");
+                List<Alert> closedTickets = listTickets.FindAll(t => t.Status == "closed");
                 // Trimming happens only when there are more than the limit; e.g. limit 2 with 5
                 // closed tickets keeps the 2 newest.
                 if (nClosedTicketCount < closedTickets.Count)
@@ -264,7 +264,7 @@ namespace Evtaria.WebService.EAClientAPI.Common
                     listTickets.AddRange(closedTickets);
                 }
 
-                List<Ticket> unClosedTickets = listTickets.FindAll(t => t.Status == "error" || t.Status == "failed" || t.Status == "notaccepted" || t.Status == "unanswered" || t.Status == "canceled");
+                List<Alert> unClosedTickets = listTickets.FindAll(t => t.Status == "error" || t.Status == "failed" || t.Status == "notaccepted" || t.Status == "unanswered" || t.Status == "canceled");
                 if (nClosedTicketCount < unClosedTickets.Count)
                 {
                     // remove unsuccessful tickets from ticket list
@@ -379,15 +379,14 @@ namespace Evtaria.WebService.EAClientAPI.Common
     /// <summary>
     /// Sorts tickets descending by creation time
     /// </summary>
-    public class ReverseDateComparer : System.Collections.Generic.IComparer<Ticket>
+    public class ReverseDateComparer : System.Collections.Generic.IComparer<Alert>
     {
         /// <summary>
-        /// Parses both creation times on every comparison; an unparsable value throws out of the
-        /// sort.
+        /// An alert without a creation time counts as the oldest.
         /// </summary>
-        public int Compare(Ticket x, Ticket y)
+        public int Compare(Alert x, Alert y)
         {
-            return -1 * DateTime.Compare(DateTime.Parse(x.CreationTime), DateTime.Parse(y.CreationTime));
+            return -1 * Nullable.Compare(x.CreationTime, y.CreationTime);
         }
     }
 }

@@ -4,7 +4,7 @@ using Evtaria.Common.EnterpriseAlert;
 using Evtaria.Models.Profiles;
 using Evtaria.WebService.EAClientAPI.Models.Messages;
 using Evtaria.Xml;
-using Evtaria.Xml.Meta.EnterpriseAlert;
+using static Evtaria.Xml.Meta.EnterpriseAlert;
 
 namespace Evtaria.WebService.EAClientAPI.Conference
 {
@@ -22,24 +22,24 @@ namespace Evtaria.WebService.EAClientAPI.Conference
         {
             string strExternalId = Guid.NewGuid().ToString();
 
-            // Team recipients with round robin, one acknowledgement and dynamic join let the
+            // Team recipients in a broadcast that creates a conference, with one acknowledgement, let the
             // conference open as soon as one person answers while others can still join.
             AlertCreatingMessageInfo alertCreatingMessageInfo = new AlertCreatingMessageInfo
             {
                 OriginatorModuleAddress = CXMLMessage.CreateModuleAddress("mmeaclientapi", "EAClientAPI"),
                 AlertStatusChangeNotifyService = CXMLMessage.CreateModuleAddress("mmvoipmodule", "VOIPModule"),
-                AlertStatusChangeNotifyServiceOn = EASendAlertEventsOn.MessageTransfered,
+                AlertStatusChangeNotifyServiceOn = EASendAlertEventsOn.AlertStatusChange,
                 OriginatorAddress = originatorNumber,
                 OriginatorID = originator.Id,
                 Originator = originator.Name,
                 RecipientType = EADestinationTypes.Team,
-                MediaType = new MediaType(MediaType.MediaTypes.Voice, "FF"),
-                TeamProcedure = EATeamProcedures.RoundRobin,
-                BroadcastOptions = EABroadcastOptions.ReceiverCanAnswerOnce | EABroadcastOptions.PersonReachedWhenSystemAnswers,
+                MediaType = new MediaType(MediaType.MediaTypes.VTS, "FF"),
+                TeamProcedure = EATeamProcedures.Broadcast,
+                BroadcastOptions = EABroadcastOptions.CreateConference,
                 BroadcastMinAcknowledgements = 1,
-                ConferenceOptions = EAConferenceOptions.DynamicJoin,
+                ConferenceOptions = EAConferenceOptions.NoConferenceOptions,
                 CreateHiddenAlert = true,
-                Severity = EAAlertSeverities.Normal,
+                Severity = EAAlertSeverities.Low,
                 Subject = ".",
                 AlertText = ".",
                 ExternalID = strExternalId,
@@ -47,11 +47,11 @@ namespace Evtaria.WebService.EAClientAPI.Conference
             };
             // The originator is added first with their own number and voice media, so the server
             // calls them as well as the invited users.
-            alertCreatingMessageInfo.Recipients.Add(new XmlRecipient(originator.Id, originatorNumber, MediaType.MediaTypesToString(MediaType.MediaTypes.Voice)));
+            alertCreatingMessageInfo.Recipients.Add(new XmlRecipient(originator.Id, originatorNumber, MediaType.MediaTypesToString(MediaType.MediaTypes.VTS)));
             // An empty userIds array still queues an alert whose only recipient is the originator.
             foreach (int recipientId in userIds)
             {
-                alertCreatingMessageInfo.Recipients.Add(new XmlRecipient(EADestinationTypes.Person, recipientId));
+                alertCreatingMessageInfo.Recipients.Add(new XmlRecipient(EADestinationTypes.User, recipientId));
             }
 
             // Only the external id is returned; success of delivery is not checked here.
@@ -69,14 +69,14 @@ namespace Evtaria.WebService.EAClientAPI.Conference
                 OriginatorAddress = originatorNumber,
                 OriginatorID = originator.Id,
                 Originator = originator.Name,
-                RecipientType = EADestinationTypes.Person,
+                RecipientType = EADestinationTypes.User,
                 Recipient = originator.Name,
                 RecipientID = originator.Id,
-                MediaType = new MediaType(MediaType.MediaTypes.Voice, "FF"),
-                AlertOptions = EAAlertOptions.ReceiverCanAnswerOnce,
-                ConferenceOptions = EAConferenceOptions.NONE,
+                MediaType = new MediaType(MediaType.MediaTypes.VTS, "FF"),
+                AlertOptions = EAAlertOptions.JoinConference,
+                ConferenceOptions = EAConferenceOptions.NoConferenceOptions,
                 CreateHiddenAlert = true,
-                Severity = EAAlertSeverities.Normal,
+                Severity = EAAlertSeverities.Low,
                 Subject = ".",
                 AlertText = ".",
                 ExternalID = strConferenceID,
@@ -84,7 +84,7 @@ namespace Evtaria.WebService.EAClientAPI.Conference
                 Recipients =
                                 {
                                     new XmlRecipient(originator.Id, originatorNumber,
-                                                     MediaType.MediaTypesToString(MediaType.MediaTypes.Voice)),
+                                                     MediaType.MediaTypesToString(MediaType.MediaTypes.VTS)),
                                 },
             }.CreateAlertCreatingMessage();
             // The returned XML is discarded.

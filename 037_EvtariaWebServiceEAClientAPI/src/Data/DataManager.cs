@@ -1,11 +1,10 @@
 using Evtaria.Common.Definitions.EnterpriseAlert;
-using Evtaria.Common.Definitions.MediaType;
+using static Evtaria.Common.Definitions.MediaType;
 using Evtaria.Common.Logging;
 using Evtaria.DataAccess.EA;
 using Evtaria.DataAccess.EA.AccessControl;
 using Evtaria.DataAccess.EA.Alerts;
 using Evtaria.DataAccess.EA.Database;
-using Evtaria.DataAccess.EA.FileContents;
 using Evtaria.DataAccess.EA.Media;
 using Evtaria.DataAccess.EA.Profiles;
 using Evtaria.DataAccess.EA.RemoteActions;
@@ -231,7 +230,7 @@ namespace Evtaria.WebService.EAClientAPI.Data
         /// <param name="nTicketId">The ID of the ticket.</param>
         /// <param name="bComplete">True to receive a ticket with all information, otherwise false.</param>
         /// <returns>A Ticket object if a ticket could be found, otherwise null.</returns>
-        public static Ticket GetTicket(ClientProfile userProfile, int nTicketId, bool bComplete)
+        public static Alert GetTicket(ClientProfile userProfile, int nTicketId, bool bComplete)
         {
             if (userProfile == null)
             {
@@ -256,7 +255,7 @@ namespace Evtaria.WebService.EAClientAPI.Data
                     ticketDb.STATUS = "closed";
                 }
 
-                Ticket ticket = Ticket.FromMMTICKET(ticketDb, false);
+                Alert ticket = Alert.FromMMTICKET(ticketDb, false);
                 ticket.IsManagedByUser = userProfile.IsManagerOf(ticketDb);
                 ticket.IsAddressedToUser = (TicketDataManager.GetTicketMessageByProfile(nTicketId, userProfile.Name) != null);
 
@@ -304,12 +303,12 @@ namespace Evtaria.WebService.EAClientAPI.Data
                         ticket.EventParameters.Clear();
 
                         TimeZoneInfo targetTimeZone = TimeZoneInfo.Utc;
-                        if (ticket.Type == (int)MessageTypes.EnterpriseAlert && string.Equals(ticket.Destination, userProfile.Name))
+                        if (ticket.Type == (int)AlertTypes.User && string.Equals(ticket.Destination, userProfile.Name))
                         {
                             targetTimeZone = userProfile.Timezone;
                         }
                         else if (ticketDb.DESTINATIONID != null &&
-                            (ticket.Type == (int)MessageTypes.EnterpriseAlertGroup || ticket.Type == (int)MessageTypes.NotificationAnonymous || ticket.Type == (int)MessageTypes.EnterpriseAlertUser || ticket.Type == (int)MessageTypes.NotificationToken))
+                            (ticket.Type == (int)AlertTypes.Group || ticket.Type == (int)AlertTypes.SGroup || ticket.Type == (int)AlertTypes.Team || ticket.Type == (int)AlertTypes.STeam))
                         {
                             ServiceTeam serviceTeam = ServiceTeamDataManager.GetServiceTeam(ticketDb.DESTINATIONID.Value);
                             if (serviceTeam != null)
@@ -327,12 +326,12 @@ namespace Evtaria.WebService.EAClientAPI.Data
                                 if (utcDateTime != null && utcDateTime.Value > DateTime.MinValue)
                                 {
                                     DateTime localDateTime = TimeZoneInfo.ConvertTimeFromUtc(utcDateTime.Value, targetTimeZone);
-                                    ticket.EventParameters.Add(new EventParameter { Name = evParameter.Name, Value = localDateTime.ToString() });
+                                    ticket.EventParameters.Add(new Models.Alerts.EventParameter { Name = evParameter.Name, Value = localDateTime.ToString() });
                                 }
                             }
                             else
                             {
-                                ticket.EventParameters.Add(new EventParameter { Name = evParameter.Name, Value = evParameter.Value });
+                                ticket.EventParameters.Add(new Models.Alerts.EventParameter { Name = evParameter.Name, Value = evParameter.Value });
                             }
                         }
                     }
@@ -428,12 +427,12 @@ namespace Evtaria.WebService.EAClientAPI.Data
                         alert.EventParameters.Clear();
 
                         TimeZoneInfo targetTimeZone = TimeZoneInfo.Utc;
-                        if (alert.Type == (int)MessageTypes.EnterpriseAlert && string.Equals(alert.Destination, userProfile.Name))
+                        if (alert.Type == (int)AlertTypes.User && string.Equals(alert.Destination, userProfile.Name))
                         {
                             targetTimeZone = userProfile.Timezone;
                         }
                         else if (ticketDb.DESTINATIONID != null &&
-                            (alert.Type == (int)MessageTypes.EnterpriseAlertGroup || alert.Type == (int)MessageTypes.NotificationAnonymous || alert.Type == (int)MessageTypes.EnterpriseAlertUser || alert.Type == (int)MessageTypes.NotificationToken))
+                            (alert.Type == (int)AlertTypes.Group || alert.Type == (int)AlertTypes.SGroup || alert.Type == (int)AlertTypes.Team || alert.Type == (int)AlertTypes.STeam))
                         {
                             ServiceTeam serviceTeam = ServiceTeamDataManager.GetServiceTeam(ticketDb.DESTINATIONID.Value);
                             if (serviceTeam != null)
@@ -451,12 +450,12 @@ namespace Evtaria.WebService.EAClientAPI.Data
                                 if (utcDateTime != null && utcDateTime.Value > DateTime.MinValue)
                                 {
                                     DateTime localDateTime = TimeZoneInfo.ConvertTimeFromUtc(utcDateTime.Value, targetTimeZone);
-                                    alert.EventParameters.Add(new EventParameter { Name = evParameter.Name, Value = localDateTime.ToString() });
+                                    alert.EventParameters.Add(new Models.Alerts.EventParameter { Name = evParameter.Name, Value = localDateTime.ToString() });
                                 }
                             }
                             else
                             {
-                                alert.EventParameters.Add(new EventParameter { Name = evParameter.Name, Value = evParameter.Value });
+                                alert.EventParameters.Add(new Models.Alerts.EventParameter { Name = evParameter.Name, Value = evParameter.Value });
                             }
                         }
                     }
@@ -472,9 +471,9 @@ namespace Evtaria.WebService.EAClientAPI.Data
 
         }
 
-        private static IEnumerable<Contact> GetTicketContactInformation(Ticket ticket)
+        private static IEnumerable<Models.Contact> GetTicketContactInformation(Alert ticket)
         {
-            List<Contact> contacts = new List<Contact>();
+            List<Models.Contact> contacts = new List<Models.Contact>();
             List<string> profiles = new List<string>();
             if (ticket.Messages != null)
             {
@@ -498,14 +497,14 @@ namespace Evtaria.WebService.EAClientAPI.Data
             }
             profiles.RemoveAll(string.IsNullOrEmpty);
             List<MMPROFILE> profilesDb = ProfileDataManager.GetProfilesByName(profiles);
-            contacts.AddRange(Contact.FromMMPROFILEs(profilesDb));
+            contacts.AddRange(Models.Contact.FromMMPROFILEs(profilesDb));
             contacts.RemoveAll(c => c == null);
             return contacts;
         }
 
-        private static IEnumerable<Contact> GetAlertContactInformation(Alert alert)
+        private static IEnumerable<Models.Contact> GetAlertContactInformation(Alert alert)
         {
-            List<Contact> contacts = new List<Contact>();
+            List<Models.Contact> contacts = new List<Models.Contact>();
             List<string> profiles = new List<string>();
             if (alert.Messages != null)
             {
@@ -529,7 +528,7 @@ namespace Evtaria.WebService.EAClientAPI.Data
             }
             profiles.RemoveAll(string.IsNullOrEmpty);
             List<MMPROFILE> profilesDb = ProfileDataManager.GetProfilesByName(profiles);
-            contacts.AddRange(Contact.FromMMPROFILEs(profilesDb));
+            contacts.AddRange(Models.Contact.FromMMPROFILEs(profilesDb));
             contacts.RemoveAll(c => c == null);
             return contacts;
         }
@@ -540,7 +539,7 @@ namespace Evtaria.WebService.EAClientAPI.Data
         /// <param name="userProfile">The profile information.</param>
         /// <param name="nClosedTicketCount">The amount of closed tickets that are reveived.</param>
         /// <returns>A list of up to (nClosedTicketCount + <AllOpenTickets>) tickets.</returns>
-        public static List<Ticket> GetTickets(ClientProfile userProfile, int nClosedTicketCount)
+        public static List<Alert> GetTickets(ClientProfile userProfile, int nClosedTicketCount)
         {
             if (userProfile == null)
             {
@@ -552,20 +551,20 @@ namespace Evtaria.WebService.EAClientAPI.Data
                 throw new InvalidOperationException("DataManager is not yet initialized.");
             }
 
-            List<Ticket> tickets = new List<Ticket>();
+            List<Alert> tickets = new List<Alert>();
 
             try
             {
                 List<MMTICKET> tickets_db = TicketDataManager.GetTicketsByDestination(userProfile.Name, true);
-                List<MMTICKET> acceptTimeoutTickets = tickets_db.Where(a => a.OPTIONS != null && (a.OPTIONS & (int)Evtaria.DataAccess.EA.Database.MMTICKETSOptions.AcceptanceTimeout) == (int)Evtaria.DataAccess.EA.Database.MMTICKETSOptions.AcceptanceTimeout && (a.STATUS == "open")).ToList();
-                tickets_db.RemoveAll(a => a.OPTIONS != null && (a.OPTIONS & (int)Evtaria.DataAccess.EA.Database.MMTICKETSOptions.AcceptanceTimeout) == (int)Evtaria.DataAccess.EA.Database.MMTICKETSOptions.AcceptanceTimeout && (a.STATUS == "open"));
+                List<MMTICKET> acceptTimeoutTickets = tickets_db.Where(a => a.OPTIONS != null && (a.OPTIONS & (int)AlertOptions.AcceptanceTimeout) == (int)AlertOptions.AcceptanceTimeout && (a.STATUS == "open")).ToList();
+                tickets_db.RemoveAll(a => a.OPTIONS != null && (a.OPTIONS & (int)AlertOptions.AcceptanceTimeout) == (int)AlertOptions.AcceptanceTimeout && (a.STATUS == "open"));
                 for (int i = 0; i < acceptTimeoutTickets.Count; i++)
                 {
                     tickets_db.Insert(i, acceptTimeoutTickets[i]);
                 }
                 tickets.AddRange(tickets_db.Select(ticketDb =>
                 {
-                    return Ticket.FromMMTICKET(ticketDb, true);
+                    return Alert.FromMMTICKET(ticketDb, true);
                 }));
             }
             catch (Exception exc)
@@ -582,7 +581,7 @@ namespace Evtaria.WebService.EAClientAPI.Data
         /// <param name="userProfile">The profile information.</param>
         /// <param name="nClosedTicketCount">The amount of closed tickets that are reveived.</param>
         /// <returns>A list of up to (nClosedTicketCount + <AllOpenTickets>) tickets.</returns>
-        public static List<Ticket> GetTicketsByType(ClientProfile userProfile, int nClosedTicketCount, bool bPersonal, bool bTeam)
+        public static List<Alert> GetTicketsByType(ClientProfile userProfile, int nClosedTicketCount, bool bPersonal, bool bTeam)
         {
             if (userProfile == null)
             {
@@ -594,23 +593,23 @@ namespace Evtaria.WebService.EAClientAPI.Data
                 throw new InvalidOperationException("DataManager is not yet initialized.");
             }
 
-            List<Ticket> tickets = new List<Ticket>();
+            List<Alert> tickets = new List<Alert>();
 
             try
             {
                 UserInfo ripUserInfo = ToUserInfo(userProfile);
-                ScopeTypes? nanScope = GetPermissionScope(ripUserInfo, PermissionTypes.AlertViews);
+                ScopeTypes? nanScope = GetPermissionScope(ripUserInfo, PermissionTypes.ViewAlert);
                 if (ripUserInfo != null && nanScope != null)
                 {
                     bool bIsGlobalAdmin = RoleDataManager.IsGlobalAdmin(ripUserInfo.Id);
                     List<Evtaria.Models.Alerts.Alert> alerts = TicketDataManager.GetAlertInfosForMobile(ripUserInfo, nanScope.Value, bIsGlobalAdmin, null, null, null, null, null, null, nClosedTicketCount);
-                    List<Evtaria.Models.Alerts.Alert> acceptTimeoutAlerts = alerts.Where(a => ((a.Options & Evtaria.Models.Alerts.AlertOptions.AcceptanceTimeout) == Evtaria.Models.Alerts.AlertOptions.AcceptanceTimeout) && (a.StatusView == AlertStatusViews.Open)).ToList();
-                    alerts.RemoveAll(a => ((a.Options & Evtaria.Models.Alerts.AlertOptions.AcceptanceTimeout) == Evtaria.Models.Alerts.AlertOptions.AcceptanceTimeout) && (a.StatusView == AlertStatusViews.Open));
+                    List<Evtaria.Models.Alerts.Alert> acceptTimeoutAlerts = alerts.Where(a => ((a.Options & AlertOptions.AcceptanceTimeout) == AlertOptions.AcceptanceTimeout) && (a.StatusView == AlertStatusViews.Open)).ToList();
+                    alerts.RemoveAll(a => ((a.Options & AlertOptions.AcceptanceTimeout) == AlertOptions.AcceptanceTimeout) && (a.StatusView == AlertStatusViews.Open));
                     for (int i = 0; i < acceptTimeoutAlerts.Count; i++)
                     {
                         alerts.Insert(i, acceptTimeoutAlerts[i]);
                     }
-                    tickets.AddRange(alerts.Select(alert => Ticket.FromAlert(alert, ripUserInfo.Id, true)));
+                    tickets.AddRange(alerts.Select(alert => Alert.FromAlert(alert, ripUserInfo.Id, true)));
                 }
             }
             catch (Exception exc)
@@ -643,13 +642,13 @@ namespace Evtaria.WebService.EAClientAPI.Data
             try
             {
                 UserInfo ripUserInfo = ToUserInfo(userProfile);
-                ScopeTypes nanScope = GetPermissionScope(ripUserInfo, PermissionTypes.AlertViews) ?? ScopeTypes.ComponentItem;
+                ScopeTypes nanScope = GetPermissionScope(ripUserInfo, PermissionTypes.ViewAlert) ?? ScopeTypes.Self;
                 if (ripUserInfo != null)
                 {
                     bool bIsGlobalAdmin = RoleDataManager.IsGlobalAdmin(ripUserInfo.Id);
                     List<Evtaria.Models.Alerts.Alert> liAlerts = TicketDataManager.GetAlertInfosForMobile(ripUserInfo, nanScope, bIsGlobalAdmin, null, null, null, null, null, null, nFinalAlertCount);
-                    List<Evtaria.Models.Alerts.Alert> acceptTimeoutAlerts = liAlerts.Where(a => ((a.Options & Evtaria.Models.Alerts.AlertOptions.AcceptanceTimeout) == Evtaria.Models.Alerts.AlertOptions.AcceptanceTimeout) && (a.StatusView == AlertStatusViews.Open)).ToList();
-                    liAlerts.RemoveAll(a => ((a.Options & Evtaria.Models.Alerts.AlertOptions.AcceptanceTimeout) == Evtaria.Models.Alerts.AlertOptions.AcceptanceTimeout) && (a.StatusView == AlertStatusViews.Open));
+                    List<Evtaria.Models.Alerts.Alert> acceptTimeoutAlerts = liAlerts.Where(a => ((a.Options & AlertOptions.AcceptanceTimeout) == AlertOptions.AcceptanceTimeout) && (a.StatusView == AlertStatusViews.Open)).ToList();
+                    liAlerts.RemoveAll(a => ((a.Options & AlertOptions.AcceptanceTimeout) == AlertOptions.AcceptanceTimeout) && (a.StatusView == AlertStatusViews.Open));
                     DateTime now = DateTime.UtcNow;
                     for (int i = 0; i < acceptTimeoutAlerts.Count; i++)
                     {
@@ -696,7 +695,7 @@ namespace Evtaria.WebService.EAClientAPI.Data
             {
                 Id = userProfile.Id,
                 Name = userProfile.Name,
-                EntityType = EntityTypes.Person
+                EntityType = EntityTypes.User
             };
         }
 
@@ -825,7 +824,7 @@ namespace Evtaria.WebService.EAClientAPI.Data
             try
             {
                 var strClientName = !string.IsNullOrEmpty(clientProfile.Name) ? clientProfile.Name.ToLower() : null;
-                if (ticket.TYPE == (int)MessageTypes.EnterpriseAlert)
+                if (ticket.TYPE == (int)AlertTypes.User)
                 {
                     if (ticket.DESTINATION != null && ticket.DESTINATION.ToLower() == strClientName)
                     {
@@ -836,11 +835,11 @@ namespace Evtaria.WebService.EAClientAPI.Data
                         return null;
                     }
                 }
-                else if (ticket.TYPE == (int)MessageTypes.NotificationAnonymous || ticket.TYPE == (int)MessageTypes.NotificationToken || ticket.TYPE == (int)MessageTypes.NotificationServiceEnteredCallback)
+                else if (ticket.TYPE == (int)AlertTypes.SGroup || ticket.TYPE == (int)AlertTypes.STeam || ticket.TYPE == (int)AlertTypes.Feed)
                 {
                     return ticket.TICKETTIMEOUT;
                 }
-                else if (ticket.TYPE == (int)MessageTypes.EnterpriseAlertGroup || ticket.TYPE == (int)MessageTypes.EnterpriseAlertUser)
+                else if (ticket.TYPE == (int)AlertTypes.Group || ticket.TYPE == (int)AlertTypes.Team)
                 {
                     var ticketMsgs = TicketDataManager.GetTicketMessages(ticket.ID).OrderBy(m => m.ID);
                     if (ticketMsgs == null || ticketMsgs.Count() == 0)
@@ -1066,7 +1065,7 @@ namespace Evtaria.WebService.EAClientAPI.Data
 
         private static bool IsEscalationTicket(MMTICKET ticket)
         {
-            return ticket.TYPE == (int)MessageTypes.EnterpriseAlertGroup || ticket.TYPE == (int)MessageTypes.EnterpriseAlertUser;
+            return ticket.TYPE == (int)AlertTypes.Group || ticket.TYPE == (int)AlertTypes.Team;
         }
 
         private static IEnumerable<MessageHistory> GetMessageHistory(MMTICKET ticket)
@@ -1128,7 +1127,7 @@ namespace Evtaria.WebService.EAClientAPI.Data
                     xmlMessage.SetNodeValue("mm_message/mm_attachments/item[@name=\"attachments\"]/value", strAttachments);
                     strMSGDATA = xmlMessage.GetXml();
                     db.sp_MMTICKETSUpdateMSGDATA(nTicketId, strMSGDATA);
-                    FileContentsDataManager.InsertAttachment(db, fileBytes, strFileName, strRelativeFileName, FileContentTypes.TicketAttachments, nTicketId);
+                    FileContentsDataManager.InsertAttachment(db, fileBytes, strFileName, strRelativeFileName, FileContentTypes.AttachmentAlert, nTicketId);
                     db.SubmitChanges();
                     return true;
                 }
@@ -1249,7 +1248,7 @@ namespace Evtaria.WebService.EAClientAPI.Data
             List<KeyValue> settings = new List<KeyValue>();
             try
             {
-                settings = KeyValueCollectionManager.GetValues("PushNotificationsModule").Where(q => (q.Type == null || (q.Type != null && q.Type.Equals(strDevice)))).Select(q => new KeyValue(q.Key, q.Value, q.Options)).ToList();
+                settings = KeyValueCollectionManager.GetValues("PushNotificationsModule").Where(q => (q.Type == null || (q.Type != null && q.Type.Equals(strDevice)))).Select(q => new KeyValue(q.Key, q.Value, q.Options.GetValueOrDefault())).ToList();
             }
             catch (Exception exc)
             {
@@ -1275,8 +1274,8 @@ namespace Evtaria.WebService.EAClientAPI.Data
             try
             {
                 UserInfo userInfo = ToUserInfo(profile);
-                ScopeTypes? scope = GetPermissionScope(userInfo, PermissionTypes.RemoteActions);
-                ScopeTypes scopeType = !scope.HasValue ? ScopeTypes.ComponentItem : scope.Value;
+                ScopeTypes? scope = GetPermissionScope(userInfo, PermissionTypes.ExecuteRemoteAction);
+                ScopeTypes scopeType = !scope.HasValue ? ScopeTypes.Self : scope.Value;
 
                 actions = ActionDataManager.GetActionsExecutableByUser(userInfo.Id, scopeType, userInfo.IsGlobalAdmin(), true, null, true)
                     .Select(ExecutableAction.FromRemoteAction).ToList();
@@ -1310,8 +1309,8 @@ namespace Evtaria.WebService.EAClientAPI.Data
             try
             {
                 UserInfo userInfo = ToUserInfo(profile);
-                ScopeTypes? scope = GetPermissionScope(userInfo, PermissionTypes.RemoteActions);
-                ScopeTypes scopeType = (scope.HasValue) ? scope.Value : ScopeTypes.ComponentItem;
+                ScopeTypes? scope = GetPermissionScope(userInfo, PermissionTypes.ExecuteRemoteAction);
+                ScopeTypes scopeType = (scope.HasValue) ? scope.Value : ScopeTypes.Self;
 
                 actions = ActionDataManager.GetActionsExecutableByUser(userInfo.Id, scopeType, userInfo.IsGlobalAdmin(), true, null, true)
                     .Select(Evtaria.WebService.EAClientAPI.Models.RemoteActions.Legacy.ExecutableAction.FromRemoteAction).ToList();
@@ -1353,19 +1352,19 @@ namespace Evtaria.WebService.EAClientAPI.Data
         /// <param name="profile">The profile in question</param>
         /// <param name="nActionId">Id of the action to be returned</param>
         /// <returns>The remote action, null if profile does not have sufficient rights</returns>
-        public static RemoteAction GetActionExecutableByUser(ClientProfile profile, int nActionId)
+        public static Evtaria.DataAccess.EA.Database.RemoteAction GetActionExecutableByUser(ClientProfile profile, int nActionId)
         {
             if (!_bInitialized)
             {
                 throw new InvalidOperationException("DataManager is not yet initialized.");
             }
 
-            RemoteAction dbAction = null;
+            Evtaria.DataAccess.EA.Database.RemoteAction dbAction = null;
             try
             {
                 UserInfo userInfo = ToUserInfo(profile);
-                ScopeTypes? scope = GetPermissionScope(userInfo, PermissionTypes.RemoteActions);
-                ScopeTypes scopeType = (scope.HasValue) ? scope.Value : ScopeTypes.ComponentItem;
+                ScopeTypes? scope = GetPermissionScope(userInfo, PermissionTypes.ExecuteRemoteAction);
+                ScopeTypes scopeType = (scope.HasValue) ? scope.Value : ScopeTypes.Self;
 
                 dbAction = ActionDataManager.GetActionsExecutableByUser(userInfo.Id, scopeType, userInfo.IsGlobalAdmin(), true, nActionId, true).FirstOrDefault();
                 if (dbAction.ActionType != RemoteActionTypes.Http && dbAction.ActionType != RemoteActionTypes.Function)
@@ -1480,7 +1479,7 @@ namespace Evtaria.WebService.EAClientAPI.Data
             ExecutedOrRunningJob action = null;
             try
             {
-                RemoteJob runningJob = ActionDataManager.GetJobRunning(nRemoteJobId);
+                Evtaria.DataAccess.EA.Database.RemoteJob runningJob = ActionDataManager.GetJobRunning(nRemoteJobId);
                 if (runningJob != null)
                 {
                     action = ExecutedOrRunningJob.FromRemoteJob(runningJob);
@@ -1555,7 +1554,7 @@ namespace Evtaria.WebService.EAClientAPI.Data
             JobExecutionStatus status = null;
             try
             {
-                RemoteJob runningJob = ActionDataManager.GetJobRunning(nRemoteJobId);
+                Evtaria.DataAccess.EA.Database.RemoteJob runningJob = ActionDataManager.GetJobRunning(nRemoteJobId);
                 if (runningJob != null)
                 {
                     status = JobExecutionStatus.FromRemoteJob(runningJob);
@@ -1593,7 +1592,7 @@ namespace Evtaria.WebService.EAClientAPI.Data
             JobExecutionStatus status = null;
             try
             {
-                RemoteJob runningJob = ActionDataManager.GetJobByExternalReference(strReferenceID);
+                Evtaria.DataAccess.EA.Database.RemoteJob runningJob = ActionDataManager.GetJobByExternalReference(strReferenceID);
                 if (runningJob != null)
                 {
                     status = JobExecutionStatus.FromRemoteJob(runningJob);

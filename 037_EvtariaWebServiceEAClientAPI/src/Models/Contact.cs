@@ -41,39 +41,39 @@ namespace Evtaria.WebService.EAClientAPI.Models
 
             // Both extra numbers are read as landline entries, told apart only by their "Home" and
             // "Mobile" site.
-            string strHomePhone = MediaDataManager.GetContactAddress(profile.ID, MediaType.MediaTypes.LANDLINE, "Home");
-            string strMobilePhone = MediaDataManager.GetContactAddress(profile.ID, MediaType.MediaTypes.LANDLINE, "Mobile");
+            string strHomePhone = MediaDataManager.GetContactAddress(profile.ID, MediaType.MediaTypes.VTS, "Home");
+            string strMobilePhone = MediaDataManager.GetContactAddress(profile.ID, MediaType.MediaTypes.VTS, "Mobile");
 
             if (!string.IsNullOrEmpty(profile.ADREMAIL))
                 addresses.Add(new ContactAddress
                 {
-                    MediaType = MediaType.MediaTypesToString(MediaType.MediaTypes.EMAIL),
+                    MediaType = MediaType.MediaTypesToString(MediaType.MediaTypes.Email),
                     Address = profile.ADREMAIL
                 });
             if (!string.IsNullOrEmpty(profile.ADRMOBILE))
                 addresses.Add(new ContactAddress
                 {
-                    MediaType = MediaType.MediaTypesToString(MediaType.MediaTypes.SMS),
+                    MediaType = MediaType.MediaTypesToString(MediaType.MediaTypes.Sms),
                     Address = profile.ADRMOBILE
                 });
             if (!string.IsNullOrEmpty(profile.ADRPHONE))
                 addresses.Add(new ContactAddress
                 {
-                    MediaType = MediaType.MediaTypesToString(MediaType.MediaTypes.LANDLINE),
+                    MediaType = MediaType.MediaTypesToString(MediaType.MediaTypes.VTS),
                     Site = "Work",
                     Address = profile.ADRPHONE
                 });
             if (!string.IsNullOrEmpty(strHomePhone))
                 addresses.Add(new ContactAddress
                 {
-                    MediaType = MediaType.MediaTypesToString(MediaType.MediaTypes.LANDLINE),
+                    MediaType = MediaType.MediaTypesToString(MediaType.MediaTypes.VTS),
                     Site = "Home",
                     Address = strHomePhone
                 });
             if (!string.IsNullOrEmpty(strMobilePhone))
                 addresses.Add(new ContactAddress
                 {
-                    MediaType = MediaType.MediaTypesToString(MediaType.MediaTypes.LANDLINE),
+                    MediaType = MediaType.MediaTypesToString(MediaType.MediaTypes.VTS),
                     Site = "Mobile",
                     Address = strMobilePhone
                 });

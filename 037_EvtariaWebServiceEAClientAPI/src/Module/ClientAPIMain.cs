@@ -19,8 +19,8 @@ namespace Evtaria.WebService.EAClientAPI.Module
 
 
         /// <summary>
-        /// Looks for EAClientAPI.xml in the folder of ApplicationPath. With no backslash, nPos is
-        /// -1 and the bare file name is returned.
+        /// Looks for EAClientAPI.xml in the folder of ApplicationPath. With no directory
+        /// separator, nPos is -1 and the bare file name is returned.
         /// </summary>
         protected override string ConfigFilePath
         {
@@ -28,7 +28,7 @@ namespace Evtaria.WebService.EAClientAPI.Module
             {
             string strPath = ApplicationPath;
 
-                var nPos = strPath.LastIndexOf("\\", StringComparison.OrdinalIgnoreCase);
+                var nPos = strPath.LastIndexOf(Path.DirectorySeparatorChar);
                 return strPath.Substring(0, nPos + 1) + "EAClientAPI.xml";
             }
         }
@@ -78,7 +78,7 @@ namespace Evtaria.WebService.EAClientAPI.Module
 
             ApplicationPath = strApplicationPath;
             
-            m_RequiredServerInformationForStartUp = RequiredServerInformationForStartUp.DatabaseConnection;
+            m_RequiredServerInformationForStartUp = RequiredServerInformationForStartUp.ModuleSettings;
 
             ModuleCommunicator = new ModuleCommunicator2(this, true);
             // Sets the data layer's logger at construction, before Start, so data access during

@@ -4,11 +4,9 @@ using System.Reflection;
 using Evtaria.Common.Security;
 using Evtaria.DataAccess.EA;
 using Evtaria.DataAccess.EA.Database;
-using Evtaria.DataAccess.EA.Profiles;
 using Evtaria.MessageQueuing;
 using Evtaria.MessageQueuing.MSMQ2;
 using Evtaria.WebService.EAClientAPI.Data;
-using Evtaria.WebService.EAClientAPI.Models;
 using Evtaria.WebService.EAClientAPI.Module;
 using Evtaria.Xml;
 using Xunit;
@@ -39,8 +37,8 @@ namespace BackEnd.Tests.ClientAPI
         {
             using (MMEADataContext context = BaseDataManager.GetDataContext())
             {
-                context.ExecuteCommand("DELETE FROM [ProfilesExtensions] WHERE [MMPROFILEID] = {0}", nProfileId);
-                context.ExecuteCommand("DELETE FROM [MMPROFILE] WHERE [ID] = {0}", nProfileId);
+                context.ExecuteCommand("DELETE FROM [ProfilesExtensions] WHERE [ID] = {0}", nProfileId);
+                context.ExecuteCommand("DELETE FROM [MMPROFILES] WHERE [ID] = {0}", nProfileId);
             }
         }
 
@@ -52,7 +50,7 @@ namespace BackEnd.Tests.ClientAPI
             var server = new MSMQConnectionStored
             {
                 MessageQueueName = strQueue,
-                HandlerLocation = MessageQueueHandlerLocations.ServerSide,
+                HandlerLocation = MessageQueueHandlerLocations.ClientSide,
                 MessageQueueScope = MessageQueueScopes.Private,
                 MessageQueueType = MessageQueueTypes.InOut,
                 CreateQueueIfNotExists = true
@@ -75,7 +73,9 @@ namespace BackEnd.Tests.ClientAPI
             };
             server.Init();
 
-            var main = new ClientAPIMain(AppDomain.CurrentDomain.BaseDirectory, strQueue);
+            // The web application's physical path, as ASP.NET gives it, ends with a separator;
+            // the module's configuration file lies there.
+            var main = new ClientAPIMain(AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar, strQueue);
             int nProfileId = 0;
             try
             {
@@ -85,10 +85,11 @@ namespace BackEnd.Tests.ClientAPI
                 Assert.Contains("EAClientAPI", strSettingsRequest);
 
                 // The data layer now reads the database of the settings.
-                nProfileId = InsertProfile("clientapi" + Guid.NewGuid().ToString("N").Substring(0, 8));
-                ClientProfile profile = DataManager.GetUserProfile(nProfileId);
+                string strName = "clientapi" + Guid.NewGuid().ToString("N").Substring(0, 8);
+                nProfileId = InsertProfile(strName);
+                MMPROFILE profile = DataManager.GetMMPROFILE(strName);
                 Assert.NotNull(profile);
-                Assert.Equal(nProfileId, profile.Id);
+                Assert.Equal(nProfileId, profile.ID);
             }
             finally
             {
@@ -109,7 +110,10 @@ namespace BackEnd.Tests.ClientAPI
             int nProfileId = InsertProfile("clientapipin" + Guid.NewGuid().ToString("N").Substring(0, 8));
             try
             {
-                ProfileDataManager.SetRemoteActionPIN(nProfileId, CryptHelper.ComputeHash(nProfileId, "4711"));
+                // The PIN as the portal hashes it, in the profile's extension row, which shares
+                // the profile's id.
+                using (MMEADataContext context = BaseDataManager.GetDataContext())
+                    context.ExecuteCommand("INSERT INTO [ProfilesExtensions] ([ID], [RemoteActionPIN]) VALUES ({0}, {1})", nProfileId, CryptHelper.ComputeHash(nProfileId, "4711"));
 
                 Type jobManager = typeof(ClientAPIMain).Assembly.GetType("Evtaria.WebService.EAClientAPI.Models.RemoteActions.JobManager");
                 MethodInfo plain = jobManager.GetMethod("IsRemotePinValid", BindingFlags.NonPublic | BindingFlags.Static, null, new[] { typeof(int), typeof(int) }, null);

@@ -147,12 +147,12 @@ namespace Evtaria.WebService.EAClientAPI.Models.Alerts
             Alert alert = new Alert()
             {
                 ID = ticketDb.ID,
-                InternalID = ticketDb.INTERNALID,
+                InternalID = ticketDb.INTERNALID.GetValueOrDefault(),
                 SourceUser = ticketDb.SOURCEUSER,
                 Destination = ticketDb.DESTINATION,
                 Status = ticketDb.STATUS,
                 Priority = ticketDb.PRIORITY,
-                Type = ticketDb.TYPE,
+                Type = ticketDb.TYPE.GetValueOrDefault(),
                 HasAttachments = Toolbox.GetAttachmentStrings(ticketDb.MSGDATA).Length != 0,
                 CreationTime = ticketDb.CREATIONTIME
             };
@@ -161,8 +161,8 @@ namespace Evtaria.WebService.EAClientAPI.Models.Alerts
             if (bOverview)
             {
                 // The ShowAsNew bit is masked out, so other option bits do not affect the check.
-                nOptions = ticketDb.OPTIONS & (int)SendingBehaviorOptions.ShowAsNew;
-                if (nOptions == (int)SendingBehaviorOptions.ShowAsNew)
+                nOptions = ticketDb.OPTIONS & (int)EAEnums.AlertOptions.ShowAsNew;
+                if (nOptions == (int)EAEnums.AlertOptions.ShowAsNew)
                 {
                     alert.Status = EAEnums.AlertStatus.Closed.ToString().ToLower();
                 }
@@ -274,8 +274,8 @@ namespace Evtaria.WebService.EAClientAPI.Models.Alerts
             int? nOptions = null;
             if (bOverview)
             {
-                nOptions = ticketDb.OPTIONS & (int)SendingBehaviorOptions.ShowAsNew;
-                if (nOptions == (int)SendingBehaviorOptions.ShowAsNew)
+                nOptions = ticketDb.OPTIONS & (int)EAEnums.AlertOptions.ShowAsNew;
+                if (nOptions == (int)EAEnums.AlertOptions.ShowAsNew)
                 {
                     alert.Status = EAEnums.AlertStatus.Closed.ToString().ToLower();
                 }

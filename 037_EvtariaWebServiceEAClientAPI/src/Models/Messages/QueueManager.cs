@@ -32,9 +32,9 @@ namespace Evtaria.WebService.EAClientAPI.Models.Messages
         {
             MessageQueueName = "mmeaclientapirest_out",
             MessageQueueSuffixOut = "",
-            MessageQueueScope = MessageQueueScopes.Local,
-            MessageQueueType = MessageQueueTypes.Send,
-            HandlerLocation = MessageQueueHandlerLocations.None,
+            MessageQueueScope = MessageQueueScopes.Private,
+            MessageQueueType = MessageQueueTypes.Out,
+            HandlerLocation = MessageQueueHandlerLocations.ClientSide,
             Logger = Logger,
             ThrowSendingExceptions = false,
         };
@@ -48,9 +48,9 @@ namespace Evtaria.WebService.EAClientAPI.Models.Messages
                 // The status enum is sent lowercased, e.g. a value named Accepted goes out as
                 // "accepted".
                 message.PutCommandParameter("TicketMessageStatus", ticketMessageStatus.ToString().ToLower());
-                // The media type pairs the REST API media type with the device name, separated by
+                // The media type pairs the push media type with the device name, separated by
                 // a slash.
-                message.PutCommandParameter("MediaType", string.Format("{0}/{1}", MediaType.MediaTypesToString(MediaType.MediaTypes.RESTAPI), strDevice));
+                message.PutCommandParameter("MediaType", string.Format("{0}/{1}", MediaType.MediaTypesToString(MediaType.MediaTypes.Push), strDevice));
                 // A blank or whitespace-only response adds no ResolutionText parameter at all,
                 // rather than an empty one.
                 if (!string.IsNullOrWhiteSpace(responseText))
@@ -150,7 +150,7 @@ namespace Evtaria.WebService.EAClientAPI.Models.Messages
             // File IDs are joined with semicolons, e.g. {3, 7} becomes "3;7"; an empty array gives
             // an empty string.
             message.PutCommandParameter("AttachmentIDs", string.Join(";", fileIds));
-            message.PutCommandParameter("Options", ((int)SendingBehaviorOptions.None).ToString());
+            message.PutCommandParameter("Options", ((int)XMLMessageOptions.NONE).ToString());
 
             SendMessage(message);
         }

@@ -82,7 +82,7 @@ namespace Evtaria.WebService.EAClientAPI.Models.RemoteActions
         /// </summary>
         /// <param name="remoteJob">The remote job.</param>
         /// <returns></returns>
-        public static ExecutedOrRunningJob FromRemoteJob (RemoteJob remoteJob)
+        public static ExecutedOrRunningJob FromRemoteJob (Evtaria.DataAccess.EA.Database.RemoteJob remoteJob)
         {
             // A null source gives a null result rather than an exception, so callers can map
             // lookup results directly.
@@ -103,7 +103,7 @@ namespace Evtaria.WebService.EAClientAPI.Models.RemoteActions
                     Description = remoteJob.RemoteAction.Description,
                     Type = remoteJob.RemoteAction.ActionType,
                     ServerID = remoteJob.ServerID,
-                    Options = remoteJob.Options,
+                    Options = remoteJob.Options.GetValueOrDefault(),
                     ReferenceID = remoteJob.ExternalReferenceID,
                     JobCreated = remoteJob.CreationTime,
                     JobCreatedBy = remoteJob.ProfileID,
@@ -148,7 +148,7 @@ namespace Evtaria.WebService.EAClientAPI.Models.RemoteActions
                     Description = remoteJob.RemoteActionsHistory.Description,
                     Type = remoteJob.RemoteActionsHistory.ActionType,
                     ServerID = remoteJob.ServerID,
-                    Options = remoteJob.Options,
+                    Options = remoteJob.Options.GetValueOrDefault(),
                     ReferenceID = remoteJob.ReferenceID,
                     JobCreated = remoteJob.CreationTime,
                     JobCreatedBy = remoteJob.ProfileID,

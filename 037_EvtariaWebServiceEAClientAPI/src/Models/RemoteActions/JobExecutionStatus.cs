@@ -7,7 +7,6 @@ using Evtaria.DataAccess.EA.Database;
 
 using Evtaria.Models.RemoteActions;
 
-using Evtaria.WebService.EAClientAPI.Base.Models.RemoteActions;
 
 namespace Evtaria.WebService.EAClientAPI.Models.RemoteActions
 {
@@ -68,10 +67,10 @@ namespace Evtaria.WebService.EAClientAPI.Models.RemoteActions
         /// </summary>
         /// <param name="remoteJob">The remote job.</param>
         /// <returns></returns>
-        public static JobExecutionStatus FromRemoteJob(RemoteJob remoteJob)
+        public static JobExecutionStatus FromRemoteJob(Evtaria.DataAccess.EA.Database.RemoteJob remoteJob)
         {
             // ErrorType stays None here even for a failed job; only the history overload derives
-            // Unknown from a Failed status.
+            // Unknown from an Error status.
             JobExecutionStatus status = new JobExecutionStatus()
             {
                 JobID = remoteJob.ID,
@@ -98,7 +97,7 @@ namespace Evtaria.WebService.EAClientAPI.Models.RemoteActions
                 JobID = remoteJob.ID,
                 ReferenceID = remoteJob.ReferenceID,
                 Status = remoteJob.JobStatus,
-                ErrorType = remoteJob.JobStatus == RemoteJobStatus.Failed ? ErrorTypes.Unknown : ErrorTypes.None,
+                ErrorType = remoteJob.JobStatus == RemoteJobStatus.Error ? ErrorTypes.Unknown : ErrorTypes.None,
                 ResultCode = remoteJob.ResultCode ?? 0,
                 StatusDescription = remoteJob.StatusDescription,
                 StartTime = remoteJob.StartTime,
@@ -135,7 +134,7 @@ namespace Evtaria.WebService.EAClientAPI.Models.RemoteActions
             {
                 JobID = nJobID,
                 ReferenceID = strReferenceID,
-                Status = RemoteJobStatus.Failed,
+                Status = RemoteJobStatus.Error,
                 ErrorType = errorType,
                 ResultCode = -1,
                 StatusDescription = ex.Message,

@@ -4,7 +4,6 @@ using System.Security;
 using Evtaria.Common.Security;
 using Evtaria.Common.Logging;
 
-using Evtaria.WebService.EAClientAPI.Base.Models.RemoteActions;
 using Evtaria.WebService.EAClientAPI.Data;
 using Evtaria.WebService.EAClientAPI.Logging;
 using Evtaria.WebService.EAClientAPI.Models.RemoteActions.Legacy;
@@ -107,7 +106,7 @@ namespace Evtaria.WebService.EAClientAPI.Models.RemoteActions
 
                 // Returns null both when the action is missing and when the user may not run it;
                 // ActionExists tells the two apart for the error message.
-                RemoteAction action = DataManager.GetActionExecutableByUser (profile, job.ActionID);
+                Evtaria.DataAccess.EA.Database.RemoteAction action = DataManager.GetActionExecutableByUser (profile, job.ActionID);
 
                 if (action == null)
                 {
@@ -116,7 +115,7 @@ namespace Evtaria.WebService.EAClientAPI.Models.RemoteActions
                         return new JobExecutionStatus
                             {
                                 ErrorType = JobExecutionStatus.ErrorTypes.NoRemoteActionExecutionPermissions,
-                                Status = RemoteJobStatus.Failed,
+                                Status = RemoteJobStatus.Error,
                                 StatusDescription = $"You do not have permissions to execute Remote Action with ID '{job.ActionID}'."
                             };
                     }
@@ -125,7 +124,7 @@ namespace Evtaria.WebService.EAClientAPI.Models.RemoteActions
                         return new JobExecutionStatus
                             {
                                 ErrorType = JobExecutionStatus.ErrorTypes.RemoteActionNotFound,
-                                Status = RemoteJobStatus.Failed,
+                                Status = RemoteJobStatus.Error,
                                 StatusDescription = string.Format("Could not execute job. No action with ID '{0}' executable by user '{1}' found!", job.ActionID, strProfileName)
                             };
                     }
@@ -156,15 +155,15 @@ namespace Evtaria.WebService.EAClientAPI.Models.RemoteActions
                     }
                 }
 
-                RemoteJob remoteJob = job.ToRemoteJob (action);
+                Evtaria.DataAccess.EA.Database.RemoteJob remoteJob = job.ToRemoteJob (action);
                 // Set after conversion because ToRemoteJob always resets ProfileID to 0.
                 remoteJob.ProfileID = profile.Id;
 
-                // The job is stored as New first and then moved to Queued in a second update, so
-                // it briefly exists as New.
+                // The job is stored as Inactive first and then moved to Ready in a second update, so
+                // it briefly exists as Inactive.
                 ActionDataManager.InsertJob (remoteJob);
 
-                remoteJob.JobStatus = RemoteJobStatus.Queued;
+                remoteJob.JobStatus = RemoteJobStatus.Ready;
                 ActionDataManager.UpdateJobStatus (remoteJob);
 
                 return JobExecutionStatus.FromRemoteJob (remoteJob);
@@ -176,12 +175,12 @@ namespace Evtaria.WebService.EAClientAPI.Models.RemoteActions
         }
 
         /// <summary>
-        /// Hashes the plain PIN once, then reuses the same second hashing step as a PIN that
+        /// MD5 hashes the plain PIN, then reuses the same second hashing step as a PIN that
         /// arrives prehashed, so both forms are compared the same way.
         /// </summary>
         private static bool IsRemotePinValid(int nProfileId, int nRemotePin)
         {
-            string strRemotePinMd5Hashed = CryptHelper.ComputeHash (nProfileId, nRemotePin.ToString (), false);
+            string strRemotePinMd5Hashed = new CryptHelper ().ComputeMD5Hex (nRemotePin.ToString (), true);
             return IsRemotePinValid (nProfileId, strRemotePinMd5Hashed);
         }
 

@@ -6,7 +6,6 @@ using System.Runtime.Serialization;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.Models.RemoteActions;
 using Evtaria.Models;
-using Evtaria.WebService.EAClientAPI.Base.Models.RemoteActions;
 
 namespace Evtaria.WebService.EAClientAPI.Models.RemoteActions.Legacy
 {
@@ -67,7 +66,7 @@ namespace Evtaria.WebService.EAClientAPI.Models.RemoteActions.Legacy
         /// </summary>
         /// <param name="remoteAction">The action.</param>
         /// <returns></returns>
-        public static ExecutableAction FromRemoteAction (RemoteAction remoteAction)
+        public static ExecutableAction FromRemoteAction (Evtaria.DataAccess.EA.Database.RemoteAction remoteAction)
         {
             ExecutableAction action = new ExecutableAction ()
             {
@@ -78,9 +77,9 @@ namespace Evtaria.WebService.EAClientAPI.Models.RemoteActions.Legacy
                 LastExecuted = remoteAction.LastExecuted,
                 LastExecutedBy = remoteAction.LastExecutedBy,
                 LastExecutedByContact = Contact.FromMMPROFILE(Data.DataManager.GetMMPROFILE(remoteAction.LastExecutedBy)),
-                LastExecutedStatus = remoteAction.LastExecutedStatus,
+                LastExecutedStatus = remoteAction.LastExecutedStatus.GetValueOrDefault(),
                 Location = remoteAction.RemoteActionDefinition != null ? remoteAction.RemoteActionDefinition.Location : string.Empty,
-                Options = remoteAction.Options,
+                Options = remoteAction.Options.GetValueOrDefault(),
                 ServerID = remoteAction.ServerID,
                 Parameters = new List<ExecutableActionParameter>(),
                 Status = remoteAction.ActionStatus,
@@ -88,7 +87,7 @@ namespace Evtaria.WebService.EAClientAPI.Models.RemoteActions.Legacy
                 PINRequired = ((remoteAction.Options & 0x0001) != 0x0001)
             };
 
-            foreach (RemoteActionParameter param in remoteAction.RemoteActionParameters)
+            foreach (Evtaria.DataAccess.EA.Database.RemoteActionParameter param in remoteAction.RemoteActionParameters)
             {
                 // Definite parameters have fixed values and are hidden from the client.
                 if (!param.IsDefinite)

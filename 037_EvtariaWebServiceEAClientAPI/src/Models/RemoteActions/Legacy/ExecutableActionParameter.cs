@@ -47,7 +47,7 @@ namespace Evtaria.WebService.EAClientAPI.Models.RemoteActions.Legacy
         /// </summary>
         /// <param name="param">The parameter.</param>
         /// <returns></returns>
-        internal static ExecutableActionParameter FromRemoteActionParameter(RemoteActionParameter param)
+        internal static ExecutableActionParameter FromRemoteActionParameter(Evtaria.DataAccess.EA.Database.RemoteActionParameter param)
         {
             ExecutableActionParameter parameter = new ExecutableActionParameter();
 

@@ -6,7 +6,6 @@ using System.ComponentModel.DataAnnotations;
 
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.Models.RemoteActions;
-using Evtaria.WebService.EAClientAPI.Base.Models.RemoteActions;
 
 namespace Evtaria.WebService.EAClientAPI.Models.RemoteActions.Legacy
 {
@@ -43,15 +42,15 @@ namespace Evtaria.WebService.EAClientAPI.Models.RemoteActions.Legacy
         /// </summary>
         /// <param name="remoteAction">The remote action.</param>
         /// <returns></returns>
-        public RemoteJob ToRemoteJob (RemoteAction remoteAction)
+        public Evtaria.DataAccess.EA.Database.RemoteJob ToRemoteJob (Evtaria.DataAccess.EA.Database.RemoteAction remoteAction)
         {
             // The client's Options are not copied over; stored jobs always start with Options 0.
-            RemoteJob job = new RemoteJob ()
+            Evtaria.DataAccess.EA.Database.RemoteJob job = new Evtaria.DataAccess.EA.Database.RemoteJob ()
             {
                 // Values to overtake
                 ActionID = ActionID,
                 CreationTime = DateTime.UtcNow,
-                JobStatus = RemoteJobStatus.New,
+                JobStatus = RemoteJobStatus.Inactive,
                 LastTimestamp = DateTime.UtcNow,
                 Options = 0,
                 ExternalReferenceID = ReferenceID,
@@ -67,7 +66,7 @@ namespace Evtaria.WebService.EAClientAPI.Models.RemoteActions.Legacy
 
             // A working copy; parameters that receive a client value are removed so that step 2
             // only fills in the rest.
-            List<RemoteActionParameter> actionParams = new List<RemoteActionParameter> (remoteAction.RemoteActionParameters);
+            List<Evtaria.DataAccess.EA.Database.RemoteActionParameter> actionParams = new List<Evtaria.DataAccess.EA.Database.RemoteActionParameter> (remoteAction.RemoteActionParameters);
 
             // Step 1: Take over the non-definite parameter values supplied with the job
             if (Parameters != null)
@@ -75,7 +74,7 @@ namespace Evtaria.WebService.EAClientAPI.Models.RemoteActions.Legacy
                 foreach (ExecutableJobParameter jobParam in Parameters)
                 {
                     // SingleOrDefault throws if two action parameters share an ID.
-                    RemoteActionParameter param = actionParams.Where (p => p.ID == jobParam.ActionParameterID).SingleOrDefault ();
+                    Evtaria.DataAccess.EA.Database.RemoteActionParameter param = actionParams.Where (p => p.ID == jobParam.ActionParameterID).SingleOrDefault ();
 
                     if (param == null)
                     {
@@ -108,7 +107,7 @@ namespace Evtaria.WebService.EAClientAPI.Models.RemoteActions.Legacy
             }
 
             // Step 2: Add default values for all remote action parameters not taken over in step 1
-            foreach (RemoteActionParameter param in actionParams)
+            foreach (Evtaria.DataAccess.EA.Database.RemoteActionParameter param in actionParams)
             {
                 // JobID is not set here, unlike client-supplied parameters; linking then relies on
                 // membership in the job's entity set.

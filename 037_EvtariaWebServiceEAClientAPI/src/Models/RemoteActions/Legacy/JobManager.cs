@@ -2,7 +2,6 @@ using System;
 
 using Evtaria.Models.RemoteActions;
 using Evtaria.Common.Security;
-using Evtaria.WebService.EAClientAPI.Base.Models.RemoteActions;
 using Evtaria.WebService.EAClientAPI.Data;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.DataAccess.EA.RemoteActions;
@@ -10,14 +9,14 @@ using Evtaria.DataAccess.EA.RemoteActions;
 namespace Evtaria.WebService.EAClientAPI.Models.RemoteActions.Legacy
 {
     /// <summary>
-    /// Older execution path; it reports an invalid PIN as a Failed status with InvalidPIN instead
+    /// Older execution path; it reports an invalid PIN as an Error status with InvalidPIN instead
     /// of throwing.
     /// </summary>
     public static class JobManager
     {
         public static JobExecutionStatus ExecuteJob(ClientProfile profile, ExecutableJob job)
         {
-            RemoteAction action = DataManager.GetActionExecutableByUser (profile, job.ActionID);
+            Evtaria.DataAccess.EA.Database.RemoteAction action = DataManager.GetActionExecutableByUser (profile, job.ActionID);
 
             if (action == null)
             {
@@ -26,7 +25,7 @@ namespace Evtaria.WebService.EAClientAPI.Models.RemoteActions.Legacy
                     return new JobExecutionStatus
                         {
                             ErrorType = JobExecutionStatus.ErrorTypes.NoRemoteActionExecutionPermissions,
-                            Status = RemoteJobStatus.Failed,
+                            Status = RemoteJobStatus.Error,
                             StatusDescription = $"You do not have permissions to execute Remote Action with ID '{job.ActionID}'."
                         };
                 }
@@ -35,7 +34,7 @@ namespace Evtaria.WebService.EAClientAPI.Models.RemoteActions.Legacy
                     return new JobExecutionStatus
                         {
                             ErrorType = JobExecutionStatus.ErrorTypes.RemoteActionNotFound,
-                            Status = RemoteJobStatus.Failed,
+                            Status = RemoteJobStatus.Error,
                             StatusDescription = string.Format("Could not execute job. No action with ID '{0}' executable by user '{1}' found!", job.ActionID, profile.Name)
                         };
                 }
@@ -62,19 +61,19 @@ namespace Evtaria.WebService.EAClientAPI.Models.RemoteActions.Legacy
                     return new JobExecutionStatus
                         {
                             ErrorType = JobExecutionStatus.ErrorTypes.InvalidPIN,
-                            Status = RemoteJobStatus.Failed,
+                            Status = RemoteJobStatus.Error,
                             StatusDescription = "Could not execute job. Remote Action PIN invalid or not specified."
                         };
                 }
             }
 
-            RemoteJob remoteJob = job.ToRemoteJob(action);
+            Evtaria.DataAccess.EA.Database.RemoteJob remoteJob = job.ToRemoteJob(action);
             // Set after conversion because ToRemoteJob resets ProfileID to 0.
             remoteJob.ProfileID = profile.Id;
 
             ActionDataManager.InsertJob(remoteJob);
 
-            remoteJob.JobStatus = RemoteJobStatus.Queued;
+            remoteJob.JobStatus = RemoteJobStatus.Ready;
             ActionDataManager.UpdateJobStatus(remoteJob);
 
             return JobExecutionStatus.FromRemoteJob(remoteJob);
