@@ -1641,7 +1641,7 @@ CREATE TABLE [ProfileScopes] (
 );
 
 CREATE TABLE [ProfilesExtensions] (
-	[ID] INT NOT NULL AUTO_INCREMENT,
+	[ID] INT NOT NULL,
 	[ColorTheme] INT,
 	[RemoteActionPIN] VARCHAR(255),
 	[AlertsOffUntil] DATETIME(3),

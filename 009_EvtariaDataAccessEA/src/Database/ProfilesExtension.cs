@@ -44,7 +44,7 @@ namespace Evtaria.DataAccess.EA.Database
 			this.Initialize();
 		}
 		
-		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_ID", AutoSync=AutoSync.OnInsert, DbType="Int NOT NULL IDENTITY", IsPrimaryKey=true, IsDbGenerated=true)]
+		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_ID", DbType="Int NOT NULL", IsPrimaryKey=true)]
 		[global::System.Runtime.Serialization.DataMember(Order=1)]
 		public int ID
 		{
@@ -260,7 +260,7 @@ namespace Evtaria.DataAccess.EA.Database
 			}
 		}
 		
-		[global::System.Data.Linq.Mapping.AssociationAttribute(Name="MMPROFILE_ProfilesExtension", Storage="_MMPROFILE", ThisKey="MMPROFILEID", OtherKey="ID", IsForeignKey=true)]
+		[global::System.Data.Linq.Mapping.AssociationAttribute(Name="MMPROFILE_ProfilesExtension", Storage="_MMPROFILE", ThisKey="ID", OtherKey="ID", IsForeignKey=true)]
 		public MMPROFILE MMPROFILE
 		{
 			get
@@ -275,11 +275,7 @@ namespace Evtaria.DataAccess.EA.Database
 					this._MMPROFILE.Entity = value;
 					if ((value != null))
 					{
-						this._MMPROFILEID = value.ID;
-					}
-					else
-					{
-						this._MMPROFILEID = null;
+						this._ID = value.ID;
 					}
 					this.SendPropertyChanged("MMPROFILE");
 				}

@@ -4,6 +4,7 @@ using System.Reflection;
 using Evtaria.Common.Security;
 using Evtaria.DataAccess.EA;
 using Evtaria.DataAccess.EA.Database;
+using Evtaria.DataAccess.EA.Profiles;
 using Evtaria.MessageQueuing;
 using Evtaria.MessageQueuing.MSMQ2;
 using Evtaria.WebService.EAClientAPI.Data;
@@ -110,10 +111,8 @@ namespace BackEnd.Tests.ClientAPI
             int nProfileId = InsertProfile("clientapipin" + Guid.NewGuid().ToString("N").Substring(0, 8));
             try
             {
-                // The PIN as the portal hashes it, in the profile's extension row, which shares
-                // the profile's id.
-                using (MMEADataContext context = BaseDataManager.GetDataContext())
-                    context.ExecuteCommand("INSERT INTO [ProfilesExtensions] ([ID], [RemoteActionPIN]) VALUES ({0}, {1})", nProfileId, CryptHelper.ComputeHash(nProfileId, "4711"));
+                // The PIN as the portal hashes and stores it, in the profile's extension row.
+                ProfileDataManager.SetRemoteActionPIN(nProfileId, CryptHelper.ComputeHash(nProfileId, "4711"));
 
                 Type jobManager = typeof(ClientAPIMain).Assembly.GetType("Evtaria.WebService.EAClientAPI.Models.RemoteActions.JobManager");
                 MethodInfo plain = jobManager.GetMethod("IsRemotePinValid", BindingFlags.NonPublic | BindingFlags.Static, null, new[] { typeof(int), typeof(int) }, null);
