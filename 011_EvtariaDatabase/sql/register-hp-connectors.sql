@@ -13,3 +13,7 @@ WHERE NOT EXISTS (SELECT 1 FROM [Modules] WHERE [QueueName] = 'mmhpooconnector' 
 INSERT INTO [Modules] ([QueueName], [ModuleName], [QueueServerSide], [ConfigurationUpdateInterval], [ConfigurationUpdateMode], [Status])
 SELECT 'mmhpsmconnector', 'HPSMConnector', 1, 0, 0, 0 FROM DUAL
 WHERE NOT EXISTS (SELECT 1 FROM [Modules] WHERE [QueueName] = 'mmhpsmconnector' AND [ModuleName] = 'HPSMConnector');
+
+INSERT INTO [Modules] ([QueueName], [ModuleName], [QueueServerSide], [ConfigurationUpdateInterval], [ConfigurationUpdateMode], [Status])
+SELECT 'mmhpomconnector', 'HPOMConnector', 1, 0, 0, 0 FROM DUAL
+WHERE NOT EXISTS (SELECT 1 FROM [Modules] WHERE [QueueName] = 'mmhpomconnector' AND [ModuleName] = 'HPOMConnector');

@@ -145,7 +145,7 @@ namespace Evtaria.Modules.HpConnector
 			return new ConnectorServiceSettings()
 			{
 				ThirdPartyPolling = true,
-				ThirdPartyPollingMode = HPOMVersion == ConnectorServiceType.ConnectorServiceOMi ? ConnectorPollingMode.Ticket : ConnectorPollingMode.Notification
+				ThirdPartyPollingMode = HPOMVersion == ConnectorServiceType.ConnectorServiceOMi ? ConnectorPollingMode.Normal : ConnectorPollingMode.Normal
 			};
 		}
 		#region private methods
@@ -172,10 +172,10 @@ namespace Evtaria.Modules.HpConnector
 					SetServiceStatus(ServiceHealths.OK);
 					break;
 				case ServiceStatuses.Inactive:
-					SetServiceStatus(ServiceHealths.SubServiceInactive);
+					SetServiceStatus(ServiceHealths.Inactive);
 					break;
 				case ServiceStatuses.Starting:
-					SetServiceStatus(ServiceHealths.SubServiceStarting);
+					SetServiceStatus(ServiceHealths.Starting);
 					break;
 				case ServiceStatuses.Unitialized:
 					SetServiceStatus(ServiceHealths.Unknown);
@@ -323,6 +323,13 @@ namespace Evtaria.Modules.HpConnector
 		}
 
 
+		protected override void HandleMessage(CXMLMessage xmlMessage)
+		{
+			// A single message takes the same path as a batch.
+			ConnectorSource_HandleMessages(new CXMLMessage[] { xmlMessage });
+		}
+
+
 		protected override void ConnectorSource_OnHandleMessageUnhandledException(Exception ex)
 		{
 			if (ex is ServiceException)
@@ -399,7 +406,7 @@ namespace Evtaria.Modules.HpConnector
 				if (!this.SlowdownOnExceptions)
 				{
 					// Interface the Connector's underlying mechanism to handle exceptions.
-					HpConnector.HandleException(ex, ExceptionLevel.Warning, ExceptionFlags.ReportAllwaysTextOnly, ex.ErrorCode, this);
+					HpConnector.HandleException(ex, ExceptionLevel.Warning, ExceptionFlags.SendInfoMessage, ex.ErrorCode, this);
 
 					// Do not count exceptions and skip throttling.
 					return new ConnectorServicePollingResult(0, false);
@@ -440,7 +447,7 @@ namespace Evtaria.Modules.HpConnector
 					else
 					{
 						// Interface the Connector's underlying mechanism to handle exceptions.
-						HpConnector.HandleException(ex, ExceptionLevel.Warning, ExceptionFlags.ReportAllwaysTextOnly, ex.ErrorCode, this);
+						HpConnector.HandleException(ex, ExceptionLevel.Warning, ExceptionFlags.SendInfoMessage, ex.ErrorCode, this);
 					}
 				}
 			}
@@ -464,7 +471,7 @@ namespace Evtaria.Modules.HpConnector
 			catch (ModuleException ex)
 			{
 				// Interface the Connector's underlying mechanism to handle exceptions.
-				HpConnector.HandleException(ex, ExceptionLevel.Warning, ExceptionFlags.ReportAllwaysTextOnly, ex.ErrorCode, this);
+				HpConnector.HandleException(ex, ExceptionLevel.Warning, ExceptionFlags.SendInfoMessage, ex.ErrorCode, this);
 				// A ModuleException keeps its own error code. Any other exception is reported with
 				// -1.
 				return false;
@@ -472,7 +479,7 @@ namespace Evtaria.Modules.HpConnector
 			catch (Exception ex)
 			{
 				// Interface the Connector's underlying mechanism to handle exceptions.
-				HpConnector.HandleException(ex, ExceptionLevel.Warning, ExceptionFlags.ReportAllwaysTextOnly, -1, this);
+				HpConnector.HandleException(ex, ExceptionLevel.Warning, ExceptionFlags.SendInfoMessage, -1, this);
 				return false;
 			}
 		}
@@ -567,11 +574,11 @@ namespace Evtaria.Modules.HpConnector
 				{
 					// Only Success adds the alert to the result. NoChange, Error and unknown codes
 					// leave it out.
-					case MainModule.SendMessageStatusCodes.Success:
+					case MainModule.SendMessageStatusCodes.MessageSent:
 						this.Logger.LogInfo("The following " + alertOrUpdate + " was successfully forwarded to Enterprise Alert. " + alertOrUpdateDetails);
 						succeeded.Add(alert);
 						break;
-					case MainModule.SendMessageStatusCodes.NoChange:
+					case MainModule.SendMessageStatusCodes.DuplicateDetected:
 						this.Logger.LogInfo("The following " + alertOrUpdate + " was not forwarded to Enterprise Alert. It was already forwarded by another instance. " + alertOrUpdateDetails);
 						break;
 					case MainModule.SendMessageStatusCodes.Error:

@@ -32,7 +32,7 @@ namespace Evtaria.Modules.HpConnector
             m_nMaxAllowedSubServices = -1;
             m_nMaxHandleMessagesAtOnce = 10;
 
-            m_RequiredServerInformationForStartUp = RequiredServerInformationForStartUp.CurrentConfigurationFromServer;
+            m_RequiredServerInformationForStartUp = RequiredServerInformationForStartUp.ModuleSettings;
             ModuleCommunicator = new ModuleCommunicator2(this, true);
             // The UI culture is captured once here; CultureChanged does not update this field.
             _cultureInfo = Thread.CurrentThread.CurrentUICulture;
@@ -66,28 +66,28 @@ namespace Evtaria.Modules.HpConnector
         {
             try
             {
-                string? command = xmlMessage.GetNodeValue(expXPath: "mm_message/mm_command/@name");
+                string? command = xmlMessage.GetNodeValue("mm_message/mm_command/@name");
                 // A missing name attribute yields null and falls to the rejected branch.
                 if (command is not null
                     && command.Equals(value: "EAEventParameterValueUpdated", comparisonType: StringComparison.InvariantCultureIgnoreCase))
                 {
-                    Logger.LogDebugFormat(format: StringTable.INFO_COMMAND_RECEIVED, "EAEventParameterValueUpdated");
+                    Logger.LogDebugFormat(StringTable.INFO_COMMAND_RECEIVED, "EAEventParameterValueUpdated");
                     // Listeners run synchronously, so "executed" is sent only after all of them
                     // return. If one throws, the catch below sends "failed" instead.
                     OnEventParametersChanged?.Invoke();
-                    Logger.LogDebugFormat(format: StringTable.INFO_COMMAND_EXECUTED, "EAEventParameterValueUpdated");
-                    SendStatusMessage(xmlMessage, status: "executed", subStatus: 0, description: StringTable.STATUS_EVENT_PARM_VALUES_UPDATED);
+                    Logger.LogDebugFormat(StringTable.INFO_COMMAND_EXECUTED, "EAEventParameterValueUpdated");
+                    SendStatusMessage(xmlMessage, "executed", 0, StringTable.STATUS_EVENT_PARM_VALUES_UPDATED);
                 }
                 else
                 {
-                    Logger.LogDebugFormat(format: StringTable.INFO_COMMAND_REJECTED, command ?? string.Empty);
-                    SendStatusMessage(xmlMessage, status: "rejected", subStatus: 0, description: StringTable.STATUS_UNKNOWN_COMMAND);
+                    Logger.LogDebugFormat(StringTable.INFO_COMMAND_REJECTED, command ?? string.Empty);
+                    SendStatusMessage(xmlMessage, "rejected", 0, StringTable.STATUS_UNKNOWN_COMMAND);
                 }
             }
             catch (Exception error)
             {
-                Logger.LogDebug(format: StringTable.INFO_COMMAND_FAILED);
-                SendStatusMessage(xmlMessage, status: "failed", subStatus: 0, description: string.Format(provider: CultureInfo.CurrentCulture, format: StringTable.STATUS_EXCEPTION, error.Message));
+                Logger.LogDebug(StringTable.INFO_COMMAND_FAILED);
+                SendStatusMessage(xmlMessage, "failed", 0, string.Format(provider: CultureInfo.CurrentCulture, format: StringTable.STATUS_EXCEPTION, error.Message));
             }
         }
 

@@ -22,7 +22,10 @@ namespace Evtaria.Modules.HpConnector.Connectors {
         Updated,
         KeepAlive,
         StatusChanged,
-        Annotation
+        Annotation,
+        Modified,
+        PendingDelete,
+        NoChange
     }
 
     public enum LifecycleState {
@@ -44,7 +47,7 @@ namespace Evtaria.Modules.HpConnector.Connectors {
         public string TicketResolutionText { get; set; }
 
         public string IncidentId { get; set; }
-        public EnterpriseAlert.AlertSeverities? EventSeverity { get; set; }
+        public Evtaria.Common.Definitions.EnterpriseAlert.AlertSeverities? EventSeverity { get; set; }
 
         public string Title { get; set; }
         public string Description { get; set; }
@@ -149,7 +152,7 @@ namespace Evtaria.Modules.HpConnector.Connectors {
             paramCollection.SetParamIfHasValue("TimeReceived", TimeReceived);
             paramCollection.SetParamIfHasValue("TimeLastModified", TimeLastModified);
 
-            xmlMessage.PutEventParameters(paramCollection);
+            xmlMessage.PutEventParameters(paramCollection, true);
 
             return xmlMessage;
         }
@@ -174,7 +177,7 @@ namespace Evtaria.Modules.HpConnector.Connectors {
             Title = paramCollection.GetParamValue("Title");
             Description = paramCollection.GetParamValue("Description");
 
-            EventSeverity = paramCollection.GetParamEnumValue<EnterpriseAlert.AlertSeverities>("EAEventSeverity");
+            EventSeverity = paramCollection.GetParamEnumValue<Evtaria.Common.Definitions.EnterpriseAlert.AlertSeverities>("EAEventSeverity");
 
             // The raw text is kept and lowercased so the lowercase cases in GetLifecycleState
             // match. The public setters are bypassed here, so the text is not rebuilt from an

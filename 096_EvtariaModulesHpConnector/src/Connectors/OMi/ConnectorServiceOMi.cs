@@ -424,7 +424,7 @@ namespace Evtaria.Modules.HpConnector.Connectors.OMi
                         {
                             // Events whose row was stored as closed are skipped, even if the
                             // service reports changes to them.
-                            if (oEventLast != null && oEventLast.State == (byte)AlertState.Closed)
+                            if (oEventLast != null && oEventLast.State == (byte)AlertChangeType.Closed)
                             {
                                 Logger.LogDebugFormat("Event {0} was closed by EA and will not be processed.", evt.id);
                                 continue;
@@ -515,7 +515,7 @@ namespace Evtaria.Modules.HpConnector.Connectors.OMi
             }
 
             // Closed rows older than five minutes are purged after every pull.
-            Processing.DeleteServiceEvents((byte)AlertState.Closed, DateTime.UtcNow.AddMinutes(-5));
+            Processing.DeleteServiceEvents((byte)AlertChangeType.Closed, DateTime.UtcNow.AddMinutes(-5));
 
             // Set last, so the staleness check at the top measures from the end of the previous
             // pull.

@@ -3,7 +3,6 @@ using System.ServiceModel.Channels;
 using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
 using Evtaria.Modules.HpConnector.Connectors.OMi;
-using Evtaria.HPOMiConnector;
 
 namespace Evtaria.Modules.HpConnector.Connectors.OMi
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Specialized;
 using System.Linq;
-using Evtaria.Modules.EscalationService.Plugins.AlertSources.HpConnector;
 using Evtaria.Xml;
 
 namespace Evtaria.Modules.HpConnector.Connectors.OMi
@@ -110,7 +109,7 @@ namespace Evtaria.Modules.HpConnector.Connectors.OMi
             xmlMessage.AddNodeRecursive("mm_message/mm_meta/item[@name=\"ExternalTicketID\"]/value", this.Id);
 
             // Any ChangeType other than New, including Closed, is sent as AlertUpdate.
-            if (ChangeType == Common.Definitions.EnterpriseAlert.AlertChangeType.New)
+            if (ChangeType == AlertChangeType.New)
             {
                 xmlMessage.SetNodeValue("mm_message/mm_event/@name", "NewAlert");
                 xmlMessage.AddNodeRecursive("mm_message/mm_event/param[@name=\"ExternalAlertTypeIsNew\"]/value", "1");
@@ -123,7 +122,7 @@ namespace Evtaria.Modules.HpConnector.Connectors.OMi
 
             // A Closed change is sent as an update and additionally marked with ticket status
             // "closed"; the two checks are independent on purpose.
-            if (ChangeType == Common.Definitions.EnterpriseAlert.AlertChangeType.Closed)
+            if (ChangeType == AlertChangeType.Closed)
             {
                 xmlMessage.AddNodeRecursive("mm_message/mm_meta/item[@name=\"EATicketStatus\"]/value", "closed");
             }
@@ -136,26 +135,26 @@ namespace Evtaria.Modules.HpConnector.Connectors.OMi
             // than a default.
             if (Severity != null)
             {
-                Evtaria.Common.Conversion.EnumHelper.severity_type severityType;
+                severity_type severityType;
                 // Parsing ignores case, so "Critical" and "critical" both match.
-                if (Evtaria.Common.Conversion.EnumHelper.TryParseToEnum<Common.Conversion.EnumHelper.severity_type>(Severity, out severityType, true))
+                if (Evtaria.Common.Conversion.EnumHelper.TryParseToEnum<severity_type>(Severity, out severityType, true))
                 {
-                    Common.Definitions.EnterpriseAlert.AlertSeverities alertSeverity;
+                    Evtaria.Common.Definitions.EnterpriseAlert.AlertSeverities alertSeverity;
                     switch (severityType)
                     {
-                        case Common.Conversion.EnumHelper.severity_type.minor:
-                            alertSeverity = Common.Definitions.EnterpriseAlert.AlertSeverities.Minor;
+                        case severity_type.minor:
+                            alertSeverity = Evtaria.Common.Definitions.EnterpriseAlert.AlertSeverities.Low;
                             break;
-                        case Common.Conversion.EnumHelper.severity_type.major:
-                            alertSeverity = Common.Definitions.EnterpriseAlert.AlertSeverities.Major;
+                        case severity_type.major:
+                            alertSeverity = Evtaria.Common.Definitions.EnterpriseAlert.AlertSeverities.Major;
                             break;
-                        case Common.Conversion.EnumHelper.severity_type.critical:
-                            alertSeverity = Common.Definitions.EnterpriseAlert.AlertSeverities.Critical;
+                        case severity_type.critical:
+                            alertSeverity = Evtaria.Common.Definitions.EnterpriseAlert.AlertSeverities.Critical;
                             break;
                         // Parsed values other than minor, major and critical, for example a normal
-                        // or warning level if the enum defines them, are raised to Minor.
+                        // or warning level if the enum defines them, are raised to Low.
                         default:
-                            alertSeverity = Common.Definitions.EnterpriseAlert.AlertSeverities.Minor;
+                            alertSeverity = Evtaria.Common.Definitions.EnterpriseAlert.AlertSeverities.Low;
                             break;
                     }
                     // The meta item carries the numeric enum value, not its name, so reordering

@@ -1,6 +1,5 @@
 using System;
 using Evtaria.Modules.HpConnector.Connectors.OMi;
-using Evtaria.HPOMiConnector;
 
 namespace Evtaria.Modules.HpConnector.Connectors.OMi
 {

@@ -3,14 +3,12 @@ using Evtaria.Net;
 using Evtaria.Net.Rest;
 using Evtaria.Modules.HpConnector.Exceptions;
 using Evtaria.Xml;
-using HpConnectorSubService;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Net;
 using System.Text;
 using System.Threading.Tasks;
-using System.Web;
 using System.Diagnostics;
 using System.Xml.Serialization;
 
@@ -38,7 +36,7 @@ namespace Evtaria.Modules.HpConnector.Connectors.OMi
             m_strLanguage = strLanguage;
 
             // Response content format XML
-            ContentFormat = ContentFormats.XML;
+            ContentFormat = ContentFormats.Xml;
             AddResponseHeadersToResult = true;
         }
         protected HttpRequest GetRequest(string strUrl)
@@ -137,7 +135,7 @@ namespace Evtaria.Modules.HpConnector.Connectors.OMi
                 throw new ServiceException(StringTable.SERVICE_STATUS_ERROR_SECURITY, HpConnectorSubService.ServiceStatuses.AuthenticationError, null);
             if (response.Result == null)
                 throw new ServiceException(
-                    string.Format(StringTable.SERVICE_STATUS_ERROR_HTTP_STATUS_CODE, HttpWorkerRequest.GetStatusDescription((int)response.StatusCode)),
+                    string.Format(StringTable.SERVICE_STATUS_ERROR_HTTP_STATUS_CODE, System.Web.HttpWorkerRequest.GetStatusDescription((int)response.StatusCode)),
                     HpConnectorSubService.ServiceStatuses.ConnectionError,
                     null);
             return response.Result;
