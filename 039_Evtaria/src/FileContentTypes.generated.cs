@@ -15,5 +15,6 @@ namespace Evtaria
     PdfExport = 7,
     ScriptLogFile = 8,
     AttachmentAnnotation = 9,
+    UserPhoto = 10,
   }
 }

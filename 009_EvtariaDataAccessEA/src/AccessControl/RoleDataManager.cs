@@ -79,10 +79,10 @@ namespace Evtaria.DataAccess.EA.AccessControl
                 .FirstOrDefault());
 
         private static readonly Func<MMEADataContext, Int32, IQueryable<ProfileRoleInfo>> GetRoleInfosForUserQuery =
-            CompiledQuery.Compile((MMEADataContext context, Int32 nProfileId) =>
+            (MMEADataContext context, Int32 nProfileId) =>
                 context.ProfileRoles.Where(pr => pr.ProfileID == nProfileId)
                     .Select(pr => pr.Role)
-                    .ToProfileRoleInfos());
+                    .ToProfileRoleInfos();
 
         private static readonly Func<MMEADataContext, IQueryable<Role>> GetRolesQuery =
             CompiledQuery.Compile((MMEADataContext context) => context.Roles);

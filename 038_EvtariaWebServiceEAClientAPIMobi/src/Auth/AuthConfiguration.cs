@@ -1,7 +1,6 @@
 using System;
 using System.Configuration;
 using Evtaria.Common.Conversion;
-using Evtaria.Models.Common.Authorization;
 using Evtaria.Net.Authentication;
 
 namespace Evtaria.WebService.EAClientAPI.Mobile.Auth
@@ -65,7 +64,7 @@ namespace Evtaria.WebService.EAClientAPI.Mobile.Auth
 				{
 					return new AuthorizeAttributeOptions()
 					{
-						AuthenticationMode = AuthenticationModes.ADFS,
+						AuthenticationMode = AuthenticationModes.Adfs,
 						AuthorityEndpoint = AuthorityEndpoint,
 						ClaimsForADObjectGuid = ClaimsForObjectGuid,
 						ClaimsForADDistinguishedName = ClaimsForDistinguishedName,
@@ -124,7 +123,7 @@ namespace Evtaria.WebService.EAClientAPI.Mobile.Auth
 				{
 					return new AuthorizeAttributeOptions()
 					{
-						AuthenticationMode = AuthenticationModes.AzureAD,
+						AuthenticationMode = AuthenticationModes.Aad,
 						AuthorityEndpoint = AuthorityEndpoint,
 						ClaimsForADObjectGuid = ClaimsForObjectGuid,
 						ClaimsForADDistinguishedName = ClaimsForDistinguishedName,

@@ -6,12 +6,9 @@ using System.Security.Principal;
 using System.Web.Http;
 using System.Web.Http.Controllers;
 using Evtaria.Common.Conversion;
-using Evtaria.Models.Common.Authorization;
 using Evtaria.Models.Profiles;
 using Evtaria.Net.Authentication;
-using Evtaria.Security.Auth;
 using Evtaria.WebService.EAClientAPI.Logging;
-using Evtaria.WebService.EAClientAPI.Mobile.Constants;
 using Evtaria.WebService.EAClientAPI.Mobile.Identity;
 
 namespace Evtaria.WebService.EAClientAPI.Mobile.Auth
@@ -28,7 +25,7 @@ namespace Evtaria.WebService.EAClientAPI.Mobile.Auth
 		/// </summary>
 		public AuthorizeAttributeOptions Options { get; set; }
 
-		protected Common.Logging.CTraceLogger Logger
+		protected Evtaria.Common.Logging.CTraceLogger Logger
 		{ get { return LogManager.Logger; } }
 
 		private static class Headers

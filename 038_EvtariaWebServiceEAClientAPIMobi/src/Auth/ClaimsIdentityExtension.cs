@@ -94,7 +94,7 @@ namespace Evtaria.WebService.EAClientAPI.Mobile.Auth
 		{
 			return GetFirstClaimValueInt(claimsIdentity.Claims, aTypes);
 		}
-		public static Nullable<int> GetFirstClaimValueInt( IEnumerable<Claim> claims, IEnumerable<string> aTypes)
+		public static Nullable<int> GetFirstClaimValueInt( this IEnumerable<Claim> claims, IEnumerable<string> aTypes)
 		{
 			if (aTypes == null)
 				return null;

@@ -7,7 +7,6 @@ using Evtaria.Common.Security;
 using Evtaria.DataAccess.EA.ActiveDirectory;
 using Evtaria.DataAccess.EA.Profiles;
 using Evtaria.Models.Profiles;
-using Evtaria.ServiceModel.Authentication;
 using Evtaria.WebService.EAClientAPI.Logging;
 
 namespace Evtaria.WebService.EAClientAPI.Mobile.Auth

@@ -1,5 +1,4 @@
 using Evtaria.Common.Collections;
-using Evtaria.Common.DataExtensions;
 using Evtaria.WebService.EAClientAPI.Logging;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using Evtaria.Common.Collections;
-using Evtaria.Common.DataExtensions;
 using Evtaria.WebService.EAClientAPI.Logging;
 using Evtaria.WebService.EAClientAPI.Mobile.Identity;
 using System;

@@ -124,11 +124,11 @@ namespace Evtaria.WebService.EAClientAPI.Mobile.Controllers
 						image = Image.FromStream(ms);
 						if (scale)
 						{
-							image = image.ScaleImage(width.Value, height.Value);
+							image = ImageHelper.ScaleImage(image, width.Value, height.Value);
 						}
 						else
 						{
-							image = image.CropImage(width.Value);
+							image = ImageHelper.CropImage(image, width.Value);
 						}
 					}
 					using (var ms = new MemoryStream())

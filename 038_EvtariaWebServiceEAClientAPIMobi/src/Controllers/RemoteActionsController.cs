@@ -6,7 +6,6 @@ using Evtaria.Models.AccessControl;
 using Evtaria.Models.Mobile.RemoteAction;
 
 using ExecutableJobParameter = Evtaria.WebService.EAClientAPI.Models.RemoteActions.ExecutableJobParameter;
-using RemoteExecutionTarget = Evtaria.WebService.EAClientAPI.Models.RemoteActions.RemoteExecutionTarget;
 
 namespace Evtaria.WebService.EAClientAPI.Mobile.Controllers
 

@@ -30,7 +30,7 @@ namespace Evtaria.WebService.EAClientAPI.Mobile.Controllers
             KeyValueCollection kvp_VoiceConferencingEnabled = KeyValueCollectionManager.GetValue("MobileAPI", "VoiceConferencingEnabled");
             if (kvp_VoiceConferencingEnabled != null && kvp_VoiceConferencingEnabled.Value == "1")
             {
-                eaFeatures |= EAFeatures.MobileConferencing;
+                eaFeatures |= EAFeatures.Conference;
             }
 
             // Without a current user only the base features and the optional conferencing flag are
@@ -38,7 +38,7 @@ namespace Evtaria.WebService.EAClientAPI.Mobile.Controllers
             if (this.CurrentUser != null)
             {
                 bool isStatusPublicationAllowed =
-                    RolesDataManager.CheckUserPermission(this.CurrentUser.Id, PermissionTypes.ShowEAHealth, ScopeTypes.Tenant);
+                    RolesDataManager.CheckUserPermission(this.CurrentUser.Id, PermissionTypes.ViewSystemStatus, ScopeTypes.Tenant);
 
                 if (isStatusPublicationAllowed)
                 {
@@ -46,7 +46,7 @@ namespace Evtaria.WebService.EAClientAPI.Mobile.Controllers
                 }
 
                 bool isMessageCreationAllowed =
-                    RolesDataManager.CheckUserPermission(this.CurrentUser.Id, PermissionTypes.CreateMessageDefinition, ScopeTypes.Tenant);
+                    RolesDataManager.CheckUserPermission(this.CurrentUser.Id, PermissionTypes.SendMessage, ScopeTypes.Tenant);
 
                 if (isMessageCreationAllowed)
                 {

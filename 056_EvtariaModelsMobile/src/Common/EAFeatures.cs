@@ -15,5 +15,10 @@ namespace Evtaria.Models.Mobile.Common
         Conference = 0x10,
         AlertsOnOff = 0x20,
         HideWhoIsOnCall = 0x40,
+        VersionInfo = 0x80,
+        Rooms = 0x100,
+        MobileSharing = 0x200,
+        StatusPublication = 0x400,
+        MessageCreation = 0x800,
     }
 }

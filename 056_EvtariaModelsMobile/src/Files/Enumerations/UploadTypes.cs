@@ -4,6 +4,7 @@ namespace Evtaria.Models.Mobile.Files.Enumerations
     /// Annotation is 0, so it is also the default value.
     /// </summary>
     public enum UploadTypes {
-        Annotation = 0
+        Annotation = 0,
+        User = 1
     }
 }

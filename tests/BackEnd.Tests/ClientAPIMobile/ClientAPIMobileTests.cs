@@ -1,0 +1,192 @@
+using System.Linq;
+using System.Security.Claims;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Net;
+using System.Net.Http;
+using System.Web.Http;
+using Evtaria.DataAccess.EA;
+using Evtaria.DataAccess.EA.Database;
+using Evtaria.Models.Mobile.Common;
+using Evtaria.Net.Authentication;
+using Evtaria.WebService.EAClientAPI.Mobile.Auth;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace BackEnd.Tests.ClientAPIMobile
+{
+    /// <summary>
+    /// The mobile client API (038), its controllers hosted in memory by Web API as the site would
+    /// host them: routes from the controllers' attributes and by controller name.
+    /// </summary>
+    public class ClientAPIMobileTests
+    {
+        const string ODBC_CONNECTION = "Driver={MariaDB Unicode};Server=127.0.0.1;Port=3306;Database=dbo;Uid=mmea;Pwd=mmea";
+
+        /// <summary>
+        /// Signs each request in with the given claims, as the bearer token middleware would.
+        /// </summary>
+        private class SignInHandler : DelegatingHandler
+        {
+            public Claim[] Claims;
+
+            protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
+            {
+                if (Claims != null)
+                    request.GetRequestContext().Principal = new ClaimsPrincipal(new ClaimsIdentity(Claims, "Bearer"));
+                return base.SendAsync(request, cancellationToken);
+            }
+        }
+
+        private static int InsertProfile(string strName)
+        {
+            using (MMEADataContext context = BaseDataManager.GetDataContext())
+            {
+                var profile = new MMPROFILE { PROFNAME = strName, ADRNAME = strName };
+                context.MMPROFILEs.InsertOnSubmit(profile);
+                context.SubmitChanges();
+                return profile.ID;
+            }
+        }
+
+        private static void DeleteProfile(int nProfileId)
+        {
+            using (MMEADataContext context = BaseDataManager.GetDataContext())
+            {
+                context.ExecuteCommand("DELETE FROM [ProfilesExtensions] WHERE [ID] = {0}", nProfileId);
+                context.ExecuteCommand("DELETE FROM [MMPROFILES] WHERE [ID] = {0}", nProfileId);
+            }
+        }
+
+        private static HttpClient NewClient(params System.Web.Http.Filters.IFilter[] filters)
+        {
+            return NewClient(null, filters);
+        }
+
+        private static HttpClient NewClient(SignInHandler signIn, params System.Web.Http.Filters.IFilter[] filters)
+        {
+            var config = new HttpConfiguration();
+            config.MapHttpAttributeRoutes();
+            config.Routes.MapHttpRoute("Default", "{controller}/{id}", new { id = RouteParameter.Optional });
+            config.IncludeErrorDetailPolicy = IncludeErrorDetailPolicy.Always;
+            foreach (var filter in filters)
+                config.Filters.Add(filter);
+            if (signIn != null)
+                config.MessageHandlers.Add(signIn);
+            config.EnsureInitialized();
+            return new HttpClient(new HttpServer(config)) { BaseAddress = new System.Uri("http://127.0.0.1/") };
+        }
+
+        /// <summary>
+        /// The version answer carries the base features, and the conferencing flag once the
+        /// stored setting is "1"; an anonymous caller gets no permission-bound flags.
+        /// </summary>
+        [Fact]
+        public async Task TheVersionAnswerCarriesTheFeaturesTheSettingsTurnOn()
+        {
+            BaseDataManager.SetDatabaseConnection(ODBC_CONNECTION, true);
+            KeyValueCollectionManager.UpdateValue("MobileAPI", "VoiceConferencingEnabled", null, "1");
+            try
+            {
+                using (var client = NewClient())
+                {
+                    HttpResponseMessage response = await client.GetAsync("version");
+
+                    Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+                    var version = JObject.Parse(await response.Content.ReadAsStringAsync());
+                    Assert.Equal("1", (string)version["Version"]);
+                    var features = (EAFeatures)(int)version["Features"];
+                    Assert.Equal(EAFeatures.VersionInfo | EAFeatures.Rooms | EAFeatures.MobileSharing | EAFeatures.Conference, features);
+                }
+            }
+            finally
+            {
+                using (MMEADataContext context = BaseDataManager.GetDataContext())
+                    context.ExecuteCommand("DELETE FROM [KeyValueCollections] WHERE [Component] = {0} AND [Key] = {1}", "MobileAPI", "VoiceConferencingEnabled");
+            }
+        }
+
+        /// <summary>
+        /// A request without a signed-in identity is refused with 401 and the headers that tell
+        /// the app how to sign in; blank endpoints are left out.
+        /// </summary>
+        [Fact]
+        public async Task AnUnsignedRequestIsRefusedWithTheSignInHeaders()
+        {
+            var options = new AuthorizeAttributeOptions { AuthenticationMode = AuthenticationModes.Adfs, AuthorityEndpoint = "https://127.0.0.1/adfs/oauth2/authorize" };
+            using (var client = NewClient(new Evtaria.WebService.EAClientAPI.Mobile.Auth.AuthorizeAttribute(options)))
+            {
+                HttpResponseMessage response = await client.GetAsync("version");
+
+                Assert.Equal(HttpStatusCode.Unauthorized, response.StatusCode);
+                Assert.Equal(@"Bearer realm=""Identity Server""", response.Headers.GetValues("WWW-Authenticate").Single());
+                Assert.Equal("Adfs", response.Headers.GetValues("X-Evtaria-AuthenticationMode").Single());
+                Assert.Equal(options.AuthorityEndpoint, response.Headers.GetValues("X-Evtaria-AuthorityUri").Single());
+                Assert.False(response.Headers.Contains("X-Evtaria-EndSessionUri"));
+            }
+        }
+    
+        /// <summary>
+        /// A signed-in identity passes only when its claims lead to a stored profile: the
+        /// profile ID claim first, then the name claim.
+        /// </summary>
+        [Fact]
+        public async Task ASignedInIdentityPassesOnlyWithAStoredProfile()
+        {
+            BaseDataManager.SetDatabaseConnection(ODBC_CONNECTION, true);
+            string strName = "mapitest" + System.Guid.NewGuid().ToString("N").Substring(0, 8);
+            int nProfileId = InsertProfile(strName);
+            try
+            {
+                var options = new AuthorizeAttributeOptions { AuthenticationMode = AuthenticationModes.IdentityServer, ClaimsForProfileID = new[] { "sub" }, ClaimsForProfileName = new[] { "name" } };
+                var signIn = new SignInHandler();
+                using (var client = NewClient(signIn, new Evtaria.WebService.EAClientAPI.Mobile.Auth.AuthorizeAttribute(options)))
+                {
+                    signIn.Claims = new[] { new Claim("sub", nProfileId.ToString()) };
+                    Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("version")).StatusCode);
+
+                    signIn.Claims = new[] { new Claim("sub", "999999999"), new Claim("name", strName) };
+                    Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("version")).StatusCode);
+
+                    signIn.Claims = new[] { new Claim("sub", "999999999"), new Claim("name", strName + "x") };
+                    Assert.Equal(HttpStatusCode.Unauthorized, (await client.GetAsync("version")).StatusCode);
+                }
+            }
+            finally
+            {
+                DeleteProfile(nProfileId);
+            }
+        }
+
+        /// <summary>
+        /// A remote action request is refused before any job is stored: 400 without a body, 404
+        /// for an action that doesn't exist.
+        /// </summary>
+        [Fact]
+        public async Task ARemoteActionRequestForNoActionStoresNoJob()
+        {
+            Evtaria.WebService.EAClientAPI.Data.DataManager.SetConnectionString(ODBC_CONNECTION, true);
+            int nProfileId = InsertProfile("mapitest" + System.Guid.NewGuid().ToString("N").Substring(0, 8));
+            try
+            {
+                var options = new AuthorizeAttributeOptions { AuthenticationMode = AuthenticationModes.IdentityServer, ClaimsForProfileID = new[] { "sub" } };
+                var signIn = new SignInHandler { Claims = new[] { new Claim("sub", nProfileId.ToString()) } };
+                using (var client = NewClient(signIn, new Evtaria.WebService.EAClientAPI.Mobile.Auth.AuthorizeAttribute(options)))
+                {
+                    HttpResponseMessage response = await client.PostAsync("remoteactions/execute", new StringContent("", System.Text.Encoding.UTF8, "application/json"));
+                    Assert.Equal(HttpStatusCode.BadRequest, response.StatusCode);
+
+                    response = await client.PostAsync("remoteactions/execute/v2", new StringContent(@"{""actionid"":999999999,""pin"":""""}", System.Text.Encoding.UTF8, "application/json"));
+                    Assert.Equal(HttpStatusCode.NotFound, response.StatusCode);
+                    Assert.Contains("No action with ID '999999999'", await response.Content.ReadAsStringAsync());
+                }
+                using (MMEADataContext context = BaseDataManager.GetDataContext())
+                    Assert.Equal(0, context.ExecuteQuery<int>("SELECT COUNT(*) FROM [RemoteJobs] WHERE [ProfileID] = {0}", nProfileId).Single());
+            }
+            finally
+            {
+                DeleteProfile(nProfileId);
+            }
+        }
+}
+}
