@@ -91,14 +91,14 @@ namespace Evtaria.Modules.EmailModule
 					this.EmailClient = null;
 					this.EmailClientWrapperStub = null;
 					SetStatus(statusEx.Status, statusEx.FormattingParams);
-					EmailModuleMain.HandleException(statusEx, ExceptionLevel.Error, ExceptionFlags.DontThrow | ExceptionFlags.DontSendStatus, -1, this, Logger, GetNTEventLogID(statusEx.Status));
+					EmailModuleMain.HandleException(statusEx, ExceptionLevel.Error, ExceptionFlags.None, -1, this, Logger, GetNTEventLogID(statusEx.Status));
 				}
 				catch (Exception ex)
 				{
 					this.EmailClient = null;
 					this.EmailClientWrapperStub = null;
 					SetStatus(ServiceStatuses.UnknownError);
-					EmailModuleMain.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.DontThrow | ExceptionFlags.DontSendStatus, -1, this, Logger, GetNTEventLogID(ServiceStatuses.UnknownError));
+					EmailModuleMain.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.None, -1, this, Logger, GetNTEventLogID(ServiceStatuses.UnknownError));
 				}
 			}
 		}
@@ -248,8 +248,8 @@ namespace Evtaria.Modules.EmailModule
 				}
 				case ServiceStatuses.Unitialized:
 				{
-					// An uninitialized service is reported as unauthorized health.
-					SetServiceStatus(ServiceHealths.Unautherized);
+					// An uninitialized service is reported with unknown health.
+					SetServiceStatus(ServiceHealths.Unknown);
 					return;
 				}
 				case ServiceStatuses.Inactive:
@@ -259,109 +259,109 @@ namespace Evtaria.Modules.EmailModule
 				}
 				case ServiceStatuses.OK:
 				{
-					SetServiceStatus(ServiceHealths.Healthy);
+					SetServiceStatus(ServiceHealths.OK);
 					return;
 				}
 				case ServiceStatuses.UnknownError:
 				{
-					SetServiceStatus(ServiceHealths.Unhealthy, "SERVICE_STATUS_ERROR_UNKNOWN");
+					SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_UNKNOWN");
 					return;
 				}
 				case ServiceStatuses.Starting:
 				{
-					SetServiceStatus(ServiceHealths.Initialized);
+					SetServiceStatus(ServiceHealths.Starting);
 					return;
 				}
 				case ServiceStatuses.ConnectionError:
 				{
-					SetServiceStatus(ServiceHealths.Unhealthy, "SERVICE_STATUS_ERROR_CONNECTION");
+					SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_CONNECTION");
 					return;
 				}
 				case ServiceStatuses.AuthenticationError:
 				{
-					SetServiceStatus(ServiceHealths.Unhealthy, "SERVICE_STATUS_ERROR_AUTHENTICATION");
+					SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_AUTHENTICATION");
 					return;
 				}
 				case ServiceStatuses.InvalidServerUri:
 				{
-					SetServiceStatus(ServiceHealths.Unhealthy, "SERVICE_STATUS_ERROR_INVALID_SERVER_URI");
+					SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_INVALID_SERVER_URI");
 					return;
 				}
 				case ServiceStatuses.ErrorSubscribing:
 				{
-					SetServiceStatus(ServiceHealths.Unhealthy, "SERVICE_STATUS_ERROR_SUBSCRIBE");
+					SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_SUBSCRIBE");
 					return;
 				}
 				case ServiceStatuses.ErrorSubscription:
 				{
-					SetServiceStatus(ServiceHealths.Unhealthy, "SERVICE_STATUS_ERROR_SUBSCRIBED");
+					SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_SUBSCRIBED");
 					return;
 				}
 				case ServiceStatuses.ReadingEmails:
 				{
-					SetServiceStatus(ServiceHealths.Healthy, "SERVICE_STATUS_READING_EMAILS");
+					SetServiceStatus(ServiceHealths.OK, "SERVICE_STATUS_READING_EMAILS");
 					return;
 				}
 				case ServiceStatuses.FolderNotFound:
 				{
 					// Only the folder and port errors pass their formatting parameters on to the
 					// status text.
-					SetServiceStatus(ServiceHealths.Unhealthy, "SERVICE_STATUS_ERROR_FOLDER", formattingParameters);
+					SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_FOLDER", formattingParameters);
 					return;
 				}
 				case ServiceStatuses.ErrorOpeningPort:
 				{
-					SetServiceStatus(ServiceHealths.Unhealthy, "SERVICE_STATUS_ERROR_PORT", formattingParameters);
+					SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_PORT", formattingParameters);
 					return;
 				}
 				case ServiceStatuses.ErrorReadingEmails:
 				{
-					SetServiceStatus(ServiceHealths.Unhealthy, "SERVICE_STATUS_ERROR_READ");
+					SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_READ");
 					return;
 				}
 				case ServiceStatuses.ErrorAutoDiscover:
 				{
-					SetServiceStatus(ServiceHealths.Unhealthy, "SERVICE_STATUS_ERROR_AUTODISCOVER");
+					SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_AUTODISCOVER");
 					return;
 				}
 				case ServiceStatuses.ErrorUnknownMailAddress:
 				{
-					SetServiceStatus(ServiceHealths.Unhealthy, "SERVICE_STATUS_ERROR_UNKNOWN_MAIL_ADDRESS");
+					SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_UNKNOWN_MAIL_ADDRESS");
 					return;
 				}
 				case ServiceStatuses.ErrorDBAccess:
 				{
-					SetServiceStatus(ServiceHealths.Unhealthy, "SERVICE_STATUS_ERROR_DB_ACCESS");
+					SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_DB_ACCESS");
 					return;
 				}
 				case ServiceStatuses.ResponseTimeoutError:
 				{
-					SetServiceStatus(ServiceHealths.Unhealthy, "SERVICE_STATUS_ERROR_TIMEOUT");
+					SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_TIMEOUT");
 					return;
 				}
 				case ServiceStatuses.AzureADApplicationNotFound:
 				{
-					SetServiceStatus(ServiceHealths.Unhealthy, "SERVICE_STATUS_ERROR_AZURE_AD_APP_NOT_FOUND");
+					SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_AZURE_AD_APP_NOT_FOUND");
 					return;
 				}
 				case ServiceStatuses.InvalidAppCredentials:
 				{
-					SetServiceStatus(ServiceHealths.Unhealthy, "SERVICE_STATUS_ERROR_INVALID_APP_CREDENTIALS");
+					SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_INVALID_APP_CREDENTIALS");
 					return;
 				}
 				case ServiceStatuses.AppCredentialsRequired:
 				{
-					SetServiceStatus(ServiceHealths.Unhealthy, "SERVICE_STATUS_ERROR_APP_CREDENTIALS_REQUIRED");
+					SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_APP_CREDENTIALS_REQUIRED");
 					return;
 				}
 				case ServiceStatuses.AuthMethodNotSupported:
 				{
-					SetServiceStatus(ServiceHealths.Unhealthy, "SERVICE_STATUS_ERROR_AUTH_METHOD_NOT_SUPPORTED");
+					SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_AUTH_METHOD_NOT_SUPPORTED");
 					return;
 				}
 				case ServiceStatuses.SendingAndReceivingOff:
 				{
-					SetServiceStatus(ServiceHealths.HealthyWithWarning, "SERVICE_STATUS_SENDING_AND_RECEIVING_OFF");
+					SetServiceStatus(ServiceHealths.Warning, "SERVICE_STATUS_SENDING_AND_RECEIVING_OFF");
 					return;
 				}
 				default:
@@ -412,7 +412,7 @@ namespace Evtaria.Modules.EmailModule
 				}
 				// The check requires the RECEIVE_EMAILS bit to be set in the flags, whatever other
 				// bits are present.
-				if ((MessageProcessingType.RECEIVE_EMAILS & _MessageProcessingType) != MessageProcessingType.RECEIVE_EMAILS)
+				if ((MessageProcessingType.Receiving & _MessageProcessingType) != MessageProcessingType.Receiving)
 				{
 					return false;
 				}
@@ -457,7 +457,7 @@ namespace Evtaria.Modules.EmailModule
 			}
 			catch (Exception ex)
 			{
-				EmailModuleMain.HandleException(ex, ExceptionLevel.Warning, ExceptionFlags.DontSendStatus, this);
+				EmailModuleMain.HandleException(ex, ExceptionLevel.Warning, ExceptionFlags.None, this);
 			}
 			if (!string.IsNullOrEmpty(cultureName))
 			{
@@ -571,7 +571,7 @@ namespace Evtaria.Modules.EmailModule
 				{
 					statusCode = Status;
 				}
-				EmailModuleMain.HandleException(moduleException, ExceptionLevel.Error, ExceptionFlags.DontThrow | ExceptionFlags.DontSendStatus, -1, this, Logger, GetNTEventLogID(statusCode));
+				EmailModuleMain.HandleException(moduleException, ExceptionLevel.Error, ExceptionFlags.None, -1, this, Logger, GetNTEventLogID(statusCode));
 				SetInitializationStatus(AsynchOperationStatus.Failed, "Unexpected error while configuring service.", moduleException);
 			}
 			return base.AfterConfigure(bServiceStart);
@@ -633,7 +633,7 @@ namespace Evtaria.Modules.EmailModule
 						// during start are answered as failed.
 						m_bInitialized = true;
 
-						SetInitializationStatus(AsynchOperationStatus.Success, "Service successfully initialized.");
+						SetInitializationStatus(AsynchOperationStatus.Finished, "Service successfully initialized.");
 					}
 					catch (TargetInvocationException tie)
 					{
@@ -666,7 +666,7 @@ namespace Evtaria.Modules.EmailModule
 				{
 					statusCode = Status;
 				}
-				EmailModuleMain.HandleException(moduleException, ExceptionLevel.Error, ExceptionFlags.DontThrow | ExceptionFlags.DontSendStatus, -1, this, Logger, GetNTEventLogID(statusCode));
+				EmailModuleMain.HandleException(moduleException, ExceptionLevel.Error, ExceptionFlags.None, -1, this, Logger, GetNTEventLogID(statusCode));
 				SetInitializationStatus(AsynchOperationStatus.Failed, "Unexpected error while initializing service.", moduleException);
 			}
 		}
@@ -757,12 +757,12 @@ namespace Evtaria.Modules.EmailModule
 				}
 				catch (TargetInvocationException tie)
 				{
-					EmailModuleMain.HandleException(tie.InnerException, ExceptionLevel.Error, ExceptionFlags.DontSendStatus | ExceptionFlags.DontThrow, -1, this, Logger, GetNTEventLogID(this.Status));
+					EmailModuleMain.HandleException(tie.InnerException, ExceptionLevel.Error, ExceptionFlags.None, -1, this, Logger, GetNTEventLogID(this.Status));
 					success = false;
 				}
 				catch (Exception ex)
 				{
-					EmailModuleMain.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.DontSendStatus | ExceptionFlags.DontThrow, -1, this, Logger, GetNTEventLogID(this.Status));
+					EmailModuleMain.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.None, -1, this, Logger, GetNTEventLogID(this.Status));
 					success = false;
 				}
 			}

@@ -275,7 +275,7 @@ namespace Evtaria.Modules.EmailModule
                         ///  Later on use Start-TLS to negotiate secure connection.
                         try
                         {
-                            MailClient.SetInitializationStatus("ConnectAndLogin", bIsInit, AsynchOperationStatus.Initializing, String.Format("Connecting to host:{0}:{1} in Start-TLS mode...", sHost, nport));
+                            MailClient.SetInitializationStatus("ConnectAndLogin", bIsInit, AsynchOperationStatus.Running, String.Format("Connecting to host:{0}:{1} in Start-TLS mode...", sHost, nport));
                             InitSocketClient();
                             lock (m_objSocketLock)
                             {
@@ -284,9 +284,9 @@ namespace Evtaria.Modules.EmailModule
                             bClientConnected = true;
 
                             // Send Start-TLS command...
-                            MailClient.SetInitializationStatus("ConnectAndLogin", bIsInit, AsynchOperationStatus.Initializing, "Connected. Sending Start-TLS command...");
+                            MailClient.SetInitializationStatus("ConnectAndLogin", bIsInit, AsynchOperationStatus.Running, "Connected. Sending Start-TLS command...");
                             ImapStartTLS();
-                            MailClient.SetInitializationStatus("ConnectAndLogin", bIsInit, AsynchOperationStatus.Initializing, "Connected in Start-TLS mode. Authenticate...");
+                            MailClient.SetInitializationStatus("ConnectAndLogin", bIsInit, AsynchOperationStatus.Running, "Connected in Start-TLS mode. Authenticate...");
                             Status = ImapClientStatus.Connected;
                             // Session counts as established only after login; SELECT follows below
                             // for both paths.
@@ -320,7 +320,7 @@ namespace Evtaria.Modules.EmailModule
                     {
                         /// Open connection to host using port 993 and establish secure connection.
                         nport = nPort.HasValue ? nPort.Value : DEFAULT_PORT_SSL;
-                        MailClient.SetInitializationStatus("ConnectAndLogin", bIsInit, AsynchOperationStatus.Initializing, String.Format("Connecting to host:{0}:{1} in SSL mode...", sHost, nport));
+                        MailClient.SetInitializationStatus("ConnectAndLogin", bIsInit, AsynchOperationStatus.Running, String.Format("Connecting to host:{0}:{1} in SSL mode...", sHost, nport));
                         InitSocketClient();
                         lock (m_objSocketLock)
                         {
@@ -336,7 +336,7 @@ namespace Evtaria.Modules.EmailModule
                 else
                 {   
                     // open port 143 left it unsecure and go on with ServiceStatus.AuthenticationRequired
-                    MailClient.SetInitializationStatus("ConnectAndLogin", bIsInit, AsynchOperationStatus.Initializing, String.Format("Connecting to host:{0}:{1} ...", sHost, nport));
+                    MailClient.SetInitializationStatus("ConnectAndLogin", bIsInit, AsynchOperationStatus.Running, String.Format("Connecting to host:{0}:{1} ...", sHost, nport));
                     InitSocketClient();
                     lock (m_objSocketLock)
                     {
@@ -348,11 +348,11 @@ namespace Evtaria.Modules.EmailModule
                 // authenticate only if needed
                 if (bAuthenticated == false)
                 {
-                    MailClient.SetInitializationStatus("ConnectAndLogin", bIsInit, AsynchOperationStatus.Initializing, "Authenticate...");
+                    MailClient.SetInitializationStatus("ConnectAndLogin", bIsInit, AsynchOperationStatus.Running, "Authenticate...");
                     ImapAuthenticate();
                 }
 
-                MailClient.SetInitializationStatus("ConnectAndLogin", bIsInit, AsynchOperationStatus.Initializing, "Selecting Folder...");
+                MailClient.SetInitializationStatus("ConnectAndLogin", bIsInit, AsynchOperationStatus.Running, "Selecting Folder...");
                 ImapSelectFolder();
 
                 ConnectionSessionEstablished = true;
@@ -393,7 +393,7 @@ namespace Evtaria.Modules.EmailModule
 
         private void StopWorkerLoop(bool bIsUninit)
         {
-            MailClient.SetUninitializationStatus("StopWorkerLoop", bIsUninit, AsynchOperationStatus.Uninitializing, "Stopping Worker Loop...");
+            MailClient.SetUninitializationStatus("StopWorkerLoop", bIsUninit, AsynchOperationStatus.Running, "Stopping Worker Loop...");
 
             m_eventWorkerLoopStop.Set();
           
@@ -427,7 +427,7 @@ namespace Evtaria.Modules.EmailModule
             ConnectionSessionEstablished = false;
             if (ConnectionAvailable)
             {
-                MailClient.SetUninitializationStatus("Disconnect", bIsUninit, AsynchOperationStatus.Uninitializing, "Disconnecting...");
+                MailClient.SetUninitializationStatus("Disconnect", bIsUninit, AsynchOperationStatus.Running, "Disconnecting...");
                 UninitSocketClient();
             }
         }
@@ -1044,7 +1044,7 @@ namespace Evtaria.Modules.EmailModule
                 catch (ModuleStatusException module_ex)
                 {
                     Logger.LogDebug(this, "WorkerLoop", ClientContext.Name, "ModuleStatusException");
-                    MailClient.HandleException(module_ex, ExceptionLevel.Severe, ExceptionFlags.Notify);
+                    MailClient.HandleException(module_ex, ExceptionLevel.Error, ExceptionFlags.SendInfoMessage);
                     MailClient.SetStatus(module_ex.Status, module_ex.Message);
                     // Every failure ends the loop and tears the client down; restarting is left to
                     // whoever reinitializes it.
@@ -1054,7 +1054,7 @@ namespace Evtaria.Modules.EmailModule
                 catch (IOException io_ex)
                 {
                     Logger.LogDebug(this, "WorkerLoop", ClientContext.Name, "IOException");
-                    MailClient.HandleException(io_ex, ExceptionLevel.Severe, ExceptionFlags.Notify);
+                    MailClient.HandleException(io_ex, ExceptionLevel.Error, ExceptionFlags.SendInfoMessage);
                     MailClient.SetStatus(ServiceStatuses.ConnectionError);
                     UninitializeClient();
                     break;
@@ -1062,7 +1062,7 @@ namespace Evtaria.Modules.EmailModule
                 catch (Exception ex)
                 {
                     Logger.LogDebug(this, "WorkerLoop", ClientContext.Name, "Exception");
-                    MailClient.HandleException(ex, ExceptionLevel.Severe, ExceptionFlags.Notify);
+                    MailClient.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.SendInfoMessage);
                     MailClient.SetStatus(ServiceStatuses.UnknownError, ex.Message);
                     UninitializeClient();
                     break;
@@ -1105,7 +1105,7 @@ namespace Evtaria.Modules.EmailModule
                     {
                         if (i >= MAIL_MAX_RECEIVE_ATTEMPTS)
                         {
-                            MailClient.HandleException(ex, ExceptionLevel.Severe, ExceptionFlags.Notify);
+                            MailClient.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.SendInfoMessage);
                             Logger.LogError(this, "ReadMails", "IMAP", "Error at searching for new mails. " + Logger.FormatExceptionLogString(ex));
                             throw ex;
                         }
@@ -1124,12 +1124,12 @@ namespace Evtaria.Modules.EmailModule
             catch (ModuleStatusException me)
             {
                 MailClient.SetStatus(me.Status);
-                MailClient.HandleException(me, ExceptionLevel.Severe, ExceptionFlags.Notify);
+                MailClient.HandleException(me, ExceptionLevel.Error, ExceptionFlags.SendInfoMessage);
             }
             catch (Exception e)
             {
                 MailClient.SetStatus(ServiceStatuses.ErrorReadingEmails);
-                MailClient.HandleException(e, ExceptionLevel.Severe, ExceptionFlags.Notify);
+                MailClient.HandleException(e, ExceptionLevel.Error, ExceptionFlags.SendInfoMessage);
             }
         }
 
@@ -1189,7 +1189,7 @@ namespace Evtaria.Modules.EmailModule
                             {
                                 // mail not marked as processed. Try again on next turn.
                                 Logger.LogError(this, "ReadMails", "IMAP", "Mail with UID={0} could not be forwarded to Enterprise Alert. Trying again on next turn...", mailInfo.UID);
-                                MailClient.HandleException(ex, ExceptionLevel.Severe, ExceptionFlags.Notify);
+                                MailClient.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.SendInfoMessage);
                                 MailClient.SetStatus(ServiceStatuses.ConnectionError);
                                 // A forwarding failure leaves the mail unrecorded, so it is picked
                                 // up again on the next turn instead of being retried now.
@@ -1202,7 +1202,7 @@ namespace Evtaria.Modules.EmailModule
                                 // ignored.
                                 if (i >= MAIL_MAX_RECEIVE_ATTEMPTS)
                                 {
-                                    MailClient.HandleException(ex, ExceptionLevel.Severe, ExceptionFlags.Notify);
+                                    MailClient.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.SendInfoMessage);
                                     Logger.LogError(this, "ReadMails", "IMAP", "Mail with UID={0} cannot be received or processed. Marking message as received to discard...", mailInfo.UID);
                                     MailClient.SetStatus(ServiceStatuses.ErrorReadingEmails);
                                     try
@@ -1212,7 +1212,7 @@ namespace Evtaria.Modules.EmailModule
                                     catch {}
                                     break;
                                 }
-                                MailClient.HandleException(ex, ExceptionLevel.High, ExceptionFlags.Notify);
+                                MailClient.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.SendInfoMessage);
                                 Logger.LogWarn(this, "ReadMails", "IMAP", "Mail with UID={0} could not be received or processed (Attempt {1}/{2}). Possible I/O Error. Trying again on next turn...", mailInfo.UID, i, MAIL_MAX_RECEIVE_ATTEMPTS);
                             }
                         }
@@ -1313,7 +1313,7 @@ namespace Evtaria.Modules.EmailModule
             }
             catch (Exception exc)
             {
-                MailClient.HandleException(exc, ExceptionLevel.Severe, ExceptionFlags.Notify);
+                MailClient.HandleException(exc, ExceptionLevel.Error, ExceptionFlags.SendInfoMessage);
             }
         }
 

@@ -153,7 +153,7 @@ namespace Evtaria.Modules.EmailModule
                     {
                         try
                         {
-                            MailClient.SetInitializationStatus("ConnectAndLogin", bIsInit, AsynchOperationStatus.Started,
+                            MailClient.SetInitializationStatus("ConnectAndLogin", bIsInit, AsynchOperationStatus.Running,
                                 $"Connecting to host:{serverAddress}:{port} in Start-TLS mode...", null);
                             Client.Connect(serverAddress, port, false);
                             // This is set as soon as the plain TCP connect succeeds, before STLS
@@ -163,11 +163,11 @@ namespace Evtaria.Modules.EmailModule
                             isSecureConnected = true;
 
 
-                            MailClient.SetInitializationStatus("ConnectAndLogin", bIsInit, AsynchOperationStatus.Started,
+                            MailClient.SetInitializationStatus("ConnectAndLogin", bIsInit, AsynchOperationStatus.Running,
                                 $"Connected. Sending Start-TLS command...", null);
                             Pop3StartTLS();
 
-                            MailClient.SetInitializationStatus("ConnectAndLogin", bIsInit, AsynchOperationStatus.Started,
+                            MailClient.SetInitializationStatus("ConnectAndLogin", bIsInit, AsynchOperationStatus.Running,
                                 $"Connected in Start-TLS mode. Authenticate...", null);
                             Pop3Authenticate();
                             loginDone = true;
@@ -198,7 +198,7 @@ namespace Evtaria.Modules.EmailModule
                     {
                         port = configuredPort ?? DEFAULT_PORT_SSL;
 
-                        MailClient.SetInitializationStatus("ConnectAndLogin", bIsInit, AsynchOperationStatus.Started,
+                        MailClient.SetInitializationStatus("ConnectAndLogin", bIsInit, AsynchOperationStatus.Running,
                             $"Connecting to host:{serverAddress}:{port} in SSL mode...", null);
                         Client.Connect(serverAddress, port, true);
                         Logger.LogInfo(this, "Connect", "", "Connected in SSL mode.");
@@ -207,7 +207,7 @@ namespace Evtaria.Modules.EmailModule
                 }
                 else
                 {
-                    MailClient.SetInitializationStatus("ConnectAndLogin", bIsInit, AsynchOperationStatus.Started,
+                    MailClient.SetInitializationStatus("ConnectAndLogin", bIsInit, AsynchOperationStatus.Running,
                         $"Connecting to host:{serverAddress}:{port} ...", null);
                     Client.Connect(serverAddress, port, false);
                     Logger.LogInfo(this, "Connect", "", "Client connected in unsecure mode.");
@@ -217,7 +217,7 @@ namespace Evtaria.Modules.EmailModule
                 // STLS path has already logged in.
                 if (!loginDone)
                 {
-                    MailClient.SetInitializationStatus("ConnectAndLogin", bIsInit, AsynchOperationStatus.Started,
+                    MailClient.SetInitializationStatus("ConnectAndLogin", bIsInit, AsynchOperationStatus.Running,
                         $"Authenticate...", null);
                     Pop3Authenticate();
                 }
@@ -259,7 +259,7 @@ namespace Evtaria.Modules.EmailModule
             {
                 try
                 {
-                    MailClient.SetUninitializationStatus("Disconnect", bIsUninit, AsynchOperationStatus.Started, "Quitting...", null);
+                    MailClient.SetUninitializationStatus("Disconnect", bIsUninit, AsynchOperationStatus.Running, "Quitting...", null);
                     // Both steps swallow errors so that uninitialization always gets to the socket
                     // close and the Dispose, even if the server is gone.
                     Pop3Quit();
@@ -268,7 +268,7 @@ namespace Evtaria.Modules.EmailModule
 
                 try
                 {
-                    MailClient.SetUninitializationStatus("Disconnect", bIsUninit, AsynchOperationStatus.Started, "Disconnect...", null);
+                    MailClient.SetUninitializationStatus("Disconnect", bIsUninit, AsynchOperationStatus.Running, "Disconnect...", null);
                     Client.Disconnect();
                 }
                 catch { } //don't care!

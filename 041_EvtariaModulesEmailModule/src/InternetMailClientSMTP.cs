@@ -259,7 +259,7 @@ namespace Evtaria.Modules.EmailModule
                     {
                         try
                         {
-                            MailClient.SetInitializationStatus("ConnectAndLogin", bIsInit, AsynchOperationStatus.Start, string.Format("Connecting to host:{0}:{1} in Start-TLS mode...", host, nMyPort), null);
+                            MailClient.SetInitializationStatus("ConnectAndLogin", bIsInit, AsynchOperationStatus.Running, string.Format("Connecting to host:{0}:{1} in Start-TLS mode...", host, nMyPort), null);
                             this.Client.Connect(host, nMyPort, false);
                             bSocketOpened = true;
 
@@ -269,21 +269,21 @@ namespace Evtaria.Modules.EmailModule
 
                             if (this.MailClient.SmtpAuthenticationRequired)
                             {
-                                MailClient.SetInitializationStatus("ConnectAndLogin", bIsInit, AsynchOperationStatus.Start, "Connected. Sending EHLO command...", null);
+                                MailClient.SetInitializationStatus("ConnectAndLogin", bIsInit, AsynchOperationStatus.Running, "Connected. Sending EHLO command...", null);
                                 // EHLO is used when authentication is needed because AUTH is an
                                 // ESMTP extension. HELO is enough for STARTTLS only when no login
                                 // follows.
                                 SmtpEHLO();
-                                MailClient.SetInitializationStatus("ConnectAndLogin", bIsInit, AsynchOperationStatus.Start, "EHLO successfully. Sending Start-TLS command...", null);
+                                MailClient.SetInitializationStatus("ConnectAndLogin", bIsInit, AsynchOperationStatus.Running, "EHLO successfully. Sending Start-TLS command...", null);
                             }
                             else
                             {
-                                MailClient.SetInitializationStatus("ConnectAndLogin", bIsInit, AsynchOperationStatus.Start, "Connected. Sending HELO command...", null);
+                                MailClient.SetInitializationStatus("ConnectAndLogin", bIsInit, AsynchOperationStatus.Running, "Connected. Sending HELO command...", null);
                                 SmtpHELO();
-                                MailClient.SetInitializationStatus("ConnectAndLogin", bIsInit, AsynchOperationStatus.Start, "HELO successfully. Sending Start-TLS command...", null);
+                                MailClient.SetInitializationStatus("ConnectAndLogin", bIsInit, AsynchOperationStatus.Running, "HELO successfully. Sending Start-TLS command...", null);
                             }
                             SmtpStartTLS();
-                            MailClient.SetInitializationStatus("ConnectAndLogin", bIsInit, AsynchOperationStatus.Start, "Connected in Start-TLS mode. Authenticate...", null);
+                            MailClient.SetInitializationStatus("ConnectAndLogin", bIsInit, AsynchOperationStatus.Running, "Connected in Start-TLS mode. Authenticate...", null);
                             // The port is recorded before Login, so a later authentication error
                             // still leaves the STARTTLS port known.
                             this.Port = nMyPort;
@@ -326,7 +326,7 @@ namespace Evtaria.Modules.EmailModule
                     if (!bSocketOpened)
                     {
                         nMyPort = port ?? DEFAULT_PORT_SSL;
-                        MailClient.SetInitializationStatus("ConnectAndLogin", bIsInit, AsynchOperationStatus.Start, string.Format("Connecting to host:{0}:{1} in SSL mode...", host, nMyPort), null);
+                        MailClient.SetInitializationStatus("ConnectAndLogin", bIsInit, AsynchOperationStatus.Running, string.Format("Connecting to host:{0}:{1} in SSL mode...", host, nMyPort), null);
                         this.Client.Connect(host, nMyPort, true);
                         SmtpReadServerGreeting();
                         Logger.LogInfo(this, "Connect", "", "Connected in SSL mode.");
@@ -336,7 +336,7 @@ namespace Evtaria.Modules.EmailModule
                 }
                 else
                 {
-                    MailClient.SetInitializationStatus("ConnectAndLogin", bIsInit, AsynchOperationStatus.Start, string.Format("Connecting to host:{0}:{1}.", host, nMyPort), null);
+                    MailClient.SetInitializationStatus("ConnectAndLogin", bIsInit, AsynchOperationStatus.Running, string.Format("Connecting to host:{0}:{1}.", host, nMyPort), null);
                     this.Client.Connect(host, nMyPort, false);
                     SmtpReadServerGreeting();
                     Logger.LogInfo(this, "Connect", "", "Client connected in unsecure mode.");
@@ -347,7 +347,7 @@ namespace Evtaria.Modules.EmailModule
                 // logged in inside its own block.
                 if (!bAlreadyLoggedIn)
                 {
-                    MailClient.SetInitializationStatus("ConnectAndLogin", bIsInit, AsynchOperationStatus.Start, "Authenticate...", null);
+                    MailClient.SetInitializationStatus("ConnectAndLogin", bIsInit, AsynchOperationStatus.Running, "Authenticate...", null);
                     Login(bIsInit);
                 }
             }
@@ -387,20 +387,20 @@ namespace Evtaria.Modules.EmailModule
             {
                 if (this.MailClient.SmtpAuthenticationRequired)
                 {
-                    MailClient.SetInitializationStatus("Login", bIsInit, AsynchOperationStatus.Start, "Connected. Sending EHLO command...", null);
+                    MailClient.SetInitializationStatus("Login", bIsInit, AsynchOperationStatus.Running, "Connected. Sending EHLO command...", null);
                     SmtpEHLO();
-                    MailClient.SetInitializationStatus("Login", bIsInit, AsynchOperationStatus.Start, "EHLO successfully.", null);
+                    MailClient.SetInitializationStatus("Login", bIsInit, AsynchOperationStatus.Running, "EHLO successfully.", null);
                 }
                 else
                 {
-                    MailClient.SetInitializationStatus("Login", bIsInit, AsynchOperationStatus.Start, "Connected. Sending HELO command...", null);
+                    MailClient.SetInitializationStatus("Login", bIsInit, AsynchOperationStatus.Running, "Connected. Sending HELO command...", null);
                     SmtpHELO();
-                    MailClient.SetInitializationStatus("Login", bIsInit, AsynchOperationStatus.Start, "HELO successfully.", null);
+                    MailClient.SetInitializationStatus("Login", bIsInit, AsynchOperationStatus.Running, "HELO successfully.", null);
                 }
             }
             catch (Exception ex)
             {
-                MailClient.HandleException(ex, ExceptionLevel.Critical);
+                MailClient.HandleException(ex, ExceptionLevel.Fatal);
                 // Server does not respond to this command
                 throw new ModuleStatusException(ServiceStatuses.ConnectionError, ex);
             }
@@ -409,12 +409,12 @@ namespace Evtaria.Modules.EmailModule
             {
                 try
                 {
-                    MailClient.SetInitializationStatus("Login", bIsInit, AsynchOperationStatus.Start, "Authenticate...", null);
+                    MailClient.SetInitializationStatus("Login", bIsInit, AsynchOperationStatus.Running, "Authenticate...", null);
                     SmtpAuthenticate();
                 }
                 catch (Exception ex)
                 {
-                    MailClient.HandleException(ex, ExceptionLevel.Critical);
+                    MailClient.HandleException(ex, ExceptionLevel.Fatal);
                     //Server Error
                     throw new ModuleStatusException(ServiceStatuses.AuthenticationError, ex);
                 }
@@ -429,7 +429,7 @@ namespace Evtaria.Modules.EmailModule
         {
             try
             {
-                MailClient.SetUninitializationStatus("ConnectAndLogin", bIsUninit, AsynchOperationStatus.Start, "Sending Quit...", null);
+                MailClient.SetUninitializationStatus("ConnectAndLogin", bIsUninit, AsynchOperationStatus.Running, "Sending Quit...", null);
                 SmtpQuit();
             }
             catch
@@ -439,7 +439,7 @@ namespace Evtaria.Modules.EmailModule
 
             try
             {
-                MailClient.SetUninitializationStatus("ConnectAndLogin", bIsUninit, AsynchOperationStatus.Start, "Disconnecting...", null);
+                MailClient.SetUninitializationStatus("ConnectAndLogin", bIsUninit, AsynchOperationStatus.Running, "Disconnecting...", null);
                 this.Client.Disconnect();
             }
             catch
@@ -1081,7 +1081,7 @@ namespace Evtaria.Modules.EmailModule
                 // resolver keeps its own transport.
                 if (dnsResolutionOptions == DnsResolutionOptions.Default || ((dnsResolutionOptions & DnsResolutionOptions.UCP) == DnsResolutionOptions.UCP))
                 {
-                    resolver.TransportType = TransportType.Udp; // defaults to TCP and UDP supports only 512 bytes (DNS requests are small, 512 is sufficient)
+                    resolver.TransportType = Evtaria.Messaging.DNS.TransportType.Udp; // defaults to TCP and UDP supports only 512 bytes (DNS requests are small, 512 is sufficient)
                 }
                 if ((dnsResolutionOptions & DnsResolutionOptions.DisableCache) == DnsResolutionOptions.DisableCache)
                 {

@@ -40,6 +40,13 @@ namespace Evtaria.Modules.EmailModule
 			Status = status;
 		}
 
+		public ModuleStatusException(ServiceStatuses status)
+			: base(EmailClient.GetDefaultStatusDescription(status, new object[0]))
+		{
+			FormattingParams = null;
+			Status = status;
+		}
+
 		public ModuleStatusException(ServiceStatuses status, object[] args, Exception ex)
 			: base(EmailClient.GetDefaultStatusDescription(status, args), ex.AsSerializable())
 		{

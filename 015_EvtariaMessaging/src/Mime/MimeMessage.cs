@@ -759,7 +759,10 @@ namespace Evtaria.Messaging.Mime
             //populate
             mail.From = GetFirstHeaderAsMailAddress("From");
             mail.Sender = GetFirstHeaderAsMailAddress("Sender");
-            mail.ReplyTo = GetFirstHeaderAsMailAddress("Reply-To");
+            // Mono's MailMessage takes no null Reply-To, so it is set only where the mail has one.
+            MailAddress replyTo = GetFirstHeaderAsMailAddress("Reply-To");
+            if (replyTo != null)
+                mail.ReplyTo = replyTo;
 
             foreach (MailAddress mailAddr in GetHeaderAsMailAddresses("To"))
             {

@@ -1,6 +1,5 @@
 using Evtaria.Common.Logging;
 using Evtaria.DataAccess;
-using Evtaria.Resources;
 using Evtaria.Xml;
 using Evtaria.Xml.Xsl;
 
@@ -143,7 +142,7 @@ namespace Evtaria.Modules.EmailModule.Common {
 
       // load template
       try {
-        XslTransformer = new XslTransformer( filePath, applyXSLT: true );
+        XslTransformer = new XslTransformer( filePath, loadOutputSettingsFromXsl: true );
       }
       catch( Exception ex ) {
         throw new Exception( "Could not load XSL Template from '" + filePath + "'", ex );
@@ -205,10 +204,10 @@ namespace Evtaria.Modules.EmailModule.Common {
       var messageBody = message.Body;
 
       // is first mail attachment a html mail text file?
-      if( message.XmlMessageOptions.HasFlag( SortedListMessagesOptions.cUseMailAttachmentAsHTMLMailBody ) ) {
+      if( message.XmlMessageOptions.HasFlag( XMLMessageOptions.SEND_HTML_BODY ) ) {
         // Only a mail-text attachment ending in ".html" is used. It replaces the body and is
         // removed from the list, so it is not sent twice. An empty file leaves both unchanged.
-        var htmlFileAttachment = attachments.FirstOrDefault( a => a.Attachment.Flags.HasFlag( CXMLAttachmentFlags.m_isMailText ) && a.FilePath.EndsWith( ".html", StringComparison.CurrentCultureIgnoreCase ) );
+        var htmlFileAttachment = attachments.FirstOrDefault( a => a.Attachment.Flags.HasFlag( XmlAttachment.XmlAttachmentFlags.IsMessageBody ) && a.FilePath.EndsWith( ".html", StringComparison.CurrentCultureIgnoreCase ) );
         string text = null;
         if( htmlFileAttachment != null && File.Exists( htmlFileAttachment.FilePath ) ) {
           if( !string.IsNullOrEmpty( text = File.ReadAllText( htmlFileAttachment.FilePath ) ) ) {
@@ -305,7 +304,7 @@ namespace Evtaria.Modules.EmailModule.Common {
               continue;
             }
 
-            var fileInfo = message.GetAttachment( directory, attFileName, loadAttachment: true );
+            var fileInfo = message.GetAttachment( directory, attFileName, inline: true );
             if( fileInfo != null ) {
               attachments.Add( fileInfo );
             }

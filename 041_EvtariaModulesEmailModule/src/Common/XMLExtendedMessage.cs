@@ -1,6 +1,4 @@
 using Evtaria.Common.Definitions;
-using Evtaria.Common.EA.Resources;
-using Evtaria.Common.EA.Utilities;
 using Evtaria.Common.Unicode;
 using System;
 using System.Collections.Generic;
@@ -117,7 +115,7 @@ namespace Evtaria.Modules.EmailModule.Common
             {
                 return Evtaria.Common.Conversion.EnumHelper.ConvertEnum<Evtaria.Xml.XMLMessageOptions>(
                     this.MessageOptions,
-                    Evtaria.Xml.XMLMessageOptions.None
+                    Evtaria.Xml.XMLMessageOptions.NONE
                 );
             }
         }
@@ -128,7 +126,7 @@ namespace Evtaria.Modules.EmailModule.Common
             {
                 if (MessageOptions.HasValue)
                 {
-                    return ((MessageOptions.Value & (int)Xml.XMLMessageOptions.WithUnicode) == (int)Xml.XMLMessageOptions.WithUnicode);
+                    return ((MessageOptions.Value & (int)Xml.XMLMessageOptions.UCS2) == (int)Xml.XMLMessageOptions.UCS2);
                 }
                 else
                 {
@@ -166,7 +164,7 @@ namespace Evtaria.Modules.EmailModule.Common
                 int? iOptions = this.MessageOptions;
                 if (!iOptions.HasValue) return false;
 
-                if ((iOptions.Value & (int)Xml.XMLMessageOptions.ReturnMessageStatus) == (int)Xml.XMLMessageOptions.ReturnMessageStatus) return true;
+                if ((iOptions.Value & (int)Xml.XMLMessageOptions.NOTIFICATION) == (int)Xml.XMLMessageOptions.NOTIFICATION) return true;
                 else return false;
             }
             set
@@ -174,7 +172,7 @@ namespace Evtaria.Modules.EmailModule.Common
                 int iOptions = 0;
                 if (this.MessageOptions.HasValue)
                     iOptions = this.MessageOptions.Value;
-                iOptions |= (int)Xml.XMLMessageOptions.ReturnMessageStatus;
+                iOptions |= (int)Xml.XMLMessageOptions.NOTIFICATION;
                 this.MessageOptions = iOptions;
             }
         }
@@ -708,7 +706,7 @@ namespace Evtaria.Modules.EmailModule.Common
             Xml.CXMLMessage message = Xml.CXMLMessage.CreateUserMessage();
             message.PutNode("mm_message/mm_header/@subtype", "inbound");
             message.PutNode("mm_message/mm_header/@service_from", strServiceFrom);
-            message.PutNode("mm_message/mm_header/@mediatype_from", MediaType.MediaTypesToString(MediaType.MediaTypes.MailMediaType));
+            message.PutNode("mm_message/mm_header/@mediatype_from", MediaType.MediaTypesToString(MediaType.MediaTypes.Email));
             message.PutNode("mm_message/mm_header/@from", strFrom);
             message.PutNode("mm_message/mm_header/@to", strTo);
             message.PutNode("mm_message/mm_header/@subject", strSubject);

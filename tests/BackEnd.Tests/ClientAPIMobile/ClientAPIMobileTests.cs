@@ -65,6 +65,8 @@ namespace BackEnd.Tests.ClientAPIMobile
 
         private static HttpClient NewClient(SignInHandler signIn, params System.Web.Http.Filters.IFilter[] filters)
         {
+            // Web API finds controllers in the assemblies already loaded: the API's is loaded first.
+            System.Reflection.Assembly.Load(typeof(Evtaria.WebService.EAClientAPI.Mobile.Controllers.VersionController).Assembly.GetName());
             var config = new HttpConfiguration();
             config.MapHttpAttributeRoutes();
             config.Routes.MapHttpRoute("Default", "{controller}/{id}", new { id = RouteParameter.Optional });
