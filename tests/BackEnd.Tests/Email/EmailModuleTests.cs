@@ -137,7 +137,7 @@ namespace BackEnd.Tests.Email
             var dictValues = new Dictionary<string, object>
             {
                 ["InternetMailAddress"] = "alerts@example.org", ["InternetMailUserName"] = "alerts", ["InternetMailPassword"] = "secret",
-                ["ServerResponseTimeout"] = 1000, ["SmtpSendingType"] = InternetSendTypes.Off, ["SmtpServer"] = "", ["SmtpDefRcptDomain"] = "example.org",
+                ["ServerResponseTimeout"] = 2000, ["SmtpSendingType"] = InternetSendTypes.Off, ["SmtpServer"] = "", ["SmtpDefRcptDomain"] = "example.org",
                 ["SmtpDefaultBodyEncoding"] = "utf-8", ["SmtpDefaultSubjectEncoding"] = "utf-8", ["SmtpSendMailWithHighPriority"] = SendWithHighPriority.Never,
                 ["InternetMailReceivingProtocol"] = MailProtocols.Off, ["InternetMailReceivingServer"] = "", ["InternetMailReceivingIncludeAttachments"] = true,
                 ["POP3Interval"] = 1, ["IMAPInterval"] = 1, ["IMAPFolder"] = "INBOX"

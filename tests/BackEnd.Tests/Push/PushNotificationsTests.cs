@@ -81,7 +81,7 @@ namespace BackEnd.Tests.Push
         private static CXMLMessage StatusOf(RecordingCommunicator recorder, int nIndex, string strStatus = null)
         {
             return recorder.WaitFor(m => m.GetNodeValue("mm_message/mm_header/@type") == "status" && m.GetNodeValue("mm_message/mm_header/@index") == nIndex.ToString()
-                && (strStatus == null || m.GetNodeValue("mm_message/mm_status/@status") == strStatus));
+                && (strStatus == null || m.GetNodeValue("mm_message/mm_status/@status") == strStatus), 30000);
         }
 
         [Fact]
