@@ -1649,7 +1649,6 @@ CREATE TABLE [ProfilesExtensions] (
 	[DashboardOptions] INT,
 	[ICalID] VARCHAR(255),
 	[MMPROFILE_MinID] INT,
-	[MMPROFILEID] INT,
 	[FileContentID] INT,
 	PRIMARY KEY ([ID])
 );
@@ -1725,7 +1724,6 @@ CREATE TABLE [RemoteActionDefinitionParameters] (
 	[Order] INT,
 	[Values] LONGTEXT,
 	[ActionDefinitionID] INT NOT NULL,
-	[RemoteActionDefinitionID] INT,
 	PRIMARY KEY ([ID])
 );
 

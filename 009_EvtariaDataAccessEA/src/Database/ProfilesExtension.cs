@@ -29,8 +29,6 @@ namespace Evtaria.DataAccess.EA.Database
 		
 		private System.Nullable<int> _MMPROFILE_MinID;
 		
-		private System.Nullable<int> _MMPROFILEID;
-		
 		private System.Nullable<int> _FileContentID;
 		
 		private EntityRef<MMPROFILE_Min> _MMPROFILE_Min;
@@ -192,25 +190,6 @@ namespace Evtaria.DataAccess.EA.Database
 					this.SendPropertyChanging();
 					this._MMPROFILE_MinID = value;
 					this.SendPropertyChanged("MMPROFILE_MinID");
-				}
-			}
-		}
-		
-		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_MMPROFILEID", DbType="Int")]
-		[global::System.Runtime.Serialization.DataMember(Order=9)]
-		public System.Nullable<int> MMPROFILEID
-		{
-			get
-			{
-				return this._MMPROFILEID;
-			}
-			set
-			{
-				if ((this._MMPROFILEID != value))
-				{
-					this.SendPropertyChanging();
-					this._MMPROFILEID = value;
-					this.SendPropertyChanged("MMPROFILEID");
 				}
 			}
 		}

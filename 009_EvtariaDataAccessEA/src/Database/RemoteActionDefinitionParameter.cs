@@ -33,8 +33,6 @@ namespace Evtaria.DataAccess.EA.Database
 		
 		private int _ActionDefinitionID;
 		
-		private System.Nullable<int> _RemoteActionDefinitionID;
-		
 		private EntityRef<RemoteActionDefinition> _RemoteActionDefinition;
 		
 		public RemoteActionDefinitionParameter()
@@ -228,25 +226,6 @@ namespace Evtaria.DataAccess.EA.Database
 					this.SendPropertyChanging();
 					this._ActionDefinitionID = value;
 					this.SendPropertyChanged("ActionDefinitionID");
-				}
-			}
-		}
-		
-		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_RemoteActionDefinitionID", DbType="Int")]
-		[global::System.Runtime.Serialization.DataMember(Order=11)]
-		public System.Nullable<int> RemoteActionDefinitionID
-		{
-			get
-			{
-				return this._RemoteActionDefinitionID;
-			}
-			set
-			{
-				if ((this._RemoteActionDefinitionID != value))
-				{
-					this.SendPropertyChanging();
-					this._RemoteActionDefinitionID = value;
-					this.SendPropertyChanged("RemoteActionDefinitionID");
 				}
 			}
 		}
