@@ -193,6 +193,10 @@ namespace BackEnd.Tests.SystemCenter1
             finally
             {
                 module.OnModuleStarted -= handler;
+                // Mono aborts a WCF listener thread that hasn't ended 500 ms after its host was
+                // aborted, and an abort landing while that thread accepts the next channel, just
+                // after a call, brings the whole test process down: the last call settles first.
+                Thread.Sleep(2000);
                 module.StopModule();
                 stopServer.Set();
                 orchestrator.Close();
