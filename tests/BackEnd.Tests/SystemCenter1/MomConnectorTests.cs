@@ -159,8 +159,9 @@ namespace BackEnd.Tests.SystemCenter1
             // The test assembly may run from a shadow copy: its original folder holds the module.
             string strBin = Path.GetDirectoryName(new Uri(typeof(MomConnectorTests).Assembly.CodeBase).LocalPath);
             var setup = new AppDomainSetup { ApplicationBase = strBin, ConfigurationFile = Path.Combine(strBin, "MOMConnector.exe.config") };
+            // The domain is not unloaded: Mono's unload of a domain whose WCF threads were
+            // aborted can fail an assertion that ends the whole test process.
             AppDomain domain = AppDomain.CreateDomain("MOMConnector", null, setup);
-            try
             {
                 var run = (MomConnectorRun)domain.CreateInstanceAndUnwrap(typeof(MomConnectorRun).Assembly.FullName, typeof(MomConnectorRun).FullName);
                 run.Start(FreeTcpPort(), "Enterprise Alert");
@@ -184,10 +185,6 @@ namespace BackEnd.Tests.SystemCenter1
                 {
                     run.Stop();
                 }
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
             }
         }
     }

@@ -125,6 +125,7 @@ namespace BackEnd.Tests.SystemCenter3
         {
             string strBin = Path.GetDirectoryName(new Uri(typeof(MomConnector2012Tests).Assembly.CodeBase).LocalPath);
             var setup = new AppDomainSetup { ApplicationBase = strBin, ConfigurationFile = Path.Combine(strBin, "MOMConnector.exe.config") };
+            // Not unloaded, as in MomConnectorTests: Mono's unload can end the test process.
             AppDomain domain = AppDomain.CreateDomain("MOMConnector2012", null, setup);
             string strServer = "scom" + Guid.NewGuid().ToString("N").Substring(0, 8);
             try
@@ -166,7 +167,6 @@ namespace BackEnd.Tests.SystemCenter3
             }
             finally
             {
-                AppDomain.Unload(domain);
                 foreach (string strStore in new[] { "OperationsManagerStandIn", "ServiceManagerStandIn" })
                     File.Delete(Path.Combine(Path.Combine(Path.GetTempPath(), strStore), strServer + ".xml"));
             }
