@@ -87,6 +87,18 @@ namespace BackEnd.Tests.Email
         private const string ODBC = "Driver={MariaDB Unicode};Server=127.0.0.1;Port=3306;Database=dbo;Uid=mmea;Pwd=mmea";
 
         /// <summary>
+        /// A service loads its mail client into an application domain of its own, from the module
+        /// assembly that this domain has loaded. Mono shares an assembly's resolved references
+        /// between domains, so a reference that the client's domain resolves first binds to that
+        /// domain's copy of the referenced assembly, in this domain too. The data layer's
+        /// reference to Json.NET is resolved here before a client is loaded.
+        /// </summary>
+        public EmailModuleTests()
+        {
+            new ConfigObject().ToJObject();
+        }
+
+        /// <summary>
         /// An SMTP server that takes every mail; the text of each mail is kept with the lines.
         /// </summary>
         private static LoopbackMailServer SmtpServer(string strRejectedRecipient = null)
