@@ -91,9 +91,9 @@ namespace BackEnd.Tests.Email
         /// assembly that this domain has loaded. Mono shares an assembly's resolved references
         /// between domains, so a reference that the client's domain resolves first binds to that
         /// domain's copy of the referenced assembly, in this domain too. The data layer's
-        /// reference to Json.NET is resolved here before a client is loaded.
+        /// reference to Json.NET is resolved here, once, before a client is loaded.
         /// </summary>
-        public EmailModuleTests()
+        static EmailModuleTests()
         {
             new ConfigObject().ToJObject();
         }
