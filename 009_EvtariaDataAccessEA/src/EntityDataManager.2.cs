@@ -685,6 +685,23 @@ namespace Evtaria.DataAccess.EA
         }
         
         /// <summary>
+        /// The entities of GetEntities, each with Count set to the number of alerts addressed to
+        /// it that the user may view within scopeViewAlerts (all view statuses together).
+        /// </summary>
+        public static List<Entity> GetEntitiesWithAlertCounts(QueryEntitiesParameters queryParams, ScopeTypes scopeViewAlerts)
+        {
+            List<Entity> entities = GetEntities(queryParams);
+            foreach (Entity entity in entities)
+            {
+                if (!entity.ID.HasValue)
+                    continue;
+                entity.Count = Alerts.TicketDataManager.GetAlertStatusCounts(queryParams.User, scopeViewAlerts, queryParams.IsGlobalAdmin, null,
+                    new EntityFilter { Type = entity.Type, Id = entity.ID.Value }).Values.Sum();
+            }
+            return entities;
+        }
+
+        /// <summary>
         /// Fills Description in place with one combined query. Entities are grouped by Type, and
         /// one query per supported type is unioned. Types with no description source are left
         /// unchanged. Throws if any entity has a null ID, since ID.Value is read.

@@ -6,6 +6,7 @@ namespace Evtaria.DataAccess.EA
 	public enum SortDirections
 	{
 		Ascending,
-		Descending
+		Descending,
+		NONE,
 	}
 }

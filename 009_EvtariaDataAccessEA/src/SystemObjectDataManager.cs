@@ -128,6 +128,47 @@ namespace Evtaria.DataAccess.EA
 			}
 		}
 
+		/// <summary>
+		/// Whether an object of the type (user, subscription user or team) has this name or
+		/// full name.
+		/// </summary>
+		public static bool ObjectExists(string strName, EntityTypes type)
+		{
+			using (var context = GetDataContext())
+			{
+				switch (type)
+				{
+					case EntityTypes.Team:
+						return QueryTeams(context, strName, SearchTypes.Equals).Any();
+					case EntityTypes.SubscriptionUser:
+						return QuerySubscriptionUsers(context, strName, SearchTypes.Equals).Any();
+					default:
+						return QueryUsers(context, strName, SearchTypes.Equals).Any();
+				}
+			}
+		}
+
+		public static bool NameExists(string strName)
+		{
+			return NameExists(strName, Evtaria.Xml.UserMessages.RecipientTypes.SubscriptionFeed, 0);
+		}
+
+		/// <summary>
+		/// Whether another object of the recipient type has this name: a feed for
+		/// SubscriptionFeed, else a user, subscription user or team. The object with the given
+		/// ID is left out.
+		/// </summary>
+		public static bool NameExists(string strName, Evtaria.Xml.UserMessages.RecipientTypes type, int nExcludedID)
+		{
+			using (var context = GetDataContext())
+			{
+				if (type == Evtaria.Xml.UserMessages.RecipientTypes.SubscriptionFeed)
+					return context.SubscriptionTags.Any(t => t.Name == strName && t.ID != nExcludedID);
+				return QueryUsers(context, strName, SearchTypes.Equals).Concat(QuerySubscriptionUsers(context, strName, SearchTypes.Equals))
+					.Concat(QueryTeams(context, strName, SearchTypes.Equals)).Any(o => o.ID != nExcludedID);
+			}
+		}
+
 		private static IQueryable<SystemObjectInfo> Filter(IQueryable<SystemObjectInfo> query, string[] names, SearchTypes searchType)
 		{
 			if (names == null || names.Length == 0 || names.All(string.IsNullOrEmpty))

@@ -7,7 +7,9 @@ namespace Evtaria.Models
     public enum CallStatuses
     {
         OK,
-        Error
+        Error,
+        Failure,
+        WarningOccured
     }
 
     public enum FileEncoding

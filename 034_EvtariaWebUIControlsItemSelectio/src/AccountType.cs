@@ -61,7 +61,12 @@ namespace Evtaria.Web.UI.Controls.ItemSelectionControl
             /// <summary>
             /// Value represent a team 
             /// </summary>
-            Team
+            Team,
+
+            /// <summary>
+            /// Value represent a category of accounts (a module that supports routing)
+            /// </summary>
+            Category
         }
 
         #endregion

@@ -20,6 +20,10 @@ namespace Evtaria.Web.UI.Controls.ItemSelectionControl
         /// </summary>
         private string m_strImageUrl = "";
 
+        private string m_strDisplayNameSelected = null;
+
+        private string m_strDisplayNameNotSelected = null;
+
         #endregion
 
         #region Properties
@@ -60,6 +64,43 @@ namespace Evtaria.Web.UI.Controls.ItemSelectionControl
                 this.m_strImageUrl = value;
             }
         }
+
+        /// <summary>
+        /// Name shown in the list of selected accounts; the name when not set 
+        /// </summary>
+        public string DisplayNameSelected
+        {
+            get
+            {
+                return string.IsNullOrEmpty(this.m_strDisplayNameSelected) ? this.m_strName : this.m_strDisplayNameSelected;
+            }
+
+            set
+            {
+                this.m_strDisplayNameSelected = value;
+            }
+        }
+
+        /// <summary>
+        /// Name shown in the list of selectable accounts; the name when not set 
+        /// </summary>
+        public string DisplayNameNotSelected
+        {
+            get
+            {
+                return string.IsNullOrEmpty(this.m_strDisplayNameNotSelected) ? this.m_strName : this.m_strDisplayNameNotSelected;
+            }
+
+            set
+            {
+                this.m_strDisplayNameNotSelected = value;
+            }
+        }
+
+        /// <summary>
+        /// Any value the caller keeps with the account 
+        /// </summary>
+        public object Tag { get; set; }
 
         #endregion
 

@@ -16,5 +16,7 @@ namespace Evtaria
     ScriptLogFile = 8,
     AttachmentAnnotation = 9,
     UserPhoto = 10,
+    Html = 11,
+    XPath = 12,
   }
 }

@@ -1,4 +1,3 @@
-using Evtaria.Common.OperationResult;
 using Evtaria.Models.AccessControl;
 using Evtaria.Models.Alerts;
 using Evtaria.Common.Definitions.EnterpriseAlert;
@@ -17,7 +16,7 @@ public class AlertPermissionsManager
             return false;
 
         int userID = MMIdentity.Current.ID;
-        EntityTypes entityType = MMIdentity.Current.UserInfo.IsSubscriptionUser ? EntityTypes.SubUser : EntityTypes.User;
+        EntityTypes entityType = MMIdentity.Current.UserInfo.IsSubscriptionUser ? EntityTypes.SubscriptionUser : EntityTypes.User;
 
         return TicketDataManager.HasAlertPermission(userID, entityType, permission, nAlertId);
     }
@@ -36,7 +35,7 @@ public class AlertPermissionsManager
         if (alert == null || !alert.IsNew)
             return false;
 
-        return HasAlertPermission(PermissionTypes.AcknowledgeOrDecline, alert.Id);
+        return HasAlertPermission(PermissionTypes.AcknowledgeAlert, alert.Id);
     }
 
     public static bool CanAcknowledge(Alert alert)
@@ -50,7 +49,7 @@ public class AlertPermissionsManager
         if (alert == null || (!alert.IsNew && !alert.IsAcknowledged))
             return false;
 
-        return HasAlertPermission(PermissionTypes.Cancel, alert.Id);
+        return HasAlertPermission(PermissionTypes.CancelAlert, alert.Id);
     }
 
     public static bool CanMoveOverdueToClosed(Alert alert)
@@ -58,7 +57,7 @@ public class AlertPermissionsManager
         if (alert == null || !alert.IsInOverdue)
             return false;
 
-        return HasAlertPermission(PermissionTypes.CloseOverdue, alert.Id);
+        return HasAlertPermission(PermissionTypes.MoveOverdueAlertToClosed, alert.Id);
     }
 
     public static bool CanResolve(Alert alert)
@@ -68,7 +67,7 @@ public class AlertPermissionsManager
 
         // Anyone with the acknowledge/decline permission may also resolve, even without the
         // resolve permission.
-        return CanEdit(alert) || HasAlertPermission(PermissionTypes.Resolve, alert.Id);
+        return CanEdit(alert) || HasAlertPermission(PermissionTypes.CloseOtherAlerts, alert.Id);
     }
 
     public static bool CanForward(Alert alert)
@@ -76,7 +75,7 @@ public class AlertPermissionsManager
         if (alert == null)
             return false;
 
-        return HasAlertPermission(PermissionTypes.Forward, alert.Id);
+        return HasAlertPermission(PermissionTypes.ForwardAlert, alert.Id);
     }
 
     /// <summary>
@@ -87,6 +86,6 @@ public class AlertPermissionsManager
         if (alert == null)
             return false;
 
-        return HasAlertPermission(PermissionTypes.AcknowledgeOrDecline, alert.Id);
+        return HasAlertPermission(PermissionTypes.AcknowledgeAlert, alert.Id);
     }
 }

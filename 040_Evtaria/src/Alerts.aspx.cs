@@ -6,7 +6,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using Evtaria.Common.Logging;
 using Evtaria.DataAccess.EA;
-using Evtaria.DataAccess.EA.Criteria;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.DataAccess.EA.Profiles;
 using Evtaria.Models;
@@ -19,8 +18,6 @@ using Evtaria.Web.UI.Controls.DropDownMenu;
 using Evtaria.Configuration;
 using Evtaria.Web.UI.Controls.ScheduleControl;
 using Evtaria.Web.UI.Controls.ConfigurationControl;
-using Evtaria.Web.UI.Controls.ConfigurationControl.UserControls;
-using Evtaria.Web.UI.WebDiagnostics;
 using Resources;
 
 public partial class pages_Alerts : System.Web.UI.Page

@@ -1,7 +1,6 @@
 using Evtaria.Models;
 using Evtaria.Net.Jalrolio;
 using Evtaria.Web.Security.EnterpriseAlert;
-using Evtaria.Web.Security.Jalrolio;
 using Evtaria.Web.UI;
 using System;
 using System.Data.Odbc;

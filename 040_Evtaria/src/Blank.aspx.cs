@@ -10,16 +10,14 @@ using System.Security.Principal;
 
 using EAPortal.Data;
 using EAPortal.Data.MMEATableAdapters;
-using EAPortal.Helpers.Legacy;
-using EAPortal.Old_App_Code.Data.EA;
 using EAPortal.Old_App_Code.UI.Managers;
 
-using Evtaria.App;
 using Evtaria.Web;
 using Evtaria.Web.Helper;
 using Evtaria.Web.Security;
 using Evtaria.Common;
 using Evtaria.Common.Conversion;
+using Evtaria.Common.DateAndTime;
 using Evtaria.Common.Exceptions;
 using Evtaria.Common.Definitions;
 using Evtaria.Configuration;
@@ -27,7 +25,6 @@ using Evtaria.Configuration.Components;
 using Evtaria.Configuration.Items;
 using Evtaria.Models;
 using Evtaria.Models.Modules;
-using Evtaria.Models.Calendar;
 using Evtaria.Models.PageFrame;
 using Evtaria.Xml;
 using Evtaria.Database;
@@ -38,9 +35,9 @@ using Evtaria.DataAccess.EA.Alerts;
 using Evtaria.Web.UI;
 using Evtaria.Web.UI.Modules;
 using Evtaria.Web.UI.Roles;
-using Evtaria.Web.UI.Workload;
 using Evtaria.Web.UI.Controls.ConfigurationControl;
 using Evtaria.Web.UI.Controls.ItemSelectionControl;
+using Evtaria.Web.UI.BasePages;
 using Evtaria.Web.UI.Controls.MessageMasterTable;
 using Evtaria.Web.UI.Controls.DropDownMenu;
 using Evtaria.Web.UI.Controls.Calendar;
@@ -86,7 +83,7 @@ public partial class Blank : FundamentalBasePage
     /// <param name="e"></param>
     protected override void Page_Init(object sender, EventArgs e)
     {
-        if (WebIOHelper.GetInstance().GetRequestParamString(RequestParam.ReqParams.webpage_name) == WEBPAGE_NAME)
+        if (WebIOHelper.GetInstance().GetRequestParamString(RequestParam.ReqParams.webpage) == WEBPAGE_NAME)
         {
             // adjust the publishs request to our needs...
             string sPublish =
@@ -179,8 +176,8 @@ public partial class Blank : FundamentalBasePage
     {
         WebControlStartEndCalendar startEndCalendar = new WebControlStartEndCalendar();
         TimeFrame timeFrameExisting = TimeFrame.FromString(
-            WebIOHelper.GetInstance().GetRequestParamString(RequestParam.ReqParams.str_startCalendarValue),
-            WebIOHelper.GetInstance().GetRequestParamString(RequestParam.ReqParams.str_endCalendarValue));
+            WebIOHelper.GetInstance().GetRequestParamString(RequestParam.ReqParams.valueFrom),
+            WebIOHelper.GetInstance().GetRequestParamString(RequestParam.ReqParams.valueUntil));
         startEndCalendar.SetTimeFrame(timeFrameExisting);
         startEndCalendar.CssClassTable = CSS_CLASS_TABLE_START_END_CALENDAR;
         startEndCalendar.CssClassTextBox = CSS_CLASS_TEXTBOX_START_END_CALENDAR;
@@ -193,7 +190,7 @@ public partial class Blank : FundamentalBasePage
         startEndCalendar.Calendar.SelectedDayStyle.CssClass = CSS_CLASS_CALENDAR_SELECTED_DAY;
         startEndCalendar.Calendar.OtherMonthDayStyle.CssClass = CSS_CLASS_CALENDAR_OTHER_MONTH;
         startEndCalendar.Calendar.NextPrevStyle.CssClass = CSS_CLASS_CALENDAR_NEXT_PREV;
-        startEndCalendar.Calendar.NextPrevStyle.ForeColor = Color.White;
+        startEndCalendar.Calendar.NextPrevStyle.ForeColor = System.Drawing.Color.White;
         startEndCalendar.Calendar.DayStyle.CssClass = CSS_CLASS_CALENDAR_DAY;
         startEndCalendar.Calendar.DayHeaderStyle.CssClass = CSS_CLASS_CALENDAR_DAY_HEADER;
         startEndCalendar.Calendar.SelectedDayStyle.BackColor = CalendarSelectedDayBackColor;
@@ -231,8 +228,8 @@ public partial class Blank : FundamentalBasePage
 
         // dynamic date input
         string[] parameters = new string[] { "ID_TEXTBOX_DATE_START", "ID_TEXTBOX_DATE_END",
-            WebIOHelper.GetInstance().GetRequestParamString(RequestParam.ReqParams.str_startCalendarID),
-            WebIOHelper.GetInstance().GetRequestParamString(RequestParam.ReqParams.str_endCalendarID), };
+            WebIOHelper.GetInstance().GetRequestParamString(RequestParam.ReqParams.idFrom),
+            WebIOHelper.GetInstance().GetRequestParamString(RequestParam.ReqParams.idUntil), };
         string requestUrl = WebIOHelper.GetInstance().GetCompiledRequestUrl(JAVASCRIPT_FUNCTION_CLOSE_START_END_CALENDAR, parameters, "");
 
         DDMenuControl ddmenuStartEndCalendarControl = new DDMenuControl(false);
@@ -240,7 +237,7 @@ public partial class Blank : FundamentalBasePage
         ddmenuStartEndCalendarControl.StyleSheetMain = "../styles/ddmenuMessagebox" + CSS;
         ddmenuStartEndCalendarControl.StyleSheetIE = "../styles/ddmenuPageIE" + CSS;
         ddmenuStartEndCalendarControl.StyleSheetNonIE = "../styles/ddmenuPageNonIE" + CSS;
-        ddmenuStartEndCalendarControl.Align = DDMenuControl.MenuAlign.TopRight;
+        ddmenuStartEndCalendarControl.Align = DDMenuControl.MenuAlign.Right;
         ddmenuStartEndCalendarControl.MenuItems.Add(new DDMenuItem(Resources.StringTable.PAGE_SAVE_AND_CLOSE, requestUrl, IMAGE_URL_SAVE));
         ddmenuStartEndCalendarControl.MenuItems.Add(new DDMenuItem(Resources.StringTable.MENU_ITEM_BUTTON_CANCEL, "JavaScript:window.close();", IMAGE_URL_CLOSE));
         ddmenuStartEndCalendarControl.SkinID = FundamentalBasePage.SKINID_MENU_MAIN;
@@ -260,17 +257,17 @@ public partial class Blank : FundamentalBasePage
         try
         {
             // read the schedule id from the request params...
-            int scheduleId = WebIOHelper.GetInstance().GetRequestParamInt(RequestParam.ReqParams.i_scheduleId);
+            int scheduleId = WebIOHelper.GetInstance().GetRequestParamInt(RequestParam.ReqParams.scheduleid);
             if (scheduleId == -1)
             {
-                scheduleId = WebIOHelper.GetInstance().GetRequestParamInt(RequestParam.ReqParams.i_objectId);
+                scheduleId = WebIOHelper.GetInstance().GetRequestParamInt(RequestParam.ReqParams.id);
             }
 
             // determine the schedule type...
             Evtaria.Web.UI.Schedule.ScheduleType scheduleType =
                 (Evtaria.Web.UI.Schedule.ScheduleType)WebIOHelper.GetInstance().GetRequestParamEnum(
                 typeof(Evtaria.Web.UI.Schedule.ScheduleType),
-                RequestParam.ReqParams.i_objectType);
+                RequestParam.ReqParams.type);
 
             ISecurityPermission securityPermission = User.MMIdentity.GetPermissionsForWebItem("Schedules.aspx");
             if (!securityPermission.IsEditPermissionGranted() ||
@@ -295,13 +292,13 @@ public partial class Blank : FundamentalBasePage
             // create schedule control...
             Evtaria.Web.UI.Controls.ScheduleControl.ExtendedScheduleControl scheduleControl;
             scheduleControl = new Evtaria.Web.UI.Controls.ScheduleControl.ExtendedScheduleControl(
-                Database.ConnectionString, scheduleId, scheduleType,
+                BasePage.Database.ConnectionString, scheduleId, (Evtaria.Web.UI.Controls.ScheduleControl.ScheduleControl.ScheduleTypes)scheduleType,
                 IMAGE_URL_CALENDAR_BACKGROUND, false, SKINID_CALENDAR, System.Drawing.Color.White);
             scheduleControl.LeftClickOnly = true;
             scheduleControl.ScheduleType =
                 (Evtaria.Web.UI.Controls.ScheduleControl.ScheduleControl.ScheduleTypes?)WebIOHelper.GetInstance().GetRequestParamEnum(
                 typeof(Evtaria.Web.UI.Controls.ScheduleControl.ScheduleControl.ScheduleTypes),
-                RequestParam.ReqParams.i_objectType);
+                RequestParam.ReqParams.type);
             scheduleControl.ScheduleID = scheduleId;
             scheduleControl.ContextMenuIDAccounts = FundamentalBasePage.ID_CONTEXTMENU_SCHEDULE_ACCOUNTS;
             scheduleControl.ContextMenuIDMultipleAccounts = FundamentalBasePage.ID_CONTEXTMENU_SCHEDULE_MULTIPLE_ACCOUNTS;
@@ -397,7 +394,7 @@ public partial class Blank : FundamentalBasePage
                 if (mmOutboundMessage != null &&
                     !mmOutboundMessage.IsUSERNAMETONull() &&
                     !mmOutboundMessage.IsUSERTYPETONull() &&
-                    mmOutboundMessage.USERTYPETO == (int)ProfileTypes.Subscription
+                    mmOutboundMessage.USERTYPETO == (int)ProfileTypes.SubscriptionUser
                     )
                 {
                     profileFullname = SubscriptionProfileDataManager.GetProfileFullnameByUsername(mmOutboundMessage.USERNAMETO);
@@ -428,7 +425,7 @@ public partial class Blank : FundamentalBasePage
            
             messageTableHelper.AddPropertyValueRow(Resources.StringTable.MESSAGE_PROPERTY_TO, profileName, true);
             messageTableHelper.AddPropertyValueRow(Resources.StringTable.MESSAGE_PROPERTY_SENDINGTIME, mmTicketMessage.SENDINGTIME.ToString(), true);
-            messageTableHelper.AddPropertyValueRow(Resources.StringTable.MESSAGE_PROPERTY_SENDINGMEDIA, MediaChannelManager.GetMediaTypeImage(mmTicketMessage.SENDINGMEDIUM));
+            messageTableHelper.AddPropertyValueRow(Resources.StringTable.MESSAGE_PROPERTY_SENDINGMEDIA, MediaChannelManager.GetMediaTypeImage(mmTicketMessage.SENDINGMEDIUM, null));
             if (mmOutboundMessage != null)
             {
                 string outboundToEscReqModule = ModulePathManager.GetServiceOrModuleDisplay(mmOutboundMessage["SERVICETO"].ToString());
@@ -464,7 +461,7 @@ public partial class Blank : FundamentalBasePage
                 messageTableHelper.AddPropertyValueRow(Resources.StringTable.MESSAGE_PROPERTY_REPLYTIME, mmTicketMessage.REPLYTIME.ToString(), true);
                 if (!mmTicketMessage.IsREPLYMEDIUMNull())
                 {
-                    messageTableHelper.AddPropertyValueRow(Resources.StringTable.MESSAGE_PROPERTY_REPLYMEDIA, MediaChannelManager.GetMediaTypeImage(mmTicketMessage.REPLYMEDIUM));
+                    messageTableHelper.AddPropertyValueRow(Resources.StringTable.MESSAGE_PROPERTY_REPLYMEDIA, MediaChannelManager.GetMediaTypeImage(mmTicketMessage.REPLYMEDIUM, null));
                 }
                 if (!mmTicketMessage.IsREPLYTEXTNull())
                 {
@@ -538,7 +535,7 @@ public partial class Blank : FundamentalBasePage
         menuDDMenu.StyleSheetMain = "../styles/ddmenuMessagebox" + CSS;
         menuDDMenu.StyleSheetIE = "../styles/ddmenuPageIE" + CSS;
         menuDDMenu.StyleSheetNonIE = "../styles/ddmenuPageNonIE" + CSS;
-        menuDDMenu.Align = DDMenuControl.MenuAlign.TopRight;
+        menuDDMenu.Align = DDMenuControl.MenuAlign.Right;
         menuDDMenu.MenuItems.Add(new DDMenuItem(Resources.StringTable.LABEL_BUTTON_OK, "JavaScript:window.close();", "../images/ok.png"));
         menuDDMenu.SkinID = FundamentalBasePage.SKINID_MENU_MAIN;
         menuDDMenu.ApplyStyleSheetSkin(Page);
@@ -608,7 +605,7 @@ public partial class Blank : FundamentalBasePage
 
                 // Create a new account selector.
                 Title = Resources.StringTable.PAGE_TITLE_POPUP_ROUTING_SERVICES;
-                AccountSelector accountSelector = new AccountSelector(Database, TargetControl.RoutesManagement.ToString(), false, true);
+                AccountSelector accountSelector = new AccountSelector(BasePage.Database, TargetControl.RoutesManagement.ToString(), false, true);
                 accountSelector.AccountTypeUsers.IsVisible = false;
                 accountSelector.AccountTypeSchedules.IsVisible = false;
                 accountSelector.AccountTypeGroups.IsVisible = false;
@@ -725,7 +722,7 @@ public partial class Blank : FundamentalBasePage
 
                     foreach (ConfigItemList list in listsItems.Values)
                     {
-                        if ((list.MessageProcessing & MessageProcessing.EscalationMessages) == MessageProcessing.EscalationMessages)
+                        if ((list.MessageProcessing & Evtaria.Common.Definitions.EnterpriseAlert.MessageProcessingType.Send) == Evtaria.Common.Definitions.EnterpriseAlert.MessageProcessingType.Send)
                         {
                             // Module supports escalation messages.
                             containsRouteableLists = true;
@@ -989,7 +986,7 @@ public partial class Blank : FundamentalBasePage
         // add only message lists to the list
         foreach (ConfigItemList list in listsItems.Values)
         {
-            if ((list.MessageProcessing & MessageProcessing.EscalationMessages) == MessageProcessing.EscalationMessages)
+            if ((list.MessageProcessing & Evtaria.Common.Definitions.EnterpriseAlert.MessageProcessingType.Send) == Evtaria.Common.Definitions.EnterpriseAlert.MessageProcessingType.Send)
             {
                 // Module supports escalation messages.
                 listRouteables.Add(list);
@@ -1020,7 +1017,7 @@ public partial class Blank : FundamentalBasePage
             {
                 // ignore item that do not support routeable messages
                 if (member.MessageProcessing != null &&
-                    (member.MessageProcessing & MessageProcessing.EscalationMessages) != MessageProcessing.EscalationMessages)
+                    (member.MessageProcessing & Evtaria.Common.Definitions.EnterpriseAlert.MessageProcessingType.Send) != Evtaria.Common.Definitions.EnterpriseAlert.MessageProcessingType.Send)
                 {
                     continue;
                 }
@@ -1207,8 +1204,8 @@ public partial class Blank : FundamentalBasePage
 
     // background image of the Calendar-Control 
     private const string IMAGE_URL_CALENDAR_BACKGROUND = "../images/EvtariaDefault/bg_tab.png";
-    private static readonly Color CalendarSelectedDayBackColor = Color.FromArgb(33, 147, 255);
-    private static readonly Color CalendarTodayDayForeColor = Color.FromArgb(37, 108, 249);
+    private static readonly System.Drawing.Color CalendarSelectedDayBackColor = System.Drawing.Color.FromArgb(33, 147, 255);
+    private static readonly System.Drawing.Color CalendarTodayDayForeColor = System.Drawing.Color.FromArgb(37, 108, 249);
 
 
     private const string IMAGE_URL_CALENDAR_INPUT_SELECTOR = "../images/hand_point.png";

@@ -8,6 +8,7 @@ using Evtaria.DataAccess.EA.Policies;
 using Evtaria.Web.UI;
 using Evtaria.Web.UI.Callouts;
 using Evtaria.Web.UI.Policies;
+using Evtaria.Web.UI.Controls.PopupSelection;
 
 
 public partial class controls_CalloutAdHocSettingsDialog : UserControl
@@ -108,7 +109,7 @@ public partial class controls_CalloutAdHocSettingsDialog : UserControl
     protected void Page_PreRender(object sender, EventArgs e)
     {
         // The tenant IDs of the current selection are passed on to restrict the visible channels.
-        int[] subscriberIds = Evtaria.Web.UI.Tenants.TenantSelectionManager.GetSelectedTenantIDs(this.Session, Evtaria.Common.Definitions.EnterpriseAlert.EntityTypes.Teams)?.ToArray();
+        int[] subscriberIds = Evtaria.Web.UI.Tenants.TenantSelectionManager.GetSelectedTenantIDs(this.Session, Evtaria.Common.Definitions.EnterpriseAlert.EntityTypes.Team)?.ToArray();
 
         // Repopulated because the procedure may have changed on this postback.
         PolicyUIManager.PopulateWorkflow(m_workflowSelectionControlTeam, SelectedPolicyProcedure);
@@ -141,7 +142,7 @@ public partial class controls_CalloutAdHocSettingsDialog : UserControl
     {
         CalloutView calloutView = this.Callout;
 
-        PolicyUIManager.PopulateProcedureSelection(m_procedureSelectionControl, false, true, PolicyDestinationTypes.Callout, false, false);
+        PolicyUIManager.PopulateProcedureSelection(m_procedureSelectionControl, false, true, PolicyDestinationTypes.CalloutEvent, false, false);
         PolicyUIManager.PopulateWorkflow(m_workflowSelectionControlTeam, SelectedPolicyProcedure);
         PolicyUIManager.PopulateWorkflow(m_workflowSelectionControlUser, PolicyProcedures.User);
         PolicyUIManager.PopulateChannels(m_channelSelectionControl, false);
@@ -213,7 +214,7 @@ public partial class controls_CalloutAdHocSettingsDialog : UserControl
 
         if (!string.IsNullOrEmpty(m_channelSelectionControl.SelectedValue))
         {
-            var sharedChannels = Evtaria.Web.UI.MediaChannelManager.GetMediaChannelsForMediaType(Evtaria.Common.Definitions.MediaType.MediaTypes.SharedChannel, true, false);
+            var sharedChannels = Evtaria.Web.UI.MediaChannelManager.GetMediaChannelsForMediaType(Evtaria.Common.Definitions.MediaType.MediaTypes.VTS, true, false);
             // First throws unless there is a shared channel whose route contains "/FF".
             var currentChannel = sharedChannels.First(c => c.Route.Contains("/FF")).Route;
 

@@ -61,8 +61,8 @@ public partial class pages_CalloutDetails : BasePage
       {
         new PermissionRequirement
         {
-          Type = PermissionTypes.EmergencyCalloutInstances,
-          Scope = ScopeTypes.Own
+          Type = PermissionTypes.ViewCalloutHistory,
+          Scope = ScopeTypes.Self
         }
       };
     }
@@ -246,7 +246,7 @@ public partial class pages_CalloutDetails : BasePage
     UserInfo userInfo = MMIdentity.Current?.UserInfo;
     // Run data is checked against the instance-entries permission, not the instance permission
     // that the page itself requires.
-    ScopeTypes scope = RoleManager.GetUserScope(userInfo, PermissionTypes.EmergencyCalloutInstanceEntries);
+    ScopeTypes scope = RoleManager.GetUserScope(userInfo, PermissionTypes.ViewCalloutHistory);
     // Only the exact, case-sensitive value "failed" enables the filter. Null or any other value
     // shows all runs.
     bool showFailedRunsOnly = string.Equals(filter, "failed");
@@ -279,7 +279,7 @@ public partial class pages_CalloutDetails : BasePage
   internal static PageMethodResult GetInstanceRunDetailsAction(int instanceId, string filter, int index, int updateIndex, int retryIndex)
   {
     UserInfo userInfo = MMIdentity.Current?.UserInfo;
-    ScopeTypes scope = RoleManager.GetUserScope(userInfo, PermissionTypes.EmergencyCalloutInstanceEntries);
+    ScopeTypes scope = RoleManager.GetUserScope(userInfo, PermissionTypes.ViewCalloutHistory);
     bool showFailedRunsOnly = string.Equals(filter, "failed");
     CalloutInstanceRun run = CalloutManager.GetInstanceRunDetails(userInfo, scope, instanceId, index, showFailedRunsOnly, updateIndex, retryIndex);
 
@@ -335,7 +335,7 @@ public partial class pages_CalloutDetails : BasePage
   {
     // Without a positive scope for callout instances the result is null rather than an error. The
     // client must treat null as "no access or not found".
-    ScopeTypes? scope = RoleManager.GetPermissionScope(user.UserInfo, PermissionTypes.EmergencyCalloutInstances);
+    ScopeTypes? scope = RoleManager.GetPermissionScope(user.UserInfo, PermissionTypes.ViewCalloutHistory);
 
     if (!RoleManager.HasPositiveScope(scope))
     {
@@ -369,7 +369,7 @@ public partial class pages_CalloutDetails : BasePage
       info.StartedTime = dateTimeManager.GetDateTimeDisplayString(calloutInstance.StartedTime.Value);
       info.ActiveSince = dateTimeManager.GetTimespanDisplayStringPos(calloutInstance.StartedTime.Value, true, true);
     }
-    info.StartedBy = UserManager.GetUserEntity(calloutInstance.StartedBy);
+    info.StartedBy = UserManager.GetUserEntity(calloutInstance.StartedBy, 42);
 
     // Alerts that share a GroupId and TextId form one message. Newer groups, those with a higher
     // GroupId, come first, and texts within a group keep ascending TextId order.
@@ -399,11 +399,11 @@ public partial class pages_CalloutDetails : BasePage
         {
           InfoCalloutAlert infoAlert = new InfoCalloutAlert
           {
-            AcceptedBy = UserManager.GetUserEntity(alert.AcceptedByID),
+            AcceptedBy = UserManager.GetUserEntity(alert.AcceptedByID, 42),
             AcceptedTime = alert.AcceptedTime,
             AlertingTimes = alert.AlertingTimes,
             ClosingTime = alert.ClosingTime,
-            Destination = EntityManager.GetEntity(alert.DestinationType, alert.DestinationId),
+            Destination = EntityManager.GetEntity(alert.DestinationType, alert.DestinationId, 42),
             DestinationType = alert.DestinationType,
             Id = alert.Id,
             Priority = alert.Priority,
@@ -453,7 +453,7 @@ public partial class pages_CalloutDetails : BasePage
               };
               // When the recipient is not a known user, a placeholder entity is built from the
               // message's stored id and name, so the reply still shows.
-              notification.Destination = UserManager.GetUserEntity(message2.DestinationId) ?? new Entity()
+              notification.Destination = UserManager.GetUserEntity(message2.DestinationId, 42) ?? new Entity()
                   {
                       ID = message2.DestinationId,
                       DisplayName = message2.DestinationName,
@@ -488,7 +488,7 @@ public partial class pages_CalloutDetails : BasePage
       case AlertTypes.StandbyUser:
         return GetEscalationStatusDescription(alertInfo);
 
-      case AlertTypes.Person:
+      case AlertTypes.User:
         return GetLocalizedAlertStatusDescription(alertInfo.Status);
 
       case AlertTypes.Social:
@@ -503,7 +503,7 @@ public partial class pages_CalloutDetails : BasePage
   {
     switch (alertInfo.Status)
     {
-      case AlertStatus.Acknowledged:
+      case AlertStatus.Accepted:
       case AlertStatus.DeviceAcknowledgement:
         // For acknowledged escalations, the name of whoever accepted is shown in place of the
         // status text when it is known.

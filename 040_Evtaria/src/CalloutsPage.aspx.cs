@@ -38,7 +38,7 @@ public partial class CalloutsPage : OverviewPage, IPostBackEventHandler
     protected override List<string> RequiredComponents => new List<string> { "EmergencyCallouts" };
 
     protected override PermissionRequirement[] RequiredPermissions =>
-        new[] { new PermissionRequirement { Type = PermissionTypes.GetCallouts, Scope = ScopeTypes.TenantLocal } };
+        new[] { new PermissionRequirement { Type = PermissionTypes.ViewCallout, Scope = ScopeTypes.Tenant } };
 
     private int? CurrentPageIndex
     {
@@ -135,7 +135,7 @@ public partial class CalloutsPage : OverviewPage, IPostBackEventHandler
         }
         var userInfo = MMIdentity.Current?.UserInfo;
 
-        var scope = RoleManager.GetUserScope( userInfo, PermissionTypes.DeleteCallout );
+        var scope = RoleManager.GetUserScope( userInfo, PermissionTypes.EditCallout );
         CalloutManager.Delete( userInfo, scope, selection.ToArray() );
         m_header.SetHeader( Resources.StringTable.CALLOUT_OVERVIEW_DATA_DELETED, HeaderTypes.OK );
 
@@ -182,7 +182,7 @@ public partial class CalloutsPage : OverviewPage, IPostBackEventHandler
         int? maxNumberOfRecords = e.Arguments.MaximumRows;
         UserInfo userInfo = MMIdentity.Current.UserInfo;
 
-        ScopeTypes scope = RoleManager.GetUserScope( userInfo, PermissionTypes.GetCallouts );
+        ScopeTypes scope = RoleManager.GetUserScope( userInfo, PermissionTypes.ViewCallout );
 
         // The data source pages on the server: only the rows for this page are fetched, starting
         // at StartRowIndex and taking at most MaximumRows. The list is kept in m_listCallouts for
@@ -265,7 +265,7 @@ public partial class CalloutsPage : OverviewPage, IPostBackEventHandler
     {
         UserInfo userInfo = MMIdentity.Current.UserInfo;
 
-        ScopeTypes scope = RoleManager.GetUserScope( userInfo, PermissionTypes.GetCallouts );
+        ScopeTypes scope = RoleManager.GetUserScope( userInfo, PermissionTypes.ViewCallout );
         Int32 rowCount = CalloutManager.GetCount( userInfo, scope );
         return rowCount;
     }

@@ -5,7 +5,6 @@ using System.Web.UI.WebControls;
 using Evtaria.Web.UI.Modules;
 using Evtaria.Web.UI.Modules.OMS;
 using Evtaria.Web.UI.Modules.BMCBPPM;
-using MigraDoc.DocumentObjectModel;
 using System.Reflection;
 using Evtaria.Models.Modules;
 using Evtaria.Web.UI;

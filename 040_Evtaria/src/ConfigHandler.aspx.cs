@@ -340,7 +340,7 @@ public partial class ConfigHandler : BasePageSlim
             ModuleServiceUIInfo configInfo = ModuleManager.GetModuleServiceByConfigId(nConfigId, true);
 
             // check missing config permissions
-            return PerformWebMethodAction(() => OnModuleAction(() => { new Config(configInfo, true); }), GetRequiredPermissions(configInfo.Module.ConfigType));                        
+            return PerformWebMethodAction(() => OnModuleAction(() => { new Config(configInfo, true); }), GetRequiredPermissions(configInfo.Module.ConfigurationType));                        
 
         }, true);
     }

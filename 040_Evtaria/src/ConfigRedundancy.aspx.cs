@@ -11,11 +11,7 @@ using Evtaria.Configuration;
 using Evtaria.Models.AccessControl;
 using Evtaria.Web;
 using Evtaria.Web.UI;
-using Evtaria.Web.UI.Configuration;
 using Evtaria.Web.UI.Controls.MessageMasterTable;
-using Evtaria.Web.UI.LocalizedEnums;
-using Evtaria.Web.UI.Mvc.Controller;
-using Evtaria.Web.UI.Mvc.Helper;
 using Evtaria.Web.UI.Roles;
 using Evtaria.Web.UI.Controls.DropDownMenu;
 using Evtaria.Web.UI.License;
@@ -26,12 +22,9 @@ using System.Data.SqlClient;
 using System.Xml.Xsl;
 using Evtaria.Web.UI.Controls.TabControl;
 using System.Data.Odbc;
-using Log = Evtaria.Web.UI.Log;
 using Evtaria.Xml.Xsl;
-using Evtaria.Web.UI.Configuration.CfgControllers;
 using System.Security;
 using Evtaria.Web.Helper;
-using Evtaria.Security;
 using Evtaria.Common;
 using System.Data;
 using EAPortal;
@@ -305,11 +298,11 @@ public class pages_ConfigRedundancy : BasePage
 			}
 			catch (OdbcException oe)
 			{
-				throw new WebUIException(WebUIException.MMErrors.ERRORDELETEDATA, oe);
+				throw new WebUIException(WebUIException.MMErrors.DatabaseDeleteFailed, oe);
 			}
 			catch (Exception ex)
 			{
-				throw new WebUIException(WebUIException.MMErrors.ERRORDATAACCESS, ex);			
+				throw new WebUIException(WebUIException.MMErrors.DatabaseReadFailed, ex);			
 			}
 		}
 		catch (WebUIException mmex)
@@ -555,11 +548,11 @@ public class pages_ConfigRedundancy : BasePage
             }
             catch (OdbcException oe)
             {
-                throw new WebUIException(WebUIException.MMErrors.DATABASE_ERROR, oe);
+                throw new WebUIException(WebUIException.MMErrors.DatabaseGeneric, oe);
             }
             catch (Exception ex)
             {
-                throw new WebUIException(WebUIException.MMErrors.ERRORDATAACCESS, ex);
+                throw new WebUIException(WebUIException.MMErrors.DatabaseReadFailed, ex);
             }
         }
         catch (WebUIException mmex)

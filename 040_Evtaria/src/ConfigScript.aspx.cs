@@ -15,7 +15,6 @@ using Evtaria.Web.UI.Controls.ConfigurationControl.ScriptingHost;
 using Evtaria.Web.UI.Controls.MessageMasterTable;
 using Evtaria.Web.UI.Modules;
 using Evtaria.Web.UI.Roles;
-using Evtaria.Web.UI.Rights;
 
 public partial class ConfigScript : ConfigurationPage
 {
@@ -139,7 +138,7 @@ public partial class ConfigScript : ConfigurationPage
 			}
 			catch (Exception ex)
 			{
-				throw new WebUIException(WebUIException.MMErrors.MMINTERNAL, ex);
+				throw new WebUIException(WebUIException.MMErrors.InternalError, ex);
 			}
 		}
 		catch (Evtaria.Web.Security.SecurityException se)

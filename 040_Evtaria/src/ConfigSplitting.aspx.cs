@@ -12,10 +12,8 @@ using Evtaria.DataAccess;
 using Evtaria.Database;
 using Evtaria.Models;
 using Evtaria.Web.UI;
-using Evtaria.Web.UI.Controls.ConfigurationControl.Splitting;
 using Evtaria.Web.UI.Controls.MessageMasterTable;
 using Evtaria.Web.UI.Modules;
-using Evtaria.Web.UI.Rights;
 
 using EvtariaControl = Evtaria.Web.UI.Controls.ConfigurationControl;
 using Evtaria.Web.UI.Roles;
@@ -90,7 +88,7 @@ public partial class ConfigSplitting : ConfigurationPage
 			}
 			catch (Exception ex)
 			{
-				throw new WebUIException(WebUIException.MMErrors.MMINTERNAL, ex);
+				throw new WebUIException(WebUIException.MMErrors.InternalError, ex);
 			}
 		}
 		catch (Evtaria.Web.Security.SecurityException se)

@@ -9,13 +9,9 @@ using System.Web.Script.Serialization;
 
 using Evtaria.DataAccess.EA;
 using Evtaria.DataAccess.EA.Entities;
-using Evtaria.Models.Configuration;
 using Evtaria.Web.Helper;
-using Evtaria.Web.Objects;
 using Evtaria.Web.Security.EnterpriseAlert;
 using Evtaria.Web.UI;
-using Evtaria.Web.UI.Controls.OperatorIncidentCenter;
-using Evtaria.Web.UI.Helper;
 
 using EAPortal.Auth;
 

@@ -4,7 +4,6 @@ using Evtaria.Models.AccessControl;
 using Evtaria.Web.Security.EnterpriseAlert;
 using Evtaria.Web.UI;
 using Evtaria.Web.UI.Controls;
-using Evtaria.Web.UI.Controls.ModalPopup;
 using Evtaria.Web.UI.Controls.StatisticControls;
 using Evtaria.Web.UI.Roles;
 using System;

@@ -8,29 +8,18 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Xml;
 using Evtaria.Common;
-using Evtaria.Common.Collections.Generic;
 using Evtaria.Models;
 using Evtaria.Models.Mobile;
 using Evtaria.Web.Services;
-using Evtaria.AppLogic.Authentication;
 using Evtaria.Xml;
 using Evtaria.Xml.Xsl;
-using Evtaria.Models.MobileManagement;
 using Evtaria.DataAccess;
-using Evtaria.Models.MobileManagement.ChatProviders;
-using Evtaria.Models.MobileManagement.CustomProviders;
 
 using Evtaria.Messaging;
-using Evtaria.Messaging.Message;
-using Evtaria.Messaging.Policy;
-using Evtaria.Messaging.Filter;
-using Evtaria.Messaging.Events;
-using Evtaria.Messaging.Configuration;
 using Evtaria.AppLogic;
 using Evtaria.Web.UI.Controls.DropDownAccountSelector;
 using Evtaria.Web.UI.Controls.PopupSelection;
 
-using RIGHTS = Evtaria.Web.UI.Controls.SearchControl.SearchRight.User.SecurityRights;
 
 #endregion
 

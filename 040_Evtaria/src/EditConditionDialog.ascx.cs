@@ -262,7 +262,7 @@ public partial class controls_EditConditionDialog : UserControl
 
         if (AddParameterMode)
         {
-            m_popupParameter.ControlMode = PopupSelectionControl.ControlModes.Editable;
+            m_popupParameter.ControlMode = PopupSelectionControl.ControlModes.ComboBox;
         }
 
         m_popupParameter.Items.Clear();
@@ -439,7 +439,7 @@ public partial class controls_EditConditionDialog : UserControl
         if (m_popupParameter.SelectedValue == NEW_PARAM_VALUE)
         {
             AddParameterMode = true;
-            m_popupParameter.ControlMode = PopupSelectionControl.ControlModes.Editable;
+            m_popupParameter.ControlMode = PopupSelectionControl.ControlModes.ComboBox;
             m_popupParameter.FirstInitialization = true;
             m_popupParameter.SelectedValue = "";
             m_popupParameter.Items.Remove(AddParameterItem);
@@ -448,7 +448,7 @@ public partial class controls_EditConditionDialog : UserControl
         else
         {
             AddParameterMode = false;
-            m_popupParameter.ControlMode = PopupSelectionControl.ControlModes.Normal;
+            m_popupParameter.ControlMode = PopupSelectionControl.ControlModes.DropDownList;
             if (m_popupParameter.ChildControlsCreated) m_popupParameter.ReCreateChildControls();
         }
 
@@ -488,7 +488,7 @@ public partial class controls_EditConditionDialog : UserControl
         if (InsertEventParameter(strText))
         {
             AddParameterMode = false;
-            m_popupParameter.ControlMode = PopupSelectionControl.ControlModes.Normal;
+            m_popupParameter.ControlMode = PopupSelectionControl.ControlModes.DropDownList;
             // Clearing the cache and refreshing the provider makes the rebind include the newly
             // inserted parameter.
             m_listEventParameters = null;

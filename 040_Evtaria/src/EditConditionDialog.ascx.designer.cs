@@ -15,7 +15,7 @@ public partial class controls_EditConditionDialog
     protected global::System.Web.UI.WebControls.TextBox m_txtValue;
     protected global::System.Web.UI.HtmlControls.HtmlTableRow m_trModulesAndServices;
     protected global::System.Web.UI.WebControls.Label Label3;
-    protected global::Evtaria.Web.UI.PopupControl m_popupModulesAndServices;
+    protected global::Evtaria.Web.UI.Controls.PopupSelection.PopupControl m_popupModulesAndServices;
     protected global::System.Web.UI.WebControls.Button m_btSave;
     protected global::System.Web.UI.WebControls.Button m_btCancel;
     protected global::System.Web.UI.WebControls.LinkButton LinkButton1;

@@ -148,7 +148,7 @@ public partial class pages_Error : System.Web.UI.Page
             title = null;
             message = null;
 
-            var nErrorType = WebIOHelper.GetInstance().GetRequestParamEnum<ErrorTypes>(RequestParam.ReqParams.ErrorType);
+            var nErrorType = WebIOHelper.GetInstance().GetRequestParamEnum<ErrorTypes>(RequestParam.ReqParams.error);
 
             if (nErrorType != null && nErrorType.HasValue && nErrorType.Value == ErrorTypes.AadLoginError)
             {

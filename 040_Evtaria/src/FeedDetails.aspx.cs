@@ -19,17 +19,17 @@ using Evtaria.DataAccess;
 using Evtaria.DataAccess.EA;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.DataAccess.EA.AccessControl;
-using Evtaria.DataAccess.EA.ActiveDirectory;
 using Evtaria.DataAccess.EA.CommonData;
+using Evtaria.DataAccess.EA.ActiveDirectory;
 using Evtaria.DataAccess.EA.Tenants;
 using Evtaria.DataAccess.EA.Feeds;
 
 using Evtaria.Web.UI;
-using Evtaria.Web.UI.Icons;
 
 using Evtaria.Web.Security.EnterpriseAlert;
 using Evtaria.Web.UI.Tenants;
 using Evtaria.Web.UI.Roles;
+using Evtaria.Web.Http;
 using Evtaria.Models.Feeds;
 using Evtaria.Xml.UserMessages;
 
@@ -105,14 +105,14 @@ public partial class SubscriptionFeedDetailsPage : DetailsPage, IPostBackEventHa
 
                 new PermissionRequirement
                 {
-                    Type = Evtaria.Models.AccessControl.PermissionTypes.NotEscalationFeedsPermission,
-                    Scope = Evtaria.Models.AccessControl.ScopeTypes.SelfAndInGlobalOrTenants
+                    Type = Evtaria.Models.AccessControl.PermissionTypes.ViewFeed,
+                    Scope = Evtaria.Models.AccessControl.ScopeTypes.Tenant
                 },
 
                 new PermissionRequirement
                 {
-                    Type = Evtaria.Models.AccessControl.PermissionTypes.EditNotificationFeed,
-                    Scope = Evtaria.Models.AccessControl.ScopeTypes.SelfAndInGlobalOrTenants
+                    Type = Evtaria.Models.AccessControl.PermissionTypes.EditFeed,
+                    Scope = Evtaria.Models.AccessControl.ScopeTypes.Tenant
                 }
             };
         }
@@ -144,7 +144,7 @@ public partial class SubscriptionFeedDetailsPage : DetailsPage, IPostBackEventHa
         {
             // A new feed needs the add permission in the global or tenant scope, while an existing
             // feed is checked for edit permission on that single feed.
-            if (!ValidatePermission(MMIdentity.UserInfo, Evtaria.Models.AccessControl.PermissionTypes.AddNotificationFeed, Evtaria.Models.AccessControl.ScopeTypes.GlobalOrTenants))
+            if (!ValidatePermission(MMIdentity.UserInfo, Evtaria.Models.AccessControl.PermissionTypes.CreateFeed, Evtaria.Models.AccessControl.ScopeTypes.Tenant))
             {
                 //The user has no permission to create new feeds
                 RedirectForInsufficientPermissions();
@@ -548,17 +548,17 @@ public partial class SubscriptionFeedDetailsPage : DetailsPage, IPostBackEventHa
                 {
                     // The options are rebuilt from scratch on every save, so an override flag is
                     // dropped again once the name or description matches the directory value.
-                    feed.FeedOptions = FeedOptions.ADSynchronized;
+                    feed.FeedOptions = FeedOptions.AD_Synchronized;
                     if (feed.Name != feed.ADName)
                     {
-                        feed.FeedOptions = feed.FeedOptions | FeedOptions.ADNameOverwritten;
+                        feed.FeedOptions = feed.FeedOptions | FeedOptions.AD_SyncedFeedNameEdited;
                     }
                     // When both descriptions are null, empty or whitespace they count as equal;
                     // for example, null against "" sets no override flag even though the strings
                     // differ.
                     if (feed.Description != feed.ADDescription && (!string.IsNullOrWhiteSpace(feed.Description) || !string.IsNullOrWhiteSpace(feed.ADDescription)))
                     {
-                        feed.FeedOptions = feed.FeedOptions | FeedOptions.ADDescriptionOverwritten;
+                        feed.FeedOptions = feed.FeedOptions | FeedOptions.AD_SyncedFeedDescriptionEdited;
                     }
                 }
                 else
@@ -571,12 +571,12 @@ public partial class SubscriptionFeedDetailsPage : DetailsPage, IPostBackEventHa
                 TenantSelectionManager.SaveTenants(feed.ID, EntityTypes.Feed, m_pcTenants);
                 if (feed.IsADSynchronized)
                 {
-                    int? adId = ActiveDirectoryDataManager.GetActiveDirectoryInfoID(ObjectTypes.Feed, feed.ID);
+                    int? adId = ActiveDirectoryDataManager.GetActiveDirectoryInfoID(ObjectTypes.SubscriptionTeam, feed.ID);
                     if (adId != null)
                     {
                         // The directory sync record of the feed gets the same tenants as the feed,
                         // so the next sync does not bring back the old tenant assignment.
-                        TenantDataManager.SetTenantsOfEntity(adId.Value, EntityTypes.FeedAD, TenantSelectionManager.GetSelectedTenantIDs(m_pcTenants));
+                        TenantDataManager.SetTenantsOfEntity(adId.Value, EntityTypes.ADObject, TenantSelectionManager.GetSelectedTenantIDs(m_pcTenants));
                     }
                 }
             }
@@ -694,7 +694,7 @@ public partial class SubscriptionFeedDetailsPage : DetailsPage, IPostBackEventHa
         // without renaming still passes.
         if (CurrentID > 0)
         {
-            args.IsValid = !SystemObjectDataManager.NameExists(m_txtName.Text, RecipientTypes.Tag, CurrentID);
+            args.IsValid = !SystemObjectDataManager.NameExists(m_txtName.Text, RecipientTypes.SubscriptionFeed, CurrentID);
         }
         else
         {
@@ -709,7 +709,7 @@ public partial class SubscriptionFeedDetailsPage : DetailsPage, IPostBackEventHa
         PageMethodResult result = FundamentalBasePage.PerformWebMethodAction(delegate ()
         {
             var user = MMIdentity.Current.UserInfo;
-            var scope = RoleManager.GetPermissionScope(user, Evtaria.Models.AccessControl.PermissionTypes.NotEscalationFeedsPermission);
+            var scope = RoleManager.GetPermissionScope(user, Evtaria.Models.AccessControl.PermissionTypes.ViewFeed);
             // Without any scope for this permission the action returns null, and the caller then
             // returns an empty list.
             if (scope == null)
@@ -775,7 +775,7 @@ public partial class SubscriptionFeedDetailsPage : DetailsPage, IPostBackEventHa
                 // Database errors and other unexpected exceptions are wrapped in WebUIException
                 // with separate codes; security and UI exceptions are passed through unchanged.
                 // All of them end in the outer catch and are shown in the header.
-                throw new Evtaria.Web.UI.WebUIException(Evtaria.Web.UI.WebUIException.MMErrors.D00028, e);
+                throw new Evtaria.Web.UI.WebUIException(Evtaria.Web.UI.WebUIException.MMErrors.DatabaseGeneric, e);
             }
             catch (Evtaria.Web.Security.SecurityException)
             {
@@ -790,7 +790,7 @@ public partial class SubscriptionFeedDetailsPage : DetailsPage, IPostBackEventHa
             }
             catch (Exception e)
             {
-                throw new Evtaria.Web.UI.WebUIException(Evtaria.Web.UI.WebUIException.MMErrors.D00026, e);
+                throw new Evtaria.Web.UI.WebUIException(Evtaria.Web.UI.WebUIException.MMErrors.InternalError, e);
             }
         }
         catch (Evtaria.Web.UI.WebUIException ex)

@@ -26,7 +26,7 @@ public partial class SubscriptionFeedDetailsPage
     protected global::System.Web.UI.HtmlControls.HtmlTableRow m_trTenants;
     protected global::System.Web.UI.WebControls.Label labelTenants;
     protected global::Evtaria.Web.UI.Controls.Validators.GroupedFieldValidator m_ValidateTenants;
-    protected global::Evtaria.Web.UI.PopupControl m_pcTenants;
+    protected global::Evtaria.Web.UI.Controls.PopupSelection.PopupControl m_pcTenants;
     protected global::System.Web.UI.WebControls.Label label1;
     protected global::System.Web.UI.WebControls.CheckBox m_chkPublic;
     protected global::System.Web.UI.WebControls.Label label4;

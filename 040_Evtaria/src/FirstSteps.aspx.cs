@@ -9,7 +9,6 @@ using System.Resources;
 using Evtaria.Models.Help;
 using Evtaria.Models.AccessControl;
 using static Evtaria.Web.UI.Roles.PermissionRequirements;
-using static PDFRightsManagement.WebUsageRightsConstants;
 
 public partial class FirstSteps : Evtaria.Web.UI.BasePageSlim
 {

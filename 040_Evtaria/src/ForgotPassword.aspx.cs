@@ -12,7 +12,6 @@ using Evtaria.Models.Profiles;
 using Evtaria.Common.Helper;
 using System.Threading;
 using Evtaria.Web.UI.Controls.ConfigurationControl;
-using static PDFRightsManagement.WebUsageRightsConstants;
 
 /// <summary>
 /// Code behind class for page ForgotPassword.aspx.
@@ -249,16 +248,16 @@ public partial class pages_ForgotPassword : BasePageSlim
             // The update runs on the same data context as the link lookup.
             ForgotPasswordDataManager.ResultUpdatePWD nResult = Evtaria.DataAccess.EA.ForgotPasswordDataManager.UpdatePassword(mmea, link.ID, strPassword);
 
-            // Both NoLink and NoProfile are reported to the user as a deleted profile.
-            if (nResult == ForgotPasswordDataManager.ResultUpdatePWD.NoLink)
+            // Both EntityDeleted and EntityNotFound are reported to the user as a deleted profile.
+            if (nResult == ForgotPasswordDataManager.ResultUpdatePWD.EntityDeleted)
             {
                 return new PageMethodResult(PageMethodStatusTypes.Error, Resources.StringTable.FORGOT_PWD_RESET_ERROR_LINK_TITLE, Resources.StringTable.FORGOT_PWD_RESET_ERROR_PROFILE_NOT_AVAILABLE, ResetPasswordResults.ProfileDeleted);
             }
-            if (nResult == ForgotPasswordDataManager.ResultUpdatePWD.NoProfile)
+            if (nResult == ForgotPasswordDataManager.ResultUpdatePWD.EntityNotFound)
             {
                 return new PageMethodResult(PageMethodStatusTypes.Error, Resources.StringTable.FORGOT_PWD_RESET_ERROR_LINK_TITLE, Resources.StringTable.FORGOT_PWD_RESET_ERROR_PROFILE_NOT_AVAILABLE, ResetPasswordResults.ProfileDeleted);
             }
-            else if(nResult == ForgotPasswordDataManager.ResultUpdatePWD.LinkRemoved)
+            else if(nResult == ForgotPasswordDataManager.ResultUpdatePWD.LinkNotFound)
             {
                 return new PageMethodResult(PageMethodStatusTypes.Error, Resources.StringTable.FORGOT_PWD_RESET_ERROR_LINK_TITLE, Resources.StringTable.FORGOT_PWD_RESET_ERROR_LINK_NA, ResetPasswordResults.LinkNotFound);
             }

@@ -172,7 +172,7 @@ public class HealthMonitor : IHttpHandler
             WebDiagnostics.Current.Logger.LogDebug("Health check request.");
 
             var checkSystemHealthResults = KernelInstanceDataManager.CheckSystemHealth();
-            if (checkSystemHealthResults != KernelInstanceDataManager.SystemHeathCheckResults.Success)
+            if (checkSystemHealthResults != KernelInstanceDataManager.SystemHeathCheckResults.OK)
             {
                 SetStatusServiceUnhealthy(context, "One or more Enterprise Alert services are not available. Result: " + checkSystemHealthResults.ToString(), null, null);
                 return;

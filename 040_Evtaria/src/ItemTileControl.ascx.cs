@@ -9,20 +9,15 @@ using System.Web.UI.WebControls;
 
 using Resources;
 using Evtaria.Common;
-using Evtaria.Common.DataAccess;
 using Evtaria.Common.Definitions.EnterpriseAlert;
-using Evtaria.Common.Communication.EnterpriseAlert;
 using Evtaria.Common.Security;
 using Evtaria.Database;
 using Evtaria.DataAccess;
 using Evtaria.DataAccess.EA.Events;
-using Evtaria.Models.EnterpriseAlert;
 using Evtaria.Web;
 using Evtaria.Web.UI;
-using Evtaria.Web.UI.Presenters;
 using Evtaria.Web.UI.Controls;
 using Evtaria.Web.UI.Controls.ExtendedComposite;
-using Evtaria.Web.UI.Controls.Navigation.ScheduleControl;
 using Evtaria.Web.UI.Policies;
 
 /// <summary>

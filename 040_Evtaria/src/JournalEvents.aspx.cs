@@ -12,14 +12,12 @@ using System.Xml.XPath;
 using System.Xml.Xsl;
 using System.Threading;
 using Evtaria.Common;
-using Evtaria.Configuration.ConfigurationSettings;
 using Evtaria.DataAccess.EA.AccessControl;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.DataAccess.EA.Events;
 using Evtaria.DataAccess.EA.Policies;
 using Evtaria.Models.AccessControl;
 using Evtaria.Models.Modules;
-using Evtaria.Models.Portal;
 using Evtaria.Models.Profiles;
 using Evtaria.Web.Helper;
 using Evtaria.Web.UI;
@@ -417,7 +415,7 @@ public partial class pages_JournalEvents : Evtaria.Web.UI.BasePage, IPostBackEve
 		get
 		{
 			return new[]{
-				new PermissionRequirement() { Type = PermissionTypes.ReadEvents, Scope = ScopeTypes.Any },
+				new PermissionRequirement() { Type = PermissionTypes.ViewEventsHistory, Scope = ScopeTypes.Yes },
 				};
 		}
 	}
@@ -551,7 +549,7 @@ public partial class pages_JournalEvents : Evtaria.Web.UI.BasePage, IPostBackEve
 		base.OnPageLoad(sender, e);
 		//after this action,      the programmer can set the current page event handler
 		//                        the programmer can override the behavior of the base class
-		if (CurrentAction == StandardPageActions.list)
+		if (CurrentAction == StandardPageActions.none)
 		{
 			InitOverview();
 		}
@@ -614,11 +612,11 @@ public partial class pages_JournalEvents : Evtaria.Web.UI.BasePage, IPostBackEve
 			}
 			catch (DbException dbException)
 			{
-				throw new WebUIException(WebUIException.MMErrors.DbError, dbException);
+				throw new WebUIException(WebUIException.MMErrors.DatabaseGeneric, dbException);
 			}
 			catch (Exception exception)
 			{
-				throw new WebUIException(WebUIException.MMErrors.General, exception);
+				throw new WebUIException(WebUIException.MMErrors.NoSpecific, exception);
 			}
 		}
 		catch (WebUIException uiException)
@@ -664,11 +662,11 @@ public partial class pages_JournalEvents : Evtaria.Web.UI.BasePage, IPostBackEve
 			}
 			catch (DbException dbException)
 			{
-				throw new WebUIException(WebUIException.MMErrors.DbError, dbException);
+				throw new WebUIException(WebUIException.MMErrors.DatabaseGeneric, dbException);
 			}
 			catch (Exception exception)
 			{
-				throw new WebUIException(WebUIException.MMErrors.General, exception);
+				throw new WebUIException(WebUIException.MMErrors.NoSpecific, exception);
 			}
 		}
 		catch (WebUIException uiException)
@@ -895,7 +893,7 @@ public partial class pages_JournalEvents : Evtaria.Web.UI.BasePage, IPostBackEve
 			{
 				List<RequestParam> requestParams = new List<RequestParam>()
 						{
-							new RequestParam(RequestParam.ReqParams.Id, triggeredPolicy.PolicyId.ToString())
+							new RequestParam(RequestParam.ReqParams.id, triggeredPolicy.PolicyId.ToString())
 						};
 
 				//the href to the policy edit page
@@ -1192,7 +1190,7 @@ public partial class pages_JournalEvents : Evtaria.Web.UI.BasePage, IPostBackEve
 					{
 						List<RequestParam> requestParams = new List<RequestParam>();
 						requestParams.Add(new RequestParam(RequestParam.ReqParams.action, StandardPageActions.view.ToString()));
-						requestParams.Add(new RequestParam(RequestParam.ReqParams.Id, e.CommandArgument.ToString()));
+						requestParams.Add(new RequestParam(RequestParam.ReqParams.id, e.CommandArgument.ToString()));
 					
 						UrlManager.Redirect(WebIOHelper.GetInstance().GetCompiledRequestUrl(requestParams));
 					}
@@ -1210,7 +1208,7 @@ public partial class pages_JournalEvents : Evtaria.Web.UI.BasePage, IPostBackEve
 			}
 			catch (Exception exception)
 			{
-				throw new WebUIException(WebUIException.MMErrors.General, exception);
+				throw new WebUIException(WebUIException.MMErrors.NoSpecific, exception);
 			}
 		}
 		catch (WebUIException webException)
@@ -1273,11 +1271,11 @@ public partial class pages_JournalEvents : Evtaria.Web.UI.BasePage, IPostBackEve
 			}
 			catch (DbException dbException)
 			{
-				throw new WebUIException(WebUIException.MMErrors.SperError, dbException);
+				throw new WebUIException(WebUIException.MMErrors.InternalError, dbException);
 			}
 			catch (Exception exception)
 			{
-				throw new WebUIException(WebUIException.MMErrors.General, exception);
+				throw new WebUIException(WebUIException.MMErrors.NoSpecific, exception);
 			}
 		}
 		catch (WebUIException uiException)
@@ -1316,11 +1314,11 @@ public partial class pages_JournalEvents : Evtaria.Web.UI.BasePage, IPostBackEve
 			}
 			catch (DbException dbException)
 			{
-				throw new WebUIException(WebUIException.MMErrors.SperError, dbException);
+				throw new WebUIException(WebUIException.MMErrors.InternalError, dbException);
 			}
 			catch (Exception exception)
 			{
-				throw new WebUIException(WebUIException.MMErrors.General, exception);
+				throw new WebUIException(WebUIException.MMErrors.NoSpecific, exception);
 			}
 		}
 		catch (WebUIException uiException)
@@ -1435,7 +1433,7 @@ public partial class pages_JournalEvents : Evtaria.Web.UI.BasePage, IPostBackEve
 
 		// 'Operator' and 'Adminsitrator' users must be filtered from users events.
 		// 'Global Administrator' users can see all events.
-		if (FundamentalBasePage.ValidatePermission(MMIdentity.UserInfo, PermissionTypes.ReadEvents, ScopeTypes.Self))
+		if (FundamentalBasePage.ValidatePermission(MMIdentity.UserInfo, PermissionTypes.ViewEventsHistory, ScopeTypes.Self))
 		{
 			searchCriteria.Username = userInfo.Name;
 		}
@@ -1453,7 +1451,7 @@ public partial class pages_JournalEvents : Evtaria.Web.UI.BasePage, IPostBackEve
 			// Global Administrators are restricted to all policies.
 			// Otherwise only related (read) policies are accessible.
 			searchCriteria.TriggeredPoliciesScope = userInfo.IsGlobalAdmin() ?
-				ScopeTypes.All : ScopeTypes.User;
+				ScopeTypes.Yes : ScopeTypes.Self;
 		}
 
 		// Each error is cleared before parsing, so a field corrected since the last search no
@@ -1839,7 +1837,7 @@ public partial class pages_JournalEvents : Evtaria.Web.UI.BasePage, IPostBackEve
 		m_mmTableDetails.CellPadding = 0;
 		m_mmTableDetails.CellSpacing = 0;
 		m_mmTableDetails.CssClass = (!String.IsNullOrEmpty(m_mmTableDetails.CssClass) ? m_mmTableDetails.CssClass + " " : "") + CSS_CLASS_TABLE_SECONDARY_VIEW_DYN;
-		m_mmTableDetails.TableControlsToAppend = MMTable.TableControls.NONE;
+		m_mmTableDetails.TableControlsToAppend = MMTable.TableControls.NoControls;
 		m_mmTableDetails.DescriptionHeader.IsActive = false;
 
 		EnsureMMTableDesign(m_mmTableDetails, true);
@@ -1864,7 +1862,7 @@ public partial class pages_JournalEvents : Evtaria.Web.UI.BasePage, IPostBackEve
 	/// ------------------------------------------------------------------------
 	protected void m_btBack_OnClick(object sender, System.EventArgs e)
 	{
-		UrlManager.Redirect(WebIOHelper.GetInstance().RemoveRequestParamsFromActualUrl(RequestParam.ReqParams.action, RequestParam.ReqParams.Id));
+		UrlManager.Redirect(WebIOHelper.GetInstance().RemoveRequestParamsFromActualUrl(RequestParam.ReqParams.action, RequestParam.ReqParams.id));
 	}
 
 	/// ------------------------------------------------------------------------
@@ -2118,7 +2116,7 @@ public partial class pages_JournalEvents : Evtaria.Web.UI.BasePage, IPostBackEve
 	protected override void Page_Init (object sender, EventArgs e)
 	{
 		//always check the license and if gridview is available
-		if (ModuleManager.GetLicensedModules(ConfigurationTypes.InputConnector).Count <= 0)
+		if (ModuleManager.GetLicensedModules(ConfigurationTypes.EventSource).Count <= 0)
 		{
 			RedirectForInsufficientLicense();
 		}

@@ -32,7 +32,7 @@ public class LicenseFileHandler : BasePageSlim, IRequiresSessionState
         Logger.LogDebug("UPLOAD LICENCEFILE START");
     
         context.Response.ContentType = "text/plain";
-        MMIdentity.RestoreUserContextFromSession(saveAuthenticatokenInSession: true);
+        MMIdentity.RestoreUserContextFromSession(true);
         LanguageDisplayManager.SetDefaultLanguageCulture();
 
         LicenseManager.HeaderMessage headerMessage;
@@ -175,7 +175,7 @@ public class LicenseFileHandler : BasePageSlim, IRequiresSessionState
             MMIdentity identity = MMIdentity.Current;
             if (identity == null)
             {
-                MMIdentity.RestoreUserContextFromSession(saveAuthenticatokenInSession: true);
+                MMIdentity.RestoreUserContextFromSession(true);
             }
             identity = MMIdentity.Current;
 
@@ -230,7 +230,7 @@ public class LicenseFileHandler : BasePageSlim, IRequiresSessionState
         try
         {
             Logger.LogDebug("UPLOAD LINK START");
-            MMIdentity.RestoreUserContextFromSession(saveAuthenticatokenInSession: true);
+            MMIdentity.RestoreUserContextFromSession(true);
             LanguageDisplayManager.SetDefaultLanguageCulture();
 
             LicenseManager.HeaderMessage headerMessage = new LicenseManager.HeaderMessage

@@ -13,6 +13,7 @@ using Evtaria.Models.AccessControl;
 using Telerik.WebControls;
 using System.Linq;
 using Evtaria.Web;
+using Evtaria.Common.DateAndTime;
 
 public partial class MessageStatistics : StatisticPage, IPostBackEventHandler
 {
@@ -56,7 +57,7 @@ public partial class MessageStatistics : StatisticPage, IPostBackEventHandler
     {
         get
         {
-            return new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.Read, Scope = ScopeTypes.Messages } };
+            return new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.ViewMessageReports, Scope = ScopeTypes.Yes } };
         }
     }
 
@@ -112,14 +113,14 @@ public partial class MessageStatistics : StatisticPage, IPostBackEventHandler
                BusinessCase.ReportingGroupFromBusinessCaseType(businessCaseType);
 
             // if businessCase is part of a reporting group
-            if (reportingGroupsWithBusinessCase != LicenseRestrictions.ReportingGroups.Unknown)
+            if (reportingGroupsWithBusinessCase != LicenseRestrictions.ReportingGroups.Basic)
             {
                 // validate permissions to selected reporting group
                 LicenseRestrictions.ReportingGroups allowedReportGroupsWithinLicense =
                     LicenseRestrictions.GetLicenseRestrictions().GetAllowedReports();
 
                 // selected reporting group is not within license --> no business case is created
-                if ((reportingGroupsWithBusinessCase & allowedReportGroupsWithinLicense) == LicenseRestrictions.ReportingGroups.Unknown)
+                if ((reportingGroupsWithBusinessCase & allowedReportGroupsWithinLicense) == LicenseRestrictions.ReportingGroups.Basic)
                 {
                     m_BusinessCase = null;
                     return false;
@@ -231,7 +232,7 @@ public partial class MessageStatistics : StatisticPage, IPostBackEventHandler
         AddSubMenuItemBusinessCase(analysisMenuItem, BusinessCaseType.MessagesPerCostCenter, allowedReportingGroups);
 
         // if one of the analysis reports is currently active, highlight extended reports group
-        if (analysisMenuItem.ImageUrl == BasePage.IMAGE_URL_MAIN_MENU_CHECKED)
+        if (analysisMenuItem.ImageUrl == StatisticPage.IMAGE_URL_MAIN_MENU_CHECKED)
             businessCaseMenuItem.SubItems.Width = Int32.Parse(Resources.StringTable.MENU_WIDTH_MSGREPORTS_BCASE_EXTENDET_ANALYSES_ACTIVE);
 
         // Add analysis report menu only if at least one report is added
@@ -268,8 +269,8 @@ public partial class MessageStatistics : StatisticPage, IPostBackEventHandler
 
         // If the business case ist part of a reporting group a
         // license restriction check is needed
-        if (reportGroupOfBusinessCase != LicenseRestrictions.ReportingGroups.Unknown &&
-            (reportGroupOfBusinessCase & allowedReports) == LicenseRestrictions.ReportingGroups.Unknown)
+        if (reportGroupOfBusinessCase != LicenseRestrictions.ReportingGroups.Basic &&
+            (reportGroupOfBusinessCase & allowedReports) == LicenseRestrictions.ReportingGroups.Basic)
             return;
 
         AddSubMenuItemBusinessCase(menuItemParent, businessCase.ToString(), BusinessCase.BusinessCaseNameFromType(businessCase));
@@ -397,7 +398,7 @@ public partial class MessageStatistics : StatisticPage, IPostBackEventHandler
                         dValue = chartTimeFrameItem.YValue2 - chartTimeFrameItem.YValue;
                     tableCellDate.Text = dValue.ToString();
                     tableCellDate.ToolTip = chartTimeFrameItem.ItemMap.ToolTip;
-                    if (m_BusinessCase.ValueScaleUnitType == TimeIntervals.TimeIntervalTypes.Time)
+                    if (m_BusinessCase.ValueScaleUnitType == ValueScaleUnitType.Time)
                         tableCellDate.Text += " " + StatisticTimeFrames.Instance.GetTimeIntervalFromStringTable(valueScaleTimeUnit);
 
                     dTotal += dValue;
@@ -421,7 +422,7 @@ public partial class MessageStatistics : StatisticPage, IPostBackEventHandler
                 tableCellDate = new TableCell();
                 tableCellDate.HorizontalAlign = HorizontalAlign.Center;
                 tableCellDate.Text = dTotal.ToString();
-                if (m_BusinessCase.ValueScaleUnitType == TimeIntervals.TimeIntervalTypes.Time)
+                if (m_BusinessCase.ValueScaleUnitType == ValueScaleUnitType.Time)
                     tableCellDate.Text += " " + StatisticTimeFrames.Instance.GetTimeIntervalFromStringTable(valueScaleTimeUnit);
                 tableRowDate.Cells.Add(tableCellDate);
             }
@@ -450,7 +451,7 @@ public partial class MessageStatistics : StatisticPage, IPostBackEventHandler
                 tableCellDate = new TableCell();
                 tableCellDate.HorizontalAlign = HorizontalAlign.Center;
                 tableCellDate.Text = dValue.ToString();
-                if (m_BusinessCase.ValueScaleUnitType == TimeIntervals.TimeIntervalTypes.Time)
+                if (m_BusinessCase.ValueScaleUnitType == ValueScaleUnitType.Time)
                     tableCellDate.Text += " " + StatisticTimeFrames.Instance.GetTimeIntervalFromStringTable(valueScaleTimeUnit);
                 dTotal += dValue;
                 
@@ -464,7 +465,7 @@ public partial class MessageStatistics : StatisticPage, IPostBackEventHandler
                 tableCellDate.HorizontalAlign = HorizontalAlign.Center;
                 tableCellDate.ID = "ID_SERIES_TOTAL";
                 tableCellDate.Text = dTotal.ToString();
-                if (m_BusinessCase.ValueScaleUnitType == TimeIntervals.TimeIntervalTypes.Time)
+                if (m_BusinessCase.ValueScaleUnitType == ValueScaleUnitType.Time)
                     tableCellDate.Text += " " + StatisticTimeFrames.Instance.GetTimeIntervalFromStringTable(valueScaleTimeUnit);
                 tableRowDate.Cells.Add(tableCellDate);
             }

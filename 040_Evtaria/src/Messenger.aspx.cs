@@ -17,7 +17,7 @@ using Evtaria.Web.UI;
 using Evtaria.Web.UI.Controls.ConfigurationControl;
 using Evtaria.Web.UI.Controls.PopupSelection;
 using Evtaria.Web.UI.Roles;
-using Evtaria.Xml.Meta.EnterpriseAlert;
+using static Evtaria.Xml.Meta.EnterpriseAlert;
 using Evtaria.Net.Jalrolio;
 using Xml = Evtaria.Xml;
 using Common = Evtaria.Common;
@@ -78,10 +78,10 @@ public partial class pages_Messenger : BasePage, IPostBackEventHandler
     {
         get
         {
-            Xml.UserMessages.RecipientTypes eRecipientType = Xml.UserMessages.RecipientTypes.None;
+            Xml.UserMessages.RecipientTypes eRecipientType = Xml.UserMessages.RecipientTypes.Unknown;
 
 			AccountTreeListItem itemRecipient = SelectedRecipient;
-			if (itemRecipient == null) { return Xml.UserMessages.RecipientTypes.None; }
+			if (itemRecipient == null) { return Xml.UserMessages.RecipientTypes.Unknown; }
 
 			string strRecipientType = itemRecipient.Type;
 
@@ -100,10 +100,10 @@ public partial class pages_Messenger : BasePage, IPostBackEventHandler
                         // CreateAndSendAlert.
                         switch (m_popupAlertWorkflowType.SelectedValue)
                         {
-                            case VALUE_PROCEDURE_ESCALATION: { eRecipientType = Xml.UserMessages.RecipientTypes.EscalationTeam; } break;
-                            case VALUE_PROCEDURE_BROADCAST: { eRecipientType = Xml.UserMessages.RecipientTypes.BroadcastTeam; } break;
-                            case VALUE_PROCEDURE_ONCALL: { eRecipientType = Xml.UserMessages.RecipientTypes.EscalationTeam; } break;
-                            default: { eRecipientType = Xml.UserMessages.RecipientTypes.EscalationTeam; } break;
+                            case VALUE_PROCEDURE_ESCALATION: { eRecipientType = Xml.UserMessages.RecipientTypes.EscalationChain; } break;
+                            case VALUE_PROCEDURE_BROADCAST: { eRecipientType = Xml.UserMessages.RecipientTypes.Group; } break;
+                            case VALUE_PROCEDURE_ONCALL: { eRecipientType = Xml.UserMessages.RecipientTypes.EscalationChain; } break;
+                            default: { eRecipientType = Xml.UserMessages.RecipientTypes.EscalationChain; } break;
                         }
                     }
                     break;
@@ -111,16 +111,16 @@ public partial class pages_Messenger : BasePage, IPostBackEventHandler
                     {
                         switch (m_popupAlertWorkflowType.SelectedValue)
                         {
-                            case VALUE_PROCEDURE_ESCALATION: { eRecipientType = Xml.UserMessages.RecipientTypes.EscalationSchedule; } break;
-                            case VALUE_PROCEDURE_BROADCAST: { eRecipientType = Xml.UserMessages.RecipientTypes.BroadcastSchedule; } break;
-                            case VALUE_PROCEDURE_ONCALL: { eRecipientType = Xml.UserMessages.RecipientTypes.EscalationSchedule; } break;
-                            default: { eRecipientType = Xml.UserMessages.RecipientTypes.EscalationSchedule; } break;
+                            case VALUE_PROCEDURE_ESCALATION: { eRecipientType = Xml.UserMessages.RecipientTypes.SuperEscalationChain; } break;
+                            case VALUE_PROCEDURE_BROADCAST: { eRecipientType = Xml.UserMessages.RecipientTypes.SuperGroup; } break;
+                            case VALUE_PROCEDURE_ONCALL: { eRecipientType = Xml.UserMessages.RecipientTypes.SuperEscalationChain; } break;
+                            default: { eRecipientType = Xml.UserMessages.RecipientTypes.SuperEscalationChain; } break;
                         }
                     }
                     break;
                 case VALUE_DESTINATION_TYPE_FEED:
                     {
-                        eRecipientType = Xml.UserMessages.RecipientTypes.Feed;
+                        eRecipientType = Xml.UserMessages.RecipientTypes.SubscriptionFeed;
                     }
                     break;
                 // A recipient whose type string is not user, team, schedule or feed (for example
@@ -131,10 +131,10 @@ public partial class pages_Messenger : BasePage, IPostBackEventHandler
                     {
                         switch (m_popupAlertWorkflowType.SelectedValue)
                         {
-                            case VALUE_PROCEDURE_ESCALATION: { eRecipientType = Xml.UserMessages.RecipientTypes.EscalationTeam; } break;
-                            case VALUE_PROCEDURE_BROADCAST: { eRecipientType = Xml.UserMessages.RecipientTypes.BroadcastTeam; } break;
-                            case VALUE_PROCEDURE_ONCALL: { eRecipientType = Xml.UserMessages.RecipientTypes.EscalationTeam; } break;
-                            default: { eRecipientType = Xml.UserMessages.RecipientTypes.None; } break;
+                            case VALUE_PROCEDURE_ESCALATION: { eRecipientType = Xml.UserMessages.RecipientTypes.EscalationChain; } break;
+                            case VALUE_PROCEDURE_BROADCAST: { eRecipientType = Xml.UserMessages.RecipientTypes.Group; } break;
+                            case VALUE_PROCEDURE_ONCALL: { eRecipientType = Xml.UserMessages.RecipientTypes.EscalationChain; } break;
+                            default: { eRecipientType = Xml.UserMessages.RecipientTypes.Unknown; } break;
                         }
                     }
                     break;
@@ -237,7 +237,7 @@ public partial class pages_Messenger : BasePage, IPostBackEventHandler
 					{
 						strServiceTo = "/Routing/Push/FF";
 					}
-					else if(mediaType.Type == Common.Definitions.MediaType.MediaTypes.KNX)
+					else if(mediaType.Type == Common.Definitions.MediaType.MediaTypes.PushIP)
 					{
 						strServiceTo = "/Routing/PushIP/FF";
 					}
@@ -245,7 +245,7 @@ public partial class pages_Messenger : BasePage, IPostBackEventHandler
 					{
 						// Only the first channel is used when a media type has several routes. An
 						// empty list leaves service_to empty rather than failing.
-						List<Evtaria.Web.UI.MediaChannel> availableChannels = MediaChannelManager.GetMediaChannelsForMediaType(mediaType.Type);
+						List<Evtaria.Web.UI.MediaChannel> availableChannels = MediaChannelManager.GetMediaChannelsForMediaType(mediaType.Type, false, false);
 
 						Evtaria.Web.UI.MediaChannel selectedChannel = null;
 
@@ -297,7 +297,7 @@ public partial class pages_Messenger : BasePage, IPostBackEventHandler
 	{
 		get
 		{
-			Common.Definitions.MediaType.MediaTypes eType = Common.Definitions.MediaType.MediaTypes.None;
+			Common.Definitions.MediaType.MediaTypes eType = Common.Definitions.MediaType.MediaTypes.Unknown;
 
 			TreeListItem tlItemNotificationChannel = SelectedNotificationChannel;
 
@@ -325,21 +325,21 @@ public partial class pages_Messenger : BasePage, IPostBackEventHandler
     {
         get
         {
-            XMLMessageOptions eOptions = XMLMessageOptions.None;
+            XMLMessageOptions eOptions = XMLMessageOptions.NONE;
 
             if (m_multiView.ActiveViewIndex == (int) MessengerViews.Message)
             {
                 if(m_chkDeliveryNotification.Visible && m_chkDeliveryNotification.Checked)
                 {
-                    eOptions |= XMLMessageOptions.DeliveryNotification;
+                    eOptions |= XMLMessageOptions.NOTIFICATION;
                 }
                 if (m_chkFlashSMS.Visible && m_chkFlashSMS.Checked)
                 {
-                    eOptions |= XMLMessageOptions.FlashSMS;
+                    eOptions |= XMLMessageOptions.DIRECTDISPLAY;
                 }
 				if (m_chkRead.Visible && m_chkRead.Checked)
 				{
-					eOptions |= XMLMessageOptions.EscalationRead;
+					eOptions |= XMLMessageOptions.READNOTIFICATION;
 				}
 			}
 
@@ -390,10 +390,10 @@ public partial class pages_Messenger : BasePage, IPostBackEventHandler
 
         base.Page_Init(sender, e);
 
-		m_scriptManagerProxy.Scripts.Add(new ScriptReference("../scripts/controls/popupControl" + BasePage.JS));
-		m_scriptManagerProxy.Scripts.Add(new ScriptReference("../scripts/common/common" + BasePage.JS));
-		m_scriptManagerProxy.Scripts.Add(new ScriptReference("../scripts/AjaxFileUploader" + BasePage.JS));
-		m_scriptManagerProxy.Scripts.Add(new ScriptReference("../scripts/controls/CompositionControl" + BasePage.JS));
+		m_scriptManagerProxy.Scripts.Add(new ScriptReference("../scripts/controls/popupControl" + JS));
+		m_scriptManagerProxy.Scripts.Add(new ScriptReference("../scripts/common/common" + JS));
+		m_scriptManagerProxy.Scripts.Add(new ScriptReference("../scripts/AjaxFileUploader" + JS));
+		m_scriptManagerProxy.Scripts.Add(new ScriptReference("../scripts/controls/CompositionControl" + JS));
 
         //Check suspended server
         String detailMsg;
@@ -547,7 +547,7 @@ public partial class pages_Messenger : BasePage, IPostBackEventHandler
 				// only tenants present in both count.
 				var tenantIds = (tenantIdsUser == null || tenantIdsEntity == null) ? (tenantIdsUser ?? tenantIdsEntity) : tenantIdsUser.Intersect(tenantIdsEntity);
 
-				var availableMediaTypes = tenantIds != null ? RoutingManager.GetAvailableMediaTypesByRoutes(tenantIds.ToArray()) : null as Common.Definitions.MediaType.MediaTypes?;
+				var availableMediaTypes = tenantIds != null ? Evtaria.Web.UI.RoutingManager.GetAvailableMediaTypesByRoutes(tenantIds.ToArray()) : null as Common.Definitions.MediaType.MediaTypes?;
 
 				// The previous selection is saved before the rebuild clears the items, and
 				// restored if it is not empty. If that value is no longer offered, the control
@@ -603,7 +603,7 @@ public partial class pages_Messenger : BasePage, IPostBackEventHandler
 		// Read the available media types and initialize a channel item for each of them
 		foreach (Common.Definitions.MediaType item in MediaChannelManager.GetAvailableMediaTypeInfos(mediaTypesAllowed))
 		{
-			if(item.Type == Common.Definitions.MediaType.MediaTypes.VoiceCall)     //If is voice call, init treeitems for all voice call routes
+			if(item.Type == Common.Definitions.MediaType.MediaTypes.VTS)     //If is voice call, init treeitems for all voice call routes
 			{
 				// The alert voice call item gets a null Tag, unlike the message popup, so
 				// SelectedMediaType and SelectedServiceTo treat it as having no media type. Its
@@ -651,7 +651,7 @@ public partial class pages_Messenger : BasePage, IPostBackEventHandler
 
 				var tenantIds = (tenantIdsUser == null || tenantIdsEntity == null) ? (tenantIdsUser ?? tenantIdsEntity) : tenantIdsUser.Intersect(tenantIdsEntity);
 
-				mediaTypesAllowed = tenantIds != null ? RoutingManager.GetAvailableMediaTypesByRoutes(tenantIds.ToArray()) : null;
+				mediaTypesAllowed = tenantIds != null ? Evtaria.Web.UI.RoutingManager.GetAvailableMediaTypesByRoutes(tenantIds.ToArray()) : null;
 
 				m_popupMessageNotificationChannels.Items.Clear();
 			}
@@ -685,7 +685,7 @@ public partial class pages_Messenger : BasePage, IPostBackEventHandler
 
 			foreach (Common.Definitions.MediaType item in MediaChannelManager.GetAvailableMediaTypeInfos(mediaTypesAllowed))
 			{
-				if (item.Type == Common.Definitions.MediaType.MediaTypes.VoiceCall)     //If is voice call, init treeitems for all voice call routes
+				if (item.Type == Common.Definitions.MediaType.MediaTypes.VTS)     //If is voice call, init treeitems for all voice call routes
 				{
 					m_popupMessageNotificationChannels.Items.Add(InitVoiceCallItem(item));
 				}
@@ -700,7 +700,7 @@ public partial class pages_Messenger : BasePage, IPostBackEventHandler
 
 		foreach (TreeListItem tlItem in m_popupMessageNotificationChannels.Items)
 		{
-			if (tlItem.Tag != null && tlItem.Tag is Common.Definitions.MediaType && (tlItem.Tag as Common.Definitions.MediaType).Type == Common.Definitions.MediaType.MediaTypes.VoiceCall)     //If is voice call, init treeitems for all voice call routes
+			if (tlItem.Tag != null && tlItem.Tag is Common.Definitions.MediaType && (tlItem.Tag as Common.Definitions.MediaType).Type == Common.Definitions.MediaType.MediaTypes.VTS)     //If is voice call, init treeitems for all voice call routes
 			{
 				tlItem.Expandable = !isCustomAddress;
 				tlItem.Expanded = isCustomAddress;
@@ -725,12 +725,12 @@ public partial class pages_Messenger : BasePage, IPostBackEventHandler
 	/// </summary>
 	private TreeListItem InitVoiceCallItem(Common.Definitions.MediaType mediaType)
 	{
-		string voiceCallName = MediaChannelManager.GetMediaTypeNameFromStringTable(Common.Definitions.MediaType.MediaTypes.VoiceCall);
-		string voiceCallValue = Common.Definitions.MediaType.MediaTypes.VoiceCall.ToString();
-		string voiceCallImage = MediaChannelManager.GetMediaTypeImage(Common.Definitions.MediaType.MediaTypes.VoiceCall).ImageUrl;
+		string voiceCallName = MediaChannelManager.GetMediaTypeNameFromStringTable(Common.Definitions.MediaType.MediaTypes.VTS);
+		string voiceCallValue = Common.Definitions.MediaType.MediaTypes.VTS.ToString();
+		string voiceCallImage = MediaChannelManager.GetMediaTypeImage(Common.Definitions.MediaType.MediaTypes.VTS).ImageUrl;
 		TreeListItem tlItemVoice = new TreeListItem(voiceCallName, voiceCallValue, true, voiceCallImage);
 
-		foreach (Evtaria.Web.UI.MediaChannel channel in MediaChannelManager.GetMediaChannelsForMediaType(Common.Definitions.MediaType.MediaTypes.VoiceCall, true))
+		foreach (Evtaria.Web.UI.MediaChannel channel in MediaChannelManager.GetMediaChannelsForMediaType(Common.Definitions.MediaType.MediaTypes.VTS, true, false))
 		{
 			TreeListItem tlItemChannel = new TreeListItem(channel.MediaChannelDisplay, channel.Route, true, voiceCallImage);
 			tlItemChannel.Tag = channel;
@@ -754,11 +754,11 @@ public partial class pages_Messenger : BasePage, IPostBackEventHandler
     {
         Xml.UserMessages.RecipientTypes eRecipientType = SelectedRecipientType;
 
-        bool bRecepientSelected = eRecipientType != Xml.UserMessages.RecipientTypes.None;
-        m_popupAlertWorkflow.Enabled = bRecepientSelected && eRecipientType != Xml.UserMessages.RecipientTypes.Feed;
-        m_popupAlertWorkflowType.Enabled = bRecepientSelected && eRecipientType != Xml.UserMessages.RecipientTypes.Feed;
+        bool bRecepientSelected = eRecipientType != Xml.UserMessages.RecipientTypes.Unknown;
+        m_popupAlertWorkflow.Enabled = bRecepientSelected && eRecipientType != Xml.UserMessages.RecipientTypes.SubscriptionFeed;
+        m_popupAlertWorkflowType.Enabled = bRecepientSelected && eRecipientType != Xml.UserMessages.RecipientTypes.SubscriptionFeed;
 
-        if (bRecepientSelected && eRecipientType != Xml.UserMessages.RecipientTypes.Feed)
+        if (bRecepientSelected && eRecipientType != Xml.UserMessages.RecipientTypes.SubscriptionFeed)
 		{
 			m_popupAlertWorkflowType.Enabled = IsRecipientTypeTeam(eRecipientType);
 
@@ -777,7 +777,7 @@ public partial class pages_Messenger : BasePage, IPostBackEventHandler
             if (IsRecipientTypeUser(eRecipientType) || IsRecipientTypeEscalation(eRecipientType))
             {
                 m_popupAlertWorkflow.Items.Add(new TreeListItem(Resources.StringTable.TICKET_PRIORITY_CRITICAL, ((int)TicketPriorities.Critical).ToString(), true, ticketConverter.GetTicketPriorityImage(TicketPriorities.Critical).ImageUrl));
-                m_popupAlertWorkflow.Items.Add(new TreeListItem(Resources.StringTable.TICKET_PRIORITY_MAJOR, ((int)TicketPriorities.Normal).ToString(), true, ticketConverter.GetTicketPriorityImage(TicketPriorities.Normal).ImageUrl));
+                m_popupAlertWorkflow.Items.Add(new TreeListItem(Resources.StringTable.TICKET_PRIORITY_MAJOR, ((int)TicketPriorities.Major).ToString(), true, ticketConverter.GetTicketPriorityImage(TicketPriorities.Major).ImageUrl));
                 m_popupAlertWorkflow.Items.Add(new TreeListItem(Resources.StringTable.TICKET_PRIORITY_LOW, ((int)TicketPriorities.Low).ToString(), true, ticketConverter.GetTicketPriorityImage(TicketPriorities.Low).ImageUrl));
             }
             else if (IsRecipientTypeBroadcast(eRecipientType))
@@ -785,12 +785,12 @@ public partial class pages_Messenger : BasePage, IPostBackEventHandler
                 // In the broadcast list, major comes first and carries the Normal value.
                 // CreateAndSendAlert relies on that value to turn it into a critical broadcast
                 // with the major flag.
-                m_popupAlertWorkflow.Items.Add(new TreeListItem(Resources.StringTable.TICKET_PRIORITY_MAJOR_BROADCAST, ((int)TicketPriorities.Normal).ToString(), true, ticketConverter.GetTicketPriorityImage(TicketPriorities.Critical).ImageUrl));
-                m_popupAlertWorkflow.Items.Add(new TreeListItem(Resources.StringTable.TICKET_PRIORITY_CRITICAL_BROADCAST, ((int)TicketPriorities.Critical).ToString(), true, ticketConverter.GetTicketPriorityImage(TicketPriorities.Normal).ImageUrl));                
+                m_popupAlertWorkflow.Items.Add(new TreeListItem(Resources.StringTable.TICKET_PRIORITY_MAJOR_BROADCAST, ((int)TicketPriorities.Major).ToString(), true, ticketConverter.GetTicketPriorityImage(TicketPriorities.Critical).ImageUrl));
+                m_popupAlertWorkflow.Items.Add(new TreeListItem(Resources.StringTable.TICKET_PRIORITY_CRITICAL_BROADCAST, ((int)TicketPriorities.Critical).ToString(), true, ticketConverter.GetTicketPriorityImage(TicketPriorities.Major).ImageUrl));                
                 m_popupAlertWorkflow.Items.Add(new TreeListItem(Resources.StringTable.TICKET_PRIORITY_LOW_BROADCAST, ((int)TicketPriorities.Low).ToString(), true, ticketConverter.GetTicketPriorityImage(TicketPriorities.Low).ImageUrl));
             }
         }
-        else if (eRecipientType == Xml.UserMessages.RecipientTypes.Feed)
+        else if (eRecipientType == Xml.UserMessages.RecipientTypes.SubscriptionFeed)
 		{
 			m_popupAlertWorkflow.SelectedValue = "";
 			m_popupAlertWorkflowType.SelectedValue = "";
@@ -798,12 +798,12 @@ public partial class pages_Messenger : BasePage, IPostBackEventHandler
 
         if (m_popupAlertWorkflow.ChildControlsCreated)
         {
-            m_popupAlertWorkflow.ReCreateChildControls();
+            m_popupAlertWorkflow.RecreateItemChildControls();
         }
 
         if (m_popupAlertWorkflowType.ChildControlsCreated)
         {
-            m_popupAlertWorkflowType.ReCreateChildControls();
+            m_popupAlertWorkflowType.RecreateItemChildControls();
         }
 		
 		// This runs after the list rebuild, so a priority that is not in the new list falls back
@@ -822,13 +822,13 @@ public partial class pages_Messenger : BasePage, IPostBackEventHandler
 	{
         Common.Definitions.MediaType.MediaTypes eMediaType = SelectedMediaType;
 
-        bool bValue = (eMediaType == Common.Definitions.MediaType.MediaTypes.TextMessage || eMediaType == Common.Definitions.MediaType.MediaTypes.EMail || eMediaType == Common.Definitions.MediaType.MediaTypes.Voice);
+        bool bValue = (eMediaType == Common.Definitions.MediaType.MediaTypes.Sms || eMediaType == Common.Definitions.MediaType.MediaTypes.Email || eMediaType == Common.Definitions.MediaType.MediaTypes.VTS);
         m_chkDeliveryNotification.Visible = bValue;
 
-        bValue = (eMediaType == Common.Definitions.MediaType.MediaTypes.TextMessage);
+        bValue = (eMediaType == Common.Definitions.MediaType.MediaTypes.Sms);
         m_chkFlashSMS.Visible = bValue;
 
-		bValue = (eMediaType == Common.Definitions.MediaType.MediaTypes.EMail);
+		bValue = (eMediaType == Common.Definitions.MediaType.MediaTypes.Email);
 		m_chkRead.Visible = bValue;
 	}
 
@@ -836,8 +836,8 @@ public partial class pages_Messenger : BasePage, IPostBackEventHandler
     {
         switch (recipientType)
         {
-            case Xml.UserMessages.RecipientTypes.EscalationTeam: return true;
-            case Xml.UserMessages.RecipientTypes.EscalationSchedule: return true;
+            case Xml.UserMessages.RecipientTypes.EscalationChain: return true;
+            case Xml.UserMessages.RecipientTypes.SuperEscalationChain: return true;
         }
         return false;
     }
@@ -846,8 +846,8 @@ public partial class pages_Messenger : BasePage, IPostBackEventHandler
     {
         switch (recipientType)
         {
-            case Xml.UserMessages.RecipientTypes.BroadcastSchedule: return true;
-            case Xml.UserMessages.RecipientTypes.BroadcastTeam: return true;
+            case Xml.UserMessages.RecipientTypes.SuperGroup: return true;
+            case Xml.UserMessages.RecipientTypes.Group: return true;
         }
         return false;
     }
@@ -856,8 +856,8 @@ public partial class pages_Messenger : BasePage, IPostBackEventHandler
     {
         switch (recipientType)
         {
-            case Xml.UserMessages.RecipientTypes.Feed: return true;
-            case Xml.UserMessages.RecipientTypes.ForeignUser: return true;
+            case Xml.UserMessages.RecipientTypes.SubscriptionFeed: return true;
+            case Xml.UserMessages.RecipientTypes.SubscriptionUser: return true;
             case Xml.UserMessages.RecipientTypes.User: return true;
         }
         return false;
@@ -867,10 +867,10 @@ public partial class pages_Messenger : BasePage, IPostBackEventHandler
     {
         switch (recipientType)
         {
-            case Xml.UserMessages.RecipientTypes.BroadcastSchedule: return true;
-            case Xml.UserMessages.RecipientTypes.BroadcastTeam: return true;
-            case Xml.UserMessages.RecipientTypes.EscalationSchedule: return true;
-            case Xml.UserMessages.RecipientTypes.EscalationTeam: return true;
+            case Xml.UserMessages.RecipientTypes.SuperGroup: return true;
+            case Xml.UserMessages.RecipientTypes.Group: return true;
+            case Xml.UserMessages.RecipientTypes.SuperEscalationChain: return true;
+            case Xml.UserMessages.RecipientTypes.EscalationChain: return true;
         }
         return false;
     }
@@ -915,8 +915,8 @@ public partial class pages_Messenger : BasePage, IPostBackEventHandler
             switch (eRecipientType)
             {
                 case Xml.UserMessages.RecipientTypes.User:
-                case Xml.UserMessages.RecipientTypes.BroadcastTeam:
-                case Xml.UserMessages.RecipientTypes.EscalationTeam:
+                case Xml.UserMessages.RecipientTypes.Group:
+                case Xml.UserMessages.RecipientTypes.EscalationChain:
                     {
                         m_accountSelectorMessage.SelectedItem = m_accountSelectorAlert.SelectedItem;
                     }
@@ -953,9 +953,9 @@ public partial class pages_Messenger : BasePage, IPostBackEventHandler
 			TreeListItem messageNotificationItemSelected = m_popupMessageNotificationChannels.SelectedItem;
 
 			//If the message notification channel is a voice call, use the FF voice call channel
-			if (m_accountSelectorMessage.SelectedItemType == AccountTreeListItem.AccountType.Unknown && messageNotificationItemSelected.Tag != null && messageNotificationItemSelected.Tag is Common.Definitions.MediaType && (messageNotificationItemSelected.Tag as Common.Definitions.MediaType).Type == Common.Definitions.MediaType.MediaTypes.VoiceCall)
+			if (m_accountSelectorMessage.SelectedItemType == AccountTreeListItem.AccountType.Unknown && messageNotificationItemSelected.Tag != null && messageNotificationItemSelected.Tag is Common.Definitions.MediaType && (messageNotificationItemSelected.Tag as Common.Definitions.MediaType).Type == Common.Definitions.MediaType.MediaTypes.VTS)
             {
-				m_popupAlertNotificationChannels.SelectedValue = MediaChannelManager.GetMediaChannel("FF", Common.Definitions.MediaType.MediaTypes.VoiceCall).Route;
+				m_popupAlertNotificationChannels.SelectedValue = MediaChannelManager.GetMediaChannel("FF", Common.Definitions.MediaType.MediaTypes.VTS).Route;
 			}
 			else
 			{
@@ -1038,7 +1038,7 @@ public partial class pages_Messenger : BasePage, IPostBackEventHandler
             {
                 Thread.Sleep(MessengerSubmitAndTrackDelay);
             }
-            UrlManager.Redirect(WebIOHelper.GetInstance().AddRequestParamToExistingUrl(RequestParam.ReqParams.SelectedTab, (1).ToString(), "~/pages/AlertCenter.aspx"));
+            UrlManager.Redirect(WebIOHelper.GetInstance().AddRequestParamToExistingUrl(RequestParam.ReqParams.selectedTab, (1).ToString(), "~/pages/AlertCenter.aspx"));
         }
     }
 
@@ -1215,7 +1215,7 @@ public partial class pages_Messenger : BasePage, IPostBackEventHandler
 		// Every alert is sent with the EscalationTicket option on top of the message options;
 		// SelectedOptions returns None on the Alert tab, so in practice the alert carries only
 		// this flag.
-		XMLMessageOptions options = SelectedOptions | XMLMessageOptions.EscalationTicket;
+		XMLMessageOptions options = SelectedOptions | XMLMessageOptions.CREATEALERTTICKET;
 
 		TicketPriorities priority = SelectedAlertPriority;
 
@@ -1225,16 +1225,16 @@ public partial class pages_Messenger : BasePage, IPostBackEventHandler
 		// For broadcasts the priority popup lists "major" with the Normal value. Here it is raised
 		// to Critical, and the broadcast options record that a major broadcast was requested.
 		// Critical and Low broadcasts pass through unchanged with no broadcast options.
-		if(eRecipientType == RecipientTypes.BroadcastSchedule ||  eRecipientType == RecipientTypes.BroadcastTeam )
+		if(eRecipientType == RecipientTypes.SuperGroup ||  eRecipientType == RecipientTypes.Group )
 		{
-			if(priority == TicketPriorities.Normal)
+			if(priority == TicketPriorities.Major)
 			{
 				priority = TicketPriorities.Critical;
-				broadcastOptions = EABroadcastOptions.SendPriorityMajorBroadcastInsteadCritical | EABroadcastOptions.AlsoToEscalationMembersAndManagers;
+				broadcastOptions = EABroadcastOptions.FirstUserAckAcksAlert | EABroadcastOptions.UseTotalNumbersForMinDeliveriesAndAcks;
 			}
 		}
 
-        CXMLMessage message = this.CreateMessage(options, priority);
+        CXMLMessage message = this.CreateMessage(options, (Xml.XMLMessagePriorities.MessagePriority)priority);
         
         message.PutNode("mm_message/mm_header/@usertype_to", ((Int32)eRecipientType).ToString());
 
@@ -1260,7 +1260,7 @@ public partial class pages_Messenger : BasePage, IPostBackEventHandler
 
 		if(m_popupAlertWorkflowType.SelectedValue == VALUE_PROCEDURE_ONCALL)
 		{
-			message.AddNodeRecursive("mm_message/mm_meta/item[@name=\"EAAlertingTimes\"]/value", ((int) AlertingTimes.OneTime).ToString());
+			message.AddNodeRecursive("mm_message/mm_meta/item[@name=\"EAAlertingTimes\"]/value", ((int) EAAlertingTimes.OnCall).ToString());
 		}
 
         SendMessage(message);
@@ -1348,12 +1348,12 @@ public partial class pages_Messenger : BasePage, IPostBackEventHandler
     {
         if (!this.ConfigManager.Init("mmserver-cfg", false))
         {
-            throw new WebUIException(WebUIException.MMErrors.MMCOM_EC_NoValidAdminSignature, new System.Exception(this.ConfigManager.LastError));
+            throw new WebUIException(WebUIException.MMErrors.SecurityError, new System.Exception(this.ConfigManager.LastError));
         }
 
         if (!this.ConfigManager.SendMessage(message))
         {
-            throw new WebUIException(WebUIException.MMErrors.MMCOM_EC_NoValidAdminSignature, new System.Exception(this.ConfigManager.LastError));
+            throw new WebUIException(WebUIException.MMErrors.SecurityError, new System.Exception(this.ConfigManager.LastError));
         }
     }
     #endregion
@@ -1429,7 +1429,7 @@ public partial class pages_Messenger : BasePage, IPostBackEventHandler
                     if(ValidatePermissions(MMIdentity.UserInfo, new PermissionRequirement()
                     {
                         Type = PermissionTypes.ViewAlert,
-                        Scope = ScopeTypes.Messenger
+                        Scope = ScopeTypes.Yes
                     }))
                     {
                         lButtons.Add(ActionBarButtons.SubmitAlertAndTrack);
@@ -1443,7 +1443,7 @@ public partial class pages_Messenger : BasePage, IPostBackEventHandler
                     if (ValidatePermissions(MMIdentity.UserInfo, new PermissionRequirement()
                     {
                         Type = PermissionTypes.ViewMessage,
-                        Scope = ScopeTypes.Messenger
+                        Scope = ScopeTypes.Yes
                     }))
                     {
                         lButtons.Add(ActionBarButtons.SubmitMessageAndTrack);

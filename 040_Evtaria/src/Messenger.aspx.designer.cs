@@ -25,9 +25,9 @@ public partial class pages_Messenger
     protected global::Evtaria.Web.UI.Controls.DropDownAccountSelector.TreeListItem TreeListItem7;
     protected global::Evtaria.Web.UI.Controls.DropDownAccountSelector.TreeListItem TreeListItem8;
     protected global::System.Web.UI.WebControls.CustomValidator m_validateAlertAccount;
-    protected global::Evtaria.Web.UI.ExtendedPopupControl m_popupAlertNotificationChannels;
-    protected global::Evtaria.Web.UI.ExtendedPopupSelectionControl m_popupAlertWorkflow;
-    protected global::Evtaria.Web.UI.ExtendedPopupSelectionControl m_popupAlertWorkflowType;
+    protected global::Evtaria.Web.UI.Controls.PopupSelection.PopupControl m_popupAlertNotificationChannels;
+    protected global::Evtaria.Web.UI.Controls.PopupSelection.PopupSelectionControl m_popupAlertWorkflow;
+    protected global::Evtaria.Web.UI.Controls.PopupSelection.PopupSelectionControl m_popupAlertWorkflowType;
     protected global::System.Web.UI.WebControls.View m_viewManagerTab;
     protected global::Evtaria.Web.UI.TableTitleControl TableTitleControl2;
     protected global::System.Web.UI.WebControls.Literal Literal2;
@@ -37,10 +37,10 @@ public partial class pages_Messenger
     protected global::Evtaria.Web.UI.Controls.DropDownAccountSelector.TreeListItem TreeListItem11;
     protected global::Evtaria.Web.UI.Controls.DropDownAccountSelector.TreeListItem TreeListItem12;
     protected global::System.Web.UI.WebControls.CustomValidator m_validateMessageAccount;
-    protected global::Evtaria.Web.UI.ExtendedPopupControl m_popupMessageNotificationChannels;
-    protected global::Evtaria.Web.UI.ExtendedCheckbox m_chkDeliveryNotification;
-    protected global::Evtaria.Web.UI.ExtendedCheckbox m_chkRead;
-    protected global::Evtaria.Web.UI.ExtendedCheckbox m_chkFlashSMS;
+    protected global::Evtaria.Web.UI.Controls.PopupSelection.PopupControl m_popupMessageNotificationChannels;
+    protected global::Evtaria.Web.UI.Controls.ExtendedCheckBox.ExtendedCheckBoxControl m_chkDeliveryNotification;
+    protected global::Evtaria.Web.UI.Controls.ExtendedCheckBox.ExtendedCheckBoxControl m_chkRead;
+    protected global::Evtaria.Web.UI.Controls.ExtendedCheckBox.ExtendedCheckBoxControl m_chkFlashSMS;
     protected global::System.Web.UI.WebControls.TextBox m_txtSubject;
     protected global::AjaxControlToolkit.TextBoxWatermarkExtender MessageSubjectWatermarkExtender;
     protected global::System.Web.UI.WebControls.CustomValidator m_validatorSubject;

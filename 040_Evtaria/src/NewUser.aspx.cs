@@ -44,12 +44,12 @@ public partial class Users : UsersPage
             m.Link == false && !m.NotAvailableForTenants)
             .ToList();
 
-        if (!validMedias.Exists(m => m.MediaType == MediaType.MediaTypes.Signal))
+        if (!validMedias.Exists(m => m.MediaType == MediaType.MediaTypes.SIGNL))
         {
             if (validMedias.Exists(m => m.MediaType == MediaType.MediaTypes.WorkPhone))
             {
                 var signalInfo = MediaChainMediaInfosDb.Where(
-                        m => m.MediaType == MediaType.MediaTypes.Signal).FirstOrDefault();
+                        m => m.MediaType == MediaType.MediaTypes.SIGNL).FirstOrDefault();
 
                 if (signalInfo != null && signalInfo.NotAvailableForTenants == false)
                 {
@@ -98,7 +98,7 @@ public partial class Users : UsersPage
 
         mediaInfo = mediaInfo.Clone();
 
-        if (mediaInfo.MediaType == MediaType.MediaTypes.Signal)
+        if (mediaInfo.MediaType == MediaType.MediaTypes.SIGNL)
         {
             m_contactMediaManager.LoadMediaChainMediaTypeInfoContactAddress(mediaInfo, GetUser());
         }
@@ -267,7 +267,7 @@ public partial class Users : UsersPage
                         prof =>
                             prof.MediaTypeInfos.Where(
                                 media =>
-                                    (media.MediaType == MediaType.MediaTypes.WorkPhone || media.MediaType == MediaType.MediaTypes.Signal) &&
+                                    (media.MediaType == MediaType.MediaTypes.WorkPhone || media.MediaType == MediaType.MediaTypes.SIGNL) &&
                                     media.Site == null).Count() > 0).Count();
             }
             else
@@ -404,7 +404,7 @@ public partial class Users : UsersPage
     {
         get
         {
-            return WebIOHelper.GetInstance().GetRequestParamString(Evtaria.Web.Helper.RequestParam.ReqParams.request_checker) == "added";
+            return WebIOHelper.GetInstance().GetRequestParamString(Evtaria.Web.Helper.RequestParam.ReqParams.subaction) == "added";
         }
     }
 
@@ -689,7 +689,7 @@ public partial class Users : UsersPage
         {
             try
             {
-                if (WebIOHelper.GetInstance().GetRequestParamString(Evtaria.Web.Helper.RequestParam.ReqParams.request_subtype) == Tasks.SwitchTicketAvailability.ToString())
+                if (WebIOHelper.GetInstance().GetRequestParamString(Evtaria.Web.Helper.RequestParam.ReqParams.task) == Tasks.SwitchTicketAvailability.ToString())
                 {
                     SwitchTicketAvailability(nID);
                 }
@@ -700,11 +700,11 @@ public partial class Users : UsersPage
             }
             catch (System.Data.Odbc.OdbcException exOE)
             {
-                throw new Evtaria.Web.UI.WebUIException(Evtaria.Web.UI.WebUIException.MMErrors.DBAccessError, exOE);
+                throw new Evtaria.Web.UI.WebUIException(Evtaria.Web.UI.WebUIException.MMErrors.DatabaseGeneric, exOE);
             }
             catch (Exception ex)
             {
-                throw new Evtaria.Web.UI.WebUIException(Evtaria.Web.UI.WebUIException.MMErrors.Unkown, ex);
+                throw new Evtaria.Web.UI.WebUIException(Evtaria.Web.UI.WebUIException.MMErrors.Unknown, ex);
             }
         }
         catch (Evtaria.Web.UI.WebUIException exUI)

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using MigraDoc;
 using Evtaria.Common.IO;
 using Evtaria.Models.AccessControl;
 using Evtaria.DataAccess.EA.OnCall;
@@ -460,7 +459,7 @@ public partial class OnCallHandler : Evtaria.Web.UI.BasePageSlim, System.Web.Ses
 
 			OnCallPdfExport onCallPdfExport = new OnCallPdfExport();
 			var createPdfResults = onCallPdfExport.CreatePDF(iCurrentPlanId, currentDateValue.Year, bIsMonthView == false ? (int?)null : currentDateValue.Month, strGeneratedDate);
-			PdfSharp.Pdf.PdfDocument document = createPdfResults.Document;
+			PdfSharpCore.Pdf.PdfDocument document = createPdfResults.Document;
 			if (createPdfResults.TitlePart1.Length > 70)
 			{
 				createPdfResults.TitlePart1 = createPdfResults.TitlePart1.Substring(0, 70) + "...";

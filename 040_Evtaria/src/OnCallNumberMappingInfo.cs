@@ -2,7 +2,7 @@ using System;
 using System.Web;
 using Evtaria.Common.Definitions.EnterpriseAlert;
 using Evtaria.Models.OnCall;
-using Evtaria.Common.Definitions.MediaType;
+using static Evtaria.Common.Definitions.MediaType;
 
 /// <summary>
 /// Holds the fields shared with OnCallContactAddressInfo; both conversion methods copy the same

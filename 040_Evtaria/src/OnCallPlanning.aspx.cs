@@ -11,7 +11,6 @@ using Evtaria.Models.AccessControl;
 using Evtaria.Models.OnCall;
 using Evtaria.Models.Profiles;
 using Evtaria.Web.UI;
-using Evtaria.Web.UI.DocumentEdgeMode;
 using Evtaria.Web.UI.OnCall;
 using Evtaria.Web.UI.Roles;
 using Resources;

@@ -5,10 +5,9 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using Evtaria.DataAccess.EA;
 using Evtaria.Web.UI;
+using static Evtaria.Web.UI.TileControl;
 using Evtaria.Web.UI.Dashboard;
 using Evtaria.Web.UI.Roles;
-using Evtaria.Web.UI.TileControl;
-using Evtaria.Web.UI.UserPreferences;
 using Evtaria.Common.Conversion;
 using Evtaria.Models.AccessControl;
 

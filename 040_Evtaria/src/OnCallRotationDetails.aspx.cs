@@ -7,12 +7,9 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Data.SqlClient;
 using Evtaria.Common.Definitions;
-using Evtaria.Common.Definitions.MediaType;
-using Evtaria.Core.DataAccess.EnterpriseAlert;
-using Evtaria.Core.DataAccess.Mobile;
+using static Evtaria.Common.Definitions.MediaType;
 
 
-using Evtaria.Web.UI.NavigationManager;
 using Evtaria.Models.OnCall;
 
 

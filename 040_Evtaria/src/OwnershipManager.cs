@@ -91,7 +91,7 @@ public class OwnershipManager
         {
             aclID = AccessControlManager.InsertAccessItem(resourceType);
         }
-        AccessControlManager.InsertPermission(aclID, AccountType.User, profile.ID, managePermission);
+        AccessControlManager.InsertPermission(aclID, AccountType.Profile, profile.ID, managePermission);
         return aclID;
     }
 }

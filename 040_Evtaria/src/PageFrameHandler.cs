@@ -9,15 +9,11 @@ using Evtaria.Web;
 using Evtaria.Web.Security.EnterpriseAlert;
 using Evtaria.Web.UI;
 using Evtaria.DataAccess.EA.Menu;
-using Evtaria.DataAccess.EA.Users;
-using Evtaria.DataAccess.EA.AlarmClient;
-using EAPortal.Old_App_Code.Auditing.Audit.Login;
 using EAPortal.Old_App_Code.UI.Managers;
 using Evtaria.Web.UI.Dashboard;
 using EAPortal.Old_App_Code.SystemStatus;
 using Evtaria.Common.Conversion;
 using Evtaria.Models.PageFrame;
-using EAPortal.Old_App_Code.UI.Authentication.RedirectUrlHandling;
 
 /// <summary>
 /// Page methods that change the signed-in user's shortcuts, display time zone, language and color

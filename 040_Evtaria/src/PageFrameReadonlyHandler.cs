@@ -9,7 +9,6 @@ using Evtaria.Web;
 using Evtaria.Web.UI;
 using Evtaria.Web.UI.Dashboard;
 using Evtaria.DataAccess.EA.Menu;
-using Evtaria.DataAccess.EA.Users;
 
 /// <summary>
 /// Read-only session state: methods here may read session in parallel with other requests, but

@@ -9,6 +9,7 @@ using Evtaria.Web.UI;
 using Evtaria.Web.UI.Controls.DropDownAccountSelector;
 using Evtaria.Web.UI.Policies;
 using Resources;
+using EAPortal.WebRoot.controls.policy;
 
 /// <summary>
 /// Popup dialog for a policy's alert options on one destination; it keeps only the policy id,

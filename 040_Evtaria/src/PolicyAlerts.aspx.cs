@@ -11,7 +11,6 @@ using Evtaria.DataAccess.EA;
 using Evtaria.DataAccess.EA.AccessControl;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.DataAccess.EA.Policies;
-using Evtaria.DataAccess.EA.Shared;
 
 using Evtaria.Models.AccessControl;
 using Evtaria.Models.Profiles;
@@ -20,7 +19,6 @@ using Evtaria.Web.Helper;
 using static Evtaria.Web.Helper.RequestParam;
 
 using Evtaria.Web.UI;
-using Evtaria.Web.UI.AccessControl;
 using Evtaria.Web.UI.Controls.SearchPanel;
 using Evtaria.Web.UI.License;
 using Evtaria.Web.UI.Policies;
@@ -389,7 +387,7 @@ public partial class pages_PolicyAlerts : BasePage, IPostBackEventHandler
         m_titleOverview.DataBind();
 
         SortDirections sortDirections = SortDirections.NONE;
-        PolicyColumns policyColumns = PolicyColumns.NAME;
+        PolicyColumns policyColumns = PolicyColumns.Name;
         if (SortArguments != null)
         {
             // The cast assumes SortDirections shares numeric values with SortDirection. An unknown
@@ -399,10 +397,10 @@ public partial class pages_PolicyAlerts : BasePage, IPostBackEventHandler
             switch (SortArguments.SortExpression)
             {
                 case SORT_EXPRESSION_SOURCE:
-                    policyColumns = PolicyColumns.SOURCE;
+                    policyColumns = PolicyColumns.Source;
                     break;
                 case SORT_EXPRESSION_DESTINATION:
-                    policyColumns = PolicyColumns.DESTINATION;
+                    policyColumns = PolicyColumns.Destination;
                     break;
                 case SORT_EXPRESSION_EXECUTION_TIMESTAMP:
                     policyColumns = PolicyColumns.LAST_EXECUTIONTIME;
@@ -414,7 +412,7 @@ public partial class pages_PolicyAlerts : BasePage, IPostBackEventHandler
                     policyColumns = PolicyColumns.EXECUTION_24;
                     break;
                 case SORT_EXPRESSION_NAME:
-                    policyColumns = PolicyColumns.NAME;
+                    policyColumns = PolicyColumns.Name;
                     break;
             }
         }
@@ -638,7 +636,7 @@ public partial class pages_PolicyAlerts : BasePage, IPostBackEventHandler
 
                 // Show editor page
                 string sRedirectTarget = Evtaria.Web.Helper.WebIOHelper.GetInstance().
-                    AddRequestParameterToURI(PAGE_URL_POLICY_EDIT, ReqParams.PolicyId.ToString(),
+                    AddRequestParameterToURI(PAGE_URL_POLICY_EDIT, ReqParams.PolicyID.ToString(),
                         e.CommandArgument.ToString());
 
                 EventProviderManager.RefreshEventProviders(false);
@@ -732,7 +730,7 @@ public partial class pages_PolicyAlerts : BasePage, IPostBackEventHandler
             }
             catch (DbException ex)
             {
-                throw new WebUIException(WebUIException.MMErrors.DBAccessError, ex);
+                throw new WebUIException(WebUIException.MMErrors.DatabaseReadFailed, ex);
             }
             catch (Exception ex)
             {
@@ -814,7 +812,7 @@ public partial class pages_PolicyAlerts : BasePage, IPostBackEventHandler
             }
             catch (DbException ex)
             {
-                throw new WebUIException(WebUIException.MMErrors.DBUpdateError, ex);
+                throw new WebUIException(WebUIException.MMErrors.DatabaseUpdateFailed, ex);
             }
             catch (Exception ex)
             {
@@ -855,7 +853,7 @@ public partial class pages_PolicyAlerts : BasePage, IPostBackEventHandler
             }
             catch (DbException ex)
             {
-                throw new WebUIException(WebUIException.MMErrors.DBAccessError, ex);
+                throw new WebUIException(WebUIException.MMErrors.DatabaseReadFailed, ex);
             }
             catch (Exception ex)
             {
@@ -910,7 +908,7 @@ public partial class pages_PolicyAlerts : BasePage, IPostBackEventHandler
             }
             catch (DbException ex)
             {
-                throw new WebUIException(WebUIException.MMErrors.DBUpdateError, ex);
+                throw new WebUIException(WebUIException.MMErrors.DatabaseUpdateFailed, ex);
             }
             catch (Exception ex)
             {
@@ -994,7 +992,7 @@ public partial class pages_PolicyAlerts : BasePage, IPostBackEventHandler
             }
             catch (DbException ex)
             {
-                throw new WebUIException(WebUIException.MMErrors.DBUpdateError, ex);
+                throw new WebUIException(WebUIException.MMErrors.DatabaseUpdateFailed, ex);
             }
             catch (Exception ex)
             {
@@ -1129,7 +1127,7 @@ public partial class pages_PolicyAlerts : BasePage, IPostBackEventHandler
             // If the last execution timestamp is available, redirect to a filtered row count page.
             var queryParameters = new List<RequestParam>
             {
-                new RequestParam(ReqParams.SearchText, Server.UrlEncode(policy.Name)),
+                new RequestParam(ReqParams.searchText, Server.UrlEncode(policy.Name)),
                 new RequestParam(ReqParams.PageIndex, "0")
             };
 

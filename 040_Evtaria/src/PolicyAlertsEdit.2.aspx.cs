@@ -7,24 +7,22 @@ using Evtaria.DataAccess.EA.AccessControl;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.DataAccess.EA.Events;
 using Evtaria.DataAccess.EA.Policies;
-using Evtaria.DataAccess.EA.Schedule;
 using Evtaria.DataAccess.EA.SystemLog;
 using Evtaria.DataAccess.EA.Tenants;
 using Evtaria.Web.Helper;
-using Evtaria.Web.Helper.RequestParam;
+using static Evtaria.Web.Helper.RequestParam;
 using Evtaria.Web.Security.EnterpriseAlert;
 using Evtaria.Web.UI;
 using Evtaria.Web.UI.Controls;
 using Evtaria.Web.UI.Controls.PopupSelection;
 using Evtaria.Web.UI.Controls.Validators;
 using Evtaria.Web.UI.EnterpriseAlert.Events;
-using Evtaria.Web.UI.Localization;
 using Evtaria.Web.UI.Modules;
 using Evtaria.Web.UI.Policies;
 using Evtaria.Web.UI.Roles;
 using Evtaria.Web.UI.Tenants;
 using Evtaria.Xml;
-using Evtaria.Xml.Meta.EnterpriseAlert;
+using static Evtaria.Xml.Meta.EnterpriseAlert;
 using Evtaria.Xml.Xsl;
 using Resources;
 using System.Collections.Specialized;
@@ -125,7 +123,7 @@ public partial class pages_PolicyAlertsEdit : TabbedBasePage2
                         strReferrer = strLastSegment;
 
                         // save present page id for scroll-back
-                        int nID = WebIOHelper.GetInstance().GetRequestParamInt(ReqParams.Id);
+                        int nID = WebIOHelper.GetInstance().GetRequestParamInt(ReqParams.id);
                         // Only a non-negative id is appended for scroll-back. GetRequestParamInt
                         // is treated here as giving a negative value when the parameter is
                         // missing.

@@ -14,8 +14,7 @@ using Evtaria.Common.Conversion;
 using Evtaria.Models;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.DataAccess.EA.Policies;
-using Evtaria.Xml.Meta.EnterpriseAlert;
-using Evtaria.Securities.EnterpriseAlertEntities;
+using static Evtaria.Xml.Meta.EnterpriseAlert;
 using Evtaria.Models.Events;
 using Evtaria.Models.RemoteActions;
 using Evtaria.Common.Definitions.EnterpriseAlert;
@@ -269,7 +268,7 @@ public partial class pages_PolicyAlertsEdit : Evtaria.Web.UI.TabbedBasePage2, Sy
     private void UpdateNotificationMethodForAllRows()
     {
 
-        var tenantIds = Evtaria.Web.UI.Tenants.TenantSelectionManager.GetSelectedTenantIDs(this.Session, EntityTypes.POLICY)?.ToArray();
+        var tenantIds = Evtaria.Web.UI.Tenants.TenantSelectionManager.GetSelectedTenantIDs(this.Session, EntityTypes.Policy)?.ToArray();
 
         foreach (Object rowObject in m_gridViewPolicies.Rows)
         {
@@ -621,7 +620,7 @@ public partial class pages_PolicyAlertsEdit : Evtaria.Web.UI.TabbedBasePage2, Sy
             viewInfo.DestinationData.WorkflowType = PolicyManager.ConvertToRecipientType(viewInfo.DestinationAddressType, procedure, broadcastOptions);
             // Only the OnCall procedure alerts at both times. All other procedures alert
             // immediately.
-            viewInfo.DestinationData.AlertingTime = (procedure == PolicyProcedures.OnCall) ? EAAlertingTimes.EAALERTINGTIMES_BOTH : EAAlertingTimes.EAALERTINGTIMES_IMMEDIATELY;
+            viewInfo.DestinationData.AlertingTime = (procedure == PolicyProcedures.OnCall) ? EAAlertingTimes.EAALERTINGTIMES_BOTH : EAAlertingTimes.Immediately;
 
 
             if (procedure == PolicyProcedures.VoiceConference)

@@ -7,14 +7,9 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using AjaxControlToolkit;
 using Evtaria.Common;
-using Evtaria.Common.CommonTypes;
-using Evtaria.Common.Definitions.Context;
 using Evtaria.Common.Definitions.EnterpriseAlert;
-using Evtaria.Common.Definitions.EventProvider;
-using Evtaria.Common.Definitions.MediaType;
-using Evtaria.DataAccess.EA.EAService;
+using static Evtaria.Common.Definitions.MediaType;
 using Evtaria.Models.Profiles;
-using Evtaria.Web.Services.WsTypes;
 using Evtaria.Web.UI;
 using Evtaria.Web.UI.Controls.ConfigurationControl;
 using Evtaria.Web.UI.Controls.DropDownAccountSelector;
@@ -24,11 +19,12 @@ using Evtaria.Web.UI.Controls.Validators;
 using Evtaria.Web.UI.Policies;
 using Evtaria.Web.UI.Tenants;
 using Evtaria.Xml;
-using Evtaria.Xml.Meta.EnterpriseAlert;
+using static Evtaria.Xml.Meta.EnterpriseAlert;
 using Evtaria.Xml.UserMessages;
 using EAPortal.Old_App_Code.Policies;
 using Resources;
 using DataAccessEA = Evtaria.DataAccess.EA;
+using Evtaria.Web.UI.Controls.PopupSelection;
 
 public partial class pages_PolicyAlertsEdit : TabbedBasePage2, IPostBackEventHandler
 {
@@ -69,6 +65,24 @@ public partial class pages_PolicyAlertsEdit : TabbedBasePage2, IPostBackEventHan
         Actions,
         Ownership
     } ;
+
+    #endregion
+
+    #region Nested Type: PolicyTabs
+
+    /// <summary>
+    /// The page's tabs, in the order of the tab header's items and the multi view's views.
+    /// </summary>
+    private enum PolicyTabs
+    {
+        General,
+        Conditions,
+        Message,
+        Notification,
+        Execution,
+        Ownership,
+        StripConfigurations
+    }
 
     #endregion
 
@@ -215,33 +229,33 @@ public partial class pages_PolicyAlertsEdit : TabbedBasePage2, IPostBackEventHan
         switch (destinationAddress.AddressType.Value)
         {
             case PolicyAddressTypes.user:
-                recipientType = RecipientTypes.user;
+                recipientType = RecipientTypes.User;
                 policyProcedure = PolicyProcedures.User;
                 break;
 
             case PolicyAddressTypes.team:
-                recipientType = RecipientTypes.team;
+                recipientType = RecipientTypes.Team;
                 policyProcedure = PolicyProcedures.Escalation;
                 break;
 
             case PolicyAddressTypes.schedule:
-                recipientType = RecipientTypes.schedule;
+                recipientType = RecipientTypes.Schedule;
                 policyProcedure = PolicyProcedures.Escalation;
                 break;
 
             case PolicyAddressTypes.feed:
-                recipientType = RecipientTypes.feed;
+                recipientType = RecipientTypes.Feed;
                 policyProcedure = PolicyProcedures.Feed;
                 break;
 
             case PolicyAddressTypes.cloudteam:
-                recipientType = RecipientTypes.cloudteam;
+                recipientType = RecipientTypes.CloudTeam;
                 policyProcedure = PolicyProcedures.CloudTeam;
                 break;
 
             // Parameter addresses are handled like teams, as escalation workflows.
             case PolicyAddressTypes.param:
-                recipientType = RecipientTypes.team;
+                recipientType = RecipientTypes.Team;
                 policyProcedure = PolicyProcedures.Escalation;
                 break;
 
@@ -252,7 +266,7 @@ public partial class pages_PolicyAlertsEdit : TabbedBasePage2, IPostBackEventHan
 
         policyXslDestination.WorkflowType = recipientType;
 
-        policyXslDestination.AlertingTime = EAAlertingTimes.immediately;
+        policyXslDestination.AlertingTime = EAAlertingTimes.Immediately;
         policyXslDestination.SetDestination(PolicyManager.ConvertRecipientTypeToPolicyDestinationType(recipientType), destinationAddress);
         // A team whose name matches one of the reserved all-teams names, compared
         // case-insensitively, gets the fixed ID -2 and no lookup.
@@ -266,7 +280,7 @@ public partial class pages_PolicyAlertsEdit : TabbedBasePage2, IPostBackEventHan
         // "FF" and stops.
         policyXslDestination.ServiceTo =  (policyProcedure == PolicyProcedures.CloudTeam) ? "Signl" : "FF";
         policyXslDestination.NotificationPriority = NotificationPriorities.Alert;
-        policyXslDestination.AlertSeverity = AlertSeverities.MINOR;
+        policyXslDestination.AlertSeverity = AlertSeverities.Minor;
 
         policyXslDestination.WorkflowAction = (policyProcedure == PolicyProcedures.CloudTeam) ? WorkflowActions.Resend : WorkflowActions.Stop;
         policyXslDestination.NotificationsOnAlertStatusChange = AlertSettings.NotifyOnAlertStatusChanges;
@@ -305,11 +319,11 @@ public partial class pages_PolicyAlertsEdit : TabbedBasePage2, IPostBackEventHan
         recipientType = RecipientTypes.None;
         policyXslDestination.WorkflowType = recipientType;
 
-        policyXslDestination.AlertingTime = EAAlertingTimes.immediately;
+        policyXslDestination.AlertingTime = EAAlertingTimes.Immediately;
         policyXslDestination.DestinationID = -1;
         policyXslDestination.ServiceTo = "FF";
         policyXslDestination.NotificationPriority = NotificationPriorities.Alert;
-        policyXslDestination.AlertSeverity = AlertSeverities.MINOR;
+        policyXslDestination.AlertSeverity = AlertSeverities.Minor;
         policyXslDestination.WorkflowAction = WorkflowActions.Stop;
         policyXslDestination.NotificationsOnAlertStatusChange = AlertSettings.NotifyOnAlertStatusChanges;
         if (EventProviderManager.EVENT_SOURCES_2WAY.Contains(SelectedProvider?.ProviderType))

@@ -21,8 +21,9 @@ using Evtaria.Web.UI.Policies;
 using Evtaria.Web.UI.Roles;
 using EAPortal.Old_App_Code.Policies;
 using TreeListItem = Evtaria.Web.UI.Controls.PopupSelection.TreeListItem;
-using PolicySecurity = Evtaria.Web.UI.Policies.PolicySecurity;
 using PolicyUIManager = Evtaria.Web.UI.Policies.PolicyUIManager;
+using EAPortal.WebRoot.controls.policy;
+using Evtaria.Web.UI.Controls.Time;
 
 #endregion
 

@@ -11,7 +11,6 @@ using Evtaria;
 using Evtaria.Common.ModuleSettings;
 using Evtaria.Models.Mobile;
 using Evtaria.DataAccess.EA;
-using Evtaria.DataAccess.EA.Alarm;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.DataAccess.EA.Policies;
 using Evtaria.Xml;
@@ -19,11 +18,11 @@ using Evtaria.Xml.Xsl;
 using Evtaria.Web.UI;
 using Evtaria.Web.UI.Controls;
 using Evtaria.Web.UI.Controls.InlineScript;
-using Evtaria.Web.UI.Controls.ToolTip;
 using Evtaria.Web.UI.Modules;
 using Evtaria.Web.UI.Policies;
 using System.IO;
 using AjaxCtlTk = AjaxControlToolkit;
+using EAPortal.WebRoot.controls.policy;
 
 public partial class controls_PolicyComposition : System.Web.UI.UserControl
 {

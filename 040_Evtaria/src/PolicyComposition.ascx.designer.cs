@@ -4,7 +4,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 
 using Evtaria.DataAccess.EA;
-using Evtaria.DataAccess.EA.Alarm;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.DataAccess.EA.Policies;
 using Evtaria.Xml;
@@ -12,7 +11,6 @@ using Evtaria.Xml.Xsl;
 using Evtaria.Web.UI;
 using Evtaria.Web.UI.Controls;
 using Evtaria.Web.UI.Controls.InlineScript;
-using Evtaria.Web.UI.Controls.ToolTip;
 using Evtaria.Web.UI.Modules;
 using ECommon = Evtaria.Common.Definitions.EnterpriseAlert;
 using AjaxCtlTk = AjaxControlToolkit;

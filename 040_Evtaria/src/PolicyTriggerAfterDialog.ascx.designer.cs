@@ -3,6 +3,7 @@ using AjaxControlToolkit;
 using Evtaria.Web.UI;
 using System.Web.UI;
 using System;
+using Evtaria.Web.UI.Controls.Time;
 
 public partial class controls_PolicyTriggerAfterDialog
 {

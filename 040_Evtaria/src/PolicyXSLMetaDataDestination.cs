@@ -4,10 +4,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 
-using Evtaria.Common.ComponentEntities;
 using Evtaria.Common.Conversion;
 using Evtaria.Common.Definitions;
-using Evtaria.Common.Definitions.Logging;
 using Evtaria.DataAccess.EA;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.DataAccess.EA.Profiles;
@@ -15,11 +13,11 @@ using Evtaria.Models.Schedules;
 using Evtaria.Models.CloudTeams;
 using Evtaria.Web.UI;
 using Evtaria.Xml;
-using Evtaria.Xml.Meta.EnterpriseAlert;
+using static Evtaria.Xml.Meta.EnterpriseAlert;
 using Evtaria.Xml.UserMessages;
 using Evtaria.Xml.Xsl;
 using Evtaria.Web.UI.Policies;
-using Evtaria.Common.Definitions.MediaType;
+using static Evtaria.Common.Definitions.MediaType;
 using Evtaria.Common.Definitions.EnterpriseAlert;
 using Evtaria.DataAccess.EA.Schedules;
 using Evtaria.DataAccess.EA.Teams;
@@ -27,6 +25,7 @@ using Evtaria.DataAccess.EA.CloudTeams;
 using Evtaria.DataAccess.EA.Policies;
 using Evtaria.DataAccess.EA.Feeds;
 using Evtaria.Common.Constants;
+using EAPortal.WebRoot.controls.policy;
 
 public class PolicyXSLMetaDataDestination
 {
@@ -49,12 +48,12 @@ public class PolicyXSLMetaDataDestination
             // The type and media are reset first so that values left over from an earlier address
             // never survive a new assignment.
             EventTargetType = EventTargetTypes.Unknown;
-            EventTargetMedia = MediaType.MediaTypes.Ungefiltert;
+            EventTargetMedia = MediaType.MediaTypes.All;
 
             if (EventTargetAdress.ModuleName == "ScriptingHost")
             {
                 EventTargetType = EventTargetTypes.ScriptingHost;
-                EventTargetMedia = MediaType.MediaTypes.Ungefiltert;
+                EventTargetMedia = MediaType.MediaTypes.All;
             }
             else if (ComponentNames.RemoteActionComponents.Contains(EventTargetAdress.ModuleName))
             {
@@ -69,7 +68,7 @@ public class PolicyXSLMetaDataDestination
                 EventTargetMedia = MediaChannelManager.GetMediaTypeFromService(
                         EventTargetAdress.ToString(), false);
 
-                if (EventTargetMedia != MediaType.MediaTypes.Ungefiltert
+                if (EventTargetMedia != MediaType.MediaTypes.All
                     || MediaChannelManager.IsNotificationChannelWorkflow(
                         EventTargetAdress.ToString()))
                     EventTargetType = EventTargetTypes.NotificationChannel;
@@ -330,7 +329,7 @@ public class PolicyXSLMetaDataDestination
 
         this.MessageOptions = new XSLTransformItem<XMLMessageOptions>();
         this.MessageOptions.EventParameter = eventParameter;
-        this.MessageOptions.Value = EnumHelper.ParseToEnum(strValue, XMLMessageOptions.None);
+        this.MessageOptions.Value = EnumHelper.ParseToEnum(strValue, XMLMessageOptions.NONE);
 
         // ***************************************************
         // * NOTIFICATION PRIORITY

@@ -485,26 +485,26 @@ public class PublicDNSManager
     {
         // The web entry is always rebuilt from the request, and the existing value is ignored. The
         // priority values (70 down to 0) set the dashboard order.
-        SetDashboardProperty(context, "ENDPOINTS_WEB", HomePropertyTypes.Module, strVal => GetDefaultWebAppUrl(request, strPublicDNS, scheme), () => GetDefaultWebAppUrl(request, strPublicDNS, scheme), strVal => GetDefaultWebAppUrl(request, strPublicDNS, scheme), () => GetDefaultWebAppUrl(request, strPublicDNS, scheme), true, 70);
+        SetDashboardProperty(context, "ENDPOINTS_WEB", HomePropertyTypes.Endpoints, strVal => GetDefaultWebAppUrl(request, strPublicDNS, scheme), () => GetDefaultWebAppUrl(request, strPublicDNS, scheme), strVal => GetDefaultWebAppUrl(request, strPublicDNS, scheme), () => GetDefaultWebAppUrl(request, strPublicDNS, scheme), true, 70);
 
         // Mobile endpoints are always forced to HTTPS, regardless of the requested scheme.
-        SetDashboardProperty(context, "ENDPOINTS_MOBILE", HomePropertyTypes.Module, strVal => ReplaceHostInUrl(strVal, strPublicDNS, Uri.UriSchemeHttps), () => GetDefaultMobileAPIUrl(strPublicDNS), strVal => ReplaceHostInUrl(strVal, strPublicDNS, Uri.UriSchemeHttps), () => GetDefaultMobileAPIUrl(strPublicDNS), true, 60);
+        SetDashboardProperty(context, "ENDPOINTS_MOBILE", HomePropertyTypes.Endpoints, strVal => ReplaceHostInUrl(strVal, strPublicDNS, Uri.UriSchemeHttps), () => GetDefaultMobileAPIUrl(strPublicDNS), strVal => ReplaceHostInUrl(strVal, strPublicDNS, Uri.UriSchemeHttps), () => GetDefaultMobileAPIUrl(strPublicDNS), true, 60);
 
-        SetDashboardProperty(context, "ENDPOINTS_REST", HomePropertyTypes.Module, strVal => ReplaceHostInUrl(strVal, strPublicDNS, scheme), () => GetDefaultWebServiceUrl(request, strPublicDNS, "/EAWebService/rest/events?apiKey=key"), strVal => ReplaceHostInUrl(strVal, strPublicDNS, scheme), () => GetDefaultWebServiceUrl(request, strPublicDNS, "/EAWebService/rest/events?apiKey=key"), true, 50);
+        SetDashboardProperty(context, "ENDPOINTS_REST", HomePropertyTypes.Endpoints, strVal => ReplaceHostInUrl(strVal, strPublicDNS, scheme), () => GetDefaultWebServiceUrl(request, strPublicDNS, "/EAWebService/rest/events?apiKey=key"), strVal => ReplaceHostInUrl(strVal, strPublicDNS, scheme), () => GetDefaultWebServiceUrl(request, strPublicDNS, "/EAWebService/rest/events?apiKey=key"), true, 50);
 
-        SetDashboardProperty(context, "ENDPOINTS_WEBHTTP", HomePropertyTypes.Module, strVal => ReplaceHostInUrl(strVal, strPublicDNS, scheme), () => GetDefaultWebServiceUrl(request, strPublicDNS, "/EAWebService/EventProviderAPI.aspx"), strVal => ReplaceHostInUrl(strVal, strPublicDNS, scheme), () => GetDefaultWebServiceUrl(request, strPublicDNS, "/EAWebService/EventProviderAPI.aspx"), true, 40);
+        SetDashboardProperty(context, "ENDPOINTS_WEBHTTP", HomePropertyTypes.Endpoints, strVal => ReplaceHostInUrl(strVal, strPublicDNS, scheme), () => GetDefaultWebServiceUrl(request, strPublicDNS, "/EAWebService/EventProviderAPI.aspx"), strVal => ReplaceHostInUrl(strVal, strPublicDNS, scheme), () => GetDefaultWebServiceUrl(request, strPublicDNS, "/EAWebService/EventProviderAPI.aspx"), true, 40);
 
-        SetDashboardProperty(context, "ENDPOINTS_WEBSOAP", HomePropertyTypes.Module, strVal => ReplaceHostInUrl(strVal, strPublicDNS, scheme), () => GetDefaultWebServiceUrl(request, strPublicDNS, "/EAWebService/EventProviderAPI.asmx"), strVal => ReplaceHostInUrl(strVal, strPublicDNS, scheme), () => GetDefaultWebServiceUrl(request, strPublicDNS, "/EAWebService/EventProviderAPI.asmx"), true, 30);
+        SetDashboardProperty(context, "ENDPOINTS_WEBSOAP", HomePropertyTypes.Endpoints, strVal => ReplaceHostInUrl(strVal, strPublicDNS, scheme), () => GetDefaultWebServiceUrl(request, strPublicDNS, "/EAWebService/EventProviderAPI.asmx"), strVal => ReplaceHostInUrl(strVal, strPublicDNS, scheme), () => GetDefaultWebServiceUrl(request, strPublicDNS, "/EAWebService/EventProviderAPI.asmx"), true, 30);
 
 
         // SMTP and SNMP have no URI. Their defaults are ports 25 and 162 on the public host.
-        SetDashboardProperty(context, "ENDPOINTS_SMTP", HomePropertyTypes.Module, strVal => ReplaceHost(strVal, strPublicDNS), () => strPublicDNS + ":25", strVal => null, () => null, false, 20);
+        SetDashboardProperty(context, "ENDPOINTS_SMTP", HomePropertyTypes.Endpoints, strVal => ReplaceHost(strVal, strPublicDNS), () => strPublicDNS + ":25", strVal => null, () => null, false, 20);
 
-        SetDashboardProperty(context, "ENDPOINTS_SNMP", HomePropertyTypes.Module, strVal => ReplaceHost(strVal, strPublicDNS), () => strPublicDNS + ":162", strVal => null, () => null, false, 10);
+        SetDashboardProperty(context, "ENDPOINTS_SNMP", HomePropertyTypes.Endpoints, strVal => ReplaceHost(strVal, strPublicDNS), () => strPublicDNS + ":162", strVal => null, () => null, false, 10);
 
         // The mailto URI is built from the old address with its host replaced. The default address
         // uses the request host rather than strPublicDNS.
-        SetDashboardProperty(context, "SYSCONTACT_EMAIL", HomePropertyTypes.Custom, strVal => ReplaceEmailHost(strVal, strPublicDNS), () => "EnterpriseAlert@" + GetNonLocalHost_OtherwiseFqdn(request.Url), strVal => "mailto:" + ReplaceEmailHost(strVal, strPublicDNS), () => "mailto:EnterpriseAlert@" + GetNonLocalHost_OtherwiseFqdn(request.Url), true, 0);
+        SetDashboardProperty(context, "SYSCONTACT_EMAIL", HomePropertyTypes.SystemContactAddresses, strVal => ReplaceEmailHost(strVal, strPublicDNS), () => "EnterpriseAlert@" + GetNonLocalHost_OtherwiseFqdn(request.Url), strVal => "mailto:" + ReplaceEmailHost(strVal, strPublicDNS), () => "mailto:EnterpriseAlert@" + GetNonLocalHost_OtherwiseFqdn(request.Url), true, 0);
     }
 
 
@@ -706,7 +706,7 @@ public class PublicDNSManager
             {
                 string strEndpoint = HomePropertiesDataManager.GetPropertyValue(context,
                     "ENDPOINTS_MOBILE",
-                    HomePropertyTypes.Module);
+                    HomePropertyTypes.Endpoints);
 
                 // Only the legacy mobile endpoint path is rewritten. The flag below is set even
                 // when nothing matched, so the check runs once.
@@ -728,7 +728,7 @@ public class PublicDNSManager
 
                     HomePropertiesDataManager.UpdateOrInsertProperty(context,
                         "ENDPOINTS_MOBILE",
-                        strEndpoint, strEndpoint, HomePropertyTypes.Module, 0);
+                        strEndpoint, strEndpoint, HomePropertyTypes.Endpoints, 0);
                     context.SubmitChanges();
                     HomePropertiesDataManager.ClearCache();
                 }
@@ -836,7 +836,7 @@ public class PublicDNSManager
         if (!String.IsNullOrEmpty(strMobileAPIURL))
             return strMobileAPIURL;
 
-        strMobileAPIURL = HomePropertiesDataManager.GetPropertyValue("ENDPOINTS_MOBILE", HomePropertyTypes.Module);
+        strMobileAPIURL = HomePropertiesDataManager.GetPropertyValue("ENDPOINTS_MOBILE", HomePropertyTypes.Endpoints);
 
         if (!String.IsNullOrEmpty(strMobileAPIURL))
             return strMobileAPIURL;
@@ -858,7 +858,7 @@ public class PublicDNSManager
 
         HomePropertiesDataManager.UpdateOrInsertProperty("ENDPOINTS_MOBILE",
             uri,
-            HomePropertyTypes.Module, 0);
+            HomePropertyTypes.Endpoints, 0);
         HomePropertiesDataManager.ClearCache();
 
     }

@@ -10,11 +10,8 @@ using System.Web.UI.HtmlControls;
 using AjaxControlToolkit;
 using DataAccessEA = Evtaria.DataAccess.EA;
 using Evtaria.Common;
-using Evtaria.Common.CommonTypes;
-using Evtaria.Common.Definitions.MediaType;
-using Evtaria.Common.Delivery.DeliveryCache;
+using static Evtaria.Common.Definitions.MediaType;
 using Evtaria.Common.Security;
-using Evtaria.Common.Utilities;
 using Evtaria.Models.Profiles;
 using Evtaria.Web.Security.EnterpriseAlert;
 using Evtaria.Web.UI;
@@ -26,7 +23,6 @@ using Evtaria.Xml;
 using Evtaria.Xml.UserMessages;
 using EAPortal.Data;
 using EAPortal.Data.MMEATableAdapters;
-using EAPortal.Helpers;
 using EAPortal.Old_App_Code;
 using Evtaria.Models.Mobile;
 using Resources;
@@ -147,7 +143,7 @@ public partial class pages_RegisterSmartphone : BasePage, IPostBackEventHandler
         m_lblPassword.ToolTip = PasswordManager.GetPasswordComplexityStringDescription("PWComplexityRuleUserDescriptionTooltipKey", "PWD_STRENGTH_TEXT_TOOLTIP");
         m_lblPasswordConfirm.ToolTip = PasswordManager.GetPasswordComplexityStringDescription("PWComplexityRuleUserDescriptionTooltipKey", "PWD_STRENGTH_TEXT_TOOLTIP");
 
-        List<MediaChannel> aMobileMediaChannels = MediaChannelManager.GetMediaChannelsForMediaType(MediaTypes.Smartphone, false, false);
+        List<MediaChannel> aMobileMediaChannels = MediaChannelManager.GetMediaChannelsForMediaType(MediaTypes.Push, false, false);
 
         // Only device types that have a smartphone media channel are offered in the list.
         bool IPhone = aMobileMediaChannels.Exists(m => m.Device.Equals("IOS"));

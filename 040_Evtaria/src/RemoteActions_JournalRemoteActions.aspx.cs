@@ -20,7 +20,6 @@ using System.Threading;
 using Evtaria.Web.UI.RemoteActions;
 using Evtaria.DataAccess.EA.Profiles;
 using Evtaria.Web.Security;
-using Evtaria.Logging;
 using Evtaria.Web.UI.License;
 using Evtaria.DataAccess.EA.AccessControl;
 
@@ -58,6 +57,9 @@ public partial class pages_JournalRemoteActions : BasePage, IPostBackEventHandle
 
     #region RPC
     public enum ActionBarButtons : int { Refresh, Previous, Next }
+
+    // the views of multiView, in their order
+    private enum VIEWINDEX : int { OVERVIEW, DETAILS }
     #endregion
 
     protected string Referrer
@@ -278,7 +280,7 @@ public partial class pages_JournalRemoteActions : BasePage, IPostBackEventHandle
                 }
                 else
                 {
-                    string searchText = Request.QueryString[RequestParam.ReqParams.searchtext.ToString()];
+                    string searchText = Request.QueryString[RequestParam.ReqParams.searchText.ToString()];
                     if (string.IsNullOrEmpty(searchText))
                     {
                         webSearchPanel.SearchPanel.SearchText = string.Empty;
@@ -335,7 +337,7 @@ public partial class pages_JournalRemoteActions : BasePage, IPostBackEventHandle
             }
 
             UserInfo userInfo = MMIdentity.UserInfo;
-            ScopeTypes scope = Evtaria.Web.UI.Roles.RoleManager.GetUserScope(userInfo, PermissionTypes.RemoteAction_History);
+            ScopeTypes scope = Evtaria.Web.UI.Roles.RoleManager.GetUserScope(userInfo, PermissionTypes.ViewRemoteActionHistory);
 
             string selectedTag = m_titleOverview.SelectedTag;
             SelectedTag = selectedTag;
@@ -378,11 +380,11 @@ public partial class pages_JournalRemoteActions : BasePage, IPostBackEventHandle
             }
             else if (exc is DbException)
             {
-                wexc = new WebUIException(WebUIException.MMErrors.ERROR_DATABASE, exc);
+                wexc = new WebUIException(WebUIException.MMErrors.DatabaseGeneric, exc);
             }
             else
             {
-                wexc = new WebUIException(WebUIException.MMErrors.ERROR_UNDEFINED, exc);
+                wexc = new WebUIException(WebUIException.MMErrors.NoSpecific, exc);
             }
 
             viewJournal.Controls.Remove(mmTableJournal);
@@ -443,7 +445,7 @@ public partial class pages_JournalRemoteActions : BasePage, IPostBackEventHandle
 
         string statusDescription = string.Empty;
         RemoteJobStatus status = RemoteJobStatus.Ready;
-        RemoteActionTypes type = RemoteActionTypes.INACTIVE;
+        RemoteActionTypes type = RemoteActionTypes.Unknown;
 
         int? j_id = null;
         if (entry.RemoteActionsHistory != null)
@@ -508,7 +510,7 @@ public partial class pages_JournalRemoteActions : BasePage, IPostBackEventHandle
         rowNameParent.Controls.Add(cellNameParentImage);
         
         TableCell cellNameParentName = new TableCell();
-        if (j_id != null && RoleManager.HasEditRemoteActionPermissions(MMIdentity.UserInfo, (int)j_id))
+        if (j_id != null && Evtaria.Web.UI.Roles.RoleManager.HasEditRemoteActionPermissions(MMIdentity.UserInfo, (int)j_id))
         {
             List<RequestParam> parameters = new List<RequestParam>();
             parameters.Add(new RequestParam(RequestParam.ReqParams.action, StandardPageActions.edit.ToString()));
@@ -660,7 +662,7 @@ public partial class pages_JournalRemoteActions : BasePage, IPostBackEventHandle
     protected void DetailsNextButtonClick()
     {
         UserInfo userinfo = MMIdentity.UserInfo;
-        ScopeTypes scope = Evtaria.Web.UI.Roles.RoleManager.GetUserScope(userinfo, PermissionTypes.RemoteAction_History);
+        ScopeTypes scope = Evtaria.Web.UI.Roles.RoleManager.GetUserScope(userinfo, PermissionTypes.ViewRemoteActionHistory);
 
         if (ListHistoryIDs == null || ListHistoryIDs.Count == 0)
         {
@@ -701,7 +703,7 @@ public partial class pages_JournalRemoteActions : BasePage, IPostBackEventHandle
     protected void DetailsPreviousButtonClick()
     {
         UserInfo userinfo = MMIdentity.UserInfo;
-        ScopeTypes scope = Evtaria.Web.UI.Roles.RoleManager.GetUserScope(userinfo, PermissionTypes.RemoteAction_History);
+        ScopeTypes scope = Evtaria.Web.UI.Roles.RoleManager.GetUserScope(userinfo, PermissionTypes.ViewRemoteActionHistory);
 
         if (ListHistoryIDs == null || ListHistoryIDs.Count == 0)
         {
@@ -774,7 +776,7 @@ public partial class pages_JournalRemoteActions : BasePage, IPostBackEventHandle
             this.m_mmTableDetails.CssClass = CSS_CLASS_TABLE_SECONDARY_EDIT_DYN;
             m_mmTableDetails.DescriptionHeader.IsActive = false;
             m_mmTableDetails.DescriptionHeader.Title = Resources.StringTable.TABLE_TITLE_REMOTE_ACTION_HISTORY_DETAILS;
-            m_mmTableDetails.TableControlsToAppend = MMTable.TableControls.None;
+            m_mmTableDetails.TableControlsToAppend = MMTable.TableControls.NoControls;
 
             if (!bReload)
             {
@@ -802,11 +804,11 @@ public partial class pages_JournalRemoteActions : BasePage, IPostBackEventHandle
             }
             else if (exc is DbException)
             {
-                wexc = new WebUIException(WebUIException.MMErrors.ERROR_DATABASE, exc);
+                wexc = new WebUIException(WebUIException.MMErrors.DatabaseGeneric, exc);
             }
             else
             {
-                wexc = new WebUIException(WebUIException.MMErrors.ERROR_UNDEFINED, exc);
+                wexc = new WebUIException(WebUIException.MMErrors.NoSpecific, exc);
             }
 
             viewDetails.Controls.Remove(m_mmTableDetails);     
@@ -916,7 +918,7 @@ public partial class pages_JournalRemoteActions : BasePage, IPostBackEventHandle
             profileName = StringFormatter.ToMaxLengthStringCutRear(temp, MAX_NAME_LENGTH);
         }
 
-        if (jobHistory.JobOptions.HasFlag(RemoteJobOptions.IsExecutedByJALROLIO))
+        if (jobHistory.JobOptions.HasFlag(RemoteJobOptions.CreatedFromCloudTeam))
         {
             profileName += " (" + Resources.StringTable.REMOTE_ACTION_EXECUTOR_TYPE_JALROLIO + ")";
         }
@@ -1049,13 +1051,13 @@ public partial class pages_JournalRemoteActions : BasePage, IPostBackEventHandle
         {
             switch (nRoleId)
             {
-                case Role.ADMINISTRATOR:
+                case (int)Evtaria.Common.Definitions.EnterpriseAlert.SystemRoles.Administrator:
                     return string.Format(IMAGE_URL_ROLE_FORMAT_STRING, "AdminOnline");
-                case Role.POWERUSER:
+                case (int)Evtaria.Common.Definitions.EnterpriseAlert.SystemRoles.PowerUser:
                     return string.Format(IMAGE_URL_ROLE_FORMAT_STRING, "PowerUserOnline");
-                case Role.ALERTMESSAGE:
+                case (int)Evtaria.Common.Definitions.EnterpriseAlert.SystemRoles.AlertUser:
                     return string.Format(IMAGE_URL_ROLE_FORMAT_STRING, "AlertUserOnline");
-                case Role.USER:
+                case (int)Evtaria.Common.Definitions.EnterpriseAlert.SystemRoles.User:
                     return string.Format(IMAGE_URL_ROLE_FORMAT_STRING, "UserOnline");
                 default:
                     return string.Format(IMAGE_URL_ROLE_FORMAT_STRING, "UserUnknown");

@@ -2,8 +2,6 @@ using AjaxControlToolkit;
 using Evtaria.Common.Conversion;
 using Evtaria.Common.Definitions;
 using Evtaria.Common.Definitions.EnterpriseAlert;
-using Evtaria.Common.Helpers;
-using Evtaria.Common.Members;
 using Evtaria.Common.Text;
 using Evtaria.DataAccess.EA;
 using Evtaria.DataAccess.EA.AccessControl;
@@ -33,6 +31,9 @@ using Evtaria.Web.UI.OnCall;
 using Evtaria.Web.UI.Roles;
 using Evtaria.Web.UI.Teams;
 using Evtaria.Web.UI.Tenants;
+using TeamOptions = Evtaria.Models.Teams.TeamOptions;
+using TeamUserTypes = Evtaria.DataAccess.EA.Teams.TeamUserTypes;
+using SubscriptionOptions = Evtaria.Models.Feeds.SubscriptionOptions;
 using Resources;
 using System;
 using System.Collections.Generic;
@@ -49,7 +50,6 @@ using System.Web.Services;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
-using WebServices.Teams;
 
 /*************************************************************************************/
 /*                                   Class ServiceTeams                              */
@@ -657,9 +657,9 @@ public class ServiceTeams : ServiceTeamsPage, IPostBackEventHandler
 		if (mediaTypes == null) return;
 		foreach (var mediaTypeInfo in mediaTypes)
 		{
-			if (mediaTypeInfo.Type == MediaType.MediaTypes.JALROLIO || mediaTypeInfo.Type == MediaType.MediaTypes.SIGNL4T ||
-				mediaTypeInfo.Type == MediaType.MediaTypes.WUI || mediaTypeInfo.Type == MediaType.MediaTypes.EMAIL ||
-				mediaTypeInfo.Type == MediaType.MediaTypes.GUI) continue;
+			if (mediaTypeInfo.Type == MediaType.MediaTypes.SIGNL || mediaTypeInfo.Type == MediaType.MediaTypes.SIGNL ||
+				mediaTypeInfo.Type == MediaType.MediaTypes.WebPortal || mediaTypeInfo.Type == MediaType.MediaTypes.Email ||
+				mediaTypeInfo.Type == MediaType.MediaTypes.WebPortal) continue;
 			var mediaChannels = MediaChannelManager.GetMediaChannelsForMediaType(mediaTypeInfo.Type, false, false);
 			if (mediaChannels == null) continue;
 			foreach (var mediaChannel in mediaChannels)
@@ -1361,7 +1361,7 @@ public class ServiceTeams : ServiceTeamsPage, IPostBackEventHandler
         return new FeedOverviewSubscribeToInfo(s, 
 		    m_gridFeeds, 
             GetEditURL("SubscriptionFeedDetails.aspx", s.ID),
-            GetEditURL("SubscriptionFeedDetails.aspx", s.ID, (int)MediaType.MediaTypes.EMAIL),
+            GetEditURL("SubscriptionFeedDetails.aspx", s.ID, (int)MediaType.MediaTypes.Email),
             EntityTypes.ServiceTeam, 
             CurrentServiceTeamID, iaTenantIDs, bAll);
     }

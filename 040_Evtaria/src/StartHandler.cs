@@ -40,7 +40,7 @@ public class StartHandler : BasePageSlim, IRequiresSessionState, IReadOnlySessio
     /// </summary>
     internal static PageMethodResult GetEndpointsAction()
     {
-        return new PageMethodResult() { Status = PAGE_METHOD_STATUS_OK, Result = HomePropertiesManager.GetProperties(HomePropertyTypes.ApiEndpoints), StatusDescription = string.Empty };
+        return new PageMethodResult() { Status = PAGE_METHOD_STATUS_OK, Result = HomePropertiesManager.GetProperties(HomePropertyTypes.Endpoints), StatusDescription = string.Empty };
     }
 
     [WebMethod(EnableSession = true)]

@@ -65,7 +65,7 @@ public static class StringFormatter
     /// <param name="strText">original string</param>
     /// <param name="nMaxLength">max length of string</param>
     /// <returns>the "enforced" string</returns>
-    public static string ToMaxLengthStringCutRear(string strText, int nMaxLength)
+    public static string ToMaxLengthStringCutRear(this string strText, int nMaxLength)
     {
         return ToMaxLengthStringCutRear(strText, nMaxLength, false);
     }
@@ -76,7 +76,7 @@ public static class StringFormatter
     /// <param name="strText">original string</param>
     /// <param name="nMaxLength">max length of string</param>
     /// <returns>the "enforced" string</returns>
-    public static string ToMaxLengthStringCutRear(string strText, int nMaxLength, bool bHtmlEncode)
+    public static string ToMaxLengthStringCutRear(this string strText, int nMaxLength, bool bHtmlEncode)
     {
         if (null == strText)
         {
@@ -230,7 +230,7 @@ public static class StringFormatter
     /// <summary>
     /// Returns HTML Encoded text with tooltips and no line breaks.
     /// </summary>
-    public static WebControl GetDisplayHyperlink(HyperLink link)
+    public static WebControl GetDisplayHyperlink(this HyperLink link)
     {
         return GetDisplayHyperlink(link, null, null);
     }
@@ -238,7 +238,7 @@ public static class StringFormatter
     /// <summary>
     /// Returns HTML Encoded and highlighted text with tooltips and no line breaks.
     /// </summary>
-    public static WebControl GetDisplayHyperlink(HyperLink link, string strSearch)
+    public static WebControl GetDisplayHyperlink(this HyperLink link, string strSearch)
     {
         return GetDisplayHyperlink(link, strSearch, null);
     }
@@ -246,7 +246,7 @@ public static class StringFormatter
     /// <summary>
     /// Returns HTML Encoded text with tooltips and no line breaks.
     /// </summary>
-    public static WebControl GetDisplayHyperlink(HyperLink link, Unit? maxWidth)
+    public static WebControl GetDisplayHyperlink(this HyperLink link, Unit? maxWidth)
     {
         return GetDisplayHyperlink(link, null, maxWidth);
     }
@@ -254,7 +254,7 @@ public static class StringFormatter
     /// <summary>
     /// Returns HTML Encoded and highlighted text with tooltips and no line breaks.
     /// </summary>
-    public static WebControl GetDisplayHyperlink(HyperLink link, string strSearch, Unit? maxWidth)
+    public static WebControl GetDisplayHyperlink(this HyperLink link, string strSearch, Unit? maxWidth)
     {
         // The panel tooltip takes the raw link text before it is replaced by the encoded,
         // highlighted version.
@@ -329,7 +329,7 @@ public static class StringFormatter
     /// <summary>
     /// Returns HTML Encoded text with tooltips and no line breaks.
     /// </summary>
-    public static string GetDisplayText(string strText)
+    public static string GetDisplayText(this string strText)
     {
         // Passes a null Unit? for width; the tooltip is the raw text, which the Panel encodes when
         // it renders the title attribute.
@@ -339,7 +339,7 @@ public static class StringFormatter
     /// <summary>
     /// Returns HTML Encoded and highlighted text with tooltips and no line breaks.
     /// </summary>
-    public static string GetDisplayText(string strText, string strSearch)
+    public static string GetDisplayText(this string strText, string strSearch)
     {
         return GetDisplayText(strText, strSearch, null);
     }
@@ -347,7 +347,7 @@ public static class StringFormatter
     /// <summary>
     /// Returns HTML Encoded text with tooltips and no line breaks.
     /// </summary>
-    public static string GetDisplayText(string strText, Unit? maxWidth)
+    public static string GetDisplayText(this string strText, Unit? maxWidth)
     {
         return GetTextOverflowWrapperAsString(GetEncodedSearchText(strText, null), strText, maxWidth);
     }
@@ -355,7 +355,7 @@ public static class StringFormatter
     /// <summary>
     /// Returns HTML Encoded and highlighted text with tooltips and no line breaks.
     /// </summary>
-    public static string GetDisplayText(string strText, string strSearch, Unit? maxWidth)
+    public static string GetDisplayText(this string strText, string strSearch, Unit? maxWidth)
     {
         return GetTextOverflowWrapperAsString(GetEncodedSearchText(strText, strSearch), strText, maxWidth);
     }
@@ -400,7 +400,7 @@ public static class StringFormatter
     /// <summary>
     /// Returns HTML Encoded text with tooltips and no line breaks.
     /// </summary>
-    public static WebControl GetDisplayTextAsControl(string strText)
+    public static WebControl GetDisplayTextAsControl(this string strText)
     {
         // Passes a null tooltip, unlike the other overloads, so this variant renders no title.
         return GetTextOverflowWrapperAsControl(GetEncodedSearchText(strText, null), null, null);
@@ -409,7 +409,7 @@ public static class StringFormatter
     /// <summary>
     /// Returns HTML Encoded and highlighted text with tooltips and no line breaks.
     /// </summary>
-    public static WebControl GetDisplayTextAsControl(string strText, string strSearch)
+    public static WebControl GetDisplayTextAsControl(this string strText, string strSearch)
     {
         return GetTextOverflowWrapperAsControl(GetEncodedSearchText(strText, strSearch), strText, null);
     }
@@ -417,7 +417,7 @@ public static class StringFormatter
     /// <summary>
     /// Returns HTML Encoded text with tooltips and no line breaks.
     /// </summary>
-    public static WebControl GetDisplayTextAsControl(string strText, Unit? maxWidth)
+    public static WebControl GetDisplayTextAsControl(this string strText, Unit? maxWidth)
     {
         return GetTextOverflowWrapperAsControl(GetEncodedSearchText(strText, null), strText, maxWidth);
     }
@@ -425,7 +425,7 @@ public static class StringFormatter
     /// <summary>
     /// Returns HTML Encoded and highlighted text with tooltips and no line breaks.
     /// </summary>
-    public static WebControl GetDisplayTextAsControl(string strText, string strSearch, Unit? maxWidth)
+    public static WebControl GetDisplayTextAsControl(this string strText, string strSearch, Unit? maxWidth)
     {
         return GetTextOverflowWrapperAsControl(GetEncodedSearchText(strText, strSearch), strText, maxWidth);
     }

@@ -19,7 +19,6 @@ using Evtaria.Web.UI.Controls.TabControl;
 using Evtaria.Web.UI.Controls.DropDownMenu;
 using Evtaria.Web.Security;
 using Evtaria.Web.Security.EnterpriseAlert;
-using Evtaria.Web.Security.EnterpriseAlert.Identities;
 using Evtaria.DataAccess.EA;
 using Evtaria.DataAccess.EA.Feeds;
 using Evtaria.DataAccess.EA.Profiles;
@@ -28,15 +27,10 @@ using Evtaria.Web.UI.Controls.Validators;
 using Evtaria.Common.Helper;
 using Evtaria.Common.Logging;
 using Evtaria.Common.Security;
-using Evtaria.DataAccess.EA.Access;
 using Evtaria.DataAccess.EA.AccessControl;
 using Evtaria.Models.AccessControl;
-using Evtaria.Web.UI.Controls.DropDown;
 using Evtaria.Web.UI.Controls.MessageMasterTable;
-using Evtaria.Web.UI.Controls.ProgressBar;
 using Evtaria.Web.UI.Controls.SearchPanel;
-using Evtaria.Web.UI.Diagnostics;
-using Evtaria.Web.UI.ExtensionMethods;
 using Evtaria.Web.UI.License;
 using Evtaria.Web.UI.Modules;
 using Evtaria.Web.UI.Roles;
@@ -46,6 +40,7 @@ using Evtaria.DataAccess.EA.Database;
 using Evtaria.Models.Feeds;
 using Evtaria.Models.Profiles;
 using Evtaria.DataAccess.EA.Media;
+using SubscriptionOptions = Evtaria.Models.Feeds.SubscriptionOptions;
 
 public partial class pages_SubscriptionUsers :
     SubscriptionUsersPage,
@@ -1910,7 +1905,7 @@ public partial class pages_SubscriptionUsers :
             string fullName = textFullName.Text != null ? textFullName.Text.Trim() : textFullName.Text;
 
             string mobileNumber = this.m_contactMediaManager.GetMediaChainMediaTypeValue(Evtaria.Common.Definitions.MediaType.MediaTypes.MobilePhone, this.MediaChainMediaInfos),
-                phoneNumber = this.m_contactMediaManager.GetMediaChainMediaTypeValue(MediaChannelManager.GetContactMediaAddress(Evtaria.Common.Definitions.MediaType.MediaTypes.Telephone, "Work"), this.MediaChainMediaInfos),
+                phoneNumber = this.m_contactMediaManager.GetMediaChainMediaTypeValue(MediaChannelManager.GetContactMediaAddress(Evtaria.Common.Definitions.MediaType.MediaTypes.VTS, "Work"), this.MediaChainMediaInfos),
                 faxNumber = this.m_contactMediaManager.GetMediaChainMediaTypeValue(Evtaria.Common.Definitions.MediaType.MediaTypes.Fax, this.MediaChainMediaInfos),
                 pagerNumber = this.m_contactMediaManager.GetMediaChainMediaTypeValue(Evtaria.Common.Definitions.MediaType.MediaTypes.Pager, this.MediaChainMediaInfos),
                 mail = this.m_contactMediaManager.GetMediaChainMediaTypeValue(Evtaria.Common.Definitions.MediaType.MediaTypes.Email, this.MediaChainMediaInfos);
@@ -1974,7 +1969,7 @@ public partial class pages_SubscriptionUsers :
         string fullName = textFullName.Text;
 
         string mobileNumber = this.m_contactMediaManager.GetMediaChainMediaTypeValue(Evtaria.Common.Definitions.MediaType.MediaTypes.MobilePhone, this.MediaChainMediaInfos),
-            phoneNumber = this.m_contactMediaManager.GetMediaChainMediaTypeValue(MediaChannelManager.GetContactMediaAddress(Evtaria.Common.Definitions.MediaType.MediaTypes.Telephone, "Work"), this.MediaChainMediaInfos),
+            phoneNumber = this.m_contactMediaManager.GetMediaChainMediaTypeValue(MediaChannelManager.GetContactMediaAddress(Evtaria.Common.Definitions.MediaType.MediaTypes.VTS, "Work"), this.MediaChainMediaInfos),
             faxNumber = this.m_contactMediaManager.GetMediaChainMediaTypeValue(Evtaria.Common.Definitions.MediaType.MediaTypes.Fax, this.MediaChainMediaInfos),
             pagerNumber = this.m_contactMediaManager.GetMediaChainMediaTypeValue(Evtaria.Common.Definitions.MediaType.MediaTypes.Pager, this.MediaChainMediaInfos),
             mail = this.m_contactMediaManager.GetMediaChainMediaTypeValue(Evtaria.Common.Definitions.MediaType.MediaTypes.Email, this.MediaChainMediaInfos);
@@ -2049,7 +2044,7 @@ public partial class pages_SubscriptionUsers :
         }
         else
         {
-            this.m_contactMediaManager.DefaultMediaChainMediaType = MediaType.MediaTypes.None;
+            this.m_contactMediaManager.DefaultMediaChainMediaType = MediaType.MediaTypes.Unknown;
         }
 
         List<MediaChainMediaTypeInfo> infos = this.m_contactMediaManager.GetMediaChainMediaTypeInfos(user, this.EmailRequired);
@@ -2179,7 +2174,7 @@ public partial class pages_SubscriptionUsers :
 
         MediaChainMediaTypeInfo info = DataBinder.GetDataItem(tdCell.NamingContainer) as MediaChainMediaTypeInfo;
 
-        if (info.MediaType != MediaType.MediaTypes.Login)
+        if (info.MediaType != MediaType.MediaTypes.WebPortal)
         {
             if (info.Readonly)
             {

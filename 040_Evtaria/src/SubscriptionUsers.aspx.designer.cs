@@ -43,7 +43,7 @@ public partial class pages_SubscriptionUsers
     protected global::System.Web.UI.HtmlControls.HtmlTableRow m_trTenants;
     protected global::System.Web.UI.WebControls.Label labelTenants;
     protected global::Evtaria.Web.UI.Controls.Validators.GroupedFieldValidator m_ValidateTenants;
-    protected global::Evtaria.Web.UI.PopupControl m_pcTenants;
+    protected global::Evtaria.Web.UI.Controls.PopupSelection.PopupControl m_pcTenants;
     protected global::System.Web.UI.WebControls.Label labelFullName;
     protected global::Evtaria.Web.UI.Controls.Validators.GroupedFieldValidator m_requiredFullName;
     protected global::System.Web.UI.WebControls.TextBox textFullName;

@@ -2,13 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web;
-using Evtaria.Web.UI.Controls.Schedule;
 using Evtaria.Models;
 using Evtaria.Models.Schedules;
 using Evtaria.Common.DateAndTime;
 using Evtaria.Common.Helper;
 using Evtaria.Web.UI.Controls.ScheduleControl;
 using Evtaria.Web.Security.EnterpriseAlert;
+using DateTimeHelper = Evtaria.Common.Helper.DateTimeHelper;
 
 
 public static class TeamManager

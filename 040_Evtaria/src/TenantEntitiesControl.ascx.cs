@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Text;
+using System.Web.UI;
 using System.Web.UI.WebControls;
 using Evtaria.Common.Definitions.EnterpriseAlert;
 using Evtaria.Models.Modules;

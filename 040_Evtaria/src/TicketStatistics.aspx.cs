@@ -9,6 +9,7 @@ using Telerik.WebControls;
 
 using Evtaria.Common;
 using Evtaria.Web;
+using Evtaria.Common.DateAndTime;
 
 using Evtaria.Web.UI;
 using Evtaria.Web.UI.License;
@@ -36,16 +37,16 @@ public class TicketStatistics : StatisticPage, IPostBackEventHandler
 
 	#region Overrides
 
-	protected override Roles.PermissionRequirement[] RequiredPermissions
+	protected override Evtaria.Web.UI.Roles.PermissionRequirement[] RequiredPermissions
 	{
 		get
 		{
-			return new Roles.PermissionRequirement[]
+			return new Evtaria.Web.UI.Roles.PermissionRequirement[]
 				{
-					new Roles.PermissionRequirement
+					new Evtaria.Web.UI.Roles.PermissionRequirement
 						{
-							Type = Evtaria.Models.AccessControl.PermissionTypes.ALARM_MANAGEMENT_REPORTS,
-							Scope = Evtaria.Models.AccessControl.ScopeTypes.ACCESSRIGHT_EA_TICKET,
+							Type = Evtaria.Models.AccessControl.PermissionTypes.ViewAlertReports,
+							Scope = Evtaria.Models.AccessControl.ScopeTypes.Yes,
 						},
 				};
 		}
@@ -92,7 +93,7 @@ public class TicketStatistics : StatisticPage, IPostBackEventHandler
 			LicenseRestrictions.ReportingGroups reportingGroupCurrent = BusinessCase.ReportingGroupFromBusinessCaseType(businessCaseType);
 			// A report whose group is None is not bound to the licence and is always allowed; only
 			// grouped reports are checked against the licensed set.
-			if (reportingGroupCurrent != LicenseRestrictions.ReportingGroups.None)
+			if (reportingGroupCurrent != LicenseRestrictions.ReportingGroups.Basic)
 			{
 				LicenseRestrictions.ReportingGroups reportingGroupsAllowed = LicenseRestrictions.GetLicenseRestrictions().GetAllowedReports();
 				// The groups are bit flags, so one shared bit with the allowed set is enough to
@@ -238,7 +239,7 @@ public class TicketStatistics : StatisticPage, IPostBackEventHandler
 
 		// The same licence rule as in CreateBusinessCaseFromID, so the menu only offers reports
 		// that the page would also accept.
-		if (reportingGroupCurrent != LicenseRestrictions.ReportingGroups.None)
+		if (reportingGroupCurrent != LicenseRestrictions.ReportingGroups.Basic)
 		{
 			if ((reportingGroupCurrent & allowedReports) == 0)
 			{

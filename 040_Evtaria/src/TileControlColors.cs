@@ -7,4 +7,5 @@ public enum TileControlColors
     Gray = 1,
     Orange = 2,
     Green = 3,
+    Red = 4
 }

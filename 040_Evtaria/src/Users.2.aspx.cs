@@ -312,7 +312,7 @@ public partial class Users : UsersPage
         List<MediaChainMediaTypeInfo> addressesAddToDefaultProfile = m_contactMediaManager.GetAvailableMediaChainMediaTypeInfosWithAddresses(GetUser(), true).Where(a => string.IsNullOrEmpty(a.Value) && !a.Readonly).ToList();
         if (string.IsNullOrEmpty(strSipAddress))
         {
-            addressesAddToDefaultProfile.RemoveAll(a => a.MediaType == MediaType.MediaTypes.Sip);
+            addressesAddToDefaultProfile.RemoveAll(a => a.MediaType == MediaType.MediaTypes.IM);
         }
         if (string.IsNullOrEmpty(strAdrMobile))
         {
@@ -320,7 +320,7 @@ public partial class Users : UsersPage
         }
         if (string.IsNullOrEmpty(strAdrPhone))
         {
-            addressesAddToDefaultProfile.RemoveAll(a => a.MediaType == MediaType.MediaTypes.PhoneVoice && string.Equals(a.Site, "Work")); // ADRPHONE
+            addressesAddToDefaultProfile.RemoveAll(a => a.MediaType == MediaType.MediaTypes.VTS && string.Equals(a.Site, "Work")); // ADRPHONE
         }
         if (string.IsNullOrEmpty(strAdrFax))
         {
@@ -332,7 +332,7 @@ public partial class Users : UsersPage
         }
         if (string.IsNullOrEmpty(strAdrEmail))
         {
-            addressesAddToDefaultProfile.RemoveAll(a => a.MediaType == MediaType.MediaTypes.Mail); // ADREMAIL
+            addressesAddToDefaultProfile.RemoveAll(a => a.MediaType == MediaType.MediaTypes.Email); // ADREMAIL
         }
 
         return addressesAddToDefaultProfile;
@@ -359,19 +359,19 @@ public partial class Users : UsersPage
 		// A negative ID means no stored user yet, so nothing is written and 0 is returned.
 		if (nID < 0) return 0;
 
-        string strAdrSIP = m_contactMediaManager.GetMediaChainMediaTypeValue(MediaType.MediaTypes.Sip, MediaChainMediaInfosDb, string.Empty);
+        string strAdrSIP = m_contactMediaManager.GetMediaChainMediaTypeValue(MediaType.MediaTypes.IM, MediaChainMediaInfosDb, string.Empty);
         // Passing null as the default tells a missing Sms entry apart from an empty one, so the
         // Call address is used only when no Sms entry exists.
         string strAdrMobile = m_contactMediaManager.GetMediaChainMediaTypeValue(MediaType.MediaTypes.Sms, MediaChainMediaInfosDb, null);
         if (strAdrMobile == null)
         {
             //in case it's not there check for call
-            strAdrMobile = m_contactMediaManager.GetMediaChainMediaTypeValue(MediaType.MediaTypes.Call, MediaChainMediaInfosDb, string.Empty);
+            strAdrMobile = m_contactMediaManager.GetMediaChainMediaTypeValue(MediaType.MediaTypes.VTS, MediaChainMediaInfosDb, string.Empty);
         }
-        string strAdrPhone  = m_contactMediaManager.GetMediaChainMediaTypeValue(MediaType.MediaTypes.PhoneVoice, "Work", MediaChainMediaInfosDb, string.Empty);
+        string strAdrPhone  = m_contactMediaManager.GetMediaChainMediaTypeValue(MediaType.MediaTypes.VTS, "Work", MediaChainMediaInfosDb, string.Empty);
         string strAdrFax    = m_contactMediaManager.GetMediaChainMediaTypeValue(MediaType.MediaTypes.Fax, MediaChainMediaInfosDb, string.Empty);
         string strAdrPager  = m_contactMediaManager.GetMediaChainMediaTypeValue(MediaType.MediaTypes.Pager, MediaChainMediaInfosDb, string.Empty);
-        string strAdrMail   = m_contactMediaManager.GetMediaChainMediaTypeValue(MediaType.MediaTypes.Mail, MediaChainMediaInfosDb, string.Empty);
+        string strAdrMail   = m_contactMediaManager.GetMediaChainMediaTypeValue(MediaType.MediaTypes.Email, MediaChainMediaInfosDb, string.Empty);
 		List<MediaChainMediaTypeInfo> mediatypesToAddToDefaultProfile = GetAddressesToAddToDefaultProfile(strAdrSIP, strAdrMobile, strAdrPhone, strAdrFax, strAdrPager, strAdrMail);
 
         var mmTable = new Database.MMEATableAdapters.MMPROFILESTableAdapter();
@@ -421,17 +421,17 @@ public partial class Users : UsersPage
 		string ccMask		= "B:" + name;
 		int maskType		= 2;
         bool active			= textActive.Checked;
-		string strAdrSIP = m_contactMediaManager.GetMediaChainMediaTypeValue(MediaType.MediaTypes.Sip, MediaChainMediaInfosDb, string.Empty);
+		string strAdrSIP = m_contactMediaManager.GetMediaChainMediaTypeValue(MediaType.MediaTypes.IM, MediaChainMediaInfosDb, string.Empty);
         string strAdrMobile = m_contactMediaManager.GetMediaChainMediaTypeValue(MediaType.MediaTypes.Sms, null, MediaChainMediaInfosDb, null);
         if (strAdrMobile == null)
         {
             //in case it's not there check for call
-            strAdrMobile = m_contactMediaManager.GetMediaChainMediaTypeValue(MediaType.MediaTypes.Call, MediaChainMediaInfosDb, string.Empty);
+            strAdrMobile = m_contactMediaManager.GetMediaChainMediaTypeValue(MediaType.MediaTypes.VTS, MediaChainMediaInfosDb, string.Empty);
         }
-        string strAdrPhone  = m_contactMediaManager.GetMediaChainMediaTypeValue(MediaType.MediaTypes.PhoneVoice, "Work", MediaChainMediaInfosDb, string.Empty);
+        string strAdrPhone  = m_contactMediaManager.GetMediaChainMediaTypeValue(MediaType.MediaTypes.VTS, "Work", MediaChainMediaInfosDb, string.Empty);
         string strAdrFax = m_contactMediaManager.GetMediaChainMediaTypeValue(MediaType.MediaTypes.Fax, MediaChainMediaInfosDb, string.Empty);
         string strAdrPager = m_contactMediaManager.GetMediaChainMediaTypeValue(MediaType.MediaTypes.Pager, MediaChainMediaInfosDb, string.Empty);
-        string strAdrMail = m_contactMediaManager.GetMediaChainMediaTypeValue(MediaType.MediaTypes.Mail, null, MediaChainMediaInfosDb, string.Empty);
+        string strAdrMail = m_contactMediaManager.GetMediaChainMediaTypeValue(MediaType.MediaTypes.Email, null, MediaChainMediaInfosDb, string.Empty);
 		List<MediaChainMediaTypeInfo> mediatypesToAddToDefaultProfile = GetAddressesToAddToDefaultProfile(strAdrSIP, strAdrMobile, strAdrPhone, strAdrFax, strAdrPager, strAdrMail);
 
         if (m_cbFloodProtectionEnabled.Checked)
@@ -582,7 +582,7 @@ public partial class Users : UsersPage
                 bool isValueWritable = !mediaInfo.Readonly;
                 // Home and Mobile phone numbers are writable only when that field is not
                 // synchronised from Active Directory, which overrides the Readonly flag.
-                if (mediaInfo.MediaType == MediaType.MediaTypes.PhoneVoice && mediaInfo.Site != null)
+                if (mediaInfo.MediaType == MediaType.MediaTypes.VTS && mediaInfo.Site != null)
                 {
                     if (mediaInfo.Site.Equals("Home"))
                         isValueWritable = !user.IsFieldADSynchronized(Evtaria.Common.Definitions.EnterpriseAlert.ADSyncItems.HomePhone);
@@ -594,7 +594,7 @@ public partial class Users : UsersPage
                 {
                     string value = mediaInfo.Value;
 
-                    if (mediaInfo.MediaType == MediaType.MediaTypes.Sms || mediaInfo.MediaType == MediaType.MediaTypes.Call)
+                    if (mediaInfo.MediaType == MediaType.MediaTypes.Sms || mediaInfo.MediaType == MediaType.MediaTypes.VTS)
                     {
                         Evtaria.Web.UI.Media.ContactAddressManager.AddSMSProviderDomainsForAddress(mediaInfo.MediaType, value);
                     }

@@ -16,18 +16,15 @@ using System.Web.UI.WebControls;
 
 using Evtaria.Common.Definitions;
 using Evtaria.Common.Definitions.EnterpriseAlert;
-using Evtaria.Common.Definitions.Media;
 using Evtaria.Common.Helper;
 using Evtaria.DataAccess.EA.AccessControl;
 using Evtaria.DataAccess.EA.Profiles;
 using Evtaria.Messaging;
-using Evtaria.Messaging.Interface;
 using Evtaria.Models.AccessControl;
 using Evtaria.Models.Profiles;
 using Evtaria.Web.Helper;
 using Evtaria.Web.Security;
 using Evtaria.Web.Security.EnterpriseAlert;
-using Evtaria.Web.Services.AccessControl;
 using Evtaria.Web.UI;
 using Evtaria.Web.UI.Controls;
 using Evtaria.Web.UI.Controls.ConfigurationControl;
@@ -40,12 +37,10 @@ using Evtaria.Web.UI.Tenants;
 using Evtaria.Web.UI.Users;
 using Evtaria.Xml;
 
-using MessageBox = Evtaria.Messaging.MessageBox;
 using Resources;
 using StringTable = Resources.StringTable;
 using UserMessages = Resources.UserMessages;
 using Image = System.Drawing.Image;
-using PdfSharp;
 
 public partial class Users : UsersPage
 {
@@ -68,8 +63,8 @@ public partial class Users : UsersPage
         }
 
         String strContactGroupFilter = Convert.ToString(textName.Text.Trim());
-        string mobileAddress = m_contactMediaManager.GetMediaChainMediaTypeValue(MediaType.MediaTypes.SMS,
-            MediaChainMediaInfosDb) ?? m_contactMediaManager.GetMediaChainMediaTypeValue(MediaType.MediaTypes.TextMessage, MediaChainMediaInfosDb, string.Empty);
+        string mobileAddress = m_contactMediaManager.GetMediaChainMediaTypeValue(MediaType.MediaTypes.Sms,
+            MediaChainMediaInfosDb) ?? m_contactMediaManager.GetMediaChainMediaTypeValue(MediaType.MediaTypes.Sms, MediaChainMediaInfosDb, string.Empty);
 
         int nProfileId = ProfileDataManager.InsertProfile(new Profile()
         {
@@ -84,16 +79,16 @@ public partial class Users : UsersPage
             AccessRights = strAccessRights,
             Interfaces = strInterfaces,
             Status = (int)UserManager.GetUserStatus(!m_chkAlertOnOff.Checked),
-            AddressInstantMessaging = m_contactMediaManager.GetMediaChainMediaTypeValue(MediaType.MediaTypes.InstantMessage, MediaChainMediaInfosDb, string.Empty),
+            AddressInstantMessaging = m_contactMediaManager.GetMediaChainMediaTypeValue(MediaType.MediaTypes.IM, MediaChainMediaInfosDb, string.Empty),
             AddressMobile = mobileAddress,
-            AddressVoiceWork = m_contactMediaManager.GetMediaChainMediaTypeValue(MediaType.MediaTypes.VoiceCall, "Work", MediaChainMediaInfosDb, string.Empty),
-            AddressFax = m_contactMediaManager.GetMediaChainMediaTypeValue(MediaType.MediaTypes.FaxMessage, MediaChainMediaInfosDb, string.Empty),
+            AddressVoiceWork = m_contactMediaManager.GetMediaChainMediaTypeValue(MediaType.MediaTypes.VTS, "Work", MediaChainMediaInfosDb, string.Empty),
+            AddressFax = m_contactMediaManager.GetMediaChainMediaTypeValue(MediaType.MediaTypes.Fax, MediaChainMediaInfosDb, string.Empty),
             AddressPager = m_contactMediaManager.GetMediaChainMediaTypeValue(MediaType.MediaTypes.Pager, MediaChainMediaInfosDb, string.Empty),
             AddressEmail = m_contactMediaManager.GetMediaChainMediaTypeValue(MediaType.MediaTypes.Email, MediaChainMediaInfosDb, string.Empty)
         },
         GetPassword(m_TabControl.SelectedTabIndex, textPassword), roleIDs, drpTimezone.SelectedValue);
 
-        ContactAddressManager.AddSMSProviderDomainsForAddress(MediaType.MediaTypes.SMS, mobileAddress);
+        ContactAddressManager.AddSMSProviderDomainsForAddress(MediaType.MediaTypes.Sms, mobileAddress);
 
         UpdateDynamicAddressFields(nProfileId, new List<MediaChainMediaTypeInfo>());
 
@@ -119,7 +114,7 @@ public partial class Users : UsersPage
             try
             {
                 var currentUser = MMIdentity.UserInfo;
-                var userScope = RoleManager.GetUserScope(currentUser);
+                var userScope = RoleManager.GetUserScope(currentUser, PermissionTypes.EditUser);
                 if (UserManager.UnassignTenantsOrDeleteUsers(currentUser.Id, userScope, listIDs) == 0)
                 {
                     DisplayUsersOverview(false);

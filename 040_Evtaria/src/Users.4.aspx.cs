@@ -16,14 +16,8 @@ using Evtaria.Models.Teams;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.Models.AccessControl;
 using Evtaria.Models.Feeds;
-using Evtaria.Models.MobileDevices;
 using Evtaria.Models.Profiles;
 using Evtaria.Web.UI;
-using Evtaria.Web.UI.Others;
-using Evtaria.Models.EscalationChains;
-using Evtaria.Models.Media;
-using Evtaria.Web.Services.Managers.Profiles;
-using Evtaria.DataAccess.EA.Teams.Database;
 using Evtaria.DataAccess.EA.Callouts;
 using Evtaria.Web.UI.Callouts;
 using Evtaria.Web.UI.Roles;
@@ -33,11 +27,10 @@ using Evtaria.DataAccess.EA.Feeds;
 using Evtaria.Web.UI.Controls;
 using Evtaria.Web.UI.Controls.TabControl;
 using Media = Evtaria.DataAccess.EA.Media;
-using Evtaria.DataAccess.EA.Media.Database;
-using Evtaria.DataAccess.EA.MobileDevices;
 using Evtaria.Common.Definitions;
-using Evtaria.DataAccess.EA.RoleManagement;
 using Evtaria.Common.Logging;
+using SubscriptionOptions = Evtaria.Models.Feeds.SubscriptionOptions;
+using TeamUserTypes = Evtaria.DataAccess.EA.Teams.TeamUserTypes;
 
 public partial class Users : UsersPage
 {
@@ -745,10 +738,10 @@ public partial class Users : UsersPage
         return new AvailableCustomMediaTypesInfo[] 
         {
             new AvailableCustomMediaTypesInfo(){ MediaValue=Resources.StringTable.MEDIA_TYPE_DROPDOWN_ADD_CHANNEL, MediaDisplay=Resources.StringTable.MEDIA_TYPE_DROPDOWN_ADD_CHANNEL},
-            new AvailableCustomMediaTypesInfo(){ MediaValue = Evtaria.Common.Definitions.MediaType.MediaTypesToString(Evtaria.Common.Definitions.MediaType.MediaTypes.EMail), MediaDisplay = MediaChannelManager.GetMediaTypeNameFromStringTable(Evtaria.Common.Definitions.MediaType.MediaTypes.EMail)},
+            new AvailableCustomMediaTypesInfo(){ MediaValue = Evtaria.Common.Definitions.MediaType.MediaTypesToString(Evtaria.Common.Definitions.MediaType.MediaTypes.Email), MediaDisplay = MediaChannelManager.GetMediaTypeNameFromStringTable(Evtaria.Common.Definitions.MediaType.MediaTypes.Email)},
             new AvailableCustomMediaTypesInfo(){ MediaValue = Evtaria.Common.Definitions.MediaType.MediaTypesToString(Evtaria.Common.Definitions.MediaType.MediaTypes.Fax), MediaDisplay = MediaChannelManager.GetMediaTypeNameFromStringTable(Evtaria.Common.Definitions.MediaType.MediaTypes.Fax)},
-            new AvailableCustomMediaTypesInfo(){ MediaValue = Evtaria.Common.Definitions.MediaType.MediaTypesToString(Evtaria.Common.Definitions.MediaType.MediaTypes.Voice), MediaDisplay = MediaChannelManager.GetMediaTypeNameFromStringTable(Evtaria.Common.Definitions.MediaType.MediaTypes.Voice)},
-            new AvailableCustomMediaTypesInfo(){ MediaValue = Evtaria.Common.Definitions.MediaType.MediaTypesToString(Evtaria.Common.Definitions.MediaType.MediaTypes.SMS), MediaDisplay = MediaChannelManager.GetMediaTypeNameFromStringTable(Evtaria.Common.Definitions.MediaType.MediaTypes.SMS)}
+            new AvailableCustomMediaTypesInfo(){ MediaValue = Evtaria.Common.Definitions.MediaType.MediaTypesToString(Evtaria.Common.Definitions.MediaType.MediaTypes.VTS), MediaDisplay = MediaChannelManager.GetMediaTypeNameFromStringTable(Evtaria.Common.Definitions.MediaType.MediaTypes.VTS)},
+            new AvailableCustomMediaTypesInfo(){ MediaValue = Evtaria.Common.Definitions.MediaType.MediaTypesToString(Evtaria.Common.Definitions.MediaType.MediaTypes.Sms), MediaDisplay = MediaChannelManager.GetMediaTypeNameFromStringTable(Evtaria.Common.Definitions.MediaType.MediaTypes.Sms)}
         };
     }
 

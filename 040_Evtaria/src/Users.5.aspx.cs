@@ -58,7 +58,7 @@ public partial class Users : UsersPage
 
             switch (mediaInfo.MediaType)
             {
-                case MediaType.MediaTypes.SMS:
+                case MediaType.MediaTypes.Sms:
                 {
                     // Special default handling SMS => All SMS and MMS
                     if (mediaInfo.Site == null)
@@ -66,8 +66,8 @@ public partial class Users : UsersPage
                         // Without a Site, MediaType, and Site must be null => filter for this specific situation
                         iNbrofNPsUsingMCMI = NotificationProfileInfos
                             .Where(prof => prof.MediaTypeInfos
-                                .Where(media => (media.MediaType == MediaType.MediaTypes.SMS
-                                                        || media.MediaType == MediaType.MediaTypes.MMS)
+                                .Where(media => (media.MediaType == MediaType.MediaTypes.Sms
+                                                        || media.MediaType == MediaType.MediaTypes.Mms)
                                                     && media.Site == null)
                                 .Count() > 0)
                             .Count();
@@ -246,7 +246,7 @@ public partial class Users : UsersPage
             }
 
             // Ensure DNS caching on first creation of one specific sms & mms domain provider, afterwards remains in cache
-            if (mt == MediaType.MediaTypes.SMS || mt == MediaType.MediaTypes.MMS)
+            if (mt == MediaType.MediaTypes.Sms || mt == MediaType.MediaTypes.Mms)
             {
                 ContactAddressManager.AddSMSProviderDomainsForAddress(mt, m_txtContactAddressNew.Text);
             }
@@ -558,7 +558,7 @@ public partial class Users : UsersPage
         MediaChainMediaTypeInfo mcmi = DataBinder.GetDataItem(tdAddressCell.NamingContainer) as MediaChainMediaTypeInfo;
 
         // Add an icon to specify the item is locked
-        if (mcmi.MediaType != MediaType.MediaTypes.MMS && mcmi.MediaType != MediaType.MediaTypes.Alexa && mcmi.Readonly)
+        if (mcmi.MediaType != MediaType.MediaTypes.Mms && mcmi.MediaType != MediaType.MediaTypes.Other && mcmi.Readonly)
         {
             tdAddressCell.Controls.Add(new Image
             {
@@ -613,7 +613,7 @@ public partial class Users : UsersPage
         {
             // Only SMS and MMS textboxes are registered, matching the SMS/MMS check on the
             // new-address box.
-            if (mcmi.MediaType == MediaType.MediaTypes.SMS || mcmi.MediaType == MediaType.MediaTypes.MMS)
+            if (mcmi.MediaType == MediaType.MediaTypes.Sms || mcmi.MediaType == MediaType.MediaTypes.Mms)
             {
                 this.m_listAddressControlsToRegister.Add(mcmi.EditControl);
             }

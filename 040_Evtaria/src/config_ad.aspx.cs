@@ -4,8 +4,6 @@ using System.Linq;
 using System.Web.Caching;
 using System.Web.Script.Services;
 using System.Web.Services;
-using Evtaria.Models.Dispatching;
-using Evtaria.Models.Exceptions;
 using Evtaria.Models.Modules;
 using Evtaria.Models.Teams;
 using Evtaria.Web.UI;

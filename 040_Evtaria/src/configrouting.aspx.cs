@@ -73,7 +73,7 @@ public class ConfigRouting : BasePage
         get { return PermissionRequirements.EditMessageRouting; }
     }
 
-    public RoutingManager RoutingManager { get; set; } = new RoutingManager();
+    public Evtaria.Web.UI.RoutingManager RoutingManager { get; set; } = new Evtaria.Web.UI.RoutingManager();
     public MessageRouteUI RoutingEntry { get; set; } = new MessageRouteUI();
 
     #region Session keys
@@ -139,7 +139,7 @@ public class ConfigRouting : BasePage
 
         if (!IsPostBack)
         {
-            CurrentID = WebIOHelper.GetInstance().GetRequestParamInt(RequestParam.ReqParams.ID);
+            CurrentID = WebIOHelper.GetInstance().GetRequestParamInt(RequestParam.ReqParams.id);
         }
 
         // The tenant and channel selectors are built only for add and edit, so the overview list
@@ -193,7 +193,7 @@ public class ConfigRouting : BasePage
     {
         try
         {
-            if (WebIOHelper.GetInstance().GetRequestParamString(RequestParam.ReqParams.ACTION) == PAGE_ACTION_EDIT_SERVICES)
+            if (WebIOHelper.GetInstance().GetRequestParamString(RequestParam.ReqParams.action) == PAGE_ACTION_EDIT_SERVICES)
             {
                 // Requests with the EditServices action are handed over to Blank.aspx, and the
                 // rest of this page is skipped.
@@ -240,7 +240,7 @@ public class ConfigRouting : BasePage
         {
             try
             {
-                if (WebIOHelper.GetInstance().GetRequestParamString(RequestParam.ReqParams.ACTION) == PAGE_ACTION_EDIT_SERVICES)
+                if (WebIOHelper.GetInstance().GetRequestParamString(RequestParam.ReqParams.action) == PAGE_ACTION_EDIT_SERVICES)
                 {
                     Server.Transfer("Blank.aspx", true);
                 }
@@ -273,7 +273,7 @@ public class ConfigRouting : BasePage
             }
             catch (Exception ex)
             {
-                throw new WebUIException(WebUIException.MMErrors.DatabaseCoreError, ex);
+                throw new WebUIException(WebUIException.MMErrors.DatabaseGeneric, ex);
             }
         }
         catch (WebUIException wuiex)
@@ -360,7 +360,7 @@ public class ConfigRouting : BasePage
             }
             catch (Exception ex)
             {
-                throw new WebUIException(WebUIException.MMErrors.DatabaseCoreError, ex);
+                throw new WebUIException(WebUIException.MMErrors.DatabaseGeneric, ex);
             }
         }
         catch (WebUIException wuiex)
@@ -420,7 +420,7 @@ public class ConfigRouting : BasePage
             }
             catch (Exception ex)
             {
-                throw new WebUIException(WebUIException.MMErrors.DatabaseCoreError, ex);
+                throw new WebUIException(WebUIException.MMErrors.DatabaseGeneric, ex);
             }
         }
         catch (WebUIException wuiex)
@@ -526,7 +526,7 @@ public class ConfigRouting : BasePage
             }
             catch (Exception ex)
             {
-                throw new WebUIException(WebUIException.MMErrors.DatabaseCoreError, ex);
+                throw new WebUIException(WebUIException.MMErrors.DatabaseGeneric, ex);
             }
         }
         catch (WebUIException wuiex)
@@ -761,7 +761,7 @@ public class ConfigRouting : BasePage
                 
                 // Email and SMS addresses are matched at the end, so the label reads "suffixes"
                 // for these types.
-                if (RoutingEntry.MediaType == MediaTypes.MediaTypes.Email || RoutingEntry.MediaType == MediaTypes.MediaTypes.SMS)
+                if (RoutingEntry.MediaType == MediaTypes.MediaTypes.Email || RoutingEntry.MediaType == MediaTypes.MediaTypes.Sms)
                 {
                     m_labelPrefixes.Text = Resources.StringTable.LABEL_SUFFIXES;
                 }
@@ -840,7 +840,7 @@ public class ConfigRouting : BasePage
             }
             catch (Exception ex)
             {
-                throw new WebUIException(WebUIException.MMErrors.DatabaseCoreError, ex);
+                throw new WebUIException(WebUIException.MMErrors.DatabaseGeneric, ex);
             }
         }
         catch (WebUIException wuiex)
@@ -870,7 +870,7 @@ public class ConfigRouting : BasePage
             // A disabled channel selector posts no value, so its type parses as None; the type
             // saved in the session when the route was loaded or the channel was picked takes its
             // place.
-            if (RoutingEntry.MediaType == MediaTypes.MediaTypes.None) // If disabled, the message is not posted
+            if (RoutingEntry.MediaType == MediaTypes.MediaTypes.Unknown) // If disabled, the message is not posted
             {
                 RoutingEntry.MediaType = GetMediaTypeFromSession();
             }
@@ -1003,7 +1003,7 @@ public class ConfigRouting : BasePage
     {
         // An unknown channel name becomes None. With None, the later session lookup falls back to
         // no media type.
-        MediaTypes.MediaTypes mt = EnumHelper.ParseToEnum<MediaTypes.MediaTypes>(channel, true, MediaTypes.MediaTypes.None);
+        MediaTypes.MediaTypes mt = EnumHelper.ParseToEnum<MediaTypes.MediaTypes>(channel, true, MediaTypes.MediaTypes.Unknown);
 
         // save in session
         SaveMediaTypeInSession(mt);
@@ -1097,7 +1097,7 @@ public class ConfigRouting : BasePage
         {
         }
         // A missing, empty or unparseable session value gives None.
-        return MediaTypes.MediaTypes.None;
+        return MediaTypes.MediaTypes.Unknown;
     }
 
     public static string GetDeviceType()

@@ -1,26 +1,23 @@
 using Evtaria.Common;
 using Evtaria.Common.Conversion;
 using Evtaria.Common.Definitions.EnterpriseAlert;
-using Evtaria.Common.Definitions.MediaType;
+using static Evtaria.Common.Definitions.MediaType;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.DataAccess.EA.Policies;
 using Evtaria.Models.OnCall;
-using Evtaria.Models.Jalrolio;
 using Evtaria.Models.Tenants;
 using Evtaria.Net.Jalrolio;
 using Evtaria.Web.Services;
 using Evtaria.Web.UI;
 using Evtaria.Web.UI.Alerts;
 using Evtaria.Web.UI.Controls;
-using Evtaria.Web.UI.Controls.Feed;
 using Evtaria.Web.UI.Controls.InlineScript;
 using Evtaria.Web.UI.Controls.Validators;
 using Evtaria.Web.UI.Media;
-using Evtaria.Web.UI.Mobile;
 using Evtaria.Web.UI.OnCall;
 using Evtaria.Web.UI.Policies;
 using Evtaria.Web.UI.Tenants;
-using Evtaria.Xml.Meta.EnterpriseAlert;
+using static Evtaria.Xml.Meta.EnterpriseAlert;
 using Evtaria.Xml.UserMessages;
 using System;
 using System.Collections.Generic;
@@ -30,6 +27,12 @@ using System.Text;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
+using EAPortal.WebRoot.controls.policy;
+using Evtaria.Common.Definitions;
+using Evtaria.Web.UI.Controls.PopupSelection;
+using DropDownAccountSelector = Evtaria.Web.UI.Controls.DropDownAccountSelector;
+using PopupSelection = Evtaria.Web.UI.Controls.PopupSelection;
+using AlertSettings = Evtaria.Web.UI.AlertSettings;
 
 public partial class controls_PolicyAlertOptionsEdit : UserControl
 {
@@ -424,7 +427,7 @@ public partial class controls_PolicyAlertOptionsEdit : UserControl
             {
                 return AlertSeverities.Default;
             }
-            else if (this.PolicyXsl != null && this.PolicyXslDestination.WorkflowType == RecipientTypes.feed)
+            else if (this.PolicyXsl != null && this.PolicyXslDestination.WorkflowType == RecipientTypes.Feed)
             {
                 return AlertSeverities.Low;
             }
@@ -785,7 +788,7 @@ public partial class controls_PolicyAlertOptionsEdit : UserControl
             if (parameters.Count > 0)
             {
                 ExpanderItem item;
-                if (provider.ProviderType == EventProviderTypes.Email)
+                if (provider.ProviderType == EventProviderTypes.EMail)
                     item = new ExpanderItem(Resources.StringTable.ALERT_POLICY_MESSAGE_PARAMETERS, "", true, IMAGE_ITEM_MESSAGE_PROVIDER);
                 else
                     item = new ExpanderItem(Resources.StringTable.ALERT_POLICY_EVENT_PARAMETERS, "", true, IMAGE_ITEM_EVENT_PARAM);
@@ -1307,7 +1310,7 @@ public partial class controls_PolicyAlertOptionsEdit : UserControl
         PolicyXslDestination.AcknowledgementTimeout = -1; //init to -1
         switch (PolicyXslDestination.WorkflowType)
         {
-            case RecipientTypes.feed:
+            case RecipientTypes.Feed:
                 this.PolicyXslDestination.AlertSeverity = this.SelectedSeverity;
                 break;
 
@@ -1382,7 +1385,7 @@ public partial class controls_PolicyAlertOptionsEdit : UserControl
                 PolicyXslDestination.EscalationDelay = -1;
         }
 
-        if (PolicyXslDestination.WorkflowType == RecipientTypes.broadcast || PolicyXslDestination.WorkflowType == RecipientTypes.cloudteam)
+        if (PolicyXslDestination.WorkflowType == RecipientTypes.broadcast || PolicyXslDestination.WorkflowType == RecipientTypes.CloudTeam)
         {
             var broadcastOptions = EABroadcastOptions.None;
             if (this.BroadcastRequirementTypeSet == BroadcastRequirements.TotalNumber)
@@ -1392,7 +1395,7 @@ public partial class controls_PolicyAlertOptionsEdit : UserControl
             // option.
             PolicyXslDestination.SetBroadcastWorkflow(this.SelectedWorkflow, this.SelectedBroadcastRequirementValue ?? 0, broadcastOptions);
         }
-        else if (PolicyXslDestination.WorkflowType == RecipientTypes.feed)
+        else if (PolicyXslDestination.WorkflowType == RecipientTypes.Feed)
         {
             PolicyXslDestination.SetFeedWorkflow(this.SelectedBroadcastRequirementValue ?? 0, this.BroadcastRequirementTypeSet);
         }
@@ -1582,7 +1585,7 @@ public partial class controls_PolicyAlertOptionsEdit : UserControl
             // The stored form of "wait for one" on broadcast or cloud-team destinations is
             // WaitForAll with the RequireAll option. The UI shows it as WaitForOne, which is the
             // reverse of the mapping SetBroadcastWorkflow is handed in ToXsl.
-            if ((PolicyXslDestination.WorkflowType == RecipientTypes.broadcast || PolicyXslDestination.WorkflowType == RecipientTypes.cloudteam) && PolicyXslDestination.WorkflowAction == WorkflowActions.WaitForAll && ((PolicyXslDestination.BroadcastOptions & EABroadcastOptions.RequireAll) == EABroadcastOptions.RequireAll))
+            if ((PolicyXslDestination.WorkflowType == RecipientTypes.broadcast || PolicyXslDestination.WorkflowType == RecipientTypes.CloudTeam) && PolicyXslDestination.WorkflowAction == WorkflowActions.WaitForAll && ((PolicyXslDestination.BroadcastOptions & EABroadcastOptions.RequireAll) == EABroadcastOptions.RequireAll))
                 selectedAction = (int)WorkflowActions.WaitForOne;
             PolicyUIManager.SetSelectedWorkflow(m_workflowSelectionControl, SelectedPolicyProcedure, (WorkflowActions)selectedAction);
             m_prioritySelectionControl.SelectedValue = ((int)PolicyXslDestination.NotificationPriority).ToString();
@@ -1595,7 +1598,7 @@ public partial class controls_PolicyAlertOptionsEdit : UserControl
             // originator selector is then filled from the definition. If the stored originator
             // cannot be matched, it is marked as an invalid account.
             int selectedAction = (int)PolicyXslDestination.WorkflowAction;
-            if ((PolicyXslDestination.WorkflowType == RecipientTypes.broadcast || PolicyXslDestination.WorkflowType == RecipientTypes.cloudteam) && PolicyXslDestination.WorkflowAction == WorkflowActions.WaitForAll && ((PolicyXslDestination.BroadcastOptions & EABroadcastOptions.RequireAll) == EABroadcastOptions.RequireAll))
+            if ((PolicyXslDestination.WorkflowType == RecipientTypes.broadcast || PolicyXslDestination.WorkflowType == RecipientTypes.CloudTeam) && PolicyXslDestination.WorkflowAction == WorkflowActions.WaitForAll && ((PolicyXslDestination.BroadcastOptions & EABroadcastOptions.RequireAll) == EABroadcastOptions.RequireAll))
                 selectedAction = (int)WorkflowActions.WaitForOne;
             m_prioritySelectionControl.SelectedValue = ((int)selectedAction).ToString();
             m_severitySelectionControl.SelectedValue = ((int)severity).ToString();
@@ -1675,7 +1678,7 @@ public partial class controls_PolicyAlertOptionsEdit : UserControl
         // stops SetDefaultBroadcastPercent from replacing it with the global default. A stored -1
         // leaves the box at 0 and the value unset, so the default still applies.
         this.BroadcastRequirementValueSet = null;
-        if (PolicyXslDestination.WorkflowType == RecipientTypes.broadcast || PolicyXslDestination.WorkflowType == RecipientTypes.cloudteam || PolicyXslDestination.WorkflowType == RecipientTypes.feed)
+        if (PolicyXslDestination.WorkflowType == RecipientTypes.broadcast || PolicyXslDestination.WorkflowType == RecipientTypes.CloudTeam || PolicyXslDestination.WorkflowType == RecipientTypes.Feed)
         {
             if ((PolicyXslDestination.BroadcastOptions & EABroadcastOptions.IsTotalNumber) == 0)
             {
@@ -1780,7 +1783,7 @@ public partial class controls_PolicyAlertOptionsEdit : UserControl
             return;
 
         // Callout pages and alert policy pages keep separate tenant selections in the session.
-        var actlicenseTenantType = this.AssociatedPage == Pages.Callouts ? EntityTypes.Callout : EntityTypes.AlertPolicy;
+        var actlicenseTenantType = this.AssociatedPage == Pages.Callouts ? EntityTypes.Callout : EntityTypes.Policy;
         var tenantIDs = TenantSelectionManager.GetSelectedTenantIDs(this.Session, actlicenseTenantType)?.ToArray();
 
         PolicyProcedures procedure = GetApplicablePolicyProcedure(this.SelectedPolicyProcedure, this.SelectedPolicyDestinationAddressType, this.SelectedDestinationParamType);
@@ -1873,7 +1876,7 @@ public partial class controls_PolicyAlertOptionsEdit : UserControl
         //Now we need to select something for otherwise the Notification won't work, but we need to look what kind of event source we have!
         if (this.SelectedProvider != null && String.IsNullOrEmpty(this.m_originatorSelector.SelectedItem.Text))
         {
-            if (this.SelectedProvider.ProviderType == EventProviderTypes.Email)
+            if (this.SelectedProvider.ProviderType == EventProviderTypes.EMail)
             {
                 this.m_originatorSelector.SelectedValue = "mm_message/mm_header/@from";
             }

@@ -13,10 +13,9 @@ using Evtaria.Web.UI.Callouts;
 using Evtaria.Web.UI.Controls;
 using Evtaria.Web.UI.Policies;
 using Evtaria.Web.UI.Roles;
-using Evtaria.Xml.Meta.EnterpriseAlert;
+using static Evtaria.Xml.Meta.EnterpriseAlert;
 using Evtaria.Web.UI.Controls.PopupSelection;
 using Evtaria.Models.Profiles;
-using Evtaria.Web.UI.Favorites.Profiles;
 using Evtaria.Models.AccessControl;
 using Evtaria.DataAccess.EA.Callouts;
 using Evtaria.DataAccess.EA.AccessControl;
@@ -30,14 +29,12 @@ using Evtaria.Web.UI.Tenants;
 using Evtaria.Web.UI.Controls.DropDownAccountSelector;
 using System.Web.Services;
 using Evtaria.DataAccess.EA.Accounts;
-using Evtaria.Models.Media;
-using Evtaria.Web.UI.BusinessDayConverter;
-using Evtaria.Web.UI.Settings.UserSettings;
 using Evtaria.Xml.UserMessages;
 using Evtaria.Xml.Xsl;
-using Evtaria.Web.UI.Policies.PolicyUI;
 using System.Web.Script.Serialization;
 using Evtaria.Common.Text;
+using EAPortal.WebRoot.controls.policy;
+using AlertSettings = Evtaria.Web.UI.AlertSettings;
 
 public partial class CalloutsEditPage : Evtaria.Web.UI.DetailsPage, IPostBackEventHandler
 {
@@ -168,7 +165,7 @@ public partial class CalloutsEditPage : Evtaria.Web.UI.DetailsPage, IPostBackEve
             // Without a media type, and when the channel is not a workflow channel, the Default,
             // MediaType and ExclusiveMediaType target types have no explicit channel to pick, so
             // the channel popup is hidden.
-            if ((primary.EventTargetMedia == Evtaria.Common.Definitions.MediaType.MediaTypes.Undefined) &&
+            if ((primary.EventTargetMedia == Evtaria.Common.Definitions.MediaType.MediaTypes.Unknown) &&
                 (!MediaChannelManager.IsNotificationChannelWorkflow(SelectedNotificationChannel)))
             {
                 switch (primary.EventTargetType)
@@ -802,8 +799,8 @@ public partial class CalloutsEditPage : Evtaria.Web.UI.DetailsPage, IPostBackEve
             m_txtCode.Text = item.Code;
             m_txtName.Text = item.Name;
 
-            m_chkVoiceSource.Checked = CalloutManager.CalloutEventPolicyExists(item.Id, Evtaria.Common.Definitions.MediaType.MediaTypes.Voice);
-            m_chkSMSSource.Checked = CalloutManager.CalloutEventPolicyExists(item.Id, Evtaria.Common.Definitions.MediaType.MediaTypes.SMS);
+            m_chkVoiceSource.Checked = CalloutManager.CalloutEventPolicyExists(item.Id, Evtaria.Common.Definitions.MediaType.MediaTypes.VTS);
+            m_chkSMSSource.Checked = CalloutManager.CalloutEventPolicyExists(item.Id, Evtaria.Common.Definitions.MediaType.MediaTypes.Sms);
         }
     }
 
@@ -981,8 +978,8 @@ public partial class CalloutsEditPage : Evtaria.Web.UI.DetailsPage, IPostBackEve
 
         // Each checked source creates or keeps its event policy. Each unchecked source removes it.
         var filter = new Dictionary<Evtaria.Common.Definitions.MediaType.MediaTypes, bool>();
-        filter.Add(Evtaria.Common.Definitions.MediaType.MediaTypes.Voice, m_chkVoiceSource.Checked);
-        filter.Add(Evtaria.Common.Definitions.MediaType.MediaTypes.SMS, m_chkSMSSource.Checked);
+        filter.Add(Evtaria.Common.Definitions.MediaType.MediaTypes.VTS, m_chkVoiceSource.Checked);
+        filter.Add(Evtaria.Common.Definitions.MediaType.MediaTypes.Sms, m_chkSMSSource.Checked);
         CalloutManager.SaveOrDeleteEventPolicies(calloutView, filter);
 
         EventProviderManager.RefreshEventProvider(item.EventProviderId);
@@ -1437,16 +1434,16 @@ public partial class CalloutsEditPage : Evtaria.Web.UI.DetailsPage, IPostBackEve
         // or procedure.
         switch (destinationFound.AccountType)
         {
-            case AccountTypes.FEED:
+            case AccountTypes.Feed:
                 destinationType = PolicyAddressTypes.feed;
                 break;
-            case AccountTypes.USER:
+            case AccountTypes.User:
                 destinationType = PolicyAddressTypes.user;
                 break;
-            case AccountTypes.SCHEDULE:
+            case AccountTypes.Schedule:
                 destinationType = PolicyAddressTypes.schedule;
                 break;
-            case AccountTypes.TEAM:
+            case AccountTypes.Team:
                 destinationType = PolicyAddressTypes.team;
                 break;
         }

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Collections.Generic;
-using Evtaria.Common.Utilities;
 using Evtaria.DataAccess.EA;
 using Evtaria.Models.Tags;
 using Evtaria.Common.Definitions.EnterpriseAlert;
@@ -16,7 +15,6 @@ using Evtaria.Web.UI;
 using Evtaria.Web.UI.License;
 using Evtaria.Web.UI.Roles;
 using Resources;
-using Evtaria.Web.Extensions;
 
 public partial class SubscriptionFeedsPage : OverviewPage, IPostBackEventHandler
 {
@@ -37,7 +35,7 @@ public partial class SubscriptionFeedsPage : OverviewPage, IPostBackEventHandler
 
     protected override PermissionRequirement[] RequiredPermissions
     {
-        get { return new[] { new PermissionRequirement { Type = PermissionTypes.ViewSubscriptionReports, Scope = ScopeTypes.Personal } }; }
+        get { return new[] { new PermissionRequirement { Type = PermissionTypes.ViewFeed, Scope = ScopeTypes.Self } }; }
     }
 
     #endregion Properties
@@ -78,12 +76,12 @@ public partial class SubscriptionFeedsPage : OverviewPage, IPostBackEventHandler
         base.Page_Load(sender, e);
 
         var buttons = new List<ActionBarButtons> { ActionBarButtons.Refresh };
-        if (ValidatePermission(PermissionTypes.EditSubscriptionReports, ScopeTypes.Team))
+        if (ValidatePermission(PermissionTypes.EditFeed, ScopeTypes.Team))
         {
             buttons.Add(ActionBarButtons.New);
         }
         // Delete is offered only when the user may delete and there is at least one row.
-        if (ValidatePermission(PermissionTypes.DeleteSubscriptionReports, ScopeTypes.Personal) && RowCount > 0)
+        if (ValidatePermission(PermissionTypes.EditFeed, ScopeTypes.Self) && RowCount > 0)
         {
             buttons.Add(ActionBarButtons.Delete);
         }
@@ -132,7 +130,7 @@ public partial class SubscriptionFeedsPage : OverviewPage, IPostBackEventHandler
     {
         // The permission is checked again because the postback can arrive without the Delete
         // button being shown.
-        if (!ValidatePermission(PermissionTypes.DeleteSubscriptionReports, ScopeTypes.Personal))
+        if (!ValidatePermission(PermissionTypes.EditFeed, ScopeTypes.Self))
         {
             return;
         }
@@ -152,11 +150,11 @@ public partial class SubscriptionFeedsPage : OverviewPage, IPostBackEventHandler
         }
 
         // Only IDs that passed the edit check above reach this call.
-        FeedDataManager.DeleteFeeds(ScopeTypes.Global, EntityTypes.SubscriptionFeed, 0, feedIds.ToArray());
+        FeedDataManager.DeleteFeeds(ScopeTypes.System, EntityTypes.Feed, 0, feedIds.ToArray());
 
         // Deleting the last feeds with a tag can remove the tag itself. The filter is then cleared
         // so the grid does not keep filtering on a tag that no longer exists.
-        if (!string.IsNullOrEmpty(m_titleOverview.SelectedTag) && !TagDataManager.TagExists(m_titleOverview.SelectedTag, TagTypes.SubscriptionFeed))
+        if (!string.IsNullOrEmpty(m_titleOverview.SelectedTag) && !TagDataManager.TagExists(m_titleOverview.SelectedTag, Evtaria.DataAccess.EA.Tags.TagTypes.SubscriptionFeed))
         {
             m_titleOverview.SelectedTag = null;
         }
@@ -188,7 +186,7 @@ public partial class SubscriptionFeedsPage : OverviewPage, IPostBackEventHandler
         // Resets the cached count so that RowCount is recomputed for the current tag filter.
         ResetRowCount();
         
-        var scope = RoleManager.GetPermissionScope(MMIdentity.UserInfo, PermissionTypes.ViewSubscriptionReports);
+        var scope = RoleManager.GetPermissionScope(MMIdentity.UserInfo, PermissionTypes.ViewFeed);
         var tags = scope.HasValue ? FeedDataManager.GetFeedTags(MMIdentity.ID, scope.Value, MMIdentity.IsGlobalAdmin, null).Select(t => t.Name).ToArray() : null;
         m_titleOverview.TagList = tags;
         m_titleOverview.DataBind();
@@ -202,7 +200,7 @@ public partial class SubscriptionFeedsPage : OverviewPage, IPostBackEventHandler
         {
             feed.CanEdit = RoleManager.HasEditFeedPermissions(MMIdentity.UserInfo, feed.ID);
             // A feed flagged Other can never be deleted, even when the user may edit it.
-            feed.CanDelete = feed.CanEdit && !feed.FeedOptions.HasFlag(FeedOptions.Other);
+            feed.CanDelete = feed.CanEdit && !feed.FeedOptions.HasFlag(FeedOptions.AD_Synchronized);
         }
         
         e.Result = feeds;
@@ -272,7 +270,7 @@ public partial class SubscriptionFeedsPage : OverviewPage, IPostBackEventHandler
 
     protected override int GetRowCount()
     {
-        var scope = RoleManager.GetPermissionScope(MMIdentity.UserInfo, PermissionTypes.ViewSubscriptionReports);
+        var scope = RoleManager.GetPermissionScope(MMIdentity.UserInfo, PermissionTypes.ViewFeed);
         if (!scope.HasValue)
         {
             return 0;

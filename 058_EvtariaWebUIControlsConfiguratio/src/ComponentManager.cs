@@ -30,6 +30,14 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
 
         public delegate void ModuleSettingsUpdatedDelegate(ComponentManager sender, EventArgs e);
 
+        /// <summary>
+        /// Module settings that the portal asked for, or that the server pushed on its own.
+        /// </summary>
+        public class ModuleSettingsUpdatedEventArgs : EventArgs
+        {
+            public bool IsPushedFromServer { get; set; }
+        }
+
         #endregion Inner Types
 
         #region Members
@@ -73,6 +81,16 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
         }
 
         public string LastError { get; private set; }
+
+        public ConfigManager.ErrorType LastErrorType
+        {
+            get { return m_server.LastErrorType; }
+        }
+
+        /// <summary>
+        /// The type whose assembly the portal's modules are described by.
+        /// </summary>
+        public static Type ModuleInformationType { get; private set; }
 
         #endregion Properties
 
@@ -145,7 +163,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
             m_moduleSettings = moduleSettings;
             m_licenseInfo = licenseInfo;
             if (bSettingsChanged && ModuleSettingsUpdated != null)
-                ModuleSettingsUpdated(this, EventArgs.Empty);
+                ModuleSettingsUpdated(this, new ModuleSettingsUpdatedEventArgs { IsPushedFromServer = false });
             if (bLicenseChanged && ModuleLicenseUpdated != null)
                 ModuleLicenseUpdated(this, EventArgs.Empty);
             return true;
@@ -164,6 +182,17 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
         public LicenseInfo GetLicenseInfo(bool bRequestServerAlways)
         {
             return RequestModuleSettings(bRequestServerAlways) ? m_licenseInfo : null;
+        }
+
+        /// <summary>
+        /// Sends the message to the server and waits up to the given time for its answer.
+        /// </summary>
+        public bool SendAndReceiveMessage(CXMLMessage xmlRequest, out CXMLMessage xmlResponse, TimeSpan timeout)
+        {
+            if (m_server.SendAndReceiveMessage(xmlRequest, out xmlResponse, timeout))
+                return true;
+            LastError = m_server.LastError;
+            return false;
         }
 
         public bool SendMessage(CXMLMessage xmlMessage)
@@ -266,6 +295,234 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                 return null;
             }
             return m_dictQueues[strComponentName];
+        }
+
+        /// <summary>
+        /// The configuration item lists of a licensed module, asked of the module over its
+        /// configuration queue; null (with LastError) when they can't be had.
+        /// </summary>
+        public Dictionary<string, ConfigItemList> GetComponentsItemLists(ComponentInformation componentInformation)
+        {
+            string strQueue = GetConfigMessageQueue(componentInformation.Name);
+            if (strQueue == null)
+                return null;
+            using (ConfigManager configManager = new ConfigManager())
+            {
+                configManager.RequestTimeout = RequestTimeout;
+                Dictionary<string, ConfigItemList> dictLists = configManager.Init(strQueue, false) ? configManager.GetConfigItemLists(componentInformation.Name, false) : null;
+                if (dictLists == null)
+                    LastError = configManager.LastError;
+                return dictLists;
+            }
+        }
+
+        public static void SetModuleInformation(Type type)
+        {
+            ModuleInformationType = type;
+        }
+
+        /// <summary>
+        /// A configuration manager on the component's configuration queue.
+        /// </summary>
+        public static ConfigManager GetConfigManager(string strComponentName, string strQueue, bool bServerSide, TimeSpan requestTimeout)
+        {
+            ConfigManager configManager = new ConfigManager();
+            configManager.DefaultComponentName = strComponentName;
+            configManager.RequestTimeout = requestTimeout;
+            configManager.Init(strQueue, bServerSide);
+            return configManager;
+        }
+
+        /// <summary>
+        /// As above, on the configuration queue that the component is registered with; null when
+        /// the component is unknown or not licensed.
+        /// </summary>
+        public static ConfigManager GetConfigManager(string strComponentName, bool bServerSide, TimeSpan requestTimeout)
+        {
+            ComponentManager instance = GetInstance();
+            string strQueue = instance != null ? instance.GetConfigMessageQueue(strComponentName, instance.GetComponentInformation(strComponentName, false)) : null;
+            return strQueue == null ? null : GetConfigManager(strComponentName, strQueue, bServerSide, requestTimeout);
+        }
+
+        public bool SendAndReceiveMessage(CXMLMessage xmlRequest, out CXMLMessage xmlResponse)
+        {
+            if (m_server.SendAndReceiveMessage(xmlRequest, out xmlResponse))
+                return true;
+            LastError = m_server.LastError;
+            return false;
+        }
+
+        public void ThrowLastError()
+        {
+            ConfigException exception = GetLastError();
+            if (exception != null)
+                throw exception;
+        }
+
+        /// <summary>
+        /// Runs a request with the given timeout in place of the manager's own.
+        /// </summary>
+        private T WithTimeout<T>(TimeSpan? timeout, Func<T> request)
+        {
+            if (!timeout.HasValue)
+                return request();
+            lock (m_server)
+            {
+                TimeSpan previous = m_server.RequestTimeout;
+                m_server.RequestTimeout = timeout.Value;
+                try
+                {
+                    return request();
+                }
+                finally
+                {
+                    m_server.RequestTimeout = previous;
+                }
+            }
+        }
+
+        public ModuleSettings GetModuleSettings(bool bRequestServerAlways, TimeSpan? timeout)
+        {
+            return WithTimeout(timeout, () => RequestModuleSettings(bRequestServerAlways) ? m_moduleSettings : null);
+        }
+
+        public LicenseInfo GetLicenseInfo(bool bRequestServerAlways, TimeSpan? timeout)
+        {
+            return WithTimeout(timeout, () => GetLicenseInfo(bRequestServerAlways));
+        }
+
+        /// <summary>
+        /// The portal's own licence, which the server's module settings carry.
+        /// </summary>
+        public ModuleLicense GetModuleLicense(bool bRequestServerAlways, TimeSpan? timeout)
+        {
+            LicenseInfo licenseInfo = GetLicenseInfo(bRequestServerAlways, timeout);
+            ModuleLicense license;
+            if (licenseInfo == null || !licenseInfo.ModuleLicenses.TryGetValue(m_strServerQueue, out license))
+                return null;
+            return license;
+        }
+
+        /// <summary>
+        /// The licence of a part of a module, if the server's licence names it.
+        /// </summary>
+        public ModuleLicense GetSubModuleLicense(string strQueue, string strSubModule, bool bRequestServerAlways, TimeSpan? timeout)
+        {
+            LicenseInfo licenseInfo = GetLicenseInfo(bRequestServerAlways, timeout);
+            ModuleLicense license;
+            if (licenseInfo == null || !licenseInfo.ModuleLicenses.TryGetValue(strSubModule, out license))
+                return null;
+            return license;
+        }
+
+        /// <summary>
+        /// The client access licences the server's licence grants; -1 when it can't be had.
+        /// </summary>
+        public long GetLicensedCALs(bool bRequestServerAlways, TimeSpan? timeout)
+        {
+            LicenseInfo licenseInfo = GetLicenseInfo(bRequestServerAlways, timeout);
+            return licenseInfo != null && licenseInfo.Initialized ? licenseInfo.Clients : -1;
+        }
+
+        public Dictionary<string, ComponentInformation> GetAllComponents(bool bRequestServerAlways, TimeSpan? timeout)
+        {
+            return WithTimeout(timeout, () => GetAllComponents(bRequestServerAlways));
+        }
+
+        public ComponentInformation GetComponentInformation(string strComponentName)
+        {
+            return GetComponentInformation(strComponentName, false);
+        }
+
+        public ComponentInformation GetComponentInformation(string strComponentName, Dictionary<string, ComponentInformation> dictComponents)
+        {
+            ComponentInformation information;
+            return dictComponents != null && dictComponents.TryGetValue(strComponentName, out information) ? information : null;
+        }
+
+        public Dictionary<string, ComponentInformation> GetLicensedComponents(Dictionary<string, ComponentInformation> dictComponents)
+        {
+            Dictionary<string, ComponentInformation> dictLicensed = new Dictionary<string, ComponentInformation>();
+            foreach (ComponentInformation information in dictComponents.Values)
+            {
+                if (information.Licensed)
+                    dictLicensed[information.Name] = information;
+            }
+            return dictLicensed;
+        }
+
+        public Dictionary<string, ComponentInformation> GetLicensedAndLoadedComponents(Dictionary<string, ComponentInformation> dictComponents)
+        {
+            Dictionary<string, ComponentInformation> dictLoaded = new Dictionary<string, ComponentInformation>();
+            foreach (ComponentInformation information in dictComponents.Values)
+            {
+                if (information.Licensed && information.LoadComponent)
+                    dictLoaded[information.Name] = information;
+            }
+            return dictLoaded;
+        }
+
+        public bool IsComponentLicensed(string strComponentName, Dictionary<string, ComponentInformation> dictLicensedComponents)
+        {
+            return dictLicensedComponents != null && dictLicensedComponents.ContainsKey(strComponentName);
+        }
+
+        /// <summary>
+        /// The media types that the components serve, one entry a type.
+        /// </summary>
+        public List<MediaType> GetMediaTypes(bool bRequestServerAlways, bool bWithSites, TimeSpan? timeout)
+        {
+            Dictionary<string, ComponentInformation> dictComponents = GetAllComponents(bRequestServerAlways, timeout);
+            return dictComponents == null ? null : GetMediaTypesOnlyForComponents(null, dictComponents);
+        }
+
+        /// <summary>
+        /// Of the media types (all, for null), those that one of the components serves.
+        /// </summary>
+        public List<MediaType> GetMediaTypesOnlyForComponents(List<MediaType> mediaTypes, Dictionary<string, ComponentInformation> dictComponents)
+        {
+            MediaType.MediaTypes served = MediaType.MediaTypes.Unknown;
+            foreach (ComponentInformation information in dictComponents.Values)
+                served |= information.MediaType;
+
+            List<MediaType> result = new List<MediaType>();
+            foreach (MediaType.MediaTypes type in Enum.GetValues(typeof(MediaType.MediaTypes)))
+            {
+                if (type == MediaType.MediaTypes.Unknown || type == MediaType.MediaTypes.All || type == MediaType.MediaTypes.Not || (served & type) != type)
+                    continue;
+                if (mediaTypes == null)
+                    result.Add(new MediaType(type));
+                else
+                    result.AddRange(mediaTypes.FindAll(m => m.Type == type));
+            }
+            return result;
+        }
+
+        public string GetConfigMessageQueue(string strComponentName, ComponentInformation componentInformation)
+        {
+            string strQueue = GetMessageQueue(strComponentName, componentInformation);
+            if (strQueue == null)
+                return null;
+            return strQueue.EndsWith("-cfg") ? strQueue : strQueue + "-cfg";
+        }
+
+        /// <summary>
+        /// The queue that the component is registered with.
+        /// </summary>
+        public string GetMessageQueue(string strComponentName, ComponentInformation componentInformation)
+        {
+            if (componentInformation == null || !componentInformation.Licensed)
+            {
+                LastError = string.Format(StringTable.INFO_TEXT_COMPONENT_NOT_LICENSED, strComponentName);
+                return null;
+            }
+            string strQueue;
+            if (!m_dictQueues.TryGetValue(strComponentName, out strQueue))
+            {
+                GetAllComponents(false);
+                m_dictQueues.TryGetValue(strComponentName, out strQueue);
+            }
+            return strQueue;
         }
 
         /// <summary>

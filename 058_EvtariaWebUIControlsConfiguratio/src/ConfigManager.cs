@@ -17,7 +17,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
     /// queue or over HTTP, and sends the changed configuration back. A configuration once received
     /// is kept for every page until it is requested again or the state is cleared.
     /// </summary>
-    public class ConfigManager
+    public class ConfigManager : IDisposable
     {
         #region Inner Types
 
@@ -27,7 +27,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
         public enum ErrorType
         {
             General,
-            Timeout
+            Timeout,
         }
 
         public class ConfigurationRequestEventArgs : EventArgs
@@ -46,6 +46,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
             public CXMLMessage Xml;
             public Dictionary<string, ConfigItemGlobal> GlobalItems = new Dictionary<string, ConfigItemGlobal>();
             public Dictionary<string, ConfigItemList> ItemLists = new Dictionary<string, ConfigItemList>();
+            public DateTime Received = DateTime.UtcNow;
         }
 
         #endregion Inner Types
@@ -73,6 +74,19 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
         #region Properties
 
         public TimeSpan RequestTimeout { get; set; } = REQUEST_TIMEOUT;
+
+        /// <summary>
+        /// When set, every message sent to a component and every answer is written to a file in
+        /// DumpComponentMessagesDirectory.
+        /// </summary>
+        public static bool DumpComponentMessages { get; set; }
+
+        /// <summary>
+        /// The component whose configuration RefreshConfiguration asks for.
+        /// </summary>
+        public string DefaultComponentName { get; set; }
+
+        public static string DumpComponentMessagesDirectory { get; set; }
 
         public string LastError { get; private set; } = "";
 
@@ -150,6 +164,29 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
             m_connection = null;
         }
 
+        public void Dispose()
+        {
+            Exit();
+        }
+
+        /// <summary>
+        /// Sends the message without waiting for an answer.
+        /// </summary>
+        public bool SendMessage(CXMLMessage xmlMessage)
+        {
+            if (m_connection == null)
+            {
+                SetError(StringTable.ERROR_NO_MESSAGE_QUEUE, ErrorType.General);
+                return false;
+            }
+            if (!m_connection.SendXmlMessage(xmlMessage))
+            {
+                SetError(string.Format(StringTable.ERROR_CONFIG_REQUEST, xmlMessage.GetNodeValue("mm_message/mm_header/@service_to"), ""), ErrorType.General);
+                return false;
+            }
+            return true;
+        }
+
         /// <summary>
         /// Sends the message and waits up to RequestTimeout for the component's answer.
         /// </summary>
@@ -180,6 +217,8 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                     return false;
                 }
                 xmlResponse = m_xmlResponse;
+                DumpMessage(xmlRequest, "request");
+                DumpMessage(xmlResponse, "response");
                 return true;
             }
             catch (Exception ex)
@@ -187,6 +226,15 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                 SetError(string.Format(StringTable.ERROR_CONFIG_REQUEST, xmlRequest.GetNodeValue("mm_message/mm_header/@service_to"), ex.Message), ErrorType.General);
                 return false;
             }
+        }
+
+        /// <summary>
+        /// As above, waiting up to the given time; it stays the RequestTimeout of later requests.
+        /// </summary>
+        public bool SendAndReceiveMessage(CXMLMessage xmlRequest, out CXMLMessage xmlResponse, TimeSpan timeout)
+        {
+            RequestTimeout = timeout;
+            return SendAndReceiveMessage(xmlRequest, out xmlResponse);
         }
 
         private bool PostAndReceiveMessage(CXMLMessage xmlRequest, out CXMLMessage xmlResponse)
@@ -230,10 +278,40 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
             return true;
         }
 
+        private static void DumpMessage(CXMLMessage xmlMessage, string strKind)
+        {
+            if (!DumpComponentMessages || string.IsNullOrEmpty(DumpComponentMessagesDirectory) || xmlMessage == null)
+                return;
+            try
+            {
+                string strFile = Path.Combine(DumpComponentMessagesDirectory, string.Format("{0:yyyyMMdd_HHmmss_fff}_{1}_{2}.xml", DateTime.UtcNow, strKind, Guid.NewGuid().ToString("N")));
+                File.WriteAllText(strFile, xmlMessage.GetXml(), Encoding.UTF8);
+            }
+            catch (IOException)
+            {
+            }
+            catch (UnauthorizedAccessException)
+            {
+            }
+        }
+
         private void OnXmlMessage(CXMLMessage xmlMessage)
         {
             m_xmlResponse = xmlMessage;
             m_responseReceived.Set();
+        }
+
+        /// <summary>
+        /// When the shared configuration of the component was received (UTC); null while none
+        /// was received.
+        /// </summary>
+        public DateTime? GetConfigurationLastRefresh(string strComponentName)
+        {
+            lock (s_dictConfigurations)
+            {
+                Configuration configuration;
+                return s_dictConfigurations.TryGetValue(strComponentName, out configuration) ? configuration.Received : (DateTime?)null;
+            }
         }
 
         public Dictionary<string, ConfigItemGlobal> GetConfigGlobalItems(string strComponentName, bool bRequestConfig)
@@ -276,6 +354,14 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
         /// Sends the configuration, with the values the items and lists were given since they were
         /// read, to the component and waits for its result.
         /// </summary>
+        /// <summary>
+        /// Asks the default component for its configuration anew.
+        /// </summary>
+        public bool RefreshConfiguration()
+        {
+            return LoadConfiguration(DefaultComponentName, true);
+        }
+
         public bool UpdateConfiguration(string strComponentName, bool bRequestConfig)
         {
             if (!LoadConfiguration(strComponentName, bRequestConfig))

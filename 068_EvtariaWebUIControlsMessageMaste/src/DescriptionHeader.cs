@@ -29,7 +29,9 @@ namespace Evtaria.Web.UI.Controls.MessageMasterTable
       None = 0,
       ItemRange = 1,
       ItemCount = 2,
-      PageRange = 4
+      PageRange = 4,
+      Inactive = 5,
+      NoPaging = 6,
     }
 
     #endregion

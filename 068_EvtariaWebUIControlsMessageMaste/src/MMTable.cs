@@ -49,7 +49,12 @@ namespace Evtaria.Web.UI.Controls.MessageMasterTable
 			BackButton				= 1 << 5,
 			SendButton				= 1 << 6,
 			CloseButton				= 1 << 7,
+			MenuAdditionalControls	= 1 << 8,
 			All						= CheckboxSelectAll | DeleteButton | AddButton | RefreshButton | SaveButton | BackButton | SendButton | CloseButton,
+			Menu = 0x10,
+			Pager = 0x20,
+			ShowOnlyAdditionalMenu = 0x40,
+			Title = 0x80,
 		};
 		#endregion
 

@@ -145,6 +145,16 @@ namespace Evtaria.Xml.Xsl
             NumberGreaterThan = 4096,
             NumberLessThan = 8192,
             StartsWithAny = 16384,
+            AnyStringEqual = 0x8000,
+            AnyStringNotEqual = 0x10000,
+            AssignValue = 0x20000,
+            ConIText = 0x40000,
+            ConRegExp = 0x80000,
+            ConText = 0x100000,
+            Equal = 0x200000,
+            NOT_SET = 0x400000,
+            StringIfEqual = 0x800000,
+            StringIfEqualNot = 0x1000000,
         };
 
         #endregion

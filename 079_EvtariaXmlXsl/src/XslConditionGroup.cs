@@ -1325,7 +1325,8 @@ namespace Evtaria.Xml.Xsl
         public enum LinkType
         {
             and,
-            or
+            or,
+            None,
         };
         #endregion
 

@@ -112,7 +112,12 @@ namespace Evtaria.Xml.Xsl
             SubstringBefore,
             SubstringAfter,
             Substring,
-            SubstringBetween
+            SubstringBetween,
+            By,
+            ByUntil,
+            DefaultValue,
+            Length,
+            Until,
         }
 
         #endregion

@@ -24,6 +24,11 @@ namespace AjaxControlToolkit
 
         public PopupControlPopupPosition Position { get; set; }
 
+        /// <summary>
+        /// Pixels the popup is moved down (negative: up) from where it opens.
+        /// </summary>
+        public int OffsetY { get; set; }
+
         public void Cancel()
         {
             WebControl popup = FindWebControl(PopupControlID);
@@ -37,14 +42,63 @@ namespace AjaxControlToolkit
             if (popup == null)
                 return;
             popup.Style["display"] = "none";
+            if (OffsetY != 0)
+                popup.Style["margin-top"] = OffsetY + "px";
             target.Attributes["onclick"] = String.Format("var p = document.getElementById('{0}'); p.style.display = (p.style.display == 'none') ? '' : 'none';", popup.ClientID);
         }
     }
 
+    /// <summary>
+    /// Keeps the popup hidden until Show is called, and hides it again on Hide.
+    /// </summary>
     public class ModalPopupExtender : ExtenderControlBase
     {
+        public string PopupControlID { get; set; }
+
+        public void Show()
+        {
+            ViewState["Shown"] = true;
+        }
+
+        public void Hide()
+        {
+            ViewState["Shown"] = false;
+        }
+
         protected override void Extend(WebControl target)
         {
+            WebControl popup = FindWebControl(PopupControlID);
+            if (popup != null)
+                popup.Style["display"] = true.Equals(ViewState["Shown"]) ? "" : "none";
+        }
+    }
+
+    /// <summary>
+    /// Offers no completion list (that needs the client script): the text box is left as it is.
+    /// </summary>
+    public class AutoCompleteExtender : ExtenderControlBase
+    {
+        public string OnClientItemSelected { get; set; }
+
+        protected override void Extend(WebControl target)
+        {
+        }
+    }
+
+    /// <summary>
+    /// Hides the target panel while it is collapsed.
+    /// </summary>
+    public class CollapsiblePanelExtender : ExtenderControlBase
+    {
+        public bool Collapsed
+        {
+            get { return true.Equals(ViewState["Collapsed"]); }
+            set { ViewState["Collapsed"] = value; }
+        }
+
+        protected override void Extend(WebControl target)
+        {
+            target.Style["display"] = Collapsed ? "none" : "";
         }
     }
 

@@ -142,7 +142,7 @@ namespace Evtaria.Common.Conversion
         /// </summary>
         /// <param name="nValue">The value to be converted.</param>
         /// <returns>The enum value, or the default value if the conversion was not possible.</returns>
-        public static T ParseToEnum<T>( int nValue, T defaultValue ) where T : struct
+        public static T ParseToEnum<T>( this int nValue, T defaultValue ) where T : struct
         {
             // Negative numbers return defaultValue, so negative members cannot be reached through
             // this overload.
@@ -158,7 +158,7 @@ namespace Evtaria.Common.Conversion
         /// </summary>
         /// <param name="iValue">The value to be converted.</param>
         /// <returns>The enum value, or the default value if the conversion was not possible.</returns>
-        public static T ParseToEnum<T>(int? iValue, T defaultValue) where T : struct
+        public static T ParseToEnum<T>(this int? iValue, T defaultValue) where T : struct
         {
             if (!iValue.HasValue)
                 return defaultValue;

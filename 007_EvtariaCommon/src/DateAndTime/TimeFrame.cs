@@ -141,6 +141,22 @@ namespace Evtaria.Common.DateAndTime
             return listTimeFrames.ExceptIn(listTimeFramesToExclude);
         }
 
+        /// <summary>
+        /// Moves Start and End from one time zone into the other. MinValue and MaxValue, which
+        /// stand for an open end, stay as they are.
+        /// </summary>
+        public void ChangeTimezone(TimeZoneInfo timeZoneFrom, TimeZoneInfo timeZoneTo)
+        {
+            Start = ChangeTimezone(Start, timeZoneFrom, timeZoneTo);
+            End = ChangeTimezone(End, timeZoneFrom, timeZoneTo);
+        }
+
+        private static DateTime ChangeTimezone(DateTime dt, TimeZoneInfo timeZoneFrom, TimeZoneInfo timeZoneTo)
+        {
+            if (dt == DateTime.MinValue || dt == DateTime.MaxValue) { return dt; }
+            return TimeZoneInfo.ConvertTime(DateTime.SpecifyKind(dt, DateTimeKind.Unspecified), timeZoneFrom, timeZoneTo);
+        }
+
         public bool IsValid()
         {
             // A zero-length frame, with Start equal to End, counts as valid.

@@ -38,7 +38,11 @@ namespace Evtaria.Common.Definitions
         Major = 0x400,
         Critical = 0x800,
 
-        Activate = 0x1000
+        Activate = 0x1000,
+        PermissionCheckUser = 0x8000,
+        PermissionCheckOwner = 0x10000,
+        PermissionDeny = 0x20000,
+        SelectExecute = 0x40000,
     }
     public enum TextLanguages
     {

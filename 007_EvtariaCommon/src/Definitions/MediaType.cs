@@ -27,7 +27,15 @@ namespace Evtaria.Common.Definitions
             SIGNL = 0x400,
             Other = 0x800,
             All = 0xFFF,
-            Not = 0x1000
+            Not = 0x1000,
+            MobilePhone = 0x4000,
+            Phone = 0x8000,
+            WorkPhone = 0x10000,
+            SIP_Message = 0x20000,
+            MFax = 0x40000,
+            MUnknown = 0x80000,
+            StarBurst = 0x100000,
+            TicketMessage = 0x200000
         }
 
         public const string ROUTING_MODULE = "Routing";

@@ -33,7 +33,10 @@ namespace Evtaria.Common.Logging
         /// </summary>
         public enum ELoggingLevel
         {
-            OFF, DEBUG, INFO, WARN, ERROR, FATAL
+            OFF, DEBUG, INFO, WARN, ERROR, FATAL, Critical,
+            None,
+            Normal,
+            Verbose,
         }
 
         #endregion

@@ -600,5 +600,27 @@ namespace Evtaria.DataAccess.EA.Database
 		{
 			this.Initialize();
 		}
+
+		/// <summary>
+		/// STATUS as an alert status; case is ignored, and null or unmatched text gives None.
+		/// </summary>
+		public Common.Definitions.EnterpriseAlert.AlertStatus Status
+		{
+			get
+			{
+				Common.Definitions.EnterpriseAlert.AlertStatus status;
+				return Enum.TryParse(this.STATUS, true, out status) ? status : Common.Definitions.EnterpriseAlert.AlertStatus.None;
+			}
+		}
+
+		public Common.Definitions.EnterpriseAlert.AlertTypes Type
+		{
+			get { return (Common.Definitions.EnterpriseAlert.AlertTypes)this.TYPE.GetValueOrDefault(); }
+		}
+
+		public Common.Definitions.EnterpriseAlert.TicketPriorities Priority
+		{
+			get { return (Common.Definitions.EnterpriseAlert.TicketPriorities)this.PRIORITY; }
+		}
 	}
 }

@@ -148,5 +148,13 @@ namespace Evtaria.DataAccess.EA.Database
 		{
 			this.Initialize();
 		}
+
+		/// <summary>
+		/// The manager's profile; null when the row names none.
+		/// </summary>
+		public Profiles.Profile UserProfile
+		{
+			get { return this.MMPROFILE == null ? null : Profiles.Profile.FromMMPROFILE(this.MMPROFILE); }
+		}
 	}
 }

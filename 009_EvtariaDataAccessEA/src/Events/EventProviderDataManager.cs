@@ -366,6 +366,26 @@ namespace Evtaria.DataAccess.EA.Events
             }
         }
 
+        /// <summary>
+        /// The ids of the parameters that belong to the event type, cached for a while.
+        /// </summary>
+        public static List<int> GetEventParameterIdsForEventType(int nEventTypeID)
+        {
+            lock (m_objCacheEventParameterIdsForType)
+            {
+                List<int> ids;
+                if (!CacheEventParameterIdsForType.TryGetValue(nEventTypeID, out ids))
+                {
+                    using (MMEADataContext context = GetDataContext())
+                    {
+                        ids = context.EventTypeParameters.Where(tp => tp.TypeID == nEventTypeID).Select(tp => tp.ParameterID).ToList();
+                    }
+                    CacheEventParameterIdsForType.Add(nEventTypeID, ids);
+                }
+                return ids;
+            }
+        }
+
         public static int InsertEventParameter(EventParameter eventParameter)
         {
             if (eventParameter == null)

@@ -80,6 +80,55 @@ namespace Evtaria.DataAccess.EA.Feeds
             }
         }
 
+        /// <summary>
+        /// The subscriptions that GetSubscriptionCount counts, by ID, paged where skip and take
+        /// are given, each with its subscriber (Profile or Team) and SubscriberType set.
+        /// </summary>
+        public static List<Subscription> GetSubscriptions(int userId, bool isGSA, int feedId, int? skip, int? take)
+        {
+            using (var context = GetDataContext())
+            {
+                IQueryable<Subscription> query = (isGSA
+                    ? context.Subscriptions.Where(s => s.SubscriptionTagID == feedId)
+                    : GetSubscriptionsQueryTenant(context, userId, feedId)).OrderBy(s => s.ID);
+                if (skip.HasValue) { query = query.Skip(skip.Value); }
+                if (take.HasValue) { query = query.Take(take.Value); }
+                List<Subscription> subscriptions = query.ToList();
+                foreach (Subscription subscription in subscriptions)
+                {
+                    int? profileId = subscription.MMPROFILEID, subscriptionUserId = subscription.SubscriptionUserID;
+                    if (profileId != null)
+                    {
+                        subscription.SubscriberType = EntityTypes.User;
+                        subscription.Profile = context.MMPROFILEs.Where(q => q.ID == profileId.Value).Select(q => new Profile()
+                        {
+                            ID = q.ID,
+                            Name = q.PROFNAME,
+                            FullName = q.ADRNAME,
+                            AddressMobile = q.ADRMOBILE,
+                            AddressVoiceWork = q.ADRPHONE,
+                            AddressEmail = q.ADREMAIL,
+                            Role = q.SECURITYLEVEL,
+                            Status = q.PROFSTATUS,
+                            Presence = q.PRESENCE
+                        }).FirstOrDefault();
+                    }
+                    else if (subscriptionUserId != null)
+                    {
+                        subscription.SubscriberType = EntityTypes.SubscriptionUser;
+                        subscription.Profile = context.SubscriptionUsers.Where(q => q.ID == subscriptionUserId.Value)
+                            .Select(q => new Profile(q.ID, q.UserName, q.Name, q.MobileNumber, q.PhoneNumber, q.EmailAddress, SystemRoles.SubscriptionUser, UserPresenceStates.Online, null)).FirstOrDefault();
+                    }
+                    else if (subscription.TeamID != null)
+                    {
+                        subscription.SubscriberType = EntityTypes.Team;
+                        subscription.Team = ServiceTeamDataManager.GetServiceTeam(context, subscription.TeamID.Value, false);
+                    }
+                }
+                return subscriptions;
+            }
+        }
+
         [Obsolete("Must be filtered by tenant")]
         public static int GetSubscriptionsCount(EntityTypes entityType, int nEntityID)
         {

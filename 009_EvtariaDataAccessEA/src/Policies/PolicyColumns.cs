@@ -10,6 +10,9 @@ namespace Evtaria.DataAccess.EA.Policies
 		Destination = 2,
 		LastExecutionTimeStamp = 3,
 		TotalExecutions = 4,
-		ExecutionCountLast24Hours
+		ExecutionCountLast24Hours,
+		EXECUTION_24 = 6,
+		EXECUTION_TOTAL = 7,
+		LAST_EXECUTIONTIME = 8,
 	}
 }

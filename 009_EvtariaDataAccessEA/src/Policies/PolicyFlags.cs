@@ -10,6 +10,7 @@ namespace Evtaria.DataAccess.EA.Policies
 		StopIfRuleApplies = 2,
 		ApplyOnceUntilAutoReset = 4,
 		ApplyOnceSendAutoResetEvent = 8,
-		ApplyOnceIgnoreExternalId = 16
+		ApplyOnceIgnoreExternalId = 16,
+		Active = 17,
 	}
 }

@@ -16,6 +16,8 @@ namespace Evtaria.DataAccess.EA.Policies
 		/// <summary>
 		/// Built-in policy, visible in UI
 		/// </summary>
-		System = 2
+		System = 2,
+		Callout = 3,
+		Default = 4,
 	}
 }

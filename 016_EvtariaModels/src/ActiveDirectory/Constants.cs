@@ -10,6 +10,7 @@ namespace Evtaria.Models.ActiveDirectory
         Anonymous       = 0,
         Windows         = 1,
         Hybrid          = 2,
+        Active_Directory = 3,
     }
 
     public enum MappingTypes

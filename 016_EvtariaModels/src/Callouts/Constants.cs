@@ -18,6 +18,7 @@ namespace Evtaria.Models.Callouts
     {
         None                = 0,
         HasVoiceConferencePolicy = 1,
+        CreateConferenceOnRowZero = 2,
     }
 
     /// <summary>

@@ -6,6 +6,7 @@ namespace Evtaria.Models.Events
     public enum EventParameterDisplayedOptions
     {
         HideParameter = 0,
-        DisplayParameter = 1
+        DisplayParameter = 1,
+        RequestActionParameter = 2,
     }
 }

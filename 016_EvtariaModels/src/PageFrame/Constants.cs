@@ -3,7 +3,9 @@ namespace Evtaria.Models.PageFrame
     public enum ColorThemes
     {
         Classic = 0,
-        Dark
+        Dark,
+        Bright,
+        LightTheme
     }
 
     public enum HomePropertyOptions

@@ -23,5 +23,6 @@ namespace Evtaria.Models.Tenants
     {
         Custom,
         BuildInDefault,
+        Exclusive,
     }
 }

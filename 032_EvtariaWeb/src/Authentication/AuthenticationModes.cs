@@ -8,6 +8,10 @@ namespace Evtaria.Web.Authentication
         None,
         Adfs,
         Aad,
-        AadHybrid
+        AadHybrid,
+        Windows,
+        FederationTokenAndForms,
+        Authentication_Active_Single_Sign_On,
+        Active_Directory
     }
 }

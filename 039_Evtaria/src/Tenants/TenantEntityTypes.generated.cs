@@ -21,5 +21,6 @@ namespace Evtaria.Tenants
     EventSource = 2048,
     MessageRoute = 4096,
     CloudTeam = 8192,
+    EventSourceInEventProvider = 8193,
   }
 }

@@ -49,6 +49,9 @@ namespace Evtaria.Xml
     CREATEALERTTICKET = 0x1000,
     BASICMESSAGE = 0x2000,
     SKIP_USER_COMMANDS = 0x4000,
+    SkipGeneratePolicy = 0x8000,
+    SkipPlugins = 0x10000,
+    Unicode = 0x20000,
   }
 
   /// <summary>

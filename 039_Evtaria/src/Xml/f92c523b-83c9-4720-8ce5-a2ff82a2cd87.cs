@@ -123,7 +123,9 @@ namespace Evtaria.Xml
                 Nobody = 0x0,
                 Originator = 0x1,
                 Managers = 0x2,
-                AlertedMembers = 0x4
+                AlertedMembers = 0x4,
+                None = 5,
+                user = 6,
             }
 
             public enum EAAlertOptions
@@ -140,7 +142,10 @@ namespace Evtaria.Xml
                 UseFromEvent = -1,
                 Low = 0x0,
                 Major = 0x1,
-                Critical = 0x2
+                Critical = 0x2,
+                Clear = 3,
+                Minor = 4,
+                Warning = 5,
             }
 
             /// <summary>
@@ -153,7 +158,16 @@ namespace Evtaria.Xml
                 OnCall = 0x1,
                 BusinessHours = 0x2,
                 OutsideBusinessHours = 0x4,
-                AllDestinations = 0x8
+                AllDestinations = 0x8,
+                Alerting = 9,
+                Announcement = 10,
+                EAALERTINGTIMES_BOTH = 11,
+                Immediately = 12,
+                None = 13,
+                OfficeHours = 14,
+                OnCallIfAssignmentExists = 15,
+                Primary = 16,
+                Secondary = 17,
             }
 
             public enum EABroadcastOptions
@@ -161,7 +175,18 @@ namespace Evtaria.Xml
                 None = 0x0,
                 CreateConference = 0x1,
                 FirstUserAckAcksAlert = 0x2,
-                UseTotalNumbersForMinDeliveriesAndAcks = 0x4
+                UseTotalNumbersForMinDeliveriesAndAcks = 0x4,
+                AcceptFirst = 5,
+                All = 6,
+                CreateConferenceOnVoice = 7,
+                EABROADCASTOPTIONS_FINISHONFIRSTACK = 8,
+                EABROADCASTOPTIONS_TOTAL_NUMBER = 9,
+                EscalateAll = 10,
+                IsBroadcast = 11,
+                IsTotalNumber = 12,
+                MinRequiredValueIsTotal = 13,
+                OrderByJalroLio = 14,
+                RequireAll = 15,
             }
 
             public enum EACalloutAlertOptions
@@ -190,7 +215,11 @@ namespace Evtaria.Xml
                 NoDelay,
                 NextBusinessHours,
                 NextOnCallTime,
-                NextTeamInSchedule = 4
+                NextTeamInSchedule = 4,
+                NextTeamInduty = 5,
+                None = 6,
+                Off = 7,
+                Server = 8,
             }
 
             public enum EADestinationTypes
@@ -201,19 +230,26 @@ namespace Evtaria.Xml
                 Schedule = 0x3,
                 Feed = 0x4,
                 Script = 0x5,
-                CloudTeam = 0x6
+                CloudTeam = 0x6,
+                ChannelTeamProcedure = 7
             }
 
             public enum EAMultiTeamScheduleOptions
             {
-                UseOnCallOutsideBusinessHours = 0x1
+                UseOnCallOutsideBusinessHours = 0x1,
+                None = 2,
+                OnCallOutsideBusinessHours = 3,
             }
 
             public enum EARepeatNotifications
             {
                 Off = 0x0,
                 NotificationChain = 0x1,
-                NagChannel = 0x2
+                NagChannel = 0x2,
+                DoNotUse = 3,
+                None = 4,
+                UseNagChannel = 5,
+                WithTimeout = 6,
             }
 
             /// <summary>
@@ -239,7 +275,10 @@ namespace Evtaria.Xml
             {
                 AutoCloseOnDelivery,
                 AutoAckOnDelivery,
-                ManualAck
+                ManualAck,
+                Ack,
+                None,
+                Resolve,
             }
         }
     }

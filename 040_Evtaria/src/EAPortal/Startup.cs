@@ -39,7 +39,7 @@ namespace EAPortal
         {
             // ADFS and AAD are checked independently, so a mode that enables both registers two
             // cookie middlewares and both protocol handlers.
-            if (AuthConfiguration.AuthenticationMode == AuthenticationModes.ADFS)
+            if (AuthConfiguration.AuthenticationMode == AuthenticationModes.Adfs)
             {
                 ConfigureAdfsAuth(app);
             }
@@ -106,7 +106,7 @@ namespace EAPortal
                         // On a failed login the user goes to Login.aspx when the portal's own
                         // login is also enabled, otherwise to Error.aspx, carrying the AAD error
                         // type.
-                        var autoLoginParam = WebIOHelper.GetInstance().AddRequestParamToExistingUrl(RequestParam.ReqParams.Error, pages_Error.ErrorTypes.AadLoginError.ToString(), String.Empty);
+                        var autoLoginParam = WebIOHelper.GetInstance().AddRequestParamToExistingUrl(RequestParam.ReqParams.error, pages_Error.ErrorTypes.AadLoginError.ToString(), String.Empty);
                         var errorPage = AuthenticationModesExtensions.IsEAAuthEnabled(AuthConfiguration.AuthenticationMode) ?
                                         "Login.aspx" + autoLoginParam : "Error.aspx" + autoLoginParam;
                         var returnUrl = UrlManager.CreateReturnableUrl(AuthConfiguration.AAD.RedirectUri, errorPage);

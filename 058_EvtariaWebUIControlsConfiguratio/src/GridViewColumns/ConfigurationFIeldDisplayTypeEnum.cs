@@ -7,6 +7,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
     {
         Label,
         ReadonlyControl,
-        EditControl
+        EditControl,
+        EditBox,
     }
 }

@@ -18,7 +18,10 @@ namespace Evtaria.Configuration.Components
 			Undefined = 0,
 			Internal = 1,
 			Dll = 2,
-			External = 4
+			External = 4,
+			MessageQueues = 8,
+			DevicePortal = 16,
+			Queue = 0x20,
 		}
 
 		/// <summary>

@@ -42,7 +42,19 @@ namespace Evtaria.Configuration.Items
             StatusInfo = 27,
             Button = 28,
             LargeBusinessText = 29,
-            Other = 30
+            Other = 30,
+            Checkboxarray = 32,
+            DetailsLink = 33,
+            Directory = 34,
+            Enum = 35,
+            File = 36,
+            ItemGroup = 38,
+            Text = 39,
+            UInt = 40,
+            ULong = 41,
+            XmlInfo = 42,
+            vt_button_api_key = 43,
+            vt_short = 44,
         };
 
         /// <summary>

@@ -34,6 +34,7 @@ namespace Evtaria.Web.UI.Controls.PopupSelection
         private const string VIEWSTATE_KEY_CONTROL_MODE = "ControlMode";
 
         private List<TreeListItem> m_listItems = new List<TreeListItem>();
+        private string m_strValueBeforePost;
 
         #endregion
 
@@ -43,6 +44,11 @@ namespace Evtaria.Web.UI.Controls.PopupSelection
         {
             get { return m_listItems; }
         }
+
+        /// <summary>
+        /// The text field's settings; its CssClass is rendered on the input (or the select).
+        /// </summary>
+        public TextBox TextField { get; } = new TextBox();
 
         public ControlModes ControlMode
         {
@@ -167,13 +173,33 @@ namespace Evtaria.Web.UI.Controls.PopupSelection
             return GetAllItems().Find(item => item.Value == strValue);
         }
 
+        public void DefaultSelectedItemIfUnselectedOrInvisible()
+        {
+            DefaultSelectedItemIfUnselectedOrInvisible(null);
+        }
+
+        /// <summary>
+        /// Leaves a visible chosen item as it is; otherwise chooses the visible item with the
+        /// given value, else the first visible, selectable item, else none.
+        /// </summary>
+        public void DefaultSelectedItemIfUnselectedOrInvisible(string strDefaultValue)
+        {
+            TreeListItem selected = SelectedItem;
+            if (selected != null && selected.Visible)
+                return;
+            TreeListItem item = strDefaultValue == null ? null : FindItem(strDefaultValue);
+            if (item == null || !item.Visible)
+                item = GetAllItems().Find(i => i.Visible && i.Selectable);
+            Value = item == null ? "" : item.Value;
+        }
+
         public void RecreateItemChildControls()
         {
             RecreateChildControls();
             OnChildItemControlsCreated(this, EventArgs.Empty);
         }
 
-        private List<TreeListItem> GetAllItems()
+        protected List<TreeListItem> GetAllItems()
         {
             List<TreeListItem> listItems = new List<TreeListItem>();
             AddItems(listItems, m_listItems);
@@ -216,6 +242,8 @@ namespace Evtaria.Web.UI.Controls.PopupSelection
             {
                 writer.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID);
                 writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID + "_list");
+                if (!String.IsNullOrEmpty(TextField.CssClass))
+                    writer.AddAttribute(HtmlTextWriterAttribute.Class, TextField.CssClass);
                 if (CheckboxesEnabled)
                     writer.AddAttribute(HtmlTextWriterAttribute.Multiple, "multiple");
                 if (!Enabled)
@@ -238,6 +266,8 @@ namespace Evtaria.Web.UI.Controls.PopupSelection
             writer.AddAttribute(HtmlTextWriterAttribute.Type, "text");
             writer.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID);
             writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID + "_text");
+            if (!String.IsNullOrEmpty(TextField.CssClass))
+                writer.AddAttribute(HtmlTextWriterAttribute.Class, TextField.CssClass);
             writer.AddAttribute(HtmlTextWriterAttribute.Value, strText);
             if (!Enabled)
                 writer.AddAttribute(HtmlTextWriterAttribute.Disabled, "disabled");
@@ -282,13 +312,18 @@ namespace Evtaria.Web.UI.Controls.PopupSelection
         public bool LoadPostData(string postDataKey, NameValueCollection postCollection)
         {
             string strPosted = postCollection[postDataKey];
+            m_strValueBeforePost = Value;
             if (CheckboxesEnabled)
             {
                 // A multiple select posts every chosen value under the same key.
                 List<string> listPosted = new List<string>(postCollection.GetValues(postDataKey) ?? new string[0]);
+                bool bChanged = false;
                 foreach (TreeListItem item in GetAllItems())
+                {
+                    bChanged |= item.Selected != listPosted.Contains(item.Value);
                     item.Selected = listPosted.Contains(item.Value);
-                return false;
+                }
+                return bChanged;
             }
             if (strPosted == null || strPosted == Value)
                 return false;
@@ -297,6 +332,14 @@ namespace Evtaria.Web.UI.Controls.PopupSelection
         }
 
         public void RaisePostDataChangedEvent()
+        {
+            OnValueChanged(m_strValueBeforePost);
+        }
+
+        /// <summary>
+        /// Called when a post changed the value (or, with checkboxes, the chosen items).
+        /// </summary>
+        protected virtual void OnValueChanged(string strOldValue)
         {
         }
 

@@ -50,7 +50,14 @@ namespace Evtaria.Common.Definitions.EnterpriseAlert
         UseFromEvent = -1,
         Low = 0,
         Major = 1,
-        Critical = 2
+        Critical = 2,
+        Clear = 3,
+        Default = 4,
+        Minor = 5,
+        Normal = 6,
+        Standard = 7,
+        Unknown = 8,
+        Warning = 9,
     }
 
     public enum AlertStatus
@@ -65,7 +72,31 @@ namespace Evtaria.Common.Definitions.EnterpriseAlert
         Unanswered = 7,
         Canceled = 8,
         Canceling = 9,
-        Forwarded = 10
+        Forwarded = 10,
+        AckPending = 11,
+        AlertSuppressed = 12,
+        AllMessagesFailed = 13,
+        AllMessagesSent = 14,
+        AtLeastOneMessageFailed = 15,
+        CancelInitiator = 16,
+        CancelResponder = 17,
+        DeviceAcknowledgement = 18,
+        HeadlineOverdue = 19,
+        InProgress = 20,
+        NoReply = 21,
+        NotInvoked = 22,
+        NotificationDone = 23,
+        NotificationFailed = 24,
+        Overdue = 25,
+        PartiallySent = 26,
+        Processing = 27,
+        RaiseOnFailOverdue = 28,
+        Replied = 29,
+        ReplyNoAction = 30,
+        TimedOut = 31,
+        msgFailed = 32,
+        msgSent = 33,
+        New = 34
     }
 
     [Flags]
@@ -94,7 +125,32 @@ namespace Evtaria.Common.Definitions.EnterpriseAlert
         SubscriptionUser = 7,
         CloudTeam = 8,
         SkypeMeeting = 9,
-        SkypeMeetingBroadcast = 10
+        SkypeMeetingBroadcast = 10,
+        Broadcast = 11,
+        CallBack = 12,
+        Call = 13,
+        CallFailedRetry = 14,
+        CallFailedRetryFinal = 15,
+        CallFinal = 16,
+        Email = 17,
+        Fax = 18,
+        ForwardAlert = 19,
+        HeartbeatMonitorAlert = 20,
+        HeartbeatUnknownAlert = 21,
+        Mail = 22,
+        OnCallSchedule = 23,
+        OnCallTeam = 24,
+        OnDutyGroup = 25,
+        OnDutyUser = 26,
+        Roster = 27,
+        RosterAlert = 28,
+        SMS = 29,
+        Social = 30,
+        StandbyUser = 31,
+        SystemAlert = 32,
+        SystemUnknownAlert = 33,
+        UserGroup = 34,
+        UserRole = 35
     }
 
     public enum EntityPreferenceTypes
@@ -115,7 +171,8 @@ namespace Evtaria.Common.Definitions.EnterpriseAlert
         Source = 0x20,
         Destination = 0x40,
         Action = 0x80,
-        MediaType = 256
+        MediaType = 256,
+        Scheduled = 512
     }
 
     [Flags]
@@ -147,7 +204,14 @@ namespace Evtaria.Common.Definitions.EnterpriseAlert
         /// <summary>
         /// This mask leaves out bit 0x20000 (MediaType), so All does not include MediaType.
         /// </summary>
-        All = 0xDFFFF
+        All = 0xDFFFF,
+        Administrator = 0x400000,
+        Person = 0x800000,
+        Recipient = 0x1000000,
+        Tenant = 0x2000000,
+        Profile = 0x8000000,
+        Subscription = 0x10000000,
+        ServiceTeamProcedure = 0x20000000
     }
 
     [Flags]
@@ -155,7 +219,8 @@ namespace Evtaria.Common.Definitions.EnterpriseAlert
     {
         None = 0,
         Invisible = 1,
-        ValueMatters = 2
+        ValueMatters = 2,
+        IsNotIncludableInMessage = 4,
     }
 
     [Flags]
@@ -171,7 +236,11 @@ namespace Evtaria.Common.Definitions.EnterpriseAlert
         ForwardingEnabled = 0x40,
         ResponseBackEnabled = 0x80,
         // Set on providers registered by a network client: their owner may manage their scope.
-        ManageScopeEnabled = 0x100
+        ManageScopeEnabled = 0x100,
+        AddCondParamsAllowed = 0x200,
+        CustomXmlFormat = 0x400,
+        DynamicParameters = 0x800,
+        UseEventSeverityOption = 0x1000,
     }
 
     /// <summary>
@@ -185,7 +254,48 @@ namespace Evtaria.Common.Definitions.EnterpriseAlert
         StandardAPIEventProvider,
         EmergencyCallouts,
         System,
-        RestAPIEventProvider
+        RestAPIEventProvider,
+        EventProviderApi,
+        OpsGenie,
+        Nagios,
+        ExternalRelease,
+        Kintone,
+        Channel,
+        ConnectorModuleApplyOnceUntilAutoReset,
+        ConnectorModuleDirectInput,
+        ConnectorModuleService,
+        Agent,
+        Api,
+        Callout,
+        Component,
+        Database,
+        DirectAlert,
+        EA_MESSAGE_BOX,
+        EMail,
+        EnterpriseAlert,
+        EventLogger,
+        EventProvider,
+        EventProviderManual,
+        EventSource,
+        Exchange,
+        Files,
+        General,
+        Generic,
+        GenericXmppGateway,
+        InternalForward,
+        MessageQueueing,
+        MessageSource,
+        MicrosoftTeams,
+        Module,
+        RESTApi,
+        RESTService,
+        RSS,
+        RestMail,
+        SOAP,
+        ScriptResult,
+        Server,
+        TicketManagement,
+        WebService,
     }
 
     public enum EventTargetTypes
@@ -195,6 +305,15 @@ namespace Evtaria.Common.Definitions.EnterpriseAlert
         ApplicationToolkit = 2,
         RemoteAction = 3,
         CalloutInstance = 4,
-        CalloutEventID = 5
+        CalloutEventID = 5,
+        CustomAction = 6,
+        Default = 7,
+        ExclusiveMediaType = 8,
+        IM = 9,
+        MediaType = 10,
+        NotificationChannel = 11,
+        Script = 12,
+        ScriptingHost = 13,
+        wokflow = 14,
     }
 }

@@ -6,6 +6,8 @@ namespace Evtaria.Common.Definitions.EnterpriseAlert
 	public enum NotificationPriorities {
 		Low = 0,
         Normal = 1,
-		High = 2
+		High = 2,
+		Alert = 3,
+		Standard = 4,
 	}
 }

@@ -10,6 +10,7 @@ namespace Evtaria.Common.Definitions.EnterpriseAlert
 		PowerUser = 3,
 		AlertUser = 4,
 		User = 2,
-		SubscriptionUser = 5
+		SubscriptionUser = 5,
+		EventAlarmSubscriber = 6
 	}
 }

@@ -6,7 +6,21 @@ namespace Evtaria.Common.Definitions.EnterpriseAlert
 		ManualAck,
 		ClosedOnAllAcknowledge,
 		AcknowledgeOnCallFlow,
-		AcknowledgeOnFlowPlay
+		AcknowledgeOnFlowPlay,
+		Notification,
+		NotificationLogic,
+		NotificationNL,
+		SendAndWaitForAckOrDelegate,
+		SendAndWaitForAckOrWaitForRepliesOrStop,
+		Ack,
+		Extern,
+		NotSpecified,
+		Resend,
+		Resolve,
+		Standard,
+		Stop,
+		WaitForAll,
+		WaitForOne,
 	}
 
 	/// <summary>
@@ -16,7 +30,15 @@ namespace Evtaria.Common.Definitions.EnterpriseAlert
     {
         CloseAlertWhenMinDeliveriesConfirmed = WorkflowActions.AutoCloseOnDelivery,
         AckAlertWhenAnyTeamMemberAcks = WorkflowActions.AutoAckOnDelivery,
-        CloseAlertWhenMinAcksReceived = WorkflowActions.ManualAck
+        CloseAlertWhenMinAcksReceived = WorkflowActions.ManualAck,
+        ACKNOWLEDGED = 3,
+        DELIVERED = 4,
+        Earliest = 5,
+        MinRequiredAcknowledgements = 6,
+        MinRequiredDeliveries = 7,
+        OnAckPercent = 8,
+        Resend = 9,
+        Unbestimmt = 10,
     }
 
     public enum WorkflowActionsCloudTeam : int

@@ -14,5 +14,11 @@ namespace Evtaria.Kernel.SystemStatus
     MsmqService = 5,
     DatabaseErrors = 6,
     MessageQueueTime = 7,
+    RoomForRetry = 8,
+    Stack = 9,
+    HolderFreeslots = 10,
+    IdentityCacheInUse = 11,
+    MobileMonitorFormulas = 12,
+    MigrationProcesses = 13,
   }
 }

@@ -32,5 +32,9 @@ namespace Evtaria.Xml.Policies
     NotOutsideBusinessHours = 6,
     PolicyInMaintenance = 7,
     MinMatchesNotReached = 8,
+    DirectOutsideBusinessHours = 9,
+    MinOccurrenceNotReached = 10,
+    NoOnCall = 11,
+    PolicyMaintenanceMode = 12,
   }
 }

@@ -31,5 +31,6 @@ namespace Evtaria.Xml.Commands.ModuleSettings
   {
     StopInternalProcessing = 0,
     StopCommunication = 1,
+    DropCommLinks = 2,
   }
 }

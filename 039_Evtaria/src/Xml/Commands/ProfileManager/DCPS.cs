@@ -218,7 +218,11 @@ namespace Evtaria.Xml.Commands.ProfileManager
             /// <summary>
             /// Prevents event from sending to the originator for new alert status change
             /// </summary>
-            PreventAlertStatusChangeEventsToSpecifiedService = 128
+            PreventAlertStatusChangeEventsToSpecifiedService = 128,
+            /// <summary>
+            /// The response goes to a group (schedule) destination.
+            /// </summary>
+            Group = 256
         }
 
 

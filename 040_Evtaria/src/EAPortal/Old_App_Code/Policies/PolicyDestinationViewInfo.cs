@@ -6,7 +6,8 @@ using Evtaria.DataAccess.EA.Database;
 using Evtaria.DataAccess.EA.Policies;
 using Evtaria.Web.UI;
 using Evtaria.Web.UI.Policies;
-using Evtaria.Xml.Meta.EnterpriseAlert;
+using static Evtaria.Xml.Meta.EnterpriseAlert;
+using EAPortal.WebRoot.controls.policy;
 
 namespace EAPortal.Old_App_Code.Policies
 {

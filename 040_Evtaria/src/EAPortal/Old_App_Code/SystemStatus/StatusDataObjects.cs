@@ -1,7 +1,6 @@
 using Evtaria.Kernel.SystemStatus;
 using Evtaria.Models.SystemStatus;
 using Evtaria.Web.UI;
-using Evtaria.Web.UI.Controls.Configuration;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,8 +1,6 @@
 using Evtaria.Common;
 using System.Data.SqlClient;
-using Evtaria.DataAccess.EA.Types;
 using Evtaria.DataAccess.EA.Database;
-using Evtaria.DataAccess.EA.Filters;
 
 namespace Evtaria.UI.Schedules
 {

@@ -9,14 +9,9 @@ using System.Xml;
 
 using Evtaria.Common.Definitions.EnterpriseAlert;
 using Evtaria.Common.Security;
-using Evtaria.Common.Utilities;
-using Evtaria.Common.Utilities.Logging;
+using Evtaria.DataAccess.EA.AccessControl;
 
-using Evtaria.Web.UI.Exceptions;
-using Evtaria.Web.UI.Helper;
-using Evtaria.Web.Controls;
 using Evtaria.Web.Security.EnterpriseAlert;
-using Evtaria.Web.Helper.Shortcuts;
 
 using PAGE_WEB_MESSAGES = Resources.UserMessages;
 using PAGE_WEB_STRINGS = Resources.StringTable;
@@ -109,7 +104,7 @@ namespace Evtaria.Web.UI
                 PageHeaderInfoType nType = PageHeaderInfoType.None;
                 // A message parked in the session by an earlier request is shown once on first
                 // load.
-                GetMessageFromSession(out strMessage, out nType);
+                GetMessageFromSession(ref strMessage, ref nType);
                 if (nType != PageHeaderInfoType.None && !string.IsNullOrEmpty(strMessage))
                 {
                     // show the message stored in the session
@@ -121,8 +116,8 @@ namespace Evtaria.Web.UI
                     ClientScript.RegisterStartupScript(sScript.GetType(), sScript.GetHashCode().ToString(), sScript, true);
                 }
 
-                int nStatus = Evtaria.Web.Helper.WebIOHelper.GetInstance().GetRequestParamInt(Evtaria.Web.Helper.RequestParam.ReqParams.Status);
-                int nSeverity = Evtaria.Web.Helper.WebIOHelper.GetInstance().GetRequestParamInt(Evtaria.Web.Helper.RequestParam.ReqParams.Severity);
+                int nStatus = Evtaria.Web.Helper.WebIOHelper.GetInstance().GetRequestParamInt(Evtaria.Web.Helper.RequestParam.ReqParams.status);
+                int nSeverity = Evtaria.Web.Helper.WebIOHelper.GetInstance().GetRequestParamInt(Evtaria.Web.Helper.RequestParam.ReqParams.severity);
                 int nEntityType = Evtaria.Web.Helper.WebIOHelper.GetInstance().GetRequestParamInt(Evtaria.Web.Helper.RequestParam.ReqParams.EntityType);
                 int nEntityId = Evtaria.Web.Helper.WebIOHelper.GetInstance().GetRequestParamInt(Evtaria.Web.Helper.RequestParam.ReqParams.EntityId);
                 // A negative request value means "not given" and falls back to the default. Zero
@@ -198,7 +193,7 @@ namespace Evtaria.Web.UI
                     (Evtaria.Xml.Commands.ProfileManager.TicketMessageResponse.Options)0;
                 // Only a Group destination sets the Group routing flag. Every other category
                 // routes with no options.
-                if (eFilterCategory == Evtaria.Common.Definitions.EnterpriseAlert.EntityTypes.Group)
+                if (eFilterCategory == Evtaria.Common.Definitions.EnterpriseAlert.EntityTypes.Schedule)
                 {
                     nRoutingOptions = nRoutingOptions | Evtaria.Xml.Commands.ProfileManager.TicketMessageResponse.Options.Group;
                 }
@@ -375,7 +370,7 @@ namespace Evtaria.Web.UI
                 // Each case sets both the target status and the verb used in the result message.
                 switch (action)
                 {
-                    case Evtaria.Models.Alerts.AlertActions.Acknowledge:
+                    case Evtaria.Models.Alerts.AlertActions.Accept:
                         targetStatus = (Common.Definitions.EnterpriseAlert.Constants.TicketMessageStatus.Acknowledged).ToString();
                         resultString = PAGE_WEB_STRINGS.ALERT_CENTER_ACTION_RESULT_ACKNOWLEDGED;
                         break;
@@ -390,7 +385,7 @@ namespace Evtaria.Web.UI
                         resultString = PAGE_WEB_STRINGS.ALERT_CENTER_ACTION_RESULT_CLOSED;
                         break;
                     case Evtaria.Models.Alerts.AlertActions.Cancel:
-                        targetStatus = (Common.Definitions.EnterpriseAlert.AlertStatus.Cancelled).ToString();
+                        targetStatus = (Common.Definitions.EnterpriseAlert.AlertStatus.Canceled).ToString();
                         resultString = PAGE_WEB_STRINGS.ALERT_CENTER_ACTION_RESULT_CANCELLED;
                         break;
                 }
@@ -413,9 +408,9 @@ namespace Evtaria.Web.UI
                 if (nStatus == 3 && action == Evtaria.Models.Alerts.AlertActions.FromOverdueToClosed
                     && alertIds.Length > 0)
                 {
-                    var scope = Roles.RoleManager.GetPermissionScope(identity.UserInfo, Evtaria.Models.AccessControl.PermissionTypes.MoveOverdueAlert);
+                    var scope = Roles.RoleManager.GetPermissionScope(identity.UserInfo, Evtaria.Models.AccessControl.PermissionTypes.MoveOverdueAlertToClosed);
                     // If the user has no MoveOverdueAlert scope, the scope falls back to Own.
-                    result = Alerts.AlertDetailsManager.RemoveFromOverdue(scope ?? Evtaria.Models.AccessControl.ScopeTypes.Own, identity.UserInfo, alertIds);
+                    result = Alerts.AlertDetailsManager.RemoveFromOverdue(scope ?? Evtaria.Models.AccessControl.ScopeTypes.Self, identity.UserInfo, alertIds);
                 }
                 else
                 {

@@ -74,7 +74,7 @@ namespace Evtaria.Web.UI
                 EntityFilter entityFilter = !nEntityId.HasValue ? null : new EntityFilter
                 {
                     Id = nEntityId.Value,
-                    Type = nEntityType.ParseToEnum(EntityTypes.GlobalRootLogical)
+                    Type = nEntityType.ParseToEnum(EntityTypes.All)
                 };
 
                 AlertSeverities? alertSeverityFilter = null;
@@ -82,7 +82,7 @@ namespace Evtaria.Web.UI
                 if (nSeverity != ALERT_SEVERITY_ALL)
                 {
                     // An unparsable severity falls back to Information rather than to no filter.
-                    alertSeverityFilter = nSeverity.ParseToEnum(AlertSeverities.Information);
+                    alertSeverityFilter = nSeverity.ParseToEnum(AlertSeverities.Low);
                 }
 
                 // Empty search text becomes null so it is treated as no search.
@@ -90,7 +90,7 @@ namespace Evtaria.Web.UI
 
                 Models.Profiles.UserInfo userInfo = MMIdentity.Current.UserInfo;
 
-                var scope = RoleManager.GetPermissionScope(userInfo, PermissionTypes.Alert_Center);
+                var scope = RoleManager.GetPermissionScope(userInfo, PermissionTypes.ViewAlert);
 
                 var alertCounts = scope != null ? Alerts.AlertManager.GetAlertStatusCounts(userInfo, scope.Value, userInfo.IsGlobalAdmin(), alertSeverityFilter, entityFilter, strSearch) : null;
 
@@ -158,25 +158,25 @@ namespace Evtaria.Web.UI
                 int nMaxRowIndex = bCurrentPageOnly ? nPageIndex * DEFAULT_PAGE_SIZE : 0;
                 int nMinRowIndex = bCurrentPageOnly ? DEFAULT_PAGE_SIZE : (nPageIndex + 1) * DEFAULT_PAGE_SIZE;
 
-                AlertStatusViews openState = nStatus.ParseToEnum(AlertStatusViews.All);
+                AlertStatusViews openState = nStatus.ParseToEnum(AlertStatusViews.AllVisible);
                 EntityFilter entityFilter = !nEntityId.HasValue ? null : new EntityFilter
                 {
                     Id = nEntityId.Value,
-                    Type = nEntityType.ParseToEnum(EntityTypes.GlobalRootLogical)
+                    Type = nEntityType.ParseToEnum(EntityTypes.All)
                 };
 
                 AlertSeverities? alertSeverityFilter = null;
 
                 if (nSeverity != ALERT_SEVERITY_ALL)
                 {
-                    alertSeverityFilter = nSeverity.ParseToEnum(AlertSeverities.Information);
+                    alertSeverityFilter = nSeverity.ParseToEnum(AlertSeverities.Low);
                 }
 
                 strSearch = String.IsNullOrEmpty(strSearch) ? null : strSearch.Trim();
 
                 Models.Profiles.UserInfo userInfo = principal.UserInfo;
 
-                var scope = RoleManager.GetPermissionScope(userInfo, PermissionTypes.Alert_Center);
+                var scope = RoleManager.GetPermissionScope(userInfo, PermissionTypes.ViewAlert);
 
                 var alerts = scope != null ? Alerts.AlertManager.GetAlertInfos(userInfo, scope.Value, userInfo.IsGlobalAdmin(), openState, alertSeverityFilter, entityFilter, nMaxRowIndex, nMinRowIndex, strSearch) : null;
                 
@@ -275,7 +275,7 @@ namespace Evtaria.Web.UI
                 Models.Profiles.UserInfo userInfo = principal.UserInfo;
                 // This uses GetUserScope, not GetPermissionScope, and passes the scope on even
                 // when it may be empty.
-                var scope = RoleManager.GetUserScope(userInfo, PermissionTypes.Alert_Center);
+                var scope = RoleManager.GetUserScope(userInfo, PermissionTypes.ViewAlert);
 
                 var entities = EntityManager.GetAlertCenterFilterEntities(userInfo, userInfo.IsGlobalAdmin(), entityType, scope, search);
 
@@ -334,7 +334,7 @@ namespace Evtaria.Web.UI
 
                 Models.Profiles.UserInfo userInfo = MMIdentity.Current.UserInfo;
 
-                var scope = RoleManager.GetPermissionScope(userInfo, PermissionTypes.Alert_Center);
+                var scope = RoleManager.GetPermissionScope(userInfo, PermissionTypes.ViewAlert);
 
                 // Without a permission scope the alert is null and is still passed on to the
                 // details manager.

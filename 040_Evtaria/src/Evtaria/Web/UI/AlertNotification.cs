@@ -97,7 +97,7 @@ namespace Evtaria.Web.UI
                 {
                     return false;
                 }
-                if (TicketMessage.MSGINDEX == 0 && this.MessageStatus == TicketMessageStatus.Unknown && Alert.Status == AlertStatus.active && this.Abandoned == false)
+                if (TicketMessage.MSGINDEX == 0 && this.MessageStatus == TicketMessageStatus.Unknown && Alert.Status == AlertStatus.Open && this.Abandoned == false)
                 {
                     return true;
                 }
@@ -240,7 +240,7 @@ namespace Evtaria.Web.UI
             // This is the same not-yet-submitted condition as IsPending, except for the abandoned
             // check, which is done inside. A SENDINGTIME already in the past gives a negative span
             // here.
-            if (ticketMessage.MSGINDEX == 0 && this.MessageStatus == TicketMessageStatus.Unknown && Alert.Status == AlertStatus.active)
+            if (ticketMessage.MSGINDEX == 0 && this.MessageStatus == TicketMessageStatus.Unknown && Alert.Status == AlertStatus.Open)
             {
                 // In case of not submitted yet.
                 // Calculate estimated submission time.
@@ -299,12 +299,12 @@ namespace Evtaria.Web.UI
                 MessageStatuses outboundStatus = m_messageConverter.GetMessageStatus(OutboundMessage.LASTSTATUS);
                 // A message still SUBMITTING on an alert that is no longer active is shown as not
                 // sent rather than in progress.
-                if (Alert.Status == AlertStatus.active && outboundStatus == MessageStatuses.SUBMITTING)
+                if (Alert.Status == AlertStatus.Open && outboundStatus == MessageStatuses.accepted)
                 {
                     status.ImageUrl = "~/images/Ticket_Messages/mail_progress.png";
                     status.Text = StringTable.TICKET_MSG_STATUS_SUBMITTING;
                 }
-                else if (Alert.Status != AlertStatus.active && outboundStatus == MessageStatuses.SUBMITTING)
+                else if (Alert.Status != AlertStatus.Open && outboundStatus == MessageStatuses.accepted)
                 {
                     status.ImageUrl = AlertNotificationManager.GetMessageStatusImageUrl(TicketMessageStatus.Unknown);
                     status.ImageTooltip = StringTable.ALERT_DETAILS_NM_NOT_SENT;
@@ -324,7 +324,7 @@ namespace Evtaria.Web.UI
             {
                 // Without an outbound index (MSGINDEX 0), the message is shown as not sent unless
                 // it is withheld or still waiting on an active alert. Waiting means JUST_CREATED.
-                if (msgStatus != TicketMessageStatus.Withheld && ((Alert.Status != AlertStatus.active && TicketMessage.MSGINDEX == 0) || (Alert.Status == AlertStatus.active && msgStatus != TicketMessageStatus.Unknown && TicketMessage.MSGINDEX == 0)))
+                if (msgStatus != TicketMessageStatus.Withheld && ((Alert.Status != AlertStatus.Open && TicketMessage.MSGINDEX == 0) || (Alert.Status == AlertStatus.Open && msgStatus != TicketMessageStatus.Unknown && TicketMessage.MSGINDEX == 0)))
                 {
                     status.ImageUrl = AlertNotificationManager.GetMessageStatusImageUrl(TicketMessageStatus.Unknown);
                     status.ImageTooltip = StringTable.ALERT_DETAILS_NM_NOT_SENT;
@@ -332,7 +332,7 @@ namespace Evtaria.Web.UI
                 }
                 else
                 {
-                    if (Alert.Status == AlertStatus.active && msgStatus == TicketMessageStatus.Unknown)
+                    if (Alert.Status == AlertStatus.Open && msgStatus == TicketMessageStatus.Unknown)
                     {
                         status.ImageTooltip = AlertNotificationManager.GetMessageStatusFromStringTable(msgStatus);
                         status.ImageUrl = "~/images/Ticket_Messages/user_arrow2.png";

@@ -1,13 +1,12 @@
 using Evtaria.Common.Conversion;
 using Evtaria.Configuration.Items;
-using Evtaria.Configuration.Services;
 using Evtaria.Web.UI.Controls.ConfigurationControl;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using Resources;
-using Evtaria.Xml.Meta.EnterpriseAlert;
+using static Evtaria.Xml.Meta.EnterpriseAlert;
 
 namespace Evtaria.Web.UI
 {
@@ -109,7 +108,7 @@ namespace Evtaria.Web.UI
             FeedMinRequiredDeliveriesType = EnumHelper.ParseToEnum(GetSettingValueInt("FeedMinRequiredDeliveriesType", m_configData), BroadcastRequirements.Percentage);
             FeedMinRequiredDeliveries = FeedMinRequiredDeliveriesType == BroadcastRequirements.TotalNumber ? GetSettingValueInt("FeedMinTotalRequiredDeliveries", m_configData) : GetSettingValueInt("FeedMinPercentRequiredDeliveries", m_configData);
 
-            this.NotifyOnAlertStatusChanges = EnumHelper.ParseToEnum(GetSettingValueInt("NotifyEntities", m_configData), EAAlertNotificationRecipientTypes.None);
+            this.NotifyOnAlertStatusChanges = EnumHelper.ParseToEnum(GetSettingValueInt("NotifyEntities", m_configData), EAAlertNotificationRecipientTypes.Nobody);
 
             var languageConfigItem = m_configData["LanguageOfAlertStrings"];
             this.AlertingLanguage = languageConfigItem.Value;

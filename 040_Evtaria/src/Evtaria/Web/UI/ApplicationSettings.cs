@@ -210,7 +210,7 @@ namespace Evtaria.Web.UI
                 {
                     string strValue;
                     KeyValueCollectionManager.GetValue("MMEA", "NumberOfRecordsPerPage", null, out strValue);
-                    m_nDefaultNumberOfRecordsPerPage = Converter.GetInt(strValue, 10);
+                    m_nDefaultNumberOfRecordsPerPage = Evtaria.Common.Conversion.Converter.GetInt(strValue, 10);
                 }
 
                 return (int)m_nDefaultNumberOfRecordsPerPage;

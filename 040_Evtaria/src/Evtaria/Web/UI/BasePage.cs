@@ -25,20 +25,16 @@ using Evtaria.Common;
 using Evtaria.Web.UI.Users;
 using Evtaria.Common.Definitions.EnterpriseAlert;
 using Evtaria.Web.Security.EnterpriseAlert;
-using Evtaria.Web.Configuration;
 using Evtaria.Models;
-using Evtaria.Common.Network;
 using System.Web.SessionState;
 using Evtaria.Web.UI.Controls.DropDownAccountSelector;
 using System.Linq;
 using Evtaria.Common.Conversion;
 using Evtaria.Models.Profiles;
 using Evtaria.Web.UI.Controls.TabControl;
-using Evtaria.Common.RESTealth;
 using Evtaria.Models.AccessControl;
 using Evtaria.DataAccess.EA;
 using Evtaria.DataAccess.EA.AccessControl;
-using Evtaria.Common.Definitions.EnterpriseAlert.Xml;
 
 namespace Evtaria.Web.UI
 {
@@ -340,7 +336,7 @@ namespace Evtaria.Web.UI
         {
             get
             {
-                String strAction = WebIOHelper.GetInstance().GetRequestParamString(RequestParam.ReqParams.ACTION);
+                String strAction = WebIOHelper.GetInstance().GetRequestParamString(RequestParam.ReqParams.action);
 
                 if (strAction == null)
                 {
@@ -391,7 +387,7 @@ namespace Evtaria.Web.UI
         {
             get
             {
-                return WebIOHelper.GetInstance().GetRequestParamString(RequestParam.ReqParams.ACTION);                
+                return WebIOHelper.GetInstance().GetRequestParamString(RequestParam.ReqParams.action);                
             }
         }
 
@@ -403,7 +399,7 @@ namespace Evtaria.Web.UI
                 // session. Postbacks read it back from there, or get -1 when nothing was stored.
                 if (this.IsPostBack == false)
                 {
-                    int id = WebIOHelper.GetInstance().GetRequestParamInt(RequestParam.ReqParams.ID);
+                    int id = WebIOHelper.GetInstance().GetRequestParamInt(RequestParam.ReqParams.id);
                     SetStateInt(CURRENT_ID, id);
                     return id;
                 }
@@ -543,7 +539,7 @@ namespace Evtaria.Web.UI
                 return false;
             }
 
-            int nId = WebIOHelper.GetInstance().GetRequestParamInt(RequestParam.ReqParams.ID);
+            int nId = WebIOHelper.GetInstance().GetRequestParamInt(RequestParam.ReqParams.id);
 
             // Action names are compared case-sensitively here, unlike CurrentAction, which ignores
             // case. "Edit" in the query string therefore reaches no handler in this method.
@@ -1037,11 +1033,11 @@ namespace Evtaria.Web.UI
         /// </summary>
         [WebMethod(EnableSession = true)]
         [System.Web.Script.Services.ScriptMethod(UseHttpGet = true)]
-        public static DropDownAccountSelector.DropDownAccount[] GetElementsFromSearch(string searchText, string searchType, int nExtraInfoType, int entityId, int entityType)
+        public static Controls.DropDownAccountSelector.DropDownAccount[] GetElementsFromSearch(string searchText, string searchType, int nExtraInfoType, int entityId, int entityType)
         {
             MMIdentity.RestoreUserContextFromSession(true);
             LanguageDisplayManager.SetDefaultLanguageCulture();
-            var result = new List<DropDownAccountSelector.DropDownAccount>();
+            var result = new List<Controls.DropDownAccountSelector.DropDownAccount>();
 
             var startValue = string.Format(Resources.StringTable.ALERT_POLICY_DESTINATION_SEARCH_WATERMARK, string.Empty).TrimEnd();
             // Text beginning with the watermark prefix is treated as an empty search. The prefix
@@ -1055,7 +1051,7 @@ namespace Evtaria.Web.UI
             var isGlobalAdmin = userInfo.IsGlobalAdmin();
             // Global administrators search with the ManagementCenter scope, everyone else with
             // HomeMcTenant.
-            var scopeType = isGlobalAdmin ? ScopeTypes.ManagementCenter : ScopeTypes.HomeMcTenant;
+            var scopeType = isGlobalAdmin ? ScopeTypes.ManagementCenter : ScopeTypes.Tenant;
             var tenantIds = TenantSelectionManager.GetSelectedTenantIDs(HttpContextManager.GetCurrentHttpContext()?.Session, (EntityTypes)entityType)?.ToArray();
 
             var parameters = new EntityDataManager.QueryEntitiesParameters(userInfo, scopeType, isGlobalAdmin)
@@ -1089,13 +1085,13 @@ namespace Evtaria.Web.UI
                         // and it is the only result that carries a confirmation warning.
                         if (additionalEntities != null && entity == additionalEntities[0])
                         {
-                            var d = new DropDownAccountSelector.DropDownAccount(entity.ID.GetValueOrDefault(), entity.Name, entity.DisplayName, searchType);
+                            var d = new Controls.DropDownAccountSelector.DropDownAccount(entity.ID.GetValueOrDefault(), entity.Name, entity.DisplayName, searchType);
                             d.Confirm = Resources.StringTable.CALLOUTS_RAISE_WARN_ALL_TEAMS;
                             result.Add(d);
                         }
                         else
                         {
-                            result.Add(new DropDownAccountSelector.DropDownAccount(entity.ID.GetValueOrDefault(), entity.Name, entity.DisplayName, searchType));
+                            result.Add(new Controls.DropDownAccountSelector.DropDownAccount(entity.ID.GetValueOrDefault(), entity.Name, entity.DisplayName, searchType));
                         }
                     }
 
@@ -1108,7 +1104,7 @@ namespace Evtaria.Web.UI
 
                     foreach (var entity in entities)
                     {
-                        result.Add(new DropDownAccountSelector.DropDownAccount(entity.ID.GetValueOrDefault(), entity.Name, entity.DisplayName, searchType));
+                        result.Add(new Controls.DropDownAccountSelector.DropDownAccount(entity.ID.GetValueOrDefault(), entity.Name, entity.DisplayName, searchType));
                     }
                     break;
             }
@@ -1245,7 +1241,7 @@ namespace Evtaria.Web.UI
         {
             string cancelText = Resources.StringTable.MENU_CANCEL;
             string imagelUrl = ("../images/menu/cancel.png");
-            var ddMenuItemCancel = new DDMenuItem(cancelText, imagelUrl: imagelUrl);
+            var ddMenuItemCancel = new DDMenuItem(cancelText, "", imagelUrl);
 
             ddMenuItemCancel.ID = ID_BUTTON_CANCEL;
             ddMenuItemCancel.IsPostbackButton = true;
@@ -1257,7 +1253,7 @@ namespace Evtaria.Web.UI
         {
             string backText = Resources.StringTable.MESSAGEBOX_MENU_BACK;
             string backLUrl = ("../images/nav_left_green.png");
-            var ddMenuItemBack = new DDMenuItem(backText, imagelUrl: backLUrl);
+            var ddMenuItemBack = new DDMenuItem(backText, "", backLUrl);
             ddMenuItemBack.ID = ID_BUTTON_BACK;
             ddMenuItemBack.IsPostbackButton = true;
             ddMenuItemBack.EnableStandardPostBehaviour = true;
@@ -1268,7 +1264,7 @@ namespace Evtaria.Web.UI
         {
             string sNext = Resources.StringTable.MENU_NEXT;
             string sNextImg = "../images/menu/nav_right_green_16.png";
-            var ddNext = new DDMenuItem(sNext, imagelUrl: sNextImg);
+            var ddNext = new DDMenuItem(sNext, "", sNextImg);
             ddNext.ID = ID_BUTTON_NEXT;
             ddNext.IsPostbackButton = true;
             ddNext.EnableStandardPostBehaviour = true;
@@ -1279,7 +1275,7 @@ namespace Evtaria.Web.UI
         {
             string sFinish = Resources.StringTable.ACTION_FINISH;
             string sFinishImg = "../images/menu/check_16.png";
-            var ddFinish = new DDMenuItem(sFinish, imagelUrl: sFinishImg);
+            var ddFinish = new DDMenuItem(sFinish, "", sFinishImg);
             ddFinish.ID = ID_BUTTON_FINISH;
             ddFinish.IsPostbackButton = true;
             ddFinish.EnableStandardPostBehaviour = true;
@@ -1291,7 +1287,7 @@ namespace Evtaria.Web.UI
             get
             {
                 // Null on a first request. On a postback, it is the posted event target.
-                return IsPostBack ? Request.Form[this.postEventSourceID] : null;
+                return IsPostBack ? Request.Form[postEventSourceID] : null;
             }
         }
 
@@ -1299,7 +1295,7 @@ namespace Evtaria.Web.UI
         {
             get
             {
-                return IsPostBack ? Request.Form[this.postEventArgumentID] : null;
+                return IsPostBack ? Request.Form[postEventArgumentID] : null;
             }
         }
 

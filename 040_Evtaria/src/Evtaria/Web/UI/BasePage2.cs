@@ -9,7 +9,7 @@ using Evtaria.Common.Definitions;
 using Evtaria.Web.Security.EnterpriseAlert;
 using Evtaria.Configuration;
 using Evtaria.Models;
-using Evtaria.Web.UI.Resources;
+using Resources;
 using Evtaria.Web.UI.Controls;
 
 namespace Evtaria.Web.UI
@@ -75,7 +75,7 @@ namespace Evtaria.Web.UI
             get
             {
                 // Always grants all four permissions, whatever the current user is.
-                return new SecurityPermission(Permissions.View | Permissions.Edit | Permissions.Create | Permissions.Delete);
+                return new SecurityPermission(Permissions.Read | Permissions.Edit | Permissions.Add | Permissions.Delete);
             }
         }
 

@@ -22,9 +22,8 @@ using Evtaria.Web.UI.Modules;
 using Evtaria.Web.UI.Roles;
 using Evtaria.Web.UI.Users;
 using Evtaria.Xml;
-using Evtaria.Web.UI.Resources;
+using Resources;
 using EAPortal.Old_App_Code.SystemStatus;
-using Evtaria.Web.UI.Diagnostics;
 using EnterpriseAlert = Evtaria.Web.Security.EnterpriseAlert;
 
 namespace Evtaria.Web.UI
@@ -45,7 +44,7 @@ namespace Evtaria.Web.UI
         // Session variable constants
         protected const string SESSION_KEY_CURRENT_STATE_ID = "SESSION_KEY_CURRENT_STATE_ID";
 
-        private EnterpriseAlert.MMIdentity _mmIdentity;
+        private Security.EnterpriseAlert.MMIdentity _mmIdentity;
 
         public string JS { get { return ApplicationSettings.JS; } }
         public string JSnoMin { get { return ApplicationSettings.JSnoMin; } }
@@ -70,27 +69,27 @@ namespace Evtaria.Web.UI
         /// <summary>
         /// Never null: when the request has no MMPrincipal, an empty identity stands in for it.
         /// </summary>
-        protected new EnterpriseAlert.MMPrincipal User { get { return (base.User as EnterpriseAlert.MMPrincipal) ?? new EnterpriseAlert.MMPrincipal(new EnterpriseAlert.MMIdentity()); } }
+        protected new Security.EnterpriseAlert.MMPrincipal User { get { return (base.User as Security.EnterpriseAlert.MMPrincipal) ?? new Security.EnterpriseAlert.MMPrincipal(new Security.EnterpriseAlert.MMIdentity()); } }
 
         /// <summary>
         /// Created on first use from the session user. Until a MMPrincipal is present, each read
         /// returns a new unauthenticated identity and nothing is cached, so events attached to that
         /// instance are lost.
         /// </summary>
-        public EnterpriseAlert.MMIdentity MMIdentity
+        public Security.EnterpriseAlert.MMIdentity MMIdentity
         {
             get
             {
                 if (this._mmIdentity == null)
                 {
-                    EnterpriseAlert.MMIdentity.RestoreUserContextFromSession(authenticationEnforced: !this.AuthenticationDisabled);
-                    if (HttpContext.Current.User is EnterpriseAlert.MMPrincipal)
+                    Security.EnterpriseAlert.MMIdentity.RestoreUserContextFromSession(validate: !this.AuthenticationDisabled);
+                    if (HttpContext.Current.User is Security.EnterpriseAlert.MMPrincipal)
                     {
-                        this._mmIdentity = (HttpContext.Current.User as EnterpriseAlert.MMPrincipal).MMIdentity;
+                        this._mmIdentity = (HttpContext.Current.User as Security.EnterpriseAlert.MMPrincipal).MMIdentity;
                     }
                     else
                     {
-                        return new EnterpriseAlert.MMIdentity();
+                        return new Security.EnterpriseAlert.MMIdentity();
                     }
                 }
                 return this._mmIdentity;
@@ -280,14 +279,14 @@ namespace Evtaria.Web.UI
                     Logger.LogErrorFormat("A database error occurred while initializing the page '{0}'. Exception: {1}",
                         Request.Url,
                         Logger.FormatExceptionLogString(exDB));
-                    throw new WebUIException(WebUIException.MMErrors.DatabaseError, exDB);
+                    throw new WebUIException(WebUIException.MMErrors.DatabaseGeneric, exDB);
                 }
                 catch (System.Data.DataException exDE)
                 {
                     Logger.LogErrorFormat("A database error occurred while initializing the page '{0}'. Exception: {1}",
                         Request.Url,
                         Logger.FormatExceptionLogString(exDE));
-                    throw new WebUIException(WebUIException.MMErrors.DatabaseError, exDE);
+                    throw new WebUIException(WebUIException.MMErrors.DatabaseGeneric, exDE);
                 }
                 catch (Exception ex)
                 {
@@ -357,13 +356,13 @@ namespace Evtaria.Web.UI
                 {
                     Logger.LogErrorFormat("A database error occurred while loading the page. Exception: {0}",
                         Logger.FormatExceptionLogString(exDB));
-                    throw new WebUIException(WebUIException.MMErrors.DatabaseError, exDB);
+                    throw new WebUIException(WebUIException.MMErrors.DatabaseGeneric, exDB);
                 }
                 catch (System.Data.DataException exDE)
                 {
                     Logger.LogErrorFormat("A database error occurred while loading the page. Exception: {0}",
                         Logger.FormatExceptionLogString(exDE));
-                    throw new WebUIException(WebUIException.MMErrors.DatabaseError, exDE);
+                    throw new WebUIException(WebUIException.MMErrors.DatabaseGeneric, exDE);
                 }
                 catch (Exception ex)
                 {
@@ -423,14 +422,14 @@ namespace Evtaria.Web.UI
                     Logger.LogErrorFormat("A database error occurred while handling {0}'s pre-render event. Exception: {1}",
                         this,
                         Logger.FormatExceptionLogString(exDB));
-                    throw new WebUIException(WebUIException.MMErrors.DatabaseError, exDB);
+                    throw new WebUIException(WebUIException.MMErrors.DatabaseGeneric, exDB);
                 }
                 catch (System.Data.DataException exDE)
                 {
                     Logger.LogErrorFormat("A database error occurred while handling {0}'s pre-render event. Exception: {1}",
                         this,
                         Logger.FormatExceptionLogString(exDE));
-                    throw new WebUIException(WebUIException.MMErrors.DatabaseError, exDE);
+                    throw new WebUIException(WebUIException.MMErrors.DatabaseGeneric, exDE);
                 }
                 catch (Exception ex)
                 {
@@ -473,14 +472,14 @@ namespace Evtaria.Web.UI
                     Logger.LogErrorFormat("A database error occurred while handling {0}'s pre-render event. Exception: {1}",
                         this,
                         Logger.FormatExceptionLogString(exDB));
-                    throw new WebUIException(WebUIException.MMErrors.DatabaseError, exDB);
+                    throw new WebUIException(WebUIException.MMErrors.DatabaseGeneric, exDB);
                 }
                 catch (System.Data.DataException exDE)
                 {
                     Logger.LogErrorFormat("A database error occurred while handling {0}'s pre-render event. Exception: {1}",
                         this,
                         Logger.FormatExceptionLogString(exDE));
-                    throw new WebUIException(WebUIException.MMErrors.DatabaseError, exDE);
+                    throw new WebUIException(WebUIException.MMErrors.DatabaseGeneric, exDE);
                 }
                 catch (Exception ex)
                 {
@@ -512,7 +511,7 @@ namespace Evtaria.Web.UI
 
         protected bool ValidateAuthentication()
         {
-            EnterpriseAlert.MMIdentity.RestoreUserContextFromSession(true);
+            Security.EnterpriseAlert.MMIdentity.RestoreUserContextFromSession(true);
 
             if (!(base.User is Evtaria.Web.Security.EnterpriseAlert.MMPrincipal) || !base.User.Identity.IsAuthenticated)
             {
@@ -528,7 +527,7 @@ namespace Evtaria.Web.UI
                 // unauthenticated.
                 if (!Membership.ValidateUser(String.Empty, String.Empty)) return false;   // automatically logged in
 
-                EnterpriseAlert.MMIdentity.RestoreUserContextFromSession(true);
+                Security.EnterpriseAlert.MMIdentity.RestoreUserContextFromSession(true);
                 PublicDNSManager.AfterSSOLogin();
 
                 // After the automatic sign-in on a session's first request, content pages are
@@ -588,7 +587,7 @@ namespace Evtaria.Web.UI
 
         protected static bool ValidatePermissions(params PermissionRequirement[] requirements)
         {
-            return RoleManager.ValidatePermissions(EnterpriseAlert.MMIdentity.Current?.UserInfo, requirements);
+            return RoleManager.ValidatePermissions(Security.EnterpriseAlert.MMIdentity.Current?.UserInfo, requirements);
         }
 
         #endregion
@@ -669,7 +668,7 @@ namespace Evtaria.Web.UI
         protected override void InitializeCulture()
         {
             WebDiagnostics.Current.DebugLogRequestUri(this, "InitializeCulture", Request);
-            EnterpriseAlert.MMIdentity.RestoreUserContextFromSession(authenticationEnforced: !this.AuthenticationDisabled);
+            Security.EnterpriseAlert.MMIdentity.RestoreUserContextFromSession(validate: !this.AuthenticationDisabled);
 
             LanguageDisplayManager.SetDefaultLanguageCulture();
 
@@ -749,10 +748,10 @@ namespace Evtaria.Web.UI
         {
             try
             {
-                EnterpriseAlert.MMIdentity.RestoreUserContextOrLoginAsADUser(bValidateAuthentication);
+                Security.EnterpriseAlert.MMIdentity.RestoreUserContextOrLoginAsADUser(bValidateAuthentication);
                 LanguageDisplayManager.SetDefaultLanguageCulture();
 
-                EnterpriseAlert.MMIdentity mmIdentity = EnterpriseAlert.MMIdentity.Current;
+                Security.EnterpriseAlert.MMIdentity mmIdentity = Security.EnterpriseAlert.MMIdentity.Current;
 
                 if (bValidateAuthentication)
                 {
@@ -956,7 +955,7 @@ namespace Evtaria.Web.UI
         [ScriptMethod(UseHttpGet = true)]
         public static bool RefreshLogin()
         {
-            EnterpriseAlert.MMIdentity.RestoreUserContextFromSession(true);
+            Security.EnterpriseAlert.MMIdentity.RestoreUserContextFromSession(true);
             if (!(HttpContext.Current.User is Evtaria.Web.Security.EnterpriseAlert.MMPrincipal) || !(HttpContext.Current.User.Identity.IsAuthenticated))
             {
                 return false;

@@ -1,4 +1,3 @@
-using Evtaria.Web.UI.Support;
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;

@@ -18,13 +18,15 @@ using Evtaria.Web.UI.Controls.ConfigurationControl;
 using Evtaria.Web.UI.Media;
 using Evtaria.Web.UI.Roles;
 using Evtaria.Web.UI.Users;
-using Evtaria.Xml.Meta.EnterpriseAlert;
+using static Evtaria.Xml.Meta.EnterpriseAlert;
 using Resources;
 using Evtaria.Xml;
 using System.Web.Script.Services;
 using System.Web.Services;
 using System.Web.UI.HtmlControls;
 using Evtaria.Database;
+using EAPortal.WebRoot.controls.policy;
+using Entity = Evtaria.Models.Entity;
 
 namespace Evtaria.Web.UI
 {
@@ -51,17 +53,17 @@ namespace Evtaria.Web.UI
         protected override void OnPageInit(EventArgs e)
         {
             UserInfo identity = MMIdentity.UserInfo;
-            ScopeTypes scope = RoleManager.GetUserScope(identity, PermissionTypes.RaiseCallout);
+            ScopeTypes scope = RoleManager.GetUserScope(identity, PermissionTypes.MakeCallout);
 
-            IList<CalloutView> calloutList = CalloutManager.GetCallouts(identity, scope, withPublicTenantEntities: true);
+            IList<CalloutView> calloutList = CalloutManager.GetCallouts(identity, scope, null, null, true);
             if (calloutList == null || calloutList.Count == 0)
             {
                 m_panelTiles.Visible = false;
                 m_panelNoItems.Visible = true;
                 m_panelCreateItems.Visible = ValidatePermissions(MMIdentity.UserInfo,
-                    new PermissionRequirement { Type = PermissionTypes.ConfigureCallout, Scope = ScopeTypes.Global },
-                    new PermissionRequirement { Type = PermissionTypes.CreateCallout, Scope = ScopeTypes.Global },
-                    new PermissionRequirement { Type = PermissionTypes.DeleteCallout, Scope = ScopeTypes.Global });
+                    new PermissionRequirement { Type = PermissionTypes.EditCallout, Scope = ScopeTypes.System },
+                    new PermissionRequirement { Type = PermissionTypes.CreateCallout, Scope = ScopeTypes.System },
+                    new PermissionRequirement { Type = PermissionTypes.EditCallout, Scope = ScopeTypes.System });
                 m_header.SetHeader(UserMessages.HEADER_TEXT_CALLOUTS_RAISE_NO_ITEMS, HeaderTypes.Info);
                 return;
             }
@@ -91,7 +93,7 @@ namespace Evtaria.Web.UI
 
         internal static PageMethodResult SelectCalloutAction(int nCalloutId, int? nCalloutInstanceId, bool resendToFailed)
         {
-            InfoCallout callout = CalloutManager.GetCalloutInfo(MMIdentity.Current.UserInfo, PermissionTypes.RaiseCallout, nCalloutId, nCalloutInstanceId, resendToFailed);
+            InfoCallout callout = CalloutManager.GetCalloutInfo(MMIdentity.Current.UserInfo, PermissionTypes.MakeCallout, nCalloutId, nCalloutInstanceId, resendToFailed);
 
             CalloutManager.SetCalloutDestinationIcons(callout, 16);
 
@@ -120,7 +122,7 @@ namespace Evtaria.Web.UI
 
             var entities = EntityDataManager.GetEntities(new EntityDataManager.QueryEntitiesParameters(userInfo, scope, userInfo.IsGlobalAdmin())
             {
-                EntityTypes = EntityTypes.User | EntityTypes.Group | EntityTypes.Team | EntityTypes.Service,
+                EntityTypes = EntityTypes.User | EntityTypes.Schedule | EntityTypes.Team | EntityTypes.CloudTeam,
                 SearchText = search,
                 Take = 20,
                 TenantIds = tenantIds,
@@ -156,7 +158,7 @@ namespace Evtaria.Web.UI
         internal static PageMethodResult OnQueryEntity(int calloutId, string strSearch)
         {
             var additionalEntities = new List<Entity>();
-            Entity entity = EntityDataManager.GetEntity(EntityTypes.User | EntityTypes.Group | EntityTypes.Team | EntityTypes.Service, strSearch, additionalEntities);
+            Entity entity = EntityDataManager.GetEntity(EntityTypes.User | EntityTypes.Schedule | EntityTypes.Team | EntityTypes.CloudTeam, strSearch, additionalEntities);
 
             if (entity != null && entity.Type == EntityTypes.User)
             {
@@ -179,14 +181,14 @@ namespace Evtaria.Web.UI
         {
             switch (entityType)
             {
-                case EntityTypes.Service:
-                    return EADestinationTypes.Service;
+                case EntityTypes.CloudTeam:
+                    return EADestinationTypes.CloudTeam;
                 case EntityTypes.Team:
                     return EADestinationTypes.Team;
                 case EntityTypes.ServiceTeamProcedure:
                     return EADestinationTypes.ChannelTeamProcedure;
-                case EntityTypes.Group:
-                    return EADestinationTypes.Group;
+                case EntityTypes.Schedule:
+                    return EADestinationTypes.Schedule;
                 case EntityTypes.User:
                     return EADestinationTypes.User;
                 default:
@@ -212,7 +214,7 @@ namespace Evtaria.Web.UI
             }
 
             UserInfo issuer = MMIdentity.Current.UserInfo;
-            ScopeTypes calloutsScope = RoleManager.GetPermissionScope(identity: issuer, permissionType: PermissionTypes.RaiseCallout, requestedScope: ScopeTypes.Undefined, ensureExactScope: false);
+            ScopeTypes calloutsScope = RoleManager.GetPermissionScope(issuer, PermissionTypes.MakeCallout, ScopeTypes.None, false);
 
             var callout = CalloutManager.GetCallout(issuer, calloutsScope, calloutToRaise.Id.Value);
             if (callout == null)
@@ -226,26 +228,26 @@ namespace Evtaria.Web.UI
 
             #region Set up the root options
 
-            EATeamProcedures rootTeamProc = EATeamProcedures.IncrementalBroadcast;
+            EATeamProcedures rootTeamProc = EATeamProcedures.Escalation;
             if (callout.AdhocTeamNotificationProcedure != null)
             {
-                rootTeamProc = PolicyManager.ConvertTeamProcedure(callout.AdhocTeamNotificationProcedure.Value, EATeamProcedures.IncrementalBroadcast);
+                rootTeamProc = PolicyManager.ConvertTeamProcedure(callout.AdhocTeamNotificationProcedure.Value, EATeamProcedures.Escalation);
             }
 
-            EAAlertSeverities rootSeverity = EAAlertSeverities.Normal;
+            EAAlertSeverities rootSeverity = EAAlertSeverities.Major;
 
             EAWorkflowActions rootUserWorkflowAction =
-                EAWorkflowActions.None;
+                EAWorkflowActions.AutoCloseOnDelivery;
             if (callout.AdhocUserWorkflow != null)
             {
-                rootUserWorkflowAction = (EAWorkflowActions?)callout.AdhocUserWorkflow ?? EAWorkflowActions.None;
+                rootUserWorkflowAction = (EAWorkflowActions?)callout.AdhocUserWorkflow ?? EAWorkflowActions.AutoCloseOnDelivery;
             }
 
-            EAWorkflowActions rootTeamWorkflowAction = EAWorkflowActions.None;
+            EAWorkflowActions rootTeamWorkflowAction = EAWorkflowActions.AutoCloseOnDelivery;
 
             if (callout.AdhocTeamWorkflow != null)
             {
-                rootTeamWorkflowAction = (EAWorkflowActions?)callout.AdhocTeamWorkflow ?? EAWorkflowActions.None;
+                rootTeamWorkflowAction = (EAWorkflowActions?)callout.AdhocTeamWorkflow ?? EAWorkflowActions.AutoCloseOnDelivery;
             }
 
             string rootServiceToAddress = "FF";
@@ -324,13 +326,13 @@ namespace Evtaria.Web.UI
 
                     //set up values
                     int? broadcastMinAcks = (policy?.PrimaryDestination.PolicyProcedure == PolicyProcedures.Broadcast)
-                        ? (policy.PrimaryDestination.BroadcastOptions & EABroadcastOptions.Threshold) == EABroadcastOptions.Threshold
+                        ? (policy.PrimaryDestination.BroadcastOptions & EABroadcastOptions.UseTotalNumbersForMinDeliveriesAndAcks) == EABroadcastOptions.UseTotalNumbersForMinDeliveriesAndAcks
                             ? policy.PrimaryDestination.BroadcastTotalNumber
                             : policy.PrimaryDestination.BroadcastPercentages
                         : adhocBroadcastMinAcks;
 
                     int? broadcastMinDeliveries = (policy?.PrimaryDestination.PolicyProcedure == PolicyProcedures.Broadcast || policy?.PrimaryDestination.PolicyProcedure == PolicyProcedures.Feed)
-                        ? (policy.PrimaryDestination.BroadcastOptions & EABroadcastOptions.Threshold) == EABroadcastOptions.Threshold
+                        ? (policy.PrimaryDestination.BroadcastOptions & EABroadcastOptions.UseTotalNumbersForMinDeliveriesAndAcks) == EABroadcastOptions.UseTotalNumbersForMinDeliveriesAndAcks
                             ? policy.PrimaryDestination.BroadcastTotalNumber
                             : policy.PrimaryDestination.BroadcastPercentages
                         : adhocBroadcastMinDeliveries;
@@ -346,34 +348,34 @@ namespace Evtaria.Web.UI
                             workflowAction = rootUserWorkflowAction;
                             break;
                         case EntityTypes.Team:
-                        case EntityTypes.Group:
+                        case EntityTypes.Schedule:
                             workflowAction = rootTeamWorkflowAction;
                             break;
                         default:
-                            workflowAction = EAWorkflowActions.None;
+                            workflowAction = EAWorkflowActions.AutoCloseOnDelivery;
                             break;
                     }
 
                     EABroadcastOptions broadcastOptions = policy?.PrimaryDestination.BroadcastOptions ?? rootBroadcastOptions;
-                    if (policy == null && rootTeamProc == EATeamProcedures.Broadcast && workflowAction == EAWorkflowActions.RepeatUntilAcknowledge)
-                        broadcastOptions = broadcastOptions | EABroadcastOptions.NotifyPeoplePerUnavailability;
+                    if (policy == null && rootTeamProc == EATeamProcedures.Broadcast && workflowAction == EAWorkflowActions.AutoAckOnDelivery)
+                        broadcastOptions = broadcastOptions | EABroadcastOptions.FirstUserAckAcksAlert;
                         
                     string channel = message.NotificationChannelAddress == NotificationChannel.GetAddress(NotificationChannelTypes.Default) || string.IsNullOrEmpty(message.NotificationChannelAddress) 
                         ? policy != null && !string.IsNullOrEmpty(policy.PrimaryDestination.ServiceTo) ? policy.PrimaryDestination.ServiceTo : rootServiceToAddress 
                         : message.NotificationChannelAddress;
 
                     // Set up the repeat info 
-                    EARepeatNotifications repeatNotifications = EARepeatNotifications.RepeatOnce;
+                    EARepeatNotifications repeatNotifications = EARepeatNotifications.Off;
                     if (policy != null && policy.PrimaryDestination.RepeatChannelWithinAckTimeLimit)
                     {
-                        repeatNotifications = EARepeatNotifications.RepeatContinuously;
+                        repeatNotifications = EARepeatNotifications.NotificationChain;
                         if (policy != null && policy.PrimaryDestination.UseNagChannel)
                         {
-                            repeatNotifications = EARepeatNotifications.DontRepeatIfAcknowledge;
+                            repeatNotifications = EARepeatNotifications.NagChannel;
                         }
                     }
 
-                    var sendStatusChangeNotificationsTo = policy?.PrimaryDestination?.NotificationsOnAlertStatusChange ?? EAAlertNotificationRecipientTypes.None;
+                    var sendStatusChangeNotificationsTo = policy?.PrimaryDestination?.NotificationsOnAlertStatusChange ?? EAAlertNotificationRecipientTypes.Nobody;
 
                     XmlAlert ealert = new XmlAlert
                     {
@@ -428,7 +430,7 @@ namespace Evtaria.Web.UI
                 initialMessage.PutNode("mm_message/mm_header/@priority", 2);
                 if (manager.SendAndReceiveMessage(initialMessage, out var responseMessage, TimeSpan.FromSeconds(180)) == false)
                 {
-                    var errorMessage = manager.LastErrorType == ConfigManager.ErrorType.ScriptTimeout ? UserMessages.ERROR_CALLOUTS_RAISE_TIMEOUT : UserMessages.ERROR_CALLOUTS_RAISE_UNKNOWN;
+                    var errorMessage = manager.LastErrorType == ConfigManager.ErrorType.Timeout ? UserMessages.ERROR_CALLOUTS_RAISE_TIMEOUT : UserMessages.ERROR_CALLOUTS_RAISE_UNKNOWN;
 
                     return new PageMethodResult
                     {

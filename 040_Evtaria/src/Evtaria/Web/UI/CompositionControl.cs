@@ -10,7 +10,6 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.Web.UI.Controls.InlineScript;
-using Evtaria.Web.UI.Controls.Masterbox;
 
 namespace Evtaria.Web.UI
 {

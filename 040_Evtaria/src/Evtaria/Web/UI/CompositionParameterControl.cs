@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
-using Evtaria.DataAccess.EA.DataProvider;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.Web.UI.Controls.InlineScript;
 using Evtaria.Web.UI.Policies;

@@ -324,7 +324,7 @@ namespace Evtaria.Web.UI
 
 		private int m_iConditionDropDownIndex = 1000;
 
-        protected Evtaria.Web.UI.Controls.State	State { get { return m_state; } }
+        protected Evtaria.Web.UI.State	State { get { return m_state; } }
 
 		///
 		///<summary>
@@ -1015,7 +1015,7 @@ namespace Evtaria.Web.UI
             TableCell tcLinkType = new TableCell();
             tcLinkType.CssClass = CssClassGroupCellText;
             Label lbText = new Label();
-            if (conditions.ConditionsLinkType == XslConditionGroup.LinkType.AND)
+            if (conditions.ConditionsLinkType == XslConditionGroup.LinkType.and)
                 lbText.Text = StringTable.CONDITION_TYPE_AND;
             else
                 lbText.Text = StringTable.CONDITION_TYPE_OR;
@@ -1181,7 +1181,7 @@ namespace Evtaria.Web.UI
 		private void m_btGroupAnd_Click(object sender, System.EventArgs e) {
 			// Change the mode if just one condition group is selected
 			if (SelectedConditionGroups != null && SelectedConditionGroups.Count == 1
-					&& SelectedConditionGroups[0].ConditionGroup.ConditionsLinkType == XslConditionGroup.LinkType.OR)
+					&& SelectedConditionGroups[0].ConditionGroup.ConditionsLinkType == XslConditionGroup.LinkType.or)
 				XslConditionsBuilder.ChangeConditionsLinkType(SelectedConditionGroups[0].ConditionGroup.ID);
 			else if (SelectedConditionIds != null && SelectedConditionIds.Length > 0)
 				XslConditionsBuilder.GroupConditionsAnd(SelectedConditionIds);
@@ -1300,7 +1300,7 @@ namespace Evtaria.Web.UI
 
 			// Change the mode if just one condition group is selected
 			if (SelectedConditionGroups != null && SelectedConditionGroups.Count == 1
-				&& SelectedConditionGroups[0].ConditionGroup.ConditionsLinkType == XslConditionGroup.LinkType.AND)
+				&& SelectedConditionGroups[0].ConditionGroup.ConditionsLinkType == XslConditionGroup.LinkType.and)
 				XslConditionsBuilder.ChangeConditionsLinkType(SelectedConditionGroups[0].ConditionGroup.ID);
 			if (SelectedConditionIds != null && SelectedConditionIds.Length > 0)
 				XslConditionsBuilder.GroupConditionsOr(SelectedConditionIds);

@@ -4,9 +4,7 @@ using System.Collections.Specialized;
 using Evtaria.Xml;
 using Evtaria.Web.UI.Controls.ConfigurationControl;
 using Evtaria.Common;
-using Evtaria.Common.Other;
 using Evtaria.Common.Definitions;
-using Evtaria.Common.Controller;
 
 using Evtaria.Web.Security.EnterpriseAlert;
 

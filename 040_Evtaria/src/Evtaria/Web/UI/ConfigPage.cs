@@ -3,7 +3,6 @@ namespace Evtaria.Web.UI {
     using System.Web;
     using System.Web.UI;
     using System.Web.UI.WebControls;
-    using Evtaria.Common.Globalization;
     using Evtaria.Models;
     using Evtaria.Web.UI;
     using Evtaria.Web.UI.Controls;
@@ -38,7 +37,7 @@ namespace Evtaria.Web.UI {
         protected string GetConfigError(ConfigManager configManager) {
             // A request timeout gets a localized user message instead of the raw error text, so
             // LastError is shown only for other error types.
-            if (configManager.LastErrorType == ConfigManager.ErrorType.RequestTimeout)
+            if (configManager.LastErrorType == ConfigManager.ErrorType.Timeout)
                 return UserMessages.ERROR_CONFIG_TIMEOUT_KERNEL;
             return configManager.LastError;
         }

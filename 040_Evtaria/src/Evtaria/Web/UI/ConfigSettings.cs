@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Evtaria.Configuration.Items;
 using Evtaria.Web.UI.Controls.ConfigurationControl;
-using Evtaria.Messaging.Base;
 
 namespace Evtaria.Web.UI
 {

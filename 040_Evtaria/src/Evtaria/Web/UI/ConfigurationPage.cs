@@ -4,12 +4,10 @@ namespace Evtaria.Web.UI {
     using System.Web;
     using System.Web.UI;
     using System.Web.UI.WebControls;
-    using Evtaria.Common.Globalization;
     using Evtaria.Models;
     using Evtaria.Web.UI;
     using Evtaria.Web.UI.Controls;
     using Evtaria.Web.UI.Controls.ConfigurationControl;
-    using Evtaria.Web.Xml;
     using Resources;
     using Evtaria.Web.UI.Controls.ConfigurationControl.ScriptingHost;
 
@@ -68,7 +66,7 @@ namespace Evtaria.Web.UI {
                     case ConfigControl.CInfoMessage.EMessageType.Info:
                         messageType = PageHeaderInfoType.Info;
                         break;
-                    case ConfigControl.CInfoMessage.EMessageType.Warning:
+                    case ConfigControl.CInfoMessage.EMessageType.Warn:
                         messageType = PageHeaderInfoType.Warning;
                         break;
                     case ConfigControl.CInfoMessage.EMessageType.Error:

@@ -14,5 +14,6 @@ namespace Evtaria.Web.UI
         None = 0,
         Add = 1,
         Delete = 2,
+        Select = 3,
     }
 }

@@ -4,7 +4,6 @@ namespace Evtaria.Web.UI {
     using System.Web.UI;
     using System.Web.UI.HtmlControls;
     using System.Web.UI.WebControls;
-    using Evtaria.Common.Web;
     using Evtaria.Models;
     using Evtaria.Net;
     using Evtaria.Web.UI;

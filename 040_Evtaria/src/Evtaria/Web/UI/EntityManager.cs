@@ -116,7 +116,7 @@ namespace Evtaria.Web.UI
                     queryParams.WithPublicTenantEntities = true;
                     destinationEntities.AddRange(GetEntitiesWithAlertCounts(queryParams, scopeViewAlerts));
 
-                    queryParams.EntityTypes = Common.Definitions.EnterpriseAlert.EntityTypes.Oncall;
+                    queryParams.EntityTypes = Common.Definitions.EnterpriseAlert.EntityTypes.OnCall;
                     destinationEntities.AddRange(GetEntitiesWithAlertCounts(queryParams, scopeViewAlerts));
 
                     queryParams.WithPublicTenantEntities = false;
@@ -132,7 +132,7 @@ namespace Evtaria.Web.UI
                 // Team and Oncall include public tenant entities, matching the "All" branch. Every
                 // other single type is queried with the default set by the parameters constructor.
                 if (entityType == Common.Definitions.EnterpriseAlert.EntityTypes.Team ||
-                    entityType == Common.Definitions.EnterpriseAlert.EntityTypes.Oncall)
+                    entityType == Common.Definitions.EnterpriseAlert.EntityTypes.OnCall)
                 {
                     queryParams.WithPublicTenantEntities = true;
                 }
@@ -175,7 +175,7 @@ namespace Evtaria.Web.UI
                     return string.Format("pages/SubscriptionUsers.aspx?action=edit&id={0}", entityId);
 
                 case Common.Definitions.EnterpriseAlert.EntityTypes.Team:
-                case Common.Definitions.EnterpriseAlert.EntityTypes.Oncall:
+                case Common.Definitions.EnterpriseAlert.EntityTypes.OnCall:
                     return string.Format("pages/ServiceTeams.aspx?action=edit&id={0}", entityId);
 
                 case Common.Definitions.EnterpriseAlert.EntityTypes.Schedule:
@@ -184,7 +184,7 @@ namespace Evtaria.Web.UI
                 case Common.Definitions.EnterpriseAlert.EntityTypes.Feed:
                     return string.Format("pages/SubscriptionFeedDetails.aspx?action=edit&id={0}", entityId);
 
-                case Common.Definitions.EnterpriseAlert.EntityTypes.AlarmPolicy:
+                case Common.Definitions.EnterpriseAlert.EntityTypes.Policy:
                     return string.Format("pages/PolicyAlertsEdit.aspx?id={0}", entityId);
 
                 case Common.Definitions.EnterpriseAlert.EntityTypes.RemoteAction:
@@ -206,11 +206,11 @@ namespace Evtaria.Web.UI
                         {
                             if (ms.ConfigItemId != null)
                             {
-                                return string.Format("pages/ConfigDetails.aspx?ConfigType={0}&moduleid={1}&ModuleConfigItemId={2}", (int)ms.Module.ConfigType, ms.Module.Id, ms.ConfigItemId);
+                                return string.Format("pages/ConfigDetails.aspx?ConfigType={0}&moduleid={1}&ModuleConfigItemId={2}", (int)ms.Module.ConfigurationType, ms.Module.Id, ms.ConfigItemId);
                             }
                             else if (ms.Module.QueueName == "mmwebservice" && ms.Module.ModuleName == "EventProviderAPI")
                             {
-                                return string.Format("pages/ConfigDetails.aspx?ConfigType={0}&moduleid={1}", (int)Models.Modules.ConfigurationTypes.EventSources, ms.Module.Id);
+                                return string.Format("pages/ConfigDetails.aspx?ConfigType={0}&moduleid={1}", (int)Models.Modules.ConfigurationTypes.EventSource, ms.Module.Id);
                             }
                         }
                     }
@@ -234,7 +234,7 @@ namespace Evtaria.Web.UI
                                 var module = Modules.ModuleManager.GetModule("EventProviderAPI", "mmwebservice");
                                 if (module != null)
                                 {
-                                    return string.Format("pages/ConfigDetails.aspx?ConfigType={0}&moduleid={1}", (int)Models.Modules.ConfigurationTypes.EventSources, module.Id);
+                                    return string.Format("pages/ConfigDetails.aspx?ConfigType={0}&moduleid={1}", (int)Models.Modules.ConfigurationTypes.EventSource, module.Id);
                                 }
                             }
 
@@ -245,7 +245,7 @@ namespace Evtaria.Web.UI
                                 {
                                     if (ms.ConfigItemId != null)
                                     {
-                                        return string.Format("pages/ConfigDetails.aspx?ConfigType={0}&moduleid={1}&ModuleConfigItemId={2}", (int)ms.Module.ConfigType, ms.Module.Id, ms.ConfigItemId);
+                                        return string.Format("pages/ConfigDetails.aspx?ConfigType={0}&moduleid={1}&ModuleConfigItemId={2}", (int)ms.Module.ConfigurationType, ms.Module.Id, ms.ConfigItemId);
                                     }
                                 }
                             }
@@ -255,14 +255,14 @@ namespace Evtaria.Web.UI
                             // single item.
                             if (ep.ProviderType == Common.Definitions.EnterpriseAlert.EventProviderTypes.OpsGenie)
                             {
-                                return string.Format("pages/Config.aspx?ConfigType={0}", (int)Models.Modules.ConfigurationTypes.Channels);
+                                return string.Format("pages/Config.aspx?ConfigType={0}", (int)Models.Modules.ConfigurationTypes.NotificationChannel);
                             }
                             else if (ep.ProviderType == Common.Definitions.EnterpriseAlert.EventProviderTypes.Nagios ||
                                 ep.ProviderType == Common.Definitions.EnterpriseAlert.EventProviderTypes.ExternalRelease ||
                                 ep.ProviderType == Common.Definitions.EnterpriseAlert.EventProviderTypes.Kintone ||
                                 ep.ProviderType == Common.Definitions.EnterpriseAlert.EventProviderTypes.EventProviderApi)
                             {
-                                return string.Format("pages/Config.aspx?ConfigType={0}", (int)Models.Modules.ConfigurationTypes.EventSources);
+                                return string.Format("pages/Config.aspx?ConfigType={0}", (int)Models.Modules.ConfigurationTypes.EventSource);
                             }
                         }
                     }
@@ -271,7 +271,7 @@ namespace Evtaria.Web.UI
                 case Common.Definitions.EnterpriseAlert.EntityTypes.MessageRoute:
                     return string.Format("pages/ConfigRouting.aspx?action=edit&id={0}", entityId);
 
-                case Common.Definitions.EnterpriseAlert.EntityTypes.Signl4Team:
+                case Common.Definitions.EnterpriseAlert.EntityTypes.CloudTeam:
                     // The name is placed into the query string exactly as passed, with no encoding
                     // in this method.
                     return string.Format("pages/Signl4TeamDetails.aspx?Id={0}&TeamName={1}", entityId, entityName);
@@ -292,7 +292,7 @@ namespace Evtaria.Web.UI
                 var ms = Modules.ModuleManager.GetModuleService(entityId);
                 if (ms != null && ms.Module != null)
                 {
-                    return GetEntityIcon16Url(entityType, ms.Module.ConfigType);
+                    return GetEntityIcon16Url(entityType, ms.Module.ConfigurationType);
                 }
             }
 
@@ -308,7 +308,7 @@ namespace Evtaria.Web.UI
         {
             switch (entityType)
             {
-                case Common.Definitions.EnterpriseAlert.EntityTypes.Unknown:
+                case Common.Definitions.EnterpriseAlert.EntityTypes.None:
                     return "images/Modules/unknown_16.png";
 
                 case Common.Definitions.EnterpriseAlert.EntityTypes.User:
@@ -316,7 +316,7 @@ namespace Evtaria.Web.UI
                     return "images/user.png";
 
                 case Common.Definitions.EnterpriseAlert.EntityTypes.Team:
-                case Common.Definitions.EnterpriseAlert.EntityTypes.Oncall:
+                case Common.Definitions.EnterpriseAlert.EntityTypes.OnCall:
                     return "images/users_16.png";
 
                 case Common.Definitions.EnterpriseAlert.EntityTypes.Schedule:
@@ -326,10 +326,10 @@ namespace Evtaria.Web.UI
                 case Common.Definitions.EnterpriseAlert.EntityTypes.Subscription:
                     return "images/Alarm/notification_feed_16.png";
 
-                case Common.Definitions.EnterpriseAlert.EntityTypes.Parameter:
+                case Common.Definitions.EnterpriseAlert.EntityTypes.EventParameter:
                     return "images/Alarm/document_pulse.png";
 
-                case Common.Definitions.EnterpriseAlert.EntityTypes.AlarmPolicy:
+                case Common.Definitions.EnterpriseAlert.EntityTypes.Policy:
                     return "images/Alarm/alarm_policy_blue_16.png";
 
                 case Common.Definitions.EnterpriseAlert.EntityTypes.RemoteAction:
@@ -348,11 +348,11 @@ namespace Evtaria.Web.UI
                             {
                                 return "images/Modules/server_gears_b_16.png";
                             }
-                            else if (configType == Models.Modules.ConfigurationTypes.Channels)
+                            else if (configType == Models.Modules.ConfigurationTypes.NotificationChannel)
                             {
                                 return "images/Modules/user_message_16_b.png";
                             }
-                            else if (configType == Models.Modules.ConfigurationTypes.ScriptModules)
+                            else if (configType == Models.Modules.ConfigurationTypes.Script)
                             {
                                 return "images/Modules/code_javascript_16x16.png";
                             }
@@ -369,7 +369,7 @@ namespace Evtaria.Web.UI
                 case Common.Definitions.EnterpriseAlert.EntityTypes.MessageRoute:
                     return "images/Modules/routing_16_b.png";
 
-                case Common.Definitions.EnterpriseAlert.EntityTypes.Signl4Team:
+                case Common.Definitions.EnterpriseAlert.EntityTypes.CloudTeam:
                     return "images/jalrolio_16.png";
             }
 
@@ -388,7 +388,7 @@ namespace Evtaria.Web.UI
                 var ms = Modules.ModuleManager.GetModuleService(entityId);
                 if (ms != null && ms.Module != null)
                 {
-                    return EntityTypeToString(entityType, ms.Module.ConfigType, plural);
+                    return EntityTypeToString(entityType, ms.Module.ConfigurationType, plural);
                 }
             }
 
@@ -418,19 +418,19 @@ namespace Evtaria.Web.UI
                 case Common.Definitions.EnterpriseAlert.EntityTypes.SubscriptionUser:
                     return !plural ? Resources.StringTable.ENTITY_TYPE_SUBSCRIPTION_USER : Resources.StringTable.ENTITY_TYPE_SUBSCRIPTION_USERS;
 
-                case Common.Definitions.EnterpriseAlert.EntityTypes.Parameter:
+                case Common.Definitions.EnterpriseAlert.EntityTypes.EventParameter:
                     return !plural ? Resources.StringTable.ENTITY_TYPE_EVENT_PARAMETER : Resources.StringTable.ENTITY_TYPE_EVENT_PARAMETERS;
 
                 case Common.Definitions.EnterpriseAlert.EntityTypes.Tag:
                     return !plural ? Resources.StringTable.ENTITY_TYPE_TAG : Resources.StringTable.ENTITY_TYPE_TAGS;
 
-                case Common.Definitions.EnterpriseAlert.EntityTypes.Oncall:
+                case Common.Definitions.EnterpriseAlert.EntityTypes.OnCall:
                     return !plural ? Resources.StringTable.ENTITY_TYPE_ONCALL : Resources.StringTable.ENTITY_TYPE_ONCALLS;
 
-                case Common.Definitions.EnterpriseAlert.EntityTypes.Signl4Team:
+                case Common.Definitions.EnterpriseAlert.EntityTypes.CloudTeam:
                     return !plural ? Resources.StringTable.ENTITY_TYPE_CLOUD_TEAM : Resources.StringTable.ENTITY_TYPE_CLOUD_TEAMS;
 
-                case Common.Definitions.EnterpriseAlert.EntityTypes.AlarmPolicy:
+                case Common.Definitions.EnterpriseAlert.EntityTypes.Policy:
                     return !plural ? Resources.StringTable.ENTITY_TYPE_POLICY : Resources.StringTable.ENTITY_TYPE_POLICYS;
 
                 case Common.Definitions.EnterpriseAlert.EntityTypes.RemoteAction:
@@ -455,15 +455,15 @@ namespace Evtaria.Web.UI
                             {
                                 return !plural ? Resources.StringTable.ENTITY_TYPE_IT_PROVIDER : Resources.StringTable.ENTITY_TYPE_IT_PROVIDERS;
                             }
-                            else if (configType == Models.Modules.ConfigurationTypes.Channels)
+                            else if (configType == Models.Modules.ConfigurationTypes.NotificationChannel)
                             {
                                 return !plural ? Resources.StringTable.ENTITY_TYPE_CHANNEL : Resources.StringTable.ENTITY_TYPE_CHANNELS;
                             }
-                            else if (configType == Models.Modules.ConfigurationTypes.EventSources)
+                            else if (configType == Models.Modules.ConfigurationTypes.EventSource)
                             {
                                 return !plural ? Resources.StringTable.ENTITY_TYPE_EVENT_SOURCE : Resources.StringTable.ENTITY_TYPE_EVENT_SOURCES;
                             }
-                            else if (configType == Models.Modules.ConfigurationTypes.ScriptModules)
+                            else if (configType == Models.Modules.ConfigurationTypes.Script)
                             {
                                 return !plural ? Resources.StringTable.ENTITY_TYPE_SCRIPT : Resources.StringTable.ENTITY_TYPE_SCRIPTS;
                             }
@@ -501,7 +501,7 @@ namespace Evtaria.Web.UI
                 case Common.Definitions.EnterpriseAlert.EntityRelationTypes.Owner:
                     return Resources.StringTable.ENTITY_TYPE_REL_OWNER;
 
-                case Common.Definitions.EnterpriseAlert.EntityRelationTypes.Subscribed:
+                case Common.Definitions.EnterpriseAlert.EntityRelationTypes.Subscriber:
                     switch (entityType)
                     {
                         case Common.Definitions.EnterpriseAlert.EntityTypes.User:
@@ -526,7 +526,7 @@ namespace Evtaria.Web.UI
                     }
                     break;
 
-                case Common.Definitions.EnterpriseAlert.EntityRelationTypes.EventSource:
+                case Common.Definitions.EnterpriseAlert.EntityRelationTypes.Source:
                     return Resources.StringTable.ENTITY_TYPE_REL_EVENT_SOURCE;
 
                 case Common.Definitions.EnterpriseAlert.EntityRelationTypes.Destination:
@@ -547,12 +547,12 @@ namespace Evtaria.Web.UI
                         case Common.Definitions.EnterpriseAlert.EntityTypes.Script:
                             return Resources.StringTable.ENTITY_TYPE_REL_DESTINATION_SCRIPT;
 
-                        case Common.Definitions.EnterpriseAlert.EntityTypes.Signl4Team:
+                        case Common.Definitions.EnterpriseAlert.EntityTypes.CloudTeam:
                             return Resources.StringTable.ENTITY_TYPE_REL_DESTINATION_CLOUD_TEAM;
                     }
                     break;
 
-                case Common.Definitions.EnterpriseAlert.EntityRelationTypes.RemoteAction:
+                case Common.Definitions.EnterpriseAlert.EntityRelationTypes.Action:
                     return Resources.StringTable.ENTITY_TYPE_REL_REMOTE_ACTION;
             }
 
@@ -583,7 +583,7 @@ namespace Evtaria.Web.UI
                 case Common.Definitions.EnterpriseAlert.EntityTypes.SubscriptionUser:
                     return Resources.StringTable.SEARCHPANEL_WATERMARK_SUBSCRIPTIONUSERS;
 
-                case Common.Definitions.EnterpriseAlert.EntityTypes.AlarmPolicy:
+                case Common.Definitions.EnterpriseAlert.EntityTypes.Policy:
                     return Resources.StringTable.SEARCHPANEL_WATERMARK_POLICIES;
 
                 case Common.Definitions.EnterpriseAlert.EntityTypes.EventProvider:
@@ -595,11 +595,11 @@ namespace Evtaria.Web.UI
                         // of event source show the same search text.
                         if (configType.HasValue == true)
                         {
-                            if (configType == Models.Modules.ConfigurationTypes.EventSources)
+                            if (configType == Models.Modules.ConfigurationTypes.EventSource)
                             {
                                 return Resources.StringTable.SEARCHPANEL_WATERMARK_EVENT_SOURCES;
                             }
-                            else if (configType == Models.Modules.ConfigurationTypes.ScriptModules)
+                            else if (configType == Models.Modules.ConfigurationTypes.Script)
                             {
                                 return Resources.StringTable.SEARCHPANEL_WATERMARK_SCRIPTS;
                             }
@@ -641,7 +641,7 @@ namespace Evtaria.Web.UI
                 case Common.Definitions.EnterpriseAlert.EntityTypes.SubscriptionUser:
                     return Resources.StringTable.ASSIGN_SUBSCRIPTION_USER;
 
-                case Common.Definitions.EnterpriseAlert.EntityTypes.AlarmPolicy:
+                case Common.Definitions.EnterpriseAlert.EntityTypes.Policy:
                     return Resources.StringTable.ASSIGN_POLICY;
 
                 case Common.Definitions.EnterpriseAlert.EntityTypes.EventProvider:
@@ -651,11 +651,11 @@ namespace Evtaria.Web.UI
                     {
                         if (configType.HasValue == true)
                         {
-                            if (configType == Models.Modules.ConfigurationTypes.EventSources)
+                            if (configType == Models.Modules.ConfigurationTypes.EventSource)
                             {
                                 return Resources.StringTable.ASSIGN_EVENT_SOURCE;
                             }
-                            else if (configType == Models.Modules.ConfigurationTypes.ScriptModules)
+                            else if (configType == Models.Modules.ConfigurationTypes.Script)
                             {
                                 return Resources.StringTable.ASSIGN_SCRIPT;
                             }

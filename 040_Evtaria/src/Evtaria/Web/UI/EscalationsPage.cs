@@ -4,7 +4,6 @@ namespace Evtaria.Web.UI {
     using System.Web.UI.WebControls;
     using System.Web.UI.HtmlControls;
     using Evtaria.Net;
-    using Evtaria.Common.Web;
 
     /// <summary>
     /// Tabbed Base Page for details page for escalations

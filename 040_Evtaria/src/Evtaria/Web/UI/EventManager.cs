@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Evtaria.Common;
-using Evtaria.Models.EAPortal.EventLogic;
 using EAPortal.Data.MMEATableAdapters;
 using Evtaria.Common.Text;
 

@@ -42,17 +42,17 @@ namespace Evtaria.Web.UI
             {
                 switch (entityType)
                 {
-                    case EntityTypes.USER:
+                    case EntityTypes.User:
                         // Only the first matching subscription counts. Other entity types never
                         // match, so they always leave Subscribed false.
                         subscription = feed.Subscriptions.FirstOrDefault(s => s.MMPROFILEID == entityId);
                         break;
 
-                    case EntityTypes.SUBSCRIPTIONUSER:
+                    case EntityTypes.SubscriptionUser:
                         subscription = feed.Subscriptions.FirstOrDefault(s => s.SubscriptionUserID == entityId);
                         break;
 
-                    case EntityTypes.TEAM:
+                    case EntityTypes.Team:
                         subscription = feed.Subscriptions.FirstOrDefault(s => s.TeamID == entityId);
                         break;
                 }
@@ -70,7 +70,7 @@ namespace Evtaria.Web.UI
             // Subscriptions synchronized from AD for subscription users cannot be edited by
             // anyone. The subscription object is only read when Subscribed is true, so it is never
             // null here.
-            bool bIsADSubscribedToPublicFeed = Subscribed && entityType == EntityTypes.SUBSCRIPTIONUSER && subscription.IsADSynchronized;
+            bool bIsADSubscribedToPublicFeed = Subscribed && entityType == EntityTypes.SubscriptionUser && subscription.IsADSynchronized;
 
                        // Editable when someone other than a subscription user manages another
                        // entity, or when the entity edits its own subscription and option bit 1 is

@@ -32,7 +32,6 @@ using Evtaria.Web.UI.Roles;
 using Evtaria.Xml;
 using Evtaria.Common.Logging;
 using Resources;
-using Evtaria.Common.Interfaces;
 
 namespace Evtaria.Web.UI
 {
@@ -764,24 +763,24 @@ namespace Evtaria.Web.UI
 
         protected virtual void HandleGeneralDBError(PlaceHolder phErrorMsg)
         {
-            HandleGeneralDBError(phErrorMsg, MMTable.TableControls.NoControl);
+            HandleGeneralDBError(phErrorMsg, MMTable.TableControls.NoControls);
         }
 
         protected virtual void HandleGeneralDBError(PlaceHolder phErrorMsg, MMTable.TableControls navigateButtons)
         {
-            HandleError(phErrorMsg, new WebUIException(WebUIException.MMErrors.DBError).Message, navigateButtons);
+            HandleError(phErrorMsg, new WebUIException(WebUIException.MMErrors.DatabaseGeneric).Message, navigateButtons);
         }
 
         protected virtual void HandleError(PlaceHolder phErrorMsg, string strErrorMessage)
         {
-            HandleError(phErrorMsg, strErrorMessage, MMTable.TableControls.NoControl);
+            HandleError(phErrorMsg, strErrorMessage, MMTable.TableControls.NoControls);
         }
 
         protected virtual void HandleError(PlaceHolder phErrorMsg, string strErrorMessage, MMTable.TableControls navigateButtons)
         {
             DisplaySiteHeader(phErrorMsg, strErrorMessage, PageHeaderInfoType.Error);
 
-            if (navigateButtons != MMTable.TableControls.NoControl)
+            if (navigateButtons != MMTable.TableControls.NoControls)
             {
                 MMTable tbl = new MMTable(this, false);
                 tbl.IncludeDescriptionHeaderStyleSheet = false;

@@ -7,6 +7,9 @@ namespace Evtaria.Web.UI
     {
         None = 0,
         Div = 1,
-        Paragraph = 2
+        Paragraph = 2,
+        ListItem = 3,
+        TableColumn = 4,
+        TableRow = 5,
     }
 }

@@ -147,7 +147,7 @@ namespace Evtaria.Web.UI
 
         var userInfo = pageHandler.MMIdentity.UserInfo;
         // Instances are limited to what the user's ReadCalloutInstance scope allows.
-        var readScope = RoleManager.GetUserScope(userInfo, PermissionTypes.ReadCalloutInstance);
+        var readScope = RoleManager.GetUserScope(userInfo, PermissionTypes.ViewCalloutHistory);
         
         List<CalloutInstanceInfo> instances = CalloutManager.GetInstances(userInfo, readScope, activeOnly, minIndex, maxIndex, strSearchString);
         // A null list still returns OK with a null Result, so the client treats it as an empty
@@ -174,7 +174,7 @@ namespace Evtaria.Web.UI
             }
             // Active and Replied callouts show the time elapsed since they started. All other
             // statuses show the absolute start time without a kind suffix.
-            timeString = (info.Status == AlertStatus.Active || info.Status == AlertStatus.Replied) ? pageHandler.DateTimeManager.GetTimespanDisplayString(info.StartedTime.Value) : pageHandler.DateTimeManager.GetDateTimeDisplayString(info.StartedTime.Value, withKindSuffix: false);
+            timeString = (info.Status == AlertStatus.Open || info.Status == AlertStatus.Replied) ? pageHandler.DateTimeManager.GetTimespanDisplayString(info.StartedTime.Value) : pageHandler.DateTimeManager.GetDateTimeDisplayString(info.StartedTime.Value, withKindSuffix: false);
           }
           results.Add(new CalloutData
           {

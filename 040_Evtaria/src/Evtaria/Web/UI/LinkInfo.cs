@@ -1,4 +1,3 @@
-using Evtaria.Common.Utilities.EnterpriseAlert;
 
 using System;
 using System.Web.UI.WebControls;

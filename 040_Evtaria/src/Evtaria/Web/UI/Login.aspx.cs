@@ -8,24 +8,15 @@ using System.Threading;
 using System.Web;
 using System.Web.Security;
 
-using Evtaria.AppLogic.Services.Maintenance;
 using Evtaria.Common;
-using Evtaria.Common.Interfaces.Security;
 using Evtaria.Common.ModuleSettings;
-using Evtaria.Common.Ruleset.Messages;
 using Evtaria.Common.Security;
-using Evtaria.Common.Xml;
 using Evtaria.DataAccess.EA;
 using Evtaria.DataAccess.EA.Database;
-using Evtaria.DataAccess.EA.Enums;
-using Evtaria.DataAccess.EA.Interfaces;
 using Evtaria.DataAccess.EA.Profiles;
 using EAPortal.Auth;
 using EAPortal.Data;
 using EAPortal.Data.MMEATableAdapters;
-using EAPortal.DBHelpers;
-using EAPortal.Models.PostInstallationTasks;
-using EAPortal.Old_App_Code.Handler;
 using EAPortal.Old_App_Code.UI.Managers;
 
 using Evtaria.Models;
@@ -33,14 +24,12 @@ using Evtaria.Models.PageFrame;
 using Evtaria.Web;
 using Evtaria.Web.Authentication;
 using Evtaria.Web.Helper;
-using Evtaria.Web.Security.Diagnostics;
 using Evtaria.Web.Security.EnterpriseAlert;
 using Evtaria.Web.UI;
 using Evtaria.Web.UI.ActiveDirectory;
 using Evtaria.Web.UI.Controls;
 using Evtaria.Web.UI.Controls.ConfigurationControl;
 using Evtaria.Web.UI.Controls.TabControl;
-using Evtaria.Web.UI.Managers;
 using Evtaria.Web.UI.Modules;
 
 using Owin;
@@ -184,7 +173,7 @@ namespace Evtaria.Web.UI
 
             // CloseIfPopUp only registers the close-and-redirect script and returns early, so none
             // of the checks below run for that request.
-            if (WebIOHelper.GetInstance().GetRequestParamString(Evtaria.Web.Helper.RequestParam.ReqParams.PageAction) == Login.Actions.CloseIfPopUp.ToString())
+            if (WebIOHelper.GetInstance().GetRequestParamString(Evtaria.Web.Helper.RequestParam.ReqParams.action) == Login.Actions.CloseIfPopUp.ToString())
             {
                 Page.ClientScript.RegisterClientScriptInclude("blank", "../scripts/blank" + JS);
 
@@ -193,7 +182,7 @@ namespace Evtaria.Web.UI
                 this.Page.ClientScript.RegisterStartupScript(closeWindowScript.GetType(), closeWindowScript.GetHashCode().ToString(), closeWindowScript, true);
                 return;
             }
-            else if (WebIOHelper.GetInstance().GetRequestParamString(Evtaria.Web.Helper.RequestParam.ReqParams.PageAction) == Login.Actions.Logout.ToString())
+            else if (WebIOHelper.GetInstance().GetRequestParamString(Evtaria.Web.Helper.RequestParam.ReqParams.action) == Login.Actions.Logout.ToString())
             {
                 // Explicitly logout and delete cookie prior to redirect!
                 // Note: Without it the login form would not be rendered again. 
@@ -294,7 +283,7 @@ namespace Evtaria.Web.UI
                 }
             }
 
-            string returntoAfterLogin = WebIOHelper.GetInstance().GetRequestParamString(Evtaria.Web.Helper.RequestParam.ReqParams.ReturnToAfterLogin);
+            string returntoAfterLogin = WebIOHelper.GetInstance().GetRequestParamString(Evtaria.Web.Helper.RequestParam.ReqParams.page);
             if (returntoAfterLogin.Length > 0)
             {
                 try
@@ -383,7 +372,7 @@ namespace Evtaria.Web.UI
 
                     // The AAD challenge starts only on the first GET and only when the
                     // error-message branch above was not taken.
-                    if (Login.Actions.LoginWithAad.ToString().Equals(WebIOHelper.GetInstance().GetRequestParamString(Evtaria.Web.Helper.RequestParam.ReqParams.PageAction), StringComparison.OrdinalIgnoreCase))
+                    if (Login.Actions.LoginWithAad.ToString().Equals(WebIOHelper.GetInstance().GetRequestParamString(Evtaria.Web.Helper.RequestParam.ReqParams.action), StringComparison.OrdinalIgnoreCase))
                     {
                         LoginWithAad(Context);
                     }
@@ -422,13 +411,13 @@ namespace Evtaria.Web.UI
 
         protected override void OnPagePreRender(EventArgs e)
         {
-            // In AAD_Single_Sign_On mode the AAD forgot-password link replaces the normal one;
+            // In Aad mode the AAD forgot-password link replaces the normal one;
             // both are hidden when forgot-password is disabled.
-            m_lnkForgotPassword.Visible = !ApplicationSettings.ForgotPasswordDisabled && AuthConfiguration.AuthenticationMode != AuthenticationModes.AAD_Single_Sign_On;
-            m_btnLoginWithAad.Visible = AuthConfiguration.AuthenticationMode == AuthenticationModes.AAD_Single_Sign_On;
-            m_lnkForgotPasswordAad.Visible = !ApplicationSettings.ForgotPasswordDisabled && AuthConfiguration.AuthenticationMode == AuthenticationModes.AAD_Single_Sign_On;
+            m_lnkForgotPassword.Visible = !ApplicationSettings.ForgotPasswordDisabled && AuthConfiguration.AuthenticationMode != AuthenticationModes.Aad;
+            m_btnLoginWithAad.Visible = AuthConfiguration.AuthenticationMode == AuthenticationModes.Aad;
+            m_lnkForgotPasswordAad.Visible = !ApplicationSettings.ForgotPasswordDisabled && AuthConfiguration.AuthenticationMode == AuthenticationModes.Aad;
 
-            if (AuthConfiguration.AuthenticationMode == AuthenticationModes.AAD_Single_Sign_On)
+            if (AuthConfiguration.AuthenticationMode == AuthenticationModes.Aad)
                 m_btnLogin.CssStyle["float"] = "left";
         }
 
@@ -646,14 +635,14 @@ namespace Evtaria.Web.UI
             // Also check if profile is of type admin (Administrator = 1) and the username don't differ:
             // The username should only changed on application installation -> we have to trust the system
             //     -> relying explicitly on username and role type should be sufficient (even though more profiles are present)
-            if (ProfileDataManager.GetNumberOfProfiles(context) != 1 || !ProfileDataManager.ProfileExists(context, DEFAULT_USERNAME, ProfileDataManager.Roles.ADMIN))
+            if (ProfileDataManager.GetNumberOfProfiles(context) != 1 || !ProfileDataManager.ProfileExists(context, DEFAULT_USERNAME, (int)Evtaria.Common.Definitions.EnterpriseAlert.SystemRoles.Administrator))
                 return false;
 
             // Get password and check if we have a password already
-            string sourcePass = ProfileDataManager.GetProfilePassword(context, (long)ProfileDataManager.Roles.ADMIN);
+            string sourcePass = ProfileDataManager.GetProfilePassword(context, (int)Evtaria.Common.Definitions.EnterpriseAlert.SystemRoles.Administrator);
 
             // check empty password or hash of an empty password
-            if (string.IsNullOrEmpty(sourcePass) || sourcePass == CryptHelper.ComputeHash((long)ProfileDataManager.Roles.ADMIN, ""))
+            if (string.IsNullOrEmpty(sourcePass) || sourcePass == CryptHelper.ComputeHash((long)Evtaria.Common.Definitions.EnterpriseAlert.SystemRoles.Administrator, ""))
                 return true;
             else
                 return false;

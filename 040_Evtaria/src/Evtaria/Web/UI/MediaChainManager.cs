@@ -7,10 +7,8 @@ using Evtaria.DataAccess.EA;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.DataAccess.EA.Media;
 using Evtaria.DataAccess.EA.Profiles;
-using Evtaria.Models.MobileInfo;
 using Evtaria.Models.Profiles;
 using Evtaria.Web.Security.EnterpriseAlert;
-using EAAuditing.Definitions;
 using EAPortal.Data;
 using Resources;
 using System;
@@ -34,7 +32,7 @@ namespace Evtaria.Web.UI
         /// Used only when a subscription user has no stored chain. That user then gets a one-item
         /// chain of this type.
         /// </summary>
-        MediaTypes m_defaultMediaChainMediaType = MediaTypes.Voice;
+        MediaTypes m_defaultMediaChainMediaType = MediaTypes.VTS;
 
         public MediaTypes DefaultMediaChainMediaType
         {
@@ -297,9 +295,9 @@ namespace Evtaria.Web.UI
                     string strMediaChannelNew;
                     // A plain Call entry in the old stored format is rewritten to the work-site
                     // Call address, so it matches the work-site manifest row.
-                    if (strMediaChannel.Equals(MediaTypesToString(MediaTypes.Call)))
+                    if (strMediaChannel.Equals(MediaTypesToString(MediaTypes.VTS)))
                     {
-                        strMediaChannelNew = MediaChannelManager.GetContactMediaAddress(MediaTypes.Call, MediaChannelManager.CONTACT_MEDIA_WORK_SITE);
+                        strMediaChannelNew = MediaChannelManager.GetContactMediaAddress(MediaTypes.VTS, MediaChannelManager.CONTACT_MEDIA_WORK_SITE);
                     }
                     else
                     {
@@ -340,9 +338,9 @@ namespace Evtaria.Web.UI
                 {
                     //update media channel format from besteealert to new MediaChannelManager one; workaround soultion for compability purpose
                     string strMediaChannelNew;
-                    if (strMediaChannel.Equals(MediaTypesToString(MediaTypes.Call)))
+                    if (strMediaChannel.Equals(MediaTypesToString(MediaTypes.VTS)))
                     {
-                        strMediaChannelNew = MediaChannelManager.GetContactMediaAddress(MediaTypes.Call, MediaChannelManager.CONTACT_MEDIA_WORK_SITE);
+                        strMediaChannelNew = MediaChannelManager.GetContactMediaAddress(MediaTypes.VTS, MediaChannelManager.CONTACT_MEDIA_WORK_SITE);
                     }
                     else
                     {
@@ -448,13 +446,13 @@ namespace Evtaria.Web.UI
             // IndexOf gives -1 when the type is not in the chain, so 0 means "not positioned" and
             // chain entries get 1-based positions. Example: a chain of [Mail, Voice] gives Voice
             // the value 2.
-            int iDisplayOrder = listMediaChain.IndexOf(MediaTypesToString(MediaTypes.Voice)) + 1;
+            int iDisplayOrder = listMediaChain.IndexOf(MediaTypesToString(MediaTypes.VTS)) + 1;
             mediaInfo = new MediaChainMediaTypeInfo(
-                    GetDefaultManifest(MediaTypes.Voice, mediaTypeManifests),
+                    GetDefaultManifest(MediaTypes.VTS, mediaTypeManifests),
                     iDisplayOrder,
-                    !availableMediaTypes.HasFlag(MediaTypes.Voice),
-                    MediaTypes.Voice,
-                    MediaChannelManager.GetMediaTypeNameFromStringTable(MediaTypes.Voice),
+                    !availableMediaTypes.HasFlag(MediaTypes.VTS),
+                    MediaTypes.VTS,
+                    MediaChannelManager.GetMediaTypeNameFromStringTable(MediaTypes.VTS),
                     @"~/images/Media/mobilephone3.png",
                     StringTable.PROFILE_PROPERTY_MOBILE_PHONE + strAppendix,
                     bIsADSynchronized,
@@ -478,13 +476,13 @@ namespace Evtaria.Web.UI
                 bIsADSynchronized = true;
                 strValue = string.IsNullOrEmpty(subscriptionUser?.MobileNumber) ? @"&nbsp;" : subscriptionUser.MobileNumber;
             }
-            iDisplayOrder = listMediaChain.IndexOf(MediaTypesToString(MediaTypes.MMS)) + 1;
+            iDisplayOrder = listMediaChain.IndexOf(MediaTypesToString(MediaTypes.Mms)) + 1;
             mediaInfo = new MediaChainMediaTypeInfo(
-                    GetDefaultManifest(MediaTypes.MMS, mediaTypeManifests),
+                    GetDefaultManifest(MediaTypes.Mms, mediaTypeManifests),
                     iDisplayOrder,
-                    !availableMediaTypes.HasFlag(MediaTypes.MMS),
-                    MediaTypes.MMS,
-                    MediaChannelManager.GetMediaTypeNameFromStringTable(MediaTypes.MMS),
+                    !availableMediaTypes.HasFlag(MediaTypes.Mms),
+                    MediaTypes.Mms,
+                    MediaChannelManager.GetMediaTypeNameFromStringTable(MediaTypes.Mms),
                     @"~/images/Media/photo_landscape2.png",
                     StringTable.USER_PROPERTY_MMS_MOBILE,
                     bIsADSynchronized,
@@ -499,13 +497,13 @@ namespace Evtaria.Web.UI
                 bIsADSynchronized = user?.IsFieldADSynchronized(ADSyncItems.InstantMessage) ?? false;
                 strValue = user?.Addresses?.InstantMessage ?? string.Empty;
 
-                iDisplayOrder = listMediaChain.IndexOf(MediaTypesToString(MediaTypes.Chat)) + 1;
+                iDisplayOrder = listMediaChain.IndexOf(MediaTypesToString(MediaTypes.IM)) + 1;
                 mediaInfo = new MediaChainMediaTypeInfo(
-                    GetDefaultManifest(MediaTypes.Chat, mediaTypeManifests),
+                    GetDefaultManifest(MediaTypes.IM, mediaTypeManifests),
                     iDisplayOrder,
-                        !availableMediaTypes.HasFlag(MediaTypes.Chat),
-                        MediaTypes.Chat,
-                        MediaChannelManager.GetMediaTypeNameFromStringTable(MediaTypes.Chat),
+                        !availableMediaTypes.HasFlag(MediaTypes.IM),
+                        MediaTypes.IM,
+                        MediaChannelManager.GetMediaTypeNameFromStringTable(MediaTypes.IM),
                         @"~/images/Media/message.png",
                         StringTable.PROFILE_PROPERTY_SIP + strAppendix,
                         bIsADSynchronized,
@@ -548,13 +546,13 @@ namespace Evtaria.Web.UI
                 bIsADSynchronized = user?.IsFieldADSynchronized(ADSyncItems.Mail) ?? false;
                 strValue = user?.Addresses?.EMail ?? string.Empty;
 
-                iDisplayOrder = listMediaChain.IndexOf(MediaTypesToString(MediaTypes.Mail)) + 1;
+                iDisplayOrder = listMediaChain.IndexOf(MediaTypesToString(MediaTypes.Email)) + 1;
                 mediaInfo = new MediaChainMediaTypeInfo(
-                    GetDefaultManifest(MediaTypes.Mail, mediaTypeManifests),
+                    GetDefaultManifest(MediaTypes.Email, mediaTypeManifests),
                         iDisplayOrder,
-                        !availableMediaTypes.HasFlag(MediaTypes.Mail),
-                        MediaTypes.Mail,
-                        MediaChannelManager.GetMediaTypeNameFromStringTable(MediaTypes.Mail),
+                        !availableMediaTypes.HasFlag(MediaTypes.Email),
+                        MediaTypes.Email,
+                        MediaChannelManager.GetMediaTypeNameFromStringTable(MediaTypes.Email),
                         @"~/images/Media/mail2.png",
                         StringTable.PROFILE_PROPERTY_EMAIL + strAppendix,
                         bIsADSynchronized,
@@ -577,15 +575,15 @@ namespace Evtaria.Web.UI
                 bIsADSynchronized = (subscriptionUser != null && (subscriptionUser.Options & (int)ADSyncItems.Mail) == (int)ADSyncItems.Mail);
                 strValue = subscriptionUser?.EmailAddress ?? string.Empty;
 
-                iDisplayOrder = listMediaChain.IndexOf(MediaTypesToString(MediaTypes.Mail)) + 1;
+                iDisplayOrder = listMediaChain.IndexOf(MediaTypesToString(MediaTypes.Email)) + 1;
                 if (bEmailRequired)
                 {
                     mediaInfo = new MediaChainMediaTypeInfo(
-                        GetDefaultManifest(MediaTypes.Mail, mediaTypeManifests),
+                        GetDefaultManifest(MediaTypes.Email, mediaTypeManifests),
                             iDisplayOrder,
-                            !availableMediaTypes.HasFlag(MediaTypes.Mail),
-                            MediaTypes.Mail,
-                            MediaChannelManager.GetMediaTypeNameFromStringTable(MediaTypes.Mail),
+                            !availableMediaTypes.HasFlag(MediaTypes.Email),
+                            MediaTypes.Email,
+                            MediaChannelManager.GetMediaTypeNameFromStringTable(MediaTypes.Email),
                             @"~/images/Media/mail2.png",
                             @"<span style='font-weight: bold'>" + StringTable.PROFILE_PROPERTY_EMAIL + strAppendix + @"</span>",
                             bIsADSynchronized,
@@ -597,11 +595,11 @@ namespace Evtaria.Web.UI
                 else
                 {
                     mediaInfo = new MediaChainMediaTypeInfo(
-                        GetDefaultManifest(MediaTypes.Mail, mediaTypeManifests),
+                        GetDefaultManifest(MediaTypes.Email, mediaTypeManifests),
                             iDisplayOrder,
-                            !availableMediaTypes.HasFlag(MediaTypes.Mail),
-                            MediaTypes.Mail,
-                            MediaChannelManager.GetMediaTypeNameFromStringTable(MediaTypes.Mail),
+                            !availableMediaTypes.HasFlag(MediaTypes.Email),
+                            MediaTypes.Email,
+                            MediaChannelManager.GetMediaTypeNameFromStringTable(MediaTypes.Email),
                             @"~/images/Media/mail2.png",
                             StringTable.PROFILE_PROPERTY_EMAIL + strAppendix,
                             bIsADSynchronized,
@@ -680,7 +678,7 @@ namespace Evtaria.Web.UI
                 {
                     continue;
                 }
-                if (!bNormalUser && mediaType == MediaTypes.PushAlerts)
+                if (!bNormalUser && mediaType == MediaTypes.Push)
                 {
                     continue;
                 }
@@ -693,7 +691,7 @@ namespace Evtaria.Web.UI
                     // we don't want to show the chat and mobile app push media type option for subscription users because we don't know
                     // if the users are synchronized or not
                     // mobile app / device because we know the connection status of a user/device
-                    if (mediaType == MediaTypes.Chat || mediaType == MediaTypes.PushMobileAppAlert)
+                    if (mediaType == MediaTypes.IM || mediaType == MediaTypes.Push)
                     {
                         continue;
                     }
@@ -715,7 +713,7 @@ namespace Evtaria.Web.UI
 
                     // The work-site Call row is built from the user's fixed phone field. The other
                     // sites go through the dynamic branch.
-                    if (mediaType == MediaTypes.Call && mediaTypeManifest.Site == MediaChannelManager.CONTACT_MEDIA_WORK_SITE) // call work
+                    if (mediaType == MediaTypes.VTS && mediaTypeManifest.Site == MediaChannelManager.CONTACT_MEDIA_WORK_SITE) // call work
                     {
                         if (bNormalUser)
                         {
@@ -729,14 +727,14 @@ namespace Evtaria.Web.UI
                         }
 
                         string strContactMedia;
-                        strContactMedia = MediaChannelManager.GetContactMediaAddress(MediaTypes.Call, MediaChannelManager.CONTACT_MEDIA_WORK_SITE);
+                        strContactMedia = MediaChannelManager.GetContactMediaAddress(MediaTypes.VTS, MediaChannelManager.CONTACT_MEDIA_WORK_SITE);
                         iDisplayOrder = listMediaChain.IndexOf(strContactMedia) + 1;
 
                         mediaInfo = new MediaChainMediaTypeInfo(
                                 mediaTypeManifest,
                                 iDisplayOrder,
-                                !availableMediaTypes.HasFlag(MediaTypes.Call),
-                                MediaTypes.Call,
+                                !availableMediaTypes.HasFlag(MediaTypes.VTS),
+                                MediaTypes.VTS,
                                 strMediaTypeDisplay,
                                 @"~/images/Media/phone_speaker.png",
                                 strAddressDisplay + strAppendix,
@@ -749,35 +747,35 @@ namespace Evtaria.Web.UI
                     }
                     else if (!UsesFixedAddress(mediaType, mediaTypeManifest.Site, subscriptionUser != null)) // dynamic addresses
                     {
-                        if (subscriptionUser != null && mediaType == MediaTypes.Chat)
+                        if (subscriptionUser != null && mediaType == MediaTypes.IM)
                         {
-                            strMediaTypeDisplay = MediaChannelManager.GetMediaTypeNameFromStringTable(MediaTypes.Chat);
+                            strMediaTypeDisplay = MediaChannelManager.GetMediaTypeNameFromStringTable(MediaTypes.IM);
                             strAddressDisplay = StringTable.PROFILE_PROPERTY_SIP + strAppendix;
                         }
 
                         bIsADSynchronized = false;
                         // The device string of the manifest decides which AD sync flag applies to
                         // push rows.
-                        if (mediaType == MediaTypes.PushMobileAppAlert && "CISCO".Equals(mediaTypeManifest.Device, StringComparison.OrdinalIgnoreCase))
+                        if (mediaType == MediaTypes.Push && "CISCO".Equals(mediaTypeManifest.Device, StringComparison.OrdinalIgnoreCase))
                         {
                             bIsADSynchronized = (user != null && user.IsFieldADSynchronized(ADSyncItems.Telephone_CUCPhonePresence)) ||
                                 (subscriptionUser != null && (subscriptionUser.Options & (int)ADSyncItems.Telephone_CUCPhonePresence) == (int)ADSyncItems.Telephone_CUCPhonePresence);
                         }
-                        else if (mediaType == MediaTypes.PushAlerts)
+                        else if (mediaType == MediaTypes.Push)
                         {
                             bIsADSynchronized = (user != null && user.IsFieldADSynchronized(ADSyncItems.Telephone_ALERT));
                         }
-                        else if (mediaType == MediaTypes.Call && mediaTypeManifest.Site == MediaChannelManager.CONTACT_MEDIA_HOME_SITE)
+                        else if (mediaType == MediaTypes.VTS && mediaTypeManifest.Site == MediaChannelManager.CONTACT_MEDIA_HOME_SITE)
                         {
                             bIsADSynchronized = (user != null && user.IsFieldADSynchronized(ADSyncItems.TelephoneNumberHome)) ||
                                 (subscriptionUser != null && (subscriptionUser.Options & (int)ADSyncItems.TelephoneNumberHome) == (int)ADSyncItems.TelephoneNumberHome);
                         }
-                        else if (mediaType == MediaTypes.Call && mediaTypeManifest.Site == MediaChannelManager.CONTACT_MEDIA_MOBILE_SITE)
+                        else if (mediaType == MediaTypes.VTS && mediaTypeManifest.Site == MediaChannelManager.CONTACT_MEDIA_MOBILE_SITE)
                         {
                             bIsADSynchronized = (user != null && user.IsFieldADSynchronized(ADSyncItems.TelephoneNumberMobile)) ||
                                 (subscriptionUser != null && (subscriptionUser.Options & (int)ADSyncItems.TelephoneNumberMobile) == (int)ADSyncItems.TelephoneNumberMobile);
                         }
-                        else if (mediaType == MediaTypes.Chat)
+                        else if (mediaType == MediaTypes.IM)
                         {
                             bIsADSynchronized = (user != null && user.IsFieldADSynchronized(ADSyncItems.InstantMessage)) ||
                                 (subscriptionUser != null && (subscriptionUser.Options & (int)ADSyncItems.InstantMessage) == (int)ADSyncItems.InstantMessage);
@@ -912,13 +910,13 @@ namespace Evtaria.Web.UI
                 bIsADSynchronized = (subscriptionUser != null && (subscriptionUser.Options & (int)ADSyncItems.MobilePhone) == (int)ADSyncItems.MobilePhone);
                 strValue = subscriptionUser?.MobileNumber ?? string.Empty;
             
-                int iDisplayOrder = listMediaChain.IndexOf(MediaTypesToString(MediaTypes.Voice)) + 1;
+                int iDisplayOrder = listMediaChain.IndexOf(MediaTypesToString(MediaTypes.VTS)) + 1;
                 mediaInfo = new MediaChainMediaTypeInfo(
-                        GetDefaultManifest(MediaTypes.Voice, mediaTypeManifests),
+                        GetDefaultManifest(MediaTypes.VTS, mediaTypeManifests),
                         iDisplayOrder,
-                        !availableMediaTypes.HasFlag(MediaTypes.Voice),
-                        MediaTypes.Voice,
-                        MediaChannelManager.GetMediaTypeNameFromStringTable(MediaTypes.Voice),
+                        !availableMediaTypes.HasFlag(MediaTypes.VTS),
+                        MediaTypes.VTS,
+                        MediaChannelManager.GetMediaTypeNameFromStringTable(MediaTypes.VTS),
                         @"~/images/Media/mobilephone3.png",
                         StringTable.PROFILE_PROPERTY_MOBILE_PHONE + strAppendix,
                         bIsADSynchronized,
@@ -933,13 +931,13 @@ namespace Evtaria.Web.UI
                 bIsADSynchronized = true;
                 strValue = string.IsNullOrEmpty(subscriptionUser?.MobileNumber) ? @"&nbsp;" : subscriptionUser.MobileNumber;
 
-                int iDisplayOrder = listMediaChain.IndexOf(MediaTypesToString(MediaTypes.MMS)) + 1;
+                int iDisplayOrder = listMediaChain.IndexOf(MediaTypesToString(MediaTypes.Mms)) + 1;
                 mediaInfo = new MediaChainMediaTypeInfo(
-                        GetDefaultManifest(MediaTypes.MMS, mediaTypeManifests),
+                        GetDefaultManifest(MediaTypes.Mms, mediaTypeManifests),
                         iDisplayOrder,
-                        !availableMediaTypes.HasFlag(MediaTypes.MMS),
-                        MediaTypes.MMS,
-                        MediaChannelManager.GetMediaTypeNameFromStringTable(MediaTypes.MMS),
+                        !availableMediaTypes.HasFlag(MediaTypes.Mms),
+                        MediaTypes.Mms,
+                        MediaChannelManager.GetMediaTypeNameFromStringTable(MediaTypes.Mms),
                         @"~/images/Media/photo_landscape2.png",
                         StringTable.USER_PROPERTY_MMS_MOBILE,
                         bIsADSynchronized,
@@ -983,15 +981,15 @@ namespace Evtaria.Web.UI
                 bIsADSynchronized = (subscriptionUser != null && (subscriptionUser.Options & (int)ADSyncItems.Mail) == (int)ADSyncItems.Mail);
                 strValue = subscriptionUser?.EmailAddress ?? string.Empty;
 
-                int iDisplayOrder = listMediaChain.IndexOf(MediaTypesToString(MediaTypes.Mail)) + 1;
+                int iDisplayOrder = listMediaChain.IndexOf(MediaTypesToString(MediaTypes.Email)) + 1;
                 if (bEmailRequired)
                 {
                     mediaInfo = new MediaChainMediaTypeInfo(
-                        GetDefaultManifest(MediaTypes.Mail, mediaTypeManifests),
+                        GetDefaultManifest(MediaTypes.Email, mediaTypeManifests),
                             iDisplayOrder,
-                            !availableMediaTypes.HasFlag(MediaTypes.Mail),
-                            MediaTypes.Mail,
-                            MediaChannelManager.GetMediaTypeNameFromStringTable(MediaTypes.Mail),
+                            !availableMediaTypes.HasFlag(MediaTypes.Email),
+                            MediaTypes.Email,
+                            MediaChannelManager.GetMediaTypeNameFromStringTable(MediaTypes.Email),
                             @"~/images/Media/mail2.png",
                             @"<span style='font-weight: bold'>" + StringTable.PROFILE_PROPERTY_EMAIL + strAppendix + @"</span>",
                             bIsADSynchronized,
@@ -1003,11 +1001,11 @@ namespace Evtaria.Web.UI
                 else
                 {
                     mediaInfo = new MediaChainMediaTypeInfo(
-                        GetDefaultManifest(MediaTypes.Mail, mediaTypeManifests),
+                        GetDefaultManifest(MediaTypes.Email, mediaTypeManifests),
                             iDisplayOrder,
-                            !availableMediaTypes.HasFlag(MediaTypes.Mail),
-                            MediaTypes.Mail,
-                            MediaChannelManager.GetMediaTypeNameFromStringTable(MediaTypes.Mail),
+                            !availableMediaTypes.HasFlag(MediaTypes.Email),
+                            MediaTypes.Email,
+                            MediaChannelManager.GetMediaTypeNameFromStringTable(MediaTypes.Email),
                             @"~/images/Media/mail2.png",
                             StringTable.PROFILE_PROPERTY_EMAIL + strAppendix,
                             bIsADSynchronized,
@@ -1060,7 +1058,7 @@ namespace Evtaria.Web.UI
                             continue;
                         }
                     // PushAlerts is never offered to subscription users.
-                    case MediaTypes.PushAlerts:
+                    case MediaTypes.Push:
                     {
                         continue;
                     }
@@ -1071,7 +1069,7 @@ namespace Evtaria.Web.UI
                     // we don't want to show the chat and mobile app push media type option for subscription users because we don't know
                     // if the users are synchronized or not
                     // mobile app / device because we know the connection status of a user/device
-                    if (mediaType == MediaTypes.Chat || mediaType == MediaTypes.PushMobileAppAlert)
+                    if (mediaType == MediaTypes.IM || mediaType == MediaTypes.Push)
                     {
                         continue;
                     }
@@ -1091,20 +1089,20 @@ namespace Evtaria.Web.UI
                         strAddressTooltipDisplay = MediaChannelManager.GetResourceString(mediaTypeManifest.AddressTooltipDisplay);
                     }
 
-                    if (mediaType == MediaTypes.Call && mediaTypeManifest.Site == MediaChannelManager.CONTACT_MEDIA_WORK_SITE) // call work
+                    if (mediaType == MediaTypes.VTS && mediaTypeManifest.Site == MediaChannelManager.CONTACT_MEDIA_WORK_SITE) // call work
                     {
                         bIsADSynchronized = (subscriptionUser != null && (subscriptionUser.Options & (int)ADSyncItems.TelephoneNumberWork) == (int)ADSyncItems.TelephoneNumberWork);
                         strValue = subscriptionUser?.PhoneNumber ?? string.Empty;
 
                         string strContactMedia;
-                        strContactMedia = MediaChannelManager.GetContactMediaAddress(MediaTypes.Call, MediaChannelManager.CONTACT_MEDIA_WORK_SITE);
+                        strContactMedia = MediaChannelManager.GetContactMediaAddress(MediaTypes.VTS, MediaChannelManager.CONTACT_MEDIA_WORK_SITE);
                         var iDisplayOrder = listMediaChain.IndexOf(strContactMedia) + 1;
 
                         mediaInfo = new MediaChainMediaTypeInfo(
                                 mediaTypeManifest,
                                 iDisplayOrder,
-                                !availableMediaTypes.HasFlag(MediaTypes.Call),
-                                MediaTypes.Call,
+                                !availableMediaTypes.HasFlag(MediaTypes.VTS),
+                                MediaTypes.VTS,
                                 strMediaTypeDisplay,
                                 @"~/images/Media/phone_speaker.png",
                                 strAddressDisplay + strAppendix,
@@ -1117,30 +1115,30 @@ namespace Evtaria.Web.UI
                     }
                     else if (!UsesFixedAddress(mediaType, mediaTypeManifest.Site, subscriptionUser != null)) // dynamic addresses
                     {
-                        if (subscriptionUser != null && mediaType == MediaTypes.Chat)
+                        if (subscriptionUser != null && mediaType == MediaTypes.IM)
                         {
-                            strMediaTypeDisplay = MediaChannelManager.GetMediaTypeNameFromStringTable(MediaTypes.Chat);
+                            strMediaTypeDisplay = MediaChannelManager.GetMediaTypeNameFromStringTable(MediaTypes.IM);
                             strAddressDisplay = StringTable.PROFILE_PROPERTY_SIP + strAppendix;
                         }
 
                         bIsADSynchronized = false;
-                        if (mediaType == MediaTypes.PushMobileAppAlert && "CISCO".Equals(mediaTypeManifest.Device, StringComparison.OrdinalIgnoreCase))
+                        if (mediaType == MediaTypes.Push && "CISCO".Equals(mediaTypeManifest.Device, StringComparison.OrdinalIgnoreCase))
                         {
                             bIsADSynchronized = (subscriptionUser != null && (subscriptionUser.Options & (int)ADSyncItems.Telephone_CUCPhonePresence) == (int)ADSyncItems.Telephone_CUCPhonePresence);
                         }
-                        else if (mediaType == MediaTypes.PushAlerts)
+                        else if (mediaType == MediaTypes.Push)
                         {
                             bIsADSynchronized = false;
                         }
-                        else if (mediaType == MediaTypes.Call && mediaTypeManifest.Site == MediaChannelManager.CONTACT_MEDIA_HOME_SITE)
+                        else if (mediaType == MediaTypes.VTS && mediaTypeManifest.Site == MediaChannelManager.CONTACT_MEDIA_HOME_SITE)
                         {
                             bIsADSynchronized = (subscriptionUser != null && (subscriptionUser.Options & (int)ADSyncItems.TelephoneNumberHome) == (int)ADSyncItems.TelephoneNumberHome);
                         }
-                        else if (mediaType == MediaTypes.Call && mediaTypeManifest.Site == MediaChannelManager.CONTACT_MEDIA_MOBILE_SITE)
+                        else if (mediaType == MediaTypes.VTS && mediaTypeManifest.Site == MediaChannelManager.CONTACT_MEDIA_MOBILE_SITE)
                         {
                             bIsADSynchronized = (subscriptionUser != null && (subscriptionUser.Options & (int)ADSyncItems.TelephoneNumberMobile) == (int)ADSyncItems.TelephoneNumberMobile);
                         }
-                        else if (mediaType == MediaTypes.Chat)
+                        else if (mediaType == MediaTypes.IM)
                         {
                             bIsADSynchronized = (subscriptionUser != null && (subscriptionUser.Options & (int)ADSyncItems.InstantMessage) == (int)ADSyncItems.InstantMessage);
                         }
@@ -1490,7 +1488,7 @@ namespace Evtaria.Web.UI
                         {
                             LoadMediaChainMediaTypeInfoContactAddress(mediaInfo, user);
                         }
-                        if (mediaInfo.MediaType == MediaTypes.MMS /*also applying to smart phone settings, regardless DictionaryManager.IsSmartPushPhone(UserPropertyInfo.Device)*/)
+                        if (mediaInfo.MediaType == MediaTypes.Mms /*also applying to smart phone settings, regardless DictionaryManager.IsSmartPushPhone(UserPropertyInfo.Device)*/)
                         {
                             // MMS shows its own editable address only when both
                             // ShowAddressOnProfile and EditableAddressOnProfile are set. Otherwise
@@ -1520,27 +1518,23 @@ namespace Evtaria.Web.UI
         {
             switch (mediaType)
             {
-                case MediaTypes.Mail:
+                case MediaTypes.Email:
                     return 100;
                 case MediaTypes.Fax:
                     return 100;
-                case MediaTypes.Chat:
+                case MediaTypes.IM:
                     return 255;
-                case MediaTypes.MMS:
+                case MediaTypes.Mms:
                     return 100;
-                case MediaTypes.InternalAlert:
+                case MediaTypes.Other:
                     return 255;
                 case MediaTypes.Pager:
                     return 100;
-                case MediaTypes.PushAlerts:
+                case MediaTypes.Push:
                     return 255;
-                case MediaTypes.PushMobileAppAlert:
-                    return 255;
-                case MediaTypes.Voice:
-                    return 100;
                 case MediaTypes.Unknown:
                     return 255;
-                case MediaTypes.Call:
+                case MediaTypes.VTS:
                     {
                         if (strSite != null && strSite.Equals(MediaChannelManager.CONTACT_MEDIA_WORK_SITE))
                         {

@@ -5,7 +5,7 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using Evtaria.Common.Conversion;
-using Evtaria.Common.Definitions.MediaType;
+using static Evtaria.Common.Definitions.MediaType;
 using Evtaria.Common.Definitions.EnterpriseAlert;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.DataAccess.EA.Media;
@@ -414,7 +414,7 @@ namespace Evtaria.Web.UI
 
                         return ADSyncItems.Fax;
 
-                    case MediaTypes.Lync:
+                    case MediaTypes.IM:
                         if (!String.IsNullOrEmpty(Site))
                         {
                             return 0;
@@ -430,7 +430,7 @@ namespace Evtaria.Web.UI
 
                         return ADSyncItems.Pager;
 
-                    case MediaTypes.SMS:
+                    case MediaTypes.Sms:
                         if (!String.IsNullOrEmpty(Site))
                         {
                             return 0;
@@ -438,7 +438,7 @@ namespace Evtaria.Web.UI
 
                         return ADSyncItems.Pager;
 
-                    case MediaTypes.TTY:
+                    case MediaTypes.Other:
                         if (!String.IsNullOrEmpty(Site))
                         {
                             return 0;
@@ -454,20 +454,13 @@ namespace Evtaria.Web.UI
 
                         return ADSyncItems.Push;
 
-                    case MediaTypes.IPPhone:
+                    case MediaTypes.VTS:
                         // Only the exact, case-sensitive device "CISCO" syncs to IPPhone.
                         if (Device == @"CISCO")
                         {
                             return ADSyncItems.IPPhone;
                         }
-                        return 0;
-
-                    // Sits before the Site case but only catches unlisted types; order of case
-                    // labels has no effect.
-                    default:
-                        break;
-
-                    case MediaTypes.Site:
+                        // Other voice rows map by their site.
                         switch (this.Site)
                         {
                             case "Work":
@@ -479,6 +472,9 @@ namespace Evtaria.Web.UI
                         }
 
                         return 0;
+
+                    default:
+                        break;
                 }
 
                 return 0;

@@ -1,5 +1,5 @@
 using System.Web.UI.WebControls;
-using Evtaria.Common.Definitions.MediaType;
+using static Evtaria.Common.Definitions.MediaType;
 
 namespace Evtaria.Web.UI
 {

@@ -17,6 +17,7 @@ using Evtaria.DataAccess.EA.Database;
 using Evtaria.Web.UI.Controls.ScheduleControl;
 using Evtaria.Common.Definitions;
 using Evtaria.Common.Conversion;
+using Definitions = Evtaria.Common.Definitions;
 
 using Evtaria.Xml;
 using Evtaria.Web.UI.Controls.ConfigurationControl;
@@ -57,7 +58,7 @@ namespace Evtaria.Web.UI
             {
                 if (m_resourceMan == null)
                 {
-                    m_resourceMan = Evtaria.Web.UI.Resources.StringTable.ResourceManager;
+                    m_resourceMan = Resources.StringTable.ResourceManager;
                 }
                 return m_resourceMan;
             }
@@ -253,7 +254,7 @@ namespace Evtaria.Web.UI
         /// The licensed and loaded list is fetched once per process and kept in a static. Each call
         /// works on a copy (ToList), so the RemoveAll filters below never shrink the cached list.
         /// </summary>
-        public static List<MediaType> GetAvailableMediaTypeInfos(MediaType.MediaTypes? mediaTypesAllowed = null, EnterpriseAlert.MessageProcessingType? messageProcessingType = null)
+        public static List<MediaType> GetAvailableMediaTypeInfos(MediaType.MediaTypes? mediaTypesAllowed = null, Evtaria.Common.Definitions.EnterpriseAlert.MessageProcessingType? messageProcessingType = null)
         {
             // A null result is not cached, so the component manager is asked again on the next
             // call. A non-null but empty list is cached and is then always bypassed by the
@@ -301,7 +302,7 @@ namespace Evtaria.Web.UI
 
             // Outgoing-only users lose the types listed in this mask, so those types are never
             // offered to them.
-            if (messageProcessingType == EnterpriseAlert.MessageProcessingType.Outgoing)
+            if (messageProcessingType == Evtaria.Common.Definitions.EnterpriseAlert.MessageProcessingType.Outgoing)
             {
                 // This is used in User Configuration, if the user may only send messages.
                 // He shall not be able to connect to inbound routes.

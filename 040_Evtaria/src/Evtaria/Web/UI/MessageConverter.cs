@@ -4,7 +4,6 @@ using Evtaria.DataAccess.EA.Database;
 using System.Web.UI.WebControls;
 using Evtaria.Common.Definitions;
 using Evtaria.Web.Security.EnterpriseAlert;
-using Evtaria.Web.UI.Xml;
 using Evtaria.Xml;
 using Evtaria.Xml.Xsl;
 using System.IO;
@@ -12,11 +11,9 @@ using System.Xml;
 using System.IO.Compression;
 using System.Web;
 using ICSharpCode.SharpZipLib.Zip;
-using Evtaria.Web.UI.Xml.MAPIDispatcher;
 using MailMessage = System.Net.Mail.MailMessage;
 using SmtpClient = System.Net.Mail.SmtpClient;
 using Attachment = System.Net.Mail.Attachment;
-using Evtaria.Models.EAPortal.MessageLogic;
 
 namespace Evtaria.Web.UI
 {
@@ -36,27 +33,27 @@ namespace Evtaria.Web.UI
                 // Unknown codes, including null, are treated like "none".
                 default:
                 case "none":
-                    return MessageStatuses.Unknown;
+                    return MessageStatuses.none;
                 case "failed":
-                    return MessageStatuses.Failed;
+                    return MessageStatuses.failed;
                 case "failed_final":
-                    return MessageStatuses.FailedFinal;
+                    return MessageStatuses.failed_final;
                 case "transmitted":
-                    return MessageStatuses.Transmitted;
+                    return MessageStatuses.transmitted;
                 case "delivered":
-                    return MessageStatuses.Delivered;
+                    return MessageStatuses.delivered;
                 case "notdelivered":
-                    return MessageStatuses.NotDelivered;
+                    return MessageStatuses.notdelivered;
                 case "delivered_read":
-                    return MessageStatuses.DeliveredRead;
+                    return MessageStatuses.delivered_read;
                 case "buffered":
-                    return MessageStatuses.Buffered;
+                    return MessageStatuses.buffered;
                 case "rejected":
-                    return MessageStatuses.Rejected;
+                    return MessageStatuses.rejected;
                 case "stored":
-                    return MessageStatuses.Stored;
+                    return MessageStatuses.stored;
                 case "flood_protected":
-                    return MessageStatuses.FloodProtected;
+                    return MessageStatuses.floodProtected;
             }
         }
 

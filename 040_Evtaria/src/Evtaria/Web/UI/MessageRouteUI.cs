@@ -52,7 +52,7 @@ namespace Evtaria.Web.UI
         {
             this.ID = 0;
             this.Name = string.Empty;
-            this.MediaType = Common.Definitions.MediaType.MediaTypes.NONE;
+            this.MediaType = Common.Definitions.MediaType.MediaTypes.Unknown;
             // "*" is the prefix a new route starts with.
             this.Prefixes = new string[] {"*"};
             this.Service = string.Empty;

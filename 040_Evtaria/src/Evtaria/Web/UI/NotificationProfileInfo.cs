@@ -4,7 +4,6 @@ using System.Linq;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
-using Evtaria.Common.Controller;
 using EADB = Evtaria.DataAccess.EA.Database;
 
 namespace Evtaria.Web.UI

@@ -1,6 +1,5 @@
 namespace Evtaria.Web.UI
 {
-    using Evtaria.Web.UI.Core;
     using System;
 
     public abstract class OverviewPage : BasePage2

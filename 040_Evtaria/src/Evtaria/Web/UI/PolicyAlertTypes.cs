@@ -7,6 +7,7 @@ namespace Evtaria.Web.UI
     {
         Default = 0,
         Custom = 1,
-        Basic = 2
+        Basic = 2,
+        Alert = 3,
     }
 }

@@ -9,6 +9,10 @@ namespace Evtaria.Web.UI
     public enum PolicyCompositionOptions
     {
         None = 0,
-        AddPolicyMatchesParams = 1
+        AddPolicyMatchesParams = 1,
+        Default = 2,
+        OnEventOccurrence = 4,
+        OnTriggerAfter = 8,
+        TriggerAfter = 0x10,
     }
 }

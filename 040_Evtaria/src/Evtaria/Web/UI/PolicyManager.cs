@@ -2,19 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web;
-using Evtaria.Web.UI.Presentation;
-using Evtaria.Web.UI.Managers;
 using Evtaria.Xml;
 using Evtaria.Xml.UserMessages;
 using Evtaria.Xml.Xsl;
 using Evtaria.DataAccess.EA.Events;
 using Evtaria.Web.UI.Policies;
-using Evtaria.Web.UI.Actions;
-using Evtaria.Web.Services.OData;
 using Evtaria.Models;
 using Evtaria.Models.AccessControl;
 using Evtaria.Models.Schedules;
 using Evtaria.Models.Events;
+using EAPortal.WebRoot.controls.policy;
 
 namespace Evtaria.Web.UI
 {
@@ -412,7 +409,7 @@ namespace Evtaria.Web.UI
             {
                 case Evtaria.Common.Definitions.EnterpriseAlert.WorkflowActions.Ack:
                     return Evtaria.Xml.Meta.EnterpriseAlert.EAWorkflowActions.Ack;
-                case Evtaria.Common.Definitions.EnterpriseAlert.WorkflowActions.None:
+                case Evtaria.Common.Definitions.EnterpriseAlert.WorkflowActions.AutoCloseOnDelivery:
                     return Evtaria.Xml.Meta.EnterpriseAlert.EAWorkflowActions.None;
                 case Evtaria.Common.Definitions.EnterpriseAlert.WorkflowActions.Resolve:
                     return Evtaria.Xml.Meta.EnterpriseAlert.EAWorkflowActions.Resolve;
@@ -429,7 +426,7 @@ namespace Evtaria.Web.UI
                 case PolicyProcedures.Broadcast:
                     return Evtaria.Xml.Meta.EnterpriseAlert.EATeamProcedures.Broadcast;
                 case PolicyProcedures.OnCall:
-                    return Evtaria.Xml.Meta.EnterpriseAlert.EATeamProcedures.OnCall;
+                    return Evtaria.Xml.Meta.EnterpriseAlert.EATeamProcedures.On_Call;
             }
             return defaultValue;
         }
@@ -469,13 +466,13 @@ namespace Evtaria.Web.UI
                 case Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.CloudService:
                     return Evtaria.Common.Definitions.EnterpriseAlert.EntityTypes.CloudService;
                 case Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.ScriptingHost:
-                    return Evtaria.Common.Definitions.EnterpriseAlert.EntityTypes.ScriptingHost;
+                    return Evtaria.Common.Definitions.EnterpriseAlert.EntityTypes.Script;
                 case Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.Schedule:
                     return Evtaria.Common.Definitions.EnterpriseAlert.EntityTypes.Schedule;
                 case Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.ServiceTeam:
-                    return Evtaria.Common.Definitions.EnterpriseAlert.EntityTypes.ServiceTeam;
+                    return Evtaria.Common.Definitions.EnterpriseAlert.EntityTypes.Team;
                 case Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.SubscriptionTag:
-                    return Evtaria.Common.Definitions.EnterpriseAlert.EntityTypes.SubscriptionTag;
+                    return Evtaria.Common.Definitions.EnterpriseAlert.EntityTypes.Tag;
                 case Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.User:
                     return Evtaria.Common.Definitions.EnterpriseAlert.EntityTypes.User;
             }

@@ -2,7 +2,7 @@ using System;
 using Evtaria.Xml;
 using System.Reflection;
 using Evtaria.Common.Definitions.EnterpriseAlert;
-using Evtaria.Xml.Meta.EnterpriseAlert;
+using static Evtaria.Xml.Meta.EnterpriseAlert;
 using Evtaria.Xml.Xsl;
 using Evtaria.Xml.UserMessages;
 
@@ -41,10 +41,10 @@ namespace Evtaria.Web.UI
 		[XmlProperty("xsl:stylesheet/xsl:template/mm_message/mm_header/xsl:attribute[@name=\"service_to\"]")]
 		public string ServiceTo { get; set; }
 
-		[XmlProperty("xsl:stylesheet/xsl:template/mm_message/mm_header/xsl:attribute[@name=\"usertype_to\"]", RecipientTypes.UserDevA, typeof(RecipientTypes))]
+		[XmlProperty("xsl:stylesheet/xsl:template/mm_message/mm_header/xsl:attribute[@name=\"usertype_to\"]", RecipientTypes.User, typeof(RecipientTypes))]
 		public RecipientTypes WorkflowType { get; set; }
 
-		[XmlProperty("xsl:stylesheet/xsl:template/mm_message/mm_header/xsl:attribute[@name=\"priority\"]", WorkflowActions.Create, typeof(WorkflowActions))]
+		[XmlProperty("xsl:stylesheet/xsl:template/mm_message/mm_header/xsl:attribute[@name=\"priority\"]", WorkflowActions.AutoCloseOnDelivery, typeof(WorkflowActions))]
 		public WorkflowActions WorkflowAction { get; set; }
 
 		#region Constructor Region

@@ -23,21 +23,21 @@ namespace Evtaria.Web.UI
         {
             // Administrators with All scope and subscribers with Own or Place scope may both read
             // the settings; the flags in the result tell the client which actions to offer.
-            return PerformWebMethodAction(() => OnGetSettings(), RequirementOperation.Or, new PermissionRequirement(PermissionTypes.PostShiftReport_Administrate, ScopeTypes.All), new PermissionRequirement(PermissionTypes.PostShiftReport_Subscribe, ScopeTypes.Own | ScopeTypes.Place));
+            return PerformWebMethodAction(() => OnGetSettings(), RequirementOperation.Or, new PermissionRequirement(PermissionTypes.AdministratePostShiftReport, ScopeTypes.Yes), new PermissionRequirement(PermissionTypes.SubscribePostSiftReport, ScopeTypes.Self | ScopeTypes.Site));
         }
 
         [WebMethod(EnableSession = true)]
         [System.Web.Script.Services.ScriptMethod(UseHttpGet = false)]
         public static PageMethodResult SubscribeMeToReport()
         {
-            return PerformWebMethodAction(() => OnSubscribeMeToReport(), PermissionTypes.PostShiftReport_Subscribe, ScopeTypes.Own | ScopeTypes.Place);
+            return PerformWebMethodAction(() => OnSubscribeMeToReport(), PermissionTypes.SubscribePostSiftReport, ScopeTypes.Self | ScopeTypes.Site);
         }
 
         [WebMethod(EnableSession = true)]
         [System.Web.Script.Services.ScriptMethod(UseHttpGet = false)]
         public static PageMethodResult UnsubscribeMeFromReport()
         {
-            return PerformWebMethodAction(() => OnUnsubscribeMeFromReport(), PermissionTypes.PostShiftReport_Subscribe, ScopeTypes.Own | ScopeTypes.Place);
+            return PerformWebMethodAction(() => OnUnsubscribeMeFromReport(), PermissionTypes.SubscribePostSiftReport, ScopeTypes.Self | ScopeTypes.Site);
         }
 
         [WebMethod(EnableSession = true)]
@@ -50,7 +50,7 @@ namespace Evtaria.Web.UI
             settings.Report.Start = HttpUtility.UrlDecode(settings.Report.Start);
             // Either right is enough to call this method; OnUpdateSettings then checks each right
             // again and applies only the parts the caller holds.
-            return PerformWebMethodAction(() => OnUpdateSettings(settings), RequirementOperation.Or, new PermissionRequirement(PermissionTypes.PostShiftReport_Administrate, ScopeTypes.All), new PermissionRequirement(PermissionTypes.PostShiftReport_Subscribe, ScopeTypes.Place));
+            return PerformWebMethodAction(() => OnUpdateSettings(settings), RequirementOperation.Or, new PermissionRequirement(PermissionTypes.AdministratePostShiftReport, ScopeTypes.Yes), new PermissionRequirement(PermissionTypes.SubscribePostSiftReport, ScopeTypes.Site));
         }
 
         [WebMethod(EnableSession = true)]
@@ -58,7 +58,7 @@ namespace Evtaria.Web.UI
         public static PageMethodResult GetAvailableSubscribers(string strSearch)
         {
             // Searching for other users needs Place scope, since Own scope covers only the caller.
-            return PerformWebMethodAction(() => OnGetAvailableSubscribers(strSearch), PermissionTypes.PostShiftReport_Subscribe, ScopeTypes.Place);
+            return PerformWebMethodAction(() => OnGetAvailableSubscribers(strSearch), PermissionTypes.SubscribePostSiftReport, ScopeTypes.Site);
         }
 
         internal static PageMethodResult OnGetAvailableSubscribers(string strSearch)
@@ -73,7 +73,7 @@ namespace Evtaria.Web.UI
                 if (subscribers == null)
                 {
                     var userInfo = MMIdentity.Current?.UserInfo as UserBasicInfo;
-                    var scope = RoleManager.GetUserScope(userInfo.Id, PermissionTypes.PostShiftReport_Subscribe);
+                    var scope = RoleManager.GetUserScope(userInfo.Id, PermissionTypes.SubscribePostSiftReport);
                     // At most 20 matches are fetched for one search, and the scope limits which
                     // users the caller may see as candidates.
                     subscribers = AlertReportManager.GetAvailableSubscribers(userInfo.Id, scope, strSearch, 20).ToArray();
@@ -105,7 +105,7 @@ namespace Evtaria.Web.UI
             try
             {
                 var userInfo = MMIdentity.Current?.UserInfo as UserBasicInfo;
-                var scope = RoleManager.GetUserScope(userInfo.Id, PermissionTypes.PostShiftReport_Subscribe);
+                var scope = RoleManager.GetUserScope(userInfo.Id, PermissionTypes.SubscribePostSiftReport);
                 var result = ToPostShiftSettings(AlertReportManager.GetPostShiftReport(userInfo.Id, scope));
 
                 return new PageMethodResult
@@ -135,7 +135,7 @@ namespace Evtaria.Web.UI
             try
             {
                 var userInfo = MMIdentity.Current?.UserInfo as UserBasicInfo;
-                var scope = RoleManager.GetUserScope(userInfo.Id, PermissionTypes.PostShiftReport_Subscribe);
+                var scope = RoleManager.GetUserScope(userInfo.Id, PermissionTypes.SubscribePostSiftReport);
                 var result = AlertReportManager.SubscribeToPostShiftReport(userInfo.Id, scope, userInfo.Id);
 
                 return new PageMethodResult
@@ -166,7 +166,7 @@ namespace Evtaria.Web.UI
             try
             {
                 var userInfo = MMIdentity.Current?.UserInfo as UserBasicInfo;
-                var scope = RoleManager.GetUserScope(userInfo.Id, PermissionTypes.PostShiftReport_Subscribe);
+                var scope = RoleManager.GetUserScope(userInfo.Id, PermissionTypes.SubscribePostSiftReport);
                 var result = AlertReportManager.UnsubscribeFromPostShiftReport(userInfo.Id, scope, userInfo.Id);
 
                 return new PageMethodResult
@@ -201,17 +201,17 @@ namespace Evtaria.Web.UI
                 }
 
                 var userInfo = MMIdentity.Current?.UserInfo as UserBasicInfo;
-                var scope = RoleManager.GetUserScope(userInfo.Id, PermissionTypes.PostShiftReport_Subscribe);
+                var scope = RoleManager.GetUserScope(userInfo.Id, PermissionTypes.SubscribePostSiftReport);
 
                 // The report's timing is saved only for administrators with All scope; a caller
                 // holding only the subscribe right can still change subscribers below, and their
                 // Start and Interval values are ignored.
-                if (ValidatePermission(PermissionTypes.PostShiftReport_Administrate, ScopeTypes.All))
+                if (ValidatePermission(PermissionTypes.AdministratePostShiftReport, ScopeTypes.Yes))
                 {
                     AlertReportManager.SavePostShiftReport(settings.Report);
                 }
 
-                if (ValidatePermission(PermissionTypes.PostShiftReport_Subscribe, ScopeTypes.Own | ScopeTypes.Place))
+                if (ValidatePermission(PermissionTypes.SubscribePostSiftReport, ScopeTypes.Self | ScopeTypes.Site))
                 {
                     // Status 1 marks a subscriber to add and status 2 one to remove; other status
                     // values are neither added nor removed.
@@ -291,9 +291,9 @@ namespace Evtaria.Web.UI
                 ? null
                 : new PostShiftSettings
                 {
-                    CanAdministrate = ValidatePermission(PermissionTypes.PostShiftReport_Administrate, ScopeTypes.All),
-                    CanSelfSubscribe = ValidatePermission(PermissionTypes.PostShiftReport_Subscribe, ScopeTypes.Own),
-                    CanManageSubscriptions = ValidatePermission(PermissionTypes.PostShiftReport_Subscribe, ScopeTypes.Place),
+                    CanAdministrate = ValidatePermission(PermissionTypes.AdministratePostShiftReport, ScopeTypes.Yes),
+                    CanSelfSubscribe = ValidatePermission(PermissionTypes.SubscribePostSiftReport, ScopeTypes.Self),
+                    CanManageSubscriptions = ValidatePermission(PermissionTypes.SubscribePostSiftReport, ScopeTypes.Site),
                     IsSubscribed =
                         reportInfo.Subscribers != null && reportInfo.Subscribers.Any(s => s.Id == MMIdentity.Current.ID),
                     Report = reportInfo

@@ -8,7 +8,6 @@ using Evtaria.Common.Definitions.EnterpriseAlert;
 using System.Web.Security;
 using Image = System.Web.UI.WebControls.Image;
 using Evtaria.Common.Definitions;
-using Evtaria.Web.UI.Subscriptions;
 
 namespace Evtaria.Web.UI
 {

@@ -6,14 +6,10 @@ using Evtaria.Common.Logging;
 using Evtaria.DataAccess.EA.Modules;
 using Evtaria.DataAccess.EA.Tenants;
 using Evtaria.Common.Definitions;
-using Evtaria.Common.Definitions.DataAccess;
-using Evtaria.Common.Definitions.Security;
 using Evtaria.Configuration;
-using Evtaria.Security;
 using Evtaria.Common.Security;
 using Evtaria.Common.Conversion;
 using Evtaria.Configuration.Items;
-using Evtaria.Security.Management;
 using Evtaria.Web.UI.Controls.ConfigurationControl;
 using Evtaria.Xml;
 using Evtaria.Web.UI.Modules;
@@ -703,7 +699,7 @@ namespace Evtaria.Web.UI
 
 		public void SetDefaultRouteNameIfInvalid(MediaType.MediaTypes mediaType, MessageRouteUI route)
 		{
-			if (mediaType != MediaType.MediaTypes.None && string.IsNullOrEmpty(route.Name))
+			if (mediaType != MediaType.MediaTypes.Unknown && string.IsNullOrEmpty(route.Name))
 			{
 				if (!string.IsNullOrEmpty(route.OriginalName))
 				{
@@ -843,7 +839,7 @@ namespace Evtaria.Web.UI
 			{
 				if (!string.IsNullOrEmpty(configManager.LastError))
 				{
-					if (configManager.LastErrorType == ConfigManager.ErrorType.GeneralError)
+					if (configManager.LastErrorType == ConfigManager.ErrorType.General)
 					{
 						throw new ModuleConfigurationException(ModuleConfigurationException.ConfigExceptionTypes.ConfigGeneralError, errorInfo: configManager.LastError);
 					}
@@ -1181,7 +1177,7 @@ namespace Evtaria.Web.UI
 		public static IDictionary<string, ModuleServiceUIInfo> GetAvailableModuleServices(MediaType.MediaTypes media, PushDevice pushDevice, string[] services, string[] serviceIds)
 		{
 			// With no media type, no services are offered.
-			if (media == MediaType.MediaTypes.None)
+			if (media == MediaType.MediaTypes.Unknown)
 			{
 				return new Dictionary<string, ModuleServiceUIInfo>();
 			}
@@ -1194,8 +1190,8 @@ namespace Evtaria.Web.UI
 										);
 			// Push media types also need a device, and only services whose list member has that
 			// PushDevice value are kept.
-			if (media == MediaType.MediaTypes.PushApple ||
-				media == MediaType.MediaTypes.PushAndroid)
+			if (media == MediaType.MediaTypes.Push ||
+				media == MediaType.MediaTypes.Push)
 			{
 				if (pushDevice == PushDevice.None)
 				{
@@ -1226,7 +1222,7 @@ namespace Evtaria.Web.UI
 
 		public static MediaType.MediaTypes GetAvailableMediaTypesByRoutes(int[] tenantIDs = null)
 		{
-			var mediaTypes = MediaType.MediaTypes.None;
+			var mediaTypes = MediaType.MediaTypes.Unknown;
 			// This ORs together the flags of every route visible to the given tenants. A null
 			// tenant list is passed on as it is.
 			foreach (var route in RoutingDataManager.GetRoutes(tenantIDs))

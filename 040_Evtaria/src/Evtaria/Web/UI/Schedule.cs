@@ -11,7 +11,7 @@ using System.Data.Odbc;
 using System.Collections.Generic;
 
 using Evtaria.Database;
-using EAPortal.Data.MMEA;
+using static EAPortal.Data.MMEA;
 
 namespace Evtaria.Web.UI
 {
@@ -337,12 +337,12 @@ public class ScheduleConverter : BaseConverter
 		if (type == Schedule.ScheduleType.GroupSchedule)
 		{
 			scheduleTypeImage.ImageUrl = "~/images/Schedules/calendar_group.png";
-			scheduleTypeImage.ToolTip = Evtaria.Web.UI.Resources.StringTable.SCHEDULE_GROUP;
+			scheduleTypeImage.ToolTip = Resources.StringTable.SCHEDULE_GROUP;
 		}
 		else
 		{
 			scheduleTypeImage.ImageUrl = "~/images/Schedules/calendar_users_into.png";
-			scheduleTypeImage.ToolTip = Evtaria.Web.UI.Resources.StringTable.SCHEDULE_ESCALATION;
+			scheduleTypeImage.ToolTip = Resources.StringTable.SCHEDULE_ESCALATION;
 		}
 
 		return scheduleTypeImage;
@@ -356,11 +356,11 @@ public class ScheduleConverter : BaseConverter
 	{
 		if (type == Schedule.ScheduleType.GroupSchedule)
 		{
-			return new System.Web.UI.LiteralControl(Evtaria.Web.UI.Resources.StringTable.SCHEDULE_GROUP);
+			return new System.Web.UI.LiteralControl(Resources.StringTable.SCHEDULE_GROUP);
 		}
 		else
 		{
-			return new System.Web.UI.LiteralControl(Evtaria.Web.UI.Resources.StringTable.SCHEDULE_ESCALATION);
+			return new System.Web.UI.LiteralControl(Resources.StringTable.SCHEDULE_ESCALATION);
 		}
 	}
 

@@ -1,6 +1,5 @@
 namespace Evtaria.Web.UI
 {
-    using Evtaria.Web.UI.Core;
 
     /// <summary>
     /// Tabbed base for schedule pages, naming their selectable actions and tasks.

@@ -539,7 +539,7 @@ namespace Evtaria.Web.UI
             {
                 if ((mediaType & mediaTypes & MediaType.MediaTypes.All) > 0)
                 {
-                    string strMTRService = MediaType.MediaTypeToRoutingService(mediaType);
+                    string strMTRService = MediaType.GetRoutingService(mediaType, null);
 
                     string strPart = strColumnNameForMediaTypes + " LIKE '" + strMTRService + "%'";
                     if (strReturn.Length > 0)
@@ -556,7 +556,7 @@ namespace Evtaria.Web.UI
                 strReturn = "(" + strReturn + ")";
             }
 
-            if (strReturn.Length == 0 && mediaTypes != MediaType.MediaTypes.None)
+            if (strReturn.Length == 0 && mediaTypes != MediaType.MediaTypes.Unknown)
             {
                 strReturn = "1=2";
             }

@@ -19,7 +19,6 @@ using Evtaria.Models.Texts;
 
 using Evtaria.Configuration.Components;
 
-using Evtaria.Web.UI.Models.Queue;
 using Evtaria.Web.UI.Modules;
 using Evtaria.Web.UI.Policies;
 using Evtaria.Web.Http;
@@ -548,8 +547,8 @@ namespace Evtaria.Web.UI
 
             // Texts are inserted only when the stored count differs from the number built here;
             // equal counts with different content are not detected.
-            if (TextDataManager.GetCount(language, TextTypes.EventParameter) != dictPairs.Count)
-                TextDataManager.InsertTexts(dictPairs, language, TextTypes.EventParameter);
+            if (TextDataManager.GetCount(language, TextTypes.EventProviderParameter) != dictPairs.Count)
+                TextDataManager.InsertTexts(dictPairs, language, TextTypes.EventProviderParameter);
         }
 
         /// <summary>
@@ -584,13 +583,13 @@ namespace Evtaria.Web.UI
 
             // Insert or update
             if (bUpdate)
-                TextDataManager.InsertOrUpdateTexts(dictPairs, language, TextTypes.EventProvider);
+                TextDataManager.InsertOrUpdateTexts(dictPairs, language, TextTypes.Service);
             else
             {
                 // Without bUpdate, texts are written only when the stored count differs, as for
                 // parameters.
-                if (TextDataManager.GetCount(language, TextTypes.EventProvider) != dictPairs.Count)
-                    TextDataManager.InsertTexts(dictPairs, language, TextTypes.EventProvider);
+                if (TextDataManager.GetCount(language, TextTypes.Service) != dictPairs.Count)
+                    TextDataManager.InsertTexts(dictPairs, language, TextTypes.Service);
             }
 
             // update display names in admin Portal (only in English version)
@@ -642,11 +641,11 @@ namespace Evtaria.Web.UI
 
             // Insert or update
             if (bUpdate)
-                TextDataManager.InsertOrUpdateTexts(dictPairs, language, TextTypes.EventProvider);
+                TextDataManager.InsertOrUpdateTexts(dictPairs, language, TextTypes.Service);
             else
             {
-                if (TextDataManager.GetCount(language, TextTypes.EventProvider) != dictPairs.Count)
-                    TextDataManager.InsertTexts(dictPairs, language, TextTypes.EventProvider);
+                if (TextDataManager.GetCount(language, TextTypes.Service) != dictPairs.Count)
+                    TextDataManager.InsertTexts(dictPairs, language, TextTypes.Service);
             }
 
             // update display names in admin Portal (only in English version)
@@ -698,11 +697,11 @@ namespace Evtaria.Web.UI
 
             // Insert or update
             if (bUpdate)
-                TextDataManager.InsertOrUpdateTexts(dictPairs, language, TextTypes.QueueModule);
+                TextDataManager.InsertOrUpdateTexts(dictPairs, language, TextTypes.Queue);
             else
             {
-                if (TextDataManager.GetCount(language, TextTypes.QueueModule) != dictPairs.Count)
-                    TextDataManager.InsertTexts(dictPairs, language, TextTypes.QueueModule);
+                if (TextDataManager.GetCount(language, TextTypes.Queue) != dictPairs.Count)
+                    TextDataManager.InsertTexts(dictPairs, language, TextTypes.Queue);
             }
 
             return true;
@@ -902,7 +901,7 @@ namespace Evtaria.Web.UI
         private static Dictionary<TextLanguages, LanguageTexts> LoadModuleTexts()
         {
             // A duplicate language in the stored texts makes ToDictionary throw.
-            _ModuleTexts = TextDataManager.GetTexts(TextTypes.EventProvider).ToDictionary(t => t.Language, t => t);
+            _ModuleTexts = TextDataManager.GetTexts(TextTypes.Service).ToDictionary(t => t.Language, t => t);
             _ModuleTextsLoadedAt = DateTime.UtcNow;
             return _ModuleTexts;
         }

@@ -14,9 +14,11 @@ using Telerik.WebControls;
 
 using Evtaria.Common.IO;
 using Evtaria.Web;
+using Evtaria.Common.DateAndTime;
 using Evtaria.Web.UI.Controls.MessageMasterTable;
 using Evtaria.Web.UI.Controls.StatisticControls;
 using Evtaria.Web.UI.Controls.DropDownMenu;
+using Evtaria.Web.UI.Controls.Calendar;
 using Evtaria.Web.UI;
 using Evtaria.Web.UI.StatisticControls;
 using Evtaria.Web.UI.License;
@@ -178,8 +180,8 @@ namespace Evtaria.Web.UI
 		/// </summary>
 		protected override void OnCultureInitialized()
 		{
-			m_ddMenuItemFilter.SubItems.Width					= int.Parse(Evtaria.Web.UI.Resources.StringTable.MENU_WIDTH_REPORTS_FILTER);
-			m_ddMenuItemFilter.Name								= Evtaria.Web.UI.Resources.StringTable.LABEL_STATISTIC_ADD_FILTER;
+			m_ddMenuItemFilter.SubItems.Width					= int.Parse(Resources.StringTable.MENU_WIDTH_REPORTS_FILTER);
+			m_ddMenuItemFilter.Name								= Resources.StringTable.LABEL_STATISTIC_ADD_FILTER;
 			m_ddMenuItemFilter.ImageUrl							= IMAGE_URL_MAIN_MENU_ADD_FILTER;
 			m_ddMenuItemFilter.NavigateURL						= "#";
 
@@ -226,8 +228,8 @@ namespace Evtaria.Web.UI
 			{
 				// Only dates are kept. The time of day is lost, and parsing back depends on the
 				// current culture's short date format.
-				m_hiddenTimeSpanFrom.Value				= timeFrame.From.ToShortDateString();
-				m_hiddenTimeSpanUntil.Value				= timeFrame.Until.ToShortDateString();
+				m_hiddenTimeSpanFrom.Value				= timeFrame.Start.ToShortDateString();
+				m_hiddenTimeSpanUntil.Value				= timeFrame.End.ToShortDateString();
 				return true;
 			}
 			return false;
@@ -542,11 +544,11 @@ namespace Evtaria.Web.UI
 				}
 				catch(NoComponentInformationException ex)
 				{
-					throw new WebUIException(WebUIException.MMErrors.BASEPAGE_INCOMPLETE_COMPONENT_INFORMATION,ex);
+					throw new WebUIException(WebUIException.MMErrors.InternalError,ex);
 				}
 				catch(Exception ex)
 				{
-					throw new WebUIException(WebUIException.MMErrors.BASEPAGE_ON_PRERENDER,ex);
+					throw new WebUIException(WebUIException.MMErrors.InternalError,ex);
 				}
 			}
 			// any other control has been cancel caused.
@@ -622,9 +624,9 @@ namespace Evtaria.Web.UI
 				strPreset										= GetPeriode().ToShortString();
 			
 			DDMenuItem ddMenuItemPeriode						= new DDMenuItem(string.Format("{0} ({1})", 
-				Evtaria.Web.UI.Resources.StringTable.STATISTIC_MENU_ITEM_PERIODE, strPreset),"#", IMAGE_URL_MAIN_MENU_PERIODE);
+				Resources.StringTable.STATISTIC_MENU_ITEM_PERIODE, strPreset),"#", IMAGE_URL_MAIN_MENU_PERIODE);
 			
-			ddMenuItemPeriode.SubItems.Width					= int.Parse(Evtaria.Web.UI.Resources.StringTable.MENU_WIDTH_REPORTS_PERIODE);
+			ddMenuItemPeriode.SubItems.Width					= int.Parse(Resources.StringTable.MENU_WIDTH_REPORTS_PERIODE);
 
 			foreach(TimeFramePreset _preset in m_dictTimeFramePresets.Values)
 			{
@@ -653,8 +655,8 @@ namespace Evtaria.Web.UI
 			string strInterval									= StatisticTimeFrames.Instance.GetTimeIntervalFromStringTable(GetInterval());
 			strInterval											= strInterval.Substring(0, 1).ToUpper() + strInterval.Substring(1);
 			DDMenuItem ddMenuItemInterval						= new DDMenuItem(string.Format("{0} ({1})", 
-				Evtaria.Web.UI.Resources.StringTable.STATISTIC_MENU_ITEM_INTERVAL, strInterval),"#", IMAGE_URL_MAIN_MENU_INTERVAL);
-			ddMenuItemInterval.SubItems.Width					= int.Parse(Evtaria.Web.UI.Resources.StringTable.MENU_WIDTH_REPORTS_INTERVAL);
+				Resources.StringTable.STATISTIC_MENU_ITEM_INTERVAL, strInterval),"#", IMAGE_URL_MAIN_MENU_INTERVAL);
+			ddMenuItemInterval.SubItems.Width					= int.Parse(Resources.StringTable.MENU_WIDTH_REPORTS_INTERVAL);
 				
 			foreach( string strType in Enum.GetNames(typeof(TimeInterval)))
 			{
@@ -696,8 +698,8 @@ namespace Evtaria.Web.UI
 				new Helper.RequestParam(Helper.RequestParam.ReqParams.TargetControl,FundamentalBasePage.TargetControl.StartEndCalendarControl.ToString()),
 				new Helper.RequestParam(Helper.RequestParam.ReqParams.TargetControlBegin,m_hiddenTimeSpanFrom.ClientID),
 				new Helper.RequestParam(Helper.RequestParam.ReqParams.TargetControlEnd,m_hiddenTimeSpanUntil.ClientID),
-				new Helper.RequestParam(Helper.RequestParam.ReqParams.From,timeFrame.From.ToShortDateString()),
-				new Helper.RequestParam(Helper.RequestParam.ReqParams.To,timeFrame.Until.ToShortDateString())
+				new Helper.RequestParam(Helper.RequestParam.ReqParams.From,timeFrame.Start.ToShortDateString()),
+				new Helper.RequestParam(Helper.RequestParam.ReqParams.To,timeFrame.End.ToShortDateString())
 			};
 
 			return Helper.WebIOHelper.GetInstance().GetCompiledRequestUrl(JAVASCRIPT_FUNCTION_SHOW_START_END_CALENDAR,
@@ -772,7 +774,7 @@ namespace Evtaria.Web.UI
 					// Hide/Remove filter image button
 					filter.FilterControl.ButtonHide.ID			= ID_MENUITEM_REMOVE_FILTER_PREFIX + filter.FilterControl.ID; 
 					filter.FilterControl.ButtonHide.ImageUrl		= IMAGE_URL_REMOVE_FILTER;
-					filter.FilterControl.ButtonHide.ToolTip		= Evtaria.Web.UI.Resources.StringTable.TOOLTIP_STATISTIC_REMOVE_FILTER;
+					filter.FilterControl.ButtonHide.ToolTip		= Resources.StringTable.TOOLTIP_STATISTIC_REMOVE_FILTER;
 					filter.FilterControl.ButtonHide.Click		+= new ImageClickEventHandler(ButtonHide_Click);
 				}
 				else
@@ -888,7 +890,7 @@ namespace Evtaria.Web.UI
 			// The "All" period spans MinValue to MaxValue. It is replaced by the MIN/MAX of the
 			// time column, filtered the same way as the report, so the chart covers only the range
 			// that holds data.
-			if (timeFrame.From.Date==DateTime.MinValue.Date && timeFrame.Until.Date == DateTime.MaxValue.Date)
+			if (timeFrame.Start.Date==DateTime.MinValue.Date && timeFrame.End.Date == DateTime.MaxValue.Date)
 			{
 				string strFilterWhere				= BusinessCaseBase.CreateFilterWhere();
 				string strWhere						= BusinessCaseBase.DBSelectInfo.Where;
@@ -930,22 +932,22 @@ namespace Evtaria.Web.UI
 
 			// Maximum date for displaying the data from database set to 2999-12-31, e.g no exception is thrown when
 			// user has typed date from MSSQL data range.
-			if (timeFrame.From.CompareTo(new DateTime(1900,1,1))<0)
+			if (timeFrame.Start.CompareTo(new DateTime(1900,1,1))<0)
 			{
-				timeFrame.From								= new DateTime(1900,1,1);
+				timeFrame.Start								= new DateTime(1900,1,1);
 			}
-			if (timeFrame.Until.CompareTo(new DateTime(3000,1,1))>0)
+			if (timeFrame.End.CompareTo(new DateTime(3000,1,1))>0)
 			{
-				timeFrame.Until								= new DateTime(3000,1,1);
+				timeFrame.End								= new DateTime(3000,1,1);
 			}
 
 			// Until is a date, inclusive for the whole last day, so one day is added to make it an
 			// exclusive end. The guard skips this near MaxValue, where AddDays would throw.
-			if (timeFrame.Until.CompareTo(DateTime.MaxValue.Subtract(new TimeSpan(1,0,0,0)))<=0)
+			if (timeFrame.End.CompareTo(DateTime.MaxValue.Subtract(new TimeSpan(1,0,0,0)))<=0)
 			{
-				timeFrame.Until								= timeFrame.Until.AddDays(1);
+				timeFrame.End								= timeFrame.End.AddDays(1);
 			}
-			TimeSpan totalTimeSpan							= timeFrame.Until.Subtract(timeFrame.From);
+			TimeSpan totalTimeSpan							= timeFrame.End.Subtract(timeFrame.Start);
 
 			long iNumberOfTimeTicks							= 0;
 
@@ -996,15 +998,15 @@ namespace Evtaria.Web.UI
 						break;
 					case TimeInterval.Months : 
 						// start at 1st day of month and end at 1st day of next month. 
-						timeFrame.From								= new DateTime(timeFrame.From.Year, timeFrame.From.Month,1);
+						timeFrame.Start								= new DateTime(timeFrame.Start.Year, timeFrame.Start.Month,1);
 						// Widen Until to the first of the next month unless it already falls on a
 						// 1st. The MaxValue guard stops AddMonths from running past
 						// DateTime.MaxValue. An Until at or before From is also widened, so the
 						// span is never zero or negative.
-						if (((timeFrame.Until.Day>1) && (timeFrame.Until.CompareTo(DateTime.MaxValue.Subtract(new TimeSpan(31,0,0,0)))<0)) || (timeFrame.Until.CompareTo(timeFrame.From)<=0)) // endet nicht mit 1ten!
-							timeFrame.Until								= (new DateTime(timeFrame.Until.Year, timeFrame.Until.Month,1)).AddMonths(1);
+						if (((timeFrame.End.Day>1) && (timeFrame.End.CompareTo(DateTime.MaxValue.Subtract(new TimeSpan(31,0,0,0)))<0)) || (timeFrame.End.CompareTo(timeFrame.Start)<=0)) // endet nicht mit 1ten!
+							timeFrame.End								= (new DateTime(timeFrame.End.Year, timeFrame.End.Month,1)).AddMonths(1);
 							
-						totalTimeSpan                  = timeFrame.Until.Subtract(timeFrame.From);
+						totalTimeSpan                  = timeFrame.End.Subtract(timeFrame.Start);
 
 						add1Interval = new TimeSpan(31,0,0,0);
 						add2Interval = new TimeSpan(31,0,0,0);
@@ -1014,13 +1016,13 @@ namespace Evtaria.Web.UI
 					case TimeInterval.Years : 
 						// start at 1st day of first day of year, and end at 1st day of next year
 						
-						timeFrame.From								= new DateTime(timeFrame.From.Year,1,1);
+						timeFrame.Start								= new DateTime(timeFrame.Start.Year,1,1);
 						
 						// Same rule for years: widen to the next January 1st unless Until already
 						// is one. The 366-day guard keeps Year+1 from overflowing.
-						if ((((timeFrame.Until.Day>1) || (timeFrame.Until.Month>1)) && (timeFrame.Until.CompareTo(DateTime.MaxValue.Subtract(new TimeSpan(366,0,0,0)))<0)) || (timeFrame.Until.CompareTo(timeFrame.From)<=0))
-							timeFrame.Until								= new DateTime(timeFrame.Until.Year+1,1,1);
-						totalTimeSpan                  = timeFrame.Until.Subtract(timeFrame.From);
+						if ((((timeFrame.End.Day>1) || (timeFrame.End.Month>1)) && (timeFrame.End.CompareTo(DateTime.MaxValue.Subtract(new TimeSpan(366,0,0,0)))<0)) || (timeFrame.End.CompareTo(timeFrame.Start)<=0))
+							timeFrame.End								= new DateTime(timeFrame.End.Year+1,1,1);
+						totalTimeSpan                  = timeFrame.End.Subtract(timeFrame.Start);
 
 						add1Interval = new TimeSpan(366,0,0,0);
 						add2Interval = new TimeSpan(366,0,0,0);
@@ -1067,7 +1069,7 @@ namespace Evtaria.Web.UI
 			// iNumberOfTimeTicks is at least 1 here only when the span is positive. Index 0 would
 			// throw if the span were zero.
 			tblTimeFrames[0]                                = new TimeFrame();
-			tblTimeFrames[0].From							= timeFrame.From;
+			tblTimeFrames[0].Start							= timeFrame.Start;
 			for (int i = 1; i < iNumberOfTimeTicks; ++i)
 			{
 				tblTimeFrames[i]                            = new TimeFrame();
@@ -1075,18 +1077,18 @@ namespace Evtaria.Web.UI
 				// whatever the month length. The 31- and 366-day spans are only used to count
 				// ticks.
 				if (interval == TimeInterval.Months)
-					tblTimeFrames[i].From						= tblTimeFrames[i-1].From.AddMonths(1);
+					tblTimeFrames[i].Start						= tblTimeFrames[i-1].Start.AddMonths(1);
 				else if (interval == TimeInterval.Years )
-					tblTimeFrames[i].From						= tblTimeFrames[i-1].From.AddYears(1);
+					tblTimeFrames[i].Start						= tblTimeFrames[i-1].Start.AddYears(1);
 				else
-					tblTimeFrames[i].From						= tblTimeFrames[i-1].From.Add(dateTimeSpan);
+					tblTimeFrames[i].Start						= tblTimeFrames[i-1].Start.Add(dateTimeSpan);
 	
 				// Each bucket ends one second before the next one starts, so a record on a
 				// boundary is never counted in two buckets.
-				tblTimeFrames[i-1].Until						= tblTimeFrames[i].From.Subtract(new TimeSpan(0,0,1));
+				tblTimeFrames[i-1].End						= tblTimeFrames[i].Start.Subtract(new TimeSpan(0,0,1));
 			}
 			// last entry of the table. It is not always equal to DateTime.MaxValue. 
-			tblTimeFrames[iNumberOfTimeTicks-1].Until			= timeFrame.Until;
+			tblTimeFrames[iNumberOfTimeTicks-1].End			= timeFrame.End;
 
 			return tblTimeFrames;
 		}
@@ -1160,7 +1162,7 @@ namespace Evtaria.Web.UI
 			}
 			else if (aSeriesToDraw == null || aSeriesToDraw.Length == 0)
 			{
-				DisplaySiteHeader( PageHeader, Evtaria.Web.UI.Resources.UserMessages.HEADER_TEXT_TICKET_STATISTICS_NO_SERIES, PageHeaderInfoType.Warning );
+				DisplaySiteHeader( PageHeader, Resources.UserMessages.HEADER_TEXT_TICKET_STATISTICS_NO_SERIES, PageHeaderInfoType.Warning );
 				// A placeholder series with the legend hidden still gives the axis code a chart to
 				// scale when nothing is selected.
 				AddChartSeries("dummy", BusinessCaseBase.ChartType);
@@ -1181,7 +1183,7 @@ namespace Evtaria.Web.UI
 			if (allTimeFrames == null)
 				throw new ApplicationException("Invalid periode");
 
-			TimeFrame timeFrame                 = new TimeFrame(allTimeFrames[0].From, allTimeFrames[allTimeFrames.Length-1].Until);
+			TimeFrame timeFrame                 = new TimeFrame(allTimeFrames[0].Start, allTimeFrames[allTimeFrames.Length-1].End);
 
 			ChartDiagram.XAxis.Label.Text 		= "";
 			ChartDiagram.YAxis.Label.Text		= BusinessCaseBase.GetValueTypeName();
@@ -1210,14 +1212,14 @@ namespace Evtaria.Web.UI
 				// Auto scaling takes one unit for the whole axis from the largest value (seconds).
 				// Each tooltip picks its own unit from its own value, while the plotted values all
 				// use the axis divisor.
-				if (BusinessCaseBase.ValueScaleUnitType == ValueScaleTimeUnitType.Auto)
+				if (BusinessCaseBase.ValueScaleUnitType == ValueScaleUnitType.Time)
 				{
 					double fDivisor					= 1;
 					valueScaleTimeUnit				= GetValueScaleTimeUnit(out fDivisor,ChartDiagram.YAxis.MaxValue);
 
 					string strTimeInterval			= StatisticTimeFrames.Instance.GetTimeIntervalFromStringTable(valueScaleTimeUnit);
 					
-					ChartDiagram.YAxis.Label.Text	= string.Format(Evtaria.Web.UI.Resources.StringTable.STATISTICS_TIME_VALUE_TYPE_PATTERN, 
+					ChartDiagram.YAxis.Label.Text	= string.Format(Resources.StringTable.STATISTICS_TIME_VALUE_TYPE_PATTERN, 
 						BusinessCaseBase.GetValueTypeName(), strTimeInterval);
 
 					// adjust max value scale. 
@@ -1323,7 +1325,7 @@ namespace Evtaria.Web.UI
 			TimeInterval valueScaleTimeUnit                     = TimeInterval.Seconds;
 			// The query is built while the time frame is still in database time. The time frame is
 			// converted to display time only after that, for tooltips and x positions.
-			OdbcCommand dbCommand						        = BusinessCaseBase.GetQueryCommand(timeFrame.From, timeFrame.Until, strFilterWhere);
+			OdbcCommand dbCommand						        = BusinessCaseBase.GetQueryCommand(timeFrame.Start, timeFrame.End, strFilterWhere);
 
 			// changes the timeframe from the database timezone to the display timezone. 
 			timeFrame.ChangeTimezone(DateTimeManager.TimeZoneDatabase,DateTimeManager.TimeZoneDisplay);
@@ -1466,7 +1468,7 @@ namespace Evtaria.Web.UI
 		protected void InitAxis(TimeFrame timeFrame)
 		{
 			int iMaxNumberOfMarkers                        		 = MAX_NUMBER_OF_AXIS_MARKERS;
-			TimeSpan dateTimeSpan							     = timeFrame.Until.Subtract(timeFrame.From);
+			TimeSpan dateTimeSpan							     = timeFrame.End.Subtract(timeFrame.Start);
 		
 			// display y axes 
 			ChartDiagram.YAxis.AutoScale					= false;
@@ -1476,7 +1478,7 @@ namespace Evtaria.Web.UI
 			// 5 times a power of ten.
 			ChartDiagram.YAxis.Step							= Math.Max(Math.Ceiling(ChartDiagram.YAxis.MaxValue / (((double) iMaxNumberOfMarkers))),1) ;
 
-			if (BusinessCaseBase.ValueScaleUnitType == ValueScaleTimeUnitType.Auto)
+			if (BusinessCaseBase.ValueScaleUnitType == ValueScaleUnitType.Time)
 			{
 				ChartDiagram.YAxis.ValueFormat				= ChartValueFormat.Number;
 				ChartDiagram.YAxis.CustomFormat				= "F1";
@@ -1532,8 +1534,8 @@ namespace Evtaria.Web.UI
 			ChartDiagram.XAxis.AutoScale					= false;
 
 			ChartDiagram.XAxis.AxisStyle					= ChartYAxisStyle.AxisAtMinValue;
-			ChartDiagram.XAxis.MinValue						= timeFrame.From.ToOADate();
-			ChartDiagram.XAxis.MaxValue						= timeFrame.Until.ToOADate();
+			ChartDiagram.XAxis.MinValue						= timeFrame.Start.ToOADate();
+			ChartDiagram.XAxis.MaxValue						= timeFrame.End.ToOADate();
  
 			// bevores the length of time frame calculations are done by adjusting itself to the next higher value unit. 
 			// i.e. d = day units, days have to have at least 1 unit to be displayed as a weekly based graphic.
@@ -1542,8 +1544,8 @@ namespace Evtaria.Web.UI
 			// with less than one unit falls back to the next finer one, so a short period never
 			// gets a coarse axis with no marks.
 			int iWeeks										= (int) Math.Floor(dateTimeSpan.TotalDays / 7);
-			int iMonths										= ((timeFrame.Until.Year*12+timeFrame.Until.Month)-(timeFrame.From.Year*12+timeFrame.From.Month));
-			int iYears										= timeFrame.Until.Year-timeFrame.From.Year;
+			int iMonths										= ((timeFrame.End.Year*12+timeFrame.End.Month)-(timeFrame.Start.Year*12+timeFrame.Start.Month));
+			int iYears										= timeFrame.End.Year-timeFrame.Start.Year;
 			
 			// the time scale is changed depending on the data. 
 			if(interval == TimeInterval.Years && iYears<1)
@@ -1819,9 +1821,9 @@ namespace Evtaria.Web.UI
 		/// <returns></returns>
 		protected ChartSeriesItem AddSeriesItem(string strSeriesID, TimeFrame timeFrame, double fYValue, string strLabel, string strTooltip)
 		{
-			TimeSpan timeSpan							= timeFrame.Until.Subtract(timeFrame.From);
+			TimeSpan timeSpan							= timeFrame.End.Subtract(timeFrame.Start);
 			// just add half of timespan
-			DateTime dtTemp							= timeFrame.From.Add(TimeSpan.FromSeconds(timeSpan.TotalSeconds/2));
+			DateTime dtTemp							= timeFrame.Start.Add(TimeSpan.FromSeconds(timeSpan.TotalSeconds/2));
 			double			fXValue					= dtTemp.ToOADate();
 			ChartSeriesItem chartSeriesItem			= new ChartSeriesItem();
 
@@ -1983,7 +1985,7 @@ namespace Evtaria.Web.UI
 								sb.Append(setValues[i]);
 								sb.Append("'");
 							}
-							filterValuesForExport.Add(string.Format(Evtaria.Web.UI.Resources.StringTable.REPORT_FILTER_ITEMS_SELECTED, apc.FilterTitle.Trim(), sb.ToString()));
+							filterValuesForExport.Add(string.Format(Resources.StringTable.REPORT_FILTER_ITEMS_SELECTED, apc.FilterTitle.Trim(), sb.ToString()));
 						}
 					}
 					else if (filter is StatisticsFreeTextFilterControl)
@@ -1994,7 +1996,7 @@ namespace Evtaria.Web.UI
 							string strValueToSet			= apc.TextBox.Text.Trim();
 							if (strValueToSet.Length > 0)
 							{
-								filterValuesForExport.Add(string.Format(Evtaria.Web.UI.Resources.StringTable.REPORT_FILTER_VALUE, apc.FilterTitle.Trim(), strValueToSet));
+								filterValuesForExport.Add(string.Format(Resources.StringTable.REPORT_FILTER_VALUE, apc.FilterTitle.Trim(), strValueToSet));
 							}
 						}
 					}
@@ -2012,7 +2014,7 @@ namespace Evtaria.Web.UI
 			
 			// Store data for later export in buffer
 			TimeFrame periode				= GetPeriode();
-			string exportfileName			= BusinessCaseBase.GetTitleText() + "_" + periode.From.ToShortDateString() +  "_" + periode.Until.ToShortDateString() + "_";
+			string exportfileName			= BusinessCaseBase.GetTitleText() + "_" + periode.Start.ToShortDateString() +  "_" + periode.End.ToShortDateString() + "_";
 			exportfileName		            += DateTime.UtcNow.Ticks.ToString() + ".csv";
 
 			exportfileName					= IOHelper.MakeFileNameValid(exportfileName, '_');

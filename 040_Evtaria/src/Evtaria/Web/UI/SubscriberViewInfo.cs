@@ -6,12 +6,10 @@ namespace Evtaria.Web.UI
     using System.Web.UI.WebControls;
     using System.Web.UI.HtmlControls;
     using global::Evtaria.Common.Definitions;
-    using global::Evtaria.Common.Helpers;
     using global::Evtaria.DataAccess.EA;
     using global::Evtaria.DataAccess.EA.Database;
     using global::Resources;
     using global::Evtaria.Web;
-    using global::Evtaria.Web.Resources;
     using global::Evtaria.DataAccess;
     using global::Evtaria.Messaging;
     using global::System.Web.Security;
@@ -19,6 +17,7 @@ namespace Evtaria.Web.UI
     using global::Evtaria.Web.Security.EnterpriseAlert;
     using global::Evtaria.Web.UI.Roles;
     using global::Evtaria.Models.Feeds;
+    using SubscriptionOptions = global::Evtaria.Models.Feeds.SubscriptionOptions;
 
     public class SubscriberViewInfo : ProfileSummaryViewInfo
     {

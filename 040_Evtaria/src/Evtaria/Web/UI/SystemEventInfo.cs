@@ -6,7 +6,6 @@ namespace Evtaria.Web.UI
     using System.Web.UI;
     using System.Web.UI.WebControls;
     using global::Evtaria.DataAccess.EA.Database;
-    using global::Evtaria.DataAccess.EA.Utils;
     using global::Evtaria.DataAccess;
 
     public class SystemEventInfo : ViewInfo

@@ -10,13 +10,11 @@ using System.Web.UI;
 
 using Evtaria.Common;
 using Evtaria.Common.Definitions.EnterpriseAlert;
-using Evtaria.Core.Extensions;
 using Evtaria.DataAccess.EA;
 using Evtaria.DataAccess.EA.Tenants;
 using Evtaria.Models;
 using Evtaria.Models.AccessControl;
 using Evtaria.Models.Modules;
-using Evtaria.Web.UI.Resources;
 using Evtaria.Web.UI.Roles;
 using Evtaria.Web.UI.Tenants;
 

@@ -9,15 +9,12 @@ using Evtaria.Web.UI.Roles;
 
 using Evtaria.Models;
 using Evtaria.Models.AccessControl;
-using Evtaria.Models.Statistics;
-using Evtaria.Common.Configuration;
 
 using Resources;
 
 using System.Web.Services;
 using System.Web.Script.Services;
 using Evtaria.Web.UI.Modules;
-using PDFDocument = MigraDoc.Rendering.DocumentRenderer;
 using Evtaria.Web.UI.Tenants;
 
 using TenantUIInfo = Evtaria.Web.UI.Tenants.TenantUIInfo;

@@ -192,43 +192,43 @@ namespace Evtaria.Web.UI
         /// Uses the same icon choice as GetTicketStatusImageUrl for the matching AlertStatus names.
         /// Change both together so alerts and tickets show alike.
         /// </summary>
-        public string GetAlertStatusImageUrl(EnterpriseAlert.AlertStatus alertStatus)
+        public string GetAlertStatusImageUrl(AlertStatus alertStatus)
         {
             string imageUrlTemplate = "~/images/Ticket_Messages/alarm_16_{0}.png";
             string imageUrl = string.Empty;
             switch (alertStatus)
             {
-                case EnterpriseAlert.AlertStatus.None:
+                case AlertStatus.None:
                     imageUrl = string.Format(imageUrlTemplate, "new");
                     break;
-                case EnterpriseAlert.AlertStatus.Open:
+                case AlertStatus.Open:
                     imageUrl = string.Format(imageUrlTemplate, "new");
                     break;
-                case EnterpriseAlert.AlertStatus.Accepted:
+                case AlertStatus.Accepted:
                     imageUrl = string.Format(imageUrlTemplate, "user");
                     break;
-                case EnterpriseAlert.AlertStatus.NotAccepted:
+                case AlertStatus.NotAccepted:
                     imageUrl = string.Format(imageUrlTemplate, "forbidden");
                     break;
-                case EnterpriseAlert.AlertStatus.Unanswered:
+                case AlertStatus.Unanswered:
                     imageUrl = string.Format(imageUrlTemplate, "ball_glass_red");
                     break;
-                case EnterpriseAlert.AlertStatus.Error:
+                case AlertStatus.Error:
                     imageUrl = string.Format(imageUrlTemplate, "error");
                     break;
-                case EnterpriseAlert.AlertStatus.Failed:
+                case AlertStatus.Failed:
                     imageUrl = string.Format(imageUrlTemplate, "error");
                     break;
-                case EnterpriseAlert.AlertStatus.Closed:
+                case AlertStatus.Closed:
                     imageUrl = string.Format(imageUrlTemplate, "ok");
                     break;
-                case EnterpriseAlert.AlertStatus.Canceled:
+                case AlertStatus.Canceled:
                     imageUrl = string.Format(imageUrlTemplate, "stop");
                     break;
-                case EnterpriseAlert.AlertStatus.Canceling:
+                case AlertStatus.Canceling:
                     imageUrl = string.Format(imageUrlTemplate, "stopping");
                     break;
-                case EnterpriseAlert.AlertStatus.Forwarded:
+                case AlertStatus.Forwarded:
                     imageUrl = string.Format(imageUrlTemplate, "forwarded");
                     break;
 
@@ -286,31 +286,31 @@ namespace Evtaria.Web.UI
         /// Uses the same labels as GetTicketStatusFromStringTable, including None shown as open.
         /// Keep the two in step.
         /// </summary>
-        public string GetAlertStatusFromStringTable(EnterpriseAlert.AlertStatus alertStatus)
+        public string GetAlertStatusFromStringTable(AlertStatus alertStatus)
         {
             switch (alertStatus)
             {
-                case EnterpriseAlert.AlertStatus.None:
+                case AlertStatus.None:
                     return StringTable.TICKET_STATUS_OPEN;
-                case EnterpriseAlert.AlertStatus.Open:
+                case AlertStatus.Open:
                     return StringTable.TICKET_STATUS_OPEN;
-                case EnterpriseAlert.AlertStatus.Accepted:
+                case AlertStatus.Accepted:
                     return StringTable.TICKET_STATUS_ACCEPTED;
-                case EnterpriseAlert.AlertStatus.NotAccepted:
+                case AlertStatus.NotAccepted:
                     return StringTable.TICKET_STATUS_NOTACCEPTED;
-                case EnterpriseAlert.AlertStatus.Unanswered:
+                case AlertStatus.Unanswered:
                     return StringTable.TICKET_STATUS_UNANSWERED;
-                case EnterpriseAlert.AlertStatus.Error:
+                case AlertStatus.Error:
                     return StringTable.STATUS_SOFTWARE_ERROR;
-                case EnterpriseAlert.AlertStatus.Failed:
+                case AlertStatus.Failed:
                     return StringTable.TICKET_STATUS_FAILED;
-                case EnterpriseAlert.AlertStatus.Closed:
+                case AlertStatus.Closed:
                     return StringTable.TICKET_STATUS_SUCCESS;
-                case EnterpriseAlert.AlertStatus.Canceled:
+                case AlertStatus.Canceled:
                     return StringTable.TICKET_STATUS_CANCELED;
-                case EnterpriseAlert.AlertStatus.Canceling:
+                case AlertStatus.Canceling:
                     return StringTable.TICKET_STATUS_CANCELING;
-                case EnterpriseAlert.AlertStatus.Forwarded:
+                case AlertStatus.Forwarded:
                     return StringTable.TICKET_STATUS_FORWARDED;
 
                 default:
@@ -448,15 +448,15 @@ namespace Evtaria.Web.UI
         /// Unparseable kinds become Unknown, which gets the unknown label and the unknown icon
         /// through the default branches.
         /// </summary>
-        public EnterpriseAlert.AlertTypes GetTicketType(string strTicketType)
+        public AlertTypes GetTicketType(string strTicketType)
         {
             try
             {
-                return (EnterpriseAlert.AlertTypes)Enum.Parse(typeof(EnterpriseAlert.AlertTypes), strTicketType, true);
+                return (AlertTypes)Enum.Parse(typeof(AlertTypes), strTicketType, true);
             }
             catch (Exception)
             {
-                return EnterpriseAlert.AlertTypes.Unknown;
+                return AlertTypes.Unknown;
             }
         }
 
@@ -465,24 +465,24 @@ namespace Evtaria.Web.UI
             return GetTicketTypeImage(GetTicketType(strTicketType));
         }
 
-        public string GetTicketTypeFromStringTable(EnterpriseAlert.AlertTypes ticketType)
+        public string GetTicketTypeFromStringTable(AlertTypes ticketType)
         {
-            // Schedule and UserRoleSchedule share the schedule-team label, and UserRole and
-            // OperatorGroup share the team label. Keep these pairs the same as in
+            // SGroup and STeam share the schedule-team label, and Group and
+            // Team share the team label. Keep these pairs the same as in
             // GetTicketTypeImageUrl.
             switch (ticketType)
             {
-                case EnterpriseAlert.AlertTypes.Schedule:
-                case EnterpriseAlert.AlertTypes.UserRoleSchedule:
+                case AlertTypes.SGroup:
+                case AlertTypes.STeam:
                     return StringTable.TICKET_TYPE_SCHEDULE_TEAM;
-                case EnterpriseAlert.AlertTypes.UserRole:
-                case EnterpriseAlert.AlertTypes.OperatorGroup:
+                case AlertTypes.Group:
+                case AlertTypes.Team:
                     return StringTable.TICKET_TYPE_TEAM;
-                case EnterpriseAlert.AlertTypes.User:
+                case AlertTypes.User:
                     return StringTable.TICKET_TYPE_USER;
-                case EnterpriseAlert.AlertTypes.Feed:
+                case AlertTypes.Feed:
                     return StringTable.TICKET_TYPE_FEED;
-                case EnterpriseAlert.AlertTypes.CloudSenderForTeam:
+                case AlertTypes.CloudTeam:
                     return StringTable.TICKET_TYPE_CLOUD_TEAM;
                 default:
                     return StringTable.UNKNOWN;
@@ -494,30 +494,30 @@ namespace Evtaria.Web.UI
             return GetTicketTypeFromStringTable(GetTicketType(strTicketType));
         }
 
-        public string GetTicketTypeImageUrl(EnterpriseAlert.AlertTypes ticketType)
+        public string GetTicketTypeImageUrl(AlertTypes ticketType)
         {
             // Pairs kinds the same way as GetTicketTypeFromStringTable, so the icon and tooltip
             // always agree.
             switch (ticketType)
             {
-                case EnterpriseAlert.AlertTypes.User:
+                case AlertTypes.User:
                     return "~/images/user.png";
-                case EnterpriseAlert.AlertTypes.UserRole:
-                case EnterpriseAlert.AlertTypes.OperatorGroup:
+                case AlertTypes.Group:
+                case AlertTypes.Team:
                     return "~/images/users_16.png";
-                case EnterpriseAlert.AlertTypes.Schedule:
-                case EnterpriseAlert.AlertTypes.UserRoleSchedule:
+                case AlertTypes.SGroup:
+                case AlertTypes.STeam:
                     return "~/images/Schedules/calendar.png";
-                case EnterpriseAlert.AlertTypes.Feed:
+                case AlertTypes.Feed:
                     return "~/images/Alarm/notification_feed_16.png";
-                case EnterpriseAlert.AlertTypes.CloudSenderForTeam:
+                case AlertTypes.CloudTeam:
                     return "~/images/jalrolio_16.png";
                 default:
                     return "~/images/Modules/unknown_16.png";
             }
         }
 
-        public Image GetTicketTypeImage(EnterpriseAlert.AlertTypes ticketType)
+        public Image GetTicketTypeImage(AlertTypes ticketType)
         {
             Image image = new Image();
 
@@ -602,13 +602,13 @@ namespace Evtaria.Web.UI
         }
 
         /// <summary>
-        /// Broadcast wording is used only for Schedule and UserRole. UserRoleSchedule,
-        /// OperatorGroup and every other kind get the plain priority label, even where the label
+        /// Broadcast wording is used only for the broadcast kinds SGroup and Group. STeam,
+        /// Team and every other kind get the plain priority label, even where the label
         /// and icon methods group them with those two.
         /// </summary>
         public string GetAlertWorkflowText(TicketPriorities alertPriority, AlertTypes alertType)
         {
-            if ((alertType == AlertTypes.Schedule) || (alertType == AlertTypes.UserRole))
+            if ((alertType == AlertTypes.SGroup) || (alertType == AlertTypes.Group))
             {
                 switch (alertPriority)
                 {

@@ -5,23 +5,13 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using Evtaria.Common;
+using Evtaria.Common.Definitions.EnterpriseAlert;
 
 using Evtaria.AppLogic;
-using Evtaria.DataAccess.EA.Messaging;
-using Evtaria.Models.Messaging;
-using Evtaria.Models.Global.RecipientItems;
-using Evtaria.AppLogic.Configuration.RecipientItems;
-using TzTimeZone = Evtaria.DataAccess.EA.Enums.TzTimeZone;
-using Evtaria.Models.Global.Messaging;
-using Evtaria.AppLogic.Configuration;
 using Evtaria.Configuration.Items;
 using Evtaria.Messaging;
-using ObjectType = Evtaria.DataAccess.EA.Enums.ObjectType;
-using TzObject = Evtaria.DataAccess.EA.Enums.TzObject;
 using Evtaria.Models.Mobile;
-using Evtaria.Models.Mobile.Messaging;
 using System.Web.UI.WebControls.WebParts;
-using TzRunningMessage = Evtaria.Models.Messaging.TzRunningMessage;
 
 namespace Evtaria.Web.UI
 {
@@ -43,17 +33,17 @@ namespace Evtaria.Web.UI
         /// Returns 0 for any priority other than Low, Major or Critical, so an unknown priority
         /// gets a zero threshold rather than the -1 "not configured" value.
         /// </summary>
-        public int GetMinDeliveredOn(TicketConverter.TicketPriorities ticketPriority)
+        public int GetMinDeliveredOn(TicketPriorities ticketPriority)
         {
             switch (ticketPriority)
             {
-                case TicketConverter.TicketPriorities.Low:
+                case TicketPriorities.Low:
                     return m_nDeliveredOnLow;
 
-                case TicketConverter.TicketPriorities.Major:
+                case TicketPriorities.Major:
                     return m_nDeliveredOnMajor;
 
-                case TicketConverter.TicketPriorities.Critical:
+                case TicketPriorities.Critical:
                     return m_nDeliveredOnCritical;
             }
 
@@ -63,17 +53,17 @@ namespace Evtaria.Web.UI
         /// <summary>
         /// Same rule as GetMinDeliveredOn: an unmatched priority yields 0, not -1.
         /// </summary>
-        public int GetMinAcceptedOn(TicketConverter.TicketPriorities ticketPriority)
+        public int GetMinAcceptedOn(TicketPriorities ticketPriority)
         {
             switch (ticketPriority)
             {
-                case TicketConverter.TicketPriorities.Low:
+                case TicketPriorities.Low:
                     return m_nAcceptedOnLow;
 
-                case TicketConverter.TicketPriorities.Major:
+                case TicketPriorities.Major:
                     return m_nAcceptedOnMajor;
 
-                case TicketConverter.TicketPriorities.Critical:
+                case TicketPriorities.Critical:
                     return m_nAcceptedOnCritical;
             }
 
@@ -179,7 +169,7 @@ namespace Evtaria.Web.UI
         /// Chains to the priority-only constructor first, so the thresholds are loaded before the
         /// counts are assigned.
         /// </summary>
-        public GroupTicketStatusInformation(TicketConverter.TicketPriorities priority, int nAll, int nDelivered, int nAccepted, int nNotAccepted, int nFailed)
+        public GroupTicketStatusInformation(TicketPriorities priority, int nAll, int nDelivered, int nAccepted, int nNotAccepted, int nFailed)
             : this(priority)
         {
             Priority = priority;
@@ -194,7 +184,7 @@ namespace Evtaria.Web.UI
         /// Counts stay at -1 until set. Thresholds stay at -1 when GetPriorityConditions returns
         /// null.
         /// </summary>
-        public GroupTicketStatusInformation(TicketConverter.TicketPriorities priority)
+        public GroupTicketStatusInformation(TicketPriorities priority)
         {
             TicketConverter converter = new TicketConverter();
             PriorityConditions cond = converter.GetPriorityConditions();
@@ -206,7 +196,7 @@ namespace Evtaria.Web.UI
             }
         }
 
-        public TicketConverter.TicketPriorities Priority
+        public TicketPriorities Priority
         {
             get
             {
@@ -382,7 +372,7 @@ namespace Evtaria.Web.UI
             }
         }
 
-        private TicketConverter.TicketPriorities m_Priority;
+        private TicketPriorities m_Priority;
         /// <summary>
         /// -1 marks a count as not set. The percentage properties treat an All that is not positive
         /// as 0%.

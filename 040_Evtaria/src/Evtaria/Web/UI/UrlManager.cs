@@ -90,19 +90,19 @@ namespace Evtaria.Web.UI
 			string strReturnValue="";
 			
 			List<RequestParam> parameters = new List<RequestParam>();
-			parameters.Add(new RequestParam(Evtaria.Web.Helper.RequestParam.ReqParams.Ca, BasePage.StandardPageActions.edit.ToString()));
-			parameters.Add(new RequestParam(Evtaria.Web.Helper.RequestParam.ReqParams.Ui, iUserID.ToString()));
+			parameters.Add(new RequestParam(Evtaria.Web.Helper.RequestParam.ReqParams.action, BasePage.StandardPageActions.edit.ToString()));
+			parameters.Add(new RequestParam(Evtaria.Web.Helper.RequestParam.ReqParams.id, iUserID.ToString()));
 			// Users who are not subscription users are sent to Users.aspx with the
 			// EventAlarmSubscriber role hint; subscription users go to SubscriptionUsers.aspx with
 			// their own role.
 			if(bIsSubscriptionUser == false)
 			{
-				parameters.Add(new RequestParam(Evtaria.Web.Helper.RequestParam.ReqParams.RoleHint,((int)Models.UserRole.EventAlarmSubscriber).ToString()));
+				parameters.Add(new RequestParam(Evtaria.Web.Helper.RequestParam.ReqParams.RoleHint,((int)Evtaria.Common.Definitions.EnterpriseAlert.SystemRoles.EventAlarmSubscriber).ToString()));
 				strReturnValue = WebIOHelper.GetInstance().GetCompiledRequestUrl(parameters, "Users.aspx");
 			}
 			else
 			{
-				parameters.Add(new RequestParam(Evtaria.Web.Helper.RequestParam.ReqParams.RoleHint, ((int)Models.UserRole.SubscriptionUser).ToString()));
+				parameters.Add(new RequestParam(Evtaria.Web.Helper.RequestParam.ReqParams.RoleHint, ((int)Evtaria.Common.Definitions.EnterpriseAlert.SystemRoles.SubscriptionUser).ToString()));
 				strReturnValue = WebIOHelper.GetInstance().GetCompiledRequestUrl(parameters, "SubscriptionUsers.aspx");
 			}
 
@@ -454,12 +454,12 @@ namespace Evtaria.Web.UI
 
       // Base64 keeps "?", "&" and "=" of the return URL from breaking the destination's query.
       string strEncodedReturnUrl = Convert.ToBase64String(ASCIIEncoding.UTF8.GetBytes(strReturnUrl));
-      return WebIOHelper.GetInstance().AddRequestParamToExistingUrl(new RequestParam(RequestParam.ReqParams.Page, strEncodedReturnUrl), strDestinationUrl);
+      return WebIOHelper.GetInstance().AddRequestParamToExistingUrl(new RequestParam(RequestParam.ReqParams.page, strEncodedReturnUrl), strDestinationUrl);
     }
 
     public static bool IsRequestingPageSet()
     {
-      return !string.IsNullOrEmpty(WebIOHelper.GetInstance().GetRequestParamString(RequestParam.ReqParams.Page));
+      return !string.IsNullOrEmpty(WebIOHelper.GetInstance().GetRequestParamString(RequestParam.ReqParams.page));
     }
 
     public static void ReturnToRequestingPage(HttpResponse response)
@@ -473,7 +473,7 @@ namespace Evtaria.Web.UI
 
     public static string GetRequestedPage()
     {
-      string strRequestedPage = WebIOHelper.GetInstance().GetRequestParamString(RequestParam.ReqParams.Page);
+      string strRequestedPage = WebIOHelper.GetInstance().GetRequestParamString(RequestParam.ReqParams.page);
       if (!string.IsNullOrEmpty(strRequestedPage))
       {
         try

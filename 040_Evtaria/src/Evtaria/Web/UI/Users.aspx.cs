@@ -4,9 +4,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web.UI;
+using Evtaria.Web.UI;
 
-namespace Evtaria.Web.UI
-{
     public partial class Users : UsersPage
     {
         #region Class Methods
@@ -244,4 +243,3 @@ namespace Evtaria.Web.UI
         }
         #endregion
     }
-}

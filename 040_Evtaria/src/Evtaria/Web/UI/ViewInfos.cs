@@ -13,26 +13,14 @@ using Evtaria.Common.Definitions.EnterpriseAlert;
 using Constants = Evtaria.Common.Definitions.EnterpriseAlert.Constants;
 
 using Evtaria.DataAccess.EA.Database;
-using Evtaria.DataAccess.EA.Monitoring;
 using Evtaria.DataAccess.EA.Profiles;
 using Evtaria.DataAccess.EA.Schedules;
-using Evtaria.DataAccess.EA.SubscriptionKeywords;
-using Evtaria.DataAccess.EA.WebSettings;
 
 using Evtaria.Xml;
 
 using Evtaria.Web;
-using Evtaria.Web.Profiles;
-using Evtaria.Web.Settings;
 using Evtaria.Web.UI;
 using Evtaria.Web.UI.Alerts;
-using Evtaria.Web.UI.ConfigurationControls;
-using Evtaria.Web.UI.ItemSelectionControls;
-using Evtaria.Web.UI.ItemSelectionControls.EA;
-using Evtaria.Web.UI.Controls.ItemSelectionControl.SchedulesList;
-using Evtaria.Web.UI.ItemSelectionControls.EN;
-using Evtaria.Web.UI.ItemSelectionControls.EnterpriseAlert.Profiles.Users;
-using Evtaria.Web.UI.TabControl;
 
 namespace Evtaria.Web.UI
 {
@@ -119,11 +107,11 @@ namespace Evtaria.Web.UI
             MessagesActiveBufferedCount = AlertNotifications.Count(a => a.IsActiveBuffered);
             // Submitting means the message already has an index but its status is still unknown.
             MessagesSubmittingCount = AlertNotifications.Count(a => a.TicketMessage.MSGINDEX > 0 && a.TicketMessage.MessageStatus == Constants.TicketMessageStatus.Unknown);
-            IsPending = alert.Status == AlertStatus.Monitoring;
+            IsPending = alert.Status == AlertStatus.Open;
 
             // This loop reads the caller's list, not the filtered copy, so pending entries removed
             // for an inactive workflow still clear IsPending. IsPending stays true only while the
-            // alert is monitoring and no message has an index or a known status.
+            // alert is open and no message has an index or a known status.
             foreach (AlertNotification am in alertNotifications)
             {
                 if (am.TicketMessage.MSGINDEX > 0 || am.MessageStatus != Constants.TicketMessageStatus.Unknown)
@@ -138,7 +126,7 @@ namespace Evtaria.Web.UI
             #endregion
 
             #region AckTimeLimitField
-            if (alert.Status == AlertStatus.Monitoring)
+            if (alert.Status == AlertStatus.Open)
             {
                 var timelimit = TimeSpan.Zero;
 
@@ -214,7 +202,7 @@ namespace Evtaria.Web.UI
             }
             else
             {
-                // Outside monitoring no limit is shown, and AckTimeLimit is zero.
+                // Outside the open status no limit is shown, and AckTimeLimit is zero.
                 AckTimeLimitField = String.Empty;
                 this.AckTimeLimit = TimeSpan.Zero;
             }
@@ -255,7 +243,7 @@ namespace Evtaria.Web.UI
             // Pending and Unknown statuses hide the content and show the not-available text
             // instead.
             userStatusField.IsContentVisible = this.UserNotificationStatus != UserNotificationWorkflowStatuses.Pending && this.UserNotificationStatus != UserNotificationWorkflowStatuses.Unknown;
-            userStatusField.ContentNoneText = Evtaria.Web.UI.Resources.StringTable.ALERT_DETAILS_NM_NA;
+            userStatusField.ContentNoneText = Resources.StringTable.ALERT_DETAILS_NM_NA;
 
             UserStatusField = userStatusField;
 
@@ -276,7 +264,7 @@ namespace Evtaria.Web.UI
             else
             {
                 replyField.IsContentVisible = false;
-                replyField.ContentNoneText = Evtaria.Web.UI.Resources.StringTable.ALERT_DETAILS_NM_NA;
+                replyField.ContentNoneText = Resources.StringTable.ALERT_DETAILS_NM_NA;
             }
 
             ReplyViaField = replyField;
@@ -295,7 +283,7 @@ namespace Evtaria.Web.UI
         private string GetName(string strProfName)
         {
             string strFullname = ProfileDataManager.GetProfileFullnameByUsername(strProfName);
-            if (this.Alert.Type == AlertTypes.Subscription)
+            if (this.Alert.Type == AlertTypes.SubscriptionUser)
             {
                 // For subscription alerts, the subscription profile's name is tried when the
                 // normal full name is empty or just repeats the user name. It is used only if it
@@ -373,15 +361,15 @@ namespace Evtaria.Web.UI
                 case Constants.TicketMessageStatus.Forwarded:
                     return UserNotificationWorkflowStatuses.Forwarded;
                 default:
-                    // A delivered status maps by priority. Normal gives Delivered. Essential gives
+                    // A delivered status maps by priority. Low gives Delivered. Major gives
                     // AcknowledgedDelivered only for non-broadcast alerts, and Critical only for
                     // broadcast or callback alerts. Any other case falls through to the workflow
                     // checks.
-                    if (this.Alert.Priority == TicketPriorities.Normal && userStatus.Value == Constants.TicketMessageStatus.Delivered)
+                    if (this.Alert.Priority == TicketPriorities.Low && userStatus.Value == Constants.TicketMessageStatus.Delivered)
                     {
                         return UserNotificationWorkflowStatuses.Delivered;
                     }
-                    else if (!IsBroadcast && this.Alert.Priority == TicketPriorities.Essential && userStatus.Value == Constants.TicketMessageStatus.Delivered)
+                    else if (!IsBroadcast && this.Alert.Priority == TicketPriorities.Major && userStatus.Value == Constants.TicketMessageStatus.Delivered)
                     {
                         return UserNotificationWorkflowStatuses.AcknowledgedDelivered;
                     }
@@ -389,7 +377,7 @@ namespace Evtaria.Web.UI
                     {
                         return UserNotificationWorkflowStatuses.AcknowledgedDelivered;
                     }
-                    else if (Alert.Status == AlertStatus.Monitoring)
+                    else if (Alert.Status == AlertStatus.Open)
                     {
                         if (IsPending)
                         {
@@ -487,9 +475,9 @@ namespace Evtaria.Web.UI
             switch (status)
             {
                 case UserNotificationWorkflowStatuses.Notifying:
-                    return Evtaria.Web.UI.Resources.StringTable.TICKET_USER_STATUS_NOTIFYING;
+                    return Resources.StringTable.TICKET_USER_STATUS_NOTIFYING;
                 case UserNotificationWorkflowStatuses.Waiting:
-                    return Evtaria.Web.UI.Resources.StringTable.TICKET_USER_STATUS_WAITING;
+                    return Resources.StringTable.TICKET_USER_STATUS_WAITING;
 
                 case UserNotificationWorkflowStatuses.Declined:
                     return AlertNotificationManager.GetMessageStatusFromStringTable(Constants.TicketMessageStatus.NotAccepted);
@@ -526,9 +514,9 @@ namespace Evtaria.Web.UI
             switch (status)
             {
                 case UserNotificationWorkflowStatuses.Notifying:
-                    return Evtaria.Web.UI.Resources.StringTable.TICKET_STATUS_NOTIFY_DESC;
+                    return Resources.StringTable.TICKET_STATUS_NOTIFY_DESC;
                 case UserNotificationWorkflowStatuses.Waiting:
-                    return Evtaria.Web.UI.Resources.StringTable.TICKET_STATUS_WAITING_DESC;                
+                    return Resources.StringTable.TICKET_STATUS_WAITING_DESC;                
                 default:
                     return string.Empty;
             }

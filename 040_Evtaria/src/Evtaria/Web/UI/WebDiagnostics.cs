@@ -14,13 +14,7 @@ using Resources;
 using System.Web;
 
 using Evtaria.Web.UI.Controls;
-using Evtaria.Web.Helper.Localization;
 using Evtaria.Common;
-using Evtaria.Web.Configuration;
-using Evtaria.Common.Configuration;
-using Evtaria.Common.CommonResources;
-using Evtaria.Web.Common.CommonResources;
-using WebPortalInitData = Evtaria.Web.Configuration.WebPortalInitData;
 using static Evtaria.Common.Logging.CTraceLogger;
 using Evtaria.Common.ModuleSettings;
 
@@ -141,7 +135,7 @@ namespace Evtaria.Web.UI
 
                 // save this information to the global web server "static" variable so that the write operation
                 // gets properly recorded
-                HttpContextManager.SetHttpObject(HttpContextManager.HttpStore.ApplicationState,
+                HttpContextManager.SetHttpObject(HttpContextManager.HttpStore.Application,
                     "WEB_PORTAL_LOG_FILE_PATH", strPath);
 
             }
@@ -165,7 +159,7 @@ namespace Evtaria.Web.UI
             new CTraceLogger();
             // A path stored earlier by SetLoggingSettings or SetLogFormatAndLogDirectory takes
             // precedence over the default Logs\Webportal.log under the application root.
-            string loggingFile = HttpContextManager.GetHttpObject(HttpContextManager.HttpStore.ApplicationState, "WEB_PORTAL_LOG_FILE_PATH") as string;
+            string loggingFile = HttpContextManager.GetHttpObject(HttpContextManager.HttpStore.Application, "WEB_PORTAL_LOG_FILE_PATH") as string;
             if (string.IsNullOrEmpty(loggingFile))
             {
                 loggingFile = HttpContext.Current.Server.MapPath("~") + "\\Logs\\Webportal.log";
@@ -179,7 +173,7 @@ namespace Evtaria.Web.UI
             Logger.LoggingLevel = ApplicationSettings.LoggingLevel;
             // The trace listener is registered only at the Debug level, so Debug.Write output
             // reaches the web log only while debug logging is configured.
-            if (Logger.LoggingLevel == CTraceLogger.ELoggingLevel.Debug)
+            if (Logger.LoggingLevel == CTraceLogger.ELoggingLevel.DEBUG)
             {
                 Logger.EnableTrace = false;
                 m_WebLoggerTraceListener = new WebLoggerTraceListener(Logger);
@@ -330,7 +324,7 @@ namespace Evtaria.Web.UI
             // Existing files are moved from the old directory into the new one even when setting
             // the new path failed.
             CTraceLogger.MoveLogFiles(loggingDir, strLoggingDir, false);
-            HttpContextManager.SetHttpObject(HttpContextManager.HttpStore.ApplicationState,
+            HttpContextManager.SetHttpObject(HttpContextManager.HttpStore.Application,
                 "WEB_PORTAL_LOG_FILE_PATH", strFilePath);
 
             // restore the EnableLogging value
@@ -492,7 +486,7 @@ namespace Evtaria.Web.UI
         {
             try
             {
-                var stringOfExceptionInformation = Logger.FormatExceptionLogString(ex, true);
+                var stringOfExceptionInformation = Logger.FormatExceptionLogString(ex, true, -1);
                 // Calling source.ToString on a null source throws, and the catch below swallows
                 // it. The default overloads pass String.Empty to avoid this.
                 var sourceInformation = source.ToString();

@@ -78,7 +78,7 @@ namespace Evtaria.Web.UI
             m_Logger.GetCallerClassAndMethod(3, ref strCallerClassName, ref strCallerMethodName);
 
             // must call Log-method for log rotation...
-            m_Logger.Log(CTraceLogger.ELoggingLevel.Debug, strCallerClassName, strCallerMethodName, "", m_sbBuffer.ToString());
+            m_Logger.Log(CTraceLogger.ELoggingLevel.DEBUG, strCallerClassName, strCallerMethodName, "", m_sbBuffer.ToString());
 
             m_sbBuffer = new StringBuilder();
         }

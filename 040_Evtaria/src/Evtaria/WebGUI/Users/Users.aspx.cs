@@ -1,38 +1,27 @@
-namespace Evtaria.WebGUI.Users
-{
     using AjaxControlToolkit;
     using Evtaria.Common;
-    using Evtaria.Common.AppConfiguration;
     using Evtaria.Common.Definitions;
-    using Evtaria.Common.Diagnostics;
     using Evtaria.Common.Helper;
-    using Evtaria.Common.ManagedDesktop;
     using Evtaria.Common.Security;
     using Evtaria.DataAccess.EA;
-    using Evtaria.DataAccess.EA.Cache;
     using Evtaria.DataAccess.EA.Callouts;
     using Evtaria.DataAccess.EA.Database;
     using Evtaria.DataAccess.EA.Profiles;
-    using Evtaria.DataAccess.EA.Users.DataTransferObjects;
-    using Evtaria.DataAccess.EA.Users.Dependencies;
     using Evtaria.Messaging;
     using Evtaria.Models.AccessControl;
     using Evtaria.Models.Callouts;
     using Evtaria.Models.Common;
-    using Evtaria.Models.EscalationChains;
     using Evtaria.Models.Profiles;
-    using Evtaria.Net.Services.Core.Fundamentals.UserManagement;
     using Evtaria.Web.UI;
     using Evtaria.Web.UI.Controls.DropDownMenu;
-    using Evtaria.Web.UI.Controls.MediaAddressService;
     using Evtaria.Web.UI.Controls.MessageMasterTable;
+    using Evtaria.Web.UI.Controls.PopupSelection;
     using Evtaria.Web.UI.Controls.SearchPanel;
     using Evtaria.Web.UI.Controls.TabControl;
     using Evtaria.Web.UI.Controls.Validators;
-    using Evtaria.Web.UI.EscalationChains;
+    using RegularExpressionValidator = Evtaria.Web.UI.Controls.Validators.RegularExpressionValidator;
     using Evtaria.Web.UI.License;
     using Evtaria.Web.UI.Users;
-    using Evtaria.Web.UI.Validators;
     using Evtaria.Web.Security;
     using Resources;
     using System;
@@ -43,7 +32,6 @@ namespace Evtaria.WebGUI.Users
     using System.Web.UI;
     using System.Web.UI.HtmlControls;
     using System.Web.UI.WebControls;
-    using Control = Evtaria.Web.UI.Controls.Control;
     using FileUpload = System.Web.UI.WebControls.FileUpload;
 
     using UserManager = Evtaria.Web.UI.Users.UserManager;
@@ -760,4 +748,3 @@ namespace Evtaria.WebGUI.Users
 
         #endregion
     }
-}

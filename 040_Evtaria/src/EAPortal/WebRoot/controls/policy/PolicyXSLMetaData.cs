@@ -1,20 +1,15 @@
-using Evtaria.Common.ApplicationSettings.Entities;
-using Evtaria.Common.Configuration;
 using Evtaria.Common.Definitions;
 using Evtaria.Common.Definitions.EnterpriseAlert;
 using Evtaria.Common.ExceptionHandling;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.DataAccess.EA.Policies;
-using Evtaria.DataAccess.EA.SearchHierarchy.Connected;
 using Evtaria.Web;
 using Evtaria.Web.UI;
 using Evtaria.Web.UI.Controls;
-using Evtaria.Web.UI.Controls.Search;
 using Evtaria.Web.UI.Modules;
 using Evtaria.Web.UI.Policies;
-using Evtaria.Web.UI.Security;
 using Evtaria.Xml;
-using Evtaria.Xml.Meta.EnterpriseAlert;
+using static Evtaria.Xml.Meta.EnterpriseAlert;
 using Evtaria.Xml.UserMessages;
 using Evtaria.Xml.Xsl;
 using System;
@@ -23,7 +18,6 @@ using System.Data.Linq.SqlClient;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.Xml;
-using HttpRequestExtensions = Evtaria.Common.Definitions.EnterpriseAlert.HttpRequestExtensions;
 
 namespace EAPortal.WebRoot.controls.policy
 {

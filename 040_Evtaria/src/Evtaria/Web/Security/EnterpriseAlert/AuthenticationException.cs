@@ -79,7 +79,7 @@ namespace Evtaria.Web.Security.EnterpriseAlert
         // no value found --> no logging
         return;
       }
-      CTraceLogger.ELoggingLevel loggingLevel = CTraceLogger.ELoggingLevel.Error;
+      CTraceLogger.ELoggingLevel loggingLevel = CTraceLogger.ELoggingLevel.ERROR;
       try
       {
         // Enum.Parse is case-sensitive here and also accepts numeric strings.
@@ -88,7 +88,7 @@ namespace Evtaria.Web.Security.EnterpriseAlert
       catch (Exception)
       {
         // unacceptable value found --> log error level
-        loggingLevel = CTraceLogger.ELoggingLevel.Error;
+        loggingLevel = CTraceLogger.ELoggingLevel.ERROR;
       }
 
       // get the application log path - calculate it dynamically , depending where the request comes from

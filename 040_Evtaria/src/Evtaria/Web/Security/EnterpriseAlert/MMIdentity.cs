@@ -8,16 +8,14 @@ using System.Web.Security;
 using System.Web.UI;
 using Evtaria.Common.Definitions;
 using Evtaria.Common.Definitions.EnterpriseAlert;
-using Evtaria.Common.Definitions.MediaType;
+using static Evtaria.Common.Definitions.MediaType;
 using Evtaria.Common.Logging;
 using Evtaria.DataAccess.EA.AccessControl;
 using Evtaria.Web;
 using Evtaria.Web.Http;
-using Evtaria.Web.Settings;
 using Evtaria.Web.UI;
 using Evtaria.Web.UI.EnterpriseAlert;
 using Evtaria.Models.AccessControl;
-using Evtaria.Models.Configuration;
 using Evtaria.Models.Profiles;
 using EAPortal.Auth;
 
@@ -345,7 +343,7 @@ namespace Evtaria.Web.Security.EnterpriseAlert
 
             CTraceLogger logger = webDiagnostics.Logger;
             // Returns before the costly stack walk unless the logger is at Debug level.
-            if (logger == null || logger.LoggingLevel != CTraceLogger.ELoggingLevel.Debug)
+            if (logger == null || logger.LoggingLevel != CTraceLogger.ELoggingLevel.DEBUG)
                 return;
 
             // Do the work...
@@ -406,7 +404,7 @@ namespace Evtaria.Web.Security.EnterpriseAlert
             switch (mediaType)
             {
                 case MediaTypes.MobilePhone:
-                case MediaTypes.SMS:
+                case MediaTypes.Sms:
                     {
                         return AddressMobile;
                     }
@@ -445,7 +443,7 @@ namespace Evtaria.Web.Security.EnterpriseAlert
             {
                 // Returns a fresh object on every call that grants full add, edit, read and
                 // delete. It ignores the user's roles.
-                return new SecurityPermission(Permissions.FULLADD | Permissions.FULLEDIT | Permissions.READFULL | Permissions.FULLDELETE);
+                return new SecurityPermission(Permissions.Add | Permissions.Edit | Permissions.Read | Permissions.Delete);
             }
         }
 
@@ -457,7 +455,7 @@ namespace Evtaria.Web.Security.EnterpriseAlert
         public ISecurityPermission GetPermissionsForWebItem(string strWebItemName)
         {
             // The web item name is not used; every item gets the same full permission set.
-            return new SecurityPermission(Permissions.FULLADD | Permissions.FULLEDIT | Permissions.READFULL | Permissions.FULLDELETE);
+            return new SecurityPermission(Permissions.Add | Permissions.Edit | Permissions.Read | Permissions.Delete);
         }
 
         /// <summary>
@@ -469,7 +467,7 @@ namespace Evtaria.Web.Security.EnterpriseAlert
         {
             get
             {
-                return new SecurityPermission(Permissions.FULLADD | Permissions.FULLEDIT | Permissions.READFULL | Permissions.FULLDELETE);
+                return new SecurityPermission(Permissions.Add | Permissions.Edit | Permissions.Read | Permissions.Delete);
             }
         }
 
@@ -480,7 +478,7 @@ namespace Evtaria.Web.Security.EnterpriseAlert
         /// <returns></returns>
         ISecurityPermission ISecurityIdentity.GetPermissionsForWebItem(string strWebItemName)
         {
-            return new SecurityPermission(Permissions.FULLADD | Permissions.FULLEDIT | Permissions.READFULL | Permissions.FULLDELETE);
+            return new SecurityPermission(Permissions.Add | Permissions.Edit | Permissions.Read | Permissions.Delete);
         }
 
         #endregion

@@ -4,10 +4,10 @@ using System.Web.Security;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using EAPortal.Data;
-using EAPortal.Data.MMEA;
+using static EAPortal.Data.MMEA;
 using Evtaria.Common.Definitions;
 using Evtaria.Common.Definitions.EnterpriseAlert;
-using Evtaria.Common.Definitions.MediaType;
+using static Evtaria.Common.Definitions.MediaType;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.DataAccess.EA.AccessControl;
 using System.Data.SqlClient;
@@ -18,9 +18,6 @@ using Evtaria.Common.Logging;
 using Evtaria.Web.Security;
 using Evtaria.Web.UI;
 using Evtaria.Web.UI.EnterpriseAlert;
-using Evtaria.DataAccess.EA.GlobalSettings;
-using Evtaria.DataAccess.EA.Utilities;
-using Evtaria.Web.Cache;
 
 namespace Evtaria.Web.Security.EnterpriseAlert
 {
@@ -400,7 +397,7 @@ namespace Evtaria.Web.Security.EnterpriseAlert
         public override string[] GetAllRoles()
         {
             // The only role reported is Admin.
-            return new string[] { SystemRoles.Admin.ToString() };
+            return new string[] { SystemRoles.Administrator.ToString() };
         }
 
         public override string[] GetRolesForUser(string username)
@@ -511,7 +508,7 @@ namespace Evtaria.Web.Security.EnterpriseAlert
         /// <summary>
         /// Starts with no permissions until the constructor sets them.
         /// </summary>
-        private Permissions m_Permissions = Permissions.NONE;
+        private Permissions m_Permissions = Permissions.None;
 
         public Permissions Permissions
         {
@@ -521,12 +518,12 @@ namespace Evtaria.Web.Security.EnterpriseAlert
         public bool ReadFull
         {
             // Every bit of READFULL must be set, not just one of them.
-            get { return ((int)this.m_Permissions & (int)Permissions.READFULL) == (int)Permissions.READFULL; }
+            get { return ((int)this.m_Permissions & (int)Permissions.Read) == (int)Permissions.Read; }
         }
 
         public bool ReadOwn
         {
-            get { return ((int)this.m_Permissions & (int)Permissions.READOWN) == (int)Permissions.READOWN; }
+            get { return ((int)this.m_Permissions & (int)Permissions.ReadOwn) == (int)Permissions.ReadOwn; }
         }
 
         public bool ReadAny
@@ -551,7 +548,7 @@ namespace Evtaria.Web.Security.EnterpriseAlert
         /// <returns></returns>
         public bool IsPermissionSet(Permissions permissionsToCheck)
         {
-            Permissions permissionsReallySet = Permissions.NONE;
+            Permissions permissionsReallySet = Permissions.None;
             return IsPermissionSet(permissionsToCheck, out permissionsReallySet, false);
         }
 
@@ -596,7 +593,7 @@ namespace Evtaria.Web.Security.EnterpriseAlert
             }
 
             // Nothing is there...
-            permissionsReallySet = Permissions.NONE;
+            permissionsReallySet = Permissions.None;
             return false;
         }
 
@@ -607,7 +604,7 @@ namespace Evtaria.Web.Security.EnterpriseAlert
         public bool IsReadPermissionGranted()
         {
             // A non-zero intersection with either read flag counts as granted.
-            if (((((int)Permissions.READFULL) | ((int)Permissions.READOWN)) & (int)m_Permissions) > 0)
+            if (((((int)Permissions.Read) | ((int)Permissions.ReadOwn)) & (int)m_Permissions) > 0)
                 return true;
 
             return false;
@@ -619,7 +616,7 @@ namespace Evtaria.Web.Security.EnterpriseAlert
         /// <returns></returns>
         public bool IsFullEditPermissionGranted()
         {
-            if ((((int)Permissions.FULLEDIT) & (int)m_Permissions) > 0)
+            if ((((int)Permissions.Edit) & (int)m_Permissions) > 0)
                 return true;
 
             return false;
@@ -631,7 +628,7 @@ namespace Evtaria.Web.Security.EnterpriseAlert
         /// <returns></returns>
         public bool IsEditOwnPermissionGranted()
         {
-            if ((((int)Permissions.EDITOWN) & (int)m_Permissions) > 0)
+            if ((((int)Permissions.EditOwn) & (int)m_Permissions) > 0)
                 return true;
 
             return false;
@@ -643,7 +640,7 @@ namespace Evtaria.Web.Security.EnterpriseAlert
         /// <returns></returns>
         public bool IsEditPermissionGranted()
         {
-            if ((((int)Permissions.EDITOWN | (int)Permissions.FULLEDIT) & (int)m_Permissions) > 0)
+            if ((((int)Permissions.EditOwn | (int)Permissions.Edit) & (int)m_Permissions) > 0)
                 return true;
 
             return false;
@@ -655,7 +652,7 @@ namespace Evtaria.Web.Security.EnterpriseAlert
         /// <returns></returns>
         public bool IsFullAddPermissionGranted()
         {
-            if ((((int)Permissions.FULLADD) & (int)m_Permissions) > 0)
+            if ((((int)Permissions.Add) & (int)m_Permissions) > 0)
                 return true;
 
             return false;
@@ -667,7 +664,7 @@ namespace Evtaria.Web.Security.EnterpriseAlert
         /// <returns></returns>
         public bool IsReadOwnPermissionGranted()
         {
-            if ((((int)Permissions.READOWN) & (int)m_Permissions) > 0)
+            if ((((int)Permissions.ReadOwn) & (int)m_Permissions) > 0)
                 return true;
 
             return false;
@@ -679,7 +676,7 @@ namespace Evtaria.Web.Security.EnterpriseAlert
         /// <returns></returns>
         public bool IsAddOwnPermissionGranted()
         {
-            if ((((int)Permissions.ADDOWN) & (int)m_Permissions) > 0)
+            if ((((int)Permissions.AddOwn) & (int)m_Permissions) > 0)
                 return true;
 
             return false;
@@ -691,7 +688,7 @@ namespace Evtaria.Web.Security.EnterpriseAlert
         /// <returns></returns>
         public bool IsAddPermissionGranted()
         {
-            if ((((int)Permissions.ADDOWN | (int)Permissions.FULLADD) & (int)m_Permissions) > 0)
+            if ((((int)Permissions.AddOwn | (int)Permissions.Add) & (int)m_Permissions) > 0)
                 return true;
 
             return false;
@@ -703,7 +700,7 @@ namespace Evtaria.Web.Security.EnterpriseAlert
         /// <returns></returns>
         public bool IsDeletePermissionGranted()
         {
-            if ((((int)Permissions.FULLDELETE | (int)Permissions.OWNDELETE) & (int)m_Permissions) > 0)
+            if ((((int)Permissions.Delete | (int)Permissions.DeleteOwn) & (int)m_Permissions) > 0)
                 return true;
 
             return false;
@@ -716,17 +713,17 @@ namespace Evtaria.Web.Security.EnterpriseAlert
         public void CopyFullPermissions(ref Permissions permissions)
         {
             // Bits are only added and never removed, so the target keeps whatever it already held.
-            if (this.IsPermissionSet(Permissions.FULLEDIT))
-                permissions |= Permissions.FULLEDIT;
+            if (this.IsPermissionSet(Permissions.Edit))
+                permissions |= Permissions.Edit;
 
-            if (this.IsPermissionSet(Permissions.READFULL))
-                permissions |= Permissions.READFULL;
+            if (this.IsPermissionSet(Permissions.Read))
+                permissions |= Permissions.Read;
 
-            if (this.IsPermissionSet(Permissions.FULLADD))
-                permissions |= Permissions.FULLADD;
+            if (this.IsPermissionSet(Permissions.Add))
+                permissions |= Permissions.Add;
 
-            if (this.IsPermissionSet(Permissions.FULLDELETE))
-                permissions |= Permissions.FULLDELETE;
+            if (this.IsPermissionSet(Permissions.Delete))
+                permissions |= Permissions.Delete;
         }
 
         /// <summary>
@@ -736,17 +733,17 @@ namespace Evtaria.Web.Security.EnterpriseAlert
         public void CopyOwnPermissions(ref Permissions permissions)
         {
             // Copies only the own-item flags; full flags in this object are left out.
-            if (this.IsPermissionSet(Permissions.EDITOWN))
-                permissions |= Permissions.EDITOWN;
+            if (this.IsPermissionSet(Permissions.EditOwn))
+                permissions |= Permissions.EditOwn;
 
-            if (this.IsPermissionSet(Permissions.READOWN))
-                permissions |= Permissions.READOWN;
+            if (this.IsPermissionSet(Permissions.ReadOwn))
+                permissions |= Permissions.ReadOwn;
 
-            if (this.IsPermissionSet(Permissions.ADDOWN))
-                permissions |= Permissions.ADDOWN;
+            if (this.IsPermissionSet(Permissions.AddOwn))
+                permissions |= Permissions.AddOwn;
 
-            if (this.IsPermissionSet(Permissions.OWNDELETE))
-                permissions |= Permissions.OWNDELETE;
+            if (this.IsPermissionSet(Permissions.DeleteOwn))
+                permissions |= Permissions.DeleteOwn;
         }
     }
 

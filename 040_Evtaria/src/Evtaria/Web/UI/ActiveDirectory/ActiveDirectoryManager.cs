@@ -5,9 +5,7 @@ using System.Web;
 using Evtaria.AppLogic.ServiceModel;
 using Evtaria.Common.Conversion;
 using Evtaria.Common.Definitions.EnterpriseAlert;
-using Evtaria.Common.Definitions.EntityDefaults;
 using Evtaria.DataAccess.EA;
-using Evtaria.Common.Definitions.General;
 using Evtaria.DataAccess.EA.ActiveDirectory;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.DataAccess.EA.Kernel;
@@ -15,15 +13,13 @@ using Evtaria.DataAccess.EA.Media;
 using Evtaria.Models;
 using Evtaria.Models.ActiveDirectory;
 using Evtaria.Models.Teams;
-using Evtaria.ServiceModel.ActiveDirectory;
-using Evtaria.Web.UI.CommandAPI;
 using Evtaria.Web.UI.License;
 using Evtaria.Web.UI.Roles;
 using Evtaria.Web.UI.Modules;
-using Evtaria.Common.Definitions.ProductDefaults;
 using Evtaria.DataAccess.EA.Tenants;
 using Evtaria.Web.UI.OnCall;
 using Evtaria.Web.UI.Tenants;
+using Evtaria.ServiceModel.ActiveDirectory;
 
 namespace Evtaria.Web.UI.ActiveDirectory
 {

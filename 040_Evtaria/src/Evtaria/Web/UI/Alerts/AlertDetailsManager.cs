@@ -18,29 +18,29 @@ using Evtaria.Common.Definitions;
 using Evtaria.DataAccess.EA.Alerts;
 using Evtaria.Models.Mobile;
 using Evtaria.Models.Mobile.Alerts;
-using Evtaria.Models.Users;
 using Evtaria.Web.Security;
 using Evtaria.Web.Security.EnterpriseAlert;
 using Evtaria.Web.UI.Roles;
-using Evtaria.Xml.Client.EventExchange;
-using Evtaria.Xml.Messaging.Outbound;
-using Evtaria.Xml.Meta.EnterpriseAlert;
+using static Evtaria.Xml.Meta.EnterpriseAlert;
 using Evtaria.Common;
 using Evtaria.Models.AccessControl;
 using Evtaria.Models.Profiles;
 using Evtaria.Common.Helper;
 using Evtaria.Web.UI.Users;
-using Evtaria.Walkins.Events;
-using Evtaria.Web.Services.EAConnectivityService;
-using Evtaria.Web.UI.Workflows;
 using Evtaria.Models.Policies;
 using Evtaria.DataAccess.EA.AccessControl;
 using Resources;
 using AlertStatusViews = Evtaria.Models.Alerts.AlertStatusViews;
+using AlertActions = Evtaria.Models.Alerts.AlertActions;
+using AlertStatus = Evtaria.Common.Definitions.EnterpriseAlert.AlertStatus;
+using EntityTypes = Evtaria.Common.Definitions.EnterpriseAlert.EntityTypes;
 
 
 namespace Evtaria.Web.UI.Alerts
 {
+    // the model class, not Evtaria.Web.UI.AlertNotification of the enclosing namespace
+    using AlertNotification = Evtaria.Models.Alerts.AlertNotification;
+
     public class AlertDetailsManager
     {
         public AlertDetailsManager(AlertDetailsManagerSettings settings)
@@ -86,7 +86,7 @@ namespace Evtaria.Web.UI.Alerts
                 // In chat rooms each action line gets a "name: " prefix. The display name is used,
                 // or the user name when the display name is blank. The prefix is written into the
                 // item itself, so running the merge twice on the same items adds it twice.
-                if (alert.AlertType == AlertTypes.ChatRoom)
+                if (alert.AlertType == AlertTypes.SkypeMeeting)
                 {
                     if (timelineItem is AlertActionTimelineItem)
                     {
@@ -111,7 +111,7 @@ namespace Evtaria.Web.UI.Alerts
                     // notification does not anchor on it.
                     if (timelineItem.Timestamp.UtcDateTime > d.Item1)
                     {
-                        if (alert.AlertType != AlertTypes.ChatRoom)
+                        if (alert.AlertType != AlertTypes.SkypeMeeting)
                         {
                             return d.Item2 == timelineItem.UserID;
                         }
@@ -165,7 +165,7 @@ namespace Evtaria.Web.UI.Alerts
         /// </summary>
         public static bool PerformAlertDetailsAction(UserInfo userInfo, int nAlertId, UIAlertActions action)
         {
-            ScopeTypes? scope = RoleManager.GetPermissionScope(userInfo, PermissionTypes.CloseOpenAlerts);
+            ScopeTypes? scope = RoleManager.GetPermissionScope(userInfo, PermissionTypes.CloseOtherAlerts);
             switch (action)
             {
                 case UIAlertActions.Acknowledge:
@@ -233,7 +233,7 @@ namespace Evtaria.Web.UI.Alerts
             }
             // The status is passed by its enum name, and the current user's name is recorded as
             // the actor.
-            AlertManager.UpdateAlertStatus(MMIdentity.Current.Name, new int[] { nAlertId }, AlertStatus.Cancelled.ToString(), null);
+            AlertManager.UpdateAlertStatus(MMIdentity.Current.Name, new int[] { nAlertId }, AlertStatus.Canceled.ToString(), null);
             return true;
         }
 
@@ -294,7 +294,7 @@ namespace Evtaria.Web.UI.Alerts
             {
                 details.VisibleActions.Add(UIAlertActions.Decline.ToString());
             }
-            if (alert.IsNew && AlertPermissionsManager.CanAcknowledge(alert) && !(((alert.IsTeamBroadcast && alert.Workflow == WorkflowActions.NotificationLogic) && (alert.Details != null && alert.Details.Responses.Where(r => r.Action == AlertActions.Acknowledge && r.Profile != null && r.Profile.ID == MMIdentity.Current.ID).FirstOrDefault() != null))))
+            if (alert.IsNew && AlertPermissionsManager.CanAcknowledge(alert) && !(((alert.IsTeamBroadcast && alert.Workflow == WorkflowActions.NotificationLogic) && (alert.Details != null && alert.Details.Responses.Where(r => r.Action == AlertActions.Accept && r.Profile != null && r.Profile.ID == MMIdentity.Current.ID).FirstOrDefault() != null))))
             {
                 details.VisibleActions.Add(UIAlertActions.Acknowledge.ToString());
             }
@@ -427,7 +427,7 @@ namespace Evtaria.Web.UI.Alerts
             {
                 // The event id is the first left entry and links to the system or normal journal
                 // page, depending on the event type.
-                leftEventProperties.Add(new UIAlertDetailsProperty { Label = StringTable.MATCHFIELD_EVENT_ID, Value = alert.Details.OriginatingEvent.EventID.ToString(), Link = alert.Details.OriginatingEventType == TriggerEventTypes.SystemEvents ? string.Format("JournalSystemDetails.aspx?action=view&id={0}", alert.Details.OriginatingEvent.Id) : string.Format("JournalEvents.aspx?action=view&id={0}", alert.Details.OriginatingEvent.Id) });
+                leftEventProperties.Add(new UIAlertDetailsProperty { Label = StringTable.MATCHFIELD_EVENT_ID, Value = alert.Details.OriginatingEvent.EventID.ToString(), Link = alert.Details.OriginatingEventType == TriggerEventTypes.SystemEvent ? string.Format("JournalSystemDetails.aspx?action=view&id={0}", alert.Details.OriginatingEvent.Id) : string.Format("JournalEvents.aspx?action=view&id={0}", alert.Details.OriginatingEvent.Id) });
                 // The event id entry counts as 2.8 units, so the first parameter goes to the right
                 // column.
                 infoCount1 = infoCount1 + 2.8f;
@@ -635,7 +635,7 @@ namespace Evtaria.Web.UI.Alerts
                         }
                         // Successful push notifications point to a fixed external page instead of
                         // the outbound message, so the message id is cleared.
-                        if (notification.SendingMedium == MediaType.MediaTypes.SignlPush && status == ConversionPartStatus.OK)
+                        if (notification.SendingMedium == MediaType.MediaTypes.SIGNL && status == ConversionPartStatus.OK)
                         {
                             conversationPart.OutboundMessageId = null;
                             conversationPart.StaticLink = "https://account.jalrolio.com/manage/Signls";
@@ -754,7 +754,7 @@ namespace Evtaria.Web.UI.Alerts
                         Icon = (response.Action == AlertActions.Forward ? "../images/stylized/actions/forward.png" : null),
                         IconClass = response.Action.ToString(),
                         Left = false,
-                        Status = ((response.Action == AlertActions.Acknowledge || response.Action == AlertActions.Close || response.Action == AlertActions.Forward) ? ConversionPartStatus.OK.ToString() : ConversionPartStatus.Failed.ToString()),
+                        Status = ((response.Action == AlertActions.Accept || response.Action == AlertActions.Close || response.Action == AlertActions.Forward) ? ConversionPartStatus.OK.ToString() : ConversionPartStatus.Failed.ToString()),
                         Time = DateTimeManager.GetDateTimeDisplayString(response.Timestamp, true),
                         Title = strTitle,
                         Comment = GetValue(GetResponseText(response.ResponseText)),
@@ -785,7 +785,7 @@ namespace Evtaria.Web.UI.Alerts
             if (!listNotificationsAndResponses.Any(d => d.Type == ConversationPartTypes.EscalatedToNextAlertDestination))
             {
                 // "Mixed" is the title when the alert has no single destination.
-                listNotificationsAndResponses.Insert(0, new UIAlertConversationPart { Type = ConversationPartTypes.EscalatedToNextAlertDestination, Left = false, Status = alert.Status.ToString() + (alert.Status == AlertStatus.Acknowledged || !alert.AcknowledgedTime.HasValue ? "" : " " + AlertStatus.Acknowledged.ToString()), Text = "", Time = DateTimeManager.GetDateTimeDisplayString(alert.CreationTime, true), EscalationTime = null, Title = (alert.Destination != null ? alert.Destination.DisplayName : "Mixed"), IsCurrentDestination = true });
+                listNotificationsAndResponses.Insert(0, new UIAlertConversationPart { Type = ConversationPartTypes.EscalatedToNextAlertDestination, Left = false, Status = alert.Status.ToString() + (alert.Status == AlertStatus.Accepted || !alert.AcknowledgedTime.HasValue ? "" : " " + AlertStatus.Accepted.ToString()), Text = "", Time = DateTimeManager.GetDateTimeDisplayString(alert.CreationTime, true), EscalationTime = null, Title = (alert.Destination != null ? alert.Destination.DisplayName : "Mixed"), IsCurrentDestination = true });
             }
             // The final repeat hint is only added when the loop ended on the current escalation
             // step and the last recipient has not answered. Unlike the hint inside the loop, it
@@ -997,7 +997,7 @@ namespace Evtaria.Web.UI.Alerts
                 bool bIsCurrentDestination = (alertDestinationId != null ? dest.Id == alertDestinationId.Value : false);
                 // The current step also gets " Acknowledged" when the alert was acknowledged and
                 // the step's own status says otherwise.
-                UIAlertConversationPart conversationPart = new UIAlertConversationPart { Type = ConversationPartTypes.EscalatedToNextAlertDestination, Icon = "../images/stylized/properties/user_24.png", Left = false, Status = dest.Status.ToString() + (dest.Status != AlertStatus.Acknowledged && alert.AcknowledgedTime.HasValue && bIsCurrentDestination ? " " + AlertStatus.Acknowledged.ToString() : ""), Text = strReason, Time = strTimeDisplay, EscalationTime = dest.CreationTime, Title = strDestination, IsCurrentDestination = bIsCurrentDestination };
+                UIAlertConversationPart conversationPart = new UIAlertConversationPart { Type = ConversationPartTypes.EscalatedToNextAlertDestination, Icon = "../images/stylized/properties/user_24.png", Left = false, Status = dest.Status.ToString() + (dest.Status != AlertStatus.Accepted && alert.AcknowledgedTime.HasValue && bIsCurrentDestination ? " " + AlertStatus.Accepted.ToString() : ""), Text = strReason, Time = strTimeDisplay, EscalationTime = dest.CreationTime, Title = strDestination, IsCurrentDestination = bIsCurrentDestination };
                 listConversation.Add(conversationPart);
             }
         }
@@ -1007,7 +1007,7 @@ namespace Evtaria.Web.UI.Alerts
         /// </summary>
         private static ConversionPartStatus GetNotificationStatus(AlertNotification notification)
         {
-            if (notification.MessageStatus != null && notification.MessageStatus.Value == MessageStatuses.Queued)
+            if (notification.MessageStatus != null && notification.MessageStatus.Value == MessageStatuses.buffered)
             {
                 return ConversionPartStatus.OK;
             }
@@ -1064,7 +1064,7 @@ namespace Evtaria.Web.UI.Alerts
                 case (ConversionPartStatus.Failed):
                     // A voice call is reported as skipped when the first message was acknowledged
                     // and the destination is the user who raised the alert.
-                    if (notification.MsgIndex != null && notification.MsgIndex == 0 && notification.SendingMedium == MediaType.MediaTypes.Voice && notification.AlertMessageStatus == Constants.TicketMessageStatus.Acknowledged && alert.Details != null && alert.Details.SourceUser != null && notification.ParentUserNotification != null && notification.ParentUserNotification.Destination != null && alert.Details.SourceUser.Equals(notification.ParentUserNotification.Destination))
+                    if (notification.MsgIndex != null && notification.MsgIndex == 0 && notification.SendingMedium == MediaType.MediaTypes.VTS && notification.AlertMessageStatus == Constants.TicketMessageStatus.Acknowledged && alert.Details != null && alert.Details.SourceUser != null && notification.ParentUserNotification != null && notification.ParentUserNotification.Destination != null && alert.Details.SourceUser.Equals(notification.ParentUserNotification.Destination))
                     {
                         return string.Format(StringTable.AC_ALERTDETAILS_CONVERSATION_CALL_SKIPPED, notification.ParentUserNotification.Destination.DisplayName);
                     }
@@ -1083,7 +1083,7 @@ namespace Evtaria.Web.UI.Alerts
                     {
                         // A queued message is reported as held back by flood protection rather
                         // than as sent.
-                        if (notification.MessageStatus != null && notification.MessageStatus.Value == MessageStatuses.Queued)
+                        if (notification.MessageStatus != null && notification.MessageStatus.Value == MessageStatuses.buffered)
                         {
                             return string.Format(StringTable.AC_ALERTDETAILS_CONVERSATION_FLOOD_PROTECTED, notification.ParentUserNotification.Destination.DisplayName);
                         }
@@ -1159,7 +1159,7 @@ namespace Evtaria.Web.UI.Alerts
             {
                 switch (action)
                 {
-                    case (AlertActions.Acknowledge):
+                    case (AlertActions.Accept):
                         return StringTable.AC_ALERTDETAILS_ACTION_ACKNOWLEDGED;
                     case (AlertActions.Cancel):
                         return StringTable.AC_ALERTDETAILS_ACTION_CANCELED;
@@ -1187,7 +1187,7 @@ namespace Evtaria.Web.UI.Alerts
             string strDisplayText;
             switch (action)
             {
-                case (AlertActions.Acknowledge):
+                case (AlertActions.Accept):
                     strDisplayText = StringTable.AC_ALERTDETAILS_ACTION_ACKNOWLEDGED;
                     break;
                 case (AlertActions.Cancel):
@@ -1214,11 +1214,11 @@ namespace Evtaria.Web.UI.Alerts
                     break;
             }
             conversationPart.Text = strDisplayText;
-            if (response.Profile != null && response.Profile.Type == EntityTypes.Account && !string.IsNullOrEmpty(response.Profile.Name))
+            if (response.Profile != null && response.Profile.Type == EntityTypes.User && !string.IsNullOrEmpty(response.Profile.Name))
             {
                 switch (action)
                 {
-                    case (AlertActions.Acknowledge):
+                    case (AlertActions.Accept):
                         conversationPart.Text = string.Format(StringTable.AC_ALERTDETAILS_ACTION_ACKNOWLEDGED_BY, response.Profile.Name);
                         break;
                     case (AlertActions.Close):
@@ -1472,7 +1472,7 @@ namespace Evtaria.Web.UI.Alerts
                     {
                         strTmpAlertStatus = StringTable.ALERT_VIEW_ACKNOWLEDGED;
                     }
-                    else if (m_alert.Status == AlertStatus.Resolved)
+                    else if (m_alert.Status == AlertStatus.Closed)
                     {
                         strTmpAlertStatus = StringTable.ALERT_VIEW_CLOSED;
                     }
@@ -1510,10 +1510,10 @@ namespace Evtaria.Web.UI.Alerts
                             {
                                 switch (m_alert.Status)
                                 {
-                                    case (AlertStatus.Cancelled):
+                                    case (AlertStatus.Canceled):
                                         strReason = StringTable.ALERT_DETAILS_REASON_CANCELED;
                                         break;
-                                    case (AlertStatus.Cancelling):
+                                    case (AlertStatus.Canceling):
                                         strReason = StringTable.ALERT_DETAILS_REASON_CANCELING;
                                         break;
                                     case (AlertStatus.Error):
@@ -1522,7 +1522,7 @@ namespace Evtaria.Web.UI.Alerts
                                     case (AlertStatus.Failed):
                                         strReason = StringTable.ALERT_DETAILS_REASON_FAILED;
                                         break;
-                                    case (AlertStatus.Declined):
+                                    case (AlertStatus.NotAccepted):
                                         strReason = StringTable.ALERT_DETAILS_REASON_DECLINED;
                                         break;
                                     case (AlertStatus.Unanswered):
@@ -1607,7 +1607,7 @@ namespace Evtaria.Web.UI.Alerts
                 // they stay null.
                 if (m_alert.Workflow == WorkflowActions.NotificationLogic && m_alert.IsTeamBroadcast == false)
                 {
-                    AcknowledgeResponse = m_alert.Details.Responses.Where(r => r.Action == AlertActions.Acknowledge && r.Profile != null).FirstOrDefault();
+                    AcknowledgeResponse = m_alert.Details.Responses.Where(r => r.Action == AlertActions.Accept && r.Profile != null).FirstOrDefault();
                     CloseResponse = m_alert.Details.Responses.Where(r => r.Action == AlertActions.Close && r.Profile != null).FirstOrDefault();
                     DeclineResponse = m_alert.Details.Responses.Where(r => r.Action == AlertActions.Decline && r.Profile != null).FirstOrDefault();
                 }
@@ -1844,7 +1844,7 @@ namespace Evtaria.Web.UI.Alerts
                             // Acknowledge wins over close. Decline is used only when the alert
                             // ended declined.
                             AlertUserResponse response = AcknowledgeResponse != null ? AcknowledgeResponse : CloseResponse;
-                            if (response == null && m_alert.Status == AlertStatus.Declined)
+                            if (response == null && m_alert.Status == AlertStatus.NotAccepted)
                             {
                                 response = DeclineResponse;
                             }
@@ -1909,7 +1909,7 @@ namespace Evtaria.Web.UI.Alerts
             public void SetResolvedAfter()
             {
                 UIAlertDetailsProperty property = new UIAlertDetailsProperty();
-                if (m_alert.Status == AlertStatus.Resolved)
+                if (m_alert.Status == AlertStatus.Closed)
                 {
                     if (m_alert.ClosingTime.HasValue)
                     {
@@ -1931,7 +1931,7 @@ namespace Evtaria.Web.UI.Alerts
                     {
                         property.Value = StringTable.AC_DETAILS_NOT_YET_RESOLVED;
                     }
-                    else if (m_alert.Status == AlertStatus.Resolved)
+                    else if (m_alert.Status == AlertStatus.Closed)
                     {
                         property.Value = StringTable.AC_DETAILS_NOT_AVAILABLE;
                     }
@@ -1976,10 +1976,10 @@ namespace Evtaria.Web.UI.Alerts
                 property.Label = StringTable.AC_DETAILS_DESTINATION;
                 if (m_alert.Destination != null)
                 {
-                    if (m_alert.Destination.Type == EntityTypes.Team || m_alert.Destination.Type == EntityTypes.Schedule || m_alert.Destination.Type == EntityTypes.Escalation)
+                    if (m_alert.Destination.Type == EntityTypes.Team || m_alert.Destination.Type == EntityTypes.Schedule || m_alert.Destination.Type == EntityTypes.OnCall)
                     {
                         property.Value = m_alert.Destination.DisplayName;
-                        if(m_alert.Details.AlertingTimes == EAAlertingTimes.OnCallTime)
+                        if(m_alert.Details.AlertingTimes == EAAlertingTimes.OnCall)
                         {
                             property.Label = StringTable.AC_DETAILS_ON_CALL_TEAM;
                             property.Icon = "properties/user_headset_24.png";
@@ -1996,14 +1996,14 @@ namespace Evtaria.Web.UI.Alerts
                             property.Value = property.Value + string.Format(" ({0})", m_alert.Details.DestinationParent.DisplayName);
                         }
                     }
-                    else if (m_alert.Destination.Type == EntityTypes.SignlTeam)
+                    else if (m_alert.Destination.Type == EntityTypes.CloudTeam)
                     {
                         property.Value = m_alert.Destination.DisplayName;
                         property.Label = StringTable.AC_DETAILS_CLOUD_TEAM;
                         property.Icon = "properties/jalrolio_24.png";
                         property.CssClass = "jalrolio";
                     }
-                    else if (m_alert.Destination.Type == EntityTypes.Person)
+                    else if (m_alert.Destination.Type == EntityTypes.User)
                     {
                         property.Value = m_alert.Destination.DisplayName;
                         property.Label = StringTable.AC_DETAILS_USER;
@@ -2048,7 +2048,7 @@ namespace Evtaria.Web.UI.Alerts
                 UIAlertDetailsProperty property = new UIAlertDetailsProperty();
                 // A responsible person is only listed for alert types that need acknowledgement.
                 // For heartbeat alerts this applies only under the plain notification workflow.
-                bool bAckNeeded = m_alert.AlertType == AlertTypes.SystemAlert || m_alert.AlertType == AlertTypes.RosterAlert || m_alert.AlertType == AlertTypes.SystemUnknownAlert || m_alert.AlertType == AlertTypes.ChatRoom ||
+                bool bAckNeeded = m_alert.AlertType == AlertTypes.SystemAlert || m_alert.AlertType == AlertTypes.RosterAlert || m_alert.AlertType == AlertTypes.SystemUnknownAlert || m_alert.AlertType == AlertTypes.SkypeMeeting ||
                     ((m_alert.AlertType == AlertTypes.HeartbeatMonitorAlert || m_alert.AlertType == AlertTypes.HeartbeatUnknownAlert) && m_alert.Workflow == WorkflowActions.Notification); 
                 if (bAckNeeded && m_alert.AcknowledgedBy != null)
                 {

@@ -1,8 +1,6 @@
 using System;
 using System.Web;
-using Evtaria.Web.UI.Apps;
 using Evtaria.Models.Alerts;
-using Evtaria.Web.UI.Rotation;
 
 namespace Evtaria.Web.UI.Alerts
 {

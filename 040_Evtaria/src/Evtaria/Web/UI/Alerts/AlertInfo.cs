@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 
 using Evtaria.Common.Definitions;
+using Evtaria.Common.Definitions.EnterpriseAlert;
 using Evtaria.Models;
 using Evtaria.Models.Alerts;
 
@@ -94,7 +95,7 @@ namespace Evtaria.Web.UI.Alerts
             string notificationStatus = null;
             // A new alert shows who is being notified right now; an acknowledged alert shows who
             // acknowledged it.
-            if (alert.Status == EnterpriseAlert.AlertStatus.@new && alert.CurrentlyNotifying != null)
+            if (alert.Status == AlertStatus.Open && alert.CurrentlyNotifying != null)
             {
                 // DisplayName is preferred; Name is used when DisplayName is null or empty.
                 string destination = string.IsNullOrEmpty(alert.CurrentlyNotifying.DisplayName) ?
@@ -104,7 +105,7 @@ namespace Evtaria.Web.UI.Alerts
                 notificationStatus = string.Format(Resources.StringTable.ALERT_CENTER_NOTIFYING_FORMAT,
                     StringFormatter.ToMaxLengthStringCutRear(destination, 100, true));
             }
-            else if (alert.Status == EnterpriseAlert.AlertStatus.acknowledged && alert.AcknowledgedBy != null)
+            else if (alert.Status == AlertStatus.Accepted && alert.AcknowledgedBy != null)
             {
                 string ackBy = string.IsNullOrEmpty(alert.AcknowledgedBy.DisplayName) ?
                     alert.AcknowledgedBy.Name : alert.AcknowledgedBy.DisplayName;

@@ -35,17 +35,17 @@ namespace Evtaria.Web.UI.Alerts
         /// <summary>
         /// Returns an image url for the given priority.
         /// </summary>
-        public static string GetNotificationPriorityImageUrl(EnterpriseAlert.NotificationPriorities priority)
+        public static string GetNotificationPriorityImageUrl(NotificationPriorities priority)
         {
             switch (priority)
             {
-                case EnterpriseAlert.NotificationPriorities.High:
+                case NotificationPriorities.High:
                     return "../images/Alarm/alarm_16_high.png";
 
-                case EnterpriseAlert.NotificationPriorities.Low:
+                case NotificationPriorities.Low:
                     return "../images/Alarm/alarm_16_low.png";
 
-                case EnterpriseAlert.NotificationPriorities.Normal:
+                case NotificationPriorities.Normal:
                     return "../images/Alarm/alarm_16_normal.png";
             }
 
@@ -56,20 +56,20 @@ namespace Evtaria.Web.UI.Alerts
         /// <summary>
         /// Maps a severity to its icon; a severity with no case gives an empty string.
         /// </summary>
-        public static string GetAlertSeverityImageUrl(EnterpriseAlert.AlertSeverities severity)
+        public static string GetAlertSeverityImageUrl(AlertSeverities severity)
         {
             switch(severity)
             {
-                case EnterpriseAlert.AlertSeverities.All:
+                case AlertSeverities.UseFromEvent:
                     return @"../images/Alarm/install.png";
 
-                case EnterpriseAlert.AlertSeverities.Low:
+                case AlertSeverities.Low:
                     return @"../images/Alarm/bullet_square_blue.png";
 
-                case EnterpriseAlert.AlertSeverities.Major:
+                case AlertSeverities.Major:
                     return @"../images/Alarm/bullet_square_yellow.png";
 
-                case EnterpriseAlert.AlertSeverities.Critical:
+                case AlertSeverities.Critical:
                     return @"../images/Alarm/bullet_square_red.png";
             }
 
@@ -80,17 +80,17 @@ namespace Evtaria.Web.UI.Alerts
         /// Unlike the other icon helpers, these paths are app-relative ("~/") and need to be
         /// resolved before use.
         /// </summary>
-        public static string GetAlertWorkflowImageUrl(EnterpriseAlert.WorkflowActions workflow)
+        public static string GetAlertWorkflowImageUrl(WorkflowActions workflow)
         {
             switch (workflow)
             {
-                case EnterpriseAlert.WorkflowActions.Delete:
+                case WorkflowActions.ManualAck:
                     return "~/images/signal_flag_red.png";
 
-                case EnterpriseAlert.WorkflowActions.Escalate:
+                case WorkflowActions.AutoAckOnDelivery:
                     return "~/images/signal_flag_yellow.png";
 
-                case EnterpriseAlert.WorkflowActions.Share:
+                case WorkflowActions.AutoCloseOnDelivery:
                     return "~/images/signal_flag_white.png";
             }
 
@@ -103,7 +103,7 @@ namespace Evtaria.Web.UI.Alerts
         public static AlertCounts GetAlertStatusCounts(UserInfo userInfo, ScopeTypes scope, bool isGSA,
             AlertSeverities? priority, EntityFilter entityFilter)
         {
-            Dictionary<int, int> dictTagCounts = TicketDataManager.GetAlertStatusCounts(userInfo, scope, isGSA,
+            Dictionary<AlertStatusViews, int> dictTagCounts = TicketDataManager.GetAlertStatusCounts(userInfo, scope, isGSA,
                 priority, entityFilter);
 
             return AlertCounts.FromDictionary(dictTagCounts);
@@ -112,7 +112,7 @@ namespace Evtaria.Web.UI.Alerts
         public static AlertCounts GetAlertStatusCounts(UserInfo userInfo, ScopeTypes scope, bool isGSA,
             AlertSeverities? priority, EntityFilter entityFilter, string strSearchText)
         {
-            Dictionary<int, int> dictTagCounts = TicketDataManager.GetAlertStatusCounts(userInfo, scope, isGSA,
+            Dictionary<AlertStatusViews, int> dictTagCounts = TicketDataManager.GetAlertStatusCounts(userInfo, scope, isGSA,
                 priority, entityFilter, strSearchText);
 
             return AlertCounts.FromDictionary(dictTagCounts);
@@ -328,22 +328,22 @@ namespace Evtaria.Web.UI.Alerts
             string strStatusMessage = string.Empty;
             switch (nSeverity)
             {
-                case (int)EnterpriseAlert.AlertSeverities.Critical:
+                case (int)AlertSeverities.Critical:
                     strStatusMessage = string.Format("{0} {1} ", strStatusMessage, Resources.UserMessages.ERROR_ALERT_CENTER_CRITICAL);
                     break;
 
-                case (int)EnterpriseAlert.AlertSeverities.Major:
+                case (int)AlertSeverities.Major:
                     strStatusMessage = string.Format("{0} {1} ", strStatusMessage, Resources.UserMessages.ERROR_ALERT_CENTER_MAJOR);
                     break;
 
-                case (int)EnterpriseAlert.AlertSeverities.Low:
+                case (int)AlertSeverities.Low:
                     strStatusMessage = string.Format("{0} {1} ", strStatusMessage, Resources.UserMessages.ERROR_ALERT_CENTER_LOW);
                     break;
             }
 
             switch (nStatus)
             {
-                case (int)AlertStatusViews.New:
+                case (int)AlertStatusViews.Open:
                     strStatusMessage = string.Format("{0} {1} ", strStatusMessage, Resources.UserMessages.ERROR_ALERT_CENTER_OPEN);
                     break;
 
@@ -374,7 +374,7 @@ namespace Evtaria.Web.UI.Alerts
 
             // Any scope other than Assigned adds the restricted-visibility note. A missing scope,
             // or Assigned, just ends the sentence with a period.
-            if (scope.HasValue && scope.Value != ScopeTypes.Assigned)
+            if (scope.HasValue && scope.Value != ScopeTypes.Team)
             {
                 return (string.Format("{0}, {1}", strMessage, Resources.UserMessages.ERROR_ALERT_CENTER_NO_ITEMS_RESTRICTED));
             }

@@ -225,10 +225,10 @@ namespace Evtaria.Web.UI.Alerts
 
             // Check the user type as well.
             int iAlertToUserType = alertMessage.GetNodeIntValue("mm_message/mm_header/@usertype_to");
-            // User, Crisis and EVTARIA_EMPTY_RESERVE targets count as user alerts.
-            bool bUserAlert = iAlertToUserType == (int)MessageServerConstants.UserTypes.User ||
-                iAlertToUserType == (int)MessageServerConstants.UserTypes.Crisis ||
-                iAlertToUserType == (int)MessageServerConstants.UserTypes.EVTARIA_EMPTY_RESERVE;
+            // User, SubscriptionUser and Unknown targets count as user alerts.
+            bool bUserAlert = iAlertToUserType == (int)Evtaria.Xml.UserMessages.RecipientTypes.User ||
+                iAlertToUserType == (int)Evtaria.Xml.UserMessages.RecipientTypes.SubscriptionUser ||
+                iAlertToUserType == (int)Evtaria.Xml.UserMessages.RecipientTypes.Unknown;
 
             // Determine whether MaxWaitingTimeUserMinutes or MaxWaitingTimeDestMinutes is greater than zero.
             int iMaxWaitingTimeUserMinutes = alertMessage.GetNodeIntValue("mm_message/mm_meta/item[@name=\"EAResponseDelayUser\"]/value");
@@ -274,7 +274,7 @@ namespace Evtaria.Web.UI.Alerts
 
             // Runtime details are filled in only while the alert is new; for other statuses the
             // notifications are returned as built.
-            if (alert.Status == AlertStatus.@new)
+            if (alert.Status == AlertStatus.Open)
             {
                 if (bUserAlert)
                 {

@@ -1,10 +1,8 @@
 using System;
 using System.Threading;
 using Evtaria.Common.Definitions.EnterpriseAlert;
-using Evtaria.Common.Definitions.General;
 using Evtaria.DataAccess.EA;
 using Evtaria.Web.Http;
-using Evtaria.Web.UI.Properties;
 
 namespace Evtaria.Web.UI.Alerts
 {

@@ -30,11 +30,11 @@ namespace Evtaria.Web.UI.Callouts
                 {
                     // Retry takes precedence over Update. A group flagged both ways counts as a
                     // retry of the current update and leaves the update counter unchanged.
-                    if (calloutAlerts.Any(a => a.Options.HasFlag(CalloutAlertOptions.Retry)))
+                    if (calloutAlerts.Any(a => a.Options.HasFlag(CalloutAlertOptions.IsRetry)))
                     {
                         retryCount++;
                     }
-                    else if (calloutAlerts.Any(a => a.Options.HasFlag(CalloutAlertOptions.Update)))
+                    else if (calloutAlerts.Any(a => a.Options.HasFlag(CalloutAlertOptions.IsUpdate)))
                     {
                         updateCount++;
                         // A new update starts its own retry sequence. For example, runs flagged
@@ -240,9 +240,9 @@ namespace Evtaria.Web.UI.Callouts
 
             // For push and first-channel media, the media channel's display name replaces the raw
             // destination address.
-            if (mediaType == MediaType.MediaTypes.MobilePush || mediaType == MediaType.MediaTypes.FirstMediaChannel)
+            if (mediaType == MediaType.MediaTypes.Push || mediaType == MediaType.MediaTypes.PushIP)
             {
-                Models.MediaChannel mc = MediaChannelManager.GetMediaChannel(alertMessage.SendingMedia);
+                MediaChannel mc = MediaChannelManager.GetMediaChannel(alertMessage.SendingMedia);
                 channel.Name = mc.MediaChannelDisplay;
             }
 
@@ -308,7 +308,7 @@ namespace Evtaria.Web.UI.Callouts
                 case AlertTypes.OnCallTeam:
                     // With the One flag set, the item shows as on-call. Without it, it shows as
                     // escalation.
-                    if (alertingTimes.HasFlag(Xml.Meta.EnterpriseAlert.EAAlertingTimes.One))
+                    if (alertingTimes.HasFlag(Xml.Meta.EnterpriseAlert.EAAlertingTimes.OnCall))
                     {
                         item.NotificationMethod = Resources.StringTable.CALLOUT_INSTANCE_ALERT_ONCALL;
                         item.NotificationMethodCssClass = "onCall";
@@ -322,7 +322,7 @@ namespace Evtaria.Web.UI.Callouts
 
                 case AlertTypes.Roster:
                 case AlertTypes.Team:
-                    if (alertOptions.HasFlag(AlertOptions.NotifyProcedureVoiceConference))
+                    if (alertOptions.HasFlag(AlertOptions.IsConference))
                     {
                         item.NotificationMethod = Resources.StringTable.ALERT_POLICY_OPTIONS_NOTIFY_PROCEDURE_VOICE_CONFERENCE;
                         item.NotificationMethodCssClass = "conference";
@@ -382,7 +382,7 @@ namespace Evtaria.Web.UI.Callouts
             // An enum value without a case keeps whatever CssClass the item already had.
             switch (mediaType)
             {
-                case MediaType.MediaTypes.None:
+                case MediaType.MediaTypes.Unknown:
                     item.NotificationMethodCssClass = "";
                     break;
 
@@ -394,15 +394,15 @@ namespace Evtaria.Web.UI.Callouts
                     item.NotificationMethodCssClass = "mms";
                     break;
 
-                case MediaType.MediaTypes.Mail:
+                case MediaType.MediaTypes.Email:
                     item.NotificationMethodCssClass = "mail";
                     break;
 
-                case MediaType.MediaTypes.InstantMessage:
+                case MediaType.MediaTypes.IM:
                     item.NotificationMethodCssClass = "instantMessage";
                     break;
 
-                case MediaType.MediaTypes.Voice:
+                case MediaType.MediaTypes.VTS:
                     item.NotificationMethodCssClass = "voice";
                     break;
 
@@ -410,8 +410,8 @@ namespace Evtaria.Web.UI.Callouts
                     item.NotificationMethodCssClass = "fax";
                     break;
 
-                case MediaType.MediaTypes.MobilePush:
-                case MediaType.MediaTypes.FirstMediaChannel:
+                case MediaType.MediaTypes.Push:
+                case MediaType.MediaTypes.PushIP:
                     item.NotificationMethodCssClass = "push";
                     break;
 
@@ -431,14 +431,14 @@ namespace Evtaria.Web.UI.Callouts
 
         public static void SetState(this CalloutInstanceItem item, AlertStatus status)
         {
-            item.State = new Models.Mobile.TicketConverter().GetAlertStatusFromStringTable(status);
+            item.State = new TicketConverter().GetAlertStatusFromStringTable(status);
 
             // Statuses without a case leave StateCssClass unchanged, while State is always
             // overwritten.
             switch (status)
             {
-                case AlertStatus.New:
                 case AlertStatus.Open:
+                case AlertStatus.New:
                     item.StateCssClass = "open";
                     break;
 

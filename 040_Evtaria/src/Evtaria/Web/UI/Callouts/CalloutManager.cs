@@ -13,24 +13,21 @@ using Evtaria.Models;
 using Evtaria.Models.AccessControl;
 using Evtaria.Models.Callouts;
 using Evtaria.Models.Profiles;
-using Evtaria.Web.UI.EntityManagement;
 using Evtaria.Xml;
 using Evtaria.Xml.Xsl;
 using Evtaria.Web.UI.Media;
-using Evtaria.Web.UI.Profiles;
 using Evtaria.Web.UI.Roles;
 using Evtaria.Web.UI.Policies;
 using EnterpriseAlert = Evtaria.Web.Security.EnterpriseAlert;
-using Evtaria.Common.Definitions.Web;
-using Evtaria.Web.UI.Queues.Managers;
 using Evtaria.Web.UI.Users;
 using System.Xml;
 using Evtaria.Common.Definitions.EnterpriseAlert.Constants;
 using Evtaria.Common.Conversion;
 using Evtaria.DataAccess.EA;
-using Evtaria.Common.Definitions.MediaType;
+using static Evtaria.Common.Definitions.MediaType;
 using System.Xml.Linq;
-using Evtaria.Web.UI.Workplaces;
+using EAPortal.WebRoot.controls.policy;
+using Entity = Evtaria.Models.Entity;
 
 namespace Evtaria.Web.UI.Callouts
 {
@@ -177,7 +174,7 @@ namespace Evtaria.Web.UI.Callouts
                         {
                             // Alerts whose destination entity can no longer be loaded are skipped.
                             Entity entity = EntityManager.GetEntity(alert.DestinationType, alert.DestinationId,
-                                AttributeLoadingMode.HeaderOnly, alert.DestinationContainerId);
+                                42, alert.DestinationContainerId);
                             if (entity != null)
                             {
                                 var instanceWorkflow = new InfoCalloutWorkflow
@@ -330,7 +327,7 @@ namespace Evtaria.Web.UI.Callouts
             // Only user, team, schedule and workplace policies yield a destination. Any other
             // type, a missing id, an empty destination value or a destination that no longer
             // exists returns null, and the policy is ignored.
-            if ((entityType == EntityTypes.User) || (entityType == EntityTypes.Team) || (entityType == EntityTypes.Schedule) || (entityType == EntityTypes.Workplace))
+            if ((entityType == EntityTypes.User) || (entityType == EntityTypes.Team) || (entityType == EntityTypes.Schedule) || (entityType == EntityTypes.CloudTeam))
             {
                 if ((policyXsl.PrimaryDestination.DestinationID != null) && (policyXsl.PrimaryDestination.Destination != null) && (!String.IsNullOrEmpty(policyXsl.PrimaryDestination.Destination.Value)))
                 {
@@ -514,7 +511,7 @@ namespace Evtaria.Web.UI.Callouts
                 Take = nTake,
                 Sort = true,
                 SearchString = strSearchString,
-                SortDirection = SortDirections.Down
+                SortDirection = SortDirections.Descending
             };
             var result = CalloutDataManager.GetCalloutInstances(parameters);
             return result;
@@ -691,7 +688,7 @@ namespace Evtaria.Web.UI.Callouts
                             SetCalloutEventPolicyDetails(callout, policy, eventProvider);
                             // A callout without an owner gets the current identity as the policy
                             // owner.
-                            PolicyManager.InsertPolicy(policy, (callout.OwnerID == null) ? EnterpriseAlert.MMIdentity.Current.ID : callout.OwnerID.Value);
+                            PolicyManager.InsertPolicy(policy, (callout.OwnerID == null) ? Security.EnterpriseAlert.MMIdentity.Current.ID : callout.OwnerID.Value, null);
                         }
                         else
                         {
@@ -722,13 +719,13 @@ namespace Evtaria.Web.UI.Callouts
             policy.ServiceTo = CXMLMessage.CreateModuleAddress("Internal Policy Manager");
             policy.Condition = CreateCalloutEventPolicyConditions(callout, eventProvider);
             policy.Transform = CreateCalloutEventPolicyTransform(callout);
-            policy.Flags = 1;
+            policy.PolicyFlags = 1;
             policy.OwnerID = callout.OwnerID;
             policy.AccessControlItemID = callout.AccessControlItemID;
             policy.Options = 0;
             policy.Destination = string.Empty;
             policy.DestinationID = 0;
-            policy.DestinationType = (int)PolicyDestinationTypes.Undefined;
+            policy.DestinationType = (int)Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.Undefined;
             policy.ActionID = null;
             policy.CalloutID = callout.Id;
         }

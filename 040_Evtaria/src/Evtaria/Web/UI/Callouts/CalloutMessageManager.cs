@@ -1,16 +1,11 @@
 using Evtaria.Models.Callouts;
-using Evtaria.Models.Contacts;
-using Evtaria.Models.Channels;
 using Evtaria.Web.UI.Controls;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Evtaria.Common.Definitions.EnterpriseAlert;
 using Constants = Evtaria.Common.Definitions.EnterpriseAlert.Constants;
-using Evtaria.Models.Groups;
 using Evtaria.Web.UI.Users;
-using Evtaria.Models.Providers;
-using Evtaria.Web.UI.Rotation;
 
 namespace Evtaria.Web.UI.Callouts
 {
@@ -82,7 +77,7 @@ namespace Evtaria.Web.UI.Callouts
                 }
 
                 //    message acknowledged
-                CalloutAlertMessageInfo message = messages.FirstOrDefault(m => m.Status == Constants.TicketMessageStatus.Acknowledged || (alertInfo.Priority != (int)Policies.CalloutPriority.ServiceCall && m.Status == Constants.TicketMessageStatus.Delivered));
+                CalloutAlertMessageInfo message = messages.FirstOrDefault(m => m.Status == Constants.TicketMessageStatus.Acknowledged || (alertInfo.Priority != (int)NotificationPriorities.Low && m.Status == Constants.TicketMessageStatus.Delivered));
                 if (message != null)
                 {
                     // A reply text the user typed is kept, and only a blank one gets the default
@@ -210,7 +205,7 @@ namespace Evtaria.Web.UI.Callouts
                 case Constants.TicketMessageStatus.Delivered:
                     // Matches the acknowledgement rule in MergeUserMessages. A null alertInfo is
                     // treated like a service call.
-                    return (alertInfo != null && alertInfo.Priority != (int)Policies.CalloutPriority.ServiceCall) ? "UserImagePanel Green" : "UserImagePanel Blue";
+                    return (alertInfo != null && alertInfo.Priority != (int)NotificationPriorities.Low) ? "UserImagePanel Green" : "UserImagePanel Blue";
                 case Constants.TicketMessageStatus.Forwarded:
                     return "UserImagePanel Blue";
                 case Constants.TicketMessageStatus.Acknowledged:
@@ -241,13 +236,13 @@ namespace Evtaria.Web.UI.Callouts
             {
                 switch (nSecurityLevel)
                 {
-                    case (int)WebUserSecurityLevel.Administrator:
+                    case (int)SystemRoles.Administrator:
                         return "../images/stylized/roles/administrator_32.png";
-                    case (int)WebUserSecurityLevel.Operator:
+                    case (int)SystemRoles.PowerUser:
                         return "../images/stylized/roles/teamleader_32.png";
-                    case (int)WebUserSecurityLevel.AlertUser:
+                    case (int)SystemRoles.AlertUser:
                         return "../images/stylized/roles/alertuser_32.png";
-                    case (int)WebUserSecurityLevel.SubsccriptionManager :
+                    case (int)SystemRoles.SubscriptionUser :
                         return "../images/stylized/roles/subscriptionuser_32.png";
                     default:
                         break;

@@ -1,6 +1,5 @@
 using Evtaria.ServiceModel.ChannelHost;
 using Evtaria.Web.UI.Modules;
-using Evtaria.Web.UI.Resources;
 using System.Web;
 
 namespace Evtaria.Web.UI.CloudTeams

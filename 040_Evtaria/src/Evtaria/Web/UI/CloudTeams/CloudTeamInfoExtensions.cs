@@ -1,6 +1,5 @@
 using Evtaria.Models.CloudTeams;
 using Evtaria.Net.Jalrolio.Models.Teams;
-using Evtaria.Web.UI.Resources;
 using System;
 using System.Linq;
 

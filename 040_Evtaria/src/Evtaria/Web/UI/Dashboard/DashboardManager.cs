@@ -20,8 +20,9 @@ using Evtaria.Models.CloudTeams;
 using Evtaria.Models.OnCall;
 using Evtaria.Models.Profiles;
 using Evtaria.Models.Teams;
+using TeamOptions = Evtaria.Models.Teams.TeamOptions;
 using Evtaria.Web.Helper;
-using Evtaria.Web.Helper.RequestParam;
+using static Evtaria.Web.Helper.RequestParam;
 using Evtaria.Web.Http;
 using Evtaria.Web.Security.EnterpriseAlert;
 using Evtaria.Web.UI.Alerts;
@@ -46,7 +47,7 @@ namespace Evtaria.Web.UI.Dashboard
         private static readonly TimeSpan TIMEOUT_GET_LICENSE_RECSTRICTIONS = new TimeSpan(0, 0, 2);
 
         private static readonly string ALERT_STATUS_OPEN = AlertStatus.Open.ToString().ToLower();
-        private static readonly string ALERT_STATUS_ACKNOWLEDGED = AlertStatus.Acknowledged.ToString().ToLower();
+        private static readonly string ALERT_STATUS_ACKNOWLEDGED = AlertStatus.Accepted.ToString().ToLower();
 
         private static object m_objCacheLock = new object();
 
@@ -74,7 +75,7 @@ namespace Evtaria.Web.UI.Dashboard
             {
                 case TILE_TAG_ALERTS_ON_OFF:
                     var userStatus = ProfileDataManager.GetUserStatus(identity.ID);
-                    var bAlertsOff = userStatus.HasFlag(UserStatuses.AlertsOff);
+                    var bAlertsOff = userStatus.HasFlag(Evtaria.Common.Definitions.UserStatus.AlertingUnavailable);
 
                     return new DashboardTileInfo()
                     {
@@ -110,16 +111,16 @@ namespace Evtaria.Web.UI.Dashboard
 
             var user = identity.UserInfo;
 
-            var permissionScopeTickets = RoleManager.GetPermissionScope(user, PermissionTypes.Tickets) ?? ScopeTypes.None;
+            var permissionScopeTickets = RoleManager.GetPermissionScope(user, PermissionTypes.ViewAlert) ?? ScopeTypes.None;
 
             // Global admins filter tags at global scope and everyone else at team scope,
             // independent of their ticket permission scope.
-            var alertTagFilterScope = user.IsGlobalAdmin() ? ScopeTypes.Global : ScopeTypes.Team;
+            var alertTagFilterScope = user.IsGlobalAdmin() ? ScopeTypes.System : ScopeTypes.Team;
 
             if (permissionScopeTickets == ScopeTypes.None)
                 return tiles;
 
-            var tags = TicketDataManager.GetAlertTagInfos(user, scope: permissionScopeTickets, alertTagFilterScope: alertTagFilterScope, user.IsGlobalAdmin());
+            var tags = TicketDataManager.GetAlertTagInfos(user, permissionScopeTickets, alertTagFilterScope, user.IsGlobalAdmin());
 
             // if no alert tags are available, return not even the none available
             if (tags == null)
@@ -130,8 +131,8 @@ namespace Evtaria.Web.UI.Dashboard
             var url = "~/pages/AlertCenter.aspx";
             // The base link opens the alert center filtered to active alerts. Each tag tile then
             // appends its own ID to this shared url.
-            url = WebIOHelper.GetInstance().AddRequestParamToExistingUrl(ReqParams.AlertCenter_StatusFilter, ((int)Filter_Status.ActiveAlerts).ToString(), url);
-            url = WebIOHelper.GetInstance().AddRequestParamToExistingUrl(ReqParams.AlertCenter_Filter, ((int)AlertStatusFilter.ActiveAlerts).ToString(), url);
+            url = WebIOHelper.GetInstance().AddRequestParamToExistingUrl(ReqParams.AlertCenter_StatusFilter, ((int)Evtaria.Models.Alerts.AlertStatusViews.Open).ToString(), url);
+            url = WebIOHelper.GetInstance().AddRequestParamToExistingUrl(ReqParams.AlertCenter_Filter, ((int)Evtaria.Models.Alerts.AlertStatusViews.Open).ToString(), url);
 
             foreach (var tag in tags)
             {
@@ -158,7 +159,7 @@ namespace Evtaria.Web.UI.Dashboard
                         }
                     }
 
-                    var tileUrl = WebIOHelper.GetInstance().AddRequestParamToExistingUrl(ReqParams.ID, tag.Value.Id.ToString(), url);
+                    var tileUrl = WebIOHelper.GetInstance().AddRequestParamToExistingUrl(ReqParams.id, tag.Value.Id.ToString(), url);
 
                     // Colour and icon follow the same priority: any open alert means red,
                     // otherwise any acknowledged alert means green, otherwise gray.
@@ -330,7 +331,7 @@ namespace Evtaria.Web.UI.Dashboard
         private static DashboardTileInfo GetTileInfo(int? nDefinitionId, UserInfo userInfo, PermissionTypes permission, bool bStateOnlyIfAvailable, GetTileDelegate getTileInfo)
         {
             var scope = RoleManager.GetPermissionScope(userInfo, permission);
-            if (!scope.HasValue || scope.Value == ScopeTypes.None || scope.Value == ScopeTypes.Stealth)
+            if (!scope.HasValue || scope.Value == ScopeTypes.None || scope.Value == ScopeTypes.No)
             {
                 return null;
             }
@@ -363,18 +364,18 @@ namespace Evtaria.Web.UI.Dashboard
         {
             var userInfo = identity.UserInfo;
 
-            return GetTileInfo(nDefinitionId, userInfo, PermissionTypes.Tickets, bStateOnlyIfAvailable,
+            return GetTileInfo(nDefinitionId, userInfo, PermissionTypes.ViewAlert, bStateOnlyIfAvailable,
                 (scope) =>
                     {
                         if (restrictions != null && restrictions.IsTicketingDisabled == false)
                         {
-                            var stateCounts = AlertManager.GetAlertStatusCounts(userInfo, scope, userInfo.IsGlobalAdmin());
+                            var stateCounts = AlertManager.GetAlertStatusCounts(userInfo, scope, userInfo.IsGlobalAdmin(), null, null);
                             var iAlertCount = stateCounts.Open + stateCounts.Overdue + stateCounts.Acknowledged;
 
                             // determine color
                             var color = (int)(iAlertCount > 0 ? TileControlColors.Red : TileControlColors.Green);
 
-                            var strStatus = ((int)Filter_Status.ActiveAlerts).ToString();
+                            var strStatus = ((int)Evtaria.Models.Alerts.AlertStatusViews.Open).ToString();
 
                             // The link filter defaults to active alerts. It narrows to overdue,
                             // then acknowledged, only when nothing is open. For example, 0 open, 2
@@ -383,11 +384,11 @@ namespace Evtaria.Web.UI.Dashboard
                             {
                                 if (stateCounts.Overdue > 0)
                                 {
-                                    strStatus = ((int)Filter_Status.Overdue).ToString();
+                                    strStatus = ((int)Evtaria.Models.Alerts.AlertStatusViews.Overdue).ToString();
                                 }
                                 else if (stateCounts.Acknowledged > 0)
                                 {
-                                    strStatus = ((int)Filter_Status.Acknowledged).ToString();
+                                    strStatus = ((int)Evtaria.Models.Alerts.AlertStatusViews.Acknowledged).ToString();
                                 }
                             }
 
@@ -409,13 +410,13 @@ namespace Evtaria.Web.UI.Dashboard
         {
             var userInfo = identity.UserInfo;
 
-            return GetTileInfo(nDefinitionId, userInfo, PermissionTypes.Configurations_Reports_Access, bStateOnlyIfAvailable,
+            return GetTileInfo(nDefinitionId, userInfo, PermissionTypes.ViewAlertReports, bStateOnlyIfAvailable,
                 (scope) =>
                 {
                     // The tile is gated by the reports permission, but the count needs both the
                     // ticket scope and the policy scope. If either has no value, the count is 0.
-                    var ticketsScope = RoleManager.GetPermissionScope(identity.UserInfo, PermissionTypes.Tickets);
-                    var alertTagsScope = RoleManager.GetPermissionScope(identity.UserInfo, PermissionTypes.Policies);
+                    var ticketsScope = RoleManager.GetPermissionScope(identity.UserInfo, PermissionTypes.ViewAlert);
+                    var alertTagsScope = RoleManager.GetPermissionScope(identity.UserInfo, PermissionTypes.ViewPolicy);
 
                     var iActiveTagCount = ticketsScope.HasValue && alertTagsScope.HasValue ? TicketDataManager.GetAlertTagsActiveCount(
                         userInfo, ticketsScope.Value, alertTagsScope.Value, userInfo.IsGlobalAdmin()) : 0;
@@ -429,7 +430,7 @@ namespace Evtaria.Web.UI.Dashboard
 
         public static DashboardTileInfo GetTileInfoIncomingEvents(int? nDefinitionId, MMIdentity identity, bool bStateOnlyIfAvailable)
         {
-            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.IncomingRequests, bStateOnlyIfAvailable,
+            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.ViewEventsHistory, bStateOnlyIfAvailable,
                 (scope) =>
                 {
                     var iEventCount = EventsDataManager.GetEventsCount(identity.UserInfo.Id, identity.IsGlobalAdmin, EventsSearchCriteria.Incoming);
@@ -450,7 +451,7 @@ namespace Evtaria.Web.UI.Dashboard
 
             // check if user has a restriction
             if (RoleManager.ValidatePermissions(identity.UserInfo,
-                new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.IncomingRequests, Scope = ScopeTypes.UserAndTeam } }))
+                new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.ViewEventsHistory, Scope = ScopeTypes.Team } }))
             {
                 oSearchCriteria.Username = identity.Name;
             }
@@ -460,12 +461,12 @@ namespace Evtaria.Web.UI.Dashboard
 
         public static DashboardTileInfo GetTileInfoAlertPolicies(int? nDefinitionId, MMIdentity identity, bool bStateOnlyIfAvailable)
         {
-            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.Policies, bStateOnlyIfAvailable,
+            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.ViewPolicy, bStateOnlyIfAvailable,
                 (scope) =>
                     {
                         // A set Global or Team bit selects the general label, and a narrower scope
                         // selects the "me" label.
-                        bool bMyOnly = (scope & (ScopeTypes.Global | ScopeTypes.Team)) > 0;
+                        bool bMyOnly = (scope & (ScopeTypes.System | ScopeTypes.Team)) > 0;
 
                         var count = PolicyDataManager.GetPoliciesCount(identity.ID, scope, identity.IsGlobalAdmin);
 
@@ -480,20 +481,20 @@ namespace Evtaria.Web.UI.Dashboard
 
         public static DashboardTileInfo GetTileInfoMessages(int? nDefinitionId, MMIdentity identity, bool bStateOnlyIfAvailable)
         {
-            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.Messages, bStateOnlyIfAvailable,
+            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.ViewMessage, bStateOnlyIfAvailable,
                 (scope) =>
                     {
                         var criteria = new MessageSearchCriteria();
 
                         var userInfo = identity.UserInfo;
 
-                        criteria.Direction = MessageDirection.Outgoing;
+                        criteria.Direction = MessageDirection.Outbound;
                         // The same criteria object is reused, and only Direction is changed
                         // between the two counts. The tile shows the sum of outgoing and incoming
                         // messages.
                         var outgoingMessageCount = MessageDataManager.GetMessageCount(scope, userInfo, userInfo.IsGlobalAdmin(), criteria);
 
-                        criteria.Direction = MessageDirection.Incoming;
+                        criteria.Direction = MessageDirection.Inbound;
                         var incomingMessageCount = MessageDataManager.GetMessageCount(scope, userInfo, userInfo.IsGlobalAdmin(), criteria);
 
                         return new DashboardTileInfo()
@@ -506,7 +507,7 @@ namespace Evtaria.Web.UI.Dashboard
 
         public static DashboardTileInfo GetTileInfoCalloutPlans(int? nDefinitionId, MMIdentity identity, bool bStateOnlyIfAvailable)
         {
-            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.CalloutPlans, bStateOnlyIfAvailable,
+            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.ViewCallout, bStateOnlyIfAvailable,
                 (scope) =>
                     {
                         int iCount = CalloutManager.GetCount(identity.UserInfo, scope, false);
@@ -520,7 +521,7 @@ namespace Evtaria.Web.UI.Dashboard
 
         public static DashboardTileInfo GetTileInfoCalloutsJournal(int? nDefinitionId, MMIdentity identity, bool bStateOnlyIfAvailable)
         {
-            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.CalloutsJournal, bStateOnlyIfAvailable,
+            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.ViewCalloutHistory, bStateOnlyIfAvailable,
                 (scope) =>
                     {
                         // The first count uses the query as constructed. Setting States to Active
@@ -546,7 +547,7 @@ namespace Evtaria.Web.UI.Dashboard
         {
             // This tile is gated by the journal permission, not a separate raise permission. It
             // counts with the flag set to true, whereas the callout plans tile passes false.
-            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.CalloutsJournal, bStateOnlyIfAvailable,
+            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.ViewCalloutHistory, bStateOnlyIfAvailable,
                 (scope) =>
                 {
                     var iCount = CalloutManager.GetCount(identity.UserInfo, scope, true);
@@ -560,7 +561,7 @@ namespace Evtaria.Web.UI.Dashboard
 
         public static DashboardTileInfo GetTileInfoUsers(int? nDefinitionId, MMIdentity identity, bool bStateOnlyIfAvailable)
         {
-            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.Users, bStateOnlyIfAvailable,
+            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.EditUser, bStateOnlyIfAvailable,
                 (scope) =>
                 {
                     int iCount = UserDataManager.GetUserCount(identity.ID, scope);
@@ -574,7 +575,7 @@ namespace Evtaria.Web.UI.Dashboard
 
         public static DashboardTileInfo GetTileInfoUserRoles(int? nDefinitionId, MMIdentity identity, bool bStateOnlyIfAvailable)
         {
-            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.UserRoles, bStateOnlyIfAvailable,
+            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.ViewRole, bStateOnlyIfAvailable,
                 (scope) =>
                     {
                         var userRoles = RoleManager.GetUserRolesData(false);
@@ -590,7 +591,7 @@ namespace Evtaria.Web.UI.Dashboard
 
         public static DashboardTileInfo GetTileInfoTenants(int? nDefinitionId, MMIdentity identity, bool bStateOnlyIfAvailable)
         {
-            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.MultiTenancy, bStateOnlyIfAvailable,
+            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.EditTenants, bStateOnlyIfAvailable,
                 (scope) =>
                 {
                     var tenants = TenantManager.GetTenants();
@@ -606,12 +607,12 @@ namespace Evtaria.Web.UI.Dashboard
 
         public static DashboardTileInfo GetTileInfoTeams(int? nDefinitionId, MMIdentity identity, bool bStateOnlyIfAvailable)
         {
-            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.Teams, bStateOnlyIfAvailable,
+            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.ViewTeam, bStateOnlyIfAvailable,
                 (scope) =>
                     {
-                        bool bMyOnly = (scope & (ScopeTypes.Global | ScopeTypes.Team)) > 0;
+                        bool bMyOnly = (scope & (ScopeTypes.System | ScopeTypes.Team)) > 0;
 
-                        int iCount = ServiceTeamDataManager.GetTeamsCount(identity.ID, scope, identity.IsGlobalAdmin);
+                        int iCount = ServiceTeamDataManager.GetTeamsCount(identity.ID, scope, identity.IsGlobalAdmin, null);
                         return new DashboardTileInfo()
                         {
                             TileColor = iCount == 0 ? TileControlColors.Red : TileControlColors.Green,
@@ -624,10 +625,10 @@ namespace Evtaria.Web.UI.Dashboard
 
         public static DashboardTileInfo GetTileInfoFeeds(int? nDefinitionId, MMIdentity identity, bool bStateOnlyIfAvailable)
         {
-            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.SubscriptionFeeds, bStateOnlyIfAvailable,
+            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.ViewFeed, bStateOnlyIfAvailable,
                 (scope) =>
                     {
-                        bool bMyOnly = (scope & (ScopeTypes.Global | ScopeTypes.Team)) > 0;
+                        bool bMyOnly = (scope & (ScopeTypes.System | ScopeTypes.Team)) > 0;
 
                         int iCount = FeedDataManager.GetFeedCount(new QueryParameters(identity.UserInfo, scope, identity.IsGlobalAdmin), null, null);
                         return new DashboardTileInfo()
@@ -640,7 +641,7 @@ namespace Evtaria.Web.UI.Dashboard
 
         public static DashboardTileInfo GetTileInfoSubscriptionUsers(int? nDefinitionId, MMIdentity identity, bool bStateOnlyIfAvailable)
         {
-            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.SubscriptionFeedUsers, bStateOnlyIfAvailable,
+            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.ViewSubscriptionUser, bStateOnlyIfAvailable,
                 (scope) =>
                 {
                     int iCount = SubscriptionUserDataManager.GetCount(identity.ID, scope, identity.UserInfo.IsSubscriptionUser);
@@ -653,7 +654,7 @@ namespace Evtaria.Web.UI.Dashboard
 
         public static DashboardTileInfo GetTileInfoAD(int? nDefinitionId, MMIdentity identity, bool bStateOnlyIfAvailable)
         {
-            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.SubscriptionActiveDirectory, bStateOnlyIfAvailable,
+            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.ImportAD, bStateOnlyIfAvailable,
                 (scope) =>
                 {
                     int iCount = ActiveDirectoryDataManager.GetSyncedTeamCount();
@@ -666,7 +667,7 @@ namespace Evtaria.Web.UI.Dashboard
 
         public static DashboardTileInfo GetTileInfoCloudTeams(int? nDefinitionId, MMIdentity identity, bool bStateOnlyIfAvailable)
         {
-            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.CloudTeams, bStateOnlyIfAvailable,
+            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.EditCloudTeams, bStateOnlyIfAvailable,
                 (scope) =>
                 {
                     var cloudTeams = CloudTeamsManager.GetLinkedLocalCloudTeams();
@@ -682,7 +683,7 @@ namespace Evtaria.Web.UI.Dashboard
 
         public static DashboardTileInfo GetTileInfoOnCallSchedules(int? nDefinitionId, MMIdentity identity, bool bStateOnlyIfAvailable)
         {
-            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.OnCallTeams, bStateOnlyIfAvailable,
+            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.ViewOnCallPlan, bStateOnlyIfAvailable,
                 (scope) =>
                 {
                     var bProblem = OnCallManager.AnyOnCallTeamProblems(identity.UserInfo, scope);
@@ -697,7 +698,7 @@ namespace Evtaria.Web.UI.Dashboard
 
         public static DashboardTileInfo GetTileInfoWhosOnCall(int? nDefinitionId, MMIdentity identity, bool bStateOnlyIfAvailable)
         {
-            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.WhosOnCall, bStateOnlyIfAvailable,
+            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.ViewWhoIsOnCall, bStateOnlyIfAvailable,
                 (scope) =>
                 {
                     // Red when any on-call user is currently unavailable. A null unavailable count
@@ -724,10 +725,10 @@ namespace Evtaria.Web.UI.Dashboard
 
         public static DashboardTileInfo GetTileInfoMultiTeamSchedules(int? nDefinitionId, MMIdentity identity, bool bStateOnlyIfAvailable)
         {
-            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.Schedules, bStateOnlyIfAvailable,
+            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.ViewSchedule, bStateOnlyIfAvailable,
                 (scope) =>
                 {
-                    int iCount = ScheduleDataManager.GetScheduleCount(identity.ID, scope, identity.IsGlobalAdmin);
+                    int iCount = ScheduleDataManager.GetScheduleCount(identity.ID, scope, identity.IsGlobalAdmin, null);
                     return new DashboardTileInfo()
                     {
                         Count = iCount
@@ -737,10 +738,10 @@ namespace Evtaria.Web.UI.Dashboard
 
         public static DashboardTileInfo GetTileInfoRemoteActionPolicies(int? nDefinitionId, MMIdentity identity, bool bStateOnlyIfAvailable)
         {
-            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.RemoteActionPolicies, bStateOnlyIfAvailable,
+            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.ViewRemoteAction, bStateOnlyIfAvailable,
                 (scope) =>
                     {
-                        bool bMyOnly = (scope & (ScopeTypes.Global | ScopeTypes.Team)) > 0;
+                        bool bMyOnly = (scope & (ScopeTypes.System | ScopeTypes.Team)) > 0;
 
                         int iCount = ActionDataManager.GetRemoteActionsCount(identity.ID, scope, identity.IsGlobalAdmin);
                         return new DashboardTileInfo()
@@ -753,7 +754,7 @@ namespace Evtaria.Web.UI.Dashboard
 
         public static DashboardTileInfo GetTileInfoRemoteActionsJournal(int? nDefinitionId, MMIdentity identity, bool bStateOnlyIfAvailable)
         {
-            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.RemoteActionsJournal, bStateOnlyIfAvailable,
+            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.ViewRemoteActionHistory, bStateOnlyIfAvailable,
                 (scope) =>
                     {
                         int iCount = ActionDataManager.GetJobHistoryCount(identity.ID, scope, identity.IsGlobalAdmin);
@@ -766,7 +767,7 @@ namespace Evtaria.Web.UI.Dashboard
 
         public static DashboardTileInfo GetTileInfoSystemLog(int? nDefinitionId, MMIdentity identity, bool bStateOnlyIfAvailable)
         {
-            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.SystemLog, bStateOnlyIfAvailable,
+            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.ViewSystemLog, bStateOnlyIfAvailable,
                 (scope) =>
                 {
                     // The system log count is cast to int. This tile ignores the permission scope.
@@ -780,7 +781,7 @@ namespace Evtaria.Web.UI.Dashboard
 
         public static DashboardTileInfo GetTileInfoLicensing(int? nDefinitionId, MMIdentity identity, bool bStateOnlyIfAvailable)
         {
-            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.Licensing, bStateOnlyIfAvailable,
+            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.EditLicense, bStateOnlyIfAvailable,
                 (scope) =>
                 {
                     var info = LicenseManager.GetLicenseInfo();
@@ -850,7 +851,7 @@ namespace Evtaria.Web.UI.Dashboard
 
         public static DashboardTileInfo GetTileInfoMyProfile(int? nDefinitionId, MMIdentity identity, bool bStateOnlyIfAvailable)
         {
-            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.Users, bStateOnlyIfAvailable,
+            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.EditUser, bStateOnlyIfAvailable,
                 (scope) =>
                     {
                         bool bHasContactAddress;
@@ -879,7 +880,7 @@ namespace Evtaria.Web.UI.Dashboard
 
         public static DashboardTileInfo GetTileInfoMyFeeds(int? nDefinitionId, MMIdentity identity, bool bStateOnlyIfAvailable)
         {
-            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.SubscriptionFeeds, bStateOnlyIfAvailable,
+            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.ViewFeed, bStateOnlyIfAvailable,
                 (scope) =>
                     {
                         var iSubscriptionsCount = SubscriptionsDataManager.GetSubscriptionsCountForUser(identity.ID, identity.UserInfo.IsSubscriptionUser);
@@ -894,7 +895,7 @@ namespace Evtaria.Web.UI.Dashboard
 
         public static DashboardTileInfo GetTileInfoGetTheApp(int? nDefinitionId, MMIdentity identity, bool bStateOnlyIfAvailable)
         {
-            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.GetTheApp, bStateOnlyIfAvailable,
+            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.RegisterSmartphone, bStateOnlyIfAvailable,
                 (scope) =>
                     {
                         // Subscription users get null here, so no app tile state is returned or
@@ -914,7 +915,7 @@ namespace Evtaria.Web.UI.Dashboard
 
         public static DashboardTileInfo GetTileInfoFirstSteps(int? nDefinitionId, MMIdentity identity, bool bStateOnlyIfAvailable)
         {
-            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.FirstSteps, bStateOnlyIfAvailable,
+            return GetTileInfo(nDefinitionId, identity.UserInfo, PermissionTypes.ViewHelp, bStateOnlyIfAvailable,
                 (scope) =>
                     {
                         int iCount = HelpDataManager.GetStepsForUser(identity.UserInfo).Count();
@@ -944,8 +945,8 @@ namespace Evtaria.Web.UI.Dashboard
                 strLink = "Users.aspx";
                 strLink = WebIOHelper.GetInstance().AddRequestParamToExistingUrl(ReqParams.SubscriptionTabControl, "4", strLink);
             }
-            strLink = WebIOHelper.GetInstance().AddRequestParamToExistingUrl(ReqParams.Action, "edit", strLink);
-            strLink = WebIOHelper.GetInstance().AddRequestParamToExistingUrl(ReqParams.ID, identity.ID.ToString(), strLink);
+            strLink = WebIOHelper.GetInstance().AddRequestParamToExistingUrl(ReqParams.action, "edit", strLink);
+            strLink = WebIOHelper.GetInstance().AddRequestParamToExistingUrl(ReqParams.id, identity.ID.ToString(), strLink);
             strLink = WebIOHelper.GetInstance().AddRequestParamToExistingUrl(ReqParams.TabControl, "1", strLink);
 
             return new DashboardTileInfo()
@@ -965,7 +966,7 @@ namespace Evtaria.Web.UI.Dashboard
         public static DashboardTileInfo GetTileInfoAlertsOnOff(MMIdentity identity, bool bStateOnlyIfAvailable)
         {
             var userStatus = ProfileDataManager.GetUserStatus(identity.ID);
-            var bAlertsOff = userStatus.HasFlag(UserStatuses.AlertsOff);
+            var bAlertsOff = userStatus.HasFlag(Evtaria.Common.Definitions.UserStatus.AlertingUnavailable);
 
             return new DashboardTileInfo()
             {

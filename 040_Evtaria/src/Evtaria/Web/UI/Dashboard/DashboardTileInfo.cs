@@ -1,7 +1,6 @@
 using System;
 using System.Web.Script.Serialization;
 using Evtaria.Common.Definitions;
-using Evtaria.Common.DatabaseHelpers;
 using Evtaria.Common.Resources;
 
 namespace Evtaria.Web.UI.Dashboard

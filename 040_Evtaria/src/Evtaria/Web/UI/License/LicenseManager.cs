@@ -8,9 +8,9 @@ using Evtaria.Configuration.Items;
 using Evtaria.DataAccess.EA.Feeds;
 using Evtaria.DataAccess.EA.Profiles;
 using Evtaria.Web.UI.Controls.ConfigurationControl;
-using Evtaria.Web.UI.Resources;
+using Resources;
 using Evtaria.Xml;
-using Evtaria.Xml.Commands.SecurityManager.InstallLicense;
+using static Evtaria.Xml.Commands.SecurityManager.InstallLicense;
 using ICSharpCode.SharpZipLib.Zip;
 using System.Net;
 
@@ -337,7 +337,7 @@ namespace Evtaria.Web.UI.License
                         //
                         var errorType = cm.LastErrorType;
                         Logger.LogErrorFormat("Error while waiting for kernel response. Type: {0} | Message: {1}", cm.LastErrorType, cm.LastError);
-                        if (errorType == ConfigManager.ErrorType.TimeOut)
+                        if (errorType == ConfigManager.ErrorType.Timeout)
                         {
                             return new DecodeLicenseResult
                             {
@@ -459,7 +459,7 @@ namespace Evtaria.Web.UI.License
                         //
                         var errorType = cm.LastErrorType;
                         Logger.LogErrorFormat("Error while waiting for kernel response. Type: {0} | Message: {1}", cm.LastErrorType, cm.LastError);
-                        if (errorType == ConfigManager.ErrorType.TimeOut)
+                        if (errorType == ConfigManager.ErrorType.Timeout)
                         {
                             return new HeaderMessage
                             {

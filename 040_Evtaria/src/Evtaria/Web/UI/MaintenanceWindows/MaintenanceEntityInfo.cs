@@ -33,7 +33,7 @@ namespace Evtaria.Web.UI.MaintenanceWindows
             get;
             set;
         }
-        public EnterpriseAlert.EntityTypes EntityType
+        public Evtaria.Common.Definitions.EnterpriseAlert.EntityTypes EntityType
         {
             get;
             set;

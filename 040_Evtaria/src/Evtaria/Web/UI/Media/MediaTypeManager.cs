@@ -55,7 +55,7 @@ namespace Evtaria.Web.UI.Media
                     return "MESSAGE_TYPE_SMS";
                 case MediaType.MediaTypes.Email:
                     return "MESSAGE_TYPE_EMAIL";
-                case MediaType.MediaTypes.Voice:
+                case MediaType.MediaTypes.VTS:
                     return "MESSAGE_TYPE_VOICE";
             }
             return MediaType.MediaTypesToString(mediaType);
@@ -69,7 +69,7 @@ namespace Evtaria.Web.UI.Media
                     return "MESSAGE_TYPE_SMS";
                 case MediaType.MediaTypes.Email:
                     return "MESSAGE_TYPE_EMAIL";
-                case MediaType.MediaTypes.Voice:
+                case MediaType.MediaTypes.VTS:
                     return "MESSAGE_TYPE_VOICE";
             }
             return MediaType.MediaTypesToString(mediaType);
@@ -86,7 +86,7 @@ namespace Evtaria.Web.UI.Media
                     return "~/images/Media/SMS.png";
                 case MediaType.MediaTypes.Email:
                     return "~/images/media/mail2.png";
-                case MediaType.MediaTypes.Voice:
+                case MediaType.MediaTypes.VTS:
                     return "~/images/media/phone_speaker.png";
                 case MediaType.MediaTypes.Mms:
                     return "~/images/media/photo_landscape2.png";

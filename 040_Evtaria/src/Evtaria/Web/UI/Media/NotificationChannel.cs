@@ -1,7 +1,6 @@
 using Evtaria.Common.Conversion;
 using Evtaria.Common.Definitions;
 using Resources;
-using Evtaria.Web.UI.Definitions;
 using System;
 using System.Collections.Generic;
 

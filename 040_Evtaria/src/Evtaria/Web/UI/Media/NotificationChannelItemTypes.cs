@@ -24,6 +24,9 @@ namespace Evtaria.Web.UI.Media
         PushIP = 12,
         IM = 13,
         Paging = 14,
-        Fax = 15
+        Fax = 15,
+        EmailOnly = 16,
+        EmailSms = 17,
+        VoiceCallBasic = 18,
     }
 }

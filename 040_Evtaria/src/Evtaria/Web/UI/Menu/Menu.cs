@@ -4,8 +4,6 @@ using System.Xml;
 using System.Xml.Xsl;
 using System.Web.Caching;
 using Evtaria.DataAccess.EA.Database;
-using PDF = PdfSharp.Pdf;
-using PDFIO = PdfSharp.Pdf.IO;
 
 //Namings
 //Hierarchical structure, conform to layout

@@ -213,7 +213,7 @@ namespace Evtaria.Web.UI.Modules
                 switch (configField.ValueType)
                 {
                     
-                    case ConfigItemBase.ValueTypes.Bool:
+                    case ConfigItemBase.ValueTypes.Boolean:
                         options = new ControlCheckBoxOptions {
                             Value = configField.Value,
                             Label = bIsInSubList ? string.Empty : configField.Display,
@@ -228,7 +228,7 @@ namespace Evtaria.Web.UI.Modules
                         }
                         break;
                     case ConfigItemBase.ValueTypes.DateTime:
-                    case ConfigItemBase.ValueTypes.Int:
+                    case ConfigItemBase.ValueTypes.Integer:
                     case ConfigItemBase.ValueTypes.Checkboxarray:
                     case ConfigItemBase.ValueTypes.Enum:
                     case ConfigItemBase.ValueTypes.String:
@@ -319,7 +319,7 @@ namespace Evtaria.Web.UI.Modules
                             if (((ControlTextBoxOptions)options).IsPassword) { ((ControlTextBoxOptions)options).Value = "B45A534B"; }
                         }
                         break;
-                    case ConfigItemBase.ValueTypes.Timezone:
+                    case ConfigItemBase.ValueTypes.TimeZone:
 
                         List<TimeZoneInfo> allTimeZones = TimeZoneInfo.GetSystemTimeZones().ToList();
                         List<TimeZoneInfo> validTimeZones = allTimeZones;

@@ -3,7 +3,6 @@ using Evtaria.Common.Definitions;
 using Evtaria.Common.ExceptionHandling;
 using Evtaria.Common.Licensing;
 using Evtaria.Common.Logging;
-using Evtaria.Common.Messages;
 using Evtaria.Common.ModuleSettings;
 using Evtaria.Configuration;
 using Evtaria.Configuration.Components;
@@ -217,7 +216,7 @@ namespace Evtaria.Web.UI.Modules
                                 // which in turn might kill a databse process, that might collide with the attempt to
                                 // shut down the componentmanager.
                                 if (Settings.CompMan != null)
-                                    ((ConfigManager)Settings.CompMan).Dispose();
+                                    Settings.CompMan.Dispose();
                                 Settings.CompMan = null;
                             }
                         }

@@ -10,7 +10,6 @@ using Evtaria.Common.Text;
 using Evtaria.Common.Definitions.EnterpriseAlert;
 using Evtaria.DataAccess.EA.Modules;
 using Evtaria.DataAccess.EA.Database;
-using Evtaria.ServiceModel.Services.Communication.Types;
 using Evtaria.Web.UI.Policies;
 
 namespace Evtaria.Web.UI.Modules
@@ -327,7 +326,7 @@ namespace Evtaria.Web.UI.Modules
 							{
 								// Logging fields are shown only for internal services; other
 								// modules hide them in both new and existing items.
-								if(IsLoggingField(configItem) && curModule.ConfigType != ConfigurationTypes.InternalService)
+								if(IsLoggingField(configItem) && curModule.ConfigurationType != ConfigurationTypes.InternalService)
 									continue;
                                 else
                                 {
@@ -345,7 +344,7 @@ namespace Evtaria.Web.UI.Modules
 									this.FieldsListMember = member;
 									foreach (ConfigItemBase configItem in list.ListDescriptor.Values)
 									{
-										if(IsLoggingField(configItem) && curModule.ConfigType != ConfigurationTypes.InternalService)
+										if(IsLoggingField(configItem) && curModule.ConfigurationType != ConfigurationTypes.InternalService)
 											continue;
                                         else
                                         {
@@ -495,7 +494,7 @@ namespace Evtaria.Web.UI.Modules
 			}
 
 			// Remove routing
-			if (this.Module.ConfigType == ConfigurationTypes.External)
+			if (this.Module.ConfigurationType == ConfigurationTypes.External)
 			{
 				RoutingManager rm = new RoutingManager();
 				rm.DeleteRoutesForModuleService(this.ConfigItem);
@@ -643,7 +642,7 @@ namespace Evtaria.Web.UI.Modules
 			RoutingManager rm = new RoutingManager();
 			// Routing is touched only for external modules whose member can send messages; other
 			// modules keep their routes unchanged.
-			if (this.Module.ConfigType == ConfigurationTypes.External && this.FieldsListMember != null && rm.IsMessageSendingSupportedByConfigListMember(FieldsListMember))
+			if (this.Module.ConfigurationType == ConfigurationTypes.External && this.FieldsListMember != null && rm.IsMessageSendingSupportedByConfigListMember(FieldsListMember))
 			{
 				if (configItemListMemberToDelete != null)
 				{
@@ -714,7 +713,7 @@ namespace Evtaria.Web.UI.Modules
 		private void UpdateRoutingForExistingConfigItem(string strOldName)
 		{
 			RoutingManager rm = new RoutingManager();
-			if (this.Module.ConfigType == ConfigurationTypes.External && this.FieldsListMember != null && rm.IsMessageSendingSupportedByConfigListMember(this.FieldsListMember))
+			if (this.Module.ConfigurationType == ConfigurationTypes.External && this.FieldsListMember != null && rm.IsMessageSendingSupportedByConfigListMember(this.FieldsListMember))
 			{
 				rm.UpdateRoutesForModuleService(this.ConfigItem, strOldName);
 				if (this.IsActive)

@@ -585,9 +585,9 @@ namespace Evtaria.Web.UI.Modules
             switch (loggingLevel)
             {
                 case CTraceLogger.ELoggingLevel.Normal:
-                case CTraceLogger.ELoggingLevel.Debug:
-                case CTraceLogger.ELoggingLevel.Warnings:
-                case CTraceLogger.ELoggingLevel.Errors:
+                case CTraceLogger.ELoggingLevel.DEBUG:
+                case CTraceLogger.ELoggingLevel.WARN:
+                case CTraceLogger.ELoggingLevel.ERROR:
                     return InfoLogItemLoggingLevels.Normal;
                 case CTraceLogger.ELoggingLevel.Verbose:
                     return InfoLogItemLoggingLevels.Verbose;
@@ -648,11 +648,11 @@ namespace Evtaria.Web.UI.Modules
                     continue;
 
                 InfoLogItemTypes type = InfoLogItemTypes.Undefined;
-                if (configModule.ConfigType == Evtaria.Models.Modules.ConfigurationTypes.EventSource)
+                if (configModule.ConfigurationType == Evtaria.Models.Modules.ConfigurationTypes.EventSource)
                 {
                     type = InfoLogItemTypes.EventSource;
                 }
-                else if (configModule.ConfigType == Evtaria.Models.Modules.ConfigurationTypes.NotificationChannel)
+                else if (configModule.ConfigurationType == Evtaria.Models.Modules.ConfigurationTypes.NotificationChannel)
                 {
                     type = InfoLogItemTypes.NotificationChannel;
                 }
@@ -670,7 +670,7 @@ namespace Evtaria.Web.UI.Modules
                     {
                         type = InfoLogItemTypes.CoreServices;
                     }
-                    else if (configModule.ConfigType == Evtaria.Models.Modules.ConfigurationTypes.ITAutomation)
+                    else if (configModule.ConfigurationType == Evtaria.Models.Modules.ConfigurationTypes.ITAutomation)
                     {
                         type = InfoLogItemTypes.ITAutomation;
                     }

@@ -3,7 +3,6 @@ using Evtaria.DataAccess.EA.Database;
 using Evtaria.DataAccess.EA.Policies;
 using Evtaria.Common.Definitions.EnterpriseAlert;
 using Evtaria.Configuration;
-using Evtaria.Web.Services.SDKIntegration;
 using Evtaria.Web.Services.WebTemplates;
 using Evtaria.Web.UI.Policies;
 using Resources;

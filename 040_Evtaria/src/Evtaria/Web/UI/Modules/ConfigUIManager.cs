@@ -5,7 +5,6 @@ using Evtaria.Common.Helper;
 using Evtaria.Models;
 using Evtaria.Models.Modules;
 using Evtaria.Modules;
-using Evtaria.Web.UI.Global.DiagnosticTools;
 using ServiceHealths = Evtaria.Modules.ServiceHealths;
 
 namespace Evtaria.Web.UI.Modules
@@ -126,7 +125,7 @@ namespace Evtaria.Web.UI.Modules
                     // they are.
                     if (configItem.IsActive &&
                         nowUTC - configItem.LastStatusUpdate > MODULE_CONFIG_ITEM_STATUS_UPDATE_THRESHOLD &&
-                        configItem.StatusCode != ServiceHealths.ServiceStopped &&
+                        configItem.StatusCode != ServiceHealths.Stopped &&
                         configItem.StatusCode != ServiceHealths.ServiceRestarting &&
                         !isUnspecific)
                     {

@@ -53,7 +53,7 @@ namespace Evtaria.Web.UI.Modules
 				"Name",
 				Resources.RestAPI.PARAM_Name_DISPLAY,
 				Resources.RestAPI.PARAM_Name_DESCRIPTION,
-				ConfigItemBase.ValueTypes.vt_string
+				ConfigItemBase.ValueTypes.String
 			);
 
 			xmlListDescriptor.Add(
@@ -68,7 +68,7 @@ namespace Evtaria.Web.UI.Modules
 				"APIDocUrl",
 				"",
 				"",
-				ConfigItemBase.ValueTypes.vt_url,
+				ConfigItemBase.ValueTypes.URL,
 				WebShowFormat.ShowFormats.Edit,
 				DocumentationURL
 			).Attributes["LinkName"] = Resources.RestAPI.PARAM_DocUrl_LinkName;
@@ -78,7 +78,7 @@ namespace Evtaria.Web.UI.Modules
 				"OutboundWebhookStatus",
 				Resources.RestAPI.PARAM_OutboundWebhookStatus_DISPLAY,
 				Resources.RestAPI.PARAM_OutboundWebhookStatus_DESCRIPTION,
-				ConfigItemBase.ValueTypes.vt_string,
+				ConfigItemBase.ValueTypes.String,
 				WebShowFormat.ShowFormats.Edit,
 				Resources.RestAPI.STATUS_INACTIVE
 			);
@@ -88,7 +88,7 @@ namespace Evtaria.Web.UI.Modules
 				"OutboundWebhookSources",
 				Resources.RestAPI.PARAM_OutboundWebhookSources_DISPLAY,
 				Resources.RestAPI.PARAM_OutboundWebhookSources_DESCRIPTION,
-				ConfigItemBase.ValueTypes.vt_string,
+				ConfigItemBase.ValueTypes.String,
 				WebShowFormat.ShowFormats.None
 			);
 			// Shown in the edit view only while OutboundWebhookEnabled is "1", the field added by
@@ -107,21 +107,21 @@ namespace Evtaria.Web.UI.Modules
 				"Name",
 				Resources.RestAPI.PARAM_Parameters_Name_DISPLAY,
 				Resources.RestAPI.PARAM_Parameters_Name_DESCRIPTION,
-				ConfigItemBase.ValueTypes.vt_string
+				ConfigItemBase.ValueTypes.String
 			).Size = 200;
 
 			parametersListDescriptor.Add(
 				"Path",
 				Resources.RestAPI.PARAM_Parameters_Path_DISPLAY,
 				Resources.RestAPI.PARAM_Parameters_Path_DESCRIPTION,
-				ConfigItemBase.ValueTypes.vt_string
+				ConfigItemBase.ValueTypes.String
 			).Size = 275;
 
 			parametersListDescriptor.Add(
 				"LastValue",
 				Resources.RestAPI.PARAM_Parameters_LastValue_DISPLAY,
 				Resources.RestAPI.PARAM_Parameters_LastValue_DESCRIPTION,
-				ConfigItemBase.ValueTypes.vt_string,
+				ConfigItemBase.ValueTypes.String,
 				WebShowFormat.ShowFormats.Edit
 			).Size = 195;
 
@@ -265,7 +265,7 @@ namespace Evtaria.Web.UI.Modules
 			configItemListMember.SetMemberValue("Name", apiClient.Name);
 			configItemListMember.SetMemberValue("APIKey", apiClient.APIKey);
 			// Options and flags
-			configItemListMember.SetMemberValue("OutboundWebhookEnabled", apiClient.Options.HasFlag(RestAPIClientOptions.OutboundWebhookEnabled));
+			configItemListMember.SetMemberValue("OutboundWebhookEnabled", apiClient.Options.HasFlag(RestAPIClientOptions.OutboundWebHookEnabled));
 
 			// Web Hook service (External Sender) fields population
 			ConfigItemListMember webHookConfigItemListMember = apiClient.OutboundWebhookServiceID.HasValue
@@ -287,7 +287,7 @@ namespace Evtaria.Web.UI.Modules
 				var status = webHookConfigItemListMember.GetMemberValue("Status"); // to fill "OutboundWebhookStatus" field
 				configItemListMember.SetValue("OutboundWebhookStatus", status ?? string.Empty);
 
-				if (apiClient.Options.HasFlag(RestAPIClientOptions.OutboundWebhookEnabled)) // to populate the "OutboundWebhookSources" field.
+				if (apiClient.Options.HasFlag(RestAPIClientOptions.OutboundWebHookEnabled)) // to populate the "OutboundWebhookSources" field.
 				{
 					// outboundWebhooksConfigList is not null here, since a member was found in it.
 					string baseDir = outboundWebhooksConfigList.Attributes["BaseDirectory"];
@@ -413,12 +413,12 @@ namespace Evtaria.Web.UI.Modules
 			bool outboundWebhookEnabled = configItemListMember.GetMemberValueBool("OutboundWebhookEnabled");
 			if (outboundWebhookEnabled)
 			{
-				apiClient.Options |= RestAPIClientOptions.OutboundWebhookEnabled;
+				apiClient.Options |= RestAPIClientOptions.OutboundWebHookEnabled;
 			}
 			else
 			{
 				// remove flag
-				apiClient.Options &= ~RestAPIClientOptions.OutboundWebhookEnabled;
+				apiClient.Options &= ~RestAPIClientOptions.OutboundWebHookEnabled;
 			}
 
 			if (outboundWebhooksConfigList != null)

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web;
-using Evtaria.Searching;
 using Evtaria.Configuration;
 using Evtaria.Configuration.Items;
 using Evtaria.Web.UI.Policies;
@@ -11,7 +10,6 @@ using Evtaria.Xml;
 using Evtaria.Common;
 using Evtaria.Common.Definitions.EnterpriseAlert;
 using Resources;
-using Evtaria.Web.UI.Controls.ItemSelection;
 
 
 namespace Evtaria.Web.UI.Modules
@@ -188,9 +186,9 @@ namespace Evtaria.Web.UI.Modules
                             ServiceID = member.ServiceId.ToString().ToString(),
                             Name = name,
                             DisplayName = name,
-                            Type = EnterpriseAlert.EventProviderTypes.RestApi,
+                            Type = Common.Definitions.EnterpriseAlert.EventProviderTypes.RestAPIEventProvider,
                             CreatedAt = DateTime.UtcNow,
-                            Options = EnterpriseAlert.EventProviderOptions.IsConfigurationExpanded | EnterpriseAlert.EventProviderOptions.IsActive,
+                            Options = Common.Definitions.EnterpriseAlert.EventProviderOptions.CanEditParameters,
                         };
                     }
 

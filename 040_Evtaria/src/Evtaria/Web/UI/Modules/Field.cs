@@ -1,4 +1,4 @@
-using Evtaria.Configuration.Items.WebShowFormat;
+using static Evtaria.Configuration.Items.WebShowFormat;
 using System;
 
 namespace Evtaria.Web.UI.Modules

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web;
-using Evtaria.Configuration.Items.WebShowFormat;
+using static Evtaria.Configuration.Items.WebShowFormat;
 using Evtaria.Models.AccessControl;
 using Evtaria.Models.Profiles;
 using Evtaria.Models.Tenants;
@@ -80,10 +80,10 @@ namespace Evtaria.Web.UI.Modules
             // else every exclusive tenant.
             var entityTenants = moduleService != null ?
                                         moduleService.ModuleServiceId.HasValue ?
-                                            DataAccess.EA.Tenants.TenantDataManager.GetEntityTenants(moduleService.ModuleServiceId.Value, EntityTypes.EventSource) :
+                                            DataAccess.EA.Tenants.TenantDataManager.GetEntityTenants(moduleService.ModuleServiceId.Value, EntityTypes.EventProvider) :
                                             throw new ApplicationException($"Module Service {moduleService.Name} does not have an ModuleServiceID.") :
                                         allOption ? new List<TenantEntityInfo>() { new TenantEntityInfo() { TenantID = -1 } } :
-                                        tenants.Where(t => t.Type == TenantTypes.Exclusive).Select(t => new TenantEntityInfo() { EntityType = EntityTypes.EventSource, TenantID = t.ID }).ToList();
+                                        tenants.Where(t => t.Type == TenantTypes.Exclusive).Select(t => new TenantEntityInfo() { EntityType = EntityTypes.EventProvider, TenantID = t.ID }).ToList();
 
             return CreateControlOptions(tenants, entityTenants, watermark, multiSelect: multiSelect, allOption: allOption);
         }
@@ -166,7 +166,7 @@ namespace Evtaria.Web.UI.Modules
             if (!moduleService.ModuleServiceId.HasValue)
                 throw new ApplicationException($"Module Service {moduleService.Name} does not have an ModuleServiceID.");
 
-            SaveTenants(moduleService.Module, moduleService.ModuleServiceId.Value, EntityTypes.EventSource, moduleService.TenantIDs, tenantIdsNew);
+            SaveTenants(moduleService.Module, moduleService.ModuleServiceId.Value, EntityTypes.EventProvider, moduleService.TenantIDs, tenantIdsNew);
 
             // Reload ModuleUI and ModuleServiceUI to have new value available later when writing event log entry
             if (moduleService.ConfigItemId != null)
@@ -199,7 +199,7 @@ namespace Evtaria.Web.UI.Modules
                 // Set not allocated tenant for shared EventSource so all tenants will be able to use it
                 tenantIdsNew = new int[] {-1 };
             } 
-            else if (!tenantIdsNew.Any() && IsRequired(module.ConfigType))
+            else if (!tenantIdsNew.Any() && IsRequired(module.ConfigurationType))
             {
                 // A required field posted empty keeps the old tenants; if there were none either,
                 // fall back to -1.
@@ -268,7 +268,7 @@ namespace Evtaria.Web.UI.Modules
 
         private static string GetTenantsChangedMessage(ModuleUIInfo module)
         {
-            switch (module.ConfigType)
+            switch (module.ConfigurationType)
             {
                 case ConfigurationTypes.Channel:
                     return Resources.UserMessages.WARNING_CHANNEL_TENANTS_CHANGED;

@@ -7,7 +7,7 @@ using Evtaria.Configuration.Items;
 using Evtaria.Models.Modules;
 using Evtaria.Web.UI;
 using Evtaria.Web.UI.Modules;
-using Evtaria.Web.UI.Resources;
+using Resources;
 
 namespace Evtaria.Web.UI.Modules
 {
@@ -378,7 +378,7 @@ namespace Evtaria.Web.UI.Modules
                     }
                     else
                     {
-                        Title = ConfigUIManager.GetNewItemText(this.Module.ConfigType);
+                        Title = ConfigUIManager.GetNewItemText(this.Module.ConfigurationType);
                     }
                 }
                 else

@@ -6,12 +6,10 @@ using Evtaria.Models.Modules;
 using Evtaria.Common.Conversion;
 using Evtaria.Common.Definitions;
 using Evtaria.Configuration.Items;
-using Evtaria.DataAccess.Mobile.Configuration;
 using Evtaria.Models.Tenants;
 using Evtaria.Web.UI.Tenants;
 
-using FieldInfo = Evtaria.Models.Modules.FieldInfo;
-using StringTable = Evtaria.Web.UI.Resources.StringTable;
+using StringTable = Resources.StringTable;
 
 namespace Evtaria.Web.UI.Modules
 {
@@ -177,13 +175,13 @@ namespace Evtaria.Web.UI.Modules
                         string configKey = configModule.ModuleName;
                         // Modules that belong to other media are skipped even if they also list
                         // SMS, so a mixed module never appears as an SMS provider.
-                        if (configKey == "OCSModule" || configKey == "VOIPModule" || configModule.MediaTypeList.Contains(MediaType.MediaTypes.Paging) || configModule.MediaTypeList.Contains(MediaType.MediaTypes.Email) || configModule.MediaTypeList.Contains(MediaType.MediaTypes.Push) || configModule.MediaTypeList.Contains(MediaType.MediaTypes.Fax) || configModule.MediaTypeList.Contains(MediaType.MediaTypes.InternetMail))
+                        if (configKey == "OCSModule" || configKey == "VOIPModule" || configModule.MediaTypeList.Contains(MediaType.MediaTypes.Pager) || configModule.MediaTypeList.Contains(MediaType.MediaTypes.Email) || configModule.MediaTypeList.Contains(MediaType.MediaTypes.Push) || configModule.MediaTypeList.Contains(MediaType.MediaTypes.Fax) || configModule.MediaTypeList.Contains(MediaType.MediaTypes.Email))
                         {
                             continue;
                         }
 
                         // EADriver modules are listed under SMS along with plain SMS modules.
-                        if (configModule.MediaTypeList.Any(m => m == MediaType.MediaTypes.SMS || m == MediaType.MediaTypes.EADriver))
+                        if (configModule.MediaTypeList.Any(m => m == MediaType.MediaTypes.Sms || m == MediaType.MediaTypes.EADriver))
                         {
                             AddNcType(m_dictConfigTypes, NcMediaTypes.SMS, GetSubType(configModule));
                         }
@@ -244,7 +242,7 @@ namespace Evtaria.Web.UI.Modules
             switch (ncMediaTypes)
             {
                 case NcMediaTypes.SMS:
-                    return MediaType.MediaTypes.SMS;
+                    return MediaType.MediaTypes.Sms;
                 case NcMediaTypes.Email:
                     return MediaType.MediaTypes.Email;
                 case NcMediaTypes.Push:
@@ -252,10 +250,10 @@ namespace Evtaria.Web.UI.Modules
                 case NcMediaTypes.Fax:
                     return MediaType.MediaTypes.Fax;
                 case NcMediaTypes.Paging:
-                    return MediaType.MediaTypes.Paging;
+                    return MediaType.MediaTypes.Pager;
             }
 
-            return MediaType.MediaTypes.NoMedia;
+            return MediaType.MediaTypes.Unknown;
         }
 
         public override void UpdateValues(FieldNameValue[] formValues)

@@ -1,6 +1,5 @@
 using Evtaria.Common.Definitions;
 using Evtaria.DataAccess.EA.RestAPI;
-using Evtaria.Models.Modules.ModuleConfigurationExtensions;
 using Evtaria.Models.RestAPI;
 using Evtaria.Xml;
 using System;
@@ -36,7 +35,7 @@ namespace Evtaria.Web.UI.Modules
                 var cOptions = apiDocURLField.Options as ControlLinkOptions;
                 if (cOptions != null)
                 {
-                    cOptions.HRef = Configuration.ConfigurationExtensionsRestAPI.DocumentationURL;
+                    cOptions.HRef = ConfigurationExtensionsRestAPI.DocumentationURL;
                 }
             }
         }
@@ -44,9 +43,9 @@ namespace Evtaria.Web.UI.Modules
 		{
 			// Column positions come from the list descriptor, so rows are indexed by these, never
 			// by fixed offsets.
-			int posParameterName = Configuration.ConfigurationExtensionsRestAPI.PositionInListDescriptorOfParameterName;
-			int posParameterPath = Configuration.ConfigurationExtensionsRestAPI.PositionInListDescriptorOfParameterPath;
-            int posParameterLastValue = Configuration.ConfigurationExtensionsRestAPI.PositionInListDescriptorOfParameterLastValue;
+			int posParameterName = ConfigurationExtensionsRestAPI.PositionInListDescriptorOfParameterName;
+			int posParameterPath = ConfigurationExtensionsRestAPI.PositionInListDescriptorOfParameterPath;
+            int posParameterLastValue = ConfigurationExtensionsRestAPI.PositionInListDescriptorOfParameterLastValue;
 
 
 			RestAPIClientInfo api = RestAPIDataManager.GetRestAPIClient(Config.FieldsListMember.ID);

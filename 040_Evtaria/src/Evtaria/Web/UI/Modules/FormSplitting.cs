@@ -49,7 +49,7 @@ namespace Evtaria.Web.UI.Modules
 
             ParentId = ModuleSplitting.Id;
             Id = ModuleServiceSplitting.ConfigItemId;
-            ConfigType = ModuleSplitting.ConfigType;
+            ConfigType = ModuleSplitting.ConfigurationType;
 
             SetFields(ParentId, Id, null);
             SetActions();

@@ -7,11 +7,10 @@ using Evtaria.DataAccess.EA.Configuration;
 using Evtaria.DataAccess.EA.Modules;
 using Evtaria.Models.Modules;
 using Evtaria.Models.Tenants;
-using Evtaria.PermissionCheck;
 using Evtaria.Web.UI.Policies;
 using Evtaria.Web.UI.Tenants;
 
-using StringTable = Evtaria.Web.UI.Resources.StringTable;
+using StringTable = Resources.StringTable;
 
 namespace Evtaria.Web.UI.Modules
 {

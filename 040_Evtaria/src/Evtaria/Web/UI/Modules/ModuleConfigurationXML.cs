@@ -1,4 +1,3 @@
-using Evtaria.Basics.Enums;
 using Evtaria.Common.Definitions;
 using Evtaria.Common.Definitions.EnterpriseAlert;
 using Evtaria.Configuration;
@@ -195,7 +194,7 @@ namespace Evtaria.Web.UI.Modules
         {
             // A timeout is reported as such; otherwise the error is general, with the manager's
             // message when one exists.
-            if (ConfigManager.LastErrorType == ConfigManager.ErrorType.ConfigTimeout)
+            if (ConfigManager.LastErrorType == ConfigManager.ErrorType.Timeout)
             {
                 return new ModuleConfigurationException(ModuleConfigurationException.ConfigExceptionTypes.ConfigTimeout, Module);
             }

@@ -9,7 +9,6 @@ namespace Evtaria.Web.UI.Modules
     using Evtaria.Configuration.Components;
     using Evtaria.Models.Modules;
     using Evtaria.Web.UI.Controls.ConfigurationControl;
-    using Evtaria.Web.UI.NodeConfig.WebUI.ConfigurationItems;
     using Evtaria.Xml;
     using System.Reflection;
     using Evtaria.Common.Definitions;
@@ -51,7 +50,7 @@ namespace Evtaria.Web.UI.Modules
                         Icon = "../images/modules/window_environment_16x16.png",
                         Id = -4,
                         InitializationStatus = ModuleInitializationStatuses.Initialized,
-                        Options = Evtaria.Modules.ModuleOptionsDB.None,
+                        Options = ModuleUIOptions.None,
                         QueueName = "mmserver-cfg",
                         QueueServerSide = false
                     };
@@ -414,7 +413,7 @@ namespace Evtaria.Web.UI.Modules
         }
         public static List<ModuleUIInfo> GetModules(ConfigurationTypes configType, bool bRefresh)
         {
-            return GetModules(bRefresh).Where(m => m.ConfigType == configType).ToList();
+            return GetModules(bRefresh).Where(m => m.ConfigurationType == configType).ToList();
         }
 
         /// <summary>
@@ -444,7 +443,7 @@ namespace Evtaria.Web.UI.Modules
         public static List<ModuleUIInfo> GetLicensedModules(ConfigurationTypes configType, bool bRefresh)
         {
             //get modules
-            List<ModuleUIInfo> modules = GetModules(bRefresh).Where(m => m.ConfigType == configType && m.InitializationStatus != ModuleInitializationStatuses.NotLicensed && m.InitializationStatus != ModuleInitializationStatuses.NotLoaded).ToList();
+            List<ModuleUIInfo> modules = GetModules(bRefresh).Where(m => m.ConfigurationType == configType && m.InitializationStatus != ModuleInitializationStatuses.NotLicensed && m.InitializationStatus != ModuleInitializationStatuses.NotLoaded).ToList();
 
             //Check license status
             var badModules = modules.Where(m => m.InitializationStatus == ModuleInitializationStatuses.Undefined || m.InitializationStatus == ModuleInitializationStatuses.Error || m.InitializationStatus == ModuleInitializationStatuses.ComponentInformationNotReturnedFromKernel && !ExcludeModuleFromLicenseChecked(m));
@@ -601,7 +600,7 @@ namespace Evtaria.Web.UI.Modules
                     }
                     else if(configType.HasValue && listModuleServices != null)
                     {
-                        listModuleServices.RemoveAll(m => m.Module.ConfigType == configType.Value);
+                        listModuleServices.RemoveAll(m => m.Module.ConfigurationType == configType.Value);
                     }
 
 
@@ -623,7 +622,7 @@ namespace Evtaria.Web.UI.Modules
                 // unfiltered path returns the cached list itself.
                 List<ModuleServiceUIInfo> list = new List<ModuleServiceUIInfo>();
                 list.AddRange(listModuleServices);
-                list.RemoveAll(ms => ms.Module.ConfigType != configType.Value);
+                list.RemoveAll(ms => ms.Module.ConfigurationType != configType.Value);
 
                 return list;
             }
@@ -664,7 +663,7 @@ namespace Evtaria.Web.UI.Modules
             if(!configType.HasValue || configType.Value == ConfigurationTypes.Script)
             {
                 //handle script module differently, it has no module services in DB, instead we read even triggered more different scripts
-                ModuleUIInfo scriptModule = listModules.FirstOrDefault(m => m.ConfigType == ConfigurationTypes.Script);
+                ModuleUIInfo scriptModule = listModules.FirstOrDefault(m => m.ConfigurationType == ConfigurationTypes.Script);
                 //read configuration:
                 if(scriptModule != null && scriptModule.IsLicensedAndLoaded)
                 {
@@ -959,7 +958,7 @@ namespace Evtaria.Web.UI.Modules
                     if(moduleId > 0)
                     {
                         module = GetModule(moduleId);
-                        if(module?.ConfigType == ConfigurationTypes.Script)
+                        if(module?.ConfigurationType == ConfigurationTypes.Script)
                         {
                             //special care for module Script:
                             List<ModuleServiceUIInfo> list = LoadModuleServices(new List<ModuleUIInfo> { module }, ConfigurationTypes.Script);

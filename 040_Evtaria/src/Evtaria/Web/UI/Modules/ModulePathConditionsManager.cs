@@ -257,7 +257,7 @@ namespace Evtaria.Web.UI.Modules
                                     int i2 = group.IndexOf(itemCondition);
                                     conditionsBuilder.RemoveCondition(group, new int[]{itemCondition.ID});
 
-                                    XslConditionGroup subGroup = conditionsBuilder.InsertGroup(i2, group, XslConditionGroup.LinkType.Or);
+                                    XslConditionGroup subGroup = conditionsBuilder.InsertGroup(i2, group, XslConditionGroup.LinkType.or);
                                     foreach (Evtaria.Xml.ModuleServiceAddress address in listAddresses)
                                         conditionsBuilder.AddCondition(subGroup, itemCondition.Element1, itemCondition.Type, address.ToString());
                                 }

@@ -144,7 +144,7 @@ namespace Evtaria.Web.UI.Modules
                 List<ModuleServiceUIInfo> listServices = path.Module.Services.Where(s => s.Name == path.ServiceName).ToList();
                 if (listServices.Count == 0)         
                 {
-                    if (path.Module.ConfigType == ConfigurationTypes.Routing)
+                    if (path.Module.ConfigurationType == ConfigurationTypes.Routing)
                     {
                         try
                         {

@@ -146,7 +146,7 @@ namespace Evtaria.Web.UI.Modules
 
                 if (defModule != null)
                 {
-                    return defModule.ConfigType;
+                    return defModule.ConfigurationType;
                 }
                 return ConfigurationTypes.None;
             }
@@ -163,11 +163,11 @@ namespace Evtaria.Web.UI.Modules
 
                 if (defModule != null)
                 {
-                    if (defModule.ConfigType == ConfigurationTypes.Source)
+                    if (defModule.ConfigurationType == ConfigurationTypes.Source)
                     {
                         return ModuleSetTypes.EventSources;
                     }
-                    if (defModule.ConfigType == ConfigurationTypes.Sink)
+                    if (defModule.ConfigurationType == ConfigurationTypes.Sink)
                     {
                         return ModuleSetTypes.NotificationChannels;
                     }
@@ -191,7 +191,7 @@ namespace Evtaria.Web.UI.Modules
                     {
                         return ModuleSetTypes.CoreServices;
                     }
-                    if (defModule.ConfigType == ConfigurationTypes.ITAutomation)
+                    if (defModule.ConfigurationType == ConfigurationTypes.ITAutomation)
                     {
                         return ModuleSetTypes.ITAutomation;
                     }

@@ -1,7 +1,7 @@
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
-using MigraDoc.Rendering;
-using PdfSharp.Pdf;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
+using MigraDocCore.Rendering;
+using PdfSharpCore.Pdf;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -24,15 +24,15 @@ namespace Evtaria.Web.UI.OnCall
 
         public static readonly MediaType[] CONTACT_MEDIA_CHAIN_DEFAULT = new MediaType[]
         {
-           new MediaType(MediaType.MediaTypes.SMS),
-           new MediaType(MediaType.MediaTypes.Telephone, "Work"),
-           new MediaType(MediaType.MediaTypes.Telephone, "Mobile"),
-           new MediaType(MediaType.MediaTypes.Telephone, "Home"),
-           new MediaType(MediaType.MediaTypes.SIP),
-           new MediaType(MediaType.MediaTypes.Telefax),
+           new MediaType(MediaType.MediaTypes.Sms),
+           new MediaType(MediaType.MediaTypes.VTS, "Work"),
+           new MediaType(MediaType.MediaTypes.VTS, "Mobile"),
+           new MediaType(MediaType.MediaTypes.VTS, "Home"),
+           new MediaType(MediaType.MediaTypes.IM),
+           new MediaType(MediaType.MediaTypes.Fax),
            new MediaType(MediaType.MediaTypes.Pager),
-           new MediaType(MediaType.MediaTypes.IPPhone),
-           new MediaType(MediaType.MediaTypes.EMail),
+           new MediaType(MediaType.MediaTypes.VTS),
+           new MediaType(MediaType.MediaTypes.Email),
         };
         public static readonly string[] FONT_CHAIN_DEFAULT = new string[]
         {
@@ -95,10 +95,10 @@ namespace Evtaria.Web.UI.OnCall
                 // SMS and Mobile both look up the single SMS address. SingleOrDefault throws if a
                 // user has more than one non-empty SMS address, or more than one non-empty address
                 // for the same type and site.
-                if (media.Type == MediaType.MediaTypes.SMS || media.Type == MediaType.MediaTypes.Mobile)
+                if (media.Type == MediaType.MediaTypes.Sms)
                 {
                     // only one address for SMS and Mobile
-                    contact = user.Contact.Addresses.SingleOrDefault(a => a.MediaType == MediaType.MediaTypesToString(MediaType.MediaTypes.SMS) && !String.IsNullOrEmpty(a.Address));
+                    contact = user.Contact.Addresses.SingleOrDefault(a => a.MediaType == MediaType.MediaTypesToString(MediaType.MediaTypes.Sms) && !String.IsNullOrEmpty(a.Address));
                 }
                 else
                 {
@@ -139,9 +139,8 @@ namespace Evtaria.Web.UI.OnCall
         {
             switch (media)
             {
-                case MediaType.MediaTypes.SMS:
-                case MediaType.MediaTypes.Mobile: return Resources.StringTable.ONCALL_PDF_CONTACT_SMS;
-                case MediaType.MediaTypes.Telephone:
+                case MediaType.MediaTypes.Sms: return Resources.StringTable.ONCALL_PDF_CONTACT_SMS;
+                case MediaType.MediaTypes.VTS:
                     switch (strSite)
                     {
                         case "Mobile": return Resources.StringTable.ONCALL_PDF_CONTACT_PHONE_MOBILE;
@@ -150,10 +149,9 @@ namespace Evtaria.Web.UI.OnCall
                         default: return Resources.StringTable.ONCALL_PDF_CONTACT_PHONE_WORK;
                     }
                 case MediaType.MediaTypes.Pager: return Resources.StringTable.ONCALL_PDF_CONTACT_PAGER;
-                case MediaType.MediaTypes.Telefax: return Resources.StringTable.ONCALL_PDF_CONTACT_FAX;
-                case MediaType.MediaTypes.EMail: return Resources.StringTable.ONCALL_PDF_CONTACT_EMAIL;
-                case MediaType.MediaTypes.SIP: return Resources.StringTable.ONCALL_PDF_CONTACT_SIP;
-                case MediaType.MediaTypes.IPPhone: return Resources.StringTable.ONCALL_PDF_CONTACT_IP_PHONE;
+                case MediaType.MediaTypes.Fax: return Resources.StringTable.ONCALL_PDF_CONTACT_FAX;
+                case MediaType.MediaTypes.Email: return Resources.StringTable.ONCALL_PDF_CONTACT_EMAIL;
+                case MediaType.MediaTypes.IM: return Resources.StringTable.ONCALL_PDF_CONTACT_SIP;
                 case MediaType.MediaTypes.Push: return Resources.StringTable.ONCALL_PDF_CONTACT_PUSH;
             }
             // Media types not listed get no label, and the address is written without a prefix.
@@ -226,7 +224,7 @@ namespace Evtaria.Web.UI.OnCall
             // Create a MigraDoc document
             Document document = new Document();
             document.DefaultPageSetup.PageFormat = PageFormat.A4;
-            document.DefaultPageSetup.Orientation = MigraDoc.DocumentObjectModel.Orientation.Landscape;
+            document.DefaultPageSetup.Orientation = MigraDocCore.DocumentObjectModel.Orientation.Landscape;
             // ApplyPDFTemplate runs afterwards and replaces these margins when a template loads,
             // so these values only apply when no template can be read.
             document.DefaultPageSetup.TopMargin = Unit.FromPoint(30); // leave some room for the header left. Original was 50, but 30 seems optimal.
@@ -280,7 +278,7 @@ namespace Evtaria.Web.UI.OnCall
             }
 
             // Create a renderer for the MigraDoc document.
-            PdfDocumentRenderer renderer = new PdfDocumentRenderer(true, PdfSharp.Pdf.PdfFontEmbedding.Default);
+            PdfDocumentRenderer renderer = new PdfDocumentRenderer(true);
             // Associate the MigraDoc document with a renderer
             renderer.Document = document;
             // Layout and render document to PDF
@@ -311,7 +309,7 @@ namespace Evtaria.Web.UI.OnCall
         {
             var culture = CultureInfo.CurrentCulture;
             var table = section.AddTable();
-            table.Borders = new MigraDoc.DocumentObjectModel.Borders();
+            table.Borders = new MigraDocCore.DocumentObjectModel.Borders();
             Border noBorder = new Border() { Visible = false };
             Border fullBorder = new Border() { Color = Color.FromCmyk(0, 0, 0, 100), Style = BorderStyle.Single, Visible = true, Width = Unit.FromPoint(1) };
             Borders bordersHeader = new Borders() { Left = fullBorder.Clone(), Right = noBorder.Clone(), Bottom = noBorder.Clone(), Top = noBorder.Clone() };
@@ -441,7 +439,7 @@ namespace Evtaria.Web.UI.OnCall
 
                     // Black is the fallback when UserColor is missing or not in "#RRGGBB" form.
                     System.Drawing.Color rgbColor = System.Drawing.Color.Black;
-                    MigraDoc.DocumentObjectModel.Color color = new MigraDoc.DocumentObjectModel.Color((uint)rgbColor.ToArgb());
+                    MigraDocCore.DocumentObjectModel.Color color = new MigraDocCore.DocumentObjectModel.Color((uint)rgbColor.ToArgb());
                     byte r, g, b;
                     // Parses "#RRGGBB" as hex pairs, e.g. "#FF8000" gives r = 255, g = 128, b = 0.
                     // Any other length or a bad digit keeps black.
@@ -450,7 +448,7 @@ namespace Evtaria.Web.UI.OnCall
                         byte.TryParse(user.UserColor.Substring(3, 2), NumberStyles.HexNumber, null, out g) &&
                         byte.TryParse(user.UserColor.Substring(5, 2), NumberStyles.HexNumber, null, out b))
                     {
-                        color = new MigraDoc.DocumentObjectModel.Color(r, g, b);
+                        color = new MigraDocCore.DocumentObjectModel.Color(r, g, b);
                     }
 
                     String strContact = FormatContact(user);
@@ -464,26 +462,26 @@ namespace Evtaria.Web.UI.OnCall
                     {
                         Column column = table.AddColumn(Unit.FromPoint(20));
                         column.Style = "Text";
-                        column.Format.Alignment = MigraDoc.DocumentObjectModel.ParagraphAlignment.Center;
+                        column.Format.Alignment = MigraDocCore.DocumentObjectModel.ParagraphAlignment.Center;
                     }
 
                     /// weekdays row
                     Row row = table.AddRow();
                     row.Height = (Unit)30;
-                    row.VerticalAlignment = MigraDoc.DocumentObjectModel.Tables.VerticalAlignment.Center;
+                    row.VerticalAlignment = MigraDocCore.DocumentObjectModel.Tables.VerticalAlignment.Center;
                     row.Cells[0].Borders.Color = color;
                     row.Cells[0].Borders.Left.Width = 1;
                     row.Cells[0].Borders.Right.Width = 1;
                     row.Cells[0].Borders.Top.Width = 1;
                     row.Cells[0].Borders.Bottom.Width = 1;
-                    row.Cells[0].Format.Alignment = MigraDoc.DocumentObjectModel.ParagraphAlignment.Left;
+                    row.Cells[0].Format.Alignment = MigraDocCore.DocumentObjectModel.ParagraphAlignment.Left;
                     row.Cells[0].AddParagraph(strContact);
                     // The contact cell spans both the day-number row and the duty row.
                     row.Cells[0].MergeDown = 1;
                     for (int i = 1; i < dtEnd.Day + 1; i++)
                     {
                         row.Cells[i].AddParagraph(i.ToString());
-                        row.Cells[i].Borders.Color = new MigraDoc.DocumentObjectModel.Color((uint)System.Drawing.Color.Black.ToArgb());
+                        row.Cells[i].Borders.Color = new MigraDocCore.DocumentObjectModel.Color((uint)System.Drawing.Color.Black.ToArgb());
                         row.Cells[i].Borders.Left.Width = 0;
                         // Only a 31st column gets the heavier right edge, so shorter months have
                         // no closing line of that weight.
@@ -497,23 +495,23 @@ namespace Evtaria.Web.UI.OnCall
 
                             // Weekends gray
                             if (dtCurrent.DayOfWeek == DayOfWeek.Saturday || (int)dtCurrent.DayOfWeek == 0)
-                                row.Cells[i].Shading.Color = new MigraDoc.DocumentObjectModel.Color((uint)System.Drawing.Color.LightGray.ToArgb());
+                                row.Cells[i].Shading.Color = new MigraDocCore.DocumentObjectModel.Color((uint)System.Drawing.Color.LightGray.ToArgb());
 
                             //  Holidays gray
                             if (plan.Holidays.Exists(h => h.Holiday <= dtCurrent && (h.Holiday.AddDays(1)) > dtCurrent))
-                                row.Cells[i].Shading.Color = new MigraDoc.DocumentObjectModel.Color((uint)System.Drawing.Color.LightGray.ToArgb());
+                                row.Cells[i].Shading.Color = new MigraDocCore.DocumentObjectModel.Color((uint)System.Drawing.Color.LightGray.ToArgb());
                         }
                     }
 
                     /// shifts row
                     row = table.AddRow();
                     row.Height = (Unit)30;
-                    row.VerticalAlignment = MigraDoc.DocumentObjectModel.Tables.VerticalAlignment.Center;
+                    row.VerticalAlignment = MigraDocCore.DocumentObjectModel.Tables.VerticalAlignment.Center;
                     row.Cells[0].Borders.Bottom.Width = 1;
                     for (int i = 1; i < dtEnd.Day + 1; i++)
                     {
                         row.Cells[i].AddParagraph(shifts[i - 1].ToString());
-                        row.Cells[i].Borders.Color = new MigraDoc.DocumentObjectModel.Color((uint)System.Drawing.Color.Black.ToArgb());
+                        row.Cells[i].Borders.Color = new MigraDocCore.DocumentObjectModel.Color((uint)System.Drawing.Color.Black.ToArgb());
                         row.Cells[i].Borders.Left.Width = 0;
                         row.Cells[i].Borders.Right.Width = (i == 31 ? 1f : 0.5f);
                         row.Cells[i].Borders.Top.Width = 0;
@@ -528,11 +526,11 @@ namespace Evtaria.Web.UI.OnCall
 
                             /// gray range for weekends
                             if (dtCurrent.DayOfWeek == DayOfWeek.Saturday || (int)dtCurrent.DayOfWeek == 0)
-                                row.Cells[i].Shading.Color = new MigraDoc.DocumentObjectModel.Color((uint)System.Drawing.Color.LightGray.ToArgb());
+                                row.Cells[i].Shading.Color = new MigraDocCore.DocumentObjectModel.Color((uint)System.Drawing.Color.LightGray.ToArgb());
 
                             //  Holidays
                             if (plan.Holidays.Exists(h => h.Holiday <= dtCurrent && (h.Holiday.AddDays(1)) > dtCurrent))
-                                row.Cells[i].Shading.Color = new MigraDoc.DocumentObjectModel.Color((uint)System.Drawing.Color.LightGray.ToArgb());
+                                row.Cells[i].Shading.Color = new MigraDocCore.DocumentObjectModel.Color((uint)System.Drawing.Color.LightGray.ToArgb());
                         }
 
                     }
@@ -595,7 +593,7 @@ namespace Evtaria.Web.UI.OnCall
                     Column separatorColumn = tableActiveTime.AddColumn(Unit.FromPoint(10));
                     tableActiveTime.AddColumn(Unit.FromPoint(70));
                     tableActiveTime.AddColumn(Unit.FromPoint(60));
-                    separatorColumn.Format.Alignment = MigraDoc.DocumentObjectModel.ParagraphAlignment.Center;
+                    separatorColumn.Format.Alignment = MigraDocCore.DocumentObjectModel.ParagraphAlignment.Center;
                     foreach (OnCallTimeInfo timeInfo in plan.Times)
                     {
                         // WeekDays.All is shown using DayNames[0]. Other values index DayNames
@@ -657,7 +655,7 @@ namespace Evtaria.Web.UI.OnCall
             /// Number-Of-Shifts Table
             rowTimeInfos.Cells[2].AddParagraph().AddFormattedText(Resources.StringTable.ONCALL_PDF_DUTIES, "SubTitle");
             Table tableNumberOfShifts = rowTimeInfos.Cells[2].AddTextFrame().AddTable();
-            tableNumberOfShifts.Borders = new MigraDoc.DocumentObjectModel.Borders();
+            tableNumberOfShifts.Borders = new MigraDocCore.DocumentObjectModel.Borders();
             tableNumberOfShifts.AddColumn(Unit.FromPoint(125));
             tableNumberOfShifts.AddColumn(Unit.FromPoint(50));
             tableNumberOfShifts.AddColumn(Unit.FromPoint(50));
@@ -670,9 +668,9 @@ namespace Evtaria.Web.UI.OnCall
             rowHeaderNumberOfShifts.TopPadding = padding;
             rowHeaderNumberOfShifts.Cells[0].AddParagraph(Resources.StringTable.ONCALL_PDF_DUTIES_USERS);
             rowHeaderNumberOfShifts.Cells[1].AddParagraph(Resources.StringTable.ONCALL_PDF_DUTIES_MONTH);
-            rowHeaderNumberOfShifts.Cells[1].Format.Alignment = MigraDoc.DocumentObjectModel.ParagraphAlignment.Center;
+            rowHeaderNumberOfShifts.Cells[1].Format.Alignment = MigraDocCore.DocumentObjectModel.ParagraphAlignment.Center;
             rowHeaderNumberOfShifts.Cells[2].AddParagraph(Resources.StringTable.ONCALL_PDF_DUTIES_TOTAL);
-            rowHeaderNumberOfShifts.Cells[2].Format.Alignment = MigraDoc.DocumentObjectModel.ParagraphAlignment.Center;
+            rowHeaderNumberOfShifts.Cells[2].Format.Alignment = MigraDocCore.DocumentObjectModel.ParagraphAlignment.Center;
             rowHeaderNumberOfShifts.Cells[2].Borders = new Borders() { Left = fullBorder.Clone(), Right = noBorder.Clone(), Bottom = noBorder.Clone(), Top = noBorder.Clone() };
 
             Borders bordersRows = new Borders() { Left = noBorder.Clone(), Right = noBorder.Clone(), Bottom = noBorder.Clone(), Top = fullBorder.Clone() };
@@ -685,10 +683,10 @@ namespace Evtaria.Web.UI.OnCall
                 row.Cells[0].AddParagraph(user.Name);
                 // A dash is shown instead of zero.
                 row.Cells[1].AddParagraph(user.NumberShifts > 0 ? user.NumberShifts.ToString() : "-");
-                row.Cells[1].Format.Alignment = MigraDoc.DocumentObjectModel.ParagraphAlignment.Center;
+                row.Cells[1].Format.Alignment = MigraDocCore.DocumentObjectModel.ParagraphAlignment.Center;
                 row.Cells[2].AddParagraph(user.NumberPassedShiftsThisYear > 0 ? user.NumberPassedShiftsThisYear.ToString() : "-");
                 row.Cells[2].Borders.Left = fullBorder.Clone();
-                row.Cells[2].Format.Alignment = MigraDoc.DocumentObjectModel.ParagraphAlignment.Center;
+                row.Cells[2].Format.Alignment = MigraDocCore.DocumentObjectModel.ParagraphAlignment.Center;
                 // The first rendered month creates the entry and later months append to it, so the
                 // list order follows the month order.
                 if (DutySummaries.ContainsKey(user.ID))
@@ -707,7 +705,7 @@ namespace Evtaria.Web.UI.OnCall
             Table table = section.AddTable();
             table.Borders.SetNull();
             // A single full-width, right-aligned column places the legend at the right margin.
-            table.AddColumn(Unit.FromPoint(PAGE_WIDTH_PX)).Format.Alignment = MigraDoc.DocumentObjectModel.ParagraphAlignment.Right;
+            table.AddColumn(Unit.FromPoint(PAGE_WIDTH_PX)).Format.Alignment = MigraDocCore.DocumentObjectModel.ParagraphAlignment.Right;
             Row row = table.AddRow();
             row.Cells[0].AddParagraph()
                         .AddFormattedText(
@@ -831,11 +829,11 @@ namespace Evtaria.Web.UI.OnCall
                         // Columns are aligned by matching the part reference against Left, Center
                         // and Right. A null slot matches whichever side is also null.
                         if (cell == headerFooterInfo.Left)
-                            table.Columns[i].Format.Alignment = MigraDoc.DocumentObjectModel.ParagraphAlignment.Left;
+                            table.Columns[i].Format.Alignment = MigraDocCore.DocumentObjectModel.ParagraphAlignment.Left;
                         else if (cell == headerFooterInfo.Center)
-                            table.Columns[i].Format.Alignment = MigraDoc.DocumentObjectModel.ParagraphAlignment.Center;
+                            table.Columns[i].Format.Alignment = MigraDocCore.DocumentObjectModel.ParagraphAlignment.Center;
                         else if (cell == headerFooterInfo.Right)
-                            table.Columns[i].Format.Alignment = MigraDoc.DocumentObjectModel.ParagraphAlignment.Right;
+                            table.Columns[i].Format.Alignment = MigraDocCore.DocumentObjectModel.ParagraphAlignment.Right;
                     }
                     Row row = table.AddRow();
                     for (int i = 0; i < cells.Count; i++)
@@ -854,9 +852,9 @@ namespace Evtaria.Web.UI.OnCall
                                     Font font = new Font(pdfText.FontFamily, pdfText.FontSize > 0 ? pdfText.FontSize : 0);
                                     font.Bold = (((PDFTextStyle)pdfText.FontStyle & PDFTextStyle.Bold) > 0);
                                     font.Italic = (((PDFTextStyle)pdfText.FontStyle & PDFTextStyle.Italic) > 0);
-                                    font.Underline = (((PDFTextStyle)pdfText.FontStyle & PDFTextStyle.Underline) > 0 ? MigraDoc.DocumentObjectModel.Underline.Single : MigraDoc.DocumentObjectModel.Underline.None);
+                                    font.Underline = (((PDFTextStyle)pdfText.FontStyle & PDFTextStyle.Underline) > 0 ? MigraDocCore.DocumentObjectModel.Underline.Single : MigraDocCore.DocumentObjectModel.Underline.None);
                                     System.Drawing.Color rgbFontColor = System.Drawing.Color.FromKnownColor(pdfText.FontColor);
-                                    font.Color = new MigraDoc.DocumentObjectModel.Color(rgbFontColor.A, rgbFontColor.R, rgbFontColor.G, rgbFontColor.B);
+                                    font.Color = new MigraDocCore.DocumentObjectModel.Color(rgbFontColor.A, rgbFontColor.R, rgbFontColor.G, rgbFontColor.B);
 
                                     // PDFPageNumber is tested inside the PDFText branch, so it is
                                     // handled here as a PDFText. It inserts the page field and

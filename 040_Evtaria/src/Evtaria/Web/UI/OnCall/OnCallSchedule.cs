@@ -8,14 +8,11 @@ using System.Web.Services;
 using System.Web.UI.WebControls;
 
 using Evtaria.Common;
-using Evtaria.Common.Bitmasks;
 
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.DataAccess.EA.OnCall;
 using Evtaria.DataAccess.EA.Profiles;
-using Evtaria.DataAccess.EA.Roles;
 
-using Evtaria.AppLogic.Global;
 using Evtaria.AppLogic.OnCall;
 using Evtaria.ServiceModel;
 

@@ -4,13 +4,11 @@ using System.Collections.Generic;
 using System.Web;
 
 using Evtaria.Common;
-using Evtaria.Common.Bitmasks;
 using Evtaria.Models.OnCall;
 
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.DataAccess.EA.OnCall;
 
-using Evtaria.AppLogic.Global;
 using Evtaria.AppLogic.OnCall;
 
 namespace Evtaria.Web.UI.OnCall

@@ -1,7 +1,4 @@
-namespace Evtaria.Web.UI.Pages
-{
     using Evtaria.Common;
-    using Evtaria.Common.Configuration;
     using Evtaria.Common.Definitions.EnterpriseAlert;
     using Evtaria.Configuration;
     using Evtaria.DataAccess;
@@ -15,14 +12,10 @@ namespace Evtaria.Web.UI.Pages
     using Evtaria.Models.AccessControl;
     using Evtaria.Models.Policies;
     using Evtaria.Web.Security.EnterpriseAlert;
-    using Evtaria.Web.Security.Membership;
     using Evtaria.Web.UI;
     using Evtaria.Web.UI.Controls;
-    using Evtaria.Web.UI.Controls.AdvancedHintBox;
     using Evtaria.Web.UI.Controls.PopupSelection;
-    using Evtaria.Web.UI.Controls.SelectUserPopup;
     using Evtaria.Web.UI.Controls.TabControl;
-    using Evtaria.Web.UI.EA;
     using Evtaria.Web.UI.EnterpriseAlert;
     using Evtaria.Web.UI.EnterpriseAlert.Events;
     using Evtaria.Web.UI.Policies;
@@ -30,7 +23,7 @@ namespace Evtaria.Web.UI.Pages
     using Evtaria.Web.UI.Tenants;
     using Evtaria.Xml;
     using Evtaria.Xml.Xsl;
-    using Models.Events;
+    using Evtaria.Models.Events;
     using Resources;
     using System;
     using System.Collections.Generic;
@@ -42,9 +35,7 @@ namespace Evtaria.Web.UI.Pages
     using System.Web.UI;
     using System.Web.UI.HtmlControls;
     using System.Web.UI.WebControls;
-    using EventParameterDisplayedOptions = Models.Events.EventParameterDisplayedOptions;
-    using MessageType = Common.Definitions.MessageType;
-    using OperatingMode = Definitions.OperatingMode;
+    using EventParameterDisplayedOptions = Evtaria.Models.Events.EventParameterDisplayedOptions;
 
     public partial class pages_PolicyAlertsEdit : TabbedBasePage2
     {
@@ -377,7 +368,7 @@ namespace Evtaria.Web.UI.Pages
             return -1;
         }
 
-        private int GetEventTypeId(EventProvider provider, Modules.ModuleServiceUIInfo moduleService)
+        private int GetEventTypeId(EventProvider provider, Evtaria.Web.UI.Modules.ModuleServiceUIInfo moduleService)
         {
             var strType = EventProviderManager.GetEventType(provider, moduleService);
             // When the provider and module service yield no event type name, the result is -1,
@@ -462,7 +453,7 @@ namespace Evtaria.Web.UI.Pages
 
             UpdateActionBar();
 
-            List<Models.Policies.PolicyBasic> existingPolicies = null;
+            List<Evtaria.Models.Policies.PolicyBasic> existingPolicies = null;
             List<EventParameterDisplayed> eventParameters = null;
             var displayEventPolicyHintBox = false;
             if (provider != null && (provider.ProviderType == EventProviderTypes.EventLogger ||
@@ -543,7 +534,7 @@ namespace Evtaria.Web.UI.Pages
 
             // Get Recommended Remote Actions
             var recommendedActionsScope = currentUser.IsGlobalAdmin() ? ScopeTypes.All : ScopeTypes.Tenant;
-            List<Models.RemoteActions.RemoteActionRecommended> recActions = null;
+            List<Evtaria.Models.RemoteActions.RemoteActionRecommended> recActions = null;
             // Recommended remote actions are loaded only for a saved policy while the execution
             // tab is selected. Otherwise the client receives null.
             if (m_tabHeader.SelectedIndex == (int)PolicyTabs.Execution && CurrentID > 0)
@@ -749,4 +740,3 @@ namespace Evtaria.Web.UI.Pages
         #endregion
 
     }
-}

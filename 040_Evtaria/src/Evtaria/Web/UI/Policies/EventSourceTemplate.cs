@@ -1,6 +1,5 @@
 using System;
 using Evtaria.Web.Services.WebTemplates;
-using Helpers = Evtaria.Common.Helpers;
 
 
 namespace Evtaria.Web.UI.Policies

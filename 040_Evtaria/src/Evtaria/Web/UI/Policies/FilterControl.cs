@@ -1,6 +1,5 @@
 using System.Web;
 using System.Collections.Generic;
-using Evtaria.Web.Services.Services;
 using System.Web.Security;
 using ICSharpCode.SharpZipLib.Zip;
 using Evtaria.DataAccess.EA.Database;
@@ -10,12 +9,8 @@ using Evtaria.Web.UI.Controls.ConfigurationControl;
 using Evtaria.Web.UI.Controls.TabControl;
 using Evtaria.Common;
 using Evtaria.DataAccess.EA;
-using Evtaria.DataAccess.EA.DAO;
-using Evtaria.Model;
-using Evtaria.Models.ModelsGenerated;
 using Evtaria.Xml;
 using Evtaria.Xml.Xsl;
-using Evtaria.Extensions;
 using Evtaria.Web.UI.EnterpriseAlert.EventFilter;
 
 namespace Evtaria.Web.UI.Policies
@@ -83,8 +78,8 @@ namespace Evtaria.Web.UI.Policies
 
         public static void SetDefaultErrorMessage()
         {
-            m_LastError.MessageText = Evtaria.Web.UI.Resources.StringTable.HEADERINFO_WP_MAIN_OK;
-            m_LastError.MessageType = ConfigControl.CInfoMessage.EMessageType.Information;
+            m_LastError.MessageText = Resources.StringTable.HEADERINFO_WP_MAIN_OK;
+            m_LastError.MessageType = ConfigControl.CInfoMessage.EMessageType.Info;
         }
 
         public static Database.DatabaseHelper Database

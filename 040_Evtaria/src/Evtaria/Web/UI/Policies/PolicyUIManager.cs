@@ -11,6 +11,7 @@ using Evtaria.Web.UI.Roles;
 using Resources;
 using Definitions = Evtaria.Common.Definitions;
 using PopupSelection = Evtaria.Web.UI.Controls.PopupSelection;
+using EAPortal.WebRoot.controls.policy;
 
 namespace Evtaria.Web.UI.Policies
 {
@@ -220,7 +221,7 @@ namespace Evtaria.Web.UI.Policies
           ToolTip = StringTable.UNKNOWN
         };
 
-      var ep = DataAccess.EA.Database.EventProviderManager.GetEventProviderByID(policy.EventProviderID.Value);
+      var ep = EventProviderManager.GetEventProviderByID(policy.EventProviderID.Value);
 
       return new Image
       {
@@ -495,7 +496,7 @@ namespace Evtaria.Web.UI.Policies
         // In the address-parameter case the stored route "<voice default path>/<FF_VALUE>" is
         // shown as the single VOICE_BASIC entry. GetChannelServiceTo turns it back into the same
         // route, so the two formats must stay identical.
-        if (strServiceTo == string.Format(@"{0}/{1}", Evtaria.Common.Definitions.MediaType.GetMediaTypeByMedia(Common.Definitions.MediaType.MediaTypes.VOICE, MediaChannelManager.GetAvailableMediaTypeInfos()).DefaultPath, Constants.MediaChannels.FF_VALUE))
+        if (strServiceTo == string.Format(@"{0}/{1}", Evtaria.Common.Definitions.MediaType.GetMediaTypeByMedia(Common.Definitions.MediaType.MediaTypes.VTS, MediaChannelManager.GetAvailableMediaTypeInfos()).DefaultPath, Constants.MediaChannels.FF_VALUE))
           channelSelectionControl.SelectedValue = VOICE_BASIC;
         else
           channelSelectionControl.SelectedValue = strServiceTo;
@@ -522,7 +523,7 @@ namespace Evtaria.Web.UI.Policies
       // This reverses the mapping in SetChannelSelectedValue. VOICE_BASIC is never returned as a
       // service; it is always expanded to the voice default path plus "/" plus FF_VALUE.
       if (strServiceTo == VOICE_BASIC)
-        strServiceTo = string.Format(@"{0}/{1}", Evtaria.Common.Definitions.MediaType.GetMediaTypeByMedia(Common.Definitions.MediaType.MediaTypes.VOICE, MediaChannelManager.GetAvailableMediaTypeInfos()).DefaultPath, Constants.MediaChannels.FF_VALUE);
+        strServiceTo = string.Format(@"{0}/{1}", Evtaria.Common.Definitions.MediaType.GetMediaTypeByMedia(Common.Definitions.MediaType.MediaTypes.VTS, MediaChannelManager.GetAvailableMediaTypeInfos()).DefaultPath, Constants.MediaChannels.FF_VALUE);
 
       return strServiceTo;
     }
@@ -561,7 +562,7 @@ namespace Evtaria.Web.UI.Policies
 
       // check if the selected value matches any voice call channel
       // NOTE: we try to match FF first because it is more likely
-      MediaChannel voiceChannelFF = MediaChannelManager.GetMediaChannelsForMediaType(Common.Definitions.MediaType.MediaTypes.VOICE, true, false)
+      MediaChannel voiceChannelFF = MediaChannelManager.GetMediaChannelsForMediaType(Common.Definitions.MediaType.MediaTypes.VTS, true, false)
                                       .FirstOrDefault(c => c.Route.Contains("/FF"));
       // The FF voice channel is looked up with different flags from the list below, so it can
       // match a route that the later loop would not return.
@@ -571,7 +572,7 @@ namespace Evtaria.Web.UI.Policies
       }
 
       // now try the other voice channels as well
-      List<MediaChannel> voiceChannels = DataAccess.EA.Policies.MediaChannelManager.GetMediaChannelsForMediaType(Common.Definitions.MediaType.MediaTypes.VOICE, false, false);
+      List<MediaChannel> voiceChannels = MediaChannelManager.GetMediaChannelsForMediaType(Common.Definitions.MediaType.MediaTypes.VTS, false, false);
 
       if (voiceChannels != null)
       {
@@ -608,7 +609,7 @@ namespace Evtaria.Web.UI.Policies
       {
         // Voice is skipped here because voice routes were already handled above. Other media match
         // only on their exact default path.
-        if (mt != null && mt.Type != Evtaria.Common.Definitions.MediaType.MediaTypes.VOICE)
+        if (mt != null && mt.Type != Evtaria.Common.Definitions.MediaType.MediaTypes.VTS)
         {
           if (selectedValue == mt.DefaultPath)
           {
@@ -633,7 +634,7 @@ namespace Evtaria.Web.UI.Policies
       if (!bVisible)
         return;
 
-      List<MediaChannel> voiceChannels = MediaChannelManager.GetMediaChannelsForMediaType(Evtaria.Common.Definitions.MediaType.MediaTypes.VOICE, bExternalCallingEnabledOnly: true);
+      List<MediaChannel> voiceChannels = MediaChannelManager.GetMediaChannelsForMediaType(Evtaria.Common.Definitions.MediaType.MediaTypes.VTS, bExternalCallingEnabledOnly: true);
 
       string strSelectedValue = channelSelectionControl.SelectedValue;
 
@@ -643,7 +644,7 @@ namespace Evtaria.Web.UI.Policies
 
         // In the basic view, the voice root value, which is the VOICE enum name, and every
         // concrete voice route all collapse to the one VOICE_BASIC entry.
-        if (strSelectedValue == Evtaria.Common.Definitions.MediaType.MediaTypes.VOICE.ToString())
+        if (strSelectedValue == Evtaria.Common.Definitions.MediaType.MediaTypes.VTS.ToString())
           bIsVoiceServiceSelected = true;
         else
           foreach (MediaChannel voiceChannel in voiceChannels)
@@ -656,7 +657,7 @@ namespace Evtaria.Web.UI.Policies
             strSelectedValue == Constants.MediaChannels.FM_VALUE ||
             strSelectedValue == Constants.MediaChannels.CB_VALUE)
         {
-          channelSelectionControl.SelectedValue = Evtaria.Common.Definitions.MediaType.GetMediaTypeByMedia(Evtaria.Common.Definitions.MediaType.MediaTypes.EMAIL, MediaChannelManager.GetAvailableMediaTypeInfos()).DefaultPath;
+          channelSelectionControl.SelectedValue = Evtaria.Common.Definitions.MediaType.GetMediaTypeByMedia(Evtaria.Common.Definitions.MediaType.MediaTypes.Email, MediaChannelManager.GetAvailableMediaTypeInfos()).DefaultPath;
         }
         else if (bIsVoiceServiceSelected)
         {
@@ -671,7 +672,7 @@ namespace Evtaria.Web.UI.Policies
           // Switching from the basic to the full view with VOICE_BASIC selected needs such a
           // channel.
           channelSelectionControl.SelectedValue = (from c
-                                                     in MediaChannelManager.GetMediaChannelsForMediaType(Evtaria.Common.Definitions.MediaType.MediaTypes.VOICE, bExternalCallingEnabledOnly: true)
+                                                     in MediaChannelManager.GetMediaChannelsForMediaType(Evtaria.Common.Definitions.MediaType.MediaTypes.VTS, bExternalCallingEnabledOnly: true)
                                                    where c.Route.Contains("/FF")
                                                    select c).First().Route;
         }
@@ -700,7 +701,7 @@ namespace Evtaria.Web.UI.Policies
       // get the media types accesible by tenantIds
       Evtaria.Common.Definitions.MediaType.MediaTypes allowedMediaTypes = RoutingManager.GetAvailableMediaTypesByRoutes(tenantIds);
 
-      List<MediaChannel> voiceChannels = MediaChannelManager.GetMediaChannelsForMediaType(Evtaria.Common.Definitions.MediaType.MediaTypes.VOICE, bExternalCallingEnabledOnly: true);
+      List<MediaChannel> voiceChannels = MediaChannelManager.GetMediaChannelsForMediaType(Evtaria.Common.Definitions.MediaType.MediaTypes.VTS, bExternalCallingEnabledOnly: true);
 
       string selectedValue = channelSelectionControl.SelectedValue;
 
@@ -717,7 +718,7 @@ namespace Evtaria.Web.UI.Policies
         channelSelectionControl.SetItemsVisibility((i) => i.Value == Constants.MediaChannels.CB_VALUE, false, rootItem);
 
         channelSelectionControl.SetItemsVisibility((i) => i.Value == VOICE_BASIC, false, rootItem);
-        channelSelectionControl.SetItemsVisibility((i) => i.Value == Evtaria.Common.Definitions.MediaType.MediaTypes.VOICE.ToString(), false, rootItem);
+        channelSelectionControl.SetItemsVisibility((i) => i.Value == Evtaria.Common.Definitions.MediaType.MediaTypes.VTS.ToString(), false, rootItem);
         // Each lambda captures its own loop variable. In C# 5 and later, foreach gives a fresh
         // variable per iteration, so every route is matched separately.
         foreach (MediaChannel voiceChannel in voiceChannels)
@@ -731,7 +732,7 @@ namespace Evtaria.Web.UI.Policies
         channelSelectionControl.SetItemsVisibility((i) => i.Value == Constants.MediaChannels.CB_VALUE, !bOnlyBasicMessagesAllowed, rootItem);
 
         channelSelectionControl.SetItemsVisibility((i) => i.Value == VOICE_BASIC, false, rootItem);
-        channelSelectionControl.SetItemsVisibility((i) => i.Value == Evtaria.Common.Definitions.MediaType.MediaTypes.VOICE.ToString(), true, rootItem);
+        channelSelectionControl.SetItemsVisibility((i) => i.Value == Evtaria.Common.Definitions.MediaType.MediaTypes.VTS.ToString(), true, rootItem);
         foreach (MediaChannel voiceChannel in voiceChannels)
           channelSelectionControl.SetItemsVisibility((i) => i.Value == voiceChannel.Route, true, rootItem);
       }
@@ -758,13 +759,13 @@ namespace Evtaria.Web.UI.Policies
     /// </summary>
     static private PopupSelection.TreeListItem InitVoiceCallItem()
     {
-      string strMediaTypeName = MediaChannelManager.GetMediaTypeNameFromStringTable(Evtaria.Common.Definitions.MediaType.MediaTypes.VOICE);
-      string strMediaTypeDefaultPath = Evtaria.Common.Definitions.MediaType.MediaTypes.VOICE.ToString();
-      string strMediaTypeImageUrl = MediaChannelManager.GetMediaTypeImage(Evtaria.Common.Definitions.MediaType.MediaTypes.VOICE).ImageUrl;
+      string strMediaTypeName = MediaChannelManager.GetMediaTypeNameFromStringTable(Evtaria.Common.Definitions.MediaType.MediaTypes.VTS);
+      string strMediaTypeDefaultPath = Evtaria.Common.Definitions.MediaType.MediaTypes.VTS.ToString();
+      string strMediaTypeImageUrl = MediaChannelManager.GetMediaTypeImage(Evtaria.Common.Definitions.MediaType.MediaTypes.VTS).ImageUrl;
 
       PopupSelection.TreeListItem voiceRoot = new PopupSelection.TreeListItem(strMediaTypeName, strMediaTypeDefaultPath, true, strMediaTypeImageUrl);
 
-      foreach (MediaChannel voiceChannel in MediaChannelManager.GetMediaChannelsForMediaType(Evtaria.Common.Definitions.MediaType.MediaTypes.VOICE, bExternalCallingEnabledOnly: true))
+      foreach (MediaChannel voiceChannel in MediaChannelManager.GetMediaChannelsForMediaType(Evtaria.Common.Definitions.MediaType.MediaTypes.VTS, bExternalCallingEnabledOnly: true))
       {
         PopupSelection.TreeListItem voiceChannelItem = new PopupSelection.TreeListItem(voiceChannel.MediaChannelDisplay, voiceChannel.Route, true, strMediaTypeImageUrl);
         voiceChannelItem.Tag = voiceChannel;
@@ -817,7 +818,7 @@ namespace Evtaria.Web.UI.Policies
       // SetChannelsVisibility.
       foreach (Evtaria.Common.Definitions.MediaType mt in MediaChannelManager.GetAvailableMediaTypeInfos())
       {
-        if (mt.Type == Evtaria.Common.Definitions.MediaType.MediaTypes.VOICE)
+        if (mt.Type == Evtaria.Common.Definitions.MediaType.MediaTypes.VTS)
         {
           PopupSelection.TreeListItem tiPhoneBasic = new PopupSelection.TreeListItem(MediaChannelManager.GetMediaTypeNameFromStringTable(mt.Type), VOICE_BASIC, true, MediaChannelManager.GetMediaTypeImage(mt.Type).ImageUrl);
           tiPhoneBasic.Tag = mt;
@@ -860,13 +861,13 @@ namespace Evtaria.Web.UI.Policies
       switch (Evtaria.Common.Conversion.EnumHelper.ParseToEnum<Workflows>(workflowSelectionControl.SelectedValue, defaultValue))
       {
         case Workflows.Red:
-          return policyProcedure == PolicyProcedures.Broadcast ? Definitions.EnterpriseAlert.WorkflowActions.AllMustAcknowledge : Definitions.EnterpriseAlert.WorkflowActions.AnyMustAcknowledge;
+          return policyProcedure == PolicyProcedures.Broadcast ? Definitions.EnterpriseAlert.WorkflowActions.AutoAckOnDelivery : Definitions.EnterpriseAlert.WorkflowActions.ManualAck;
         case Workflows.Yellow:
-          return policyProcedure == PolicyProcedures.Broadcast ? Definitions.EnterpriseAlert.WorkflowActions.AnyMustAcknowledge : Definitions.EnterpriseAlert.WorkflowActions.AllMustAcknowledge;
+          return policyProcedure == PolicyProcedures.Broadcast ? Definitions.EnterpriseAlert.WorkflowActions.ManualAck : Definitions.EnterpriseAlert.WorkflowActions.AutoAckOnDelivery;
         case Workflows.White:
-          return Definitions.EnterpriseAlert.WorkflowActions.None;
+          return Definitions.EnterpriseAlert.WorkflowActions.AutoCloseOnDelivery;
         default:
-          return policyProcedure == PolicyProcedures.Broadcast ? Definitions.EnterpriseAlert.WorkflowActions.AllMustAcknowledge : Definitions.EnterpriseAlert.WorkflowActions.AnyMustAcknowledge;
+          return policyProcedure == PolicyProcedures.Broadcast ? Definitions.EnterpriseAlert.WorkflowActions.AutoAckOnDelivery : Definitions.EnterpriseAlert.WorkflowActions.ManualAck;
       }
     }
 
@@ -879,13 +880,13 @@ namespace Evtaria.Web.UI.Policies
     {
       switch (workflowAction)
       {
-        case Definitions.EnterpriseAlert.WorkflowActions.AllMustAcknowledge:
+        case Definitions.EnterpriseAlert.WorkflowActions.AutoAckOnDelivery:
           workflowSelectionControl.SelectedValue = ((int)(policyProcedure == PolicyProcedures.Broadcast ? Workflows.Red : Workflows.Yellow)).ToString();
           break;
-        case Definitions.EnterpriseAlert.WorkflowActions.None:
+        case Definitions.EnterpriseAlert.WorkflowActions.AutoCloseOnDelivery:
           workflowSelectionControl.SelectedValue = ((int)Workflows.White).ToString();
           break;
-        case Definitions.EnterpriseAlert.WorkflowActions.AnyMustAcknowledge:
+        case Definitions.EnterpriseAlert.WorkflowActions.ManualAck:
           workflowSelectionControl.SelectedValue = ((int)(policyProcedure == PolicyProcedures.Broadcast ? Workflows.Yellow : Workflows.Red)).ToString();
           break;
       }
@@ -909,15 +910,15 @@ namespace Evtaria.Web.UI.Policies
         // Needs to be in specific order!
         workflowSelectionControl.Items[0].Text = StringTable.ALERT_WORKFLOW_CLOUD_TEAM_SINGLE_ACK;
         workflowSelectionControl.Items[0].Value = ((int)Workflows.Red).ToString();
-        workflowSelectionControl.Items[0].ImageUrl = Alerts.AlertManager.GetAlertWorkflowImageUrl(Common.Definitions.EnterpriseAlert.WorkflowActions.AnyMustAcknowledge);
+        workflowSelectionControl.Items[0].ImageUrl = Alerts.AlertManager.GetAlertWorkflowImageUrl(Common.Definitions.EnterpriseAlert.WorkflowActions.ManualAck);
 
         workflowSelectionControl.Items[1].Text = StringTable.ALERT_WORKFLOW_CLOUD_TEAM_MULTI_ACK;
         workflowSelectionControl.Items[1].Value = ((int)Workflows.Yellow).ToString();
-        workflowSelectionControl.Items[1].ImageUrl = Alerts.AlertManager.GetAlertWorkflowImageUrl(Common.Definitions.EnterpriseAlert.WorkflowActions.AllMustAcknowledge);
+        workflowSelectionControl.Items[1].ImageUrl = Alerts.AlertManager.GetAlertWorkflowImageUrl(Common.Definitions.EnterpriseAlert.WorkflowActions.AutoAckOnDelivery);
 
         workflowSelectionControl.Items[2].Text = StringTable.ALERT_WORKFLOW_CLOUD_TEAM_USE_TEAM_SETTING;
         workflowSelectionControl.Items[2].Value = ((int)Workflows.White).ToString();
-        workflowSelectionControl.Items[2].ImageUrl = Alerts.AlertManager.GetAlertWorkflowImageUrl(Common.Definitions.EnterpriseAlert.WorkflowActions.None);
+        workflowSelectionControl.Items[2].ImageUrl = Alerts.AlertManager.GetAlertWorkflowImageUrl(Common.Definitions.EnterpriseAlert.WorkflowActions.AutoCloseOnDelivery);
       }
       else if (policyProcedure == PolicyProcedures.Broadcast)
       {
@@ -926,23 +927,23 @@ namespace Evtaria.Web.UI.Policies
         if (workflowSelectionControl.Items.Count == 0)
           workflowSelectionControl.Items.AddRange(new List<PopupSelection.TreeListItem>
           {
-            new PopupSelection.TreeListItem(StringTable.TICKET_PRIORITY_MAJOR_BROADCAST, ((int)Workflows.Red).ToString(), true, Alerts.AlertManager.GetAlertWorkflowImageUrl(Common.Definitions.EnterpriseAlert.WorkflowActions.AnyMustAcknowledge)),
-            new PopupSelection.TreeListItem(StringTable.TICKET_PRIORITY_CRITICAL_BROADCAST, ((int)Workflows.Yellow).ToString(), true, Alerts.AlertManager.GetAlertWorkflowImageUrl(Common.Definitions.EnterpriseAlert.WorkflowActions.AllMustAcknowledge)),
-            new PopupSelection.TreeListItem(StringTable.TICKET_PRIORITY_LOW_BROADCAST, ((int)Workflows.White).ToString(), true, Alerts.AlertManager.GetAlertWorkflowImageUrl(Common.Definitions.EnterpriseAlert.WorkflowActions.None))
+            new PopupSelection.TreeListItem(StringTable.TICKET_PRIORITY_MAJOR_BROADCAST, ((int)Workflows.Red).ToString(), true, Alerts.AlertManager.GetAlertWorkflowImageUrl(Common.Definitions.EnterpriseAlert.WorkflowActions.ManualAck)),
+            new PopupSelection.TreeListItem(StringTable.TICKET_PRIORITY_CRITICAL_BROADCAST, ((int)Workflows.Yellow).ToString(), true, Alerts.AlertManager.GetAlertWorkflowImageUrl(Common.Definitions.EnterpriseAlert.WorkflowActions.AutoAckOnDelivery)),
+            new PopupSelection.TreeListItem(StringTable.TICKET_PRIORITY_LOW_BROADCAST, ((int)Workflows.White).ToString(), true, Alerts.AlertManager.GetAlertWorkflowImageUrl(Common.Definitions.EnterpriseAlert.WorkflowActions.AutoCloseOnDelivery))
           });
         else
         {
           workflowSelectionControl.Items[0].Text = StringTable.TICKET_PRIORITY_MAJOR_BROADCAST;
           workflowSelectionControl.Items[0].Value = ((int)Workflows.Red).ToString();
-          workflowSelectionControl.Items[0].ImageUrl = Alerts.AlertManager.GetAlertWorkflowImageUrl(Common.Definitions.EnterpriseAlert.WorkflowActions.AnyMustAcknowledge);
+          workflowSelectionControl.Items[0].ImageUrl = Alerts.AlertManager.GetAlertWorkflowImageUrl(Common.Definitions.EnterpriseAlert.WorkflowActions.ManualAck);
 
           workflowSelectionControl.Items[1].Text = StringTable.TICKET_PRIORITY_CRITICAL_BROADCAST;
           workflowSelectionControl.Items[1].Value = ((int)Workflows.Yellow).ToString();
-          workflowSelectionControl.Items[1].ImageUrl = Alerts.AlertManager.GetAlertWorkflowImageUrl(Common.Definitions.EnterpriseAlert.WorkflowActions.AllMustAcknowledge);
+          workflowSelectionControl.Items[1].ImageUrl = Alerts.AlertManager.GetAlertWorkflowImageUrl(Common.Definitions.EnterpriseAlert.WorkflowActions.AutoAckOnDelivery);
 
           workflowSelectionControl.Items[2].Text = StringTable.TICKET_PRIORITY_LOW_BROADCAST;
           workflowSelectionControl.Items[2].Value = ((int)Workflows.White).ToString();
-          workflowSelectionControl.Items[2].ImageUrl = Alerts.AlertManager.GetAlertWorkflowImageUrl(Common.Definitions.EnterpriseAlert.WorkflowActions.None);
+          workflowSelectionControl.Items[2].ImageUrl = Alerts.AlertManager.GetAlertWorkflowImageUrl(Common.Definitions.EnterpriseAlert.WorkflowActions.AutoCloseOnDelivery);
           workflowSelectionControl.Items[2].Visible = true;
         }
       }
@@ -951,22 +952,22 @@ namespace Evtaria.Web.UI.Policies
         if (workflowSelectionControl.Items.Count == 0)
           workflowSelectionControl.Items.AddRange(new List<PopupSelection.TreeListItem> 
           {
-            new PopupSelection.TreeListItem(StringTable.TICKET_PRIORITY_CRITICAL, ((int) Workflows.Red).ToString(), true, Alerts.AlertManager.GetAlertWorkflowImageUrl(Common.Definitions.EnterpriseAlert.WorkflowActions.AnyMustAcknowledge)),
-            new PopupSelection.TreeListItem(StringTable.TICKET_PRIORITY_MAJOR, ((int) Workflows.Yellow).ToString(), true, Alerts.AlertManager.GetAlertWorkflowImageUrl(Common.Definitions.EnterpriseAlert.WorkflowActions.AllMustAcknowledge)),
-            new PopupSelection.TreeListItem(StringTable.TICKET_PRIORITY_LOW, ((int) Workflows.White).ToString(), true, Alerts.AlertManager.GetAlertWorkflowImageUrl(Common.Definitions.EnterpriseAlert.WorkflowActions.None))
+            new PopupSelection.TreeListItem(StringTable.TICKET_PRIORITY_CRITICAL, ((int) Workflows.Red).ToString(), true, Alerts.AlertManager.GetAlertWorkflowImageUrl(Common.Definitions.EnterpriseAlert.WorkflowActions.ManualAck)),
+            new PopupSelection.TreeListItem(StringTable.TICKET_PRIORITY_MAJOR, ((int) Workflows.Yellow).ToString(), true, Alerts.AlertManager.GetAlertWorkflowImageUrl(Common.Definitions.EnterpriseAlert.WorkflowActions.AutoAckOnDelivery)),
+            new PopupSelection.TreeListItem(StringTable.TICKET_PRIORITY_LOW, ((int) Workflows.White).ToString(), true, Alerts.AlertManager.GetAlertWorkflowImageUrl(Common.Definitions.EnterpriseAlert.WorkflowActions.AutoCloseOnDelivery))
           });
         else
         {
           workflowSelectionControl.Items[0].Text = StringTable.TICKET_PRIORITY_CRITICAL;
           workflowSelectionControl.Items[0].Value = ((int) Workflows.Red).ToString();
-          workflowSelectionControl.Items[0].ImageUrl = Alerts.AlertManager.GetAlertWorkflowImageUrl(Common.Definitions.EnterpriseAlert.WorkflowActions.AnyMustAcknowledge);
+          workflowSelectionControl.Items[0].ImageUrl = Alerts.AlertManager.GetAlertWorkflowImageUrl(Common.Definitions.EnterpriseAlert.WorkflowActions.ManualAck);
 
           workflowSelectionControl.Items[1].Text = StringTable.TICKET_PRIORITY_MAJOR;
           workflowSelectionControl.Items[1].Value = ((int) Workflows.Yellow).ToString();
-          workflowSelectionControl.Items[1].ImageUrl = Alerts.AlertManager.GetAlertWorkflowImageUrl(Common.Definitions.EnterpriseAlert.WorkflowActions.AllMustAcknowledge);
+          workflowSelectionControl.Items[1].ImageUrl = Alerts.AlertManager.GetAlertWorkflowImageUrl(Common.Definitions.EnterpriseAlert.WorkflowActions.AutoAckOnDelivery);
 
           workflowSelectionControl.Items[2].Text = StringTable.TICKET_PRIORITY_LOW;
-          workflowSelectionControl.Items[2].ImageUrl = Alerts.AlertManager.GetAlertWorkflowImageUrl(Common.Definitions.EnterpriseAlert.WorkflowActions.None);
+          workflowSelectionControl.Items[2].ImageUrl = Alerts.AlertManager.GetAlertWorkflowImageUrl(Common.Definitions.EnterpriseAlert.WorkflowActions.AutoCloseOnDelivery);
           workflowSelectionControl.Items[2].Value = ((int) Workflows.White).ToString();
           workflowSelectionControl.Items[2].Visible = true;
         }
@@ -1130,7 +1131,7 @@ namespace Evtaria.Web.UI.Policies
 
       foreach (Evtaria.Common.Definitions.MediaType mt in MediaChannelManager.GetAvailableMediaTypeInfos(allowedMediaTypes))
       {
-        if (mt.Type == Evtaria.Common.Definitions.MediaType.MediaTypes.VOICE)
+        if (mt.Type == Evtaria.Common.Definitions.MediaType.MediaTypes.VTS)
         {
           // Voice is offered as one entry whose value is already the full FF route, so no
           // VOICE_BASIC translation is needed with this list.
@@ -1193,7 +1194,7 @@ namespace Evtaria.Web.UI.Policies
         // tree with concrete routes.
         if (policyProcedure != PolicyProcedures.Address)
         {
-          if (mt.Type == Evtaria.Common.Definitions.MediaType.MediaTypes.VOICE)
+          if (mt.Type == Evtaria.Common.Definitions.MediaType.MediaTypes.VTS)
           {
             channelSelectionControl.Items.Add(InitVoiceCallItem());
           }
@@ -1206,7 +1207,7 @@ namespace Evtaria.Web.UI.Policies
         }
         else
         {
-          if (mt.Type == Evtaria.Common.Definitions.MediaType.MediaTypes.VOICE)
+          if (mt.Type == Evtaria.Common.Definitions.MediaType.MediaTypes.VTS)
           {
             var tiPhoneBasic = new PopupSelection.TreeListItem(MediaChannelManager.GetMediaTypeNameFromStringTable(mt.Type), string.Format(@"{0}/{1}", mt.DefaultPath, Constants.MediaChannels.FF_VALUE), true, MediaChannelManager.GetMediaTypeImage(mt.Type).ImageUrl);
             tiPhoneBasic.Tag = mt;
@@ -1372,15 +1373,15 @@ namespace Evtaria.Web.UI.Policies
       // tenants are asked for. A null filter lists every provider.
       var filter = !userInfo.IsGlobalAdmin() || (tenantIds != null && tenantIds.Any()) ? new EventProviderTenantFilter(userInfo.Id, userInfo.IsGlobalAdmin(), tenantIds) : null;
 
-      List<DataAccess.EA.Database.EventProvider> listProviders = DataAccess.EA.Database.EventProviderManager.GetEventProviders(filter, false);
+      List<DataAccess.EA.Database.EventProvider> listProviders = EventProviderManager.GetEventProviders(filter, false);
       List<DataAccess.EA.Database.EventProvider> listEventProviders = listProviders.Where(e => e.ProviderType == Common.Definitions.EnterpriseAlert.EventProviderTypes.EventSource).ToList();
 
       // Only event sources named in the top or bottom order lists are added directly. Others reach
       // the tree only through a matching sub-module below.
-      List<DataAccess.EA.Database.EventProvider> listEventProvidersOrderedTop = listEventProviders.Where(e => DataAccess.EA.Database.EventProviderManager.EventSourceOrderTop.Contains(e.Name)).OrderBy(o=>o, new EventProviderListComparer(DataAccess.EA.Database.EventProviderManager.EventSourceOrderTop)).ToList();
-      List<DataAccess.EA.Database.EventProvider> listEventProvidersOrderedBottom = listEventProviders.Where(e => DataAccess.EA.Database.EventProviderManager.EventSourceOrderBottom.Contains(e.Name)).OrderBy(o => o, new EventProviderListComparer(DataAccess.EA.Database.EventProviderManager.EventSourceOrderBottom)).ToList();
+      List<DataAccess.EA.Database.EventProvider> listEventProvidersOrderedTop = listEventProviders.Where(e => EventProviderManager.EventSourceOrderTop.Contains(e.Name)).OrderBy(o=>o, new EventProviderListComparer(EventProviderManager.EventSourceOrderTop)).ToList();
+      List<DataAccess.EA.Database.EventProvider> listEventProvidersOrderedBottom = listEventProviders.Where(e => EventProviderManager.EventSourceOrderBottom.Contains(e.Name)).OrderBy(o => o, new EventProviderListComparer(EventProviderManager.EventSourceOrderBottom)).ToList();
 
-      List<DataAccess.EA.Database.EventProvider> listEventSourcesMessage = listProviders.Where(e => e.ProviderType == Common.Definitions.EnterpriseAlert.EventProviderTypes.MessageSource).OrderBy(o => o, new EventProviderListComparer(DataAccess.EA.Database.EventProviderManager.MessageProviderOrder)).ToList();
+      List<DataAccess.EA.Database.EventProvider> listEventSourcesMessage = listProviders.Where(e => e.ProviderType == Common.Definitions.EnterpriseAlert.EventProviderTypes.MessageSource).OrderBy(o => o, new EventProviderListComparer(EventProviderManager.MessageProviderOrder)).ToList();
       List<DataAccess.EA.Database.EventProvider> listEventProvidersGeneric = listProviders.Where(e => e.ProviderType == Common.Definitions.EnterpriseAlert.EventProviderTypes.Generic).OrderBy(o => o, new EventProviderNameComparer()).ToList();
       List<DataAccess.EA.Database.EventProvider> listEventProvidersREST = listProviders.Where(e => e.ProviderType == Common.Definitions.EnterpriseAlert.EventProviderTypes.RESTApi).OrderBy(o => o, new EventProviderNameComparer()).ToList();
       List<DataAccess.EA.Database.EventProvider> listEventProvidersWS = listProviders.Where(e => e.ProviderType == Common.Definitions.EnterpriseAlert.EventProviderTypes.WebService).OrderBy(o => o, new EventProviderNameComparer()).ToList();
@@ -1661,7 +1662,7 @@ namespace Evtaria.Web.UI.Policies
       }
       else
       {
-        accountSelector.EntityType = Common.Definitions.EnterpriseAlert.EntityTypes.MessageParameter;
+        accountSelector.EntityType = Common.Definitions.EnterpriseAlert.EntityTypes.EventParameter;
       }
     }
 
@@ -1719,10 +1720,10 @@ namespace Evtaria.Web.UI.Policies
       // The provider is reloaded by ID so parameters come from the stored record, not the caller's
       // instance.
       if (provider != null)
-        eventProvider = DataAccess.EA.Database.EventProviderManager.GetEventProviderByID(provider.ID);
+        eventProvider = EventProviderManager.GetEventProviderByID(provider.ID);
 
       if (eventProvider != null)
-        return DataAccess.EA.Database.EventParameterManager.GetEventParametersForProvider(eventProvider, nEventTypeID, true);
+        return EventParameterManager.GetEventParametersForProvider(eventProvider, nEventTypeID, true);
 
       return null;
     }
@@ -1836,7 +1837,7 @@ namespace Evtaria.Web.UI.Policies
         }
         else if (destinationXsl.Destination.IsParameterComposition)
         {
-          List<Evtaria.DataAccess.EA.Policies.CompositionContentPart> composition = destinationXsl.Destination.Composition;
+          List<CompositionContentPart> composition = destinationXsl.Destination.Composition;
 
           // Supported composition shapes are [parameter], [text, parameter], [parameter, text] and
           // [text, parameter, text]. Any other count, or a first part that does not match its
@@ -1844,13 +1845,13 @@ namespace Evtaria.Web.UI.Policies
           switch (composition.Count)
           {
             case 1:
-              if (composition[0].Type == Evtaria.DataAccess.EA.Policies.CompositionContentPartTypes.Parameter)
+              if (composition[0].Type == CompositionContentPartTypes.Parameter)
                 FromXsl_SetCompositionItem(accountSelector, string.Empty, composition[0].Parameter, string.Empty);
               break;
             case 2:
-              if (composition[0].Type == Evtaria.DataAccess.EA.Policies.CompositionContentPartTypes.Text)
+              if (composition[0].Type == CompositionContentPartTypes.Text)
                 FromXsl_SetCompositionItem(accountSelector, composition[0].Content, composition[1].Parameter, string.Empty);
-              else if (composition[0].Type == Evtaria.DataAccess.EA.Policies.CompositionContentPartTypes.Parameter)
+              else if (composition[0].Type == CompositionContentPartTypes.Parameter)
                 FromXsl_SetCompositionItem(accountSelector, string.Empty, composition[0].Parameter, composition[1].Content);
               break;
             case 3:
@@ -1950,18 +1951,18 @@ namespace Evtaria.Web.UI.Policies
         }
         else if (policyXsl.Originator.IsParameterComposition)
         {
-          List<Evtaria.DataAccess.EA.Policies.CompositionContentPart> composition = policyXsl.Originator.Composition;
+          List<CompositionContentPart> composition = policyXsl.Originator.Composition;
 
           switch (composition.Count)
           {
             case 1:
-              if (composition[0].Type == DataAccess.EA.Policies.CompositionContentPartTypes.Parameter)
+              if (composition[0].Type == CompositionContentPartTypes.Parameter)
                 FromXsl_SetCompositionItem(accountSelector, string.Empty, composition[0].Parameter, string.Empty);
               break;
             case 2:
-              if (composition[0].Type == DataAccess.EA.Policies.CompositionContentPartTypes.Text)
+              if (composition[0].Type == CompositionContentPartTypes.Text)
                 FromXsl_SetCompositionItem(accountSelector, composition[0].Content, composition[1].Parameter, string.Empty);
-              else if (composition[0].Type == DataAccess.EA.Policies.CompositionContentPartTypes.Parameter)
+              else if (composition[0].Type == CompositionContentPartTypes.Parameter)
                 FromXsl_SetCompositionItem(accountSelector, string.Empty, composition[0].Parameter, composition[1].Content);
               break;
             case 3:
@@ -1985,7 +1986,7 @@ namespace Evtaria.Web.UI.Policies
       return true;
     }
 
-    static public void FromXsl_SetCompositionItem(Evtaria.Web.UI.Controls.DropDownAccountSelector.DropDownAccountSelector control, string strPrefix, Evtaria.DataAccess.EA.Policies.CompositionParameter parameter, string strSuffix)
+    static public void FromXsl_SetCompositionItem(Evtaria.Web.UI.Controls.DropDownAccountSelector.DropDownAccountSelector control, string strPrefix, CompositionParameter parameter, string strSuffix)
     {
       var type = Evtaria.Web.UI.Controls.DropDownAccountSelector.TreeListItem.AccountType.Param;
       var imageUrl = control.ImageUrlEventParameter;
@@ -2034,14 +2035,14 @@ namespace Evtaria.Web.UI.Policies
         {
           // For compositions the first parameter part decides the display name. Without one, the
           // default text is shown.
-          CompositionContentPart p = account.Composition.FirstOrDefault(p2 => p2.Type == DataAccess.EA.Policies.CompositionContentPartTypes.Parameter);
+          CompositionContentPart p = account.Composition.FirstOrDefault(p2 => p2.Type == CompositionContentPartTypes.Parameter);
 
           if (p != null && p.Parameter != null)
-            ep = DataAccess.EA.Database.EventParameterManager.GetEventParameterByXPath(p.Parameter.XPath);
+            ep = EventParameterManager.GetEventParameterByXPath(p.Parameter.XPath);
         }
       }
 
-      SetInvalidAccount(control, (ep != null) ? DataAccess.EA.Database.EventParameterManager.GetEventParameterDisplayName(ep) : null, strDefaultText);
+      SetInvalidAccount(control, (ep != null) ? EventParameterManager.GetEventParameterDisplayName(ep) : null, strDefaultText);
     }
 
     /// <summary>
@@ -2289,8 +2290,8 @@ namespace Evtaria.Web.UI.Policies
 
       if (alertType == PolicyAlertTypes.Alert)
       {
-        if ((workflowType == Definitions.EnterpriseAlert.WorkflowActions.AnyMustAcknowledge) ||
-            (policyProcedure == PolicyProcedures.Broadcast && workflowType == Definitions.EnterpriseAlert.WorkflowActions.AllMustAcknowledge))
+        if ((workflowType == Definitions.EnterpriseAlert.WorkflowActions.ManualAck) ||
+            (policyProcedure == PolicyProcedures.Broadcast && workflowType == Definitions.EnterpriseAlert.WorkflowActions.AutoAckOnDelivery))
         {
           if (destinationAddressType != PolicyAddressTypes.feed)
           {

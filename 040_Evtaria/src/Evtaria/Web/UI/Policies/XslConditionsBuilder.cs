@@ -1,14 +1,13 @@
 using Evtaria.Common.Definitions;
 using Evtaria.Common.Definitions.EnterpriseAlert;
-using Evtaria.Common.Definitions.MediaType;
+using static Evtaria.Common.Definitions.MediaType;
 using Evtaria.Common.Unicode;
 using Evtaria.Configuration.Components;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.Models.Modules;
-using Evtaria.Web.UI.Alert;
 using Evtaria.Web.UI.Modules;
-using Evtaria.Web.UI.Resources;
-using Evtaria.Web.UI.WebControls;
+using Resources;
+using static Evtaria.Web.UI.WebControls;
 using Evtaria.Xml;
 using Evtaria.Xml.Xsl;
 using System;
@@ -795,7 +794,7 @@ namespace Evtaria.Web.UI.Policies
 							{
 								if (!string.IsNullOrEmpty(address.ServiceName))
 								{
-									return EventProviderManager.GetEventProviderByName(address.ServiceName, false, EventProviderTypes.RestAPI);
+									return EventProviderManager.GetEventProviderByName(address.ServiceName, false, EventProviderTypes.RESTApi);
 								}
 								
 								else
@@ -807,7 +806,7 @@ namespace Evtaria.Web.UI.Policies
 							{
 								if (!string.IsNullOrEmpty(address.ServiceName))
 								{
-									return EventProviderManager.GetEventProviderByName(address.ServiceName, false, EventProviderTypes.EventProviderAPI);
+									return EventProviderManager.GetEventProviderByName(address.ServiceName, false, EventProviderTypes.EventProviderApi);
 								}
 								else
 								{
@@ -888,12 +887,12 @@ namespace Evtaria.Web.UI.Policies
 					}
 				}
 			}
-			else if (provider.ProviderType == EventProviderTypes.EventProviderAPI || provider.ProviderType == EventProviderTypes.RestAPI || provider.ProviderType == EventProviderTypes.EventProvider)
+			else if (provider.ProviderType == EventProviderTypes.EventProviderApi || provider.ProviderType == EventProviderTypes.RESTApi || provider.ProviderType == EventProviderTypes.EventProvider)
 			{
 				string strServiceFromNameValue;
-				if (provider.ProviderType == EventProviderTypes.EventProviderAPI)
+				if (provider.ProviderType == EventProviderTypes.EventProviderApi)
 					strServiceFromNameValue = CXMLMessage.CreateServiceAddress("mmwebservice", "EventProviderAPI", strGroupName) + "/";
-				else if (provider.ProviderType == EventProviderTypes.RestAPI)
+				else if (provider.ProviderType == EventProviderTypes.RESTApi)
 					strServiceFromNameValue = CXMLMessage.CreateServiceAddress("mmwebservice", "RestAPI", strGroupName) + "/";
 				else
 					strServiceFromNameValue = CXMLMessage.CreateServiceAddress("mmhttpsvr", "EventConnectorServer", strGroupName) + "/";
@@ -1727,7 +1726,7 @@ namespace Evtaria.Web.UI.Policies
 			}
 			List<XslCondition> lstConditions = GetConditions(conditionIDs);
 			// The IDs are moved into a new And group wherever they sit in the tree.
-			m_xslConditions.ReGroupConditions(conditionIDs, XslConditionGroup.LinkType.And);
+			m_xslConditions.ReGroupConditions(conditionIDs, XslConditionGroup.LinkType.and);
 			OnConditionChanged(ChangeTypes.GroupConditionsAnd, null, lstConditions, bInternal, strRef, conditionIDs);
 		}
 
@@ -1743,7 +1742,7 @@ namespace Evtaria.Web.UI.Policies
 				return;
 			}
 			List<XslCondition> lstConditions = GetConditions(conditionIDs);
-			m_xslConditions.ReGroupConditions(conditionIDs, XslConditionGroup.LinkType.Or);
+			m_xslConditions.ReGroupConditions(conditionIDs, XslConditionGroup.LinkType.or);
 			OnConditionChanged(ChangeTypes.GroupConditionsOr, null, lstConditions, bInternal, strRef, conditionIDs);
 		}
 

@@ -33,7 +33,7 @@ namespace Evtaria.Web.UI.RemoteActions
   /// </summary>
   public static class RemoteActionManager
   {
-    public static readonly RemoteActionTypes[] AllRemoteActionTypes = new[] { RemoteActionTypes.TaskScheduler, RemoteActionTypes.SCOConnector, RemoteActionTypes.HPSMConnector, RemoteActionTypes.HPOOConnector, RemoteActionTypes.ServiceNowConnector, RemoteActionTypes.ScriptingHost, RemoteActionTypes.BMCRemedyConnector };
+    public static readonly RemoteActionTypes[] AllRemoteActionTypes = new[] { RemoteActionTypes.TaskScheduler, RemoteActionTypes.Orchestrator, RemoteActionTypes.HPSMTask, RemoteActionTypes.HPOOFlow, RemoteActionTypes.ServiceNow, RemoteActionTypes.Script, RemoteActionTypes.BMCRTask };
 
     public static Dictionary<string, string> SmartAppPlaceholders { get { return new Dictionary<string, string> { { "ProfileName", Resources.StringTable.REMOTE_ACTION_EXECUTION_DATA_EXECUTOR } }; } }
 
@@ -53,7 +53,7 @@ namespace Evtaria.Web.UI.RemoteActions
       using (var context = BaseDataManager.GetDataContext())
       {
         var userInfo = MMIdentity.Current.UserInfo;
-        var scope = RoleManager.GetUserScope(userInfo, PermissionTypes.PolicyEdit);
+        var scope = RoleManager.GetUserScope(userInfo, PermissionTypes.EditPolicy);
 
         // Get selected tenants to filter remote actions
         var arrayTenantIDs = TenantSelectionManager.GetSelectedTenantIDs(HttpContextManager.GetCurrentHttpContext()?.Session, EntityTypes.Tenant)?.ToArray();
@@ -85,7 +85,7 @@ namespace Evtaria.Web.UI.RemoteActions
 
         ActionDataManager.AppendRecommendedRemoteAction(context, nPolicyID, actionInfo.ID);
 
-        scope = userInfo.IsGlobalAdmin() ? ScopeTypes.Global : ScopeTypes.Tenant;
+        scope = userInfo.IsGlobalAdmin() ? ScopeTypes.System : ScopeTypes.Tenant;
         return new CallResult<List<RemoteActionRecommended>>(ActionDataManager.GetRecommendedRemoteActions(context, userInfo.Id, scope, userInfo.IsGlobalAdmin(), nPolicyID).ToList());
       }
     }
@@ -99,7 +99,7 @@ namespace Evtaria.Web.UI.RemoteActions
     public static CallResult<List<RemoteActionBasic>> GetRemoteActionsForRecommendedActions(int nPolicyID, string strSearch)
     {
       var userInfo = MMIdentity.Current.UserInfo;
-      var scope = RoleManager.GetUserScope(userInfo, PermissionTypes.PolicyEdit);
+      var scope = RoleManager.GetUserScope(userInfo, PermissionTypes.EditPolicy);
 
       // Get selected tenants to filter remote actions
       var arrayTenantIDs = TenantSelectionManager.GetSelectedTenantIDs(HttpContextManager.GetCurrentHttpContext()?.Session, EntityTypes.Tenant)?.ToArray();
@@ -115,7 +115,7 @@ namespace Evtaria.Web.UI.RemoteActions
     /// <returns>Result of operation if the recommended remote action options were updated or not</returns>
     public static CallResult UpdateRecommendedRemoteActionOptions(int nId, bool bAutoRun)
     {
-      var options = bAutoRun ? RemoteActionRecommendedOptions.AutoRun : RemoteActionRecommendedOptions.None;
+      var options = bAutoRun ? RemoteActionRecommendedOptions.AutomaticExecute : RemoteActionRecommendedOptions.None;
 
       if (!ActionDataManager.UpdateRecommendedRemoteActionOptions(nId, options))
       {
@@ -142,7 +142,7 @@ namespace Evtaria.Web.UI.RemoteActions
 
       ActionDataManager.DeleteRecommendedRemoteAction(nID);
 
-      var scope = userInfo.IsGlobalAdmin() ? ScopeTypes.Global : ScopeTypes.Tenant;
+      var scope = userInfo.IsGlobalAdmin() ? ScopeTypes.System : ScopeTypes.Tenant;
       return new CallResult<List<RemoteActionRecommended>>(ActionDataManager.GetRecommendedRemoteActions(userInfo.Id, scope, userInfo.IsGlobalAdmin(), nPolicyID).ToList());
     }
 
@@ -161,7 +161,7 @@ namespace Evtaria.Web.UI.RemoteActions
         return new CallResult<List<RemoteActionRecommended>>(CallStatuses.WarningOccured, Resources.UserMessages.ALERT_POLICY_ACTIONS_NOT_FOUND_REFRESH);
       }
 
-      var scope = userInfo.IsGlobalAdmin() ? ScopeTypes.Global : ScopeTypes.Tenant;
+      var scope = userInfo.IsGlobalAdmin() ? ScopeTypes.System : ScopeTypes.Tenant;
       return new CallResult<List<RemoteActionRecommended>>(ActionDataManager.GetRecommendedRemoteActions(userInfo.Id, scope, userInfo.IsGlobalAdmin(), nPolicyID.Value).ToList());
     }
 
@@ -188,7 +188,7 @@ namespace Evtaria.Web.UI.RemoteActions
                 if (SmartAppPlaceholderXPaths.ContainsKey(placeholders))
                 {
                   contentPart.Parameter.XPath = SmartAppPlaceholderXPaths[placeholders];
-                  contentPart.Parameter.Selection = new XslSelection() { XPath = contentPart.Parameter.XPath, IsParsed = true, Operation = XslSelection.OperationType.ValueOf };
+                  contentPart.Parameter.Selection = new XslSelection() { XPath = contentPart.Parameter.XPath, IsParsed = true, Operation = XslSelection.OperationType.None };
                   contentPart.Parameter.ParameterType = CompositionParameterTypes.XPathParameter;
                 }
               }
@@ -330,17 +330,17 @@ namespace Evtaria.Web.UI.RemoteActions
       {
         case RemoteActionTypes.TaskScheduler:
           return "TaskSchedulerModule";
-        case RemoteActionTypes.SCOConnector:
+        case RemoteActionTypes.Orchestrator:
           return "SCO Connector";
-        case RemoteActionTypes.HPSMConnector:
+        case RemoteActionTypes.HPSMTask:
           return "HPSMConnector";
-        case RemoteActionTypes.HPOOConnector:
+        case RemoteActionTypes.HPOOFlow:
           return "HPOOConnector";
-        case RemoteActionTypes.ServiceNowConnector:
+        case RemoteActionTypes.ServiceNow:
           return "ServiceNowConnector";
-        case RemoteActionTypes.ScriptingHost:
+        case RemoteActionTypes.Script:
           return "ScriptingHost";
-        case RemoteActionTypes.BMCRemedyConnector:
+        case RemoteActionTypes.BMCRTask:
           return "BMCRConnector";
         default:
           return null;
@@ -353,17 +353,17 @@ namespace Evtaria.Web.UI.RemoteActions
       {
         case RemoteActionTypes.TaskScheduler:
           return "mmtaskschedulermodule-cfg";
-        case RemoteActionTypes.SCOConnector:
+        case RemoteActionTypes.Orchestrator:
           return "mmscoconnector-cfg";
-        case RemoteActionTypes.HPSMConnector:
+        case RemoteActionTypes.HPSMTask:
           return "mmhpsmconnector-cfg";
-        case RemoteActionTypes.HPOOConnector:
+        case RemoteActionTypes.HPOOFlow:
           return "mmhpooconnector-cfg";
-        case RemoteActionTypes.ServiceNowConnector:
+        case RemoteActionTypes.ServiceNow:
           return "mmservicenowconnector-cfg";
-        case RemoteActionTypes.ScriptingHost:
+        case RemoteActionTypes.Script:
           return "mmscriptinghost-cfg";
-        case RemoteActionTypes.BMCRemedyConnector:
+        case RemoteActionTypes.BMCRTask:
           return "mmbmcremedyconnector-cfg";
         default:
           return null;
@@ -393,9 +393,9 @@ namespace Evtaria.Web.UI.RemoteActions
         .ToList();
 
       // Exception: For ScriptingHost we have to filter for those configured for RemoteActions
-      if (remoteActionType == RemoteActionTypes.ScriptingHost)
+      if (remoteActionType == RemoteActionTypes.Script)
       {
-        var remoteActionsOfType = ActionDataManager.GetActionDefinitions((int) RemoteActionTypes.ScriptingHost);
+        var remoteActionsOfType = ActionDataManager.GetActionDefinitions((int) RemoteActionTypes.Script);
 
         connections.RemoveAll(c => remoteActionsOfType.All(d => d.ModuleService != $"ScriptingHost/{c.Name}"));
       }
@@ -516,7 +516,7 @@ namespace Evtaria.Web.UI.RemoteActions
       if (type == RemoteActionTypes.TaskScheduler)
         return new TreeListItem(Resources.StringTable.REMOTE_ACTIONS_TYPE_SCHEDULER, ((int)type).ToString(), true, "../images/Modules/clock.png");
 
-      if (type == RemoteActionTypes.ScriptingHost)
+      if (type == RemoteActionTypes.Script)
         return new TreeListItem(ModuleManager.GetModule("ScriptingHost").DisplayName, ((int)type).ToString(), true, "../images/Modules/code_colored.png");
 
       string moduleName = GetRemoteActionModuleName(type);
@@ -544,7 +544,7 @@ namespace Evtaria.Web.UI.RemoteActions
         return 0;
       }
 
-      if (scope != ScopeTypes.Global)
+      if (scope != ScopeTypes.System)
       {
         remoteActionIds = ActionDataManager.GetAvailableRemoteActionIds(remoteActionIds, userId, scope, isGSA);
       }

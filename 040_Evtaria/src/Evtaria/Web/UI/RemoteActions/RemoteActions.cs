@@ -401,14 +401,14 @@ namespace Evtaria.Web.UI.RemoteActions
                 case Evtaria.Models.RemoteActions.RemoteActionTypes.TaskScheduler:
                     url = IMAGE_URL_ACTION_TYPE_TASK_SCHEDULER;
                     break;
-                case Evtaria.Models.RemoteActions.RemoteActionTypes.ORCHESTRATOR:
+                case Evtaria.Models.RemoteActions.RemoteActionTypes.Orchestrator:
                     url = IMAGE_URL_ACTION_TYPE_ORCHESTRATOR;
                     break;
                 // HPSM maps to the HPOO icon constant, which holds the same server image.
-                case Evtaria.Models.RemoteActions.RemoteActionTypes.HPSM:
+                case Evtaria.Models.RemoteActions.RemoteActionTypes.HPSMTask:
                     url = IMAGE_URL_ACTION_TYPE_HPOO;
                     break;
-                case Evtaria.Models.RemoteActions.RemoteActionTypes.HPOO:
+                case Evtaria.Models.RemoteActions.RemoteActionTypes.HPOOFlow:
                     url = IMAGE_URL_ACTION_TYPE_HPOO;
                     break;
                 case Evtaria.Models.RemoteActions.RemoteActionTypes.ServiceNow:
@@ -417,7 +417,7 @@ namespace Evtaria.Web.UI.RemoteActions
                 case Evtaria.Models.RemoteActions.RemoteActionTypes.Script:
                     url = IMAGE_URL_ACTION_TYPE_SCRIPT;
                     break;
-                case Evtaria.Models.RemoteActions.RemoteActionTypes.BMCR:
+                case Evtaria.Models.RemoteActions.RemoteActionTypes.BMCRTask:
                     url = IMAGE_URL_ACTION_TYPE_BMCR;
                     break;
             }
@@ -473,7 +473,7 @@ namespace Evtaria.Web.UI.RemoteActions
         /// </summary>
         public static Image GetExecutorTypeImage(RemoteJobsHistory remoteJob)
         {
-            if(remoteJob != null && remoteJob.JobOptions.HasFlag(Evtaria.Models.RemoteActions.RemoteJobOptions.UseJalrolio))
+            if(remoteJob != null && remoteJob.JobOptions.HasFlag(Evtaria.Models.RemoteActions.RemoteJobOptions.CreatedFromCloudTeam))
             {
                 return new Image
                 {
@@ -527,7 +527,7 @@ namespace Evtaria.Web.UI.RemoteActions
                 return Resources.StringTable.REMOTE_ACTION_EXECUTOR_TYPE_UNKNOWN;
             }
 
-            if(remoteJob.JobOptions.HasFlag(Evtaria.Models.RemoteActions.RemoteJobOptions.UseJalrolio))
+            if(remoteJob.JobOptions.HasFlag(Evtaria.Models.RemoteActions.RemoteJobOptions.CreatedFromCloudTeam))
             {
                 return Resources.StringTable.REMOTE_ACTION_EXECUTOR_TYPE_JALROLIO;
             }
@@ -621,17 +621,17 @@ namespace Evtaria.Web.UI.RemoteActions
             {
                 case Evtaria.Models.RemoteActions.RemoteActionTypes.TaskScheduler:
                     return Resources.StringTable.REMOTE_ACTIONS_TYPE_SCHEDULER;
-                case Evtaria.Models.RemoteActions.RemoteActionTypes.ORCHESTRATOR:
+                case Evtaria.Models.RemoteActions.RemoteActionTypes.Orchestrator:
                     return Resources.StringTable.REMOTE_ACTIONS_TYPE_ORCHESTRATOR;
-                case Evtaria.Models.RemoteActions.RemoteActionTypes.HPSM:
+                case Evtaria.Models.RemoteActions.RemoteActionTypes.HPSMTask:
                     return Resources.StringTable.REMOTE_ACTIONS_TYPE_HPSM;
-                case Evtaria.Models.RemoteActions.RemoteActionTypes.HPOO:
+                case Evtaria.Models.RemoteActions.RemoteActionTypes.HPOOFlow:
                     return Resources.StringTable.REMOTE_ACTIONS_TYPE_HPOO;
                 case Evtaria.Models.RemoteActions.RemoteActionTypes.ServiceNow:
                     return Resources.StringTable.REMOTE_ACTIONS_TYPE_SERVICENOW;
                 case Evtaria.Models.RemoteActions.RemoteActionTypes.Script:
                     return Resources.StringTable.COMPONENT_DISPLAYNAME_SCRIPTINGHOST;
-                case Evtaria.Models.RemoteActions.RemoteActionTypes.BMCR:
+                case Evtaria.Models.RemoteActions.RemoteActionTypes.BMCRTask:
                     return Resources.StringTable.REMOTE_ACTIONS_TYPE_BMCR;
             }
 

@@ -20,7 +20,7 @@ namespace Evtaria.Web.UI.Reports
                                           Interval = (int)TimeSpan.FromDays(1).TotalMinutes,
                                           Start = DateTime.Today.AddHours(9),
                                           Options = 0,
-                                          Type = AlertReportTypes.PostShift
+                                          Type = AlertReportTypes.OnCallPostShiftReport
                                       };
             return ReportsDataManager.CreateAlertReport(alertReportInfo).ToPostShiftReport();
         }
@@ -31,7 +31,7 @@ namespace Evtaria.Web.UI.Reports
         /// </summary>
         private static PostShiftReport GetPostShiftReport()
         {
-            var reportInfo = ReportsDataManager.GetAlertReport(AlertReportTypes.PostShift);
+            var reportInfo = ReportsDataManager.GetAlertReport(AlertReportTypes.OnCallPostShiftReport);
             return reportInfo != null
                        ? reportInfo.ToPostShiftReport()
                        : CreatePostShiftReport();
@@ -43,7 +43,7 @@ namespace Evtaria.Web.UI.Reports
         /// </summary>
         public static PostShiftReport GetPostShiftReport(int userId, ScopeTypes scope)
         {
-            var reportInfo = ReportsDataManager.GetAlertReport(userId, scope, AlertReportTypes.PostShift);
+            var reportInfo = ReportsDataManager.GetAlertReport(userId, scope, AlertReportTypes.OnCallPostShiftReport);
             return reportInfo != null
                        ? reportInfo.ToPostShiftReport()
                        : CreatePostShiftReport();

@@ -20,7 +20,7 @@ namespace Evtaria.Web.UI.Reports
                                Id = report.Id,
                                Interval = int.Parse(report.Interval) * 60,
                                Start = DateTime.Today.AddDays(-1).Add(TimeSpan.Parse(report.Start)),
-                               Type = AlertReportTypes.PostShift,
+                               Type = AlertReportTypes.OnCallPostShiftReport,
                                Options = report.Options
                            };
             }
@@ -31,7 +31,7 @@ namespace Evtaria.Web.UI.Reports
         {
             // Integer division happens before Floor, so minutes are truncated to whole hours, e.g.
             // 90 gives "1". Non-post-shift reports map to null.
-            return reportInfo != null && reportInfo.Type == AlertReportTypes.PostShift
+            return reportInfo != null && reportInfo.Type == AlertReportTypes.OnCallPostShiftReport
                        ? new PostShiftReport
                            {
                                Id = reportInfo.Id,

@@ -5,7 +5,6 @@ using Evtaria.Models.Schedules;
 using Evtaria.DataAccess.EA.Schedules;
 using Evtaria.Models.Profiles;
 using Evtaria.Models.AccessControl;
-using Evtaria.Web.UI.ConfigurationControl.Shifts;
 using Evtaria.Web.UI.Roles;
 using Evtaria.Web.Security.EnterpriseAlert;
 using Evtaria.DataAccess.EA.AccessControl;

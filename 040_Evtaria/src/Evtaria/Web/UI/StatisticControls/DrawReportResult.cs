@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Evtaria.Web;
+using Evtaria.Common.DateAndTime;
 using Telerik.WebControls;
 
 namespace Evtaria.Web.UI.StatisticControls

@@ -7,6 +7,7 @@ using Evtaria.Common.Text;
 using Evtaria.Web.UI.Controls.StatisticControls;
 using Evtaria.Common;
 using Evtaria.Web;
+using Evtaria.Common.DateAndTime;
 using R = Resources;
 
 namespace Evtaria.Web.UI.StatisticControls
@@ -19,13 +20,13 @@ namespace Evtaria.Web.UI.StatisticControls
 	{
 		#region members
 
-		private Evtaria.Web.TimeFrame[] m_TimeFrames;
+		private TimeFrame[] m_TimeFrames;
 		private Evtaria.Web.UI.Controls.StatisticControls.BusinessCaseBase m_Report;
 		#endregion members
 
 		#region properties
 
-		public Evtaria.Web.TimeFrame[] TimeFrames
+		public TimeFrame[] TimeFrames
 		{
 			get { return m_TimeFrames; }
 			set { m_TimeFrames = value; }
@@ -35,11 +36,11 @@ namespace Evtaria.Web.UI.StatisticControls
 		/// Range from the first frame's start to the last frame's end. TimeFrames must not be
 		/// empty, or this throws.
 		/// </summary>
-		public Evtaria.Web.TimeFrame TimeFrameTotal
+		public TimeFrame TimeFrameTotal
 		{
 			get
 			{
-				return new TimeFrame( m_TimeFrames[0].From, m_TimeFrames[m_TimeFrames.Length - 1].Until );
+				return new TimeFrame( m_TimeFrames[0].Start, m_TimeFrames[m_TimeFrames.Length - 1].End );
 			}
 		}
 
@@ -184,9 +185,9 @@ namespace Evtaria.Web.UI.StatisticControls
 			foreach( TimeFrame tf in TimeFrames )
 			{
 				// from/until cell
-				strNextColumn = tf.From.ToShortDateString() + " " + tf.From.ToString("HH:mm");
+				strNextColumn = tf.Start.ToShortDateString() + " " + tf.Start.ToString("HH:mm");
 				csvBuilder.AppendItem( strNextColumn );
-				strNextColumn = tf.Until.ToShortDateString() + " " + tf.Until.ToString("HH:mm");
+				strNextColumn = tf.End.ToShortDateString() + " " + tf.End.ToString("HH:mm");
 				csvBuilder.AppendItem( strNextColumn );
 
 				// value fields
@@ -216,7 +217,7 @@ namespace Evtaria.Web.UI.StatisticControls
 							}
 							strNextColumn = dValue.ToString();
 							String strToolTip = csi.ItemMap.ToolTip;
-							if( Report.ValueScaleUnitType == enmStatisticScaleUnitType.TimeSpan )
+							if( Report.ValueScaleUnitType == ValueScaleUnitType.Time )
 							{
 								strNextColumn += " " + StatisticTimeFrames.Instance.GetTimeIntervalFromStringTable( ValueScaleTimeUnit );
 							}
@@ -248,7 +249,7 @@ namespace Evtaria.Web.UI.StatisticControls
 				{
 					// total of one row
 					strNextColumn = dTotal.ToString();
-					if( Report.ValueScaleUnitType == enmStatisticScaleUnitType.TimeSpan )
+					if( Report.ValueScaleUnitType == ValueScaleUnitType.Time )
 					{
 						strNextColumn += " " + StatisticTimeFrames.Instance.GetTimeIntervalFromStringTable( ValueScaleTimeUnit );
 					}
@@ -266,9 +267,9 @@ namespace Evtaria.Web.UI.StatisticControls
 				csvBuilder.NewLine();
 
 				// total label, from and until of whole dataset
-				strNextColumn = TimeFrames[0].From.ToShortDateString() + " " + TimeFrames[0].From.ToString("HH:mm");
+				strNextColumn = TimeFrames[0].Start.ToShortDateString() + " " + TimeFrames[0].Start.ToString("HH:mm");
 				csvBuilder.AppendItem( strNextColumn );
-				strNextColumn = TimeFrames[TimeFrames.Length - 1].Until.ToShortDateString() + " " + TimeFrames[TimeFrames.Length - 1].Until.ToString("HH:mm");
+				strNextColumn = TimeFrames[TimeFrames.Length - 1].End.ToShortDateString() + " " + TimeFrames[TimeFrames.Length - 1].End.ToString("HH:mm");
 				csvBuilder.AppendItem( strNextColumn );
 
 				// column totals
@@ -276,7 +277,7 @@ namespace Evtaria.Web.UI.StatisticControls
 				foreach( Double d in listRowTotal )
 				{
 					strNextColumn = d.ToString();
-					if( Report.ValueScaleUnitType == enmStatisticScaleUnitType.TimeSpan )
+					if( Report.ValueScaleUnitType == ValueScaleUnitType.Time )
 					{
 						strNextColumn += " " + StatisticTimeFrames.Instance.GetTimeIntervalFromStringTable( ValueScaleTimeUnit );
 					}
@@ -287,7 +288,7 @@ namespace Evtaria.Web.UI.StatisticControls
 				if( nSeries > 1 )
 				{
 					strNextColumn = dTotal.ToString();
-					if( Report.ValueScaleUnitType == enmStatisticScaleUnitType.TimeSpan )
+					if( Report.ValueScaleUnitType == ValueScaleUnitType.Time )
 					{
 						strNextColumn += " " + StatisticTimeFrames.Instance.GetTimeIntervalFromStringTable( ValueScaleTimeUnit );
 					}

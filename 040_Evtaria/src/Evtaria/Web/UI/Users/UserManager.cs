@@ -20,6 +20,7 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Web.UI.WebControls;
 using Evtaria.Common.Definitions.EnterpriseAlert;
+using Entity = Evtaria.Models.Entity;
 
 namespace Evtaria.Web.UI.Users
 {

@@ -1,6 +1,4 @@
 using System;
-using Evtaria.AppLogic.Extentions;
-using Evtaria.Common.Definitions.WebControls;
 
 namespace Evtaria.Web.UI.Controls.DropDownAccountSelector
 {

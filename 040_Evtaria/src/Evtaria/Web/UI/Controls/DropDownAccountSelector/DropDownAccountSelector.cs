@@ -285,7 +285,7 @@ namespace Evtaria.Web.UI.Controls.DropDownAccountSelector
             get
             {
                 if (SelectedItem == null || string.IsNullOrEmpty(SelectedItem.Value)) return PolicyAddressTypes.unknown;
-                return Conversion.EnumHelper.ParseToEnum<PolicyAddressTypes>(SelectedItem.Type, PolicyAddressTypes.unknown);
+                return Evtaria.Common.Conversion.EnumHelper.ParseToEnum<PolicyAddressTypes>(SelectedItem.Type, PolicyAddressTypes.unknown);
             }
         }
 
@@ -749,7 +749,7 @@ namespace Evtaria.Web.UI.Controls.DropDownAccountSelector
             if (!string.IsNullOrEmpty(SelectedValue))
             {
                 policyAddress.AddressType =
-                    Conversion.EnumHelper.ParseToEnum<PolicyAddressTypes>(SelectedItem.Type, PolicyAddressTypes.unknown);
+                    Evtaria.Common.Conversion.EnumHelper.ParseToEnum<PolicyAddressTypes>(SelectedItem.Type, PolicyAddressTypes.unknown);
                 if (policyAddress.AddressType == PolicyAddressTypes.param)
                 {
                     policyAddress.IsComposed = SelectedItem.IsComposed;

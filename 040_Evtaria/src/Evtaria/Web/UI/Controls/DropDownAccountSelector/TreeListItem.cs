@@ -359,6 +359,8 @@ namespace Evtaria.Web.UI.Controls.DropDownAccountSelector
             CloudTeam = 4,
             Param = 5,
             Unknown = 6,
+            ScheduleIndirect = 7,
+            TeamIndirect = 8,
         }
     }
 }

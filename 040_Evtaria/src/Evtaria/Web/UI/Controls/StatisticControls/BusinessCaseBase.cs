@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data.Odbc;
 using System.Web.UI;
 using Evtaria.Web;
+using Evtaria.Common.DateAndTime;
 using Evtaria.Web.UI.Controls.StatisticControls;
 using Telerik.WebControls;
 

@@ -45,7 +45,7 @@ namespace Evtaria.Web.UI.EnterpriseAlert.EventFilter
         private bool m_bIsVisible = false;
         private string m_strRequiredModule = "";
         private string m_strEvaluationTypeCausingInvisibility = "";
-        private XslCondition.ConditionType m_ForbiddenEvaluations = XslCondition.ConditionType.ConNone;
+        private XslCondition.ConditionType m_ForbiddenEvaluations = XslCondition.ConditionType.None;
         private bool m_bUseableForDuplicateSuppression = true;
 
         /// <summary>
@@ -272,7 +272,7 @@ namespace Evtaria.Web.UI.EnterpriseAlert.EventFilter
                 string strRequiredModule = "";
                 string strDisplayNameKey = "";
                 string strEvaluationTypeCausingInvisibility = "";
-                XslCondition.ConditionType forbiddenEvaluations = XslCondition.ConditionType.ConNone;
+                XslCondition.ConditionType forbiddenEvaluations = XslCondition.ConditionType.None;
                 bool bUseableForDuplicateSuppression = false;
 
                 // enclose the import of one macthing field

@@ -15,25 +15,14 @@ using Evtaria.DataAccess.EA.Policies;
 using Evtaria.Web.UI.Roles;
 using Evtaria.Web.Helper;
 using System.Xml.Xsl;
-using Evtaria.Configuration.EnterpriseAlert;
 using System.Globalization;
 using Evtaria.DataAccess.EA.Database;
-using Evtaria.Web.UI.Policies.Criteria.RegularExpressions;
 using Evtaria.Web.UI.Controls;
-using Evtaria.Web.UI.EnterpriseAlert.Policies.CorrelationRule;
-using Evtaria.Web.UI.Policies.Criteria.XPaths;
-using Evtaria.Web.UI.EnterpriseAlert.Policies.CustomizableFilter;
-using Evtaria.Web.UI.EnterpriseAlert.Policies.CorrelationViaMatchFields;
-using Evtaria.Web.UI.EnterpriseAlert.Policies.TimeFilter;
-using EAPortal.Data.MMEA;
+using static EAPortal.Data.MMEA;
 using EAPortal.Data.MMEATableAdapters;
 using Evtaria.DataAccess.EA;
 using Evtaria.Models.Profiles;
-using Evtaria.Web.UI.Policies.Criteria;
 using Evtaria.DataAccess.EA.AccessControl;
-using Evtaria.Web.UI.EnterpriseAlert.Policies.EventMatchRule;
-using Evtaria.Web.UI.Policies.Criteria.Whitelists;
-using Evtaria.Web.UI.EnterpriseAlert.Policies.FollowUps;
 
 namespace Evtaria.Web.UI.EnterpriseAlert.Events
 {
@@ -175,7 +164,7 @@ namespace Evtaria.Web.UI.EnterpriseAlert.Events
             }
 
             //Operation specific work
-            m_mmTable.TableControlsToAppend = MMTable.TableControls.None;
+            m_mmTable.TableControlsToAppend = MMTable.TableControls.NoControls;
 
             string strCssClass = m_mmTable.CssClass;
 

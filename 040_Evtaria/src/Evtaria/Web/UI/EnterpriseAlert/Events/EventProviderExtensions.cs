@@ -21,7 +21,7 @@ namespace Evtaria.Web.UI.EnterpriseAlert.Events
                 case EventProviderTypes.ConnectorModuleApplyOnceUntilAutoReset:
                     return true;
 
-                case EventProviderTypes.ConnectorModule:
+                case EventProviderTypes.InternalConnectorModule:
                     if (module == null)
                     {
                         throw new ArgumentNullException("module");
@@ -47,7 +47,7 @@ namespace Evtaria.Web.UI.EnterpriseAlert.Events
                 case EventProviderTypes.ConnectorModuleApplyOnceUntilAutoReset:
                     return true;
 
-                case EventProviderTypes.ConnectorModule:
+                case EventProviderTypes.InternalConnectorModule:
                     return !string.IsNullOrEmpty(provider.ServiceID);
             }
 
@@ -61,7 +61,7 @@ namespace Evtaria.Web.UI.EnterpriseAlert.Events
         /// </summary>
         public static bool IsConnectorModule(this EventProvider provider, ModuleUIInfo module)
         {
-            if (provider.ProviderType != EventProviderTypes.ConnectorModule)
+            if (provider.ProviderType != EventProviderTypes.InternalConnectorModule)
             {
                 return false;
             }

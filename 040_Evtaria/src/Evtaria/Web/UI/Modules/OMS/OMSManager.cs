@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Evtaria.Models.OMS;
 using Evtaria.ServiceModel.OMS;
 
-using StringTable = Evtaria.Web.UI.Resources.StringTable;
+using StringTable = Resources.StringTable;
 
 namespace Evtaria.Web.UI.Modules.OMS
 {

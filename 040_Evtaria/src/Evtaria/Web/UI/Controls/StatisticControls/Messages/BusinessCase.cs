@@ -1,5 +1,4 @@
 using System.Web.UI;
-using Evtaria.Web.UI.Configuration;
 using Evtaria.Web.UI.Controls.StatisticControls;
 using Telerik.WebControls;
 

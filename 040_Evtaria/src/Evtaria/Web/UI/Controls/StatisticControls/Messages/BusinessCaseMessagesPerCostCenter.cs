@@ -1,6 +1,5 @@
 using System;
 using System.Web.UI;
-using Evtaria.Web.UI.Configuration;
 using Evtaria.Web.UI.Controls.StatisticControls;
 using Telerik.WebControls;
 

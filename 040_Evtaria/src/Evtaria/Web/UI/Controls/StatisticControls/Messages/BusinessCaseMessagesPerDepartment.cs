@@ -1,6 +1,5 @@
 using System;
 using System.Web.UI;
-using Evtaria.Web.UI.Configuration;
 using Evtaria.Web.UI.Controls.StatisticControls;
 using Telerik.WebControls;
 
@@ -69,8 +68,8 @@ namespace Evtaria.Web.UI.Controls.StatisticControls.Messages
             // Preselects the first two departments for comparison; the rest are gathered under
             // "all unselected".
             departmentFilter.FilterControl.Visible = true;
-            departmentFilter.FilterControl.FilterTitle = Resources.StringTable.MSTATISTIC_LABEL_FILTER_REPORT_DEPARTMENT_TO_COMPARE;
-            departmentFilter.FilterControl.FilterLabel.Text = Resources.StringTable.MSTATISTIC_LABEL_FILTER_DEPARTMENT_TO_COMPARE;
+            departmentFilter.FilterControl.FilterTitle = Resources.StringTable.MSTATISTIC_LABEL_FILTER_REPORT_DEPARTMENTS_TO_COMPARE;
+            departmentFilter.FilterControl.FilterLabel.Text = Resources.StringTable.MSTATISTIC_LABEL_FILTER_DEPARTMENTS_TO_COMPARE;
 
             return departmentFilter;
         }
@@ -150,7 +149,7 @@ namespace Evtaria.Web.UI.Controls.StatisticControls.Messages
         /// </summary>
         public override string SeriesItemTooltipAllUnselectedPattern
         {
-            get { return string.Format(Resources.StringTable.MSTATISTIC_TOOLTIP_PATTERN_MESSAGES_PER_DEPARTMENT_INSELECTED, PATTERN_PLACE_HOLDER_VALUE, PATTERN_PLACE_HOLDER_TIME_FRAME); }
+            get { return string.Format(Resources.StringTable.MSTATISTIC_TOOLTIP_PATTERN_MESSAGES_PER_DEPARTMENT_UNSELECTED, PATTERN_PLACE_HOLDER_VALUE, PATTERN_PLACE_HOLDER_TIME_FRAME); }
         }
 
         /// <summary>

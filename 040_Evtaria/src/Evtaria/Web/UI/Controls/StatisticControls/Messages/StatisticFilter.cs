@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using Resources;
 using System.Web.UI.WebControls;
 using EAPortal.Data;

@@ -1,3 +1,5 @@
+using AlertTypes = Evtaria.Common.Definitions.EnterpriseAlert.AlertTypes;
+
 namespace Evtaria.Web.UI.Controls.StatisticControls.Tickets
 {
     /// <summary>
@@ -190,8 +192,8 @@ namespace Evtaria.Web.UI.Controls.StatisticControls.Tickets
 					// TYPE = group call) OR TYPE = scheduled group call. Scheduled group call rows
 					// are therefore kept even when CLOSINGTIME is null.
 					DBSelectInfo.Where = "CLOSINGTIME IS NOT NULL AND (TYPE = " + 
-						((int)Evtaria.Web.UI.MessageEnvironmentObjectType.GroupCall).ToString() + ") OR (TYPE = " + 
-						((int)Evtaria.Web.UI.MessageEnvironmentObjectType.ScheduledGroupCall).ToString() + ")";
+						((int)AlertTypes.Group).ToString() + ") OR (TYPE = " + 
+						((int)AlertTypes.SGroup).ToString() + ")";
 					break;
 				case StatisticValueType.AverageAcceptingTime:
 					DBSelectInfo.Table = "MMTICKETS";
@@ -217,8 +219,8 @@ namespace Evtaria.Web.UI.Controls.StatisticControls.Tickets
 					DBSelectInfo.TimeFrameColumn = "CREATIONTIME";
 					// Both TYPE terms are joined only with OR and carry no AND, so the string
 					// stands as its own group of conditions.
-					DBSelectInfo.Where = "(TYPE = " + ((int)Evtaria.Web.UI.MessageEnvironmentObjectType.Mail).ToString() + ") OR (TYPE = " + 
-						((int)Evtaria.Web.UI.MessageEnvironmentObjectType.Fax).ToString() + ")";
+					DBSelectInfo.Where = "(TYPE = " + ((int)AlertTypes.Team).ToString() + ") OR (TYPE = " + 
+						((int)AlertTypes.STeam).ToString() + ")";
 					break;
 				case StatisticValueType.NumberOfTickets:
 					DBSelectInfo.Table = "MMTICKETS";
@@ -307,39 +309,39 @@ namespace Evtaria.Web.UI.Controls.StatisticControls.Tickets
 							"1 AS Series, " + 
 							"DESTINATION AS Destination " +
 							"FROM " + DBSelectInfo.Table + " " + 
-							"WHERE TYPE=" + ((int)Evtaria.Web.UI.MessageEnvironmentObjectType.Call).ToString() + " AND %Where GROUP BY DESTINATION";
+							"WHERE TYPE=" + ((int)AlertTypes.User).ToString() + " AND %Where GROUP BY DESTINATION";
 						DBSelectInfo.SelectPatterns[1] = "SELECT " + selectVal + " AS VALUE, " +
 							"1 AS Series, " + 
 							"'" + DB_VALUE_SERIES_TOTAL + "' AS Destination " + 
 							"FROM " + DBSelectInfo.Table + " " + 
-							"WHERE TYPE=" + ((int)Evtaria.Web.UI.MessageEnvironmentObjectType.Call).ToString() + " AND %Where";
+							"WHERE TYPE=" + ((int)AlertTypes.User).ToString() + " AND %Where";
 						DBSelectInfo.SelectPatterns[2] = "SELECT " + selectVal + " AS VALUE, " +
 							"2 AS Series, " + 
 							"DESTINATION AS Destination " +
 							"FROM " + DBSelectInfo.Table + " " + 
-							"WHERE (TYPE=" + ((int)Evtaria.Web.UI.MessageEnvironmentObjectType.GroupCall).ToString() +
-							" OR TYPE=" + ((int)Evtaria.Web.UI.MessageEnvironmentObjectType.ScheduledGroupCall).ToString() + ")" + 
+							"WHERE (TYPE=" + ((int)AlertTypes.Group).ToString() +
+							" OR TYPE=" + ((int)AlertTypes.SGroup).ToString() + ")" + 
 							" AND %Where GROUP BY DESTINATION";
 						DBSelectInfo.SelectPatterns[3] = "SELECT " + selectVal + " AS VALUE, " + 
 							"2 AS Series, " + 
 							"'" + DB_VALUE_SERIES_TOTAL + "' AS Destination " + 
 							"FROM " + DBSelectInfo.Table + " " + 
-							"WHERE (TYPE=" + ((int)Evtaria.Web.UI.MessageEnvironmentObjectType.GroupCall).ToString() +
-							" OR TYPE=" + ((int)Evtaria.Web.UI.MessageEnvironmentObjectType.ScheduledGroupCall).ToString() + ")" + 
+							"WHERE (TYPE=" + ((int)AlertTypes.Group).ToString() +
+							" OR TYPE=" + ((int)AlertTypes.SGroup).ToString() + ")" + 
 							" AND %Where";
 						DBSelectInfo.SelectPatterns[4] = "SELECT " + selectVal + " AS VALUE, " +
 							"4 AS Series, " + 
 							"DESTINATION AS Destination " +
 							"FROM " + DBSelectInfo.Table + " " + 
-							"WHERE (TYPE=" + ((int)Evtaria.Web.UI.MessageEnvironmentObjectType.Mail).ToString() +
-							" OR TYPE=" + ((int)Evtaria.Web.UI.MessageEnvironmentObjectType.Fax).ToString() + ")" + 
+							"WHERE (TYPE=" + ((int)AlertTypes.Team).ToString() +
+							" OR TYPE=" + ((int)AlertTypes.STeam).ToString() + ")" + 
 							" AND %Where GROUP BY DESTINATION";
 						DBSelectInfo.SelectPatterns[5] = "SELECT " + selectVal + " AS VALUE, " + 
 							"4 AS Series, " + 
 							"'" + DB_VALUE_SERIES_TOTAL + "' AS Destination " + 
 							"FROM " + DBSelectInfo.Table + " " + 
-							"WHERE (TYPE=" + ((int)Evtaria.Web.UI.MessageEnvironmentObjectType.Mail).ToString() +
-							" OR TYPE=" + ((int)Evtaria.Web.UI.MessageEnvironmentObjectType.Fax).ToString() + ")" + 
+							"WHERE (TYPE=" + ((int)AlertTypes.Team).ToString() +
+							" OR TYPE=" + ((int)AlertTypes.STeam).ToString() + ")" + 
 							" AND %Where";
 						// Here the total marker is unquoted in the Series column, because Series
 						// carries the numeric type codes 1, 2 and 4 in the other rows.

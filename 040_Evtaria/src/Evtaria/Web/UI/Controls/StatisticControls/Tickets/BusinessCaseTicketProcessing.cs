@@ -1,8 +1,7 @@
 using System;
 using Evtaria.Web.UI.Controls;
 using Telerik.WebControls;
-using Evtaria.Web.UI.TicketConverter;
-using Evtaria.Common.Definitions.Statistic;
+using static Evtaria.Web.UI.TicketConverter;
 
 namespace Evtaria.Web.UI.Controls.StatisticControls.Tickets
 {

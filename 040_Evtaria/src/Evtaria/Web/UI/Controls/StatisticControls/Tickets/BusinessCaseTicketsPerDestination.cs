@@ -1,8 +1,6 @@
 using System;
 using Evtaria.Web.UI.Controls;
 using Telerik.WebControls;
-using Evtaria.Web.UI.TicketConverter;
-using Evtaria.Common.Definitions.Statistic;
 using Evtaria.Common.Definitions.EnterpriseAlert;
 
 namespace Evtaria.Web.UI.Controls.StatisticControls.Tickets
@@ -35,7 +33,7 @@ namespace Evtaria.Web.UI.Controls.StatisticControls.Tickets
 		override protected void AddStatisticFilters( )
 		{
 			filterDestination.ItemsFilterControl.FilterItems.MultiSelect = false;
-			filterDestination.ItemsFilterControl.FilterItems.AutoPostBack = Evtaria.Web.UI.Controls.CheckBoxList.WebControlCheckBoxList.AutoPostBackMode.CheckedChanged;
+			filterDestination.ItemsFilterControl.FilterItems.AutoPostBack = Evtaria.Web.UI.Controls.CheckBoxList.WebControlCheckBoxList.AutoPostBackMode.Individual;
 			filterDestination.ItemsFilterControl.Visible = true;
 			filterDestination.ItemsFilterControl.FilterTitle = Resources.StringTable.STATISTIC_LABEL_FILTER_REPORT_CHOOSE_DESTINATION;
 			filterDestination.ItemsFilterControl.FilterLabel.Text = Resources.StringTable.STATISTIC_LABEL_FILTER_CHOOSE_DESTINATION;

@@ -1,7 +1,5 @@
 using Evtaria.Web.UI.Controls;
 using Telerik.WebControls;
-using Evtaria.Web.UI.TicketConverter;
-using Evtaria.Common.Definitions.Statistic;
 
 namespace Evtaria.Web.UI.Controls.StatisticControls.Tickets
 {

@@ -1,8 +1,6 @@
 using System;
 using Evtaria.Web.UI.Controls;
 using Telerik.WebControls;
-using Evtaria.Web.UI.TicketConverter;
-using Evtaria.Common.Definitions.Statistic;
 using Evtaria.Common.Definitions.EnterpriseAlert;
 using Constants = Evtaria.Common.Definitions.EnterpriseAlert.Constants;
 

@@ -44,11 +44,11 @@ namespace Evtaria.Web.UI.Controls.StatisticControls.Tickets
 
                 switch (type)
                 {
-                    case AlertTypes.Mail:
+                    case AlertTypes.Team:
                         dictSpecifiedType = destinationsMail;
                         break;
 
-                    case AlertTypes.Call:
+                    case AlertTypes.User:
                     case AlertTypes.CallFinal:
                     case AlertTypes.CallFailedRetry:
                     case AlertTypes.CallFailedRetryFinal: 
@@ -98,15 +98,15 @@ namespace Evtaria.Web.UI.Controls.StatisticControls.Tickets
                     Resources.StringTable.STATISTICS_SERIES_TYPE_DESTINATION);
             ItemsFilterControl.FilterItems.ToolTip = ItemsFilterControl.FilterLabel.ToolTip;
 
-            System.Web.UI.WebControls.Image mailImage = m_TicketConverter.GetTicketTypeImage(AlertTypes.Mail);
+            System.Web.UI.WebControls.Image mailImage = m_TicketConverter.GetTicketTypeImage(AlertTypes.Team);
             mailImage.ToolTip = String.Format(Resources.StringTable.STATISTIC_LABEL_FILTER_ITEM_ALL_OF_ONE_TYPE,
-                m_TicketConverter.GetTicketTypeFromStringTable(AlertTypes.Mail));
-            System.Web.UI.WebControls.Image callImage = m_TicketConverter.GetTicketTypeImage(AlertTypes.Fax);
+                m_TicketConverter.GetTicketTypeFromStringTable(AlertTypes.Team));
+            System.Web.UI.WebControls.Image callImage = m_TicketConverter.GetTicketTypeImage(AlertTypes.STeam);
             callImage.ToolTip = String.Format(Resources.StringTable.STATISTIC_LABEL_FILTER_ITEM_ALL_OF_ONE_TYPE,
-                m_TicketConverter.GetTicketTypeFromStringTable(AlertTypes.Fax));
-            System.Web.UI.WebControls.Image faxImage = m_TicketConverter.GetTicketTypeImage(AlertTypes.Fax);
+                m_TicketConverter.GetTicketTypeFromStringTable(AlertTypes.STeam));
+            System.Web.UI.WebControls.Image faxImage = m_TicketConverter.GetTicketTypeImage(AlertTypes.STeam);
             faxImage.ToolTip = String.Format(Resources.StringTable.STATISTIC_LABEL_FILTER_ITEM_ALL_OF_ONE_TYPE,
-                m_TicketConverter.GetTicketTypeFromStringTable(AlertTypes.Fax));
+                m_TicketConverter.GetTicketTypeFromStringTable(AlertTypes.STeam));
 
             System.Web.UI.WebControls.Image totalImage = new System.Web.UI.WebControls.Image();
             totalImage.ImageUrl = IMAGE_URL_FILTER_DESTINATION;
@@ -128,17 +128,17 @@ namespace Evtaria.Web.UI.Controls.StatisticControls.Tickets
             {
                 bool bDefaultCheckStatus = (filterOptions & FilterOptions.CheckGroupTotals) == FilterOptions.CheckGroupTotals;
 
-                AddFilterItem(((int)AlertTypes.Mail).ToString(),
+                AddFilterItem(((int)AlertTypes.Team).ToString(),
                     String.Format(Resources.StringTable.STATISTIC_LABEL_FILTER_ITEM_ALL_OF_ONE_TYPE,
-                        m_TicketConverter.GetTicketTypeFromStringTable(AlertTypes.Mail)),
+                        m_TicketConverter.GetTicketTypeFromStringTable(AlertTypes.Team)),
                     mailImage.ToolTip, bDefaultCheckStatus, mailImage);
-                AddFilterItem(((int)AlertTypes.Call).ToString(),
+                AddFilterItem(((int)AlertTypes.User).ToString(),
                     String.Format(Resources.StringTable.STATISTIC_LABEL_FILTER_ITEM_ALL_OF_ONE_TYPE,
-                    m_TicketConverter.GetTicketTypeFromStringTable(AlertTypes.Call)),
+                    m_TicketConverter.GetTicketTypeFromStringTable(AlertTypes.User)),
                     callImage.ToolTip, bDefaultCheckStatus, callImage);
-                AddFilterItem(((int)AlertTypes.Fax).ToString(),
+                AddFilterItem(((int)AlertTypes.STeam).ToString(),
                     String.Format(Resources.StringTable.STATISTIC_LABEL_FILTER_ITEM_ALL_OF_ONE_TYPE,
-                    m_TicketConverter.GetTicketTypeFromStringTable(AlertTypes.Fax)),
+                    m_TicketConverter.GetTicketTypeFromStringTable(AlertTypes.STeam)),
                     faxImage.ToolTip, bDefaultCheckStatus, faxImage);
             }
 
@@ -146,29 +146,29 @@ namespace Evtaria.Web.UI.Controls.StatisticControls.Tickets
             // the rows.
             foreach (string key in destinationsCall.Keys)
             {
-                faxImage = m_TicketConverter.GetTicketTypeImage(AlertTypes.Fax);
+                faxImage = m_TicketConverter.GetTicketTypeImage(AlertTypes.STeam);
 
                 // Single quotes in a destination are replaced with "-quot-" to form the item
                 // value. The raw key is still used for the display text and tooltip.
-                AddFilterItem(((int)AlertTypes.Fax) + key.Replace("'","-quot-"),
+                AddFilterItem(((int)AlertTypes.STeam) + key.Replace("'","-quot-"),
                     key, key, destinationsCall[key], faxImage);
             }
 
             foreach (string key in destinationsFax.Keys)
             {
-                callImage = m_TicketConverter.GetTicketTypeImage(AlertTypes.Call);
+                callImage = m_TicketConverter.GetTicketTypeImage(AlertTypes.User);
 
-                AddFilterItem(((int)AlertTypes.Call) + key.Replace("'", "-quot-"),
+                AddFilterItem(((int)AlertTypes.User) + key.Replace("'", "-quot-"),
                     key, key, destinationsFax[key], callImage);
             }
 
             foreach (string key in destinationsMail.Keys)
             {
-                mailImage = m_TicketConverter.GetTicketTypeImage(AlertTypes.Mail);
+                mailImage = m_TicketConverter.GetTicketTypeImage(AlertTypes.Team);
 
                 // Mail addresses are shortened to 17 characters for display. The full address
                 // stays in the tooltip.
-                AddFilterItem(((int)AlertTypes.Mail) + key.Replace("'", "-quot-"),
+                AddFilterItem(((int)AlertTypes.Team) + key.Replace("'", "-quot-"),
                     m_TicketConverter.CutText(key, 17), key, destinationsMail[key], mailImage);
             }
 

@@ -55,7 +55,7 @@ namespace Evtaria.Web.UI.Controls.StatisticControls.Tickets
                     m_TicketConverter.GetTicketType(row[ticketDestinations.TYPEColumn].ToString());
 
                 if (ticketType == Evtaria.Common.Definitions.EnterpriseAlert.AlertTypes.Escalation
-                    || ticketType == Evtaria.Common.Definitions.EnterpriseAlert.AlertTypes.SMSEscalation)
+                    || ticketType == Evtaria.Common.Definitions.EnterpriseAlert.AlertTypes.SEscalation)
                 {
                     //multiple escalation targets are separated by ';'
                     foreach(string destination in row[ticketDestinations.DESTINATIONColumn].ToString()

@@ -54,7 +54,7 @@ namespace Evtaria.Web.UI.Controls.StatisticControls.Tickets
                     m_TicketConverter.GetTicketType(row[ticketDestinations.TYPEColumn].ToString());
 
                 if (ticketType == Evtaria.Common.Definitions.EnterpriseAlert.AlertTypes.Group
-                    || ticketType == Evtaria.Common.Definitions.EnterpriseAlert.AlertTypes.SMSGroup)
+                    || ticketType == Evtaria.Common.Definitions.EnterpriseAlert.AlertTypes.SGroup)
                 {
                     //multiple group targets are separated by ';'
                     foreach (string destination in row[ticketDestinations.DESTINATIONColumn].ToString()

@@ -68,18 +68,18 @@ namespace Evtaria.Web.UI.Controls.StatisticControls.Tickets
                 Resources.StringTable.MEDIA_TYPE_FM_ABBR,
                 Resources.StringTable.MEDIA_TYPE_FM,
                 (filterOptions & FilterOptions.CheckFirstTwoItems) == FilterOptions.CheckFirstTwoItems,
-                MediaChannelManager.GetMediaTypeImage( "FM" ) );
+                MediaChannelManager.GetMediaTypeImage( "FM", null, false, null ) );
             AddFilterItem(
                 "FF",
                 Resources.StringTable.MEDIA_TYPE_FF_ABBR,
                 Resources.StringTable.MEDIA_TYPE_FF,
                 (filterOptions & FilterOptions.CheckFirstOneItem) == FilterOptions.CheckFirstOneItem,
-                MediaChannelManager.GetMediaTypeImage( "FF" ));
+                MediaChannelManager.GetMediaTypeImage( "FF", null, false, null ));
             AddFilterItem("CB",
                 Resources.StringTable.MEDIA_TYPE_CB_ABBR,
                 Resources.StringTable.MEDIA_TYPE_CB,
                 (filterOptions & FilterOptions.CheckFirstOneItem) == FilterOptions.CheckFirstOneItem,
-                MediaChannelManager.GetMediaTypeImage( "CB" ));            
+                MediaChannelManager.GetMediaTypeImage( "CB", null, false, null ));            
 
             ItemsFilterControl.MenuItemShow.Name = Resources.StringTable.STATISTICS_SERIES_TYPE_MEDIA;
             ItemsFilterControl.MenuItemShow.ImageUrl = totalImage.ImageUrl;

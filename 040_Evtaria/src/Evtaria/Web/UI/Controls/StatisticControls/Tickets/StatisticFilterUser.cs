@@ -68,7 +68,7 @@ namespace Evtaria.Web.UI.Controls.StatisticControls.Tickets
                              ItemsFilterControl.FilterItems.CountOfCheckboxes == iPrevCheckboxCount) ||
                          ((filterOptions & FilterOptions.CheckFirstTwoItems) == FilterOptions.CheckFirstTwoItems &&
                             ItemsFilterControl.FilterItems.CountOfCheckboxes == (iPrevCheckboxCount + 1)),
-                    m_TicketConverter.GetTicketTypeImage(AlertTypes.Mail));
+                    m_TicketConverter.GetTicketTypeImage(AlertTypes.Team));
             }
             
             ItemsFilterControl.MenuItemShow.Name = Resources.StringTable.STATISTICS_SERIES_TYPE_FINAL_MSG_DESTINATION;

@@ -11,6 +11,7 @@ using Evtaria.AppLogic;
 using Evtaria.Web.UI;
 
 using EAPortal.Data.MMEATableAdapters;
+using AlertTypes = Evtaria.Common.Definitions.EnterpriseAlert.AlertTypes;
 
 namespace Evtaria.Web.UI.Controls.StatisticControls.Tickets
 {
@@ -170,14 +171,14 @@ namespace Evtaria.Web.UI.Controls.StatisticControls.Tickets
                 {
                     string strDestination="";
 
-                    if (strID.StartsWith(((int)MessageDestinationType.User).ToString()))
-                        strDestination= "TYPE=" + ((int)MessageDestinationType.User).ToString();
-                    else if (strID.StartsWith(((int)MessageDestinationType.Device).ToString()))
-                        strDestination = "TYPE=" + ((int)MessageDestinationType.Device).ToString() +
-                            " OR TYPE=" + ((int)MessageDestinationType.Root).ToString();
-                    else if (strID.StartsWith(((int)MessageDestinationType.Group).ToString()))
-                        strDestination = "TYPE=" + ((int)MessageDestinationType.Group).ToString() +
-                            " OR TYPE=" + ((int)MessageDestinationType.VerifiableGroup).ToString();
+                    if (strID.StartsWith(((int)AlertTypes.User).ToString()))
+                        strDestination= "TYPE=" + ((int)AlertTypes.User).ToString();
+                    else if (strID.StartsWith(((int)AlertTypes.Team).ToString()))
+                        strDestination = "TYPE=" + ((int)AlertTypes.Team).ToString() +
+                            " OR TYPE=" + ((int)AlertTypes.STeam).ToString();
+                    else if (strID.StartsWith(((int)AlertTypes.Group).ToString()))
+                        strDestination = "TYPE=" + ((int)AlertTypes.Group).ToString() +
+                            " OR TYPE=" + ((int)AlertTypes.SGroup).ToString();
 
 
 

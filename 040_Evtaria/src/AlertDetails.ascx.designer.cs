@@ -1,0 +1,4 @@
+public partial class controls_AlertDetails
+{
+    protected global::System.Web.UI.WebControls.Label m_alertDetailsRetry;
+}
