@@ -27,7 +27,7 @@ public partial class pages_ConfigDetails : BasePage
         {
             // The second argument is passed as true; the result drives both the form choice in
             // JsData and the permission set in RequiredPermissions.
-            return Evtaria.Common.Conversion.EnumHelper.ParseToEnum<ConfigurationTypes>(Request.QueryString["ConfigType"], true);
+            return Evtaria.Common.Conversion.EnumHelper.ParseToEnum<ConfigurationTypes>(Request.QueryString["ConfigType"], true, ConfigurationTypes.Undefined);
         }
     }
 

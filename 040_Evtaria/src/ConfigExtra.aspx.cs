@@ -94,7 +94,7 @@ public partial class pages_ConfigExtra : BasePageSlim
         Config config = new Config(ModuleManager.GetModule("Internal Log Manager"));
 
         //pack values in dictionary
-        Dictionary<string, object> values = formValues.ToDictionary(f => f.Name, f => f.Value);
+        Dictionary<string, object> values = formValues.ToDictionary(f => f.Name, f => (object)f.Value);
         string connString = null;
         //if we processed a connectionstring write it back via additional method
         object oConnString;
@@ -254,7 +254,7 @@ public partial class pages_ConfigExtra : BasePageSlim
         Config config = new Config(ModuleManager.GetModule("Internal Log Manager"));
 
         //pack values in dictionary
-        Dictionary<string, object> values = formValues.ToDictionary(f => f.Name, f => f.Value);
+        Dictionary<string, object> values = formValues.ToDictionary(f => f.Name, f => (object)f.Value);
 
         //set values
         config.InsertOrUpdate(values);

@@ -444,7 +444,7 @@ public partial class ConfigHandler : BasePageSlim
         string virtualFileName = string.Format("{0}_{1}.log", System.IO.Path.GetFileNameWithoutExtension(strFileName), Guid.NewGuid());
 
         strFile = Evtaria.Xml.CXMLMessage.DecodeXMLString(strFile);
-        Evtaria.DataAccess.EA.FileContentsDataManager.InsertAttachment(System.Text.Encoding.UTF8.GetBytes(strFile), virtualFileName, virtualFileName, Evtaria.FileContentTypes.Html);
+        Evtaria.DataAccess.EA.FileContentsDataManager.InsertAttachment(System.Text.Encoding.UTF8.GetBytes(strFile), virtualFileName, virtualFileName, Evtaria.FileContentTypes.Html, null);
 
         // ok for now, the Result is set in the wizard !
         return new PageMethodResult() { Status = PAGE_METHOD_STATUS_OK, Result = virtualFileName, StatusDescription = string.Empty };      
@@ -529,7 +529,7 @@ public partial class ConfigHandler : BasePageSlim
     internal static PageMethodResult OnValidateConnectionAndGetSavedQueries(Evtaria.Models.OMS.ConnectionSettings connection)
     {
         var callResult = Evtaria.Web.UI.Modules.OMS.OMSManager.ValidateConnectionAndGetSavedQueries(connection);
-        if (callResult.Status == Evtaria.Models.OMS.CallStatuses.Success)
+        if (callResult.Status == Evtaria.Models.OMS.CallStatuses.OK)
         {
             return new PageMethodResult() { Status = PAGE_METHOD_STATUS_OK, StatusDescription = string.Empty, Result = callResult.Data };
         }
@@ -560,7 +560,7 @@ public partial class ConfigHandler : BasePageSlim
     internal static PageMethodResult OnValidateConnectionAndGetEventManager(Evtaria.Models.BMCBPPM.ConnectionSettings connection)
     {
         var callResult = Evtaria.Web.UI.Modules.BMCBPPM.BPPMManager.ValidateConnectionAndGetEventManager(connection);
-        if (callResult.Status == Evtaria.Models.BMCBPPM.CallStatuses.Success)
+        if (callResult.Status == Evtaria.Models.BMCBPPM.CallStatuses.OK)
         {
             return new PageMethodResult() { Status = PAGE_METHOD_STATUS_OK, StatusDescription = string.Empty, Result = callResult.Data };
         }

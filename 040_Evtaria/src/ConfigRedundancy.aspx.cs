@@ -183,7 +183,7 @@ public class pages_ConfigRedundancy : BasePage
 		m_validateUniqueHostname.Text = m_validateUniqueHostname.Text.Replace("title=\"\"", "title=\"" + Resources.StringTable.ERROR_SERVER_INSTANCE_EXISTS + "\"");
 
 		m_mmTableHeader.DescriptionHeader.IsActive = true;
-		m_mmTableHeader.DescriptionHeader.PagingInfos = DescriptionHeader.PagingInformations.NoPaging;
+		m_mmTableHeader.DescriptionHeader.PagingInfos = DescriptionHeader.PagingInformations.None;
 		m_mmTableHeader.DescriptionHeader.Title = Resources.StringTable.TABLE_TITLE_GLOBAL_SETTINGS;
 
         InitActionBar();
@@ -569,7 +569,7 @@ public class pages_ConfigRedundancy : BasePage
 		m_MultiView.ActiveViewIndex = 1;
 
 		m_mmTablePropsHeader.DescriptionHeader.IsActive = true;
-		m_mmTablePropsHeader.DescriptionHeader.PagingInfos = DescriptionHeader.PagingInformations.NoPaging;
+		m_mmTablePropsHeader.DescriptionHeader.PagingInfos = DescriptionHeader.PagingInformations.None;
 		m_mmTablePropsHeader.DescriptionHeader.Title = Resources.StringTable.TABLE_TITLE_SERVER_PROPERTIES;
 
 		m_lblHostName.Text = Resources.StringTable.SERVER_PROPERTY_HOSTNAME + PROPERTY_LABEL_APPENDIX;
@@ -711,7 +711,8 @@ public class pages_ConfigRedundancy : BasePage
         TableRow tr = new TableRow();
         int cellIndex = 0;
 
-        cellIndex = tr.Cells.Add(new TableCell());
+        tr.Cells.Add(new TableCell());
+        cellIndex = tr.Cells.Count - 1;
         {
             Image iStatusImage = new Image();
             iStatusImage.ToolTip = KernelStatus.GetServerStatusToolTip(row.Status);
@@ -721,7 +722,8 @@ public class pages_ConfigRedundancy : BasePage
             tr.Cells[cellIndex].Style.Add(HtmlTextWriterStyle.Width, "30px");
         }
 
-        cellIndex = tr.Cells.Add(new TableCell());
+        tr.Cells.Add(new TableCell());
+        cellIndex = tr.Cells.Count - 1;
         tr.Cells[cellIndex].Text = row.HostName;
         tr.Cells[cellIndex].Style.Add(HtmlTextWriterStyle.Width, "200px");
 
@@ -742,28 +744,33 @@ public class pages_ConfigRedundancy : BasePage
 		{
 		}
 
-		cellIndex = tr.Cells.Add(new TableCell());
+		tr.Cells.Add(new TableCell());
+		cellIndex = tr.Cells.Count - 1;
 		tr.Cells[cellIndex].Text = strIPAddress;
 		tr.Cells[cellIndex].Style.Add(HtmlTextWriterStyle.Width, "195px");
 
-		cellIndex = tr.Cells.Add(new TableCell());
+		tr.Cells.Add(new TableCell());
+		cellIndex = tr.Cells.Count - 1;
         if (!row.IsLastAliveTimestampNull())
         tr.Cells[cellIndex].Text = DateTimeManager.GetDateTimeDisplayString(row.LastAliveTimestamp);
         tr.Cells[cellIndex].Style.Add(HtmlTextWriterStyle.Width, "185px");
 
         // operational order
-        cellIndex = tr.Cells.Add(new TableCell());
+        tr.Cells.Add(new TableCell());
+        cellIndex = tr.Cells.Count - 1;
         tr.Cells[cellIndex].Text = m_iOperationalOrder.ToString();
         tr.Cells[cellIndex].Style.Add(HtmlTextWriterStyle.Width, "70px");
 
 
-        cellIndex = tr.Cells.Add(new TableCell());
+        tr.Cells.Add(new TableCell());
+        cellIndex = tr.Cells.Count - 1;
         // The status column shows the coarse running, suspended or stopped text, not the detailed
         // status.
         tr.Cells[cellIndex].Text = KernelStatus.GetServerStatusToolTip(row.Status);
         tr.Cells[cellIndex].Style.Add(HtmlTextWriterStyle.Width, "75px");
 
-		cellIndex = tr.Cells.Add(new TableCell());
+		tr.Cells.Add(new TableCell());
+		cellIndex = tr.Cells.Count - 1;
 
 		if(ValidatePermission(PermissionTypes.HighAvailabilityEdit, ScopeTypes.Zero))
 		{
@@ -851,30 +858,37 @@ public class pages_ConfigRedundancy : BasePage
 		trHeader = new TableRow();
 		trHeader.CssClass = CSS_CLASS_TABLE_ROW_HEADER;
 
-		iIndex = trHeader.Cells.Add(new TableCell());
+		trHeader.Cells.Add(new TableCell());
+		iIndex = trHeader.Cells.Count - 1;
 		trHeader.Cells[iIndex].Style.Add(HtmlTextWriterStyle.Width, "30px");
 
-		iIndex = trHeader.Cells.Add(new TableCell());
+		trHeader.Cells.Add(new TableCell());
+		iIndex = trHeader.Cells.Count - 1;
 		trHeader.Cells[iIndex].Text = Resources.StringTable.TABLEHEADERS_NODE_NAME;
 		trHeader.Cells[iIndex].Style.Add(HtmlTextWriterStyle.Width, "200px");
 
-		iIndex = trHeader.Cells.Add(new TableCell());
+		trHeader.Cells.Add(new TableCell());
+		iIndex = trHeader.Cells.Count - 1;
 		trHeader.Cells[iIndex].Text = Resources.StringTable.PAGE_TABLEHEADERS_IPADDRESS;
 		trHeader.Cells[iIndex].Style.Add(HtmlTextWriterStyle.Width, "195px");
 
-		iIndex = trHeader.Cells.Add(new TableCell());
+		trHeader.Cells.Add(new TableCell());
+		iIndex = trHeader.Cells.Count - 1;
 		trHeader.Cells[iIndex].Text = Resources.StringTable.PAGE_TABLEHEADERS_LAST_ACTIVE;
 		trHeader.Cells[iIndex].Style.Add(HtmlTextWriterStyle.Width, "185px");
 
-		iIndex = trHeader.Cells.Add(new TableCell());
+		trHeader.Cells.Add(new TableCell());
+		iIndex = trHeader.Cells.Count - 1;
 		trHeader.Cells[iIndex].Text = Resources.StringTable.PAGE_TABLEHEADERS_INDEX;
 		trHeader.Cells[iIndex].Style.Add(HtmlTextWriterStyle.Width, "70px");
 
-		iIndex = trHeader.Cells.Add(new TableCell());
+		trHeader.Cells.Add(new TableCell());
+		iIndex = trHeader.Cells.Count - 1;
 		trHeader.Cells[iIndex].Text = Resources.StringTable.REDUNDANCY_STATUS;
 		trHeader.Cells[iIndex].Style.Add(HtmlTextWriterStyle.Width, "75px");
 
-		iIndex = trHeader.Cells.Add(new TableCell());
+		trHeader.Cells.Add(new TableCell());
+		iIndex = trHeader.Cells.Count - 1;
 
 		trHeader.Cells[iIndex].HorizontalAlign = System.Web.UI.WebControls.HorizontalAlign.Right;
 		trHeader.Cells[iIndex].Style.Add(HtmlTextWriterStyle.PaddingRight, "5px");
@@ -892,7 +906,7 @@ public class pages_ConfigRedundancy : BasePage
 		m_MultiView.ActiveViewIndex = 1;
 
 		m_mmTablePropsHeader.DescriptionHeader.IsActive = true;
-		m_mmTablePropsHeader.DescriptionHeader.PagingInfos = DescriptionHeader.PagingInformations.NoPaging;
+		m_mmTablePropsHeader.DescriptionHeader.PagingInfos = DescriptionHeader.PagingInformations.None;
 		m_mmTablePropsHeader.DescriptionHeader.Title = Resources.StringTable.TABLE_TITLE_USER_PROPERTIES;
 
 		m_lblHostName.Text = Resources.StringTable.PROFILE_PROPERTY_NAME + PROPERTY_LABEL_APPENDIX;

@@ -15,6 +15,8 @@ using Evtaria.Web.UI.Controls.ConfigurationControl.ScriptingHost;
 using Evtaria.Web.UI.Controls.MessageMasterTable;
 using Evtaria.Web.UI.Modules;
 using Evtaria.Web.UI.Roles;
+using Evtaria.Common.IO;
+using Evtaria.Models.Modules;
 
 public partial class ConfigScript : ConfigurationPage
 {
@@ -239,19 +241,19 @@ public partial class ConfigScript : ConfigurationPage
 	{
 		// Each action counts only when its flag is set in TableControlsToAppend; several flags can
 		// be set at once.
-		if ((table.TableControlsToAppend & MMTable.MMItemType.Add) == MMTable.MMItemType.Add)
+		if ((table.TableControlsToAppend & MMTable.TableControls.AddButton) == MMTable.TableControls.AddButton)
 		{
 			table.MenuItemAdd.CssClass = "Hidden";
 			CurrentButtons.Add(ActionBarButtons.Add);
 		}
 
-		if ((table.TableControlsToAppend & MMTable.MMItemType.Delete) == MMTable.MMItemType.Delete)
+		if ((table.TableControlsToAppend & MMTable.TableControls.DeleteButton) == MMTable.TableControls.DeleteButton)
 		{
 			table.MenuItemDelete.CssClass = "Hidden";
 			CurrentButtons.Add(ActionBarButtons.Delete);
 		}
 
-		if ((table.TableControlsToAppend & MMTable.MMItemType.Save) == MMTable.MMItemType.Save)
+		if ((table.TableControlsToAppend & MMTable.TableControls.SaveButton) == MMTable.TableControls.SaveButton)
 		{
 			table.MenuItemSave.CssClass = "Hidden";
 			// If more than one table offers Save, the last table checked supplies the save ID.
@@ -259,7 +261,7 @@ public partial class ConfigScript : ConfigurationPage
 			CurrentButtons.Add(ActionBarButtons.Save);
 		}
 
-		if ((table.TableControlsToAppend & MMTable.MMItemType.Refresh) == MMTable.MMItemType.Refresh)
+		if ((table.TableControlsToAppend & MMTable.TableControls.RefreshButton) == MMTable.TableControls.RefreshButton)
 		{
 			table.MenuItemRefresh.CssClass = "Hidden";
 			CurrentButtons.Add(ActionBarButtons.Refresh);

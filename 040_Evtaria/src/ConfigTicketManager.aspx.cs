@@ -13,7 +13,6 @@ using Evtaria.Web.UI;
 using Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns;
 using Evtaria.Web.UI.License;
 using Evtaria.Web.UI.Roles;
-using Evtaria.Web.UI.Controls.Time;
 
 public class ConfigTicketManager : ConfigPage, IPostBackEventHandler
 {

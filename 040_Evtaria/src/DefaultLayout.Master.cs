@@ -43,7 +43,8 @@ using EAPortal.Old_App_Code.UI.Managers;
         protected HyperLink HyperLink2;
         protected Label Label3;
         protected Label Label4;
-        protected HtmlIframe m_middleContentiFrame;
+        // HtmlContainerControl: an iframe is an HtmlIframe under .NET 4.5, an HtmlGenericControl under Mono.
+        protected HtmlContainerControl m_middleContentiFrame;
         protected HtmlGenericControl m_middleContentDashboardAndActionBar;
         protected HtmlGenericControl m_panelHeader;
         protected HeaderControl m_header;

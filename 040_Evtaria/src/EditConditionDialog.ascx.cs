@@ -309,7 +309,7 @@ public partial class controls_EditConditionDialog : UserControl
         // recreated.
         if (m_popupParameter.ChildControlsCreated)
         {
-            m_popupParameter.ReCreateChildControls();
+            m_popupParameter.RecreateItemChildControls();
         }
         // Falls back to the ID from view state, used when Element1 was MATCHFIELD_NONE but the
         // user has since picked a parameter.
@@ -424,7 +424,7 @@ public partial class controls_EditConditionDialog : UserControl
         m_popupType.Enabled = true;
         if (m_popupType.ChildControlsCreated)
         {
-            m_popupType.ReCreateChildControls();
+            m_popupType.RecreateItemChildControls();
         }
     }
 
@@ -443,13 +443,13 @@ public partial class controls_EditConditionDialog : UserControl
             m_popupParameter.FirstInitialization = true;
             m_popupParameter.SelectedValue = "";
             m_popupParameter.Items.Remove(AddParameterItem);
-            if (m_popupParameter.ChildControlsCreated) m_popupParameter.ReCreateChildControls();
+            if (m_popupParameter.ChildControlsCreated) m_popupParameter.RecreateItemChildControls();
         }
         else
         {
             AddParameterMode = false;
             m_popupParameter.ControlMode = PopupSelectionControl.ControlModes.DropDownList;
-            if (m_popupParameter.ChildControlsCreated) m_popupParameter.ReCreateChildControls();
+            if (m_popupParameter.ChildControlsCreated) m_popupParameter.RecreateItemChildControls();
         }
 
         DataBindConditionTypes();

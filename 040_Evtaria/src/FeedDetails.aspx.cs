@@ -315,7 +315,7 @@ public partial class SubscriptionFeedDetailsPage : DetailsPage, IPostBackEventHa
         PageMethodResult result = FundamentalBasePage.PerformWebMethodAction(delegate ()
         {
             var user = MMIdentity.Current.UserInfo;
-            PageState pageState = PageState.GetCurrentPageState<PageState>();
+            PageState pageState = PageState.GetCurrentPageState();
 
             // The method is static and has no page instance, so the current feed comes from the
             // stored page state; PreRender writes RecordID, and a feed that has not been saved yet
@@ -386,7 +386,7 @@ public partial class SubscriptionFeedDetailsPage : DetailsPage, IPostBackEventHa
 
         // Feed is not null-checked here; the subscriber tab is only enabled after the feed has
         // been saved and the page is in edit mode.
-        SubscriptionsDataManager.Insert(Feed.ID, availableSubscriber.SystemType, availableSubscriber.ID.Value, SubscriptionOptions.Receiver, MMIdentity.ID);
+        SubscriptionsDataManager.Insert(Feed.ID, availableSubscriber.SystemType, availableSubscriber.ID.Value, Evtaria.Models.Feeds.SubscriptionOptions.SubscribedByOtherUser, MMIdentity.ID);
 
         //Update Grid View
         m_gridViewSubscriber.DataBind();
@@ -568,7 +568,7 @@ public partial class SubscriptionFeedDetailsPage : DetailsPage, IPostBackEventHa
 
                 FeedDataManager.UpdateFeed(feed, tags);
 
-                TenantSelectionManager.SaveTenants(feed.ID, EntityTypes.Feed, m_pcTenants);
+                TenantSelectionManager.SaveTenants(feed.ID, EntityTypes.Feed, m_pcTenants, false);
                 if (feed.IsADSynchronized)
                 {
                     int? adId = ActiveDirectoryDataManager.GetActiveDirectoryInfoID(ObjectTypes.SubscriptionTeam, feed.ID);

@@ -75,7 +75,7 @@ public partial class Insights : BasePageSlim
         {
             if (_hasViewAlertsPermission == null)
             {
-                _hasViewAlertsPermission = ValidatePermissions(MMIdentity.UserInfo, ViewAlerts);
+                _hasViewAlertsPermission = ValidatePermissions(MMIdentity.UserInfo, ViewAlert);
             }
 
             if (_hasViewAlertsPermission == null)

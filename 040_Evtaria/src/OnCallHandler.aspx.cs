@@ -58,7 +58,7 @@ public partial class OnCallHandler : Evtaria.Web.UI.BasePageSlim, System.Web.Ses
             else if (allowIfMembersCanPlanStandIns)
             {
                 OnCallPlanOptions planOptions = OnCallManager.GetPlanOptions(planID.Value);
-                if (planOptions.HasFlag(OnCallPlanOptions.MemberCanPlanStandIns) == true)
+                if (planOptions.HasFlag(OnCallPlanOptions.MembersCanPlanStandIns) == true)
                 {
                     if (ServiceTeamDataManager.IsTeamMember(teamID.Value, current.Id) ||
                         ServiceTeamDataManager.IsTeamManager(teamID.Value, current.Id))
@@ -80,14 +80,14 @@ public partial class OnCallHandler : Evtaria.Web.UI.BasePageSlim, System.Web.Ses
         {
             OnCallManager.SetTimes(nPlanID, bIs24x7OnCall, strHandoverTime, arrayTimes);
             return true;
-        }, nPlanID, PermissionTypes.OnCallSchedule);
+        }, nPlanID, PermissionTypes.EditOnCallPlan);
     }
 
     [System.Web.Script.Services.ScriptMethod(UseHttpGet = false)]
     [System.Web.Services.WebMethod(EnableSession = true)]
     public static PageMethodResult GetTimes(int nPlanID)
     {
-        return PerformWebMethodAction(() => OnCallManager.GetTimes(nPlanID).ToArray(), nPlanID, PermissionTypes.OnCallSchedule);
+        return PerformWebMethodAction(() => OnCallManager.GetTimes(nPlanID).ToArray(), nPlanID, PermissionTypes.EditOnCallPlan);
     }
 
     [System.Web.Script.Services.ScriptMethod(UseHttpGet = false)]
@@ -148,7 +148,7 @@ public partial class OnCallHandler : Evtaria.Web.UI.BasePageSlim, System.Web.Ses
                 PlanOptions = OnCallManager.GetPlanOptions(nPlanID),
                 Holidays = DateTimeManager.ToDatesString(OnCallManager.GetHolidays(nPlanID, dateStart.Year).Select(h => h.Holiday).ToList())
             };
-        }, nPlanID, PermissionTypes.OnCallshifts, true);
+        }, nPlanID, PermissionTypes.ViewOnCallPlan, true);
     }
 
     /// <summary>
@@ -179,7 +179,7 @@ public partial class OnCallHandler : Evtaria.Web.UI.BasePageSlim, System.Web.Ses
                 Rotations = rotations,
                 Holidays = DateTimeManager.ToDatesString(OnCallManager.GetHolidays(nPlanID, dateStart.Year).Select(h => h.Holiday).ToList())
             };
-        }, nPlanID, PermissionTypes.OnCallshifts, true);
+        }, nPlanID, PermissionTypes.ViewOnCallPlan, true);
     }
 
     [System.Web.Script.Services.ScriptMethod(UseHttpGet = false)]
@@ -204,7 +204,7 @@ public partial class OnCallHandler : Evtaria.Web.UI.BasePageSlim, System.Web.Ses
             lsShifts.Sort((x, y) => x.DateStart.CompareTo(y.DateStart));
 
             return lsShifts;
-        }, nPlanID, PermissionTypes.OnCallshifts, true);
+        }, nPlanID, PermissionTypes.ViewOnCallPlan, true);
     }
 
     [System.Web.Script.Services.ScriptMethod(UseHttpGet = false)]
@@ -276,7 +276,7 @@ public partial class OnCallHandler : Evtaria.Web.UI.BasePageSlim, System.Web.Ses
             }
 
             return aStandIns;
-        }, nPlanID, PermissionTypes.OnCallshiftsEdit, true);
+        }, nPlanID, PermissionTypes.EditOnCallPlan, true);
     }
 
     [System.Web.Script.Services.ScriptMethod(UseHttpGet = false)]
@@ -305,7 +305,7 @@ public partial class OnCallHandler : Evtaria.Web.UI.BasePageSlim, System.Web.Ses
             {
                 return ShiftConflictError;
             }
-        }, newShift.OnCallPlanID, PermissionTypes.OnCallshiftsEdit);
+        }, newShift.OnCallPlanID, PermissionTypes.EditOnCallPlan);
     }
 
     [System.Web.Script.Services.ScriptMethod(UseHttpGet = false)]
@@ -331,7 +331,7 @@ public partial class OnCallHandler : Evtaria.Web.UI.BasePageSlim, System.Web.Ses
             {
                 return ShiftConflictError;
             }
-        }, nPlanID, PermissionTypes.OnCallshiftsEdit);
+        }, nPlanID, PermissionTypes.EditOnCallPlan);
     }
 
     [System.Web.Script.Services.ScriptMethod(UseHttpGet = false)]
@@ -357,7 +357,7 @@ public partial class OnCallHandler : Evtaria.Web.UI.BasePageSlim, System.Web.Ses
             {
                 return ShiftConflictError;
             }
-        }, nPlanID, PermissionTypes.OnCallshiftsEdit);
+        }, nPlanID, PermissionTypes.EditOnCallPlan);
     }
 
     [System.Web.Script.Services.ScriptMethod(UseHttpGet = false)]
@@ -368,7 +368,7 @@ public partial class OnCallHandler : Evtaria.Web.UI.BasePageSlim, System.Web.Ses
         {
             return EntityPermissionError;
         }
-        return PerformWebMethodAction(() => OnCallManager.ReassignShift(nPlanID, nShiftID, nProfileID, strColor), nPlanID, PermissionTypes.OnCallshiftsEdit);
+        return PerformWebMethodAction(() => OnCallManager.ReassignShift(nPlanID, nShiftID, nProfileID, strColor), nPlanID, PermissionTypes.EditOnCallPlan);
     }
     
     [System.Web.Script.Services.ScriptMethod(UseHttpGet = false)]
@@ -384,7 +384,7 @@ public partial class OnCallHandler : Evtaria.Web.UI.BasePageSlim, System.Web.Ses
         {
             OnCallManager.SwapShifts(nFirstShiftID, nSecondShiftID);
             return true;
-        }, nPlanId, PermissionTypes.OnCallshiftsEdit);
+        }, nPlanId, PermissionTypes.EditOnCallPlan);
     }
 
     [System.Web.Script.Services.ScriptMethod(UseHttpGet = false)]
@@ -395,7 +395,7 @@ public partial class OnCallHandler : Evtaria.Web.UI.BasePageSlim, System.Web.Ses
         {
             return EntityPermissionError;
         }
-        return PerformWebMethodAction(() => OnCallManager.ReassignSingleDay(nPlanID, nShiftID, nProfileID, dateStart, strColor), nPlanID, PermissionTypes.OnCallshiftsEdit);
+        return PerformWebMethodAction(() => OnCallManager.ReassignSingleDay(nPlanID, nShiftID, nProfileID, dateStart, strColor), nPlanID, PermissionTypes.EditOnCallPlan);
     }
 
     [System.Web.Script.Services.ScriptMethod(UseHttpGet = false)]
@@ -407,7 +407,7 @@ public partial class OnCallHandler : Evtaria.Web.UI.BasePageSlim, System.Web.Ses
         {
             OnCallManager.DeleteShift(nShiftID);
             return true;
-        }, nPlanId, PermissionTypes.OnCallshiftsEdit);
+        }, nPlanId, PermissionTypes.EditOnCallPlan);
     }
 
     [System.Web.Script.Services.ScriptMethod(UseHttpGet = false)]
@@ -422,7 +422,7 @@ public partial class OnCallHandler : Evtaria.Web.UI.BasePageSlim, System.Web.Ses
         {
             OnCallManager.FillGapShift(nPlanID, nShiftID);
             return true;
-        }, nPlanID, PermissionTypes.OnCallshiftsEdit);
+        }, nPlanID, PermissionTypes.EditOnCallPlan);
     }
 
     [System.Web.Script.Services.ScriptMethod(UseHttpGet = false)]
@@ -431,7 +431,7 @@ public partial class OnCallHandler : Evtaria.Web.UI.BasePageSlim, System.Web.Ses
     {
         return PerformWebMethodAction(() => OnCallManager.GetPlanAndUserInfo(MMIdentity.Current.UserInfo, nTeamID, nPlanID, nCurrentMonth, nCurrentYear, (OnCallShiftLayers)nLayer),
             nPlanID, 
-            PermissionTypes.OnCallshifts, 
+            PermissionTypes.ViewOnCallPlan, 
             true);
     }
 
@@ -455,7 +455,7 @@ public partial class OnCallHandler : Evtaria.Web.UI.BasePageSlim, System.Web.Ses
             }
 
             DateTimeManager dtm = instance.DateTimeManager;
-            string strGeneratedDate = dtm.GetTimeZoneString(team.TimeZoneInfo ?? Evtaria.Web.UI.DateTimeManager.DEFAULT_TIMEZONE_DISPLAY, dtm.GetDisplayNow());
+            string strGeneratedDate = dtm.GetTimeZoneString(team.TimeZoneInfo ?? Evtaria.Web.UI.DateTimeManager.DEFAULT_TIMEZONE_DISPLAY, dtm.GetDisplayNow(), true);
 
 			OnCallPdfExport onCallPdfExport = new OnCallPdfExport();
 			var createPdfResults = onCallPdfExport.CreatePDF(iCurrentPlanId, currentDateValue.Year, bIsMonthView == false ? (int?)null : currentDateValue.Month, strGeneratedDate);
@@ -477,11 +477,11 @@ public partial class OnCallHandler : Evtaria.Web.UI.BasePageSlim, System.Web.Ses
 			{
 				document.Save(stream, false);
 
-				Evtaria.DataAccess.EA.FileContentsDataManager.InsertAttachmentAndClearPrevious(stream.ToArray(), sFileName, sFilePath, Evtaria.FileContentTypes.OnCall);
+				Evtaria.DataAccess.EA.FileContentsDataManager.InsertAttachmentAndClearPrevious(stream.ToArray(), sFileName, sFilePath, Evtaria.FileContentTypes.PdfExport, iCurrentPlanId, 1);
 			}
 
 			return "FileHandler.ashx?path=" + HttpUtility.UrlEncode(sFilePath);
-        }, iCurrentPlanId, PermissionTypes.OnCallshifts);
+        }, iCurrentPlanId, PermissionTypes.ViewOnCallPlan);
     }
 
 
@@ -580,7 +580,7 @@ public partial class OnCallHandler : Evtaria.Web.UI.BasePageSlim, System.Web.Ses
                 Holidays = DateTimeManager.ToDatesString(holidays),
                 Exceptions = DateTimeManager.ToDatesString(exceptionDates)
             };
-        }, iPlanID, PermissionTypes.OnCallSchedule);
+        }, iPlanID, PermissionTypes.EditOnCallPlan);
     }
 
     [System.Web.Script.Services.ScriptMethod(UseHttpGet = false)]
@@ -595,7 +595,7 @@ public partial class OnCallHandler : Evtaria.Web.UI.BasePageSlim, System.Web.Ses
                 Holidays = DateTimeManager.ToDatesString(OnCallManager.GetHolidays(iPlanID, iYear).Select(h => h.Holiday).ToList()),
                 Exceptions = DateTimeManager.ToDatesString(OnCallManager.GetExceptionDays(iPlanID, iYear).Select(h => h.ExceptionDay).ToList())
             };
-        }, iPlanID, PermissionTypes.OnCallSchedule);
+        }, iPlanID, PermissionTypes.EditOnCallPlan);
 
         return pmResult;
     }
@@ -669,7 +669,7 @@ public partial class OnCallHandler : Evtaria.Web.UI.BasePageSlim, System.Web.Ses
                 Holidays = DateTimeManager.ToDatesString(lsHolidays.Select(d => d.Holiday).ToList()),
                 Exceptions = DateTimeManager.ToDatesString(excs.Select(d => d.ExceptionDay).ToList())
             };
-        }, iPlanID, PermissionTypes.OnCallSchedule);
+        }, iPlanID, PermissionTypes.EditOnCallPlan);
     }
 
     private static List<DateTime> GetHolidays(int iPlanId, DateTime dtStartDate, DateTime dtEndDate)
@@ -695,7 +695,7 @@ public partial class OnCallHandler : Evtaria.Web.UI.BasePageSlim, System.Web.Ses
                 ListStringHolidays = lsHolidays.Select(d => string.Format("{0}", d.ToString("yyyy-MM-dd"))).ToList(),
                 ListStringExceptions = lsExceptions.Select(d => string.Format("{0}", d.ToString("yyyy-MM-dd"))).ToList()
             };
-        }, iPlanId, PermissionTypes.OnCallshifts, true);
+        }, iPlanId, PermissionTypes.ViewOnCallPlan, true);
     }
 
     #endregion
@@ -770,7 +770,7 @@ public partial class OnCallHandler : Evtaria.Web.UI.BasePageSlim, System.Web.Ses
         {
             return OnCallManager.GetRotation(nRotationID);
 
-        }, nPlanId, PermissionTypes.OnCallshifts);
+        }, nPlanId, PermissionTypes.ViewOnCallPlan);
     }
     
     [System.Web.Script.Services.ScriptMethod(UseHttpGet = false)]
@@ -780,7 +780,7 @@ public partial class OnCallHandler : Evtaria.Web.UI.BasePageSlim, System.Web.Ses
         return PerformWebMethodAction(() =>
         {
             return OnCallManager.SaveRotation(rotationInfo);
-        }, rotationInfo.PlanID.Value, PermissionTypes.OnCallshiftsEdit);
+        }, rotationInfo.PlanID.Value, PermissionTypes.EditOnCallPlan);
     }
     
     [System.Web.Script.Services.ScriptMethod(UseHttpGet = false)]
@@ -806,7 +806,7 @@ public partial class OnCallHandler : Evtaria.Web.UI.BasePageSlim, System.Web.Ses
             {
                 return ShiftConflictError;
             }
-        }, nPlanID, PermissionTypes.OnCallshiftsEdit);
+        }, nPlanID, PermissionTypes.EditOnCallPlan);
     }
 
     [System.Web.Script.Services.ScriptMethod(UseHttpGet = false)]
@@ -832,7 +832,7 @@ public partial class OnCallHandler : Evtaria.Web.UI.BasePageSlim, System.Web.Ses
             {
                 return ShiftConflictError;
             }
-        }, nPlanID, PermissionTypes.OnCallshiftsEdit);
+        }, nPlanID, PermissionTypes.EditOnCallPlan);
     }
 
     [System.Web.Script.Services.ScriptMethod(UseHttpGet = false)]
@@ -845,6 +845,6 @@ public partial class OnCallHandler : Evtaria.Web.UI.BasePageSlim, System.Web.Ses
         {
             OnCallManager.DeleteRotation(nRotationID);
             return true;
-        }, nPlanId, PermissionTypes.OnCallshiftsEdit);
+        }, nPlanId, PermissionTypes.EditOnCallPlan);
     }
 }

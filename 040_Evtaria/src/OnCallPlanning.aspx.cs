@@ -39,8 +39,8 @@ public partial class OnCallPlanning : BasePageSlim
                        {
                            new Evtaria.Web.UI.Roles.PermissionRequirement
                                {
-                                   Type = Evtaria.Models.AccessControl.PermissionTypes.OnCallPlanning, 
-                                   Scope = Evtaria.Models.AccessControl.ScopeTypes.Object
+                                   Type = Evtaria.Models.AccessControl.PermissionTypes.ViewOnCallPlan, 
+                                   Scope = RoleManager.ANY_POSITIVE_SCOPE
                                },
                        };
         }
@@ -378,7 +378,7 @@ public partial class OnCallPlanning : BasePageSlim
 
         // Compared for equality with the flag, unlike the other options, which are tested for any
         // shared bit.
-        Is24x7OnCall.Value = ((plan.Options & OnCallPlanOptions.OnCall24x7Only) == OnCallPlanOptions.OnCall24x7Only).ToString().ToLower();
+        Is24x7OnCall.Value = ((plan.Options & OnCallPlanOptions.AlldayOnCall) == OnCallPlanOptions.AlldayOnCall).ToString().ToLower();
 
         // Two-digit hours and minutes, so 7 h 5 min becomes "07:05".
         HandoverTime.Value = string.Format("{0:D2}:{1:D2}", plan.HandoverTime.Hours, plan.HandoverTime.Minutes);

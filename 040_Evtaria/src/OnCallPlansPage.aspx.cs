@@ -91,7 +91,7 @@ public partial class OnCallPlansPage : Evtaria.Web.UI.BasePageSlim
                MMIdentity.UserInfo,
                new PermissionRequirement
                {
-                   Type = PermissionTypes.OnCallPlanning,
+                   Type = PermissionTypes.ViewOnCallPlan,
                    Scope = ScopeTypes.Global
                });
         }
@@ -147,7 +147,7 @@ public partial class OnCallPlansPage : Evtaria.Web.UI.BasePageSlim
 
         // With no scope for on-call planning, the tile list stays empty and the empty-state
         // message is shown.
-        var scope = RoleManager.GetPermissionScope(MMIdentity.UserInfo, PermissionTypes.OnCallPlanning);
+        var scope = RoleManager.GetPermissionScope(MMIdentity.UserInfo, PermissionTypes.ViewOnCallPlan);
 
         if (scope != null)
         {

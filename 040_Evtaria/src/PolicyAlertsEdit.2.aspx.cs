@@ -179,6 +179,9 @@ public partial class pages_PolicyAlertsEdit : TabbedBasePage2
             m_bInitialized = true;
         }
 
+        // the multi view follows the tab header
+        InitTabNavigation();
+
         // (re-)init page action bar
         InitActionBar();
     }
@@ -394,7 +397,7 @@ public partial class pages_PolicyAlertsEdit : TabbedBasePage2
             //backward compatibility
             m_alertPolicyDestinationType.SelectedValue = AlertPolicyDestinationTypes.MultiDestinationEscaltionAlert.ToString();
             m_alertDestinationSelectionControl.SelectedValue = Evtaria.Web.UI.Controls.DropDownAccountSelector.TreeListItem.AccountType.Team.ToString();
-            m_policyOneWayAlertOptionsEdit.SetSelectedAlertingTime(EAAlertingTimes.OfficeHours);
+            m_policyOneWayAlertOptionsEdit.SetSelectedAlertingTime(EAAlertingTimes.BusinessHours);
         }
         else
         {
@@ -433,7 +436,7 @@ public partial class pages_PolicyAlertsEdit : TabbedBasePage2
                     PolicyProcedures procedure;
                     // The check is a bit-mask test. If alertingTime includes the OfficeHours bit,
                     // any other bits also set still give OnCall for a schedule address.
-                    if (SelectedPolicyDestinationAddress == PolicyAddressTypes.schedule && ((int)alertingTime & (int)EAAlertingTimes.OfficeHours) == (int)EAAlertingTimes.OfficeHours)
+                    if (SelectedPolicyDestinationAddress == PolicyAddressTypes.schedule && ((int)alertingTime & (int)EAAlertingTimes.BusinessHours) == (int)EAAlertingTimes.BusinessHours)
                     {
                         procedure = PolicyProcedures.OnCall;
                     }
@@ -498,7 +501,7 @@ public partial class pages_PolicyAlertsEdit : TabbedBasePage2
             if (providerId == null)
             {
                 var unknownProvider = EventProviderManager.GetUnknownEventProvider(strGroupName);
-                var item = PolicyUIManager.GetEventProviderTreeListItem(unknownProvider);
+                var item = PolicyUIManager.GetEventProviderTreeListItem(unknownProvider, false, false);
                 m_popupSelectionEventProviders.Items.Add(item);
                 providerId = unknownProvider;
             }

@@ -608,19 +608,23 @@ public partial class pages_PolicyAlertsEdit : Evtaria.Web.UI.TabbedBasePage2, Sy
                 // A voice conference replaces the broadcast options with a fixed pair: a total
                 // count, and finishing on the first acknowledgement. The options kept so far are
                 // thrown away.
-                broadcastOptions = EABroadcastOptions.EABROADCASTOPTIONS_TOTAL_NUMBER | EABroadcastOptions.EABROADCASTOPTIONS_FINISHONFIRSTACK;
+                broadcastOptions = EABroadcastOptions.UseTotalNumbersForMinDeliveriesAndAcks | EABroadcastOptions.FirstUserAckAcksAlert;
             }
             else
             {
                 // Every other procedure clears finish-on-first-acknowledgement, so a row switched
                 // away from VoiceConference does not keep that flag.
-                broadcastOptions &= ~EABroadcastOptions.EABROADCASTOPTIONS_FINISHONFIRSTACK;
+                broadcastOptions &= ~EABroadcastOptions.FirstUserAckAcksAlert;
             }
 
-            viewInfo.DestinationData.WorkflowType = PolicyManager.ConvertToRecipientType(viewInfo.DestinationAddressType, procedure, broadcastOptions);
+            // A parameter recipient keeps the kind of account its parameter names (team, schedule...).
+            DestinationParamTypes? paramType = viewInfo.DestinationAddressType == PolicyAddressTypes.param
+                ? PolicyManager.ConvertToDestinationParamType(viewInfo.DestinationData.WorkflowType)
+                : (DestinationParamTypes?)null;
+            viewInfo.DestinationData.WorkflowType = PolicyManager.ConvertToRecipientType(viewInfo.DestinationAddressType, procedure, broadcastOptions, paramType);
             // Only the OnCall procedure alerts at both times. All other procedures alert
             // immediately.
-            viewInfo.DestinationData.AlertingTime = (procedure == PolicyProcedures.OnCall) ? EAAlertingTimes.EAALERTINGTIMES_BOTH : EAAlertingTimes.Immediately;
+            viewInfo.DestinationData.AlertingTime = (procedure == PolicyProcedures.OnCall) ? EAAlertingTimes.EAALERTINGTIMES_BOTH : EAAlertingTimes.Always;
 
 
             if (procedure == PolicyProcedures.VoiceConference)
@@ -633,10 +637,10 @@ public partial class pages_PolicyAlertsEdit : Evtaria.Web.UI.TabbedBasePage2, Sy
                 // Defaults from AlertSettings apply only when the stored threshold for the current
                 // mode is unset (-1), or when the mode is switching from percentage to total
                 // number. A threshold the user already set is left alone.
-                if ((!destinationData.BroadcastOptions.HasFlag(EABroadcastOptions.EABROADCASTOPTIONS_TOTAL_NUMBER) && destinationData.BroadcastPercentages == -1) ||
-                    (destinationData.BroadcastOptions.HasFlag(EABroadcastOptions.EABROADCASTOPTIONS_TOTAL_NUMBER) && destinationData.BroadcastTotalNumber == -1) ||
-                    (!destinationData.BroadcastOptions.HasFlag(EABroadcastOptions.EABROADCASTOPTIONS_TOTAL_NUMBER) &&
-                        broadcastOptions.HasFlag(EABroadcastOptions.EABROADCASTOPTIONS_TOTAL_NUMBER)))
+                if ((!destinationData.BroadcastOptions.HasFlag(EABroadcastOptions.UseTotalNumbersForMinDeliveriesAndAcks) && destinationData.BroadcastPercentages == -1) ||
+                    (destinationData.BroadcastOptions.HasFlag(EABroadcastOptions.UseTotalNumbersForMinDeliveriesAndAcks) && destinationData.BroadcastTotalNumber == -1) ||
+                    (!destinationData.BroadcastOptions.HasFlag(EABroadcastOptions.UseTotalNumbersForMinDeliveriesAndAcks) &&
+                        broadcastOptions.HasFlag(EABroadcastOptions.UseTotalNumbersForMinDeliveriesAndAcks)))
                 {
                     if (destinationData.BroadcastWorkflowAction == WorkflowActionsBroadcast.ACKNOWLEDGED)
                     {
@@ -645,7 +649,7 @@ public partial class pages_PolicyAlertsEdit : Evtaria.Web.UI.TabbedBasePage2, Sy
                         // rewritten here.
                         if (AlertSettings.BroadcastMinRequiredAcknowledgementsType == BroadcastRequirements.TotalNumber)
                         {
-                            broadcastOptions |= EABroadcastOptions.EABROADCASTOPTIONS_TOTAL_NUMBER;
+                            broadcastOptions |= EABroadcastOptions.UseTotalNumbersForMinDeliveriesAndAcks;
                         }
 
                         if (AlertSettings.BroadcastMinRequiredAcknowledgements.HasValue)
@@ -657,7 +661,7 @@ public partial class pages_PolicyAlertsEdit : Evtaria.Web.UI.TabbedBasePage2, Sy
                     {
                         if (AlertSettings.BroadcastMinRequiredDeliveriesType == BroadcastRequirements.TotalNumber)
                         {
-                            broadcastOptions |= EABroadcastOptions.EABROADCASTOPTIONS_TOTAL_NUMBER;
+                            broadcastOptions |= EABroadcastOptions.UseTotalNumbersForMinDeliveriesAndAcks;
                         }
 
                         if (AlertSettings.BroadcastMinRequiredDeliveries.HasValue)
@@ -674,7 +678,7 @@ public partial class pages_PolicyAlertsEdit : Evtaria.Web.UI.TabbedBasePage2, Sy
                 // The Feed requirement type comes from the TOTAL_NUMBER flag: 1 means total
                 // number, 0 means percentage. The threshold is read from the field that matches
                 // that type.
-                BroadcastRequirements requirementType = (BroadcastRequirements)(destinationData.BroadcastOptions.HasFlag(EABroadcastOptions.EABROADCASTOPTIONS_TOTAL_NUMBER) ? 1 : 0);
+                BroadcastRequirements requirementType = (BroadcastRequirements)(destinationData.BroadcastOptions.HasFlag(EABroadcastOptions.UseTotalNumbersForMinDeliveriesAndAcks) ? 1 : 0);
                 int requirement = requirementType == BroadcastRequirements.TotalNumber ? destinationData.BroadcastTotalNumber : destinationData.BroadcastPercentages;
 
                 // -1 means no threshold is set. If no default is configured either, -1 goes on to

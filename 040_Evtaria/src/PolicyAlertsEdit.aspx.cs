@@ -23,7 +23,6 @@ using EAPortal.Old_App_Code.Policies;
 using TreeListItem = Evtaria.Web.UI.Controls.PopupSelection.TreeListItem;
 using PolicyUIManager = Evtaria.Web.UI.Policies.PolicyUIManager;
 using EAPortal.WebRoot.controls.policy;
-using Evtaria.Web.UI.Controls.Time;
 
 #endregion
 

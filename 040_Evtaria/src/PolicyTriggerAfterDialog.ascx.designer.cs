@@ -3,7 +3,6 @@ using AjaxControlToolkit;
 using Evtaria.Web.UI;
 using System.Web.UI;
 using System;
-using Evtaria.Web.UI.Controls.Time;
 
 public partial class controls_PolicyTriggerAfterDialog
 {

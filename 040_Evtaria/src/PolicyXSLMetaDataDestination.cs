@@ -182,14 +182,14 @@ public class PolicyXSLMetaDataDestination
         {
             this.BroadcastPercentages = 0;
             this.BroadcastTotalNumber = 1;
-            this.BroadcastOptions |= EABroadcastOptions.AcceptFirst;
+            this.BroadcastOptions |= EABroadcastOptions.FirstUserAckAcksAlert;
             // Man sollte immer automatisch üerschriefben wenn man eine Antwort bekommt
             this.BroadcastOptions |= EABroadcastOptions.EscalateAll;
         }
         else
         {
             // Standartmäßig überschriebt man nie
-            this.BroadcastOptions &= ~EABroadcastOptions.AcceptFirst;
+            this.BroadcastOptions &= ~EABroadcastOptions.FirstUserAckAcksAlert;
             // Exactly one of BroadcastPercentages and BroadcastTotalNumber is non-zero afterwards.
             // For example, nMinCondition 3 with EscalateAll means three recipients; without
             // EscalateAll it means 3 percent.
@@ -292,7 +292,7 @@ public class PolicyXSLMetaDataDestination
     public PolicyXSLMetaDataDestination(PolicyXSLMetaData metaData)
     {
         this.PolicyXSLMetaData = metaData;
-        this.NotificationsOnAlertStatusChange = EAAlertNotificationRecipientTypes.None;
+        this.NotificationsOnAlertStatusChange = EAAlertNotificationRecipientTypes.Nobody;
         this.EventTargetType = EventTargetTypes.NotificationChannel;
         this.AcknowledgementTimeout = -1;
         this.EscalationDelay = -1;
@@ -398,11 +398,11 @@ public class PolicyXSLMetaDataDestination
 
         if (nEAMultiAlertAlertingTimes >= 0)
         {
-            this.AlertingTime = EnumHelper.ParseToEnum(nEAMultiAlertAlertingTimes, EAAlertingTimes.None);
+            this.AlertingTime = EnumHelper.ParseToEnum(nEAMultiAlertAlertingTimes, EAAlertingTimes.Always);
         }
         else
         {
-            this.AlertingTime = EAAlertingTimes.None;
+            this.AlertingTime = EAAlertingTimes.Always;
         }
         
         int nEABroadcastOptions = xslTransform.GetNodeIntValue(
@@ -1154,7 +1154,7 @@ public class PolicyXSLMetaDataDestination
                 if (this.WorkflowAction == WorkflowActions.Extern
                     || this.PolicyProcedure == PolicyProcedures.CloudTeam
                     || (this.PolicyProcedure == PolicyProcedures.Broadcast
-                        && this.BroadcastOptions.HasFlag(EABroadcastOptions.AcceptFirst)))
+                        && this.BroadcastOptions.HasFlag(EABroadcastOptions.FirstUserAckAcksAlert)))
                     transformXsl.AddNodeRecursive(
                         "xsl:stylesheet/xsl:template/mm_message/mm_meta/item[@name=\"EAResponseDelayUser\"]/value",
                         this.AcknowledgementTimeout.ToString());

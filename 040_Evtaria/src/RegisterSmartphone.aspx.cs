@@ -249,9 +249,9 @@ public partial class pages_RegisterSmartphone : BasePage, IPostBackEventHandler
         xmlMessage.PutNode("mm_message/mm_header/@from", eMail.From);
         xmlMessage.PutNode("mm_message/mm_header/@to", m_txtEmail.Text.Trim());
         xmlMessage.PutNode("mm_message/mm_header/@username", User.MMIdentity.Name);
-        xmlMessage.PutNode("mm_message/mm_header/@priority", Convert.ToString((int)MessagePriorities.Normal));
+        xmlMessage.PutNode("mm_message/mm_header/@priority", Convert.ToString((int)XMLMessagePriorities.MessagePriority.Normal));
         xmlMessage.PutNode("mm_message/mm_header/@subject", eMail.Subject);
-        xmlMessage.PutNode("mm_message/mm_header/@msg_options", Convert.ToString((int)MessageOptions.General));
+        xmlMessage.PutNode("mm_message/mm_header/@msg_options", Convert.ToString((int)XMLMessageOptions.NONE));
 
         string strUserName;
         if (string.IsNullOrEmpty(((UserBasicInfo)MMIdentity.UserInfo).FullName))
@@ -289,9 +289,9 @@ public partial class pages_RegisterSmartphone : BasePage, IPostBackEventHandler
         // A configuration or send failure throws, so the success header is never shown for a
         // message that was not sent.
         if (ConfigManager.Init("mmserver-cfg", false) == false)
-            throw new WebUIException(WebUIException.MMErrors.ERROR_MMTEMPLATE_SEND_MESSAGE, new Exception(ConfigManager.LastError));
+            throw new WebUIException(WebUIException.MMErrors.MessageMasterNotResponding, new Exception(ConfigManager.LastError));
         if (ConfigManager.SendMessage(xmlMessage) == false)
-            throw new WebUIException(WebUIException.MMErrors.ERROR_MMTEMPLATE_SEND_MESSAGE, 
+            throw new WebUIException(WebUIException.MMErrors.MessageMasterNotResponding, 
             new Exception(ConfigManager.LastError));
 
         SetSiteHeader(m_phPageHeader, StringTable.REG_SMARTPHONE_SUCCESS, PageHeaderInfoType.StatusOK);

@@ -409,27 +409,27 @@ public partial class pages_JournalRemoteActions : BasePage, IPostBackEventHandle
         TableRow row = new TableRow();
         row.CssClass = CSS_CLASS_TABLE_ROW_HEADER;
 
-        nTemp = row.Cells.Add(new TableCell());
+        row.Cells.Add(new TableCell()); nTemp = row.Cells.Count - 1;
         // Name
         row.Cells[nTemp].Text = Resources.StringTable.PAGE_TABLEHEADERS_REMOTE_ACTION;
         row.Cells[nTemp].Style.Add(HtmlTextWriterStyle.Width, "180px");
         // Executed from
-        nTemp = row.Cells.Add(new TableCell());
+        row.Cells.Add(new TableCell()); nTemp = row.Cells.Count - 1;
         row.Cells[nTemp].Text = Resources.StringTable.PAGE_TABLEHEADERS_EXECUTED_FROM;
         row.Cells[nTemp].Style.Add(HtmlTextWriterStyle.Width, "120px");
         // Executed by
-        nTemp = row.Cells.Add(new TableCell());
+        row.Cells.Add(new TableCell()); nTemp = row.Cells.Count - 1;
         row.Cells[nTemp].Text = Resources.StringTable.PAGE_TABLEHEADERS_EXECUTED_BY;
         row.Cells[nTemp].Style.Add(HtmlTextWriterStyle.Width, "120px");
         // Timestamp
-        nTemp = row.Cells.Add(new TableCell());
+        row.Cells.Add(new TableCell()); nTemp = row.Cells.Count - 1;
         row.Cells[nTemp].Text = Resources.StringTable.PAGE_TABLEHEADERS_TIMESTAMP;
         row.Cells[nTemp].Style.Add(HtmlTextWriterStyle.Width, "140px");
         // Status
-        nTemp = row.Cells.Add(new TableCell());
+        row.Cells.Add(new TableCell()); nTemp = row.Cells.Count - 1;
         row.Cells[nTemp].Text = Resources.StringTable.PAGE_TABLEHEADERS_STATUS;
         // Column for details
-        nTemp = row.Cells.Add(new TableCell());
+        row.Cells.Add(new TableCell()); nTemp = row.Cells.Count - 1;
         row.Cells[nTemp].Style.Add(HtmlTextWriterStyle.Width, "32px");
 
         mmTableJournal.AddRow(row, true);
@@ -535,21 +535,21 @@ public partial class pages_JournalRemoteActions : BasePage, IPostBackEventHandle
 
         tableJournalNameParent.Controls.Add(rowNameParent);
 
-        insertIndex = row.Cells.Add(new TableCell());
+        row.Cells.Add(new TableCell()); insertIndex = row.Cells.Count - 1;
         row.Cells[insertIndex].Controls.Add(tableJournalNameParent);
                 
         // Executed from
-        insertIndex = row.Cells.Add(new TableCell());
+        row.Cells.Add(new TableCell()); insertIndex = row.Cells.Count - 1;
         //   - Display executortype
         AddContentExecutorType(row.Cells[insertIndex], entry);
         
 
         // Executed by
-        insertIndex = row.Cells.Add(new TableCell());
+        row.Cells.Add(new TableCell()); insertIndex = row.Cells.Count - 1;
         row.Cells[insertIndex].Controls.Add(StringFormatter.GetDisplayTextAsControl(profileName, webSearchPanel.SearchPanel.SearchText));
                 
         // Timestamp
-        insertIndex = row.Cells.Add(new TableCell());
+        row.Cells.Add(new TableCell()); insertIndex = row.Cells.Count - 1;
         if (entry.LastTimestamp.HasValue)
         {
             row.Cells[insertIndex].Text = DateTimeManager.GetDateTimeDisplayString(entry.LastTimestamp.Value, true);
@@ -595,12 +595,12 @@ public partial class pages_JournalRemoteActions : BasePage, IPostBackEventHandle
         
         tableJournalStatusParent.Controls.Add(rowStatusParent);
 
-        insertIndex = row.Cells.Add(new TableCell());
+        row.Cells.Add(new TableCell()); insertIndex = row.Cells.Count - 1;
         row.Cells[insertIndex].Controls.Add(tableJournalStatusParent);
         
 
         // Details icon
-        insertIndex = row.Cells.Add(new TableCell());
+        row.Cells.Add(new TableCell()); insertIndex = row.Cells.Count - 1;
 
         List<RequestParam> reqParameters = new List<RequestParam>();
         reqParameters.Add(new RequestParam(RequestParam.ReqParams.action, BasePage.StandardPageActions.view.ToString()));
@@ -829,11 +829,11 @@ public partial class pages_JournalRemoteActions : BasePage, IPostBackEventHandle
         row.CssClass = CSS_CLASS_TABLE_ROW_HEADER;
 
         // Label for property
-        nTemp = row.Cells.Add(new TableCell());
+        row.Cells.Add(new TableCell()); nTemp = row.Cells.Count - 1;
         row.Cells[nTemp].Text = Resources.StringTable.LABEL_PROPERTY;
         row.Cells[nTemp].Style.Add(HtmlTextWriterStyle.Width, "200px");
         // Label for value
-        nTemp = row.Cells.Add(new TableCell());
+        row.Cells.Add(new TableCell()); nTemp = row.Cells.Count - 1;
         row.Cells[nTemp].Text = Resources.StringTable.LABEL_VALUE;
 
         m_mmTableDetails.AddRow(row, true);
@@ -857,14 +857,14 @@ public partial class pages_JournalRemoteActions : BasePage, IPostBackEventHandle
 
         TableRow row = new TableRow();
         // Properties
-        nTemp = row.Cells.Add(new TableCell());
+        row.Cells.Add(new TableCell()); nTemp = row.Cells.Count - 1;
         row.Cells[nTemp].Text = String.Format(NBSP, strProperty);
         if (bBold)
         {
             row.Cells[nTemp].Style.Add(HtmlTextWriterStyle.FontWeight, "bold");
         }
         // Value
-        nTemp = row.Cells.Add(new TableCell());
+        row.Cells.Add(new TableCell()); nTemp = row.Cells.Count - 1;
         row.Cells[nTemp].Text = HTMLManager.AddLineBreaks(strValue);
         if (bBold)
         {
@@ -918,7 +918,7 @@ public partial class pages_JournalRemoteActions : BasePage, IPostBackEventHandle
             profileName = StringFormatter.ToMaxLengthStringCutRear(temp, MAX_NAME_LENGTH);
         }
 
-        if (jobHistory.JobOptions.HasFlag(RemoteJobOptions.CreatedFromCloudTeam))
+        if (((RemoteJobOptions)jobHistory.JobOptions.GetValueOrDefault()).HasFlag(RemoteJobOptions.CreatedFromCloudTeam))
         {
             profileName += " (" + Resources.StringTable.REMOTE_ACTION_EXECUTOR_TYPE_JALROLIO + ")";
         }
@@ -960,7 +960,7 @@ public partial class pages_JournalRemoteActions : BasePage, IPostBackEventHandle
         AddDetailsTableRow(Resources.StringTable.REMOTE_JOB_PROPERTY_ACTION_CREATED_BY, profileName);
         AddDetailsTableRow(Resources.StringTable.REMOTE_JOB_PROPERTY_DEFINITION, actionHistory.DefinitionName);
         AddDetailsTableRow(Resources.StringTable.REMOTE_JOB_PROPERTY_DEFINITION_DESCRIPTION, actionHistory.DefinitionDescription);
-        AddDetailsTableRow(Resources.StringTable.REMOTE_JOB_PROPERTY_MODULE_SERVICE, actionHistory.ModuleService);
+        AddDetailsTableRow(Resources.StringTable.REMOTE_JOB_PROPERTY_MODULE_SERVICE, actionHistory.ModuleService?.ServiceID);
         AddDetailsTableRow(Resources.StringTable.REMOTE_JOB_PROPERTY_ID, jobHistory.ID.ToString());
     }
 

@@ -59,7 +59,7 @@ public partial class pages_SchedulesPage : BasePageSlim
     [ScriptMethod(UseHttpGet = false)]
     public static PageMethodResult Refresh()
     {
-        return BasePageSlim.PerformWebMethodAction(OnRefresh, PermissionTypes.ManageSchedules, ScopeTypes.Self);
+        return BasePageSlim.PerformWebMethodAction(OnRefresh, PermissionTypes.EditSchedule, ScopeTypes.Self);
     }
 
     internal static PageMethodResult OnRefresh()
@@ -78,14 +78,14 @@ public partial class pages_SchedulesPage : BasePageSlim
     [ScriptMethod(UseHttpGet = false)]
     public static PageMethodResult Delete(int[] scheduleIds)
     {
-        return BasePageSlim.PerformWebMethodAction(() => OnDelete(scheduleIds), PermissionTypes.ManageSchedules, ScopeTypes.Self);
+        return BasePageSlim.PerformWebMethodAction(() => OnDelete(scheduleIds), PermissionTypes.EditSchedule, ScopeTypes.Self);
     }
 
     internal static PageMethodResult OnDelete(int[] roleIds)
     {
         var userInfo = MMIdentity.Current.UserInfo;
 
-        bool isAdministrator = ValidatePermission(PermissionTypes.ManageSchedules, ScopeTypes.Team);
+        bool isAdministrator = ValidatePermission(PermissionTypes.EditSchedule, ScopeTypes.Team);
         // Users without team-wide schedule rights must hold edit permission on every requested id;
         // a single failing id rejects the whole batch before anything is deleted. A null array
         // skips this check and goes straight to the delete call.
@@ -160,7 +160,7 @@ public partial class pages_SchedulesPage : BasePageSlim
     {
         List<ScheduleData> schedules = ScheduleManager.GetSchedules(userInfo, strSearchText);
 
-        bool isAdministrator = ValidatePermission(PermissionTypes.ManageSchedules, ScopeTypes.Team);
+        bool isAdministrator = ValidatePermission(PermissionTypes.EditSchedule, ScopeTypes.Team);
         foreach (ScheduleData schedule in schedules)
         {
             // Null entries are passed through to the caller unchanged and get no allowed actions.

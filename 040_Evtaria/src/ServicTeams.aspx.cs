@@ -471,7 +471,7 @@ public class ServiceTeams : ServiceTeamsPage, IPostBackEventHandler
 		}
 
 		SetDialogHeadlines();
-		Is24x7OnCall.Value = ((CurrentOnCallPlan.Options & OnCallPlanOptions.Is24HourOnCall) == OnCallPlanOptions.Is24HourOnCall).ToString().ToLower();
+		Is24x7OnCall.Value = ((CurrentOnCallPlan.Options & OnCallPlanOptions.AlldayOnCall) == OnCallPlanOptions.AlldayOnCall).ToString().ToLower();
 		HandoverTime.Value = OnCallManager.GetStringFromTimeSpan(CurrentOnCallPlan.HandoverTime);
 		CurrentPlanIDValue.Value = CurrentOnCallPlan.ID.ToString();
 		CurrentTeamIDValue.Value = CurrentServiceTeamID.ToString();
@@ -558,12 +558,12 @@ public class ServiceTeams : ServiceTeamsPage, IPostBackEventHandler
 					textActive.Checked = true;
 				}
 
-				var options = EnumHelper.ParseToEnum<TeamOptions>(team.Options);
-				PopupWhosOnCallVisibility.Items[0].Selected = !options.HasFlag(TeamOptions.ExcludeOnCallTeamMembersFromWhosOnCall);
-				PopupWhosOnCallVisibility.Items[1].Selected = !options.HasFlag(TeamOptions.ExcludeOnCallManagerFromWhosOnCall);
-				PopupOnCallTileVisibility.Items[1].Selected = options.HasFlag(TeamOptions.IncludeOnCallTeamMembersInOnCallTile);
-				PopupOnCallTileVisibility.Items[2].Selected = options.HasFlag(TeamOptions.IncludeOnCallManagerInOnCallTile);
-				CheckBoxWocShowOnlyIfMtsScheduled.Checked = options.HasFlag(TeamOptions.ShowOnlyIfMembersAreScheduled);
+				var options = EnumHelper.ParseToEnum(team.Options, TeamOptions.None);
+				PopupWhosOnCallVisibility.Items[0].Selected = !options.HasFlag(TeamOptions.HideUserNameInWhosOnCall);
+				PopupWhosOnCallVisibility.Items[1].Selected = !options.HasFlag(TeamOptions.HideTeamManagersInWhosOnCall);
+				PopupOnCallTileVisibility.Items[1].Selected = options.HasFlag(TeamOptions.ShowTeamDescriptionOnOnCallTile);
+				PopupOnCallTileVisibility.Items[2].Selected = options.HasFlag(TeamOptions.ShowTeamTagsOnOnCallTile);
+				CheckBoxWocShowOnlyIfMtsScheduled.Checked = options.HasFlag(TeamOptions.ShowInWhosOnCallOnlyIfMtsScheduled);
 				textDescription.Text = team.ServiceTeamDescription;
 			}
 			else if (IsTeamSaved)
@@ -673,11 +673,11 @@ public class ServiceTeams : ServiceTeamsPage, IPostBackEventHandler
     private void InitTenants(int? teamId)
     {
         bool entityMismatch;
-        TenantSelectionManager.InitTenantSelection(teamId, EntityTypes.ServiceTeam, m_pcTenants, labelTenants, m_trTenants, m_ValidateTenants, out entityMismatch);
+        TenantSelectionManager.InitTenantSelection(teamId, EntityTypes.Team, m_pcTenants, labelTenants, m_trTenants, m_ValidateTenants, out entityMismatch);
         if (entityMismatch)
             m_trPublicTenantEntity.Visible = m_checkBoxPublicTenantEntity.Visible = false;
-        m_checkBoxPublicTenantEntity.Checked = teamId != null && TenantDataManager.IsPublicTenantEntity((int)teamId, EntityTypes.ServiceTeam);
-        if (!IsPostBack) TenantSelectionManager.ClearSelectedTenantIDs(Session, EntityTypes.ServiceTeam);
+        m_checkBoxPublicTenantEntity.Checked = teamId != null && TenantDataManager.IsPublicTenantEntity((int)teamId, EntityTypes.Team);
+        if (!IsPostBack) TenantSelectionManager.ClearSelectedTenantIDs(Session, EntityTypes.Team);
     }
 
 	#region Service Methods
@@ -853,17 +853,17 @@ public class ServiceTeams : ServiceTeamsPage, IPostBackEventHandler
 
 		var teamOptions = TeamOptions.None;
 		if (!PopupWhosOnCallVisibility.Items[0].Selected)
-			teamOptions |= TeamOptions.ExcludeOnCallTeamMembersFromWhosOnCall;
+			teamOptions |= TeamOptions.HideUserNameInWhosOnCall;
 		if (!PopupWhosOnCallVisibility.Items[1].Selected)
-			teamOptions |= TeamOptions.ExcludeOnCallManagerFromWhosOnCall;
+			teamOptions |= TeamOptions.HideTeamManagersInWhosOnCall;
 		if (PopupOnCallTileVisibility.Items[1].Selected)
-			teamOptions |= TeamOptions.IncludeOnCallTeamMembersInOnCallTile;
+			teamOptions |= TeamOptions.ShowTeamDescriptionOnOnCallTile;
 		if (PopupOnCallTileVisibility.Items[2].Selected)
-			teamOptions |= TeamOptions.IncludeOnCallManagerInOnCallTile;
+			teamOptions |= TeamOptions.ShowTeamTagsOnOnCallTile;
 		if (CheckboxRotateMembers.Checked)
-			teamOptions |= TeamOptions.RotateOnCallTeamMembers;
+			teamOptions |= TeamOptions.RotateMemberOrderOnEscalation;
 		if (CheckBoxWocShowOnlyIfMtsScheduled.Checked)
-			teamOptions |= TeamOptions.ShowOnlyIfMembersAreScheduled;
+			teamOptions |= TeamOptions.ShowInWhosOnCallOnlyIfMtsScheduled;
 
 		var teamId = CurrentServiceTeamID;
 
@@ -882,8 +882,8 @@ public class ServiceTeams : ServiceTeamsPage, IPostBackEventHandler
 			
             ServiceTeamDataManager.InsertServiceTeam(team);
 			teamId = team.ID;
-			TenantSelectionManager.SaveTenants(teamId, EntityTypes.ServiceTeam, m_pcTenants, true);
-            TenantDataManager.SetPublicTenantEntity(teamId, EntityTypes.ServiceTeam, m_checkBoxPublicTenantEntity.Checked);
+			TenantSelectionManager.SaveTenants(teamId, EntityTypes.Team, m_pcTenants, true);
+            TenantDataManager.SetPublicTenantEntity(teamId, EntityTypes.Team, m_checkBoxPublicTenantEntity.Checked);
 		}
 		else
 		{
@@ -891,20 +891,20 @@ public class ServiceTeams : ServiceTeamsPage, IPostBackEventHandler
 
 			if (team.IsADSynchronized || team.IsNewADSynchronized)
 			{
-				var ad = ActiveDirectoryDataManager.GetActiveDirectoryInfo(ObjectTypes.ServiceTeam, team.ID);
-				teamOptions |= team.IsNewADSynchronized ? TeamOptions.IsNewADSynchronized : TeamOptions.IsADSynchronized;
+				var ad = ActiveDirectoryDataManager.GetActiveDirectoryInfo(ObjectTypes.Team, team.ID);
+				teamOptions |= team.IsNewADSynchronized ? TeamOptions.AD_NewSynchronizedGroup : TeamOptions.AD_Synchronized;
 
-				if (ad != null && textName.Text != ad.Name) teamOptions |= TeamOptions.IsADNameModified;
+				if (ad != null && textName.Text != ad.Name) teamOptions |= TeamOptions.AD_SyncedTeamNameEdited;
 				if ((textDescription.Text ?? string.Empty) != (team.ADDescription ?? string.Empty))
 				{
 					if (string.IsNullOrEmpty(team.ADDescription))
 					{
-						if (textDescription.Text != team.ServiceTeamDescription || (team.Options & (int) TeamOptions.IsADDescriptionModified) > 0)
-							teamOptions |= TeamOptions.IsADDescriptionModified;
+						if (textDescription.Text != team.ServiceTeamDescription || (team.Options & (int) TeamOptions.AD_SyncedTeamDescriptionEdited) > 0)
+							teamOptions |= TeamOptions.AD_SyncedTeamDescriptionEdited;
 					}
 					else
 					{
-						teamOptions |= TeamOptions.IsADDescriptionModified;
+						teamOptions |= TeamOptions.AD_SyncedTeamDescriptionEdited;
 					}
 				}
 			}
@@ -918,8 +918,8 @@ public class ServiceTeams : ServiceTeamsPage, IPostBackEventHandler
             team.Tags = tags.ToList();
 
             ServiceTeamDataManager.UpdateServiceTeam(team);
-			TenantSelectionManager.SaveTenants(teamId, EntityTypes.ServiceTeam, m_pcTenants, false);
-            TenantDataManager.SetPublicTenantEntity(teamId, EntityTypes.ServiceTeam, m_checkBoxPublicTenantEntity.Checked);
+			TenantSelectionManager.SaveTenants(teamId, EntityTypes.Team, m_pcTenants, false);
+            TenantDataManager.SetPublicTenantEntity(teamId, EntityTypes.Team, m_checkBoxPublicTenantEntity.Checked);
         }
 
 		ServiceTeamDataManager.DeleteUnassignedTeamTags();
@@ -943,18 +943,18 @@ public class ServiceTeams : ServiceTeamsPage, IPostBackEventHandler
 		textName.Text = currentTeam.ServiceTeamName;
 		textDescription.Text = currentTeam.ServiceTeamDescription;
 		textActive.Checked = currentTeam.IsActivated;
-		var options = EnumHelper.ParseToEnum<TeamOptions>(currentTeam.Options);
-		PopupWhosOnCallVisibility.Items[0].Selected = !options.HasFlag(TeamOptions.ExcludeOnCallTeamMembersFromWhosOnCall);
-		PopupWhosOnCallVisibility.Items[1].Selected = !options.HasFlag(TeamOptions.ExcludeOnCallManagerFromWhosOnCall);
-		PopupOnCallTileVisibility.Items[1].Selected = options.HasFlag(TeamOptions.IncludeOnCallTeamMembersInOnCallTile);
-		PopupOnCallTileVisibility.Items[2].Selected = options.HasFlag(TeamOptions.IncludeOnCallManagerInOnCallTile);
-		CheckBoxWocShowOnlyIfMtsScheduled.Checked = options.HasFlag(TeamOptions.ShowOnlyIfMembersAreScheduled);
+		var options = EnumHelper.ParseToEnum(currentTeam.Options, TeamOptions.None);
+		PopupWhosOnCallVisibility.Items[0].Selected = !options.HasFlag(TeamOptions.HideUserNameInWhosOnCall);
+		PopupWhosOnCallVisibility.Items[1].Selected = !options.HasFlag(TeamOptions.HideTeamManagersInWhosOnCall);
+		PopupOnCallTileVisibility.Items[1].Selected = options.HasFlag(TeamOptions.ShowTeamDescriptionOnOnCallTile);
+		PopupOnCallTileVisibility.Items[2].Selected = options.HasFlag(TeamOptions.ShowTeamTagsOnOnCallTile);
+		CheckBoxWocShowOnlyIfMtsScheduled.Checked = options.HasFlag(TeamOptions.ShowInWhosOnCallOnlyIfMtsScheduled);
 		textTag.Text = string.Join(", ", currentTeam.Tags.Select(t => t).ToArray());
 
-		if (IsNewTeam && ValidatePermission(MMIdentity.UserInfo, PermissionTypes.EditTeams, ScopeTypes.ThisEntityOnly))
+		if (IsNewTeam && ValidatePermission(MMIdentity.UserInfo, PermissionTypes.EditTeam, RoleManager.ANY_POSITIVE_SCOPE))
 		{
 			ServiceTeamDataManager.AddUserToServiceTeam(CurrentServiceTeamID, TeamUserTypes.Manager, MMIdentity.ID);
-			OwnershipDataManager.AddOwner(EntityTypes.ServiceTeam, CurrentServiceTeamID, EntityTypes.UserOrTeam, MMIdentity.ID);
+			OwnershipDataManager.AddOwner(EntityTypes.Team, CurrentServiceTeamID, EntityTypes.User, MMIdentity.ID);
 		}
 
 		IsTeamSaved = true;
@@ -1164,7 +1164,7 @@ public class ServiceTeams : ServiceTeamsPage, IPostBackEventHandler
 			}
 			catch (DbException ex)
 			{
-				throw new WebUIException(WebUIException.MMErrors.Database, ex);
+				throw new WebUIException(WebUIException.MMErrors.DatabaseGeneric, ex);
 			}
 			catch (Evtaria.Web.Security.SecurityException)
 			{
@@ -1180,7 +1180,7 @@ public class ServiceTeams : ServiceTeamsPage, IPostBackEventHandler
 			}
 			catch (Exception exc)
 			{
-				throw new WebUIException(WebUIException.MMErrors.UnknownError, exc);
+				throw new WebUIException(WebUIException.MMErrors.Unknown, exc);
 			}
 		}
 		catch (WebUIException exc)
@@ -1194,7 +1194,7 @@ public class ServiceTeams : ServiceTeamsPage, IPostBackEventHandler
 	{
 		var buttons = new List<ActionBarButtons>();
 		buttons.Add(ActionBarButtons.Save);
-		if (RoleManager.HasViewOnCallPermissions(CurrentUserInfo, CurrentServiceTeamID))
+		if (RoleManager.HasViewOnCallPermissions(MMIdentity.UserInfo, CurrentServiceTeamID))
 		{
 			buttons.Add(ActionBarButtons.OnCall);
 		}
@@ -1308,12 +1308,12 @@ public class ServiceTeams : ServiceTeamsPage, IPostBackEventHandler
 	{
         var currentUserInfo = MMIdentity.UserInfo;
 
-        var highestScope = RoleManager.GetPermissionScope(currentUserInfo, PermissionTypes.ModifySubscriptionOptions);
-        var highestScopeCreate = RoleManager.GetLowestScope(RoleManager.GetPermissionScope(currentUserInfo, PermissionTypes.CreateSubscriptions), RoleManager.GetPermissionScope(currentUserInfo, PermissionTypes.ViewSubscriptions));
+        var highestScope = RoleManager.GetPermissionScope(currentUserInfo, PermissionTypes.EditFeedSubscribtions);
+        var highestScopeCreate = RoleManager.GetLowestScope(RoleManager.GetPermissionScope(currentUserInfo, PermissionTypes.EditFeedSubscribtions), RoleManager.GetPermissionScope(currentUserInfo, PermissionTypes.ViewFeed));
 
-        if (highestScope != null && highestScope.Value == ScopeTypes.ThisEntityOnly_ExceptCurrentlySubscribedFeeds && highestScopeCreate == ScopeTypes.ThisEntityOnly)
+        if (highestScope != null && highestScope.Value == ScopeTypes.Owner && highestScopeCreate == ScopeTypes.Self)
         {
-            highestScopeCreate |= ScopeTypes.ThisEntityOnly_ExceptCurrentlySubscribedFeeds;
+            highestScopeCreate |= ScopeTypes.Owner;
         }
         else
         {
@@ -1322,7 +1322,7 @@ public class ServiceTeams : ServiceTeamsPage, IPostBackEventHandler
 
 		int[] iaTenantIDs = TenantSelectionManager.GetSelectedTenantIDs(m_pcTenants)?.ToArray();
 	    bool bAll = iaTenantIDs == null || !iaTenantIDs.Any();
-        var listTags = FeedDataManager.GetFeedTags(currentUserInfo.Id, highestScopeCreate, currentUserInfo.IsGlobalAdmin(), iaTenantIDs, bAll, CurrentServiceTeamID, EntityTypes.ServiceTeam).Select(t => t.Name).ToList();
+        var listTags = FeedDataManager.GetFeedTags(currentUserInfo.Id, highestScopeCreate, currentUserInfo.IsGlobalAdmin(), iaTenantIDs, bAll, CurrentServiceTeamID, EntityTypes.Team).Select(t => t.Name).ToList();
         listTags.Insert(0, StringTable.POLICY_TAGS_ALL_SUBSCRIBED);
         m_titleFeeds.TagList = listTags.ToArray();
 
@@ -1341,11 +1341,11 @@ public class ServiceTeams : ServiceTeamsPage, IPostBackEventHandler
         if (strSelectedMediaType == StringTable.POLICY_TAGS_ALL_SUBSCRIBED)
         {
             strSelectedMediaType = null;
-            listParameter.Scope = ScopeTypes.NoObjects;
+            listParameter.Scope = RoleManager.ANY_POSITIVE_SCOPE;
         }
 
-        var overviewInfos = (m_listFeeds = FeedDataManager.GetFeeds(listParameter, iaTenantIDs, bAll, CurrentServiceTeamID, EntityTypes.ServiceTeam, strSelectedMediaType, strSearchText)).Select(Feeds_ToOverviewInfo).ToList();
-        var rowCount = FeedDataManager.GetFeedCount(listParameter, iaTenantIDs, bAll, CurrentServiceTeamID, EntityTypes.ServiceTeam, strSelectedMediaType, strSearchText);
+        var overviewInfos = (m_listFeeds = FeedDataManager.GetFeeds(listParameter, iaTenantIDs, bAll, CurrentServiceTeamID, EntityTypes.Team, strSelectedMediaType, strSearchText)).Select(Feeds_ToOverviewInfo).ToList();
+        var rowCount = FeedDataManager.GetFeedCount(listParameter, iaTenantIDs, bAll, CurrentServiceTeamID, EntityTypes.Team, strSelectedMediaType, strSearchText);
 
         e.Result = overviewInfos;
         e.Arguments.TotalRowCount = rowCount;
@@ -1362,7 +1362,7 @@ public class ServiceTeams : ServiceTeamsPage, IPostBackEventHandler
 		    m_gridFeeds, 
             GetEditURL("SubscriptionFeedDetails.aspx", s.ID),
             GetEditURL("SubscriptionFeedDetails.aspx", s.ID, (int)MediaType.MediaTypes.Email),
-            EntityTypes.ServiceTeam, 
+            EntityTypes.Team, 
             CurrentServiceTeamID, iaTenantIDs, bAll);
     }
 
@@ -1373,12 +1373,12 @@ public class ServiceTeams : ServiceTeamsPage, IPostBackEventHandler
         if (strSelectedMediaType == StringTable.POLICY_TAGS_ALL_SUBSCRIBED) return 0;
         var currentUserInfo = MMIdentity.UserInfo;
         if (currentUserInfo.IsSubscriptionUser) return 0;
-        var highestScope = RoleManager.GetPermissionScope(currentUserInfo, PermissionTypes.ModifySubscriptionOptions);
-        var highestScopeCreate = RoleManager.GetLowestScope(RoleManager.GetPermissionScope(currentUserInfo, PermissionTypes.CreateSubscriptions), RoleManager.GetPermissionScope(currentUserInfo, PermissionTypes.ViewSubscriptions));
+        var highestScope = RoleManager.GetPermissionScope(currentUserInfo, PermissionTypes.EditFeedSubscribtions);
+        var highestScopeCreate = RoleManager.GetLowestScope(RoleManager.GetPermissionScope(currentUserInfo, PermissionTypes.EditFeedSubscribtions), RoleManager.GetPermissionScope(currentUserInfo, PermissionTypes.ViewFeed));
 
-        if (highestScope != null && highestScope.Value == ScopeTypes.ThisEntityOnly_ExceptCurrentlySubscribedFeeds && highestScopeCreate == ScopeTypes.ThisEntityOnly)
+        if (highestScope != null && highestScope.Value == ScopeTypes.Owner && highestScopeCreate == ScopeTypes.Self)
         {
-            highestScopeCreate |= ScopeTypes.ThisEntityOnly_ExceptCurrentlySubscribedFeeds;
+            highestScopeCreate |= ScopeTypes.Owner;
         }
         else
         {
@@ -1391,7 +1391,7 @@ public class ServiceTeams : ServiceTeamsPage, IPostBackEventHandler
         
         string strSearchText = m_titleFeeds.SearchText;
 
-        var iResult = SubscriptionsDataManager.SubscribeToAll(new QueryListParameters(currentUserInfo, highestScopeCreate, currentUserInfo.IsGlobalAdmin()), iaTenantIDs, bAll, CurrentServiceTeamID, EntityTypes.ServiceTeam, options, strSelectedMediaType, strSearchText);
+        var iResult = SubscriptionsDataManager.SubscribeToAll(new QueryListParameters(currentUserInfo, highestScopeCreate, currentUserInfo.IsGlobalAdmin()), iaTenantIDs, bAll, CurrentServiceTeamID, EntityTypes.Team, options, strSelectedMediaType, strSearchText);
 
 		m_gridFeeds.DataBind();
 
@@ -1402,12 +1402,12 @@ public class ServiceTeams : ServiceTeamsPage, IPostBackEventHandler
     {
         var currentUserInfo = MMIdentity.UserInfo;
         if (currentUserInfo.IsSubscriptionUser) return 0;
-        var highestScope = RoleManager.GetPermissionScope(currentUserInfo, PermissionTypes.ModifySubscriptionOptions);
-        var highestScopeCreate = RoleManager.GetLowestScope(RoleManager.GetPermissionScope(currentUserInfo, PermissionTypes.CreateSubscriptions), RoleManager.GetPermissionScope(currentUserInfo, PermissionTypes.ViewSubscriptions));
+        var highestScope = RoleManager.GetPermissionScope(currentUserInfo, PermissionTypes.EditFeedSubscribtions);
+        var highestScopeCreate = RoleManager.GetLowestScope(RoleManager.GetPermissionScope(currentUserInfo, PermissionTypes.EditFeedSubscribtions), RoleManager.GetPermissionScope(currentUserInfo, PermissionTypes.ViewFeed));
 
-        if ((highestScope != null) && (highestScope.Value == ScopeTypes.ThisEntityOnly_ExceptCurrentlySubscribedFeeds) && (highestScopeCreate == ScopeTypes.ThisEntityOnly))
+        if ((highestScope != null) && (highestScope.Value == ScopeTypes.Owner) && (highestScopeCreate == ScopeTypes.Self))
         {
-            highestScopeCreate |= ScopeTypes.ThisEntityOnly_ExceptCurrentlySubscribedFeeds;
+            highestScopeCreate |= ScopeTypes.Owner;
         }
         else
         {
@@ -1425,11 +1425,11 @@ public class ServiceTeams : ServiceTeamsPage, IPostBackEventHandler
         if (strSelectedMediaType == StringTable.POLICY_TAGS_ALL_SUBSCRIBED)
         {
             strSelectedMediaType = null;
-            listParameter.Scope = ScopeTypes.NoObjects;
+            listParameter.Scope = RoleManager.ANY_POSITIVE_SCOPE;
         }
 
 
-        var iResult = SubscriptionsDataManager.UnsubscribeFromAll(listParameter, iaTenantIDs, bAll, CurrentServiceTeamID, EntityTypes.ServiceTeam, false, strSelectedMediaType, strSearchText);
+        var iResult = SubscriptionsDataManager.UnsubscribeFromAll(listParameter, iaTenantIDs, bAll, CurrentServiceTeamID, EntityTypes.Team, false, strSelectedMediaType, strSearchText);
 
 		m_gridFeeds.DataBind();
 
@@ -1500,10 +1500,10 @@ public class ServiceTeams : ServiceTeamsPage, IPostBackEventHandler
         int feedID;
         if (!string.IsNullOrEmpty(strFeedID) && int.TryParse(strFeedID, out feedID))
         {
-            Subscription subscription = SubscriptionsDataManager.GetSubscription(feedID, EntityTypes.ServiceTeam, CurrentServiceTeamID);
+            Subscription subscription = SubscriptionsDataManager.GetSubscription(feedID, EntityTypes.Team, CurrentServiceTeamID);
             if (subscription == null)
             {
-                SubscriptionsDataManager.Insert(feedID, EntityTypes.ServiceTeam, CurrentServiceTeamID, SubscriptionOptions.None, MMIdentity.ID);
+                SubscriptionsDataManager.Insert(feedID, EntityTypes.Team, CurrentServiceTeamID, SubscriptionOptions.None, MMIdentity.ID);
             }
             else
             {
@@ -1883,8 +1883,8 @@ public class ServiceTeams : ServiceTeamsPage, IPostBackEventHandler
     public static string[] OnGetCompletionList(string prefixText, int count, string contextKey)
     {
         var currentUser = Evtaria.Web.Security.EnterpriseAlert.MMIdentity.Current.UserInfo;
-        var teamScope = RoleManager.GetHighestScope(RoleManager.GetPermissionScope(currentUser, PermissionTypes.EditTeams), RoleManager.GetPermissionScope(currentUser, PermissionTypes.ViewTeams));
-        var policyScope = RoleManager.GetHighestScope(RoleManager.GetPermissionScope(currentUser, PermissionTypes.EditPolicies), RoleManager.GetPermissionScope(currentUser, PermissionTypes.ViewPolicies));
+        var teamScope = RoleManager.GetHighestScope(RoleManager.GetPermissionScope(currentUser, PermissionTypes.EditTeam), RoleManager.GetPermissionScope(currentUser, PermissionTypes.ViewTeam));
+        var policyScope = RoleManager.GetHighestScope(RoleManager.GetPermissionScope(currentUser, PermissionTypes.EditPolicy), RoleManager.GetPermissionScope(currentUser, PermissionTypes.ViewPolicy));
         return TagDataManager.GetTagNamesUsedInTeamsOrPolicies(currentUser.Id, teamScope, policyScope, currentUser.IsGlobalAdmin(), prefixText, count);
     }
 
@@ -1916,8 +1916,8 @@ public class ServiceTeams : ServiceTeamsPage, IPostBackEventHandler
 
         var currentUser = Evtaria.Web.Security.EnterpriseAlert.MMIdentity.Current.UserInfo;
         bool isGlobalAdmin = currentUser.IsGlobalAdmin();
-        var permissionScope = isGlobalAdmin ? ScopeTypes.OtherObjectsOwnedByAnotherEntity : ScopeTypes.OwnersAndMembersHavePermissions;
-        var tenantIDs = TenantSelectionManager.GetSelectedTenantIDs(page.Session, EntityTypes.ServiceTeam)?.ToArray();
+        var permissionScope = isGlobalAdmin ? RoleManager.ANY_POSITIVE_SCOPE : RoleManager.ANY_POSITIVE_SCOPE;
+        var tenantIDs = TenantSelectionManager.GetSelectedTenantIDs(page.Session, EntityTypes.Team)?.ToArray();
         var bAll = tenantIDs == null || !tenantIDs.Any();
 
         userNames = isGlobalAdmin
@@ -2036,7 +2036,7 @@ public class ServiceTeams : ServiceTeamsPage, IPostBackEventHandler
 		if (serviceTeamUser == null || serviceTeamUser.ID == DUMMY_USER_ID) { return; }
 
 		bool canShowEditLink = RoleManager.HasEditUserPermissions(MMIdentity.UserInfo, serviceTeamUser.ProfileID);
-		string activityStateClass = serviceTeamUser.IsActive ? ((serviceTeamUser.UserStatus == UserStatus.Away) ? "orangeCross" : "active") : "inactive";
+		string activityStateClass = serviceTeamUser.IsActive ? ((serviceTeamUser.UserStatus == UserStatus.Offline) ? "orangeCross" : "active") : "inactive";
 
 		var linkToFullnameControl = dataRow.Cells[1].Controls[0] as HyperLink;
 		dataRow.Cells[1].Controls.RemoveAt(0);
@@ -2082,7 +2082,7 @@ public class ServiceTeams : ServiceTeamsPage, IPostBackEventHandler
 		var user = ServiceTeamDataManager.GetTeamMemberByMembershipId(key);
 		ServiceTeamDataManager.DeleteUserFromServiceTeam(key);
 
-		if (user != null && user.ProfileID == MMIdentity.ID && ValidatePermission(MMIdentity.UserInfo, PermissionTypes.EditTeams, ScopeTypes.ThisEntityOnly))
+		if (user != null && user.ProfileID == MMIdentity.ID && ValidatePermission(MMIdentity.UserInfo, PermissionTypes.EditTeam, RoleManager.ANY_POSITIVE_SCOPE))
 		{
 			UrlManager.Redirect("ServiceTeams.aspx");
 		}
@@ -2117,8 +2117,8 @@ public class ServiceTeams : ServiceTeamsPage, IPostBackEventHandler
 
 		var currentUser = MMIdentity.UserInfo;
 		var isGlobalAdmin = currentUser.IsGlobalAdmin();
-		var permissionScope = isGlobalAdmin ? ScopeTypes.OtherObjectsOwnedByAnotherEntity : ScopeTypes.OwnersAndMembersHavePermissions;
-		var tenantIDs = TenantSelectionManager.GetSelectedTenantIDs(Session, EntityTypes.ServiceTeam)?.ToArray();
+		var permissionScope = isGlobalAdmin ? RoleManager.ANY_POSITIVE_SCOPE : RoleManager.ANY_POSITIVE_SCOPE;
+		var tenantIDs = TenantSelectionManager.GetSelectedTenantIDs(Session, EntityTypes.Team)?.ToArray();
 		var bAll = tenantIDs == null || !tenantIDs.Any();
 
 		if ((isGlobalAdmin && !ServiceTeamDataManager.IsUserAvailableFor(currentUser.Id, permissionScope, profile.ID, CurrentServiceTeamID))
@@ -2156,11 +2156,11 @@ public class ServiceTeams : ServiceTeamsPage, IPostBackEventHandler
 		var key = CurrentServiceTeamID;
 		if (CheckboxRotateMembers.Checked)
 		{
-			ServiceTeamDataManager.SetServiceTeamOptions(key, TeamOptions.RotateOnCallTeamMembers);
+			ServiceTeamDataManager.SetServiceTeamOptions(key, TeamOptions.RotateMemberOrderOnEscalation);
 		}
 		else
 		{
-			ServiceTeamDataManager.RemoveServiceTeamOptions(key, TeamOptions.RotateOnCallTeamMembers);
+			ServiceTeamDataManager.RemoveServiceTeamOptions(key, TeamOptions.RotateMemberOrderOnEscalation);
 		}
 
 		BindDataToManagerView();
@@ -2251,8 +2251,8 @@ public class ServiceTeams : ServiceTeamsPage, IPostBackEventHandler
                    	{
                    		new PermissionRequirement
                    			{
-                   				Type = PermissionTypes.ViewTeams,
-                   				Scope = ScopeTypes.ThisEntityOnly | ScopeTypes.OwnersAndMembersHavePermissions | ScopeTypes.OtherObjectsOwnedByAnotherEntity
+                   				Type = PermissionTypes.ViewTeam,
+                   				Scope = RoleManager.ANY_POSITIVE_SCOPE | RoleManager.ANY_POSITIVE_SCOPE | RoleManager.ANY_POSITIVE_SCOPE
                    			}
                    	};
 		}
@@ -2284,7 +2284,7 @@ public class ServiceTeams : ServiceTeamsPage, IPostBackEventHandler
 		{
 			if (!m_iRowCount.HasValue)
 			{
-				var permission = RoleManager.GetPermissionScope(MMIdentity.UserInfo, PermissionTypes.ViewTeams);
+				var permission = RoleManager.GetPermissionScope(MMIdentity.UserInfo, PermissionTypes.ViewTeam);
 				m_iRowCount = permission.HasValue ? ServiceTeamDataManager.GetTeamsCount(MMIdentity.ID, permission.Value, MMIdentity.IsGlobalAdmin, SearchFilterText, m_titleOverview.SelectedTag) : 0;
 			}
 			return m_iRowCount.Value;
@@ -2362,7 +2362,7 @@ public class ServiceTeams : ServiceTeamsPage, IPostBackEventHandler
 
 		if (CurrentAction == StandardPageActions.add)
 		{
-			if (!ValidatePermission(MMIdentity.UserInfo, PermissionTypes.CreateTeams, ScopeTypes.AllObjects))
+			if (!ValidatePermission(MMIdentity.UserInfo, PermissionTypes.CreateTeam, RoleManager.ANY_POSITIVE_SCOPE))
 			{
 				RedirectForInsufficientPermissions();
 			}
@@ -2525,7 +2525,7 @@ public class ServiceTeams : ServiceTeamsPage, IPostBackEventHandler
 			if (CurrentServiceTeamID > 0)
 			{
 				ServiceTeam currentTeam = ServiceTeamDataManager.GetServiceTeam(CurrentServiceTeamID, false);
-				CheckboxRotateMembers.Checked = (currentTeam != null) && ((currentTeam.Options & (int)TeamOptions.RotateOnCallTeamMembers) > 0);
+				CheckboxRotateMembers.Checked = (currentTeam != null) && ((currentTeam.Options & (int)TeamOptions.RotateMemberOrderOnEscalation) > 0);
 			}
 		}
 
@@ -2577,11 +2577,11 @@ public class ServiceTeams : ServiceTeamsPage, IPostBackEventHandler
 		if (CurrentView == MainViewIndex.Tabview)
 		{
 		    TabSelectorManager.Text = string.Format(Resources.StringTable.TAB_HEADER_ESCALATION_MANAGERS,
-						   ServiceTeamDataManager.GetTeamManagersCount(CurrentUserInfo.Id, CurrentUserInfo.IsGlobalAdmin(), CurrentServiceTeamID));
+						   ServiceTeamDataManager.GetTeamManagersCount(MMIdentity.UserInfo.Id, MMIdentity.UserInfo.IsGlobalAdmin(), CurrentServiceTeamID));
 		    TabSelectorMember.Text = string.Format(Resources.StringTable.TAB_HEADER_ESCALATION_MEMBERS,
-						   ServiceTeamDataManager.GetTeamMembersCount(CurrentUserInfo.Id, CurrentUserInfo.IsGlobalAdmin(), CurrentServiceTeamID));
+						   ServiceTeamDataManager.GetTeamMembersCount(MMIdentity.UserInfo.Id, MMIdentity.UserInfo.IsGlobalAdmin(), CurrentServiceTeamID));
 
-            if (TenantSelectionManager.BufferSelectedTenantIDs(Session, m_pcTenants, EntityTypes.ServiceTeam) &&
+            if (TenantSelectionManager.BufferSelectedTenantIDs(Session, m_pcTenants, EntityTypes.Team) &&
                 (CurrentAction == StandardPageActions.edit || (IsTeamSaved && !IsNewTeam)))
             {
                 if (Page.IsValid) m_header.SetHeader(UserMessages.WARNING_TEAM_TENANTS_CHANGED, HeaderTypes.Warning);
@@ -2619,9 +2619,9 @@ public class ServiceTeams : ServiceTeamsPage, IPostBackEventHandler
 
         if (ValidatePermissions(MMIdentity.UserInfo, new[]
             {
-                new PermissionRequirement { Type = PermissionTypes.CreateTeams, Scope = ScopeTypes.AllObjects },
-                new PermissionRequirement { Type = PermissionTypes.ViewTeams, Scope = ScopeTypes.ThisEntityOnly | ScopeTypes.OwnersAndMembersHavePermissions | ScopeTypes.OtherObjectsOwnedByAnotherEntity },
-                new PermissionRequirement { Type = PermissionTypes.EditTeams, Scope = ScopeTypes.ThisEntityOnly | ScopeTypes.OwnersAndMembersHavePermissions | ScopeTypes.OtherObjectsOwnedByAnotherEntity }
+                new PermissionRequirement { Type = PermissionTypes.CreateTeam, Scope = RoleManager.ANY_POSITIVE_SCOPE },
+                new PermissionRequirement { Type = PermissionTypes.ViewTeam, Scope = RoleManager.ANY_POSITIVE_SCOPE | RoleManager.ANY_POSITIVE_SCOPE | RoleManager.ANY_POSITIVE_SCOPE },
+                new PermissionRequirement { Type = PermissionTypes.EditTeam, Scope = RoleManager.ANY_POSITIVE_SCOPE | RoleManager.ANY_POSITIVE_SCOPE | RoleManager.ANY_POSITIVE_SCOPE }
             }))
         {
             listButtons.Add(ActionBarButtons.Add);
@@ -2641,7 +2641,7 @@ public class ServiceTeams : ServiceTeamsPage, IPostBackEventHandler
 			return;
 		}
 		
-        if (ValidatePermission(MMIdentity.UserInfo, PermissionTypes.EditTeams, ScopeTypes.ThisEntityOnly | ScopeTypes.OwnersAndMembersHavePermissions | ScopeTypes.OtherObjectsOwnedByAnotherEntity))
+        if (ValidatePermission(MMIdentity.UserInfo, PermissionTypes.EditTeam, RoleManager.ANY_POSITIVE_SCOPE | RoleManager.ANY_POSITIVE_SCOPE | RoleManager.ANY_POSITIVE_SCOPE))
         {
             listButtons.Add(ActionBarButtons.Delete);
         }
@@ -2688,7 +2688,7 @@ public class ServiceTeams : ServiceTeamsPage, IPostBackEventHandler
 
         var startRowIndex = new int?(e.Arguments.StartRowIndex);
         var maximumRows = new int?(e.Arguments.MaximumRows);
-        var permission = RoleManager.GetPermissionScope(currentUserInfo, PermissionTypes.ViewTeams);
+        var permission = RoleManager.GetPermissionScope(currentUserInfo, PermissionTypes.ViewTeam);
         var isGlobalAdmin = MMIdentity.IsGlobalAdmin;
 
         var listTags = permission.HasValue ? ServiceTeamDataManager.GetServiceTeamTagNames(currentUserInfo.Id, permission.Value, isGlobalAdmin) : new string[0];

@@ -92,7 +92,7 @@ public partial class pages_SubscriptionUsers :
         {
             ClearState();
 
-            if (!ValidatePermission(PermissionTypes.OverviewSubscriptionUsers, ScopeTypes.Identity))
+            if (!ValidatePermission(PermissionTypes.ViewSubscriptionUser, RoleManager.ANY_POSITIVE_SCOPE))
             {
                 throw new Evtaria.Web.Security.SecurityException();
             }
@@ -138,7 +138,7 @@ public partial class pages_SubscriptionUsers :
             }
             catch (OdbcException DBex)
             {
-                WebUIException webUIEx = new WebUIException(WebUIException.MMErrors.DatabaseInsertError, DBex);
+                WebUIException webUIEx = new WebUIException(WebUIException.MMErrors.DatabaseInsertFailed, DBex);
                 throw webUIEx;
             }
             catch (WebUIException webUIEx)
@@ -181,7 +181,7 @@ public partial class pages_SubscriptionUsers :
             }
             catch (OdbcException DBex)
             {
-                WebUIException webUIEx = new WebUIException(WebUIException.MMErrors.DatabaseSelectError, DBex);
+                WebUIException webUIEx = new WebUIException(WebUIException.MMErrors.DatabaseReadFailed, DBex);
                 throw webUIEx;
             }
             catch (Exception ex)
@@ -270,7 +270,7 @@ public partial class pages_SubscriptionUsers :
                 this.m_mmTableUsers.DescriptionHeader.Title = StringTable.TABLE_TITLE_SUBSCRIPTION_USER_OVERVIEW;
                 this.m_mmTableUsers.MessageOnEmptyTable = StringTable.PAGE_HEADER_NO_SUBSCRIPTION_USERS_FOUND;
 
-                this.m_mmTableUsers.TableControlsToAppend = Evtaria.Web.UI.Controls.MessageMasterTable.MMTable.TableControls.Footer;
+                this.m_mmTableUsers.TableControlsToAppend = Evtaria.Web.UI.Controls.MessageMasterTable.MMTable.TableControls.Pager;
 
                 if (!bReload)
                 {
@@ -285,7 +285,7 @@ public partial class pages_SubscriptionUsers :
                 this.m_mmTableUsers.Style.Add("table-layout", "fixed");
 
                 UserInfo currentUser = MMIdentity.UserInfo;
-                ScopeTypes? scope = RoleManager.GetPermissionScope(currentUser, PermissionTypes.OverviewSubscriptionUsers);
+                ScopeTypes? scope = RoleManager.GetPermissionScope(currentUser, PermissionTypes.ViewSubscriptionUser);
                 // Without any overview scope the count is 0 and no query runs. The filtered count
                 // is queried only when something exists and a search is active.
                 int totalItems = scope.HasValue ? SubscriptionUserDataManager.GetCount(MMIdentity.ID, scope.Value, currentUser.IsSubscriptionUser, null) : 0;
@@ -311,7 +311,7 @@ public partial class pages_SubscriptionUsers :
                     buttons.Add(ActionBarButtons.Add);
                 }
 
-                if (totalItemsFiltered > 0 && ValidatePermission(PermissionTypes.MaintainSubscriptionUsers, ScopeTypes.Identity))
+                if (totalItemsFiltered > 0 && ValidatePermission(PermissionTypes.EditSubscriptionUser, RoleManager.ANY_POSITIVE_SCOPE))
                 {
                     buttons.Add(ActionBarButtons.Delete);
                 }
@@ -377,7 +377,7 @@ public partial class pages_SubscriptionUsers :
             }
             catch (OdbcException DBex)
             {
-                WebUIException webUIEx = new WebUIException(WebUIException.MMErrors.DatabaseSelectError, DBex);
+                WebUIException webUIEx = new WebUIException(WebUIException.MMErrors.DatabaseReadFailed, DBex);
                 throw webUIEx;
             }
             catch (Exception ex)
@@ -401,7 +401,7 @@ public partial class pages_SubscriptionUsers :
         {
             try
             {
-                if (!ValidatePermission(PermissionTypes.MaintainSubscriptionUsers, ScopeTypes.Identity))
+                if (!ValidatePermission(PermissionTypes.EditSubscriptionUser, RoleManager.ANY_POSITIVE_SCOPE))
                 {
                     throw new Evtaria.Web.Security.SecurityException();
                 }
@@ -430,7 +430,7 @@ public partial class pages_SubscriptionUsers :
                 }
 
                 UserInfo currentUser = MMIdentity.UserInfo;
-                ScopeTypes scope = RoleManager.GetUserScope(currentUser, PermissionTypes.DeleteSubscriptionUser);
+                ScopeTypes scope = RoleManager.GetUserScope(currentUser, PermissionTypes.EditSubscriptionUser);
 
                 // This will either unassign tenants or delete depending on the given list of users.
                 int successfullyDeleted = SubscriptionUserManager.UnassignTenantsOrDeleteSubscriptionUsers(currentUser.Id, scope, currentUser.IsSubscriptionUser, selectedIDs);
@@ -454,7 +454,7 @@ public partial class pages_SubscriptionUsers :
             }
             catch (OdbcException DBex)
             {
-                WebUIException webUIEx = new WebUIException(WebUIException.MMErrors.DatabaseDeleteError, DBex);
+                WebUIException webUIEx = new WebUIException(WebUIException.MMErrors.DatabaseDeleteFailed, DBex);
                 throw webUIEx;
             }
             catch (Exception ex)
@@ -488,7 +488,7 @@ public partial class pages_SubscriptionUsers :
         checkboxAddOn.Enabled = false;
 
         // If there are no rights for edit, disable checkbox & ADInfo link
-        if (ValidatePermission(PermissionTypes.MaintainSubscriptionUsers, ScopeTypes.Identity))
+        if (ValidatePermission(PermissionTypes.EditSubscriptionUser, RoleManager.ANY_POSITIVE_SCOPE))
         {
             // Synchronized users cannot be selected for deletion even with maintain permission.
             // Without that permission the checkbox stays disabled.
@@ -501,10 +501,10 @@ public partial class pages_SubscriptionUsers :
         string strLinkEditUser = null;
 
         // If there are no rights for edit, disable clickable link
-        if (ValidatePermission(PermissionTypes.MaintainSubscriptionUsers, ScopeTypes.Identity))
+        if (ValidatePermission(PermissionTypes.EditSubscriptionUser, RoleManager.ANY_POSITIVE_SCOPE))
         {
             List<RequestParam> listRequestParams_Details = new List<RequestParam>();
-            listRequestParams_Details.Add(new RequestParam(RequestParam.ReqParams.Action, StandardPageActions.edit.ToString()));
+            listRequestParams_Details.Add(new RequestParam(RequestParam.ReqParams.action, StandardPageActions.edit.ToString()));
             listRequestParams_Details.Add(new RequestParam(RequestParam.ReqParams.RecordID, user.Id.ToString()));
             strLinkEditUser = WebIOHelper.GetInstance().GetCompiledRequestUrl(listRequestParams_Details);
         }
@@ -753,7 +753,7 @@ public partial class pages_SubscriptionUsers :
 
         // BufferSelectedTenantIDs returns true when the tenant selection differs from the saved
         // one. The warning appears only for an existing user on a valid page.
-        if (CurrentView == View.Details && TenantSelectionManager.BufferSelectedTenantIDs(Session, m_pcTenants, EntityTypes.Identity) && CurrentID > 0 && Page.IsValid)
+        if (CurrentView == View.Details && TenantSelectionManager.BufferSelectedTenantIDs(Session, m_pcTenants, EntityTypes.User) && CurrentID > 0 && Page.IsValid)
         {
             SetSiteHeader(m_phPageHeader, UserMessages.WARNING_SUBUSER_TENANTS_CHANGED, PageHeaderInfoType.Warning);
         }
@@ -855,7 +855,7 @@ public partial class pages_SubscriptionUsers :
             return new PermissionRequirement[] {
                 new PermissionRequirement()
                 {
-                    Type = PermissionTypes.OverviewSubscriptionUsers,
+                    Type = PermissionTypes.ViewSubscriptionUser,
                     Scope = ScopeTypes.Tenant
                 }
             };
@@ -1054,7 +1054,7 @@ public partial class pages_SubscriptionUsers :
 
         this.m_pcTenants.CheckboxesEnabled = true;
 
-        int iTenantCount = TenantSelectionManager.InitTenantSelection(subUserId, EntityTypes.Identity, this.m_pcTenants, this.labelTenants, this.m_trTenants, this.m_ValidateTenants);
+        int iTenantCount = TenantSelectionManager.InitTenantSelection(subUserId, EntityTypes.User, this.m_pcTenants, this.labelTenants, this.m_trTenants, this.m_ValidateTenants);
 
         if (!bGlobalAdmin)
         {
@@ -1068,7 +1068,7 @@ public partial class pages_SubscriptionUsers :
         // previous user do not leak into this one.
         if (!IsPostBack)
         {
-            TenantSelectionManager.ClearSelectedTenantIDs(Session, EntityTypes.Identity);
+            TenantSelectionManager.ClearSelectedTenantIDs(Session, EntityTypes.User);
         }
     }
 
@@ -1094,7 +1094,7 @@ public partial class pages_SubscriptionUsers :
             // error.
             if (m_tableCurrentItem.Rows.Count != 1)
             {
-                throw new WebUIException(WebUIException.MMErrors.DatabaseSelectError);
+                throw new WebUIException(WebUIException.MMErrors.DatabaseReadFailed);
             }
 
             m_currentUser = m_tableCurrentItem[0];
@@ -1145,7 +1145,7 @@ public partial class pages_SubscriptionUsers :
 
         if (!Registering)
         {
-            if (!ValidatePermission(PermissionTypes.MaintainSubscriptionUsers, ScopeTypes.Identity))
+            if (!ValidatePermission(PermissionTypes.EditSubscriptionUser, RoleManager.ANY_POSITIVE_SCOPE))
             {
                 // A stored hash that equals the hash of an empty string for this ID counts as "no
                 // password set yet". In that case the current-password row stays hidden.
@@ -1509,7 +1509,7 @@ public partial class pages_SubscriptionUsers :
     private bool IsInternalSubscriptionUser(EAPortal.Data.MMEA.SubscriptionUsersRow drUser)
     {
         return this.m_currentUser.IsStatusNull() == false
-                && (this.m_currentUser.Status & (int)SubscriptionUserOptions.Internal) == (int)SubscriptionUserOptions.Internal;
+                && (this.m_currentUser.Status & (int)Evtaria.Models.Feeds.SubscriptionUserStatus.Internal) == (int)Evtaria.Models.Feeds.SubscriptionUserStatus.Internal;
     }
 
     protected override bool DoCurrentTabValidation()
@@ -1669,7 +1669,7 @@ public partial class pages_SubscriptionUsers :
                     SaveMessageInSession(UserMessages.OK_DATA_ADDED, PageHeaderInfoType.StatusOK);
 
                     List<RequestParam> listRequestParams = new List<RequestParam>();
-                    listRequestParams.Add(new RequestParam(RequestParam.ReqParams.Action, StandardPageActions.edit.ToString()));
+                    listRequestParams.Add(new RequestParam(RequestParam.ReqParams.action, StandardPageActions.edit.ToString()));
                     listRequestParams.Add(new RequestParam(RequestParam.ReqParams.RecordID, iRecord.ToString()));
                     listRequestParams.Add(new RequestParam(RequestParam.ReqParams.RecordAccess, @"added"));
                     string strNewUrl = WebIOHelper.GetInstance().GetCompiledRequestUrl(listRequestParams);
@@ -1698,7 +1698,7 @@ public partial class pages_SubscriptionUsers :
             }
             catch (OdbcException DBex)
             {
-                WebUIException webUIEx = new WebUIException(WebUIException.MMErrors.DatabaseInsertError, DBex);
+                WebUIException webUIEx = new WebUIException(WebUIException.MMErrors.DatabaseInsertFailed, DBex);
                 throw webUIEx;
             }
             catch (System.Threading.ThreadAbortException)
@@ -1735,8 +1735,8 @@ public partial class pages_SubscriptionUsers :
                 bool bOK = true;
                 bool bUpdateOnlyOwnAccessableProps = false;
 
-                bool bValidationDetailsPermission = ValidatePermission(PermissionTypes.MaintainSubscriptionUsers, ScopeTypes.AllVisibleTenants);
-                bool bValidationContactsPermission = ValidatePermission(PermissionTypes.MaintainSubscriptionUsers, ScopeTypes.Identity);
+                bool bValidationDetailsPermission = ValidatePermission(PermissionTypes.EditSubscriptionUser, RoleManager.ANY_POSITIVE_SCOPE);
+                bool bValidationContactsPermission = ValidatePermission(PermissionTypes.EditSubscriptionUser, RoleManager.ANY_POSITIVE_SCOPE);
 
                 // A subscription user editing themselves needs at least one maintain permission.
                 // With only the tenant-wide permission, just the own accessible properties are
@@ -1759,7 +1759,7 @@ public partial class pages_SubscriptionUsers :
                 int iMediaChainItems;
                 if (DatabaseUpdateUser(oldID, bUpdateOnlyOwnAccessableProps, out iMediaChainItems) == 0)
                 {
-                    throw new WebUIException(WebUIException.MMErrors.DatabaseUpdateError);
+                    throw new WebUIException(WebUIException.MMErrors.DatabaseUpdateFailed);
                 }
 
                 // Renaming oneself updates the cached identity, so the session keeps working under
@@ -1794,7 +1794,7 @@ public partial class pages_SubscriptionUsers :
             }
             catch (Evtaria.Web.Security.SecurityException secEx)
             {
-                if (secEx.ErrorType == WebUIException.MMErrors.WrongPasswordOnSubscriptionUserEdit)
+                if (secEx.ErrorType == WebUIException.MMErrors.InvalidPassword)
                 {
                     SaveMessageInSession(UserMessages.HEADER_TEXT_USER_WRONG_PASSWORD, PageHeaderInfoType.Error);
                 }
@@ -1811,7 +1811,7 @@ public partial class pages_SubscriptionUsers :
             }
             catch (OdbcException DBex)
             {
-                WebUIException webUIEx = new WebUIException(WebUIException.MMErrors.DatabaseUpdateError, DBex);
+                WebUIException webUIEx = new WebUIException(WebUIException.MMErrors.DatabaseUpdateFailed, DBex);
                 throw webUIEx;
             }
             catch (Exception ex)
@@ -1891,8 +1891,8 @@ public partial class pages_SubscriptionUsers :
                 // if existing sub. user is edited with the wrong password, overwriting current password fails silently, no info/error message
                 passwordHash = CryptHelper.ComputeHash(nID, passwordHash);
 
-                if (User.MMIdentity.UserInfo.IsSubscriptionUser && User.MMIdentity.ID == CurrentID && !ValidatePermission(PermissionTypes.MaintainSubscriptionUsers, ScopeTypes.AllVisibleTenants)
-                    || !ValidatePermission(PermissionTypes.MaintainSubscriptionUsers, ScopeTypes.Identity))
+                if (User.MMIdentity.UserInfo.IsSubscriptionUser && User.MMIdentity.ID == CurrentID && !ValidatePermission(PermissionTypes.EditSubscriptionUser, RoleManager.ANY_POSITIVE_SCOPE)
+                    || !ValidatePermission(PermissionTypes.EditSubscriptionUser, RoleManager.ANY_POSITIVE_SCOPE))
                 {
                     m_trPwdCurrent.Visible = true;
                     labelPasswordCurrent.Visible = true;
@@ -1949,7 +1949,7 @@ public partial class pages_SubscriptionUsers :
             int nRecordsAffected = adapterProfiles.Update(subscriptionUserRow);
 
             this.UpdateDynamicAddressFields(nID);
-            TenantSelectionManager.SaveTenants(nID, EntityTypes.Identity, this.m_pcTenants, false);
+            TenantSelectionManager.SaveTenants(nID, EntityTypes.User, this.m_pcTenants, false);
 
             return nRecordsAffected;
         }
@@ -1991,7 +1991,7 @@ public partial class pages_SubscriptionUsers :
             this.UpdateDynamicAddressFields(iRecord);
 
             // Tenants setzen
-            TenantSelectionManager.SaveTenants(iRecord, EntityTypes.Identity, this.m_pcTenants, true);
+            TenantSelectionManager.SaveTenants(iRecord, EntityTypes.User, this.m_pcTenants, true);
             return iRecord;
         }
     }
@@ -2087,13 +2087,13 @@ public partial class pages_SubscriptionUsers :
                     // The placeholder is written through the value attribute because ASP.NET does
                     // not render Text for password boxes. It is cleared on focus and put back on
                     // blur when left empty.
-                    this.textPassword.Attributes.Add("value", FundamentalBasePage.DEFAULT_PWD);
+                    this.textPassword.Attributes.Add("value", DEFAULT_PWD);
                     this.textPassword.Attributes.Add("onfocus", "this.value=''");
-                    this.textPassword.Attributes.Add("onblur", string.Format("if (this.value == '') {{ this.value='{0}'; }}", FundamentalBasePage.DEFAULT_PWD));
+                    this.textPassword.Attributes.Add("onblur", string.Format("if (this.value == '') {{ this.value='{0}'; }}", DEFAULT_PWD));
 
-                    this.textPasswordConfirm.Attributes.Add("value", FundamentalBasePage.DEFAULT_PWD);
+                    this.textPasswordConfirm.Attributes.Add("value", DEFAULT_PWD);
                     this.textPasswordConfirm.Attributes.Add("onfocus", "this.value=''");
-                    this.textPasswordConfirm.Attributes.Add("onblur", string.Format("if (this.value == '') {{ this.value='{0}'; }}", FundamentalBasePage.DEFAULT_PWD));
+                    this.textPasswordConfirm.Attributes.Add("onblur", string.Format("if (this.value == '') {{ this.value='{0}'; }}", DEFAULT_PWD));
                 }
 
                 this.textDescription.Text = m_currentUser.Description;
@@ -2402,28 +2402,28 @@ public partial class pages_SubscriptionUsers :
             int subTagID;
             if (int.TryParse(feedID, out subTagID))
             {
-                Subscription sub = SubscriptionsDataManager.GetSubscription(subTagID, EntityTypes.Identity, m_currentUser.ID);
+                Subscription sub = SubscriptionsDataManager.GetSubscription(subTagID, EntityTypes.User, m_currentUser.ID);
 
                 if (sub == null)
                 {
-                    SubscriptionOptions options = SubscriptionOptions.Normal;
+                    SubscriptionOptions options = SubscriptionOptions.None;
                     int? inheritID = null;
 
                     // if it's not our subscription, create a special subscription for the sub. user (Sub.Option == 1) with an inherited subscription (InheritID)
                     if (!MMIdentity.UserInfo.IsSubscriptionUser)
                     {
                         inheritID = MMIdentity.ID;
-                        options = SubscriptionOptions.Inherited;
+                        options = SubscriptionOptions.SubscribedByOtherUser;
                     }
                     else
                     {
                         if (m_currentUser.ID != MMIdentity.ID)  // User managed
                         {
-                            options = SubscriptionOptions.Inherited;
+                            options = SubscriptionOptions.SubscribedByOtherUser;
                         }
                     }
 
-                    SubscriptionsDataManager.Insert(subTagID, EntityTypes.Identity, m_currentUser.ID, options, inheritID);
+                    SubscriptionsDataManager.Insert(subTagID, EntityTypes.User, m_currentUser.ID, options, inheritID);
                 }
                 else
                 {
@@ -2440,9 +2440,9 @@ public partial class pages_SubscriptionUsers :
     {
         UserInfo userInfo = MMIdentity.UserInfo;
 
-        EntityTypes entityType = userInfo != null && userInfo.IsSubscriptionUser ? EntityTypes.Identity : EntityTypes.User;
+        EntityTypes entityType = userInfo != null && userInfo.IsSubscriptionUser ? EntityTypes.User : EntityTypes.User;
 
-        ScopeTypes? scope = RoleManager.GetPermissionScope(userInfo, PermissionTypes.OverviewFeeds);
+        ScopeTypes? scope = RoleManager.GetPermissionScope(userInfo, PermissionTypes.ViewFeed);
         ScopeTypes scope1 = scope.Value;
 
         int iTagCount = 0;
@@ -2459,18 +2459,18 @@ public partial class pages_SubscriptionUsers :
         if (entityType == EntityTypes.User)
         {
             // s. comments in overview.aspx.cs
-            ScopeTypes? userAccessValidationScope = RoleManager.GetPermissionScope(userInfo, PermissionTypes.MaintainAnyAlertSource);
-            ScopeTypes? adminAccessValidationScope = RoleManager.GetPermissionScope(userInfo, PermissionTypes.MaintainAlertSources);
+            ScopeTypes? userAccessValidationScope = RoleManager.GetPermissionScope(userInfo, PermissionTypes.EditEventSource);
+            ScopeTypes? adminAccessValidationScope = RoleManager.GetPermissionScope(userInfo, PermissionTypes.EditEventSource);
 
             // The feed scope for administrators combines the two alert source permissions. When
             // overview is Child and the result is Parent, the Child flag is added. Otherwise the
             // wider of the two scopes is used.
             scope = RoleManager.GetLowestScope(userAccessValidationScope, adminAccessValidationScope);
             
-            if (scope1 == ScopeTypes.Child && scope == ScopeTypes.Parent)
+            if (scope1 == ScopeTypes.Team && scope == ScopeTypes.Tenant)
             {
                 var currentScope = scope.Value;
-                currentScope |= ScopeTypes.Child;
+                currentScope |= RoleManager.ANY_POSITIVE_SCOPE;
                 scope = currentScope;
             }
             else
@@ -2484,7 +2484,7 @@ public partial class pages_SubscriptionUsers :
             // explicit selection restricts results to those tenants.
             bool bApplyTenantFilter = tenantIDs == null || !tenantIDs.Any();
 
-            var tags = scope != null ? FeedDataManager.GetFeedTags(userInfo.Id, scope.Value, userInfo.IsGlobalAdmin(), tenantIDs, bApplyTenantFilter, this.m_currentUser.ID, EntityTypes.Identity).Select(t => t.Name).ToList() : new List<string>();
+            var tags = scope != null ? FeedDataManager.GetFeedTags(userInfo.Id, scope.Value, userInfo.IsGlobalAdmin(), tenantIDs, bApplyTenantFilter, this.m_currentUser.ID, EntityTypes.User).Select(t => t.Name).ToList() : new List<string>();
             // "All subscribed" is always the first tag. Selecting it clears the tag filter and
             // sets the query scope to 0, which lists only existing subscriptions.
             tags.Insert(0, StringTable.POLICY_TAGS_ALL_SUBSCRIBED);
@@ -2501,8 +2501,8 @@ public partial class pages_SubscriptionUsers :
                 qp.Scope = 0; // only subscriptions
             }
 
-            iTagCount = scope != null ? FeedDataManager.GetFeedCount(qp, tenantIDs, bApplyTenantFilter, this.m_currentUser.ID, EntityTypes.Identity, tagName, searchText) : 0;
-            m_listFeeds = scope != null ? FeedDataManager.GetFeeds(qp, tenantIDs, bApplyTenantFilter, this.m_currentUser.ID, EntityTypes.Identity, tagName, searchText).ToList() : new List<SubscriptionTag>();
+            iTagCount = scope != null ? FeedDataManager.GetFeedCount(qp, tenantIDs, bApplyTenantFilter, this.m_currentUser.ID, EntityTypes.User, tagName, searchText) : 0;
+            m_listFeeds = scope != null ? FeedDataManager.GetFeeds(qp, tenantIDs, bApplyTenantFilter, this.m_currentUser.ID, EntityTypes.User, tagName, searchText).ToList() : new List<SubscriptionTag>();
         }
         else   // if(entityType == EntityTypes.Identity)
         {
@@ -2546,7 +2546,7 @@ public partial class pages_SubscriptionUsers :
         int[] tenantIDs = TenantSelectionManager.GetSelectedTenantIDs(m_pcTenants)?.ToArray();
         bool bApplyTenantFilter = tenantIDs == null || !tenantIDs.Any();
 
-        return new FeedOverviewSubscribeToInfo(s, m_gridOverview, GetEditURL("SubscriptionFeedDetails.aspx", s.ID), GetEditURL("SubscriptionFeedDetails.aspx", s.ID, 2), EntityTypes.Identity, this.CurrentID, tenantIDs, bApplyTenantFilter);
+        return new FeedOverviewSubscribeToInfo(s, m_gridOverview, GetEditURL("SubscriptionFeedDetails.aspx", s.ID), GetEditURL("SubscriptionFeedDetails.aspx", s.ID, 2), EntityTypes.User, this.CurrentID, tenantIDs, bApplyTenantFilter);
     }
 
     private int SubscribeToAll()
@@ -2561,21 +2561,21 @@ public partial class pages_SubscriptionUsers :
 
         UserInfo userInfo = MMIdentity.UserInfo;
 
-        EntityTypes entityType = userInfo != null && userInfo.IsSubscriptionUser ? EntityTypes.Identity : EntityTypes.User;
-        ScopeTypes? scope = RoleManager.GetPermissionScope(userInfo, PermissionTypes.OverviewFeeds);
+        EntityTypes entityType = userInfo != null && userInfo.IsSubscriptionUser ? EntityTypes.User : EntityTypes.User;
+        ScopeTypes? scope = RoleManager.GetPermissionScope(userInfo, PermissionTypes.ViewFeed);
 
         if (entityType == EntityTypes.User)
         {
             // s. comments in overview.aspx.cs
-            ScopeTypes? userAccessValidationScope = RoleManager.GetPermissionScope(userInfo, PermissionTypes.MaintainAnyAlertSource);
-            ScopeTypes? adminAccessValidationScope = RoleManager.GetPermissionScope(userInfo, PermissionTypes.MaintainAlertSources);
+            ScopeTypes? userAccessValidationScope = RoleManager.GetPermissionScope(userInfo, PermissionTypes.EditEventSource);
+            ScopeTypes? adminAccessValidationScope = RoleManager.GetPermissionScope(userInfo, PermissionTypes.EditEventSource);
 
             ScopeTypes? overviewScope = scope;
             scope = RoleManager.GetLowestScope(userAccessValidationScope, adminAccessValidationScope);
 
-            if (overviewScope == ScopeTypes.Child && scope == ScopeTypes.Parent)
+            if (overviewScope == RoleManager.ANY_POSITIVE_SCOPE && scope == RoleManager.ANY_POSITIVE_SCOPE)
             {
-                scope = scope.Value | ScopeTypes.Child;
+                scope = scope.Value | ScopeTypes.Team;
             }
             else
             {
@@ -2588,12 +2588,12 @@ public partial class pages_SubscriptionUsers :
 
         // The subscription is normal only when a subscription user subscribes themselves. In every
         // other case it is inherited.
-        SubscriptionOptions options = (this.m_currentUser.ID != userInfo.Id || entityType != EntityTypes.Identity ? SubscriptionOptions.Inherited : SubscriptionOptions.Normal);
+        SubscriptionOptions options = (this.m_currentUser.ID != userInfo.Id || entityType != EntityTypes.User ? SubscriptionOptions.SubscribedByOtherUser : SubscriptionOptions.None);
 
         string searchText = m_titleFeeds.SearchText;
 
         QueryListParameters qp = new QueryListParameters(userInfo, scope.Value, !userInfo.IsSubscriptionUser && userInfo.IsGlobalAdmin());
-        int iChangedCount = entityType == EntityTypes.User ? SubscriptionsDataManager.SubscribeToAll(qp, tenantIDs, bApplyTenantFilter, m_currentUser.ID, EntityTypes.Identity, options, tagName, searchText) : SubscriptionsDataManager.SubscribeToAllSubscriptionUser(qp, tenantIDs, bApplyTenantFilter, options, tagName, searchText);
+        int iChangedCount = entityType == EntityTypes.User ? SubscriptionsDataManager.SubscribeToAll(qp, tenantIDs, bApplyTenantFilter, m_currentUser.ID, EntityTypes.User, options, tagName, searchText) : SubscriptionsDataManager.SubscribeToAllSubscriptionUser(qp, tenantIDs, bApplyTenantFilter, options, tagName, searchText);
 
         // refresh
         m_gridOverview.DataBind();
@@ -2605,22 +2605,22 @@ public partial class pages_SubscriptionUsers :
     {
         UserInfo userInfo = MMIdentity.UserInfo;
 
-        EntityTypes entityType = userInfo != null && userInfo.IsSubscriptionUser ? EntityTypes.Identity : EntityTypes.User;
+        EntityTypes entityType = userInfo != null && userInfo.IsSubscriptionUser ? EntityTypes.User : EntityTypes.User;
 
-        ScopeTypes? scope = RoleManager.GetPermissionScope(userInfo, PermissionTypes.OverviewFeeds);
+        ScopeTypes? scope = RoleManager.GetPermissionScope(userInfo, PermissionTypes.ViewFeed);
 
         if (entityType == EntityTypes.User)
         {
             // s. comments in overview.aspx.cs
-            ScopeTypes? userAccessValidationScope = RoleManager.GetPermissionScope(userInfo, PermissionTypes.MaintainAnyAlertSource);
-            ScopeTypes? adminAccessValidationScope = RoleManager.GetPermissionScope(userInfo, PermissionTypes.MaintainAlertSources);
+            ScopeTypes? userAccessValidationScope = RoleManager.GetPermissionScope(userInfo, PermissionTypes.EditEventSource);
+            ScopeTypes? adminAccessValidationScope = RoleManager.GetPermissionScope(userInfo, PermissionTypes.EditEventSource);
 
             ScopeTypes? overviewScope = scope;
             scope = RoleManager.GetLowestScope(userAccessValidationScope, adminAccessValidationScope);
 
-            if (overviewScope == ScopeTypes.Child && scope == ScopeTypes.Parent)
+            if (overviewScope == RoleManager.ANY_POSITIVE_SCOPE && scope == RoleManager.ANY_POSITIVE_SCOPE)
             {
-                scope = scope.Value | ScopeTypes.Child;
+                scope = scope.Value | ScopeTypes.Team;
             }
             else
             {
@@ -2633,7 +2633,7 @@ public partial class pages_SubscriptionUsers :
 
         // bIdentity is true when a subscription user with more than Own scope edits their own
         // feeds. Other subscription users cannot unsubscribe in bulk, and 0 is returned.
-        bool bIdentity = scope != ScopeTypes.Own && (MMIdentity.UserInfo.EntityType == EntityTypes.Identity && MMIdentity.ID == m_currentUser.ID);
+        bool bIdentity = scope != ScopeTypes.Self && (MMIdentity.UserInfo.EntityType == EntityTypes.User && MMIdentity.ID == m_currentUser.ID);
 
         if (bIdentity || !userInfo.IsSubscriptionUser)
         {
@@ -2647,7 +2647,7 @@ public partial class pages_SubscriptionUsers :
                 qp.Scope = 0;
             }
 
-            int iChangedCount = entityType == EntityTypes.User ? SubscriptionsDataManager.UnsubscribeFromAll(qp, tenantIDs, bApplyTenantFilter, this.m_currentUser.ID, EntityTypes.Identity, bIdentity, tagName, searchText) : SubscriptionsDataManager.UnsubscribeFromAllSubscriptionUser(qp, tenantIDs, bApplyTenantFilter, bIdentity, tagName, searchText);
+            int iChangedCount = entityType == EntityTypes.User ? SubscriptionsDataManager.UnsubscribeFromAll(qp, tenantIDs, bApplyTenantFilter, this.m_currentUser.ID, EntityTypes.User, bIdentity, tagName, searchText) : SubscriptionsDataManager.UnsubscribeFromAllSubscriptionUser(qp, tenantIDs, bApplyTenantFilter, bIdentity, tagName, searchText);
 
             // refresh
             m_gridOverview.DataBind();
@@ -2792,7 +2792,7 @@ public partial class pages_SubscriptionUsers :
             {
                 // Any database error from a button is reported as an insert error, whichever
                 // action failed.
-                WebUIException webUIEx = new WebUIException(WebUIException.MMErrors.DatabaseInsertError, DBex);
+                WebUIException webUIEx = new WebUIException(WebUIException.MMErrors.DatabaseInsertFailed, DBex);
                 throw webUIEx;
             }
             catch (Evtaria.Web.Security.SecurityException securityEx)

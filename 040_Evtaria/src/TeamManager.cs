@@ -112,7 +112,7 @@ public static class TeamManager
     public static string GetOnCallTimesDescription(Evtaria.Models.OnCall.OnCallPlanInfo onCallPlan)
     {
         string strTimesSummary = string.Empty;
-        if ((onCallPlan.Options & Evtaria.Models.OnCall.OnCallPlanOptions.Always24x7) == Evtaria.Models.OnCall.OnCallPlanOptions.Always24x7)
+        if ((onCallPlan.Options & Evtaria.Models.OnCall.OnCallPlanOptions.AlldayOnCall) == Evtaria.Models.OnCall.OnCallPlanOptions.AlldayOnCall)
         {
             strTimesSummary = string.Format("{0}, {1} {2}", Resources.StringTable.ONCALL_DIALOG_TIMES_24X7, Resources.StringTable.TEAMS_DIALOG_ONCALL_HANDOVER_AT, Evtaria.Web.UI.OnCall.OnCallManager.GetStringFromTimeSpan(onCallPlan.HandoverTime));
         }
@@ -599,7 +599,7 @@ public static class TeamManager
         {
             ID = -2,
             UniqueID = -2,
-            Type = Evtaria.Common.Definitions.EnterpriseAlert.EntityTypes.Group,
+            Type = Evtaria.Common.Definitions.EnterpriseAlert.EntityTypes.Team,
             Name = Resources.StringTable.TEAMS_ALL_TEAMS,
             DisplayName = Resources.StringTable.TEAMS_ALL_TEAMS
         };

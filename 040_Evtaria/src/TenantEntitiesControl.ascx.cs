@@ -55,8 +55,8 @@ public class TenantEntitiesControl : System.Web.UI.UserControl
         {
             return new EntityTypeInfo
             {
-                Type = EntityTypes.Infomatrix | EntityTypes.Config,
-                ConfigurationTypes = new[] { ConfigurationTypes.OperationsCenter },
+                Type = EntityTypes.Module | EntityTypes.ModuleService,
+                ConfigurationTypes = new[] { Evtaria.Models.Modules.ConfigurationTypes.Other },
                 TypeName = Resources.StringTable.ENTITY_TYPE_OTHER,
                 SearchText = Resources.StringTable.SEARCHPANEL_WATERMARK_ENTITIES,
                 AssignText = Resources.StringTable.ASSIGN_ENTITY,
@@ -87,14 +87,14 @@ public class TenantEntitiesControl : System.Web.UI.UserControl
                 {
                     EntityTypeInfo.Create(EntityTypes.User,       Resources.StringTable.TENANT_ENTITIES_NO_USERS,         Resources.StringTable.TENANT_ENTITIES_UNASSIGNED_NO_USERS),
                     EntityTypeInfo.Create(EntityTypes.Team,       Resources.StringTable.TENANT_ENTITIES_NO_TEAMS,         Resources.StringTable.TENANT_ENTITIES_UNASSIGNED_NO_TEAMS),
-                    EntityTypeInfo.Create(EntityTypes.SubUser,    Resources.StringTable.TENANT_ENTITIES_NO_SUBUSERS,      Resources.StringTable.TENANT_ENTITIES_UNASSIGNED_NO_SUBUSERS),
-                    EntityTypeInfo.Create(EntityTypes.SignalType, Resources.StringTable.TENANT_ENTITIES_NO_FEEDS,         Resources.StringTable.TENANT_ENTITIES_UNASSIGNED_NO_FEEDS),
+                    EntityTypeInfo.Create(EntityTypes.SubscriptionUser,    Resources.StringTable.TENANT_ENTITIES_NO_SUBUSERS,      Resources.StringTable.TENANT_ENTITIES_UNASSIGNED_NO_SUBUSERS),
+                    EntityTypeInfo.Create(EntityTypes.Feed, Resources.StringTable.TENANT_ENTITIES_NO_FEEDS,         Resources.StringTable.TENANT_ENTITIES_UNASSIGNED_NO_FEEDS),
                     EntityTypeInfo.Create(EntityTypes.Policy,     Resources.StringTable.TENANT_ENTITIES_NO_POLICIES,      Resources.StringTable.TENANT_ENTITIES_UNASSIGNED_NO_POLICIES),
-                    EntityTypeInfo.Create(EntityTypes.Plugin,     Resources.StringTable.TENANT_ENTITIES_NO_EVENT_SOURCES, Resources.StringTable.TENANT_ENTITIES_UNASSIGNED_NO_EVENT_SOURCES,
-                        ConfigurationTypes.Policies, ConfigurationTypes.SignalTypes),
-                    EntityTypeInfo.Create(EntityTypes.Ircr7,      Resources.StringTable.TENANT_ENTITIES_NO_MESSAGE_ROUTES,Resources.StringTable.TENANT_ENTITIES_UNASSIGNED_NO_MESSAGE_ROUTES),
-                    EntityTypeInfo.Create(EntityTypes.Plugin,     Resources.StringTable.TENANT_ENTITIES_NO_SCRIPTS,       Resources.StringTable.TENANT_ENTITIES_UNASSIGNED_NO_SCRIPTS,
-                        ConfigurationTypes.SendingScripts),
+                    EntityTypeInfo.Create(EntityTypes.ModuleService,     Resources.StringTable.TENANT_ENTITIES_NO_EVENT_SOURCES, Resources.StringTable.TENANT_ENTITIES_UNASSIGNED_NO_EVENT_SOURCES,
+                        ConfigurationTypes.EventSource, ConfigurationTypes.EventProvider),
+                    EntityTypeInfo.Create(EntityTypes.MessageRoute,      Resources.StringTable.TENANT_ENTITIES_NO_MESSAGE_ROUTES,Resources.StringTable.TENANT_ENTITIES_UNASSIGNED_NO_MESSAGE_ROUTES),
+                    EntityTypeInfo.Create(EntityTypes.ModuleService,     Resources.StringTable.TENANT_ENTITIES_NO_SCRIPTS,       Resources.StringTable.TENANT_ENTITIES_UNASSIGNED_NO_SCRIPTS,
+                        ConfigurationTypes.Script),
                     EntityTypeInfo.CreateOther()
                 };
             }

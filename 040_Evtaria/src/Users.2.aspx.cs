@@ -14,6 +14,7 @@ using Evtaria.Web.UI.Controls.DropDownMenu;
 using Evtaria.Web.UI.Controls.TabControl;
 using Evtaria.Web.UI.Media;
 using Evtaria.Web.UI.Roles;
+using Evtaria.Web.UI.Tenants;
 using Database = EAPortal.Data;
 
 /// <summary>
@@ -45,8 +46,8 @@ public partial class Users : UsersPage
 				if(!HasEditPermission(nID))
 					throw new Evtaria.Web.Security.SecurityException();
 
-				if (ValidatePermission(MMIdentity.UserInfo, PermissionTypes.UserManage, 
-                                       ScopeTypes.Allow))
+				if (ValidatePermission(MMIdentity.UserInfo, PermissionTypes.EditUser, 
+                                       RoleManager.ANY_POSITIVE_SCOPE))
 				{
                     // A current password is demanded only for accounts with no distinguished name,
                     // and only when a new password is typed that is not the DEFAULT_PWD
@@ -56,12 +57,12 @@ public partial class Users : UsersPage
                         (!string.IsNullOrEmpty(this.textPassword.Text)) &&
                         (!this.textPassword.Text.Equals(DEFAULT_PWD)) &&
 						!new Database.MMEATableAdapters.MMPROFILESTableAdapter().GetProfilePasswordByID(nID).Equals(CryptHelper.ComputeHash(nID, textPasswordCurrent.Text)))
-						throw new Evtaria.Web.Security.SecurityException(WebUIException.MMErrors.User_Wrong_Password);
+						throw new Evtaria.Web.Security.SecurityException(WebUIException.MMErrors.InvalidPassword);
 				}
 
 				Evtaria.DataAccess.EA.Database.MMPROFILE profile = Evtaria.DataAccess.EA.Profiles.ProfileDataManager.GetProfileById(nID);
 				if (DatabaseUpdateUser(profile) == 0)
-					throw new WebUIException(WebUIException.MMErrors.Error_Database_Exception);
+					throw new WebUIException(WebUIException.MMErrors.DatabaseGeneric);
 
                 //Save Remote Action PIN
                 if (CanEditRemoteActionPIN && !textRemoteActionPIN.Text.Equals(FAKE_PIN) && textRemoteActionPIN.Text != string.Empty)
@@ -102,14 +103,14 @@ public partial class Users : UsersPage
 			} 
             catch(Evtaria.Web.Security.EnterpriseAlert.AuthenticationException authEx)
 			{
-				throw new WebUIException(WebUIException.MMErrors.CommandBar_SelectUser_Exception, authEx);
+				throw new WebUIException(WebUIException.MMErrors.InternalError, authEx);
 			}
             catch(Evtaria.Web.Security.SecurityException secEx)
             {
                 // A wrong current password shows an error header and still falls through to
                 // LoadUser. Any other security failure reloads the page through OnActionPageLoad
                 // and returns, so LoadUser is skipped.
-                if (secEx.ErrorType == WebUIException.MMErrors.User_Wrong_Password)
+                if (secEx.ErrorType == WebUIException.MMErrors.InvalidPassword)
                 {
                     m_header.SetHeader(Resources.UserMessages.HEADER_TEXT_USER_WRONG_PASSWORD, HeaderTypes.Error);
                 }
@@ -127,11 +128,11 @@ public partial class Users : UsersPage
 			}
             catch (System.Data.Odbc.OdbcException dbEx)
             {
-            	throw new WebUIException(WebUIException.MMErrors.Error_Database_Exception, dbEx);
+            	throw new WebUIException(WebUIException.MMErrors.DatabaseGeneric, dbEx);
             }
 			catch(Exception ex)
 			{
-				throw new WebUIException(WebUIException.MMErrors.CommandBar_SelectUser_Exception, ex);
+				throw new WebUIException(WebUIException.MMErrors.InternalError, ex);
 			}
 		}
 		catch(Evtaria.Web.Security.SecurityException secEx)
@@ -228,7 +229,7 @@ public partial class Users : UsersPage
         if (!IsPostBack && CurrentAction == StandardPageActions.edit && UserAdded)
         {
             ScopeTypes? scope = RoleManager.GetPermissionScope(MMIdentity.UserInfo,
-                PermissionTypes.UserManage);
+                PermissionTypes.EditUser);
 
             if (scope.HasValue && scope == ScopeTypes.Team)
             {
@@ -309,7 +310,7 @@ public partial class Users : UsersPage
     {
         // Candidates are writable contact media that still have no value. Each one is kept only if
         // the matching address passed in is non-empty. For phone, only the Work site counts.
-        List<MediaChainMediaTypeInfo> addressesAddToDefaultProfile = m_contactMediaManager.GetAvailableMediaChainMediaTypeInfosWithAddresses(GetUser(), true).Where(a => string.IsNullOrEmpty(a.Value) && !a.Readonly).ToList();
+        List<MediaChainMediaTypeInfo> addressesAddToDefaultProfile = m_contactMediaManager.GetAvailableMediaChainMediaTypeInfosWithAddresses(GetUser(), true, RoleManager.IsGlobalAdmin(GetSelectedRoleIDs(true)) ? null : TenantSelectionManager.GetSelectedTenantIDs(Session, m_pcTenants, EntityTypes.User)?.ToArray()).Where(a => string.IsNullOrEmpty(a.Value) && !a.Readonly).ToList();
         if (string.IsNullOrEmpty(strSipAddress))
         {
             addressesAddToDefaultProfile.RemoveAll(a => a.MediaType == MediaType.MediaTypes.IM);
@@ -437,15 +438,15 @@ public partial class Users : UsersPage
         if (m_cbFloodProtectionEnabled.Checked)
         {
             // Set or clear only the FloodProtection bit, keeping the other option bits as loaded.
-            profile.ProfileOptions |= Evtaria.DataAccess.EA.Profiles.ProfileOptions.FloodProtection;
+            profile.ProfileOptions |= Evtaria.DataAccess.EA.Profiles.ProfileOptions.FloodProtectionEnabled;
         }
         else
         {
-            profile.ProfileOptions &= ~Evtaria.DataAccess.EA.Profiles.ProfileOptions.FloodProtection;
+            profile.ProfileOptions &= ~Evtaria.DataAccess.EA.Profiles.ProfileOptions.FloodProtectionEnabled;
         }
 
 		//Set the configuration
-        bool isAdministrator = Evtaria.DataAccess.EA.AccessControl.RoleDataManager.GetRolesForUser(nID, false).Any(r => r.Type == RoleTypes.Administrative);
+        bool isAdministrator = Evtaria.DataAccess.EA.AccessControl.RoleDataManager.GetRolesForUser(nID, false).Any(r => r.Type == RoleTypes.Administrator);
 		// Non-administrators get the routing scope only; any administrative role widens it to "*".
 		string configurationScope = "/Routing/*;";
         
@@ -460,9 +461,9 @@ public partial class Users : UsersPage
         {
             // GetSelectedRoleIDs reads the roles chosen on the page, not the stored ones, so the
             // check covers the pending change.
-            if (!Evtaria.DataAccess.EA.AccessControl.RoleDataManager.GetRoles(false).Any(r => GetSelectedRoleIDs(false).Contains(r.ID) && r.Type == RoleTypes.Administrative) || !active)
+            if (!Evtaria.DataAccess.EA.AccessControl.RoleDataManager.GetRoles(false).Any(r => GetSelectedRoleIDs(false).Contains(r.ID) && r.Type == RoleTypes.Administrator) || !active)
             {
-                throw new WebUIException(WebUIException.MMErrors.RoleLastAdministrator);
+                throw new WebUIException(WebUIException.MMErrors.NoAdmin);
             }
         }
         
@@ -561,7 +562,7 @@ public partial class Users : UsersPage
         foreach (MediaChainMediaTypeInfo mediaInfo in MediaChainMediaInfosUnsaved)
         {
             addressesAddToDefaultProfile.Add(mediaInfo);
-            MediaTypeManager.InsertMediaTypeManifest(iUserId, mediaInfo.MediaType, mediaInfo.Site, Evtaria.DataAccess.EA.Media.MediaTypeManifestOptions.Default | Evtaria.DataAccess.EA.Media.MediaTypeManifestOptions.Custom);
+            MediaTypeManager.InsertMediaTypeManifest(iUserId, mediaInfo.MediaType, mediaInfo.Site, Evtaria.DataAccess.EA.Media.MediaTypeManifestOptions.None | Evtaria.DataAccess.EA.Media.MediaTypeManifestOptions.Custom);
         }
         // Clearing stops the same unsaved entries from being inserted as manifests again on the
         // next save.

@@ -41,6 +41,7 @@ using Resources;
 using StringTable = Resources.StringTable;
 using UserMessages = Resources.UserMessages;
 using Image = System.Drawing.Image;
+using WebException = System.Net.WebException;
 
 public partial class Users : UsersPage
 {
@@ -56,7 +57,7 @@ public partial class Users : UsersPage
         String strAccessRights = @"/Routing/*;";
 
         var roleIDs = GetSelectedRoleIDs();
-        if (RoleManager.GetUserRolesData().Where(r => roleIDs.Contains(r.ID)).Any(r => r.Type == RoleTypes.System))
+        if (RoleManager.GetUserRolesData().Where(r => roleIDs.Contains(r.ID)).Any(r => r.Type == RoleTypes.Administrator))
         {
             strAccessRights = @"*";
             strInterfaces = @"*";
@@ -71,7 +72,7 @@ public partial class Users : UsersPage
             IsActivated = textActive.Checked,
             Name = strContactGroupFilter,
             FullName = textFullName.Text,
-            Role = (int)Evtaria.DataAccess.EA.Profiles.Profile.RoleTypes.User,
+            Role = (int)Evtaria.Common.Definitions.EnterpriseAlert.SystemRoles.User,
             Description = GetText(textDescription.Text, 255),
             Department = textDepartment.Text,
             CostCenter = textCostCenter.Text,
@@ -93,7 +94,7 @@ public partial class Users : UsersPage
         UpdateDynamicAddressFields(nProfileId, new List<MediaChainMediaTypeInfo>());
 
         TenantSelectionManager.SaveTenants(
-            nProfileId, EntityTypes.MessageBox, m_pcTenants, true);
+            nProfileId, EntityTypes.User, m_pcTenants, true);
 
         SaveProfileImg(nProfileId);
 
@@ -136,11 +137,11 @@ public partial class Users : UsersPage
             }
             catch (OdbcException ex)
             {
-                throw new WebUIException(WebUIException.MMErrors.DatabaseDeleting, ex);
+                throw new WebUIException(WebUIException.MMErrors.DatabaseDeleteFailed, ex);
             }
             catch (Exception ex)
             {
-                throw new WebUIException(WebUIException.MMErrors.GenericErrorDeleting, ex);
+                throw new WebUIException(WebUIException.MMErrors.DatabaseDeleteFailed, ex);
             }
         }
         catch (WebUIException ex)
@@ -167,10 +168,10 @@ public partial class Users : UsersPage
         String strMessage = "";
 
         // check in sign-in when checked out
-        if (((int)User.MMIdentity.UserInfo.Status & (int)Profile.UserStates.LoggedOff) != (int)Profile.UserStates.LoggedOff)
+        if (((int)User.MMIdentity.UserInfo.Status & (int)Evtaria.Common.Definitions.UserStatus.AlertingUnavailable) != (int)Evtaria.Common.Definitions.UserStatus.AlertingUnavailable)
         {
             // calculate new status
-            nNewStatus = (int)User.MMIdentity.UserInfo.Status + (int)Profile.UserStates.LoggedOff;
+            nNewStatus = (int)User.MMIdentity.UserInfo.Status + (int)Evtaria.Common.Definitions.UserStatus.AlertingUnavailable;
             strMessage = String.Format(UserMessages.HEADER_TEXT_USER_CHECKED_OUT, StringTable.MENU_CHECK_IN);
 
             // send message to find out if a notification must be sent because of empty groups
@@ -186,7 +187,7 @@ public partial class Users : UsersPage
         // sign-out when checked in
         else
         {
-            nNewStatus = (int)User.MMIdentity.UserInfo.Status - (int)Profile.UserStates.LoggedOff;
+            nNewStatus = (int)User.MMIdentity.UserInfo.Status - (int)Evtaria.Common.Definitions.UserStatus.AlertingUnavailable;
             strMessage = String.Format(UserMessages.HEADER_TEXT_USER_CHECKED_IN, StringTable.MENU_CHECK_OUT);
         }
 
@@ -194,7 +195,7 @@ public partial class Users : UsersPage
         EAPortal.Data.MMEATableAdapters.MMPROFILESTableAdapter ta = new EAPortal.Data.MMEATableAdapters.MMPROFILESTableAdapter();
         if (ta.UpdateStatusByID(nNewStatus, User.MMIdentity.ID) != 1)
         {
-            throw new WebUIException(WebUIException.MMErrors.UserUpdating);
+            throw new WebUIException(WebUIException.MMErrors.DatabaseUpdateFailed);
         }
 
         // user has been changed
@@ -213,7 +214,7 @@ public partial class Users : UsersPage
 
         // put out result
         m_header.SetHeader(strMessage, HeaderTypes.OK);
-        m_mmTableUsers.TableControlsToAppend = MMTable.TableControls.SearchField;
+        m_mmTableUsers.TableControlsToAppend = MMTable.TableControls.NoControls;
 
         String urlOnBack = m_mmTableUsers.UrlOnBack;
         if (strCurrPageOnBack != null && strCurrPageOnBack.Length > 0)
@@ -222,7 +223,7 @@ public partial class Users : UsersPage
         // Insert back button
         DDMenuItem controlBackMenuItemBack = new DDMenuItem(StringTable.MESSAGEBOX_MENU_BACK, urlOnBack, "../images/nav_left_green.png");
         DDMenuControl controlBackButtonMenu = new DDMenuControl(this, false);
-        controlBackButtonMenu.Align = DDMenuControl.MenuAlign.Baseline;
+        controlBackButtonMenu.Align = DDMenuControl.MenuAlign.Left;
         controlBackButtonMenu.CssID = FundamentalBasePage.CSS_ID_ADDITIONAL_MENU2;
         controlBackButtonMenu.SkinID = FundamentalBasePage.SKINID_MENU_MAIN2;
         controlBackButtonMenu.ApplyStyleSheetSkin(Page);
@@ -359,13 +360,13 @@ public partial class Users : UsersPage
         foreach (var role in orderRolesByName)
         {
             var disabled = false;
-            disabled = disabled || !currentIdentity.IsAdmin && role.Options.HasFlag(RoleOptions.AdminRole);
-            disabled = disabled || !currentIdentity.IsGlobalAdmin && (role.Options.HasFlag(RoleOptions.GlobalAdminRole) || role.Type == RoleTypes.System);
+            disabled = disabled || !currentIdentity.IsAdmin && role.Options.HasFlag(RoleOptions.AdministratorOnly);
+            disabled = disabled || !currentIdentity.IsGlobalAdmin && (role.Options.HasFlag(RoleOptions.GlobalSystemAccess) || role.Type == RoleTypes.Administrator);
             if (disabled && !currentUserAssignedRoles.Any(r => r.ID == role.ID)) 
                 continue;
             
             var selectedByCurrentUser = currentUserAssignedRoles.Where(r => r.ID == role.ID)
-                .Any(r => r.ProfileRoleOptions.HasFlag(ProfileRoleOptions.IsOwner));
+                .Any(r => r.ProfileRoleOptions.HasFlag(ProfileRoleOptions.Synchronized));
 
             disabled = disabled || (selectedByCurrentUser && nProfileID.HasValue);
 
@@ -375,7 +376,7 @@ public partial class Users : UsersPage
                 Tag = role,
                 CanCheck = true,
                 Enabled = !disabled,
-                Selected = nProfileID.HasValue && currentUserAssignedRoles.Any(r => r.ID == role.ID) || (!nProfileID.HasValue && role.Options.HasFlag(RoleOptions.Default))
+                Selected = nProfileID.HasValue && currentUserAssignedRoles.Any(r => r.ID == role.ID) || (!nProfileID.HasValue && role.Options.HasFlag(RoleOptions.DefaultRole))
             });
         }
 
@@ -391,7 +392,7 @@ public partial class Users : UsersPage
 
         m_pcTenants.CheckboxesEnabled = true;
         int tenantCount = TenantSelectionManager.InitTenantSelection(userId,
-            EntityTypes.MessageBox, m_pcTenants, labelTenants, m_trTenants, m_ValidateTenants);
+            EntityTypes.User, m_pcTenants, labelTenants, m_trTenants, m_ValidateTenants);
 
         if (!isGlobalAdmin)
         {
@@ -403,7 +404,7 @@ public partial class Users : UsersPage
 
         if (!IsPostBack)
         {
-            TenantSelectionManager.ClearSelectedTenantIDs(Session, EntityTypes.MessageBox);
+            TenantSelectionManager.ClearSelectedTenantIDs(Session, EntityTypes.User);
         }
     }
 

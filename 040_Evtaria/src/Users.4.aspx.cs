@@ -29,6 +29,7 @@ using Evtaria.Web.UI.Controls.TabControl;
 using Media = Evtaria.DataAccess.EA.Media;
 using Evtaria.Common.Definitions;
 using Evtaria.Common.Logging;
+using Evtaria.DataAccess.EA.AccessControl;
 using SubscriptionOptions = Evtaria.Models.Feeds.SubscriptionOptions;
 using TeamUserTypes = Evtaria.DataAccess.EA.Teams.TeamUserTypes;
 
@@ -60,7 +61,7 @@ public partial class Users : UsersPage
             // The check box works as a toggle. A missing subscription is created and an existing
             // one is deleted, so the current database state decides the action, not the box's
             // Checked value.
-            var subscription = SubscriptionsDataManager.GetSubscription(intID, EntityTypes.Customer,
+            var subscription = SubscriptionsDataManager.GetSubscription(intID, EntityTypes.User,
                                                                         m_User.Id);
 
             if (subscription == null)
@@ -70,9 +71,9 @@ public partial class Users : UsersPage
                 // Subscriptions an operator makes for another user are marked as removable by that
                 // user. Self-subscriptions carry no options.
                 if (m_User.Id != MMIdentity.ID)
-                    options |= SubscriptionOptions.SubscriptionUserCanUnsubscribe;
+                    options |= SubscriptionOptions.SubscribedByOtherUser;
 
-                SubscriptionsDataManager.Insert(intID, EntityTypes.Customer, m_User.Id,
+                SubscriptionsDataManager.Insert(intID, EntityTypes.User, m_User.Id,
                                                 options, MMIdentity.ID);
             }
             else
@@ -85,16 +86,16 @@ public partial class Users : UsersPage
 
     protected void Feeds_OnSelecting(object sender, LinqDataSourceSelectEventArgs e)
     {
-        var editPermissionScope = RoleManager.GetPermissionScope(MMIdentity.UserInfo, PermissionTypes.Edit_Feeds);
+        var editPermissionScope = RoleManager.GetPermissionScope(MMIdentity.UserInfo, PermissionTypes.EditFeed);
 
-        var maxAllowedUserScope = RoleManager.GetLowestScope(RoleManager.GetPermissionScope(MMIdentity.UserInfo, PermissionTypes.Subscribe_to_Feeds_in_Tenant),
-                                             RoleManager.GetPermissionScope(MMIdentity.UserInfo, PermissionTypes.Subscribe_to_Feeds));
+        var maxAllowedUserScope = RoleManager.GetLowestScope(RoleManager.GetPermissionScope(MMIdentity.UserInfo, PermissionTypes.SubscribeFeed),
+                                             RoleManager.GetPermissionScope(MMIdentity.UserInfo, PermissionTypes.SubscribeFeed));
 
         // A user who may edit feeds at Owner scope but subscribe only at Customer scope gets both
         // flags combined rather than one scope replacing the other. Every other case takes the
         // higher of the two scopes. SubscribeToAll and UnsubscribeFromAll repeat this rule, so
         // change all three together.
-        if ((editPermissionScope != null) && ((int)editPermissionScope == (int)ScopeTypes.Owner) && maxAllowedUserScope == ScopeTypes.Customer)
+        if ((editPermissionScope != null) && ((int)editPermissionScope == (int)ScopeTypes.Owner) && maxAllowedUserScope == RoleManager.ANY_POSITIVE_SCOPE)
         {
             maxAllowedUserScope |= ScopeTypes.Owner;
         }
@@ -176,7 +177,7 @@ public partial class Users : UsersPage
 
         return new FeedOverviewSubscribeToInfo(s, GridFeeds, GetEditURL("SubscriptionFeedDetails.aspx", s.ID),
                                                GetEditURL("SubscriptionFeedDetails.aspx", s.ID, 2),
-                                               EntityTypes.Customer, CurrentID, selectedTenantIDs, isGlobal);
+                                               EntityTypes.User, CurrentID, selectedTenantIDs, isGlobal);
     }
 
     /// <summary>
@@ -193,12 +194,12 @@ public partial class Users : UsersPage
 
         var user = MMIdentity.UserInfo;
 
-        var editPermissionScope = RoleManager.GetPermissionScope(MMIdentity.UserInfo, PermissionTypes.Edit_Feeds);
+        var editPermissionScope = RoleManager.GetPermissionScope(MMIdentity.UserInfo, PermissionTypes.EditFeed);
 
-        var maxAllowedUserScope = RoleManager.GetLowestScope(RoleManager.GetPermissionScope(MMIdentity.UserInfo, PermissionTypes.Subscribe_to_Feeds_in_Tenant),
-                                             RoleManager.GetPermissionScope(MMIdentity.UserInfo, PermissionTypes.Subscribe_to_Feeds));
+        var maxAllowedUserScope = RoleManager.GetLowestScope(RoleManager.GetPermissionScope(MMIdentity.UserInfo, PermissionTypes.SubscribeFeed),
+                                             RoleManager.GetPermissionScope(MMIdentity.UserInfo, PermissionTypes.SubscribeFeed));
 
-        if ((editPermissionScope != null) && ((int)editPermissionScope == (int)ScopeTypes.Owner) && maxAllowedUserScope == ScopeTypes.Customer)
+        if ((editPermissionScope != null) && ((int)editPermissionScope == (int)ScopeTypes.Owner) && maxAllowedUserScope == RoleManager.ANY_POSITIVE_SCOPE)
         {
             maxAllowedUserScope |= ScopeTypes.Owner;
         }
@@ -221,7 +222,7 @@ public partial class Users : UsersPage
 
         // Subscribing the operator's own record leaves options at None. Subscribing anyone else
         // allows that user to unsubscribe.
-        var subscriptionOptions = (m_User.Id == user.Id && m_User.EntityType == user.EntityType) ? SubscriptionOptions.None : SubscriptionOptions.SubscriptionUserCanUnsubscribe;
+        var subscriptionOptions = (m_User.Id == user.Id && m_User.EntityType == user.EntityType) ? SubscriptionOptions.None : SubscriptionOptions.SubscribedByOtherUser;
 
         var searchString = TitleFeedsView.SearchText;
 
@@ -247,12 +248,12 @@ public partial class Users : UsersPage
     {
         var user = MMIdentity.UserInfo;
 
-        var editPermissionScope = RoleManager.GetPermissionScope(MMIdentity.UserInfo, PermissionTypes.Edit_Feeds);
+        var editPermissionScope = RoleManager.GetPermissionScope(MMIdentity.UserInfo, PermissionTypes.EditFeed);
 
-        var maxAllowedUserScope = RoleManager.GetLowestScope(RoleManager.GetPermissionScope(MMIdentity.UserInfo, PermissionTypes.Subscribe_to_Feeds_in_Tenant),
-                                             RoleManager.GetPermissionScope(MMIdentity.UserInfo, PermissionTypes.Subscribe_to_Feeds));
+        var maxAllowedUserScope = RoleManager.GetLowestScope(RoleManager.GetPermissionScope(MMIdentity.UserInfo, PermissionTypes.SubscribeFeed),
+                                             RoleManager.GetPermissionScope(MMIdentity.UserInfo, PermissionTypes.SubscribeFeed));
 
-        if ((editPermissionScope != null) && ((int)editPermissionScope == (int)ScopeTypes.Owner) && maxAllowedUserScope == ScopeTypes.Customer)
+        if ((editPermissionScope != null) && ((int)editPermissionScope == (int)ScopeTypes.Owner) && maxAllowedUserScope == RoleManager.ANY_POSITIVE_SCOPE)
         {
             maxAllowedUserScope |= ScopeTypes.Owner;
         }
@@ -367,7 +368,7 @@ public partial class Users : UsersPage
     {
         var user = MMIdentity.Current.UserInfo;
 
-        var editPermissionScope = RoleManager.GetUserScope(user, PermissionTypes.Edit_Callouts);
+        var editPermissionScope = RoleManager.GetUserScope(user, PermissionTypes.EditCallout);
 
         TitleCalloutsView.TagList = new String[0] { };
         TitleCalloutsView.DataBind();
@@ -502,7 +503,7 @@ public partial class Users : UsersPage
                 if (RoleManager.HasEditTeamPermissions(MMIdentity.UserInfo, intSTID))
                 {
                     // Delete membership
-                    ServiceTeamDataManager.DeleteUserFromServiceTeam(CurrentID, intSTID, TeamUserTypes.User);
+                    ServiceTeamDataManager.DeleteUserFromServiceTeam(CurrentID, intSTID, TeamUserTypes.Member);
                     BindMembershipInfoToGridView();
                 }
             }
@@ -545,10 +546,10 @@ public partial class Users : UsersPage
                         Logger.LogDebugFormat("Getting available teams for User with ID '{0}'.", strUserId);
 
                         var userInfo = MMIdentity.Current.UserInfo;
-                        var scope = RoleManager.GetUserScope(userInfo, PermissionTypes.Edit_Teams);
+                        var scope = RoleManager.GetUserScope(userInfo, PermissionTypes.EditTeam);
                         var isGlobal = RoleManager.IsGlobalAdmin(page.GetSelectedRoleIDs());
 
-                        var selectedTenantIDs = TenantSelectionManager.GetSelectedTenantIDs(page.Session, EntityTypes.Customer)?.ToArray();
+                        var selectedTenantIDs = TenantSelectionManager.GetSelectedTenantIDs(page.Session, EntityTypes.User)?.ToArray();
                         arrayTeams = ServiceTeamDataManager.GetAvailableServiceTeamNames(userInfo.Id, scope, userInfo.IsGlobalAdmin(), strUserId, selectedTenantIDs, isGlobal, prefixText, count);
 
                         if (arrayTeams != null)
@@ -590,8 +591,8 @@ public partial class Users : UsersPage
 
         UserInfo user = MMIdentity.UserInfo;
 
-        var scope = RoleManager.GetLowestScope(RoleManager.GetPermissionScope(user, PermissionTypes.Edit_Teams),
-                                               RoleManager.GetPermissionScope(user, PermissionTypes.View_Teams));
+        var scope = RoleManager.GetLowestScope(RoleManager.GetPermissionScope(user, PermissionTypes.EditTeam),
+                                               RoleManager.GetPermissionScope(user, PermissionTypes.ViewTeam));
 
         List<ProfileMembershipInfo> userMemberships = ProfileDataManager.GetMembershipInfos(user.Id, scope, user.IsGlobalAdmin(), CurrentID);
 
@@ -641,12 +642,12 @@ public partial class Users : UsersPage
                     m_header.SetHeader(string.Format(Resources.UserMessages.ERROR_TEAMNAME_NOT_FOUND, strName),
                                        HeaderTypes.Error);
                 }
-                else if (!IsAlreadyTeamMember(nTeamId, strName, TeamUserTypes.User, CurrentID))
+                else if (!IsAlreadyTeamMember(nTeamId, strName, TeamUserTypes.Member, CurrentID))
                 {
                     // Check permissions
                     var isGlobal = RoleManager.IsGlobalAdmin(GetSelectedRoleIDs());
 
-                    var selectedTenantIDs = TenantSelectionManager.GetSelectedTenantIDs(Session, EntityTypes.Customer)?.ToArray();
+                    var selectedTenantIDs = TenantSelectionManager.GetSelectedTenantIDs(Session, EntityTypes.User)?.ToArray();
 
                     // The permission to add depends on the selected tenants and roles, not only on
                     // the team.
@@ -654,7 +655,7 @@ public partial class Users : UsersPage
                     {
                         try
                         {
-                            ServiceTeamDataManager.AddUserToServiceTeam(nTeamId, TeamUserTypes.User, CurrentID);
+                            ServiceTeamDataManager.AddUserToServiceTeam(nTeamId, TeamUserTypes.Member, CurrentID);
                         }
                         catch (ArgumentException arEx)
                         {
@@ -684,7 +685,7 @@ public partial class Users : UsersPage
 
         switch (userType)
         {
-            case TeamUserTypes.User:
+            case TeamUserTypes.Member:
                 exists = ServiceTeamDataManager.IsTeamMember(nTeamId, nProfileId);
                 break;
             case TeamUserTypes.Manager:

@@ -351,6 +351,17 @@ public partial class Users : UsersPage
         RebindContactAddresses();
     }
 
+    /// <summary>
+    /// Binds the contact addresses and the notification profiles to their repeaters.
+    /// </summary>
+    private void BindContactAddressTabAndNotificationProfilesTab()
+    {
+        m_repeaterContactAddresses.DataSource = MediaChainMediaInfosContactAddressesAll;
+        m_repeaterContactAddresses.DataBind();
+        m_repeaterNotificationProfiles.DataSource = NotificationProfileInfos;
+        m_repeaterNotificationProfiles.DataBind();
+    }
+
     private void RebindContactAddresses()
     {
         if (CurrentID > 0)
@@ -506,6 +517,8 @@ public partial class Users : UsersPage
         NotificationProfileInfoDefault = NotificationProfileInfos.Where(p => p.IsDefault == true).SingleOrDefault();
 
         MediaChainMediaInfosDb = m_contactMediaManager.GetAvailableMediaChainMediaTypeInfosWithAddresses(user, false, tenantIDs).ToArray();
+        // The contacts tab lists the stored addresses and the ones not saved yet.
+        MediaChainMediaInfosContactAddressesAll = MediaChainMediaInfosDb.Concat(MediaChainMediaInfosUnsaved).ToArray();
     }
 
     public NotificationProfileInfo[] NotificationProfileInfos { get; set; }

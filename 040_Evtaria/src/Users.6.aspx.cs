@@ -99,11 +99,11 @@ public partial class Users : UsersPage
                 m_mmTableUsers.DescriptionHeader.Title = Resources.StringTable.TABLE_TITLE_USER_OVERVIEW;
                 m_mmTableUsers.MessageOnEmptyTable = Resources.StringTable.PAGE_HEADER_NO_USERS_FOUND;
                 m_mmTableUsers.TableControlsToAppend =
-                    MMTable.TableControls.Navigation
-                    | MMTable.TableControls.ModifyRows;
+                    MMTable.TableControls.Pager
+                    | MMTable.TableControls.CheckboxSelectAll;
                 m_mmTableUsers.Style.Add("table-layout", "fixed");
 
-                if (ValidatePermission(MMIdentity.UserInfo, PermissionTypes.DeleteUsers, ScopeTypes.MyTenants) == false)
+                if (ValidatePermission(MMIdentity.UserInfo, PermissionTypes.EditUser, RoleManager.ANY_POSITIVE_SCOPE) == false)
                 {
                     m_mmTableUsers.EnableDeleteAll = false;
                 }
@@ -115,20 +115,20 @@ public partial class Users : UsersPage
                 m_mmTableUsers.ImageUrlAdd = "../images/user_new.png";
                 m_mmTableUsers.ImageUrlDelete = "../images/user_delete.png";
                 m_mmTableUsers.MenuItemDelete.ConfirmationString = Resources.StringTable.CONFIRM_DELETE_USER;
-                if (ValidatePermission(MMIdentity.UserInfo, PermissionTypes.AddUsers, ScopeTypes.Tenant))
+                if (ValidatePermission(MMIdentity.UserInfo, PermissionTypes.CreateUser, ScopeTypes.Tenant))
                 {
                     m_mmTableUsers.AddAdditionalMenuItem(m_mmTableUsers.MenuItemAdd);
                     m_mmTableUsers.MenuItemAdd.Name = Resources.StringTable.PAGE_TABLECONTROLS_BTN_ADD;
                     m_mmTableUsers.ImageUrlAdd = "../images/user_new.png";
                 }
 
-                if (ValidatePermission(MMIdentity.UserInfo, PermissionTypes.DeleteUsers, ScopeTypes.MyTenants))
+                if (ValidatePermission(MMIdentity.UserInfo, PermissionTypes.EditUser, RoleManager.ANY_POSITIVE_SCOPE))
                 {
-                    m_mmTableUsers.TableControlsToAppend = m_mmTableUsers.TableControlsToAppend | MMTable.TableControls.EditRows;
+                    m_mmTableUsers.TableControlsToAppend = m_mmTableUsers.TableControlsToAppend | MMTable.TableControls.DeleteButton;
                 }
 
                 //--OPTION 1 enhanced search
-                ScopeTypes? myScope = RoleManager.GetPermissionScope(MMIdentity.UserInfo, PermissionTypes.DeleteUsers);
+                ScopeTypes? myScope = RoleManager.GetPermissionScope(MMIdentity.UserInfo, PermissionTypes.EditUser);
                 // The total is counted under the caller's DeleteUsers scope, so a user without
                 // that permission in any scope sees zero records and an empty list rather than an
                 // error.
@@ -201,7 +201,7 @@ public partial class Users : UsersPage
                 }
 
                 List<ActionBarButtons> buttons = new List<ActionBarButtons>() { ActionBarButtons.Refresh };
-                if (ValidatePermission(MMIdentity.UserInfo, PermissionTypes.AddUsers, ScopeTypes.Tenant))
+                if (ValidatePermission(MMIdentity.UserInfo, PermissionTypes.CreateUser, ScopeTypes.Tenant))
                 {
                     if (isCalLimitReached)
                     {
@@ -214,7 +214,7 @@ public partial class Users : UsersPage
                     }
                 }
                 if (m_mmTableUsers.Paging.TotalRecordCount > 0 &&
-                    ValidatePermission(MMIdentity.UserInfo, PermissionTypes.DeleteUsers, ScopeTypes.MyTenants))
+                    ValidatePermission(MMIdentity.UserInfo, PermissionTypes.EditUser, RoleManager.ANY_POSITIVE_SCOPE))
                 {
                     buttons.Add(ActionBarButtons.Delete);
                 }
@@ -234,11 +234,11 @@ public partial class Users : UsersPage
             }
             catch (System.Data.Odbc.OdbcException exc)
             {
-                throw new WebUIException(WebUIException.MMErrors.ODBC_ERROR, exc);
+                throw new WebUIException(WebUIException.MMErrors.DatabaseGeneric, exc);
             }
             catch (Exception exc)
             {
-                throw new WebUIException(WebUIException.MMErrors.GENERIC_ERROR, exc);
+                throw new WebUIException(WebUIException.MMErrors.UnexpectedError, exc);
             }
         }
         catch (WebUIException exc)
@@ -288,7 +288,7 @@ public partial class Users : UsersPage
         {
             // An active user who is off duty with alerts off gets a distinct marker so they are
             // not mistaken for a user who will receive alerts.
-            bool isOffDutyNoAlerts = userInfo.Status == UserStatus.OffDuty_NoAlerts;
+            bool isOffDutyNoAlerts = userInfo.Status == UserStatus.AlertingUnavailable;
             panel.CssClass += isOffDutyNoAlerts ? " orangeCross" : " active";
             panel.ToolTip = isOffDutyNoAlerts
                 ? Resources.StringTable.ALERTS_OFF_TOOLTIP
@@ -464,7 +464,7 @@ public partial class Users : UsersPage
                     "A database error occurred while initializing the page '{0}'. Exception: {1}",
                     Request.Url,
                     Logger.FormatExceptionLogString(exc));
-                throw new WebUIException(WebUIException.MMErrors.GENERIC_DATABASE_ERROR, exc);
+                throw new WebUIException(WebUIException.MMErrors.DatabaseGeneric, exc);
             }
             catch (DataException exc)
             {
@@ -472,7 +472,7 @@ public partial class Users : UsersPage
                     "A database error occurred while initializing the page '{0}'. Exception: {1}",
                     Request.Url,
                     Logger.FormatExceptionLogString(exc));
-                throw new WebUIException(WebUIException.MMErrors.GENERIC_DATABASE_ERROR, exc);
+                throw new WebUIException(WebUIException.MMErrors.DatabaseGeneric, exc);
             }
             catch (Exception exc)
             {
@@ -480,7 +480,7 @@ public partial class Users : UsersPage
                     "An unexcepted error occurred while initializing the page '{0}'. Exception: {1}",
                     Request.Url,
                     Logger.FormatExceptionLogString(exc));
-                throw new WebUIException(WebUIException.MMErrors.GENERIC_ERROR, exc);
+                throw new WebUIException(WebUIException.MMErrors.UnexpectedError, exc);
             }
         }
         // Is thrown by the server.transfer() functions

@@ -19,6 +19,7 @@ using Evtaria.Models.Feeds;
 using Evtaria.Web;
 using Evtaria.Web.Helper;
 using Evtaria.Web.UI;
+using Evtaria.Web.UI.Roles;
 using Evtaria.Web.UI.Controls.DropDownMenu;
 using Evtaria.DataAccess.EA;
 using Evtaria.DataAccess.EA.Profiles;
@@ -361,7 +362,7 @@ public partial class Users : UsersPage
         if (this.textPassword.Visible && !string.IsNullOrEmpty(this.textPassword.Text) &&
             !this.textPassword.Text.Equals(DEFAULT_PWD) &&
             MMIdentity.ID == CurrentID &&
-            ValidatePermission(MMIdentity.UserInfo, PermissionTypes.PROFILEWRITE, ScopeTypes.ADMIN_PROFILE))
+            ValidatePermission(MMIdentity.UserInfo, PermissionTypes.EditUser, RoleManager.ANY_POSITIVE_SCOPE))
         {
             // check if exixtent user has a password
             MMPROFILE profile = ProfileDataManager.GetProfileById(CurrentID);
@@ -452,7 +453,7 @@ public partial class Users : UsersPage
         if (this.CurrentAction == StandardPageActions.edit ||
             (this.CurrentAction == StandardPageActions.add && UserAdded))
         {
-            strOldUserName = (String)ViewState[this.VIEWSTATE_KEY_OLDNAME];
+            strOldUserName = (String)ViewState[VIEWSTATE_KEY_OLDNAME];
             if (strOldUserName != null)
                 strOldUserName = strOldUserName.Trim();
         }
@@ -744,7 +745,7 @@ public partial class Users : UsersPage
             }
             catch (System.Data.Odbc.OdbcException ex)
             {
-                throw new WebUIException(WebUIException.MMErrors.ERROR_ODBCException, ex);
+                throw new WebUIException(WebUIException.MMErrors.DatabaseGeneric, ex);
             }
             catch (WebUIException ex)
             {
@@ -757,7 +758,7 @@ public partial class Users : UsersPage
             }
             catch (Exception ex)
             {
-                throw new WebUIException(WebUIException.MMErrors.ERROR_UNKOWN, ex);
+                throw new WebUIException(WebUIException.MMErrors.Unknown, ex);
             }
         }
         catch (WebUIException ex)

@@ -88,8 +88,8 @@ public partial class ConfigADPage : BasePageSlim
         // enough.
         if (!RoleManager.ValidatePermissions(MMIdentity.UserInfo, new List<PermissionRequirement>()
         {
-            new PermissionRequirement { Type = PermissionTypes.ModifyWorkload, Scope = ScopeTypes.System },
-            new PermissionRequirement { Type = PermissionTypes.ImportWorkload, Scope = ScopeTypes.System }
+            new PermissionRequirement { Type = PermissionTypes.EditADMappings, Scope = ScopeTypes.System },
+            new PermissionRequirement { Type = PermissionTypes.ImportAD, Scope = ScopeTypes.System }
         }, RequirementOperation.Or))
         {
             RedirectForInsufficientPermissions();
@@ -195,7 +195,7 @@ public partial class ConfigADPage : BasePageSlim
             Logger.LogDebug("START -- Saving data for page...");
 
             // 1) Save settings
-            if (ValidatePermissions(Evtaria.Web.Security.EnterpriseAlert.MMIdentity.Current.UserInfo, new PermissionRequirement { Type = PermissionTypes.ModifyWorkload, Scope = ScopeTypes.System }))
+            if (ValidatePermissions(Evtaria.Web.Security.EnterpriseAlert.MMIdentity.Current.UserInfo, new PermissionRequirement { Type = PermissionTypes.EditADMappings, Scope = ScopeTypes.System }))
             {
                 // The client does not supply the virtual directory; it is taken from the value
                 // captured in OnPageInit.
@@ -222,7 +222,7 @@ public partial class ConfigADPage : BasePageSlim
             }
 
             // 2) Save new teams
-            if (ValidatePermissions(Evtaria.Web.Security.EnterpriseAlert.MMIdentity.Current.UserInfo, new PermissionRequirement { Type = PermissionTypes.ImportWorkload, Scope = ScopeTypes.System }))
+            if (ValidatePermissions(Evtaria.Web.Security.EnterpriseAlert.MMIdentity.Current.UserInfo, new PermissionRequirement { Type = PermissionTypes.ImportAD, Scope = ScopeTypes.System }))
             {
                 // save new teams
                 Logger.LogDebug("Adding new teams to synchronize...");
@@ -657,7 +657,7 @@ public partial class ConfigADPage : BasePageSlim
                 if (principal != null)
                 {
                     var currentAuthenticationType = principal.AuthType;
-                    if (currentAuthenticationType == Evtaria.Web.Security.EnterpriseAlert.MMPrincipal.AuthenticationType.ActiveDirectory && mode == AuthenticationModes.ActiveDirectory ||
+                    if (currentAuthenticationType == Evtaria.Web.Security.EnterpriseAlert.MMPrincipal.AuthenticationType.ActiveDirectory && mode == AuthenticationModes.Active_Directory ||
                         currentAuthenticationType == Evtaria.Web.Security.EnterpriseAlert.MMPrincipal.AuthenticationType.Custom && mode == AuthenticationModes.None)
                     {
                         strRedirectUrl = null;

@@ -105,7 +105,7 @@ public class ConfigRouting : BasePage
         #region Initialize controls
 
         RoutingEntry.ViewState = ViewState;
-        var bbAvailable = MediaChannelManager.GetMediaChannelsForMediaType(MediaType.MediaTypes.Push, false);
+        var bbAvailable = MediaChannelManager.GetMediaChannelsForMediaType(MediaType.MediaTypes.Push, false, false);
         var bbFound = bbAvailable.Select(m => m.Device.Equals("BB")).Count() > 0;
         var wpFound = bbAvailable.Select(m => m.Device.Equals("WP")).Count() > 0;
         var IOSFound = bbAvailable.Select(m => m.Device.Equals("IOS")).Count() > 0;
@@ -127,7 +127,7 @@ public class ConfigRouting : BasePage
         {
             PushDevicesControl.Items.Add(new TreeListItem(Resources.StringTable.LABEL_DEVICE_ANDROID, "ANDROID"));
         }
-        if (MediaChannelManager.GetMediaChannelsForMediaType(MediaType.MediaTypes.PushIP, false).Exists(m => m.Device.Equals("CISCO")))
+        if (MediaChannelManager.GetMediaChannelsForMediaType(MediaType.MediaTypes.PushIP, false, false).Exists(m => m.Device.Equals("CISCO")))
         {
             PushIPDevicesControl.Items.Add(new TreeListItem(Resources.StringTable.LABEL_DEVICE_CISCO, "CISCO"));
         }
@@ -543,7 +543,8 @@ public class ConfigRouting : BasePage
 
         #region Checkbox
 
-        int nCellIndex = row.Cells.Add(new TableCell());
+        row.Cells.Add(new TableCell());
+        int nCellIndex = row.Cells.Count - 1;
         CheckBox checkBox = new CheckBox();
         checkBox.ID = "chk_TableItem " + routingEntry.ID.ToString();
         checkBox.CssClass = "Check";
@@ -554,7 +555,8 @@ public class ConfigRouting : BasePage
 
         MediaType.MediaTypes mediaType = routingEntry.MediaType;
 
-        nCellIndex = row.Cells.Add(new TableCell());
+        row.Cells.Add(new TableCell());
+        nCellIndex = row.Cells.Count - 1;
         Panel divImage = GetDivImage(MediaChannelManager.GetMediaTypeImage(mediaType));
         Panel divText = GetDivText(new HyperLink()
             {
@@ -609,7 +611,8 @@ public class ConfigRouting : BasePage
             strPrefixes = routingEntry.GetPrefixesAsString();
         }
 
-        nCellIndex = row.Cells.Add(new TableCell());
+        row.Cells.Add(new TableCell());
+        nCellIndex = row.Cells.Count - 1;
         // The text is shortened to fit 215 px, and the full value stays in the tooltip.
         row.Cells[nCellIndex].Text = StringFormatter.GetDisplayText(strPrefixes, new Unit(215, UnitType.Pixel));
         row.Cells[nCellIndex].ToolTip = strPrefixes;
@@ -618,7 +621,8 @@ public class ConfigRouting : BasePage
 
         #region Services
 
-        nCellIndex = row.Cells.Add(new TableCell());
+        row.Cells.Add(new TableCell());
+        nCellIndex = row.Cells.Count - 1;
 
         string strService = "";
         int nCountFailOver = 0;
@@ -671,7 +675,8 @@ public class ConfigRouting : BasePage
         row.Cells[nCellIndex].Text = StringFormatter.GetDisplayText(strService, new Unit(215, UnitType.Pixel));
         row.Cells[nCellIndex].ToolTip = strService;
 
-        nCellIndex = row.Cells.Add(new TableCell());
+        row.Cells.Add(new TableCell());
+        nCellIndex = row.Cells.Count - 1;
 
         if (nCountFailOver > 0)
         {
@@ -692,23 +697,28 @@ public class ConfigRouting : BasePage
         TableRow row = new TableRow();
         row.CssClass = CSS_CLASS_TABLE_ROW_HEADER;
 
-        int nCellIndex = row.Cells.Add(new TableCell());
+        row.Cells.Add(new TableCell());
+        int nCellIndex = row.Cells.Count - 1;
         row.Cells[nCellIndex].Style.Add(HtmlTextWriterStyle.Width, "17px");
 
-        nCellIndex = row.Cells.Add(new TableCell());
+        row.Cells.Add(new TableCell());
+        nCellIndex = row.Cells.Count - 1;
         row.Cells[nCellIndex].Text = Resources.StringTable.PAGE_TABLEHEADERS_NAME;
         row.Cells[nCellIndex].Style.Add(HtmlTextWriterStyle.Width, "120px");
         row.Cells[nCellIndex].Attributes.Add("orderID", "NAME");
 
-        nCellIndex = row.Cells.Add(new TableCell());
+        row.Cells.Add(new TableCell());
+        nCellIndex = row.Cells.Count - 1;
         row.Cells[nCellIndex].Text = Resources.StringTable.PAGE_TABLEHEADERS_PREFIXES;
         row.Cells[nCellIndex].Style.Add(HtmlTextWriterStyle.Width, "135px");
 
-        nCellIndex = row.Cells.Add(new TableCell());
+        row.Cells.Add(new TableCell());
+        nCellIndex = row.Cells.Count - 1;
         row.Cells[nCellIndex].Text = Resources.StringTable.PAGE_TABLEHEADERS_DEFAULT_SERVICE;
         row.Cells[nCellIndex].Style.Add(HtmlTextWriterStyle.Width, "140px");
 
-        nCellIndex = row.Cells.Add(new TableCell());
+        row.Cells.Add(new TableCell());
+        nCellIndex = row.Cells.Count - 1;
         row.Cells[nCellIndex].Text = Resources.StringTable.PAGE_TABLEHEADERS_FAIL_OVER_SERVICES;
         row.Cells[nCellIndex].Style.Add(HtmlTextWriterStyle.Width, "120px");
 
@@ -737,7 +747,7 @@ public class ConfigRouting : BasePage
                 #region Message master table
 
                 m_mmTablePropsHeader.DescriptionHeader.IsActive = true;
-                m_mmTablePropsHeader.DescriptionHeader.PagingInfos = DescriptionHeader.PagingInformations.Inactive;
+                m_mmTablePropsHeader.DescriptionHeader.PagingInfos = DescriptionHeader.PagingInformations.None;
                 m_mmTablePropsHeader.DescriptionHeader.Title = Resources.StringTable.PAGE_TABLE_TITLE_CONFIGURE_ROUTE;
 
                 #endregion
@@ -1486,7 +1496,7 @@ public class ConfigRouting : BasePage
         // Only services that the module manager offers for this media type and device, and that
         // the route does not already hold, are accepted. Typed text that matches none of them is
         // ignored.
-        if (!RoutingManager.GetAvailableModuleServices(mediaType, device, services, serviceIds).TryGetValue(serviceUI, out modSer))
+        if (!Evtaria.Web.UI.RoutingManager.GetAvailableModuleServices(mediaType, device, services, serviceIds).TryGetValue(serviceUI, out modSer))
         {
             return;
         }
@@ -1611,7 +1621,7 @@ public class ConfigRouting : BasePage
 
         #endregion
 
-        var serviceEndings = RoutingManager.GetAvailableModuleServices(mediaType, device, services, serviceIds).Keys.AsEnumerable<string>();
+        var serviceEndings = Evtaria.Web.UI.RoutingManager.GetAvailableModuleServices(mediaType, device, services, serviceIds).Keys.AsEnumerable<string>();
 
         if (!string.IsNullOrEmpty(prefixText))
         {

@@ -141,9 +141,9 @@ public partial class controls_PolicyAlertOptionsEdit : UserControl
         {
             // Custom alerts have no alerting time choice and always report plain Alerting.
             if (this.SelectedPolicyAlertType == PolicyAlertTypes.Custom)
-                return EAAlertingTimes.Alerting;
+                return EAAlertingTimes.Always;
 
-            return EnumHelper.ParseToEnum(m_alertingTimeSelection.SelectedValue, EAAlertingTimes.Alerting);
+            return EnumHelper.ParseToEnum(m_alertingTimeSelection.SelectedValue, EAAlertingTimes.Always);
         }
 
         set
@@ -1209,16 +1209,16 @@ public partial class controls_PolicyAlertOptionsEdit : UserControl
     {
         if (!this.ShowAlertTime)
         {
-            return this.SelectedPolicyProcedure == PolicyProcedures.OnCall ? EAAlertingTimes.OnCall : EAAlertingTimes.Alerting;
+            return this.SelectedPolicyProcedure == PolicyProcedures.OnCall ? EAAlertingTimes.OnCall : EAAlertingTimes.Always;
         }
 
         var alertingTime = this.SelectedAlertingTime;
         // While no param type is chosen, the selected procedure stands in for it in the
         // team-or-schedule check.
         if (!(this.SelectedDestinationParamType != DestinationParamTypes.Unknown ? PolicyUIManager.IsDestinationTeamOrSchedule(this.m_alertDestinationSelectionControl.SelectedItemType, this.SelectedDestinationParamType) : PolicyUIManager.IsDestinationTeamOrSchedule(m_alertDestinationSelectionControl.SelectedItemType, this.SelectedPolicyProcedure))
-            && alertingTime != EAAlertingTimes.Alerting)
+            && alertingTime != EAAlertingTimes.Always)
         {
-            alertingTime = EAAlertingTimes.Alerting;
+            alertingTime = EAAlertingTimes.Always;
         }
         if (this.SelectedPolicyProcedure == PolicyProcedures.OnCall)
         {
@@ -1239,7 +1239,7 @@ public partial class controls_PolicyAlertOptionsEdit : UserControl
         // checked box counts only when its option would currently be visible.
         if (this.PolicyXslDestination == this.PolicyXsl.PrimaryDestination)
         {
-            var delay = EADelayAlertUntil.None;
+            var delay = EADelayAlertUntil.NoDelay;
 
             if (PolicyUIManager.IsWaitUntilNextBusinessHoursVisible(this.SelectedPolicyAlertType, this.SelectedDestinationAccountType, this.SelectedDestinationParamType, this.SelectedPolicyProcedure, alertingTime, true) && m_chkRetainAlertsUntilBusinessHours.Checked)
             {
@@ -1248,7 +1248,7 @@ public partial class controls_PolicyAlertOptionsEdit : UserControl
 
             if (PolicyUIManager.IsWaitUntilNextTeamInScheduleVisible(this.SelectedPolicyAlertType, this.SelectedDestinationAccountType, this.SelectedDestinationParamType, this.SelectedPolicyProcedure, alertingTime, true) && m_chkRetainAlertsUntilNextTeamInSchedule.Checked)
             {
-                delay |= EADelayAlertUntil.NextTeamInduty;
+                delay |= EADelayAlertUntil.NextTeamInSchedule;
             }
 
             policyXsl.DelayAlertUntil = delay;
@@ -1257,7 +1257,7 @@ public partial class controls_PolicyAlertOptionsEdit : UserControl
         //set basic types
         this.PolicyXslDestination.WorkflowType = PolicyManager.ConvertToRecipientType(this.m_alertDestinationSelectionControl.SelectedPolicyAddressType, this.SelectedPolicyProcedure, EABroadcastOptions.None, this.SelectedDestinationParamType);
         this.PolicyXslDestination.EscalateToManager = this.m_checkboxEscalateToManager.Checked && !OnlyBasicMessagesAllowed && PolicyUIManager.IsEscalateToManagerVisible(this.SelectedPolicyAlertType, this.m_alertDestinationSelectionControl.SelectedItemType, (this.SelectedDestinationParamType != DestinationParamTypes.Unknown) ? this.SelectedDestinationParamType : PolicyUIManager.GetParamTypeForAccountType(this.m_alertDestinationSelectionControl.SelectedItemType), this.SelectedPolicyProcedure, alertingTime, m_checkboxUseOnCallOutsideBusinessHours.Checked);
-        this.PolicyXslDestination.ScheduleOptions = (m_checkboxUseOnCallOutsideBusinessHours.Checked && PolicyUIManager.IsDestinationSchedule(this.m_alertDestinationSelectionControl.SelectedItemType, this.SelectedDestinationParamType) && this.SelectedPolicyProcedure != PolicyProcedures.OnCall) ? EAMultiTeamScheduleOptions.OnCallOutsideBusinessHours : EAMultiTeamScheduleOptions.None;
+        this.PolicyXslDestination.ScheduleOptions = (m_checkboxUseOnCallOutsideBusinessHours.Checked && PolicyUIManager.IsDestinationSchedule(this.m_alertDestinationSelectionControl.SelectedItemType, this.SelectedDestinationParamType) && this.SelectedPolicyProcedure != PolicyProcedures.OnCall) ? EAMultiTeamScheduleOptions.UseOnCallOutsideBusinessHours : EAMultiTeamScheduleOptions.None;
 
         PolicyDestinationTypes destinationType = PolicyManager.ConvertRecipientTypeToPolicyDestinationType(this.PolicyXslDestination.WorkflowType);
         // The Custom check cannot be true here, because this method only runs for the Default
@@ -1389,11 +1389,11 @@ public partial class controls_PolicyAlertOptionsEdit : UserControl
         {
             var broadcastOptions = EABroadcastOptions.None;
             if (this.BroadcastRequirementTypeSet == BroadcastRequirements.TotalNumber)
-                broadcastOptions |= EABroadcastOptions.IsTotalNumber;
+                broadcastOptions |= EABroadcastOptions.UseTotalNumbersForMinDeliveriesAndAcks;
             // An empty or invalid requirement box is stored as 0. Feed destinations store the
             // requirement type directly. Broadcast and cloud team store it as the IsTotalNumber
             // option.
-            PolicyXslDestination.SetBroadcastWorkflow(this.SelectedWorkflow, this.SelectedBroadcastRequirementValue ?? 0, broadcastOptions);
+            PolicyXslDestination.SetBroadcastWorkflow((WorkflowActionsBroadcast)this.SelectedWorkflow, this.SelectedBroadcastRequirementValue ?? 0, broadcastOptions);
         }
         else if (PolicyXslDestination.WorkflowType == RecipientTypes.Feed)
         {
@@ -1409,7 +1409,7 @@ public partial class controls_PolicyAlertOptionsEdit : UserControl
 
     private EAAlertNotificationRecipientTypes ToXsl_GetNotificationsOnChange()
     {
-        EAAlertNotificationRecipientTypes notificationsOnChange = EAAlertNotificationRecipientTypes.None;
+        EAAlertNotificationRecipientTypes notificationsOnChange = EAAlertNotificationRecipientTypes.Nobody;
 
         var uiItems = m_notificationsSelectionControl.SelectedValues;
         bool isSystemEvent = this.SelectedProvider?.ProviderType == EventProviderTypes.System;
@@ -1514,7 +1514,7 @@ public partial class controls_PolicyAlertOptionsEdit : UserControl
         // Precedence is Announcement, then OnCallIfAssignmentExists, then OnCall. For example, a
         // stored value of OnCall | Announcement loads as Announcement. GetAlertingTimeForXsl adds
         // the OnCall flag back for the OnCall procedure.
-        var xslAlertingTime = EAAlertingTimes.Alerting;
+        var xslAlertingTime = EAAlertingTimes.Always;
         if (XslAlertingTime.HasValue)
         {
             if ((XslAlertingTime.Value & EAAlertingTimes.Announcement) == EAAlertingTimes.Announcement)
@@ -1564,11 +1564,11 @@ public partial class controls_PolicyAlertOptionsEdit : UserControl
         // This reads the on-call-outside-business-hours checkbox before the line below loads it.
         // At this point it still holds the value from the reset, false.
         m_checkboxEscalateToManager.Checked = PolicyXslDestination.EscalateToManager && !bOnlyBasicMsgsAllowed && PolicyUIManager.IsEscalateToManagerVisible(PolicyAlertTypes.Default, this.m_alertDestinationSelectionControl.SelectedItemType, this.SelectedDestinationParamType != DestinationParamTypes.Unknown ? this.SelectedDestinationParamType : PolicyUIManager.GetParamTypeForAccountType(this.m_alertDestinationSelectionControl.SelectedItemType), procedure, xslAlertingTime, bUseOnCallOutsideBusinessHoursVisible && m_checkboxUseOnCallOutsideBusinessHours.Checked);
-        m_checkboxUseOnCallOutsideBusinessHours.Checked = (PolicyXslDestination.ScheduleOptions & EAMultiTeamScheduleOptions.OnCallOutsideBusinessHours) > 0 && PolicyUIManager.IsDestinationSchedule(this.m_alertDestinationSelectionControl.SelectedItemType, this.SelectedDestinationParamType) && this.SelectedPolicyProcedure != PolicyProcedures.OnCall;
+        m_checkboxUseOnCallOutsideBusinessHours.Checked = (PolicyXslDestination.ScheduleOptions & EAMultiTeamScheduleOptions.UseOnCallOutsideBusinessHours) > 0 && PolicyUIManager.IsDestinationSchedule(this.m_alertDestinationSelectionControl.SelectedItemType, this.SelectedDestinationParamType) && this.SelectedPolicyProcedure != PolicyProcedures.OnCall;
 
         m_chkRetainAlertsUntilBusinessHours.Checked = PolicyXsl.DelayAlertUntil.HasFlag(EADelayAlertUntil.NextBusinessHours);
 
-        m_chkRetainAlertsUntilNextTeamInSchedule.Checked = PolicyXsl.DelayAlertUntil.HasFlag(EADelayAlertUntil.NextTeamInduty);
+        m_chkRetainAlertsUntilNextTeamInSchedule.Checked = PolicyXsl.DelayAlertUntil.HasFlag(EADelayAlertUntil.NextTeamInSchedule);
 
         var severity = PolicyXslDestination.AlertSeverity;
         // A stored "use event severity" value is only meaningful when the provider offers that
@@ -1680,7 +1680,7 @@ public partial class controls_PolicyAlertOptionsEdit : UserControl
         this.BroadcastRequirementValueSet = null;
         if (PolicyXslDestination.WorkflowType == RecipientTypes.broadcast || PolicyXslDestination.WorkflowType == RecipientTypes.CloudTeam || PolicyXslDestination.WorkflowType == RecipientTypes.Feed)
         {
-            if ((PolicyXslDestination.BroadcastOptions & EABroadcastOptions.IsTotalNumber) == 0)
+            if ((PolicyXslDestination.BroadcastOptions & EABroadcastOptions.UseTotalNumbersForMinDeliveriesAndAcks) == 0)
             {
                 int nBroadcastRequirementValue = 0;
                 if (PolicyXslDestination.BroadcastPercentages != -1)
@@ -2241,10 +2241,10 @@ public partial class controls_PolicyAlertOptionsEdit : UserControl
 
         if (!PolicyUIManager.IsAlertingTimesFieldApplicable(this.SelectedPolicyAlertType, this.SelectedDestinationAccountType, this.SelectedDestinationParamType, selectedPolicyProcedure))
         {
-            return EAAlertingTimes.Alerting;
+            return EAAlertingTimes.Always;
         }
 
-        if(selectedPolicyProcedure == PolicyProcedures.OnCall && selectedAlertingTime == EAAlertingTimes.Alerting)
+        if(selectedPolicyProcedure == PolicyProcedures.OnCall && selectedAlertingTime == EAAlertingTimes.Always)
         {
             return EAAlertingTimes.OnCall;
         }
@@ -2252,7 +2252,7 @@ public partial class controls_PolicyAlertOptionsEdit : UserControl
         {
             if( selectedAlertingTime == EAAlertingTimes.OnCall)
             {
-                return EAAlertingTimes.Alerting;
+                return EAAlertingTimes.Always;
             }
         }
 
@@ -2261,7 +2261,7 @@ public partial class controls_PolicyAlertOptionsEdit : UserControl
 
     private void UpdateAlertingTime()
     {
-        var eAlertingTimes = EnumHelper.ParseToEnum(m_alertingTimeSelection.SelectedValue, EAAlertingTimes.Alerting);
+        var eAlertingTimes = EnumHelper.ParseToEnum(m_alertingTimeSelection.SelectedValue, EAAlertingTimes.Always);
         eAlertingTimes = GetApplicableAlertingTimes(this.SelectedPolicyDestinationAddressType, this.SelectedPolicyProcedure, eAlertingTimes);
         this.SetSelectedAlertingTime(eAlertingTimes);
     }

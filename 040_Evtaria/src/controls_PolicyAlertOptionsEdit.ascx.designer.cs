@@ -4,7 +4,7 @@ public partial class controls_PolicyAlertOptionsEdit
     protected global::Evtaria.Web.UI.Controls.PopupSelection.PopupControl m_alertScriptSelectionControl;
     protected global::Evtaria.Web.UI.Controls.Validators.GroupedFieldValidator m_alertScriptValidator;
     protected global::Evtaria.Web.UI.Controls.PopupSelection.PopupControl m_alertTypeSelectionControl;
-    protected global::System.Web.UI.WebControls.DropDownList m_alertingTimeSelection;
+    protected global::Evtaria.Web.UI.Controls.PopupSelection.PopupControl m_alertingTimeSelection;
     protected global::Evtaria.Web.UI.Controls.PopupSelection.PopupControl m_channelSelectionControl;
     protected global::System.Web.UI.WebControls.CheckBox m_checkboxAlertRepeat;
     protected global::System.Web.UI.WebControls.CheckBox m_checkboxEscalateToManager;
@@ -67,4 +67,7 @@ public partial class controls_PolicyAlertOptionsEdit
     protected global::Evtaria.Web.UI.Controls.Validators.GroupedFieldValidator m_validatorRepeatMaxIterations;
     protected global::System.Web.UI.WebControls.CustomValidator m_validatorValidDestination;
     protected global::Evtaria.Web.UI.Controls.PopupSelection.PopupControl m_workflowSelectionControl;
+    protected global::System.Web.UI.HtmlControls.HtmlGenericControl m_divTimes;
+    protected global::System.Web.UI.HtmlControls.HtmlGenericControl m_divTimesProcedure;
+    protected global::Evtaria.Web.UI.ExtendedDialogTable m_exTableAlertOptions;
 }

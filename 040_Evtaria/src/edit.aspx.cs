@@ -123,7 +123,7 @@ public partial class CalloutsEditPage : Evtaria.Web.UI.DetailsPage, IPostBackEve
             get
             {
                 return Data != null
-                        ? Data.Policy.DestinationType.ConvertEnum(Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.Undefined)
+                        ? Data.Policy.DestinationType.ParseToEnum(Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.Undefined)
                     : Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.Undefined;
             }
         }
@@ -192,7 +192,7 @@ public partial class CalloutsEditPage : Evtaria.Web.UI.DetailsPage, IPostBackEve
 
             // A policy with the CreateConferenceOnVoice flag always shows as VoiceConference,
             // whatever the workflow type.
-            if ((primary.BroadcastOptions & EABroadcastOptions.CreateConferenceOnVoice) != 0)
+            if ((primary.BroadcastOptions & EABroadcastOptions.CreateConference) != 0)
             {
                 procedure = PolicyProcedures.VoiceConference;
             }
@@ -627,7 +627,7 @@ public partial class CalloutsEditPage : Evtaria.Web.UI.DetailsPage, IPostBackEve
             // postbacks keep the client's unsaved edits.
             if (!IsPostBack || string.IsNullOrEmpty(m_calloutField.Value))
             {
-                CalloutManager.SetCalloutDestinationIcons(callout);
+                CalloutManager.SetCalloutDestinationIcons(callout, 16);
                 m_calloutField.Value = new JavaScriptSerializer().Serialize(callout);
             }
             SetPageHeadline(callout.Name);
@@ -728,7 +728,7 @@ public partial class CalloutsEditPage : Evtaria.Web.UI.DetailsPage, IPostBackEve
 
                         if (popupNotificationChannel.SelectedValue == PolicyProcedures.VoiceConference.ToString())
                         {
-                            var list = new List<TreeListItem>();
+                            var list = new List<Evtaria.Web.UI.Controls.PopupSelection.TreeListItem>();
                             foreach (var item in popupNotificationMethod.AllItems)
                             {
                                 // In conference mode only channels whose value contains "voice"
@@ -744,7 +744,7 @@ public partial class CalloutsEditPage : Evtaria.Web.UI.DetailsPage, IPostBackEve
                                     list.Add(item);
                                 }
                             }
-                            data.PolicyXSL.PrimaryDestination.NotificationsOnAlertStatusChange = Evtaria.Xml.Meta.EnterpriseAlert.EAAlertNotificationRecipientTypes.None;
+                            data.PolicyXSL.PrimaryDestination.NotificationsOnAlertStatusChange = Evtaria.Xml.Meta.EnterpriseAlert.EAAlertNotificationRecipientTypes.Nobody;
                             // When the current channel is not a voice channel, the first voice
                             // item with no children becomes the channel, and the change is written
                             // to the policy at once. If there is no such leaf, the channel stays
@@ -1225,11 +1225,11 @@ public partial class CalloutsEditPage : Evtaria.Web.UI.DetailsPage, IPostBackEve
             EABroadcastOptions options = policyViewData.PolicyXSL.PrimaryDestination.BroadcastOptions;
             if (procedure == PolicyProcedures.VoiceConference)
             {
-                options = EABroadcastOptions.CreateConferenceOnVoice | EABroadcastOptions.MinRequiredValueIsTotal;
+                options = EABroadcastOptions.CreateConference | EABroadcastOptions.UseTotalNumbersForMinDeliveriesAndAcks;
             }
             else
             {
-                options &= ~EABroadcastOptions.CreateConferenceOnVoice;
+                options &= ~EABroadcastOptions.CreateConference;
             }
 
             policyViewData.PolicyXSL.PrimaryDestination.WorkflowType = PolicyManager.ConvertToRecipientType(
@@ -1263,20 +1263,20 @@ public partial class CalloutsEditPage : Evtaria.Web.UI.DetailsPage, IPostBackEve
                 // Broadcast defaults are applied only when the threshold was never set (-1 for the
                 // active percentage or total) or the options switch from percentage to total. A
                 // threshold the user already set is kept.
-                if ((!destination.BroadcastOptions.HasFlag(EABroadcastOptions.MinRequiredValueIsTotal)
+                if ((!destination.BroadcastOptions.HasFlag(EABroadcastOptions.UseTotalNumbersForMinDeliveriesAndAcks)
                         && destination.BroadcastPercentages == -1)
                     ||
-                    ((destination.BroadcastOptions.HasFlag(EABroadcastOptions.MinRequiredValueIsTotal)
+                    ((destination.BroadcastOptions.HasFlag(EABroadcastOptions.UseTotalNumbersForMinDeliveriesAndAcks)
                         && destination.BroadcastTotalNumber == -1)
-                    || (!destination.BroadcastOptions.HasFlag(EABroadcastOptions.MinRequiredValueIsTotal) 
-                        && options.HasFlag(EABroadcastOptions.MinRequiredValueIsTotal))))
+                    || (!destination.BroadcastOptions.HasFlag(EABroadcastOptions.UseTotalNumbersForMinDeliveriesAndAcks) 
+                        && options.HasFlag(EABroadcastOptions.UseTotalNumbersForMinDeliveriesAndAcks))))
                 {
                     //Only update if broadcast hasnt been set or type (total/percent changed.
                     if (destination.BroadcastWorkflowAction == WorkflowActionsBroadcast.MinRequiredAcknowledgements)
                     {
                         if (AlertSettings.BroadcastMinRequiredAcknowledgementsType == BroadcastRequirements.TotalNumber)
                         {
-                            options |= EABroadcastOptions.MinRequiredValueIsTotal;
+                            options |= EABroadcastOptions.UseTotalNumbersForMinDeliveriesAndAcks;
                         }
 
                         if (AlertSettings.BroadcastMinRequiredAcknowledgements.HasValue)
@@ -1291,7 +1291,7 @@ public partial class CalloutsEditPage : Evtaria.Web.UI.DetailsPage, IPostBackEve
                     {
                         if (AlertSettings.BroadcastMinRequiredDeliveriesType == BroadcastRequirements.TotalNumber)
                         {
-                            options |= EABroadcastOptions.MinRequiredValueIsTotal;
+                            options |= EABroadcastOptions.UseTotalNumbersForMinDeliveriesAndAcks;
                         }
 
                         if (AlertSettings.BroadcastMinRequiredDeliveries != null)
@@ -1307,7 +1307,7 @@ public partial class CalloutsEditPage : Evtaria.Web.UI.DetailsPage, IPostBackEve
             else if (procedure == PolicyProcedures.Feed)
             {
                 var destination = policyViewData.PolicyXSL.PrimaryDestination;
-                BroadcastRequirements requirmentType = (destination.BroadcastOptions.HasFlag(EABroadcastOptions.MinRequiredValueIsTotal)) ?
+                BroadcastRequirements requirmentType = (destination.BroadcastOptions.HasFlag(EABroadcastOptions.UseTotalNumbersForMinDeliveriesAndAcks)) ?
                     BroadcastRequirements.TotalNumber : BroadcastRequirements.Percentage;
 
                 int requirementValue = requirmentType == BroadcastRequirements.TotalNumber
@@ -1437,7 +1437,7 @@ public partial class CalloutsEditPage : Evtaria.Web.UI.DetailsPage, IPostBackEve
             case AccountTypes.Feed:
                 destinationType = PolicyAddressTypes.feed;
                 break;
-            case AccountTypes.User:
+            case AccountTypes.Profile:
                 destinationType = PolicyAddressTypes.user;
                 break;
             case AccountTypes.Schedule:
@@ -1615,9 +1615,9 @@ public partial class CalloutsEditPage : Evtaria.Web.UI.DetailsPage, IPostBackEve
             policy.EventProvider = eventProvider;
         }
 
-        policy.PolicyType = Evtaria.DataAccess.EA.Policies.PolicyTypes.Callout;
+        policy.PolicyType = (int)Evtaria.DataAccess.EA.Policies.PolicyTypes.Callout;
 
-        policy.ID = PolicyManager.InsertPolicy(policy, MMIdentity.ID);
+        policy.ID = PolicyManager.InsertPolicy(policy, MMIdentity.ID, null);
 
         // Each co-owner except the creator gets SelectExecute on the new policy, so the policy
         // matches the rights they already have on the callout.
@@ -1627,7 +1627,7 @@ public partial class CalloutsEditPage : Evtaria.Web.UI.DetailsPage, IPostBackEve
             {
                 Evtaria.Common.Definitions.Permissions accessRight = Evtaria.Common.Definitions.Permissions.SelectExecute;
                 AccessControlManager.InsertPermission(policy.AccessControlItemID.Value,
-                    AccountType.USER, ownership.Data.Profile.ID, (int)accessRight);
+                    AccountType.Profile, ownership.Data.Profile.ID, (int)accessRight);
             }
         }
 
@@ -1942,12 +1942,12 @@ public partial class CalloutsEditPage : Evtaria.Web.UI.DetailsPage, IPostBackEve
             if (policyViewData.Policy.AccessControlItemID != null)
             {
                 AccessControlManager.InsertPermission(policyViewData.Policy.AccessControlItemID.Value,
-                    AccountType.USER, profile.ID, (int)accessRight);
+                    AccountType.Profile, profile.ID, (int)accessRight);
             }
         }
 
         AccessControlManager.InsertPermission(Item.AccessControlItemID,
-            AccountType.USER, profile.ID, (int)accessRight);
+            AccountType.Profile, profile.ID, (int)accessRight);
 
         m_gridViewOwnership.DataBind();
     }

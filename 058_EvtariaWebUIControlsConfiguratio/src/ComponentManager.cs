@@ -303,13 +303,22 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
         /// </summary>
         public Dictionary<string, ConfigItemList> GetComponentsItemLists(ComponentInformation componentInformation)
         {
+            return GetComponentsItemLists(componentInformation, false);
+        }
+
+        /// <summary>
+        /// As above; with bRequestConfig the module is asked anew instead of the configuration
+        /// received before being used.
+        /// </summary>
+        public Dictionary<string, ConfigItemList> GetComponentsItemLists(ComponentInformation componentInformation, bool bRequestConfig)
+        {
             string strQueue = GetConfigMessageQueue(componentInformation.Name);
             if (strQueue == null)
                 return null;
             using (ConfigManager configManager = new ConfigManager())
             {
                 configManager.RequestTimeout = RequestTimeout;
-                Dictionary<string, ConfigItemList> dictLists = configManager.Init(strQueue, false) ? configManager.GetConfigItemLists(componentInformation.Name, false) : null;
+                Dictionary<string, ConfigItemList> dictLists = configManager.Init(strQueue, false) ? configManager.GetConfigItemLists(componentInformation.Name, bRequestConfig) : null;
                 if (dictLists == null)
                     LastError = configManager.LastError;
                 return dictLists;

@@ -319,6 +319,23 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
             return LoadConfiguration(strComponentName, bRequestConfig) ? m_configuration.GlobalItems : null;
         }
 
+        /// <summary>
+        /// As above, waiting at most the given time for the component's answer.
+        /// </summary>
+        public Dictionary<string, ConfigItemGlobal> GetConfigGlobalItems(string strComponentName, bool bRequestConfig, TimeSpan requestTimeout)
+        {
+            TimeSpan previousTimeout = RequestTimeout;
+            RequestTimeout = requestTimeout;
+            try
+            {
+                return GetConfigGlobalItems(strComponentName, bRequestConfig);
+            }
+            finally
+            {
+                RequestTimeout = previousTimeout;
+            }
+        }
+
         public Dictionary<string, ConfigItemList> GetConfigItemLists(string strComponentName, bool bRequestConfig)
         {
             return LoadConfiguration(strComponentName, bRequestConfig) ? m_configuration.ItemLists : null;

@@ -30,8 +30,6 @@ namespace Evtaria.Web.UI.Controls.MessageMasterTable
       ItemRange = 1,
       ItemCount = 2,
       PageRange = 4,
-      Inactive = 5,
-      NoPaging = 6,
     }
 
     #endregion

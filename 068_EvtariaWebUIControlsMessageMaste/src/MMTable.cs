@@ -51,10 +51,10 @@ namespace Evtaria.Web.UI.Controls.MessageMasterTable
 			CloseButton				= 1 << 7,
 			MenuAdditionalControls	= 1 << 8,
 			All						= CheckboxSelectAll | DeleteButton | AddButton | RefreshButton | SaveButton | BackButton | SendButton | CloseButton,
-			Menu = 0x10,
-			Pager = 0x20,
-			ShowOnlyAdditionalMenu = 0x40,
-			Title = 0x80,
+			Menu = 1 << 9,
+			Pager = 1 << 10,
+			ShowOnlyAdditionalMenu = 1 << 11,
+			Title = 1 << 12,
 		};
 		#endregion
 

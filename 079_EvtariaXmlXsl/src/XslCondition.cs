@@ -151,8 +151,6 @@ namespace Evtaria.Xml.Xsl
             ConIText = 0x40000,
             ConRegExp = 0x80000,
             ConText = 0x100000,
-            Equal = 0x200000,
-            NOT_SET = 0x400000,
             StringIfEqual = 0x800000,
             StringIfEqualNot = 0x1000000,
         };

@@ -1,10 +1,10 @@
 // Stands in for the Enterprise Alert server's "Internal MQ Manager", which the modules ask for
 // their settings on start and hand their events to; the server is not part of this code. A plain
 // stand-in: on each module queue it is given it answers GetModuleSettings with the same settings
-// (the MMEA database connection string, no licence), and prints every other message a module
-// hands on. Each line it reads from its standard input is a message the server sends to the
-// first module queue (e.g. an event for a channel module to hand on). A queue given as
-// "web:NAME" is a web service's: the web services are the client side of their queue, so the
+// (the MMEA database connection string, "Licensed" 0 and no licence), and prints every other
+// message a module hands on. Each line it reads from its standard input is a message the server
+// sends to the first module queue (e.g. an event for a channel module to hand on). A queue given
+// as "web:NAME" is a web service's: the web services are the client side of their queue, so the
 // stand-in takes the server side there.
 using System;
 using System.Collections.Generic;
@@ -79,6 +79,7 @@ namespace ServerStandIn
                 string strModule = xmlMessage.GetNodeValue("mm_message/mm_header/@service_from");
                 CXMLMessage xmlSettings = CXMLMessage.CreateCommandMessage(0, CXMLMessage.CreateModuleAddress("Internal MQ Manager"), strModule, "ModuleSettings");
                 xmlSettings.PutCommandParameter("DBConnectionString", strDBConnectionString);
+                xmlSettings.PutCommandParameter("Licensed", "0");
                 connection.SendMessage(xmlSettings);
                 Console.WriteLine("Module settings sent to {0}.", strModule);
             }

@@ -104,9 +104,24 @@ namespace WebHostStandIn
         public override string GetServerName() { return Request.Url.Host; }
         public override string GetAppPath() { return "/"; }
         public override string GetAppPathTranslated() { return m_strRoot; }
-        public override string GetFilePath() { return GetUriPath(); }
-        public override string GetFilePathTranslated() { return MapPath(GetUriPath()); }
-        public override string GetPathInfo() { return ""; }
+        public override string GetFilePath() { return GetUriPath().Substring(0, PathInfoStart()); }
+        public override string GetFilePathTranslated() { return MapPath(GetFilePath()); }
+        public override string GetPathInfo() { return GetUriPath().Substring(PathInfoStart()); }
+
+        /// <summary>
+        /// Where the path info begins: after the first part of the path that is a file of the site
+        /// ("/pages/Login.aspx/CompleteLogin": a page method of Login.aspx); the path's end if none is.
+        /// </summary>
+        private int PathInfoStart()
+        {
+            string strPath = GetUriPath();
+            for (int nSlash = strPath.IndexOf('/', 1); nSlash > 0; nSlash = strPath.IndexOf('/', nSlash + 1))
+            {
+                if (File.Exists(MapPath(strPath.Substring(0, nSlash))))
+                    return nSlash;
+            }
+            return strPath.Length;
+        }
         public override string MapPath(string strVirtualPath)
         {
             return Path.Combine(m_strRoot, strVirtualPath.TrimStart('/').Replace('/', Path.DirectorySeparatorChar));
@@ -187,7 +202,7 @@ namespace WebHostStandIn
                         response.ContentType = header.Value;
                     else if (!header.Key.Equals("Content-Length", StringComparison.OrdinalIgnoreCase)
                              && !header.Key.Equals("Transfer-Encoding", StringComparison.OrdinalIgnoreCase))
-                        response.AddHeader(header.Key, header.Value);
+                        response.AppendHeader(header.Key, header.Value);    // each cookie a Set-Cookie of its own
                 }
                 response.ContentLength64 = m_Body.Length;
                 m_Body.WriteTo(response.OutputStream);

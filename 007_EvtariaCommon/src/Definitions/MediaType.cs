@@ -35,7 +35,13 @@ namespace Evtaria.Common.Definitions
             MFax = 0x40000,
             MUnknown = 0x80000,
             StarBurst = 0x100000,
-            TicketMessage = 0x200000
+            TicketMessage = 0x200000,
+            AlarmClientHTML = 0x400000,
+            AlarmClientXML = 0x800000,
+            AllUserDefinedMessages = 0x1000000,
+            EADriver = 0x2000000,
+            FilterText = 0x4000000,
+            Jalrolio = 0x8000000,
         }
 
         public const string ROUTING_MODULE = "Routing";
@@ -71,6 +77,24 @@ namespace Evtaria.Common.Definitions
         public string ToRoutingService()
         {
             return GetRoutingService(Type, Site);
+        }
+
+        /// <summary>
+        /// The routing service of the media type without a site, e.g. "/Routing/VTS".
+        /// </summary>
+        public string DefaultPath
+        {
+            get { return GetRoutingService(Type, null); }
+        }
+
+        /// <summary>
+        /// The entry of the list for the media type; a new one without a site when the list has
+        /// none.
+        /// </summary>
+        public static MediaType GetMediaTypeByMedia(MediaTypes mediaType, System.Collections.Generic.IEnumerable<MediaType> mediaTypes)
+        {
+            MediaType found = mediaTypes == null ? null : mediaTypes.FirstOrDefault(m => m.Type == mediaType);
+            return found ?? new MediaType(mediaType);
         }
 
         /// <summary>

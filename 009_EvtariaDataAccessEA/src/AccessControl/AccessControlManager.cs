@@ -404,6 +404,34 @@ namespace Evtaria.DataAccess.EA.AccessControl
             }
         }
 
+        /// <summary>
+        /// The permissions on the entity that the user may see, as GetPermissionsCount counts them,
+        /// each with the profile it is granted to; a page of them when a start and a count are
+        /// given.
+        /// </summary>
+        public static System.Collections.Generic.List<AccessControlListOverviewInfo> GetPermissions(int userId, bool isGSA, int entityId, EntityTypes entityType, int accessItemId, int? nStartRowIndex, int? nMaximumRows)
+        {
+            using (MMEADataContext dataContext = GetDataContext())
+            {
+                IQueryable<AccessControlList> query = GetPermissionsQuery(dataContext, userId, isGSA, entityId, entityType, accessItemId).OrderBy(acl => acl.AccountID);
+                if (nStartRowIndex.HasValue)
+                    query = query.Skip(nStartRowIndex.Value);
+                if (nMaximumRows.HasValue)
+                    query = query.Take(nMaximumRows.Value);
+
+                var result = new System.Collections.Generic.List<AccessControlListOverviewInfo>();
+                foreach (AccessControlList acl in query.ToList())
+                {
+                    result.Add(new AccessControlListOverviewInfo
+                    {
+                        AccessControlList = acl,
+                        Profile = Profiles.Profile.FromMMPROFILE(dataContext.MMPROFILEs.FirstOrDefault(p => p.ID == acl.AccountID))
+                    });
+                }
+                return result;
+            }
+        }
+
         public static int GetPermissionsCount(int userId, bool isGSA, int entityId, EntityTypes entityType, int accessItemId)
 		{
 			using (MMEADataContext dataContext = GetDataContext())

@@ -1681,6 +1681,28 @@ namespace Evtaria.DataAccess.EA.AccessControl
             }
         }
 
+        /// <summary>
+        /// The active profiles (PROFACTIVE 1) that hold an administrator role, leaving out the
+        /// given profiles (those about to be deleted), so 0 means none would be left.
+        /// </summary>
+        public static Int32 GetActiveAdminCount(IEnumerable<Int32> excludedProfileIDs = null)
+        {
+            using (MMEADataContext context = RoleDataManager.GetDataContext())
+            {
+                var admins = context.ProfileRoles
+                    .Where(pr => context.Roles.Any(r => r.ID == pr.RoleID && r.Type == (Int32)RoleTypes.Administrator))
+                    .Select(pr => pr.ProfileID)
+                    .Distinct()
+                    .Where(id => context.MMPROFILEs.Any(p => p.ID == id && p.PROFACTIVE == 1));
+                if (excludedProfileIDs != null)
+                {
+                    var listIDs = excludedProfileIDs.ToList();
+                    admins = admins.Where(id => !listIDs.Contains(id));
+                }
+                return admins.Count();
+            }
+        }
+
         public static Boolean IsAdmin(UserInfo userInfo)
         {
             if (userInfo == null)

@@ -53,16 +53,136 @@ namespace Evtaria.DataAccess.EA.CloudTeams
 			}
 		}
 
-		public static void UpdateCloudTeam(CloudTeamInfo cloudTeamInfo)
+		public static CloudTeamInfo GetCloudTeam(int teamId)
+		{
+			using (var dataContext = GetDataContext())
+			{
+				return dataContext.CloudTeams.FirstOrDefault(c => c.ID == teamId)?.ToCloudTeamInfo();
+			}
+		}
+
+		/// <summary>
+		/// The cloud team that a policy names as its destination: by name, or by external id.
+		/// </summary>
+		public static CloudTeamInfo GetCloudTeam(string strNameOrExternalId)
+		{
+			using (var dataContext = GetDataContext())
+			{
+				return dataContext.CloudTeams.FirstOrDefault(c => !c.Deleted && (c.Name == strNameOrExternalId || c.ExternalID == strNameOrExternalId))?.ToCloudTeamInfo();
+			}
+		}
+
+		/// <summary>
+		/// The id of the cloud team, by name or external id; 0 when there is none.
+		/// </summary>
+		public static int GetCloudTeamId(string strNameOrExternalId)
+		{
+			using (var dataContext = GetDataContext())
+			{
+				return dataContext.CloudTeams.Where(c => !c.Deleted && (c.Name == strNameOrExternalId || c.ExternalID == strNameOrExternalId)).Select(c => c.ID).FirstOrDefault();
+			}
+		}
+
+		public static string GetCloudTeamName(int teamId)
+		{
+			using (var dataContext = GetDataContext())
+			{
+				return dataContext.CloudTeams.Where(c => c.ID == teamId).Select(c => c.Name).FirstOrDefault();
+			}
+		}
+
+		public static bool CheckCloudTeamExists(int teamId)
+		{
+			using (var dataContext = GetDataContext())
+			{
+				return dataContext.CloudTeams.Any(c => c.ID == teamId && !c.Deleted);
+			}
+		}
+
+		/// <summary>
+		/// False when there is no team of the ID.
+		/// </summary>
+		public static bool UpdateCloudTeam(CloudTeamInfo cloudTeamInfo)
 		{
 			using (var dataContext = GetDataContext())
 			{
 				var cloudTeam = dataContext.CloudTeams.FirstOrDefault(c => c.ID == cloudTeamInfo.Id);
 				if (cloudTeam == null)
-					return;
+					return false;
 
 				cloudTeam.Update(cloudTeamInfo);
 				dataContext.SubmitChanges();
+				return true;
+			}
+		}
+
+		/// <summary>
+		/// The teams with their configuration for the server, deleted ones left out.
+		/// </summary>
+		public static List<CloudTeamLocalInfo> GetCloudTeams(int serverId)
+		{
+			return GetCloudTeams().Where(t => !t.Deleted).Select(t => t.ToCloudTeamLocalInfo(serverId)).ToList();
+		}
+
+		/// <summary>
+		/// Stores new teams (giving them their ID) and writes the changes of linked ones.
+		/// </summary>
+		public static void AddOrUpdateCloudTeams(List<CloudTeamInfo> cloudTeamInfos)
+		{
+			using (var dataContext = GetDataContext())
+			{
+				var added = new List<KeyValuePair<CloudTeamInfo, CloudTeam>>();
+				foreach (var info in cloudTeamInfos)
+				{
+					var cloudTeam = info.Id > 0 ? dataContext.CloudTeams.FirstOrDefault(c => c.ID == info.Id) : null;
+					if (cloudTeam == null)
+					{
+						cloudTeam = info.ToCloudTeam();
+						dataContext.CloudTeams.InsertOnSubmit(cloudTeam);
+						added.Add(new KeyValuePair<CloudTeamInfo, CloudTeam>(info, cloudTeam));
+					}
+					else
+					{
+						cloudTeam.Update(info);
+					}
+				}
+				dataContext.SubmitChanges();
+				foreach (var pair in added)
+					pair.Key.Id = pair.Value.ID;
+			}
+		}
+
+		/// <summary>
+		/// Marks the team deleted and keeps its record; false when there is none of the ID.
+		/// </summary>
+		public static bool MarkCloudTeamAsDeleted(int teamId)
+		{
+			using (var dataContext = GetDataContext())
+			{
+				var cloudTeam = dataContext.CloudTeams.FirstOrDefault(c => c.ID == teamId);
+				if (cloudTeam == null)
+					return false;
+
+				cloudTeam.Deleted = true;
+				dataContext.SubmitChanges();
+				return true;
+			}
+		}
+
+		public static void MarkCloudTeamsAsDeleted(List<int> teamIds)
+		{
+			foreach (int teamId in teamIds)
+				MarkCloudTeamAsDeleted(teamId);
+		}
+
+		/// <summary>
+		/// Whether a team that is not deleted has the name (in any case), the excluded one aside.
+		/// </summary>
+		public static bool CloudTeamNameExists(string teamName, int? excludeTeamId)
+		{
+			using (var dataContext = GetDataContext())
+			{
+				return dataContext.CloudTeams.ToList().Any(c => !c.Deleted && c.ID != excludeTeamId && string.Equals(c.Name, teamName, StringComparison.InvariantCultureIgnoreCase));
 			}
 		}
 

@@ -383,6 +383,17 @@ namespace Evtaria.DataAccess.EA.Database
 			}
 		}
 		
+		private bool _IsInDatabase = true;
+
+		/// <summary>
+		/// False for a parameter that the portal makes up and that no table row holds.
+		/// </summary>
+		public bool IsInDatabase
+		{
+			get { return this._IsInDatabase; }
+			set { this._IsInDatabase = value; }
+		}
+		
 		public event PropertyChangingEventHandler PropertyChanging;
 		
 		public event PropertyChangedEventHandler PropertyChanged;

@@ -305,6 +305,24 @@ namespace Evtaria.DataAccess.EA.Feeds
 		/// Skip is applied after ordering by name so that pages stay stable. Take without Skip
 		/// returns the first page.
 		/// </summary>
+		/// <summary>
+		/// The feeds of the paged query below, each with SubscriberCount set to the number of its
+		/// subscriptions.
+		/// </summary>
+		public static List<SubscriptionTag> GetFeedsWithSubscriberInfos(QueryListParameters queryParams, string tag, string search)
+		{
+			using (var context = GetDataContext())
+			{
+				var results = GetFeedsQuery(context, queryParams, tag, search)
+					.Select(f => new SubscriptionQueryResults { Feed = f, SubscriberCount = f.Subscriptions.Count() }).ToList();
+				foreach (var result in results)
+				{
+					result.Feed.SubscriberCount = result.SubscriberCount;
+				}
+				return results.Select(r => r.Feed).ToList();
+			}
+		}
+
 		internal static IQueryable<SubscriptionTag> GetFeedsQuery(MMEADataContext        context,
 		                                                          QueryListParameters    queryParams,
 		                                                          string                 tag,

@@ -88,6 +88,36 @@ namespace Evtaria.DataAccess.EA.Maintenance
 		(context, userId) => PolicyDataManager.GetPoliciesQueryOwnerAndTenant(context, userId).Join(context.PolicyTags, p => p.ID, pt => pt.PolicyID, (p, pt) => new { p, pt })
 			.Join(context.MaintenanceWindowTags, h => h.pt.TagID, mwt => mwt.TagID, (h, mwt) => mwt).Distinct();
 
+		/// <summary>
+		/// The windows in the range that the user owns or that hold a policy or tag within the
+		/// user's scope (every window for a global administrator or the Public scope), each with
+		/// the policies and tags the user may see.
+		/// </summary>
+		public static IEnumerable<MaintenanceWindowInfo> GetMaintenanceWindows(int userId, ScopeTypes scope, bool isGSA, DateTime dateStart, DateTime dateEnd)
+		{
+			return GetMaintenanceWindows(userId, scope, isGSA, w => w.Start <= dateEnd && w.End >= dateStart);
+		}
+
+		public static MaintenanceWindowInfo GetMaintenanceWindow(int userId, ScopeTypes scope, bool isGSA, int windowId)
+		{
+			return GetMaintenanceWindows(userId, scope, isGSA, w => w.ID == windowId).FirstOrDefault();
+		}
+
+		private static List<MaintenanceWindowInfo> GetMaintenanceWindows(int userId, ScopeTypes scope, bool isGSA, System.Linq.Expressions.Expression<Func<MaintenanceWindow, bool>> filter)
+		{
+			using (var context = GetDataContext())
+			{
+				var windows = context.MaintenanceWindows.Where(filter).ToList();
+				var windowIds = windows.Select(w => w.ID).ToList();
+				var policies = GetMaintenanceWindowPoliciesQuery(context, userId, scope, isGSA).Where(p => windowIds.Contains(p.MaintenanceWindowID)).ToList();
+				var tags = GetMaintenanceWindowTagsQuery(context, userId, scope, isGSA).Where(t => windowIds.Contains(t.MaintenanceWindowID)).ToList();
+				return windows
+					.Where(w => isGSA || scope == ScopeTypes.Public || w.ProfileID == userId || policies.Any(p => p.MaintenanceWindowID == w.ID) || tags.Any(t => t.MaintenanceWindowID == w.ID))
+					.Select(w => w.ToMaintenanceWindowInfo(policies.Where(p => p.MaintenanceWindowID == w.ID), tags.Where(t => t.MaintenanceWindowID == w.ID)))
+					.ToList();
+			}
+		}
+
 		public static MaintenanceWindowInfoBase GetMaintenanceWindow(int windowId)
 		{
 			using (var context = GetDataContext())

@@ -14,6 +14,13 @@ namespace Evtaria.DataAccess.EA.Media
 		Custom = 5,
 		ForInformationalUse = 8,
 		ForSms = 16,
-		Checked = 32
+		Checked = 32,
+		// Who may change the address: the AD synchronization and the portal (Evtaria server) user.
+		AD_Writable = 64,
+		ES_Writable = 128,
+		SyncWithADNotification = 256,
+		NagNotification = 512,
+		ShowAddressOnProfile = 1024,
+		EditableAddressOnProfile = 2048
 	}
 }

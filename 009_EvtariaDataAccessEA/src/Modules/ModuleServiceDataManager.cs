@@ -393,6 +393,39 @@ namespace Evtaria.DataAccess.EA.Modules
 			}
 		}
 
+		/// <summary>
+		/// The service of one configuration item, with its tenants; null when there is none.
+		/// </summary>
+		public static ModuleServiceDetails GetModuleServiceDetailsByConfigItem( int nConfigItemId )
+		{
+			return GetModuleServiceDetailsByConfigItem( mci => mci.ID == nConfigItemId );
+		}
+
+		/// <summary>
+		/// As above, for the configuration item of the module's service.
+		/// </summary>
+		public static ModuleServiceDetails GetModuleServiceDetailsByConfigItem( int nModuleId, Guid serviceId )
+		{
+			string strServiceId = serviceId.ToString();
+			return GetModuleServiceDetailsByConfigItem( mci => mci.ModuleID == nModuleId && mci.ServiceID == strServiceId );
+		}
+
+		private static ModuleServiceDetails GetModuleServiceDetailsByConfigItem( System.Linq.Expressions.Expression<Func<ModuleConfigurationItem, bool>> predicate )
+		{
+			using( var context = GetDataContext() )
+			{
+				var res = from mci in context.ModuleConfigurationItems.Where( predicate )
+						  join ms in context.ModuleServices on mci.ServiceID equals ms.ServiceID
+						  where mci.ModuleID == ms.ModuleID
+						  select mci.ToModuleServiceDetails( ms,
+							from tenantEntity in context.TenantEntities
+							where tenantEntity.EntityID == ms.ID
+							&& tenantEntity.EntityType == (int)EntityTypes.ModuleService
+							select tenantEntity.TenantID );
+				return res.FirstOrDefault();
+			}
+		}
+
 		public static int GetModuleID( string strServiceIDGuid )
 		{
 			using( var context = GetDataContext() )

@@ -275,6 +275,20 @@ namespace Evtaria.DataAccess.EA.OnCall
 				DateTime = dateTime
 			}, dateTime);
 		}
+		/// <summary>
+		/// How many users are on call at the time among the on-call infos of the parameters, and
+		/// how many of them have their alerts off.
+		/// </summary>
+		public static OnCallDutyCounts GetCurrentOnCallCounts(GetOnCallInfosParams getParams, DateTime dateTime)
+		{
+			var onCallUsers = GetCurrentOnCallInfos(getParams, dateTime).Where(i => i.ProfileID.HasValue).ToList();
+			return new OnCallDutyCounts()
+			{
+				CurrentOnCallUserCount = onCallUsers.Select(i => i.ProfileID.Value).Distinct().Count(),
+				CurrentUnavailableOnCallUserCount = onCallUsers.Where(i => i.HasAlertsOff).Select(i => i.ProfileID.Value).Distinct().Count()
+			};
+		}
+
 		public static List<OnCallInfo> GetCurrentOnCallInfos(GetOnCallInfosParams getParams, DateTime dateTime)
 		{
 			return

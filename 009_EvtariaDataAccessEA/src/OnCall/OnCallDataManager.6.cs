@@ -131,7 +131,7 @@ namespace Evtaria.DataAccess.EA.OnCall {
         /// (managerId above 0) only gets the shifts of users in his scope, for the team when
         /// teamId is above 0.
         /// </summary>
-        private static List<OnCallShiftInfo> GetShifts(int managerId, ScopeTypes scope, int nPlanID, int teamId, DateTime dateStart, DateTime dateEnd, OnCallShiftLayers? layer, bool bIgnoreEmptyProfileIDs, bool bIncludeUsersOutOfScope) {
+        public static List<OnCallShiftInfo> GetShifts(int managerId, ScopeTypes scope, int nPlanID, int teamId, DateTime dateStart, DateTime dateEnd, OnCallShiftLayers? layer, bool bIgnoreEmptyProfileIDs, bool bIncludeUsersOutOfScope) {
             using(MMEADataContext context = GetDataContext()) {
                 List<OnCallShiftInfo> listShifts = GetShiftsBasicInfo(context, nPlanID, dateStart, dateEnd, layer);
 

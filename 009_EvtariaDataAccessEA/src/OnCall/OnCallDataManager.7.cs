@@ -71,6 +71,41 @@ namespace Evtaria.DataAccess.EA.OnCall
 			}
 		}
 
+		/// <summary>
+		/// Stores a new shift. A backup (hierarchy 1) takes the dates of the primary it is dropped
+		/// on when bSnapBackupToPrimary is set. Without bOverlap a shift that meets another of its
+		/// layer is not stored and null comes back; with it the other shifts give way. The stored
+		/// shift comes back with its ID and colour.
+		/// </summary>
+		public static OnCallShiftInfo CreateShift(OnCallShiftInfo newShift, bool bAutosnap, bool bSnapBackupToPrimary, bool bOverlap)
+		{
+			using (var context = GetDataContext())
+			{
+				if (bSnapBackupToPrimary && newShift.Hierarchy == 1)
+					SnapBackupToPrimary(newShift, bAutosnap, context);
+
+				if (!bOverlap && IsOverlapping(context, newShift.OnCallPlanID, newShift.DateStart, newShift.DateEnd, OnCallShiftTypes.Shift, newShift.Hierarchy))
+					return null;
+
+				var dbShift = new OnCallPlanShift
+				{
+					OnCallPlanUser = GetPlanUser(context, newShift.OnCallPlanID, newShift.ProfileID.Value),
+					DateStart = newShift.DateStart,
+					DateEnd = newShift.DateEnd,
+					Hierarchy = newShift.Hierarchy,
+					Options = (int)newShift.Options
+				};
+				context.OnCallPlanShifts.InsertOnSubmit(dbShift);
+				if (bOverlap)
+					EditOverlappingShifts(context, dbShift, false);
+				context.SubmitChanges();
+
+				newShift.ID = dbShift.ID;
+				newShift.ShiftColor = Colors[dbShift.OnCallPlanUser.UserColorID.Value].ColorCode;
+				return newShift;
+			}
+		}
+
 		private static bool SnapBackupToPrimary(OnCallShiftInfo newShift, bool bAutosnap, MMEADataContext context)
 		{
 			// Picks the latest-starting primary (Hierarchy 0, Options 0) that overlaps the

@@ -117,6 +117,20 @@ namespace Evtaria.DataAccess.EA.OnCall
             }
         }
 
+        /// <summary>
+        /// The rotation with its users; null when there is none of the ID.
+        /// </summary>
+        public static OnCallRotationInfo GetOnCallRotation(int nRotationID)
+        {
+            using (MMEADataContext context = GetDataContext())
+            {
+                var rotation = context.OnCallRotations.FirstOrDefault(r => r.ID == nRotationID);
+                if (rotation == null)
+                    return null;
+                return AsOnCallRotationInfo(rotation, context.TeamOnCallPlans.FirstOrDefault(t => t.OnCallPlanID == rotation.OnCallPlanID));
+            }
+        }
+
         private static OnCallRotationInfo AsOnCallRotationInfo(OnCallRotation r, TeamOnCallPlan team)
         {
             return new OnCallRotationInfo

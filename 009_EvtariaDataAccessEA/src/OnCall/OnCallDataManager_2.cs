@@ -20,6 +20,14 @@ namespace Evtaria.DataAccess.EA.OnCall
     public partial class OnCallDataManager : BaseDataManager
     {
         /// <summary>
+        /// The on-call teams that the parameters select, without their shifts.
+        /// </summary>
+        public static List<OnCallTeamInfo> GetOnCallTeamInfos(GetOnCallInfosParams getParams)
+        {
+            return GetOnCallInfos(getParams, false).Select(t => t.TeamInfo).ToList();
+        }
+
+        /// <summary>
         /// Returns one entry per team plan from the query. Shifts are loaded only when requested
         /// and only for teams whose OPTIONS has bit 2048 set; other teams get a null time and no
         /// shifts.

@@ -11,6 +11,6 @@ namespace Evtaria.DataAccess.EA.Policies
 		ApplyOnceUntilAutoReset = 4,
 		ApplyOnceSendAutoResetEvent = 8,
 		ApplyOnceIgnoreExternalId = 16,
-		Active = 17,
+		Active = 32,
 	}
 }

@@ -18,6 +18,5 @@ namespace Evtaria.DataAccess.EA.Policies
 		/// </summary>
 		System = 2,
 		Callout = 3,
-		Default = 4,
 	}
 }

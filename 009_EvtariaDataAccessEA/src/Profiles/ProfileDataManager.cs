@@ -39,6 +39,40 @@ namespace Evtaria.DataAccess.EA.Profiles
 	/// </summary>
 	public  class ProfileDataManager : BaseDataManager
 	{
+		/// <summary>
+		/// The teams the profile is a member or manager of, each with its member count, time zone,
+		/// the membership's options, and whether the manager may edit it in his scope.
+		/// </summary>
+		public static List<ProfileMembershipInfo> GetMembershipInfos(int managerId, ScopeTypes scope, bool isGSA, int nProfileID)
+		{
+			using (MMEADataContext context = GetDataContext())
+			{
+				var memberships = (from m in context.MMESCALATIONs
+								   join t in context.MMESCGROUPs on m.TeamID equals t.ID
+								   where m.ProfileID == nProfileID
+								   orderby t.ESCGROUP
+								   select new
+								   {
+									   Team = t,
+									   m.OPTIONS,
+									   MemberCount = context.MMESCALATIONs.Count(x => x.TeamID == t.ID),
+									   TimeZoneId = context.TimeZones.Where(tz => tz.ID == t.TimeZoneID).Select(tz => tz.TimeZoneID).FirstOrDefault()
+								   }).ToList();
+
+				return memberships.GroupBy(m => m.Team.ID).Select(g => g.First()).Select(m => new ProfileMembershipInfo
+				{
+					ID = m.Team.ID,
+					Name = m.Team.ESCGROUP,
+					Description = m.Team.DESCRIPTION,
+					Active = m.Team.GROUPACTIVE == 1,
+					MemberCount = m.MemberCount,
+					TimeZoneId = m.TimeZoneId,
+					Options = m.OPTIONS,
+					HasEditTeamPermissions = Teams.ServiceTeamDataManager.IsTeamAvailableFor(managerId, scope, isGSA, m.Team.ID)
+				}).ToList();
+			}
+		}
+
 		public static Evtaria.Common.Definitions.UserStatus GetUserStatus(int nId)
 		{
 		    using (MMEADataContext context = GetDataContext())

@@ -238,6 +238,54 @@ namespace Evtaria.DataAccess.EA.RemoteActions
             public int InactiveChangedRemoteActionCount { get; set; }
         }
 
+        /// <summary>
+        /// The parameters of a recommended remote action, each with the raw value that the stored
+        /// mapping (written by UpdateAlertPolicyMappings) gives it; null for an unknown ID.
+        /// </summary>
+        public static RemoteActionPolicyMappings GetAlertPolicyMappings(int nRecommendedRemoteActionId)
+        {
+            using (var c = GetDataContext())
+            {
+                RemoteActionsRecommended recommended = c.RemoteActionsRecommendeds.FirstOrDefault(r => r.ID == nRecommendedRemoteActionId);
+                if (recommended == null)
+                {
+                    return null;
+                }
+                RemoteAction action = c.RemoteActions.FirstOrDefault(a => a.ID == recommended.ActionID);
+                XslDocument xslDoc = null;
+                if (!string.IsNullOrEmpty(recommended.ParameterMapping))
+                {
+                    xslDoc = new XslDocument();
+                    xslDoc.SetXml(recommended.ParameterMapping);
+                }
+                var mappings = new RemoteActionPolicyMappings()
+                {
+                    RecommendedRemoteActionId = recommended.ID,
+                    RemoteActionId = recommended.ActionID,
+                    RemoteActionName = action == null ? null : action.Name,
+                    PolicyId = recommended.PolicyID,
+                    DefinitionId = action == null ? null : action.ActionDefinitionID,
+                    ParameterMapping = recommended.ParameterMapping,
+                    Parameters = new List<RemoteActionPolicyMappingParameter>()
+                };
+                foreach (var parameter in c.RemoteActionParameters.Where(p => p.ActionID == recommended.ActionID).OrderBy(p => p.Order).ToList())
+                {
+                    var valueNode = xslDoc == null ? null : xslDoc.SelectSingleNode(string.Format(
+                        "xsl:stylesheet/xsl:template/mm_message/mm_command/param[@id=\"{0}\"]/value", parameter.ID));
+                    string strRawValue = valueNode == null ? null : valueNode.InnerXml;
+                    mappings.Parameters.Add(new RemoteActionPolicyMappingParameter()
+                    {
+                        ParameterId = parameter.ID,
+                        ParameterDefinitionId = parameter.ActionDefinitionParameterID,
+                        DisplayName = parameter.DisplayName,
+                        IsMapped = strRawValue != null,
+                        RawValue = strRawValue
+                    });
+                }
+                return mappings;
+            }
+        }
+
         public static void UpdateAlertPolicyMappings(RemoteActionPolicyMappings mappings)
         {
             using (var c = GetDataContext())

@@ -452,6 +452,37 @@ public class ScheduleDataManager : BaseDataManager
         }
     }
 
+    /// <summary>
+    /// Stretches the shift to its neighbour in the same schedule: its end up to the start of the
+    /// next shift (bUpToNext), else its start back to the end of the previous one. Without a
+    /// neighbour the shift stays as it is; null for an unknown shift.
+    /// </summary>
+    public static ScheduleShiftData FillScheduleShift(int nShiftId, bool bUpToNext)
+    {
+        using (var context = GetDataContext())
+        {
+            MMESCSCHEDULE shift = context.MMESCSCHEDULEs.FirstOrDefault(s => s.ID == nShiftId);
+            if (shift == null)
+                return null;
+
+            var others = context.MMESCSCHEDULEs.Where(s => s.ESCSGROUPID == shift.ESCSGROUPID && s.ID != shift.ID);
+            if (bUpToNext)
+            {
+                var next = others.Where(s => s.RELATIONBEGIN >= shift.RELATIONEND).OrderBy(s => s.RELATIONBEGIN).FirstOrDefault();
+                if (next != null)
+                    shift.RELATIONEND = next.RELATIONBEGIN;
+            }
+            else
+            {
+                var previous = others.Where(s => s.RELATIONEND <= shift.RELATIONBEGIN).OrderByDescending(s => s.RELATIONEND).FirstOrDefault();
+                if (previous != null)
+                    shift.RELATIONBEGIN = previous.RELATIONEND;
+            }
+            context.SubmitChanges();
+            return shift.ToScheduleShiftData();
+        }
+    }
+
     public static List<ScheduleShiftBasicInfo> UpdateScheduleShift(int shiftId, DateTime start, DateTime end, bool overlapsShifts)
     {
         using (var context = GetDataContext())

@@ -12,6 +12,7 @@ namespace Evtaria.Web.Authentication
         Windows,
         FederationTokenAndForms,
         Authentication_Active_Single_Sign_On,
-        Active_Directory
+        Active_Directory,
+        Enterprise
     }
 }

@@ -127,6 +127,18 @@ namespace Evtaria.Web.Helper
             PageIndex,
             PolicyID,
             TAB_ID,
+            teamid,
+            referstate,
+            referstateposition,
+            stateposition,
+            RecordID,
+            RecordAccess,
+            SelectTabIndex,
+            DeleteItemIndex,
+            PagingIndex,
+            createTabRequests,
+            anchorPageIndex,
+            tabIndex,
         }
     }
 

@@ -21,6 +21,5 @@ namespace Evtaria.Tenants
     EventSource = 2048,
     MessageRoute = 4096,
     CloudTeam = 8192,
-    EventSourceInEventProvider = 8193,
   }
 }

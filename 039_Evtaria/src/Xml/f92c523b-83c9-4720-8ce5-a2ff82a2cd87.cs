@@ -124,8 +124,7 @@ namespace Evtaria.Xml
                 Originator = 0x1,
                 Managers = 0x2,
                 AlertedMembers = 0x4,
-                None = 5,
-                user = 6,
+                user = 0x8,
             }
 
             public enum EAAlertOptions
@@ -159,15 +158,11 @@ namespace Evtaria.Xml
                 BusinessHours = 0x2,
                 OutsideBusinessHours = 0x4,
                 AllDestinations = 0x8,
-                Alerting = 9,
-                Announcement = 10,
-                EAALERTINGTIMES_BOTH = 11,
-                Immediately = 12,
-                None = 13,
-                OfficeHours = 14,
-                OnCallIfAssignmentExists = 15,
-                Primary = 16,
-                Secondary = 17,
+                Announcement = 0x20,
+                EAALERTINGTIMES_BOTH = 0x40,
+                OnCallIfAssignmentExists = 0x80,
+                Primary = 0x100,
+                Secondary = 0x200,
             }
 
             public enum EABroadcastOptions
@@ -176,17 +171,12 @@ namespace Evtaria.Xml
                 CreateConference = 0x1,
                 FirstUserAckAcksAlert = 0x2,
                 UseTotalNumbersForMinDeliveriesAndAcks = 0x4,
-                AcceptFirst = 5,
-                All = 6,
-                CreateConferenceOnVoice = 7,
-                EABROADCASTOPTIONS_FINISHONFIRSTACK = 8,
-                EABROADCASTOPTIONS_TOTAL_NUMBER = 9,
-                EscalateAll = 10,
-                IsBroadcast = 11,
-                IsTotalNumber = 12,
-                MinRequiredValueIsTotal = 13,
-                OrderByJalroLio = 14,
-                RequireAll = 15,
+                All = 0x8,
+                EscalateAll = 0x10,
+                IsBroadcast = 0x20,
+                OrderByJalroLio = 0x40,
+                RequireAll = 0x80,
+                NotifyAllChannels = 0x100,
             }
 
             public enum EACalloutAlertOptions
@@ -216,10 +206,7 @@ namespace Evtaria.Xml
                 NextBusinessHours,
                 NextOnCallTime,
                 NextTeamInSchedule = 4,
-                NextTeamInduty = 5,
-                None = 6,
-                Off = 7,
-                Server = 8,
+                Server = 0x8,
             }
 
             public enum EADestinationTypes
@@ -237,8 +224,7 @@ namespace Evtaria.Xml
             public enum EAMultiTeamScheduleOptions
             {
                 UseOnCallOutsideBusinessHours = 0x1,
-                None = 2,
-                OnCallOutsideBusinessHours = 3,
+                None = 0x0,
             }
 
             public enum EARepeatNotifications

@@ -107,14 +107,9 @@ namespace Evtaria.Configuration.Items
 			ExtraData = 0x100000,
 			InChoose = 0x200000,
 			InSelect = 0x400000,
-			IsMandatory = 0x800000,
-			IsSecret = 0x1000000,
-			None = 0x2000000,
-			OtherValueAllowed = 0x4000000,
 			Preferences = 0x8000000,
 			ShowInHex = 0x10000000,
 			View = 0x20000000,
-			Visible = 0x40000000,
 		}
 
 		/// <summary>

@@ -134,11 +134,47 @@ namespace Evtaria.Web.UI.Controls.PopupSelection
         public bool CheckboxesEnabled { get; set; }
 
         /// <summary>
+        /// Set while the control's items are being filled anew.
+        /// </summary>
+        public bool FirstInitialization
+        {
+            get { return ViewState["FirstInitialization"] as bool? ?? false; }
+            set { ViewState["FirstInitialization"] = value; }
+        }
+
+        /// <summary>
+        /// The text that the last post held for the control, as typed: in the text box and combo
+        /// box modes it need not be the value of an item.
+        /// </summary>
+        public string PostedText { get; private set; }
+
+        /// <summary>
         /// Values of the items marked Selected, in tree order.
         /// </summary>
         public string[] SelectedValues
         {
             get { return GetAllItems().FindAll(item => item.Selected).ConvertAll(item => item.Value).ToArray(); }
+        }
+
+        /// <summary>
+        /// The panel that holds a check box for each checkable item (CanCheck); the control
+        /// renders it instead of the list when it has such items. Its style (max-height...) is the
+        /// caller's.
+        /// </summary>
+        public Panel PanelPopup { get; } = new Panel();
+
+        /// <summary>
+        /// The chosen items, in tree order: a checkable item when its check box is checked, any
+        /// other item when it is marked Selected.
+        /// </summary>
+        public List<TreeListItem> SelectedItems
+        {
+            get
+            {
+                return GetAllItems().FindAll(item => item.AssociatedCheckbox != null
+                    ? item.AssociatedCheckbox.Checked
+                    : item.Selected);
+            }
         }
 
         #endregion
@@ -218,7 +254,41 @@ namespace Evtaria.Web.UI.Controls.PopupSelection
         protected override void CreateChildControls()
         {
             Controls.Clear();
+            CreateCheckBoxes();
             OnChildControlsCreated(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Gives each checkable item (CanCheck) a check box in PanelPopup, labelled with the
+        /// item's text; a check box made again keeps the checked state of the one it replaces.
+        /// </summary>
+        private void CreateCheckBoxes()
+        {
+            PanelPopup.Controls.Clear();
+            List<TreeListItem> listItems = GetAllItems();
+            for (int i = 0; i < listItems.Count; i++)
+            {
+                TreeListItem item = listItems[i];
+                if (!item.CanCheck)
+                    continue;
+                CheckBox checkBox = new CheckBox
+                {
+                    ID = "chk" + i,
+                    Text = item.Text,
+                    Enabled = Enabled && item.Enabled,
+                    Visible = item.Visible,
+                    Checked = item.AssociatedCheckbox != null ? item.AssociatedCheckbox.Checked : item.Selected
+                };
+                item.AssociatedCheckbox = checkBox;
+                Panel line = new Panel();
+                line.Controls.Add(checkBox);
+                PanelPopup.Controls.Add(line);
+            }
+            if (PanelPopup.Controls.Count > 0)
+            {
+                PanelPopup.ID = "popup";
+                Controls.Add(PanelPopup);
+            }
         }
 
         protected override void OnPreRender(EventArgs e)
@@ -235,6 +305,13 @@ namespace Evtaria.Web.UI.Controls.PopupSelection
 
         protected override void RenderContents(HtmlTextWriter writer)
         {
+            if (PanelPopup.Controls.Count > 0 && Controls.Contains(PanelPopup))
+            {
+                // Checkable items are chosen with their check boxes.
+                PanelPopup.RenderControl(writer);
+                return;
+            }
+
             string strOnChange = String.IsNullOrEmpty(ClientOnSelectDelegate) ? null : "var strValue = this.value; " + ClientOnSelectDelegate;
             if (!ControlWidth.IsEmpty)
                 writer.AddStyleAttribute(HtmlTextWriterStyle.Width, ControlWidth.ToString());
@@ -312,6 +389,7 @@ namespace Evtaria.Web.UI.Controls.PopupSelection
         public bool LoadPostData(string postDataKey, NameValueCollection postCollection)
         {
             string strPosted = postCollection[postDataKey];
+            PostedText = strPosted;
             m_strValueBeforePost = Value;
             if (CheckboxesEnabled)
             {

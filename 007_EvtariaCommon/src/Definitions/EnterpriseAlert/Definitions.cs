@@ -221,6 +221,9 @@ namespace Evtaria.Common.Definitions.EnterpriseAlert
         Invisible = 1,
         ValueMatters = 2,
         IsNotIncludableInMessage = 4,
+        // The parameter comes in over the XMPP gateway; such parameters are no duplicate
+        // suppression keys.
+        ViaXMPP = 8,
     }
 
     [Flags]

@@ -33,8 +33,5 @@ namespace Evtaria.Xml.Policies
     PolicyInMaintenance = 7,
     MinMatchesNotReached = 8,
     DirectOutsideBusinessHours = 9,
-    MinOccurrenceNotReached = 10,
-    NoOnCall = 11,
-    PolicyMaintenanceMode = 12,
   }
 }

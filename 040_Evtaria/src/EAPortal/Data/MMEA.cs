@@ -145,6 +145,7 @@ namespace EAPortal.Data
             public DateTime LastAliveTimestamp { get { return Get<DateTime>("LastAliveTimestamp"); } set { Set("LastAliveTimestamp", value); } }
             public bool IsLastAliveTimestampNull() { return IsNullColumn("LastAliveTimestamp"); }
             public int Options { get { return Get<int>("Options"); } set { Set("Options", value); } }
+            public bool IsOptionsNull() { return IsNullColumn("Options"); }
         }
 
         public class MMINBOUNDDataTable : MMEADataTable<MMINBOUNDRow>
@@ -264,7 +265,8 @@ namespace EAPortal.Data
         {
             internal ScheduleEscUsersRow(DataRowBuilder builder) : base(builder) { }
             public int MMPROFILEID { get { return Get<int>("MMPROFILEID"); } set { Set("MMPROFILEID", value); } }
-            public int TYPE { get { return Get<int>("TYPE"); } set { Set("TYPE", value); } }
+            // "add" or "delete": what the member change does with the profile.
+            public string TYPE { get { return Get<string>("TYPE"); } set { Set("TYPE", value); } }
         }
 
         public class ScheduleGroupUsersDataTable : MMEADataTable<ScheduleGroupUsersRow>
@@ -277,7 +279,8 @@ namespace EAPortal.Data
         {
             internal ScheduleGroupUsersRow(DataRowBuilder builder) : base(builder) { }
             public int MMPROFILEID { get { return Get<int>("MMPROFILEID"); } set { Set("MMPROFILEID", value); } }
-            public int TYPE { get { return Get<int>("TYPE"); } set { Set("TYPE", value); } }
+            // "add" or "delete": what the member change does with the profile.
+            public string TYPE { get { return Get<string>("TYPE"); } set { Set("TYPE", value); } }
         }
 
         public class SchedulesDataTable : MMEADataTable<SchedulesRow>
@@ -330,6 +333,7 @@ namespace EAPortal.Data
             public int Options { get { return Get<int>("Options"); } set { Set("Options", value); } }
             public int Status { get { return Get<int>("Status"); } set { Set("Status", value); } }
             public bool IsStatusNull() { return IsNullColumn("Status"); }
+            public bool IsInternal() { return !IsStatusNull() && (Status & (int)Evtaria.Models.Feeds.SubscriptionUserStatus.Internal) != 0; }
             public string Description { get { return Get<string>("Description"); } set { Set("Description", value); } }
             public string ADInfoGUID { get { return Get<string>("ADInfoGUID"); } set { Set("ADInfoGUID", value); } }
         }

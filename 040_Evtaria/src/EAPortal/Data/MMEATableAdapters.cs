@@ -1,7 +1,9 @@
 namespace EAPortal.Data.MMEATableAdapters
 {
     using System;
+    using System.Collections.Generic;
     using System.Configuration;
+    using System.Linq;
     using System.Data;
     using System.Data.Odbc;
 
@@ -182,6 +184,20 @@ namespace EAPortal.Data.MMEATableAdapters
             return Execute("UPDATE MMPROFILES SET PROFSTATUS = ? WHERE ID = ?", nStatus, nID);
         }
 
+        /// <summary>
+        /// Writes the profile's details and addresses. An empty password keeps the stored one; the
+        /// cost-center mask, its type and the configuration scope have no column in MMEA.
+        /// </summary>
+        public int UpdateProfileByProfID(string strDistinguishedName, string strOldName, string strName, string strPasswordHash, string strDescription, string strFullName,
+            string strDepartment, string strCostCenter, string strCCMask, int nMaskType, string strConfigurationScope, bool bActive,
+            string strAdrMobile, string strAdrPhone, string strAdrFax, string strAdrPager, string strAdrEmail, string strAdrSIP, string strAdrWeb, int nID)
+        {
+            return Execute("UPDATE MMPROFILES SET DISTNAME = ?, PROFNAME = ?, PROFPWD = CASE WHEN ? = '' THEN PROFPWD ELSE ? END, DESCRIPTION = ?, ADRFNAME = ?, ADRDEPARTMENT = ?, COSTCENTER = ?, PROFACTIVE = ?, " +
+                "ADRMOBILE = ?, ADRPHONE = ?, ADRFAX = ?, ADRPAGER = ?, ADREMAIL = ?, ADRSIP = ?, ADRWEB = ? WHERE ID = ?",
+                strDistinguishedName, strName, strPasswordHash ?? "", strPasswordHash ?? "", strDescription, strFullName, strDepartment, strCostCenter, bActive ? 1 : 0,
+                strAdrMobile, strAdrPhone, strAdrFax, strAdrPager, strAdrEmail, strAdrSIP, strAdrWeb, nID);
+        }
+
         public int UpdateProfileByProfID(string strAdrMobile, string strAdrPhone, string strAdrFax, string strAdrPager, string strAdrEmail, string strAdrSIP, string strAdrWeb, int nID)
         {
             return Execute("UPDATE MMPROFILES SET ADRMOBILE = ?, ADRPHONE = ?, ADRFAX = ?, ADRPAGER = ?, ADREMAIL = ?, ADRSIP = ?, ADRWEB = ? WHERE ID = ?",
@@ -244,6 +260,40 @@ namespace EAPortal.Data.MMEATableAdapters
         {
             return Scalar("SELECT Password FROM SubscriptionUsers WHERE ID = ?", nID) as string;
         }
+
+        /// <summary>
+        /// A renamed subscription user must not take the name of another account (user, subscription
+        /// user or team); keeping the name, in any case, is always allowed.
+        /// </summary>
+        public void CheckNameForUpdate(string strOldName, string strNewName)
+        {
+            if (string.Equals(strOldName, strNewName, StringComparison.InvariantCultureIgnoreCase))
+                return;
+            if (new AccountsTableAdapter().GetAccountCountByName(strNewName) > 0)
+                throw new Evtaria.Web.UI.WebUIException(Evtaria.Web.UI.WebUIException.MMErrors.NameNotUnique);
+        }
+
+        /// <summary>
+        /// Stores the subscription user and gives back its new ID; the password is set afterwards,
+        /// as its hash needs the ID. Whether an e-mail address is required the page has checked.
+        /// </summary>
+        public int InsertUser(string strUserName, string strPassword, string strName, string strAddress, string strPhoneNumber, string strMobileNumber,
+            string strEmailAddress, string strPagerNumber, string strFaxNumber, string strMediaChain, int? nOptions, int? nStatus, string strDescription, bool bEmailRequired)
+        {
+            Execute("INSERT INTO SubscriptionUsers (UserName, Password, Name, Address, PhoneNumber, MobileNumber, EmailAddress, PagerNumber, FaxNumber, MediaChain, Options, Status, Description) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?)",
+                strUserName, strPassword, strName, strAddress, strPhoneNumber, strMobileNumber, strEmailAddress, strPagerNumber, strFaxNumber, strMediaChain, nOptions, nStatus, strDescription);
+            // Each call runs on its own connection, so the new row is found by its (unique) name.
+            return Convert.ToInt32(Scalar("SELECT MAX(ID) FROM SubscriptionUsers WHERE UserName = ?", strUserName));
+        }
+
+        /// <summary>
+        /// Writes the row's editable columns back; the number of rows changed comes back.
+        /// </summary>
+        public int Update(MMEA.SubscriptionUsersRow row)
+        {
+            return Execute("UPDATE SubscriptionUsers SET UserName = ?, Name = ?, Address = ?, PhoneNumber = ?, MobileNumber = ?, EmailAddress = ?, PagerNumber = ?, FaxNumber = ?, MediaChain = ?, Description = ? WHERE ID = ?",
+                row.UserName, row.Name, row.Address, row.PhoneNumber, row.MobileNumber, row.EmailAddress, row.PagerNumber, row.FaxNumber, row.MediaChain, row.Description, row.ID);
+        }
     }
 
     public class TicketsTableAdapter : MMEATableAdapter
@@ -296,15 +346,131 @@ namespace EAPortal.Data.MMEATableAdapters
         }
     }
 
+    /// <summary>
+    /// Group schedules (MMSGROUPS) and escalation schedules (MMESCSGROUPS) as one list. The
+    /// where clauses come from the caller's own SQL; a manager sees the schedules he manages
+    /// (ADMINLEVEL 1), a search matches the name.
+    /// </summary>
     public class SchedulesTableAdapter : MMEATableAdapter
     {
+        private static string Query(string strGroupWhere, string strEscalationWhere, bool bManager, bool bSearch, List<object> listValues, int nProfileID, string strSearch)
+        {
+            string strGroups = "SELECT ID, SGROUP AS NAME, DESCRIPTION, SGROUPACTIVE, 'GroupSchedule' AS TYPE FROM MMSGROUPS WHERE (" + (string.IsNullOrEmpty(strGroupWhere) ? "1=1" : strGroupWhere) + ")";
+            string strEscalations = "SELECT ID, ESCSGROUP AS NAME, DESCRIPTION, SGROUPACTIVE, 'EscSchedule' AS TYPE FROM MMESCSGROUPS WHERE (" + (string.IsNullOrEmpty(strEscalationWhere) ? "1=1" : strEscalationWhere) + ")";
+            if (bManager)
+            {
+                strGroups += " AND ID IN (SELECT IDSGROUP FROM MMSGROUPUSERS WHERE IDPROFILE = ? AND ADMINLEVEL = 1)";
+                listValues.Add(nProfileID);
+            }
+            if (bSearch)
+            {
+                strGroups += " AND SGROUP LIKE ?";
+                listValues.Add("%" + strSearch + "%");
+            }
+            if (bManager)
+            {
+                strEscalations += " AND ID IN (SELECT IDESCSGROUP FROM MMESCSGROUPUSERS WHERE IDPROFILE = ? AND ADMINLEVEL = 1)";
+                listValues.Add(nProfileID);
+            }
+            if (bSearch)
+            {
+                strEscalations += " AND ESCSGROUP LIKE ?";
+                listValues.Add("%" + strSearch + "%");
+            }
+            return "SELECT * FROM (" + strGroups + " UNION ALL " + strEscalations + ") s";
+        }
+
+        private long Count(string strGroupWhere, string strEscalationWhere, bool bManager, bool bSearch, int nProfileID, string strSearch)
+        {
+            var listValues = new List<object>();
+            string strSql = "SELECT COUNT(*) FROM (" + Query(strGroupWhere, strEscalationWhere, bManager, bSearch, listValues, nProfileID, strSearch) + ") c";
+            return Convert.ToInt64(Scalar(strSql, listValues.ToArray()));
+        }
+
+        private MMEA.SchedulesDataTable Page(long lStart, long lMax, string strGroupWhere, string strEscalationWhere, bool bManager, bool bSearch, int nProfileID, string strSearch)
+        {
+            var listValues = new List<object>();
+            string strSql = Query(strGroupWhere, strEscalationWhere, bManager, bSearch, listValues, nProfileID, strSearch) + " ORDER BY NAME LIMIT ? OFFSET ?";
+            listValues.Add(lMax);
+            listValues.Add(lStart);
+            return Fill(new MMEA.SchedulesDataTable(), strSql, listValues.ToArray());
+        }
+
+        public long GetScheduleCount(string strGroupWhere, string strEscalationWhere) { return Count(strGroupWhere, strEscalationWhere, false, false, 0, null); }
+        public long GetScheduleForManagerByProfID(string strGroupWhere, string strEscalationWhere, int nProfileID) { return Count(strGroupWhere, strEscalationWhere, true, false, nProfileID, null); }
+        public long GetScheduleCountSearch(string strGroupWhere, string strEscalationWhere, string strSearch) { return Count(strGroupWhere, strEscalationWhere, false, true, 0, strSearch); }
+        public long GetScheduleCountForManagerSearch(string strGroupWhere, string strEscalationWhere, string strSearch, int nProfileID) { return Count(strGroupWhere, strEscalationWhere, true, true, nProfileID, strSearch); }
+        public MMEA.SchedulesDataTable GetSchedulesPaged(long lStart, long lMax, string strGroupWhere, string strEscalationWhere) { return Page(lStart, lMax, strGroupWhere, strEscalationWhere, false, false, 0, null); }
+        public MMEA.SchedulesDataTable GetSchedulesForManagerPaged(long lStart, long lMax, int nProfileID, string strGroupWhere, string strEscalationWhere) { return Page(lStart, lMax, strGroupWhere, strEscalationWhere, true, false, nProfileID, null); }
+        public MMEA.SchedulesDataTable GetSchedulesPagedSearch(long lStart, long lMax, string strSearch, string strGroupWhere, string strEscalationWhere) { return Page(lStart, lMax, strGroupWhere, strEscalationWhere, false, true, 0, strSearch); }
+        public MMEA.SchedulesDataTable GetSchedulesForManagerPagedSearch(long lStart, long lMax, int nProfileID, string strSearch, string strGroupWhere, string strEscalationWhere) { return Page(lStart, lMax, strGroupWhere, strEscalationWhere, true, true, nProfileID, strSearch); }
     }
 
-    public class ScheduleGroupUsersTableAdapter : MMEATableAdapter
+    /// <summary>
+    /// The member changes of a schedule at an admin level: each profile to add or delete, as
+    /// MMPROFILEID and TYPE ("add"/"delete"). A profile is named by its ID or its name.
+    /// </summary>
+    public abstract class ScheduleUsersTableAdapter<TTable, TRow> : MMEATableAdapter where TTable : MMEA.MMEADataTable<TRow>, new() where TRow : DataRow
     {
+        protected abstract string UsersTable { get; }
+        protected abstract string ScheduleColumn { get; }
+
+        private List<int> GetMemberIDs(int nScheduleID, int nAdminLevel)
+        {
+            var table = Fill(new DataTable(), "SELECT IDPROFILE FROM " + UsersTable + " WHERE " + ScheduleColumn + " = ? AND ADMINLEVEL = ?", nScheduleID, nAdminLevel);
+            var listIDs = new List<int>();
+            foreach (DataRow row in table.Rows)
+                listIDs.Add(Convert.ToInt32(row[0]));
+            return listIDs;
+        }
+
+        protected TTable Changes(IEnumerable<int> listAdd, IEnumerable<int> listDelete)
+        {
+            var table = new TTable();
+            table.Columns.Add("MMPROFILEID", typeof(int));
+            table.Columns.Add("TYPE", typeof(string));
+            foreach (int nID in listAdd)
+                table.Rows.Add(nID, "add");
+            foreach (int nID in listDelete)
+                table.Rows.Add(nID, "delete");
+            return table;
+        }
+
+        protected TTable AllMembers(int nScheduleID, int nAdminLevel)
+        {
+            return Changes(new int[0], GetMemberIDs(nScheduleID, nAdminLevel));
+        }
+
+        protected TTable ToAddAndRemove(int nScheduleID, int nAdminLevel, string[] arrayUsers)
+        {
+            var listWanted = new List<int>();
+            foreach (string strUser in arrayUsers)
+            {
+                int nID;
+                object value = int.TryParse(strUser, out nID) ? Scalar("SELECT ID FROM MMPROFILES WHERE ID = ?", nID) : Scalar("SELECT ID FROM MMPROFILES WHERE PROFNAME = ?", strUser);
+                if (value != null && !listWanted.Contains(Convert.ToInt32(value)))
+                    listWanted.Add(Convert.ToInt32(value));
+            }
+            var listMembers = GetMemberIDs(nScheduleID, nAdminLevel);
+            return Changes(listWanted.Where(id => !listMembers.Contains(id)), listMembers.Where(id => !listWanted.Contains(id)));
+        }
     }
 
-    public class ScheduleEscUsersTableAdapter : MMEATableAdapter
+    public class ScheduleGroupUsersTableAdapter : ScheduleUsersTableAdapter<MMEA.ScheduleGroupUsersDataTable, MMEA.ScheduleGroupUsersRow>
     {
+        protected override string UsersTable { get { return "MMSGROUPUSERS"; } }
+        protected override string ScheduleColumn { get { return "IDSGROUP"; } }
+
+        public MMEA.ScheduleGroupUsersDataTable GetScheduleGroupProfilesByScheduleID(int nScheduleID, int nAdminLevel) { return AllMembers(nScheduleID, nAdminLevel); }
+        public MMEA.ScheduleGroupUsersDataTable GetScheduleGroupProfilesToAddAndRemove(int nScheduleID, int nAdminLevel, string[] arrayUsers) { return ToAddAndRemove(nScheduleID, nAdminLevel, arrayUsers); }
+    }
+
+    public class ScheduleEscUsersTableAdapter : ScheduleUsersTableAdapter<MMEA.ScheduleEscUsersDataTable, MMEA.ScheduleEscUsersRow>
+    {
+        protected override string UsersTable { get { return "MMESCSGROUPUSERS"; } }
+        protected override string ScheduleColumn { get { return "IDESCSGROUP"; } }
+
+        public MMEA.ScheduleEscUsersDataTable GetScheduleEscProfilesByScheduleID(int nScheduleID, int nAdminLevel) { return AllMembers(nScheduleID, nAdminLevel); }
+        public MMEA.ScheduleEscUsersDataTable GetScheduleEscProfilesToAddAndRemove(int nScheduleID, int nAdminLevel, string[] arrayUsers) { return ToAddAndRemove(nScheduleID, nAdminLevel, arrayUsers); }
     }
 }

@@ -279,7 +279,7 @@ namespace EAPortal.Old_App_Code.Policies
 
             // Notify all channels overrides any earlier procedure, including on-call, and shows
             // the destination as a voice conference.
-            if ((destination.BroadcastOptions & BroadcastOptions.NotifyAllChannels) == BroadcastOptions.NotifyAllChannels)
+            if ((destination.BroadcastOptions & EABroadcastOptions.NotifyAllChannels) == EABroadcastOptions.NotifyAllChannels)
             {
                 policyProcedure = PolicyProcedures.VoiceConference;
             }

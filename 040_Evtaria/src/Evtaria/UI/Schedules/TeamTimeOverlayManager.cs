@@ -111,7 +111,7 @@ namespace Evtaria.UI.Schedules
 
             // With 24/7 service the stored times are ignored and replaced by seven frames, each
             // running from handover time on one day to handover time on the next.
-            if ((onCallPlan.Options & OnCallPlanOptions.Enable24x7Service) == OnCallPlanOptions.Enable24x7Service)
+            if ((onCallPlan.Options & OnCallPlanOptions.AlldayOnCall) == OnCallPlanOptions.AlldayOnCall)
             {
                 timeInfosToConvert = new List<OnCallTimeInfo>();
                 for (var day = 0; day < 7; day++)
@@ -165,8 +165,8 @@ namespace Evtaria.UI.Schedules
                             if (timeEnd.Subtract(timeStart).TotalHours >= 24)
                             {
                                 var dayStartIsOffset = (WeekDays) ((int) (i > 7 ? i - 7 : i));
-                                var dayEndIsOffset = (WeekDays)((int)(i == dayStart ? dayStartIsOffset : i - 1 > 7 ? i - 1 - 7 : i - 1));
-                                var dayEndDayStartIsOffset = (WeekDays)((int)(i == dayEnd ? dayStartIsOffset : i + 1 > 7 ? i + 1 - 7 : i + 1));
+                                var dayEndIsOffset = (WeekDays)((int)(i == dayStart ? (int)dayStartIsOffset : i - 1 > 7 ? i - 1 - 7 : i - 1));
+                                var dayEndDayStartIsOffset = (WeekDays)((int)(i == dayEnd ? (int)dayStartIsOffset : i + 1 > 7 ? i + 1 - 7 : i + 1));
 
                                 newTimeFrames.Add(new OnCallTimeInfo()
                                 {
@@ -274,7 +274,7 @@ namespace Evtaria.UI.Schedules
 
             DebugLine("On Call");
             DebugLine("===========");
-            DebugLine(string.Format("Parameters: 24/7: {0}, Holiday Configuration: {1}{2}.",(onCallPlan.Options & OnCallPlanOptions.Enable24x7Service) == OnCallPlanOptions.Enable24x7Service, holidayOptions.ToString(), SpecificHolidayTime));
+            DebugLine(string.Format("Parameters: 24/7: {0}, Holiday Configuration: {1}{2}.",(onCallPlan.Options & OnCallPlanOptions.AlldayOnCall) == OnCallPlanOptions.AlldayOnCall, holidayOptions.ToString(), SpecificHolidayTime));
             absoluteTimeFrames.OrderBy(t => t.Start).ToList().ForEach(e => { DebugLine(e.ToString()); });
             DebugLine("");
 
@@ -344,7 +344,7 @@ namespace Evtaria.UI.Schedules
             var businessTimes = TeamManager.GetBusinessTimes(nTeamId);
             // ToList() is needed to cast our List<TimeFrame>
             var absoluteBusinessTimeFrames = Models.RelativeTimeFrameConversion.ConvertToAbsoluteTimeFrames(
-                businessTimes.Cast<RelativeTimeFrame>().ToList(), dtStartUtc, dtEndUtc, timeZone, (int)TeamTimeTypes.BusinessTime)
+                businessTimes.Cast<RelativeTimeFrame>().ToList(), dtStartUtc, dtEndUtc, timeZone, (int)TeamTimeTypes.BusinessHours)
                 .Cast<TimeFrame>().ToList();
 
             // Remove all business times here that are already covered by a holiday

@@ -658,7 +658,8 @@ namespace Evtaria.Web.UI
 			int iCurrentCell = 0;
 
 			tr = new TableRow();
-			iCurrentCell = tr.Cells.Add(new TableCell());
+			tr.Cells.Add(new TableCell());
+			iCurrentCell = tr.Cells.Count - 1;
 			Control ctrlConditions = GetWebComponentAllConditions(XslConditionsBuilder.XslConditions);
 			ctrlConditions.ID = ID_TABLE_ALLCONDITIONS;
 			
@@ -755,7 +756,8 @@ namespace Evtaria.Web.UI
 					conditionItemGroup = m_dictConditionGroupItems[conditions];
 
 				TableCell tc = new TableCell();
-				iCurrentCell = tr.Cells.Add(tc);
+				tr.Cells.Add(tc);
+				iCurrentCell = tr.Cells.Count - 1;
 				// The link-type cell spans one row per child of the group. Children skipped by
 				// CanShow still count, so the span can exceed the rows actually added.
 				tc.RowSpan = conditions.Count;
@@ -777,20 +779,23 @@ namespace Evtaria.Web.UI
 					if (iAddedParts > 0) { 
 						tr = new TableRow();
 					}
-					iCurrentCell = tr.Cells.Add(new TableCell());
+					tr.Cells.Add(new TableCell());
+					iCurrentCell = tr.Cells.Count - 1;
 
 					tr.Cells[iCurrentCell].Controls.Add(GetWebComponentSingleCondition(conditionItemGroup, conditions[i] as XslCondition));
 					if (conditions.IsVisible)
 						tr.Cells[iCurrentCell].CssClass = CssClassConditionsRow;
 						
-					iCurRow = tb.Rows.Add(tr);
+					tb.Rows.Add(tr);
+					iCurRow = tb.Rows.Count - 1;
 				} else if (conditions[i] is XslConditionGroup) {
 
 					// create a new line
 					if (iAddedParts > 0) {
 						tr = new TableRow(); 
 					}
-					iCurrentCell = tr.Cells.Add(new TableCell());
+					tr.Cells.Add(new TableCell());
+					iCurrentCell = tr.Cells.Count - 1;
 
 					tr.Cells[iCurrentCell].Controls.Add(GetWebComponentAllConditions(conditions[i] as XslConditionGroup));
 					if (conditions.IsVisible)
@@ -869,7 +874,7 @@ namespace Evtaria.Web.UI
 								condition.Element2 != null &&
 								!condition.Element2.Equals(StringTable.MATCHFIELD_NONE) &&
 								condition.Group != null &&
-								condition.Type != XslCondition.ConditionType.NOT_SET;
+								condition.Type != XslCondition.ConditionType.None;
 
 			
 			string text = StringTable.ALERT_POLICY_EDIT_CONDITION;

@@ -14,6 +14,13 @@ namespace Evtaria.Web.UI
 		public TableCell Cell { get; set; }
 		public HiddenField SelectedField { get; set; }
 		public LinkButton Link { get; set; }
+
+		/// <summary>
+		/// Set when the selection was changed on the server: IsSelected then replaces what the
+		/// page posted.
+		/// </summary>
+		public bool SelectionChanged { get; set; }
+		public bool IsSelected { get; set; }
 	}
 
 	/// <summary>
@@ -28,5 +35,12 @@ namespace Evtaria.Web.UI
 		public TableCell Cell { get; set; }
 		public HiddenField SelectedField { get; set; }
 		public List<ConditionItem> Items { get { return m_items; } }
+
+		/// <summary>
+		/// As for a condition: IsSelected replaces the posted selection when SelectionChanged is
+		/// set.
+		/// </summary>
+		public bool SelectionChanged { get; set; }
+		public bool IsSelected { get; set; }
 	}
 }

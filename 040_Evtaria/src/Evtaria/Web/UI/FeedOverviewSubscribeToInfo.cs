@@ -100,7 +100,7 @@ namespace Evtaria.Web.UI
             EditURL = strEditUrl;
             EditURLVisible = hasEditFeedPermissions;
 
-            if (feed.IsPublic.HasValue && feed.IsPublic.Value)
+            if (feed.IsPublic)
             {
                 if (Subscribed)
                 {

@@ -100,10 +100,10 @@ namespace Evtaria.Web.UI
         public FeedOverviewViewInfo(SubscriptionTag feed, GridView gridView, string strEditURL, string strEditSubscriptionsURL)
             : base()
         {
-            // Public is shown only when IsPublic is explicitly true. Null is treated as private.
+            // Public is shown only when IsPublic is explicitly true.
             ID = feed.ID;
 
-            if (feed.IsPublic.HasValue && feed.IsPublic.Value)
+            if (feed.IsPublic)
             {
                 ImageURL = "~/images/Subscriptions/notification_feed_16.png";
                 ImageTooltip = Resources.StringTable.FEED_OVERVIEW_PUBLIC_FEED;
@@ -126,7 +126,7 @@ namespace Evtaria.Web.UI
             Description = TextSizer.GetTextToFit(gridView, 2, feed.Description, out strEventFieldLabelText);
             DescriptionTooltip = feed.Description;
 
-            SubscriberCount = feed.SubscriberCount;
+            SubscriberCount = feed.SubscriberCount.GetValueOrDefault();
             EditURL = strEditURL;
             SubscriberCountLink = strEditSubscriptionsURL;
         }

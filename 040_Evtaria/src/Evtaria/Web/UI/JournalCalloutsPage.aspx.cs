@@ -174,7 +174,7 @@ namespace Evtaria.Web.UI
             }
             // Active and Replied callouts show the time elapsed since they started. All other
             // statuses show the absolute start time without a kind suffix.
-            timeString = (info.Status == AlertStatus.Open || info.Status == AlertStatus.Replied) ? pageHandler.DateTimeManager.GetTimespanDisplayString(info.StartedTime.Value) : pageHandler.DateTimeManager.GetDateTimeDisplayString(info.StartedTime.Value, withKindSuffix: false);
+            timeString = (info.Status == AlertStatus.Open || info.Status == AlertStatus.Replied) ? pageHandler.DateTimeManager.GetTimespanDisplayString(info.StartedTime.Value) : pageHandler.DateTimeManager.GetDateTimeDisplayString(info.StartedTime.Value);
           }
           results.Add(new CalloutData
           {

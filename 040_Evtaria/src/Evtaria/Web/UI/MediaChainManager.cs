@@ -494,7 +494,7 @@ namespace Evtaria.Web.UI
 
             if (bNormalUser)
             {
-                bIsADSynchronized = user?.IsFieldADSynchronized(ADSyncItems.InstantMessage) ?? false;
+                bIsADSynchronized = user?.IsFieldADSynchronized(ADSyncItems.SipAddress) ?? false;
                 strValue = user?.Addresses?.InstantMessage ?? string.Empty;
 
                 iDisplayOrder = listMediaChain.IndexOf(MediaTypesToString(MediaTypes.IM)) + 1;
@@ -543,7 +543,7 @@ namespace Evtaria.Web.UI
 
             if (bNormalUser)
             {
-                bIsADSynchronized = user?.IsFieldADSynchronized(ADSyncItems.Mail) ?? false;
+                bIsADSynchronized = user?.IsFieldADSynchronized(ADSyncItems.Email) ?? false;
                 strValue = user?.Addresses?.EMail ?? string.Empty;
 
                 iDisplayOrder = listMediaChain.IndexOf(MediaTypesToString(MediaTypes.Email)) + 1;
@@ -572,7 +572,7 @@ namespace Evtaria.Web.UI
                     validatorMail.ErrorMessage = string.Format(StringTable.ERROR_VALIDATION_FIELD, StringTable.PROFILE_PROPERTY_EMAIL);
                 }
 
-                bIsADSynchronized = (subscriptionUser != null && (subscriptionUser.Options & (int)ADSyncItems.Mail) == (int)ADSyncItems.Mail);
+                bIsADSynchronized = (subscriptionUser != null && (subscriptionUser.Options & (int)ADSyncItems.Email) == (int)ADSyncItems.Email);
                 strValue = subscriptionUser?.EmailAddress ?? string.Empty;
 
                 iDisplayOrder = listMediaChain.IndexOf(MediaTypesToString(MediaTypes.Email)) + 1;
@@ -717,12 +717,12 @@ namespace Evtaria.Web.UI
                     {
                         if (bNormalUser)
                         {
-                            bIsADSynchronized = user?.IsFieldADSynchronized(ADSyncItems.TelephoneNumberWork) ?? false;
+                            bIsADSynchronized = user?.IsFieldADSynchronized(ADSyncItems.TelephoneNumber) ?? false;
                             strValue = user?.Addresses?.VoiceWork ?? string.Empty;
                         }
                         else
                         {
-                            bIsADSynchronized = (subscriptionUser != null && (subscriptionUser.Options & (int)ADSyncItems.TelephoneNumberWork) == (int)ADSyncItems.TelephoneNumberWork);
+                            bIsADSynchronized = (subscriptionUser != null && (subscriptionUser.Options & (int)ADSyncItems.TelephoneNumber) == (int)ADSyncItems.TelephoneNumber);
                             strValue = subscriptionUser?.PhoneNumber ?? string.Empty;
                         }
 
@@ -758,34 +758,34 @@ namespace Evtaria.Web.UI
                         // push rows.
                         if (mediaType == MediaTypes.Push && "CISCO".Equals(mediaTypeManifest.Device, StringComparison.OrdinalIgnoreCase))
                         {
-                            bIsADSynchronized = (user != null && user.IsFieldADSynchronized(ADSyncItems.Telephone_CUCPhonePresence)) ||
-                                (subscriptionUser != null && (subscriptionUser.Options & (int)ADSyncItems.Telephone_CUCPhonePresence) == (int)ADSyncItems.Telephone_CUCPhonePresence);
+                            bIsADSynchronized = (user != null && user.IsFieldADSynchronized(ADSyncItems.CiscoIpPhone)) ||
+                                (subscriptionUser != null && (subscriptionUser.Options & (int)ADSyncItems.CiscoIpPhone) == (int)ADSyncItems.CiscoIpPhone);
                         }
                         else if (mediaType == MediaTypes.Push)
                         {
-                            bIsADSynchronized = (user != null && user.IsFieldADSynchronized(ADSyncItems.Telephone_ALERT));
+                            bIsADSynchronized = (user != null && user.IsFieldADSynchronized(ADSyncItems.Mobile));
                         }
                         else if (mediaType == MediaTypes.VTS && mediaTypeManifest.Site == MediaChannelManager.CONTACT_MEDIA_HOME_SITE)
                         {
-                            bIsADSynchronized = (user != null && user.IsFieldADSynchronized(ADSyncItems.TelephoneNumberHome)) ||
-                                (subscriptionUser != null && (subscriptionUser.Options & (int)ADSyncItems.TelephoneNumberHome) == (int)ADSyncItems.TelephoneNumberHome);
+                            bIsADSynchronized = (user != null && user.IsFieldADSynchronized(ADSyncItems.HomePhone)) ||
+                                (subscriptionUser != null && (subscriptionUser.Options & (int)ADSyncItems.HomePhone) == (int)ADSyncItems.HomePhone);
                         }
                         else if (mediaType == MediaTypes.VTS && mediaTypeManifest.Site == MediaChannelManager.CONTACT_MEDIA_MOBILE_SITE)
                         {
-                            bIsADSynchronized = (user != null && user.IsFieldADSynchronized(ADSyncItems.TelephoneNumberMobile)) ||
-                                (subscriptionUser != null && (subscriptionUser.Options & (int)ADSyncItems.TelephoneNumberMobile) == (int)ADSyncItems.TelephoneNumberMobile);
+                            bIsADSynchronized = (user != null && user.IsFieldADSynchronized(ADSyncItems.MobilePhone)) ||
+                                (subscriptionUser != null && (subscriptionUser.Options & (int)ADSyncItems.MobilePhone) == (int)ADSyncItems.MobilePhone);
                         }
                         else if (mediaType == MediaTypes.IM)
                         {
-                            bIsADSynchronized = (user != null && user.IsFieldADSynchronized(ADSyncItems.InstantMessage)) ||
-                                (subscriptionUser != null && (subscriptionUser.Options & (int)ADSyncItems.InstantMessage) == (int)ADSyncItems.InstantMessage);
+                            bIsADSynchronized = (user != null && user.IsFieldADSynchronized(ADSyncItems.SipAddress)) ||
+                                (subscriptionUser != null && (subscriptionUser.Options & (int)ADSyncItems.SipAddress) == (int)ADSyncItems.SipAddress);
                         }
 
                         // When no user field is synced, the manifest's SyncWithADNotification
                         // option can still make the row read-only.
                         if (!bIsADSynchronized)
                         {
-                            bIsADSynchronized = mediaTypeManifest.Options == null ? false : ((mediaTypeManifest.Options.Value & (int)MediaTypesManifestOptions.SyncWithADNotification) == (int)MediaTypesManifestOptions.SyncWithADNotification);
+                            bIsADSynchronized = mediaTypeManifest.Options == null ? false : ((mediaTypeManifest.Options.Value & (int)MediaTypeManifestOptions.SyncWithADNotification) == (int)MediaTypeManifestOptions.SyncWithADNotification);
                         }
 
                         if (bNormalUser)
@@ -794,7 +794,7 @@ namespace Evtaria.Web.UI
                             strValue = this.GetUserAddress(user, mediaType, mediaTypeManifest.Site, out contactAddress);
                             // The device id replaces the address only when both UseDeviceId and
                             // NagNotification are set.
-                            if (mediaTypeManifest.Options != null && ((mediaTypeManifest.Options.Value & (int)(MediaTypesManifestOptions.UseDeviceId | MediaTypesManifestOptions.NagNotification)) == (int)(MediaTypesManifestOptions.UseDeviceId | MediaTypesManifestOptions.NagNotification)))
+                            if (mediaTypeManifest.Options != null && ((mediaTypeManifest.Options.Value & (int)(MediaTypeManifestOptions.UseDeviceId | MediaTypeManifestOptions.NagNotification)) == (int)(MediaTypeManifestOptions.UseDeviceId | MediaTypeManifestOptions.NagNotification)))
                             {
                                 strValue = contactAddress?.DeviceId;
                             }
@@ -978,7 +978,7 @@ namespace Evtaria.Web.UI
                     validatorMail.ErrorMessage = string.Format(StringTable.ERROR_VALIDATION_FIELD, StringTable.PROFILE_PROPERTY_EMAIL);
                 }
 
-                bIsADSynchronized = (subscriptionUser != null && (subscriptionUser.Options & (int)ADSyncItems.Mail) == (int)ADSyncItems.Mail);
+                bIsADSynchronized = (subscriptionUser != null && (subscriptionUser.Options & (int)ADSyncItems.Email) == (int)ADSyncItems.Email);
                 strValue = subscriptionUser?.EmailAddress ?? string.Empty;
 
                 int iDisplayOrder = listMediaChain.IndexOf(MediaTypesToString(MediaTypes.Email)) + 1;
@@ -1091,7 +1091,7 @@ namespace Evtaria.Web.UI
 
                     if (mediaType == MediaTypes.VTS && mediaTypeManifest.Site == MediaChannelManager.CONTACT_MEDIA_WORK_SITE) // call work
                     {
-                        bIsADSynchronized = (subscriptionUser != null && (subscriptionUser.Options & (int)ADSyncItems.TelephoneNumberWork) == (int)ADSyncItems.TelephoneNumberWork);
+                        bIsADSynchronized = (subscriptionUser != null && (subscriptionUser.Options & (int)ADSyncItems.TelephoneNumber) == (int)ADSyncItems.TelephoneNumber);
                         strValue = subscriptionUser?.PhoneNumber ?? string.Empty;
 
                         string strContactMedia;
@@ -1124,7 +1124,7 @@ namespace Evtaria.Web.UI
                         bIsADSynchronized = false;
                         if (mediaType == MediaTypes.Push && "CISCO".Equals(mediaTypeManifest.Device, StringComparison.OrdinalIgnoreCase))
                         {
-                            bIsADSynchronized = (subscriptionUser != null && (subscriptionUser.Options & (int)ADSyncItems.Telephone_CUCPhonePresence) == (int)ADSyncItems.Telephone_CUCPhonePresence);
+                            bIsADSynchronized = (subscriptionUser != null && (subscriptionUser.Options & (int)ADSyncItems.CiscoIpPhone) == (int)ADSyncItems.CiscoIpPhone);
                         }
                         else if (mediaType == MediaTypes.Push)
                         {
@@ -1132,20 +1132,20 @@ namespace Evtaria.Web.UI
                         }
                         else if (mediaType == MediaTypes.VTS && mediaTypeManifest.Site == MediaChannelManager.CONTACT_MEDIA_HOME_SITE)
                         {
-                            bIsADSynchronized = (subscriptionUser != null && (subscriptionUser.Options & (int)ADSyncItems.TelephoneNumberHome) == (int)ADSyncItems.TelephoneNumberHome);
+                            bIsADSynchronized = (subscriptionUser != null && (subscriptionUser.Options & (int)ADSyncItems.HomePhone) == (int)ADSyncItems.HomePhone);
                         }
                         else if (mediaType == MediaTypes.VTS && mediaTypeManifest.Site == MediaChannelManager.CONTACT_MEDIA_MOBILE_SITE)
                         {
-                            bIsADSynchronized = (subscriptionUser != null && (subscriptionUser.Options & (int)ADSyncItems.TelephoneNumberMobile) == (int)ADSyncItems.TelephoneNumberMobile);
+                            bIsADSynchronized = (subscriptionUser != null && (subscriptionUser.Options & (int)ADSyncItems.MobilePhone) == (int)ADSyncItems.MobilePhone);
                         }
                         else if (mediaType == MediaTypes.IM)
                         {
-                            bIsADSynchronized = (subscriptionUser != null && (subscriptionUser.Options & (int)ADSyncItems.InstantMessage) == (int)ADSyncItems.InstantMessage);
+                            bIsADSynchronized = (subscriptionUser != null && (subscriptionUser.Options & (int)ADSyncItems.SipAddress) == (int)ADSyncItems.SipAddress);
                         }
 
                         if (!bIsADSynchronized)
                         {
-                            bIsADSynchronized = mediaTypeManifest.Options == null ? false : ((mediaTypeManifest.Options.Value & (int)MediaTypesManifestOptions.SyncWithADNotification) == (int)MediaTypesManifestOptions.SyncWithADNotification);
+                            bIsADSynchronized = mediaTypeManifest.Options == null ? false : ((mediaTypeManifest.Options.Value & (int)MediaTypeManifestOptions.SyncWithADNotification) == (int)MediaTypeManifestOptions.SyncWithADNotification);
                         }
 
                         SubscriptionUserContactAddress contactAddress;
@@ -1268,7 +1268,7 @@ namespace Evtaria.Web.UI
                     int iOrder = mediaChainItem.Order;
                     if (mediaInfo != null)
                     {
-                        if (mediaChainItem.Options != null && (mediaChainItem.Options.Value & (int)NotificationProfileMediaChainItemOptions.UseNagServiceChannel) == (int)NotificationProfileMediaChainItemOptions.UseNagServiceChannel)
+                        if (mediaChainItem.Options != null && (mediaChainItem.Options.Value & (int)Evtaria.DataAccess.EA.Profiles.MediaChainItemOptions.IsNagChannel) == (int)Evtaria.DataAccess.EA.Profiles.MediaChainItemOptions.IsNagChannel)
                         {
                             mediaInfo.UseNagChannel = true;
                         }
@@ -1282,7 +1282,7 @@ namespace Evtaria.Web.UI
                         // Chain items inside a profile are always shown read-only.
                         mediaInfo.Readonly = true;
                         mediaInfo.Enabled = true;
-                        if (!availableMediaTypes.HasFlag(mediaTypeManifest.Media))
+                        if (!availableMediaTypes.HasFlag(MediaTypesFromString(mediaTypeManifest.MediaType)))
                         { //media configured within notification profile is not available anymore, move to unavailable media types
                             notificationProfileInfo.MediaTypeInfosUnavailable.Add(mediaInfo);
                         }
@@ -1375,7 +1375,7 @@ namespace Evtaria.Web.UI
 
             foreach (var profileInfo in listProfileInfos)
             {
-                if (profileInfo.ModificationIndicator != ModificationIndicators.Unchanged)
+                if (profileInfo.ModificationIndicator != ModificationIndicators.None)
                 {
                     if (profileInfo.ModificationIndicator == ModificationIndicators.Deleted)
                     {
@@ -1474,12 +1474,12 @@ namespace Evtaria.Web.UI
 
             foreach (var mediaTypesManifest in mediaTypesManifests)
             {
-                if (mediaTypesAvailable.HasFlag(mediaTypesManifest.Media))
+                if (mediaTypesAvailable.HasFlag(MediaTypesFromString(mediaTypesManifest.MediaType)))
                 {
                     var mediaInfo = GetMediaChainMediaTypeInfo(mediaTypesManifest);
                     if (!bSkipReadOnly || !mediaInfo.Readonly)
                     {
-                        if(availableMediaTypesByTenantRoutes != null && !availableMediaTypesByTenantRoutes.Value.HasFlag(mediaTypesManifest.Media))
+                        if(availableMediaTypesByTenantRoutes != null && !availableMediaTypesByTenantRoutes.Value.HasFlag(MediaTypesFromString(mediaTypesManifest.MediaType)))
                         {
                             //no routes were found (no licensing) for this media type, for the tenant the user is assigned to, so indicat we can't use this media in the profile
                             mediaInfo.NotAvailableForTenants = true;
@@ -1494,7 +1494,7 @@ namespace Evtaria.Web.UI
                             // ShowAddressOnProfile and EditableAddressOnProfile are set. Otherwise
                             // it is blanked, made read-only and labelled as the same as the SMS
                             // address.
-                            if (((int)mediaInfo.Options & (int)(MediaTypesManifestOptions.ShowAddressOnProfile | MediaTypesManifestOptions.EditableAddressOnProfile)) != (int)(MediaTypesManifestOptions.ShowAddressOnProfile | MediaTypesManifestOptions.EditableAddressOnProfile))
+                            if (((int)mediaInfo.Options & (int)(MediaTypeManifestOptions.ShowAddressOnProfile | MediaTypeManifestOptions.EditableAddressOnProfile)) != (int)(MediaTypeManifestOptions.ShowAddressOnProfile | MediaTypeManifestOptions.EditableAddressOnProfile))
                             {
                                 mediaInfo.InitialValue = string.Empty;
                                 mediaInfo.Readonly = true;
@@ -1630,7 +1630,7 @@ namespace Evtaria.Web.UI
 
             ContactAddressInfo contactAddress;
             mediaInfo.InitialValue = GetUserAddress(user, mediaInfo.MediaType, mediaInfo.Site, out contactAddress);
-            if (((int)mediaInfo.Options & (int)(MediaTypesManifestOptions.UseDeviceId | MediaTypesManifestOptions.NagNotification)) == (int)(MediaTypesManifestOptions.UseDeviceId | MediaTypesManifestOptions.NagNotification))
+            if (((int)mediaInfo.Options & (int)(MediaTypeManifestOptions.UseDeviceId | MediaTypeManifestOptions.NagNotification)) == (int)(MediaTypeManifestOptions.UseDeviceId | MediaTypeManifestOptions.NagNotification))
             {
                 // A device row shows the device name when there is one, and otherwise the device
                 // id.

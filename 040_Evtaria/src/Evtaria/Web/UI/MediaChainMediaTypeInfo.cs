@@ -404,7 +404,7 @@ namespace Evtaria.Web.UI
                             return 0;
                         }
 
-                        return ADSyncItems.EMail;
+                        return ADSyncItems.Email;
 
                     case MediaTypes.Fax:
                         if (!String.IsNullOrEmpty(Site))
@@ -420,7 +420,7 @@ namespace Evtaria.Web.UI
                             return 0;
                         }
 
-                        return ADSyncItems.IM;
+                        return ADSyncItems.SipAddress;
 
                     case MediaTypes.Pager:
                         if (!String.IsNullOrEmpty(Site))
@@ -444,7 +444,7 @@ namespace Evtaria.Web.UI
                             return 0;
                         }
 
-                        return ADSyncItems.TTY;
+                        return ADSyncItems.None;
 
                     case MediaTypes.Push:
                         if (!String.IsNullOrEmpty(Site))
@@ -452,23 +452,23 @@ namespace Evtaria.Web.UI
                             return 0;
                         }
 
-                        return ADSyncItems.Push;
+                        return ADSyncItems.Smartphone;
 
                     case MediaTypes.VTS:
                         // Only the exact, case-sensitive device "CISCO" syncs to IPPhone.
                         if (Device == @"CISCO")
                         {
-                            return ADSyncItems.IPPhone;
+                            return ADSyncItems.CiscoIpPhone;
                         }
                         // Other voice rows map by their site.
                         switch (this.Site)
                         {
                             case "Work":
-                                return ADSyncItems.OfficeLocation;
+                                return ADSyncItems.TelephoneNumber;
                             case "Mobile":
-                                return ADSyncItems.TelephoneMobile;
+                                return ADSyncItems.MobilePhone;
                             case "Home":
-                                return ADSyncItems.Home;
+                                return ADSyncItems.HomePhone;
                         }
 
                         return 0;

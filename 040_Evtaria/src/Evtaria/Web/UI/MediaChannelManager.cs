@@ -30,6 +30,10 @@ namespace Evtaria.Web.UI
     public class MediaChannelManager
     {
         public const string MEDIA_TYPE_FIND_ME_FOLLOW_ME = "FF";
+        // The sites of the telephone contact addresses.
+        public const string CONTACT_MEDIA_WORK_SITE = "Work";
+        public const string CONTACT_MEDIA_HOME_SITE = "Home";
+        public const string CONTACT_MEDIA_MOBILE_SITE = "Mobile";
         public const string MEDIA_TYPE_FAVOURITE = "FM";
         public const string MEDIA_TYPE_CHANNEL_BROADCAST = "CB";
         public const string MEDIA_TYPE_SIGNL = "Signl";
@@ -278,13 +282,13 @@ namespace Evtaria.Web.UI
                 ComponentManager cbcInterface = Evtaria.Web.UI.Controls.ConfigurationControl.ComponentManager.GetInstance();
                 if (cbcInterface == null)
                 {
-                    throw new WebUIException(WebUIException.MMErrors.CbcConnectionFailed);
+                    throw new WebUIException(WebUIException.MMErrors.MessageMasterNotResponding);
                 }
 
                 // A 60 second timeout, so a slow configuration service cannot hold a page request
                 // for longer than that.
                 cbcInterface.RequestTimeout = new TimeSpan(0, 0, 60);
-                listMediaTypes = cbcInterface.GetMediaTypes(false, true);
+                listMediaTypes = cbcInterface.GetMediaTypes(false, true, cbcInterface.RequestTimeout);
                 if (listMediaTypes == null)
                 {
                     return new List<Definitions.MediaType>();
@@ -302,7 +306,7 @@ namespace Evtaria.Web.UI
 
             // Outgoing-only users lose the types listed in this mask, so those types are never
             // offered to them.
-            if (messageProcessingType == Evtaria.Common.Definitions.EnterpriseAlert.MessageProcessingType.Outgoing)
+            if (messageProcessingType == Evtaria.Common.Definitions.EnterpriseAlert.MessageProcessingType.Sending)
             {
                 // This is used in User Configuration, if the user may only send messages.
                 // He shall not be able to connect to inbound routes.
@@ -1194,10 +1198,10 @@ namespace Evtaria.Web.UI
             {
                 case "ANDROID": return PushDevice.Android;
                 case "BB": return PushDevice.BlackBerry;
-                case "CISCO": return PushDevice.Cisco;
+                case "CISCO": return PushDevice.CiscoIp;
                 case "WP": return PushDevice.WindowsPhone;
-                case "IOS": return PushDevice.Apple;
-                default: return PushDevice.All;
+                case "IOS": return PushDevice.iOS;
+                default: return PushDevice.None;
             }
         }
 
@@ -1207,9 +1211,9 @@ namespace Evtaria.Web.UI
             {
                 case PushDevice.Android: return "ANDROID";
                 case PushDevice.BlackBerry: return "BB";
-                case PushDevice.Cisco: return "CISCO";
+                case PushDevice.CiscoIp: return "CISCO";
                 case PushDevice.WindowsPhone: return "WP";
-                case PushDevice.Apple: return "IOS";
+                case PushDevice.iOS: return "IOS";
                 default: throw new ApplicationException("Invalid push device: " + pushDevice.ToString());
             }
         }

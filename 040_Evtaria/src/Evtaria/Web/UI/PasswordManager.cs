@@ -20,12 +20,12 @@ namespace Evtaria.Web.UI
         /// </summary>
         public static string GetPasswordComplexityStringDescription(string strKey, string strDefaultStringTableKey)
         {
-            var passwordValidationEnabled = ApplicationSettings.GetKeyValue("MMEA", "PWComplexityRuleActivated");
+            var passwordValidationEnabled = ApplicationSettings.GetKeyValue("MMEA", "PWComplexityRuleActivated", null);
 
             // The rule is active only when the setting is exactly "1".
             if (passwordValidationEnabled != null && passwordValidationEnabled.Equals("1"))
             {
-                string strPWRegEx = ApplicationSettings.GetKeyValue("MMEA", strKey);
+                string strPWRegEx = ApplicationSettings.GetKeyValue("MMEA", strKey, null);
                 if (string.IsNullOrEmpty(strPWRegEx))
                 {
                     strPWRegEx = strDefaultStringTableKey;
@@ -40,13 +40,13 @@ namespace Evtaria.Web.UI
 
         public static bool IsPasswordStrengthValidationEnabled()
         {
-            var passwordValidationEnabled = ApplicationSettings.GetKeyValue("MMEA", "PWComplexityRuleActivated");
+            var passwordValidationEnabled = ApplicationSettings.GetKeyValue("MMEA", "PWComplexityRuleActivated", null);
             return passwordValidationEnabled != null && passwordValidationEnabled.Equals("1");
         }
 
         public static string GetPasswordStrengthRegex()
         {
-            string strPWRegEx = ApplicationSettings.GetKeyValue("MMEA", "PWComplexityRuleRegex");
+            string strPWRegEx = ApplicationSettings.GetKeyValue("MMEA", "PWComplexityRuleRegex", null);
             if (string.IsNullOrEmpty(strPWRegEx))
             {
                 // Default rule: 6 to 255 characters with at least one digit, one lowercase and one
@@ -91,8 +91,8 @@ namespace Evtaria.Web.UI
         {
             // Same rule as the other overload, but the result goes to the validator: a rejection
             // shows "*" and the rule description. source must be a CustomValidator.
-            var passwordValidationEnabled = ApplicationSettings.GetKeyValue("MMEA", "PWComplexityRuleActivated");
-            var regex = ApplicationSettings.GetKeyValue("MMEA", "PWComplexityRuleRegex");
+            var passwordValidationEnabled = ApplicationSettings.GetKeyValue("MMEA", "PWComplexityRuleActivated", null);
+            var regex = ApplicationSettings.GetKeyValue("MMEA", "PWComplexityRuleRegex", null);
             if (passwordValidationEnabled != null && passwordValidationEnabled.Equals("1"))
             {
                 if (string.IsNullOrEmpty(regex)) regex = @"^(?=.*\d)(?=.*[a-z])(?=.*[A-Z]).{6,255}$";

@@ -83,8 +83,8 @@ namespace Evtaria.Web.UI
         {
             return new Evtaria.DataAccess.EA.Database.Policy()
             {
-                PolicyFlags = Evtaria.DataAccess.EA.Policies.PolicyFlags.Active,
-                PolicyType = Evtaria.DataAccess.EA.Policies.PolicyTypes.Default
+                PolicyFlags = (int)Evtaria.DataAccess.EA.Policies.PolicyFlags.Active,
+                PolicyType = (int)Evtaria.DataAccess.EA.Policies.PolicyTypes.Normal
             };
         }
 
@@ -239,7 +239,7 @@ namespace Evtaria.Web.UI
                         // The id is resolved from the destination text, so for an event parameter
                         // or a composition the lookup uses that text and not the display name
                         // stored above. An unknown name gives a null id.
-                        destinationPolicy.DestinationID = GetDestinationID(policyXsl.PrimaryDestination.Destination.Value, policyXsl.PrimaryDestination.DestinationType);
+                        destinationPolicy.DestinationID = GetDestinationID(policyXsl.PrimaryDestination.DestinationType, policyXsl.PrimaryDestination.Destination.Value);
                     }
                     else
                     {
@@ -454,17 +454,17 @@ namespace Evtaria.Web.UI
                 case Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.Composition:
                     return Evtaria.Common.Definitions.EnterpriseAlert.EntityTypes.None;
                 case Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.CloudSchedule:
-                    return Evtaria.Common.Definitions.EnterpriseAlert.EntityTypes.CloudSchedule;
+                    return Evtaria.Common.Definitions.EnterpriseAlert.EntityTypes.Schedule;
                 case Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.CloudTeam:
                     return Evtaria.Common.Definitions.EnterpriseAlert.EntityTypes.CloudTeam;
                 case Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.Feed:
                     return Evtaria.Common.Definitions.EnterpriseAlert.EntityTypes.Feed;
                 case Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.Location:
-                    return Evtaria.Common.Definitions.EnterpriseAlert.EntityTypes.Location;
+                    return Evtaria.Common.Definitions.EnterpriseAlert.EntityTypes.Team;
                 case Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.CloudLocation:
-                    return Evtaria.Common.Definitions.EnterpriseAlert.EntityTypes.CloudLocation;
+                    return Evtaria.Common.Definitions.EnterpriseAlert.EntityTypes.CloudTeam;
                 case Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.CloudService:
-                    return Evtaria.Common.Definitions.EnterpriseAlert.EntityTypes.CloudService;
+                    return Evtaria.Common.Definitions.EnterpriseAlert.EntityTypes.CloudTeam;
                 case Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.ScriptingHost:
                     return Evtaria.Common.Definitions.EnterpriseAlert.EntityTypes.Script;
                 case Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.Schedule:

@@ -95,19 +95,19 @@ namespace Evtaria.Web.UI
             DestinationType = policy.DestinationType;
             EventProviderID = policy.EventProviderID;
             EventTypeID = policy.EventTypeID;
-            ExecutionCountLast24h = policy.ExecutionCountLast24h;
-            ExecutionCountTotal = policy.ExecutionCountTotal;
+            ExecutionCountLast24h = policy.ExecutionCountLast24h ?? 0;
+            ExecutionCountTotal = policy.ExecutionCountTotal ?? 0;
             ExecutionLastTimestamp = policy.ExecutionLastTimestamp;
-            Flags = policy.Flags;
+            Flags = policy.PolicyFlags;
             Groupname = policy.Groupname;
             ID = policy.ID;
             Name = policy.Name;
-            Options = policy.Options;
+            Options = policy.Options ?? 0;
             OwnerID = policy.OwnerID;
             // Here the singular property takes its value from the plural source field.
-            PolicyFlag = policy.PolicyFlags;
-            PolicyOptions = policy.PolicyOptions;
-            PolicyType = policy.PolicyType;
+            PolicyFlag = (PolicyFlags)policy.PolicyFlags;
+            PolicyOptions = (PolicyOptions)policy.PolicyOptions;
+            PolicyType = (PolicyTypes)policy.PolicyType;
             ServiceID = policy.ServiceID;
             ServiceName = policy.ServiceName;
             ServiceTo = policy.ServiceTo;

@@ -73,7 +73,7 @@ namespace Evtaria.Web.UI
                 if (subscribers == null)
                 {
                     var userInfo = MMIdentity.Current?.UserInfo as UserBasicInfo;
-                    var scope = RoleManager.GetUserScope(userInfo.Id, PermissionTypes.SubscribePostSiftReport);
+                    var scope = RoleManager.GetUserScope(MMIdentity.Current.UserInfo, PermissionTypes.SubscribePostSiftReport);
                     // At most 20 matches are fetched for one search, and the scope limits which
                     // users the caller may see as candidates.
                     subscribers = AlertReportManager.GetAvailableSubscribers(userInfo.Id, scope, strSearch, 20).ToArray();
@@ -105,7 +105,7 @@ namespace Evtaria.Web.UI
             try
             {
                 var userInfo = MMIdentity.Current?.UserInfo as UserBasicInfo;
-                var scope = RoleManager.GetUserScope(userInfo.Id, PermissionTypes.SubscribePostSiftReport);
+                var scope = RoleManager.GetUserScope(MMIdentity.Current.UserInfo, PermissionTypes.SubscribePostSiftReport);
                 var result = ToPostShiftSettings(AlertReportManager.GetPostShiftReport(userInfo.Id, scope));
 
                 return new PageMethodResult
@@ -135,7 +135,7 @@ namespace Evtaria.Web.UI
             try
             {
                 var userInfo = MMIdentity.Current?.UserInfo as UserBasicInfo;
-                var scope = RoleManager.GetUserScope(userInfo.Id, PermissionTypes.SubscribePostSiftReport);
+                var scope = RoleManager.GetUserScope(MMIdentity.Current.UserInfo, PermissionTypes.SubscribePostSiftReport);
                 var result = AlertReportManager.SubscribeToPostShiftReport(userInfo.Id, scope, userInfo.Id);
 
                 return new PageMethodResult
@@ -166,7 +166,7 @@ namespace Evtaria.Web.UI
             try
             {
                 var userInfo = MMIdentity.Current?.UserInfo as UserBasicInfo;
-                var scope = RoleManager.GetUserScope(userInfo.Id, PermissionTypes.SubscribePostSiftReport);
+                var scope = RoleManager.GetUserScope(MMIdentity.Current.UserInfo, PermissionTypes.SubscribePostSiftReport);
                 var result = AlertReportManager.UnsubscribeFromPostShiftReport(userInfo.Id, scope, userInfo.Id);
 
                 return new PageMethodResult
@@ -201,7 +201,7 @@ namespace Evtaria.Web.UI
                 }
 
                 var userInfo = MMIdentity.Current?.UserInfo as UserBasicInfo;
-                var scope = RoleManager.GetUserScope(userInfo.Id, PermissionTypes.SubscribePostSiftReport);
+                var scope = RoleManager.GetUserScope(MMIdentity.Current.UserInfo, PermissionTypes.SubscribePostSiftReport);
 
                 // The report's timing is saved only for administrators with All scope; a caller
                 // holding only the subscribe right can still change subscribers below, and their

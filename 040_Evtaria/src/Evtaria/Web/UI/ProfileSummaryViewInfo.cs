@@ -194,7 +194,7 @@ namespace Evtaria.Web.UI
             }
             else
             {
-                this.Status = UserStatus.Ok;
+                this.Status = UserStatus.Online;
             }
 
             MembershipProviderEA membershipProvider = (MembershipProviderEA)Membership.Provider;
@@ -222,8 +222,8 @@ namespace Evtaria.Web.UI
                         { 
                             new PermissionRequirement() 
                             { 
-                                Type = Evtaria.Models.AccessControl.PermissionTypes.DELETE, 
-                                Scope = Evtaria.Models.AccessControl.ScopeTypes.USER
+                                Type = Evtaria.Models.AccessControl.PermissionTypes.EditUser, 
+                                Scope = RoleManager.ANY_POSITIVE_SCOPE
                             } 
                         })
                     )
@@ -265,7 +265,7 @@ namespace Evtaria.Web.UI
 
 
             // Shows the alerts-unavailable image only for the NoAckAvailable status.
-            Image statusImage = Page.GetAlertsUnavailableImage(Status == UserStatus.NoAckAvailable, CSS_CLASS_ALERTS_OFF2);
+            Image statusImage = Page.GetAlertsUnavailableImage(Status == UserStatus.AlertingUnavailable, CSS_CLASS_ALERTS_OFF2);
             UserStatusImageURL = statusImage.ImageUrl;
             UserStatusImageTooltip = statusImage.ToolTip;
         }

@@ -258,7 +258,7 @@ namespace Evtaria.Web.UI
 						Guid? failOverRouteGuid = null;
 						if (i < failOverRoutesGuids.Count)
 						{
-							failOverRouteGuid = failOverRoutesGuids[i].GetGuid();
+							failOverRouteGuid = Converter.GetGuid(failOverRoutesGuids[i]);
 						}
 
 						var address = ModuleServiceAddress.FromString(failOverRoute);
@@ -330,7 +330,7 @@ namespace Evtaria.Web.UI
 
 					// This rewrites a parsable ServiceID into the canonical Guid string form, for
 					// example a different case or format, which counts as a change.
-					var serviceGuid = route.ServiceID.GetGuid();
+					var serviceGuid = Converter.GetGuid(route.ServiceID);
 					if (serviceGuid.HasValue &&
 						route.ServiceID != serviceGuid.ToString())
 					{
@@ -363,7 +363,7 @@ namespace Evtaria.Web.UI
 						Guid? failOverRouteGuid = null;
 						if (i < failOverRoutesGuids.Count)
 						{
-							failOverRouteGuid = failOverRoutesGuids[i].GetGuid();
+							failOverRouteGuid = Converter.GetGuid(failOverRoutesGuids[i]);
 						}
 
 						var address = ModuleServiceAddress.FromString(failOverRoute);
@@ -422,10 +422,10 @@ namespace Evtaria.Web.UI
 
 					if (!changed)
 					{
-						var serviceGuid = route.ServiceID.GetGuid();
+						var serviceGuid = Converter.GetGuid(route.ServiceID);
 						// This is checked only when the address did not match, so a route whose
 						// stored GUID still points at the service is deleted as well.
-						if (serviceGuid.HasValue && route.ServiceID.GetGuid().GetValueOrDefault() == configItem.ServiceId)
+						if (serviceGuid.HasValue && Converter.GetGuid(route.ServiceID).GetValueOrDefault() == configItem.ServiceId)
 						{
 							changed = true;
 						}
@@ -858,7 +858,7 @@ namespace Evtaria.Web.UI
 				var routeInfo = new WorkloadRouteInfo()
 				{
 					RouteName = member.GetValue("Name"),
-					Condition = member.GetValue("Condition").ParseToEnum<WorkloadConditions>(WorkloadConditions.Unknown),
+					Condition = EnumHelper.ParseToEnum(member.GetValue("Condition"), WorkloadConditions.Unknown),
 					QueueLimit = Converter.GetInt(member.GetValue("QueueLimit")),
 					RefreshTime = Converter.GetInt(member.GetValue("RefreshTime")),
 					MaxWaitTime = Converter.GetInt(member.GetValue("MaxWaitTime"))
@@ -1023,7 +1023,7 @@ namespace Evtaria.Web.UI
 					{
 						// After an insert, the data manager is expected to have set route.ID. -1
 						// assigns the route to the global tenant entry.
-						TenantDataManager.SetTenantsOfEntity(route.ID, EntityTypes.GlobalSetting,
+						TenantDataManager.SetTenantsOfEntity(route.ID, EntityTypes.MessageRoute,
 															 new int[]
 															 {
 																 -1
@@ -1182,7 +1182,7 @@ namespace Evtaria.Web.UI
 				return new Dictionary<string, ModuleServiceUIInfo>();
 			}
 
-			IEnumerable<ModuleServiceUIInfo> modServices = ModuleManager.GetAvailableModuleServices(ConfigurationTypes.MessageRoute, skipValidityCheck: true)
+			IEnumerable<ModuleServiceUIInfo> modServices = ModuleManager.GetModuleServices(ConfigurationTypes.MessageRoute, false, false)
 										.Where(s => (s.Module.MediaTypeList?.Contains(media) ?? false) &&
 													!serviceIds.Contains(s.ServiceId.ToString()) &&
 													!services.Any(rs => CXMLMessage.GetModuleName(rs) == s.Module.ModuleName

@@ -42,17 +42,17 @@ namespace Evtaria.Web.UI
                 {
                     // View is checked before ProfileAdministration, so a user holding both always
                     // gets the unrestricted count.
-                    if(User.MMIdentity.GetPermissionsForWebItem("Schedules.aspx").IsPermissionSet(Common.Definitions.Permissions.View))
+                    if(User.MMIdentity.GetPermissionsForWebItem("Schedules.aspx").IsPermissionSet(Common.Definitions.Permissions.Read))
                         lRecordCount = Int64.Parse(tableAdapter.GetScheduleCount(strGroupWhere, strEscalationWhere).ToString());
-                    else if(User.MMIdentity.GetPermissionsForWebItem("Schedules.aspx").IsPermissionSet(Common.Definitions.Permissions.ProfileAdministration))
+                    else if(User.MMIdentity.GetPermissionsForWebItem("Schedules.aspx").IsPermissionSet(Common.Definitions.Permissions.EditOwn))
                         lRecordCount = Int64.Parse(tableAdapter.GetScheduleForManagerByProfID(strGroupWhere, strEscalationWhere, 
                             User.MMIdentity.ID).ToString());
                 }
                 else
                 {
-                    if(User.MMIdentity.GetPermissionsForWebItem("Schedules.aspx").IsPermissionSet(Common.Definitions.Permissions.View))
+                    if(User.MMIdentity.GetPermissionsForWebItem("Schedules.aspx").IsPermissionSet(Common.Definitions.Permissions.Read))
                         lRecordCount = Int64.Parse(tableAdapter.GetScheduleCountSearch(strGroupWhere, strEscalationWhere, strSearchText).ToString());
-                    else if(User.MMIdentity.GetPermissionsForWebItem("Schedules.aspx").IsPermissionSet(Common.Definitions.Permissions.ProfileAdministration))
+                    else if(User.MMIdentity.GetPermissionsForWebItem("Schedules.aspx").IsPermissionSet(Common.Definitions.Permissions.EditOwn))
                         lRecordCount = Int64.Parse(tableAdapter.GetScheduleCountForManagerSearch(strGroupWhere, strEscalationWhere,
                             strSearchText, User.MMIdentity.ID).ToString());
                 }
@@ -63,24 +63,24 @@ namespace Evtaria.Web.UI
                 if (!bSearch)
                 {
                     if (User.MMIdentity.GetPermissionsForWebItem("Schedules.aspx").IsPermissionSet(
-                        Common.Definitions.Permissions.View
+                        Common.Definitions.Permissions.Read
                     ))
                         dataTable = tableAdapter.GetSchedulesPaged((long)iStartIndex, (long)iMaxRecordsPerPage,
                             strGroupWhere, strEscalationWhere);
                     else if (User.MMIdentity.GetPermissionsForWebItem("Schedules.aspx").IsPermissionSet(
-                        Common.Definitions.Permissions.ProfileAdministration))
+                        Common.Definitions.Permissions.EditOwn))
                         dataTable = tableAdapter.GetSchedulesForManagerPaged((long)iStartIndex, (long)iMaxRecordsPerPage,
                             User.MMIdentity.ID, strGroupWhere, strEscalationWhere);
                 }
                 else
                 {
                     if (User.MMIdentity.GetPermissionsForWebItem("Schedules.aspx").IsPermissionSet(
-                        Common.Definitions.Permissions.View
+                        Common.Definitions.Permissions.Read
                     ))
                         dataTable = tableAdapter.GetSchedulesPagedSearch((long)iStartIndex, (long)iMaxRecordsPerPage, 
                             strSearchText, strGroupWhere, strEscalationWhere);
                     else if (User.MMIdentity.GetPermissionsForWebItem("Schedules.aspx").IsPermissionSet(
-                        Common.Definitions.Permissions.ProfileAdministration))
+                        Common.Definitions.Permissions.EditOwn))
                         dataTable = tableAdapter.GetSchedulesForManagerPagedSearch((long)iStartIndex, (long)iMaxRecordsPerPage, 
                             User.MMIdentity.ID, strSearchText, strGroupWhere, strEscalationWhere);
                 }
@@ -274,7 +274,7 @@ namespace Evtaria.Web.UI
 
             // A user with ACL_Write is kept from removing themselves: their own ID is taken out of
             // the delete list, the rest is still applied, and the caller is told afterwards.
-            if (identity.GetPermissionsForWebItem("Schedules.aspx").IsPermissionSet(Evtaria.Common.Definitions.Permissions.ACL_Write) && 
+            if (identity.GetPermissionsForWebItem("Schedules.aspx").IsPermissionSet(Evtaria.Common.Definitions.Permissions.Edit) && 
                 listDeleteProfileIDs.Contains(identity.ID))
             {
                 // Contains was just true, so Remove should succeed; the else branch is only
@@ -282,7 +282,7 @@ namespace Evtaria.Web.UI
                 if (listDeleteProfileIDs.Remove(identity.ID))
                     bDeleteHimself = true;
                 else
-                    throw new WebUIException(WebUIException.MMErrors.UnhandledError);
+                    throw new WebUIException(WebUIException.MMErrors.UnexpectedError);
             }
 
             // Inserts run before deletes. If the insert transaction fails, the deletes are
@@ -302,7 +302,7 @@ namespace Evtaria.Web.UI
             // A failed transaction is reported before the self-delete notice, so the caller only
             // sees ManagerDeleteOwnException after all the changes have been saved.
             if (!bSuccess)
-                throw new WebUIException(WebUIException.MMErrors.DBTransactionFailed);
+                throw new WebUIException(WebUIException.MMErrors.DatabaseGeneric);
 
             if (bDeleteHimself)
                 throw new ManagerDeleteOwnException();

@@ -1,5 +1,6 @@
 using Evtaria.Common;
 using Evtaria.Common.Definitions;
+using Evtaria.Common.Definitions.EnterpriseAlert;
 using Evtaria.DataAccess.EA.Events;
 using Evtaria.Models;
 using Evtaria.Models.AccessControl;
@@ -98,7 +99,7 @@ namespace Evtaria.Web.UI {
     }
 
     private void InitFields() {
-      CanEdit = ValidatePermission(PermissionTypes.Manage, ScopeTypes.Cloud);
+      CanEdit = ValidatePermission(PermissionTypes.EditCloudTeams, RoleManager.ANY_POSITIVE_SCOPE);
       if (this.CloudTeamId.HasValue) {
         m_CloudTeam = Evtaria.Web.UI.CloudTeams.CloudTeamsManager.GetCloudTeam(this.CloudTeamId.Value);
         if (m_CloudTeam == null) {
@@ -174,12 +175,12 @@ namespace Evtaria.Web.UI {
           }
         }
         catch (System.Data.Common.DbException ex) {
-          throw new WebUIException(WebUIException.MMErrors.MM_DB_MESSAGING_SYSTEM_ACCESS, ex);
+          throw new WebUIException(WebUIException.MMErrors.MessageMasterNotResponding, ex);
         }
         catch (System.Security.SecurityException) { throw; }
         catch (WebUIException) { throw; }
         catch (System.Threading.ThreadAbortException) { /* do nothing, thread is interrupted because of Response.Redirect etc. */ }
-        catch (Exception ex) { throw new WebUIException(WebUIException.MMErrors.MM_IVALID_OPERATION, ex); }
+        catch (Exception ex) { throw new WebUIException(WebUIException.MMErrors.InvalidRequest, ex); }
 
       }
       catch (WebUIException wex) {
@@ -221,7 +222,7 @@ namespace Evtaria.Web.UI {
       Evtaria.Web.UI.CloudTeams.CloudTeamsManager.UpdateCloudTeam(m_CloudTeam);
 
       // save tenant
-      TenantSelectionManager.SaveTenants(m_CloudTeam.Id, EntityTypes.CloudTeam, pcTenants);
+      TenantSelectionManager.SaveTenants(m_CloudTeam.Id, EntityTypes.CloudTeam, pcTenants, false);
       // Called after SaveTenants; it returns whether the selection differs from what the session
       // held, which decides the warning below.
       var tenantChanged = TenantSelectionManager.BufferSelectedTenantIDs(HttpContextManager.GetCurrentHttpContext()?.Session, pcTenants, EntityTypes.CloudTeam);

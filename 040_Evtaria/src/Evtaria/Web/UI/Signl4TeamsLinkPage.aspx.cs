@@ -178,7 +178,7 @@ namespace Evtaria.Web.UI
           {
             Teams = cloudTeamExternalInfos,
             AvailableTenants = TenantDataManager.GetTenants(),
-            TenantRequired = Tenants.TenantManager.IsTenantRequiredForEntity(Common.Definitions.EnterpriseAlert.EntityTypes.CloudTeams)
+            TenantRequired = Tenants.TenantManager.IsTenantRequiredForEntity(Common.Definitions.EnterpriseAlert.EntityTypes.CloudTeam)
           }
         };
       }

@@ -1,5 +1,6 @@
 using Evtaria.Common;
 using Evtaria.Common.Definitions;
+using Evtaria.Common.Definitions.EnterpriseAlert;
 using Evtaria.Models.AccessControl;
 using Evtaria.Models.CloudTeams;
 using Evtaria.Models.Modules;

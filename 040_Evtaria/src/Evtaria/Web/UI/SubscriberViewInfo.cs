@@ -41,7 +41,7 @@ namespace Evtaria.Web.UI
             else if (subscription.Team != null)
             {
                 this.ID = subscription.Team.ID;
-                this.Role = SystemRoles.None;
+                this.Role = SystemRoles.Unknown;
                 string strDisplayName;
                 this.Name = TextSizer.GetTextToFit(gridView, (int)SubscriberGridViewColumnIndex.Name, subscription.Team.ServiceTeamName, out strDisplayName);
                 this.NameToolTip = String.Empty;
@@ -55,9 +55,9 @@ namespace Evtaria.Web.UI
                 }
 
                 this.Presence = null;
-                this.PresenceState = UserPresenceStates.None;
+                this.PresenceState = UserPresenceStates.Unknown;
 
-                this.Status = subscription.Team.IsActivated ? UserStatus.Activated : UserStatus.Disabled;
+                this.Status = subscription.Team.IsActivated ? UserStatus.Online : UserStatus.Offline;
 
                 // This cast throws if the configured membership provider is not a
                 // MembershipProviderEA.
@@ -111,7 +111,7 @@ namespace Evtaria.Web.UI
         {
             get
             {
-                return this.SubscriptionOptions.HasFlag(SubscriptionOptions.ADSync);
+                return this.SubscriptionOptions.HasFlag(SubscriptionOptions.AD_Synchronized);
             }
         }
     }

@@ -46,6 +46,15 @@ namespace Evtaria.Web.UI
             set { ViewState[VIEWSTATE_KEY_TEXT] = value; }
         }
 
+        /// <summary>
+        /// Whether the table shows its further rows, set by the page that owns it.
+        /// </summary>
+        public bool ShowingMore
+        {
+            get { return ViewState["ShowingMore"] as bool? ?? false; }
+            set { ViewState["ShowingMore"] = value; }
+        }
+
         public int NumRecordsPerPage
         {
             get { return ViewState[VIEWSTATE_KEY_RECORDS] == null ? DEFAULT_RECORDS_PER_PAGE : (int)ViewState[VIEWSTATE_KEY_RECORDS]; }

@@ -1,4 +1,5 @@
 using System;
+using Resources;
 using System.Data.Common;
 using System.Linq;
 using System.Security;
@@ -111,7 +112,7 @@ namespace Evtaria.Web.UI
 
         private void InitFields()
         {
-            CanEdit = ValidatePermission(PermissionTypes.UPDATE, ScopeTypes.TENANTS);
+            CanEdit = ValidatePermission(PermissionTypes.EditTenants, RoleManager.ANY_POSITIVE_SCOPE);
 
             if (TenantId.HasValue)
             {
@@ -204,7 +205,7 @@ namespace Evtaria.Web.UI
                 {
                     // Database errors are wrapped so the outer catch logs them and shows them as a
                     // header message instead of an unhandled error page.
-                    throw new WebUIException(WebUIException.MMErrors.DATABASE_ERROR, dbE);
+                    throw new WebUIException(WebUIException.MMErrors.DatabaseGeneric, dbE);
                 }
                 catch (SecurityException)
                 {
@@ -221,7 +222,7 @@ namespace Evtaria.Web.UI
                 }
                 catch (Exception e)
                 {
-                    throw new WebUIException(WebUIException.MMErrors.UNSPECIFIED, e);
+                    throw new WebUIException(WebUIException.MMErrors.NoSpecific, e);
                 }
             }
             catch (WebUIException ex)
@@ -323,14 +324,14 @@ namespace Evtaria.Web.UI
         [ScriptMethod(UseHttpGet = false)]
         public static PageMethodResult GetAvailableEntities(int tenantId, EntityTypes entityTypes, ConfigurationTypes[] configTypes, string search)
         {
-            return PerformWebMethodAction(() => OnGetAvailableEntities(tenantId, entityTypes, configTypes, search), PermissionTypes.UPDATE, ScopeTypes.TENANTS);
+            return PerformWebMethodAction(() => OnGetAvailableEntities(tenantId, entityTypes, configTypes, search), PermissionTypes.EditTenants, RoleManager.ANY_POSITIVE_SCOPE);
         }
 
         [WebMethod(true)]
         [ScriptMethod(UseHttpGet = false)]
         public static PageMethodResult AssignEntity(int tenantId, int entityId, EntityTypes entityType)
         {
-            return PerformWebMethodAction(() => OnAssignEntity(tenantId, entityId, entityType), PermissionTypes.UPDATE, ScopeTypes.TENANTS);
+            return PerformWebMethodAction(() => OnAssignEntity(tenantId, entityId, entityType), PermissionTypes.EditTenants, RoleManager.ANY_POSITIVE_SCOPE);
         }
 
         internal static PageMethodResult OnGetAvailableEntities(int tenantId, EntityTypes entityTypes, ConfigurationTypes[] configTypes, string search)
@@ -353,7 +354,7 @@ namespace Evtaria.Web.UI
         [ScriptMethod(UseHttpGet = false)]
         public static PageMethodResult GetTenant(int? nTenantId)
         {
-            return PerformWebMethodAction(() => OnGetTenant(nTenantId), PermissionTypes.UPDATE, ScopeTypes.TENANTS);
+            return PerformWebMethodAction(() => OnGetTenant(nTenantId), PermissionTypes.EditTenants, RoleManager.ANY_POSITIVE_SCOPE);
         }
 
         [WebMethod(true)]
@@ -367,9 +368,9 @@ namespace Evtaria.Web.UI
             // An ID above 0 selects update; zero or a negative ID inserts a new tenant. Both paths
             // require the UPDATE permission on tenants.
             return tenant.ID > 0 ? // Update tenant
-                PerformWebMethodAction(() => OnUpdateTenant(tenant), PermissionTypes.UPDATE, ScopeTypes.TENANTS)
+                PerformWebMethodAction(() => OnUpdateTenant(tenant), PermissionTypes.EditTenants, RoleManager.ANY_POSITIVE_SCOPE)
                 : // Insert tenant
-                PerformWebMethodAction(() => OnInsertTenant(tenant), PermissionTypes.UPDATE, ScopeTypes.TENANTS);
+                PerformWebMethodAction(() => OnInsertTenant(tenant), PermissionTypes.EditTenants, RoleManager.ANY_POSITIVE_SCOPE);
         }
 
         internal static PageMethodResult OnGetTenant(int? nTenantId)
@@ -377,7 +378,7 @@ namespace Evtaria.Web.UI
             var tenant = TenantManager.GetTenantUIInfo(nTenantId);
             // CanEdit is reported to the client only for custom tenants, even when the user holds
             // the update permission.
-            tenant.CanEdit = tenant.IsCustom && ValidatePermission(PermissionTypes.UPDATE, ScopeTypes.TENANTS);
+            tenant.CanEdit = tenant.IsCustom && ValidatePermission(PermissionTypes.EditTenants, RoleManager.ANY_POSITIVE_SCOPE);
 
             return new PageMethodResult
             {
@@ -399,7 +400,7 @@ namespace Evtaria.Web.UI
                 }
 
                 var tenantResult = TenantManager.InsertTenant(tenant);
-                tenantResult.CanEdit = tenantResult.IsCustom && ValidatePermission(PermissionTypes.UPDATE, ScopeTypes.TENANTS);
+                tenantResult.CanEdit = tenantResult.IsCustom && ValidatePermission(PermissionTypes.EditTenants, RoleManager.ANY_POSITIVE_SCOPE);
                 return new PageMethodResult
                 {
                     Status = PAGE_METHOD_STATUS_OK,
@@ -429,7 +430,7 @@ namespace Evtaria.Web.UI
                 }
 
                 var tenantResult = TenantManager.UpdateTenant(tenant);
-                tenantResult.CanEdit = tenantResult.IsCustom && ValidatePermission(PermissionTypes.UPDATE, ScopeTypes.TENANTS);
+                tenantResult.CanEdit = tenantResult.IsCustom && ValidatePermission(PermissionTypes.EditTenants, RoleManager.ANY_POSITIVE_SCOPE);
                 return new PageMethodResult
                 {
                     Status = PAGE_METHOD_STATUS_OK,

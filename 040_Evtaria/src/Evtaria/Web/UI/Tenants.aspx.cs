@@ -149,7 +149,7 @@ namespace Evtaria.Web.UI
         [WebMethod(EnableSession = true), ScriptMethod(UseHttpGet = false)]
         public static PageMethodResult LoadTenants()
         {
-            return PerformWebMethodAction(OnLoadTenants, PermissionTypes.Edit, ScopeTypes.OrganizationTenants);
+            return PerformWebMethodAction(OnLoadTenants, PermissionTypes.EditTenants, RoleManager.ANY_POSITIVE_SCOPE);
         }
 
         internal static PageMethodResult OnLoadTenants()
@@ -169,7 +169,7 @@ namespace Evtaria.Web.UI
         {
             // Every page method goes through PerformWebMethodAction with the tenant edit
             // permission, so a direct script call cannot skip the page-level check.
-            return PerformWebMethodAction(() => { return OnDelete(tenantIds); }, PermissionTypes.Edit, ScopeTypes.OrganizationTenants);
+            return PerformWebMethodAction(() => { return OnDelete(tenantIds); }, PermissionTypes.EditTenants, RoleManager.ANY_POSITIVE_SCOPE);
         }
 
         internal static PageMethodResult OnDelete(int[] tenantIds)
@@ -197,7 +197,7 @@ namespace Evtaria.Web.UI
         [WebMethod(EnableSession = true), ScriptMethod(UseHttpGet = false)]
         public static PageMethodResult Copy(int[] tenantIds)
         {
-            return PerformWebMethodAction(() => { return OnCopy(tenantIds); }, PermissionTypes.Edit, ScopeTypes.OrganizationTenants);
+            return PerformWebMethodAction(() => { return OnCopy(tenantIds); }, PermissionTypes.EditTenants, RoleManager.ANY_POSITIVE_SCOPE);
         }
 
         internal static PageMethodResult OnCopy(int[] tenantIds)
@@ -216,7 +216,7 @@ namespace Evtaria.Web.UI
         [WebMethod(EnableSession = true), ScriptMethod(UseHttpGet = false)]
         public static PageMethodResult SetDefault(int tenantId)
         {
-            return PerformWebMethodAction(() => { return OnSetDefault(tenantId); }, PermissionTypes.Edit, ScopeTypes.OrganizationTenants);
+            return PerformWebMethodAction(() => { return OnSetDefault(tenantId); }, PermissionTypes.EditTenants, RoleManager.ANY_POSITIVE_SCOPE);
         }
 
         internal static PageMethodResult OnSetDefault(int tenantId)
@@ -234,7 +234,7 @@ namespace Evtaria.Web.UI
         [WebMethod(EnableSession = true), ScriptMethod(UseHttpGet = false)]
         public static PageMethodResult LoadInconsistencies()
         {
-            return PerformWebMethodAction(OnLoadInconsistencies, PermissionTypes.Edit, ScopeTypes.OrganizationTenants);
+            return PerformWebMethodAction(OnLoadInconsistencies, PermissionTypes.EditTenants, RoleManager.ANY_POSITIVE_SCOPE);
         }
 
         internal static PageMethodResult OnLoadInconsistencies()
@@ -252,7 +252,7 @@ namespace Evtaria.Web.UI
         [WebMethod(EnableSession = true), ScriptMethod(UseHttpGet = false)]
         public static PageMethodResult RecalculateInconsistencies(EntityTypes entityTypes, int entityId)
         {
-            return PerformWebMethodAction(() => { return OnRecalculateInconsistencies(entityTypes, entityId); }, PermissionTypes.Edit, ScopeTypes.OrganizationTenants);
+            return PerformWebMethodAction(() => { return OnRecalculateInconsistencies(entityTypes, entityId); }, PermissionTypes.EditTenants, RoleManager.ANY_POSITIVE_SCOPE);
         }
 
         internal static PageMethodResult OnRecalculateInconsistencies(EntityTypes entityTypes, int entityId)
@@ -273,7 +273,7 @@ namespace Evtaria.Web.UI
         [WebMethod(EnableSession = true), ScriptMethod(UseHttpGet = false)]
         public static PageMethodResult StartIntegrityCheck()
         {
-            return PerformWebMethodAction(OnStartIntegrityCheck, PermissionTypes.Edit, ScopeTypes.OrganizationTenants);
+            return PerformWebMethodAction(OnStartIntegrityCheck, PermissionTypes.EditTenants, RoleManager.ANY_POSITIVE_SCOPE);
         }
 
         internal static PageMethodResult OnStartIntegrityCheck()
@@ -294,7 +294,7 @@ namespace Evtaria.Web.UI
         [WebMethod(EnableSession = true), ScriptMethod(UseHttpGet = false)]
         public static PageMethodResult GetIntegrityCheckStatus()
         {
-            return PerformWebMethodAction(OnGetIntegrityCheckStatus, PermissionTypes.Edit, ScopeTypes.OrganizationTenants);
+            return PerformWebMethodAction(OnGetIntegrityCheckStatus, PermissionTypes.EditTenants, RoleManager.ANY_POSITIVE_SCOPE);
         }
 
         internal static PageMethodResult OnGetIntegrityCheckStatus()
@@ -313,7 +313,7 @@ namespace Evtaria.Web.UI
         [WebMethod(EnableSession = true), ScriptMethod(UseHttpGet = false)]
         public static PageMethodResult SaveEntityAssignements()
         {
-            return PerformWebMethodAction(OnSaveEntityAssignements, PermissionTypes.Edit, ScopeTypes.OrganizationTenants);
+            return PerformWebMethodAction(OnSaveEntityAssignements, PermissionTypes.EditTenants, RoleManager.ANY_POSITIVE_SCOPE);
         }
 
         internal static PageMethodResult OnSaveEntityAssignements()
@@ -365,9 +365,9 @@ namespace Evtaria.Web.UI
         {
             var tenants = TenantManager.GetTenants();
 
-            bool isUserTenantEditPermitted = BasePageSlim.ValidatePermission(PermissionTypes.Edit, ScopeTypes.OrganizationTenants);
+            bool isUserTenantEditPermitted = BasePageSlim.ValidatePermission(PermissionTypes.EditTenants, RoleManager.ANY_POSITIVE_SCOPE);
             // Delete rights are checked with the same edit permission as copy.
-            bool isUserTenantDeletePermitted = BasePageSlim.ValidatePermission(PermissionTypes.Edit, ScopeTypes.OrganizationTenants);
+            bool isUserTenantDeletePermitted = BasePageSlim.ValidatePermission(PermissionTypes.EditTenants, RoleManager.ANY_POSITIVE_SCOPE);
 
             foreach(var tenant in tenants)
             {

@@ -637,5 +637,20 @@ namespace Evtaria.Web.UI
             // It returns the unlocalized enum name.
             return alertPriority.ToString();
         }
+
+        /// <summary>
+        /// The delivery and acceptance thresholds per priority from the profile manager's
+        /// settings; null when they can't be read.
+        /// </summary>
+        public PriorityConditions GetPriorityConditions()
+        {
+            using (Evtaria.Web.UI.Controls.ConfigurationControl.ConfigManager configManager = new Evtaria.Web.UI.Controls.ConfigurationControl.ConfigManager())
+            {
+                if (!configManager.Init("mmserver-cfg", false))
+                    return null;
+                PriorityConditions conditions = new PriorityConditions();
+                return conditions.Parse(configManager.GetConfigGlobalItems("Internal Profile Manager", false)) ? conditions : null;
+            }
+        }
     }
 }

@@ -74,8 +74,8 @@ namespace Evtaria.Web.UI {
                     {
                         // The own and other role listing flags are combined into a single
                         // requirement with global scope.
-                        Type = Evtaria.Models.AccessControl.PermissionTypes.LIST_OWN_ROLES | Evtaria.Models.AccessControl.PermissionTypes.LIST_OTHER_ROLES,
-                        Scope = Evtaria.Models.AccessControl.ScopeTypes.GLOBAL
+                        Type = Evtaria.Models.AccessControl.PermissionTypes.ViewRole | Evtaria.Models.AccessControl.PermissionTypes.ViewRole,
+                        Scope = RoleManager.ANY_POSITIVE_SCOPE
                     }
                 };
             }
@@ -116,7 +116,7 @@ namespace Evtaria.Web.UI {
             // member update flags with global scope.
             return PerformWebMethodAction(() => {
                 return OnAddRoleMember(nRoleId, nProfileId);
-            }, PermissionTypes.UPDATE_OWN_MEMBER | PermissionTypes.UPDATE_OTHER_MEMBER, ScopeTypes.GLOBAL);
+            }, PermissionTypes.EditRoleMemberships | PermissionTypes.EditRoleMemberships, ScopeTypes.System);
         }
 
         /// <summary>
@@ -144,7 +144,7 @@ namespace Evtaria.Web.UI {
         public static PageMethodResult GetRoleDetails(int? nRoleId) {
             return PerformWebMethodAction(() => {
                 return OnGetRoleDetails(nRoleId);
-            }, PermissionTypes.LIST_OWN_ROLES | PermissionTypes.LIST_OTHER_ROLES, ScopeTypes.GLOBAL);
+            }, PermissionTypes.ViewRole | PermissionTypes.ViewRole, ScopeTypes.System);
         }
 
         /// <summary>
@@ -158,7 +158,7 @@ namespace Evtaria.Web.UI {
         public static PageMethodResult GetRoleNonMembers(int nRoleId, string strSearch) {
             return PerformWebMethodAction(() => {
                 return OnGetRoleNonMembers(nRoleId, strSearch);
-            }, PermissionTypes.UPDATE_OWN_MEMBER | PermissionTypes.UPDATE_OTHER_MEMBER, ScopeTypes.GLOBAL);
+            }, PermissionTypes.EditRoleMemberships | PermissionTypes.EditRoleMemberships, ScopeTypes.System);
         }
         
         /// <summary>
@@ -172,7 +172,7 @@ namespace Evtaria.Web.UI {
         public static PageMethodResult RemoveRoleMember(int nRoleId, int nProfileId) {
             return PerformWebMethodAction(() => {
                 return OnRemoveRoleMember(nRoleId, nProfileId);
-            }, PermissionTypes.UPDATE_OWN_MEMBER | PermissionTypes.UPDATE_OTHER_MEMBER, ScopeTypes.GLOBAL);
+            }, PermissionTypes.EditRoleMemberships | PermissionTypes.EditRoleMemberships, ScopeTypes.System);
         }
 
         /// <summary>
@@ -186,7 +186,7 @@ namespace Evtaria.Web.UI {
         public static PageMethodResult SetNewRoleForMember(int nRoleId, int nProfileId, int newRoleId) {
             return PerformWebMethodAction(() => {
                 return OnSetNewRoleForMember(nRoleId, nProfileId, newRoleId);
-            }, PermissionTypes.UPDATE_OWN_MEMBER | PermissionTypes.UPDATE_OTHER_MEMBER, ScopeTypes.GLOBAL);
+            }, PermissionTypes.EditRoleMemberships | PermissionTypes.EditRoleMemberships, ScopeTypes.System);
         }
         
         /// <summary>
@@ -209,12 +209,12 @@ namespace Evtaria.Web.UI {
             if (roleDetails.ID > 0) {
                 return PerformWebMethodAction(() => {
                     return OnUpdateRoleDetails(roleDetails);
-                }, PermissionTypes.UPDATE_OWN_ROLES | PermissionTypes.UPDATE_OTHER_ROLES, ScopeTypes.GLOBAL);
+                }, PermissionTypes.EditRole | PermissionTypes.EditRole, ScopeTypes.System);
             }
             else {
                 return PerformWebMethodAction(() => {
                     return OnInsertRoleDetails(roleDetails);
-                }, PermissionTypes.CREATE_ROLES, ScopeTypes.GLOBAL);
+                }, PermissionTypes.CreateRole, ScopeTypes.System);
             }
         }
         #endregion
@@ -248,8 +248,8 @@ namespace Evtaria.Web.UI {
 
             // Only custom roles are ever editable, whatever permissions the caller holds;
             // membership editing depends on permissions alone.
-            roleDetails.CanEdit = roleDetails.IsCustom && ValidatePermission(PermissionTypes.UPDATE_OWN_ROLES | PermissionTypes.UPDATE_OTHER_ROLES, ScopeTypes.GLOBAL);
-            roleDetails.CanEditMemberships = ValidatePermission(PermissionTypes.UPDATE_OWN_MEMBER | PermissionTypes.UPDATE_OTHER_MEMBER, ScopeTypes.GLOBAL);
+            roleDetails.CanEdit = roleDetails.IsCustom && ValidatePermission(PermissionTypes.EditRole | PermissionTypes.EditRole, RoleManager.ANY_POSITIVE_SCOPE);
+            roleDetails.CanEditMemberships = ValidatePermission(PermissionTypes.EditRoleMemberships | PermissionTypes.EditRoleMemberships, RoleManager.ANY_POSITIVE_SCOPE);
 
             return new PageMethodResult() {
                 Status = PAGE_METHOD_STATUS_OK,
@@ -294,8 +294,8 @@ namespace Evtaria.Web.UI {
 
                 // Edit flags are computed again on the stored role so the returned object matches
                 // what OnGetRoleDetails would give.
-                newRoleDetails.CanEdit = newRoleDetails.IsCustom && ValidatePermission(PermissionTypes.UPDATE_OWN_ROLES | PermissionTypes.UPDATE_OTHER_ROLES, ScopeTypes.GLOBAL);
-                newRoleDetails.CanEditMemberships = ValidatePermission(PermissionTypes.UPDATE_OWN_MEMBER | PermissionTypes.UPDATE_OTHER_MEMBER, ScopeTypes.GLOBAL);
+                newRoleDetails.CanEdit = newRoleDetails.IsCustom && ValidatePermission(PermissionTypes.EditRole | PermissionTypes.EditRole, RoleManager.ANY_POSITIVE_SCOPE);
+                newRoleDetails.CanEditMemberships = ValidatePermission(PermissionTypes.EditRoleMemberships | PermissionTypes.EditRoleMemberships, RoleManager.ANY_POSITIVE_SCOPE);
 
                 return new PageMethodResult() {
                     Status = PAGE_METHOD_STATUS_OK,
@@ -377,8 +377,8 @@ namespace Evtaria.Web.UI {
                 // unique.
                 RoleDetailsData newRoleDetails = RoleManager.UpdateRoleDetails(roleDetails);
 
-                newRoleDetails.CanEdit = newRoleDetails.IsCustom && ValidatePermission(PermissionTypes.UPDATE_OWN_ROLES | PermissionTypes.UPDATE_OTHER_ROLES, ScopeTypes.GLOBAL);
-                newRoleDetails.CanEditMemberships = ValidatePermission(PermissionTypes.UPDATE_OWN_MEMBER | PermissionTypes.UPDATE_OTHER_MEMBER, ScopeTypes.GLOBAL);
+                newRoleDetails.CanEdit = newRoleDetails.IsCustom && ValidatePermission(PermissionTypes.EditRole | PermissionTypes.EditRole, RoleManager.ANY_POSITIVE_SCOPE);
+                newRoleDetails.CanEditMemberships = ValidatePermission(PermissionTypes.EditRoleMemberships | PermissionTypes.EditRoleMemberships, RoleManager.ANY_POSITIVE_SCOPE);
 
                 return new PageMethodResult() {
                     Status = PAGE_METHOD_STATUS_OK,

@@ -49,7 +49,7 @@ namespace Evtaria.Web.UI
 
         protected override PermissionRequirement[] RequiredPermissions
         {
-            get { return new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.View, Scope = ScopeTypes.OrganizationUserRoles } }; }
+            get { return new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.ViewRole, Scope = RoleManager.ANY_POSITIVE_SCOPE } }; }
         }
 
         protected List<ActionBarButtons> CurrentButtons { get; set; }
@@ -117,7 +117,7 @@ namespace Evtaria.Web.UI
         [WebMethod(EnableSession = true), ScriptMethod(UseHttpGet = false)]
         public static PageMethodResult Refresh()
         {
-            return PerformWebMethodAction(OnRefresh, PermissionTypes.View, ScopeTypes.OrganizationUserRoles);
+            return PerformWebMethodAction(OnRefresh, PermissionTypes.ViewRole, RoleManager.ANY_POSITIVE_SCOPE);
         }
 
         internal static PageMethodResult OnRefresh()
@@ -137,7 +137,7 @@ namespace Evtaria.Web.UI
         [WebMethod(EnableSession = true), ScriptMethod(UseHttpGet = false)]
         public static PageMethodResult Delete(int[] roleIds)
         {
-            return PerformWebMethodAction(() => { return OnDelete(roleIds); }, PermissionTypes.Delete, ScopeTypes.OrganizationUserRoles);
+            return PerformWebMethodAction(() => { return OnDelete(roleIds); }, PermissionTypes.EditRole, RoleManager.ANY_POSITIVE_SCOPE);
         }
 
         internal static PageMethodResult OnDelete(int[] roleIds)
@@ -165,7 +165,7 @@ namespace Evtaria.Web.UI
         [WebMethod(EnableSession = true), ScriptMethod(UseHttpGet = false)]
         public static PageMethodResult Copy(int[] roleIds)
         {
-            return PerformWebMethodAction(() => { return OnCopy(roleIds); }, PermissionTypes.Add, ScopeTypes.OrganizationUserRoles);
+            return PerformWebMethodAction(() => { return OnCopy(roleIds); }, PermissionTypes.CreateRole, RoleManager.ANY_POSITIVE_SCOPE);
         }
 
         internal static PageMethodResult OnCopy(int[] roleIds)
@@ -185,7 +185,7 @@ namespace Evtaria.Web.UI
         {
             // Setting the default is guarded by the delete permission, matching GetRoles, which
             // grants SelectDefault only together with Delete.
-            return PerformWebMethodAction(() => { return OnSetDefault(roleId); }, PermissionTypes.Delete, ScopeTypes.OrganizationUserRoles);
+            return PerformWebMethodAction(() => { return OnSetDefault(roleId); }, PermissionTypes.EditRole, RoleManager.ANY_POSITIVE_SCOPE);
         }
 
         internal static PageMethodResult OnSetDefault(int roleId)
@@ -214,8 +214,8 @@ namespace Evtaria.Web.UI
             var roles = RoleManager.GetUserRolesData(bForceRefresh);
             
             //fill in all allowed actions
-            bool isUserRolesCopyPermitted = BasePageSlim.ValidatePermission(PermissionTypes.Add, ScopeTypes.OrganizationUserRoles);
-            bool isUserRolesDeletePermitted = BasePageSlim.ValidatePermission(PermissionTypes.Delete, ScopeTypes.OrganizationUserRoles);
+            bool isUserRolesCopyPermitted = BasePageSlim.ValidatePermission(PermissionTypes.CreateRole, RoleManager.ANY_POSITIVE_SCOPE);
+            bool isUserRolesDeletePermitted = BasePageSlim.ValidatePermission(PermissionTypes.EditRole, RoleManager.ANY_POSITIVE_SCOPE);
 
             foreach (var role in roles)
             {

@@ -37,7 +37,7 @@ using Evtaria.Web.UI;
                 // BufferSelectedTenantIDs returns true when the tenant selection changed; the
                 // warning is shown only while editing an existing user and only when validation
                 // passed, so it does not hide a validation message.
-                if (TenantSelectionManager.BufferSelectedTenantIDs(Session, m_pcTenants) && CurrentAction == StandardPageActions.edit && Page.IsValid)
+                if (TenantSelectionManager.BufferSelectedTenantIDs(Session, m_pcTenants, Evtaria.Common.Definitions.EnterpriseAlert.EntityTypes.User) && CurrentAction == StandardPageActions.edit && Page.IsValid)
                 {
                     m_header.SetHeader(Resources.UserMessages.WARNING_USER_TENANTS_CHANGED, HeaderTypes.Warning);
                 }

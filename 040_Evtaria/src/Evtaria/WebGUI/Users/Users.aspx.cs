@@ -21,6 +21,7 @@
     using Evtaria.Web.UI.Controls.Validators;
     using RegularExpressionValidator = Evtaria.Web.UI.Controls.Validators.RegularExpressionValidator;
     using Evtaria.Web.UI.License;
+    using Evtaria.Web.UI.Roles;
     using Evtaria.Web.UI.Users;
     using Evtaria.Web.Security;
     using Resources;
@@ -245,7 +246,7 @@
             System.Web.UI.ScriptManager.RegisterClientScriptBlock(this, this.GetType(), strBodyOnLoadScript.GetHashCode().ToString(), strBodyOnLoadScript, true);
 
             m_mmTablePropsHeader.DescriptionHeader.IsActive = true;
-            m_mmTablePropsHeader.DescriptionHeader.PagingInfos = DescriptionHeader.PagingInformations.Queue;
+            m_mmTablePropsHeader.DescriptionHeader.PagingInfos = DescriptionHeader.PagingInformations.ItemCount;
 
             // Fields synchronized from the directory are read-only here, because local edits to
             // them could not be kept. Cost center is the one exception: it stays editable unless
@@ -259,7 +260,7 @@
                 m_requiredFullname.Enabled = false;
                 textActive.Enabled = false;
                 textDepartment.Enabled = false;
-                textCostCenter.Enabled = !user.IsFieldADSynchronized(Evtaria.Common.Definitions.EnterpriseAlert.ADSyncItems.AccountExpires); 
+                textCostCenter.Enabled = !user.IsFieldADSynchronized(Evtaria.Common.Definitions.EnterpriseAlert.ADSyncItems.CostCenter); 
                 textDescription.Enabled = false;
             }
 
@@ -271,7 +272,7 @@
             // already have a non-default password and hold the ModifyUsers permission.
             if ((MMIdentity.ID == CurrentID)) 
             {
-                if ((!isDefaultPassword) && (ValidatePermission(MMIdentity.UserInfo, PermissionTypes.ModifyUsers, ScopeTypes.SelfOrAdminGlobalConfigScope)))
+                if ((!isDefaultPassword) && (ValidatePermission(MMIdentity.UserInfo, PermissionTypes.EditUser, RoleManager.ANY_POSITIVE_SCOPE)))
                 {
                     this.labelPasswordCurrent.Visible = true;
                     this.textPasswordCurrent.Visible = true;
@@ -279,7 +280,7 @@
                 }
             }
 
-            if(!ValidatePermission(MMIdentity.UserInfo, PermissionTypes.ModifyAclRoles, ScopeTypes.GlobalConfigScope))
+            if(!ValidatePermission(MMIdentity.UserInfo, PermissionTypes.EditRoleMemberships, RoleManager.ANY_POSITIVE_SCOPE))
             {
                 labelAclRoles.Visible = false;
                 m_pcAclRoles.Visible = false;
@@ -325,14 +326,14 @@
                 if (!string.IsNullOrEmpty(profileImageSource))
                 {
                     this.m_profileImageValue.Value  = profileImageSource;
-                    this.m_profileImage.ImageUrl    = Common.Helper.ImageHelper.GetBase64PngSource(profileImageSource);
+                    this.m_profileImage.ImageUrl    = Evtaria.Common.Helper.ImageHelper.GetBase64PngSource(profileImageSource);
                 }
             }
             else
             {
                 if(!string.IsNullOrEmpty(m_profileImageValue.Value))
                 {
-                    this.m_profileImage.ImageUrl = Common.Helper.ImageHelper.GetBase64PngSource(m_profileImageValue.Value);
+                    this.m_profileImage.ImageUrl = Evtaria.Common.Helper.ImageHelper.GetBase64PngSource(m_profileImageValue.Value);
                 }
                 else
                 {
@@ -432,7 +433,7 @@
             System.Web.UI.ScriptManager.RegisterClientScriptBlock(this, this.GetType(), strBodyOnLoadScript.GetHashCode().ToString(), strBodyOnLoadScript, true);
 
             m_mmTablePropsHeader.DescriptionHeader.IsActive = true;
-            m_mmTablePropsHeader.DescriptionHeader.PagingInfos = DescriptionHeader.PagingInformations.Queue;
+            m_mmTablePropsHeader.DescriptionHeader.PagingInfos = DescriptionHeader.PagingInformations.ItemCount;
 
             trRemoteActionPIN.Visible = false;
             
@@ -493,7 +494,7 @@
             {
                 try
                 {
-                    if (!ValidatePermission(MMIdentity.UserInfo, PermissionTypes.AddUsers, ScopeTypes.GlobalConfigScope))
+                    if (!ValidatePermission(MMIdentity.UserInfo, PermissionTypes.CreateUser, RoleManager.ANY_POSITIVE_SCOPE))
                     {
                         throw new SecurityException();
                     }
@@ -513,7 +514,7 @@
                 }
                 catch (OdbcException exc)
                 {
-                    throw new WebUIException(WebUIException.MMErrors.PAGEINITIALIZATIONDBFAILURE, exc);
+                    throw new WebUIException(WebUIException.MMErrors.DatabaseReadFailed, exc);
                 }
                 catch (WebUIException exc)
                 {
@@ -525,7 +526,7 @@
                 }
                 catch (Exception exc)
                 {
-                    throw new WebUIException(WebUIException.MMErrors.PAGEINITIALIZATIONFAILEDNORETRY, exc);
+                    throw new WebUIException(WebUIException.MMErrors.PageLoadError, exc);
                 }
             }
             catch (Evtaria.Web.UI.WebUIException exc)
@@ -540,7 +541,7 @@
         /// </summary>
         private void LoadUserDetailsAdd()
         {
-            if (!ValidatePermission(MMIdentity.UserInfo, PermissionTypes.ModifyAclRoles, ScopeTypes.GlobalConfigScope))
+            if (!ValidatePermission(MMIdentity.UserInfo, PermissionTypes.EditRoleMemberships, RoleManager.ANY_POSITIVE_SCOPE))
             {
                 labelAclRoles.Visible = false;
                 m_pcAclRoles.Visible = false;
@@ -639,7 +640,7 @@
             }
             else if (CurrentAction == StandardPageActions.edit)
             {
-                if (ValidatePermission(MMIdentity.UserInfo, PermissionTypes.ModifyUsers, ScopeTypes.SelfOrAdminScope))
+                if (ValidatePermission(MMIdentity.UserInfo, PermissionTypes.EditUser, RoleManager.ANY_POSITIVE_SCOPE))
                 {
                     m_pageMenu.MenuItems.Add(GetDeleteButton());
                     listPageActionButtons.Add(ActionBarButtons.DeleteThis);

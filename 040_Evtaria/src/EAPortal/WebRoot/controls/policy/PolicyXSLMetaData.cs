@@ -394,7 +394,7 @@ namespace EAPortal.WebRoot.controls.policy
 
         private void FromXsl_ParseDelayAlertUntil(XslDocument xslTransform)
         {
-            DelayAlertUntil = EADelayAlertUntil.Off;
+            DelayAlertUntil = EADelayAlertUntil.NoDelay;
 
             // An empty or missing value leaves the delay Off. A non-empty value is parsed with
             // Server passed as the fallback.

@@ -80,11 +80,11 @@ namespace Evtaria.Web.UI.ActiveDirectory
             Evtaria.DataAccess.EA.Database.Instance instance = KernelInstanceDataManager.GetCurrentServerInstance();
 
             if (instance == null)
-                return AuthenticationModes.Unknown;
+                return AuthenticationModes.None;
 
             return
                 EnumHelper.ConvertEnum<AuthenticationModes>(
-                    ActiveDirectoryDataManager.GetLastAuthenticationMode(instance.ID), AuthenticationModes.Unknown);
+                    ActiveDirectoryDataManager.GetLastAuthenticationMode(instance.ID), AuthenticationModes.None);
         }
 
         public static ConfigADData GetADConfigData(DateTimeManager dtManager, out List<ActiveDirectoryCredentials> credentials)

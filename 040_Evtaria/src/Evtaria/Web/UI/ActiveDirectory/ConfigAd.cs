@@ -72,7 +72,7 @@ namespace Evtaria.Web.UI.ActiveDirectory
 			this.Credentials = ADCredentials.FromActiveDirectoryCredentials(settings.Credentials);
 			// Mappings marked Hidden are dropped for display; ToActiveDirectorySettings saves only
 			// the remaining ones.
-			this.Mappings = settings.Mappings.Where(m => m.WebShowFormat != PropertyWebShowFormat.Hidden).ToList();
+			this.Mappings = settings.Mappings.Where(m => m.WebShowFormat != (int)Evtaria.Configuration.Items.WebShowFormat.ShowFormats.Unvisible).ToList();
 			this.RegExMappings = settings.RegExMappings;
 			this.VirtualDirectoryPath = settings.VirtualDirectoryPath;
 			// Media chain items must be built before the profile is parsed, because parsing looks
@@ -125,23 +125,23 @@ namespace Evtaria.Web.UI.ActiveDirectory
 		{
 			switch (type)
 			{
-				case PropertyTypes.CiscoIP:
+				case PropertyTypes.CiscoIpPhone:
 					return Resources.StringTable.PROPERTY_TYPE_CISCO_IP;
 				case PropertyTypes.CostCenter:
 					return Resources.StringTable.PROPERTY_TYPE_COST_CENTER;
 				case PropertyTypes.Department:
 					return Resources.StringTable.PROPERTY_TYPE_DEPARTMENT;
-				case PropertyTypes.Email:
+				case PropertyTypes.EMail:
 					return Resources.StringTable.PROPERTY_TYPE_EMAIL;
 				case PropertyTypes.EmployeeID:
 					return Resources.StringTable.PROPERTY_TYPE_EMPLOYEE_ID;
-				case PropertyTypes.FaxNumber:
+				case PropertyTypes.Fax:
 					return Resources.StringTable.PROPERTY_TYPE_FAX;
-				case PropertyTypes.InstantMessaging:
+				case PropertyTypes.InstantMessage:
 					return Resources.StringTable.PROPERTY_TYPE_IM;
 				case PropertyTypes.Mobile:
 					return Resources.StringTable.PROPERTY_TYPE_MOBILE;
-				case PropertyTypes.PagerPIN:
+				case PropertyTypes.Pager:
 					return Resources.StringTable.PROPERTY_TYPE_PAGER;
 				case PropertyTypes.Smartphone:
 					return Resources.StringTable.PROPERTY_TYPE_SMARTPHONE;
@@ -212,7 +212,7 @@ namespace Evtaria.Web.UI.ActiveDirectory
 						ID = manifest.ID,
 						DisplayName = info != null? info.MediaTypeAndSiteDisplay : manifest.Media.ToString(),
 						IconUrl = info != null? info.MediaTypeImageUrl : null,
-						MediaType = manifest.Media,
+						MediaType = Common.Definitions.MediaType.MediaTypesFromString(manifest.MediaType),
 						ManifestType = manifest.MediaType,
 						Site = manifest.Site,
 						Order = 0

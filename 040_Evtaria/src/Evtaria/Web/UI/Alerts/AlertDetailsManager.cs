@@ -992,7 +992,7 @@ namespace Evtaria.Web.UI.Alerts
                 string strTimeDisplay = DateTimeManager.GetDateTimeDisplayString(dest.CreationTime);
                 if (overAllStartTime != null)
                 {
-                    strTimeDisplay = strTimeDisplay + " + " + DateTimeManager.GetTimespanDisplayString(dest.CreationTime, overAllStartTime.Value);
+                    strTimeDisplay = strTimeDisplay + " + " + DateTimeManager.GetTimespanDisplayString(dest.CreationTime, overAllStartTime.Value, false);
                 }
                 bool bIsCurrentDestination = (alertDestinationId != null ? dest.Id == alertDestinationId.Value : false);
                 // The current step also gets " Acknowledged" when the alert was acknowledged and

@@ -531,6 +531,19 @@ namespace Evtaria.Web.UI.Callouts
             }, instanceId);
         }
 
+        /// <summary>
+        /// The runs of a callout instance, from its basic alert infos; with bFailedOnly only the
+        /// runs that did not end closed. An instance the user can't see has no runs.
+        /// </summary>
+        public static List<CalloutInstanceRun> GetInstanceRunsBasicInfos(UserInfo user, ScopeTypes scope, int instanceId, bool bFailedOnly)
+        {
+            CalloutInstanceInfo instance = GetInstanceById(user, scope, instanceId);
+            if (instance == null)
+                return new List<CalloutInstanceRun>();
+            List<CalloutInstanceRun> runs = instance.ToCalloutInstanceRuns();
+            return bFailedOnly ? runs.Where(r => r.Status != AlertStatus.Closed).ToList() : runs;
+        }
+
         public static CalloutInstanceRun GetInstanceRunDetails(UserInfo user, ScopeTypes scope, int instanceId, int runIndex, bool failedOnly, int? updateIndex, int? retryIndex)
         {
             var qp = new CalloutDataManager.QueryInstanceParameters(user, scope, user.IsGlobalAdmin())

@@ -1,6 +1,7 @@
 using Evtaria.ServiceModel.ChannelHost;
 using Evtaria.Web.UI.Modules;
 using System.Web;
+using Resources;
 
 namespace Evtaria.Web.UI.CloudTeams
 {

@@ -1,6 +1,7 @@
 using Evtaria.Models.CloudTeams;
 using Evtaria.Net.Jalrolio.Models.Teams;
 using System;
+using Resources;
 using System.Linq;
 
 namespace Evtaria.Web.UI.CloudTeams
@@ -114,7 +115,7 @@ namespace Evtaria.Web.UI.CloudTeams
                     configs.StatusCode = CloudTeamStatusCodes.Deleted;
                 else if (!cloudTeam.Enabled)
                     configs.StatusCode = CloudTeamStatusCodes.Inactive;
-                else if (configs.StatusCode != CloudTeamStatusCodes.Ok)
+                else if (configs.StatusCode != CloudTeamStatusCodes.OK)
                     configs.StatusCode = CloudTeamStatusCodes.Unknown;
             }
         }
@@ -124,7 +125,7 @@ namespace Evtaria.Web.UI.CloudTeams
             var localConfig = teamInfo.GetLocalConfig(serverId);
             // A missing configuration or API key counts as invalid, so callers need no separate
             // null check.
-            return localConfig?.ApiKey is null || localConfig.StatusCode == CloudTeamStatusCodes.CloudTeamApiKeyInvalid;
+            return localConfig?.ApiKey is null || localConfig.StatusCode == CloudTeamStatusCodes.ApiKeyInvalid;
         }
 
         public static bool IsError(this CloudTeamStatusCodes statusCode)
@@ -134,11 +135,11 @@ namespace Evtaria.Web.UI.CloudTeams
                 case CloudTeamStatusCodes.Unknown:
                 case CloudTeamStatusCodes.Inactive:
                 case CloudTeamStatusCodes.Deleted:
-                case CloudTeamStatusCodes.Ok:
+                case CloudTeamStatusCodes.OK:
                     return false;
-                case CloudTeamStatusCodes.Error:
-                case CloudTeamStatusCodes.CloudTeamApiKeyInvalid:
-                case CloudTeamStatusCodes.CloudTeamNotFound:
+                case CloudTeamStatusCodes.GeneralError:
+                case CloudTeamStatusCodes.ApiKeyInvalid:
+                case CloudTeamStatusCodes.TeamNotFound:
                 // Codes not listed here count as errors by default.
                 default:
                     return true;
@@ -155,13 +156,13 @@ namespace Evtaria.Web.UI.CloudTeams
                     return StringTable.CLOUD_TEAM_STATUS_INACTIVE;
                 case CloudTeamStatusCodes.Deleted:
                     return StringTable.CLOUD_TEAM_STATUS_DELETED;
-                case CloudTeamStatusCodes.Ok:
+                case CloudTeamStatusCodes.OK:
                     return StringTable.CLOUD_TEAM_STATUS_OK;
-                case CloudTeamStatusCodes.Error:
+                case CloudTeamStatusCodes.GeneralError:
                     return StringTable.CLOUD_TEAM_STATUS_ERROR;
-                case CloudTeamStatusCodes.CloudTeamApiKeyInvalid:
+                case CloudTeamStatusCodes.ApiKeyInvalid:
                     return StringTable.CLOUD_TEAM_STATUS_API_KEY_INVALID;
-                case CloudTeamStatusCodes.CloudTeamNotFound:
+                case CloudTeamStatusCodes.TeamNotFound:
                     return StringTable.CLOUD_TEAM_STATUS_TEAM_NOT_FOUND;
                 default:
                     // Unlisted codes have no text, so the overview shows an empty error text.

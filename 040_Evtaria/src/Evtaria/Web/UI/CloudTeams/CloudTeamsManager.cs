@@ -40,7 +40,7 @@ namespace Evtaria.Web.UI.CloudTeams
         {
             get
             {
-                return Diagnostics.WebDiagnostics.Current != null ? Diagnostics.WebDiagnostics.Current.Logger : new CTraceLogger();
+                return WebDiagnostics.Current != null ? WebDiagnostics.Current.Logger : new CTraceLogger();
             }
         }
 
@@ -168,7 +168,7 @@ namespace Evtaria.Web.UI.CloudTeams
                     team.IsLinked = !linkedTeam.Deleted;
                 }
 
-                team.Tenants = TenantDataManager.GetTenantsOfEntity(linkedTeam.Id, EntityTypes.Cloud_Team);
+                team.Tenants = TenantDataManager.GetTenantsOfEntity(linkedTeam.Id, EntityTypes.CloudTeam);
             }
 
             return teams.OrderBy(t => t.Name).ToList();
@@ -235,7 +235,7 @@ namespace Evtaria.Web.UI.CloudTeams
                     {
                         // A team with no tenants in the UI has all its tenant assignments cleared.
                         var tenantIds = (cloudTeamUI.Tenants?.Select(t => t.ID) ?? new int[0]).AsEnumerable();
-                        TenantDataManager.SetTenantsOfEntity(linkedTeam.Id, EntityTypes.Cloud_Team, tenantIds);
+                        TenantDataManager.SetTenantsOfEntity(linkedTeam.Id, EntityTypes.CloudTeam, tenantIds);
                     }
                 }
             }
@@ -403,7 +403,7 @@ namespace Evtaria.Web.UI.CloudTeams
 
                     // A disabled team still receives the new key, but its configuration is marked
                     // Disabled rather than Ok.
-                    configuration.StatusCode = cloudTeam.Enabled ? CloudTeamStatusCodes.Ok : CloudTeamStatusCodes.Disabled;
+                    configuration.StatusCode = cloudTeam.Enabled ? CloudTeamStatusCodes.OK : CloudTeamStatusCodes.Inactive;
                     configuration.ApiKey = encryptedApiKey;
                     configuration.LastUpdate = DateTime.UtcNow;
                 }
@@ -455,7 +455,7 @@ namespace Evtaria.Web.UI.CloudTeams
                 TeamId = teamId,
                 RemoteActionId = a.RemoteActionId,
                 Name = a.Name,
-                CrudStatus = CloudTeamRemoteActionCrudStatus.Added,
+                CrudStatus = CloudTeamRemoteActionCrudStatus.New,
                 LastUpdate = DateTime.UtcNow,
                 Options = 0,
             }).ToList();
@@ -478,18 +478,18 @@ namespace Evtaria.Web.UI.CloudTeams
 
             // get max user scope to query
             var scope = RoleManager.GetHighestScope(
-                RoleManager.GetUserScope(userInfo, PermissionTypes.RemoteAction_Execute),
-                RoleManager.GetUserScope(userInfo, PermissionTypes.RemoteAction_View)
+                RoleManager.GetUserScope(userInfo, PermissionTypes.ExecuteRemoteAction),
+                RoleManager.GetUserScope(userInfo, PermissionTypes.ViewRemoteAction)
             );
 
             var parameters = new DataAccess.EA.RemoteActions.ActionDataManager.QueryRemoteActionsParameters(userInfo, scope, userInfo.IsGlobalAdmin())
             {
-                TenantIds = TenantSelectionManager.GetSelectedTenantIDs(Evtaria.Web.Http.HttpContextManager.GetCurrentHttpContext()?.Session, EntityTypes.Cloud_Team)?.ToArray(),
+                TenantIds = TenantSelectionManager.GetSelectedTenantIDs(Evtaria.Web.Http.HttpContextManager.GetCurrentHttpContext()?.Session, EntityTypes.CloudTeam)?.ToArray(),
                 Skip = 0,
                 Take = maxItems,
                 SearchText = search,
                 ExcludeActionIds = excludeActionIds,
-                ExecutorTypes = RemoteActionExecutorTypes.None,
+                ExecutorTypes = null,
             };
 
             return DataAccess.EA.RemoteActions.ActionDataManager.GetActionBasics(parameters);
@@ -501,18 +501,18 @@ namespace Evtaria.Web.UI.CloudTeams
 
             // get max user scope to query
             var scope = RoleManager.GetHighestScope(
-                RoleManager.GetUserScope(userInfo, PermissionTypes.RemoteAction_Execute),
-                RoleManager.GetUserScope(userInfo, PermissionTypes.RemoteAction_View)
+                RoleManager.GetUserScope(userInfo, PermissionTypes.ExecuteRemoteAction),
+                RoleManager.GetUserScope(userInfo, PermissionTypes.ViewRemoteAction)
             );
 
             var parameters = new DataAccess.EA.RemoteActions.ActionDataManager.QueryRemoteActionsParameters(userInfo, scope, userInfo.IsGlobalAdmin())
             {
-                TenantIds = TenantSelectionManager.GetSelectedTenantIDs(Evtaria.Web.Http.HttpContextManager.GetCurrentHttpContext()?.Session, EntityTypes.Cloud_Team)?.ToArray(),
+                TenantIds = TenantSelectionManager.GetSelectedTenantIDs(Evtaria.Web.Http.HttpContextManager.GetCurrentHttpContext()?.Session, EntityTypes.CloudTeam)?.ToArray(),
                 Skip = 0,
                 Take = maxItems,
                 SearchText = search,
                 ExcludeActionIds = excludeActionIds,
-                ExecutorTypes = RemoteActionExecutorTypes.None,
+                ExecutorTypes = null,
             };
 
             return DataAccess.EA.RemoteActions.ActionDataManager.GetRemoteActionTags(parameters);
@@ -543,16 +543,16 @@ namespace Evtaria.Web.UI.CloudTeams
 
             // get max user scope to query
             var scope = RoleManager.GetHighestScope(
-                RoleManager.GetUserScope(userInfo, PermissionTypes.RemoteAction_Execute),
-                RoleManager.GetUserScope(userInfo, PermissionTypes.RemoteAction_View)
+                RoleManager.GetUserScope(userInfo, PermissionTypes.ExecuteRemoteAction),
+                RoleManager.GetUserScope(userInfo, PermissionTypes.ViewRemoteAction)
             );
 
             var parameters = new DataAccess.EA.RemoteActions.ActionDataManager.QueryRemoteActionsParameters(userInfo, scope, userInfo.IsGlobalAdmin())
             {
-                TenantIds = TenantSelectionManager.GetSelectedTenantIDs(Evtaria.Web.Http.HttpContextManager.GetCurrentHttpContext()?.Session, EntityTypes.Cloud_Team)?.ToArray(),
+                TenantIds = TenantSelectionManager.GetSelectedTenantIDs(Evtaria.Web.Http.HttpContextManager.GetCurrentHttpContext()?.Session, EntityTypes.CloudTeam)?.ToArray(),
                 Tag = tag,
                 ExcludeActionIds = excludeActionIds,
-                ExecutorTypes = RemoteActionExecutorTypes.None,
+                ExecutorTypes = null,
             };
 
             return DataAccess.EA.RemoteActions.ActionDataManager.GetActionBasics(parameters);
@@ -565,7 +565,7 @@ namespace Evtaria.Web.UI.CloudTeams
         public static bool CloudTeamHasRemoteActionsFromOtherEAInstance(CloudTeamInfo cloudTeam)
         {
             var result = ChannelHostClientManager.CloudTeamHasRemoteActionsFromOtherEAInstance(cloudTeam.Id);
-            if (result.Status != CallStatuses.Ok)
+            if (result.Status != CallStatuses.OK)
             {
                 Logger.LogError($"Error checking Remote actions for team {cloudTeam.Name} ({cloudTeam.Name}): {result.StatusDescriptions} ({result.StatusCode})");
                 throw new ApplicationException("Error checking cloud team remote actions.");

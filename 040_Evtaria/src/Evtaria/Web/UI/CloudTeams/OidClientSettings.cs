@@ -77,11 +77,9 @@ namespace Evtaria.Web.UI.CloudTeams
             {
                 case Common.Logging.CTraceLogger.ELoggingLevel.Verbose:
                     return 1;
-                case Common.Logging.CTraceLogger.ELoggingLevel.Info:
+                case Common.Logging.CTraceLogger.ELoggingLevel.Normal:
                     return 2;
-                case Common.Logging.CTraceLogger.ELoggingLevel.Warning:
-                    return 3;
-                case Common.Logging.CTraceLogger.ELoggingLevel.Error:
+                case Common.Logging.CTraceLogger.ELoggingLevel.None:
                     return 4;
                 default:
                     return 0;

@@ -233,11 +233,11 @@ namespace Evtaria.Web.UI.Dashboard
 
                     // The description wins over tags. Tags are used only when the description is
                     // not shown or is blank, and the tag list is non-empty.
-                    if (onCallTeamInfo.TeamOptions.HasFlag(TeamOptions.ShowTeamDescription) && !string.IsNullOrWhiteSpace(onCallTeamInfo.TeamDescription))
+                    if (onCallTeamInfo.TeamOptions.HasFlag(TeamOptions.ShowTeamDescriptionOnOnCallTile) && !string.IsNullOrWhiteSpace(onCallTeamInfo.TeamDescription))
                     {
                         subText = onCallTeamInfo.TeamDescription;
                     }
-                    else if (onCallTeamInfo.TeamOptions.HasFlag(TeamOptions.ShowTeamTags) && onCallTeamInfo.TeamTags?.Any() == true)
+                    else if (onCallTeamInfo.TeamOptions.HasFlag(TeamOptions.ShowTeamTagsOnOnCallTile) && onCallTeamInfo.TeamTags?.Any() == true)
                     {
                         subText = string.Join(", ", onCallTeamInfo.TeamTags);
                     }

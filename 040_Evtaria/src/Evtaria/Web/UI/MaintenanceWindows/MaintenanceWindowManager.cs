@@ -56,47 +56,47 @@ namespace Evtaria.Web.UI.MaintenanceWindows
 
          if (!ownerIsCurrentUser)
          {
-            ScopeTypes ownerScope = RoleManager.GetUserScope(window.ProfileID, PermissionTypes.Maintenance);
+            ScopeTypes ownerScope = RoleManager.GetUserScope(window.ProfileID, PermissionTypes.ViewMaintenanceWindows);
             bool ownerIsGlobalAdmin = RoleManager.IsGlobalAdmin(window.ProfileID);
 
             // Owner and user are both Local, so the user is treated as the owner.
-            if (ownerScope == ScopeTypes.Local && scope == ScopeTypes.Local)
+            if (ownerScope == RoleManager.ANY_POSITIVE_SCOPE && scope == RoleManager.ANY_POSITIVE_SCOPE)
             {
                ownerIsCurrentUser = true;
             }
-            else if (scope == ScopeTypes.Local)
+            else if (scope == ScopeTypes.Self)
             {
                readAllowed = true;
             }
-            else if (ownerScope == ScopeTypes.Local)
+            else if (ownerScope == RoleManager.ANY_POSITIVE_SCOPE)
             {
                createAllowed = true;
             }
             else if (ownerIsGlobalAdmin && isGSA)
             {
-               if (ownerScope == ScopeTypes.NoTenant && scope == ScopeTypes.NoTenant)
+               if (ownerScope == RoleManager.ANY_POSITIVE_SCOPE && scope == RoleManager.ANY_POSITIVE_SCOPE)
                {
                   ownerIsCurrentUser = true;
                }
-               else if (ownerScope == ScopeTypes.NoTenant)
+               else if (ownerScope == RoleManager.ANY_POSITIVE_SCOPE)
                {
                   readAllowed = true;
                }
-               else if (scope == ScopeTypes.NoTenant)
+               else if (scope == ScopeTypes.System)
                {
                   createAllowed = true;
                }
             }
             else if (ownerIsGlobalAdmin)
             {
-               if (ownerScope == ScopeTypes.NoTenant)
+               if (ownerScope == RoleManager.ANY_POSITIVE_SCOPE)
                {
                   readAllowed = true;
                }
             }
             else if (isGSA)
             {
-               if (scope == ScopeTypes.NoTenant)
+               if (scope == ScopeTypes.System)
                {
                   createAllowed = true;
                }
@@ -144,12 +144,12 @@ namespace Evtaria.Web.UI.MaintenanceWindows
          // everything except SetItem; readAllowed gets Read plus SetItem; anyone else gets Read
          // only.
          window.ActionsAllowed = ownerIsCurrentUser
-                                    ? MaintenanceWindowActions.Read | MaintenanceWindowActions.Modify | MaintenanceWindowActions.ModifyRecurring | MaintenanceWindowActions.Delete | MaintenanceWindowActions.DeleteRecurring | MaintenanceWindowActions.SetItem
+                                    ? MaintenanceWindowActions.None | MaintenanceWindowActions.Move | MaintenanceWindowActions.EditRecurrence | MaintenanceWindowActions.Delete | MaintenanceWindowActions.Delete | MaintenanceWindowActions.AddItems
                                     : createAllowed
-                                    ? MaintenanceWindowActions.Read | MaintenanceWindowActions.Modify | MaintenanceWindowActions.ModifyRecurring | MaintenanceWindowActions.Delete | MaintenanceWindowActions.DeleteRecurring
+                                    ? MaintenanceWindowActions.None | MaintenanceWindowActions.Move | MaintenanceWindowActions.EditRecurrence | MaintenanceWindowActions.Delete | MaintenanceWindowActions.Delete
                                     : readAllowed
-                                    ? MaintenanceWindowActions.Read | MaintenanceWindowActions.SetItem
-                                    : MaintenanceWindowActions.Read;
+                                    ? MaintenanceWindowActions.None | MaintenanceWindowActions.AddItems
+                                    : MaintenanceWindowActions.None;
 
          // Users other than the owner do not see tags as editable. Each tag-derived policy is
          // shown as a plain, non-deletable policy entry instead.
@@ -175,9 +175,9 @@ namespace Evtaria.Web.UI.MaintenanceWindows
 
       public static void CreateMaintenanceWindow(int userId, ScopeTypes scope, bool isGSA, DateTime dateStart, DateTime dateEnd, EntityTypes type, int? nItemID)
       {
-         MaintenanceWindowItemType itemType = MaintenanceWindowItemType.NotSet;
-         if (type == EntityTypes.Computer)
-            itemType = MaintenanceWindowItemType.Computer;
+         MaintenanceWindowItemType itemType = MaintenanceWindowItemType.None;
+         if (type == EntityTypes.Tag)
+            itemType = MaintenanceWindowItemType.Tag;
          else if (type == EntityTypes.Policy)
             itemType = MaintenanceWindowItemType.Policy;
 
@@ -189,7 +189,7 @@ namespace Evtaria.Web.UI.MaintenanceWindows
       {
          MaintenanceWindowInfo window = GetMaintenanceWindow(userId, scope, isGSA, windowID);
 
-         if (window != null && (window.ActionsAllowed & MaintenanceWindowActions.Modify) == MaintenanceWindowActions.Modify)
+         if (window != null && (window.ActionsAllowed & MaintenanceWindowActions.Move) == MaintenanceWindowActions.Move)
          {
             MaintenanceWindowDataManager.MoveMaintenanceWindow(windowID, dateStart, dateEnd, bMoveAllRecurringItems);
             // The reload is checked against both the old and the new time range. This covers a
@@ -200,16 +200,16 @@ namespace Evtaria.Web.UI.MaintenanceWindows
 
       public static void AddItemToMaintenanceWindow(int userId, ScopeTypes scope, bool isGSA, int windowID, EntityTypes type, int itemID, bool saveAllRecurringItems)
       {
-         MaintenanceWindowItemType itemType = MaintenanceWindowItemType.NotSet;
-         if (type == EntityTypes.Computer)
-            itemType = MaintenanceWindowItemType.Computer;
+         MaintenanceWindowItemType itemType = MaintenanceWindowItemType.None;
+         if (type == EntityTypes.Tag)
+            itemType = MaintenanceWindowItemType.Tag;
          else if (type == EntityTypes.Policy)
             itemType = MaintenanceWindowItemType.Policy;
 
          MaintenanceWindowInfo window = GetMaintenanceWindow(userId, scope, isGSA, windowID);
          if (window != null)
          {
-            if (type != EntityTypes.None && (window.ActionsAllowed & MaintenanceWindowActions.SetItem) == MaintenanceWindowActions.SetItem)
+            if (type != EntityTypes.None && (window.ActionsAllowed & MaintenanceWindowActions.AddItems) == MaintenanceWindowActions.AddItems)
             {
                MaintenanceWindowDataManager.AddItemToMaintenanceWindow(windowID, itemType, itemID, saveAllRecurringItems);
 
@@ -242,7 +242,7 @@ namespace Evtaria.Web.UI.MaintenanceWindows
       {
          MaintenanceWindowInfo window = GetMaintenanceWindow(userId, scope, isGSA, windowID);
 
-         if (window != null && (window.ActionsAllowed & MaintenanceWindowActions.DeleteRecurring) == MaintenanceWindowActions.DeleteRecurring)
+         if (window != null && (window.ActionsAllowed & MaintenanceWindowActions.Delete) == MaintenanceWindowActions.Delete)
          {
             List<DataAccess.EA.Database.MaintenanceWindow> dbWindows = MaintenanceWindowDataManager.DeleteMaintenanceWindowRecurring(recurrenceID);
 
@@ -269,12 +269,12 @@ namespace Evtaria.Web.UI.MaintenanceWindows
          {
             MaintenanceWindowInfo current = GetMaintenanceWindow(userId, scope, isGSA, windowInfo.ID);
 
-            if (current == null || (current.ActionsAllowed & MaintenanceWindowActions.Modify) != MaintenanceWindowActions.Modify)
+            if (current == null || (current.ActionsAllowed & MaintenanceWindowActions.Move) != MaintenanceWindowActions.Move)
                return;
 
             // This branch handles a single window that is not part of a series. Its settings are
             // saved, and then its recurrence, if any, is expanded into copies.
-            if (!windowInfo.RecurrenceID.HasValue && !windowInfo.MaintenanceWindowOptions.HasFlag(MaintenanceWindowOptions.IsRecurrenceWindow))
+            if (!windowInfo.RecurrenceID.HasValue && !windowInfo.MaintenanceWindowOptions.HasFlag(MaintenanceWindowOptions.EditedRecurringItem))
             {
                MaintenanceWindowDataManager.SaveMaintenanceWindowSettings(current, windowInfo, false);
 
@@ -305,7 +305,7 @@ namespace Evtaria.Web.UI.MaintenanceWindows
                   else
                   {
                      DeleteRecurringWindows(windowInfo);
-                     windowInfo.Options &= ~(int)MaintenanceWindowOptions.IsRecurrenceWindow;
+                     windowInfo.Options &= ~(int)MaintenanceWindowOptions.EditedRecurringItem;
                   }
                }
                else
@@ -338,7 +338,7 @@ namespace Evtaria.Web.UI.MaintenanceWindows
                      // A renamed occurrence, or one whose policies changed, is flagged as
                      // individually modified. ModifyRecurringWindows then keeps it when it
                      // regenerates the series.
-                     windowInfo.Options |= (int)MaintenanceWindowOptions.IsRecurrenceWindow;
+                     windowInfo.Options |= (int)MaintenanceWindowOptions.EditedRecurringItem;
                   }
                }
 
@@ -350,7 +350,7 @@ namespace Evtaria.Web.UI.MaintenanceWindows
             // Saving the whole series requires ModifyRecurring rather than Modify.
             MaintenanceWindowInfo current = GetMaintenanceWindow(userId, scope, isGSA, windowInfo.ID);
 
-            if (current == null || (current.ActionsAllowed & MaintenanceWindowActions.ModifyRecurring) != MaintenanceWindowActions.ModifyRecurring)
+            if (current == null || (current.ActionsAllowed & MaintenanceWindowActions.EditRecurrence) != MaintenanceWindowActions.EditRecurrence)
                return;
 
             ModifyRecurringWindows(userId, scope, isGSA, windowInfo, dtManager);
@@ -417,7 +417,7 @@ namespace Evtaria.Web.UI.MaintenanceWindows
             // copies valid when a display time falls in a clock-change gap.
             MaintenanceWindowDataManager.CopyMaintenanceWindow(windowInfo, dtManager.ToNextValidUtcTime(dateStart), dtManager.ToPrevValidUtcTime(dateEnd), true);
 
-            if (recurrence.Type == RecurrenceType.Week)
+            if (recurrence.Type == RecurrenceType.Weekly)
             {
                countWeek++;
                // After one window per selected weekday, the dates are reset from the original
@@ -450,7 +450,7 @@ namespace Evtaria.Web.UI.MaintenanceWindows
          
          MaintenanceWindowRecurrence originalRecurrence = firstWindow.Recurrence;
          MaintenanceWindowInfo current = GetMaintenanceWindow(userId, scope, isGSA, firstWindow.ID);
-         if (current == null || (current.ActionsAllowed & MaintenanceWindowActions.ModifyRecurring) != MaintenanceWindowActions.ModifyRecurring)
+         if (current == null || (current.ActionsAllowed & MaintenanceWindowActions.EditRecurrence) != MaintenanceWindowActions.EditRecurrence)
             return;
 
          // The saved first window is returned and kept, because the deletions below use its ID.
@@ -478,7 +478,7 @@ namespace Evtaria.Web.UI.MaintenanceWindows
                : 0;
             // New copies continue from the last window that the user has not individually
             // modified.
-            IEnumerable<MaintenanceWindowInfoBase> dbWindowsUnmodifed = dbWindows.Where(w => (w.Options & (int)MaintenanceWindowOptions.IsRecurrenceWindow) == 0);
+            IEnumerable<MaintenanceWindowInfoBase> dbWindowsUnmodifed = dbWindows.Where(w => (w.Options & (int)MaintenanceWindowOptions.EditedRecurringItem) == 0);
             if (dbWindowsUnmodifed.Count() > 0)
             {
                MaintenanceWindowInfo newWindowInfo = GetMaintenanceWindow(userId, scope, isGSA, dbWindowsUnmodifed.Last().ID);
@@ -497,7 +497,7 @@ namespace Evtaria.Web.UI.MaintenanceWindows
             {
                // Only unmodified copies that start after EndDate are removed. Individually
                // modified ones stay.
-               MaintenanceWindowDataManager.DeleteMaintenanceWindows(dbWindows.Where(w => (w.Options & (int)MaintenanceWindowOptions.IsRecurrenceWindow) == 0 &&
+               MaintenanceWindowDataManager.DeleteMaintenanceWindows(dbWindows.Where(w => (w.Options & (int)MaintenanceWindowOptions.EditedRecurringItem) == 0 &&
                   w.Start.Date > windowInfo.Recurrence.EndDate.Value.Date).Select(w => w.ID));
             }
          }
@@ -507,23 +507,23 @@ namespace Evtaria.Web.UI.MaintenanceWindows
             // without recurrence or flag.
             windowInfo.Recurrence = null;
             windowInfo.RecurrenceID = null;
-            windowInfo.Options &= ~(int)MaintenanceWindowOptions.IsRecurrenceWindow;
+            windowInfo.Options &= ~(int)MaintenanceWindowOptions.EditedRecurringItem;
             MaintenanceWindowDataManager.SaveMaintenanceWindowSettings(current, windowInfo, false);
          }
       }
 
       static void CalculateNextRecurringDateTimes(ref DateTime dateStart, ref DateTime dateEnd, MaintenanceWindowRecurrence recurrence)
       {
-         if (recurrence.Type == RecurrenceType.Day)
+         if (recurrence.Type == RecurrenceType.Daily)
          {
             dateStart = dateStart.AddDays(recurrence.Interval.Value);
             dateEnd = dateEnd.AddDays(recurrence.Interval.Value);
          }
-         else if (recurrence.Type == RecurrenceType.Week)
+         else if (recurrence.Type == RecurrenceType.Weekly)
          {
             CalculateNextWeekRecurringDateTimes(ref dateStart, ref dateEnd, recurrence);
          }
-         else if (recurrence.Type == RecurrenceType.Month)
+         else if (recurrence.Type == RecurrenceType.Monthly)
          {
             CalculateNextMonthRecurringDateTimes(ref dateStart, ref dateEnd, recurrence);
          }
@@ -531,7 +531,7 @@ namespace Evtaria.Web.UI.MaintenanceWindows
 
       static void CalculateNextWeekRecurringDateTimes(ref DateTime dateStart, ref DateTime dateEnd, MaintenanceWindowRecurrence recurrence)
       {
-         if (recurrence.Type == RecurrenceType.Week)
+         if (recurrence.Type == RecurrenceType.Weekly)
          {
             if (recurrence.WeekDays.HasValue)
             {
@@ -565,7 +565,7 @@ namespace Evtaria.Web.UI.MaintenanceWindows
 
       static void CalculateNextMonthRecurringDateTimes(ref DateTime dateStart, ref DateTime dateEnd, MaintenanceWindowRecurrence recurrence)
       {
-         if (recurrence.Type == RecurrenceType.Month)
+         if (recurrence.Type == RecurrenceType.Monthly)
          {
             if (recurrence.MonthDay.HasValue)
             {

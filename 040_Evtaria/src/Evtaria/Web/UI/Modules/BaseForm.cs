@@ -544,9 +544,9 @@ namespace Evtaria.Web.UI.Modules
             }
             // A field hidden by its format but having no conditional formats would stay hidden
             // forever, so it is made visible.
-            if (oField.ShowFormat != WebShowFormat.ShowFormats.None && (oField.ShowFormat & WebShowFormat.ShowFormats.Visible) != WebShowFormat.ShowFormats.Visible) {
+            if (oField.ShowFormat != WebShowFormat.ShowFormats.Unvisible && (oField.ShowFormat & WebShowFormat.ShowFormats.Normal) != WebShowFormat.ShowFormats.Normal) {
                 if (oField.ShowFormats == null || oField.ShowFormats.Length == 0) {
-                    oField.ShowFormat |= WebShowFormat.ShowFormats.Visible;
+                    oField.ShowFormat |= WebShowFormat.ShowFormats.Normal;
                 }
             }
             return oField;
@@ -565,7 +565,7 @@ namespace Evtaria.Web.UI.Modules
                 // Columns with no format set are treated as visible.
                 if (!m_showFormat.HasValue)
                 {
-                    return WebShowFormat.ShowFormats.Visible;
+                    return WebShowFormat.ShowFormats.Normal;
                 }
 
                 return m_showFormat.Value;

@@ -740,9 +740,9 @@ namespace Evtaria.Web.UI.Modules
 		public string Name { get { return ConfigItem.Name; } }
 		public string Display { get { return ConfigItem.Display; } }
 		public bool IsReadonly { get { return (ConfigItem.ApplicableShowFormat & WebShowFormat.ShowFormats.ReadOnly) == WebShowFormat.ShowFormats.ReadOnly; } }
-		public bool IsPassword { get { return (ConfigItem.ApplicableShowFormat & WebShowFormat.ShowFormats.IsSecret) == WebShowFormat.ShowFormats.IsSecret; } }
-		public bool IsMandatory { get { return (ConfigItem.ApplicableShowFormat & WebShowFormat.ShowFormats.IsMandatory) == WebShowFormat.ShowFormats.IsMandatory; } }
-		public bool IsOtherValueAllowed { get { return (ConfigItem.ApplicableShowFormat & WebShowFormat.ShowFormats.OtherValueAllowed) == WebShowFormat.ShowFormats.OtherValueAllowed; } }
+		public bool IsPassword { get { return (ConfigItem.ApplicableShowFormat & WebShowFormat.ShowFormats.Password) == WebShowFormat.ShowFormats.Password; } }
+		public bool IsMandatory { get { return (ConfigItem.ApplicableShowFormat & WebShowFormat.ShowFormats.Mandatory) == WebShowFormat.ShowFormats.Mandatory; } }
+		public bool IsOtherValueAllowed { get { return (ConfigItem.ApplicableShowFormat & WebShowFormat.ShowFormats.AllowOtherValue) == WebShowFormat.ShowFormats.AllowOtherValue; } }
 		public bool IsValueInfoFormattingSuppressed { get { return (ConfigItem.ApplicableShowFormat & WebShowFormat.ShowFormats.SuppressValueInfoFormatting) == WebShowFormat.ShowFormats.SuppressValueInfoFormatting; } }
 
 		public ConfigItemListMember ListMember { get; internal set; }

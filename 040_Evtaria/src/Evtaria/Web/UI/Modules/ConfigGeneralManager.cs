@@ -192,7 +192,7 @@ namespace Evtaria.Web.UI.Modules
             {
                 Table = "MMINBOUND",
                 Display = StringTable.MAINTENANCE_LABEL_INBOUND_MESSAGES,
-                Count = MessageDataManager.GetMessageCount(ScopeTypes.LoggingMaintenanceObjects, null, true, new MessageSearchCriteria() { Direction = MessageDirection.Incoming }),
+                Count = MessageDataManager.GetMessageCount(ScopeTypes.LoggingMaintenanceObjects, null, true, new MessageSearchCriteria() { Direction = MessageDirection.Inbound }),
                 OldestRecord = dtManager.ToDisplayTime(MessageDataManager.GetOldestInboundTimeStamp())
 
             });
@@ -200,7 +200,7 @@ namespace Evtaria.Web.UI.Modules
             {
                 Table = "MMOUTBOUND",
                 Display = StringTable.MAINTENANCE_LABEL_OUTBOUND_MESSAGES,
-                Count =  MessageDataManager.GetMessageCount(ScopeTypes.LoggingMaintenanceObjects, null, true, new MessageSearchCriteria() { Direction = MessageDirection.Outgoing }),
+                Count =  MessageDataManager.GetMessageCount(ScopeTypes.LoggingMaintenanceObjects, null, true, new MessageSearchCriteria() { Direction = MessageDirection.Outbound }),
                 OldestRecord = dtManager.ToDisplayTime(MessageDataManager.GetOldestOutboundTimeStamp())
 
             });
@@ -456,7 +456,7 @@ namespace Evtaria.Web.UI.Modules
                             CallResult result = OperationsModuleManager.SetMobileAPILoggingLevel(ConvertToCTraceLoggerLoggingLevel(logItemToUpdate.LoggingLevel));
                             // A failed call is raised as a WebPortalException carrying the
                             // page-method status text.
-                            if (result.Status != CallStatuses.Success)
+                            if (result.Status != CallStatuses.OK)
                             {
                                 var res = result.ToPageMethodResult();
                                 throw new WebPortalException(res.StatusDescription, res.StatusTitle);

@@ -100,7 +100,7 @@ namespace Evtaria.Web.UI.Modules
             ConfigurationOverview overview = new ConfigurationOverview();
 
             // Keys are config item ids as strings; a duplicate id would make ToDictionary throw.
-            overview.ConfigItems = ModuleManager.GetAvailableModuleServices(configType, includeActive: true, includeInactive: true)
+            overview.ConfigItems = ModuleManager.GetAvailableModuleServices(configType, false, false)
                 .Where(msInfo => msInfo.ConfigItemId.HasValue)
                 .Select(msInfo => new ConfigOverviewItem(msInfo))
                 .ToDictionary(k => k.Id.ToString(), k => k);

@@ -89,7 +89,7 @@ namespace Evtaria.Web.UI.Modules
 				Resources.RestAPI.PARAM_OutboundWebhookSources_DISPLAY,
 				Resources.RestAPI.PARAM_OutboundWebhookSources_DESCRIPTION,
 				ConfigItemBase.ValueTypes.String,
-				WebShowFormat.ShowFormats.None
+				WebShowFormat.ShowFormats.Unvisible
 			);
 			// Shown in the edit view only while OutboundWebhookEnabled is "1", the field added by
 			// AddOutboundWebhookConfigDescriptor.
@@ -228,7 +228,7 @@ namespace Evtaria.Web.UI.Modules
 						outboundWebhookParam.Parse(param.XmlElementParam);
 						// The parameter is hidden by default and only shown, in its original
 						// format, when OutboundWebhookEnabled is "1".
-						outboundWebhookParam.ShowFormat = WebShowFormat.ShowFormats.None;
+						outboundWebhookParam.ShowFormat = WebShowFormat.ShowFormats.Unvisible;
 						outboundWebhookParam.WebShowFormats = new WebShowFormat[]
 							{
 								new WebShowFormat(

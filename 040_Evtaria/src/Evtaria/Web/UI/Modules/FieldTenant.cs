@@ -47,7 +47,7 @@ namespace Evtaria.Web.UI.Modules
 			var controlOptions = CreateControlOptions(moduleService, tenants, watermark, multiSelect: multiSelect, allOption: allOption);
             
             // Figure out the show format from multitenancy setting and the number and configuration of the available tenants
-            var showFormat = ShowFormats.Web;
+            var showFormat = Evtaria.Configuration.Items.WebShowFormat.ShowFormats.Normal;
 
             // Hidden when multitenancy is off, or when a required selection leaves only one tenant
             // to pick, so there is nothing to choose. The first test never holds here, as an empty
@@ -55,11 +55,11 @@ namespace Evtaria.Web.UI.Modules
             if (tenants.Count < 1 || (required && tenants.Count < 2) || !TenantManager.IsMultiTenancyEnabled)
             {
                 // Hide field on form
-                showFormat = ShowFormats.None;
+                showFormat = Evtaria.Configuration.Items.WebShowFormat.ShowFormats.Unvisible;
             }
             else if (required)
             {
-                showFormat |= ShowFormats.Mandatory;
+                showFormat |= Evtaria.Configuration.Items.WebShowFormat.ShowFormats.Mandatory;
             }
 
 
@@ -229,7 +229,7 @@ namespace Evtaria.Web.UI.Modules
 
                 if (!string.IsNullOrEmpty(warningMessage))
                 {
-                    HeaderControl.SaveMessageInCurrentSession(warningMessage, Common.Web.UI.PageHeaderInfoType.Warning);
+                    HeaderControl.SaveMessageInCurrentSession(warningMessage, PageHeaderInfoType.Warning);
                 }
             }
         }
@@ -242,7 +242,7 @@ namespace Evtaria.Web.UI.Modules
                 case ConfigurationTypes.Channel:
                     return TenantManager.IsTenantRequiredForEntity(TenantEntityTypes.Channel);
                 case ConfigurationTypes.EventProvider:
-                    return TenantManager.IsTenantRequiredForEntity(TenantEntityTypes.EventSourceInEventProvider);
+                    return TenantManager.IsTenantRequiredForEntity(TenantEntityTypes.EventSource);
                 case ConfigurationTypes.EventSource:
                     return TenantManager.IsTenantRequiredForEntity(TenantEntityTypes.EventSource);
                 case ConfigurationTypes.Script:

@@ -161,7 +161,7 @@ namespace Evtaria.Web.UI.Modules
                 var fieldDownloadUpdateSet = new Field("DownloadUpdateSet", Resources.StringTable.CONFIG_SERVICENOW_DOWNLOAD_UPDATESET, linkUpdateSetOptions);
                 // The plain ShowFormat is None, so visibility comes only from ShowFormats below.
                 // The link appears in preferences and export, and only when UpdateType is "1".
-                fieldDownloadUpdateSet.ShowFormat = WebShowFormat.ShowFormats.None;
+                fieldDownloadUpdateSet.ShowFormat = WebShowFormat.ShowFormats.Unvisible;
                 fieldDownloadUpdateSet.ShowFormats = new FieldShowFormat[]
                 {
                     new FieldShowFormat()

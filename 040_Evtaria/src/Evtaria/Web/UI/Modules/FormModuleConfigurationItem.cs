@@ -272,7 +272,7 @@ namespace Evtaria.Web.UI.Modules
                 }
                 else
                 {
-                    SetError(FormStatus.FormStatuses.ErrorItemNoFound, StringTable.CONFIG_ERROR_ITEM_NOT_FOUND);
+                    SetError(FormStatuses.ErrorItemNoFound, StringTable.CONFIG_ERROR_ITEM_NOT_FOUND);
                 }
             }
 
@@ -293,7 +293,7 @@ namespace Evtaria.Web.UI.Modules
                 }
                 else
                 {
-                    SetError(FormStatus.FormStatuses.ErrorItemNoFound, StringTable.CONFIG_ERROR_ITEM_NOT_FOUND);
+                    SetError(FormStatuses.ErrorItemNoFound, StringTable.CONFIG_ERROR_ITEM_NOT_FOUND);
                 }
             }
 

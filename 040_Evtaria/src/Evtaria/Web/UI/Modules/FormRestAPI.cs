@@ -66,7 +66,7 @@ namespace Evtaria.Web.UI.Modules
 				string paramName = param.Name;
 				// Invalid name characters become '_', so different names can map to the same row
 				// name.
-				foreach (char invalidChar in Definitions.Configuration.CONFIG_PARAM_NAME_INVALID_CHARS)
+				foreach (char invalidChar in Evtaria.Common.Definitions.Configuration.CONFIG_PARAM_NAME_INVALID_CHARS)
 				{
 					paramName = paramName.Replace(invalidChar, '_');
 				}

@@ -63,7 +63,7 @@ namespace Evtaria.Web.UI.Modules
                     if (displayTenants)
                     {
                         string defaultText = isTenantSelectionRequired ? StringTable.TENANTS_SELECT_ONE_OR_MORE : StringTable.TENANTS_NO_TENANT;
-                        columnOptions.Add(new ControlTableColumnOptions {Value = StringTable.EVENT_SOURCE_PROPERTY_TENANTS, InputControlOptions = FieldTenant.CreateControlOptions(m_Tenants, defaultText, hasMultiSelect: true), Width = 420});
+                        columnOptions.Add(new ControlTableColumnOptions {Value = StringTable.EVENT_SOURCE_PROPERTY_TENANTS, InputControlOptions = FieldTenant.CreateControlOptions(m_Tenants, defaultText, multiSelect: true), Width = 420});
                     }
 
                     ControlTableOptions options = new ControlTableOptions();

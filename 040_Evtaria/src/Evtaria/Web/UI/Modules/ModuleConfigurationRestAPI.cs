@@ -146,7 +146,7 @@ namespace Evtaria.Web.UI.Modules
                 }
                 else if (webApiMember.Modified)
                 {
-                    RestAPIClientInfo restAPIClientInfo = RestAPIDataManager.GetRestAPIClient(webApiMember.ID, reloadEventProvider: false);
+                    RestAPIClientInfo restAPIClientInfo = RestAPIDataManager.GetRestAPIClient(webApiMember.ID);
                     ConfigurationExtensionsRestAPI.Update(restAPIClientInfo, webApiMember, configListOutboundWebhooks);
                     restAPIClientInfo.LastModified = DateTime.UtcNow;
                     RestAPIDataManager.AddOrUpdateRestAPIClient(restAPIClientInfo);

@@ -687,7 +687,7 @@ namespace Evtaria.Web.UI.Modules
                                     ModuleServiceUIInfo service = new ModuleServiceUIInfo(scriptModule, moduleServiceDetails, true)
                                     {
                                         ModuleServiceId = moduleServiceId,
-                                        TenantIDs = TenantDataManager.GetTenantIdsOfEntity(moduleServiceId, EntityTypes.SCENARIO).ToArray()
+                                        TenantIDs = TenantDataManager.GetTenantIdsOfEntity(moduleServiceId, EntityTypes.ModuleService).ToArray()
                                     };
 
 

@@ -137,6 +137,23 @@ namespace Evtaria.Web.UI.Modules
 			get { return ModuleAddress.ToString(); }
 		}
 
+		/// <summary>
+		/// The event provider of the module itself.
+		/// </summary>
+		public Evtaria.DataAccess.EA.Database.EventProvider Provider
+		{
+			get { return Evtaria.Web.UI.Policies.EventProviderManager.GetEventProviderByModule(this, false); }
+		}
+
+		/// <summary>
+		/// One policy can take the events of all the module's connections: the module has
+		/// connections and an event provider of its own.
+		/// </summary>
+		public bool CanCreatePolicyForAllConnections
+		{
+			get { return SupportsSubServices && Provider != null; }
+		}
+
 		public List<ModuleServiceUIInfo> Services
 		{
 			get { return m_services; }

@@ -1,7 +1,10 @@
 using MigraDocCore.DocumentObjectModel;
 using MigraDocCore.DocumentObjectModel.Tables;
 using MigraDocCore.Rendering;
+using MigraDocCore.DocumentObjectModel.MigraDoc.DocumentObjectModel.Shapes;
 using PdfSharpCore.Pdf;
+using PdfSharpCore.Utils;
+using SixLabors.ImageSharp.PixelFormats;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -9,6 +12,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Web;
+using PDFTextStyle = System.Drawing.FontStyle;
 
 using Evtaria.Common.Definitions;
 using Evtaria.DataAccess.EA.OnCall;
@@ -382,7 +386,7 @@ namespace Evtaria.Web.UI.OnCall
             foreach (OnCallUserInfo user in plan.Users)
             {
                 // only show it if there are shifts
-                if (!user.Shifts.Exists(shift => (shift.Options & OnCallShiftInfo.OnCallShiftOption.Overwrite) == 0))
+                if (!user.Shifts.Exists(shift => (shift.Options & OnCallShiftOptions.StandIn) == 0))
                     continue;
 
                 // calculate characters for shifts
@@ -393,26 +397,26 @@ namespace Evtaria.Web.UI.OnCall
                 {
                     DateTime dt = dtStart.AddDays(nDay);
                     // Normal shifts count on a day if they cover that date and the plan is on call
-                    // that date. WholeFrame shifts ignore the plan's on-call days: they count if
+                    // that date. AbsoluteTimes shifts ignore the plan's on-call days: they count if
                     // they start within the day (up to and including midnight of the next day) or
                     // run across the whole day.
                     var foundShifts = user.Shifts.Where(
-                        s => ((s.Options & OnCallShiftInfo.OnCallShiftOption.WholeFrame) == 0 && s.DateStart <= dt
+                        s => ((s.Options & OnCallShiftOptions.AbsoluteTimes) == 0 && s.DateStart <= dt
                             && s.DateEnd >= dt && OnCallDataManager.IsOnCallDate(plan, dt))
-                            || ((s.Options & OnCallShiftInfo.OnCallShiftOption.WholeFrame) > 0
+                            || ((s.Options & OnCallShiftOptions.AbsoluteTimes) > 0
                                 && ((s.DateStart >= dt && s.DateStart <= dt.AddDays(1)) || (s.DateStart < dt && s.DateEnd >= dt.AddDays(1))))
                     ).OrderBy(s => s.Hierarchy);
 
                     // Primary duty (Hierarchy 0) takes precedence over backup (Hierarchy 1).
-                    // Overwrite shifts are never picked, so a day with only those stays blank.
-                    OnCallShiftInfo nextShift = foundShifts.FirstOrDefault(s => s.Hierarchy == 0 && (s.Options & OnCallShiftInfo.OnCallShiftOption.Overwrite) == 0);
+                    // Stand-in shifts are never picked, so a day with only those stays blank.
+                    OnCallShiftInfo nextShift = foundShifts.FirstOrDefault(s => s.Hierarchy == 0 && (s.Options & OnCallShiftOptions.StandIn) == 0);
                     if (nextShift == null)
-                        nextShift = foundShifts.FirstOrDefault(s => s.Hierarchy == 1 && (s.Options & OnCallShiftInfo.OnCallShiftOption.Overwrite) == 0);
+                        nextShift = foundShifts.FirstOrDefault(s => s.Hierarchy == 1 && (s.Options & OnCallShiftOptions.StandIn) == 0);
                     // Cells show the first letter of the localized primary or backup word. The
                     // count and bold check below compare against that same letter, so the two must
                     // stay in step.
                     shifts[nDay] = nextShift == null ? ' '
-                        : (nextShift.Options & OnCallShiftInfo.OnCallShiftOption.Overwrite) > 0 ? 'S'
+                        : (nextShift.Options & OnCallShiftOptions.StandIn) > 0 ? 'S'
                         : nextShift.Hierarchy == 0 ? Resources.StringTable.ONCALL_PDF_PRIMARY[0] : Resources.StringTable.ONCALL_PDF_BACKUP[0];
                 }
                 // Only primary days count as duties; backup days are shown but not counted.
@@ -579,7 +583,7 @@ namespace Evtaria.Web.UI.OnCall
                 Row row1 = tableTimeAreaInfo.AddRow();
 
                 /// Active Time Table
-                if ((plan.Options & OnCallPlanInfo.OnCallPlanOption.RoundtheClock) > 0 || plan.Times.Exists(t => t.DayStart != WeekDays.None && (int)t.DayStart * 24 * 60 * 60 + t.TimeStart.TotalSeconds == (int)t.DayEnd * 24 * 60 * 60 + t.TimeEnd.TotalSeconds))
+                if ((plan.Options & OnCallPlanOptions.AlldayOnCall) > 0 || plan.Times.Exists(t => t.DayStart != WeekDays.Holiday && (int)t.DayStart * 24 * 60 * 60 + t.TimeStart.TotalSeconds == (int)t.DayEnd * 24 * 60 * 60 + t.TimeEnd.TotalSeconds))
                 {
                     // round the clock
                     row1.Cells[0].AddParagraph(Resources.StringTable.ONCALL_PDF_24H);
@@ -596,10 +600,10 @@ namespace Evtaria.Web.UI.OnCall
                     separatorColumn.Format.Alignment = MigraDocCore.DocumentObjectModel.ParagraphAlignment.Center;
                     foreach (OnCallTimeInfo timeInfo in plan.Times)
                     {
-                        // WeekDays.All is shown using DayNames[0]. Other values index DayNames
+                        // WeekDays.Sunday is shown using DayNames[0]. Other values index DayNames
                         // directly, so they must stay within 0 to 6.
-                        int nWeekDay = timeInfo.DayStart == WeekDays.All ? 0 : (int)timeInfo.DayStart;
-                        int nWeekDayEnd = timeInfo.DayEnd == WeekDays.All ? 0 : (int)timeInfo.DayEnd;
+                        int nWeekDay = timeInfo.DayStart == WeekDays.Sunday ? 0 : (int)timeInfo.DayStart;
+                        int nWeekDayEnd = timeInfo.DayEnd == WeekDays.Sunday ? 0 : (int)timeInfo.DayEnd;
                         if (nWeekDay >= 0)
                         {
                             Row row = tableActiveTime.AddRow();
@@ -618,7 +622,7 @@ namespace Evtaria.Web.UI.OnCall
                 tableSecond.AddColumn(Unit.FromPoint(90));
                 tableSecond.AddColumn(Unit.FromPoint(150));
                 /// Holiday table
-                OnCallTimeInfo holidayTimeInfo = plan.Times.SingleOrDefault(t => t.DayStart == WeekDays.None);
+                OnCallTimeInfo holidayTimeInfo = plan.Times.SingleOrDefault(t => t.DayStart == WeekDays.Holiday);
                 if (holidayTimeInfo != null)
                 {
                     Row row = tableSecond.AddRow();
@@ -879,7 +883,13 @@ namespace Evtaria.Web.UI.OnCall
                                         strPath = Path.Combine(this.GetTemplateDirectory(), image.Path);
 
                                     if (File.Exists(strPath))
-                                        para.AddImage(strPath);
+                                    {
+                                        // MigraDocCore reads images through an image source;
+                                        // the ImageSharp one comes with PdfSharpCore.
+                                        if (ImageSource.ImageSourceImpl == null)
+                                            ImageSource.ImageSourceImpl = new ImageSharpImageSource<Rgba32>();
+                                        para.AddImage(ImageSource.FromFile(strPath));
+                                    }
                                 }
                             }
                         }

@@ -67,7 +67,7 @@
                 var notXMPPParams =
                     parameters.Where(
                         p =>
-                        (p.ParameterOptions & ParameterOptions.ViaXMPP) != ParameterOptions.ViaXMPP &&
+                        (p.ParameterOptions & EventParameterOptions.ViaXMPP) != EventParameterOptions.ViaXMPP &&
                         p.XPath != StringTable.MATCHFIELD_NONE).ToList();
 
                 var parameterNames = new List<string>();
@@ -104,7 +104,7 @@
                 // Items were added after the child controls may already have been built, so they
                 // are rebuilt to include the new entries before EnsureChildControls runs.
                 if (m_duplicateSuppressionSelectionControl.ChildControlsCreated)
-                    m_duplicateSuppressionSelectionControl.ReCreateChildControls();
+                    m_duplicateSuppressionSelectionControl.RecreateItemChildControls();
 
                 m_duplicateSuppressionSelectionControl.EnsureChildControls();
 

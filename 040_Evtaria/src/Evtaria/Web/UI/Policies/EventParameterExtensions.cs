@@ -13,6 +13,18 @@ namespace Evtaria.Web.UI.Policies
     public static class EventParameterExtensions
     {
         /// <summary>
+        /// Whether a condition on the parameter is shown: not for a parameter marked invisible,
+        /// nor for a condition whose evaluation hides the parameter.
+        /// </summary>
+        public static bool IsVisible(this EventParameter parameter, XslCondition condition)
+        {
+            if ((parameter.ParameterOptions & EventParameterOptions.Invisible) == EventParameterOptions.Invisible)
+                return false;
+            return !parameter.EvaluationTypeCausingInvisibility.HasValue || condition == null
+                || ((int)condition.Type & parameter.EvaluationTypeCausingInvisibility.Value) == 0;
+        }
+
+        /// <summary>
         /// Names are compared ignoring case under the current culture, so "Subject" and "subject"
         /// count as duplicates; returns false without adding.
         /// </summary>
@@ -53,7 +65,7 @@ namespace Evtaria.Web.UI.Policies
             // next is -1.
             Int32 nextQueryId = parameters.Any() ? Math.Min(-1, parameters.Min(p => p.ID) - 1) :  -1;
             // Without an explicit XPath, the value is read from the event param of the same name.
-            EventParameter parameter = new EventParameter { ID = nextQueryId, ProviderID = eventProvider.ID, Name = name, DisplayName = displayNameKey, ParameterDisplayName = StringFormatter.ResolveName(displayNameKey), XPath = string.IsNullOrWhiteSpace(xPath) ? string.Format("mm_message/mm_event/param[@name=\"{0}\"]/value", name) : xPath, Description = description ?? string.Empty, ParameterOptions = options, ParameterForbiddenEvaluations = forbiddenEvaluations, IsInDatabase = false};
+            EventParameter parameter = new EventParameter { ID = nextQueryId, ProviderID = eventProvider.ID, Name = name, DisplayName = displayNameKey, ParameterDisplayName = StringFormatter.ResolveName(displayNameKey), XPath = string.IsNullOrWhiteSpace(xPath) ? string.Format("mm_message/mm_event/param[@name=\"{0}\"]/value", name) : xPath, Description = description ?? string.Empty, ParameterOptions = options, ParameterForbiddenEvaluations = (int)forbiddenEvaluations, IsInDatabase = false};
 
             parameters.Add(parameter);
             return true;
@@ -120,8 +132,8 @@ namespace Evtaria.Web.UI.Policies
             // Hidden fields stay selectable for rules but are flagged as not includable in the
             // message text.
             returnValue.ParameterOptions = userMessageParameter.IsVisible ? EventParameterOptions.None : EventParameterOptions.IsNotIncludableInMessage;
-            returnValue.EvaluationTypeCausingInvisibility = userMessageParameter.EvaluationTypeCausingInvisibility;
-            returnValue.ParameterForbiddenEvaluations = userMessageParameter.ForbiddenEvaluations;
+            returnValue.EvaluationTypeCausingInvisibility = (int?)Evtaria.Common.Conversion.EnumHelper.TryParseToEnum<XslCondition.ConditionType>(userMessageParameter.EvaluationTypeCausingInvisibility);
+            returnValue.ParameterForbiddenEvaluations = (int)userMessageParameter.ForbiddenEvaluations;
             returnValue.UseableForDuplicateSuppression = userMessageParameter.UseableForDuplicateSuppression;
             returnValue.IsInDatabase = false;
             return returnValue;

@@ -348,7 +348,7 @@ namespace Evtaria.Web.UI.Policies
       if (identity == null || !identity.IsAuthenticated || !iDestinationID.HasValue || iDestinationID.Value <= 0 || !iDestinationType.HasValue)
         return;
 
-      string strStateID = Evtaria.Web.Helper.PageState.GetStateID(System.Web.HttpContext.Current.Request.Url);
+      string strStateID = Evtaria.Web.UI.PageState.GetStateID(System.Web.HttpContext.Current.Request.Url);
 
       if (iDestinationType == (int)Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.User)
       {
@@ -413,15 +413,15 @@ namespace Evtaria.Web.UI.Policies
           return StringTable.TRIGGER_STATUS_AUTO_RESOLVED;
         case Xml.Policies.TriggerStatuses.DuplicateSuppressed:
           return StringTable.TRIGGER_STATUS_DUPLICATE_SUPPRESSED;
-        case Xml.Policies.TriggerStatuses.NoOnCall:
+        case Xml.Policies.TriggerStatuses.NoOnCallService:
           return StringTable.TRIGGER_STATUS_NO_ONCALL;
         case Xml.Policies.TriggerStatuses.OutsideBusinessHours:
           return StringTable.TRIGGER_STATUS_OUTSIDE_BUSINESS;
         case Xml.Policies.TriggerStatuses.DirectOutsideBusinessHours:
           return StringTable.TRIGGER_STATUS_NOT_OUTSIDE_BUSINESS;
-        case Xml.Policies.TriggerStatuses.PolicyMaintenanceMode:
+        case Xml.Policies.TriggerStatuses.PolicyInMaintenance:
           return StringTable.TRIGGER_STATUS_POLICY_IN_MAINTENANCE;
-        case Xml.Policies.TriggerStatuses.MinOccurrenceNotReached:
+        case Xml.Policies.TriggerStatuses.MinMatchesNotReached:
           return StringTable.TRIGGER_STATUS_POLICY_MIN_OCCUR_NOT;
         default:
           return "";
@@ -496,7 +496,7 @@ namespace Evtaria.Web.UI.Policies
         // In the address-parameter case the stored route "<voice default path>/<FF_VALUE>" is
         // shown as the single VOICE_BASIC entry. GetChannelServiceTo turns it back into the same
         // route, so the two formats must stay identical.
-        if (strServiceTo == string.Format(@"{0}/{1}", Evtaria.Common.Definitions.MediaType.GetMediaTypeByMedia(Common.Definitions.MediaType.MediaTypes.VTS, MediaChannelManager.GetAvailableMediaTypeInfos()).DefaultPath, Constants.MediaChannels.FF_VALUE))
+        if (strServiceTo == string.Format(@"{0}/{1}", Evtaria.Common.Definitions.MediaType.GetMediaTypeByMedia(Common.Definitions.MediaType.MediaTypes.VTS, MediaChannelManager.GetAvailableMediaTypeInfos()).DefaultPath, MediaType.SERVICE_FF))
           channelSelectionControl.SelectedValue = VOICE_BASIC;
         else
           channelSelectionControl.SelectedValue = strServiceTo;
@@ -523,7 +523,7 @@ namespace Evtaria.Web.UI.Policies
       // This reverses the mapping in SetChannelSelectedValue. VOICE_BASIC is never returned as a
       // service; it is always expanded to the voice default path plus "/" plus FF_VALUE.
       if (strServiceTo == VOICE_BASIC)
-        strServiceTo = string.Format(@"{0}/{1}", Evtaria.Common.Definitions.MediaType.GetMediaTypeByMedia(Common.Definitions.MediaType.MediaTypes.VTS, MediaChannelManager.GetAvailableMediaTypeInfos()).DefaultPath, Constants.MediaChannels.FF_VALUE);
+        strServiceTo = string.Format(@"{0}/{1}", Evtaria.Common.Definitions.MediaType.GetMediaTypeByMedia(Common.Definitions.MediaType.MediaTypes.VTS, MediaChannelManager.GetAvailableMediaTypeInfos()).DefaultPath, MediaType.SERVICE_FF);
 
       return strServiceTo;
     }
@@ -543,15 +543,15 @@ namespace Evtaria.Web.UI.Policies
         return Media.NotificationChannelItemTypes.Undefined;
 
       // handle special values
-      if (selectedValue == Constants.MediaChannels.FF_VALUE)
+      if (selectedValue == MediaType.SERVICE_FF)
       {
         return Media.NotificationChannelItemTypes.FF;
       }
-      else if (selectedValue == Constants.MediaChannels.FM_VALUE)
+      else if (selectedValue == MediaType.SERVICE_FM)
       {
         return Media.NotificationChannelItemTypes.FM;
       }
-      else if (selectedValue == Constants.MediaChannels.CB_VALUE)
+      else if (selectedValue == MediaType.SERVICE_CB)
       {
         return Media.NotificationChannelItemTypes.CB;
       }
@@ -634,7 +634,7 @@ namespace Evtaria.Web.UI.Policies
       if (!bVisible)
         return;
 
-      List<MediaChannel> voiceChannels = MediaChannelManager.GetMediaChannelsForMediaType(Evtaria.Common.Definitions.MediaType.MediaTypes.VTS, bExternalCallingEnabledOnly: true);
+      List<MediaChannel> voiceChannels = MediaChannelManager.GetMediaChannelsForMediaType(Evtaria.Common.Definitions.MediaType.MediaTypes.VTS, false, false);
 
       string strSelectedValue = channelSelectionControl.SelectedValue;
 
@@ -653,9 +653,9 @@ namespace Evtaria.Web.UI.Policies
 
         // The FF, FM and CB pseudo channels are not offered in the basic view, so a selection of
         // one of them is replaced by the e-mail media type's default path.
-        if (strSelectedValue == Constants.MediaChannels.FF_VALUE ||
-            strSelectedValue == Constants.MediaChannels.FM_VALUE ||
-            strSelectedValue == Constants.MediaChannels.CB_VALUE)
+        if (strSelectedValue == MediaType.SERVICE_FF ||
+            strSelectedValue == MediaType.SERVICE_FM ||
+            strSelectedValue == MediaType.SERVICE_CB)
         {
           channelSelectionControl.SelectedValue = Evtaria.Common.Definitions.MediaType.GetMediaTypeByMedia(Evtaria.Common.Definitions.MediaType.MediaTypes.Email, MediaChannelManager.GetAvailableMediaTypeInfos()).DefaultPath;
         }
@@ -672,7 +672,7 @@ namespace Evtaria.Web.UI.Policies
           // Switching from the basic to the full view with VOICE_BASIC selected needs such a
           // channel.
           channelSelectionControl.SelectedValue = (from c
-                                                     in MediaChannelManager.GetMediaChannelsForMediaType(Evtaria.Common.Definitions.MediaType.MediaTypes.VTS, bExternalCallingEnabledOnly: true)
+                                                     in MediaChannelManager.GetMediaChannelsForMediaType(Evtaria.Common.Definitions.MediaType.MediaTypes.VTS, false, false)
                                                    where c.Route.Contains("/FF")
                                                    select c).First().Route;
         }
@@ -701,7 +701,7 @@ namespace Evtaria.Web.UI.Policies
       // get the media types accesible by tenantIds
       Evtaria.Common.Definitions.MediaType.MediaTypes allowedMediaTypes = RoutingManager.GetAvailableMediaTypesByRoutes(tenantIds);
 
-      List<MediaChannel> voiceChannels = MediaChannelManager.GetMediaChannelsForMediaType(Evtaria.Common.Definitions.MediaType.MediaTypes.VTS, bExternalCallingEnabledOnly: true);
+      List<MediaChannel> voiceChannels = MediaChannelManager.GetMediaChannelsForMediaType(Evtaria.Common.Definitions.MediaType.MediaTypes.VTS, false, false);
 
       string selectedValue = channelSelectionControl.SelectedValue;
 
@@ -712,10 +712,10 @@ namespace Evtaria.Web.UI.Policies
         // In the basic view the pseudo channels and every voice entry, including VOICE_BASIC, are
         // hidden. This happens after the basic selection was moved off them by
         // CorrectNotificationChannelsSelection.
-        channelSelectionControl.SetItemsVisibility((i) => i.Value == Constants.MediaChannels.FF_VALUE, false, rootItem);
-        channelSelectionControl.SetItemsVisibility((i) => i.Value == Constants.MediaChannels.FF_VALUE, false, rootItem);
-        channelSelectionControl.SetItemsVisibility((i) => i.Value == Constants.MediaChannels.FM_VALUE, false, rootItem);
-        channelSelectionControl.SetItemsVisibility((i) => i.Value == Constants.MediaChannels.CB_VALUE, false, rootItem);
+        channelSelectionControl.SetItemsVisibility((i) => i.Value == MediaType.SERVICE_FF, false, rootItem);
+        channelSelectionControl.SetItemsVisibility((i) => i.Value == MediaType.SERVICE_FF, false, rootItem);
+        channelSelectionControl.SetItemsVisibility((i) => i.Value == MediaType.SERVICE_FM, false, rootItem);
+        channelSelectionControl.SetItemsVisibility((i) => i.Value == MediaType.SERVICE_CB, false, rootItem);
 
         channelSelectionControl.SetItemsVisibility((i) => i.Value == VOICE_BASIC, false, rootItem);
         channelSelectionControl.SetItemsVisibility((i) => i.Value == Evtaria.Common.Definitions.MediaType.MediaTypes.VTS.ToString(), false, rootItem);
@@ -728,8 +728,8 @@ namespace Evtaria.Web.UI.Policies
       {
         // FM is not touched in the full view, so it keeps whatever visibility it had before. FF
         // and CB are shown only when more than basic messages are allowed.
-        channelSelectionControl.SetItemsVisibility((i) => i.Value == Constants.MediaChannels.FF_VALUE, !bOnlyBasicMessagesAllowed, rootItem);
-        channelSelectionControl.SetItemsVisibility((i) => i.Value == Constants.MediaChannels.CB_VALUE, !bOnlyBasicMessagesAllowed, rootItem);
+        channelSelectionControl.SetItemsVisibility((i) => i.Value == MediaType.SERVICE_FF, !bOnlyBasicMessagesAllowed, rootItem);
+        channelSelectionControl.SetItemsVisibility((i) => i.Value == MediaType.SERVICE_CB, !bOnlyBasicMessagesAllowed, rootItem);
 
         channelSelectionControl.SetItemsVisibility((i) => i.Value == VOICE_BASIC, false, rootItem);
         channelSelectionControl.SetItemsVisibility((i) => i.Value == Evtaria.Common.Definitions.MediaType.MediaTypes.VTS.ToString(), true, rootItem);
@@ -765,7 +765,7 @@ namespace Evtaria.Web.UI.Policies
 
       PopupSelection.TreeListItem voiceRoot = new PopupSelection.TreeListItem(strMediaTypeName, strMediaTypeDefaultPath, true, strMediaTypeImageUrl);
 
-      foreach (MediaChannel voiceChannel in MediaChannelManager.GetMediaChannelsForMediaType(Evtaria.Common.Definitions.MediaType.MediaTypes.VTS, bExternalCallingEnabledOnly: true))
+      foreach (MediaChannel voiceChannel in MediaChannelManager.GetMediaChannelsForMediaType(Evtaria.Common.Definitions.MediaType.MediaTypes.VTS, false, false))
       {
         PopupSelection.TreeListItem voiceChannelItem = new PopupSelection.TreeListItem(voiceChannel.MediaChannelDisplay, voiceChannel.Route, true, strMediaTypeImageUrl);
         voiceChannelItem.Tag = voiceChannel;
@@ -796,18 +796,18 @@ namespace Evtaria.Web.UI.Policies
       {
         channelSelectionControl.Items.AddRange(new List<PopupSelection.TreeListItem>
           {
-          new PopupSelection.TreeListItem(StringTable.MEDIA_TYPE_FF_ABBR, Constants.MediaChannels.FF_VALUE, bSelectable: true, strImageUrl: IMAGE_CHANNEL_FF),
-          new PopupSelection.TreeListItem(StringTable.MEDIA_TYPE_FM_ABBR, Constants.MediaChannels.FM_VALUE, bSelectable: true, strImageUrl: IMAGE_CHANNEL_FM),
-          new PopupSelection.TreeListItem(StringTable.MEDIA_TYPE_CB_ABBR, Constants.MediaChannels.CB_VALUE, bSelectable: true, strImageUrl: IMAGE_CHANNEL_CB)
+          new PopupSelection.TreeListItem(StringTable.MEDIA_TYPE_FF_ABBR, MediaType.SERVICE_FF, enabled: true, strImageUrl: IMAGE_CHANNEL_FF),
+          new PopupSelection.TreeListItem(StringTable.MEDIA_TYPE_FM_ABBR, MediaType.SERVICE_FM, enabled: true, strImageUrl: IMAGE_CHANNEL_FM),
+          new PopupSelection.TreeListItem(StringTable.MEDIA_TYPE_CB_ABBR, MediaType.SERVICE_CB, enabled: true, strImageUrl: IMAGE_CHANNEL_CB)
           });
       }
       else // long text
       {
         channelSelectionControl.Items.AddRange(new List<PopupSelection.TreeListItem>
           {
-            new PopupSelection.TreeListItem(StringTable.MEDIA_TYPE_FF, Constants.MediaChannels.FF_VALUE, bSelectable: true, strImageUrl: IMAGE_CHANNEL_FF),
-            new PopupSelection.TreeListItem(StringTable.MEDIA_TYPE_FM, Constants.MediaChannels.FM_VALUE, bSelectable: true, strImageUrl: IMAGE_CHANNEL_FM),
-            new PopupSelection.TreeListItem(StringTable.MEDIA_TYPE_CB, Constants.MediaChannels.CB_VALUE, bSelectable: true, strImageUrl: IMAGE_CHANNEL_CB)
+            new PopupSelection.TreeListItem(StringTable.MEDIA_TYPE_FF, MediaType.SERVICE_FF, enabled: true, strImageUrl: IMAGE_CHANNEL_FF),
+            new PopupSelection.TreeListItem(StringTable.MEDIA_TYPE_FM, MediaType.SERVICE_FM, enabled: true, strImageUrl: IMAGE_CHANNEL_FM),
+            new PopupSelection.TreeListItem(StringTable.MEDIA_TYPE_CB, MediaType.SERVICE_CB, enabled: true, strImageUrl: IMAGE_CHANNEL_CB)
           });
       }
 
@@ -1135,7 +1135,7 @@ namespace Evtaria.Web.UI.Policies
         {
           // Voice is offered as one entry whose value is already the full FF route, so no
           // VOICE_BASIC translation is needed with this list.
-          PopupSelection.TreeListItem tiPhoneBasic = new PopupSelection.TreeListItem(MediaChannelManager.GetMediaTypeNameFromStringTable(mt.Type), String.Format(@"{0}/{1}", mt.DefaultPath, Constants.MediaChannels.FF_VALUE), true, MediaChannelManager.GetMediaTypeImage(mt.Type).ImageUrl);
+          PopupSelection.TreeListItem tiPhoneBasic = new PopupSelection.TreeListItem(MediaChannelManager.GetMediaTypeNameFromStringTable(mt.Type), String.Format(@"{0}/{1}", mt.DefaultPath, MediaType.SERVICE_FF), true, MediaChannelManager.GetMediaTypeImage(mt.Type).ImageUrl);
           tiPhoneBasic.Tag = mt;
           channelSelectionControl.Items.Add(tiPhoneBasic);
         }
@@ -1170,18 +1170,18 @@ namespace Evtaria.Web.UI.Policies
         {
           channelSelectionControl.Items.AddRange(new List<PopupSelection.TreeListItem>
           {
-            new PopupSelection.TreeListItem(StringTable.MEDIA_TYPE_FF_ABBR, Constants.MediaChannels.FF_VALUE, bSelectable: true, strImageUrl: IMAGE_CHANNEL_FF),
-            new PopupSelection.TreeListItem(StringTable.MEDIA_TYPE_FM_ABBR, Constants.MediaChannels.FM_VALUE, bSelectable: true, strImageUrl: IMAGE_CHANNEL_FM),
-            new PopupSelection.TreeListItem(StringTable.MEDIA_TYPE_CB_ABBR, Constants.MediaChannels.CB_VALUE, bSelectable: true, strImageUrl: IMAGE_CHANNEL_CB)
+            new PopupSelection.TreeListItem(StringTable.MEDIA_TYPE_FF_ABBR, MediaType.SERVICE_FF, enabled: true, strImageUrl: IMAGE_CHANNEL_FF),
+            new PopupSelection.TreeListItem(StringTable.MEDIA_TYPE_FM_ABBR, MediaType.SERVICE_FM, enabled: true, strImageUrl: IMAGE_CHANNEL_FM),
+            new PopupSelection.TreeListItem(StringTable.MEDIA_TYPE_CB_ABBR, MediaType.SERVICE_CB, enabled: true, strImageUrl: IMAGE_CHANNEL_CB)
           });
         }
         else // long text
         {
           channelSelectionControl.Items.AddRange(new List<PopupSelection.TreeListItem>
           {
-            new PopupSelection.TreeListItem(StringTable.MEDIA_TYPE_FF, Constants.MediaChannels.FF_VALUE, bSelectable: true, strImageUrl: IMAGE_CHANNEL_FF),
-            new PopupSelection.TreeListItem(StringTable.MEDIA_TYPE_FM, Constants.MediaChannels.FM_VALUE, bSelectable: true, strImageUrl: IMAGE_CHANNEL_FM),
-            new PopupSelection.TreeListItem(StringTable.MEDIA_TYPE_CB, Constants.MediaChannels.CB_VALUE, bSelectable: true, strImageUrl: IMAGE_CHANNEL_CB)
+            new PopupSelection.TreeListItem(StringTable.MEDIA_TYPE_FF, MediaType.SERVICE_FF, enabled: true, strImageUrl: IMAGE_CHANNEL_FF),
+            new PopupSelection.TreeListItem(StringTable.MEDIA_TYPE_FM, MediaType.SERVICE_FM, enabled: true, strImageUrl: IMAGE_CHANNEL_FM),
+            new PopupSelection.TreeListItem(StringTable.MEDIA_TYPE_CB, MediaType.SERVICE_CB, enabled: true, strImageUrl: IMAGE_CHANNEL_CB)
           });
         }
       }
@@ -1209,7 +1209,7 @@ namespace Evtaria.Web.UI.Policies
         {
           if (mt.Type == Evtaria.Common.Definitions.MediaType.MediaTypes.VTS)
           {
-            var tiPhoneBasic = new PopupSelection.TreeListItem(MediaChannelManager.GetMediaTypeNameFromStringTable(mt.Type), string.Format(@"{0}/{1}", mt.DefaultPath, Constants.MediaChannels.FF_VALUE), true, MediaChannelManager.GetMediaTypeImage(mt.Type).ImageUrl);
+            var tiPhoneBasic = new PopupSelection.TreeListItem(MediaChannelManager.GetMediaTypeNameFromStringTable(mt.Type), string.Format(@"{0}/{1}", mt.DefaultPath, MediaType.SERVICE_FF), true, MediaChannelManager.GetMediaTypeImage(mt.Type).ImageUrl);
             tiPhoneBasic.Tag = mt;
             channelSelectionControl.Items.Add(tiPhoneBasic);
           }
@@ -1233,7 +1233,7 @@ namespace Evtaria.Web.UI.Policies
         {
           // strSelectedValue is empty here, so this sets an empty SelectedValue rather than index
           // 0.
-          if (!strSelectedValue.Equals(Constants.MediaChannels.FF_VALUE))
+          if (!strSelectedValue.Equals(MediaType.SERVICE_FF))
             channelSelectionControl.SelectedValue = strSelectedValue;
           else
             channelSelectionControl.SelectedIndex = 0;
@@ -1243,7 +1243,7 @@ namespace Evtaria.Web.UI.Policies
       {
         // A saved FF pseudo channel may no longer exist after the rebuild, for example for an
         // address procedure, so it is reset to the first item instead of being restored by value.
-        if (!strSelectedValue.Equals(Constants.MediaChannels.FF_VALUE))
+        if (!strSelectedValue.Equals(MediaType.SERVICE_FF))
           channelSelectionControl.SelectedValue = strSelectedValue;
         else
           channelSelectionControl.SelectedIndex = 0;
@@ -1256,7 +1256,7 @@ namespace Evtaria.Web.UI.Policies
     /// </summary>
     static private PopupSelection.TreeListItem InitAddParentEventProvider(PopupSelection.PopupControl popupSelectionEventProviders, PopupSelection.TreeListItem tiParent, string strText, string strImageUrl)
     {
-      PopupSelection.TreeListItem tiResult = new PopupSelection.TreeListItem(strText, strText, bSelectable: true, strImageUrl: strImageUrl);
+      PopupSelection.TreeListItem tiResult = new PopupSelection.TreeListItem(strText, strText, enabled: true, strImageUrl: strImageUrl);
       tiResult.Selectable = false;
       if (tiParent == null)
         popupSelectionEventProviders.Items.Add(tiResult);
@@ -1740,7 +1740,7 @@ namespace Evtaria.Web.UI.Policies
 
     static public void SetVisibilityAndCorrectSelection_AlertNotificationProcedure(PopupSelection.PopupControl procedureSelectionControl, PolicyAddressTypes destinationAddressType)
     {
-      SetVisibilityAndCorrectSelection_AlertNotificationProcedure(procedureSelectionControl, destinationAddressType, Xml.Meta.EnterpriseAlert.EAAlertingTimes.Immediately);
+      SetVisibilityAndCorrectSelection_AlertNotificationProcedure(procedureSelectionControl, destinationAddressType, Xml.Meta.EnterpriseAlert.EAAlertingTimes.Always);
     }
 
     static public void SetVisibilityAndCorrectSelection_AlertNotificationProcedure(PopupSelection.PopupControl procedureSelectionControl, PolicyAddressTypes destinationAddressType, Xml.Meta.EnterpriseAlert.EAAlertingTimes alertingTime)
@@ -1750,7 +1750,7 @@ namespace Evtaria.Web.UI.Policies
       // VoiceConference. The control must hold at least six items, or the indexer throws. Only an
       // unknown or parameter destination alerted immediately may use User, Address and
       // VoiceConference.
-      if (((destinationAddressType == PolicyAddressTypes.unknown) || (destinationAddressType == PolicyAddressTypes.param)) && alertingTime == Evtaria.Xml.Meta.EnterpriseAlert.EAAlertingTimes.Immediately)
+      if (((destinationAddressType == PolicyAddressTypes.unknown) || (destinationAddressType == PolicyAddressTypes.param)) && alertingTime == Evtaria.Xml.Meta.EnterpriseAlert.EAAlertingTimes.Always)
       {
         procedureSelectionControl.Items[2].Visible = true;
         procedureSelectionControl.Items[3].Visible = true;

@@ -581,7 +581,7 @@ namespace Evtaria.Web.UI.Policies
 					continue;
 				if (condition.Element1 != param.XPath)
 					continue;
-				if (condition.Type != XslCondition.ConditionType.StartsWith && condition.Type != XslCondition.ConditionType.Equal)
+				if (condition.Type != XslCondition.ConditionType.StartsWith && condition.Type != XslCondition.ConditionType.Equals)
 					continue;
 				if (string.IsNullOrEmpty(condition.Element2))
 					continue;
@@ -653,7 +653,7 @@ namespace Evtaria.Web.UI.Policies
 			if (eventProvider.ProviderType == EventProviderTypes.System)
 			{
 				condition = new XslCondition();
-				condition.Type = XslCondition.ConditionType.Equal;
+				condition.Type = XslCondition.ConditionType.Equals;
 				condition.Element1 = "mm_message/mm_header/@type";
 				condition.Element2 = "info";
 				// The System type is not added to lstIDs and so stays ungrouped at the root. That
@@ -663,7 +663,7 @@ namespace Evtaria.Web.UI.Policies
 			else if (eventProvider.ProviderType == EventProviderTypes.MessagingModule)
 			{
 				condition = new XslCondition();
-				condition.Type = XslCondition.ConditionType.Equal;
+				condition.Type = XslCondition.ConditionType.Equals;
 				condition.Element1 = "mm_message/mm_header/@type";
 				condition.Element2 = "user";
 				this.AddCondition(condition, true, string.Format("CreateHeaderConditions() | AddCondition() - USER | EventProviderTypes.MessagingModule | {0}", GetProviderAndServiceIDInfo(eventProvider, strServiceID, strEventTypeName)));
@@ -681,7 +681,7 @@ namespace Evtaria.Web.UI.Policies
 			{
 				bEvent = true;
 				condition = new XslCondition();
-				condition.Type = XslCondition.ConditionType.Equal;
+				condition.Type = XslCondition.ConditionType.Equals;
 				condition.Element1 = "mm_message/mm_header/@type";
 				condition.Element2 = "event";
 				this.AddCondition(condition, true, string.Format("CreateHeaderConditions() | AddCondition() - EVENT | {0}", GetProviderAndServiceIDInfo(eventProvider, strServiceID, strEventTypeName)));
@@ -725,7 +725,7 @@ namespace Evtaria.Web.UI.Policies
 				if (strEventType != null)
 				{
 					condition = new XslCondition();
-					condition.Type = XslCondition.ConditionType.Equal;
+					condition.Type = XslCondition.ConditionType.Equals;
 					condition.Element1 = strEventType;
 					condition.Element2 = strEventTypeName;
 					this.AddCondition(condition, true, string.Format("CreateHeaderConditions() | AddCondition() - EVENTTYPE | {0}", GetProviderAndServiceIDInfo(eventProvider, strServiceID, strEventTypeName)));
@@ -882,7 +882,7 @@ namespace Evtaria.Web.UI.Policies
 				{
 					if (!string.IsNullOrEmpty(provider.ServiceID))
 					{
-						ModuleService moduleServiceByServiceID = ModuleManager.GetModuleService(provider.ServiceID);
+						ModuleServiceUIInfo moduleServiceByServiceID = ModuleManager.GetModuleService(provider.ServiceID);
 						componentInfo = moduleServiceByServiceID?.Module?.ComponentInformation;
 					}
 				}
@@ -912,7 +912,7 @@ namespace Evtaria.Web.UI.Policies
 				if (!string.IsNullOrEmpty(strServiceID))
                 {
 					condition = new XslCondition();
-					condition.Type = XslCondition.ConditionType.Equal;
+					condition.Type = XslCondition.ConditionType.Equals;
 					condition.Element1 = "mm_message/mm_header/@service_from_guid";
 					condition.Element2 = strServiceID;
 					sourceConditions.Add(condition);
@@ -934,7 +934,7 @@ namespace Evtaria.Web.UI.Policies
 				// GetEventProvider reads it back the same way.
 				string strSessionIDValue = provider.ID.ToString();
 				condition = new XslCondition();
-				condition.Type = XslCondition.ConditionType.Equal;
+				condition.Type = XslCondition.ConditionType.Equals;
 				condition.Element1 = "mm_message/mm_header/@sessionid";
 				condition.Element2 = strSessionIDValue;
 				sourceConditions.Add(condition);
@@ -971,7 +971,7 @@ namespace Evtaria.Web.UI.Policies
 				if (!string.IsNullOrEmpty(strServiceID))
 				{
 					condition = new XslCondition();
-					condition.Type = XslCondition.ConditionType.Equal;
+					condition.Type = XslCondition.ConditionType.Equals;
 					condition.Element1 = "mm_message/mm_header/@service_from_guid";
 					condition.Element2 = strServiceID;
 					sourceConditions.Add(condition);

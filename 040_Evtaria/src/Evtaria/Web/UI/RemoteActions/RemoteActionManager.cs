@@ -69,7 +69,7 @@ namespace Evtaria.Web.UI.RemoteActions
           // in case we did not find anything for the current policy we ignore the check and try to find anything across all policies
           if (actionInfo == null)
           {
-            actionInfo = ActionDataManager.GetActionBasicForRecommendedAction(context, userInfo.Id, scope, userInfo.IsGlobalAdmin(), arrayTenantIDs, strSearch, string.Empty);
+            actionInfo = ActionDataManager.GetActionBasicForRecommendedAction(context, userInfo.Id, scope, userInfo.IsGlobalAdmin(), arrayTenantIDs, strSearch, string.Empty, null);
           }
         }
 
@@ -179,7 +179,7 @@ namespace Evtaria.Web.UI.RemoteActions
         {
           if (param.IsMapped)
           {
-            List<CompositionContentPart> composContentParts = composHTMLManager.ParseFromHTML(param.HTML, new List<CompositionParameter>(), replaceWhitespaces: true);
+            List<CompositionContentPart> composContentParts = composHTMLManager.ParseFromHTML(param.HTML, new List<CompositionParameter>(), true);
             foreach (CompositionContentPart contentPart in composContentParts)
             {
               if (contentPart.Type == CompositionContentPartTypes.Parameter && contentPart.Parameter.ParameterType == CompositionParameterTypes.Placeholder)
@@ -199,7 +199,7 @@ namespace Evtaria.Web.UI.RemoteActions
                   if (param.ContentParameterDefinitions.ContainsKey(contentPart.Parameter.UniqueID))
                   {
                     var defin = param.ContentParameterDefinitions[contentPart.Parameter.UniqueID];
-                    contentPart.Parameter.Selection.Operation = defin.Operation;
+                    contentPart.Parameter.Selection.Operation = (XslSelection.OperationType)defin.Operation;
                     contentPart.Parameter.Selection.OperationArgument = defin.OperationArgument;
                     contentPart.Parameter.Selection.OperationArgument2 = defin.OperationArgument2;
                   }
@@ -240,7 +240,7 @@ namespace Evtaria.Web.UI.RemoteActions
           XslDocument xslDoc = XslDocument.CreateRuleTransformDocument();
           xslDoc.AddNodeRecursive("xsl:stylesheet/xsl:template/mm_message/mm_body", "");
           xslDoc.PutRawXml("xsl:stylesheet/xsl:template/mm_message/mm_body", param.RawValue);
-          List<CompositionContentPart> composContentParts = xmlMngr.ParseFromXML(xslDoc, "xsl:stylesheet/xsl:template/mm_message/mm_body");
+          List<CompositionContentPart> composContentParts = xmlMngr.ParseFromXML(xslDoc, "xsl:stylesheet/xsl:template/mm_message/mm_body", true);
           foreach (CompositionContentPart contentPart in composContentParts)
           {
             if (contentPart.Type == CompositionContentPartTypes.Parameter && contentPart.Parameter.ParameterType == CompositionParameterTypes.XPathParameter && SmartAppXPathPlaceholders.ContainsKey(contentPart.Parameter.XPath))
@@ -252,11 +252,11 @@ namespace Evtaria.Web.UI.RemoteActions
             }
             else if (contentPart.Type == CompositionContentPartTypes.Parameter && contentPart.Parameter.ParameterType == CompositionParameterTypes.XPathParameter && contentPart.Parameter.Selection != null)
             {
-              param.ContentParameterDefinitions.Add(contentPart.Parameter.UniqueID, new XslContentParameter() { Id = contentPart.Parameter.UniqueID, Operation = contentPart.Parameter.Selection.Operation, XPath = contentPart.Parameter.XPath, OperationArgument = contentPart.Parameter.Selection.OperationArgument, OperationArgument2 = contentPart.Parameter.Selection.OperationArgument2 });
+              param.ContentParameterDefinitions.Add(contentPart.Parameter.UniqueID, new XslContentParameter() { Id = contentPart.Parameter.UniqueID, Operation = (XslContentParameterTypes)contentPart.Parameter.Selection.Operation, XPath = contentPart.Parameter.XPath, OperationArgument = contentPart.Parameter.Selection.OperationArgument, OperationArgument2 = contentPart.Parameter.Selection.OperationArgument2 });
             }
           }
           composContentParts = xmlMngr.ParsePlaceHolders(composContentParts, smartPlaceHolders);
-          var html = htmlCreator.GetHTML(composContentParts, evProvider, PolicyCompositionOptions.None, true);
+          var html = htmlCreator.GetHTML(composContentParts, evProvider, PolicyCompositionOptions.None, true, false);
           param.HTML = html;
         }
       }

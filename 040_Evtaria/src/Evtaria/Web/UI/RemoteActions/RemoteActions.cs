@@ -473,7 +473,7 @@ namespace Evtaria.Web.UI.RemoteActions
         /// </summary>
         public static Image GetExecutorTypeImage(RemoteJobsHistory remoteJob)
         {
-            if(remoteJob != null && remoteJob.JobOptions.HasFlag(Evtaria.Models.RemoteActions.RemoteJobOptions.CreatedFromCloudTeam))
+            if(remoteJob != null && ((Evtaria.Models.RemoteActions.RemoteJobOptions)remoteJob.JobOptions.GetValueOrDefault()).HasFlag(Evtaria.Models.RemoteActions.RemoteJobOptions.CreatedFromCloudTeam))
             {
                 return new Image
                 {
@@ -527,7 +527,7 @@ namespace Evtaria.Web.UI.RemoteActions
                 return Resources.StringTable.REMOTE_ACTION_EXECUTOR_TYPE_UNKNOWN;
             }
 
-            if(remoteJob.JobOptions.HasFlag(Evtaria.Models.RemoteActions.RemoteJobOptions.CreatedFromCloudTeam))
+            if(((Evtaria.Models.RemoteActions.RemoteJobOptions)remoteJob.JobOptions.GetValueOrDefault()).HasFlag(Evtaria.Models.RemoteActions.RemoteJobOptions.CreatedFromCloudTeam))
             {
                 return Resources.StringTable.REMOTE_ACTION_EXECUTOR_TYPE_JALROLIO;
             }
@@ -689,7 +689,7 @@ namespace Evtaria.Web.UI.RemoteActions
             AccessControlItemID = remoteAction.AccessControlItemID;
             ActionDefinitionID = remoteAction.ActionDefinitionID;
             ActionStatus = remoteAction.ActionStatus;
-            ActionDefinitionStatus = remoteAction.ActionDefinitionStatus;
+            ActionDefinitionStatus = remoteAction.ActionDefinitionStatus.GetValueOrDefault();
             ActionTagString = remoteAction.ActionTagString;
             ActionType = remoteAction.ActionType;
             ActionTypeDisplay = remoteAction.ActionTypeDisplay;
@@ -703,11 +703,11 @@ namespace Evtaria.Web.UI.RemoteActions
             LastExecuted = remoteAction.LastExecuted;
             LastExecutedBy = remoteAction.LastExecutedBy;
             LastExecutedByRoleId = remoteAction.LastExecutedByRoleId;
-            LastExecutedStatus = remoteAction.LastExecutedStatus;
+            LastExecutedStatus = remoteAction.LastExecutedStatus.GetValueOrDefault();
             LastExecutedByProfName = remoteAction.LastExecutedByProfName;
             LastExecutedByProfId = remoteAction.LastExecutedByProfId;
             Name = remoteAction.Name;
-            Options = remoteAction.Options;
+            Options = remoteAction.Options.GetValueOrDefault();
             ServerID = remoteAction.ServerID;
             Status = remoteAction.Status;
             StatusDescription = remoteAction.StatusDescription;

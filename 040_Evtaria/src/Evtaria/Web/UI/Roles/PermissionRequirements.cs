@@ -22,6 +22,8 @@ namespace Evtaria.Web.UI.Roles
         public static readonly PermissionRequirement[] EditPolicy = Of(PermissionTypes.EditPolicy);
 
         public static readonly PermissionRequirement[] ViewAlert = Of(PermissionTypes.ViewAlert);
+        // the insights page: one requirement, the right to see alert content statistics
+        public static readonly PermissionRequirement ViewAlertContent = new PermissionRequirement(PermissionTypes.ViewInsights, RoleManager.ANY_POSITIVE_SCOPE);
         public static readonly PermissionRequirement[] ModifyAlert = Of(PermissionTypes.ModifyAlert);
         public static readonly PermissionRequirement[] MoveAlertToClosed = Of(PermissionTypes.ViewAlert, PermissionTypes.MoveOverdueAlertToClosed);
         public static readonly PermissionRequirement[] CancelAlert = Of(PermissionTypes.ViewAlert, PermissionTypes.CancelAlert);

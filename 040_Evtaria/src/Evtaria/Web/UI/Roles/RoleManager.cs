@@ -57,6 +57,15 @@ namespace Evtaria.Web.UI.Roles
             return GetPermissionScope(userInfo, permissionType) ?? ScopeTypes.None;
         }
 
+        /// <summary>
+        /// The scope granted to the user of the ID, None when it is not granted.
+        /// </summary>
+        public static ScopeTypes GetUserScope(int nUserId, PermissionTypes permissionType)
+        {
+            var permission = RoleDataManager.GetUserPermissions(nUserId, false)?.FirstOrDefault(p => p.Permission == permissionType);
+            return permission == null ? ScopeTypes.None : permission.ScopeType;
+        }
+
         public static bool HasPositiveScope(ScopeTypes? scope)
         {
             return scope.HasValue && (scope.Value & ANY_POSITIVE_SCOPE) != 0;

@@ -35,7 +35,7 @@ namespace Evtaria.Web.UI.Schedules
 		public static List<ScheduleData> GetSchedules( UserInfo userInfo, string strSearchText )
 		{
 			var schedules		= new List<ScheduleInfo>();
-			var permissionScope	= RoleManager.GetPermissionScope( userInfo, PermissionTypes.ManageSchedules );
+			var permissionScope	= RoleManager.GetPermissionScope( userInfo, PermissionTypes.EditSchedule );
 			// A user without a ManageSchedules scope gets an empty list rather than an error.
 			if( permissionScope != null )
 				schedules = ScheduleDataManager.GetSchedules( userInfo.Id, permissionScope.Value, userInfo.IsGlobalAdmin(), strSearchText ).ToList();

@@ -27,7 +27,7 @@ namespace Evtaria.Web.UI.SubscriptionUsers
 
             // Outside OWN_RESOURCES the given IDs are narrowed to those the acting user may reach
             // in this scope.
-            if (scope != ScopeTypes.OWN_RESOURCES)
+            if (scope != ScopeTypes.System)
             {
                 userIds = SubscriptionUserDataManager.GetSubscriptionUserIdsAvailableFor(userId, scope, isSubUser, userIds);
             }
@@ -38,7 +38,7 @@ namespace Evtaria.Web.UI.SubscriptionUsers
             }
 
             // Any scope other than TENANT_RESOURCES deletes the users outright.
-            if (scope != ScopeTypes.TENANT_RESOURCES)
+            if (scope != ScopeTypes.Tenant)
             {
                 SubscriptionUserDataManager.DeleteSubscriptionUsers(userIds);
 
@@ -47,13 +47,13 @@ namespace Evtaria.Web.UI.SubscriptionUsers
 
             // The acting user's own tenants decide what may be removed: an ADGROUP entity for sub
             // users, a TEAM entity otherwise.
-            var tenantIDs = DataAccess.EA.Tenants.TenantDataManager.GetTenantIdsOfEntity(userId, isSubUser ? Common.Definitions.EnterpriseAlert.EntityTypes.ADGROUP : Common.Definitions.EnterpriseAlert.EntityTypes.TEAM);
+            var tenantIDs = DataAccess.EA.Tenants.TenantDataManager.GetTenantIdsOfEntity(userId, isSubUser ? Common.Definitions.EnterpriseAlert.EntityTypes.ADObject : Common.Definitions.EnterpriseAlert.EntityTypes.Team);
             if (tenantIDs == null || !tenantIDs.Any())
             {
                 return 0;
             }
 
-            var assignedTeamTenants = DataAccess.EA.Tenants.TenantDataManager.GetTenantIdsOfEnties(userIds, Common.Definitions.EnterpriseAlert.EntityTypes.ADGROUP);
+            var assignedTeamTenants = DataAccess.EA.Tenants.TenantDataManager.GetTenantIdsOfEnties(userIds, Common.Definitions.EnterpriseAlert.EntityTypes.ADObject);
 
             // Users whose tenants all lie within the acting user's tenants are deleted whole; an
             // empty tenant list also qualifies, since All holds on empty input.
@@ -66,7 +66,7 @@ namespace Evtaria.Web.UI.SubscriptionUsers
             {
                 var teamTenants = assignedTeamTenants[uid];
                 var remainingTenants = teamTenants.Where(t => !tenantIDs.Contains(t)).ToList();
-                if (teamTenants.Count != remainingTenants.Count && DataAccess.EA.Tenants.TenantDataManager.SetTenantsOfEntity(uid, Common.Definitions.EnterpriseAlert.EntityTypes.ADGROUP, remainingTenants))
+                if (teamTenants.Count != remainingTenants.Count && DataAccess.EA.Tenants.TenantDataManager.SetTenantsOfEntity(uid, Common.Definitions.EnterpriseAlert.EntityTypes.ADObject, remainingTenants))
                 {
                     countRemoved += 1;
                 }

@@ -95,6 +95,22 @@ namespace Evtaria.Web.UI.Tenants
             return GetTenantUIInfo(tenant.ID);
         }
 
+        /// <summary>
+        /// Makes the tenant the default one; the former default becomes a custom tenant.
+        /// </summary>
+        public static void SetDefaultTenant(int nTenantId)
+        {
+            foreach (var tenant in TenantDataManager.GetTenants())
+            {
+                var type = tenant.ID == nTenantId ? TenantTypes.BuildInDefault : tenant.Type == TenantTypes.BuildInDefault ? TenantTypes.Custom : tenant.Type;
+                if (type != tenant.Type)
+                {
+                    tenant.Type = type;
+                    TenantDataManager.AddOrUpdateTenant(tenant);
+                }
+            }
+        }
+
         public static bool DeleteTenants(IEnumerable<int> tenantIds)
         {
             return TenantDataManager.DeleteTenants(tenantIds.ToList());
@@ -147,9 +163,122 @@ namespace Evtaria.Web.UI.Tenants
             return TenantDataManager.GetAvailableTenantEntities(nTenantId, entityTypes, configurationTypes, strSearch, null, nTake);
         }
 
+        /// <summary>
+        /// The tenant's entities for the page, with their tenants, icons and edit links.
+        /// </summary>
+        public static List<TenantEntityUIInfo> GetTenantEntityUIInfos(int nTenantId, EntityTypes? entityTypes, ConfigurationTypes[] configurationTypes, string strSearch, int nStartRowIndex, int nMaximumRows)
+        {
+            return TenantDataManager.GetTenantEntities(nTenantId, entityTypes, configurationTypes, strSearch, nStartRowIndex, nMaximumRows)
+                .Select(e => ToTenantEntityUIInfo(e, e.EntityTenants)).ToList();
+        }
+
+        /// <summary>
+        /// The entities that belong to no tenant, for the page.
+        /// </summary>
+        public static List<TenantEntityUIInfo> GetUnassignedEntityUIInfos(EntityTypes? entityTypes, ConfigurationTypes[] configurationTypes, string strSearch, int nStartRowIndex, int nMaximumRows)
+        {
+            return TenantDataManager.GetUnassignedEntities(entityTypes, configurationTypes, strSearch, nStartRowIndex, nMaximumRows)
+                .Select(e => ToTenantEntityUIInfo(e, new List<TenantEntityInfo>())).ToList();
+        }
+
+        private static TenantEntityUIInfo ToTenantEntityUIInfo(Evtaria.Models.Entity entity, List<TenantEntityInfo> entityTenants)
+        {
+            int nEntityId = entity.ID ?? 0;
+            return new TenantEntityUIInfo
+            {
+                EntityID = nEntityId,
+                EntityType = entity.Type,
+                EntityUniqueID = entity.UniqueID ?? 0,
+                DisplayName = entity.DisplayName,
+                Description = entity.Description,
+                EntityTypeName = EntityManager.EntityTypeToString(entity.Type, nEntityId),
+                IconUrl = EntityManager.GetEntityIcon16Url(entity.Type, nEntityId),
+                EditUrl = EntityManager.GetEntityEditUrl(entity.Type, nEntityId, entity.Name),
+                EntityTenants = entityTenants,
+                TenantIsRequired = IsTenantRequiredForEntity(entity.Type)
+            };
+        }
+
+        /// <summary>
+        /// An entity whose type needs a tenant must keep at least one, and one whose type allows no
+        /// more than one tenant may not get more; strMessage tells the user which.
+        /// </summary>
+        public static bool ValidateTenantSelection(Evtaria.Models.Entity entity, IEnumerable<int> tenantIds, out string strMessage)
+        {
+            int nCount = tenantIds?.Count() ?? 0;
+            strMessage = null;
+            if (nCount == 0 && IsTenantRequiredForEntity(entity.Type))
+                strMessage = string.Format(Resources.StringTable.TENANTS_SELECT_ANY_FOR_ENTITY, entity.DisplayName);
+            else if (nCount > 1 && (TenantEntityInfo.EntityTypesSupportMultiTenants & entity.Type) == 0)
+                strMessage = string.Format(Resources.StringTable.TENANTS_SELECT_ONE_FOR_ENTITY, entity.DisplayName);
+            return strMessage == null;
+        }
+
         #endregion
 
         #region Integrity
+
+        private static readonly object m_lockIntegrityCheck = new object();
+        private static bool m_bIntegrityCheckRunning;
+        private static bool m_bIntegrityCheckError;
+        private static DateTime? m_dtIntegrityCheckStart;
+        private static DateTime? m_dtIntegrityCheckEnd;
+
+        /// <summary>
+        /// Recalculates the tenant inconsistencies in the background; false when a check is
+        /// already running.
+        /// </summary>
+        public static bool StartIntegrityCheck(int nTimeout, int? nTenantId)
+        {
+            lock (m_lockIntegrityCheck)
+            {
+                if (m_bIntegrityCheckRunning)
+                    return false;
+                m_bIntegrityCheckRunning = true;
+                m_bIntegrityCheckError = false;
+                m_dtIntegrityCheckStart = DateTime.UtcNow;
+                m_dtIntegrityCheckEnd = null;
+            }
+            System.Threading.ThreadPool.QueueUserWorkItem(state =>
+            {
+                bool bError = false;
+                try
+                {
+                    TenantDataManager.RecalculateTenantInconsistencies(nTimeout, nTenantId);
+                }
+                catch (Exception)
+                {
+                    bError = true;
+                }
+                lock (m_lockIntegrityCheck)
+                {
+                    m_bIntegrityCheckError = bError;
+                    m_dtIntegrityCheckEnd = DateTime.UtcNow;
+                    m_bIntegrityCheckRunning = false;
+                }
+            });
+            return true;
+        }
+
+        /// <summary>
+        /// The state of the last check, its times in the user's time zone.
+        /// </summary>
+        public static TenantIntegrityCheckStatusData GetIntegrityCheckStatus(DateTimeManager dateTimeManager)
+        {
+            lock (m_lockIntegrityCheck)
+            {
+                return new TenantIntegrityCheckStatusData
+                {
+                    IsRunning = m_bIntegrityCheckRunning,
+                    IsError = m_bIntegrityCheckError,
+                    StartTime = m_dtIntegrityCheckStart.HasValue ? dateTimeManager.ToDisplayTime(m_dtIntegrityCheckStart.Value) : (DateTime?)null,
+                    EndTime = m_dtIntegrityCheckEnd.HasValue ? dateTimeManager.ToDisplayTime(m_dtIntegrityCheckEnd.Value) : (DateTime?)null,
+                    StatusText = m_bIntegrityCheckRunning ? Resources.StringTable.TENANTS_INTEGRITY_CHECK_STARTED
+                        : m_dtIntegrityCheckEnd.HasValue ? Resources.StringTable.TENANTS_INTEGRITY_CHECK_COMPLETED : null,
+                    InfoText = m_dtIntegrityCheckEnd.HasValue ? Resources.StringTable.TENANTS_INTEGRITY_LAST_CHECK + " " + dateTimeManager.ToDisplayTime(m_dtIntegrityCheckEnd.Value) : null
+                };
+            }
+        }
 
         public static List<TenantInconsistencyInfo> GetTenantInconsistencies()
         {

@@ -133,7 +133,7 @@ namespace Evtaria.Web.UI.Tenants
                 foreach (var t in currentTenants)
                 {
                     var te = entityTenants1.FirstOrDefault(e => e.TenantID == t.ID);
-                    te.Options |= TenantEntityOptions.AssignedToEntity;
+                    te.Options |= TenantEntityOptions.ManualSet;
                     tenants.Add(t);
                 }
             }
@@ -153,7 +153,7 @@ namespace Evtaria.Web.UI.Tenants
                     if (addNoTenantOption && tenants.Count == 1)
                         filteredTenants = tenants;
                     else
-                        filteredTenants = tenants.Where(t => t.Type == TenantTypes.Default).Take(1).ToList();
+                        filteredTenants = tenants.Where(t => t.Type == TenantTypes.BuildInDefault).Take(1).ToList();
                 }
                 else if (!control.CheckboxesEnabled && tenants.Count > 1)
                     filteredTenants = null;
@@ -207,7 +207,7 @@ namespace Evtaria.Web.UI.Tenants
             {
                 // Tenants flagged as assigned are shown disabled, with a tooltip for sub users and
                 // teams.
-                var isAssignedToEntity = entityTenants != null && entityTenants.Any(te => te.TenantID == tenant.ID && te.Options.HasFlag(TenantEntityOptions.AssignedToEntity));
+                var isAssignedToEntity = entityTenants != null && entityTenants.Any(te => te.TenantID == tenant.ID && te.Options.HasFlag(TenantEntityOptions.ManualSet));
 
                 string toolTip;
                 if (!isAssignedToEntity)
@@ -218,11 +218,11 @@ namespace Evtaria.Web.UI.Tenants
                 {
                     switch (entityType)
                     {
-                        case EntityTypes.ADGROUP:
+                        case EntityTypes.ADObject:
                             toolTip = Resources.StringTable.ADGROUP_TENANT_ASSIGNED_TO_SUBUSER;
                             break;
 
-                        case EntityTypes.TEAM:
+                        case EntityTypes.Team:
                             toolTip = Resources.StringTable.TEAM_TENANT_ASSIGNED_TO_USER;
                             break;
 

@@ -19,7 +19,7 @@ namespace Evtaria.Web.UI.Tenants
         /// </summary>
         public bool IsCustom { get { return this.Type == TenantTypes.Custom; } }
 
-        public bool IsDefault { get { return this.Type == TenantTypes.Default; } }
+        public bool IsDefault { get { return this.Type == TenantTypes.BuildInDefault; } }
 
         public string Icon { get; set; } = "office_building";
     }

@@ -1,6 +1,7 @@
 using System;
 using System.Web;
 using EAPortal.Data;
+using MMEATableAdapters = EAPortal.Data.MMEATableAdapters;
 using Evtaria.Common.Conversion;
 using Evtaria.Common.Definitions;
 using Evtaria.Common.Helper;
@@ -51,22 +52,22 @@ namespace Evtaria.Web.UI.Users
                 }
             }
 
-            UserStatus eUserStatus = UserStatus.AlertsOn;
+            UserStatus eUserStatus = UserStatus.Online;
             if (user != null)
             {
                 // A null or unparsable status falls back to AlertsOn.
-                eUserStatus = EnumHelper.ParseToEnum(user.PROFSTATUS, UserStatus.AlertsOn);
+                eUserStatus = EnumHelper.ParseToEnum(user.PROFSTATUS, UserStatus.Online);
             }
 
             if (bAlertsOff == false)
             {
                 // AlertsOff is a flag: only that bit is cleared or set and other status bits are
                 // kept.
-                return eUserStatus & ~UserStatus.AlertsOff;
+                return eUserStatus & ~UserStatus.AlertingUnavailable;
             }
             else
             {
-                return eUserStatus | UserStatus.AlertsOff;
+                return eUserStatus | UserStatus.AlertingUnavailable;
             }
         }
 
@@ -75,7 +76,7 @@ namespace Evtaria.Web.UI.Users
             // Users without a saved id (zero or less) are ignored.
             if (user == null || user.ID <= 0) { return; }
 
-            UserStatus eOldStatus = EnumHelper.ParseToEnum(user.PROFSTATUS, UserStatus.AlertsOn);
+            UserStatus eOldStatus = EnumHelper.ParseToEnum(user.PROFSTATUS, UserStatus.Online);
             UserStatus eNewStatus = UserManager.GetUserStatus(user, bAlertsOff);
 
             // Nothing is sent or written when the status would not change.
@@ -101,7 +102,7 @@ namespace Evtaria.Web.UI.Users
                 // session identity is left as it was.
                 if (adapter.UpdateStatusByID((Int32)eNewStatus, user.ID) != 1)
                 {
-                    throw new WebUIException(WebUIException.MMErrors.UnknownError);
+                    throw new WebUIException(WebUIException.MMErrors.Unknown);
                 }
             }
 
@@ -128,7 +129,7 @@ namespace Evtaria.Web.UI.Users
                     string addressComponent = CXMLMessage.CreateModuleAddress("Internal Profile Manager");
                     string addressWebPortal = CXMLMessage.CreateModuleAddress("mmserver-cfg", "WebPortal");
                     CXMLMessage msgClearCache = CXMLMessage.CreateCommandMessage(0, addressWebPortal, addressComponent, sCommand);
-                    ((ConfigManager)cm).SendMessage(msgClearCache);
+                    cm.SendMessage(msgClearCache);
                 }
             }
         }
@@ -141,9 +142,9 @@ namespace Evtaria.Web.UI.Users
                 Int32 nNewStatus = 0;
                 // Adding or subtracting AlertsOff works only because this branch knows whether the
                 // bit is set; it acts like a bit toggle.
-                if ((currentUser.MMIdentity.UserInfo.Status & UserStatus.AlertsOff) != UserStatus.AlertsOff)
+                if ((currentUser.MMIdentity.UserInfo.Status & UserStatus.AlertingUnavailable) != UserStatus.AlertingUnavailable)
                 {
-                    nNewStatus = (Int32)currentUser.MMIdentity.UserInfo.Status + (Int32)UserStatus.AlertsOff;
+                    nNewStatus = (Int32)currentUser.MMIdentity.UserInfo.Status + (Int32)UserStatus.AlertingUnavailable;
 
                     using (ConfigManager cm = new ConfigManager())
                     {
@@ -155,20 +156,20 @@ namespace Evtaria.Web.UI.Users
                 }
                 else
                 {
-                    nNewStatus = (Int32)currentUser.MMIdentity.UserInfo.Status - (Int32)UserStatus.AlertsOff;
+                    nNewStatus = (Int32)currentUser.MMIdentity.UserInfo.Status - (Int32)UserStatus.AlertingUnavailable;
                 }
 
                 using (MMEATableAdapters.MMPROFILESTableAdapter adapter = new MMEATableAdapters.MMPROFILESTableAdapter())
                 {
                     if (adapter.UpdateStatusByID(nNewStatus, currentUser.MMIdentity.ID) != 1)
                     {
-                        throw new WebUIException(WebUIException.MMErrors.UnknownError);
+                        throw new WebUIException(WebUIException.MMErrors.Unknown);
                     }
                 }
 
                 // An alert end time is cleared only when the resulting status is exactly AlertsOn,
                 // with no other bits set.
-                if (nNewStatus == (Int32)UserStatus.AlertsOn)
+                if (nNewStatus == (Int32)UserStatus.Online)
                 {
                     ProfilesExtension profileExtension = ProfileDataManager.GetProfilesExtension(currentUser.MMIdentity.ID);
                     if (profileExtension != null)
@@ -193,7 +194,7 @@ namespace Evtaria.Web.UI.Users
                         string addressComponent = CXMLMessage.CreateModuleAddress("Internal Profile Manager");
                         string addressWebPortal = CXMLMessage.CreateModuleAddress("mmserver-cfg", "WebPortal");
                         CXMLMessage msgClearCache = CXMLMessage.CreateCommandMessage(0, addressWebPortal, addressComponent, sCommand);
-                        ((ConfigManager)cm).SendMessage(msgClearCache);
+                        cm.SendMessage(msgClearCache);
                     }
                 }
             }
@@ -272,7 +273,7 @@ namespace Evtaria.Web.UI.Users
             {
                 return null;
             }
-            return GetUserEntity(EntityDataManager.GetEntity(EntityTypes.Users, nUserId.Value), nIconSize);
+            return GetUserEntity(EntityDataManager.GetEntity(EntityTypes.User, nUserId.Value), nIconSize);
         }
 
         public static Entity GetUserEntity(Entity entity, int nIconSize)
@@ -302,7 +303,7 @@ namespace Evtaria.Web.UI.Users
             // Returns 0 for null or empty input before any database work.
             if (userIds == null || userIds.Any() == false) { return 0; }
 
-            if (scope != ScopeTypes.TenantDependent)
+            if (scope != ScopeTypes.System)
             {
                 // Except in the tenant-dependent scope, the list is cut down to users the caller
                 // may handle.
@@ -310,29 +311,29 @@ namespace Evtaria.Web.UI.Users
             }
             if (userIds == null || userIds.Any() == false) { return 0; }
 
-            // Throws when the count of active admins from RoleDataManager for these users is zero,
-            // so nothing is deleted or unassigned.
+            // Throws when no active admin would be left besides these users, so nothing is
+            // deleted or unassigned.
             if (RoleDataManager.GetActiveAdminCount(userIds) == 0)
             {
-                throw new WebUIException(WebUIException.MMErrors.UserLastAdmin);
+                throw new WebUIException(WebUIException.MMErrors.NoAdmin);
             }
 
             // Every scope except TenantIndependent deletes the users outright.
-            if (scope != ScopeTypes.TenantIndependent)
+            if (scope != ScopeTypes.Tenant)
             {
                 UserDataManager.DeleteUsers(userIds);
                 return userIds.Count();
             }
 
             // An administrator with no tenants can neither unassign nor delete anyone here.
-            List<int> tenantIDs = TenantDataManager.GetTenantIdsOfEntity(userId, EntityTypes.Users);
+            List<int> tenantIDs = TenantDataManager.GetTenantIdsOfEntity(userId, EntityTypes.User);
 
             if (tenantIDs == null || tenantIDs.Any() == false)
             {
                 return 0;
             }
 
-            Dictionary<int, List<int>> userTenants = TenantDataManager.GetTenantIdsOfEnties(userIds, EntityTypes.Users);
+            Dictionary<int, List<int>> userTenants = TenantDataManager.GetTenantIdsOfEnties(userIds, EntityTypes.User);
 
             // Users whose tenants all belong to the administrator are deleted, since unassigning
             // would leave them with none.

@@ -125,7 +125,7 @@ namespace Evtaria.Web.UI.EnterpriseAlert.Events
                 {
                     using (MMINBOUNDTableAdapter ta = new MMINBOUNDTableAdapter())
                     {
-                        MMINBOUNDDataTable tab = ta.GetDataByMSGINDEX(iEventID);
+                        MMINBOUNDDataTable tab = ta.GetDataByMSGINDEX(iEventID.Value);
                         if (tab.Count > 0)
                         {
                             bMessageFound = true;
@@ -592,7 +592,7 @@ namespace Evtaria.Web.UI.EnterpriseAlert.Events
 
             //Add xml as text in a new row
             row = new TableRow();
-            index = row.Cells.Add(new TableCell());
+            row.Cells.Add(new TableCell()); index = row.Cells.Count - 1;
             row.Cells[index].Controls.Add(xml);
             tableControl.Rows.Add(row);
 
