@@ -2521,3 +2521,19 @@ BEGIN
 	END IF;
 END //
 DELIMITER ;
+
+-- The ITM connector's situation events: one row per situation handed on as an alert, and per
+-- service one row without a situation that keeps the last ITM timestamp polled.
+CREATE TABLE [ITMEvents] (
+	[ID] VARCHAR(36) NOT NULL,
+	[ServiceName] LONGTEXT NOT NULL,
+	[SituationName] LONGTEXT,
+	[SituationOriginnode] LONGTEXT,
+	[SituationNode] LONGTEXT,
+	[SituationDisplayItem] LONGTEXT,
+	[SituationTimestamp] BIGINT NOT NULL,
+	[InsertTimestamp] DATETIME(3) NOT NULL,
+	[EventType] TINYINT UNSIGNED NOT NULL,
+	[LifeCycleState] TINYINT UNSIGNED NOT NULL,
+	PRIMARY KEY ([ID])
+);

@@ -82,7 +82,7 @@ namespace Evtaria.Modules.ITMConnector
             m_strMSMQConfigHost = ".";
 
             m_nMaxAllowedSubServices = -1;
-            m_RequiredServerInformationForStartUp = RequiredServerInformationForStartUp.RequiredServerInformationForStartUp_FAX;
+            m_RequiredServerInformationForStartUp = RequiredServerInformationForStartUp.ModuleSettings;
 
             m_nMaxHandleMessagesAtOnce = 10;
 

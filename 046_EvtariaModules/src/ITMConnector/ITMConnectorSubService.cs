@@ -22,7 +22,7 @@ namespace Evtaria.Modules.ITMConnector
 
         /// <summary>
         /// Values 0 to 4 are lifecycle states and map to plain health values. From 5 up they are
-        /// error states, each reported as ExternalProcessNotCorrect with its own resource key.
+        /// error states, each reported as Error with its own resource key.
         /// UnknownError has no case of its own and falls to the default key.
         /// </summary>
         public enum ServiceStatuses : int
@@ -160,34 +160,34 @@ namespace Evtaria.Modules.ITMConnector
             switch (Status)
             {
                 case ServiceStatuses.OK: SetServiceStatus(ServiceHealths.OK); break;
-                case ServiceStatuses.Inactive: SetServiceStatus(ServiceHealths.UnknownButOk); break;
-                case ServiceStatuses.Starting: SetServiceStatus(ServiceHealths.Initializing); break;
+                case ServiceStatuses.Inactive: SetServiceStatus(ServiceHealths.Inactive); break;
+                case ServiceStatuses.Starting: SetServiceStatus(ServiceHealths.Starting); break;
                 case ServiceStatuses.Unitialized: SetServiceStatus(ServiceHealths.Unknown); break;
                 //
-                case ServiceStatuses.ConnectionError: SetServiceStatus(ServiceHealths.ExternalProcessNotCorrect, "SERVICE_STATUS_CONNECTION_ERROR"); break;
-                case ServiceStatuses.AuthenticationError: SetServiceStatus(ServiceHealths.ExternalProcessNotCorrect, "SERVICE_STATUS_AUTHENTICATION"); break;
+                case ServiceStatuses.ConnectionError: SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_CONNECTION_ERROR"); break;
+                case ServiceStatuses.AuthenticationError: SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_AUTHENTICATION"); break;
 
-                case ServiceStatuses.DatabaseAccess: SetServiceStatus(ServiceHealths.ExternalProcessNotCorrect, "SERVICE_STATUS_ERROR_DATABASE"); break;
-                case ServiceStatuses.DatabaseConnection: SetServiceStatus(ServiceHealths.ExternalProcessNotCorrect, "SERVICE_STATUS_ERROR_SQL"); break;
-                case ServiceStatuses.ArgumentNull: SetServiceStatus(ServiceHealths.ExternalProcessNotCorrect, "SERVICE_STATUS_ERROR_ARGUMENT_NULL"); break;
-                case ServiceStatuses.EnpointAccessError: SetServiceStatus(ServiceHealths.ExternalProcessNotCorrect, "SERVICE_STATUS_ERROR_ENDPOINT"); break;
-                case ServiceStatuses.ErrorHandleMessage: SetServiceStatus(ServiceHealths.ExternalProcessNotCorrect, "SERVICE_STATUS_ERROR_HANDLEMESSAGE"); break;
-                case ServiceStatuses.ErrorHubAlias: SetServiceStatus(ServiceHealths.ExternalProcessNotCorrect, "SERVICE_STATUS_ERROR_HUB_ALIAS"); break;
-                case ServiceStatuses.ErrorIO: SetServiceStatus(ServiceHealths.ExternalProcessNotCorrect, "SERVICE_STATUS_ERROR_IO"); break;
-                case ServiceStatuses.ErrorInitializing: SetServiceStatus(ServiceHealths.ExternalProcessNotCorrect, "SERVICE_STATUS_ERROR_INITIALIZED"); break;
-                case ServiceStatuses.ErrorMemory: SetServiceStatus(ServiceHealths.ExternalProcessNotCorrect, "SERVICE_STATUS_ERROR_MEMORY"); break;
-                case ServiceStatuses.ErrorProtocol: SetServiceStatus(ServiceHealths.ExternalProcessNotCorrect, "SERVICE_STATUS_ERROR_PROTOCOL"); break;
-                case ServiceStatuses.ErrorSecurity: SetServiceStatus(ServiceHealths.ExternalProcessNotCorrect, "SERVICE_STATUS_ERROR_SECURITY"); break;
-                case ServiceStatuses.ErrorUnknownXMLFile: SetServiceStatus(ServiceHealths.ExternalProcessNotCorrect, "SERVICE_STATUS_ERROR_UNKNOWN_XMLFILE"); break;
-                case ServiceStatuses.ErrorURI: SetServiceStatus(ServiceHealths.ExternalProcessNotCorrect, "SERVICE_STATUS_ERROR_URI"); break;
-                case ServiceStatuses.ErrorXMLParser: SetServiceStatus(ServiceHealths.ExternalProcessNotCorrect, "SERVICE_STATUS_ERROR_XML_PARSER"); break;
-                case ServiceStatuses.ErrorXMLFile: SetServiceStatus(ServiceHealths.ExternalProcessNotCorrect, "SERVICE_STATUS_ERROR_XMLFILE"); break;
-                case ServiceStatuses.ErrorNoEventSources: SetServiceStatus(ServiceHealths.ExternalProcessNotCorrect, "SERVICE_STATUS_ERROR_NO_EVENT_SOURCES"); break;
-                case ServiceStatuses.ErrorInvalidEventSources: SetServiceStatus(ServiceHealths.ExternalProcessNotCorrect, "SERVICE_STATUS_ERROR_INVALID_EVENT_SOURCES"); break;
-                case ServiceStatuses.ErrorServerInternal: SetServiceStatus(ServiceHealths.ExternalProcessNotCorrect, "SERVICE_STATUS_INTERNAL_SERVER"); break;
-                case ServiceStatuses.ErrorPrivileges: SetServiceStatus(ServiceHealths.ExternalProcessNotCorrect, "SERVICE_STATUS_MISSING_PRIVILEGES"); break;
-                case ServiceStatuses.ErrorHttp: SetServiceStatus(ServiceHealths.ExternalProcessNotCorrect, "SERVICE_STATUS_HTTP_ERROR", args); break;
-                default: SetServiceStatus(ServiceHealths.ExternalProcessNotCorrect, "SERVICE_STATUS_ERROR_UNKNOWN"); break;
+                case ServiceStatuses.DatabaseAccess: SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_DATABASE"); break;
+                case ServiceStatuses.DatabaseConnection: SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_SQL"); break;
+                case ServiceStatuses.ArgumentNull: SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_ARGUMENT_NULL"); break;
+                case ServiceStatuses.EnpointAccessError: SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_ENDPOINT"); break;
+                case ServiceStatuses.ErrorHandleMessage: SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_HANDLEMESSAGE"); break;
+                case ServiceStatuses.ErrorHubAlias: SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_HUB_ALIAS"); break;
+                case ServiceStatuses.ErrorIO: SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_IO"); break;
+                case ServiceStatuses.ErrorInitializing: SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_INITIALIZED"); break;
+                case ServiceStatuses.ErrorMemory: SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_MEMORY"); break;
+                case ServiceStatuses.ErrorProtocol: SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_PROTOCOL"); break;
+                case ServiceStatuses.ErrorSecurity: SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_SECURITY"); break;
+                case ServiceStatuses.ErrorUnknownXMLFile: SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_UNKNOWN_XMLFILE"); break;
+                case ServiceStatuses.ErrorURI: SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_URI"); break;
+                case ServiceStatuses.ErrorXMLParser: SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_XML_PARSER"); break;
+                case ServiceStatuses.ErrorXMLFile: SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_XMLFILE"); break;
+                case ServiceStatuses.ErrorNoEventSources: SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_NO_EVENT_SOURCES"); break;
+                case ServiceStatuses.ErrorInvalidEventSources: SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_INVALID_EVENT_SOURCES"); break;
+                case ServiceStatuses.ErrorServerInternal: SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_INTERNAL_SERVER"); break;
+                case ServiceStatuses.ErrorPrivileges: SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_MISSING_PRIVILEGES"); break;
+                case ServiceStatuses.ErrorHttp: SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_HTTP_ERROR", args); break;
+                default: SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_UNKNOWN"); break;
             }
         }
 
@@ -219,7 +219,7 @@ namespace Evtaria.Modules.ITMConnector
             return new ConnectorServiceSettings()
             {
                 ThirdPartyPolling = true,
-                ThirdPartyPollingMode = ConnectorPollingMode.ExecuteAndWait
+                ThirdPartyPollingMode = ConnectorPollingMode.Normal
             };
         }
 
@@ -311,6 +311,12 @@ namespace Evtaria.Modules.ITMConnector
             }
         }
 
+        protected override void HandleMessage(CXMLMessage xmlMessage)
+        {
+            // A single message takes the same path as a batch.
+            ConnectorSource_HandleMessages(new CXMLMessage[] { xmlMessage });
+        }
+
         protected override ConnectorServiceTaskResult ConnectorSource_CheckThirdPartySystemConnectivity()
         {
             // The ITM system does not offer an availability check, so a poll is used instead
@@ -356,7 +362,7 @@ namespace Evtaria.Modules.ITMConnector
                 {
                     SetStatus(fce.ServiceStatus, fce.ServiceStatusArgs);
                     Logger.LogError(fce.InfoMessage);
-                    ITMConnector.HandleException(fce, ExceptionLevel.Internal_Program_Logic_Failure, ExceptionFlags.SkipMonitoringLog, fce.ErrorCode, this);
+                    ITMConnector.HandleException(fce, ExceptionLevel.Error, ExceptionFlags.None, fce.ErrorCode, this);
                     return new ConnectorServicePollingResult(0, false);
                 }
 
@@ -386,7 +392,7 @@ namespace Evtaria.Modules.ITMConnector
                 {
                     SetStatus(fce.ServiceStatus, fce.ServiceStatusArgs);
                     Logger.LogError(fce.InfoMessage);
-                    ITMConnector.HandleException(fce, ExceptionLevel.Internal_Program_Logic_Failure, ExceptionFlags.SkipMonitoringLog, fce.ErrorCode, this);
+                    ITMConnector.HandleException(fce, ExceptionLevel.Error, ExceptionFlags.None, fce.ErrorCode, this);
                 }
             }
             // Every handled failure ends here with zero items and an unsuccessful result.

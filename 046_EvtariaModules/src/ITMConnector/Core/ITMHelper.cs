@@ -2,11 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using Evtaria.Modules.ODBCToolkit.Common;
-using Evtaria.Modules.ODBCToolkit.Common.Definitions;
 using Evtaria.Modules.ITMConnector.Core.Definitions;
 using Evtaria.Common.Definitions.EnterpriseAlert;
-using Evtaria.Modules.ITMConnector.Core.Common;
 
 namespace Evtaria.Modules.ITMConnector.Core
 {
@@ -325,12 +322,12 @@ namespace Evtaria.Modules.ITMConnector.Core
                     eaSeverity = AlertSeverities.Critical;
                     break;
                 case Severity.Warning:
-                    eaSeverity = AlertSeverities.Warning;
+                    eaSeverity = AlertSeverities.Major;
                     break;
                 case Severity.Minor:
                 case Severity.Harmless:
                 case Severity.Informational:
-                    eaSeverity = AlertSeverities.Informational;
+                    eaSeverity = AlertSeverities.Low;
                     break;
             }
             return eaSeverity;

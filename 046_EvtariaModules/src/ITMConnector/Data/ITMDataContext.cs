@@ -6,6 +6,7 @@ namespace Evtaria.Modules.ITMConnector.Data
     using System.Data.Linq.Mapping;
 
     using Evtaria.DataAccess.EA;
+    using SqlServerStandIn;
 
     /// <summary>
     /// LINQ to SQL mapping for the ITMEvents table.
@@ -24,12 +25,12 @@ namespace Evtaria.Modules.ITMConnector.Data
         /// constructor is used.
         /// </summary>
         public ITMDataContext()
-            : base(Evtaria.Modules.ITMConnector.Properties.Settings.Default.MMEAConnectionString, mappingSource)
+            : base(new SqlServerConnection(Evtaria.Modules.ITMConnector.Properties.Settings.Default.MMEAConnectionString), mappingSource)
         {
         }
 
         public ITMDataContext(string connection)
-            : base(connection, mappingSource)
+            : base(new SqlServerConnection(connection), mappingSource)
         {
         }
 
@@ -39,7 +40,7 @@ namespace Evtaria.Modules.ITMConnector.Data
         }
 
         public ITMDataContext(string connection, MappingSource mappingSource)
-            : base(connection, mappingSource)
+            : base(new SqlServerConnection(connection), mappingSource)
         {
         }
 
