@@ -46,7 +46,7 @@ namespace BackEnd.Tests.HP2
             return Tuple.Create(404, "");
         }
 
-        private static void AnswerSettingsRequests(MainModule module, RecordingCommunicator recorder, ManualResetEvent stop)
+        internal static void AnswerSettingsRequests(MainModule module, RecordingCommunicator recorder, ManualResetEvent stop)
         {
             int nAnswered = 0;
             while (!stop.WaitOne(100))
