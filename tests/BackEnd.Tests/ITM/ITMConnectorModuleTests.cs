@@ -109,6 +109,18 @@ namespace BackEnd.Tests.ITM
                 Assert.Equal(0, nLeft);
                 Assert.Single(recorder.All(m => isAlertOf(m, "Linux_Process_Down")));
 
+                // the alert accepted in Evtaria acknowledges its situation in ITM, which then waits for its closing
+                string strProcessID = xmlProcess.GetNodeValue("mm_message/mm_meta/item[@name='ExternalTicketID']/value");
+                CXMLMessage xmlAccepted = CXMLMessage.CreateEventMessage("//q:mmevents/Kernel", "//q:mmitmconnector/ITM Connector/ITM", "Standard", "AlertUpdate", 0, "", "", "");
+                xmlAccepted.PutMetaItem("ExternalTicketID", strProcessID);
+                xmlAccepted.PutMetaItem("EATicketStatus", "accepted");
+                module.HandleXMLMessage(xmlAccepted);
+                int nLifeCycleState = 0;
+                for (int i = 0; i < 100 && nLifeCycleState == 0; i++, Thread.Sleep(100))
+                    using (MMEADataContext dc = BaseDataManager.GetDataContext())
+                        nLifeCycleState = dc.ExecuteQuery<int>("SELECT [LifeCycleState] FROM [ITMEvents] WHERE [ID] = {0}", strProcessID).First();
+                Assert.Equal(1, nLifeCycleState);
+
                 // an answer cut short is reported as the service's status
                 itm.Type("garble");
                 Assert.NotNull(recorder.WaitFor(m => m.GetNodeValue("mm_message/mm_info/service_status/@status") == "Error"
