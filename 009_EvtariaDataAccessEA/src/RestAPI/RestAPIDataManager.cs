@@ -39,6 +39,19 @@ namespace Evtaria.DataAccess.EA.RestAPI
 
         public static RestAPIClientInfo GetRestAPIClient(int id, bool withParameters = false)
         {
+            return GetRestAPIClient(c => c.ID == id, withParameters);
+        }
+
+        /// <summary>
+        /// The client that holds the API key, or null.
+        /// </summary>
+        public static RestAPIClientInfo GetRestAPIClientByApiKey(string apiKey, bool withParameters = false)
+        {
+            return GetRestAPIClient(c => c.APIKey == apiKey, withParameters);
+        }
+
+        private static RestAPIClientInfo GetRestAPIClient(System.Linq.Expressions.Expression<Func<RestAPIClient, bool>> predicate, bool withParameters)
+        {
             using (var context = GetDataContext())
             {
                 // Setting LoadOptions here, before the first query on this context, fetches event
@@ -47,7 +60,7 @@ namespace Evtaria.DataAccess.EA.RestAPI
                     context.LoadOptions = new DataLoadOptions().With(ld =>
                         ld.LoadWith<EventProvider>(ep => ep.EventParameters));
 
-                return context.RestAPIClients.Select(c => new { c, outboundWebhookServiceId = GetOutboundWebhookServiceID(context, c)}).Where(h => h.c.ID == id).Select(
+                return context.RestAPIClients.Where(predicate).Select(c => new { c, outboundWebhookServiceId = GetOutboundWebhookServiceID(context, c)}).Select(
                     h => h.c.ToRestAPIClientInfo(withParameters, h.outboundWebhookServiceId)).FirstOrDefault();
             }
         }

@@ -11,7 +11,12 @@ namespace Evtaria.Messaging.EventParsing.Reader
 
         Specialized = 0x4,
 
-        All = 0x3FF
+        All = 0x3FF,
 
+        /// <summary>
+        /// Every reader group, with a numeric property value read as its typed primitive value
+        /// (Integer or Float), as the readers here keep it; the REST API parses with it.
+        /// </summary>
+        PrimitiveValueForPropertyValueTypeNumeric = All | 0x400
     }
 }

@@ -43,7 +43,7 @@ namespace Evtaria.WebService.EAWebService.RestAPI
             {
                 throw new ArgumentNullException("id", "id must be positive.");
             }
-            var loadWith = AlertsLoadWith.Parameters | AlertsLoadWith.Annotations | AlertsLoadWith.Responses;
+            var loadWith = AlertsLoadWith.GeneralDetails | AlertsLoadWith.EventDetails | AlertsLoadWith.AlertResponses;
             // Filters the alert by module service; moduleServiceId is also used for token encoding
             // of the delivery link.
             var entityFilter = new EntityFilter() { Id = moduleServiceId, Type = EntityTypes.ModuleService };

@@ -39,11 +39,11 @@ namespace Evtaria.WebService.EAWebService.RestAPI
                 }
 
                 AlertInfo info = AlertManager.GetAlertInfo(
-                    alertId: id,
-                    clientId: client.ModuleServiceId);
+                    id: id,
+                    moduleServiceId: client.ModuleServiceId);
                 if (info == null)
                 {
-                    bool alertExists = AlertManager.AlertExists(alertId: id);
+                    bool alertExists = AlertManager.AlertExists(id: id);
                     if (alertExists)
                     {
                         return this.StatusCode(System.Net.HttpStatusCode.Forbidden);

@@ -176,7 +176,7 @@ namespace Evtaria.WebService.EAWebService.RestAPI
             // InDatabase
             restAPIClientInfo = RestAPIDataManager.GetRestAPIClientByApiKey(
                 apiKey: apiKey,
-                includeRestAPIClientInfoMandants: true);
+                withParameters: true);
 
             RestAPIClientsCache[apiKey] = restAPIClientInfo;
             return restAPIClientInfo;

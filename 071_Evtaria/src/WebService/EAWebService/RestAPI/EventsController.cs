@@ -3,7 +3,6 @@ using Evtaria.Messaging.EventParsing;
 using Evtaria.Messaging.EventParsing.Models;
 using Evtaria.Models.RestAPI;
 using Evtaria.WebService.EAWebService.RestAPI.Models.Events;
-using Swashbuckle.Swagger.Annotations;
 using System;
 using System.Net;
 using System.Net.Http;

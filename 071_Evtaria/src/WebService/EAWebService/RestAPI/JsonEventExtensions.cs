@@ -100,7 +100,7 @@ namespace Evtaria.WebService.EAWebService.RestAPI
 
                 switch (param.Type)
                 {
-                    case JsonEventParameterTypes.DateTime:
+                    case JsonEventParameterTypes.Date:
                     if (DateTime.TryParse(param.Value, out var dateTime))
                     {
                         xmlParam = xmlEventParams.SetParamIfValid(xmlParamName, dateTime);
@@ -110,7 +110,7 @@ namespace Evtaria.WebService.EAWebService.RestAPI
                     case JsonEventParameterTypes.Integer:
                     if (long.TryParse(param.Value, out var integer))
                     {
-                        xmlParam = xmlEventParams.SetParam(xmlParamName, integer.ToString(), XmlEventParameterTypes.LongInt);
+                        xmlParam = xmlEventParams.SetParam(xmlParamName, integer.ToString(), XmlEventParameterTypes.Integer);
                     }
                     break;
 

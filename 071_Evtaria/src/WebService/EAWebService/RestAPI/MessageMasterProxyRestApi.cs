@@ -59,7 +59,7 @@ namespace Evtaria.WebService.EAWebService.RestAPI
 
             // The opposite service is set only when the client asked for response callbacks and
             // has an outbound webhook service; otherwise responses are not routed back.
-            if (clientInfo.Options.HasFlag(RestAPIClientOptions.SendResponseCallback))
+            if (clientInfo.Options.HasFlag(RestAPIClientOptions.OutboundWebHookEnabled))
             {
                 if (clientInfo.OutboundWebhookServiceID != null)
                 {
@@ -155,7 +155,7 @@ namespace Evtaria.WebService.EAWebService.RestAPI
                 xmlResponse.PutEventParameter("EADescription", jsonEvent.Text);
 
             if (closeAlerts)
-                xmlResponse.PutEventParameter("EANewAlertStatus", Constants.TicketStatus.ToInternalTicketStatus("resolved"));
+                xmlResponse.PutEventParameter("EANewAlertStatus", Common.Definitions.EnterpriseAlert.Constants.TicketStatus.ToInternalTicketStatus("resolved"));
 
             return xmlResponse;
         }
@@ -226,7 +226,7 @@ namespace Evtaria.WebService.EAWebService.RestAPI
 
             // Only the first parameter flagged as external message ID is used; any further flagged
             // parameters are ignored.
-            RestAPIEventParameterInfo paramInfoExtId = clientInfo.EventParameters.FirstOrDefault(p => p.Options.HasFlag(RestAPIEventParameterOptions.ExternalMessageId));
+            RestAPIEventParameterInfo paramInfoExtId = clientInfo.EventParameters.FirstOrDefault(p => p.Options.HasFlag(RestAPIEventParameterOptions.IsExternalID));
 
             if (paramInfoExtId != null)
             {
@@ -250,7 +250,7 @@ namespace Evtaria.WebService.EAWebService.RestAPI
                 xmlEvent.PutMetaItem("ExternalTicketID", externalID);
             }
 
-            xmlEvent.PutEventParameters(xmlParameters);
+            xmlEvent.PutEventParameters(xmlParameters, true);
 
             return xmlEvent;
         }
@@ -274,7 +274,7 @@ namespace Evtaria.WebService.EAWebService.RestAPI
                             Name = xmlParameter.Name,
                             DisplayName = xmlParameter.Name,
                             Path = xmlParameter.Attributes["path"],
-                            Options = RestAPIEventParameterOptions.NoSpecialOptions
+                            Options = RestAPIEventParameterOptions.None
                         };
                         apiClient.EventParameters.Add(paramInfo);
                     }
