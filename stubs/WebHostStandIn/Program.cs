@@ -181,6 +181,12 @@ namespace WebHostStandIn
             {
                 response.StatusCode = m_nStatus;
                 response.StatusDescription = m_strStatus;
+                // A response flushed before its end was sent chunked: the listener frames the
+                // body itself, so only the chunks' data is kept.
+                byte[] body = m_Body.ToArray();
+                if (m_listHeaders.Exists(header => header.Key.Equals("Transfer-Encoding", StringComparison.OrdinalIgnoreCase)
+                                                   && header.Value.IndexOf("chunked", StringComparison.OrdinalIgnoreCase) >= 0))
+                    body = Unchunk(body);
                 foreach (var header in m_listHeaders)
                 {
                     if (header.Key.Equals("Content-Type", StringComparison.OrdinalIgnoreCase))
@@ -189,13 +195,38 @@ namespace WebHostStandIn
                              && !header.Key.Equals("Transfer-Encoding", StringComparison.OrdinalIgnoreCase))
                         response.AddHeader(header.Key, header.Value);
                 }
-                response.ContentLength64 = m_Body.Length;
-                m_Body.WriteTo(response.OutputStream);
+                response.ContentLength64 = body.Length;
+                response.OutputStream.Write(body, 0, body.Length);
             }
             finally
             {
                 response.Close();
             }
+        }
+
+        /// <summary>
+        /// The data of a chunked body: each chunk is its size in hex, CRLF, the data and CRLF; the
+        /// chunk of size 0 ends it.
+        /// </summary>
+        private static byte[] Unchunk(byte[] chunked)
+        {
+            var data = new MemoryStream();
+            int nPos = 0;
+            while (nPos < chunked.Length)
+            {
+                while (nPos < chunked.Length && (chunked[nPos] == '\r' || chunked[nPos] == '\n'))
+                    nPos++;
+                int nLineEnd = Array.IndexOf(chunked, (byte)'\r', nPos);
+                if (nLineEnd < 0)
+                    break;
+                int nSize = Convert.ToInt32(System.Text.Encoding.ASCII.GetString(chunked, nPos, nLineEnd - nPos).Split(';')[0].Trim(), 16);
+                if (nSize == 0)
+                    break;
+                nPos = nLineEnd + 2;
+                data.Write(chunked, nPos, Math.Min(nSize, chunked.Length - nPos));
+                nPos += nSize;
+            }
+            return data.ToArray();
         }
     }
 }

@@ -160,6 +160,12 @@ namespace Evtaria.WebService.Proxy.Http
             {
                 LogManager.Logger.LogError("No response received for proxy request.");
             }
+
+            // The upstream response keeps its connection until it is closed.
+            if (myHttpWebResponse != null)
+            {
+                myHttpWebResponse.Close();
+            }
         }
 
         // Private Methods (1) 
