@@ -188,7 +188,7 @@ namespace Evtaria.DataAccess.EA.AccessControl
         private static readonly
             Func<MMEADataContext, IQueryable<PermissionInfo>>
             GetBlankPermissionsQuery =
-                CompiledQuery.Compile((MMEADataContext context) => context.Permissions.ToPermissionInfos());
+                (MMEADataContext context) => context.Permissions.ToPermissionInfos();
 
         private static readonly Func<MMEADataContext, Int32, Role>
             GetRoleQuery = CompiledQuery.Compile((MMEADataContext context, Int32 nRoleId) =>
@@ -196,8 +196,8 @@ namespace Evtaria.DataAccess.EA.AccessControl
 
         private static readonly Func<MMEADataContext, Int32, IQueryable<PermissionInfo>>
             GetRolePermissionInfosQuery =
-                CompiledQuery.Compile((MMEADataContext context, Int32 nRoleId) =>
-                    context.RolePermissions.Where(rp => rp.RoleID == nRoleId).ToPermissionInfos());
+                (MMEADataContext context, Int32 nRoleId) =>
+                    context.RolePermissions.Where(rp => rp.RoleID == nRoleId).ToPermissionInfos();
 
         /// <summary>
         /// Database-side check: the user holds an Administrator role or TenantsChangeAll at Global

@@ -332,7 +332,7 @@ namespace Evtaria.DataAccess.EA.Media
         {
             UpdateContactAddress(nProfileId, strMediaType, strSite, strDevice, strAddress, null);
         }
-        public static void UpdateContactAddress(int nProfileId, string strMediaType, string strSite, string strDevice, string strAddress, string strDeviceId)
+        public static void UpdateContactAddress(int nProfileId, string strMediaType, string strSite, string strDevice, string strAddress, string strDeviceId, string strDeviceVersion = null)
         {
             // An empty or null address means "remove". The matching row is deleted instead of
             // being stored with an empty value.
@@ -381,6 +381,9 @@ namespace Evtaria.DataAccess.EA.Media
                 dbAddress.DeviceId = strDeviceId;
                 // The device id is also stored as the device name.
                 dbAddress.DeviceName = strDeviceId;
+                // A caller that names no version keeps the stored one.
+                if (strDeviceVersion != null)
+                    dbAddress.DeviceVersion = strDeviceVersion;
                 if (bNew) dc.ProfileContactAddresses.InsertOnSubmit(dbAddress);
 
                 dc.SubmitChanges();

@@ -673,7 +673,7 @@ namespace Evtaria.WebService.EAClientAPI.Data
                 return null;
             }
 
-            PermissionInfo permission = RoleDataManager.GetUserPermissions(userInfo, false).FirstOrDefault(p => p.Permission == permissionType);
+            PermissionInfo permission = RoleDataManager.GetUserPermissions(userInfo, false)?.FirstOrDefault(p => p.Permission == permissionType);
             if (permission == null)
             {
                 return null;
@@ -921,7 +921,7 @@ namespace Evtaria.WebService.EAClientAPI.Data
                         Logger.LogWarnFormat("Failed: Device String '{0}' not recognized.", strDevice);
                         return false;
                 }
-                MediaDataManager.UpdateContactAddress(userProfile.Id, MediaTypes.Push.ToString(), strDescription, strDevice, strPushAdress, strDeviceId);
+                MediaDataManager.UpdateContactAddress(userProfile.Id, MediaTypes.Push.ToString(), strDescription, strDevice, strPushAdress, strDeviceId, strDeviceVersion);
                 return true;
             }
             catch (Exception exc)

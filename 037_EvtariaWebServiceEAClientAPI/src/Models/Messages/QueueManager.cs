@@ -35,6 +35,7 @@ namespace Evtaria.WebService.EAClientAPI.Models.Messages
             MessageQueueScope = MessageQueueScopes.Private,
             MessageQueueType = MessageQueueTypes.Out,
             HandlerLocation = MessageQueueHandlerLocations.ClientSide,
+            CreateQueueIfNotExists = true,
             Logger = Logger,
             ThrowSendingExceptions = false,
         };
@@ -161,7 +162,19 @@ namespace Evtaria.WebService.EAClientAPI.Models.Messages
         /// </summary>
         public static void SendMessage(CXMLMessage message)
         {
-            MsmqConnection.Init();
+            try
+            {
+                MsmqConnection.Init();
+            }
+            catch (MSMQExeption ex)
+            {
+                // A queue that can't be opened fails the send, which reaches the callers only
+                // with ThrowSendingExceptions.
+                if (MsmqConnection.ThrowSendingExceptions)
+                    throw;
+                Logger.LogErrorFormat("Error while opening the send queue. Exception: {0}", Logger.FormatExceptionLogString(ex));
+                return;
+            }
             MsmqConnection.SendMessage(message);
         }
 
