@@ -43,11 +43,14 @@ namespace Evtaria.DataAccess.EA.RestAPI
         }
 
         /// <summary>
-        /// The client that holds the API key, or null.
+        /// The client that holds the API key, with its module service, or null.
         /// </summary>
         public static RestAPIClientInfo GetRestAPIClientByApiKey(string apiKey, bool withParameters = false)
         {
-            return GetRestAPIClient(c => c.APIKey == apiKey, withParameters);
+            RestAPIClientInfo client = GetRestAPIClient(c => c.APIKey == apiKey, withParameters);
+            if (client != null)
+                client.ModuleServiceId = ModuleServiceDataManager.GetModuleServiceID(client.ModuleId, client.ServiceID.ToString());
+            return client;
         }
 
         private static RestAPIClientInfo GetRestAPIClient(System.Linq.Expressions.Expression<Func<RestAPIClient, bool>> predicate, bool withParameters)

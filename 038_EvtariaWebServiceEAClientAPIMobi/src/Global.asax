@@ -1,0 +1,1 @@
+<%@ Application Inherits="Evtaria.WebService.EAClientAPI.Mobile.Global" %>
