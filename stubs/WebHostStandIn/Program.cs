@@ -198,6 +198,11 @@ namespace WebHostStandIn
                 response.ContentLength64 = body.Length;
                 response.OutputStream.Write(body, 0, body.Length);
             }
+            catch (ObjectDisposedException)
+            {
+                // The listener answered the request itself already (411 for a body without a
+                // length).
+            }
             finally
             {
                 response.Close();
