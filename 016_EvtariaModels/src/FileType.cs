@@ -8,7 +8,6 @@ namespace Evtaria.Models
     {
         OK,
         Error,
-        Failure,
         WarningOccured
     }
 

@@ -17,6 +17,5 @@ namespace Evtaria
     AttachmentAnnotation = 9,
     UserPhoto = 10,
     Html = 11,
-    XPath = 12,
   }
 }

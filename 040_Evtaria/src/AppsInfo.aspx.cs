@@ -11,7 +11,7 @@ public partial class AppsInfo : BasePageSlim
     /// <summary>
     /// Viewing this page needs Browse permission on the EA system settings scope.
     /// </summary>
-    protected override PermissionRequirement[] RequiredPermissions { get { return new PermissionRequirement[] { new PermissionRequirement { Type = PermissionTypes.Browse, Scope = ScopeTypes.EA_system_setting } }; } }
+    protected override PermissionRequirement[] RequiredPermissions { get { return new PermissionRequirement[] { new PermissionRequirement { Type = PermissionTypes.ViewAppInfo, Scope = RoleManager.ANY_POSITIVE_SCOPE } }; } }
 
     /// <summary>
     /// Kept in ViewState so the last opened tile survives postbacks. It is null on the first

@@ -722,7 +722,7 @@ public partial class Blank : FundamentalBasePage
 
                     foreach (ConfigItemList list in listsItems.Values)
                     {
-                        if ((list.MessageProcessing & Evtaria.Common.Definitions.EnterpriseAlert.MessageProcessingType.Send) == Evtaria.Common.Definitions.EnterpriseAlert.MessageProcessingType.Send)
+                        if ((list.MessageProcessing & Evtaria.Common.Definitions.EnterpriseAlert.MessageProcessingType.Sending) == Evtaria.Common.Definitions.EnterpriseAlert.MessageProcessingType.Sending)
                         {
                             // Module supports escalation messages.
                             containsRouteableLists = true;
@@ -856,7 +856,7 @@ public partial class Blank : FundamentalBasePage
             catch (Exception errServices)
             {
                 throw new Evtaria.Web.UI.WebUIException(
-                    Evtaria.Web.UI.WebUIException.MMErrors.MM_ERR_GETALLSERVICES, errServices);
+                    Evtaria.Web.UI.WebUIException.MMErrors.MessageMasterNotResponding, errServices);
             }
         }
         catch (Evtaria.Web.Security.SecurityException err)
@@ -986,7 +986,7 @@ public partial class Blank : FundamentalBasePage
         // add only message lists to the list
         foreach (ConfigItemList list in listsItems.Values)
         {
-            if ((list.MessageProcessing & Evtaria.Common.Definitions.EnterpriseAlert.MessageProcessingType.Send) == Evtaria.Common.Definitions.EnterpriseAlert.MessageProcessingType.Send)
+            if ((list.MessageProcessing & Evtaria.Common.Definitions.EnterpriseAlert.MessageProcessingType.Sending) == Evtaria.Common.Definitions.EnterpriseAlert.MessageProcessingType.Sending)
             {
                 // Module supports escalation messages.
                 listRouteables.Add(list);
@@ -1017,7 +1017,7 @@ public partial class Blank : FundamentalBasePage
             {
                 // ignore item that do not support routeable messages
                 if (member.MessageProcessing != null &&
-                    (member.MessageProcessing & Evtaria.Common.Definitions.EnterpriseAlert.MessageProcessingType.Send) != Evtaria.Common.Definitions.EnterpriseAlert.MessageProcessingType.Send)
+                    (member.MessageProcessing & Evtaria.Common.Definitions.EnterpriseAlert.MessageProcessingType.Sending) != Evtaria.Common.Definitions.EnterpriseAlert.MessageProcessingType.Sending)
                 {
                     continue;
                 }

@@ -34,7 +34,7 @@ public class pages_Config : BasePageSlim
                 case ConfigurationTypes.NotificationChannel:
                     return Resources.StringTable.PAGE_HEADER_NO_NC_FOUND;
 
-                case ConfigurationTypes.ITAutomationConnection:
+                case ConfigurationTypes.ITAutomation:
                     return Resources.StringTable.PAGE_HEADER_NO_IT_AUTOMATION_FOUND;
 
                 default:
@@ -55,7 +55,7 @@ public class pages_Config : BasePageSlim
                 case ConfigurationTypes.NotificationChannel:
                     return Resources.StringTable.CONFIRM_DELETE_NC;
 
-                case ConfigurationTypes.ITAutomationConnection:
+                case ConfigurationTypes.ITAutomation:
                     return Resources.StringTable.CONFIRM_DELETE_CONN;
 
                 default:
@@ -68,7 +68,7 @@ public class pages_Config : BasePageSlim
     {
         get
         {
-            var type = ConfigurationTypes.Unknown;
+            var type = ConfigurationTypes.Undefined;
             // Unparseable, missing or unmatched query values leave the type as Unknown, so every
             // type-dependent member falls back to its default branch.
             EnumHelper.TryParseToEnum(Request.QueryString["ConfigType"], out type, true);
@@ -92,7 +92,7 @@ public class pages_Config : BasePageSlim
                 case ConfigurationTypes.NotificationChannel:
                     return PermissionRequirements.EditChannel;
 
-                case ConfigurationTypes.ITAutomationConnection:
+                case ConfigurationTypes.ITAutomation:
                     return PermissionRequirements.EditITAutomation;
 
                 default:
@@ -109,7 +109,7 @@ public class pages_Config : BasePageSlim
 
             // Returns the JavaScript literal null instead of querying the overview, so the client
             // script receives valid script for an unrecognised type.
-            if (type == ConfigurationTypes.Unknown)
+            if (type == ConfigurationTypes.Undefined)
             {
                 return "null";
             }
@@ -141,11 +141,11 @@ public class pages_Config : BasePageSlim
                                                });
                     break;
 
-                case ConfigurationTypes.ITAutomationConnection:
+                case ConfigurationTypes.ITAutomation:
                     // The add action appears only when at least one licensed connection module
                     // supports sub-services; otherwise the page offers no way to create a
                     // connection.
-                    if (ModuleManager.GetLicensedModules(ConfigurationTypes.ITAutomationConnection).Where(m => m.SupportsSubServices).ToList().Count > 0)
+                    if (ModuleManager.GetLicensedModules(ConfigurationTypes.ITAutomation).Where(m => m.SupportsSubServices).ToList().Count > 0)
                     {
                         actions.Add(new FormAction {
                                                        Text = Resources.StringTable.CONFIG_NEW_IT_AUTOMATION,

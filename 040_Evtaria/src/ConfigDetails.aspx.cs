@@ -116,7 +116,7 @@ public partial class pages_ConfigDetails : BasePage
                 case ConfigurationTypes.ITAutomation:
                     data = new FormITAutomation(ModuleId, ModuleConfigItemId);
                     break;
-                case ConfigurationTypes.ScriptingEngine:
+                case ConfigurationTypes.Script:
                     Guid? serviceId = ServiceId;
                     // A ServiceId in the query string wins over ModuleConfigItemId for scripting
                     // forms.
@@ -173,7 +173,7 @@ public partial class pages_ConfigDetails : BasePage
                     return Evtaria.Web.UI.Roles.PermissionRequirements.EditChannel;
                 case ConfigurationTypes.ITAutomation:
                     return Evtaria.Web.UI.Roles.PermissionRequirements.EditITAutomation;
-                case ConfigurationTypes.ScriptingEngine:
+                case ConfigurationTypes.Script:
                     return Evtaria.Web.UI.Roles.PermissionRequirements.EditScriptingHost;
                 default:
                     return Evtaria.Web.UI.Roles.PermissionRequirements.NoPermissions;

@@ -363,9 +363,9 @@ public partial class ConfigHandler : BasePageSlim
         switch (configType)
         {
             case ConfigurationTypes.EventSource:     return PermissionRequirements.EditEventSource;
-            case ConfigurationTypes.NotifyChannel:   return PermissionRequirements.EditChannel;
+            case ConfigurationTypes.NotificationChannel:   return PermissionRequirements.EditChannel;
             case ConfigurationTypes.ITAutomation:    return PermissionRequirements.EditITAutomation;
-            case ConfigurationTypes.ScriptingHost:   return PermissionRequirements.EditScriptingHost;
+            case ConfigurationTypes.Script:   return PermissionRequirements.EditScriptingHost;
             default:                                 return PermissionRequirements.NoPermissions;
         }
     }

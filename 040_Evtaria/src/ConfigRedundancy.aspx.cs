@@ -772,7 +772,7 @@ public class pages_ConfigRedundancy : BasePage
 		tr.Cells.Add(new TableCell());
 		cellIndex = tr.Cells.Count - 1;
 
-		if(ValidatePermission(PermissionTypes.HighAvailabilityEdit, ScopeTypes.Zero))
+		if(ValidatePermission(PermissionTypes.EditHighAvailability, RoleManager.ANY_POSITIVE_SCOPE))
 		{
 			// Resume URL only enabled when KernelStatus is suspended
 			if(KernelStatus.IsSuspended(row.Status))
@@ -923,7 +923,7 @@ public class pages_ConfigRedundancy : BasePage
 		modContextMenu.StyleSheetNonIE = "../styles/ddmenuPageNonIE" + CSS;
 		modContextMenu.Align = DDMenuControl.MenuAlign.Right;
 
-		if(ValidatePermission(PermissionTypes.HighAvailabilityEdit, ScopeTypes.Zero))
+		if(ValidatePermission(PermissionTypes.EditHighAvailability, RoleManager.ANY_POSITIVE_SCOPE))
 		{
 			modContextMenu.SkinID = SKINID_MENU_MAIN2;
 			modContextMenu.ApplyStyleSheetSkin(this.Page);

@@ -53,7 +53,7 @@ public partial class ConfigScript : ConfigurationPage
 	/// </summary>
 	private Func<ConfigItemListMember, string> GetConfigUrl =
 		member => string.Format("~/pages/ConfigDetails.aspx?ConfigType={0}&moduleid={1}&serviceId={2}",
-								(int) ConfigurationTypes.ScriptingHost,
+								(int) ConfigurationTypes.Script,
 								ModuleId,
 								member.ServiceId);
 	private string m_strDownloadUrl = "";
@@ -122,7 +122,7 @@ public partial class ConfigScript : ConfigurationPage
 			{
 				// ODBC failures are reported as a connection error; everything not caught more
 				// specifically is reported as an internal error.
-				throw new WebUIException(WebUIException.MMErrors.MMCOULD_NOT_GET_CONNECTION, omex);
+				throw new WebUIException(WebUIException.MMErrors.MessageMasterNotResponding, omex);
 			}
 			catch (FileOperationException foe)
 			{

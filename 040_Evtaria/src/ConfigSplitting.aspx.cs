@@ -76,7 +76,7 @@ public partial class ConfigSplitting : ConfigurationPage
 			}
 			catch (OdbcException omex)
 			{
-				throw new WebUIException(WebUIException.MMErrors.MMCOULD_NOT_GET_CONNECTION, omex);
+				throw new WebUIException(WebUIException.MMErrors.MessageMasterNotResponding, omex);
 			}
 			catch (Evtaria.Web.Security.SecurityException se)
 			{

@@ -56,7 +56,7 @@ public class ConfigTicketManager : ConfigPage, IPostBackEventHandler
             {
                 return new[]
                            {new PermissionRequirement
-                                {Type = PermissionTypes.Admin_ProfileMngr, Scope = ScopeTypes.User}};
+                                {Type = PermissionTypes.EditAlertSettings, Scope = ScopeTypes.Self}};
             }
         }
 
@@ -171,7 +171,7 @@ public class ConfigTicketManager : ConfigPage, IPostBackEventHandler
                 this.InitActionBar();
                 // Users with the profile manager admin permission at user scope get Save; everyone
                 // else only gets Refresh.
-                if (ValidatePermission(MMIdentity.UserInfo, PermissionTypes.Admin_ProfileMngr, ScopeTypes.User))
+                if (ValidatePermission(MMIdentity.UserInfo, PermissionTypes.EditAlertSettings, ScopeTypes.Self))
                 {
                         this.SetActionBar(new List<ActionBarButtons> { ActionBarButtons.Refresh, ActionBarButtons.Save }, true);
                 }
@@ -244,7 +244,7 @@ public class ConfigTicketManager : ConfigPage, IPostBackEventHandler
 
                 var configFieldControl = args.ConfigControl;
 
-                configFieldControl.DisplayType = ConfigurationFIeldDisplayTypeEnum.EditBox;
+                configFieldControl.DisplayType = ConfigurationFIeldDisplayTypeEnum.EditControl;
                 var configItem = configFieldControl.ConfigItem;
 
                 TimeControl timeControl = null;

@@ -66,11 +66,11 @@ public partial class controls_EditAccountSelectorParameter : System.Web.UI.UserC
     /// </summary>
     private void InitData()
     {
-        this.m_popupOperation.Items.Add(new Evtaria.Web.UI.Controls.PopupSelection.TreeListItem(Resources.StringTable.ALERT_POLICY_XSL_SELECTION_ASSIGN_VALUE, ((int)(Evtaria.Xml.Xsl.XslSelection.OperationType.DefaultValue)).ToString(), true, "~/images/filter/textpart_none.png"));
-        this.m_popupOperation.Items.Add(new Evtaria.Web.UI.Controls.PopupSelection.TreeListItem(Resources.StringTable.ALERT_POLICY_XSL_SELECTION_ASSIGN_VALUE_BEFORE, ((int)(Evtaria.Xml.Xsl.XslSelection.OperationType.By)).ToString(), true, "~/images/filter/textpart_after.png"));
-        this.m_popupOperation.Items.Add(new Evtaria.Web.UI.Controls.PopupSelection.TreeListItem(Resources.StringTable.ALERT_POLICY_XSL_SELECTION_ASSIGN_VALUE_AFTER, ((int)(Evtaria.Xml.Xsl.XslSelection.OperationType.Until)).ToString(), true, "~/images/filter/textpart_before.png"));
-        this.m_popupOperation.Items.Add(new Evtaria.Web.UI.Controls.PopupSelection.TreeListItem(Resources.StringTable.ALERT_POLICY_XSL_SELECTION_ASSIGN_VALUE_LENGTH, ((int)(Evtaria.Xml.Xsl.XslSelection.OperationType.Length)).ToString(), true, "~/images/filter/textpart_upto.png"));
-        this.m_popupOperation.Items.Add(new Evtaria.Web.UI.Controls.PopupSelection.TreeListItem(Resources.StringTable.ALERT_POLICY_XSL_SELECTION_ASSIGN_VALUE_BETWEEN, ((int)(Evtaria.Xml.Xsl.XslSelection.OperationType.ByUntil)).ToString(), true, "~/images/filter/textpart_between.png"));
+        this.m_popupOperation.Items.Add(new Evtaria.Web.UI.Controls.PopupSelection.TreeListItem(Resources.StringTable.ALERT_POLICY_XSL_SELECTION_ASSIGN_VALUE, ((int)(Evtaria.Xml.Xsl.XslSelection.OperationType.None)).ToString(), true, "~/images/filter/textpart_none.png"));
+        this.m_popupOperation.Items.Add(new Evtaria.Web.UI.Controls.PopupSelection.TreeListItem(Resources.StringTable.ALERT_POLICY_XSL_SELECTION_ASSIGN_VALUE_BEFORE, ((int)(Evtaria.Xml.Xsl.XslSelection.OperationType.SubstringAfter)).ToString(), true, "~/images/filter/textpart_after.png"));
+        this.m_popupOperation.Items.Add(new Evtaria.Web.UI.Controls.PopupSelection.TreeListItem(Resources.StringTable.ALERT_POLICY_XSL_SELECTION_ASSIGN_VALUE_AFTER, ((int)(Evtaria.Xml.Xsl.XslSelection.OperationType.SubstringBefore)).ToString(), true, "~/images/filter/textpart_before.png"));
+        this.m_popupOperation.Items.Add(new Evtaria.Web.UI.Controls.PopupSelection.TreeListItem(Resources.StringTable.ALERT_POLICY_XSL_SELECTION_ASSIGN_VALUE_LENGTH, ((int)(Evtaria.Xml.Xsl.XslSelection.OperationType.Substring)).ToString(), true, "~/images/filter/textpart_upto.png"));
+        this.m_popupOperation.Items.Add(new Evtaria.Web.UI.Controls.PopupSelection.TreeListItem(Resources.StringTable.ALERT_POLICY_XSL_SELECTION_ASSIGN_VALUE_BETWEEN, ((int)(Evtaria.Xml.Xsl.XslSelection.OperationType.SubstringBetween)).ToString(), true, "~/images/filter/textpart_between.png"));
 
         // Index 0 is DefaultValue, the "take all of it" choice. That is the state a fresh dialog
         // opens with.
@@ -88,7 +88,7 @@ public partial class controls_EditAccountSelectorParameter : System.Web.UI.UserC
     {
         m_txtValue_Watermark.Enabled = true;
 
-        if (this.SelectedOperationType == Evtaria.Xml.Xsl.XslSelection.OperationType.Length)
+        if (this.SelectedOperationType == Evtaria.Xml.Xsl.XslSelection.OperationType.Substring)
         {
             m_lblSearchText.Text = Resources.StringTable.ALERT_POLICY_COMP_PARAMETER_EDIT_VALUE_LENGTH;
             this.m_txtValue_Watermark.WatermarkText = Resources.StringTable.ALERT_POLICY_COMP_PARAMETER_EDIT_VALUE_LENGTH_WATERMARK;
@@ -97,9 +97,9 @@ public partial class controls_EditAccountSelectorParameter : System.Web.UI.UserC
         {
             m_lblSearchText.Text = Resources.StringTable.ALERT_POLICY_COMP_PARAMETER_EDIT_VALUE;
 
-            if (this.SelectedOperationType == Evtaria.Xml.Xsl.XslSelection.OperationType.Until)
+            if (this.SelectedOperationType == Evtaria.Xml.Xsl.XslSelection.OperationType.SubstringBefore)
                 this.m_txtValue_Watermark.WatermarkText = Resources.StringTable.ALERT_POLICY_COMP_PARAMETER_EDIT_VALUE_BEFORE_WATERMARK;
-            else if (this.SelectedOperationType == Evtaria.Xml.Xsl.XslSelection.OperationType.By)
+            else if (this.SelectedOperationType == Evtaria.Xml.Xsl.XslSelection.OperationType.SubstringAfter)
                 this.m_txtValue_Watermark.WatermarkText = Resources.StringTable.ALERT_POLICY_COMP_PARAMETER_EDIT_VALUE_AFTER_WATERMARK;
             else
                 m_txtValue_Watermark.Enabled = false;
@@ -107,12 +107,12 @@ public partial class controls_EditAccountSelectorParameter : System.Web.UI.UserC
 
         // ByUntil shows the two marker rows, before and after. Every other operation shows the
         // single value row and its buffer row.
-        this.m_trSearch.Visible = this.SelectedOperationType != Evtaria.Xml.Xsl.XslSelection.OperationType.ByUntil;
-        m_trSearchBuffer.Visible = this.SelectedOperationType != Evtaria.Xml.Xsl.XslSelection.OperationType.ByUntil;
-        this.m_trSearchBefore.Visible = this.SelectedOperationType == Evtaria.Xml.Xsl.XslSelection.OperationType.ByUntil;
-        m_trSearchAfter.Visible = this.SelectedOperationType == Evtaria.Xml.Xsl.XslSelection.OperationType.ByUntil;
+        this.m_trSearch.Visible = this.SelectedOperationType != Evtaria.Xml.Xsl.XslSelection.OperationType.SubstringBetween;
+        m_trSearchBuffer.Visible = this.SelectedOperationType != Evtaria.Xml.Xsl.XslSelection.OperationType.SubstringBetween;
+        this.m_trSearchBefore.Visible = this.SelectedOperationType == Evtaria.Xml.Xsl.XslSelection.OperationType.SubstringBetween;
+        m_trSearchAfter.Visible = this.SelectedOperationType == Evtaria.Xml.Xsl.XslSelection.OperationType.SubstringBetween;
         // DefaultValue uses the whole text and needs no argument, so the value box is disabled.
-        this.m_txtValue.Enabled = this.SelectedOperationType != Evtaria.Xml.Xsl.XslSelection.OperationType.DefaultValue;
+        this.m_txtValue.Enabled = this.SelectedOperationType != Evtaria.Xml.Xsl.XslSelection.OperationType.None;
     }
 
     protected void Page_Init(object sender, EventArgs e)
@@ -137,7 +137,7 @@ public partial class controls_EditAccountSelectorParameter : System.Web.UI.UserC
         {
             string value = this.m_popupOperation.SelectedValue;
             if (string.IsNullOrEmpty(value))
-                return Evtaria.Xml.Xsl.XslSelection.OperationType.DefaultValue;
+                return Evtaria.Xml.Xsl.XslSelection.OperationType.None;
 
             return (Evtaria.Xml.Xsl.XslSelection.OperationType)int.Parse(value);
         }
@@ -159,7 +159,7 @@ public partial class controls_EditAccountSelectorParameter : System.Web.UI.UserC
 
             m_parameter.Operation = SelectedOperationType;
 
-            if (m_parameter.Operation != Evtaria.Xml.Xsl.XslSelection.OperationType.ByUntil)
+            if (m_parameter.Operation != Evtaria.Xml.Xsl.XslSelection.OperationType.SubstringBetween)
                 m_parameter.OperationArgument = GetValue();
             else
             {
@@ -177,7 +177,7 @@ public partial class controls_EditAccountSelectorParameter : System.Web.UI.UserC
             State["Parameter"] = value;
             if (m_parameter != null)
             {
-                if (m_parameter.Operation != Evtaria.Xml.Xsl.XslSelection.OperationType.ByUntil)
+                if (m_parameter.Operation != Evtaria.Xml.Xsl.XslSelection.OperationType.SubstringBetween)
                 {
                     this.m_txtValue.Text = m_parameter.OperationArgument == null ? "" : m_parameter.OperationArgument;
                     m_txtValueBefore.Text = "";
@@ -365,7 +365,7 @@ public partial class controls_EditAccountSelectorParameter : System.Web.UI.UserC
     /// </summary>
     private string GetValue()
     {
-        if (this.SelectedOperationType == Evtaria.Xml.Xsl.XslSelection.OperationType.Length)
+        if (this.SelectedOperationType == Evtaria.Xml.Xsl.XslSelection.OperationType.Substring)
             return this.m_txtValue.Text.Trim();
         else
             return this.m_txtValue.Text;
@@ -381,7 +381,7 @@ public partial class controls_EditAccountSelectorParameter : System.Web.UI.UserC
 
         bool isError = false;
 
-        if (this.SelectedOperationType != Evtaria.Xml.Xsl.XslSelection.OperationType.DefaultValue)
+        if (this.SelectedOperationType != Evtaria.Xml.Xsl.XslSelection.OperationType.None)
         {
             Page.Validate(ValidationGroupValueRequired);
             if (!Page.IsValid)
@@ -432,7 +432,7 @@ public partial class controls_EditAccountSelectorParameter : System.Web.UI.UserC
     /// </summary>
     protected void m_validateIntForLength_ServerValidate(object source, ServerValidateEventArgs args)
     {
-        if (this.SelectedOperationType == Evtaria.Xml.Xsl.XslSelection.OperationType.Length)
+        if (this.SelectedOperationType == Evtaria.Xml.Xsl.XslSelection.OperationType.Substring)
         {
             Evtaria.Web.UI.ValidationManager.Int_ServerValidate(source, args);
         }

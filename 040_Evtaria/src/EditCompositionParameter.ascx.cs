@@ -77,7 +77,7 @@ public partial class controls_EditCompositionParameter : System.Web.UI.UserContr
         {
             string value = this.m_popupOperation.SelectedValue;
             if (string.IsNullOrEmpty(value))
-                return Evtaria.Xml.Xsl.XslSelection.OperationType.DefaultValue;
+                return Evtaria.Xml.Xsl.XslSelection.OperationType.None;
 
             return (Evtaria.Xml.Xsl.XslSelection.OperationType)int.Parse(value);
         }
@@ -131,7 +131,7 @@ public partial class controls_EditCompositionParameter : System.Web.UI.UserContr
         Parameter.Selection.Operation = SelectedOperationType;
         // ByUntil stores the before and after markers in the two arguments. Other operations store
         // the single value, and OperationArgument2 is left as it was.
-        if (SelectedOperationType != Evtaria.Xml.Xsl.XslSelection.OperationType.ByUntil)
+        if (SelectedOperationType != Evtaria.Xml.Xsl.XslSelection.OperationType.SubstringBetween)
             Parameter.Selection.OperationArgument = GetValue();
         else
         {
@@ -161,11 +161,11 @@ public partial class controls_EditCompositionParameter : System.Web.UI.UserContr
     /// </summary>
     private void InitData()
     {
-        this.m_popupOperation.Items.Add(new Evtaria.Web.UI.Controls.PopupSelection.TreeListItem(Resources.StringTable.ALERT_POLICY_XSL_SELECTION_ASSIGN_VALUE, ((int)(Evtaria.Xml.Xsl.XslSelection.OperationType.DefaultValue)).ToString(), true, "~/images/filter/textpart_none.png"));
-        this.m_popupOperation.Items.Add(new Evtaria.Web.UI.Controls.PopupSelection.TreeListItem(Resources.StringTable.ALERT_POLICY_XSL_SELECTION_ASSIGN_VALUE_BEFORE, ((int)(Evtaria.Xml.Xsl.XslSelection.OperationType.By)).ToString(), true, "~/images/filter/textpart_after.png"));
-        this.m_popupOperation.Items.Add(new Evtaria.Web.UI.Controls.PopupSelection.TreeListItem(Resources.StringTable.ALERT_POLICY_XSL_SELECTION_ASSIGN_VALUE_AFTER, ((int)(Evtaria.Xml.Xsl.XslSelection.OperationType.Until)).ToString(), true, "~/images/filter/textpart_before.png"));
-        this.m_popupOperation.Items.Add(new Evtaria.Web.UI.Controls.PopupSelection.TreeListItem(Resources.StringTable.ALERT_POLICY_XSL_SELECTION_ASSIGN_VALUE_LENGTH, ((int)(Evtaria.Xml.Xsl.XslSelection.OperationType.Length)).ToString(), true, "~/images/filter/textpart_upto.png"));
-        this.m_popupOperation.Items.Add(new Evtaria.Web.UI.Controls.PopupSelection.TreeListItem(Resources.StringTable.ALERT_POLICY_XSL_SELECTION_ASSIGN_VALUE_BETWEEN, ((int)(Evtaria.Xml.Xsl.XslSelection.OperationType.ByUntil)).ToString(), true, "~/images/filter/textpart_between.png"));
+        this.m_popupOperation.Items.Add(new Evtaria.Web.UI.Controls.PopupSelection.TreeListItem(Resources.StringTable.ALERT_POLICY_XSL_SELECTION_ASSIGN_VALUE, ((int)(Evtaria.Xml.Xsl.XslSelection.OperationType.None)).ToString(), true, "~/images/filter/textpart_none.png"));
+        this.m_popupOperation.Items.Add(new Evtaria.Web.UI.Controls.PopupSelection.TreeListItem(Resources.StringTable.ALERT_POLICY_XSL_SELECTION_ASSIGN_VALUE_BEFORE, ((int)(Evtaria.Xml.Xsl.XslSelection.OperationType.SubstringAfter)).ToString(), true, "~/images/filter/textpart_after.png"));
+        this.m_popupOperation.Items.Add(new Evtaria.Web.UI.Controls.PopupSelection.TreeListItem(Resources.StringTable.ALERT_POLICY_XSL_SELECTION_ASSIGN_VALUE_AFTER, ((int)(Evtaria.Xml.Xsl.XslSelection.OperationType.SubstringBefore)).ToString(), true, "~/images/filter/textpart_before.png"));
+        this.m_popupOperation.Items.Add(new Evtaria.Web.UI.Controls.PopupSelection.TreeListItem(Resources.StringTable.ALERT_POLICY_XSL_SELECTION_ASSIGN_VALUE_LENGTH, ((int)(Evtaria.Xml.Xsl.XslSelection.OperationType.Substring)).ToString(), true, "~/images/filter/textpart_upto.png"));
+        this.m_popupOperation.Items.Add(new Evtaria.Web.UI.Controls.PopupSelection.TreeListItem(Resources.StringTable.ALERT_POLICY_XSL_SELECTION_ASSIGN_VALUE_BETWEEN, ((int)(Evtaria.Xml.Xsl.XslSelection.OperationType.SubstringBetween)).ToString(), true, "~/images/filter/textpart_between.png"));
 
         this.m_popupOperation.SelectedIndex = 0;
 
@@ -185,7 +185,7 @@ public partial class controls_EditCompositionParameter : System.Web.UI.UserContr
 
         // Only the fields for the stored operation are filled. The other text boxes keep whatever
         // was there before.
-        if (parameter.Selection.Operation != Evtaria.Xml.Xsl.XslSelection.OperationType.ByUntil)
+        if (parameter.Selection.Operation != Evtaria.Xml.Xsl.XslSelection.OperationType.SubstringBetween)
             m_txtValue.Text = parameter.Selection.OperationArgument == null ? "" : parameter.Selection.OperationArgument;
         else
         {
@@ -204,7 +204,7 @@ public partial class controls_EditCompositionParameter : System.Web.UI.UserContr
     {
         m_txtValue_Watermark.Enabled = true;
 
-        if (this.SelectedOperationType == Evtaria.Xml.Xsl.XslSelection.OperationType.Length)
+        if (this.SelectedOperationType == Evtaria.Xml.Xsl.XslSelection.OperationType.Substring)
         {
             m_lblSearchText.Text = Resources.StringTable.ALERT_POLICY_COMP_PARAMETER_EDIT_VALUE_LENGTH;
             this.m_txtValue_Watermark.WatermarkText = Resources.StringTable.ALERT_POLICY_COMP_PARAMETER_EDIT_VALUE_LENGTH_WATERMARK;
@@ -213,19 +213,19 @@ public partial class controls_EditCompositionParameter : System.Web.UI.UserContr
         {
             m_lblSearchText.Text = Resources.StringTable.ALERT_POLICY_COMP_PARAMETER_EDIT_VALUE;
 
-            if (this.SelectedOperationType == Evtaria.Xml.Xsl.XslSelection.OperationType.Until)
+            if (this.SelectedOperationType == Evtaria.Xml.Xsl.XslSelection.OperationType.SubstringBefore)
                 this.m_txtValue_Watermark.WatermarkText = Resources.StringTable.ALERT_POLICY_COMP_PARAMETER_EDIT_VALUE_BEFORE_WATERMARK;
-            else if(this.SelectedOperationType == Evtaria.Xml.Xsl.XslSelection.OperationType.By)
+            else if(this.SelectedOperationType == Evtaria.Xml.Xsl.XslSelection.OperationType.SubstringAfter)
                 this.m_txtValue_Watermark.WatermarkText = Resources.StringTable.ALERT_POLICY_COMP_PARAMETER_EDIT_VALUE_AFTER_WATERMARK;           
             else
                 m_txtValue_Watermark.Enabled = false;
         }
 
-        this.m_trSearch.Visible = this.SelectedOperationType != Evtaria.Xml.Xsl.XslSelection.OperationType.ByUntil;
-        m_trSearchBuffer.Visible = this.SelectedOperationType != Evtaria.Xml.Xsl.XslSelection.OperationType.ByUntil;
-        this.m_trSearchBefore.Visible = this.SelectedOperationType == Evtaria.Xml.Xsl.XslSelection.OperationType.ByUntil;
-        m_trSearchAfter.Visible = this.SelectedOperationType == Evtaria.Xml.Xsl.XslSelection.OperationType.ByUntil;
-        this.m_txtValue.Enabled = this.SelectedOperationType != Evtaria.Xml.Xsl.XslSelection.OperationType.DefaultValue;
+        this.m_trSearch.Visible = this.SelectedOperationType != Evtaria.Xml.Xsl.XslSelection.OperationType.SubstringBetween;
+        m_trSearchBuffer.Visible = this.SelectedOperationType != Evtaria.Xml.Xsl.XslSelection.OperationType.SubstringBetween;
+        this.m_trSearchBefore.Visible = this.SelectedOperationType == Evtaria.Xml.Xsl.XslSelection.OperationType.SubstringBetween;
+        m_trSearchAfter.Visible = this.SelectedOperationType == Evtaria.Xml.Xsl.XslSelection.OperationType.SubstringBetween;
+        this.m_txtValue.Enabled = this.SelectedOperationType != Evtaria.Xml.Xsl.XslSelection.OperationType.None;
     }
 
     protected void m_popupOperation_ChildItemControlsCreatedEvent(object sender, EventArgs e)
@@ -266,7 +266,7 @@ public partial class controls_EditCompositionParameter : System.Web.UI.UserContr
 
         bool isError = false;
 
-        if (this.SelectedOperationType != Evtaria.Xml.Xsl.XslSelection.OperationType.DefaultValue)
+        if (this.SelectedOperationType != Evtaria.Xml.Xsl.XslSelection.OperationType.None)
         {
             Page.Validate(ValidationGroupValueRequired);
             if (!Page.IsValid)
@@ -309,7 +309,7 @@ public partial class controls_EditCompositionParameter : System.Web.UI.UserContr
     /// </summary>
     private string GetValue()
     {
-        if (this.SelectedOperationType == Evtaria.Xml.Xsl.XslSelection.OperationType.Length)
+        if (this.SelectedOperationType == Evtaria.Xml.Xsl.XslSelection.OperationType.Substring)
             return this.m_txtValue.Text.Trim();
         else
             return this.m_txtValue.Text;
@@ -338,7 +338,7 @@ public partial class controls_EditCompositionParameter : System.Web.UI.UserContr
     /// </summary>
     protected void m_validateIntForLength_ServerValidate(object source, ServerValidateEventArgs args)
     {
-        if (this.SelectedOperationType == Evtaria.Xml.Xsl.XslSelection.OperationType.Length)
+        if (this.SelectedOperationType == Evtaria.Xml.Xsl.XslSelection.OperationType.Substring)
         {
             Evtaria.Web.UI.ValidationManager.Int_ServerValidate(source, args);
         }        

@@ -300,7 +300,7 @@ public partial class controls_EditConditionDialog : UserControl
 
         // The create-new entry is offered only when the provider allows added parameters and the
         // user is not already typing one.
-        if (!AddParameterMode && ((SourceEventProvider.ProviderOptions & EventProviderOptions.AddCondParamsAllowed) == EventProviderOptions.AddCondParamsAllowed))
+        if (!AddParameterMode && ((SourceEventProvider.ProviderOptions & EventProviderOptions.CanAddParameters) == EventProviderOptions.CanAddParameters))
         {
             m_popupParameter.Items.Add(AddParameterItem);
         }
@@ -320,7 +320,7 @@ public partial class controls_EditConditionDialog : UserControl
 
         // Only the Source parameter of the built-in EnterpriseAlert provider takes a module or
         // service instead of free text; UseModulesAndConnectionsPopup repeats this rule.
-        bool isModulesAndServicesEventProvider = SourceEventProvider != null && SourceEventProvider.ProviderType == EventProviderTypes.EnterpriseAlert && SourceEventProvider.Name == "EnterpriseAlert" &&
+        bool isModulesAndServicesEventProvider = SourceEventProvider != null && SourceEventProvider.ProviderType == EventProviderTypes.System && SourceEventProvider.Name == "EnterpriseAlert" &&
             selectedParam != null && selectedParam.Name == "Source";
 
         if (selectedParam != null)
@@ -661,7 +661,7 @@ public partial class controls_EditConditionDialog : UserControl
             EventProvider provider = SourceEventProvider;
             EventParameter param = SelectedParameterItem;
 
-            return provider != null && provider.ProviderType == EventProviderTypes.EnterpriseAlert && provider.Name == "EnterpriseAlert" && param != null && param.Name == "Source";
+            return provider != null && provider.ProviderType == EventProviderTypes.System && provider.Name == "EnterpriseAlert" && param != null && param.Name == "Source";
         }
     }
 

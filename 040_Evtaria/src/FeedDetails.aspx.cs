@@ -628,9 +628,9 @@ public partial class SubscriptionFeedDetailsPage : DetailsPage, IPostBackEventHa
             {
                 //Redirect after add
                 List<Evtaria.Web.Helper.RequestParam> reqParams = new List<Evtaria.Web.Helper.RequestParam>();
-                reqParams.Add(new Evtaria.Web.Helper.RequestParam(Evtaria.Web.Helper.RequestParam.ReqParams.c0, StandardPageActions.edit.ToString()));
-                reqParams.Add(new Evtaria.Web.Helper.RequestParam(Evtaria.Web.Helper.RequestParam.ReqParams.c1, nID.ToString()));
-                reqParams.Add(new Evtaria.Web.Helper.RequestParam(Evtaria.Web.Helper.RequestParam.ReqParams.c4, "added"));
+                reqParams.Add(new Evtaria.Web.Helper.RequestParam(Evtaria.Web.Helper.RequestParam.ReqParams.action, StandardPageActions.edit.ToString()));
+                reqParams.Add(new Evtaria.Web.Helper.RequestParam(Evtaria.Web.Helper.RequestParam.ReqParams.id, nID.ToString()));
+                reqParams.Add(new Evtaria.Web.Helper.RequestParam(Evtaria.Web.Helper.RequestParam.ReqParams.subaction, "added"));
 
                 // After an insert the page is reloaded in edit mode with the new ID, so later
                 // posts update this feed instead of inserting a copy.

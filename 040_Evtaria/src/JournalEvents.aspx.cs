@@ -693,7 +693,7 @@ public partial class pages_JournalEvents : Evtaria.Web.UI.BasePage, IPostBackEve
 		// search URL param 'policy' populates 'policy' search field
 		if (!IsPostBack && Request.QueryString.Count > 0)
 		{
-			const RequestParam.ReqParams param = RequestParam.ReqParams.EventPolicyName;
+			const RequestParam.ReqParams param = RequestParam.ReqParams.searchText;
 			string name = Request.QueryString[param.ToString()];
 			if (!string.IsNullOrEmpty(name))
 			{

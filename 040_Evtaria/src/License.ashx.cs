@@ -184,7 +184,7 @@ public class LicenseFileHandler : BasePageSlim, IRequiresSessionState
                 return false;
             }
 
-            return ValidatePermissions(identity.UserInfo, new PermissionRequirement[] { new PermissionRequirement { Type = PermissionTypes.All_permissions, Scope = ScopeTypes.Configuration } });
+            return ValidatePermissions(identity.UserInfo, new PermissionRequirement[] { new PermissionRequirement { Type = PermissionTypes.EditLicense, Scope = RoleManager.ANY_POSITIVE_SCOPE } });
         }
         catch (Exception)
         {

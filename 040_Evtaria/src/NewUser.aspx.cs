@@ -344,8 +344,8 @@ public partial class Users : UsersPage
         {
             return new Evtaria.Web.UI.Roles.PermissionRequirement[] {
                 new Evtaria.Web.UI.Roles.PermissionRequirement() {
-                    Type=Evtaria.Models.AccessControl.PermissionTypes.USER,
-                    Scope=Evtaria.Models.AccessControl.ScopeTypes.UNIDUSER} };
+                    Type=Evtaria.Models.AccessControl.PermissionTypes.CreateUser,
+                    Scope=Evtaria.Web.UI.Roles.RoleManager.ANY_POSITIVE_SCOPE} };
         }
     }
     public string RoleChangeConfirmJavascriptString
@@ -664,7 +664,7 @@ public partial class Users : UsersPage
             return false;
         }
 
-        if (this.UserAdded && FundamentalBasePage.ValidatePermission(PermissionTypes.USER, ScopeTypes.MODERATED_CGROUP))
+        if (this.UserAdded && FundamentalBasePage.ValidatePermission(PermissionTypes.CreateUser, Evtaria.Web.UI.Roles.RoleManager.ANY_POSITIVE_SCOPE))
         {
             return true;
         }
@@ -704,7 +704,7 @@ public partial class Users : UsersPage
             }
             catch (Exception ex)
             {
-                throw new Evtaria.Web.UI.WebUIException(Evtaria.Web.UI.WebUIException.MMErrors.Unknown, ex);
+                throw new Evtaria.Web.UI.WebUIException(Evtaria.Web.UI.WebUIException.MMErrors.NoSpecific, ex);
             }
         }
         catch (Evtaria.Web.UI.WebUIException exUI)

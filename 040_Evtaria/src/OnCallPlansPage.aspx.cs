@@ -92,7 +92,7 @@ public partial class OnCallPlansPage : Evtaria.Web.UI.BasePageSlim
                new PermissionRequirement
                {
                    Type = PermissionTypes.ViewOnCallPlan,
-                   Scope = ScopeTypes.Global
+                   Scope = ScopeTypes.System
                });
         }
 

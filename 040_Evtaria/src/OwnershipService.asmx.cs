@@ -105,7 +105,7 @@ public class OwnershipService : BaseWebService
         var user = MMIdentity.Current;
         // Owners are always added as profiles; the entity type passed in describes the owned item,
         // not the owner.
-        OwnershipDataManager.AddOwner(type, nEntityID, EntityTypes.Profile, nProfileID);
+        OwnershipDataManager.AddOwner(type, nEntityID, EntityTypes.User, nProfileID);
         // The owner list is re-read after the add so the client gets the updated list in one round
         // trip.
         var result = OwnershipDataManager.GetOwners(user.ID, user.IsGlobalAdmin, nEntityID, type);
@@ -127,7 +127,7 @@ public class OwnershipService : BaseWebService
         }
         // Unlike AddOwnerAction, no list is returned; the client must refresh or update its own
         // list after a remove.
-        OwnershipDataManager.RemoveOwner(type, nEntityID, EntityTypes.Profile, nProfileID);
+        OwnershipDataManager.RemoveOwner(type, nEntityID, EntityTypes.User, nProfileID);
 
         var resultObject = new PageMethodResult
         {

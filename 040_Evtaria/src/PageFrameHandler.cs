@@ -182,7 +182,7 @@ public class PageFrameHandler : BasePageSlim, IRequiresSessionState
     {
         // The theme is set before PerformWebMethodAction runs, outside its wrapper. An unparsable
         // name falls back to LightTheme.
-        ThemeManager.SetUserColorTheme(EnumHelper.ParseToEnum<ColorThemes>(strColorTheme, ColorThemes.LightTheme));
+        ThemeManager.SetUserColorTheme(EnumHelper.ParseToEnum<ColorThemes>(strColorTheme, ColorThemes.Classic));
         return PerformWebMethodAction(delegate() { return OnChangeColorTheme(strColorTheme); });
     }
 

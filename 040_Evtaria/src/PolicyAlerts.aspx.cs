@@ -188,7 +188,7 @@ public partial class pages_PolicyAlerts : BasePage, IPostBackEventHandler
                 UserInfo user = MMIdentity.UserInfo;
                 // A user without a view scope gets 0 without a query. The count is computed once
                 // per request until it is cleared.
-                m_iRowCount = RoleManager.GetPermissionScope(user, PermissionTypes.TABLE_POLICIES_VIEW) is ScopeTypes scope 
+                m_iRowCount = RoleManager.GetPermissionScope(user, PermissionTypes.ViewPolicy) is ScopeTypes scope 
                     ? PolicyDataManager.GetPoliciesCount(user.Id, scope, user.IsGlobalAdmin(), SearchFilterText, SelectedTag) : 0;
             }
 
@@ -344,7 +344,7 @@ public partial class pages_PolicyAlerts : BasePage, IPostBackEventHandler
 
         // Copy, activate, deactivate and delete are offered only when rows exist and the user has
         // positive edit scope.
-        if (RoleManager.HasPositiveScope(MMIdentity.UserInfo, PermissionTypes.TABLE_POLICIES_EDIT))
+        if (RoleManager.HasPositiveScope(MMIdentity.UserInfo, PermissionTypes.EditPolicy))
         {
             buttons.Add(ActionBarButtons.Copy);
             buttons.Add(ActionBarButtons.Activate);
@@ -374,7 +374,7 @@ public partial class pages_PolicyAlerts : BasePage, IPostBackEventHandler
         // against the current search text and tag.
         m_iRowCount = null;
         UserInfo user = MMIdentity.UserInfo;
-        ScopeTypes? scope = RoleManager.GetPermissionScope(user, PermissionTypes.TABLE_POLICIES_VIEW);
+        ScopeTypes? scope = RoleManager.GetPermissionScope(user, PermissionTypes.ViewPolicy);
         // Tag names are fetched with no search text and no tag, so the tag list always offers
         // every tag in the user's scope, not only those of the filtered rows.
         string[] tagNames = scope is ScopeTypes permScope ? PolicyDataManager.GetPoliciesTagNames(user.Id,
@@ -403,13 +403,13 @@ public partial class pages_PolicyAlerts : BasePage, IPostBackEventHandler
                     policyColumns = PolicyColumns.Destination;
                     break;
                 case SORT_EXPRESSION_EXECUTION_TIMESTAMP:
-                    policyColumns = PolicyColumns.LAST_EXECUTIONTIME;
+                    policyColumns = PolicyColumns.LastExecutionTimeStamp;
                     break;
                 case SORT_EXPRESSION_EXECUTION_TOTAL:
-                    policyColumns = PolicyColumns.EXECUTION_TOTAL;
+                    policyColumns = PolicyColumns.TotalExecutions;
                     break;
                 case SORT_EXPRESSION_EXECUTION_24:
-                    policyColumns = PolicyColumns.EXECUTION_24;
+                    policyColumns = PolicyColumns.ExecutionCountLast24Hours;
                     break;
                 case SORT_EXPRESSION_NAME:
                     policyColumns = PolicyColumns.Name;
@@ -636,7 +636,7 @@ public partial class pages_PolicyAlerts : BasePage, IPostBackEventHandler
 
                 // Show editor page
                 string sRedirectTarget = Evtaria.Web.Helper.WebIOHelper.GetInstance().
-                    AddRequestParameterToURI(PAGE_URL_POLICY_EDIT, ReqParams.PolicyID.ToString(),
+                    AddRequestParameterToURI(PAGE_URL_POLICY_EDIT, ReqParams.id.ToString(),
                         e.CommandArgument.ToString());
 
                 EventProviderManager.RefreshEventProviders(false);
@@ -654,7 +654,7 @@ public partial class pages_PolicyAlerts : BasePage, IPostBackEventHandler
             }
             catch (Exception ex)
             {
-                throw new WebUIException(WebUIException.MMErrors.UnexpectedError, ex);
+                throw new WebUIException(WebUIException.MMErrors.InternalError, ex);
             }
         }
         catch (WebUIException ex)
@@ -734,7 +734,7 @@ public partial class pages_PolicyAlerts : BasePage, IPostBackEventHandler
             }
             catch (Exception ex)
             {
-                throw new WebUIException(WebUIException.MMErrors.UnexpectedError, ex);
+                throw new WebUIException(WebUIException.MMErrors.InternalError, ex);
             }
         }
         catch (WebUIException ex)
@@ -769,7 +769,7 @@ public partial class pages_PolicyAlerts : BasePage, IPostBackEventHandler
             }
             catch (Exception ex)
             {
-                throw new WebUIException(WebUIException.MMErrors.UnexpectedError, ex);
+                throw new WebUIException(WebUIException.MMErrors.InternalError, ex);
             }
         }
         catch (WebUIException ex)
@@ -816,7 +816,7 @@ public partial class pages_PolicyAlerts : BasePage, IPostBackEventHandler
             }
             catch (Exception ex)
             {
-                throw new WebUIException(WebUIException.MMErrors.UnexpectedError, ex);
+                throw new WebUIException(WebUIException.MMErrors.InternalError, ex);
             }
         }
         catch (WebUIException ex)
@@ -857,7 +857,7 @@ public partial class pages_PolicyAlerts : BasePage, IPostBackEventHandler
             }
             catch (Exception ex)
             {
-                throw new WebUIException(WebUIException.MMErrors.UnexpectedError, ex);
+                throw new WebUIException(WebUIException.MMErrors.InternalError, ex);
             }
         }
         catch (WebUIException ex)
@@ -912,7 +912,7 @@ public partial class pages_PolicyAlerts : BasePage, IPostBackEventHandler
             }
             catch (Exception ex)
             {
-                throw new WebUIException(WebUIException.MMErrors.UnexpectedError, ex);
+                throw new WebUIException(WebUIException.MMErrors.InternalError, ex);
             }
         }
         catch (WebUIException ex)
@@ -996,7 +996,7 @@ public partial class pages_PolicyAlerts : BasePage, IPostBackEventHandler
             }
             catch (Exception ex)
             {
-                throw new WebUIException(WebUIException.MMErrors.UnexpectedError, ex);
+                throw new WebUIException(WebUIException.MMErrors.InternalError, ex);
             }
         }
         catch (WebUIException ex)
@@ -1128,7 +1128,7 @@ public partial class pages_PolicyAlerts : BasePage, IPostBackEventHandler
             var queryParameters = new List<RequestParam>
             {
                 new RequestParam(ReqParams.searchText, Server.UrlEncode(policy.Name)),
-                new RequestParam(ReqParams.PageIndex, "0")
+                new RequestParam(ReqParams.pageIndex, "0")
             };
 
             string targetPage = string.Empty;
@@ -1150,7 +1150,7 @@ public partial class pages_PolicyAlerts : BasePage, IPostBackEventHandler
 
             // Message queueing providers link to the message journal; every other provider type
             // links to the event journal.
-            if (prov.ProviderType == Evtaria.Common.Definitions.EnterpriseAlert.EventProviderTypes.MessageQueueing)
+            if (prov.ProviderType == Evtaria.Common.Definitions.EnterpriseAlert.EventProviderTypes.MessagingModule)
             {
                 // The policy activation was triggered by a normal message.
                 targetPage = Evtaria.Web.Helper.WebIOHelper.GetInstance().GetCompiledRequestUrl(queryParameters, "~/pages/JournalMessages.aspx");

@@ -155,7 +155,7 @@ public partial class pages_PolicyAlertsEdit : TabbedBasePage2
             // honour multiview's state when page gets loaded / re-posted
             if (!IsPostBack)
             {
-                int nActiveView = WebIOHelper.GetInstance().GetRequestParamInt(ReqParams.ActiveViewIndex);
+                int nActiveView = WebIOHelper.GetInstance().GetRequestParamInt(ReqParams.selectedTab);
                 // Index 0 is the default view, so only a positive index from the request is
                 // applied.
                 if (nActiveView > 0)
@@ -580,7 +580,7 @@ public partial class pages_PolicyAlertsEdit : TabbedBasePage2
             if (Request.QueryString["EventSourceTypes"] == "2")
             {
                 var severObj = SystemLogDataManager.GetById(nEventId, MMIdentity.ID, MMIdentity.IsGlobalAdmin);
-                var serverProvider = EventProviderManager.GetEventProviderByName("EnterpriseAlert", false, EventProviderTypes.Server);
+                var serverProvider = EventProviderManager.GetEventProviderByName("EnterpriseAlert", false, EventProviderTypes.System);
                 if (severObj != null && serverProvider != null)
                 {
                     m_txtName.Text = string.Format(StringTable.ALERT_POLICY_CREATE_FROM_EVENT, nEventId);

@@ -629,7 +629,7 @@ public partial class pages_PolicyAlertsEdit : Evtaria.Web.UI.TabbedBasePage2, Sy
 
             if (procedure == PolicyProcedures.VoiceConference)
             {
-                viewInfo.DestinationData.SetBroadcastWorkflow(WorkflowActionsBroadcast.ACKNOWLEDGED, 1, broadcastOptions);
+                viewInfo.DestinationData.SetBroadcastWorkflow(WorkflowActionsBroadcast.CloseAlertWhenMinAcksReceived, 1, broadcastOptions);
             }
             else if (procedure == PolicyProcedures.Broadcast)
             {
@@ -642,7 +642,7 @@ public partial class pages_PolicyAlertsEdit : Evtaria.Web.UI.TabbedBasePage2, Sy
                     (!destinationData.BroadcastOptions.HasFlag(EABroadcastOptions.UseTotalNumbersForMinDeliveriesAndAcks) &&
                         broadcastOptions.HasFlag(EABroadcastOptions.UseTotalNumbersForMinDeliveriesAndAcks)))
                 {
-                    if (destinationData.BroadcastWorkflowAction == WorkflowActionsBroadcast.ACKNOWLEDGED)
+                    if (destinationData.BroadcastWorkflowAction == WorkflowActionsBroadcast.CloseAlertWhenMinAcksReceived)
                     {
                         // Acknowledgement and delivery thresholds each have their own default type
                         // and value. When no default value is configured, the workflow is not
@@ -654,7 +654,7 @@ public partial class pages_PolicyAlertsEdit : Evtaria.Web.UI.TabbedBasePage2, Sy
 
                         if (AlertSettings.BroadcastMinRequiredAcknowledgements.HasValue)
                         {
-                            destinationData.SetBroadcastWorkflow(WorkflowActionsBroadcast.ACKNOWLEDGED, AlertSettings.BroadcastMinRequiredAcknowledgements.Value, broadcastOptions);
+                            destinationData.SetBroadcastWorkflow(WorkflowActionsBroadcast.CloseAlertWhenMinAcksReceived, AlertSettings.BroadcastMinRequiredAcknowledgements.Value, broadcastOptions);
                         }
                     }
                     else
@@ -666,7 +666,7 @@ public partial class pages_PolicyAlertsEdit : Evtaria.Web.UI.TabbedBasePage2, Sy
 
                         if (AlertSettings.BroadcastMinRequiredDeliveries.HasValue)
                         {
-                            destinationData.SetBroadcastWorkflow(WorkflowActionsBroadcast.DELIVERED, AlertSettings.BroadcastMinRequiredDeliveries.Value, broadcastOptions);
+                            destinationData.SetBroadcastWorkflow(WorkflowActionsBroadcast.CloseAlertWhenMinDeliveriesConfirmed, AlertSettings.BroadcastMinRequiredDeliveries.Value, broadcastOptions);
                         }
                     }
                 }

@@ -226,7 +226,7 @@ public partial class pages_PolicyAlertsEdit : TabbedBasePage2, IPostBackEventHan
         // Builds a new destination with default settings from the chosen address and appends it to
         // the end of the list.
         PolicyXSLMetaDataDestination policyXslDestination = new PolicyXSLMetaDataDestination(PolicyXsl);
-        RecipientTypes recipientType = RecipientTypes.None;
+        RecipientTypes recipientType = RecipientTypes.Unknown;
         PolicyProcedures policyProcedure = PolicyProcedures.None;
         switch (destinationAddress.AddressType.Value)
         {
@@ -236,17 +236,17 @@ public partial class pages_PolicyAlertsEdit : TabbedBasePage2, IPostBackEventHan
                 break;
 
             case PolicyAddressTypes.team:
-                recipientType = RecipientTypes.Team;
+                recipientType = RecipientTypes.Group;
                 policyProcedure = PolicyProcedures.Escalation;
                 break;
 
             case PolicyAddressTypes.schedule:
-                recipientType = RecipientTypes.Schedule;
+                recipientType = RecipientTypes.SuperGroup;
                 policyProcedure = PolicyProcedures.Escalation;
                 break;
 
             case PolicyAddressTypes.feed:
-                recipientType = RecipientTypes.Feed;
+                recipientType = RecipientTypes.SubscriptionFeed;
                 policyProcedure = PolicyProcedures.Feed;
                 break;
 
@@ -257,11 +257,11 @@ public partial class pages_PolicyAlertsEdit : TabbedBasePage2, IPostBackEventHan
 
             // Parameter addresses are handled like teams, as escalation workflows.
             case PolicyAddressTypes.param:
-                recipientType = RecipientTypes.Team;
+                recipientType = RecipientTypes.Group;
                 policyProcedure = PolicyProcedures.Escalation;
                 break;
 
-            // Unlisted address types keep RecipientTypes.None and PolicyProcedures.None.
+            // Unlisted address types keep RecipientTypes.Unknown and PolicyProcedures.None.
             default:
                 break;
         }
@@ -281,8 +281,8 @@ public partial class pages_PolicyAlertsEdit : TabbedBasePage2, IPostBackEventHan
         // Cloud teams are routed to "Signl" with a resend workflow; every other procedure goes to
         // "FF" and stops.
         policyXslDestination.ServiceTo =  (policyProcedure == PolicyProcedures.CloudTeam) ? "Signl" : "FF";
-        policyXslDestination.NotificationPriority = NotificationPriorities.Alert;
-        policyXslDestination.AlertSeverity = AlertSeverities.Minor;
+        policyXslDestination.NotificationPriority = NotificationPriorities.Normal;
+        policyXslDestination.AlertSeverity = AlertSeverities.Low;
 
         policyXslDestination.WorkflowAction = (policyProcedure == PolicyProcedures.CloudTeam) ? WorkflowActions.Resend : WorkflowActions.Stop;
         policyXslDestination.NotificationsOnAlertStatusChange = AlertSettings.NotifyOnAlertStatusChanges;
@@ -317,15 +317,15 @@ public partial class pages_PolicyAlertsEdit : TabbedBasePage2, IPostBackEventHan
     private PolicyDestinationViewInfo GetDummyDestination()
     {
         PolicyXSLMetaDataDestination policyXslDestination = new PolicyXSLMetaDataDestination(PolicyXsl);
-        RecipientTypes recipientType = RecipientTypes.None; //<--attention default type!         
-        recipientType = RecipientTypes.None;
+        RecipientTypes recipientType = RecipientTypes.Unknown; //<--attention default type!         
+        recipientType = RecipientTypes.Unknown;
         policyXslDestination.WorkflowType = recipientType;
 
         policyXslDestination.AlertingTime = EAAlertingTimes.Always;
         policyXslDestination.DestinationID = -1;
         policyXslDestination.ServiceTo = "FF";
-        policyXslDestination.NotificationPriority = NotificationPriorities.Alert;
-        policyXslDestination.AlertSeverity = AlertSeverities.Minor;
+        policyXslDestination.NotificationPriority = NotificationPriorities.Normal;
+        policyXslDestination.AlertSeverity = AlertSeverities.Low;
         policyXslDestination.WorkflowAction = WorkflowActions.Stop;
         policyXslDestination.NotificationsOnAlertStatusChange = AlertSettings.NotifyOnAlertStatusChanges;
         if (EventProviderManager.EVENT_SOURCES_2WAY.Contains(SelectedProvider?.ProviderType))
@@ -585,6 +585,26 @@ public partial class pages_PolicyAlertsEdit : TabbedBasePage2, IPostBackEventHan
     }
 
     #endregion Options control and provider selection
+
+    #region Conditions
+
+    /// <summary>
+    /// A condition added or clicked on the conditions tab opens the condition dialog for it.
+    /// </summary>
+    protected void m_conditionControl_ParameterSelected(object sender, ConditionParameterSelectArgs args)
+    {
+        m_editConditionDialog.Show(args.Condition, m_conditionControl.EventProviderID, m_conditionControl.EventTypeID);
+    }
+
+    /// <summary>
+    /// The condition the dialog saved goes back into the conditions tab.
+    /// </summary>
+    protected void m_editConditionDialog_Completed(object sender, EventArgs e)
+    {
+        m_conditionControl.UpdateCondition(m_editConditionDialog.Condition);
+    }
+
+    #endregion Conditions
 
     #region Reading the policy
 
@@ -936,9 +956,6 @@ public partial class pages_PolicyAlertsEdit : TabbedBasePage2, IPostBackEventHan
         policy.Active = m_chkActive.Checked;
 
         int nFlags = policy.PolicyFlags;
-        nFlags = m_chkActive.Checked
-            ? nFlags | (int)DataAccessEA.Policies.PolicyFlags.Active
-            : nFlags & ~(int)DataAccessEA.Policies.PolicyFlags.Active;
         bool bApplyOnce = m_spanApplyOnceUntilAutoReset.Visible && m_chkApplyOnceUntilAutoReset.Checked;
         nFlags = bApplyOnce
             ? nFlags | (int)DataAccessEA.Policies.PolicyFlags.ApplyOnceUntilAutoReset
@@ -1128,7 +1145,7 @@ public partial class pages_PolicyAlertsEdit : TabbedBasePage2, IPostBackEventHan
     private string GetPolicyEditUrl(int nPolicyId, string strCompleteMessage)
     {
         var io = Evtaria.Web.Helper.WebIOHelper.GetInstance();
-        string strUrl = io.AddRequestParamToExistingUrl(Evtaria.Web.Helper.RequestParam.ReqParams.PolicyID, nPolicyId.ToString(), "PolicyAlertsEdit.aspx");
+        string strUrl = io.AddRequestParamToExistingUrl(Evtaria.Web.Helper.RequestParam.ReqParams.id, nPolicyId.ToString(), "PolicyAlertsEdit.aspx");
         if (!string.IsNullOrEmpty(strCompleteMessage))
             strUrl = io.AddRequestParamToExistingUrl(Evtaria.Web.Helper.RequestParam.ReqParams.CompleteMessage, strCompleteMessage, strUrl);
         return strUrl;

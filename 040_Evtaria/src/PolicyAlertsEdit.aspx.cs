@@ -331,7 +331,7 @@ public partial class pages_PolicyAlertsEdit : TabbedBasePage2, IPostBackEventHan
             // page's key, so postbacks keep editing the same policy even if the URL changes.
             if (!IsPostBack)
             {
-                int nCurrentId = WebIOHelper.GetInstance().GetRequestParamInt(RequestParam.ReqParams.PolicyID);
+                int nCurrentId = WebIOHelper.GetInstance().GetRequestParamInt(RequestParam.ReqParams.id);
                 SetStateInt(State.SessionKey + "CurrentID", nCurrentId);
                 return nCurrentId;
             }

@@ -635,7 +635,7 @@ public partial class controls_PolicyComposition : System.Web.UI.UserControl
               {
 
                 byte[] attachment = File.ReadAllBytes(physicalPath);
-                FileContentsDataManager.InsertAttachment(dataContext, attachment, physicalPath, virtualPath, FileContentTypes.XPath, nPolicyId);
+                FileContentsDataManager.InsertAttachment(dataContext, attachment, physicalPath, virtualPath, FileContentTypes.AttachmentPolicy, nPolicyId);
                 dataContext.SubmitChanges();
               }
             }

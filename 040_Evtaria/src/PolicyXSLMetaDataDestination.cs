@@ -352,18 +352,18 @@ public class PolicyXSLMetaDataDestination
                 iPriority, NotificationPriorities.Normal);
         }
 
-        this.AlertSeverity = AlertSeverities.Unknown;
+        this.AlertSeverity = AlertSeverities.UseFromEvent;
         iPriority = xslTransform.GetNodeIntValue(
                 "xsl:stylesheet/xsl:template/mm_message/mm_meta/item[@name=\"EAAlertSeverity\"]/value");
         if (iPriority >= 0)
         {
             this.AlertSeverity = EnumHelper.ParseToEnum(
-                iPriority, AlertSeverities.Unknown);
+                iPriority, AlertSeverities.UseFromEvent);
         }
 
         // A known severity overrides the stored notification priority by integer value, so
         // EANotificationPriority only counts when the severity is Unknown.
-        if (this.AlertSeverity != AlertSeverities.Unknown)
+        if (this.AlertSeverity != AlertSeverities.UseFromEvent)
         {
             this.NotificationPriority = EnumHelper.ParseToEnum(
                 (int)this.AlertSeverity, NotificationPriorities.Normal);
@@ -432,16 +432,16 @@ public class PolicyXSLMetaDataDestination
             "xsl:stylesheet/xsl:template/mm_message/mm_meta/item[@name=\"EARepeatNotificationsPerUser\"]/value");
         // A stored zero is read as DoNotUse. UseNagChannel only counts together with WithTimeout,
         // which mirrors how ToXsl writes these flags.
-        if (repeatNotifications == EARepeatNotifications.None)
+        if (repeatNotifications == EARepeatNotifications.Off)
         {
-            repeatNotifications = EARepeatNotifications.DoNotUse;
+            repeatNotifications = EARepeatNotifications.Off;
         }
 
         if ((repeatNotifications & EARepeatNotifications.WithTimeout) == EARepeatNotifications.WithTimeout)
         {
             this.RepeatChannelWithinAckTimeLimit = true;   
 
-            if ((repeatNotifications & EARepeatNotifications.UseNagChannel) == EARepeatNotifications.UseNagChannel)
+            if ((repeatNotifications & EARepeatNotifications.NagChannel) == EARepeatNotifications.NagChannel)
             {
                 this.UseNagChannel = true;
             }
@@ -519,18 +519,18 @@ public class PolicyXSLMetaDataDestination
             case PolicyDestinationTypes.Unknown:
                 addrType = PolicyAddressTypes.param;
                 break;
-            case PolicyDestinationTypes.Profile:
+            case PolicyDestinationTypes.User:
                 addrType = PolicyAddressTypes.user;
                 break;
-            case PolicyDestinationTypes.ServiceTeam:
-            case PolicyDestinationTypes.Team:
+            case PolicyDestinationTypes.EscalationChain:
+            case PolicyDestinationTypes.Group:
                 addrType = PolicyAddressTypes.team;
                 break;
-            case PolicyDestinationTypes.Feed:
+            case PolicyDestinationTypes.SubscriptionFeed:
                 addrType = PolicyAddressTypes.feed;
                 break;
-            case PolicyDestinationTypes.ServiceSchedule:
-            case PolicyDestinationTypes.Schedule:
+            case PolicyDestinationTypes.SuperEscalationChain:
+            case PolicyDestinationTypes.SuperGroup:
                 addrType = PolicyAddressTypes.schedule;
                 break;
             case PolicyDestinationTypes.CloudTeam:
@@ -663,7 +663,7 @@ public class PolicyXSLMetaDataDestination
     {
         this.DestinationID = 0;
         this.RecipientType = RecipientTypes.Unknown;
-        this.DestinationType = PolicyDestinationTypes.None;
+        this.DestinationType = PolicyDestinationTypes.Unknown;
         this.Destination = new XSLTransformItem<string>();
 
         // Script and remote action targets take their destination straight from the service
@@ -697,7 +697,7 @@ public class PolicyXSLMetaDataDestination
         if (nUserType >= 0)
         {
             this.RecipientType = EnumHelper.ParseToEnum(nUserType, RecipientTypes.Unknown);
-            this.DestinationType = EnumHelper.ParseToEnum(nUserType, PolicyDestinationTypes.None);
+            this.DestinationType = EnumHelper.ParseToEnum(nUserType, PolicyDestinationTypes.Unknown);
         }
         // Ist es eine Kompostionierte Route
         if (strDestination.ToLower().Contains("substring"))
@@ -750,7 +750,7 @@ public class PolicyXSLMetaDataDestination
             this.Destination.Value = this.Destination.EventParameter.DisplayName;
         }
 
-        if (this.DestinationType != PolicyDestinationTypes.None)
+        if (this.DestinationType != PolicyDestinationTypes.Unknown)
         {
             int nUserID = xslTransform.GetNodeIntValue(
                     "xsl:stylesheet/xsl:template/mm_message/mm_header/xsl:attribute[@name=\"userid_to\"]");
@@ -762,21 +762,21 @@ public class PolicyXSLMetaDataDestination
                 this.DestinationID = nUserID;
 
                 string strName = null;
-                if (this.DestinationType == PolicyDestinationTypes.Profile)
+                if (this.DestinationType == PolicyDestinationTypes.User)
                 {
                     strName = ProfileDataManager.GetProfileName(nUserID);
                 }
-                else if (this.DestinationType == PolicyDestinationTypes.Feed)
+                else if (this.DestinationType == PolicyDestinationTypes.SubscriptionFeed)
                 {
                     strName = SubscriptionsDataManager.GetSubscriptionTagName(nUserID);
                 }
-                else if (this.DestinationType == PolicyDestinationTypes.ServiceSchedule
-                    || this.DestinationType == PolicyDestinationTypes.Schedule)
+                else if (this.DestinationType == PolicyDestinationTypes.SuperEscalationChain
+                    || this.DestinationType == PolicyDestinationTypes.SuperGroup)
                 {
                     strName = ScheduleDataManager.GetScheduleName(nUserID);
                 }
-                else if (this.DestinationType == PolicyDestinationTypes.Team
-                    || this.DestinationType == PolicyDestinationTypes.ServiceTeam)
+                else if (this.DestinationType == PolicyDestinationTypes.Group
+                    || this.DestinationType == PolicyDestinationTypes.EscalationChain)
                 {
                     strName = ServiceTeamDataManager.GetServiceTeamName(nUserID);
                 }
@@ -823,12 +823,12 @@ public class PolicyXSLMetaDataDestination
                 if ((nID = ProfileDataManager.GetProfileId(this.Destination.Value)) > 0)
                 {
                     this.RecipientType = RecipientTypes.User;
-                    this.DestinationType = PolicyDestinationTypes.Profile;
+                    this.DestinationType = PolicyDestinationTypes.User;
                 }
                 else if ((nID = SubscriptionsDataManager.GetSubscriptionTagId(this.Destination.Value)) > 0)
                 {
-                    this.RecipientType = RecipientTypes.Feed;
-                    this.DestinationType = PolicyDestinationTypes.Feed;
+                    this.RecipientType = RecipientTypes.SubscriptionFeed;
+                    this.DestinationType = PolicyDestinationTypes.SubscriptionFeed;
                 }
                 else
                 {
@@ -841,13 +841,13 @@ public class PolicyXSLMetaDataDestination
                         if ((recpTeam.Options & (int)ServiceTeamServiceFlags.UserTeam)
                             == (int)ServiceTeamServiceFlags.UserTeam)
                         {
-                            this.RecipientType = RecipientTypes.Team;
-                            this.DestinationType = PolicyDestinationTypes.Team;
+                            this.RecipientType = RecipientTypes.Group;
+                            this.DestinationType = PolicyDestinationTypes.Group;
                         }
                         else
                         {
-                            this.RecipientType = RecipientTypes.ServiceTeam;
-                            this.DestinationType = PolicyDestinationTypes.ServiceTeam;
+                            this.RecipientType = RecipientTypes.EscalationChain;
+                            this.DestinationType = PolicyDestinationTypes.EscalationChain;
                         }
                     }
                     else
@@ -862,13 +862,13 @@ public class PolicyXSLMetaDataDestination
                             // with the flag maps to ServiceSchedule.
                             if ((recpSchedule.Options & (int)ScheduleOptionFlags.UserSchedule) == 0)
                             {
-                                this.RecipientType = RecipientTypes.Schedule;
-                                this.DestinationType = PolicyDestinationTypes.Schedule;
+                                this.RecipientType = RecipientTypes.SuperGroup;
+                                this.DestinationType = PolicyDestinationTypes.SuperGroup;
                             }
                             else
                             {
-                                this.RecipientType = RecipientTypes.ServiceSchedule;
-                                this.DestinationType = PolicyDestinationTypes.ServiceSchedule;
+                                this.RecipientType = RecipientTypes.SuperEscalationChain;
+                                this.DestinationType = PolicyDestinationTypes.SuperEscalationChain;
                             }
                         }
                         else 
@@ -1065,7 +1065,7 @@ public class PolicyXSLMetaDataDestination
         // ***************************************************
         // * NOTIFICATION PRIORITY
 
-        if (this.WorkflowType == RecipientTypes.Feed || this.PolicyXSLMetaData.OnlyBasicMessagesAllowed)
+        if (this.WorkflowType == RecipientTypes.SubscriptionFeed || this.PolicyXSLMetaData.OnlyBasicMessagesAllowed)
         {
             transformXsl.AddNodeRecursive(
                 "xsl:stylesheet/xsl:template/mm_message/mm_header/xsl:attribute[@name=\"priority\"]",
@@ -1136,12 +1136,12 @@ public class PolicyXSLMetaDataDestination
                    "xsl:stylesheet/xsl:template/mm_message/mm_meta/item[@name=\"EAMaxReIterations\"]/value",
                    MaxReIterations.ToString());
 
-            var repeatNotifications = EARepeatNotifications.DoNotUse;
+            var repeatNotifications = EARepeatNotifications.Off;
             if (this.RepeatChannelWithinAckTimeLimit)
             {
                 repeatNotifications |= EARepeatNotifications.WithTimeout;
                 if (this.UseNagChannel)
-                    repeatNotifications |= EARepeatNotifications.UseNagChannel;
+                    repeatNotifications |= EARepeatNotifications.NagChannel;
             }
             transformXsl.AddNodeRecursive(
                 "xsl:stylesheet/xsl:template/mm_message/mm_meta/item[@name=\"EARepeatNotificationsPerUser\"]/value",
@@ -1177,7 +1177,7 @@ public class PolicyXSLMetaDataDestination
         // For team and service schedule steps, Unbestimmt writes the delivery-based pair,
         // OnAckPercent writes the acknowledgement pair, and any other action writes the fixed pair
         // 0 percent / 1 recipient, matching Earliest.
-        if (this.WorkflowType == RecipientTypes.Team || this.WorkflowType == RecipientTypes.ServiceSchedule)
+        if (this.WorkflowType == RecipientTypes.Group || this.WorkflowType == RecipientTypes.SuperEscalationChain)
         {
             if (this.BroadcastWorkflowAction == WorkflowActionsBroadcast.Unbestimmt)
             {
@@ -1214,7 +1214,7 @@ public class PolicyXSLMetaDataDestination
                 "xsl:stylesheet/xsl:template/mm_message/mm_meta/item[@name=\"EABroadcastOptions\"]/value",
                 ((int)this.BroadcastOptions).ToString());
         }
-        else if (this.WorkflowType == RecipientTypes.Feed)
+        else if (this.WorkflowType == RecipientTypes.SubscriptionFeed)
         {
             transformXsl.AddNodeRecursive(
                 "xsl:stylesheet/xsl:template/mm_message/mm_meta/item[@name=\"EABroadcastDelPercent\"]/value",
@@ -1238,7 +1238,7 @@ public class PolicyXSLMetaDataDestination
         // ***************************************************
         // * ESCALATION OPTIONS
 
-        if (this.WorkflowType == RecipientTypes.Schedule || this.WorkflowType == RecipientTypes.ServiceSchedule)
+        if (this.WorkflowType == RecipientTypes.SuperGroup || this.WorkflowType == RecipientTypes.SuperEscalationChain)
         {
             transformXsl.AddNodeRecursive(
                 "xsl:stylesheet/xsl:template/mm_message/mm_meta/item[@name=\"EAMultiTeamScheduleOptions\"]/value",

@@ -610,7 +610,7 @@ public class PublicDNSManager
             PublicPortalUrl = EnsureWebAppUrl()
         }, true);
 
-        if (status.Status == Evtaria.Models.CallStatuses.Failure)
+        if (status.Status == Evtaria.Models.CallStatuses.Error)
             throw new WebPortalException(status.GetStatusDescription());
     }
 
@@ -619,7 +619,7 @@ public class PublicDNSManager
     {
         var status = OperationsModuleManager.SetHttpsBindingInIIS(strPublicDNS, null, false);
 
-        if (status.Status == Evtaria.Models.CallStatuses.Failure)
+        if (status.Status == Evtaria.Models.CallStatuses.Error)
             throw new WebPortalException(status.GetStatusDescription());
     }
 

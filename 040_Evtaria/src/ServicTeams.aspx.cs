@@ -1180,7 +1180,7 @@ public class ServiceTeams : ServiceTeamsPage, IPostBackEventHandler
 			}
 			catch (Exception exc)
 			{
-				throw new WebUIException(WebUIException.MMErrors.Unknown, exc);
+				throw new WebUIException(WebUIException.MMErrors.NoSpecific, exc);
 			}
 		}
 		catch (WebUIException exc)

@@ -153,7 +153,7 @@ public partial class pages_SubscriptionUsers :
             }
             catch (Exception ex)
             {
-                WebUIException webUIEx = new WebUIException(WebUIException.MMErrors.Unknown, ex);
+                WebUIException webUIEx = new WebUIException(WebUIException.MMErrors.NoSpecific, ex);
                 throw webUIEx;
             }
         }
@@ -186,7 +186,7 @@ public partial class pages_SubscriptionUsers :
             }
             catch (Exception ex)
             {
-                WebUIException webUIEx = new WebUIException(WebUIException.MMErrors.Unknown, ex);
+                WebUIException webUIEx = new WebUIException(WebUIException.MMErrors.NoSpecific, ex);
                 throw webUIEx;
             }
         }
@@ -382,7 +382,7 @@ public partial class pages_SubscriptionUsers :
             }
             catch (Exception ex)
             {
-                WebUIException webUIEx = new WebUIException(WebUIException.MMErrors.Unknown, ex);
+                WebUIException webUIEx = new WebUIException(WebUIException.MMErrors.NoSpecific, ex);
                 throw webUIEx;
             }
         }
@@ -459,7 +459,7 @@ public partial class pages_SubscriptionUsers :
             }
             catch (Exception ex)
             {
-                WebUIException webUIEx = new WebUIException(WebUIException.MMErrors.Unknown, ex);
+                WebUIException webUIEx = new WebUIException(WebUIException.MMErrors.NoSpecific, ex);
                 throw webUIEx;
             }
         }
@@ -480,7 +480,7 @@ public partial class pages_SubscriptionUsers :
         int iRow = 0;
 
         // 1) Checkbox
-        iRow = tableRow.Cells.Add(new TableCell());
+        tableRow.Cells.Add(new TableCell()); iRow = tableRow.Cells.Count - 1;
         CheckBox checkboxAddOn = new CheckBox();
         // The space-separated ID format must match what OnActionDelete parses back from the form
         // key.
@@ -505,13 +505,13 @@ public partial class pages_SubscriptionUsers :
         {
             List<RequestParam> listRequestParams_Details = new List<RequestParam>();
             listRequestParams_Details.Add(new RequestParam(RequestParam.ReqParams.action, StandardPageActions.edit.ToString()));
-            listRequestParams_Details.Add(new RequestParam(RequestParam.ReqParams.RecordID, user.Id.ToString()));
+            listRequestParams_Details.Add(new RequestParam(RequestParam.ReqParams.id, user.Id.ToString()));
             strLinkEditUser = WebIOHelper.GetInstance().GetCompiledRequestUrl(listRequestParams_Details);
         }
 
         // Name
         TableCell tc0 = new TableCell();
-        iRow = tableRow.Cells.Add(tc0);
+        tableRow.Cells.Add(tc0); iRow = tableRow.Cells.Count - 1;
 
         // The full name is preferred and the login name is the fallback. The search text is used
         // to highlight matches and to encode the output.
@@ -544,7 +544,7 @@ public partial class pages_SubscriptionUsers :
         tc0.Controls.Add(pNamePanel);
 
         // 3) Description
-        iRow = tableRow.Cells.Add(new TableCell());
+        tableRow.Cells.Add(new TableCell()); iRow = tableRow.Cells.Count - 1;
 
         tableRow.Cells[iRow].Text = StringFormatter.GetDisplayText(user.Description, m_webSearchPanelSubscriptionUsers.SearchPanel.SearchText);
 
@@ -559,16 +559,16 @@ public partial class pages_SubscriptionUsers :
         tableRowHeading = new TableRow();
         tableRowHeading.CssClass = CSS_CLASS_TABLE_ROW_HEADER;
 
-        iCell = tableRowHeading.Cells.Add(new TableCell());
+        tableRowHeading.Cells.Add(new TableCell()); iCell = tableRowHeading.Cells.Count - 1;
         // The fixed width keeps the checkbox column narrow. Without it the column is stretched to
         // a much larger width.
         tableRowHeading.Cells[iCell].Style.Add(HtmlTextWriterStyle.Width, "14px");  // to fit the width of the checkbox in the cell (all the table look a lot better like this - without the 'width' the table is 270px and that makes no sense)
 
-        iCell = tableRowHeading.Cells.Add(new TableCell());
+        tableRowHeading.Cells.Add(new TableCell()); iCell = tableRowHeading.Cells.Count - 1;
         tableRowHeading.Cells[iCell].Text = StringTable.PROFILE_PROPERTY_FULLNAME;
         tableRowHeading.Cells[iCell].Style.Add(HtmlTextWriterStyle.Width, "280px");
 
-        iCell = tableRowHeading.Cells.Add(new TableCell());
+        tableRowHeading.Cells.Add(new TableCell()); iCell = tableRowHeading.Cells.Count - 1;
         tableRowHeading.Cells[iCell].Text = StringTable.PAGE_TABLEHEADERS_DESCRIPTION;
 
         this.m_mmTableUsers.AddRow(tableRowHeading, true);
@@ -646,7 +646,7 @@ public partial class pages_SubscriptionUsers :
             this.TabControl.Tabs.Add(TabFeeds);
             this.TabControl.FireEventHandlers();
 
-            int? iSelectTabIndex = UrlManager.GetQueryIntIfGET(RequestParam.ReqParams.SelectTabIndex);
+            int? iSelectTabIndex = UrlManager.GetQueryIntIfGET(RequestParam.ReqParams.selectedTab);
             // A tab index from the query string is accepted only on GET and only within 0 to
             // Tabs.Count - 1.
             if (iSelectTabIndex != null && iSelectTabIndex.Value > -1 && iSelectTabIndex.Value < this.TabControl.Tabs.Count)
@@ -1670,8 +1670,8 @@ public partial class pages_SubscriptionUsers :
 
                     List<RequestParam> listRequestParams = new List<RequestParam>();
                     listRequestParams.Add(new RequestParam(RequestParam.ReqParams.action, StandardPageActions.edit.ToString()));
-                    listRequestParams.Add(new RequestParam(RequestParam.ReqParams.RecordID, iRecord.ToString()));
-                    listRequestParams.Add(new RequestParam(RequestParam.ReqParams.RecordAccess, @"added"));
+                    listRequestParams.Add(new RequestParam(RequestParam.ReqParams.id, iRecord.ToString()));
+                    listRequestParams.Add(new RequestParam(RequestParam.ReqParams.subaction, @"added"));
                     string strNewUrl = WebIOHelper.GetInstance().GetCompiledRequestUrl(listRequestParams);
 
                     if (bRedirectToOverview)
@@ -1709,7 +1709,7 @@ public partial class pages_SubscriptionUsers :
             }
             catch (Exception ex)
             {
-                WebUIException webUIEx = new WebUIException(WebUIException.MMErrors.Unknown, ex);
+                WebUIException webUIEx = new WebUIException(WebUIException.MMErrors.NoSpecific, ex);
                 throw webUIEx;
             }
         }   // try
@@ -1789,7 +1789,7 @@ public partial class pages_SubscriptionUsers :
             }
             catch (Evtaria.Web.Security.EnterpriseAlert.AuthenticationException authEx)
             {
-                WebUIException webUIEx = new WebUIException(WebUIException.MMErrors.Unknown, authEx);
+                WebUIException webUIEx = new WebUIException(WebUIException.MMErrors.NoSpecific, authEx);
                 throw webUIEx;
             }
             catch (Evtaria.Web.Security.SecurityException secEx)
@@ -1816,7 +1816,7 @@ public partial class pages_SubscriptionUsers :
             }
             catch (Exception ex)
             {
-                WebUIException webUIEx = new WebUIException(WebUIException.MMErrors.Unknown, ex);
+                WebUIException webUIEx = new WebUIException(WebUIException.MMErrors.NoSpecific, ex);
                 throw webUIEx;
             }
         }   // try
@@ -2099,7 +2099,7 @@ public partial class pages_SubscriptionUsers :
                 this.textDescription.Text = m_currentUser.Description;
                 this.textAddress.Text = m_currentUser.Address;
 
-                int request_tap_index = WebIOHelper.GetInstance().GetRequestParamInt(RequestParam.ReqParams.SelectTabIndex);
+                int request_tap_index = WebIOHelper.GetInstance().GetRequestParamInt(RequestParam.ReqParams.selectedTab);
 
                 // A positive index comes from the query string. Tab 0 is already the default.
                 if (request_tap_index > 0)
@@ -2808,7 +2808,7 @@ public partial class pages_SubscriptionUsers :
             }
             catch (Exception Ex)
             {
-                WebUIException webUIEx = new WebUIException(WebUIException.MMErrors.Unknown, Ex);
+                WebUIException webUIEx = new WebUIException(WebUIException.MMErrors.NoSpecific, Ex);
                 throw webUIEx;
             }
         }

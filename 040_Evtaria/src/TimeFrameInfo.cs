@@ -202,10 +202,8 @@ public class TimeFrameInfo
 
           return true;
         }
-
-        return false;
       }
-      else if (dayStart2 >= dayStart1 && dayEnd2 <= dayEnd1)
+      if (dayStart2 >= dayStart1 && dayEnd2 <= dayEnd1)
       {
         if (tfInfo.TimeStart.CompareTo(this.TimeStart) >= 0 &&
             tfInfo.TimeEnd.CompareTo(this.TimeEnd) <= 0)

@@ -274,7 +274,7 @@ public partial class Users : UsersPage
 
         // This is true only when the operator edits their own record without Global scope. It is
         // passed to the data layer to restrict which subscriptions may be removed.
-        var hasNotTheRightToUnsubscribeAwkwardSubscriptions = !(maxAllowedUserScope == ScopeTypes.Global) &&
+        var hasNotTheRightToUnsubscribeAwkwardSubscriptions = !(maxAllowedUserScope == ScopeTypes.System) &&
                                                               (user.EntityType == m_User.EntityType &&
                                                                user.Id == m_User.Id);
 

@@ -238,7 +238,7 @@ public partial class Users : UsersPage
             }
             catch (Exception exc)
             {
-                throw new WebUIException(WebUIException.MMErrors.UnexpectedError, exc);
+                throw new WebUIException(WebUIException.MMErrors.InternalError, exc);
             }
         }
         catch (WebUIException exc)
@@ -265,7 +265,7 @@ public partial class Users : UsersPage
         int iCell = 0;
 
         //cell selection
-        iCell = myRow.Cells.Add(new TableCell());
+        myRow.Cells.Add(new TableCell()); iCell = myRow.Cells.Count - 1;
 
         CheckBox chk = new CheckBox();
         chk.ID = "chk_TableItem " + userInfo.Id;
@@ -280,7 +280,7 @@ public partial class Users : UsersPage
         myRow.Cells[iCell].Controls.Add(chk);
 
         TableCell cell = new TableCell();
-        iCell = myRow.Cells.Add(cell);
+        myRow.Cells.Add(cell); iCell = myRow.Cells.Count - 1;
 
         Panel panel = new Panel();
         panel.CssClass = "gridActivityIndicator icon8";
@@ -329,12 +329,12 @@ public partial class Users : UsersPage
         cell.Controls.Add(panel);
 
         // roles
-        iCell = myRow.Cells.Add(new TableCell());
+        myRow.Cells.Add(new TableCell()); iCell = myRow.Cells.Count - 1;
         myRow.Cells[iCell].Text =
             StringFormatter.GetDisplayText(string.Join(",", userInfo.Roles.Select(r => r.Name).ToArray()));
 
         // description
-        iCell = myRow.Cells.Add(new TableCell());
+        myRow.Cells.Add(new TableCell()); iCell = myRow.Cells.Count - 1;
         myRow.Cells[iCell].Text = StringFormatter.GetDisplayText(userInfo.Description);
 
         m_mmTableUsers.AddRow(myRow, true, true);
@@ -349,20 +349,20 @@ public partial class Users : UsersPage
         myRow = new TableRow();
         myRow.CssClass = CSS_CLASS_TABLE_ROW_HEADER;
 
-        iCell = myRow.Cells.Add(new TableCell());
+        myRow.Cells.Add(new TableCell()); iCell = myRow.Cells.Count - 1;
         // The header widths must match the cell order in AddOverviewTableRow: checkbox, name with
         // status, roles, description.
         myRow.Cells[iCell].Style.Add(HtmlTextWriterStyle.Width, "14px");
 
-        iCell = myRow.Cells.Add(new TableCell());
+        myRow.Cells.Add(new TableCell()); iCell = myRow.Cells.Count - 1;
         myRow.Cells[iCell].Text = Resources.StringTable.PAGE_TABLEHEADERS_NAME;
         myRow.Cells[iCell].Style.Add(HtmlTextWriterStyle.Width, "160px");
 
-        iCell = myRow.Cells.Add(new TableCell());
+        myRow.Cells.Add(new TableCell()); iCell = myRow.Cells.Count - 1;
         myRow.Cells[iCell].Text = Resources.StringTable.PAGE_TABLEHEADERS_ROLE;
         myRow.Cells[iCell].Style.Add(HtmlTextWriterStyle.Width, "220px");
 
-        iCell = myRow.Cells.Add(new TableCell());
+        myRow.Cells.Add(new TableCell()); iCell = myRow.Cells.Count - 1;
         myRow.Cells[iCell].Text = Resources.StringTable.PAGE_TABLEHEADERS_DESCRIPTION;
 
         m_mmTableUsers.AddRow(myRow, true);
@@ -480,7 +480,7 @@ public partial class Users : UsersPage
                     "An unexcepted error occurred while initializing the page '{0}'. Exception: {1}",
                     Request.Url,
                     Logger.FormatExceptionLogString(exc));
-                throw new WebUIException(WebUIException.MMErrors.UnexpectedError, exc);
+                throw new WebUIException(WebUIException.MMErrors.InternalError, exc);
             }
         }
         // Is thrown by the server.transfer() functions
@@ -590,7 +590,7 @@ public partial class Users : UsersPage
             int? tabIndex;
             // The requested tab index is only applied when it lies inside the tabs added above, so
             // a stale index for a hidden tab is ignored.
-            if ((tabIndex = UrlManager.GetQueryIntIfGET(RequestParam.ReqParams.tabIndex)) != null
+            if ((tabIndex = UrlManager.GetQueryIntIfGET(RequestParam.ReqParams.selectedTab)) != null
                 && tabIndex > -1 && tabIndex < TabControl.Tabs.Count)
             {
                 TabControl.SelectedTabIndex = (int)tabIndex;

@@ -758,7 +758,7 @@ public partial class Users : UsersPage
             }
             catch (Exception ex)
             {
-                throw new WebUIException(WebUIException.MMErrors.Unknown, ex);
+                throw new WebUIException(WebUIException.MMErrors.NoSpecific, ex);
             }
         }
         catch (WebUIException ex)

@@ -657,7 +657,7 @@ public partial class ConfigADPage : BasePageSlim
                 if (principal != null)
                 {
                     var currentAuthenticationType = principal.AuthType;
-                    if (currentAuthenticationType == Evtaria.Web.Security.EnterpriseAlert.MMPrincipal.AuthenticationType.ActiveDirectory && mode == AuthenticationModes.Active_Directory ||
+                    if (currentAuthenticationType == Evtaria.Web.Security.EnterpriseAlert.MMPrincipal.AuthenticationType.ActiveDirectory && mode == AuthenticationModes.Windows ||
                         currentAuthenticationType == Evtaria.Web.Security.EnterpriseAlert.MMPrincipal.AuthenticationType.Custom && mode == AuthenticationModes.None)
                     {
                         strRedirectUrl = null;

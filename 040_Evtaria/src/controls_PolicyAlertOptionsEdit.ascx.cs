@@ -423,17 +423,17 @@ public partial class controls_PolicyAlertOptionsEdit : UserControl
     {
         get
         {
-            if (this.SelectedProvider != null && (this.SelectedProvider.ProviderOptions & EventProviderOptions.UseEventSeverityOption) != 0)
+            if (this.SelectedProvider != null && (this.SelectedProvider.ProviderOptions & EventProviderOptions.EventSeveritySupported) != 0)
             {
-                return AlertSeverities.Default;
+                return AlertSeverities.UseFromEvent;
             }
-            else if (this.PolicyXsl != null && this.PolicyXslDestination.WorkflowType == RecipientTypes.Feed)
+            else if (this.PolicyXsl != null && this.PolicyXslDestination.WorkflowType == RecipientTypes.SubscriptionFeed)
             {
                 return AlertSeverities.Low;
             }
             else
             {
-                return AlertSeverities.Normal;
+                return AlertSeverities.Major;
             }
         }
     }
@@ -663,7 +663,7 @@ public partial class controls_PolicyAlertOptionsEdit : UserControl
         if (provider != null)
         {
             //set query cache id to: alert policy destination ? policy id : callout destination ? callout id : others ? null;
-            int? queryCacheId = provider.ProviderType == EventProviderTypes.Callout ? this.CalloutId : this.Policy?.ID;
+            int? queryCacheId = provider.ProviderType == EventProviderTypes.EmergencyCallouts ? this.CalloutId : this.Policy?.ID;
             PolicyUIManager.InitControls_Address_Destination(this.m_alertDestinationSelectionControl, provider, this.SelectedEventTypeId, queryCacheId);
             this.InitControls_Address_Originator(provider);
 
@@ -739,16 +739,16 @@ public partial class controls_PolicyAlertOptionsEdit : UserControl
         {
             m_severitySelectionControl.Items.AddRange(new List<PopupSelection.TreeListItem>
             {
-                new PopupSelection.TreeListItem(Resources.StringTable.ALERT_SEVERITY_USE_EVENT_SEVERITY, ((int)AlertSeverities.Default).ToString(), true, Evtaria.Web.UI.Alerts.AlertManager.GetAlertSeverityImageUrl(AlertSeverities.Default)),
+                new PopupSelection.TreeListItem(Resources.StringTable.ALERT_SEVERITY_USE_EVENT_SEVERITY, ((int)AlertSeverities.UseFromEvent).ToString(), true, Evtaria.Web.UI.Alerts.AlertManager.GetAlertSeverityImageUrl(AlertSeverities.UseFromEvent)),
                 new PopupSelection.TreeListItem(Resources.StringTable.ALERT_SEVERITY_CRITICAL, ((int)AlertSeverities.Critical).ToString(), true, Evtaria.Web.UI.Alerts.AlertManager.GetAlertSeverityImageUrl(AlertSeverities.Critical)),
-                new PopupSelection.TreeListItem(Resources.StringTable.ALERT_SEVERITY_MAJOR, ((int)AlertSeverities.Normal).ToString(), true, Evtaria.Web.UI.Alerts.AlertManager.GetAlertSeverityImageUrl(AlertSeverities.Normal)),
+                new PopupSelection.TreeListItem(Resources.StringTable.ALERT_SEVERITY_MAJOR, ((int)AlertSeverities.Major).ToString(), true, Evtaria.Web.UI.Alerts.AlertManager.GetAlertSeverityImageUrl(AlertSeverities.Major)),
                 new PopupSelection.TreeListItem(Resources.StringTable.ALERT_SEVERITY_LOW, ((int)AlertSeverities.Low).ToString(), true, Evtaria.Web.UI.Alerts.AlertManager.GetAlertSeverityImageUrl(AlertSeverities.Low))
             });
         }
 
         // The "use event severity" item stays in the list but is shown only when the provider
         // supports event severity.
-        this.m_severitySelectionControl.Items[0].Visible = (provider != null && (provider.ProviderOptions & EventProviderOptions.UseEventSeverityOption) == EventProviderOptions.UseEventSeverityOption);
+        this.m_severitySelectionControl.Items[0].Visible = (provider != null && (provider.ProviderOptions & EventProviderOptions.EventSeveritySupported) == EventProviderOptions.EventSeveritySupported);
     }
 
     private void InitControls_NotificationChannels(EventProvider provider, PolicyProcedures policyProcedure)
@@ -1266,9 +1266,9 @@ public partial class controls_PolicyAlertOptionsEdit : UserControl
         if (this.SelectedPolicyAlertType == PolicyAlertTypes.Custom)
             destinationType = PolicyDestinationTypes.Custom;
         else if (this.m_alertDestinationSelectionControl.SelectedPolicyAddressType == PolicyAddressTypes.param)
-            destinationType = PolicyDestinationTypes.Parameter;
+            destinationType = PolicyDestinationTypes.EventParam;
         this.PolicyXslDestination.SetDestination(destinationType, m_alertDestinationSelectionControl.GetPolicyAddress());
-        if (this.PolicyXslDestination.DestinationType == PolicyDestinationTypes.Team)
+        if (this.PolicyXslDestination.DestinationType == PolicyDestinationTypes.Group)
         {
             // The reserved "all teams" names are stored with the fixed id -2 instead of being
             // looked up. The name match ignores case.
@@ -1287,7 +1287,7 @@ public partial class controls_PolicyAlertOptionsEdit : UserControl
         }
         // CloudTeam and JALROLIO destinations always go to the Jalrolio media type and ignore the
         // channel picker.
-        this.PolicyXslDestination.ServiceTo = this.PolicyXslDestination.DestinationType != PolicyDestinationTypes.CloudTeam && this.PolicyXslDestination.WorkflowType != RecipientTypes.jalrolio ? PolicyUIManager.GetChannelServiceTo(this.m_channelSelectionControl) : MediaTypes.Jalrolio.ToString();
+        this.PolicyXslDestination.ServiceTo = this.PolicyXslDestination.DestinationType != PolicyDestinationTypes.CloudTeam && this.PolicyXslDestination.WorkflowType != RecipientTypes.jalrolio ? PolicyUIManager.GetChannelServiceTo(this.m_channelSelectionControl) : MediaTypes.SIGNL.ToString();
 
         //for to send originator
         if (PolicyXslDestination.WorkflowType == RecipientTypes.eventsource)
@@ -1310,7 +1310,7 @@ public partial class controls_PolicyAlertOptionsEdit : UserControl
         PolicyXslDestination.AcknowledgementTimeout = -1; //init to -1
         switch (PolicyXslDestination.WorkflowType)
         {
-            case RecipientTypes.Feed:
+            case RecipientTypes.SubscriptionFeed:
                 this.PolicyXslDestination.AlertSeverity = this.SelectedSeverity;
                 break;
 
@@ -1395,7 +1395,7 @@ public partial class controls_PolicyAlertOptionsEdit : UserControl
             // option.
             PolicyXslDestination.SetBroadcastWorkflow((WorkflowActionsBroadcast)this.SelectedWorkflow, this.SelectedBroadcastRequirementValue ?? 0, broadcastOptions);
         }
-        else if (PolicyXslDestination.WorkflowType == RecipientTypes.Feed)
+        else if (PolicyXslDestination.WorkflowType == RecipientTypes.SubscriptionFeed)
         {
             PolicyXslDestination.SetFeedWorkflow(this.SelectedBroadcastRequirementValue ?? 0, this.BroadcastRequirementTypeSet);
         }
@@ -1574,9 +1574,9 @@ public partial class controls_PolicyAlertOptionsEdit : UserControl
         // A stored "use event severity" value is only meaningful when the provider offers that
         // option. Otherwise the stored notification priority is reused as the severity. This
         // relies on the two enums sharing integer values, with Normal as the fallback.
-        if (severity == AlertSeverities.Default && (this.SelectedProvider == null || (this.SelectedProvider.ProviderOptions & EventProviderOptions.UseEventSeverityOption) == 0))
+        if (severity == AlertSeverities.UseFromEvent && (this.SelectedProvider == null || (this.SelectedProvider.ProviderOptions & EventProviderOptions.EventSeveritySupported) == 0))
         {
-            severity = EnumHelper.ConvertEnum<AlertSeverities>((int?)(int)PolicyXslDestination.NotificationPriority, AlertSeverities.Normal);
+            severity = EnumHelper.ConvertEnum<AlertSeverities>((int?)(int)PolicyXslDestination.NotificationPriority, AlertSeverities.Major);
         }
 
         if (PolicyXslDestination.WorkflowType != RecipientTypes.eventsource)
@@ -1678,7 +1678,7 @@ public partial class controls_PolicyAlertOptionsEdit : UserControl
         // stops SetDefaultBroadcastPercent from replacing it with the global default. A stored -1
         // leaves the box at 0 and the value unset, so the default still applies.
         this.BroadcastRequirementValueSet = null;
-        if (PolicyXslDestination.WorkflowType == RecipientTypes.broadcast || PolicyXslDestination.WorkflowType == RecipientTypes.CloudTeam || PolicyXslDestination.WorkflowType == RecipientTypes.Feed)
+        if (PolicyXslDestination.WorkflowType == RecipientTypes.broadcast || PolicyXslDestination.WorkflowType == RecipientTypes.CloudTeam || PolicyXslDestination.WorkflowType == RecipientTypes.SubscriptionFeed)
         {
             if ((PolicyXslDestination.BroadcastOptions & EABroadcastOptions.UseTotalNumbersForMinDeliveriesAndAcks) == 0)
             {
@@ -1857,7 +1857,7 @@ public partial class controls_PolicyAlertOptionsEdit : UserControl
     public void NotifyOnEventProviderChanged()
     {
         //set query cache id to: alert policy destination ? policy id : callout destination ? callout id : others ? null;
-        int? queryCacheId = this.SelectedProvider.ProviderType == EventProviderTypes.Callout ? this.CalloutId : this.Policy?.ID;
+        int? queryCacheId = this.SelectedProvider.ProviderType == EventProviderTypes.EmergencyCallouts ? this.CalloutId : this.Policy?.ID;
         PolicyUIManager.InitControls_Adress_ClearEventParameters(this.m_alertDestinationSelectionControl);
         PolicyUIManager.InitControls_Address_Destination(this.m_alertDestinationSelectionControl, this.SelectedProvider, this.SelectedEventTypeId, queryCacheId);
 
@@ -1890,9 +1890,9 @@ public partial class controls_PolicyAlertOptionsEdit : UserControl
         if (this.PolicyXsl != null)
         {
             var severity = this.PolicyXslDestination.AlertSeverity;
-            if (severity == AlertSeverities.Default && (this.SelectedProvider == null || (this.SelectedProvider.ProviderOptions & EventProviderOptions.UseEventSeverityOption) == 0))
+            if (severity == AlertSeverities.UseFromEvent && (this.SelectedProvider == null || (this.SelectedProvider.ProviderOptions & EventProviderOptions.EventSeveritySupported) == 0))
             {
-                severity = EnumHelper.ParseToEnum<AlertSeverities>((int?)(int)this.PolicyXslDestination.NotificationPriority, AlertSeverities.Normal);
+                severity = EnumHelper.ParseToEnum<AlertSeverities>((int?)(int)this.PolicyXslDestination.NotificationPriority, AlertSeverities.Major);
             }
 
             this.m_severitySelectionControl.SelectedValue = ((int)severity).ToString();

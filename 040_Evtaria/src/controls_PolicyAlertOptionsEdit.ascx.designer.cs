@@ -64,7 +64,7 @@ public partial class controls_PolicyAlertOptionsEdit
     protected global::System.Web.UI.WebControls.TextBox m_txtSignlCategory;
     protected global::System.Web.UI.WebControls.TextBox m_txtUserAckTimeout;
     protected global::AjaxControlToolkit.TextBoxWatermarkExtender m_txtUserAckTimeout_Watermark;
-    protected global::Evtaria.Web.UI.Controls.Validators.GroupedFieldValidator m_validatorRepeatMaxIterations;
+    protected global::System.Web.UI.WebControls.CustomValidator m_validatorRepeatMaxIterations;
     protected global::System.Web.UI.WebControls.CustomValidator m_validatorValidDestination;
     protected global::Evtaria.Web.UI.Controls.PopupSelection.PopupControl m_workflowSelectionControl;
     protected global::System.Web.UI.HtmlControls.HtmlGenericControl m_divTimes;

@@ -123,8 +123,8 @@ public partial class CalloutsEditPage : Evtaria.Web.UI.DetailsPage, IPostBackEve
             get
             {
                 return Data != null
-                        ? Data.Policy.DestinationType.ParseToEnum(Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.Undefined)
-                    : Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.Undefined;
+                        ? Data.Policy.DestinationType.ParseToEnum(Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.Unknown)
+                    : Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.Unknown;
             }
         }
 
@@ -410,7 +410,7 @@ public partial class CalloutsEditPage : Evtaria.Web.UI.DetailsPage, IPostBackEve
             if (m_listPolicies == null)
             {
                 UserInfo userInfo = MMIdentity.UserInfo;
-                ScopeTypes? permissionScope = RoleManager.GetPermissionScope(userInfo, PermissionTypes.CalloutManagement);
+                ScopeTypes? permissionScope = RoleManager.GetPermissionScope(userInfo, PermissionTypes.EditCallout);
 
                 if ((Item != null) && (permissionScope != null))
                 {
@@ -444,7 +444,7 @@ public partial class CalloutsEditPage : Evtaria.Web.UI.DetailsPage, IPostBackEve
             if (CurrentID > 0 && m_item == null)
             {
                 UserInfo userInfo = MMIdentity.UserInfo;
-                ScopeTypes? nScopeType = RoleManager.GetPermissionScope(userInfo, PermissionTypes.CalloutManagement);
+                ScopeTypes? nScopeType = RoleManager.GetPermissionScope(userInfo, PermissionTypes.EditCallout);
 
                 m_item = (nScopeType != null) ? CalloutManager.GetCallout(userInfo, nScopeType.Value, CurrentID)
                     : null;
@@ -514,7 +514,7 @@ public partial class CalloutsEditPage : Evtaria.Web.UI.DetailsPage, IPostBackEve
     {
         get
         {
-            return new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.CalloutManagement, Scope = ScopeTypes.All } };
+            return new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.EditCallout, Scope = RoleManager.ANY_POSITIVE_SCOPE } };
         }
     }
 
@@ -621,7 +621,7 @@ public partial class CalloutsEditPage : Evtaria.Web.UI.DetailsPage, IPostBackEve
         if (Item != null)
         {
             UserInfo userInfo = MMIdentity.UserInfo;
-            ScopeTypes scopeType = RoleManager.GetUserScope(userInfo, PermissionTypes.CalloutManagement);
+            ScopeTypes scopeType = RoleManager.GetUserScope(userInfo, PermissionTypes.EditCallout);
             var callout = CalloutManager.GetCalloutInfo(userInfo, scopeType, Item);
             // The client JSON is built only on the first load or when the field is empty. Later
             // postbacks keep the client's unsaved edits.
@@ -951,7 +951,7 @@ public partial class CalloutsEditPage : Evtaria.Web.UI.DetailsPage, IPostBackEve
         }
 
         var userInfo = MMIdentity.Current.UserInfo;
-        var scopeType = Evtaria.Web.UI.Roles.RoleManager.GetUserScope(userInfo, Evtaria.Models.AccessControl.PermissionTypes.CalloutManagement);
+        var scopeType = Evtaria.Web.UI.Roles.RoleManager.GetUserScope(userInfo, Evtaria.Models.AccessControl.PermissionTypes.EditCallout);
 
         var calloutView = Evtaria.Web.UI.Callouts.CalloutManager.GetCallout(userInfo, scopeType, nId);
 
@@ -1253,7 +1253,7 @@ public partial class CalloutsEditPage : Evtaria.Web.UI.DetailsPage, IPostBackEve
             {
                 // A conference needs one acknowledgement in total to complete.
                 policyViewData.PolicyXSL.PrimaryDestination.SetBroadcastWorkflow(
-                            WorkflowActionsBroadcast.MinRequiredAcknowledgements,
+                            WorkflowActionsBroadcast.CloseAlertWhenMinAcksReceived,
                             1, options);
             }
             else if (procedure == PolicyProcedures.Broadcast)
@@ -1272,7 +1272,7 @@ public partial class CalloutsEditPage : Evtaria.Web.UI.DetailsPage, IPostBackEve
                         && options.HasFlag(EABroadcastOptions.UseTotalNumbersForMinDeliveriesAndAcks))))
                 {
                     //Only update if broadcast hasnt been set or type (total/percent changed.
-                    if (destination.BroadcastWorkflowAction == WorkflowActionsBroadcast.MinRequiredAcknowledgements)
+                    if (destination.BroadcastWorkflowAction == WorkflowActionsBroadcast.CloseAlertWhenMinAcksReceived)
                     {
                         if (AlertSettings.BroadcastMinRequiredAcknowledgementsType == BroadcastRequirements.TotalNumber)
                         {
@@ -1282,7 +1282,7 @@ public partial class CalloutsEditPage : Evtaria.Web.UI.DetailsPage, IPostBackEve
                         if (AlertSettings.BroadcastMinRequiredAcknowledgements.HasValue)
                         {
                             destination.SetBroadcastWorkflow(
-                                WorkflowActionsBroadcast.MinRequiredAcknowledgements,
+                                WorkflowActionsBroadcast.CloseAlertWhenMinAcksReceived,
                                 AlertSettings.BroadcastMinRequiredAcknowledgements.Value,
                                 options);
                         }
@@ -1297,7 +1297,7 @@ public partial class CalloutsEditPage : Evtaria.Web.UI.DetailsPage, IPostBackEve
                         if (AlertSettings.BroadcastMinRequiredDeliveries != null)
                         {
                             destination.SetBroadcastWorkflow(
-                                WorkflowActionsBroadcast.MinRequiredDeliveries,
+                                WorkflowActionsBroadcast.CloseAlertWhenMinDeliveriesConfirmed,
                                 AlertSettings.BroadcastMinRequiredDeliveries.Value,
                                 options);
                         }
@@ -1479,7 +1479,7 @@ public partial class CalloutsEditPage : Evtaria.Web.UI.DetailsPage, IPostBackEve
             // Callout provider belonging to this callout. Later steps dereference eventProvider,
             // so one must be found.
             eventProvider = eventProviders
-                .Where(ev => ev.ProviderType == EventProviderTypes.Callout && ev.ID == Item.EventProviderId)
+                .Where(ev => ev.ProviderType == EventProviderTypes.EmergencyCallouts && ev.ID == Item.EventProviderId)
                 .FirstOrDefault();
 
             if (eventProvider == null)
@@ -1488,7 +1488,7 @@ public partial class CalloutsEditPage : Evtaria.Web.UI.DetailsPage, IPostBackEve
                 if (eventProviders != null)
                 {
                     eventProvider = eventProviders
-                        .Where(ev => ev.ProviderType == EventProviderTypes.Callout && ev.ID == Item.EventProviderId)
+                        .Where(ev => ev.ProviderType == EventProviderTypes.EmergencyCallouts && ev.ID == Item.EventProviderId)
                         .FirstOrDefault();
                 }
             }
@@ -1503,26 +1503,26 @@ public partial class CalloutsEditPage : Evtaria.Web.UI.DetailsPage, IPostBackEve
 
         policyXslMetaData.Policy = policy;
 
-        var recipientType = RecipientTypes.NotSpecified;
+        var recipientType = RecipientTypes.Unknown;
         switch (destinationAddress.AddressType.Value)
         {
             case PolicyAddressTypes.user:
-                recipientType = RecipientTypes.RecipientUserId;
+                recipientType = RecipientTypes.User;
                 break;
             case PolicyAddressTypes.team:
-                recipientType = RecipientTypes.RecipientTeamId;
+                recipientType = RecipientTypes.Group;
                 break;
             case PolicyAddressTypes.schedule:
-                recipientType = RecipientTypes.RecipientScheduleId;
+                recipientType = RecipientTypes.SuperGroup;
                 break;
             case PolicyAddressTypes.feed:
-                recipientType = RecipientTypes.RecipientFeedId;
+                recipientType = RecipientTypes.SubscriptionFeed;
                 break;
             case PolicyAddressTypes.cloudteam:
-                recipientType = RecipientTypes.RecipientCloudTeamId;
+                recipientType = RecipientTypes.CloudTeam;
                 break;
             default:
-                recipientType = RecipientTypes.NotSpecified;
+                recipientType = RecipientTypes.Unknown;
                 break;
         }
 
@@ -1545,8 +1545,8 @@ public partial class CalloutsEditPage : Evtaria.Web.UI.DetailsPage, IPostBackEve
         // A new recipient starts on the FF channel, with standard priority, severity and workflow.
         // Timeout, escalation delay and broadcast threshold are -1, meaning unset.
         policyXslMetaData.PrimaryDestination.ServiceTo = "FF";
-        policyXslMetaData.PrimaryDestination.NotificationPriority = Evtaria.Common.Definitions.EnterpriseAlert.NotificationPriorities.Standard;
-        policyXslMetaData.PrimaryDestination.AlertSeverity = Evtaria.Common.Definitions.EnterpriseAlert.AlertSeverities.Standard;
+        policyXslMetaData.PrimaryDestination.NotificationPriority = Evtaria.Common.Definitions.EnterpriseAlert.NotificationPriorities.Normal;
+        policyXslMetaData.PrimaryDestination.AlertSeverity = Evtaria.Common.Definitions.EnterpriseAlert.AlertSeverities.Major;
         policyXslMetaData.PrimaryDestination.WorkflowAction = Evtaria.Common.Definitions.EnterpriseAlert.WorkflowActions.Standard;
         policyXslMetaData.PrimaryDestination.NotificationsOnAlertStatusChange = AlertSettings.NotifyOnAlertStatusChanges;
         policyXslMetaData.ReIterate = false;
@@ -1563,7 +1563,7 @@ public partial class CalloutsEditPage : Evtaria.Web.UI.DetailsPage, IPostBackEve
         }
 
         policyXslMetaData.PrimaryDestination.EscalationDelay = -1;
-        policyXslMetaData.PrimaryDestination.SetBroadcastWorkflow(WorkflowActionsBroadcast.MinRequiredAcknowledgements, -1, EABroadcastOptions.None);
+        policyXslMetaData.PrimaryDestination.SetBroadcastWorkflow(WorkflowActionsBroadcast.CloseAlertWhenMinAcksReceived, -1, EABroadcastOptions.None);
 
         policyXslMetaData.SubjectXml = string.Empty;
         var eventParameter = eventProvider.EventParameters.SingleOrDefault(param => param.Name == "Name");
@@ -1585,7 +1585,7 @@ public partial class CalloutsEditPage : Evtaria.Web.UI.DetailsPage, IPostBackEve
         }
         else
         {
-            callout = CalloutManager.GetCalloutInfo(userInfo, Evtaria.Models.AccessControl.PermissionTypes.CalloutManagement,
+            callout = CalloutManager.GetCalloutInfo(userInfo, Evtaria.Models.AccessControl.PermissionTypes.EditCallout,
                 Item.Id, null, false);
         }
 
@@ -1625,7 +1625,7 @@ public partial class CalloutsEditPage : Evtaria.Web.UI.DetailsPage, IPostBackEve
         {
             if (ownership.Data.Profile.ID != MMIdentity.ID) // Must not use creator
             {
-                Evtaria.Common.Definitions.Permissions accessRight = Evtaria.Common.Definitions.Permissions.SelectExecute;
+                Evtaria.Common.Definitions.Permissions accessRight = Evtaria.Common.Definitions.Permissions.Read | Evtaria.Common.Definitions.Permissions.Activate;
                 AccessControlManager.InsertPermission(policy.AccessControlItemID.Value,
                     AccountType.Profile, ownership.Data.Profile.ID, (int)accessRight);
             }
@@ -1936,7 +1936,7 @@ public partial class CalloutsEditPage : Evtaria.Web.UI.DetailsPage, IPostBackEve
 
         // A new co-owner gets SelectExecute on every policy of the callout as well as on the
         // callout itself.
-        Evtaria.Common.Definitions.Permissions accessRight = Evtaria.Common.Definitions.Permissions.SelectExecute;
+        Evtaria.Common.Definitions.Permissions accessRight = Evtaria.Common.Definitions.Permissions.Read | Evtaria.Common.Definitions.Permissions.Activate;
         foreach (var policyViewData in Policies)
         {
             if (policyViewData.Policy.AccessControlItemID != null)

@@ -112,12 +112,7 @@ namespace Evtaria.Xml.Xsl
             SubstringBefore,
             SubstringAfter,
             Substring,
-            SubstringBetween,
-            By,
-            ByUntil,
-            DefaultValue,
-            Length,
-            Until,
+            SubstringBetween
         }
 
         #endregion

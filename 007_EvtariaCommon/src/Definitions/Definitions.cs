@@ -42,7 +42,6 @@ namespace Evtaria.Common.Definitions
         PermissionCheckUser = 0x8000,
         PermissionCheckOwner = 0x10000,
         PermissionDeny = 0x20000,
-        SelectExecute = 0x40000,
     }
     public enum TextLanguages
     {

@@ -41,7 +41,6 @@ namespace Evtaria.Common.Definitions
             AllUserDefinedMessages = 0x1000000,
             EADriver = 0x2000000,
             FilterText = 0x4000000,
-            Jalrolio = 0x8000000,
         }
 
         public const string ROUTING_MODULE = "Routing";

@@ -33,10 +33,7 @@ namespace Evtaria.Common.Logging
         /// </summary>
         public enum ELoggingLevel
         {
-            OFF, DEBUG, INFO, WARN, ERROR, FATAL, Critical,
-            None,
-            Normal,
-            Verbose,
+            OFF, DEBUG, INFO, WARN, ERROR, FATAL
         }
 
         #endregion

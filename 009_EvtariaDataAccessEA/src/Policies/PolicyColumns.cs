@@ -10,9 +10,6 @@ namespace Evtaria.DataAccess.EA.Policies
 		Destination = 2,
 		LastExecutionTimeStamp = 3,
 		TotalExecutions = 4,
-		ExecutionCountLast24Hours,
-		EXECUTION_24 = 6,
-		EXECUTION_TOTAL = 7,
-		LAST_EXECUTIONTIME = 8,
+		ExecutionCountLast24Hours
 	}
 }

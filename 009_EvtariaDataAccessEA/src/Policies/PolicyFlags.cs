@@ -10,7 +10,6 @@ namespace Evtaria.DataAccess.EA.Policies
 		StopIfRuleApplies = 2,
 		ApplyOnceUntilAutoReset = 4,
 		ApplyOnceSendAutoResetEvent = 8,
-		ApplyOnceIgnoreExternalId = 16,
-		Active = 32,
+		ApplyOnceIgnoreExternalId = 16
 	}
 }

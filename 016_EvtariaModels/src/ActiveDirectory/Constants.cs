@@ -10,7 +10,6 @@ namespace Evtaria.Models.ActiveDirectory
         Anonymous       = 0,
         Windows         = 1,
         Hybrid          = 2,
-        Active_Directory = 3,
     }
 
     public enum MappingTypes

@@ -27,7 +27,6 @@ namespace Evtaria.Models.Alerts
         AssignToDestination = 7,
         AssignToTeam = 8,
         Notify = 9,
-        FromOverdueToClosed = 10
     }
 
     public enum AlertResponseOptions

@@ -3,9 +3,7 @@ namespace Evtaria.Models.PageFrame
     public enum ColorThemes
     {
         Classic = 0,
-        Dark,
-        Bright,
-        LightTheme
+        Dark
     }
 
     public enum HomePropertyOptions

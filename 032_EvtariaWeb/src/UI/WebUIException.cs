@@ -45,17 +45,7 @@ namespace Evtaria.Web.UI
             FileOperationError,
             ADErrorGeneric,
             ADErrorNoGroups,
-            NoAdmin,
-            UnexpectedError,
-            Unknown,
-            PageLoadError,
-            action_page_error,
-            edit_page_error,
-            unknown_action_says_the_page_error,
-            MM_ERR_GETALLSERVICES,
-            EW_MM = 32,
-            EW_MM_INVALID_MSG = 33,
-            MMCOULD_NOT_GET_CONNECTION = 34,
+            NoAdmin
         }
 
         [Flags]

@@ -58,7 +58,6 @@ namespace Evtaria.Modules
     Warning = 2000,
     Error = 3000,
     Invalid = 4000,
-    Available = 4001,
     ServiceHanging = 4002,
     ServiceRestarting = 4003,
   }

@@ -51,7 +51,6 @@ namespace Evtaria.Xml
     SKIP_USER_COMMANDS = 0x4000,
     SkipGeneratePolicy = 0x8000,
     SkipPlugins = 0x10000,
-    Unicode = 0x20000,
   }
 
   /// <summary>

@@ -142,9 +142,6 @@ namespace Evtaria.Xml
                 Low = 0x0,
                 Major = 0x1,
                 Critical = 0x2,
-                Clear = 3,
-                Minor = 4,
-                Warning = 5,
             }
 
             /// <summary>
@@ -232,9 +229,6 @@ namespace Evtaria.Xml
                 Off = 0x0,
                 NotificationChain = 0x1,
                 NagChannel = 0x2,
-                DoNotUse = 3,
-                None = 4,
-                UseNagChannel = 5,
                 WithTimeout = 6,
             }
 

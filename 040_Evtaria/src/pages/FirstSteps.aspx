@@ -6,7 +6,7 @@
 </head>
 <body>
     <form id="form1" runat="server">
-        <asp:LinqDataSource ID="m_linqDS" runat="server" OnSelecting="m_linqDS_Selecting" />
+        <ea:SelectingLinqDataSource ID="m_linqDS" runat="server" OnSelecting="m_linqDS_Selecting" />
         <asp:Repeater ID="m_stepRepeater" runat="server" OnItemDataBound="m_stepRepeater_ItemDataBound">
             <ItemTemplate>
                 <div><b><%# Eval("Title") %></b> <%# Eval("Description") %></div>

@@ -7,7 +7,6 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
     {
         Label,
         ReadonlyControl,
-        EditControl,
-        EditBox,
+        EditControl
     }
 }

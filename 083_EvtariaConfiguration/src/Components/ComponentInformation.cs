@@ -21,7 +21,6 @@ namespace Evtaria.Configuration.Components
 			External = 4,
 			MessageQueues = 8,
 			DevicePortal = 16,
-			Queue = 0x20,
 		}
 
 		/// <summary>

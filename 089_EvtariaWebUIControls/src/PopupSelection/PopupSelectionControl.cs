@@ -15,6 +15,7 @@ namespace Evtaria.Web.UI.Controls.PopupSelection
     /// offering the items as suggestions). The posted value comes back under the control's
     /// UniqueID.
     /// </summary>
+    [ValidationProperty("SelectedValue")]
     public class PopupSelectionControl : ExtendedCompositeControl, IPostBackDataHandler
     {
         #region enums
@@ -37,6 +38,16 @@ namespace Evtaria.Web.UI.Controls.PopupSelection
         private string m_strValueBeforePost;
 
         #endregion
+
+        /// <summary>
+        /// Raised after a post changed the chosen value.
+        /// </summary>
+        public event EventHandler PostBackRaised;
+
+        /// <summary>
+        /// Raised after a post brought text typed into the combo box that names no item.
+        /// </summary>
+        public event EventHandler EnterPressed;
 
         #region properties
 
@@ -158,8 +169,8 @@ namespace Evtaria.Web.UI.Controls.PopupSelection
 
         /// <summary>
         /// The panel that holds a check box for each checkable item (CanCheck); the control
-        /// renders it instead of the list when it has such items. Its style (max-height...) is the
-        /// caller's.
+        /// renders it instead of the list when it has such items and CheckboxesEnabled is off. Its
+        /// style (max-height...) is the caller's.
         /// </summary>
         public Panel PanelPopup { get; } = new Panel();
 
@@ -260,7 +271,8 @@ namespace Evtaria.Web.UI.Controls.PopupSelection
 
         /// <summary>
         /// Gives each checkable item (CanCheck) a check box in PanelPopup, labelled with the
-        /// item's text; a check box made again keeps the checked state of the one it replaces.
+        /// item's text; a check box made again keeps the checked state of the one it replaces. With
+        /// CheckboxesEnabled the items are chosen in the multiple select instead.
         /// </summary>
         private void CreateCheckBoxes()
         {
@@ -269,7 +281,7 @@ namespace Evtaria.Web.UI.Controls.PopupSelection
             for (int i = 0; i < listItems.Count; i++)
             {
                 TreeListItem item = listItems[i];
-                if (!item.CanCheck)
+                if (!item.CanCheck || CheckboxesEnabled)
                     continue;
                 CheckBox checkBox = new CheckBox
                 {
@@ -412,6 +424,10 @@ namespace Evtaria.Web.UI.Controls.PopupSelection
         public void RaisePostDataChangedEvent()
         {
             OnValueChanged(m_strValueBeforePost);
+            // Text typed into a combo box that names no item was entered, not chosen.
+            EventHandler handler = ControlMode == ControlModes.ComboBox && SelectedItem == null ? EnterPressed : PostBackRaised;
+            if (handler != null)
+                handler(this, EventArgs.Empty);
         }
 
         /// <summary>

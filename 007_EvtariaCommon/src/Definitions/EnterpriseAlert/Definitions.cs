@@ -50,14 +50,7 @@ namespace Evtaria.Common.Definitions.EnterpriseAlert
         UseFromEvent = -1,
         Low = 0,
         Major = 1,
-        Critical = 2,
-        Clear = 3,
-        Default = 4,
-        Minor = 5,
-        Normal = 6,
-        Standard = 7,
-        Unknown = 8,
-        Warning = 9,
+        Critical = 2
     }
 
     public enum AlertStatus
@@ -96,7 +89,6 @@ namespace Evtaria.Common.Definitions.EnterpriseAlert
         TimedOut = 31,
         msgFailed = 32,
         msgSent = 33,
-        New = 34
     }
 
     [Flags]
@@ -209,7 +201,6 @@ namespace Evtaria.Common.Definitions.EnterpriseAlert
         Person = 0x800000,
         Recipient = 0x1000000,
         Tenant = 0x2000000,
-        Profile = 0x8000000,
         Subscription = 0x10000000,
         ServiceTeamProcedure = 0x20000000
     }
@@ -220,7 +211,6 @@ namespace Evtaria.Common.Definitions.EnterpriseAlert
         None = 0,
         Invisible = 1,
         ValueMatters = 2,
-        IsNotIncludableInMessage = 4,
         // The parameter comes in over the XMPP gateway; such parameters are no duplicate
         // suppression keys.
         ViaXMPP = 8,
@@ -240,10 +230,8 @@ namespace Evtaria.Common.Definitions.EnterpriseAlert
         ResponseBackEnabled = 0x80,
         // Set on providers registered by a network client: their owner may manage their scope.
         ManageScopeEnabled = 0x100,
-        AddCondParamsAllowed = 0x200,
         CustomXmlFormat = 0x400,
         DynamicParameters = 0x800,
-        UseEventSeverityOption = 0x1000,
     }
 
     /// <summary>
@@ -258,7 +246,6 @@ namespace Evtaria.Common.Definitions.EnterpriseAlert
         EmergencyCallouts,
         System,
         RestAPIEventProvider,
-        EventProviderApi,
         OpsGenie,
         Nagios,
         ExternalRelease,
@@ -269,13 +256,11 @@ namespace Evtaria.Common.Definitions.EnterpriseAlert
         ConnectorModuleService,
         Agent,
         Api,
-        Callout,
         Component,
         Database,
         DirectAlert,
         EA_MESSAGE_BOX,
         EMail,
-        EnterpriseAlert,
         EventLogger,
         EventProvider,
         EventProviderManual,
@@ -286,17 +271,12 @@ namespace Evtaria.Common.Definitions.EnterpriseAlert
         Generic,
         GenericXmppGateway,
         InternalForward,
-        MessageQueueing,
-        MessageSource,
         MicrosoftTeams,
         Module,
-        RESTApi,
-        RESTService,
         RSS,
         RestMail,
         SOAP,
         ScriptResult,
-        Server,
         TicketManagement,
         WebService,
     }

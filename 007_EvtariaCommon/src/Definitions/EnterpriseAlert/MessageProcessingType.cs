@@ -10,6 +10,5 @@ namespace Evtaria.Common.Definitions.EnterpriseAlert
 		None = 0x00,
 		Sending = 0x01,
 		Receiving = 0x02,
-		Send = 4,
 	}
 }

@@ -6,8 +6,6 @@ namespace Evtaria.Common.Definitions.EnterpriseAlert
 	public enum NotificationPriorities {
 		Low = 0,
         Normal = 1,
-		High = 2,
-		Alert = 3,
-		Standard = 4,
+		High = 2
 	}
 }

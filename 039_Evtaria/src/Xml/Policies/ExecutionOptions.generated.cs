@@ -32,6 +32,5 @@ namespace Evtaria.Xml.Policies
     NotOutsideBusinessHours = 6,
     PolicyInMaintenance = 7,
     MinMatchesNotReached = 8,
-    DirectOutsideBusinessHours = 9,
   }
 }

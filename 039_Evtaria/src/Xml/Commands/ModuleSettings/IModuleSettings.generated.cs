@@ -31,6 +31,5 @@ namespace Evtaria.Xml.Commands.ModuleSettings
   {
     StopInternalProcessing = 0,
     StopCommunication = 1,
-    DropCommLinks = 2,
   }
 }

@@ -78,21 +78,7 @@ namespace Evtaria.Xml.Commands.SecurityManager
             /// <summary>
             /// Key is not for use in AWS EC2 instances
             /// </summary>
-            NotForAws = 11,
-            EXPIRED = 12,
-            FAILED = 13,
-            FOR_AWS_ONLY = 14,
-            FOR_AZURE_ONLY = 15,
-            INVALID = 16,
-            NOT_FOR_AWS = 17,
-            NOT_FOR_AZURE = 18,
-            NO_MAIN_KEY = 19,
-            WRONG_HARDWARE = 20,
-            WRONG_PRODUCT = 21,
-            eLicenseExpired = 22,
-            eLicenseValid = 23,
-            eLicenseWrongHardware = 24,
-            eLicenseWrongProduct = 25,
+            NotForAws = 11
         }
 
     }

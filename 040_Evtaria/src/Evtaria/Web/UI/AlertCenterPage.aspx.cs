@@ -333,7 +333,7 @@ namespace Evtaria.Web.UI
             // The required permission depends on the action. Anything not listed needs
             // ModifyAlert.
             Roles.PermissionRequirement[] requiredPermissions =
-                action == Evtaria.Models.Alerts.AlertActions.FromOverdueToClosed ? Roles.PermissionRequirements.MoveAlertToClosed
+                action == Evtaria.Models.Alerts.AlertActions.MoveToClosed ? Roles.PermissionRequirements.MoveAlertToClosed
                     : action == Evtaria.Models.Alerts.AlertActions.Cancel ? Roles.PermissionRequirements.CancelAlert
                     : action == Evtaria.Models.Alerts.AlertActions.Forward ? Roles.PermissionRequirements.ForwardAlert
                     : Roles.PermissionRequirements.ModifyAlert;
@@ -379,8 +379,6 @@ namespace Evtaria.Web.UI
                         resultString = PAGE_WEB_STRINGS.ALERT_CENTER_ACTION_RESULT_DECLINED;
                         break;
                     case Evtaria.Models.Alerts.AlertActions.MoveToClosed:
-                    // Both closing actions map to the same tracking-closed status.
-                    case Evtaria.Models.Alerts.AlertActions.FromOverdueToClosed:
                         targetStatus = Evtaria.Common.Definitions.EnterpriseAlert.Constants.TicketMessageStatus.Closed.ToString();
                         resultString = PAGE_WEB_STRINGS.ALERT_CENTER_ACTION_RESULT_CLOSED;
                         break;
@@ -405,7 +403,7 @@ namespace Evtaria.Web.UI
                 int[] result = null;
                 // Only this status, action and a non-empty list go through RemoveFromOverdue.
                 // Everything else goes through UpdateAlertStatus.
-                if (nStatus == 3 && action == Evtaria.Models.Alerts.AlertActions.FromOverdueToClosed
+                if (nStatus == 3 && action == Evtaria.Models.Alerts.AlertActions.MoveToClosed
                     && alertIds.Length > 0)
                 {
                     var scope = Roles.RoleManager.GetPermissionScope(identity.UserInfo, Evtaria.Models.AccessControl.PermissionTypes.MoveOverdueAlertToClosed);

@@ -104,7 +104,7 @@ namespace Evtaria.Web.UI
         /// </summary>
         public static Models.AccessControl.ScopeTypes OnCallPlanningMinUserScopeForTeamMembers
         {
-            get { return Models.AccessControl.ScopeTypes.SpecialScheduling; }
+            get { return Models.AccessControl.ScopeTypes.Owner; }
         }
 
         /// <summary>
@@ -112,7 +112,7 @@ namespace Evtaria.Web.UI
         /// </summary>
         public static Models.AccessControl.ScopeTypes WhosOnCallMinUserScopeForTeams
         {
-            get { return Models.AccessControl.ScopeTypes.SpecialScheduling; }
+            get { return Models.AccessControl.ScopeTypes.Owner; }
         }
 
         /// <summary>
@@ -120,7 +120,7 @@ namespace Evtaria.Web.UI
         /// </summary>
         public static Models.AccessControl.ScopeTypes OnCallNumbersMinUserScopeForTeams
         {
-            get { return Models.AccessControl.ScopeTypes.SpecialScheduling; }
+            get { return Models.AccessControl.ScopeTypes.Owner; }
         }
 
         /// <summary>
@@ -128,7 +128,7 @@ namespace Evtaria.Web.UI
         /// </summary>
         public static Models.AccessControl.ScopeTypes OnCallNumbersMinUserScopeForSchedules
         {
-            get { return Models.AccessControl.ScopeTypes.SpecialScheduling; }
+            get { return Models.AccessControl.ScopeTypes.Owner; }
         }
 
         /// <summary>
@@ -136,7 +136,7 @@ namespace Evtaria.Web.UI
         /// </summary>
         public static Models.AccessControl.ScopeTypes SchedulesMinUserScopeForTeams
         {
-            get { return Models.AccessControl.ScopeTypes.SpecialScheduling; }
+            get { return Models.AccessControl.ScopeTypes.Owner; }
         }
 
         /// <summary>
@@ -227,7 +227,7 @@ namespace Evtaria.Web.UI
             // the fallback. Any exception while reading is swallowed and treated as no value.
             get
             {
-                CTraceLogger.ELoggingLevel eLoggingLevel = CTraceLogger.ELoggingLevel.Critical;
+                CTraceLogger.ELoggingLevel eLoggingLevel = CTraceLogger.ELoggingLevel.FATAL;
 
                 string strLoggingLevelValue = null;
                 try
@@ -584,7 +584,7 @@ namespace Evtaria.Web.UI
         {
             get
             {
-                return GetConfigEnum<ColorThemes>(APP_CONFIG_ITEM_COLOR_THEME_DEFAULT, ColorThemes.Bright);
+                return GetConfigEnum<ColorThemes>(APP_CONFIG_ITEM_COLOR_THEME_DEFAULT, ColorThemes.Classic);
             }            
         }
 

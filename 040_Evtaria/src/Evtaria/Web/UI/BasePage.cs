@@ -1051,7 +1051,7 @@ namespace Evtaria.Web.UI
             var isGlobalAdmin = userInfo.IsGlobalAdmin();
             // Global administrators search with the ManagementCenter scope, everyone else with
             // HomeMcTenant.
-            var scopeType = isGlobalAdmin ? ScopeTypes.ManagementCenter : ScopeTypes.Tenant;
+            var scopeType = isGlobalAdmin ? ScopeTypes.System : ScopeTypes.Tenant;
             var tenantIds = TenantSelectionManager.GetSelectedTenantIDs(HttpContextManager.GetCurrentHttpContext()?.Session, (EntityTypes)entityType)?.ToArray();
 
             var parameters = new EntityDataManager.QueryEntitiesParameters(userInfo, scopeType, isGlobalAdmin)

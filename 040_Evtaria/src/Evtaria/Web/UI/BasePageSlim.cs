@@ -293,7 +293,7 @@ namespace Evtaria.Web.UI
                     Logger.LogErrorFormat("An unexcepted error occurred while initializing the page '{0}'. Exception: {1}",
                         Request.Url,
                         Logger.FormatExceptionLogString(ex));
-                    throw new WebUIException(WebUIException.MMErrors.UnexpectedError, ex);
+                    throw new WebUIException(WebUIException.MMErrors.InternalError, ex);
                 }
             }
             catch (System.Threading.ThreadAbortException)
@@ -368,7 +368,7 @@ namespace Evtaria.Web.UI
                 {
                     Logger.LogErrorFormat("An unexpected error occurred while loading the page. Exception: {0}",
                         Logger.FormatExceptionLogString(ex));
-                    throw new WebUIException(WebUIException.MMErrors.UnexpectedError, ex);
+                    throw new WebUIException(WebUIException.MMErrors.InternalError, ex);
                 }
             }
             catch (System.Threading.ThreadAbortException)
@@ -436,7 +436,7 @@ namespace Evtaria.Web.UI
                     Logger.LogErrorFormat("An unexpected error occurred while handling the {0}'s pre-render event. Exception: {1}",
                         this,
                         Logger.FormatExceptionLogString(ex));
-                    throw new WebUIException(WebUIException.MMErrors.UnexpectedError, ex);
+                    throw new WebUIException(WebUIException.MMErrors.InternalError, ex);
                 }
             }
             catch (WebUIException ex)
@@ -486,7 +486,7 @@ namespace Evtaria.Web.UI
                     Logger.LogErrorFormat("An unexpected error occurred while handling the {0}'s pre-render event. Exception: {1}",
                         this,
                         Logger.FormatExceptionLogString(ex));
-                    throw new WebUIException(WebUIException.MMErrors.UnexpectedError, ex);
+                    throw new WebUIException(WebUIException.MMErrors.InternalError, ex);
                 }
             }
             catch (WebUIException)

@@ -185,7 +185,7 @@ namespace Evtaria.Web.UI
             else if (result.Status == ConfigStatus.Warning)
             {
 				// GENERIC MM ERROR: Warning Message was returned
-                new WebUIException(WebUIException.MMErrors.EW_MM, result.ErrorDescription);
+                new WebUIException(WebUIException.MMErrors.MessageMasterNotResponding, result.ErrorDescription);
 
                 header.SetHeader(result.ErrorDescription, HeaderTypes.Warning);
             }
@@ -194,14 +194,14 @@ namespace Evtaria.Web.UI
                     result.Status == ConfigStatus.ErrorStatus)
             {
 				// GENERIC MM ERROR: Error Message was returned
-                new WebUIException(WebUIException.MMErrors.EW_MM, result.ErrorDescription);
+                new WebUIException(WebUIException.MMErrors.MessageMasterNotResponding, result.ErrorDescription);
 
                 header.SetHeader(result.ErrorDescription, HeaderTypes.Error);
             }
             else if (result.Status == ConfigStatus.InvalidResponse)
             {
 				// GENERIC INTERNAL WEB PORTAL ERROR: Invalid message response was returned
-                new WebUIException(WebUIException.MMErrors.EW_MM_INVALID_MSG, result.ErrorDescription);
+                new WebUIException(WebUIException.MMErrors.InvalidRequest, result.ErrorDescription);
 
                 header.SetHeader(result.ErrorDescription, HeaderTypes.Error);
             }

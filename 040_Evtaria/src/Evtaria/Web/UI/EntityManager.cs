@@ -93,7 +93,7 @@ namespace Evtaria.Web.UI
             // Global access (isGSA) scopes the query by policy use; otherwise it is scoped by
             // alert delivery. The separate scopeViewAlerts argument controls which alerts are
             // counted, not which entities are listed.
-            var scopeType = isGSA ? Models.AccessControl.ScopeTypes.UsePolicies : Models.AccessControl.ScopeTypes.AlertDelivery;
+            var scopeType = isGSA ? Models.AccessControl.ScopeTypes.System : Models.AccessControl.ScopeTypes.Tenant;
 
             var queryParams = new EntityDataManager.QueryEntitiesParameters(userInfo, scopeType, isGSA)
             {
@@ -226,7 +226,7 @@ namespace Evtaria.Web.UI
                         var ep = Policies.EventProviderManager.GetEventProviderByID(entityId);
                         if (ep != null)
                         {
-                            if (ep.ProviderType == Common.Definitions.EnterpriseAlert.EventProviderTypes.EventProviderApi)
+                            if (ep.ProviderType == Common.Definitions.EnterpriseAlert.EventProviderTypes.StandardAPIEventProvider)
                             {
                                 // If this module lookup fails, the method carries on to the
                                 // service ID and provider type checks below. An API provider can
@@ -260,7 +260,7 @@ namespace Evtaria.Web.UI
                             else if (ep.ProviderType == Common.Definitions.EnterpriseAlert.EventProviderTypes.Nagios ||
                                 ep.ProviderType == Common.Definitions.EnterpriseAlert.EventProviderTypes.ExternalRelease ||
                                 ep.ProviderType == Common.Definitions.EnterpriseAlert.EventProviderTypes.Kintone ||
-                                ep.ProviderType == Common.Definitions.EnterpriseAlert.EventProviderTypes.EventProviderApi)
+                                ep.ProviderType == Common.Definitions.EnterpriseAlert.EventProviderTypes.StandardAPIEventProvider)
                             {
                                 return string.Format("pages/Config.aspx?ConfigType={0}", (int)Models.Modules.ConfigurationTypes.EventSource);
                             }

@@ -479,7 +479,7 @@ namespace Evtaria.Web.UI
                 {
                     // Every other failure becomes a WebUIException so the outer catch can log it
                     // once, store a header message and redirect to the error page.
-                    throw new WebUIException(WebUIException.MMErrors.PageLoadError, ex);
+                    throw new WebUIException(WebUIException.MMErrors.InternalError, ex);
                 }
             }
             catch (WebUIException wuiExc)
@@ -539,7 +539,7 @@ namespace Evtaria.Web.UI
                 }
                 catch (Exception ex)
                 {
-                    throw new WebUIException(WebUIException.MMErrors.PageLoadError, ex);
+                    throw new WebUIException(WebUIException.MMErrors.InternalError, ex);
                 }
             }
             catch (WebUIException wuiExc)

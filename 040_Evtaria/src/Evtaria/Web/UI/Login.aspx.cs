@@ -221,7 +221,7 @@ namespace Evtaria.Web.UI
 
             // When the database is set to Active Directory mode, the form login is refused
             // outright.
-            if (ActiveDirectoryManager.GetDBAuthenticationMode() == Evtaria.Models.ActiveDirectory.AuthenticationModes.Active_Directory)
+            if (ActiveDirectoryManager.GetDBAuthenticationMode() == Evtaria.Models.ActiveDirectory.AuthenticationModes.Windows)
             {
                 HeaderControl.SaveMessageInCurrentSession(Resources.UserMessages.LOGIN_ACCESS_DENIED, PageHeaderInfoType.Warning, Resources.UserMessages.LOGIN_ACCESS_DENIED_TITLE, true);
                 UrlManager.RedirectToErrorPage();

@@ -43,18 +43,18 @@ namespace Evtaria.Web.UI
             {
                 switch (destinationType)
                 {
-                    case RecipientTypes.ServiceTeam:
+                    case RecipientTypes.EscalationChain:
                     case RecipientTypes.Location:
                         var serviceTeam = Evtaria.DataAccess.EA.Teams.ServiceTeamDataManager.GetServiceTeam(strDestination, false);
                         if (serviceTeam != null)
                             nDestinationID = serviceTeam.ID;
                         break;
-                    case RecipientTypes.SubscriptionTag:
+                    case RecipientTypes.SubscriptionFeed:
                         var subscriptionTag = Evtaria.DataAccess.EA.Feeds.SubscriptionsDataManager.GetSubscriptionTag(strDestination);
                         if (subscriptionTag != null)
                             nDestinationID = subscriptionTag.ID;
                         break;
-                    case RecipientTypes.Schedule:
+                    case RecipientTypes.SuperGroup:
                     case RecipientTypes.CloudService:
                         var schedule = Evtaria.DataAccess.EA.Schedules.ScheduleDataManager.GetSchedule(strDestination);
                         if (schedule != null)
@@ -83,7 +83,7 @@ namespace Evtaria.Web.UI
         {
             return new Evtaria.DataAccess.EA.Database.Policy()
             {
-                PolicyFlags = (int)Evtaria.DataAccess.EA.Policies.PolicyFlags.Active,
+                Active = true,
                 PolicyType = (int)Evtaria.DataAccess.EA.Policies.PolicyTypes.Normal
             };
         }
@@ -226,7 +226,7 @@ namespace Evtaria.Web.UI
                         // A team destination whose id is already -2 keeps that value and the name
                         // lookup below is skipped. The early return leaves the method, which does
                         // not matter here because the switch ends after this case.
-                        if (policyXsl.PrimaryDestination.DestinationType == Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.ServiceTeam)
+                        if (policyXsl.PrimaryDestination.DestinationType == Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.EscalationChain)
                         {
                             var destinationId = policyXsl.PrimaryDestination.DestinationID;
                             if (destinationId != null && destinationId == -2)
@@ -254,11 +254,11 @@ namespace Evtaria.Web.UI
 
                 case PolicyAlertTypes.Custom:
                     destinationPolicy.Destination = policyXsl.PrimaryDestination.Script;
-                    destinationPolicy.DestinationType = (int)(Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.ScriptingHost);
+                    destinationPolicy.DestinationType = (int)(Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.Script);
                     // Note the argument order: this overload takes the destination type first and
                     // looks up the scripting host module service by the script's config name. A
                     // missing service gives a null id rather than 0.
-                    destinationPolicy.DestinationID = GetDestinationID(Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.ScriptingHost, policyXsl.PrimaryDestination.Script);
+                    destinationPolicy.DestinationID = GetDestinationID(Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.Script, policyXsl.PrimaryDestination.Script);
                     destinationPolicy.ServiceTo = CXMLMessage.CreateServiceAddress("mmscriptinghost", "ScriptingHost", policyXsl.PrimaryDestination.Script);
                     break;
             }
@@ -295,8 +295,8 @@ namespace Evtaria.Web.UI
                 case RecipientTypes.User:
                     policyProcedure = PolicyProcedures.User;
                     break;
-                case RecipientTypes.ServiceTeam:
-                case RecipientTypes.Schedule:
+                case RecipientTypes.EscalationChain:
+                case RecipientTypes.SuperGroup:
                     if ((alertingTimes != null) && (((Evtaria.Xml.Meta.EnterpriseAlert.EAAlertingTimes)alertingTimes & Evtaria.Xml.Meta.EnterpriseAlert.EAAlertingTimes.OnCall) == Evtaria.Xml.Meta.EnterpriseAlert.EAAlertingTimes.OnCall))
                     {
                         policyProcedure = PolicyProcedures.OnCall;
@@ -317,7 +317,7 @@ namespace Evtaria.Web.UI
                         policyProcedure = PolicyProcedures.Escalation;
                     }
                     break;
-                case RecipientTypes.SubscriptionTag:
+                case RecipientTypes.SubscriptionFeed:
                     policyProcedure = PolicyProcedures.Feed;
                     break;
                 case RecipientTypes.CloudTeam:
@@ -337,8 +337,8 @@ namespace Evtaria.Web.UI
         public static bool IsTeamDestination(Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes policyDestinationType)
         {
             return (policyDestinationType == Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.Location
-                || policyDestinationType == Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.ServiceTeam
-                || policyDestinationType == Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.Schedule
+                || policyDestinationType == Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.EscalationChain
+                || policyDestinationType == Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.SuperGroup
                 || policyDestinationType == Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.CloudService);
         }
 
@@ -350,12 +350,12 @@ namespace Evtaria.Web.UI
         {
             return (policyDestinationType == Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.User
                     || policyDestinationType == Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.Location
-                    || policyDestinationType == Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.ServiceTeam
-                    || policyDestinationType == Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.SubscriptionTag
+                    || policyDestinationType == Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.EscalationChain
+                    || policyDestinationType == Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.SubscriptionFeed
                     || policyDestinationType == Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.CloudService
                     || policyDestinationType == Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.CloudLocation
                     || policyDestinationType == Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.CloudTeam
-                    || policyDestinationType == Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.Schedule);
+                    || policyDestinationType == Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.SuperGroup);
         }
 
         /// <summary>
@@ -372,16 +372,16 @@ namespace Evtaria.Web.UI
             {
                 iDestinationID = Evtaria.DataAccess.EA.Profiles.ProfileDataManager.GetProfileId(strDestinationValue);
             }
-            else if (destinationType == Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.SubscriptionTag)
+            else if (destinationType == Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.SubscriptionFeed)
             {
                 iDestinationID = Evtaria.DataAccess.EA.Feeds.SubscriptionsDataManager.GetSubscriptionTagId(strDestinationValue);
             }
-            else if (destinationType == Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.Schedule
+            else if (destinationType == Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.SuperGroup
                 || destinationType == Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.CloudService)
             {
                 iDestinationID = Evtaria.DataAccess.EA.Schedules.ScheduleDataManager.GetScheduleId(strDestinationValue);
             }
-            else if (destinationType == Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.ServiceTeam
+            else if (destinationType == Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.EscalationChain
                 || destinationType == Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.Location )
             {
                 iDestinationID = Evtaria.DataAccess.EA.Teams.ServiceTeamDataManager.GetServiceTeamId(strDestinationValue);
@@ -390,7 +390,7 @@ namespace Evtaria.Web.UI
             {
                 iDestinationID = Evtaria.DataAccess.EA.CloudTeams.CloudTeamsDataManager.GetCloudTeamId(strDestinationValue);
             }
-            else if (destinationType ==  Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.ScriptingHost)
+            else if (destinationType ==  Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.Script)
             {
                 iDestinationID = Evtaria.DataAccess.EA.Modules.ModuleServiceDataManager.GetModuleServiceIDByConfigName("ScriptingHost", strDestinationValue) ?? 0;
             }
@@ -435,12 +435,8 @@ namespace Evtaria.Web.UI
         {
             switch (severity)
             {
-                case Evtaria.Common.Definitions.EnterpriseAlert.AlertSeverities.Clear:
-                    return Evtaria.Xml.Meta.EnterpriseAlert.EAAlertSeverities.Clear;
-                case Evtaria.Common.Definitions.EnterpriseAlert.AlertSeverities.Warning:
-                    return Evtaria.Xml.Meta.EnterpriseAlert.EAAlertSeverities.Warning;
-                case Evtaria.Common.Definitions.EnterpriseAlert.AlertSeverities.Minor:
-                    return Evtaria.Xml.Meta.EnterpriseAlert.EAAlertSeverities.Minor;
+                case Evtaria.Common.Definitions.EnterpriseAlert.AlertSeverities.Low:
+                    return Evtaria.Xml.Meta.EnterpriseAlert.EAAlertSeverities.Low;
                 case Evtaria.Common.Definitions.EnterpriseAlert.AlertSeverities.Major:
                     return Evtaria.Xml.Meta.EnterpriseAlert.EAAlertSeverities.Major;
             }
@@ -457,7 +453,7 @@ namespace Evtaria.Web.UI
                     return Evtaria.Common.Definitions.EnterpriseAlert.EntityTypes.Schedule;
                 case Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.CloudTeam:
                     return Evtaria.Common.Definitions.EnterpriseAlert.EntityTypes.CloudTeam;
-                case Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.Feed:
+                case Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.SubscriptionFeed:
                     return Evtaria.Common.Definitions.EnterpriseAlert.EntityTypes.Feed;
                 case Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.Location:
                     return Evtaria.Common.Definitions.EnterpriseAlert.EntityTypes.Team;
@@ -465,14 +461,12 @@ namespace Evtaria.Web.UI
                     return Evtaria.Common.Definitions.EnterpriseAlert.EntityTypes.CloudTeam;
                 case Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.CloudService:
                     return Evtaria.Common.Definitions.EnterpriseAlert.EntityTypes.CloudTeam;
-                case Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.ScriptingHost:
+                case Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.Script:
                     return Evtaria.Common.Definitions.EnterpriseAlert.EntityTypes.Script;
-                case Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.Schedule:
+                case Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.SuperGroup:
                     return Evtaria.Common.Definitions.EnterpriseAlert.EntityTypes.Schedule;
-                case Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.ServiceTeam:
+                case Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.EscalationChain:
                     return Evtaria.Common.Definitions.EnterpriseAlert.EntityTypes.Team;
-                case Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.SubscriptionTag:
-                    return Evtaria.Common.Definitions.EnterpriseAlert.EntityTypes.Tag;
                 case Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.User:
                     return Evtaria.Common.Definitions.EnterpriseAlert.EntityTypes.User;
             }
@@ -488,12 +482,12 @@ namespace Evtaria.Web.UI
                 case Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.User:
                     return PolicyAddressTypes.user;
                 case Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.Location:
-                case Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.ServiceTeam:
+                case Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.EscalationChain:
                     return PolicyAddressTypes.team;
-                case Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.Schedule:
+                case Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.SuperGroup:
                 case Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.CloudService:
                     return PolicyAddressTypes.schedule;
-                case Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.SubscriptionTag:
+                case Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.SubscriptionFeed:
                     return PolicyAddressTypes.feed;
                 case Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.CloudTeam:
                     return PolicyAddressTypes.cloudteam;
@@ -515,13 +509,13 @@ namespace Evtaria.Web.UI
         {
             switch (recipientType)
             {
-                case RecipientTypes.ServiceTeam:
+                case RecipientTypes.EscalationChain:
                 case RecipientTypes.Location:
                     return DestinationParamTypes.Team;
-                case RecipientTypes.Schedule:
+                case RecipientTypes.SuperGroup:
                 case RecipientTypes.CloudService:
                     return DestinationParamTypes.Schedule;
-                case RecipientTypes.SubscriptionTag:
+                case RecipientTypes.SubscriptionFeed:
                     return DestinationParamTypes.Feed;
                 case RecipientTypes.CloudTeam:
                     return DestinationParamTypes.CloudTeam;
@@ -566,7 +560,7 @@ namespace Evtaria.Web.UI
             }
             // Parameter types with no entry above keep the param address type and fall through to
             // the default branch, which decides only from the broadcast flag and the procedure.
-            RecipientTypes recipientType = RecipientTypes.None;
+            RecipientTypes recipientType = RecipientTypes.Unknown;
             switch (destinationAddressType)
             {
                 case PolicyAddressTypes.user:
@@ -574,7 +568,7 @@ namespace Evtaria.Web.UI
                     break;
                 case PolicyAddressTypes.team:
                     if ((broadcastOptions & Evtaria.Xml.Meta.EnterpriseAlert.EABroadcastOptions.IsBroadcast) != 0)
-                    { recipientType = RecipientTypes.ServiceTeam; }
+                    { recipientType = RecipientTypes.EscalationChain; }
                     else
                     {
                         switch (policyProcedure)
@@ -583,7 +577,7 @@ namespace Evtaria.Web.UI
                                 recipientType = RecipientTypes.Location;
                                 break;
                             case PolicyProcedures.Broadcast:
-                                recipientType = RecipientTypes.ServiceTeam;
+                                recipientType = RecipientTypes.EscalationChain;
                                 break;
                             case PolicyProcedures.OnCall:
                                 recipientType = RecipientTypes.Location;
@@ -596,7 +590,7 @@ namespace Evtaria.Web.UI
                     break;
                 case PolicyAddressTypes.schedule:
                     if ((broadcastOptions & Evtaria.Xml.Meta.EnterpriseAlert.EABroadcastOptions.IsBroadcast) != 0)
-                    { recipientType = RecipientTypes.Schedule; }
+                    { recipientType = RecipientTypes.SuperGroup; }
                     else
                     {
                         switch (policyProcedure)
@@ -605,7 +599,7 @@ namespace Evtaria.Web.UI
                                 recipientType = RecipientTypes.CloudService;
                                 break;
                             case PolicyProcedures.Broadcast:
-                                recipientType = RecipientTypes.Schedule;
+                                recipientType = RecipientTypes.SuperGroup;
                                 break;
                             case PolicyProcedures.OnCall:
                                 recipientType = RecipientTypes.CloudService;
@@ -617,7 +611,7 @@ namespace Evtaria.Web.UI
                     }
                     break;
                 case PolicyAddressTypes.feed:
-                    recipientType = RecipientTypes.SubscriptionTag;
+                    recipientType = RecipientTypes.SubscriptionFeed;
                     break;
                 case PolicyAddressTypes.cloudteam:
                     recipientType = RecipientTypes.CloudTeam;
@@ -626,7 +620,7 @@ namespace Evtaria.Web.UI
                 default:
                     if ((broadcastOptions & Evtaria.Xml.Meta.EnterpriseAlert.EABroadcastOptions.IsBroadcast) != 0)
                     {
-                        recipientType = RecipientTypes.ServiceTeam;
+                        recipientType = RecipientTypes.EscalationChain;
                     }
                     else
                     {
@@ -636,21 +630,21 @@ namespace Evtaria.Web.UI
                                 recipientType = RecipientTypes.Location;
                                 break;
                             case PolicyProcedures.Broadcast:
-                                recipientType = RecipientTypes.ServiceTeam;
+                                recipientType = RecipientTypes.EscalationChain;
                                 break;
                             case PolicyProcedures.OnCall:
                                 recipientType = RecipientTypes.Location;
                                 break;
                             case PolicyProcedures.Address:
-                                recipientType = RecipientTypes.None;
+                                recipientType = RecipientTypes.Unknown;
                                 break;
                             case PolicyProcedures.Feed:
-                                recipientType = RecipientTypes.SubscriptionTag;
+                                recipientType = RecipientTypes.SubscriptionFeed;
                                 break;
                             // The CloudTeam procedure maps to SubscriptionTag here, not to
                             // CloudTeam.
                             case PolicyProcedures.CloudTeam:
-                                recipientType = RecipientTypes.SubscriptionTag;
+                                recipientType = RecipientTypes.SubscriptionFeed;
                                 break;
                             default:
                                 recipientType = RecipientTypes.User;

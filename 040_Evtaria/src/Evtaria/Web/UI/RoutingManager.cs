@@ -109,7 +109,7 @@ namespace Evtaria.Web.UI
 			var proccessingLists = new List<ConfigItemList>();
 			foreach (var list in itemList.Values)
 			{
-				if ((list.MessageProcessing & MessageProcessingType.Send) == MessageProcessingType.Send)
+				if ((list.MessageProcessing & MessageProcessingType.Sending) == MessageProcessingType.Sending)
 				{
 					proccessingLists.Add(list);
 				}
@@ -897,7 +897,7 @@ namespace Evtaria.Web.UI
 
 		public bool IsMessageSendingSupportedByConfigListMember(ConfigItemListMember listMember)
 		{
-			if ((listMember.ConfigItemList.MessageProcessing & MessageProcessingType.Send) != MessageProcessingType.Send)
+			if ((listMember.ConfigItemList.MessageProcessing & MessageProcessingType.Sending) != MessageProcessingType.Sending)
 			{
 				return false;
 			}
@@ -905,7 +905,7 @@ namespace Evtaria.Web.UI
 			// A null member setting inherits the Send capability of its list. A non-null setting
 			// can only narrow it.
 			if (listMember.MessageProcessing != null &&
-				(listMember.MessageProcessing & MessageProcessingType.Send) != MessageProcessingType.Send)
+				(listMember.MessageProcessing & MessageProcessingType.Sending) != MessageProcessingType.Sending)
 			{
 				return false;
 			}
@@ -1182,7 +1182,7 @@ namespace Evtaria.Web.UI
 				return new Dictionary<string, ModuleServiceUIInfo>();
 			}
 
-			IEnumerable<ModuleServiceUIInfo> modServices = ModuleManager.GetModuleServices(ConfigurationTypes.MessageRoute, false, false)
+			IEnumerable<ModuleServiceUIInfo> modServices = ModuleManager.GetModuleServices(ConfigurationTypes.Routing, false, false)
 										.Where(s => (s.Module.MediaTypeList?.Contains(media) ?? false) &&
 													!serviceIds.Contains(s.ServiceId.ToString()) &&
 													!services.Any(rs => CXMLMessage.GetModuleName(rs) == s.Module.ModuleName

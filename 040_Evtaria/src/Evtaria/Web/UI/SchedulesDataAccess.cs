@@ -282,7 +282,7 @@ namespace Evtaria.Web.UI
                 if (listDeleteProfileIDs.Remove(identity.ID))
                     bDeleteHimself = true;
                 else
-                    throw new WebUIException(WebUIException.MMErrors.UnexpectedError);
+                    throw new WebUIException(WebUIException.MMErrors.InternalError);
             }
 
             // Inserts run before deletes. If the insert transaction fails, the deletes are

@@ -695,11 +695,11 @@ namespace Evtaria.Web.UI
 
 			Helper.RequestParam[] pairs			= new Helper.RequestParam[]
 			{
-				new Helper.RequestParam(Helper.RequestParam.ReqParams.TargetControl,FundamentalBasePage.TargetControl.StartEndCalendarControl.ToString()),
-				new Helper.RequestParam(Helper.RequestParam.ReqParams.TargetControlBegin,m_hiddenTimeSpanFrom.ClientID),
-				new Helper.RequestParam(Helper.RequestParam.ReqParams.TargetControlEnd,m_hiddenTimeSpanUntil.ClientID),
-				new Helper.RequestParam(Helper.RequestParam.ReqParams.From,timeFrame.Start.ToShortDateString()),
-				new Helper.RequestParam(Helper.RequestParam.ReqParams.To,timeFrame.End.ToShortDateString())
+				new Helper.RequestParam(Helper.RequestParam.ReqParams.control,FundamentalBasePage.TargetControl.StartEndCalendarControl.ToString()),
+				new Helper.RequestParam(Helper.RequestParam.ReqParams.idFrom,m_hiddenTimeSpanFrom.ClientID),
+				new Helper.RequestParam(Helper.RequestParam.ReqParams.idUntil,m_hiddenTimeSpanUntil.ClientID),
+				new Helper.RequestParam(Helper.RequestParam.ReqParams.valueFrom,timeFrame.Start.ToShortDateString()),
+				new Helper.RequestParam(Helper.RequestParam.ReqParams.valueUntil,timeFrame.End.ToShortDateString())
 			};
 
 			return Helper.WebIOHelper.GetInstance().GetCompiledRequestUrl(JAVASCRIPT_FUNCTION_SHOW_START_END_CALENDAR,

@@ -71,6 +71,27 @@ namespace Evtaria.Web.UI
             }
         }
 
+        /// <summary>
+        /// The IDs (comma separated) of the multi views whose active view follows the selected tab.
+        /// </summary>
+        public string MultiViewID { get; set; }
+
+        protected override void OnInit(EventArgs e)
+        {
+            base.OnInit(e);
+            ShowSelectedViews();
+        }
+
+        private void ShowSelectedViews()
+        {
+            foreach (string strID in (MultiViewID ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                MultiView multiView = NamingContainer.FindControl(strID.Trim()) as MultiView;
+                if (multiView != null && SelectedIndex < multiView.Views.Count)
+                    multiView.ActiveViewIndex = SelectedIndex;
+            }
+        }
+
         #region navigation
 
         /// <summary>
@@ -88,6 +109,7 @@ namespace Evtaria.Web.UI
             if (args.Cancel)
                 return false;
             SelectedIndex = nIndex;
+            ShowSelectedViews();
             if (NavigatedEvent != null)
                 NavigatedEvent(this, new NavigationEventArgs(nPrevious, nIndex));
             return true;

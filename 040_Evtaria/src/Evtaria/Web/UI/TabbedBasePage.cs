@@ -273,8 +273,8 @@ namespace Evtaria.Web.UI
                     WebUIException.MMErrors eError;
                     // CurrentID -1 means no record yet, so the error is reported as an action
                     // error rather than an edit error.
-                    if (CurrentID == -1) eError = WebUIException.MMErrors.unknown_action_says_the_page_error;
-                    else eError = WebUIException.MMErrors.edit_page_error;
+                    if (CurrentID == -1) eError = WebUIException.MMErrors.InvalidRequest;
+                    else eError = WebUIException.MMErrors.InvalidRequest;
 
                     throw new WebUIException(eError, e);
                 }
@@ -285,7 +285,7 @@ namespace Evtaria.Web.UI
                 }
                 catch (Exception e)
                 {
-                    throw new WebUIException(WebUIException.MMErrors.action_page_error, e);
+                    throw new WebUIException(WebUIException.MMErrors.InvalidRequest, e);
                 }
             }
             catch (WebUIException eWebUi)

@@ -526,7 +526,7 @@
                 }
                 catch (Exception exc)
                 {
-                    throw new WebUIException(WebUIException.MMErrors.PageLoadError, exc);
+                    throw new WebUIException(WebUIException.MMErrors.InternalError, exc);
                 }
             }
             catch (Evtaria.Web.UI.WebUIException exc)

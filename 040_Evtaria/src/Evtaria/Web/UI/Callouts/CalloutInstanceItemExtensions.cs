@@ -438,7 +438,6 @@ namespace Evtaria.Web.UI.Callouts
             switch (status)
             {
                 case AlertStatus.Open:
-                case AlertStatus.New:
                     item.StateCssClass = "open";
                     break;
 

@@ -738,7 +738,7 @@ namespace Evtaria.Web.UI.Callouts
             policy.Options = 0;
             policy.Destination = string.Empty;
             policy.DestinationID = 0;
-            policy.DestinationType = (int)Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.Undefined;
+            policy.DestinationType = (int)Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.CalloutEvent;
             policy.ActionID = null;
             policy.CalloutID = callout.Id;
         }

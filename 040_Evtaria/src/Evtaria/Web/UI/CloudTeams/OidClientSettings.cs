@@ -75,11 +75,11 @@ namespace Evtaria.Web.UI.CloudTeams
 
             switch (WebDiagnostics.Current.Logger.LoggingLevel)
             {
-                case Common.Logging.CTraceLogger.ELoggingLevel.Verbose:
+                case Common.Logging.CTraceLogger.ELoggingLevel.DEBUG:
                     return 1;
-                case Common.Logging.CTraceLogger.ELoggingLevel.Normal:
+                case Common.Logging.CTraceLogger.ELoggingLevel.INFO:
                     return 2;
-                case Common.Logging.CTraceLogger.ELoggingLevel.None:
+                case Common.Logging.CTraceLogger.ELoggingLevel.OFF:
                     return 4;
                 default:
                     return 0;

@@ -131,7 +131,7 @@ namespace Evtaria.Web.UI.Dashboard
             var url = "~/pages/AlertCenter.aspx";
             // The base link opens the alert center filtered to active alerts. Each tag tile then
             // appends its own ID to this shared url.
-            url = WebIOHelper.GetInstance().AddRequestParamToExistingUrl(ReqParams.AlertCenter_StatusFilter, ((int)Evtaria.Models.Alerts.AlertStatusViews.Open).ToString(), url);
+            url = WebIOHelper.GetInstance().AddRequestParamToExistingUrl(ReqParams.status, ((int)Evtaria.Models.Alerts.AlertStatusViews.Open).ToString(), url);
             url = WebIOHelper.GetInstance().AddRequestParamToExistingUrl(ReqParams.AlertCenter_Filter, ((int)Evtaria.Models.Alerts.AlertStatusViews.Open).ToString(), url);
 
             foreach (var tag in tags)
@@ -392,7 +392,7 @@ namespace Evtaria.Web.UI.Dashboard
                                 }
                             }
 
-                            var url = WebIOHelper.GetInstance().AddRequestParamToExistingUrl(ReqParams.AlertCenter_StatusFilter, strStatus, "AlertCenter.aspx");
+                            var url = WebIOHelper.GetInstance().AddRequestParamToExistingUrl(ReqParams.status, strStatus, "AlertCenter.aspx");
 
                             return new DashboardTileInfo()
                             {
@@ -938,16 +938,16 @@ namespace Evtaria.Web.UI.Dashboard
             if (identity.UserInfo.IsSubscriptionUser)
             {
                 strLink = "SubscriptionUsers.aspx";
-                strLink = WebIOHelper.GetInstance().AddRequestParamToExistingUrl(ReqParams.SubscriptionTabControl, "2", strLink);
+                strLink = WebIOHelper.GetInstance().AddRequestParamToExistingUrl(ReqParams.selectedTab, "2", strLink);
             }
             else
             {
                 strLink = "Users.aspx";
-                strLink = WebIOHelper.GetInstance().AddRequestParamToExistingUrl(ReqParams.SubscriptionTabControl, "4", strLink);
+                strLink = WebIOHelper.GetInstance().AddRequestParamToExistingUrl(ReqParams.selectedTab, "4", strLink);
             }
             strLink = WebIOHelper.GetInstance().AddRequestParamToExistingUrl(ReqParams.action, "edit", strLink);
             strLink = WebIOHelper.GetInstance().AddRequestParamToExistingUrl(ReqParams.id, identity.ID.ToString(), strLink);
-            strLink = WebIOHelper.GetInstance().AddRequestParamToExistingUrl(ReqParams.TabControl, "1", strLink);
+            strLink = WebIOHelper.GetInstance().AddRequestParamToExistingUrl(ReqParams.CUR_SUBTAB_ID, "1", strLink);
 
             return new DashboardTileInfo()
             {

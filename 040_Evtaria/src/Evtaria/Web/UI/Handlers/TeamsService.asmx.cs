@@ -30,7 +30,7 @@ namespace Evtaria.Web.UI.Handlers
 		{
 			MMIdentity identity = MMIdentity.Current;
 			ScopeTypes scopeType = RoleManager.GetPermissionScope(identity.UserInfo,
-			                                                      PermissionTypes.TeamConfiguration,
+			                                                      PermissionTypes.EditTeam,
 			                                                      ScopeTypes.No, false);
 
 			// Returns at most 20 names starting at offset 0, limited by the caller's team
@@ -45,7 +45,7 @@ namespace Evtaria.Web.UI.Handlers
 		[ScriptMethod]
 		public PageMethodResult GetTeamHolidays(string strTeamName, int nYear)
 		{
-			return PerformWebMethodAction(() => OnGetTeamHolidays(strTeamName, nYear), PermissionTypes.TeamConfiguration, ScopeTypes.Team);
+			return PerformWebMethodAction(() => OnGetTeamHolidays(strTeamName, nYear), PermissionTypes.EditTeam, ScopeTypes.Team);
 		}
 
 		internal PageMethodResult OnGetTeamHolidays(string strTeamName, int nYear)

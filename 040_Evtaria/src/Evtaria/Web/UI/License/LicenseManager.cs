@@ -387,7 +387,7 @@ namespace Evtaria.Web.UI.License
                     {
                         var strStatus = responseMessage.GetNodeValue("mm_message/mm_status/@status");
                         var resultCode = responseMessage.GetNodeIntValue("mm_message/mm_status/@resultcode");
-                        var responseCode = EnumHelper.ParseToEnum<StatusResponseCodes>(resultCode, StatusResponseCodes.FAILED);
+                        var responseCode = EnumHelper.ParseToEnum<StatusResponseCodes>(resultCode, StatusResponseCodes.UnknownError);
                         var strResponseMessage = responseMessage.GetNodeValue("mm_message/mm_status/description");
 
                         Logger.LogErrorFormat("License error received from kernel. Code: {0} | Status: {1} | Description: {2}", resultCode, strStatus, strResponseMessage);
@@ -476,7 +476,7 @@ namespace Evtaria.Web.UI.License
 
                     var strStatus = responseMessage.GetNodeValue("mm_message/mm_status/@status");
                     var resultCode = responseMessage.GetNodeIntValue("mm_message/mm_status/@resultcode");
-                    var responseCode = EnumHelper.ParseToEnum<StatusResponseCodes>(resultCode, StatusResponseCodes.FAILED);
+                    var responseCode = EnumHelper.ParseToEnum<StatusResponseCodes>(resultCode, StatusResponseCodes.UnknownError);
 
                     if ("executed".Equals(strStatus, StringComparison.OrdinalIgnoreCase) && responseCode == StatusResponseCodes.OK)
                     {
@@ -526,15 +526,15 @@ namespace Evtaria.Web.UI.License
         {
             switch (responseCode)
             {
-                case StatusResponseCodes.INVALID: return StringTable.LICENSE_ERROR_INVALID;
-                case StatusResponseCodes.EXPIRED: return StringTable.LICENSE_ERROR_EXPIRED;
-                case StatusResponseCodes.WRONG_PRODUCT: return StringTable.LICENSE_ERROR_WRONG_PRODUCT;
-                case StatusResponseCodes.WRONG_HARDWARE: return StringTable.LICENSE_ERROR_WRONG_HARDWARE;
-                case StatusResponseCodes.NO_MAIN_KEY: return StringTable.LICENSE_ERROR_NO_MAIN_KEY;
-                case StatusResponseCodes.NOT_FOR_AZURE: return StringTable.LICENSE_ERROR_NOT_FOR_AZURE;
-                case StatusResponseCodes.FOR_AZURE_ONLY: return StringTable.LICENSE_ERROR_FOR_AZURE_ONLY;
-                case StatusResponseCodes.NOT_FOR_AWS: return StringTable.LICENSE_ERROR_NOT_FOR_AWS;
-                case StatusResponseCodes.FOR_AWS_ONLY: return StringTable.LICENSE_ERROR_FOR_AWS_ONLY;
+                case StatusResponseCodes.LicenseInvalid: return StringTable.LICENSE_ERROR_INVALID;
+                case StatusResponseCodes.LicenseExpired: return StringTable.LICENSE_ERROR_EXPIRED;
+                case StatusResponseCodes.WrongProduct: return StringTable.LICENSE_ERROR_WRONG_PRODUCT;
+                case StatusResponseCodes.WrongHardware: return StringTable.LICENSE_ERROR_WRONG_HARDWARE;
+                case StatusResponseCodes.NoExistingMainKey: return StringTable.LICENSE_ERROR_NO_MAIN_KEY;
+                case StatusResponseCodes.NotForAzure: return StringTable.LICENSE_ERROR_NOT_FOR_AZURE;
+                case StatusResponseCodes.ForAzureOnly: return StringTable.LICENSE_ERROR_FOR_AZURE_ONLY;
+                case StatusResponseCodes.NotForAws: return StringTable.LICENSE_ERROR_NOT_FOR_AWS;
+                case StatusResponseCodes.ForAwsOnly: return StringTable.LICENSE_ERROR_FOR_AWS_ONLY;
                 default: return String.Format("{0} {1}", StringTable.LICENSE_ERROR_UNKNOWN, responseMessage);
             }
         }

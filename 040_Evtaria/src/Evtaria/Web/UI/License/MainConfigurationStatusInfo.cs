@@ -121,7 +121,7 @@ namespace Evtaria.Web.UI.License
         {
             get
             {
-                return ValidityCode == InstallLicense.StatusResponseCodes.eLicenseValid;
+                return ValidityCode == InstallLicense.StatusResponseCodes.OK;
             }
         }
         /// <summary>
@@ -134,11 +134,11 @@ namespace Evtaria.Web.UI.License
             {
                 switch (ValidityCode)
                 {
-                    case InstallLicense.StatusResponseCodes.eLicenseValid:
+                    case InstallLicense.StatusResponseCodes.OK:
                         return StringTable.LICENSE_VALID;
-                    case InstallLicense.StatusResponseCodes.eLicenseExpired:
-                    case InstallLicense.StatusResponseCodes.eLicenseWrongProduct:
-                    case InstallLicense.StatusResponseCodes.eLicenseWrongHardware:
+                    case InstallLicense.StatusResponseCodes.LicenseExpired:
+                    case InstallLicense.StatusResponseCodes.WrongProduct:
+                    case InstallLicense.StatusResponseCodes.WrongHardware:
                         return StringTable.PRODUCT_LICENSE_INVALID;
                     default:
                         return StringTable.PRODUCT_LICENSE_REQUIRED;
@@ -151,13 +151,13 @@ namespace Evtaria.Web.UI.License
             {
                 switch (ValidityCode)
                 {
-                    case InstallLicense.StatusResponseCodes.eLicenseValid:
+                    case InstallLicense.StatusResponseCodes.OK:
                         return StringTable.LICENSE_VALID;
-                    case InstallLicense.StatusResponseCodes.eLicenseExpired:
+                    case InstallLicense.StatusResponseCodes.LicenseExpired:
                         return StringTable.PRODUCT_LICENSE_ERROR_LICENSE_EXPIRED;
-                    case InstallLicense.StatusResponseCodes.eLicenseWrongProduct:
+                    case InstallLicense.StatusResponseCodes.WrongProduct:
                         return StringTable.PRODUCT_LICENSE_ERROR_WRONG_PRODUCT;
-                    case InstallLicense.StatusResponseCodes.eLicenseWrongHardware:
+                    case InstallLicense.StatusResponseCodes.WrongHardware:
                         return StringTable.PRODUCT_LICENSE_ERROR_WRONG_HARDWARE;
                     default:
                         return StringTable.PRODUCT_LICENSE_ERROR_NO_LICENSE;

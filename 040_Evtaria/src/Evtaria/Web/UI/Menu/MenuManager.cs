@@ -61,145 +61,145 @@ namespace Evtaria.Web.UI.Menu
 			{
 				Page = "AlertCenter.aspx",
 				Operation = RequirementOperation.Or,
-				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.ViewAlertCenter, Scope = ScopeTypes.Self | ScopeTypes.Owner | ScopeTypes.TenantBuiltIn | ScopeTypes.TenantCustom } }
+				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.ViewAlert, Scope = ScopeTypes.Self | ScopeTypes.Owner | ScopeTypes.Tenant } }
 			});
 			requirements.Add(new MenuManager.MenuPermissionRequirement()
 			{
 				Page = "Insights.aspx",
 				Operation = RequirementOperation.Or,
-				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.EditAlertInsights, Scope = ScopeTypes.Global } }
+				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.ViewInsights, Scope = ScopeTypes.System } }
 			});
 			requirements.Add(new MenuManager.MenuPermissionRequirement()
 			{
 				Page = "JournalEvents.aspx",
 				Operation = RequirementOperation.Or,
-				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.ViewIncomingEvents, Scope = ScopeTypes.Global } }
+				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.ViewEventsHistory, Scope = ScopeTypes.System } }
 			});
 			requirements.Add(new MenuManager.MenuPermissionRequirement()
 			{
 				Page = "PolicyAlerts.aspx",
 				Operation = RequirementOperation.Or,
-				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.ViewAlertPolicies, Scope = ScopeTypes.MemberOf | ScopeTypes.TenantBuiltIn | ScopeTypes.TenantCustom } }
+				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.ViewPolicy, Scope = ScopeTypes.Team | ScopeTypes.Tenant } }
 			});
 			requirements.Add(new MenuManager.MenuPermissionRequirement()
 			{
 				Page = "Messenger.aspx",
 				Operation = RequirementOperation.Or,
-				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.ViewMessages, Scope = ScopeTypes.Global } }
+				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.ViewMessage, Scope = ScopeTypes.System } }
 			});
 			requirements.Add(new MenuManager.MenuPermissionRequirement()
 			{
 				Page = "ConfigTicketManager.aspx",
 				Operation = RequirementOperation.Or,
-				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.EditTicketManager, Scope = ScopeTypes.Global } }
+				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.EditAlertSettings, Scope = ScopeTypes.System } }
 			});
 			requirements.Add(new MenuManager.MenuPermissionRequirement()
 			{
 				Page = "MaintenanceWindows.aspx",
 				Operation = RequirementOperation.Or,
-				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.EditMaintenanceWindows, Scope = ScopeTypes.Global } }
+				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.ViewMaintenanceWindows, Scope = ScopeTypes.System } }
 			});
 			requirements.Add(new MenuManager.MenuPermissionRequirement()
 			{
 				Page = "Messenger.aspx?selectedTab=1",
 				Operation = RequirementOperation.Or,
-				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.SendMessages, Scope = ScopeTypes.Global } }
+				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.SendMessage, Scope = ScopeTypes.System } }
 			});
 			requirements.Add(new MenuManager.MenuPermissionRequirement()
 			{
 				Page = "JournalMessages.aspx",
 				Operation = RequirementOperation.Or,
-				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.ViewMessageHistory, Scope = ScopeTypes.Self | ScopeTypes.Owner | ScopeTypes.TenantBuiltIn | ScopeTypes.TenantCustom } }
+				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.ViewMessage, Scope = ScopeTypes.Self | ScopeTypes.Owner | ScopeTypes.Tenant } }
 			});
 			requirements.Add(new MenuManager.MenuPermissionRequirement()
 			{
 				Page = "MessageStatistics.aspx",
 				Operation = RequirementOperation.Or,
-				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.ViewCommunicationStatistics, Scope = ScopeTypes.Global } }
+				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.ViewMessageReports, Scope = ScopeTypes.System } }
 			});
 			requirements.Add(new MenuManager.MenuPermissionRequirement()
 			{
 				Page = "Callouts.aspx",
 				Operation = RequirementOperation.Or,
-				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.EditCalloutPlans, Scope = ScopeTypes.MemberOf | ScopeTypes.Owner | ScopeTypes.TenantBuiltIn | ScopeTypes.TenantCustom } }
+				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.EditCallout, Scope = ScopeTypes.Team | ScopeTypes.Owner | ScopeTypes.Tenant } }
 			});
 			requirements.Add(new MenuManager.MenuPermissionRequirement()
 			{
 				Page = "JournalCallouts.aspx",
 				Operation = RequirementOperation.Or,
-				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.ViewCalloutsHistory, Scope = ScopeTypes.MemberOf | ScopeTypes.TenantBuiltIn | ScopeTypes.TenantCustom } }
+				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.ViewCalloutHistory, Scope = ScopeTypes.Team | ScopeTypes.Tenant } }
 			});
 			requirements.Add(new MenuManager.MenuPermissionRequirement()
 			{
 				Page = "CalloutsRaise.aspx",
 				Operation = RequirementOperation.Or,
-				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.ViewCalloutsHistory, Scope = ScopeTypes.MemberOf | ScopeTypes.TenantBuiltIn | ScopeTypes.TenantCustom } }
+				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.ViewCalloutHistory, Scope = ScopeTypes.Team | ScopeTypes.Tenant } }
 			});
 			requirements.Add(new MenuManager.MenuPermissionRequirement()
 			{
 				Page = "Users.aspx",
 				Operation = RequirementOperation.Or,
-				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.EditUsers, Scope = ScopeTypes.Owner | ScopeTypes.TenantBuiltIn | ScopeTypes.TenantCustom } }
+				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.EditUser, Scope = ScopeTypes.Owner | ScopeTypes.Tenant } }
 			});
 			requirements.Add(new MenuManager.MenuPermissionRequirement()
 			{
 				Page = "ServiceTeams.aspx",
 				Operation = RequirementOperation.Or,
-				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.EditServiceTeams, Scope = ScopeTypes.MemberOf | ScopeTypes.TenantBuiltIn | ScopeTypes.TenantCustom } }
+				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.EditTeam, Scope = ScopeTypes.Team | ScopeTypes.Tenant } }
 			});
 			requirements.Add(new MenuManager.MenuPermissionRequirement()
 			{
 				Page = "SubscriptionFeeds.aspx",
 				Operation = RequirementOperation.Or,
-				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.EditSubscriptionFeeds, Scope = ScopeTypes.MemberOf | ScopeTypes.TenantBuiltIn | ScopeTypes.TenantCustom } }
+				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.EditFeed, Scope = ScopeTypes.Team | ScopeTypes.Tenant } }
 			});
 			requirements.Add(new MenuManager.MenuPermissionRequirement()
 			{
 				Page = "SubscriptionUsers.aspx",
 				Operation = RequirementOperation.Or,
-				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.EditSubscriptionUsers, Scope = ScopeTypes.TenantBuiltIn | ScopeTypes.TenantCustom } }
+				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.EditSubscriptionUser, Scope = ScopeTypes.Tenant } }
 			});
 			requirements.Add(new MenuManager.MenuPermissionRequirement()
 			{
 				Page = "UserRoles.aspx",
 				Operation = RequirementOperation.Or,
-				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.EditUserRoles, Scope = ScopeTypes.Global } }
+				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.EditRole, Scope = ScopeTypes.System } }
 			});
 			requirements.Add(new MenuManager.MenuPermissionRequirement()
 			{
 				Page = "Tenants.aspx",
 				Operation = RequirementOperation.Or,
-				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.SuperAdmin, Scope = ScopeTypes.Global } }
+				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.EditTenants, Scope = ScopeTypes.System } }
 			});
 			requirements.Add(new MenuManager.MenuPermissionRequirement()
 			{
 				Page = "ConfigAD.aspx",
 				Operation = RequirementOperation.Or,
-				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.ViewGroups, Scope = ScopeTypes.Global }, new PermissionRequirement() { Type = PermissionTypes.ViewUsers, Scope = ScopeTypes.Global } }
+				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.ImportAD, Scope = ScopeTypes.System }, new PermissionRequirement() { Type = PermissionTypes.EditADMappings, Scope = ScopeTypes.System } }
 			});
 			requirements.Add(new MenuManager.MenuPermissionRequirement()
 			{
 				Page = "OnCallPlans.aspx",
 				Operation = RequirementOperation.Or,
-				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.EditOnCallPlans, Scope = ScopeTypes.MemberOf | ScopeTypes.Owner | ScopeTypes.TenantBuiltIn | ScopeTypes.TenantCustom } }
+				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.EditOnCallPlan, Scope = ScopeTypes.Team | ScopeTypes.Owner | ScopeTypes.Tenant } }
 			});
 			requirements.Add(new MenuManager.MenuPermissionRequirement()
 			{
 				Page = "OnCallOverview.aspx",
 				Operation = RequirementOperation.Or,
-				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.ViewOnCallOverview, Scope = ScopeTypes.Global } }
+				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.ViewWhoIsOnCall, Scope = ScopeTypes.System } }
 			});
 			requirements.Add(new MenuManager.MenuPermissionRequirement()
 			{
 				Page = "Schedules.aspx",
 				Operation = RequirementOperation.Or,
-				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.EditMultiTeamSchedule, Scope = ScopeTypes.MemberOf | ScopeTypes.TenantBuiltIn | ScopeTypes.TenantCustom } }
+				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.EditSchedule, Scope = ScopeTypes.Team | ScopeTypes.Tenant } }
 			});
 			requirements.Add(new MenuManager.MenuPermissionRequirement()
 			{
 				Page = "OnCallTeamMapping.aspx",
 				Operation = RequirementOperation.Or,
-				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.EditOnCallTeamMapping, Scope = ScopeTypes.Global } }
+				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.EditOnCallTeamMappings, Scope = ScopeTypes.System } }
 			});
 			// These entries use shared requirement sets and leave Operation at its default value.
 			requirements.Add(new MenuManager.MenuPermissionRequirement()
@@ -266,25 +266,25 @@ namespace Evtaria.Web.UI.Menu
 			{
 				Page = "TicketStatistics.aspx",
 				Operation = RequirementOperation.Or,
-				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.ViewTicketStatistic, Scope = ScopeTypes.Global } }
+				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.ViewAlertReports, Scope = ScopeTypes.System } }
 			});
 			requirements.Add(new MenuManager.MenuPermissionRequirement()
 			{
 				Page = "PostShiftReport.aspx",
 				Operation = RequirementOperation.Or,
-				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.ViewPostShiftReportSettings, Scope = ScopeTypes.Global }, new PermissionRequirement() { Type = PermissionTypes.ViewCreatePostShiftReports, Scope = ScopeTypes.Self | ScopeTypes.TenantBuiltIn | ScopeTypes.TenantCustom } }
+				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.AdministratePostShiftReport, Scope = ScopeTypes.System }, new PermissionRequirement() { Type = PermissionTypes.SubscribePostSiftReport, Scope = ScopeTypes.Self | ScopeTypes.Tenant } }
 			});
 			requirements.Add(new MenuManager.MenuPermissionRequirement()
 			{
 				Page = "AlertsOnOff",
 				Operation = RequirementOperation.Or,
-				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.ViewDashboard, Scope = ScopeTypes.Global } }
+				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.DisableAlerts, Scope = ScopeTypes.System } }
 			});
 			requirements.Add(new MenuManager.MenuPermissionRequirement()
 			{
 				Page = "AppsInfo.aspx",
 				Operation = RequirementOperation.Or,
-				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.ViewAppInfo, Scope = ScopeTypes.Global } }
+				RequiredPermissions = new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.ViewAppInfo, Scope = ScopeTypes.System } }
 			});
 			requirements.Add(new MenuManager.MenuPermissionRequirement()
 			{
@@ -434,7 +434,7 @@ namespace Evtaria.Web.UI.Menu
 			bool hasEventModules = false;
 			try
 			{
-				hasEventModules = ModuleManager.GetLicensedModules(ConfigurationTypes.Event).Count > 0;
+				hasEventModules = ModuleManager.GetLicensedModules(ConfigurationTypes.EventSource).Count > 0;
 			}
 			catch
 			{
@@ -1276,25 +1276,25 @@ namespace Evtaria.Web.UI.Menu
 					}
 					case "PolicyAlerts.aspx":
 					{
-						permissionScope = RoleManager.GetPermissionScope(user.UserInfo, PermissionTypes.ViewAlertPolicies);
-						// A scope that includes either tenant flag counts as wide and gets the
+						permissionScope = RoleManager.GetPermissionScope(user.UserInfo, PermissionTypes.ViewPolicy);
+						// A scope that includes the tenant flag counts as wide and gets the
 						// general icon and text. Otherwise the "me" variants are used.
-						hasWideScope = permissionScope.HasValue && (permissionScope.Value & (ScopeTypes.TenantBuiltIn | ScopeTypes.TenantCustom)) > 0;
+						hasWideScope = permissionScope.HasValue && (permissionScope.Value & (ScopeTypes.Tenant)) > 0;
 						entry.Icon = (hasWideScope ? "alert_policy" : "certificate");
 						entry.Text = (hasWideScope ? StringTable.DASHBOARD_ALERTS_POLICIES : StringTable.DASHBOARD_ALERTS_POLICIES_ME);
 						continue;
 					}
 					case "ServiceTeams.aspx":
 					{
-						permissionScope = RoleManager.GetPermissionScope(user.UserInfo, PermissionTypes.EditServiceTeams);
-						hasWideScope = permissionScope.HasValue && (permissionScope.Value & (ScopeTypes.TenantBuiltIn | ScopeTypes.TenantCustom)) > 0;
+						permissionScope = RoleManager.GetPermissionScope(user.UserInfo, PermissionTypes.EditTeam);
+						hasWideScope = permissionScope.HasValue && (permissionScope.Value & (ScopeTypes.Tenant)) > 0;
 						entry.Text = (hasWideScope ? StringTable.DASHBOARD_TEAMS : StringTable.DASHBOARD_TEAMS_ME);
 						continue;
 					}
 					case "RemoteActions.aspx":
 					{
-						permissionScope = RoleManager.GetPermissionScope(user.UserInfo, PermissionTypes.ViewRemoteActions);
-						hasWideScope = permissionScope.HasValue && (permissionScope.Value & (ScopeTypes.TenantBuiltIn | ScopeTypes.TenantCustom)) > 0;
+						permissionScope = RoleManager.GetPermissionScope(user.UserInfo, PermissionTypes.ViewRemoteAction);
+						hasWideScope = permissionScope.HasValue && (permissionScope.Value & (ScopeTypes.Tenant)) > 0;
 						entry.Text = (hasWideScope ? StringTable.DASHBOARD_REMOTE_ACTIONS : StringTable.DASHBOARD_REMOTE_ACTIONS_ME);
 						continue;
 					}
@@ -1343,7 +1343,7 @@ namespace Evtaria.Web.UI.Menu
 						if (user.UserInfo.IsSubscriptionUser)
 						{
 							string subscriptionProfileUrl = "SubscriptionUsers.aspx?myprofile=1";
-							subscriptionProfileUrl = WebIOHelper.GetInstance().AddRequestParamToExistingUrl(ReqParams.TAB_ID, "0", subscriptionProfileUrl);
+							subscriptionProfileUrl = WebIOHelper.GetInstance().AddRequestParamToExistingUrl(ReqParams.selectedTab, "0", subscriptionProfileUrl);
 							SubscriptionProfileDataManager.HasContactAddress(user.ID);
 							subscriptionProfileUrl = WebIOHelper.GetInstance().AddRequestParamToExistingUrl(ReqParams.action, "edit", subscriptionProfileUrl);
 							subscriptionProfileUrl = WebIOHelper.GetInstance().AddRequestParamToExistingUrl(ReqParams.id, user.ID.ToString(), subscriptionProfileUrl);
@@ -1354,7 +1354,7 @@ namespace Evtaria.Web.UI.Menu
 						else
 						{
 							string userProfileUrl = string.Format("Users.aspx?action=edit&id={0}&myprofile=1", user.ID);
-							userProfileUrl = WebIOHelper.GetInstance().AddRequestParamToExistingUrl(ReqParams.TAB_ID, "0", userProfileUrl);
+							userProfileUrl = WebIOHelper.GetInstance().AddRequestParamToExistingUrl(ReqParams.selectedTab, "0", userProfileUrl);
 							entry.Url = userProfileUrl;
 							entry.Text = StringTable.DASHBOARD_PROFILES_ME;
 							entry.Header = string.Empty;
@@ -1366,7 +1366,7 @@ namespace Evtaria.Web.UI.Menu
 						// The feeds tab is 4 on the users page and 2 on the subscription page,
 						// both on sub-tab 1.
 						string feedsUrl = (!user.UserInfo.IsSubscriptionUser ? "Users.aspx?myprofile=1" : "SubscriptionUsers.aspx?myprofile=1");
-						feedsUrl = WebIOHelper.GetInstance().AddRequestParamToExistingUrl(ReqParams.TAB_ID, (!user.UserInfo.IsSubscriptionUser ? "4" : "2"), feedsUrl);
+						feedsUrl = WebIOHelper.GetInstance().AddRequestParamToExistingUrl(ReqParams.selectedTab, (!user.UserInfo.IsSubscriptionUser ? "4" : "2"), feedsUrl);
 						feedsUrl = WebIOHelper.GetInstance().AddRequestParamToExistingUrl(ReqParams.action, "edit", feedsUrl);
 						feedsUrl = WebIOHelper.GetInstance().AddRequestParamToExistingUrl(ReqParams.id, user.ID.ToString(), feedsUrl);
 						feedsUrl = WebIOHelper.GetInstance().AddRequestParamToExistingUrl(ReqParams.CUR_SUBTAB_ID, "1", feedsUrl);

@@ -929,7 +929,7 @@ namespace Evtaria.Web.UI.Modules
                     return false;
 
                 ModuleSettings settings = Settings.ModuleSettings;
-                return settings.Suspended && settings.SuspendMode == Xml.Commands.ModuleSettings.SuspendMode.DropCommLinks;
+                return settings.Suspended && settings.SuspendMode == Xml.Commands.ModuleSettings.SuspendMode.StopCommunication;
             }
         }
 

@@ -326,7 +326,7 @@ namespace Evtaria.Web.UI.Modules
 							{
 								// Logging fields are shown only for internal services; other
 								// modules hide them in both new and existing items.
-								if(IsLoggingField(configItem) && curModule.ConfigurationType != ConfigurationTypes.InternalService)
+								if(IsLoggingField(configItem) && curModule.ConfigurationType != ConfigurationTypes.Internal)
 									continue;
                                 else
                                 {
@@ -344,7 +344,7 @@ namespace Evtaria.Web.UI.Modules
 									this.FieldsListMember = member;
 									foreach (ConfigItemBase configItem in list.ListDescriptor.Values)
 									{
-										if(IsLoggingField(configItem) && curModule.ConfigurationType != ConfigurationTypes.InternalService)
+										if(IsLoggingField(configItem) && curModule.ConfigurationType != ConfigurationTypes.Internal)
 											continue;
                                         else
                                         {

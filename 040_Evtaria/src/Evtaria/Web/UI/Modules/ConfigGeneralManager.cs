@@ -192,7 +192,7 @@ namespace Evtaria.Web.UI.Modules
             {
                 Table = "MMINBOUND",
                 Display = StringTable.MAINTENANCE_LABEL_INBOUND_MESSAGES,
-                Count = MessageDataManager.GetMessageCount(ScopeTypes.LoggingMaintenanceObjects, null, true, new MessageSearchCriteria() { Direction = MessageDirection.Inbound }),
+                Count = MessageDataManager.GetMessageCount(ScopeTypes.System, null, true, new MessageSearchCriteria() { Direction = MessageDirection.Inbound }),
                 OldestRecord = dtManager.ToDisplayTime(MessageDataManager.GetOldestInboundTimeStamp())
 
             });
@@ -200,7 +200,7 @@ namespace Evtaria.Web.UI.Modules
             {
                 Table = "MMOUTBOUND",
                 Display = StringTable.MAINTENANCE_LABEL_OUTBOUND_MESSAGES,
-                Count =  MessageDataManager.GetMessageCount(ScopeTypes.LoggingMaintenanceObjects, null, true, new MessageSearchCriteria() { Direction = MessageDirection.Outbound }),
+                Count =  MessageDataManager.GetMessageCount(ScopeTypes.System, null, true, new MessageSearchCriteria() { Direction = MessageDirection.Outbound }),
                 OldestRecord = dtManager.ToDisplayTime(MessageDataManager.GetOldestOutboundTimeStamp())
 
             });
@@ -551,45 +551,44 @@ namespace Evtaria.Web.UI.Modules
             }
             else
             {
-                // Values outside the enum become None, which is shown as Inactive.
-                logLevel = ConvertToLogItemLoggingLevel(EnumHelper.ConvertEnum(configXml.GetNodeIntValue(string.Format("mm_message/mm_config/param[@name='{0}']/value", "LoggingLevel")), CTraceLogger.ELoggingLevel.None));
+                // Values outside the enum become OFF, which is shown as Inactive.
+                logLevel = ConvertToLogItemLoggingLevel(EnumHelper.ConvertEnum(configXml.GetNodeIntValue(string.Format("mm_message/mm_config/param[@name='{0}']/value", "LoggingLevel")), CTraceLogger.ELoggingLevel.OFF));
             }
 
             return logLevel;
         }
 
         /// <summary>
-        /// Unavailable and any other unmapped value become None, so they switch logging off.
+        /// Unavailable and any other unmapped value become OFF, so they switch logging off.
         /// </summary>
         private static CTraceLogger.ELoggingLevel ConvertToCTraceLoggerLoggingLevel(InfoLogItemLoggingLevels loggingLevel)
         {
             switch (loggingLevel)
             {
                 case InfoLogItemLoggingLevels.Inactive:
-                    return CTraceLogger.ELoggingLevel.None;
+                    return CTraceLogger.ELoggingLevel.OFF;
                 case InfoLogItemLoggingLevels.Normal:
-                    return CTraceLogger.ELoggingLevel.Normal;
+                    return CTraceLogger.ELoggingLevel.INFO;
                 case InfoLogItemLoggingLevels.Verbose:
-                    return CTraceLogger.ELoggingLevel.Verbose;
+                    return CTraceLogger.ELoggingLevel.DEBUG;
                 default:
-                    return CTraceLogger.ELoggingLevel.None;
+                    return CTraceLogger.ELoggingLevel.OFF;
             }
         }
 
         /// <summary>
-        /// Debug, Warnings and Errors are shown as Normal, because the UI has only three levels.
+        /// Warnings and Errors are shown as Normal and DEBUG as Verbose, because the UI has only three levels.
         /// Writing such a value back stores Normal.
         /// </summary>
         private static InfoLogItemLoggingLevels ConvertToLogItemLoggingLevel(CTraceLogger.ELoggingLevel loggingLevel)
         {
             switch (loggingLevel)
             {
-                case CTraceLogger.ELoggingLevel.Normal:
-                case CTraceLogger.ELoggingLevel.DEBUG:
+                case CTraceLogger.ELoggingLevel.INFO:
                 case CTraceLogger.ELoggingLevel.WARN:
                 case CTraceLogger.ELoggingLevel.ERROR:
                     return InfoLogItemLoggingLevels.Normal;
-                case CTraceLogger.ELoggingLevel.Verbose:
+                case CTraceLogger.ELoggingLevel.DEBUG:
                     return InfoLogItemLoggingLevels.Verbose;
                 default:
                     return InfoLogItemLoggingLevels.Inactive;
@@ -624,11 +623,11 @@ namespace Evtaria.Web.UI.Modules
             }
             //Client API
             {
-                CTraceLogger.ELoggingLevel cloggingLevel = CTraceLogger.ELoggingLevel.Normal;
+                CTraceLogger.ELoggingLevel cloggingLevel = CTraceLogger.ELoggingLevel.INFO;
                 try
                 {
                     // If the client API setting is missing or cannot be parsed, Normal is shown.
-                    cloggingLevel = EnumHelper.ConvertEnum(int.Parse(m_clientApiSettings.GetValueString("LoggingLevel", null)), CTraceLogger.ELoggingLevel.Normal);
+                    cloggingLevel = EnumHelper.ConvertEnum(int.Parse(m_clientApiSettings.GetValueString("LoggingLevel", null)), CTraceLogger.ELoggingLevel.INFO);
                 }
                 catch { }
                 logItems[InfoLogItemTypes.CoreServices].Add(new InfoLogItem()
@@ -694,7 +693,7 @@ namespace Evtaria.Web.UI.Modules
                     Dictionary<string, ConfigItemGlobal> globalVars = cm.GetConfigGlobalItems("ScriptingHost", false, new TimeSpan(0, 0, 5));
                     if (globalVars == null)
                         continue;
-                    CTraceLogger.ELoggingLevel logLevel = EnumHelper.ParseToEnum(globalVars["LoggingLevel"].Value, CTraceLogger.ELoggingLevel.None);
+                    CTraceLogger.ELoggingLevel logLevel = EnumHelper.ParseToEnum(globalVars["LoggingLevel"].Value, CTraceLogger.ELoggingLevel.OFF);
                     logItemLoggingLevel = ConvertToLogItemLoggingLevel(logLevel);
                 }
                 else if (configXml != null)

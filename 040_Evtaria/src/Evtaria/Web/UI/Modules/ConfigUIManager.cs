@@ -200,13 +200,13 @@ namespace Evtaria.Web.UI.Modules
         {
             switch (configType)
             {
-                case ConfigurationTypes.Source:
+                case ConfigurationTypes.EventSource:
                     return Resources.StringTable.CONFIG_NEW_SOURCE;
-                case ConfigurationTypes.Sink:
+                case ConfigurationTypes.NotificationChannel:
                     return Resources.StringTable.CONFIG_NEW_CHANNEL;
                 case ConfigurationTypes.ITAutomation:
                     return Resources.StringTable.CONFIG_NEW_IT_AUTOMATION;
-                case ConfigurationTypes.Scripting:
+                case ConfigurationTypes.Script:
                     return Resources.StringTable.CONFIG_NEW_SCRIPT;
                 default:
                     return Resources.StringTable.CONFIG_NEW_CONNECTION;
@@ -216,8 +216,8 @@ namespace Evtaria.Web.UI.Modules
         {
             switch(configType)
             {
-                case ConfigurationTypes.Source: return Resources.StringTable.CONFIG_NEW_SOURCE_WIZARD;
-                case ConfigurationTypes.Sink: return Resources.StringTable.CONFIG_NEW_CHANNEL_WIZARD;
+                case ConfigurationTypes.EventSource: return Resources.StringTable.CONFIG_NEW_SOURCE_WIZARD;
+                case ConfigurationTypes.NotificationChannel: return Resources.StringTable.CONFIG_NEW_CHANNEL_WIZARD;
                 default: return Resources.StringTable.CONFIG_NEW_CONNECTION_WIZARD;
             }
         }

@@ -354,7 +354,7 @@ namespace Evtaria.Web.UI.Modules
 
 			// Saving resets the health status to Available or Inactive and clears the error code,
 			// in English and German texts.
-			var status = apiClient.Active ? ServiceHealths.Available : ServiceHealths.Inactive;
+			var status = apiClient.Active ? ServiceHealths.OK : ServiceHealths.Inactive;
 			apiClient.StatusCode = (int)status;
 			apiClient.Status = status.ToString();
 			apiClient.StatusDescription = apiClient.Active ? LanguageDisplayManager.GetResourceString(Resources.RestAPI.ResourceManager, "STATUS_OK", TextLanguages.English) : LanguageDisplayManager.GetResourceString(Resources.RestAPI.ResourceManager, "STATUS_INACTIVE", TextLanguages.English);

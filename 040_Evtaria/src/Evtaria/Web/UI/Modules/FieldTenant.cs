@@ -239,7 +239,7 @@ namespace Evtaria.Web.UI.Modules
             // Types not listed never require a tenant.
             switch (configType)
             {
-                case ConfigurationTypes.Channel:
+                case ConfigurationTypes.NotificationChannel:
                     return TenantManager.IsTenantRequiredForEntity(TenantEntityTypes.Channel);
                 case ConfigurationTypes.EventProvider:
                     return TenantManager.IsTenantRequiredForEntity(TenantEntityTypes.EventSource);
@@ -256,7 +256,7 @@ namespace Evtaria.Web.UI.Modules
         {
             switch (configType)
             {
-                case ConfigurationTypes.Channel:
+                case ConfigurationTypes.NotificationChannel:
                     return Resources.StringTable.CHANNEL_PROPERTY_TENANTS;
                 case ConfigurationTypes.EventProvider:
                 case ConfigurationTypes.EventSource:
@@ -270,7 +270,7 @@ namespace Evtaria.Web.UI.Modules
         {
             switch (module.ConfigurationType)
             {
-                case ConfigurationTypes.Channel:
+                case ConfigurationTypes.NotificationChannel:
                     return Resources.UserMessages.WARNING_CHANNEL_TENANTS_CHANGED;
                 case ConfigurationTypes.EventProvider:
                     // API event providers get their own warning; other providers share the event

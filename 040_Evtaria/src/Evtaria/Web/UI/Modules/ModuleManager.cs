@@ -339,7 +339,7 @@ namespace Evtaria.Web.UI.Modules
                     //create an error info, component info not returned, use db infos
                     componentForModule = new ComponentInformation
                     {
-                        ComponentLocation = ComponentInformation.ComponentLocations.Queue,
+                        ComponentLocation = ComponentInformation.ComponentLocations.MessageQueues,
                         Name = subModule.ModuleName,
                         ModuleName = subModule.ModuleName,
                         ModulePath = "//q:" + subModule.QueueName,

@@ -148,7 +148,7 @@ namespace Evtaria.Web.UI.Modules
                 {
                     return defModule.ConfigurationType;
                 }
-                return ConfigurationTypes.None;
+                return ConfigurationTypes.Undefined;
             }
         }
         /// <summary>
@@ -163,11 +163,11 @@ namespace Evtaria.Web.UI.Modules
 
                 if (defModule != null)
                 {
-                    if (defModule.ConfigurationType == ConfigurationTypes.Source)
+                    if (defModule.ConfigurationType == ConfigurationTypes.EventSource)
                     {
                         return ModuleSetTypes.EventSources;
                     }
-                    if (defModule.ConfigurationType == ConfigurationTypes.Sink)
+                    if (defModule.ConfigurationType == ConfigurationTypes.NotificationChannel)
                     {
                         return ModuleSetTypes.NotificationChannels;
                     }

@@ -248,7 +248,7 @@ namespace Evtaria.Web.UI.Modules
                     {
                         // internal core modules belong to the kernel set
                         var moduleName = module.ModuleName.StartsWith("Internal", StringComparison.InvariantCultureIgnoreCase)
-                                         && (module.ConfigurationType == ConfigurationTypes.Core || module.ConfigurationType == ConfigurationTypes.Other)
+                                         && (module.ConfigurationType == ConfigurationTypes.Kernel || module.ConfigurationType == ConfigurationTypes.Other)
                             ? ModuleSet.SET_ID_EA_SERVER
                             : module.ModuleName;
                     if(!dictModuleGroups.ContainsKey(moduleName))

@@ -113,7 +113,7 @@ namespace Evtaria.Web.UI.OnCall
             if (nProfileId == null)
             {
                 // An unknown calendar id fails the request rather than sending an empty calendar.
-                throw new WebUIException(WebUIException.MMErrors.Unknown, "User not found by Web Cal Id.");
+                throw new WebUIException(WebUIException.MMErrors.NoSpecific, "User not found by Web Cal Id.");
             }
 
             return CreateCalendar((int)nProfileId);

@@ -523,7 +523,7 @@
                 }
 
                 // Get existing/other policies which reference event ID and are comparable
-                var scope = RoleManager.GetUserScope(currentUser, PermissionTypes.Policy);
+                var scope = RoleManager.GetUserScope(currentUser, PermissionTypes.ViewPolicy);
                 existingPolicies = PolicyDataManager.GetAlertPoliciesBasicForEventProvider(new QueryListParameters(currentUser, scope, currentUser.IsGlobalAdmin()), provider.ID, SelectedEventTypeId);
             }
             else
@@ -533,7 +533,7 @@
             }
 
             // Get Recommended Remote Actions
-            var recommendedActionsScope = currentUser.IsGlobalAdmin() ? ScopeTypes.All : ScopeTypes.Tenant;
+            var recommendedActionsScope = currentUser.IsGlobalAdmin() ? ScopeTypes.System : ScopeTypes.Tenant;
             List<Evtaria.Models.RemoteActions.RemoteActionRecommended> recActions = null;
             // Recommended remote actions are loaded only for a saved policy while the execution
             // tab is selected. Otherwise the client receives null.
@@ -593,11 +593,11 @@
             {
                 var user = MMIdentity.Current.UserInfo;
                 var existingPoliciesScope = RoleManager.GetHighestScope(
-                    RoleManager.GetPermissionScope(user, PermissionTypes.ViewForeignPolicies),
-                    RoleManager.GetPermissionScope(user, PermissionTypes.EditForeignPolicies));
+                    RoleManager.GetPermissionScope(user, PermissionTypes.ViewPolicy),
+                    RoleManager.GetPermissionScope(user, PermissionTypes.EditPolicy));
                 var existingTeamsScope = RoleManager.GetHighestScope(
-                    RoleManager.GetPermissionScope(user, PermissionTypes.Group),
-                    RoleManager.GetPermissionScope(user, PermissionTypes.Policy));
+                    RoleManager.GetPermissionScope(user, PermissionTypes.ViewTeam),
+                    RoleManager.GetPermissionScope(user, PermissionTypes.ViewPolicy));
 
                 return TagDataManager.GetTagNamesUsedInTeamsOrPolicies(user.Id,
                     existingPoliciesScope, existingTeamsScope, user.IsGlobalAdmin(), prefixText, count);

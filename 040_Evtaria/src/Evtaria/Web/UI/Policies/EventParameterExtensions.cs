@@ -131,7 +131,7 @@ namespace Evtaria.Web.UI.Policies
             returnValue.Description = String.Empty;
             // Hidden fields stay selectable for rules but are flagged as not includable in the
             // message text.
-            returnValue.ParameterOptions = userMessageParameter.IsVisible ? EventParameterOptions.None : EventParameterOptions.IsNotIncludableInMessage;
+            returnValue.ParameterOptions = userMessageParameter.IsVisible ? EventParameterOptions.None : EventParameterOptions.Invisible;
             returnValue.EvaluationTypeCausingInvisibility = (int?)Evtaria.Common.Conversion.EnumHelper.TryParseToEnum<XslCondition.ConditionType>(userMessageParameter.EvaluationTypeCausingInvisibility);
             returnValue.ParameterForbiddenEvaluations = (int)userMessageParameter.ForbiddenEvaluations;
             returnValue.UseableForDuplicateSuppression = userMessageParameter.UseableForDuplicateSuppression;

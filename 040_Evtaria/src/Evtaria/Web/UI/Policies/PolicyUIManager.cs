@@ -260,7 +260,7 @@ namespace Evtaria.Web.UI.Policies
       if (iDestinationType == (int)Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.RemoteAction)
         return IMAGE_URL_ICON_REMOTE_ACTION;
 
-      if (iDestinationType == (int)Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.Param)
+      if (iDestinationType == (int)Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.EventParam)
         return IMAGE_URL_ICON_EVENT_PARAM;
 
       if (iDestinationType == (int)Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.Script)
@@ -297,7 +297,7 @@ namespace Evtaria.Web.UI.Policies
       if (iDestinationType == (int)Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.RemoteAction)
         return StringTable.POLICY_DESTINATION_REMOTE_ACTION;
 
-      if (iDestinationType == (int)Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.Param)
+      if (iDestinationType == (int)Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.EventParam)
         return StringTable.POLICY_DESTINATION_EVENT_PARAM;
 
       if (iDestinationType == (int)Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.Script)
@@ -363,7 +363,7 @@ namespace Evtaria.Web.UI.Policies
           strNavigationURL = string.Format("Users.aspx?action=edit&id={0}&{1}={2}", iDestinationID.Value, "referstate", strStateID);
         }
       }
-      else if (iDestinationType == (int)Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.Feed)
+      else if (iDestinationType == (int)Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.SubscriptionFeed)
       {
         bDestinationExists = DataAccess.EA.Feeds.SubscriptionsDataManager.CheckSubscriptionTagExists(iDestinationID.Value);
 
@@ -372,7 +372,7 @@ namespace Evtaria.Web.UI.Policies
           strNavigationURL = string.Format("SubscriptionFeedDetails.aspx?action=edit&id={0}&{1}={2}", iDestinationID.Value, "referstate", strStateID);
         }
       }
-      else if (iDestinationType == (int)Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.TeamIndirect || iDestinationType == (int)Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.Team)
+      else if (iDestinationType == (int)Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.TeamIndirect || iDestinationType == (int)Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.Group)
       {
         bDestinationExists = DataAccess.EA.Teams.ServiceTeamDataManager.CheckTeamExists(iDestinationID.Value);
 
@@ -381,7 +381,7 @@ namespace Evtaria.Web.UI.Policies
           strNavigationURL = string.Format("ServiceTeams.aspx?action=edit&id={0}&{1}={2}", iDestinationID.Value, "referstate", strStateID);
         }
       }
-      else if (iDestinationType == (int)Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.ScheduleIndirect || iDestinationType == (int)Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.Schedule)
+      else if (iDestinationType == (int)Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.ScheduleIndirect || iDestinationType == (int)Evtaria.DataAccess.EA.Policies.PolicyDestinationTypes.SuperGroup)
       {
         bDestinationExists = DataAccess.EA.Schedules.ScheduleDataManager.CheckScheduleExists(iDestinationID.Value);
 
@@ -417,7 +417,7 @@ namespace Evtaria.Web.UI.Policies
           return StringTable.TRIGGER_STATUS_NO_ONCALL;
         case Xml.Policies.TriggerStatuses.OutsideBusinessHours:
           return StringTable.TRIGGER_STATUS_OUTSIDE_BUSINESS;
-        case Xml.Policies.TriggerStatuses.DirectOutsideBusinessHours:
+        case Xml.Policies.TriggerStatuses.NotOutsideBusinessHours:
           return StringTable.TRIGGER_STATUS_NOT_OUTSIDE_BUSINESS;
         case Xml.Policies.TriggerStatuses.PolicyInMaintenance:
           return StringTable.TRIGGER_STATUS_POLICY_IN_MAINTENANCE;
@@ -449,7 +449,7 @@ namespace Evtaria.Web.UI.Policies
         return StringTable.POLICY_DESTINATION_UNKNOWN;
 
       // if we are transferring an event parameter, try to look up its display name
-      if (policy.DestinationType.Value == (int)DataAccess.EA.Policies.PolicyDestinationTypes.Param)
+      if (policy.DestinationType.Value == (int)DataAccess.EA.Policies.PolicyDestinationTypes.EventParam)
       {
         // A parameter destination is shown by its resource name when one exists. Otherwise it
         // falls through to the raw destination.
@@ -1381,9 +1381,9 @@ namespace Evtaria.Web.UI.Policies
       List<DataAccess.EA.Database.EventProvider> listEventProvidersOrderedTop = listEventProviders.Where(e => EventProviderManager.EventSourceOrderTop.Contains(e.Name)).OrderBy(o=>o, new EventProviderListComparer(EventProviderManager.EventSourceOrderTop)).ToList();
       List<DataAccess.EA.Database.EventProvider> listEventProvidersOrderedBottom = listEventProviders.Where(e => EventProviderManager.EventSourceOrderBottom.Contains(e.Name)).OrderBy(o => o, new EventProviderListComparer(EventProviderManager.EventSourceOrderBottom)).ToList();
 
-      List<DataAccess.EA.Database.EventProvider> listEventSourcesMessage = listProviders.Where(e => e.ProviderType == Common.Definitions.EnterpriseAlert.EventProviderTypes.MessageSource).OrderBy(o => o, new EventProviderListComparer(EventProviderManager.MessageProviderOrder)).ToList();
+      List<DataAccess.EA.Database.EventProvider> listEventSourcesMessage = listProviders.Where(e => e.ProviderType == Common.Definitions.EnterpriseAlert.EventProviderTypes.MessagingModule).OrderBy(o => o, new EventProviderListComparer(EventProviderManager.MessageProviderOrder)).ToList();
       List<DataAccess.EA.Database.EventProvider> listEventProvidersGeneric = listProviders.Where(e => e.ProviderType == Common.Definitions.EnterpriseAlert.EventProviderTypes.Generic).OrderBy(o => o, new EventProviderNameComparer()).ToList();
-      List<DataAccess.EA.Database.EventProvider> listEventProvidersREST = listProviders.Where(e => e.ProviderType == Common.Definitions.EnterpriseAlert.EventProviderTypes.RESTApi).OrderBy(o => o, new EventProviderNameComparer()).ToList();
+      List<DataAccess.EA.Database.EventProvider> listEventProvidersREST = listProviders.Where(e => e.ProviderType == Common.Definitions.EnterpriseAlert.EventProviderTypes.RestAPIEventProvider).OrderBy(o => o, new EventProviderNameComparer()).ToList();
       List<DataAccess.EA.Database.EventProvider> listEventProvidersWS = listProviders.Where(e => e.ProviderType == Common.Definitions.EnterpriseAlert.EventProviderTypes.WebService).OrderBy(o => o, new EventProviderNameComparer()).ToList();
 
       List<DataAccess.EA.Database.EventProvider> listEventProvidersModules = listProviders.Where(e => e.ProviderType == Common.Definitions.EnterpriseAlert.EventProviderTypes.Component).ToList();
@@ -1627,7 +1627,7 @@ namespace Evtaria.Web.UI.Policies
 
       // REST service providers get no event parameter group and switch the selector to message
       // parameters.
-      if (provider.ProviderType != Common.Definitions.EnterpriseAlert.EventProviderTypes.RESTService)
+      if (provider.ProviderType != Common.Definitions.EnterpriseAlert.EventProviderTypes.RestAPIEventProvider)
       {
         // The parameter list is rebuilt only when the provider name or event type changed or no
         // parameter group exists yet. A repeated call with the same inputs keeps the existing
@@ -1827,7 +1827,7 @@ namespace Evtaria.Web.UI.Policies
 
       string strDestination = string.Empty;
 
-      if (destinationXsl.DestinationType == DataAccess.EA.Policies.PolicyDestinationTypes.Param)
+      if (destinationXsl.DestinationType == DataAccess.EA.Policies.PolicyDestinationTypes.EventParam)
       {
         if (destinationXsl.Destination.IsEventParameter)
         {
@@ -1899,18 +1899,18 @@ namespace Evtaria.Web.UI.Policies
           break;
 
         case DataAccess.EA.Policies.PolicyDestinationTypes.TeamIndirect:
-        case DataAccess.EA.Policies.PolicyDestinationTypes.Team:
+        case DataAccess.EA.Policies.PolicyDestinationTypes.Group:
           type = Controls.DropDownAccountSelector.TreeListItem.AccountType.Team;
           strImageUrl = accountSelector.ImageUrlTeam;
           break;
 
         case DataAccess.EA.Policies.PolicyDestinationTypes.ScheduleIndirect:
-        case DataAccess.EA.Policies.PolicyDestinationTypes.Schedule:
+        case DataAccess.EA.Policies.PolicyDestinationTypes.SuperGroup:
           type = Controls.DropDownAccountSelector.TreeListItem.AccountType.Schedule;
           strImageUrl = accountSelector.ImageUrlSchedule;
           break;
 
-        case DataAccess.EA.Policies.PolicyDestinationTypes.Feed:
+        case DataAccess.EA.Policies.PolicyDestinationTypes.SubscriptionFeed:
           type = Controls.DropDownAccountSelector.TreeListItem.AccountType.Feed;
           strImageUrl = accountSelector.ImageUrlFeed;
           break;
@@ -2123,8 +2123,8 @@ namespace Evtaria.Web.UI.Policies
 
     static public bool IsDestinationTeamOrSchedule(DataAccess.EA.Policies.PolicyDestinationTypes destinationType)
     {
-      if ((destinationType == DataAccess.EA.Policies.PolicyDestinationTypes.Team) ||
-          (destinationType == DataAccess.EA.Policies.PolicyDestinationTypes.Schedule) ||
+      if ((destinationType == DataAccess.EA.Policies.PolicyDestinationTypes.Group) ||
+          (destinationType == DataAccess.EA.Policies.PolicyDestinationTypes.SuperGroup) ||
           (destinationType == DataAccess.EA.Policies.PolicyDestinationTypes.TeamIndirect) ||
           (destinationType == DataAccess.EA.Policies.PolicyDestinationTypes.ScheduleIndirect))
       {
@@ -2156,7 +2156,7 @@ namespace Evtaria.Web.UI.Policies
 
     static public bool IsDestinationSchedule(DataAccess.EA.Policies.PolicyDestinationTypes destinationType)
     {
-      if ((destinationType == DataAccess.EA.Policies.PolicyDestinationTypes.Schedule) ||
+      if ((destinationType == DataAccess.EA.Policies.PolicyDestinationTypes.SuperGroup) ||
           (destinationType == DataAccess.EA.Policies.PolicyDestinationTypes.ScheduleIndirect))
       {
         return true;

@@ -431,7 +431,7 @@ namespace Evtaria.Web.UI.Policies
 				// Parses the options integer into the flags enum to test for Unicode. Any failure
 				// leaves the string undecoded.
 				if ((((XMLMessageOptions)Enum.Parse(typeof(XMLMessageOptions), iMessageOptions.ToString()))
-					& XMLMessageOptions.Unicode) == XMLMessageOptions.Unicode)
+					& XMLMessageOptions.UCS2) == XMLMessageOptions.UCS2)
 				{
 					unicodeHelper = new UnicodeHelper();
 				}
@@ -484,7 +484,7 @@ namespace Evtaria.Web.UI.Policies
 			try
 			{
 				if ((((XMLMessageOptions)Enum.Parse(typeof(XMLMessageOptions), iMessageOptions.ToString()))
-					& XMLMessageOptions.Unicode) == XMLMessageOptions.Unicode)
+					& XMLMessageOptions.UCS2) == XMLMessageOptions.UCS2)
 				{
 					unicodeHelper = new UnicodeHelper();
 				}
@@ -794,7 +794,7 @@ namespace Evtaria.Web.UI.Policies
 							{
 								if (!string.IsNullOrEmpty(address.ServiceName))
 								{
-									return EventProviderManager.GetEventProviderByName(address.ServiceName, false, EventProviderTypes.RESTApi);
+									return EventProviderManager.GetEventProviderByName(address.ServiceName, false, EventProviderTypes.RestAPIEventProvider);
 								}
 								
 								else
@@ -806,7 +806,7 @@ namespace Evtaria.Web.UI.Policies
 							{
 								if (!string.IsNullOrEmpty(address.ServiceName))
 								{
-									return EventProviderManager.GetEventProviderByName(address.ServiceName, false, EventProviderTypes.EventProviderApi);
+									return EventProviderManager.GetEventProviderByName(address.ServiceName, false, EventProviderTypes.StandardAPIEventProvider);
 								}
 								else
 								{
@@ -887,12 +887,12 @@ namespace Evtaria.Web.UI.Policies
 					}
 				}
 			}
-			else if (provider.ProviderType == EventProviderTypes.EventProviderApi || provider.ProviderType == EventProviderTypes.RESTApi || provider.ProviderType == EventProviderTypes.EventProvider)
+			else if (provider.ProviderType == EventProviderTypes.StandardAPIEventProvider || provider.ProviderType == EventProviderTypes.RestAPIEventProvider || provider.ProviderType == EventProviderTypes.EventProvider)
 			{
 				string strServiceFromNameValue;
-				if (provider.ProviderType == EventProviderTypes.EventProviderApi)
+				if (provider.ProviderType == EventProviderTypes.StandardAPIEventProvider)
 					strServiceFromNameValue = CXMLMessage.CreateServiceAddress("mmwebservice", "EventProviderAPI", strGroupName) + "/";
-				else if (provider.ProviderType == EventProviderTypes.RESTApi)
+				else if (provider.ProviderType == EventProviderTypes.RestAPIEventProvider)
 					strServiceFromNameValue = CXMLMessage.CreateServiceAddress("mmwebservice", "RestAPI", strGroupName) + "/";
 				else
 					strServiceFromNameValue = CXMLMessage.CreateServiceAddress("mmhttpsvr", "EventConnectorServer", strGroupName) + "/";

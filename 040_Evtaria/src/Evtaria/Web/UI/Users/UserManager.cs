@@ -102,7 +102,7 @@ namespace Evtaria.Web.UI.Users
                 // session identity is left as it was.
                 if (adapter.UpdateStatusByID((Int32)eNewStatus, user.ID) != 1)
                 {
-                    throw new WebUIException(WebUIException.MMErrors.Unknown);
+                    throw new WebUIException(WebUIException.MMErrors.NoSpecific);
                 }
             }
 
@@ -163,7 +163,7 @@ namespace Evtaria.Web.UI.Users
                 {
                     if (adapter.UpdateStatusByID(nNewStatus, currentUser.MMIdentity.ID) != 1)
                     {
-                        throw new WebUIException(WebUIException.MMErrors.Unknown);
+                        throw new WebUIException(WebUIException.MMErrors.NoSpecific);
                     }
                 }
 

@@ -427,7 +427,7 @@ namespace Evtaria.Web.UI.EnterpriseAlert.Events
 
                     foreach (PolicyTriggerInfo info in orderedPolicies)
                     {
-                        List<RequestParam> parameters = new List<RequestParam>() { new RequestParam(RequestParam.ReqParams.policyid, info.PolicyId.ToString()) };
+                        List<RequestParam> parameters = new List<RequestParam>() { new RequestParam(RequestParam.ReqParams.id, info.PolicyId.ToString()) };
                         string policyEditLink = WebIOHelper.GetInstance().GetCompiledRequestUrl(parameters, "~/pages/PolicyAlertsEdit.aspx");
 
 

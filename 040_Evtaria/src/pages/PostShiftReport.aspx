@@ -1,0 +1,1 @@
+<%@ Page Language="C#" MasterPageFile="~/pages/MasterLayout.Master" Inherits="Evtaria.Web.UI.PostShiftReportPage" %>
