@@ -121,47 +121,8 @@ public class PageFrameHandler : BasePageSlim, IRequiresSessionState
         return new PageMethodResult() { Status = PAGE_METHOD_STATUS_OK };
     }
 
-    /// <summary>
-    /// Session is disabled, so this method can be called without waiting on the session lock and
-    /// cannot read session state.
-    /// </summary>
-    [WebMethod(EnableSession = false)]
-    [ScriptMethod(UseHttpGet = false)]
-    public static PageMethodResult LogJsMessage(string strLoggingLevel, string strMessage)
-    {
-        try
-        {
-            // The client sends the message URL-encoded; for example "a%20b" is logged as "a b".
-            strMessage = HttpUtility.UrlDecode(strMessage);
-
-            // A level matching none of the cases logs nothing but still returns OK.
-            switch (strLoggingLevel)
-            {
-                case JS_LOGGING_LEVEL_DEBUG:
-                    {
-                        Logger.LogDebug(strMessage);
-                        break;
-                    }
-                case JS_LOGGING_LEVEL_INFO:
-                    {
-                        Logger.LogInfo(strMessage);
-                        break;
-                    }
-                case JS_LOGGING_LEVEL_WARN:
-                    {
-                        Logger.LogWarn(strMessage);
-                        break;
-                    }
-                case "ERROR":
-                    {
-                        Logger.LogError(strMessage);
-                        break;
-                    }
-            }
-        }
-        catch { }
-        return new PageMethodResult() { Status = PAGE_METHOD_STATUS_OK };
-    }
+    // LogJsMessage: BasePageSlim's page method (a second copy here made Mono's page method table
+    // refuse every page method of this page: it takes each name once).
 
     [WebMethod(EnableSession = true)]
     [ScriptMethod(UseHttpGet = false)]

@@ -1,11 +1,12 @@
 // Stands in for the Enterprise Alert server's "Internal MQ Manager", which the modules ask for
 // their settings on start and hand their events to; the server is not part of this code. A plain
 // stand-in: on each module queue it is given it answers GetModuleSettings with the same settings
-// (the MMEA database connection string, "Licensed" 0 and no licence), and prints every other
-// message a module hands on. Each line it reads from its standard input is a message the server
-// sends to the first module queue (e.g. an event for a channel module to hand on). A queue given
-// as "web:NAME" is a web service's: the web services are the client side of their queue, so the
-// stand-in takes the server side there.
+// (the MMEA database connection string, "Licensed" 0 and no licence), refuses every configuration
+// request (no component stands behind it), and prints every other message a module hands on.
+// Each line it reads from its standard input is a message the server sends to the first module
+// queue (e.g. an event for a channel module to hand on). A queue given as "web:NAME" is a web
+// service's: the web services are the client side of their queue, so the stand-in takes the
+// server side there.
 using System;
 using System.Collections.Generic;
 using System.Messaging;
@@ -82,6 +83,14 @@ namespace ServerStandIn
                 xmlSettings.PutCommandParameter("Licensed", "0");
                 connection.SendMessage(xmlSettings);
                 Console.WriteLine("Module settings sent to {0}.", strModule);
+            }
+            else if (xmlMessage.GetNodeValue("mm_message/mm_header/@type") == "config"
+                && xmlMessage.GetNodeValue("mm_message/mm_config/@type") == "request")
+            {
+                // No component stands behind the stand-in: a configuration request (the portal's
+                // licence information from "Internal Information Manager" among them) is refused.
+                connection.SendMessage(CXMLMessage.CreateConfigResult(xmlMessage, "error", "The component is not available."));
+                Console.WriteLine("Configuration request for {0} refused.", xmlMessage.GetNodeValue("mm_message/mm_header/@service_to"));
             }
             else
             {

@@ -60,7 +60,7 @@ namespace WebHostStandIn
                 while (m_Listener.IsListening)
                 {
                     HttpListenerContext context = m_Listener.GetContext();
-                    ThreadPool.QueueUserWorkItem(_ => { try { HttpRuntime.ProcessRequest(new ListenerWorkerRequest(context, strRoot)); } catch (Exception ex) { Console.Error.WriteLine("DBG " + ex); } });
+                    ThreadPool.QueueUserWorkItem(_ => HttpRuntime.ProcessRequest(new ListenerWorkerRequest(context, strRoot)));
                 }
             }) { IsBackground = true }.Start();
         }
@@ -191,7 +191,6 @@ namespace WebHostStandIn
 
         public override void EndOfRequest()
         {
-            Console.Error.WriteLine("DBG end " + m_nStatus);
             HttpListenerResponse response = m_Context.Response;
             try
             {

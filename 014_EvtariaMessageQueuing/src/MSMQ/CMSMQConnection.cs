@@ -23,22 +23,28 @@ namespace Evtaria.MessageQueuing.MSMQ
     {
       if( m_MessageQueueType != EMessageQueueType.Out)
       {
-        m_MessageQueueIn.ReceiveCompleted+=new ReceiveCompletedEventHandler(MessageQueueIn_ReceiveCompleted);
-        m_MessageQueueIn.BeginReceive();
+        BeginReceive(m_MessageQueueIn);
       }
 
       return true;
     }
 
-    protected virtual void MessageQueueIn_ReceiveCompleted(object source, ReceiveCompletedEventArgs asyncResult)
+    /// <summary>
+    /// The completion comes to a callback: Mono's System.Messaging (RabbitMQ provider) never raises
+    /// ReceiveCompleted. Its pending receive also outlives Exit (Close), so a message it takes
+    /// then is put back on the queue below.
+    /// </summary>
+    protected void BeginReceive(MessageQueue queue)
+    {
+      queue.BeginReceive(MessageQueue.InfiniteTimeout, queue, asyncResult => MessageQueueIn_ReceiveCompleted(asyncResult.AsyncState, asyncResult));
+    }
+
+    protected virtual void MessageQueueIn_ReceiveCompleted(object source, IAsyncResult asyncResult)
     {
       // Under the init/exit lock, a callback never runs a handler at the same time as Init or
       // Exit.
       lock( m_lockObjectInitExit )
       {
-        if( !m_bInitialized )
-          return;
-
         MessageQueue queue1 = (MessageQueue) source;
         if ( !queue1.CanReadQueue() )
           return;
@@ -46,13 +52,13 @@ namespace Evtaria.MessageQueuing.MSMQ
         Message message = null;
         try
         {
-          message = queue1.EndReceive(asyncResult.AsyncResult);
+          message = queue1.EndReceive(asyncResult);
         }
         catch( System.Messaging.MessageQueueException )
         {
           // A receive error restarts receiving only while the connection is still initialized.
           if( m_bInitialized )
-            queue1.BeginReceive();
+            BeginReceive(queue1);
           return;
         }
 
@@ -88,7 +94,7 @@ namespace Evtaria.MessageQueuing.MSMQ
               m_MessageHandler(message);
         }
 
-        queue1.BeginReceive();
+        BeginReceive(queue1);
       }
 
     }

@@ -106,16 +106,10 @@ namespace Evtaria.MessageQueuing.MSMQ
     }
 
 
-    protected override void MessageQueueIn_ReceiveCompleted(object source, ReceiveCompletedEventArgs asyncResult)
+    protected override void MessageQueueIn_ReceiveCompleted(object source, IAsyncResult asyncResult)
     {
       lock( m_lockObjectInitExit )
       {
-        if( !m_bInitialized )
-        {
-          Logger.LogError("Queue is not initialized");
-          return;
-        }
-
         MessageQueue queue1 = (MessageQueue) source;
         if ( !queue1.CanReadQueue() )
         {
@@ -126,13 +120,13 @@ namespace Evtaria.MessageQueuing.MSMQ
         Message message = null;
         try
         {
-          message = queue1.EndReceive(asyncResult.AsyncResult);
+          message = queue1.EndReceive(asyncResult);
         }
         catch( System.Messaging.MessageQueueException exc)
         {
           Logger.LogErrorFormat("Message queue exception: {0}.", exc.Message);
           if( m_bInitialized )                         
-            queue1.BeginReceive();
+            BeginReceive(queue1);
           return;
         }
 
@@ -187,7 +181,7 @@ namespace Evtaria.MessageQueuing.MSMQ
               m_MessageHandler(message);
         }
 
-        queue1.BeginReceive();
+        BeginReceive(queue1);
       }
 
     }
