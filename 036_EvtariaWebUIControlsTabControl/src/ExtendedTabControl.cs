@@ -301,6 +301,9 @@ namespace Evtaria.Web.UI.Controls.TabControl
                 TabMultiView.ActiveViewIndex = SelectedTabIndex;
                 // The multi view is added after the header table, so it renders below the tabs.
                 Controls.Add(TabMultiView);
+                // Taking the views out of their former parent unloaded their validators, which
+                // leave the page's list on unload: they are listed again, so the page validates them.
+                RegisterValidators(TabMultiView);
             }
 
             // At least the name of the tab should be part of the created client items. Thus we need for each tab an identifier
@@ -326,6 +329,22 @@ namespace Evtaria.Web.UI.Controls.TabControl
             TabControlsCreated?.Invoke(this, new System.EventArgs());
         }
 
+
+        private void RegisterValidators(Control control)
+        {
+            // HasControls leaves composite controls that have not made their children yet as they are.
+            if (!control.HasControls())
+                return;
+            foreach (Control child in control.Controls)
+            {
+                IValidator validator = child as IValidator;
+                if (validator != null && Page != null && !Page.Validators.Contains(validator))
+                {
+                    Page.Validators.Add(validator);
+                }
+                RegisterValidators(child);
+            }
+        }
 
         /// <summary>
         /// Ensure the child controls, This can be used from outside.

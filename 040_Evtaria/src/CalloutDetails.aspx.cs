@@ -62,7 +62,7 @@ public partial class pages_CalloutDetails : BasePage
         new PermissionRequirement
         {
           Type = PermissionTypes.ViewCalloutHistory,
-          Scope = ScopeTypes.Self
+          Scope = RoleManager.ANY_POSITIVE_SCOPE
         }
       };
     }

@@ -38,7 +38,7 @@ public partial class CalloutsPage : OverviewPage, IPostBackEventHandler
     protected override List<string> RequiredComponents => new List<string> { "EmergencyCallouts" };
 
     protected override PermissionRequirement[] RequiredPermissions =>
-        new[] { new PermissionRequirement { Type = PermissionTypes.ViewCallout, Scope = ScopeTypes.Tenant } };
+        new[] { new PermissionRequirement { Type = PermissionTypes.ViewCallout, Scope = RoleManager.ANY_POSITIVE_SCOPE } };
 
     private int? CurrentPageIndex
     {

@@ -106,13 +106,13 @@ public partial class SubscriptionFeedDetailsPage : DetailsPage, IPostBackEventHa
                 new PermissionRequirement
                 {
                     Type = Evtaria.Models.AccessControl.PermissionTypes.ViewFeed,
-                    Scope = Evtaria.Models.AccessControl.ScopeTypes.Tenant
+                    Scope = RoleManager.ANY_POSITIVE_SCOPE
                 },
 
                 new PermissionRequirement
                 {
                     Type = Evtaria.Models.AccessControl.PermissionTypes.EditFeed,
-                    Scope = Evtaria.Models.AccessControl.ScopeTypes.Tenant
+                    Scope = RoleManager.ANY_POSITIVE_SCOPE
                 }
             };
         }
@@ -144,7 +144,7 @@ public partial class SubscriptionFeedDetailsPage : DetailsPage, IPostBackEventHa
         {
             // A new feed needs the add permission in the global or tenant scope, while an existing
             // feed is checked for edit permission on that single feed.
-            if (!ValidatePermission(MMIdentity.UserInfo, Evtaria.Models.AccessControl.PermissionTypes.CreateFeed, Evtaria.Models.AccessControl.ScopeTypes.Tenant))
+            if (!ValidatePermission(MMIdentity.UserInfo, Evtaria.Models.AccessControl.PermissionTypes.CreateFeed, RoleManager.ANY_POSITIVE_SCOPE))
             {
                 //The user has no permission to create new feeds
                 RedirectForInsufficientPermissions();

@@ -549,9 +549,10 @@ public partial class pages_PolicyAlertsEdit : Evtaria.Web.UI.TabbedBasePage2, Sy
     {
         GridViewRow gridViewRow = control.NamingContainer as GridViewRow;
 
-        // Returns null for rows that have no data key, such as a footer row. Callers must check
-        // for null.
-        if (gridViewRow.RowIndex < m_gridViewPolicies.DataKeys.Count)
+        // Returns null for rows that are no data rows, such as a footer row. Callers must check
+        // for null. (Mono adds a row's data key only after the row's controls are initialized, so
+        // the row is looked up by its type and index, not by its key.)
+        if (gridViewRow.RowType == DataControlRowType.DataRow && gridViewRow.RowIndex < GetDestinationViewInfos(true).Count)
             return GetDestinationViewInfos(true)[gridViewRow.RowIndex];
 
         return null;

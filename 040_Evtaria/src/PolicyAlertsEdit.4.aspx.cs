@@ -1003,7 +1003,8 @@ public partial class pages_PolicyAlertsEdit : TabbedBasePage2, IPostBackEventHan
             return false;
         }
 
-        Page.Validate();
+        // The page's own fields; the dialogs validate their groups when they close.
+        Page.Validate(string.Empty);
         if (!Page.IsValid || !ValidateGeneralFields() || !ValidateDestination() || !m_policyComposition.Validate())
             return false;
 

@@ -35,7 +35,7 @@ public partial class SubscriptionFeedsPage : OverviewPage, IPostBackEventHandler
 
     protected override PermissionRequirement[] RequiredPermissions
     {
-        get { return new[] { new PermissionRequirement { Type = PermissionTypes.ViewFeed, Scope = ScopeTypes.Self } }; }
+        get { return new[] { new PermissionRequirement { Type = PermissionTypes.ViewFeed, Scope = RoleManager.ANY_POSITIVE_SCOPE } }; }
     }
 
     #endregion Properties
@@ -81,7 +81,7 @@ public partial class SubscriptionFeedsPage : OverviewPage, IPostBackEventHandler
             buttons.Add(ActionBarButtons.New);
         }
         // Delete is offered only when the user may delete and there is at least one row.
-        if (ValidatePermission(PermissionTypes.EditFeed, ScopeTypes.Self) && RowCount > 0)
+        if (ValidatePermission(PermissionTypes.EditFeed, RoleManager.ANY_POSITIVE_SCOPE) && RowCount > 0)
         {
             buttons.Add(ActionBarButtons.Delete);
         }
@@ -130,7 +130,7 @@ public partial class SubscriptionFeedsPage : OverviewPage, IPostBackEventHandler
     {
         // The permission is checked again because the postback can arrive without the Delete
         // button being shown.
-        if (!ValidatePermission(PermissionTypes.EditFeed, ScopeTypes.Self))
+        if (!ValidatePermission(PermissionTypes.EditFeed, RoleManager.ANY_POSITIVE_SCOPE))
         {
             return;
         }

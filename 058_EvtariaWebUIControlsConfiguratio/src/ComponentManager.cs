@@ -209,6 +209,8 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
         /// </summary>
         public Dictionary<string, ComponentInformation> GetAllComponents(bool bRequestServerAlways)
         {
+            // LastError tells of this request only (callers check it after the call).
+            LastError = null;
             if (m_dictComponents != null && !bRequestServerAlways)
                 return m_dictComponents;
 

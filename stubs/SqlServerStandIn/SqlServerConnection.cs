@@ -287,8 +287,10 @@ namespace SqlServerStandIn
         private static readonly Regex NOLOCK = new Regex(@"\s*(WITH\s*)?\(\s*NOLOCK\s*\)", RegexOptions.IgnoreCase);
         private static readonly Regex GETUTCDATE = new Regex(@"\bGETUTCDATE\s*\(\s*\)", RegexOptions.IgnoreCase);
         private static readonly Regex GETDATE = new Regex(@"\bGETDATE\s*\(\s*\)", RegexOptions.IgnoreCase);
-        private static readonly Regex TYPED_FUNCTION = new Regex(@"\b(DATEADD|DATEDIFF|CONVERT)\s*\(\s*(\w+)\s*,", RegexOptions.IgnoreCase);
+        private static readonly Regex TYPED_FUNCTION = new Regex(@"\b(DATEADD|DATEDIFF|CONVERT)\s*\(\s*(\w+)(?:\s*\(\s*(?:\d+|MAX)\s*\))?\s*,", RegexOptions.IgnoreCase);
         private static readonly Regex INTEGER_DIVISION = new Regex(@"^\s*/(?=\s*(@\w+|\d+)\b(?!\.))");
+        private static readonly Regex COUNT_OF_DERIVED = new Regex(@"\bCOUNT\(\*\)\s+FROM\s+\(\s*SELECT NULL AS \[EMPTY\]\s+", RegexOptions.IgnoreCase);
+        private static readonly Regex DERIVED_END = new Regex(@"\G\s*\)\s*AS\s+\[\w+\]");
 
         /// <summary>
         /// The date parts of DATEADD/DATEDIFF, by their SQL Server names and abbreviations.
@@ -308,6 +310,7 @@ namespace SqlServerStandIn
         {
             { "Int", "SIGNED" }, { "BigInt", "SIGNED" }, { "SmallInt", "SIGNED" }, { "TinyInt", "SIGNED" },
             { "NVarChar", "CHAR" }, { "VarChar", "CHAR" }, { "NChar", "CHAR" }, { "Char", "CHAR" }, { "Float", "DOUBLE" }, { "Real", "DOUBLE" },
+            { "DateTimeOffset", "DATETIME(3)" }, { "Bit", "SIGNED" },
         };
 
         /// <summary>
@@ -315,8 +318,10 @@ namespace SqlServerStandIn
         /// LIMIT closes the SELECT's own parenthesis level), SCOPE_IDENTITY() becomes
         /// LAST_INSERT_ID() (a statement of its own), NOLOCK hints are dropped, GETDATE/GETUTCDATE become NOW/UTC_TIMESTAMP,
         /// "DATEADD(minute, n, x)" becomes "DATE_ADD(x, INTERVAL (n) MINUTE)" and "DATEDIFF(minute, a, b)"
-        /// "TIMESTAMPDIFF(MINUTE, a, b)", "CONVERT(Int, x)" "CAST(x AS SIGNED)"; a whole number (DATEDIFF, CONVERT to
-        /// Int) divided by a whole number divides as whole numbers (DIV), as in SQL Server.
+        /// "TIMESTAMPDIFF(MINUTE, a, b)", "CONVERT(Int, x)" "CAST(x AS SIGNED)" (a type's length dropped); a whole number (DATEDIFF, CONVERT to
+        /// Int) divided by a whole number divides as whole numbers (DIV), as in SQL Server; "COUNT(*) FROM
+        /// (SELECT NULL AS [EMPTY] FROM x WHERE y) AS [t]" counts "FROM x WHERE y" itself (MariaDB's
+        /// derived tables can't see the columns of the query around them).
         /// </summary>
         internal static string ToMariaDb(string strSql)
         {
@@ -356,6 +361,16 @@ namespace SqlServerStandIn
                 if (strCall.StartsWith("TIMESTAMPDIFF") || strCall.EndsWith("SIGNED)"))
                     strRest = INTEGER_DIVISION.Replace(strRest, " DIV");
                 strSql = strSql.Substring(0, match.Index) + strCall + strRest;
+            }
+
+            while ((match = COUNT_OF_DERIVED.Match(strSql)).Success)
+            {
+                int nStart = match.Index + match.Length;
+                int nEnd = EndOfStatement(strSql, nStart);
+                Match end = DERIVED_END.Match(strSql, nEnd);
+                if (!end.Success)
+                    break;
+                strSql = strSql.Substring(0, match.Index) + "COUNT(*) " + strSql.Substring(nStart, nEnd - nStart) + strSql.Substring(end.Index + end.Length);
             }
 
             while ((match = TOP.Match(strSql)).Success)

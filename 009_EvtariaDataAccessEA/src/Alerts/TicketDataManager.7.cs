@@ -301,6 +301,11 @@ namespace Evtaria.DataAccess.EA.Alerts
 
                 details.UserNotifications.Add(userNotification);
             }
+
+            // The notifications and responses in one list, in time order.
+            details.NotificationsAndResponses = details.Notifications.Select(n => new { Time = n.SendingTime, Item = (object)n })
+                .Concat(details.Responses.Select(r => new { Time = r.Timestamp, Item = (object)r }))
+                .OrderBy(x => x.Time).Select(x => x.Item).ToList();
         }
 
         /// <summary>

@@ -6,12 +6,12 @@
             <asp:Label ID="m_lblHeader" runat="server" />
             <ea:ExtendedDialogTable ID="ExtendedDialogTable2" runat="server">
                 <tr>
-                    <td><asp:Label ID="lblOperation" runat="server" Text="Operation" /></td>
-                    <td><ps:PopupSelectionControl ID="m_popupOperation" runat="server" OnPostBackRaised="m_popupOperation_PostBackRaised" /></td>
+                    <td><asp:Label ID="lblOperation" runat="server" Text="Operation" /> <ps:PopupSelectionControl ID="m_popupOperation" runat="server" OnPostBackRaised="m_popupOperation_PostBackRaised" /></td>
                 </tr>
                 <tr id="m_trSearch" runat="server">
-                    <td><asp:Label ID="m_lblSearchText" runat="server" /></td>
                     <td>
+                        <asp:Label ID="m_lblSearchText" runat="server" />
+                        <asp:Label runat="server" Text=" *" />
                         <asp:CustomValidator ID="m_validatorValueRequired" runat="server" ControlToValidate="m_txtValue" ValidateEmptyText="true" Display="Dynamic" ErrorMessage="Enter a value."
                             ValidationGroup='<%# ValidationGroupValueRequired %>' OnServerValidate="m_validatorRequiredValue_ServerValidate" OnPreRender="m_validatorRequiredValue_PreRender" />
                         <asp:CustomValidator ID="m_validateIntForLength" runat="server" ControlToValidate="m_txtValue" Display="Dynamic" ErrorMessage="Enter a whole number."
@@ -20,11 +20,11 @@
                         <ajax:TextBoxWatermarkExtender ID="m_txtValue_Watermark" runat="server" TargetControlID="m_txtValue" />
                     </td>
                 </tr>
-                <tr id="m_trSearchBuffer" runat="server"><td></td><td></td></tr>
+                <tr id="m_trSearchBuffer" runat="server"><td></td></tr>
                 <tr id="m_trSearchBefore" runat="server">
-                    <td><asp:Label ID="Label2" runat="server" Text="After" /></td>
                     <td>
-                        <asp:Label ID="Label1" runat="server" />
+                        <asp:Label ID="Label2" runat="server" Text="After" />
+                        <asp:Label ID="Label1" runat="server" Text=" *" />
                         <asp:CustomValidator ID="m_requiredValueBefore" runat="server" ControlToValidate="m_txtValueBefore" ValidateEmptyText="true" Display="Dynamic" ErrorMessage="Enter a value."
                             ValidationGroup='<%# ValidationGroupValueRequired %>' OnServerValidate="m_validatorRequiredValue_ServerValidate" OnPreRender="m_validatorRequiredValue_PreRender" />
                         <asp:TextBox ID="m_txtValueBefore" runat="server" />
@@ -32,9 +32,9 @@
                     </td>
                 </tr>
                 <tr id="m_trSearchAfter" runat="server">
-                    <td><asp:Label ID="Label4" runat="server" Text="Before" /></td>
                     <td>
-                        <asp:Label ID="Label3" runat="server" />
+                        <asp:Label ID="Label4" runat="server" Text="Before" />
+                        <asp:Label ID="Label3" runat="server" Text=" *" />
                         <asp:CustomValidator ID="m_requiredValueAfter" runat="server" ControlToValidate="m_txtValueAfter" ValidateEmptyText="true" Display="Dynamic" ErrorMessage="Enter a value."
                             ValidationGroup='<%# ValidationGroupValueRequired %>' OnServerValidate="m_validatorRequiredValue_ServerValidate" OnPreRender="m_validatorRequiredValue_PreRender" />
                         <asp:TextBox ID="m_txtValueAfter" runat="server" />
@@ -42,12 +42,10 @@
                     </td>
                 </tr>
                 <tr>
-                    <td><asp:Label ID="lblPrefix" runat="server" Text="Prefix" /></td>
-                    <td><asp:TextBox ID="m_tbPrefix" runat="server" /></td>
+                    <td><asp:Label ID="lblPrefix" runat="server" Text="Prefix" /> <asp:TextBox ID="m_tbPrefix" runat="server" /></td>
                 </tr>
                 <tr>
-                    <td><asp:Label ID="lblSuffix" runat="server" Text="Suffix" /></td>
-                    <td><asp:TextBox ID="m_tbSuffix" runat="server" /></td>
+                    <td><asp:Label ID="lblSuffix" runat="server" Text="Suffix" /> <asp:TextBox ID="m_tbSuffix" runat="server" /></td>
                 </tr>
             </ea:ExtendedDialogTable>
             <asp:Button ID="m_btOK" runat="server" Text="OK" CausesValidation="false" OnClick="m_btOK_Click" />

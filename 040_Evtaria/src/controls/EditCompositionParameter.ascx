@@ -6,13 +6,12 @@
             <asp:Label ID="m_lblHeader" runat="server" />
             <table>
                 <tr>
-                    <td><asp:Label ID="Label1" runat="server" Text="Operation" /></td>
-                    <td><ps:PopupSelectionControl ID="m_popupOperation" runat="server" OnPostBackRaised="m_popupOperation_PostBackRaised" OnChildItemControlsCreatedEvent="m_popupOperation_ChildItemControlsCreatedEvent" /></td>
+                    <td><asp:Label ID="Label1" runat="server" Text="Operation" /> <ps:PopupSelectionControl ID="m_popupOperation" runat="server" OnPostBackRaised="m_popupOperation_PostBackRaised" OnChildItemControlsCreatedEvent="m_popupOperation_ChildItemControlsCreatedEvent" /></td>
                 </tr>
                 <tr id="m_trSearch" runat="server">
-                    <td><asp:Label ID="m_lblSearchText" runat="server" /></td>
                     <td>
-                        <asp:Label ID="Label3" runat="server" />
+                        <asp:Label ID="m_lblSearchText" runat="server" />
+                        <asp:Label ID="Label3" runat="server" Text=" *" />
                         <asp:CustomValidator ID="m_validatorValueRequired" runat="server" ControlToValidate="m_txtValue" ValidateEmptyText="true" Display="Dynamic" ErrorMessage="Enter a value."
                             ValidationGroup='<%# ValidationGroupValueRequired %>' OnServerValidate="m_validatorRequiredValue_ServerValidate" OnPreRender="m_validatorRequiredValue_PreRender" />
                         <asp:CustomValidator ID="m_validateIntForLength" runat="server" ControlToValidate="m_txtValue" Display="Dynamic" ErrorMessage="Enter a whole number."
@@ -21,11 +20,11 @@
                         <ajax:TextBoxWatermarkExtender ID="m_txtValue_Watermark" runat="server" TargetControlID="m_txtValue" />
                     </td>
                 </tr>
-                <tr id="m_trSearchBuffer" runat="server"><td></td><td></td></tr>
+                <tr id="m_trSearchBuffer" runat="server"><td></td></tr>
                 <tr id="m_trSearchBefore" runat="server">
-                    <td><asp:Label ID="Label2" runat="server" Text="After" /></td>
                     <td>
-                        <asp:Label ID="Label5" runat="server" />
+                        <asp:Label ID="Label2" runat="server" Text="After" />
+                        <asp:Label ID="Label5" runat="server" Text=" *" />
                         <asp:CustomValidator ID="m_requiredValueBefore" runat="server" ControlToValidate="m_txtValueBefore" ValidateEmptyText="true" Display="Dynamic" ErrorMessage="Enter a value."
                             ValidationGroup='<%# ValidationGroupValueRequired %>' OnServerValidate="m_validatorRequiredValue_ServerValidate" OnPreRender="m_validatorRequiredValue_PreRender" />
                         <asp:TextBox ID="m_txtValueBefore" runat="server" />
@@ -33,9 +32,9 @@
                     </td>
                 </tr>
                 <tr id="m_trSearchAfter" runat="server">
-                    <td><asp:Label ID="Label4" runat="server" Text="Before" /></td>
                     <td>
-                        <asp:Label ID="Label6" runat="server" />
+                        <asp:Label ID="Label4" runat="server" Text="Before" />
+                        <asp:Label ID="Label6" runat="server" Text=" *" />
                         <asp:CustomValidator ID="m_requiredValueAfter" runat="server" ControlToValidate="m_txtValueAfter" ValidateEmptyText="true" Display="Dynamic" ErrorMessage="Enter a value."
                             ValidationGroup='<%# ValidationGroupValueRequired %>' OnServerValidate="m_validatorRequiredValue_ServerValidate" OnPreRender="m_validatorRequiredValue_PreRender" />
                         <asp:TextBox ID="m_txtValueAfter" runat="server" />

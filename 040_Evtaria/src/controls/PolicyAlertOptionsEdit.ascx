@@ -117,8 +117,10 @@
         <td><asp:CheckBox ID="m_checkboxAlertRepeat" runat="server" Text="<%$ Resources:StringTable, ALERT_POLICY_OPTIONS_ALERTREPEAT %>" /></td>
     </tr>
     <tr id="m_trAlertRepeatMaxIterations" runat="server">
-        <td><asp:Label ID="lblRepeatMaxIterations" runat="server" Text="<%$ Resources:StringTable, ALERT_POLICY_OPTIONS_MAXREITERATIONS %>" /><asp:Label ID="m_labelValidatorAsteriskRepeatMaxIterations" runat="server" /></td>
+        <td></td>
         <td>
+            <asp:Label ID="lblRepeatMaxIterations" runat="server" Text="<%$ Resources:StringTable, ALERT_POLICY_OPTIONS_MAXREITERATIONS %>" />
+            <asp:Label ID="m_labelValidatorAsteriskRepeatMaxIterations" runat="server" Text=" *" />
             <asp:TextBox ID="m_txtRepeatMaxIterations" runat="server" />
             <asp:CustomValidator ID="m_validatorRepeatMaxIterations" runat="server" ControlToValidate="m_txtRepeatMaxIterations" ValidateEmptyText="true" Display="Dynamic"
                 OnServerValidate="m_validatorRepeatMaxIterations_ServerValidate" OnPreRender="m_validatorRepeatMaxIterations_PreRender" />

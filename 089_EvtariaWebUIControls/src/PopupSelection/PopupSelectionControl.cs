@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Linq;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
@@ -76,9 +77,13 @@ namespace Evtaria.Web.UI.Controls.PopupSelection
             set { ViewState[VIEWSTATE_KEY_VALUE] = value; }
         }
 
+        /// <summary>
+        /// The value of the chosen item; for a choice of several items (check boxes), the first
+        /// chosen one. The value the validators check.
+        /// </summary>
         public string SelectedValue
         {
-            get { return SelectedItem == null ? "" : SelectedItem.Value; }
+            get { return SelectedItem != null ? SelectedItem.Value : SelectedValues.FirstOrDefault() ?? ""; }
             set { Value = value; }
         }
 
@@ -266,6 +271,8 @@ namespace Evtaria.Web.UI.Controls.PopupSelection
         {
             Controls.Clear();
             CreateCheckBoxes();
+            // The base sets the ChildControlsCreated that callers check before they recreate.
+            base.CreateChildControls();
             OnChildControlsCreated(this, EventArgs.Empty);
         }
 
@@ -391,6 +398,31 @@ namespace Evtaria.Web.UI.Controls.PopupSelection
                 writer.WriteEncodedText(new string('\u00A0', nLevel * 2) + item.Text);
                 writer.RenderEndTag();
                 RenderOptions(writer, item.Items, nLevel + 1, bMarkSelected);
+            }
+        }
+
+        #endregion
+
+        #region view state
+
+        /// <summary>
+        /// The chosen items are kept with the view state, so that a choice survives the posts in
+        /// which the control is not shown; the page adds the items again before it is loaded.
+        /// </summary>
+        protected override object SaveViewState()
+        {
+            return new Pair(base.SaveViewState(), SelectedValues);
+        }
+
+        protected override void LoadViewState(object savedState)
+        {
+            Pair pair = savedState as Pair;
+            base.LoadViewState(pair == null ? savedState : pair.First);
+            string[] values = pair == null ? null : pair.Second as string[];
+            if (values != null)
+            {
+                foreach (TreeListItem item in GetAllItems())
+                    item.Selected = Array.IndexOf(values, item.Value) >= 0;
             }
         }
 

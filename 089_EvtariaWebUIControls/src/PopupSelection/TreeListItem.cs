@@ -93,11 +93,19 @@ namespace Evtaria.Web.UI.Controls.PopupSelection
             {
                 if (IgnoreSelection)
                     return false;
+                // A checkable item shown with its check box is chosen by that box.
+                else if (AssociatedCheckbox != null)
+                    return AssociatedCheckbox.Checked;
                 else
                     return m_bSelected;
             }
 
-            set { m_bSelected = value; }
+            set
+            {
+                m_bSelected = value;
+                if (AssociatedCheckbox != null)
+                    AssociatedCheckbox.Checked = value;
+            }
         }
 
         public string CssClass { get; set; }

@@ -464,6 +464,8 @@ namespace Evtaria.Web.UI
                         }
                     }
 
+                    ValidateLicense();
+
                     MMTable.DefaultAdditionalMenuID = CSS_ID_ADDITIONAL_MENU;
                     MMTable.OldXspStyle = false;
                     CSearchControl.DefaultAdditionalMenuID = CSS_ID_ADDITIONAL_MENU;

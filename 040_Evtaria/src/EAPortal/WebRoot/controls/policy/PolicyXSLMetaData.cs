@@ -95,9 +95,9 @@ namespace EAPortal.WebRoot.controls.policy
         {
             get
             {
-                if (this.PrimaryDestination.EventTargetType == EventTargetTypes.Script)
+                if (this.PrimaryDestination.EventTargetType == EventTargetTypes.ScriptingHost)
                     return AlertPolicyDestinationTypes.Script;
-                if (this.PrimaryDestination.EventTargetType == EventTargetTypes.IM)
+                if (this.PrimaryDestination.EventTargetType == EventTargetTypes.NotificationChannel)
                 {
                     if (EventProvider != null && EventProvider.ProviderType == EventProviderTypes.DirectAlert)
                         return AlertPolicyDestinationTypes.SingleDestinationAlert;

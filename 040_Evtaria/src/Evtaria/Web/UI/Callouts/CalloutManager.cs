@@ -527,7 +527,8 @@ namespace Evtaria.Web.UI.Callouts
         {
             return CalloutDataManager.GetCalloutInstance(new CalloutDataManager.QueryInstanceParameters(user, scope, user.IsGlobalAdmin())
             {
-                LoadAlertBasicInfos = true
+                LoadAlertBasicInfos = true,
+                LoadAlertDetails = true
             }, instanceId);
         }
 
