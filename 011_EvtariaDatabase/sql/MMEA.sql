@@ -1526,6 +1526,7 @@ CREATE TABLE [Ownerships] (
 
 CREATE TABLE [Permissions] (
 	[ID] INT NOT NULL AUTO_INCREMENT,
+	[AllowedScopes] INT NOT NULL DEFAULT 0,
 	PRIMARY KEY ([ID])
 );
 
@@ -2142,9 +2143,10 @@ CREATE TABLE [OnCallPlanHolidays] (
 
 -- Procedures and functions. A procedure's return value is the row it selects as RETURN_VALUE
 -- (the SQL Server stand-in hands it to the caller); OUTPUT arguments are INOUT parameters.
--- The table-valued functions fn_GetEntityIdsOfSameTenant, fn_GetEntityIdsOfSameTenant2 and
--- fn_GetGlobalSystemAdminIDs have no MariaDB form and are not created, nor are the views
--- vw_Stats_EAEventsCount(2), which nothing reads and whose Direction no table holds.
+-- The table-valued functions fn_GetEntityIdsOfSameTenant and fn_GetEntityIdsOfSameTenant2 have no
+-- MariaDB form and are not created, nor are the views vw_Stats_EAEventsCount(2), which nothing
+-- reads and whose Direction no table holds. fn_GetGlobalSystemAdminIDs, which takes no argument,
+-- is a view (below); the SQL Server stand-in calls it without its "()".
 
 -- In a procedure a parameter hides a column of the same name (case is not told apart), so
 -- such columns are named through their table.
@@ -2493,6 +2495,8 @@ CREATE VIEW [RemoteActionsHistory] AS SELECT * FROM [RemoteActionsHistorys];
 CREATE VIEW [ServiceActionSynch] AS SELECT * FROM [ServiceActionSynches];
 CREATE VIEW [PolicyExecutionHistory] AS SELECT * FROM [PolicyExecutionHistories];
 CREATE VIEW [PolicyExecutionJournal] AS SELECT * FROM [PolicyExecutionJournals];
+CREATE VIEW [fn_GetGlobalSystemAdminIDs] AS SELECT DISTINCT pr.[ProfileID] FROM [ProfileRoles] pr
+	JOIN [Roles] r ON r.[ID] = pr.[RoleID] WHERE r.[Enabled] = 1 AND r.[Type] = 1;
 
 -- The Operations Manager connector's alert tracking: one row per forwarded alert.
 CREATE TABLE [SCOMEvents] (

@@ -970,7 +970,8 @@ public partial class pages_PolicyAlertsEdit : TabbedBasePage2, IPostBackEventHan
         policy.ServiceID = SelectedServiceID;
         policy.ServiceName = moduleService != null && moduleService.ServiceId != Guid.Empty ? moduleService.Name : null;
 
-        string strCondition = m_conditionControl.XslConditionsString;
+        // The conditions as edited on the conditions tab (XslConditionsString is the stored input).
+        string strCondition = m_conditionControl.GetConditionsString();
         if (string.IsNullOrEmpty(strCondition))
             strCondition = new XslConditionsBuilder(provider, SelectedServiceID, SelectedEventTypeName).GetXslDocument().ToString();
         policy.Condition = strCondition;

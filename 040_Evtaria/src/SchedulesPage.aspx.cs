@@ -59,7 +59,7 @@ public partial class pages_SchedulesPage : BasePageSlim
     [ScriptMethod(UseHttpGet = false)]
     public static PageMethodResult Refresh()
     {
-        return BasePageSlim.PerformWebMethodAction(OnRefresh, PermissionTypes.EditSchedule, ScopeTypes.Self);
+        return BasePageSlim.PerformWebMethodAction(OnRefresh, PermissionTypes.EditSchedule, RoleManager.ANY_POSITIVE_SCOPE);
     }
 
     internal static PageMethodResult OnRefresh()
@@ -78,7 +78,7 @@ public partial class pages_SchedulesPage : BasePageSlim
     [ScriptMethod(UseHttpGet = false)]
     public static PageMethodResult Delete(int[] scheduleIds)
     {
-        return BasePageSlim.PerformWebMethodAction(() => OnDelete(scheduleIds), PermissionTypes.EditSchedule, ScopeTypes.Self);
+        return BasePageSlim.PerformWebMethodAction(() => OnDelete(scheduleIds), PermissionTypes.EditSchedule, RoleManager.ANY_POSITIVE_SCOPE);
     }
 
     internal static PageMethodResult OnDelete(int[] roleIds)

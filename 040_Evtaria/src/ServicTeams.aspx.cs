@@ -1916,7 +1916,7 @@ public class ServiceTeams : ServiceTeamsPage, IPostBackEventHandler
 
         var currentUser = Evtaria.Web.Security.EnterpriseAlert.MMIdentity.Current.UserInfo;
         bool isGlobalAdmin = currentUser.IsGlobalAdmin();
-        var permissionScope = isGlobalAdmin ? RoleManager.ANY_POSITIVE_SCOPE : RoleManager.ANY_POSITIVE_SCOPE;
+        var permissionScope = isGlobalAdmin ? ScopeTypes.System : ScopeTypes.Tenant;
         var tenantIDs = TenantSelectionManager.GetSelectedTenantIDs(page.Session, EntityTypes.Team)?.ToArray();
         var bAll = tenantIDs == null || !tenantIDs.Any();
 
@@ -2117,7 +2117,7 @@ public class ServiceTeams : ServiceTeamsPage, IPostBackEventHandler
 
 		var currentUser = MMIdentity.UserInfo;
 		var isGlobalAdmin = currentUser.IsGlobalAdmin();
-		var permissionScope = isGlobalAdmin ? RoleManager.ANY_POSITIVE_SCOPE : RoleManager.ANY_POSITIVE_SCOPE;
+		var permissionScope = isGlobalAdmin ? ScopeTypes.System : ScopeTypes.Tenant;
 		var tenantIDs = TenantSelectionManager.GetSelectedTenantIDs(Session, EntityTypes.Team)?.ToArray();
 		var bAll = tenantIDs == null || !tenantIDs.Any();
 

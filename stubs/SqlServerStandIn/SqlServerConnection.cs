@@ -49,6 +49,11 @@ namespace SqlServerStandIn
         public override void Open() { m_Connection.Open(); }
         public override void Close() { m_Connection.Close(); }
 
+        /// <summary>
+        /// Joins the ambient transaction (a TransactionScope around LINQ to SQL work).
+        /// </summary>
+        public override void EnlistTransaction(System.Transactions.Transaction transaction) { m_Connection.EnlistTransaction(transaction); }
+
         protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel)
         {
             return new SqlServerTransaction(this, m_Connection.BeginTransaction(isolationLevel));
@@ -287,10 +292,19 @@ namespace SqlServerStandIn
         private static readonly Regex NOLOCK = new Regex(@"\s*(WITH\s*)?\(\s*NOLOCK\s*\)", RegexOptions.IgnoreCase);
         private static readonly Regex GETUTCDATE = new Regex(@"\bGETUTCDATE\s*\(\s*\)", RegexOptions.IgnoreCase);
         private static readonly Regex GETDATE = new Regex(@"\bGETDATE\s*\(\s*\)", RegexOptions.IgnoreCase);
+        private static readonly Regex COUNT_BIG = new Regex(@"\bCOUNT_BIG\s*\(", RegexOptions.IgnoreCase);
         private static readonly Regex TYPED_FUNCTION = new Regex(@"\b(DATEADD|DATEDIFF|CONVERT)\s*\(\s*(\w+)(?:\s*\(\s*(?:\d+|MAX)\s*\))?\s*,", RegexOptions.IgnoreCase);
         private static readonly Regex INTEGER_DIVISION = new Regex(@"^\s*/(?=\s*(@\w+|\d+)\b(?!\.))");
         private static readonly Regex COUNT_OF_DERIVED = new Regex(@"\bCOUNT\(\*\)\s+FROM\s+\(\s*SELECT NULL AS \[EMPTY\]\s+", RegexOptions.IgnoreCase);
         private static readonly Regex DERIVED_END = new Regex(@"\G\s*\)\s*AS\s+\[\w+\]");
+        private static readonly Regex TABLE_FUNCTION_NO_ARGUMENTS = new Regex(@"\b(FROM|JOIN)(\s+(?:\[dbo\]\.)?\[fn_\w+\])\s*\(\s*\)", RegexOptions.IgnoreCase);
+        private static readonly Regex COUNT_OF_CASE = new Regex(@"\bCOUNT\(\*\)\s+FROM\s+\(\s*SELECT\s+\(CASE\s+WHEN\s+", RegexOptions.IgnoreCase);
+        private static readonly Regex CASE_REST = new Regex(@"\G\s+THEN 1\s+WHEN NOT \((?<cond>.*?)\) THEN 0\s+ELSE NULL\s+END\) AS \[value\]\s+FROM\s+", RegexOptions.Singleline);
+        private static readonly Regex CASE_END = new Regex(@"\G\s*\)\s*AS\s+\[(\w+)\]\s+WHERE\s+\[\1\]\.\[value\]\s*=\s*1");
+        private static readonly Regex DERIVED_START = new Regex(@"\bFROM\s*\(\s*(?=SELECT\s)", RegexOptions.IgnoreCase);
+        private static readonly Regex DERIVED_ALIAS = new Regex(@"\G\s*\)\s*AS\s+\[(t\d+)\]");
+        private static readonly Regex ONE_TABLE_SELECT = new Regex(@"^SELECT\s+(?:NULL AS \[EMPTY\]|\[(?<t>t\d+)\]\.\[\w+\](?:\s*,\s*\[\k<t>\]\.\[\w+\])*)\s+FROM\s+(?<table>(?:\[dbo\]\.)?\[\w+\]\s+AS\s+\[(?<alias>t\d+)\])(?<where>\s+WHERE\s.*?)?(?<limit>\s+LIMIT\s+\d+)?$", RegexOptions.Singleline);
+        private static readonly Regex ALIAS_REFERENCE = new Regex(@"\[(t\d+)\]\.");
 
         /// <summary>
         /// The date parts of DATEADD/DATEDIFF, by their SQL Server names and abbreviations.
@@ -316,7 +330,7 @@ namespace SqlServerStandIn
         /// <summary>
         /// Rewrites T-SQL for MariaDB: "SELECT TOP (n) x ..." becomes "SELECT x ... LIMIT n" (the
         /// LIMIT closes the SELECT's own parenthesis level), SCOPE_IDENTITY() becomes
-        /// LAST_INSERT_ID() (a statement of its own), NOLOCK hints are dropped, GETDATE/GETUTCDATE become NOW/UTC_TIMESTAMP,
+        /// LAST_INSERT_ID() (a statement of its own), NOLOCK hints are dropped, GETDATE/GETUTCDATE become NOW/UTC_TIMESTAMP, COUNT_BIG COUNT,
         /// "DATEADD(minute, n, x)" becomes "DATE_ADD(x, INTERVAL (n) MINUTE)" and "DATEDIFF(minute, a, b)"
         /// "TIMESTAMPDIFF(MINUTE, a, b)", "CONVERT(Int, x)" "CAST(x AS SIGNED)" (a type's length dropped); a whole number (DATEDIFF, CONVERT to
         /// Int) divided by a whole number divides as whole numbers (DIV), as in SQL Server; "COUNT(*) FROM
@@ -333,6 +347,10 @@ namespace SqlServerStandIn
             strSql = NOLOCK.Replace(strSql, "");
             strSql = GETUTCDATE.Replace(strSql, "UTC_TIMESTAMP()");
             strSql = GETDATE.Replace(strSql, "NOW()");
+            // COUNT is already a BIGINT in MariaDB.
+            strSql = COUNT_BIG.Replace(strSql, "COUNT(");
+            // A table-valued function without arguments is a view of MMEA.sql.
+            strSql = TABLE_FUNCTION_NO_ARGUMENTS.Replace(strSql, "$1$2");
 
             Match match;
             int nFrom = 0;
@@ -373,6 +391,26 @@ namespace SqlServerStandIn
                 strSql = strSql.Substring(0, match.Index) + "COUNT(*) " + strSql.Substring(nStart, nEnd - nStart) + strSql.Substring(end.Index + end.Length);
             }
 
+            // "COUNT(*) FROM (SELECT (CASE WHEN c THEN 1 WHEN NOT (c) THEN 0 ELSE NULL END) AS [value]
+            // FROM x) AS [t] WHERE [t].[value] = 1" (a Count with a condition) counts "FROM x WHERE c".
+            nFrom = 0;
+            while ((match = COUNT_OF_CASE.Match(strSql, nFrom)).Success)
+            {
+                nFrom = match.Index + 1;
+                int nCondStart = match.Index + match.Length;
+                int nCondEnd = strSql.IndexOf(" THEN 1", nCondStart, StringComparison.Ordinal);
+                Match rest = nCondEnd < 0 ? Match.Empty : CASE_REST.Match(strSql, nCondEnd);
+                string strCond = nCondEnd < 0 ? null : strSql.Substring(nCondStart, nCondEnd - nCondStart).Trim();
+                if (!rest.Success || rest.Groups["cond"].Value.Trim() != strCond)
+                    continue;
+                int nFromStart = rest.Index + rest.Length;
+                int nFromEnd = EndOfStatement(strSql, nFromStart);
+                Match end = CASE_END.Match(strSql, nFromEnd);
+                if (!end.Success)
+                    continue;
+                strSql = strSql.Substring(0, match.Index) + "COUNT(*) FROM " + strSql.Substring(nFromStart, nFromEnd - nFromStart) + " WHERE " + strCond + strSql.Substring(end.Index + end.Length);
+            }
+
             while ((match = TOP.Match(strSql)).Success)
             {
                 string strCount = match.Groups[3].Success ? match.Groups[3].Value : match.Groups[4].Value;
@@ -384,6 +422,33 @@ namespace SqlServerStandIn
                 sb.Append(" LIMIT ").Append(strCount);
                 sb.Append(strSql, nEnd, strSql.Length - nEnd);
                 strSql = sb.ToString();
+            }
+
+            // "FROM (SELECT [t1].[a] FROM [x] AS [t1] WHERE [t1].[b] = [t0].[c]) AS [t2]" (what LINQ to
+            // SQL writes for a FirstOrDefault or Any in a projection) reads "FROM [x] AS [t1] WHERE ..."
+            // and [t2] becomes [t1]: MariaDB's derived tables can't see the columns of the query around
+            // them. The aliases of one query are all different.
+            nFrom = 0;
+            while ((match = DERIVED_START.Match(strSql, nFrom)).Success)
+            {
+                nFrom = match.Index + 1;
+                int nInner = match.Index + match.Length;
+                int nInnerEnd = EndOfStatement(strSql, nInner);
+                Match alias = DERIVED_ALIAS.Match(strSql, nInnerEnd);
+                Match inner = ONE_TABLE_SELECT.Match(strSql.Substring(nInner, nInnerEnd - nInner));
+                if (!alias.Success || !inner.Success || (inner.Groups["t"].Success && inner.Groups["t"].Value != inner.Groups["alias"].Value))
+                    continue;
+                string strWhere = inner.Groups["where"].Value;
+                bool bOuterReference = false;
+                foreach (Match reference in ALIAS_REFERENCE.Matches(strWhere))
+                    bOuterReference |= reference.Groups[1].Value != inner.Groups["alias"].Value && !strWhere.Contains("AS [" + reference.Groups[1].Value + "]");
+                int nAfter = alias.Index + alias.Length;
+                string strAfter = strSql.Substring(nAfter).TrimStart();
+                if (!bOuterReference || (inner.Groups["limit"].Success && strAfter.Length > 0 && strAfter[0] != ')' && strAfter[0] != ';'))
+                    continue;
+                strSql = strSql.Substring(0, match.Index) + "FROM " + inner.Groups["table"].Value + strWhere + inner.Groups["limit"].Value + strSql.Substring(nAfter);
+                strSql = strSql.Replace("[" + alias.Groups[1].Value + "].", "[" + inner.Groups["alias"].Value + "].");
+                nFrom = 0;
             }
             return strSql;
         }

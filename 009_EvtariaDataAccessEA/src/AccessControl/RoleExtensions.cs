@@ -244,7 +244,8 @@ namespace Evtaria.DataAccess.EA.AccessControl
       {
          return permissions.Select(p => new PermissionInfo
          {
-            PermissionID = p.ID
+            PermissionID = p.ID,
+            AllowedScopes = p.AllowedScopes
          });
       }
 

@@ -15,6 +15,8 @@ namespace Evtaria.DataAccess.EA.Database
 		
 		private int _ID;
 		
+		private int _AllowedScopes;
+		
 		public Permission()
 		{
 			this.Initialize();
@@ -35,6 +37,25 @@ namespace Evtaria.DataAccess.EA.Database
 					this.SendPropertyChanging();
 					this._ID = value;
 					this.SendPropertyChanged("ID");
+				}
+			}
+		}
+		
+		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_AllowedScopes", DbType="Int NOT NULL")]
+		[global::System.Runtime.Serialization.DataMember(Order=2)]
+		public int AllowedScopes
+		{
+			get
+			{
+				return this._AllowedScopes;
+			}
+			set
+			{
+				if ((this._AllowedScopes != value))
+				{
+					this.SendPropertyChanging();
+					this._AllowedScopes = value;
+					this.SendPropertyChanged("AllowedScopes");
 				}
 			}
 		}

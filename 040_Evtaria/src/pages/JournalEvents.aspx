@@ -36,7 +36,7 @@
             </div>
         </asp:View>
         <asp:View ID="viewDetails" runat="server">
-            <ea:TableTitleControl ID="m_titleDetails" runat="server" />
+            <ea:TableTitleControl ID="m_titleDetails" runat="server" ShowPagingInformation="false" />
             <mm:MMTable ID="m_mmTableDetails" runat="server" />
             <asp:PlaceHolder ID="m_plXmlMessage" runat="server" Visible="false">
                 <asp:Xml ID="m_xmlMessage" runat="server" />

@@ -15,7 +15,7 @@
             <mm:MMTable ID="mmTableJournal" runat="server" />
         </asp:View>
         <asp:View ID="viewDetails" runat="server">
-            <ea:TableTitleControl ID="m_titleDetails" runat="server" />
+            <ea:TableTitleControl ID="m_titleDetails" runat="server" ShowPagingInformation="false" />
             <mm:MMTable ID="m_mmTableDetails" runat="server" />
             <asp:Button ID="m_btBack" runat="server" Text="<%$ Resources:StringTable, MESSAGEBOX_MENU_BACK %>" OnClick="m_btBack_OnClick" />
         </asp:View>

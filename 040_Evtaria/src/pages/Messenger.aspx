@@ -18,7 +18,7 @@
                 </ea:TabHeader>
                 <asp:MultiView ID="m_multiView" runat="server">
                     <asp:View ID="m_viewAlert" runat="server">
-                        <ea:TableTitleControl ID="TableTitleControl1" runat="server" Text="<%$ Resources:StringTable, MESSENGER_TITLE_ALERT %>" />
+                        <ea:TableTitleControl ID="TableTitleControl1" runat="server" ShowPagingInformation="false" Text="<%$ Resources:StringTable, MESSENGER_TITLE_ALERT %>" />
                         <asp:Literal ID="Literal1" runat="server" Text="<%$ Resources:StringTable, MESSENGER_LBL_DESTINATION %>" />
                         <das:DropDownAccountSelector ID="m_accountSelectorAlert" runat="server" OnSelectionChanged="m_accountSelectorAlert_SelectionChanged">
                             <Items>
@@ -42,7 +42,7 @@
                         <ps:PopupSelectionControl ID="m_popupAlertWorkflowType" runat="server" />
                     </asp:View>
                     <asp:View ID="m_viewManagerTab" runat="server">
-                        <ea:TableTitleControl ID="TableTitleControl2" runat="server" Text="<%$ Resources:StringTable, MESSENGER_TITLE_MESSAGE %>" />
+                        <ea:TableTitleControl ID="TableTitleControl2" runat="server" ShowPagingInformation="false" Text="<%$ Resources:StringTable, MESSENGER_TITLE_MESSAGE %>" />
                         <asp:Literal ID="Literal2" runat="server" Text="<%$ Resources:StringTable, MESSENGER_LBL_DESTINATION %>" />
                         <das:DropDownAccountSelector ID="m_accountSelectorMessage" runat="server" OnSelectionChanged="m_accountSelectorMessage_SelectionChanged" OnSelectionInvalid="m_accountSelectorMessage_SelectionInvalid">
                             <Items>

@@ -16,7 +16,7 @@
                 <asp:Button ID="m_btEnterPost" runat="server" OnClick="m_btEnterPost_OnClick" />
                 <asp:MultiView ID="m_multiView" runat="server">
                     <asp:View ID="m_viewGeneralTab" runat="server">
-                        <ea:TableTitleControl ID="m_titleGeneral" runat="server" Text="<%$ Resources:StringTable, FEED_DETAILS_TITLE_GENERAL_PROPERTIES %>" />
+                        <ea:TableTitleControl ID="m_titleGeneral" runat="server" ShowPagingInformation="false" Text="<%$ Resources:StringTable, FEED_DETAILS_TITLE_GENERAL_PROPERTIES %>" />
                         <ea:ExtendedTable ID="m_tbGeneral" runat="server">
                             <tr><td><asp:Label ID="Label5" runat="server" /></td><td><asp:Label ID="Label6" runat="server" /></td></tr>
                             <tr>

@@ -192,7 +192,7 @@ namespace EAPortal.Data.MMEATableAdapters
             string strDepartment, string strCostCenter, string strCCMask, int nMaskType, string strConfigurationScope, bool bActive,
             string strAdrMobile, string strAdrPhone, string strAdrFax, string strAdrPager, string strAdrEmail, string strAdrSIP, string strAdrWeb, int nID)
         {
-            return Execute("UPDATE MMPROFILES SET DISTNAME = ?, PROFNAME = ?, PROFPWD = CASE WHEN ? = '' THEN PROFPWD ELSE ? END, DESCRIPTION = ?, ADRFNAME = ?, ADRDEPARTMENT = ?, COSTCENTER = ?, PROFACTIVE = ?, " +
+            return Execute("UPDATE MMPROFILES SET DISTNAME = ?, PROFNAME = ?, PROFPWD = CASE WHEN ? = '' THEN PROFPWD ELSE ? END, DESCRIPTION = ?, ADRNAME = ?, ADRDEPARTMENT = ?, COSTCENTER = ?, PROFACTIVE = ?, " +
                 "ADRMOBILE = ?, ADRPHONE = ?, ADRFAX = ?, ADRPAGER = ?, ADREMAIL = ?, ADRSIP = ?, ADRWEB = ? WHERE ID = ?",
                 strDistinguishedName, strName, strPasswordHash ?? "", strPasswordHash ?? "", strDescription, strFullName, strDepartment, strCostCenter, bActive ? 1 : 0,
                 strAdrMobile, strAdrPhone, strAdrFax, strAdrPager, strAdrEmail, strAdrSIP, strAdrWeb, nID);

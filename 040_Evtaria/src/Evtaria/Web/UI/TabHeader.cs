@@ -79,7 +79,8 @@ namespace Evtaria.Web.UI
         protected override void OnInit(EventArgs e)
         {
             base.OnInit(e);
-            ShowSelectedViews();
+            // The multi views that follow the tab may come after it in the page.
+            Page.InitComplete += (sender, args) => ShowSelectedViews();
         }
 
         private void ShowSelectedViews()
