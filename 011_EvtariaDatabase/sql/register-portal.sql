@@ -4,31 +4,29 @@
 -- A first administrator is then a profile in ProfileRoles with the administrator role (README).
 
 -- Every permission of PermissionTypes. An administrator holds each at
--- RoleDataManager.GetHighestScope(AllowedScopes), and a check passes when that scope shares a bit
--- with the scopes it asks for: System (64) where the checks ask for it; Tenant (32) where the
--- menu's requirements ask for Self, Owner, Team or Tenant (MenuManager reads Tenant as the wide
--- scope); Yes (128) and Self (2) for the post-shift report, whose page asks for them.
+-- RoleDataManager.GetHighestScope(AllowedScopes): System (64), the scope the code gives a global
+-- administrator, but Yes (128) and Self (2) for the post-shift report, whose page asks for them.
 INSERT INTO [Permissions] ([ID], [AllowedScopes])
 SELECT p.[ID], p.[AllowedScopes] FROM (
-          SELECT 1 AS [ID], 64 AS [AllowedScopes] UNION ALL SELECT 2, 32 UNION ALL SELECT 3, 64
-UNION ALL SELECT 10, 64 UNION ALL SELECT 11, 32 UNION ALL SELECT 12, 64 UNION ALL SELECT 13, 64
+          SELECT 1 AS [ID], 64 AS [AllowedScopes] UNION ALL SELECT 2, 64 UNION ALL SELECT 3, 64
+UNION ALL SELECT 10, 64 UNION ALL SELECT 11, 64 UNION ALL SELECT 12, 64 UNION ALL SELECT 13, 64
 UNION ALL SELECT 14, 64 UNION ALL SELECT 15, 64 UNION ALL SELECT 16, 64 UNION ALL SELECT 17, 64
 UNION ALL SELECT 18, 64 UNION ALL SELECT 19, 64 UNION ALL SELECT 20, 64 UNION ALL SELECT 21, 64
 UNION ALL SELECT 22, 64 UNION ALL SELECT 23, 64 UNION ALL SELECT 24, 64
 UNION ALL SELECT 30, 64 UNION ALL SELECT 31, 64 UNION ALL SELECT 32, 64
-UNION ALL SELECT 40, 64 UNION ALL SELECT 41, 64 UNION ALL SELECT 42, 64 UNION ALL SELECT 43, 32
-UNION ALL SELECT 44, 32 UNION ALL SELECT 45, 64 UNION ALL SELECT 46, 64
-UNION ALL SELECT 50, 32 UNION ALL SELECT 52, 32
-UNION ALL SELECT 60, 64 UNION ALL SELECT 61, 64 UNION ALL SELECT 62, 32
+UNION ALL SELECT 40, 64 UNION ALL SELECT 41, 64 UNION ALL SELECT 42, 64 UNION ALL SELECT 43, 64
+UNION ALL SELECT 44, 64 UNION ALL SELECT 45, 64 UNION ALL SELECT 46, 64
+UNION ALL SELECT 50, 64 UNION ALL SELECT 52, 64
+UNION ALL SELECT 60, 64 UNION ALL SELECT 61, 64 UNION ALL SELECT 62, 64
 UNION ALL SELECT 70, 64 UNION ALL SELECT 71, 64 UNION ALL SELECT 72, 64 UNION ALL SELECT 73, 64
-UNION ALL SELECT 80, 64 UNION ALL SELECT 81, 64 UNION ALL SELECT 82, 32 UNION ALL SELECT 83, 64
-UNION ALL SELECT 90, 64 UNION ALL SELECT 91, 64 UNION ALL SELECT 92, 32 UNION ALL SELECT 93, 64
+UNION ALL SELECT 80, 64 UNION ALL SELECT 81, 64 UNION ALL SELECT 82, 64 UNION ALL SELECT 83, 64
+UNION ALL SELECT 90, 64 UNION ALL SELECT 91, 64 UNION ALL SELECT 92, 64 UNION ALL SELECT 93, 64
 UNION ALL SELECT 94, 64
 UNION ALL SELECT 100, 64 UNION ALL SELECT 101, 64
-UNION ALL SELECT 110, 64 UNION ALL SELECT 120, 64 UNION ALL SELECT 121, 32 UNION ALL SELECT 122, 64
+UNION ALL SELECT 110, 64 UNION ALL SELECT 120, 64 UNION ALL SELECT 121, 64 UNION ALL SELECT 122, 64
 UNION ALL SELECT 123, 64
-UNION ALL SELECT 130, 64 UNION ALL SELECT 131, 64 UNION ALL SELECT 132, 32
-UNION ALL SELECT 140, 64 UNION ALL SELECT 141, 64 UNION ALL SELECT 142, 32 UNION ALL SELECT 143, 64
+UNION ALL SELECT 130, 64 UNION ALL SELECT 131, 64 UNION ALL SELECT 132, 64
+UNION ALL SELECT 140, 64 UNION ALL SELECT 141, 64 UNION ALL SELECT 142, 64 UNION ALL SELECT 143, 64
 UNION ALL SELECT 144, 64
 UNION ALL SELECT 150, 64 UNION ALL SELECT 151, 64 UNION ALL SELECT 152, 64 UNION ALL SELECT 153, 64
 UNION ALL SELECT 160, 64 UNION ALL SELECT 161, 64 UNION ALL SELECT 162, 64 UNION ALL SELECT 163, 64
@@ -44,13 +42,13 @@ UNION ALL SELECT 260, 64
 UNION ALL SELECT 1000, 64
 ) p WHERE NOT EXISTS (SELECT 1 FROM [Permissions] x WHERE x.[ID] = p.[ID]);
 
--- The administrator role (RoleTypes.Administrator); its permissions are the rows above.
+-- The administrator role (RoleTypes.Administrator), whose permissions are the rows above.
 INSERT INTO [Roles] ([Name], [Enabled], [Type], [Options])
 SELECT 'Administrators', 1, 1, 0 FROM DUAL
 WHERE NOT EXISTS (SELECT 1 FROM [Roles] WHERE [Type] = 1);
 
 -- The menu entries the menu code names (MenuManager, MenuInfo, MenuUserItemDefinition), their
--- texts as StringTable keys; entries whose page no folder holds are left out.
+-- texts as StringTable keys. Entries whose page no folder holds are left out.
 INSERT INTO [MenuItemDefinitions] ([Name], [Text])
 SELECT d.[Name], d.[Text] FROM (
           SELECT 'Main' AS [Name], NULL AS [Text]
@@ -114,8 +112,8 @@ UNION ALL SELECT 'ForgotPassword.aspx', 'MENU_FORGOT_PASSWORD'
 UNION ALL SELECT 'Logout', 'MENU_LOGOUT'
 ) d WHERE NOT EXISTS (SELECT 1 FROM [MenuItemDefinitions] x WHERE x.[Name] = d.[Name]);
 
--- The shared menu (EntityID NULL): Main is the root; under it the home (Start.aspx, whose children
--- are the default shortcuts) and the groups; under each group its entries. A parent is found by
+-- The shared menu (EntityID NULL): Main is the root, under it the home (Start.aspx, whose children
+-- are the default shortcuts) and the groups, under each group its entries. A parent is found by
 -- its entry's name, so each level is one statement.
 INSERT INTO [MenuItems] ([MenuDefinitionID], [MenuOrder], [Enabled], [Options])
 SELECT d.[ID], 1, 1, 0 FROM [MenuItemDefinitions] d

@@ -56,7 +56,7 @@ public class ConfigTicketManager : ConfigPage, IPostBackEventHandler
             {
                 return new[]
                            {new PermissionRequirement
-                                {Type = PermissionTypes.EditAlertSettings, Scope = ScopeTypes.Self}};
+                                {Type = PermissionTypes.EditAlertSettings, Scope = RoleManager.ANY_POSITIVE_SCOPE}};
             }
         }
 
@@ -171,7 +171,7 @@ public class ConfigTicketManager : ConfigPage, IPostBackEventHandler
                 this.InitActionBar();
                 // Users with the profile manager admin permission at user scope get Save; everyone
                 // else only gets Refresh.
-                if (ValidatePermission(MMIdentity.UserInfo, PermissionTypes.EditAlertSettings, ScopeTypes.Self))
+                if (ValidatePermission(MMIdentity.UserInfo, PermissionTypes.EditAlertSettings, RoleManager.ANY_POSITIVE_SCOPE))
                 {
                         this.SetActionBar(new List<ActionBarButtons> { ActionBarButtons.Refresh, ActionBarButtons.Save }, true);
                 }

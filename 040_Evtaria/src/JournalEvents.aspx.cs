@@ -415,7 +415,7 @@ public partial class pages_JournalEvents : Evtaria.Web.UI.BasePage, IPostBackEve
 		get
 		{
 			return new[]{
-				new PermissionRequirement() { Type = PermissionTypes.ViewEventsHistory, Scope = ScopeTypes.Yes },
+				new PermissionRequirement() { Type = PermissionTypes.ViewEventsHistory, Scope = RoleManager.ANY_POSITIVE_SCOPE },
 				};
 		}
 	}

@@ -57,7 +57,7 @@ public partial class MessageStatistics : StatisticPage, IPostBackEventHandler
     {
         get
         {
-            return new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.ViewMessageReports, Scope = ScopeTypes.Yes } };
+            return new PermissionRequirement[] { new PermissionRequirement() { Type = PermissionTypes.ViewMessageReports, Scope = RoleManager.ANY_POSITIVE_SCOPE } };
         }
     }
 

@@ -856,7 +856,7 @@ public partial class pages_SubscriptionUsers :
                 new PermissionRequirement()
                 {
                     Type = PermissionTypes.ViewSubscriptionUser,
-                    Scope = ScopeTypes.Tenant
+                    Scope = RoleManager.ANY_POSITIVE_SCOPE
                 }
             };
         }

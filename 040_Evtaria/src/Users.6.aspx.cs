@@ -115,7 +115,7 @@ public partial class Users : UsersPage
                 m_mmTableUsers.ImageUrlAdd = "../images/user_new.png";
                 m_mmTableUsers.ImageUrlDelete = "../images/user_delete.png";
                 m_mmTableUsers.MenuItemDelete.ConfirmationString = Resources.StringTable.CONFIRM_DELETE_USER;
-                if (ValidatePermission(MMIdentity.UserInfo, PermissionTypes.CreateUser, ScopeTypes.Tenant))
+                if (ValidatePermission(MMIdentity.UserInfo, PermissionTypes.CreateUser, RoleManager.ANY_POSITIVE_SCOPE))
                 {
                     m_mmTableUsers.AddAdditionalMenuItem(m_mmTableUsers.MenuItemAdd);
                     m_mmTableUsers.MenuItemAdd.Name = Resources.StringTable.PAGE_TABLECONTROLS_BTN_ADD;
@@ -201,7 +201,7 @@ public partial class Users : UsersPage
                 }
 
                 List<ActionBarButtons> buttons = new List<ActionBarButtons>() { ActionBarButtons.Refresh };
-                if (ValidatePermission(MMIdentity.UserInfo, PermissionTypes.CreateUser, ScopeTypes.Tenant))
+                if (ValidatePermission(MMIdentity.UserInfo, PermissionTypes.CreateUser, RoleManager.ANY_POSITIVE_SCOPE))
                 {
                     if (isCalLimitReached)
                     {

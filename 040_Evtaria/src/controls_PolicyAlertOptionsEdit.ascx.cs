@@ -893,6 +893,8 @@ public partial class controls_PolicyAlertOptionsEdit : UserControl
 
         m_trAlertType.Visible = !this.AlertTypeHidden && ScriptsVisible && bShowMore;
         m_alertScriptSelectionControl.Visible = !this.AlertScriptHidden && ScriptsVisible && policyType == PolicyAlertTypes.Custom;
+        // A script is required only where one is chosen.
+        m_alertScriptValidator.Visible = m_alertScriptSelectionControl.Visible;
 
         m_trDestination.Visible = !this.AlertDestinationHidden && !(policyType == PolicyAlertTypes.Custom);
         if (m_trDestination.Visible)

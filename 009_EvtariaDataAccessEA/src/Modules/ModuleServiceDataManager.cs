@@ -379,11 +379,22 @@ namespace Evtaria.DataAccess.EA.Modules
 		{
 			using( var context = GetDataContext() )
 			{
-				var res = from mci in context.ModuleConfigurationItems
+				// The filters are added only when given: LINQ to SQL evaluates a null filter's
+				// .Value while translating "filter == null || ... filter.Value" and throws.
+				IQueryable<ModuleConfigurationItem> items = context.ModuleConfigurationItems;
+				if( configType != null )
+				{
+					int nConfigType = (int)configType.Value;
+					items = items.Where( mci => mci.Module.ConfigurationType == nConfigType );
+				}
+				if( bActive != null )
+				{
+					bool bIsActive = bActive.Value;
+					items = items.Where( mci => mci.IsActive == bIsActive );
+				}
+				var res = from mci in items
 						  join ms in context.ModuleServices on mci.ServiceID equals ms.ServiceID
 						  where mci.ModuleID == ms.ModuleID
-						  && ( configType == null || mci.Module.ConfigurationType == (int)configType.Value )
-						  && ( bActive == null || mci.IsActive == bActive.Value )
 						  select mci.ToModuleServiceDetails( ms,
 							from tenantEntity in context.TenantEntities
 							where tenantEntity.EntityID == ms.ID

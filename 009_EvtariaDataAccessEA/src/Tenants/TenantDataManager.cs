@@ -34,7 +34,8 @@ namespace Evtaria.DataAccess.EA.Tenants
         /// This is compiled once and reused for every call. When nExcludeTenantId is given, that
         /// tenant's own row is skipped, so an existing tenant can be renamed to its current name.
         /// </summary>
-        private static readonly Func<MMEADataContext, string, int?, bool> DoesTenantNameExist = CompiledQuery.Compile((MMEADataContext context, string tenantName, int? nExcludeTenantId) => context.Tenants.Any(t => t.Name == tenantName && (nExcludeTenantId == null || t.ID != (int)nExcludeTenantId)));
+        // compared as int? (a cast of the parameter is evaluated before translation under Mono and throws for null)
+        private static readonly Func<MMEADataContext, string, int?, bool> DoesTenantNameExist = CompiledQuery.Compile((MMEADataContext context, string tenantName, int? nExcludeTenantId) => context.Tenants.Any(t => t.Name == tenantName && (nExcludeTenantId == null || t.ID != nExcludeTenantId)));
 
         /// <summary>
         /// These delegates are not set in this class. They stay null until assigned elsewhere, so

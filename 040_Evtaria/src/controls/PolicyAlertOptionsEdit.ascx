@@ -15,7 +15,7 @@
                     <ps:TreeListItem Text="<%$ Resources:StringTable, ALERT_POLICY_OPTIONS_ALERTTYPE_CUSTOM %>" Value="Custom" />
                 </Items>
             </ps:PopupControl>
-            <val:GroupedFieldValidator ID="m_alertScriptValidator" runat="server" ControlToValidate="m_alertScriptSelectionControl" />
+            <val:GroupedFieldValidator ID="m_alertScriptValidator" runat="server" ControlToValidate="m_alertScriptSelectionControl" ErrorMessage="<%$ Resources:StringTable, ALERT_POLICY_OPTIONS_ALERTSCRIPT %>" />
             <ps:PopupControl ID="m_alertScriptSelectionControl" runat="server" />
         </td>
     </tr>

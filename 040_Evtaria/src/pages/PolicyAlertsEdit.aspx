@@ -44,7 +44,7 @@
                             <tr>
                                 <td><asp:Label ID="labelName" runat="server" AssociatedControlID="m_txtName" Text="<%$ Resources:StringTable, ALERT_POLICY_PROPERTY_NAME %>" /></td>
                                 <td>
-                                    <val:GroupedFieldValidator ID="m_requiredUsername" runat="server" ControlToValidate="m_txtName" />
+                                    <val:GroupedFieldValidator ID="m_requiredUsername" runat="server" ControlToValidate="m_txtName" ErrorMessage="<%$ Resources:UserMessages, ERROR_NAME_NOT_ENTERED %>" />
                                     <asp:CustomValidator ID="m_customValidateNameChars" runat="server" ControlToValidate="m_txtName" Display="Dynamic" />
                                     <asp:CustomValidator ID="m_customValidateNameUnique" runat="server" ControlToValidate="m_txtName" Display="Dynamic" />
                                     <asp:CustomValidator ID="m_customValidateNameNumber" runat="server" ControlToValidate="m_txtName" Display="Dynamic" />

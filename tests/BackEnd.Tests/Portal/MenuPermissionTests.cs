@@ -46,6 +46,8 @@ namespace BackEnd.Tests.Portal
             Assert.True(Shown("AlertCenter.aspx", Grant(PermissionTypes.ViewAlert, ScopeTypes.Tenant)));
             Assert.True(Shown("Users.aspx", Grant(PermissionTypes.EditUser, ScopeTypes.Owner)));
             Assert.True(Shown("Tenants.aspx", Grant(PermissionTypes.EditTenants, ScopeTypes.System)));
+            // an administrator's System grant holds every tenant
+            Assert.True(Shown("AlertCenter.aspx", Grant(PermissionTypes.ViewAlert, ScopeTypes.System)));
 
             // another permission, no scope, or a scope the entry does not name hide it
             Assert.False(Shown("AlertCenter.aspx", Grant(PermissionTypes.ViewPolicy, ScopeTypes.Tenant)));

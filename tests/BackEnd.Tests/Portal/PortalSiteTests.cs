@@ -17,8 +17,9 @@ namespace BackEnd.Tests.Portal
     /// <summary>
     /// The portal (040) hosted as the README hosts it: its site folder (Web.config, Global.asax,
     /// the pages' markup) with the built assemblies in bin, in the web host stand-in, beside the
-    /// server's stand-in on the portal's queue (settings with "Licensed" 0). A profile of its own
-    /// is created in MMEA with its password hashed as HashPWD hashes it.
+    /// server's stand-in on the portal's queue (settings with "Licensed" 0). The portal's setup data
+    /// (register-portal.sql) is in MMEA, and a profile of its own is created there with its
+    /// password hashed as HashPWD hashes it, holding the administrator role.
     /// </summary>
     public class PortalSite : IDisposable
     {
@@ -61,10 +62,13 @@ namespace BackEnd.Tests.Portal
             BaseDataManager.SetDatabaseConnection(ODBC_CONNECTION, true);
             using (MMEADataContext context = BaseDataManager.GetDataContext())
             {
+                foreach (string strStatement in File.ReadAllText(Path.Combine(strRoot, "011_EvtariaDatabase", "sql", "register-portal.sql")).Split(';').Where(s => s.Contains("INSERT")))
+                    context.ExecuteCommand(strStatement);
                 var profile = new MMPROFILE { PROFNAME = UserName, PROFACTIVE = 1, ADRNAME = "Portal Test" };
                 context.MMPROFILEs.InsertOnSubmit(profile);
                 context.SubmitChanges();
                 profile.PROFPWD = CryptHelper.ComputeHash(profile.ID, PASSWORD);
+                context.ProfileRoles.InsertOnSubmit(new ProfileRole { RoleID = context.Roles.First(r => r.Type == 1).ID, ProfileID = profile.ID, Options = 0 });
                 context.SubmitChanges();
             }
 
@@ -94,6 +98,7 @@ namespace BackEnd.Tests.Portal
             }
             using (MMEADataContext context = BaseDataManager.GetDataContext())
             {
+                context.ProfileRoles.DeleteAllOnSubmit(context.ProfileRoles.Where(pr => pr.MMPROFILE.PROFNAME == UserName));
                 context.MMPROFILEs.DeleteAllOnSubmit(context.MMPROFILEs.Where(p => p.PROFNAME == UserName));
                 context.SubmitChanges();
             }
@@ -179,6 +184,12 @@ namespace BackEnd.Tests.Portal
             while (!(strAnswer = CompleteLogin(PortalSite.PASSWORD)).Contains("License.aspx") && DateTime.Now < dtUntil)
                 Thread.Sleep(1000);
             Assert.Contains("\"RedirectTo\":\"License.aspx\"", strAnswer);
+
+            // Behind it the home page shows the administrator's menu: the pages the role's
+            // permissions allow, the "Personal" entry with the user's name.
+            Assert.Equal(HttpStatusCode.OK, Send("Start.aspx", null, out strPage));
+            Assert.Contains("\"Name\":\"Users.aspx\"", strPage);
+            Assert.Contains("\"Text\":\"Portal Test\"", strPage);
 
             Assert.Equal(HttpStatusCode.Redirect, Send("Login.aspx?action=Logout", null, out strPage));
             Assert.False(IsSignedIn());

@@ -113,7 +113,7 @@ namespace Evtaria.Web.UI
         public void DataBindTableRowMediaChain(object sender, EventArgs e, MediaChainMediaTypeInfo[] mediaChainItems) 
         {
             var trRow = sender as HtmlTableRow;
-            var hcRowAction = trRow.NamingContainer as HtmlContainerControl;
+            var hcRowAction = trRow.NamingContainer; // the repeater item whose data item is the row's MediaChainMediaTypeInfo
             var mediaInfo = DataBinder.GetDataItem(hcRowAction) as MediaChainMediaTypeInfo;
             mediaInfo.Row = trRow;
 

@@ -168,18 +168,30 @@ namespace Evtaria.Web.UI
                 NumRecordsPerPage = nRecords;
                 m_bNumRecordsChanged = true;
             }
-            if (postCollection[UniqueID + "$tag"] != null)
-                SelectedTag = postCollection[UniqueID + "$tag"];
+            string strTag = postCollection[UniqueID + "$tag"];
+            if (strTag != null && strTag != (SelectedTag ?? ""))
+                m_bTagChanged = true;
+            if (strTag != null)
+                SelectedTag = strTag;
             if (postCollection[UniqueID + "$search"] != null)
                 SearchText = postCollection[UniqueID + "$search"];
-            return m_bNumRecordsChanged;
+            return m_bNumRecordsChanged || m_bTagChanged;
         }
 
         public void RaisePostDataChangedEvent()
         {
             if (m_bNumRecordsChanged && NumRecordsPerPageChanged != null)
                 NumRecordsPerPageChanged(this, EventArgs.Empty);
+            if (m_bTagChanged && TagSelected != null)
+                TagSelected(SelectedTag);
         }
+
+        private bool m_bTagChanged;
+
+        /// <summary>
+        /// A post chose another tag in the tag list (ConfigGallery's OnTagSelected="Overview_TagSelected").
+        /// </summary>
+        public event Action<string> TagSelected;
 
         /// <summary>
         /// The page's refresh timer posts back with the argument "refresh".

@@ -45,7 +45,7 @@ namespace Evtaria.Web.UI.Handlers
 		[ScriptMethod]
 		public PageMethodResult GetTeamHolidays(string strTeamName, int nYear)
 		{
-			return PerformWebMethodAction(() => OnGetTeamHolidays(strTeamName, nYear), PermissionTypes.EditTeam, ScopeTypes.Team);
+			return PerformWebMethodAction(() => OnGetTeamHolidays(strTeamName, nYear), PermissionTypes.EditTeam, Evtaria.Web.UI.Roles.RoleManager.ANY_POSITIVE_SCOPE);
 		}
 
 		internal PageMethodResult OnGetTeamHolidays(string strTeamName, int nYear)

@@ -1277,9 +1277,9 @@ namespace Evtaria.Web.UI.Menu
 					case "PolicyAlerts.aspx":
 					{
 						permissionScope = RoleManager.GetPermissionScope(user.UserInfo, PermissionTypes.ViewPolicy);
-						// A scope that includes the tenant flag counts as wide and gets the
-						// general icon and text. Otherwise the "me" variants are used.
-						hasWideScope = permissionScope.HasValue && (permissionScope.Value & (ScopeTypes.Tenant)) > 0;
+						// A scope that includes the tenant or system flag counts as wide and gets
+						// the general icon and text. Otherwise the "me" variants are used.
+						hasWideScope = permissionScope.HasValue && (permissionScope.Value & (ScopeTypes.Tenant | ScopeTypes.System)) > 0;
 						entry.Icon = (hasWideScope ? "alert_policy" : "certificate");
 						entry.Text = (hasWideScope ? StringTable.DASHBOARD_ALERTS_POLICIES : StringTable.DASHBOARD_ALERTS_POLICIES_ME);
 						continue;
@@ -1287,14 +1287,14 @@ namespace Evtaria.Web.UI.Menu
 					case "ServiceTeams.aspx":
 					{
 						permissionScope = RoleManager.GetPermissionScope(user.UserInfo, PermissionTypes.EditTeam);
-						hasWideScope = permissionScope.HasValue && (permissionScope.Value & (ScopeTypes.Tenant)) > 0;
+						hasWideScope = permissionScope.HasValue && (permissionScope.Value & (ScopeTypes.Tenant | ScopeTypes.System)) > 0;
 						entry.Text = (hasWideScope ? StringTable.DASHBOARD_TEAMS : StringTable.DASHBOARD_TEAMS_ME);
 						continue;
 					}
 					case "RemoteActions.aspx":
 					{
 						permissionScope = RoleManager.GetPermissionScope(user.UserInfo, PermissionTypes.ViewRemoteAction);
-						hasWideScope = permissionScope.HasValue && (permissionScope.Value & (ScopeTypes.Tenant)) > 0;
+						hasWideScope = permissionScope.HasValue && (permissionScope.Value & (ScopeTypes.Tenant | ScopeTypes.System)) > 0;
 						entry.Text = (hasWideScope ? StringTable.DASHBOARD_REMOTE_ACTIONS : StringTable.DASHBOARD_REMOTE_ACTIONS_ME);
 						continue;
 					}

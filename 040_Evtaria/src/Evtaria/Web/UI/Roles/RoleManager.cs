@@ -134,8 +134,10 @@ namespace Evtaria.Web.UI.Roles
         }
 
         /// <summary>
-        /// A grant meets a requirement when its scope shares a bit with the required one. An empty
-        /// list passes under And and fails under Or.
+        /// A grant meets a requirement when its scope shares a bit with the required one, or is
+        /// System where Tenant is required (the system holds every tenant: the code gives a global
+        /// administrator System where it gives others Tenant). An empty list passes under And and
+        /// fails under Or.
         /// </summary>
         public static bool ValidatePermissions(IEnumerable<PermissionInfo> grantedPermissions, IEnumerable<PermissionRequirement> permissionRequirements, RequirementOperation operation)
         {
@@ -144,7 +146,7 @@ namespace Evtaria.Web.UI.Roles
             if (permissionRequirements == null)
                 return true;
 
-            Func<PermissionRequirement, bool> isGranted = r => grantedPermissions.Any(p => p.Permission == r.Type && (p.ScopeType & r.Scope) != 0);
+            Func<PermissionRequirement, bool> isGranted = r => grantedPermissions.Any(p => p.Permission == r.Type && ((p.ScopeType & r.Scope) != 0 || (p.ScopeType == ScopeTypes.System && (r.Scope & ScopeTypes.Tenant) != 0)));
             return operation == RequirementOperation.Or ? permissionRequirements.Any(isGranted) : permissionRequirements.All(isGranted);
         }
 

@@ -1,0 +1,5 @@
+<%@ Page Language="C#" MasterPageFile="~/pages/MasterLayout.Master" Inherits="ConfigSplitting" %>
+<asp:Content ContentPlaceHolderID="ContentPlaceHolder_Content" runat="server">
+    <asp:PlaceHolder ID="m_phPageHeader" runat="server" />
+    <asp:PlaceHolder ID="m_phConfiguration" runat="server" />
+</asp:Content>
