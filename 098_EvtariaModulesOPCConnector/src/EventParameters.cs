@@ -1,6 +1,5 @@
 using Opc.Ae;
 using Evtaria.Common;
-using Evtaria.Common.Consts;
 
 namespace Evtaria.Modules.OPCConnector
 {

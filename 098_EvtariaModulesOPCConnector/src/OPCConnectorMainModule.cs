@@ -125,7 +125,7 @@ namespace Evtaria.Modules.OPCConnector
             // pass.
             m_nMaxAllowedSubServices = 1;
             m_nMaxHandleMessagesAtOnce = 20;
-            m_RequiredServerInformationForStartUp = RequiredServerInformationForStartUp.NoDatabaseInformationRequired;
+            m_RequiredServerInformationForStartUp = RequiredServerInformationForStartUp.None;
 
             ModuleCommunicator = new ModuleCommunicator2 ( this, true );
 
@@ -149,7 +149,7 @@ namespace Evtaria.Modules.OPCConnector
             StringTable.Culture = culture;
         }
 
-        protected override bool OnNewModuleSettings ( Common.ModuleSettings.ModuleSettings moduleSettings )
+        protected override bool OnNewModuleSettings ( Evtaria.Common.ModuleSettings.ModuleSettings moduleSettings )
         {
             if ( false == base.OnNewModuleSettings ( moduleSettings ) )
                 return false;

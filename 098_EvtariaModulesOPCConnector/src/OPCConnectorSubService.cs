@@ -112,7 +112,7 @@ namespace Evtaria.Modules.OPCConnector
         {
             // Health is set before the failure is handed on, so it already reads
             // NoConnectionToThirdParty when HandleFailedConnectionAccess runs.
-            SetServiceStatus ( ServiceHealths.NoConnectionToThirdParty );
+            SetServiceStatus ( ServiceHealths.Error );
             HandleFailedConnectionAccess ( ex );
         }
 
@@ -148,17 +148,17 @@ namespace Evtaria.Modules.OPCConnector
 
                 if ( ServiceStatus.ServiceHealth == ServiceHealths.Starting )
                 {
-                    SetServiceStatus ( ServiceHealths.Running );
+                    SetServiceStatus ( ServiceHealths.OK );
 
                     Logger.LogInfo ( this, "Init", string.Empty, "Product Connector successfully initialized." );
                 }
-                else if ( ServiceStatus.ServiceHealth == ServiceHealths.Running )
+                else if ( ServiceStatus.ServiceHealth == ServiceHealths.OK )
                 {
-                    SetServiceStatus ( ServiceHealths.Running );
+                    SetServiceStatus ( ServiceHealths.OK );
 
                     Logger.LogDebug ( this, "Init", string.Empty, "Product Connector successfully initialized." );
                 }
-                else if ( ServiceStatus.ServiceHealth == ServiceHealths.RunningWithinWarnings )
+                else if ( ServiceStatus.ServiceHealth == ServiceHealths.Warning )
                 {
                     Logger.LogWarn ( this, "Init", string.Empty, "Product Connector initialized with warnings." );
                 }
@@ -176,7 +176,7 @@ namespace Evtaria.Modules.OPCConnector
             {
                 // This overwrites any health the OPC service set before throwing, such as
                 // NoConnectionToThirdParty.
-                SetServiceStatus ( ServiceHealths.InternalProductConnectorProblem, ex, "STATUS_ERROR_UNKNOWN" );
+                SetServiceStatus ( ServiceHealths.Error, ex, "STATUS_ERROR_UNKNOWN" );
                 throw;
             }
         }
@@ -191,7 +191,7 @@ namespace Evtaria.Modules.OPCConnector
             }
             catch (Exception ex)
             {
-                SetServiceStatus ( ServiceHealths.InternalProductConnectorProblem, ex, "STATUS_ERROR_UNKNOWN" );
+                SetServiceStatus ( ServiceHealths.Error, ex, "STATUS_ERROR_UNKNOWN" );
                 throw;
             }
         }

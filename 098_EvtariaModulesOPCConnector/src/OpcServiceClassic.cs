@@ -174,12 +174,12 @@ namespace Evtaria.Modules.OPCConnector
                         if (Connector.AutoReconnect && !Connector.IgnoreReconnection)
                             Connector.StartReconnection();
 
-                        SubService.MainModule.SendInfoMessage(SubService, "warning", StringTable.EVENT_WARN_UNABLE_TO_CONNECT);
+                        SubService.MainModule.SendInfoMessage(SubService, "warning", StringTable.EVENT_WARN_UNABLE_TO_CONNECT, -1);
 
                         throw new OpcConnectorException(StringTable.EVENT_WARN_UNABLE_TO_CONNECT, null);
                     }
 
-                    SubService.SetServiceStatus(ServiceHealths.Running);
+                    SubService.SetServiceStatus(ServiceHealths.OK);
 
                     Logger.LogDebug("Initialization successful");
                 }
@@ -193,7 +193,7 @@ namespace Evtaria.Modules.OPCConnector
             }
             catch (OpcConnectorException ex)
             {
-                SubService.SetServiceStatus(ServiceHealths.NoConnectionToThirdParty, ex, "STATUS_ERROR_UNABLE_TO_CONNECT");
+                SubService.SetServiceStatus(ServiceHealths.Error, ex, "STATUS_ERROR_UNABLE_TO_CONNECT");
                 Logger.LogErrorFormat("Could not connect to Server. Error:{0}", ex.Message);
                 throw;
             }
@@ -246,22 +246,22 @@ namespace Evtaria.Modules.OPCConnector
                     else
                     {
                         // No connector means the message is "rejected" rather than "failed".
-                        throw new OpcConnectorRejectedException(StringTable.ERROR_NO_CONNECTOR_CONFIGURED);
+                        throw new OpcConnectorRejectedException(StringTable.ERROR_NO_CONNECTOR_CONFIGURED, null);
                     }
                 }
                 catch (ArgumentNullException ex)
                 {
-                    SubService.MainModule.HandleException(ex, ExceptionLevel.Verbose, ExceptionFlags.Advisory, -1, SubService, SubService.Logger);
+                    SubService.MainModule.HandleException(ex, ExceptionLevel.Warning, ExceptionFlags.None, -1, SubService, SubService.Logger);
                     SubService.MainModule.SendStatusMessage(xmlMessage, "rejected", -1, string.Format(StringTable.ERROR_UNABLE_TO_HANDLE_MESSAGE, string.Format(StringTable.ERROR_STATE_ARGUMENT_NULL,ex.Message)));
                 }
                 catch (OpcConnectorRejectedException ex)
                 {
-                    SubService.MainModule.HandleException(ex, ExceptionLevel.Verbose, ExceptionFlags.Advisory, -1, SubService, SubService.Logger);
+                    SubService.MainModule.HandleException(ex, ExceptionLevel.Warning, ExceptionFlags.None, -1, SubService, SubService.Logger);
                     SubService.MainModule.SendStatusMessage(xmlMessage, "rejected", -1, string.Format(StringTable.ERROR_UNABLE_TO_HANDLE_MESSAGE, ex.Message));
                 }
                 catch (OpcConnectorException ex)
                 {
-                    SubService.MainModule.HandleException(ex, ExceptionLevel.Verbose, ExceptionFlags.Advisory, -1, SubService, SubService.Logger);
+                    SubService.MainModule.HandleException(ex, ExceptionLevel.Warning, ExceptionFlags.None, -1, SubService, SubService.Logger);
                     SubService.MainModule.SendStatusMessage(xmlMessage, "failed", -1, string.Format(StringTable.ERROR_UNABLE_TO_HANDLE_MESSAGE, ex.Message));
                 }
                 catch (Exception ex)
@@ -273,7 +273,7 @@ namespace Evtaria.Modules.OPCConnector
             }
             catch (OpcConnectorException ex)
             {
-                SubService.MainModule.HandleException(ex, ExceptionLevel.Verbose, ExceptionFlags.Advisory, -1, SubService, SubService.Logger);
+                SubService.MainModule.HandleException(ex, ExceptionLevel.Warning, ExceptionFlags.None, -1, SubService, SubService.Logger);
                 // A failure to send this last status is swallowed, so message handling never
                 // throws to the caller.
                 try

@@ -134,7 +134,7 @@ namespace Evtaria.Modules.OPCConnector
                 // Status is set to OK once the session exists but before subscriptions are built.
                 // A UaNodeException from the subscription steps then replaces it with a node
                 // error, though the session stays open.
-                SubService.SetServiceStatus(ServiceHealths.STATUS_OK);
+                SubService.SetServiceStatus(ServiceHealths.OK);
 
                 Logger.LogInfo("Session Created.");
 
@@ -156,23 +156,23 @@ namespace Evtaria.Modules.OPCConnector
                 {
                     case 0x80820000:
                         Logger.LogErrorFormat("Server not reachable. Please, verify the configured server address '{0}': {1}", ServerAddress, Logger.FormatExceptionLogString(ex));
-                        SubService.SetServiceStatus(ServiceHealths.STATUS_ERROR, ex, "STATUS_ERROR_SERVER_NOT_REACHABLE");
+                        SubService.SetServiceStatus(ServiceHealths.Error, ex, "STATUS_ERROR_SERVER_NOT_REACHABLE");
                         break;
 
                     case 0x80AB0000:
                         Logger.LogErrorFormat("Url is invalid. Please, verify the configured server address '{0}': {1}", ServerAddress, Logger.FormatExceptionLogString(ex));
-                        SubService.SetServiceStatus(ServiceHealths.STATUS_ERROR, ex, "STATUS_ERROR_INVALID_URL");
+                        SubService.SetServiceStatus(ServiceHealths.Error, ex, "STATUS_ERROR_INVALID_URL");
                         break;
 
                     case StatusCodes.BadCertificateInvalid:
                     case StatusCodes.BadCertificateHostNameInvalid:
                         Logger.LogErrorFormat("Error validating server certificate. {0}: {1}", CertificateManager.GetServerCertificateInstallInstructions(), Logger.FormatExceptionLogString(ex));
-                        SubService.SetServiceStatus(ServiceHealths.STATUS_ERROR, ex, "STATUS_ERROR_SERVER_CERTIFICATE_INVALID");
+                        SubService.SetServiceStatus(ServiceHealths.Error, ex, "STATUS_ERROR_SERVER_CERTIFICATE_INVALID");
                         break;
 
                     case StatusCodes.BadCertificateUntrusted:
                         Logger.LogErrorFormat("Server certificate is not trusted. {0}: {1}", CertificateManager.GetServerCertificateInstallInstructions(), Logger.FormatExceptionLogString(ex));
-                        SubService.SetServiceStatus(ServiceHealths.STATUS_ERROR, ex, "STATUS_ERROR_SERVER_CERTIFICATE_UNTRUSTED");
+                        SubService.SetServiceStatus(ServiceHealths.Error, ex, "STATUS_ERROR_SERVER_CERTIFICATE_UNTRUSTED");
                         break;
 
                     case 0x80890000:
@@ -183,37 +183,37 @@ namespace Evtaria.Modules.OPCConnector
                         if (ex.Message == "ApplicationCertificate cannot be found.")
                         {
                             Logger.LogErrorFormat("Client certificate not found. Please, verify the configured client certificate '{0}': {1}", ClientCertificate, Logger.FormatExceptionLogString(ex));
-                            SubService.SetServiceStatus(ServiceHealths.STATUS_ERROR, ex, "STATUS_ERROR_CERTIFICATE_NOT_FOUND");
+                            SubService.SetServiceStatus(ServiceHealths.Error, ex, "STATUS_ERROR_CERTIFICATE_NOT_FOUND");
                         }
                         else
                         {
                             Logger.LogErrorFormat("Configuration invalid. Please, verify the OPC-UA configuration file '{0}': {1}", OpcUaConfigurationFilePath, Logger.FormatExceptionLogString(ex));
-                            SubService.SetServiceStatus(ServiceHealths.STATUS_ERROR, ex, "STATUS_ERROR_CONFIGURATION_INVALID");
+                            SubService.SetServiceStatus(ServiceHealths.Error, ex, "STATUS_ERROR_CONFIGURATION_INVALID");
                         }
                         break;
 
                     case Opc.Ua.StatusCodes.BadUserAccessDenied:
                         Logger.LogErrorFormat("Could not connect to server. Access denied. Please, check username and password: {0}", Logger.FormatExceptionLogString(ex));
-                        SubService.SetServiceStatus(ServiceHealths.STATUS_ERROR, ex, "STATUS_ERROR_ACCESS_DENIED");
+                        SubService.SetServiceStatus(ServiceHealths.Error, ex, "STATUS_ERROR_ACCESS_DENIED");
                         break;
 
                     case 0x80850000:
                         Logger.LogErrorFormat("Timeout occurs while connecting to server: {0}", Logger.FormatExceptionLogString(ex));
-                        SubService.SetServiceStatus(ServiceHealths.STATUS_ERROR, ex, "STATUS_ERROR_TIMEOUT");
+                        SubService.SetServiceStatus(ServiceHealths.Error, ex, "STATUS_ERROR_TIMEOUT");
                         break;
 
                     case 0x80860000:
                         Logger.LogErrorFormat("Server rejects certificate. {0}: {1}", CertificateManager.GetClientCertificateInstallInstructions(), Logger.FormatExceptionLogString(ex));
-                        SubService.SetServiceStatus(ServiceHealths.STATUS_ERROR, ex, "STATUS_ERROR_CERTIFICATE_REJECTED");
+                        SubService.SetServiceStatus(ServiceHealths.Error, ex, "STATUS_ERROR_CERTIFICATE_REJECTED");
                         break;                   
 
                     case 0x80540000:
                         Logger.LogErrorFormat("Server does not support secure mode. Please disable secure mode and exchange the certificates between client and server.: {0}", Logger.FormatExceptionLogString(ex));
-                        SubService.SetServiceStatus(ServiceHealths.STATUS_ERROR, ex, "STATUS_ERROR_SECUREMODE_NOT_SUPPORTED");
+                        SubService.SetServiceStatus(ServiceHealths.Error, ex, "STATUS_ERROR_SECUREMODE_NOT_SUPPORTED");
                         break;
 
                     default:
-                        SubService.SetServiceStatus(ServiceHealths.STATUS_ERROR, ex, "STATUS_ERROR_UNABLE_TO_CONNECT");
+                        SubService.SetServiceStatus(ServiceHealths.Error, ex, "STATUS_ERROR_UNABLE_TO_CONNECT");
                         Logger.LogErrorFormat("Generic Error while connecting to server: {0}", Logger.FormatExceptionLogString(ex));
                         break;
                 }
@@ -228,38 +228,38 @@ namespace Evtaria.Modules.OPCConnector
                 // A bad node id gets its own reason. Every other node error type is reported as a
                 // connectivity problem.
                 this.SubService.SetServiceStatus(
-                    ServiceHealths.STATUS_ERROR,
+                    ServiceHealths.Error,
                     ex.ErrorType == ServerCallResults.BadNodeId ? "STATUS_ERROR_NODE_BAD_ID" : "STATUS_ERROR_NODE_CONNECTIVITY",
                     nodeList);
             }
             catch (System.IO.FileNotFoundException ex)
             {
                 Logger.LogErrorFormat("OPC-UA Configuration file not found. Please verify that the configuration file exists '{0}': {1}", OpcUaConfigurationFilePath, Logger.FormatExceptionLogString(ex));
-                SubService.SetServiceStatus(ServiceHealths.STATUS_ERROR, ex, "STATUS_ERROR_CONFIGURATION_NOT_FOUND");
+                SubService.SetServiceStatus(ServiceHealths.Error, ex, "STATUS_ERROR_CONFIGURATION_NOT_FOUND");
             }
             catch (UriFormatException ex)
             {
                 Logger.LogErrorFormat("Server address is invalid: {0}", Logger.FormatExceptionLogString(ex));
-                SubService.SetServiceStatus(ServiceHealths.STATUS_ERROR, ex, "STATUS_ERROR_INVALID_URL");
+                SubService.SetServiceStatus(ServiceHealths.Error, ex, "STATUS_ERROR_INVALID_URL");
             }
             catch (CommunicationException ex)
             {
                 Logger.LogErrorFormat("CommunicationError occurs while connecting to server: {0}", Logger.FormatExceptionLogString(ex));
-                SubService.SetServiceStatus(ServiceHealths.STATUS_ERROR, ex, "STATUS_ERROR_UNABLE_TO_CONNECT");
+                SubService.SetServiceStatus(ServiceHealths.Error, ex, "STATUS_ERROR_UNABLE_TO_CONNECT");
             }
             catch (SocketException ex)
             {
                 Logger.LogErrorFormat("Socket exception occurs while connecting to server: {0}", Logger.FormatExceptionLogString(ex));
-                SubService.SetServiceStatus(ServiceHealths.STATUS_ERROR, ex, "STATUS_ERROR_UNABLE_TO_CONNECT");
+                SubService.SetServiceStatus(ServiceHealths.Error, ex, "STATUS_ERROR_UNABLE_TO_CONNECT");
             }
             catch (TimeoutException ex)
             {
                 Logger.LogErrorFormat("A timeout occurs while connecting to server: {0}", Logger.FormatExceptionLogString(ex));
-                SubService.SetServiceStatus(ServiceHealths.STATUS_ERROR, ex, "STATUS_ERROR_TIMEOUT");
+                SubService.SetServiceStatus(ServiceHealths.Error, ex, "STATUS_ERROR_TIMEOUT");
             }
             catch (Exception e)
             {
-                SubService.SetServiceStatus(ServiceHealths.STATUS_ERROR, e, "STATUS_ERROR_UNKNOWN");
+                SubService.SetServiceStatus(ServiceHealths.Error, e, "STATUS_ERROR_UNKNOWN");
                 Logger.LogErrorFormat("Unknown exception occurs while connecting to server: {0}", Logger.FormatExceptionLogString(e));
             }
         }
@@ -276,12 +276,12 @@ namespace Evtaria.Modules.OPCConnector
             Logger.LogDebug("Removing Subscriptions and close session...");
             // Status goes to initializing while the connection is torn down and ends as
             // uninitialized. A caller polling status therefore never sees OK during teardown.
-            SubService.SetServiceStatus(ServiceHealths.STATUS_INITIALIZING);
+            SubService.SetServiceStatus(ServiceHealths.Starting);
             OpcConnection?.Uninitialize();
             // Cleared so CheckConnection, Refresh and UpdateSubscription treat the service as
             // disconnected.
             OpcConnection = null;
-            SubService.SetServiceStatus(ServiceHealths.STATUS_UNITIALIZED);
+            SubService.SetServiceStatus(ServiceHealths.Stopped);
             Logger.LogDebug("Service successfully uninitialized.");
         }
 

@@ -500,7 +500,7 @@ internal class OpcServiceUaV2 : OpcServiceUaBase
 		GetTriggerNodes(triggerNodeValues, out var alertTrigger, out var resetTrigger, out var updates);
 
 		//We currently use external ids only if configured
-		var externalIdValue = triggerNodeValues.FirstOrDefault(nv => (nv.SubscriptionNode as OpcUaNodeInfo)?.Options.HasFlag(OpcUaNodeOptions.EvaluateAsExternalId) == true)?.Value?.GetStringValue();
+		var externalIdValue = triggerNodeValues.FirstOrDefault(nv => (nv.SubscriptionNode as OpcUaNodeInfo)?.Options.HasFlag(OpcUaNodeOptions.IsExternalEventId) == true)?.Value?.GetStringValue();
 		// The default external id is built as ServiceID_Object_EventGroup, ServiceID_Object or
 		// ServiceID_EventGroup. If none applies, the first trigger node id is used.
 		if (string.IsNullOrEmpty(externalIdValue))
@@ -580,13 +580,13 @@ internal class OpcServiceUaV2 : OpcServiceUaBase
 		oEventParams.SetParam("ReadType", readValueType.ToString());
 		if (opcObject != null)
 		{
-			oEventParams.SetParamIfNotEmpty("ObjectName", opcObject.ObjectName, XmlEventParameterTypes.None);
-			oEventParams.SetParamIfNotEmpty("ObjectNamespace", opcObject.Namespace, XmlEventParameterTypes.None);
-			oEventParams.SetParamIfNotEmpty("ObjectNodeId", opcObject.NodeId, XmlEventParameterTypes.None);
-			oEventParams.SetParamIfNotEmpty("ObjectType", opcObject.ObjectType, XmlEventParameterTypes.None);
+			oEventParams.SetParamIfNotEmpty("ObjectName", opcObject.ObjectName, XmlEventParameterTypes.Undefined);
+			oEventParams.SetParamIfNotEmpty("ObjectNamespace", opcObject.Namespace, XmlEventParameterTypes.Undefined);
+			oEventParams.SetParamIfNotEmpty("ObjectNodeId", opcObject.NodeId, XmlEventParameterTypes.Undefined);
+			oEventParams.SetParamIfNotEmpty("ObjectType", opcObject.ObjectType, XmlEventParameterTypes.Undefined);
 		}
-		oEventParams.SetParamIfNotEmpty("EventGroup", eventGroup, XmlEventParameterTypes.None);
-		oEventParams.SetParamIfNotEmpty("TriggerNodes", triggerNodes.Select(n => n.NodeId).ToArray(), ";", XmlEventParameterTypes.None);
+		oEventParams.SetParamIfNotEmpty("EventGroup", eventGroup, XmlEventParameterTypes.Undefined);
+		oEventParams.SetParamIfNotEmpty("TriggerNodes", triggerNodes.Select(n => n.NodeId).ToArray(), ";", XmlEventParameterTypes.Undefined);
 
 		foreach (var node in nodeValues)
 		{
@@ -596,9 +596,9 @@ internal class OpcServiceUaV2 : OpcServiceUaBase
 
 			// DateTime values are sent as time parameters. All other values are sent as text.
 			if (node.Value?.Value != null && node.Value.Value.GetType() == typeof(DateTime))
-				oEventParams.SetParamIfHasValue(paramName, (DateTime?)node.Value.Value, Evtaria.Xml.XmlEventParameterTypes.Time);
+				oEventParams.SetParamIfHasValue(paramName, (DateTime?)node.Value.Value, Evtaria.Xml.XmlEventParameterTypes.DateTime);
 			else
-				oEventParams.SetParamIfNotEmpty(paramName, node.Value.GetStringValue(), Evtaria.Xml.XmlEventParameterTypes.None);
+				oEventParams.SetParamIfNotEmpty(paramName, node.Value.GetStringValue(), Evtaria.Xml.XmlEventParameterTypes.Undefined);
 		}
 
 		if (!string.IsNullOrEmpty(externalId))
@@ -746,9 +746,9 @@ internal class OpcServiceUaV2 : OpcServiceUaBase
 		var eventParams = new XmlEventParameterCollection();
 
 		eventParams.SetParam("ReadType", ReadValueType.NewEvent.ToString());
-		eventParams.SetParamIfNotEmpty("ObjectName", subscriptionEvent.ObjectName, XmlEventParameterTypes.None);
-		eventParams.SetParamIfNotEmpty("ObjectNamespace", subscriptionEvent.Namespace, XmlEventParameterTypes.None);
-		eventParams.SetParamIfNotEmpty("ObjectNodeId", subscriptionEvent.NodeId, XmlEventParameterTypes.None);
+		eventParams.SetParamIfNotEmpty("ObjectName", subscriptionEvent.ObjectName, XmlEventParameterTypes.Undefined);
+		eventParams.SetParamIfNotEmpty("ObjectNamespace", subscriptionEvent.Namespace, XmlEventParameterTypes.Undefined);
+		eventParams.SetParamIfNotEmpty("ObjectNodeId", subscriptionEvent.NodeId, XmlEventParameterTypes.Undefined);
 
 		foreach (var eventField in eventFields)
 		{
@@ -766,7 +766,7 @@ internal class OpcServiceUaV2 : OpcServiceUaBase
 			if (eventField.Value is byte[] hex)
 				eventParams.SetParam(fieldName, Evtaria.Common.Conversion.Converter.BytesToHex(hex, true));
 			else
-				eventParams.SetParamIfNotEmpty(fieldName, eventField.Value?.ToString(), Evtaria.Xml.XmlEventParameterTypes.None);
+				eventParams.SetParamIfNotEmpty(fieldName, eventField.Value?.ToString(), Evtaria.Xml.XmlEventParameterTypes.Undefined);
 		}
 
 		// The event time is read from the "Time" field. The current UTC time is used when that
@@ -857,9 +857,9 @@ internal class OpcServiceUaV2 : OpcServiceUaBase
 		var type = eventType.ToString();
 		switch (status.StatusCode)
 		{
-			case MainModule.SendMessageStatusCodes.Location: Logger.LogDebug(type + " Event " + eventInfo + " will not be forwarded. It is processed by another server."); break;
+			case MainModule.SendMessageStatusCodes.DuplicateDetected: Logger.LogDebug(type + " Event " + eventInfo + " will not be forwarded. It is processed by another server."); break;
 			case MainModule.SendMessageStatusCodes.Error: Logger.LogError("Error on forwarding " + type.ToLower() + " event " + eventInfo + "."); break;
-			case MainModule.SendMessageStatusCodes.Suspended: Logger.LogWarn(type + " Event " + eventInfo + " will not be forwarded. Server is suspended."); break;
+			case MainModule.SendMessageStatusCodes.InstanceSuspended: Logger.LogWarn(type + " Event " + eventInfo + " will not be forwarded. Server is suspended."); break;
 			default: Logger.LogInfo(type + " Event " + eventInfo + " successfully forwarded."); break;
 		}
 	}
@@ -965,7 +965,7 @@ internal class OpcServiceUaV2 : OpcServiceUaBase
 			// the lifetime of the instance.
 			if (_EventProviderId <= 0)
 			{
-				var providerId = DataAccess.EA.Events.EventProviderDataManager.GetEventProviderId("OPCConnector", Evtaria.Common.Definitions.EnterpriseAlert.EventProviderTypes.Connector);
+				var providerId = DataAccess.EA.Events.EventProviderDataManager.GetEventProviderId("OPCConnector", Evtaria.Common.Definitions.EnterpriseAlert.EventProviderTypes.InternalConnectorModule);
 				if (providerId == null) throw new ApplicationException("Event Provider 'OPCConnector' not found in database.");
 				_EventProviderId = providerId.Value;
 			}

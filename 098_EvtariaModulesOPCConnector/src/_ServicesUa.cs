@@ -24,7 +24,7 @@ namespace Evtaria.Modules.OPCConnector
         {
         }
 
-        [ConfigurationParam] public OpcUa.SubscriptionParameterConfig[] SubscriptionParameter { get; set; }
+        [ConfigurationParam] public SubscriptionParameterConfig[] SubscriptionParameter { get; set; }
 
         protected override List<OpcUaSubscriptionNode> RefreshSubscriptionNodes()
         {
@@ -89,7 +89,7 @@ namespace Evtaria.Modules.OPCConnector
                     {
                         Namespace = configParam.NameSpace,
                         Deadband = configParam.DeadBand,
-                        DeadbandType = (int) OpcDeadbandTypeFilter.Absolut,
+                        DeadbandType = (int) DeadbandType.Absolute,
                         NodeIdType = (int) configParam.NodeIDType,
                         NodeId = configParam.NodeID,
                         GenerateEvents = true,
@@ -112,7 +112,7 @@ namespace Evtaria.Modules.OPCConnector
             return subscribedNodes?.ToList<OpcUaSubscriptionNode>();
         }
 
-        private string GetSubscriptionNodeDisplayName(OpcUa.SubscriptionParameterConfig configParam,
+        private string GetSubscriptionNodeDisplayName(SubscriptionParameterConfig configParam,
             OpcUaSubscriptionParameterInfo subscribedNode, bool preferConfigParam)
         {
             if (preferConfigParam && !string.IsNullOrWhiteSpace(configParam.NodeDisplayName))
@@ -137,7 +137,7 @@ namespace Evtaria.Modules.OPCConnector
             var lastvalue =
                 nodeValues.Where(m => m.Value != null).OrderByDescending(m => m.Value.SourceTimestamp).FirstOrDefault();
             // If no node carries a value, the current UTC time is used and a warning is logged.
-            var timestamp = DateTime.UtcNow;
+            var timestamp = System.DateTime.UtcNow;
             if (lastvalue == null)
                 Logger.LogWarn("A timestamp could not be retrieved for generating an event");
             else
@@ -159,7 +159,7 @@ namespace Evtaria.Modules.OPCConnector
                 // DateTime values go in as typed date parameters; all other values are sent as
                 // strings and skipped when empty.
                 if (node.Value != null && node.Value.Value != null && node.Value.Value.GetType() == typeof(DateTime))
-                    ev.SetParamIfHasValue(paramName, (DateTime?) node.Value.Value, NetDateTime);
+                    ev.SetParamIfHasValue(paramName, (System.DateTime?) node.Value.Value, XmlEventParameterTypes.DateTime);
                 else
                     ev.SetParamIfNotEmpty(paramName, node.Value.GetStringValue());
             }

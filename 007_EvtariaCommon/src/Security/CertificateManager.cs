@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Security.Cryptography.X509Certificates;
 
 namespace Evtaria.Common.Security
@@ -97,6 +98,46 @@ namespace Evtaria.Common.Security
             {
                 store.Close();
             }
+        }
+
+        /// <summary>
+        /// The certificates of the store named strStoreName; an empty list when the store doesn't exist.
+        /// </summary>
+        public static List<X509Certificate2> GetCertificatesInStore(StoreLocation storeLocation, string strStoreName)
+        {
+            X509Store store = new X509Store(strStoreName, storeLocation);
+            store.Open(OpenFlags.ReadOnly | OpenFlags.OpenExistingOnly);
+            try
+            {
+                return new List<X509Certificate2>(store.Certificates.Cast<X509Certificate2>());
+            }
+            finally
+            {
+                store.Close();
+            }
+        }
+
+        /// <summary>
+        /// The certificates of the files in the folder that match strSearchPattern (e.g. "*.pfx"),
+        /// loaded without a password; files that hold none are skipped.
+        /// </summary>
+        public static List<X509Certificate2> GetCertificatesInFolder(string strFolderPath, string strSearchPattern, X509KeyStorageFlags keyStorageFlags)
+        {
+            var listCerts = new List<X509Certificate2>();
+            if (!System.IO.Directory.Exists(strFolderPath))
+                return listCerts;
+
+            foreach (string strFile in System.IO.Directory.GetFiles(strFolderPath, strSearchPattern))
+            {
+                try
+                {
+                    listCerts.Add(new X509Certificate2(strFile, "", keyStorageFlags));
+                }
+                catch (System.Security.Cryptography.CryptographicException)
+                {
+                }
+            }
+            return listCerts;
         }
     }
 }

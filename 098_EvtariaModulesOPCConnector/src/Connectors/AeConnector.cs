@@ -12,7 +12,7 @@ using Opc.Ae;
 //Evtaria
 using Evtaria.Xml;
 using Evtaria.Modules.OPCConnector.OpcInterfaces.Ae;
-using Evtaria.Modules.OPCConnector.OpcInterfaces.OpcServer;
+using static Evtaria.Modules.OPCConnector.OpcInterfaces.OpcServer;
 using Evtaria.Modules.OPCConnector.Events;
 using Evtaria.Modules.OPCConnector.Common;
 
@@ -252,7 +252,7 @@ namespace Evtaria.Modules.OPCConnector.Connectors
             {
                 //Force a refresh
                 if (!m_aeSubscription.Refresh(RefreshTimeout))
-                    LogInfoWithEA(13004, string.Format(StringTable.INFO_ERROR_REFRESH, Name), ExceptionLevel.Trace);
+                    LogInfoWithEA(13004, string.Format(StringTable.INFO_ERROR_REFRESH, Name), ExceptionLevel.Warning);
                 // A failed refresh is only logged; the connector still reports success because the
                 // subscription itself is active.
                 Logger.LogDebug("Connected and subscribed for: " + ServerAddress);
@@ -748,24 +748,24 @@ namespace Evtaria.Modules.OPCConnector.Connectors
                 throw new ArgumentNullException("aeEventMessage");
 
             if (aeEventMessage.TicketId == -1)
-                throw new OpcConnectorRejectedException(StringTable.ERROR_STATE_NO_TICKET);
+                throw new OpcConnectorRejectedException(StringTable.ERROR_STATE_NO_TICKET, null);
             
             if (string.IsNullOrEmpty(aeEventMessage.TicketStatus))
-                throw new OpcConnectorRejectedException(StringTable.ERROR_STATE_NO_TICKET_STATUS);
+                throw new OpcConnectorRejectedException(StringTable.ERROR_STATE_NO_TICKET_STATUS, null);
             
             // ushort.MaxValue cast to EventType marks an event type that was not found.
             if (aeEventMessage.EventType == (EventType)ushort.MaxValue)
-                throw new OpcConnectorRejectedException(StringTable.ERROR_STATE_NO_EVENT_TYPE);
+                throw new OpcConnectorRejectedException(StringTable.ERROR_STATE_NO_EVENT_TYPE, null);
             
             if (aeEventMessage.EventCategory == -1)
-                throw new OpcConnectorRejectedException(StringTable.ERROR_STATE_NO_EVENT_CATEGORY);
+                throw new OpcConnectorRejectedException(StringTable.ERROR_STATE_NO_EVENT_CATEGORY, null);
             
             if (string.IsNullOrEmpty(aeEventMessage.Source))
-                throw new OpcConnectorRejectedException(StringTable.ERROR_STATE_NO_SOURCE);
+                throw new OpcConnectorRejectedException(StringTable.ERROR_STATE_NO_SOURCE, null);
             
             // Time uses DateTime.MaxValue as "not set", not MinValue.
             if (aeEventMessage.Time == DateTime.MaxValue)
-                throw new OpcConnectorRejectedException(StringTable.ERROR_STATE_NO_TIME);
+                throw new OpcConnectorRejectedException(StringTable.ERROR_STATE_NO_TIME, null);
         }
 
         #endregion
@@ -972,8 +972,8 @@ namespace Evtaria.Modules.OPCConnector.Connectors
                         strDesc = string.Format(StringTable.ERROR_UNABLE_TO_HANDLE_MESSAGE, rex.Message);
 
                         ((MainModule)MainModule).HandleException(rex
-                            , ExceptionLevel.Trace
-                            , ExceptionFlags.OnlyEventLog
+                            , ExceptionLevel.Warning
+                            , ExceptionFlags.WriteEventLogEntry
                             , -1
                             , (SubService)ConnectorService
                             , Logger
@@ -988,8 +988,8 @@ namespace Evtaria.Modules.OPCConnector.Connectors
                         exitStatus = -1;
 
                         ((MainModule)MainModule).HandleException(oex
-                            , ExceptionLevel.Trace
-                            , ExceptionFlags.OnlyEventLog
+                            , ExceptionLevel.Warning
+                            , ExceptionFlags.WriteEventLogEntry
                             , -1
                             , (SubService)ConnectorService
                             , Logger
@@ -1005,8 +1005,8 @@ namespace Evtaria.Modules.OPCConnector.Connectors
                         exitStatus = -1;
 
                         ((MainModule)MainModule).HandleException(ex
-                            , ExceptionLevel.Trace
-                            , ExceptionFlags.OnlyEventLog
+                            , ExceptionLevel.Warning
+                            , ExceptionFlags.WriteEventLogEntry
                             , -1
                             , (SubService)ConnectorService
                             , Logger
@@ -1096,13 +1096,13 @@ namespace Evtaria.Modules.OPCConnector.Connectors
             }
 
             if (aeEventMessage.ActiveTime == DateTime.MaxValue)
-                throw new OpcConnectorRejectedException(StringTable.ERROR_STATE_NO_ACTIVE_TIME);
+                throw new OpcConnectorRejectedException(StringTable.ERROR_STATE_NO_ACTIVE_TIME, null);
            
             if (string.IsNullOrEmpty(aeEventMessage.ConditionName))
-                throw new OpcConnectorRejectedException(StringTable.ERROR_STATE_NO_CONDITION);
+                throw new OpcConnectorRejectedException(StringTable.ERROR_STATE_NO_CONDITION, null);
 
             if (string.IsNullOrEmpty(aeEventMessage.SubConditionName))
-                throw new OpcConnectorRejectedException(StringTable.ERROR_STATE_NO_SUBCONDITION);
+                throw new OpcConnectorRejectedException(StringTable.ERROR_STATE_NO_SUBCONDITION, null);
 
             Logger.LogDebugFormat("Handling condition: {0}", aeEventMessage.ToString());
             #endregion
@@ -1119,7 +1119,7 @@ namespace Evtaria.Modules.OPCConnector.Connectors
             var queryResults = new List<BrowseElement>();
             // If a matching browse element is found, its qualified name is used to read the state,
             // but the acknowledgement itself still uses the unqualified source.
-            Server.QueryAreaOrSource(aeEventMessage.Source, queryResults);
+            Server.QueryAreaOrSource(aeEventMessage.Source, queryResults, null, BrowseType.Source, Config.MaxItemsToBrowseAtATime);
 
             string sqn = aeEventMessage.Source; //qualified source name, used to read the condition state
             if (queryResults.Count > 0)
@@ -1175,7 +1175,7 @@ namespace Evtaria.Modules.OPCConnector.Connectors
             Opc.ResultID[] acknowledgeResultIds = Server.Server.AcknowledgeCondition(aeEventMessage.ResolvedBy, aeEventMessage.StatusBody, new EventAcknowledgement[] { eventAckResult });
             if (acknowledgeResultIds == null || acknowledgeResultIds.Length == 0)
             {
-                throw new OpcConnectorException(StringTable.ERROR_NO_ACK_RESULTS);
+                throw new OpcConnectorException(StringTable.ERROR_NO_ACK_RESULTS, null);
             }
 
             foreach (Opc.ResultID acknowledgeResultId in acknowledgeResultIds)

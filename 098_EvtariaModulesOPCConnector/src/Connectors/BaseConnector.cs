@@ -1,7 +1,7 @@
 using System;
 using System.Threading;
 using Evtaria.Common.Logging;
-using Evtaria.Modules.OPCConnector.OpcInterfaces.OpcServer;
+using static Evtaria.Modules.OPCConnector.OpcInterfaces.OpcServer;
 using Evtaria.Xml;
 using Opc;
 using Opc.Da;
@@ -474,7 +474,7 @@ namespace Evtaria.Modules.OPCConnector.Connectors
         {
             // The message is wrapped in an Exception only because HandleException is the path that
             // forwards entries to the Event Analyzer.
-            MainModule.HandleException(new Exception(strMessage), exceptionLevel, ExceptionFlags.SendToEventAnalyzer, iErrorCode, ConnectorService, Logger);
+            MainModule.HandleException(new Exception(strMessage), exceptionLevel, ExceptionFlags.SendInfoMessage, iErrorCode, ConnectorService, Logger);
         }
 
         /// <summary>

@@ -3,11 +3,10 @@ using System.Collections.Generic;
 using System.Configuration;
 using System.Threading;
 using Evtaria.Common;
-using Evtaria.Common.Consts;
 using Evtaria.Common.Enums;
 using Evtaria.Modules.OPCConnector.Events;
 using Evtaria.Modules.OPCConnector.OpcInterfaces.Da;
-using Evtaria.Modules.OPCConnector.OpcInterfaces.OpcServer;
+using static Evtaria.Modules.OPCConnector.OpcInterfaces.OpcServer;
 using Evtaria.Xml;
 using Opc;
 using Opc.Da;
@@ -355,7 +354,7 @@ namespace Evtaria.Modules.OPCConnector.Connectors
             }
 
             bool bBadName = false;
-            if (items.Count > 0 && m_daSubscription.CreateSubscription(EventPublishInterval, KeepAliveTime, Convert.ToSingle(Deadband), items.ToArray(), out bBadName))
+            if (items.Count > 0 && m_daSubscription.CreateSubscription(EventPublishInterval, KeepAliveTime, System.Convert.ToSingle(Deadband), items.ToArray(), out bBadName))
             {
                 m_daServer.KeepAliveInterval = KeepAliveTime;
                 
@@ -365,7 +364,7 @@ namespace Evtaria.Modules.OPCConnector.Connectors
                 {
                     LogInfoWithEA(13005, 
                         string.Format(StringTable.INFO_ERROR_READ, Name),
-                        ExceptionLevel.Information);
+                        ExceptionLevel.Warning);
                 }
 
                 return true;

@@ -2,7 +2,6 @@ using Evtaria.Xml;
 using Opc.Ua;
 using Opc.Ua.Client;
 using Opc.Ua.Configuration;
-using Evtaria.Common.Consts;
 using Evtaria.Common;
 
 namespace Evtaria.Modules.OPCConnector.OpcUa
@@ -22,6 +21,7 @@ namespace Evtaria.Modules.OPCConnector.OpcUa
         Timeout,
         BadNodeId,
         UnknownError,
+        Forbidden,
     }
 
     /// <summary>

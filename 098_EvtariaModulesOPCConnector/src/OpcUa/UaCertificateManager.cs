@@ -228,7 +228,7 @@ namespace Evtaria.Modules.OPCConnector.OpcUa
                     {
                         if (!e.Message.Contains("The system cannot find the file specified"))
                         {
-                            OPCConnectorMainModule.MainModule.HandleException(e, ExceptionLevel.Error);
+                            OPCConnectorMainModule.MainModule.HandleException(e, ExceptionLevel.Error, ExceptionFlags.None, null);
                         }
                         else
                         {
@@ -237,7 +237,7 @@ namespace Evtaria.Modules.OPCConnector.OpcUa
                     }
                     catch (Exception exc)
                     {
-                        OPCConnectorMainModule.MainModule.HandleException(exc, ExceptionLevel.Error);
+                        OPCConnectorMainModule.MainModule.HandleException(exc, ExceptionLevel.Error, ExceptionFlags.None, null);
                     }
                 }
 
@@ -291,12 +291,12 @@ namespace Evtaria.Modules.OPCConnector.OpcUa
                 {
                     if (!e.Message.Contains("The system cannot find the file specified"))
                     {
-                        OPCConnectorMainModule.MainModule.HandleException(e, ExceptionLevel.Error);
+                        OPCConnectorMainModule.MainModule.HandleException(e, ExceptionLevel.Error, ExceptionFlags.None, null);
                     }
                 }
                 catch (Exception exc)
                 {
-                    OPCConnectorMainModule.MainModule.HandleException(exc, ExceptionLevel.Error);
+                    OPCConnectorMainModule.MainModule.HandleException(exc, ExceptionLevel.Error, ExceptionFlags.None, null);
                 }
             }
 
@@ -319,7 +319,7 @@ namespace Evtaria.Modules.OPCConnector.OpcUa
             }
             catch (Exception exc)
             {
-                OPCConnectorMainModule.MainModule.HandleException(exc, ExceptionLevel.Error);
+                OPCConnectorMainModule.MainModule.HandleException(exc, ExceptionLevel.Error, ExceptionFlags.None, null);
                 return null;
             }
         }
@@ -426,7 +426,7 @@ namespace Evtaria.Modules.OPCConnector.OpcUa
                     "Enterprise Alert OPC Client",
                     dnsNames, 1024, 60);
 
-                File.WriteAllBytes(certificateFilePath, cert.Export(X509ContentType.Pfx));
+                File.WriteAllBytes(certificateFilePath, cert.Export(X509ContentType.Pfx, ""));
             }
 
             return cert;

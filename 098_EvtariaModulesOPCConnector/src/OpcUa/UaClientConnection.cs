@@ -362,7 +362,7 @@ namespace Evtaria.Modules.OPCConnector.OpcUa
       Subscription.PublishStatusChanged += new EventHandler(Subscription_PublishStatusChanged);
       Subscription.StateChanged += new SubscriptionStateChangedEventHandler(Subscription_StateChanged);
 
-      OpcService.SendInfoMessage("information", StringTable.STATUS_EVENT_PARM_VALUES_UPDATED);
+      OpcService.SendInfoMessage("information", StringTable.STATUS_EVENT_PARM_VALUES_UPDATED, (int)Evtaria.Common.Enums.EMMErrorCode.mmecOK);
 
       // ApplyChanges creates the monitored items on the server; Created is only meaningful after
       // this call.
@@ -467,16 +467,16 @@ namespace Evtaria.Modules.OPCConnector.OpcUa
         if (clientItem.DeadbandSupported() == false)
         {
           subscribedNode.Deadband = null;
-          subscribedNode.DeadbandType = OpcUaDeadbandType.NONE;
+          subscribedNode.DeadbandType = (int)DeadbandType.None;
         }
 
         if (subscribedNode.Deadband == null)
         {
-          ((DataChangeFilter)item.Filter).DeadbandType = (int)NodeDeadbandType.None;
+          ((DataChangeFilter)item.Filter).DeadbandType = (int)DeadbandType.None;
         }
         else
         {
-          ((DataChangeFilter)item.Filter).DeadbandType = (int)NodeDeadbandType.Absolute;
+          ((DataChangeFilter)item.Filter).DeadbandType = (int)DeadbandType.Absolute;
           ((DataChangeFilter)item.Filter).DeadbandValue = subscribedNode.Deadband.Value;
         }
 
@@ -1057,7 +1057,7 @@ namespace Evtaria.Modules.OPCConnector.OpcUa
     {
       try
       {
-        Logger.LogInfo("Acknowledging alert with id " + eventId.BytesToHex(true) + "...");
+        Logger.LogInfo("Acknowledging alert with id " + Converter.BytesToHex(eventId, true) + "...");
 
         if (Session == null) throw new InvalidOperationException("Session is not initialized");
 
@@ -1069,7 +1069,7 @@ namespace Evtaria.Modules.OPCConnector.OpcUa
       }
       catch (Exception ex)
       {
-        Logger.LogError("Error acknowledging alert with id " + eventId.BytesToHex(true) + ": " + Logger.FormatExceptionLogString(ex));
+        Logger.LogError("Error acknowledging alert with id " + Converter.BytesToHex(eventId, true) + ": " + Logger.FormatExceptionLogString(ex));
       }
     }
 
@@ -1077,7 +1077,7 @@ namespace Evtaria.Modules.OPCConnector.OpcUa
     {
       try
       {
-        Logger.LogInfo("Confirming alert with id " + eventId.BytesToHex(true) + "...");
+        Logger.LogInfo("Confirming alert with id " + Converter.BytesToHex(eventId, true) + "...");
 
         if (Session == null) throw new InvalidOperationException("Session is not initialized");
 
@@ -1089,7 +1089,7 @@ namespace Evtaria.Modules.OPCConnector.OpcUa
       }
       catch (Exception ex)
       {
-        Logger.LogError("Error confirming alert with id " + eventId.BytesToHex(true) + ": " + Logger.FormatExceptionLogString(ex));
+        Logger.LogError("Error confirming alert with id " + Converter.BytesToHex(eventId, true) + ": " + Logger.FormatExceptionLogString(ex));
       }
     }
 
@@ -1097,7 +1097,7 @@ namespace Evtaria.Modules.OPCConnector.OpcUa
     {
       try
       {
-        Logger.LogInfo("Annotating condition event with id " + eventId.BytesToHex(true) + "...");
+        Logger.LogInfo("Annotating condition event with id " + Converter.BytesToHex(eventId, true) + "...");
 
         if (Session == null) throw new InvalidOperationException("Session is not initialized");
 
@@ -1109,7 +1109,7 @@ namespace Evtaria.Modules.OPCConnector.OpcUa
       }
       catch (Exception ex)
       {
-        Logger.LogError("Error annotating condition event with id " + eventId.BytesToHex(true) + ": " + Logger.FormatExceptionLogString(ex));
+        Logger.LogError("Error annotating condition event with id " + Converter.BytesToHex(eventId, true) + ": " + Logger.FormatExceptionLogString(ex));
       }
     }
 

@@ -27,7 +27,7 @@ namespace Evtaria.Modules.OPCConnector.OpcUa
             {
                 switch (CallResult)
                 {
-                    case ServerCallResults.Ok:
+                    case ServerCallResults.OK:
                     case ServerCallResults.Forbidden:
                         return true;
                     default:
@@ -84,8 +84,8 @@ namespace Evtaria.Modules.OPCConnector.OpcUa
             {
                 // An item that has both an event and a data node reports EVENT.
                 if (SubscriptionEvent != null)
-                    return MonitoredItemType.EVENT;
-                return SubscriptionNode != null ? MonitoredItemType.DATA_CHANGE : MonitoredItemType.NONE;
+                    return MonitoredItemType.Event;
+                return SubscriptionNode != null ? MonitoredItemType.DataUpdate : MonitoredItemType.None;
             }
         }
 

@@ -23,7 +23,7 @@ namespace Evtaria.Modules.OPCConnector.OpcUa
         public void LogMonitoredItem(object source, string method, MonitoredItem item, EventFilter eventFilter)
         {
             // The check comes first so the strings are never built when they would not be logged.
-            if (_logger.LoggingLevel != ELoggingLevel.Debug) return;
+            if (_logger.LoggingLevel != ELoggingLevel.DEBUG) return;
             _logger.LogDebug(source, method, "", "Item: " + item);
             _logger.LogDebug(source, method, "", "Select: " + string.Join("\r\n", eventFilter.SelectClauses.Select(c => c.ToString())));
             // The where clause must not be null here or ToString throws.
@@ -31,7 +31,7 @@ namespace Evtaria.Modules.OPCConnector.OpcUa
         }
         public void LogEventTypeHierarchy(object source, string method, string eventType, System.Collections.Generic.List<UaType> typeHierarchy)
         {
-            if (_logger.LoggingLevel != ELoggingLevel.Debug) return;
+            if (_logger.LoggingLevel != ELoggingLevel.DEBUG) return;
             if (typeHierarchy == null)
             {
                 _logger.LogDebug(source, method, "", eventType + " - Type Hierarchy: null");
@@ -66,7 +66,7 @@ namespace Evtaria.Modules.OPCConnector.OpcUa
 
         public void LogTypeTree(object source, string method, UaTypeTree typeTree)
         {
-            if (_logger.LoggingLevel != ELoggingLevel.Debug) return;
+            if (_logger.LoggingLevel != ELoggingLevel.DEBUG) return;
             _logger.LogDebug(source, method, "", "Type Tree: ");
             _logger.LogDebug(source, method, "", UaTypeTreeToString("", typeTree));
         }

@@ -4,7 +4,6 @@ using System.Text;
 using System.ServiceProcess;
 using System.Configuration.Install;
 using System.Reflection;
-using Evtaria.Common.SqlDatabase;
 using Evtaria.Common.ExceptionHandling;
 using System.Data.SqlClient;
 using Evtaria.Common.Collections;
@@ -169,7 +168,7 @@ namespace Evtaria.Modules.OPCConnector
             string strExceptionString;
             // At debug level the full exception text is logged. At any other level only the
             // message and the first stack frame are logged, to keep the log short.
-            if (Logger.LoggingLevel == Common.Logging.CTraceLogger.ELoggingLevel.LL_DEBUG)
+            if (Logger.LoggingLevel == Evtaria.Common.Logging.CTraceLogger.ELoggingLevel.DEBUG)
                 strExceptionString = Evtaria.Common.ExceptionHandling.ExceptionHelper.GetExceptionAsText(ex);
             else
             {
@@ -202,7 +201,7 @@ namespace Evtaria.Modules.OPCConnector
                 strAdditionalInfo = "Exception: ";
 
             string strExceptionString;
-            if (Logger.LoggingLevel == Common.Logging.CTraceLogger.ELoggingLevel.LL_DEBUG)
+            if (Logger.LoggingLevel == Evtaria.Common.Logging.CTraceLogger.ELoggingLevel.DEBUG)
                 strExceptionString = Evtaria.Common.ExceptionHandling.ExceptionHelper.GetExceptionAsText(ex);
             else
             {
@@ -327,7 +326,7 @@ namespace Evtaria.Modules.OPCConnector
 						continue;
 
 					ConditionalValue condVal = new ConditionalValue();
-					condVal.ConditionType = Xml.Xsl.XslCondition.ConditionType.EQUALS;
+					condVal.ConditionType = Xml.Xsl.XslCondition.ConditionType.Equals;
 					condVal.Value = strValue;
 
 					listValues.Add(condVal);

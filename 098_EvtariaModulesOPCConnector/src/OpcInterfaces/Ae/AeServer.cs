@@ -1,7 +1,6 @@
 using Evtaria.Common;
 using Evtaria.Common.Logging;
 using Evtaria.Modules.OPCConnector.Common;
-using Evtaria.Modules.OPCConnector.Configuration;
 using Opc;
 using Opc.Ae;
 using System;

@@ -373,7 +373,7 @@ namespace Evtaria.Modules.OPCConnector.OpcInterfaces.Ae
 
                                 m_subscription.SelectReturnedAttributes(cat.ID, attributeids);
 
-                                if (Logger.EnableLogging && Logger.LoggingLevel == CTraceLogger.ELoggingLevel.Debug)
+                                if (Logger.EnableLogging && Logger.LoggingLevel == CTraceLogger.ELoggingLevel.DEBUG)
                                 {
                                     Logger.LogDebugFormat("Attributes selected for subscription: {0}", String.Join(";", Array.ConvertAll(attributeids, iNum => iNum.ToString())));
                                 }
