@@ -381,7 +381,12 @@ namespace Evtaria.Modules.OPCConnector.OpcUa
         }
         else if (monitoredItem.SubscriptionEvent != null)
         {
-          if (monitoredItem.MonitoredItem.Created) Logger.LogDebug($"Event node subscribed: {monitoredItem}, Types: {monitoredItem.SubscriptionEvent.EventTypesToString()}");
+          if (monitoredItem.MonitoredItem.Created)
+          {
+            Logger.LogDebug($"Event node subscribed: {monitoredItem}, Types: {monitoredItem.SubscriptionEvent.EventTypesToString()}");
+            // No value is read for an event item, so its creation is its successful server call.
+            monitoredItem.CallResult = ServerCallResults.OK;
+          }
           else
           {
             Logger.LogError($"Error subscribing event node: {monitoredItem}, Types: {monitoredItem.SubscriptionEvent.EventTypesToString()}, Error: {monitoredItem.MonitoredItem.Status?.Error}, Code: {monitoredItem.MonitoredItem.Status?.Error?.StatusCode}");
