@@ -141,21 +141,19 @@ namespace BackEnd.Tests.Opc
         [Fact]
         public void AMessageWithoutAConnectorIsRejectedAndAnAeStatusWithoutItsTicketToo()
         {
-            OPCConnectorSubService subService = NewService("opcae://127.0.0.1:4841/OpcServerStandIn.AE.1", out OpcServiceClassic service);
-            CXMLMessage xmlNoConnector = AlertMessage(9101);
-            service.HandleMessage(xmlNoConnector);
-            CXMLMessage xmlRejected = m_fixture.Recorder.WaitFor(m => m.GetNodeValue("mm_message/mm_header/@index") == "9101" && m.GetNodeValue("mm_message/mm_status/@status") == "rejected");
-            Assert.NotNull(xmlRejected);
-            Assert.Contains("No OPC server connection is configured.", xmlRejected.GetXml());
+            NewService("opcae://127.0.0.1:4841/OpcServerStandIn.AE.1", out OpcServiceClassic service);
+            Func<int, string> rejected = nIndex =>
+            {
+                service.HandleMessage(AlertMessage(nIndex));
+                return m_fixture.Recorder.WaitFor(m => m.GetNodeValue("mm_message/mm_header/@index") == nIndex.ToString()
+                    && m.GetNodeValue("mm_message/mm_status/@status") == "rejected")?.GetNodeValue("mm_message/mm_status/description");
+            };
+            Assert.Equal("Unable to handle the message: No OPC server connection is configured.", rejected(9101));
 
             try
             {
                 service.Initialize();
-                CXMLMessage xmlNoTicket = AlertMessage(9102);
-                service.HandleMessage(xmlNoTicket);
-                CXMLMessage xmlNoTicketRejected = m_fixture.Recorder.WaitFor(m => m.GetNodeValue("mm_message/mm_header/@index") == "9102" && m.GetNodeValue("mm_message/mm_status/@status") == "rejected");
-                Assert.NotNull(xmlNoTicketRejected);
-                Assert.Contains("The message holds no alert.", xmlNoTicketRejected.GetXml());
+                Assert.Equal("Unable to handle the message: The message holds no alert.", rejected(9102));
             }
             finally
             {
