@@ -111,7 +111,7 @@ namespace Evtaria.Modules.OPCConnector
         internal void ReportFailedConnectionAccess(Exception ex)
         {
             // Health is set before the failure is handed on, so it already reads
-            // NoConnectionToThirdParty when HandleFailedConnectionAccess runs.
+            // Error when HandleFailedConnectionAccess runs.
             SetServiceStatus ( ServiceHealths.Error );
             HandleFailedConnectionAccess ( ex );
         }
@@ -136,8 +136,8 @@ namespace Evtaria.Modules.OPCConnector
         {
             try
             {
-                // The service may change health during Initialize. Starting becomes Running,
-                // Running and RunningWithinWarnings are kept, and any other state makes
+                // The service may change health during Initialize. Starting becomes OK,
+                // OK and Warning are kept, and any other state makes
                 // initialization fail.
                 SetServiceStatus ( ServiceHealths.Starting );
 
@@ -174,8 +174,8 @@ namespace Evtaria.Modules.OPCConnector
             }
             catch (Exception ex)
             {
-                // This overwrites any health the OPC service set before throwing, such as
-                // NoConnectionToThirdParty.
+                // This overwrites any health the OPC service set before throwing, such as the
+                // Error of a failed connection.
                 SetServiceStatus ( ServiceHealths.Error, ex, "STATUS_ERROR_UNKNOWN" );
                 throw;
             }
