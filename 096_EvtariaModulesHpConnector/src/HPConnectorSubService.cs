@@ -47,7 +47,8 @@ namespace Evtaria.Modules.HpConnector
 			Protocol = 12,
 			Timeout = 13,
 			Https = 14,
-			Argument = 15
+			Argument = 15,
+			Http = 16
 		}
 
 		private ConnectorService _connectorService;
@@ -77,7 +78,10 @@ namespace Evtaria.Modules.HpConnector
 			{
 				// CreateInstance returns null when no class of that name exists in this assembly,
 				// which leaves the connector service null.
-				ConnectorService cs = (ConnectorService)Assembly.GetExecutingAssembly().CreateInstance(ConnectorService.GetAssembledClassName(value));
+				// The NNM9 connector (053) takes its sub service when it is created.
+				ConnectorService cs = value == ConnectorServiceType.ConnectorServiceNnm9
+					? new HpNnmConnector.Connectors.NNM9.ConnectorServiceNnm9(this)
+					: (ConnectorService)Assembly.GetExecutingAssembly().CreateInstance(ConnectorService.GetAssembledClassName(value));
 				_connectorService = cs;
 				if (cs != null) cs.SubService = this;
 			}
@@ -198,6 +202,9 @@ namespace Evtaria.Modules.HpConnector
 					break;
 				case ServiceStatuses.Https:
 					SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_HTTPS");
+					break;
+				case ServiceStatuses.Http:
+					SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_HTTP_STATUS_CODE");
 					break;
 				case ServiceStatuses.Argument:
 					SetServiceStatus(ServiceHealths.Error, "SERVICE_STATUS_ERROR_ARGUMENT");

@@ -25,7 +25,8 @@ namespace Evtaria.Modules.HpConnector.Connectors {
         Annotation,
         Modified,
         PendingDelete,
-        NoChange
+        NoChange,
+        Reopened
     }
 
     public enum LifecycleState {
@@ -42,6 +43,7 @@ namespace Evtaria.Modules.HpConnector.Connectors {
     public abstract class Alert {
         public string TicketId { get; set; }
         public string TicketStatus { get; set; }
+        public string TicketStatusOld { get; set; }
         public string TicketMember { get; set; }
         public string TicketMessage { get; set; }
         public string TicketResolutionText { get; set; }
@@ -104,21 +106,20 @@ namespace Evtaria.Modules.HpConnector.Connectors {
 
             xmlMessage.AddNodeRecursive("mm_message/mm_meta/item[@name=\"ExternalTicketID\"]/value", IncidentId);
 
-            // Since ChangeType is never null, Created, Updated and the other types all take the
-            // NewAlert branch. Only New and Closed are sent as updates.
+            // A new alert is sent as NewAlert; every other change, Closed included, updates the
+            // alert it was sent as.
             switch (ChangeType) {
                 case AlertChangeType.New:
-                case AlertChangeType.Closed:
 
-                    xmlMessage.SetNodeValue("mm_message/mm_event/@name", "AlertUpdate");
-                    xmlMessage.AddNodeRecursive("mm_message/mm_event/param[@name=\"ExternalAlertTypeIsUpdated\"]/value",
+                    xmlMessage.SetNodeValue("mm_message/mm_event/@name", "NewAlert");
+                    xmlMessage.AddNodeRecursive("mm_message/mm_event/param[@name=\"ExternalAlertTypeIsNew\"]/value",
                         "1");
                     break;
 
                 default:
 
-                    xmlMessage.SetNodeValue("mm_message/mm_event/@name", "NewAlert");
-                    xmlMessage.AddNodeRecursive("mm_message/mm_event/param[@name=\"ExternalAlertTypeIsNew\"]/value",
+                    xmlMessage.SetNodeValue("mm_message/mm_event/@name", "AlertUpdate");
+                    xmlMessage.AddNodeRecursive("mm_message/mm_event/param[@name=\"ExternalAlertTypeIsUpdated\"]/value",
                         "1");
                     break;
             }
@@ -162,6 +163,7 @@ namespace Evtaria.Modules.HpConnector.Connectors {
             // fields may be null.
             TicketId = GetNodeValue(xmlMessage, "mm_message/mm_meta/item[@name=\"EATicketID\"]/value");
             TicketStatus = GetNodeValue(xmlMessage, "mm_message/mm_meta/item[@name=\"EATicketStatus\"]/value");
+            TicketStatusOld = GetNodeValue(xmlMessage, "mm_message/mm_meta/item[@name=\"EATicketStatusOld\"]/value");
             TicketMember = GetNodeValue(xmlMessage, "mm_message/mm_meta/item[@name=\"EAResolvedBy\"]/value");
             TicketResolutionText = GetNodeValue(xmlMessage, "mm_message/mm_meta/item[@name=\"EAResolutionText\"]/value");
             TicketMessage = GetNodeValue(xmlMessage, "mm_message/mm_body");

@@ -8,10 +8,18 @@ namespace Evtaria.Modules.HpConnector.Connectors {
     public enum ConnectorServiceType {
         ConnectorServiceBsm_91 = 91,
         ConnectorServiceBsm_92 = 92,
-        ConnectorServiceOMi = 8
+        ConnectorServiceOMi = 8,
+        ConnectorServiceNnm9 = 9
     }
 
     public abstract class ConnectorService {
+        protected ConnectorService() {
+        }
+
+        protected ConnectorService(HpConnectorSubService subService) {
+            SubService = subService;
+        }
+
         public HpConnectorSubService SubService { get; set; }
 
         /// <summary>
@@ -80,9 +88,11 @@ namespace Evtaria.Modules.HpConnector.Connectors {
         internal abstract event AlertsUpdatedEventHandler AlertsUpdated;
         #endregion
 
-        public abstract void Initialize();
+        public virtual void Initialize() {
+        }
 
-        public abstract void Uninitialize();
+        public virtual void Uninitialize() {
+        }
 
         public abstract string ClientInfo { get; }
         public abstract int PullAlerts();
@@ -91,7 +101,8 @@ namespace Evtaria.Modules.HpConnector.Connectors {
 
         public abstract Alert GetNewAlertObject();
 
-        public abstract void SynchPollingInterval(int nPollingInterval);
+        public virtual void SynchPollingInterval(int nPollingInterval) {
+        }
 
         public abstract bool IsConnectionHealthy { get; }
     }

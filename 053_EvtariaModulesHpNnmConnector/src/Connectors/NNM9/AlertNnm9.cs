@@ -1,5 +1,6 @@
 using Evtaria.Common.Definitions.EnterpriseAlert;
 using Evtaria.Modules.EA;
+using Evtaria.Modules.HpConnector.Connectors;
 using Evtaria.Modules.HpNnmConnector.IncidentBeanWebService;
 using Evtaria.Modules.HpNnmConnector.NodeBeanWebService;
 using Evtaria.Xml;
@@ -9,6 +10,8 @@ using System.Linq;
 
 namespace Evtaria.Modules.HpNnmConnector.Connectors.NNM9
 {
+    using AlertChangeType = Evtaria.Modules.HpConnector.Connectors.AlertChangeType;
+
     public class AlertNnm9 : Alert
     {
         public string AssignedTo { get; set; }
@@ -22,6 +25,7 @@ namespace Evtaria.Modules.HpNnmConnector.Connectors.NNM9
         public string ID { get; private set; }
         public DateTime? LastOccurrenceTime { get; private set; }
         public string LifecycleState { get; set; }
+        public LifecycleStatesEnum State { get; private set; }
         public DateTime? Modified { get; private set; }
         public string Name { get; private set; }
         public nature? Nature { get; private set; }
@@ -366,13 +370,13 @@ namespace Evtaria.Modules.HpNnmConnector.Connectors.NNM9
 
             switch (sev.Value)
             {
-                case severity.CRITICAL: return AlertSeverities.ALERT_SEVERITY_CRITICAL;
-                case severity.MAJOR: return AlertSeverities.ALERT_SEVERITY_MAJOR;
+                case severity.CRITICAL: return AlertSeverities.Critical;
+                case severity.MAJOR: return AlertSeverities.Major;
                 // MINOR, NORMAL and WARNING all map to the single minor level, so the reverse
                 // mapping cannot tell them apart.
                 case severity.MINOR:
                 case severity.NORMAL:
-                case severity.WARNING: return AlertSeverities.ALERT_SEVERITY_MINOR;
+                case severity.WARNING: return AlertSeverities.Low;
 
                 //should not occur
                 default: return null;

@@ -6,19 +6,54 @@ using System.Net;
 using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
 using System.Threading;
+using Evtaria.Modules.HpConnector;
+using Evtaria.Modules.HpConnector.Connectors;
 using Evtaria.Modules.HpNnmConnector.IncidentBeanWebService;
 
 namespace Evtaria.Modules.HpNnmConnector.Connectors.NNM9
 {   
+    // The connector stands on the HP connector module's framework (096), whose change types,
+    // exceptions and strings it uses.
+    using AlertChangeType = Evtaria.Modules.HpConnector.Connectors.AlertChangeType;
+    using Exceptions = Evtaria.Modules.HpConnector.Exceptions;
+    using StringTable = Evtaria.Modules.HpConnector.StringTable;
+
     public class ConnectorServiceNnm9 : ConnectorService
     {
+        #region Configuration
+
+        [ConfigurationParam]
+        public string ServiceUrl { get; set; }
+        [ConfigurationParam]
+        public string ServiceUser { get; set; }
+        [ConfigurationParam(Encrypt = true)]
+        public string ServicePassword { get; set; }
+        [ConfigurationParam]
+        public bool FilterConnectorUpdates { get; set; }
+        [ConfigurationParam]
+        public bool AnnotateIncidents { get; set; }
+        [ConfigurationParam]
+        public bool OwnIncidents { get; set; }
+        [ConfigurationParam]
+        public bool CloseIncidents { get; set; }
+        [ConfigurationParam]
+        public LifecycleStatesEnum MapIncidentStatusEAOpen { get; set; }
+        [ConfigurationParam]
+        public LifecycleStatesEnum MapIncidentStatusEAAcknowledged { get; set; }
+        [ConfigurationParam]
+        public LifecycleStatesEnum MapIncidentStatusEAResolved { get; set; }
+        [ConfigurationParam]
+        public LifecycleStatesFlags MapEACloseAlertForIncidentStatus { get; set; }
+
+        #endregion
+
         private IncidentBeanWebService.IncidentBeanService m_IncidentBeanClient;
         private NodeGroupBeanWebService.NodeGroupBeanService m_NodeGroupBeanClient;
         private NodeBeanWebService.NodeBeanService m_NodeBeanClient;
         private SnmpBeanWebService.SnmpBeanService m_SnmpBeanClient;
 
         /// <summary>
-        /// The client is created once, under m_lockClient, from the sub-service settings. It stays
+        /// The client is created once, under m_lockClient, from the service settings. It stays
         /// null while SubService is null, and later changes to the URL or credentials are not
         /// picked up.
         /// </summary>
@@ -32,8 +67,8 @@ namespace Evtaria.Modules.HpNnmConnector.Connectors.NNM9
                         && SubService != null)
                     {
                         m_IncidentBeanClient = new IncidentBeanWebService.IncidentBeanService();
-                        m_IncidentBeanClient.Url = GetIncidentServiceUrl(SubService.ServiceUrl);
-                        m_IncidentBeanClient.SetCredentials(SubService.ServiceUser, SubService.ServicePassword, true);
+                        m_IncidentBeanClient.Url = GetIncidentServiceUrl(ServiceUrl);
+                        m_IncidentBeanClient.SetCredentials(ServiceUser, ServicePassword, true);
                     }
                 }
                 return m_IncidentBeanClient;
@@ -50,8 +85,8 @@ namespace Evtaria.Modules.HpNnmConnector.Connectors.NNM9
                         && SubService != null)
                     {
                         m_NodeGroupBeanClient = new NodeGroupBeanWebService.NodeGroupBeanService();
-                        m_NodeGroupBeanClient.Url = GetNodeGroupServiceUrl(SubService.ServiceUrl);
-                        m_NodeGroupBeanClient.SetCredentials(SubService.ServiceUser, SubService.ServicePassword, true);
+                        m_NodeGroupBeanClient.Url = GetNodeGroupServiceUrl(ServiceUrl);
+                        m_NodeGroupBeanClient.SetCredentials(ServiceUser, ServicePassword, true);
                     }
                 }
                 return m_NodeGroupBeanClient;
@@ -68,8 +103,8 @@ namespace Evtaria.Modules.HpNnmConnector.Connectors.NNM9
                         && SubService != null)
                     {
                         m_NodeBeanClient = new NodeBeanWebService.NodeBeanService();
-                        m_NodeBeanClient.Url = GetNodeServiceUrl(SubService.ServiceUrl);
-                        m_NodeBeanClient.SetCredentials(SubService.ServiceUser, SubService.ServicePassword, true);
+                        m_NodeBeanClient.Url = GetNodeServiceUrl(ServiceUrl);
+                        m_NodeBeanClient.SetCredentials(ServiceUser, ServicePassword, true);
                     }
                 }
                 return m_NodeBeanClient;
@@ -86,8 +121,8 @@ namespace Evtaria.Modules.HpNnmConnector.Connectors.NNM9
                         && SubService != null)
                     {
                         m_SnmpBeanClient = new SnmpBeanWebService.SnmpBeanService();
-                        m_SnmpBeanClient.Url = GetSnmpServiceUrl(SubService.ServiceUrl);
-                        m_SnmpBeanClient.SetCredentials(SubService.ServiceUser, SubService.ServicePassword, true);
+                        m_SnmpBeanClient.Url = GetSnmpServiceUrl(ServiceUrl);
+                        m_SnmpBeanClient.SetCredentials(ServiceUser, ServicePassword, true);
                     }
                 }
                 return m_SnmpBeanClient;
@@ -583,7 +618,7 @@ namespace Evtaria.Modules.HpNnmConnector.Connectors.NNM9
 
         /// <summary>
         /// Applies annotation, lifecycle change and assignment in that order, each only when
-        /// enabled for the sub-service. A failing step is logged and the next step still runs. The
+        /// enabled for the service. A failing step is logged and the next step still runs. The
         /// last failure is rethrown at the end and wrapped as a ServiceException.
         /// </summary>
         private void AnnotateIncident(AlertNnm9 alert)
@@ -595,7 +630,7 @@ namespace Evtaria.Modules.HpNnmConnector.Connectors.NNM9
 
             // Alerts resolved by this same service are not written back, so a change that came
             // from the server is not echoed to it.
-            if (alert.TicketResolvedBy == SubService.MainModule.GetServiceFrom(SubService, true))
+            if (alert.TicketMember == SubService.MainModule.GetServiceFrom(SubService, true))
             {
                 return;
             }
@@ -616,20 +651,20 @@ namespace Evtaria.Modules.HpNnmConnector.Connectors.NNM9
 
                         #region Annotate Incident
 
-                        if (SubService.AnnotateIncidents)
+                        if (AnnotateIncidents)
                         {
-                            string annotationText = alert.TicketAnnotationText ?? string.Empty;
+                            string annotationText = alert.AlertAnnotationText ?? string.Empty;
                             if (!string.IsNullOrEmpty(annotationText))
                             {
                                 // Entries get a UTC timestamp prefix, plus the user name when
                                 // known, e.g. "[<time> (UTC)] user: text".
-                                if (string.IsNullOrEmpty(alert.TicketAnnotationUser))
+                                if (string.IsNullOrEmpty(alert.AlertAnnotationUser))
                                 {
                                     annotationText = string.Format("[{0} (UTC)] {1}", Xml.CXMLMessage.DateTimeToString(DateTime.UtcNow), annotationText);
                                 }
                                 else
                                 {
-                                    annotationText = string.Format("[{0} (UTC)] {1}: {2}", Xml.CXMLMessage.DateTimeToString(DateTime.UtcNow), alert.TicketAnnotationUser, annotationText);
+                                    annotationText = string.Format("[{0} (UTC)] {1}: {2}", Xml.CXMLMessage.DateTimeToString(DateTime.UtcNow), alert.AlertAnnotationUser, annotationText);
                                 }
 
                                 SubService.Logger.LogInfoFormat("Annotating Incident '{0}' with '{1}'...", alert.ToString(), annotationText);
@@ -663,7 +698,7 @@ namespace Evtaria.Modules.HpNnmConnector.Connectors.NNM9
 
                         #region Close Incident
 
-                        if (SubService.CloseIncidents)
+                        if (CloseIncidents)
                         {
                             try
                             {
@@ -673,14 +708,14 @@ namespace Evtaria.Modules.HpNnmConnector.Connectors.NNM9
                                 }
 
                                 var ticketStatuses = new Dictionary<string, string> {
-                                        { "resolved", LifecycleStates.FromEnum(SubService.MapIncidentStatusEAResolved) },
-                                        { "open", LifecycleStates.FromEnum(SubService.MapIncidentStatusEAOpen) },
-                                        { "acknowledged", LifecycleStates.FromEnum(SubService.MapIncidentStatusEAAcknowledged) }
+                                        { "resolved", LifecycleStates.FromEnum(MapIncidentStatusEAResolved) },
+                                        { "open", LifecycleStates.FromEnum(MapIncidentStatusEAOpen) },
+                                        { "acknowledged", LifecycleStates.FromEnum(MapIncidentStatusEAAcknowledged) }
                                     };
 
                                 // Ticket statuses other than resolved, open or acknowledged map to
                                 // an empty state and leave the lifecycle unchanged.
-                                var newLifecycleState = ticketStatuses.ContainsKey(alert.TicketStatusNew) ? ticketStatuses[alert.TicketStatusNew] : string.Empty;
+                                var newLifecycleState = ticketStatuses.ContainsKey(alert.TicketStatus) ? ticketStatuses[alert.TicketStatus] : string.Empty;
 
                                 if (!string.IsNullOrEmpty(newLifecycleState))
                                 {
@@ -729,7 +764,7 @@ namespace Evtaria.Modules.HpNnmConnector.Connectors.NNM9
                                             // the server accepted. The status-changed poll then
                                             // does not report this connector's own change back as
                                             // a new modification.
-                                            if (SubService.FilterConnectorUpdates
+                                            if (FilterConnectorUpdates
                                                 && !string.IsNullOrEmpty(lastSetLifecycleState))
                                             {
                                                 try
@@ -772,7 +807,7 @@ namespace Evtaria.Modules.HpNnmConnector.Connectors.NNM9
 
                         #region Assign Incident
 
-                        if (SubService.OwnIncidents)
+                        if (OwnIncidents)
                         {
                             try
                             {
@@ -785,21 +820,21 @@ namespace Evtaria.Modules.HpNnmConnector.Connectors.NNM9
                                 // ticket changes into acknowledged or resolved and the incident is
                                 // not closed. If the assignee already matches, ignoring case, no
                                 // call is made.
-                                if ((alert.TicketStatusNew == "acknowledged" || alert.TicketStatusNew == "resolved")
-                                    && alert.TicketStatusOld != alert.TicketStatusNew
+                                if ((alert.TicketStatus == "acknowledged" || alert.TicketStatus == "resolved")
+                                    && alert.TicketStatusOld != alert.TicketStatus
                                     && alert.State != LifecycleStatesEnum.Closed)
                                 {
-                                    if (string.IsNullOrEmpty(alert.AssignedTo) || !alert.AssignedTo.Equals(SubService.ServiceUser, StringComparison.InvariantCultureIgnoreCase))
+                                    if (string.IsNullOrEmpty(alert.AssignedTo) || !alert.AssignedTo.Equals(ServiceUser, StringComparison.InvariantCultureIgnoreCase))
                                     {
-                                        SubService.Logger.LogInfoFormat("Assigning Incident '{0}' to '{1}'...", alert.ToString(), SubService.ServiceUser);
+                                        SubService.Logger.LogInfoFormat("Assigning Incident '{0}' to '{1}'...", alert.ToString(), ServiceUser);
                                         try
                                         {
-                                            IncidentBeanClient.updateAssignedTo(alert.IncidentId, SubService.ServiceUser);
-                                            alert.AssignedTo = SubService.ServiceUser;
+                                            IncidentBeanClient.updateAssignedTo(alert.IncidentId, ServiceUser);
+                                            alert.AssignedTo = ServiceUser;
                                         }
                                         catch (Exception e)
                                         {
-                                            SubService.Logger.LogErrorFormat("Assigning Incident '{0}' to '{1}' failed: {2}", alert.ToString(), SubService.ServiceUser, SubService.Logger.FormatExceptionLogString(e));
+                                            SubService.Logger.LogErrorFormat("Assigning Incident '{0}' to '{1}' failed: {2}", alert.ToString(), ServiceUser, SubService.Logger.FormatExceptionLogString(e));
                                             lastException = e;
                                         }
                                     }
@@ -1134,14 +1169,14 @@ namespace Evtaria.Modules.HpNnmConnector.Connectors.NNM9
 
                                 // Flag test: Closed applies only when every flag of the current
                                 // state is contained in the configured close mask.
-                                if ((SubService.MapEACloseAlertForIncidentStatus & lifecycleState) == lifecycleState)
+                                if ((MapEACloseAlertForIncidentStatus & lifecycleState) == lifecycleState)
                                 {
                                     a.ChangeType = AlertChangeType.Closed;
                                 }
                                 else if 
                                     ( 
                                     a.LifecycleState.Equals("com.hp.nms.incident.lifecycle.Registered", StringComparison.CurrentCultureIgnoreCase) 
-                                    || a.LifecycleState.Equals(LifecycleStates.FromEnum(SubService.MapIncidentStatusEAOpen), StringComparison.CurrentCultureIgnoreCase)
+                                    || a.LifecycleState.Equals(LifecycleStates.FromEnum(MapIncidentStatusEAOpen), StringComparison.CurrentCultureIgnoreCase)
                                     )
                                 {
                                     if (strCachedKnownStatus.Equals("com.hp.nms.incident.lifecycle.Closed", StringComparison.CurrentCultureIgnoreCase)
@@ -1160,7 +1195,7 @@ namespace Evtaria.Modules.HpNnmConnector.Connectors.NNM9
                     // New incidents not in the mapped open state are not forwarded, only marked as
                     // known. They later surface as status changes once their lifecycle moves.
                     if(a.ChangeType == AlertChangeType.New
-                        && a.LifecycleState != LifecycleStates.FromEnum(SubService.MapIncidentStatusEAOpen))
+                        && a.LifecycleState != LifecycleStates.FromEnum(MapIncidentStatusEAOpen))
                     {
                         UpdateIncidentKnownState(a, a.LifecycleState, false);
                     }
