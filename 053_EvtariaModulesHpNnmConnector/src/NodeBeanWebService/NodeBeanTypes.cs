@@ -86,14 +86,25 @@ namespace Evtaria.Modules.HpNnmConnector.NodeBeanWebService {
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://node.sdk.nms.ov.hp.com/")]
     public enum status {
+        NORMAL,
+        WARNING,
+        MINOR,
+        MAJOR,
+        CRITICAL,
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://node.sdk.nms.ov.hp.com/")]
     public enum managementMode {
+        MANAGED,
+        NOT_MANAGED,
+        OUT_OF_SERVICE,
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://node.sdk.nms.ov.hp.com/")]
     public enum discoveryState {
+        NEWLY_CREATED,
+        DISCOVERY_COMPLETED,
+        REDISCOVERY_REQUESTED,
     }
 
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(expression))]

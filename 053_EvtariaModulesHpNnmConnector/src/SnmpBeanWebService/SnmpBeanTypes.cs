@@ -4,6 +4,14 @@ namespace Evtaria.Modules.HpNnmConnector.SnmpBeanWebService {
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://snmp.sdk.nms.ov.hp.com/")]
     public enum asn1Constant {
+        INTEGER,
+        OCTET_STRING,
+        OBJECT_IDENTIFIER,
+        IP_ADDRESS,
+        COUNTER32,
+        GAUGE32,
+        TIMETICKS,
+        COUNTER64,
     }
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.6.1055.0")]
