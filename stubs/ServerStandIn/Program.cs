@@ -6,6 +6,7 @@
 // first module queue (e.g. an event for a channel module to hand on). A queue given as
 // "web:NAME" is a web service's: the web services are the client side of their queue, so the
 // stand-in takes the server side there.
+// The settings name $TMP/Attachments as the attachment directory.
 using System;
 using System.Collections.Generic;
 using System.Messaging;
@@ -79,6 +80,7 @@ namespace ServerStandIn
                 string strModule = xmlMessage.GetNodeValue("mm_message/mm_header/@service_from");
                 CXMLMessage xmlSettings = CXMLMessage.CreateCommandMessage(0, CXMLMessage.CreateModuleAddress("Internal MQ Manager"), strModule, "ModuleSettings");
                 xmlSettings.PutCommandParameter("DBConnectionString", strDBConnectionString);
+                xmlSettings.PutCommandParameter("AttachmentDir", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "Attachments"));
                 connection.SendMessage(xmlSettings);
                 Console.WriteLine("Module settings sent to {0}.", strModule);
             }

@@ -131,7 +131,7 @@ namespace Evtaria.Modules.FaxModule
 			m_strMSMQConfigName = "mmfaxmodule-cfg";
 			m_strMSMQConfigHost = ".";
 
-			m_RequiredServerInformationForStartUp = RequiredServerInformationForStartUp.REQUIRE_NONE;
+			m_RequiredServerInformationForStartUp = RequiredServerInformationForStartUp.None;
 
 			AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler(CurrentDomain_UnhandledException);
 			try
