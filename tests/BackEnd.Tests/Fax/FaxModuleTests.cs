@@ -49,19 +49,53 @@ namespace BackEnd.Tests.Fax
             return Path.Combine(Path.GetTempPath(), "FaxServerStandIn", strServerName);
         }
 
-        [Fact]
-        public void TheModuleSendsAFaxReportsItSentAndHandsAReceivedFaxOn()
+        /// <summary>
+        /// Registers the module as setup does and starts it, answering its settings requests as the
+        /// server does: the database and, where given, the attachment directory. Set the returned
+        /// event to stop answering.
+        /// </summary>
+        internal static ManualResetEvent Start(MainModule module, RecordingCommunicator recorder, string strQueue, string strModule, string strAttachmentDir)
         {
             BaseDataManager.SetDatabaseConnection(ODBC_CONNECTION, true);
             using (MMEADataContext dc = BaseDataManager.GetDataContext())
             {
                 if (!dc.Instances.Any(i => i.HostName == Environment.MachineName))
                     dc.Instances.InsertOnSubmit(new Instance { HostName = Environment.MachineName, Status = "Running", LastAliveTimestamp = DateTime.UtcNow });
-                if (!dc.Modules.Any(m => m.QueueName == "mmfaxmodule" && m.ModuleName == "FaxModule"))
-                    dc.Modules.InsertOnSubmit(new Evtaria.DataAccess.EA.Database.Module { QueueName = "mmfaxmodule", ModuleName = "FaxModule", QueueServerSide = true });
+                if (!dc.Modules.Any(m => m.QueueName == strQueue && m.ModuleName == strModule))
+                    dc.Modules.InsertOnSubmit(new Evtaria.DataAccess.EA.Database.Module { QueueName = strQueue, ModuleName = strModule, QueueServerSide = true });
                 dc.SubmitChanges();
             }
+            var stop = new ManualResetEvent(false);
+            new Thread(() =>
+            {
+                int nAnswered = 0;
+                while (!stop.WaitOne(100))
+                {
+                    CXMLMessage[] requests = recorder.All(m => m.GetNodeValue("mm_message/mm_command/@name") == "GetModuleSettings");
+                    for (; nAnswered < requests.Length; nAnswered++)
+                    {
+                        CXMLMessage xmlSettings = CXMLMessage.CreateCommandMessage(0, CXMLMessage.CreateModuleAddress("Internal MQ Manager"), "//q:" + strQueue + "/" + strModule, "ModuleSettings");
+                        xmlSettings.PutCommandParameter("DBConnectionString", ODBC_CONNECTION);
+                        if (strAttachmentDir != null)
+                            xmlSettings.PutCommandParameter("AttachmentDir", strAttachmentDir);
+                        module.HandleXMLMessage(xmlSettings);
+                    }
+                }
+            }).Start();
+            var started = new ManualResetEvent(false);
+            module.OnModuleStarted += m => started.Set();
+            new Thread(() => module.StartModule()).Start();
+            if (!started.WaitOne(120000))
+            {
+                stop.Set();
+                Assert.True(false, "module not started");
+            }
+            return stop;
+        }
 
+        [Fact]
+        public void TheModuleSendsAFaxReportsItSentAndHandsAReceivedFaxOn()
+        {
             // the module reads FaxModule.xml from its working directory
             string strServer = "fax-" + Guid.NewGuid().ToString("N");
             string strDir = Path.Combine(Path.GetTempPath(), strServer);
@@ -75,30 +109,10 @@ namespace BackEnd.Tests.Fax
 
             var module = new FaxModuleMain();
             RecordingCommunicator recorder = RecordingCommunicator.InstallInto(module);
-            var stop = new ManualResetEvent(false);
-            new Thread(() =>
-            {
-                // plays the server: answers each settings request with the database and the attachment directory
-                int nAnswered = 0;
-                while (!stop.WaitOne(100))
-                {
-                    CXMLMessage[] requests = recorder.All(m => m.GetNodeValue("mm_message/mm_command/@name") == "GetModuleSettings");
-                    for (; nAnswered < requests.Length; nAnswered++)
-                    {
-                        CXMLMessage xmlSettings = CXMLMessage.CreateCommandMessage(0, CXMLMessage.CreateModuleAddress("Internal MQ Manager"), "//q:mmfaxmodule/FaxModule", "ModuleSettings");
-                        xmlSettings.PutCommandParameter("DBConnectionString", ODBC_CONNECTION);
-                        xmlSettings.PutCommandParameter("AttachmentDir", strAttachments);
-                        module.HandleXMLMessage(xmlSettings);
-                    }
-                }
-            }).Start();
-            var started = new ManualResetEvent(false);
-            module.OnModuleStarted += m => started.Set();
+            ManualResetEvent stop = null;
             try
             {
-                new Thread(() => module.StartModule()).Start();
-                Assert.True(started.WaitOne(120000), "module not started");
-
+                stop = Start(module, recorder, "mmfaxmodule", "FaxModule", strAttachments);
                 module.HandleXMLMessage(UserMessage(9101, "+49 30 1234567", "Disk full on srv1"));
                 // reported outgoing once submitted, then sent
                 CXMLMessage xmlOutgoing = Status(recorder, 9101, "buffered");
@@ -126,7 +140,7 @@ namespace BackEnd.Tests.Fax
             finally
             {
                 module.StopModule();
-                stop.Set();
+                stop?.Set();
                 Environment.CurrentDirectory = strOldDir;
                 using (MMEADataContext dc = BaseDataManager.GetDataContext())
                     dc.ExecuteCommand("DELETE FROM [ModuleConfigurations] WHERE [ModuleID] IN (SELECT [ID] FROM [Modules] WHERE [QueueName] = {0})", "mmfaxmodule");

@@ -28,8 +28,6 @@ namespace BackEnd.Tests.Nnm
     [Collection("HP2 working directory")]
     public class NnmConnectorTests
     {
-        const string ODBC_CONNECTION = "Driver={MariaDB Unicode};Server=127.0.0.1;Port=3306;Database=dbo;Uid=mmea;Pwd=mmea";
-
         private static IncidentWebService StandIn()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
@@ -84,16 +82,6 @@ namespace BackEnd.Tests.Nnm
         [Fact]
         public void TwoIncidentsBecomeAlertsAndAClosedIncidentClosesItsAlert()
         {
-            BaseDataManager.SetDatabaseConnection(ODBC_CONNECTION, true);
-            using (MMEADataContext dc = BaseDataManager.GetDataContext())
-            {
-                if (!dc.Instances.Any(i => i.HostName == Environment.MachineName))
-                    dc.Instances.InsertOnSubmit(new Instance { HostName = Environment.MachineName, Status = "Running", LastAliveTimestamp = DateTime.UtcNow });
-                if (!dc.Modules.Any(m => m.QueueName == "mmhpomconnector" && m.ModuleName == "HPOMConnector"))
-                    dc.Modules.InsertOnSubmit(new Evtaria.DataAccess.EA.Database.Module { QueueName = "mmhpomconnector", ModuleName = "HPOMConnector", QueueServerSide = true });
-                dc.SubmitChanges();
-            }
-
             FieldInfo instance = typeof(HpConnectorMainModule).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic);
             object previousModule = instance.GetValue(null);
             IncidentWebService standIn = StandIn();
@@ -111,28 +99,10 @@ namespace BackEnd.Tests.Nnm
 
             var module = new HpConnectorMainModule();
             RecordingCommunicator recorder = RecordingCommunicator.InstallInto(module);
-            var stop = new ManualResetEvent(false);
-            new Thread(() =>
-            {
-                int nAnswered = 0;
-                while (!stop.WaitOne(100))
-                {
-                    CXMLMessage[] requests = recorder.All(m => m.GetNodeValue("mm_message/mm_command/@name") == "GetModuleSettings");
-                    for (; nAnswered < requests.Length; nAnswered++)
-                    {
-                        CXMLMessage xmlSettings = CXMLMessage.CreateCommandMessage(0, CXMLMessage.CreateModuleAddress("Internal MQ Manager"), "//q:mmhpomconnector/HPOMConnector", "ModuleSettings");
-                        xmlSettings.PutCommandParameter("DBConnectionString", ODBC_CONNECTION);
-                        module.HandleXMLMessage(xmlSettings);
-                    }
-                }
-            }).Start();
-            var started = new ManualResetEvent(false);
-            module.OnModuleStarted += m => started.Set();
+            ManualResetEvent stop = null;
             try
             {
-                new Thread(() => module.StartModule()).Start();
-                Assert.True(started.WaitOne(120000), "module not started");
-
+                stop = Fax.FaxModuleTests.Start(module, recorder, "mmhpomconnector", "HPOMConnector", null);
                 string strDisk = Title("Disk full"), strNode = Title("Node down");
                 string strDiskId = standIn.AddIncident("Critical", strDisk, "srv01");
                 string strNodeId = standIn.AddIncident("Major", strNode, "srv02");
@@ -157,7 +127,7 @@ namespace BackEnd.Tests.Nnm
             finally
             {
                 module.StopModule();
-                stop.Set();
+                stop?.Set();
                 standIn.Close();
                 instance.SetValue(null, previousModule);
                 Environment.CurrentDirectory = strOldDir;
