@@ -88,7 +88,7 @@ namespace BackEnd.Tests.Fax
             if (!started.WaitOne(120000))
             {
                 stop.Set();
-                Assert.True(false, "module not started");
+                Assert.Fail("module not started");
             }
             return stop;
         }
