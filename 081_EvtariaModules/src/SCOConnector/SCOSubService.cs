@@ -6,6 +6,7 @@ using System.Net;
 using System.Net.NetworkInformation;
 using System.ServiceModel;
 using System.ServiceModel.Description;
+using System.Transactions;
 using System.Xml.Serialization;
 using Evtaria.Common.ExceptionHandling;
 using Evtaria.DataAccess.EA.RemoteActions;
@@ -593,7 +594,18 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 				base.Logger.LogDebug(this, "StartServiceProvider", null, "Adding Endpoint (BasicHttp) to SCO Service Provider");
 				ScoServiceProvider.AddServiceEndpoint(typeof(INotifierService), new BasicHttpBinding(), "");
 				base.Logger.LogDebug(this, "StartServiceProvider", null, "Opening SCO Service Provider...");
-				ScoServiceProvider.Open();
+				// Mono's Open leaves the transaction of the host's help page listener (a binding with
+				// transaction flow) as this thread's ambient one, which later database work on this
+				// pool thread would enlist in; the caller's ambient transaction is put back.
+				Transaction ambient = Transaction.Current;
+				try
+				{
+					ScoServiceProvider.Open();
+				}
+				finally
+				{
+					Transaction.Current = ambient;
+				}
 			}
 			catch (UriFormatException innerException)
 			{
