@@ -121,7 +121,9 @@ namespace BackEnd.Tests.WebStarts
         {
             CXMLMessage received = null;
             string strUser = "alice" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            var module = new MSMQConnection
+            // Read as the module reads it: Mono's queues keep a receive begun on them after Exit,
+            // which would take the next message for the module, e.g. the settings of a later site.
+            var module = new MSMQConnectionStored
             {
                 MessageQueueName = "mmeaclientapirest",
                 HandlerLocation = MessageQueueHandlerLocations.ServerSide,
