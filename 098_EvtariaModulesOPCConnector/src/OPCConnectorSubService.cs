@@ -111,8 +111,8 @@ namespace Evtaria.Modules.OPCConnector
         internal void ReportFailedConnectionAccess(Exception ex)
         {
             // Health is set before the failure is handed on, so it already reads
-            // NoConnectionToThirdParty when HandleFailedConnectionAccess runs.
-            SetServiceStatus ( ServiceHealths.NoConnectionToThirdParty );
+            // Error when HandleFailedConnectionAccess runs.
+            SetServiceStatus ( ServiceHealths.Error );
             HandleFailedConnectionAccess ( ex );
         }
 
@@ -136,8 +136,8 @@ namespace Evtaria.Modules.OPCConnector
         {
             try
             {
-                // The service may change health during Initialize. Starting becomes Running,
-                // Running and RunningWithinWarnings are kept, and any other state makes
+                // The service may change health during Initialize. Starting becomes OK,
+                // OK and Warning are kept, and any other state makes
                 // initialization fail.
                 SetServiceStatus ( ServiceHealths.Starting );
 
@@ -148,17 +148,17 @@ namespace Evtaria.Modules.OPCConnector
 
                 if ( ServiceStatus.ServiceHealth == ServiceHealths.Starting )
                 {
-                    SetServiceStatus ( ServiceHealths.Running );
+                    SetServiceStatus ( ServiceHealths.OK );
 
                     Logger.LogInfo ( this, "Init", string.Empty, "Product Connector successfully initialized." );
                 }
-                else if ( ServiceStatus.ServiceHealth == ServiceHealths.Running )
+                else if ( ServiceStatus.ServiceHealth == ServiceHealths.OK )
                 {
-                    SetServiceStatus ( ServiceHealths.Running );
+                    SetServiceStatus ( ServiceHealths.OK );
 
                     Logger.LogDebug ( this, "Init", string.Empty, "Product Connector successfully initialized." );
                 }
-                else if ( ServiceStatus.ServiceHealth == ServiceHealths.RunningWithinWarnings )
+                else if ( ServiceStatus.ServiceHealth == ServiceHealths.Warning )
                 {
                     Logger.LogWarn ( this, "Init", string.Empty, "Product Connector initialized with warnings." );
                 }
@@ -174,9 +174,9 @@ namespace Evtaria.Modules.OPCConnector
             }
             catch (Exception ex)
             {
-                // This overwrites any health the OPC service set before throwing, such as
-                // NoConnectionToThirdParty.
-                SetServiceStatus ( ServiceHealths.InternalProductConnectorProblem, ex, "STATUS_ERROR_UNKNOWN" );
+                // This overwrites any health the OPC service set before throwing, such as the
+                // Error of a failed connection.
+                SetServiceStatus ( ServiceHealths.Error, ex, "STATUS_ERROR_UNKNOWN" );
                 throw;
             }
         }
@@ -191,7 +191,7 @@ namespace Evtaria.Modules.OPCConnector
             }
             catch (Exception ex)
             {
-                SetServiceStatus ( ServiceHealths.InternalProductConnectorProblem, ex, "STATUS_ERROR_UNKNOWN" );
+                SetServiceStatus ( ServiceHealths.Error, ex, "STATUS_ERROR_UNKNOWN" );
                 throw;
             }
         }

@@ -87,13 +87,16 @@ namespace Evtaria.DataAccess.EA.AccessControl
         private static readonly Func<MMEADataContext, IQueryable<Role>> GetRolesQuery =
             CompiledQuery.Compile((MMEADataContext context) => context.Roles);
 
+        // Not compiled: ToRoleDetails/ToRoleDetailsTenant build the projection and must run as C#
+        // calls (inside a compiled query's expression they are method calls LINQ to SQL cannot
+        // translate: "has no supported translation to SQL").
         private static readonly Func<MMEADataContext, Int32, RoleDetails> GetRoleDetailsQuery =
-            CompiledQuery.Compile((MMEADataContext context, Int32 nRoleId) =>
-                context.Roles.Where(r => r.ID == nRoleId).ToRoleDetails().FirstOrDefault());
+            (MMEADataContext context, Int32 nRoleId) =>
+                context.Roles.Where(r => r.ID == nRoleId).ToRoleDetails().FirstOrDefault();
 
         private static readonly Func<MMEADataContext, Int32, Int32, RoleDetails> GetRoleDetailsTenantQuery =
-            CompiledQuery.Compile((MMEADataContext context, Int32 nRoleId, Int32 userId) =>
-                context.Roles.Where(r => r.ID == nRoleId).ToRoleDetailsTenant(context, userId).FirstOrDefault());
+            (MMEADataContext context, Int32 nRoleId, Int32 userId) =>
+                context.Roles.Where(r => r.ID == nRoleId).ToRoleDetailsTenant(context, userId).FirstOrDefault();
 
         private static readonly Func<MMEADataContext, Int32, IQueryable<UserRoleInfo>> GetRoleMembersQuery =
             CompiledQuery.Compile((MMEADataContext context, Int32 nRoleId) =>
