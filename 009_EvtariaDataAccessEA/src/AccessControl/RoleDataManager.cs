@@ -87,12 +87,17 @@ namespace Evtaria.DataAccess.EA.AccessControl
         private static readonly Func<MMEADataContext, IQueryable<Role>> GetRolesQuery =
             CompiledQuery.Compile((MMEADataContext context) => context.Roles);
 
-        // Not compiled: ToRoleDetails/ToRoleDetailsTenant build the projection and must run as C#
-        // calls (inside a compiled query's expression they are method calls LINQ to SQL cannot
-        // translate: "has no supported translation to SQL").
+        // The role, its members and its permissions read one after the other and put together
+        // by Role.ToRoleDetails: the one query of IQueryable ToRoleDetails (a compiled query
+        // calling it has "no supported translation to SQL"; run as C#, its nested lists fail to
+        // materialize, "Specified cast is not valid").
         private static readonly Func<MMEADataContext, Int32, RoleDetails> GetRoleDetailsQuery =
             (MMEADataContext context, Int32 nRoleId) =>
-                context.Roles.Where(r => r.ID == nRoleId).ToRoleDetails().FirstOrDefault();
+                RoleDataManager.GetRoleQuery(context, nRoleId)?.ToRoleDetails(
+                    RoleDataManager.GetRoleMembersQuery(context, nRoleId).ToList(),
+                    RoleDataManager.GetRolePermissionInfosQuery(context, nRoleId).ToList());
+
+        // Not compiled: ToRoleDetailsTenant builds the projection and must run as a C# call.
 
         private static readonly Func<MMEADataContext, Int32, Int32, RoleDetails> GetRoleDetailsTenantQuery =
             (MMEADataContext context, Int32 nRoleId, Int32 userId) =>
