@@ -59,10 +59,10 @@ public class LicenseFileHandler : BasePageSlim, IRequiresSessionState
                 
                 // Check the license for the CAL requirements
                 int installedUserCount = result.UserCount;
-                int licenseUserCount = result.LicenseKeyInfo.UserCALs;
+                int licenseUserCount = result.LicenseKeyInfo?.UserCALs ?? 0;
 
                 int installedSubscriptionUserCount = result.SubscriptionUserCount;
-                int licenseSubscriptionUserCount = result.LicenseKeyInfo.SubscriptionUserCALs;
+                int licenseSubscriptionUserCount = result.LicenseKeyInfo?.SubscriptionUserCALs ?? 0;
 
                 // Installed counts above the licensed seats are insufficient; equal counts pass.
                 // For example, 12 installed users with 10 CALs gives a warning showing a shortfall
@@ -71,7 +71,13 @@ public class LicenseFileHandler : BasePageSlim, IRequiresSessionState
                 bool isInsufficientSubscriptionUserCount = (installedSubscriptionUserCount > licenseSubscriptionUserCount);
 
                 // We need to check this here since we need to update the the UI, so we will not be able to confirm the license through the background thread.
-                if (result.LicenseKeyInfo.IsMainKey == true && (isInsufficientUserCount || isInsufficientSubscriptionUserCount))
+                // A key the kernel gave no answer for (timeout, unknown error) comes back without
+                // key information: its message is shown.
+                if (result.LicenseKeyInfo == null)
+                {
+                    headerMessage = new LicenseManager.HeaderMessage { Message = result.Message, MessageType = result.MessageType };
+                }
+                else if (result.LicenseKeyInfo.IsMainKey == true && (isInsufficientUserCount || isInsufficientSubscriptionUserCount))
                 {
                     string msg;
                     if (isInsufficientUserCount &&  isInsufficientSubscriptionUserCount)
@@ -246,16 +252,22 @@ public class LicenseFileHandler : BasePageSlim, IRequiresSessionState
                 
                 // Check the license for the CAL requirements
                 int installedUserCount = result.UserCount;
-                int licenseUserCount = result.LicenseKeyInfo.UserCALs;
+                int licenseUserCount = result.LicenseKeyInfo?.UserCALs ?? 0;
 
                 int installedSubscriptionUserCount = result.SubscriptionUserCount;
-                int licenseSubscriptionUserCount = result.LicenseKeyInfo.SubscriptionUserCALs;
+                int licenseSubscriptionUserCount = result.LicenseKeyInfo?.SubscriptionUserCALs ?? 0;
 
                 bool isInsufficientUserCount = (installedUserCount > licenseUserCount);
                 bool isInsufficientSubscriptionUserCount = (installedSubscriptionUserCount > licenseSubscriptionUserCount);
 
                 // We need to check this here since we need to update the the UI, so we will not be able to confirm the license through the background thread.
-                if (result.LicenseKeyInfo.IsMainKey == true && (isInsufficientUserCount || isInsufficientSubscriptionUserCount))
+                // A key the kernel gave no answer for (timeout, unknown error) comes back without
+                // key information: its message is shown.
+                if (result.LicenseKeyInfo == null)
+                {
+                    headerMessage = new LicenseManager.HeaderMessage { Message = result.Message, MessageType = result.MessageType };
+                }
+                else if (result.LicenseKeyInfo.IsMainKey == true && (isInsufficientUserCount || isInsufficientSubscriptionUserCount))
                 {
                     // Only show and give us the chance to redo this action, if it is a main license key and the CAL count does not match.
                     string msg;
