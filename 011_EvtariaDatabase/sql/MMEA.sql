@@ -1906,6 +1906,19 @@ CREATE TABLE [ServiceActionSynches] (
 	PRIMARY KEY ([ID])
 );
 
+-- The reservations of the first service action synchronization (by module, service and instance name).
+CREATE TABLE [ServiceActionSynch] (
+	[ID] INT NOT NULL AUTO_INCREMENT,
+	[Module] VARCHAR(255) NOT NULL,
+	[Service] VARCHAR(255) NOT NULL,
+	[InstanceID] VARCHAR(255) NOT NULL,
+	[Action] VARCHAR(255) NOT NULL,
+	[ReservedFrom] DATETIME(3),
+	[ReservedUntil] DATETIME(3) NOT NULL,
+	PRIMARY KEY ([ID]),
+	UNIQUE KEY ([Module], [Service], [InstanceID], [Action])
+);
+
 CREATE TABLE [Sites] (
 	[ID] INT NOT NULL AUTO_INCREMENT,
 	[Options] INT,
@@ -2252,6 +2265,25 @@ proc: BEGIN
 	SELECT 1 AS [RETURN_VALUE];
 END //
 
+-- 1 reserved, 2 reserved after dropping the lapsed reservations of other instances, 0 reserved by
+-- another instance (its reservation lasts until ReservedUntil plus the timeout).
+CREATE PROCEDURE [sp_ReserveServiceAction](IN module VARCHAR(255), IN service VARCHAR(255), IN instanceId VARCHAR(255),
+	IN action VARCHAR(255), IN reserveCurrentTime DATETIME(3), IN reserveUntilOffset INT, IN reservationTimeout INT)
+proc: BEGIN
+	DECLARE dtNow DATETIME(3) DEFAULT IFNULL(reserveCurrentTime, UTC_TIMESTAMP(3));
+	IF EXISTS (SELECT 1 FROM [ServiceActionSynch] s WHERE s.[Module] = module AND s.[Service] = service AND s.[Action] = action
+			AND s.[InstanceID] <> instanceId AND s.[ReservedUntil] + INTERVAL IFNULL(reservationTimeout, 0) SECOND >= dtNow) THEN
+		SELECT 0 AS [RETURN_VALUE];
+		LEAVE proc;
+	END IF;
+	DELETE s FROM [ServiceActionSynch] s WHERE s.[Module] = module AND s.[Service] = service AND s.[Action] = action AND s.[InstanceID] <> instanceId;
+	SET @nDiscarded = ROW_COUNT();
+	INSERT INTO [ServiceActionSynch] ([Module], [Service], [InstanceID], [Action], [ReservedFrom], [ReservedUntil])
+		VALUES (module, service, instanceId, action, dtNow, dtNow + INTERVAL IFNULL(reserveUntilOffset, 0) SECOND)
+		ON DUPLICATE KEY UPDATE [ReservedFrom] = dtNow, [ReservedUntil] = dtNow + INTERVAL IFNULL(reserveUntilOffset, 0) SECOND;
+	SELECT IF(@nDiscarded > 0, 2, 1) AS [RETURN_VALUE];
+END //
+
 -- As sp_ServiceActionReserve without reserving; hands back what the entry holds.
 CREATE PROCEDURE [sp_ServiceActionGetReserveStatus](IN reserveId INT, IN serverInstanceId INT, IN reserveBegin DATETIME(3),
 	INOUT lastReserveBegin DATETIME(3), INOUT lastReserveEnd DATETIME(3), INOUT reservedServerInstanceId INT,
@@ -2339,6 +2371,13 @@ BEGIN
 		FROM [RemoteActionDefinitionParameters] p WHERE p.[ActionDefinitionID] = actionDefinitionId;
 END //
 
+-- RemoteJobs holds a job's status twice (JobStatus, Status): a change of either is the other's.
+CREATE TRIGGER [RemoteJobs_StatusInsert] BEFORE INSERT ON [RemoteJobs] FOR EACH ROW
+	SET NEW.[Status] = IF(NEW.[Status] IS NULL OR NEW.[JobStatus] <> 0, NEW.[JobStatus], NEW.[Status]), NEW.[JobStatus] = NEW.[Status] //
+CREATE TRIGGER [RemoteJobs_StatusUpdate] BEFORE UPDATE ON [RemoteJobs] FOR EACH ROW
+	IF NOT (NEW.[Status] <=> OLD.[Status]) THEN SET NEW.[JobStatus] = IFNULL(NEW.[Status], NEW.[JobStatus]);
+	ELSEIF NEW.[JobStatus] <> OLD.[JobStatus] THEN SET NEW.[Status] = NEW.[JobStatus]; END IF //
+
 -- The number of entities of the given types that had no tenant and now belong to the public one.
 CREATE PROCEDURE [sp_AssignTenantToUnassignedEntities](IN allowedTenantlessEntityTypes INT)
 BEGIN
@@ -2346,10 +2385,27 @@ BEGIN
 	SELECT ROW_COUNT() AS [RETURN_VALUE];
 END //
 
+-- tenantId -1 stands for all tenants, null for the entities of no tenant. A relation is inconsistent
+-- where its child belongs to a tenant (not the public one) that its parent doesn't: a team's members.
 CREATE PROCEDURE [sp_BufferTenantInconsistencies](IN tenantId INT, IN entityTypes INT, IN relationTypes INT, IN entityId INT)
 BEGIN
+	INSERT INTO [TenantInconsistencies] ([TenantID], [ParentEntityID], [ParentEntityType], [ChildEntityID], [ChildEntityType],
+			[RelationType], [FirstOccurence], [LastOccurence], [Options])
+		SELECT DISTINCT pt.[TenantID], g.[ID], 2, p.[ID], 1, 1, UTC_TIMESTAMP(3), UTC_TIMESTAMP(3), 0
+		FROM [MMGROUPUSERS] gu
+		JOIN [MMGROUPS] g ON g.[GROUPNAME] = gu.[GROUPNAME]
+		JOIN [MMPROFILES] p ON p.[PROFNAME] = gu.[PROFNAME]
+		JOIN [TenantEntities] ct ON ct.[EntityType] = 1 AND ct.[EntityID] = p.[ID] AND IFNULL(ct.[TenantID], 0) <> 0
+		LEFT JOIN [TenantEntities] pt ON pt.[EntityType] = 2 AND pt.[EntityID] = g.[ID]
+		WHERE NOT EXISTS (SELECT 1 FROM [TenantEntities] same WHERE same.[EntityType] = 2 AND same.[EntityID] = g.[ID] AND same.[TenantID] = ct.[TenantID])
+			AND (tenantId = -1 OR pt.[TenantID] <=> tenantId)
+			AND (entityTypes IS NULL OR (entityTypes & 3) <> 0)
+			AND (relationTypes IS NULL OR (relationTypes & 1) <> 0)
+			AND (entityId IS NULL OR g.[ID] = entityId OR p.[ID] = entityId)
+			AND NOT EXISTS (SELECT 1 FROM [TenantInconsistencies] i WHERE i.[TenantID] <=> pt.[TenantID] AND i.[ParentEntityID] = g.[ID]
+				AND i.[ParentEntityType] = 2 AND i.[ChildEntityID] = p.[ID] AND i.[ChildEntityType] = 1 AND i.[RelationType] = 1);
 	UPDATE [TenantInconsistencies] i SET i.[LastOccurence] = UTC_TIMESTAMP(3)
-		WHERE (tenantId IS NULL OR i.[TenantID] = tenantId)
+		WHERE (tenantId = -1 OR i.[TenantID] <=> tenantId)
 			AND (entityTypes IS NULL OR ([ParentEntityType] & entityTypes) <> 0 OR ([ChildEntityType] & entityTypes) <> 0)
 			AND (relationTypes IS NULL OR ([RelationType] & relationTypes) <> 0)
 			AND (entityId IS NULL OR [ParentEntityID] = entityId OR [ChildEntityID] = entityId);
@@ -2364,7 +2420,7 @@ BEGIN
 		LEFT JOIN [Tenants] t ON t.[ID] = i.[TenantID]
 		LEFT JOIN [Entities] pe ON pe.[EntityID] = i.[ParentEntityID] AND pe.[EntityType] = i.[ParentEntityType]
 		LEFT JOIN [Entities] ce ON ce.[EntityID] = i.[ChildEntityID] AND ce.[EntityType] = i.[ChildEntityType]
-		WHERE (tenantId IS NULL OR i.[TenantID] = tenantId)
+		WHERE (tenantId = -1 OR i.[TenantID] <=> tenantId)
 			AND (entityTypes IS NULL OR (i.[ParentEntityType] & entityTypes) <> 0 OR (i.[ChildEntityType] & entityTypes) <> 0)
 			AND (relationTypes IS NULL OR (i.[RelationType] & relationTypes) <> 0)
 			AND (entityId IS NULL OR i.[ParentEntityID] = entityId OR i.[ChildEntityID] = entityId);
@@ -2492,7 +2548,6 @@ ALTER TABLE [PolicyExecutionJournals] ADD [ID] INT NOT NULL AUTO_INCREMENT UNIQU
 -- The upgrade names these tables in the singular, the entity mappings in the plural: the
 -- singular names are views on the same rows (a view on one table takes UPDATE).
 CREATE VIEW [RemoteActionsHistory] AS SELECT * FROM [RemoteActionsHistorys];
-CREATE VIEW [ServiceActionSynch] AS SELECT * FROM [ServiceActionSynches];
 CREATE VIEW [PolicyExecutionHistory] AS SELECT * FROM [PolicyExecutionHistories];
 CREATE VIEW [PolicyExecutionJournal] AS SELECT * FROM [PolicyExecutionJournals];
 CREATE VIEW [fn_GetGlobalSystemAdminIDs] AS SELECT DISTINCT pr.[ProfileID] FROM [ProfileRoles] pr

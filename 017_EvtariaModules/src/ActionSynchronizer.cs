@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.Common;
 using System.Data.Odbc;
 using Evtaria.Common.Helper;
 using Evtaria.DataAccess.EA.Modules;
 using Evtaria.Models.Modules;
 using Evtaria.Xml;
+using SqlServerStandIn;
 
 namespace Evtaria.Modules
 {
@@ -163,21 +165,22 @@ namespace Evtaria.Modules
                 try
                 {
                     // try insert into db
-                    OdbcCommand cmd = new OdbcCommand("{? = call sp_ReserveServiceAction (?, ?, ?, ?, ?, ?, ?) }");
+                    // The call goes through the SQL Server connection, which takes ODBC's call form.
+                    DbCommand cmd = new SqlServerConnection(DBConnectionString).CreateCommand();
+                    cmd.CommandText = "{? = call sp_ReserveServiceAction (?, ?, ?, ?, ?, ?, ?) }";
                     cmd.CommandType = CommandType.StoredProcedure;
-                    OdbcParameter parReturnValue = cmd.Parameters.Add("@RETURN_VALUE", OdbcType.Int); parReturnValue.Direction = ParameterDirection.ReturnValue;
-                    cmd.Parameters.Add("@Module", OdbcType.VarChar, 255).Value = strModule;
-                    cmd.Parameters.Add("@Service", OdbcType.VarChar, 255).Value = strService;
-                    cmd.Parameters.Add("@InstanceID", OdbcType.VarChar, 255).Value = InstanceID;
-                    cmd.Parameters.Add("@Action", OdbcType.VarChar, 255).Value = strAction;
-                    cmd.Parameters.Add("@ReserveCurrentTime", OdbcType.DateTime).Value = (dtSynchronizationTimestamp != null ? (object)dtSynchronizationTimestamp.Value : System.DBNull.Value);
+                    DbParameter parReturnValue = AddParameter(cmd, "@RETURN_VALUE", DbType.Int32, null); parReturnValue.Direction = ParameterDirection.ReturnValue;
+                    AddParameter(cmd, "@Module", DbType.String, strModule);
+                    AddParameter(cmd, "@Service", DbType.String, strService);
+                    AddParameter(cmd, "@InstanceID", DbType.String, InstanceID);
+                    AddParameter(cmd, "@Action", DbType.String, strAction);
+                    AddParameter(cmd, "@ReserveCurrentTime", DbType.DateTime, (dtSynchronizationTimestamp != null ? (object)dtSynchronizationTimestamp.Value : System.DBNull.Value));
                     // Whole seconds only; fractions of a second in the offset are not passed as
                     // such.
-                    cmd.Parameters.Add("@ReserveUntilOffset", OdbcType.Int).Value = tsReserveUntilOffset.TotalSeconds;
-                    cmd.Parameters.Add("@ReservationTimeout", OdbcType.Int).Value = (int)this.ReservationTimeout.TotalSeconds;
-                    using (OdbcConnection conn = new OdbcConnection(DBConnectionString))
+                    AddParameter(cmd, "@ReserveUntilOffset", DbType.Int32, (int)tsReserveUntilOffset.TotalSeconds);
+                    AddParameter(cmd, "@ReservationTimeout", DbType.Int32, (int)this.ReservationTimeout.TotalSeconds);
+                    using (DbConnection conn = cmd.Connection)
                     {
-                        cmd.Connection = conn;
                         conn.Open();
 
                         cmd.ExecuteNonQuery();
@@ -223,6 +226,16 @@ namespace Evtaria.Modules
                     throw e;
                 }
             }
+        }
+
+        private static DbParameter AddParameter(DbCommand cmd, string strName, DbType type, object value)
+        {
+            DbParameter parameter = cmd.CreateParameter();
+            parameter.ParameterName = strName;
+            parameter.DbType = type;
+            parameter.Value = value;
+            cmd.Parameters.Add(parameter);
+            return parameter;
         }
 
         /// <summary>

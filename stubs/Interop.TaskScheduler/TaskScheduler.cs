@@ -4,7 +4,8 @@
 // folder tree, by default Tasks/ beside the program, or the folder that TASKSCHEDULER_TASKS names;
 // a subfolder is a task folder. Running a task starts its Exec action's command with the
 // arguments, $(Arg0)...$(Arg31) replaced by the values given; the instance, its state and the
-// task's last run time and result (the exit code) are kept while the process lives.
+// task's last run time and result (the exit code) are kept while the process lives. A run while
+// an instance is running follows the task's MultipleInstancesPolicy (IgnoreNew when not set).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -209,6 +210,7 @@ namespace TaskScheduler
     internal class TaskDefinition : ITaskDefinition, IRegistrationInfo
     {
         public string Description { get; set; }
+        public string MultipleInstancesPolicy { get; set; }
         public List<IAction> ActionList { get; } = new List<IAction>();
         public IRegistrationInfo RegistrationInfo { get { return this; } }
         public IActionCollection Actions { get { return new Collection<IAction>(ActionList); } }
@@ -220,7 +222,9 @@ namespace TaskScheduler
         public string Name { get; set; }
         public string TaskPath { get; set; }
         public Process Process { get; set; }
-        public _TASK_STATE State { get { return Process.HasExited ? _TASK_STATE.TASK_STATE_READY : _TASK_STATE.TASK_STATE_RUNNING; } }
+        public DateTime Started { get; set; }
+        public bool Ended { get; set; }
+        public _TASK_STATE State { get { return Ended ? _TASK_STATE.TASK_STATE_READY : Started == DateTime.MinValue ? _TASK_STATE.TASK_STATE_QUEUED : _TASK_STATE.TASK_STATE_RUNNING; } }
     }
 
     internal class RegisteredTask : IRegisteredTask
@@ -258,12 +262,13 @@ namespace TaskScheduler
                 });
             }
             string strEnabled = task.Descendants().Where(e => e.Name.LocalName == "Enabled" && e.Parent.Name.LocalName == "Settings").Select(e => e.Value).FirstOrDefault();
+            definition.MultipleInstancesPolicy = task.Descendants().Where(e => e.Name.LocalName == "MultipleInstancesPolicy").Select(e => e.Value.Trim()).FirstOrDefault() ?? "IgnoreNew";
             return new RegisteredTask { Path = strPath, m_definition = definition, m_bEnabled = strEnabled == null || strEnabled.Trim() != "false" };
         }
 
         private List<RunningTask> Instances
         {
-            get { lock (s_instances) { return s_instances.Where(i => string.Equals(i.TaskPath, Path, StringComparison.OrdinalIgnoreCase) && !i.Process.HasExited).ToList(); } }
+            get { lock (s_instances) { return s_instances.Where(i => string.Equals(i.TaskPath, Path, StringComparison.OrdinalIgnoreCase) && !i.Ended).ToList(); } }
         }
 
         public _TASK_STATE State
@@ -306,18 +311,47 @@ namespace TaskScheduler
             var instance = new RunningTask { InstanceGuid = Guid.NewGuid().ToString("B").ToUpperInvariant(), Name = Name, TaskPath = Path };
             var process = new Process { StartInfo = new ProcessStartInfo(Environment.ExpandEnvironmentVariables(action.Path), strArguments) { UseShellExecute = false }, EnableRaisingEvents = true };
             string strPath = Path;
+            instance.Process = process;
             process.Exited += (sender, e) =>
             {
-                lock (s_instances) { s_lastRuns[strPath] = new KeyValuePair<DateTime, int>(s_lastRuns[strPath].Key, process.ExitCode); }
+                lock (s_instances)
+                {
+                    // The result is the last run's: an instance stopped for a newer one leaves it.
+                    if (s_lastRuns[strPath].Key == instance.Started)
+                        s_lastRuns[strPath] = new KeyValuePair<DateTime, int>(instance.Started, process.ExitCode);
+                    instance.Ended = true;
+                    RunningTask next = s_instances.FirstOrDefault(i => string.Equals(i.TaskPath, strPath, StringComparison.OrdinalIgnoreCase) && !i.Ended && i.Started == DateTime.MinValue);
+                    try { if (next != null) Start(next); }
+                    catch (Exception) { next.Ended = true; }
+                }
             };
             lock (s_instances)
             {
-                s_lastRuns[Path] = new KeyValuePair<DateTime, int>(DateTime.Now, RUNNING);
-                process.Start();
-                instance.Process = process;
+                List<RunningTask> running = Instances;
+                if (running.Count > 0 && m_definition.MultipleInstancesPolicy == "IgnoreNew")
+                    return running[0];
+                if (m_definition.MultipleInstancesPolicy == "StopExisting")
+                {
+                    foreach (RunningTask old in running)
+                    {
+                        old.Ended = true;
+                        if (old.Started != DateTime.MinValue)
+                            old.Process.Kill();
+                    }
+                }
+                if (running.Count == 0 || m_definition.MultipleInstancesPolicy != "Queue")
+                    Start(instance);
                 s_instances.Add(instance);
             }
             return instance;
+        }
+
+        /// <summary>Starts an instance now (called under the lock); the task's result reads running.</summary>
+        private static void Start(RunningTask instance)
+        {
+            instance.Process.Start();
+            instance.Started = DateTime.Now;
+            s_lastRuns[instance.TaskPath] = new KeyValuePair<DateTime, int>(instance.Started, RUNNING);
         }
     }
 }

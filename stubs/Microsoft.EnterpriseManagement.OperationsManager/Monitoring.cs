@@ -77,6 +77,7 @@ namespace Microsoft.EnterpriseManagement.Monitoring
         }
 
         public Guid Id { get { return m_Data.Id; } }
+        public Guid ManagementGroupId { get { return m_Server.Id; } }
         public string Name { get { return m_Data.Name; } }
         public string Description { get { return m_Data.Description; } }
         public ManagementPackAlertSeverity Severity { get { return m_Data.Severity; } }

@@ -118,7 +118,7 @@ namespace OrchestratorStandIn
             string strPath = context.Request.Url.AbsolutePath;
             string strRootPath = new Uri(m_strRoot).AbsolutePath;
             string strResource = Uri.UnescapeDataString(strPath.Substring(Math.Min(strPath.Length, strRootPath.Length)));
-            Match match = Regex.Match(strResource, @"^(\w+)(?:\((?:guid'([0-9a-fA-F-]+)')?\))?$");
+            Match match = Regex.Match(strResource, @"^(\w+)(?:\((?:guid'([0-9a-fA-F-]+)')?\))?(/\$count)?$");
             if (!match.Success || !m_sets.ContainsKey(match.Groups[1].Value))
             {
                 Write(context.Response, 404, "text/plain", "Resource not found: " + strResource);
@@ -175,6 +175,11 @@ namespace OrchestratorStandIn
             int nTop;
             if (int.TryParse(context.Request.QueryString["$top"], out nTop))
                 entities = entities.Take(nTop);
+            if (match.Groups[3].Success)
+            {
+                Write(context.Response, 200, "text/plain;charset=utf-8", entities.Count().ToString());
+                return;
+            }
 
             var feed = new XElement(Atom + "feed",
                 new XAttribute(XNamespace.Xml + "base", m_strRoot),

@@ -7,9 +7,11 @@
 // queue (e.g. an event for a channel module to hand on). A queue given as "web:NAME" is a web
 // service's: the web services are the client side of their queue, so the stand-in takes the
 // server side there.
-// The settings name $TMP/Attachments as the attachment directory.
+// The settings name $TMP/Attachments as the attachment directory. As the server keeps its
+// instance alive, the stand-in marks this machine's row of Instances alive every 10 s while it runs.
 using System;
 using System.Collections.Generic;
+using System.Data.Odbc;
 using System.Messaging;
 using System.Threading;
 using Evtaria.MessageQueuing;
@@ -62,6 +64,8 @@ namespace ServerStandIn
                 Console.WriteLine("Listening on {0} (reading {1}, answering into {2}).", args[i], connection.MessageQueueNameIn, connection.MessageQueueNameOut);
             }
 
+            var timerAlive = new Timer(state => KeepInstanceAlive(args[0]), null, 0, 10000);
+
             string strLine;
             while ((strLine = Console.ReadLine()) != null)
             {
@@ -70,7 +74,26 @@ namespace ServerStandIn
             }
 
             Thread.Sleep(Timeout.Infinite);
+            GC.KeepAlive(timerAlive);
             return 0;
+        }
+
+        private static void KeepInstanceAlive(string strDBConnectionString)
+        {
+            try
+            {
+                using (var conn = new OdbcConnection(strDBConnectionString))
+                using (var cmd = new OdbcCommand("UPDATE [Instances] SET [StatusInt] = 1, [LastAliveTimestamp] = UTC_TIMESTAMP(3) WHERE [HostName] = ?", conn))
+                {
+                    cmd.Parameters.Add("@HostName", OdbcType.VarChar, 255).Value = Environment.MachineName;
+                    conn.Open();
+                    cmd.ExecuteNonQuery();
+                }
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine("Keeping the instance alive failed: {0}", ex.Message);
+            }
         }
 
         private static MessageHandlerResults Handle(MSMQConnectionStored connection, CXMLMessage xmlMessage, string strDBConnectionString)

@@ -223,6 +223,7 @@ namespace SqlServerStandIn
         }
 
         private static readonly Regex EXEC = new Regex(@"^\s*EXEC(?:UTE)?\s+(?:@\w+\s*=\s*)?((?:\[?\w+\]?\.)?\[?\w+\]?)(.*)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+        private static readonly Regex ODBC_CALL = new Regex(@"^\s*\{\s*(\?\s*=\s*)?call\s+([^\s(}]+)\s*(\(.*\))?\s*\}\s*$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
         private static readonly Regex OUTPUT = new Regex(@"\s+OUT(?:PUT)?\s*$", RegexOptions.IgnoreCase);
 
         /// <summary>
@@ -236,6 +237,21 @@ namespace SqlServerStandIn
 
         private List<DbParameter> PrepareExec()
         {
+            // ODBC's call escape "{? = call sp (?, ?) }": the first parameter takes the return value,
+            // the others go to the ?s in their order.
+            Match call = ODBC_CALL.Match(m_Command.CommandText ?? "");
+            if (call.Success)
+            {
+                if (call.Groups[1].Success)
+                {
+                    m_ReturnValue = m_Command.Parameters[0];
+                    m_ReturnValue.Value = 0;
+                    m_Command.Parameters.RemoveAt(0);
+                }
+                m_Command.CommandType = CommandType.Text;
+                m_Command.CommandText = "CALL " + call.Groups[2].Value + (call.Groups[3].Success ? call.Groups[3].Value : "()");
+                return new List<DbParameter>();
+            }
             Match match = EXEC.Match(m_Command.CommandText ?? "");
             if (!match.Success)
                 return null;
@@ -298,6 +314,15 @@ namespace SqlServerStandIn
         private static readonly Regex COUNT_OF_DERIVED = new Regex(@"\bCOUNT\(\*\)\s+FROM\s+\(\s*SELECT NULL AS \[EMPTY\]\s+", RegexOptions.IgnoreCase);
         private static readonly Regex DERIVED_END = new Regex(@"\G\s*\)\s*AS\s+\[\w+\]");
         private static readonly Regex TABLE_FUNCTION_NO_ARGUMENTS = new Regex(@"\b(FROM|JOIN)(\s+(?:\[dbo\]\.)?\[fn_\w+\])\s*\(\s*\)", RegexOptions.IgnoreCase);
+        private static readonly Regex TABLE_FUNCTION_OF_TENANT = new Regex(@"(?:\[dbo\]\.)?\[(fn_GetEntityIdsOfSameTenant2?)\]\s*\(", RegexOptions.IgnoreCase);
+        /// <summary>
+        /// fn_GetEntityIdsOfSameTenant(entityId, entityType, entityTypeToQuery): the ids of the entities
+        /// of entityTypeToQuery that share a tenant with the entity, and the public ones (no tenant or
+        /// tenant 0); fn_GetEntityIdsOfSameTenant2(userId, entityId, entityType, entityTypeToQuery): of
+        /// those, the ones that share that tenant with the user too.
+        /// </summary>
+        private const string ENTITY_IDS_OF_SAME_TENANT = "(SELECT DISTINCT q.[EntityID] FROM [TenantEntities] q WHERE q.[EntityType] = ({2}) AND (IFNULL(q.[TenantID], 0) = 0 OR (q.[TenantID] IN (SELECT e.[TenantID] FROM [TenantEntities] e WHERE e.[EntityID] = ({0}) AND e.[EntityType] = ({1})){3})))";
+        private const string AND_OF_USER = " AND q.[TenantID] IN (SELECT u.[TenantID] FROM [TenantEntities] u WHERE u.[EntityID] = ({0}) AND u.[EntityType] = 1)";
         private static readonly Regex COUNT_OF_CASE = new Regex(@"\bCOUNT\(\*\)\s+FROM\s+\(\s*SELECT\s+\(CASE\s+WHEN\s+", RegexOptions.IgnoreCase);
         private static readonly Regex CASE_REST = new Regex(@"\G\s+THEN 1\s+WHEN NOT \((?<cond>.*?)\) THEN 0\s+ELSE NULL\s+END\) AS \[value\]\s+FROM\s+", RegexOptions.Singleline);
         private static readonly Regex CASE_END = new Regex(@"\G\s*\)\s*AS\s+\[(\w+)\]\s+WHERE\s+\[\1\]\.\[value\]\s*=\s*1");
@@ -354,6 +379,22 @@ namespace SqlServerStandIn
 
             Match match;
             int nFrom = 0;
+            // A table-valued function with arguments (MariaDB has none) is the query it stands for.
+            while ((match = TABLE_FUNCTION_OF_TENANT.Match(strSql, nFrom)).Success)
+            {
+                nFrom = match.Index + 1;
+                int nEnd;
+                List<string> args = Arguments(strSql, match.Index + match.Length, out nEnd);
+                bool bOfUser = match.Groups[1].Value.EndsWith("2");
+                if (args.Count != (bOfUser ? 4 : 3))
+                    continue;
+                if (bOfUser)
+                    args.Add(string.Format(AND_OF_USER, args[0]));
+                else
+                    args.Insert(0, null);
+                strSql = strSql.Substring(0, match.Index) + string.Format(ENTITY_IDS_OF_SAME_TENANT, args[1], args[2], args[3], bOfUser ? args[4] : "") + strSql.Substring(nEnd);
+            }
+            nFrom = 0;
             while ((match = TYPED_FUNCTION.Match(strSql, nFrom)).Success)
             {
                 nFrom = match.Index + 1;

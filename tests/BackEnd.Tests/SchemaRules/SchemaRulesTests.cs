@@ -1,0 +1,114 @@
+using System;
+using System.Data.Odbc;
+using System.Linq;
+using Evtaria.Common.Definitions.EnterpriseAlert;
+using Evtaria.DataAccess.EA;
+using Evtaria.DataAccess.EA.RemoteActions;
+using Evtaria.DataAccess.EA.Tenants;
+using Evtaria.Models.RemoteActions;
+using Evtaria.Modules;
+using Xunit;
+
+namespace BackEnd.Tests.SchemaRules
+{
+    /// <summary>
+    /// The rules that the MMEA schema keeps for the code: the first service action reservation, a
+    /// remote job's status and the tenants' inconsistencies.
+    /// </summary>
+    public class SchemaRulesTests
+    {
+        const string ODBC_CONNECTION = "Driver={MariaDB Unicode};Server=127.0.0.1;Port=3306;Database=dbo;Uid=mmea;Pwd=mmea";
+
+        static SchemaRulesTests()
+        {
+            BaseDataManager.SetDatabaseConnection(ODBC_CONNECTION, true);
+        }
+
+        static object Sql(string strSql, params object[] values)
+        {
+            using (var connection = new OdbcConnection(ODBC_CONNECTION))
+            {
+                connection.Open();
+                var command = new OdbcCommand(strSql, connection);
+                foreach (object value in values)
+                    command.Parameters.AddWithValue("p" + command.Parameters.Count, value);
+                return command.ExecuteScalar();
+            }
+        }
+
+#pragma warning disable CS0618
+        [Fact]
+        public void AnInstanceHoldsAnActionUntilItsReservationAndTimeoutLapse()
+        {
+            string strService = "Service" + Guid.NewGuid().ToString("N");
+            var first = new ActionSynchronizer { DBConnectionString = ODBC_CONNECTION, InstanceID = "SRV1", UseChache = false, ReservationTimeout = TimeSpan.FromSeconds(30) };
+            var second = new ActionSynchronizer { DBConnectionString = ODBC_CONNECTION, InstanceID = "SRV2", UseChache = false, ReservationTimeout = TimeSpan.FromSeconds(30) };
+            var dtStart = new DateTime(2026, 12, 1, 10, 0, 0);
+
+            var result = first.ReserveAction("MOMConnector", strService, "SendMessage", dtStart, TimeSpan.FromSeconds(10));
+            Assert.True(result.Reserved);
+            Assert.False(result.OtherReservationDiscarded);
+            // Within the reservation and its timeout the other instance is refused, also for a later message.
+            Assert.False(second.ReserveAction("MOMConnector", strService, "SendMessage", dtStart, TimeSpan.FromSeconds(10)).Reserved);
+            Assert.False(second.ReserveAction("MOMConnector", strService, "SendMessage", dtStart.AddSeconds(40), TimeSpan.FromSeconds(10)).Reserved);
+            Assert.True(first.ReserveAction("MOMConnector", strService, "SendMessage", dtStart.AddSeconds(5), TimeSpan.FromSeconds(10)).Reserved);
+
+            // Once they lapse, the other instance takes the action over and drops the lapsed reservation.
+            result = second.ReserveAction("MOMConnector", strService, "SendMessage", dtStart.AddSeconds(46), TimeSpan.FromSeconds(10));
+            Assert.True(result.Reserved);
+            Assert.True(result.OtherReservationDiscarded);
+            Assert.False(first.ReserveAction("MOMConnector", strService, "SendMessage", dtStart.AddSeconds(47), TimeSpan.FromSeconds(10)).Reserved);
+        }
+#pragma warning restore CS0618
+
+        [Fact]
+        public void AJobsStatusReadsTheSameUnderBothNames()
+        {
+            // A job as sp_RemoteExecuteNextJob leaves it: running under JobStatus.
+            Sql("INSERT INTO RemoteJobs (CreationTime, JobStatus, StartTime, ProfileName) VALUES (UTC_TIMESTAMP(), 1, UTC_TIMESTAMP(), 'schema')");
+            int nJobId = Convert.ToInt32(Sql("SELECT MAX(ID) FROM RemoteJobs WHERE ProfileName = 'schema'"));
+            Sql("UPDATE RemoteJobs SET JobStatus = 2 WHERE ID = ?", nJobId);
+            var job = ActionDataManager.GetJob(nJobId);
+            Assert.Equal((int)RemoteJobStatus.Running, job.Status);
+
+            // A module writes the finished status under Status; the job reads finished.
+            job.Status = (int)RemoteJobStatus.Executed;
+            Assert.True(ActionDataManager.UpdateJobStatus(job));
+            Assert.Equal(RemoteJobStatus.Executed, ActionDataManager.GetJob(nJobId).JobStatus);
+        }
+
+        [Fact]
+        public void AMemberOfAnotherTenantIsRecordedOnceForAllTenants()
+        {
+            string strName = "schema" + Guid.NewGuid().ToString("N").Substring(0, 12);
+            Sql("INSERT INTO Tenants (Name, Description, Type, Enabled, Options) VALUES (?, '', 0, 1, 0)", strName + "A");
+            Sql("INSERT INTO Tenants (Name, Description, Type, Enabled, Options) VALUES (?, '', 0, 1, 0)", strName + "B");
+            int nTenantA = Convert.ToInt32(Sql("SELECT ID FROM Tenants WHERE Name = ?", strName + "A"));
+            int nTenantB = Convert.ToInt32(Sql("SELECT ID FROM Tenants WHERE Name = ?", strName + "B"));
+            Sql("INSERT INTO MMGROUPS (GROUPNAME) VALUES (?)", strName);
+            int nTeamId = Convert.ToInt32(Sql("SELECT ID FROM MMGROUPS WHERE GROUPNAME = ?", strName));
+            foreach (string strUser in new[] { strName + "x", strName + "y" })
+            {
+                Sql("INSERT INTO MMPROFILES (PROFNAME) VALUES (?)", strUser);
+                Sql("INSERT INTO MMGROUPUSERS (GROUPNAME, PROFNAME) VALUES (?, ?)", strName, strUser);
+            }
+            int nOtherUser = Convert.ToInt32(Sql("SELECT ID FROM MMPROFILES WHERE PROFNAME = ?", strName + "x"));
+            int nPublicUser = Convert.ToInt32(Sql("SELECT ID FROM MMPROFILES WHERE PROFNAME = ?", strName + "y"));
+            Sql("INSERT INTO TenantEntities (TenantID, EntityType, EntityID, Options) VALUES (?, 2, ?, 0)", nTenantA, nTeamId);
+            Sql("INSERT INTO TenantEntities (TenantID, EntityType, EntityID, Options) VALUES (?, 1, ?, 0)", nTenantB, nOtherUser);
+            Sql("INSERT INTO TenantEntities (TenantID, EntityType, EntityID, Options) VALUES (0, 1, ?, 0)", nPublicUser);
+
+            // -1 is all tenants; a second check finds the same inconsistency again, it isn't added twice.
+            TenantDataManager.RecalculateTenantInconsistencies(30, -1, EntityTypes.Team);
+            TenantDataManager.RecalculateTenantInconsistencies(30, -1, EntityTypes.Team);
+
+            var found = TenantDataManager.GetTenantInconsistencies(-1).Where(i => i.ParentEntityID == nTeamId && i.ParentEntityType == EntityTypes.Team).ToList();
+            var inconsistency = Assert.Single(found);
+            Assert.Equal(nTenantA, inconsistency.TenantID);
+            Assert.Equal(nOtherUser, inconsistency.ChildEntityID);
+            Assert.Equal(EntityRelationTypes.Member, inconsistency.RelationType);
+            Assert.Single(TenantDataManager.GetTenantInconsistencies(nTenantA).Where(i => i.ParentEntityID == nTeamId));
+            Assert.Empty(TenantDataManager.GetTenantInconsistencies(nTenantB).Where(i => i.ParentEntityID == nTeamId));
+        }
+    }
+}
