@@ -27,7 +27,7 @@ namespace BackEnd.Tests.Modules6
             return strDir;
         }
 
-        static object Sql(string strSql, params object[] values)
+        internal static object Sql(string strSql, params object[] values)
         {
             using (var connection = new OdbcConnection(ODBC_CONNECTION))
             {

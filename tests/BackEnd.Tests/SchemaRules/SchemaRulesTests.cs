@@ -1,5 +1,4 @@
 using System;
-using System.Data.Odbc;
 using System.Linq;
 using Evtaria.Common.Definitions.EnterpriseAlert;
 using Evtaria.DataAccess.EA;
@@ -7,6 +6,7 @@ using Evtaria.DataAccess.EA.RemoteActions;
 using Evtaria.DataAccess.EA.Tenants;
 using Evtaria.Models.RemoteActions;
 using Evtaria.Modules;
+using static BackEnd.Tests.Modules6.ModuleProcessTests;
 using Xunit;
 
 namespace BackEnd.Tests.SchemaRules
@@ -22,18 +22,6 @@ namespace BackEnd.Tests.SchemaRules
         static SchemaRulesTests()
         {
             BaseDataManager.SetDatabaseConnection(ODBC_CONNECTION, true);
-        }
-
-        static object Sql(string strSql, params object[] values)
-        {
-            using (var connection = new OdbcConnection(ODBC_CONNECTION))
-            {
-                connection.Open();
-                var command = new OdbcCommand(strSql, connection);
-                foreach (object value in values)
-                    command.Parameters.AddWithValue("p" + command.Parameters.Count, value);
-                return command.ExecuteScalar();
-            }
         }
 
 #pragma warning disable CS0618
