@@ -1168,7 +1168,7 @@ namespace Evtaria.Modules
 			if (subService != null || !string.IsNullOrEmpty(serviceTo.ServiceName))
 			{
 				if (!CanHandleMessages) 
-                    return MessageHandlerCheckResults.CannotHandleAnyMessageNow;
+                    return MessageHandlerCheckResults.CannotHandleMessageNow;
 
 				if (subService != null)
 				{
@@ -1207,7 +1207,7 @@ namespace Evtaria.Modules
 			else if (message.GetNodeValue("mm_message/mm_header/@type") == "user")
 			{
                 if (!CanHandleMessages)
-                    return MessageHandlerCheckResults.CannotHandleAnyMessageNow;
+                    return MessageHandlerCheckResults.CannotHandleMessageNow;
 
 				// Check if workload balancing is activated
 				// Workload balancing: check if there's an active sub service available

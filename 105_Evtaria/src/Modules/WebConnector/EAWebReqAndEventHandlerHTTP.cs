@@ -68,6 +68,7 @@ namespace Evtaria.Modules.WebConnector
 					nErrorCode = 0;
 					System.IO.StreamReader reader = new System.IO.StreamReader(webResponse.GetResponseStream());
 					strErrorMsg = reader.ReadToEnd();
+					webResponse.Close();
 				}
 				else //if We reach this point the webResponse must be null. So this is an unknown error
 				{
@@ -89,6 +90,7 @@ namespace Evtaria.Modules.WebConnector
 					{
 						strErrorMsg = strErrorMsg  + " ("  + response.StatusDescription.Trim() +")";
 					}
+					response.Close();
 				}
 				else
 				{
