@@ -38,9 +38,9 @@ namespace Evtaria.Modules.SerialConnector
 			get
 			{
 				string strPath = System.Reflection.Assembly.GetExecutingAssembly().Location;
-				// Keeps the trailing backslash, so the file name is placed next to the executing
+				// Keeps the trailing directory separator, so the file name is placed next to the executing
 				// assembly.
-				int nIndex = strPath.LastIndexOf( "\\" ) + 1;
+				int nIndex = strPath.LastIndexOf( System.IO.Path.DirectorySeparatorChar ) + 1;
 				return ( strPath.Substring( 0, nIndex ) + "SerialConnector.xml" );
 			}
 		}
@@ -52,7 +52,7 @@ namespace Evtaria.Modules.SerialConnector
 			get
 			{
 				string strPath = System.Reflection.Assembly.GetExecutingAssembly().Location;
-				int nIndex = strPath.LastIndexOf( "\\" ) + 1;
+				int nIndex = strPath.LastIndexOf( System.IO.Path.DirectorySeparatorChar ) + 1;
 				return ( strPath.Substring( 0, nIndex ) + "SerialConnector.log" );
 			}
 		}
