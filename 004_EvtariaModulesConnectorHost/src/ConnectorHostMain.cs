@@ -70,7 +70,7 @@ namespace Evtaria.Modules.ConnectorHost
 
             return new ISubServicePredefined[]
             {
-                new OutboundWebhooksContainerService(outboundWebhookModuleMain) { Name = StringTable.OutboundWebhooks }
+                new OutboundWebhooksContainerService(outboundWebhookModuleMain) { Name = StringTable.OutboundWebhooks, IsActive = true }
             };
         }
 

@@ -134,6 +134,8 @@ namespace Evtaria.Modules.ChannelHost.ChannelTypes.NodeJS
 			if (scriptMessageStatus != null)
 			{
 				var statusMsg = scriptMessageStatus.ToStatusMessage();
+				// Addressed back to the message's sender, as the host's own statuses are.
+				statusMsg.ServiceTo = userMsg.ServiceFrom;
 				Context.SendStatusMessage(statusMsg);
 			}
 		}

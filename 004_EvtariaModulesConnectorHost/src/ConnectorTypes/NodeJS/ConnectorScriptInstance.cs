@@ -241,6 +241,9 @@ namespace Evtaria.Modules.ConnectorHost.ConnectorTypes.NodeJS
             {
                 jsonParam.AddToXmlParameters(parameters, processedJsonPaths);
             }
+            // The reader takes the title and text out of the parameters; they go on as their own.
+            parameters.SetParamIfNotEmpty("Title", jsonEvent.Title);
+            parameters.SetParamIfNotEmpty("Text", jsonEvent.Text);
 
             // Only for this script name, heartbeat events are sent as data-only.
             if (ScriptName == "ConnectorS7")
