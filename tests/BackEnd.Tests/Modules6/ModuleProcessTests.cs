@@ -17,9 +17,9 @@ namespace BackEnd.Tests.Modules6
     [Collection("Modules6")]
     public class ModuleProcessTests
     {
-        const string ODBC_CONNECTION = "Driver={MariaDB Unicode};Server=127.0.0.1;Port=3306;Database=dbo;Uid=mmea;Pwd=mmea";
+        internal const string ODBC_CONNECTION = "Driver={MariaDB Unicode};Server=127.0.0.1;Port=3306;Database=dbo;Uid=mmea;Pwd=mmea";
 
-        static string RootDirectory()
+        internal static string RootDirectory()
         {
             string strDir = AppDomain.CurrentDomain.BaseDirectory;
             while (!File.Exists(Path.Combine(strDir, "BackEnd.sln")))
@@ -27,7 +27,7 @@ namespace BackEnd.Tests.Modules6
             return strDir;
         }
 
-        static object Sql(string strSql, params object[] values)
+        internal static object Sql(string strSql, params object[] values)
         {
             using (var connection = new OdbcConnection(ODBC_CONNECTION))
             {
@@ -39,7 +39,7 @@ namespace BackEnd.Tests.Modules6
             }
         }
 
-        static bool WaitUntil(Func<bool> condition, int nSeconds)
+        internal static bool WaitUntil(Func<bool> condition, int nSeconds)
         {
             DateTime dtUntil = DateTime.Now.AddSeconds(nSeconds);
             while (!condition() && DateTime.Now < dtUntil)
