@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Configuration;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
@@ -31,7 +32,7 @@ namespace Evtaria.Modules.HpSmConnector
         {
             HpConnectorSubService Service = new HpConnectorSubService();
             Service.SubServiceImplementor.Authenticate = true;
-            Service.SubServiceImplementor.ServiceUrl = "192.168.99.13";
+            Service.SubServiceImplementor.ServiceUrl = ConfigurationManager.AppSettings["ServiceUrl"];
             Service.SubServiceImplementor.ServiceUser = m_txtUsername.Text;
             Service.SubServiceImplementor.ServicePassword = m_txtPassword.Text;
 

@@ -6,6 +6,8 @@ using Evtaria.Common.Logging;
 
 namespace Evtaria.Modules.HpConnector.Connectors {
     public enum ConnectorServiceType {
+        ConnectorServiceOM8Windows = 1,
+        ConnectorServiceOM8Unix = 2,
         ConnectorServiceBsm_91 = 91,
         ConnectorServiceBsm_92 = 92,
         ConnectorServiceOMi = 8,

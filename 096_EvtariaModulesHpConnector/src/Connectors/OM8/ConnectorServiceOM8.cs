@@ -2,7 +2,6 @@
 
 using Evtaria.Common;
 using Evtaria.Modules.EA;
-using Evtaria.Modules.Exceptions;
 using Evtaria.Modules.HpConnector.Exceptions;
 using Evtaria.Modules.HpConnector.Connectors.OM8.Reference;
 using System;
@@ -248,7 +247,7 @@ namespace Evtaria.Modules.HpConnector.Connectors.OM8
                 bool bClosedByHPOM = (alert.TicketMember != null) && alert.TicketMember.Equals("HPOMConnector", StringComparison.InvariantCultureIgnoreCase);
                 // Converts the internal status so the string comparisons below, "acknowledged" and
                 // "resolved", work on the mapped value.
-                alert.TicketStatus = Common.Definitions.EnterpriseAlert.Constants.TicketStatus.FromInternalTicketStatus(alert.TicketStatus);
+                alert.TicketStatus = Evtaria.Common.Definitions.EnterpriseAlert.Constants.TicketStatus.FromInternalTicketStatus(alert.TicketStatus);
                 string sAnnotationText = alert.TicketMessage ?? string.Empty;
 
                 lock (m_lockClientActivity)
