@@ -18,16 +18,22 @@ namespace Evtaria.Modules.HpConnector.Connectors.OM8.Reference {
 
     #region WS-Management and WS-Addressing
 
-    [XmlType(Namespace = Namespaces.WsMan)]
-    public class attributableURI {
-        [XmlText(DataType = "anyURI")]
+    /// <summary>
+    /// A header holding text. Its own XML reading and writing keeps the text as the header's content
+    /// whichever serializer writes the headers.
+    /// </summary>
+    public abstract class TextHeader : IXmlSerializable {
         public string Value;
+
+        System.Xml.Schema.XmlSchema IXmlSerializable.GetSchema() => null;
+        void IXmlSerializable.ReadXml(XmlReader reader) => Value = reader.ReadElementContentAsString();
+        void IXmlSerializable.WriteXml(XmlWriter writer) => writer.WriteString(Value);
     }
 
-    [XmlType(Namespace = Namespaces.WsMan)]
-    public class attributableDuration {
-        [XmlText]
-        public string Value;
+    public class attributableURI : TextHeader {
+    }
+
+    public class attributableDuration : TextHeader {
     }
 
     [XmlType(Namespace = Namespaces.WsMan)]
@@ -44,18 +50,39 @@ namespace Evtaria.Modules.HpConnector.Connectors.OM8.Reference {
         public string Value;
     }
 
-    [XmlType(Namespace = Namespaces.WsMan)]
-    public class SelectorSetType {
-        [XmlElement("Selector")]
+    public class SelectorSetType : IXmlSerializable {
         public SelectorType[] Selector;
+
+        System.Xml.Schema.XmlSchema IXmlSerializable.GetSchema() => null;
+
+        void IXmlSerializable.ReadXml(XmlReader reader) {
+            var list = new System.Collections.Generic.List<SelectorType>();
+            bool bEmpty = reader.IsEmptyElement;
+            reader.ReadStartElement();
+            if (!bEmpty) {
+                while (reader.MoveToContent() == XmlNodeType.Element) {
+                    string strName = reader.GetAttribute("Name");
+                    list.Add(new SelectorType { Name = strName, Value = reader.ReadElementContentAsString() });
+                }
+                reader.ReadEndElement();
+            }
+            Selector = list.ToArray();
+        }
+
+        void IXmlSerializable.WriteXml(XmlWriter writer) {
+            foreach (SelectorType selector in Selector ?? new SelectorType[0]) {
+                writer.WriteStartElement("Selector", Namespaces.WsMan);
+                writer.WriteAttributeString("Name", selector.Name);
+                writer.WriteString(selector.Value);
+                writer.WriteEndElement();
+            }
+        }
     }
 
     [XmlType(Namespace = Namespaces.Addressing)]
     public class ReferenceParametersType {
         [XmlElement(Namespace = Namespaces.Eventing)]
         public string Identifier;
-        [XmlElement(Namespace = Namespaces.WsMan)]
-        public SelectorSetType SelectorSet;
     }
 
     [XmlType(Namespace = Namespaces.Addressing)]
@@ -296,7 +323,7 @@ namespace Evtaria.Modules.HpConnector.Connectors.OM8.Reference {
 
     [MessageContract(IsWrapped = false)]
     public class GetResponse {
-        [MessageBodyMember(Namespace = Namespaces.Incident, Order = 0)] public Incident Incident;
+        [MessageBodyMember(Namespace = Namespaces.Incident, Order = 0), XmlElement(Namespace = Namespaces.Incident)] public Incident Incident;
     }
 
     [MessageContract(IsWrapped = false)]
@@ -304,24 +331,24 @@ namespace Evtaria.Modules.HpConnector.Connectors.OM8.Reference {
         [MessageHeader(Namespace = Namespaces.WsMan)] public attributableURI ResourceURI;
         [MessageHeader(Namespace = Namespaces.WsMan)] public SelectorSetType SelectorSet;
         [MessageHeader(Namespace = Namespaces.WsMan)] public attributableDuration OperationTimeout;
-        [MessageBodyMember(Namespace = Namespaces.Incident, Order = 0)] public Incident Incident;
+        [MessageBodyMember(Namespace = Namespaces.Incident, Order = 0), XmlElement(Namespace = Namespaces.Incident)] public Incident Incident;
     }
 
     [MessageContract(IsWrapped = false)]
     public class PutResponse {
-        [MessageBodyMember(Namespace = Namespaces.Incident, Order = 0)] public Incident Incident;
+        [MessageBodyMember(Namespace = Namespaces.Incident, Order = 0), XmlElement(Namespace = Namespaces.Incident)] public Incident Incident;
     }
 
     [MessageContract(IsWrapped = false)]
     public class CreateRequest {
         [MessageHeader(Namespace = Namespaces.WsMan)] public attributableURI ResourceURI;
         [MessageHeader(Namespace = Namespaces.WsMan)] public attributableDuration OperationTimeout;
-        [MessageBodyMember(Namespace = Namespaces.Incident, Order = 0)] public Incident Incident;
+        [MessageBodyMember(Namespace = Namespaces.Incident, Order = 0), XmlElement(Namespace = Namespaces.Incident)] public Incident Incident;
     }
 
     [MessageContract(IsWrapped = false)]
     public class CreateResponse {
-        [MessageBodyMember(Namespace = Namespaces.Transfer, Order = 0)] public EndpointReferenceType ResourceCreated;
+        [MessageBodyMember(Namespace = Namespaces.Transfer, Order = 0), XmlElement(Namespace = Namespaces.Transfer)] public EndpointReferenceType ResourceCreated;
     }
 
     [MessageContract(IsWrapped = false)]
@@ -340,31 +367,31 @@ namespace Evtaria.Modules.HpConnector.Connectors.OM8.Reference {
         [MessageHeader(Namespace = Namespaces.WsMan)] public attributableURI ResourceURI;
         [MessageHeader(Namespace = Namespaces.WsMan)] public SelectorSetType SelectorSet;
         [MessageHeader(Namespace = Namespaces.WsMan)] public attributableDuration OperationTimeout;
-        [MessageBodyMember(Namespace = Namespaces.Enumeration, Order = 0)] public Enumerate Enumerate;
+        [MessageBodyMember(Namespace = Namespaces.Enumeration, Order = 0), XmlElement(Namespace = Namespaces.Enumeration)] public Enumerate Enumerate;
     }
 
     [MessageContract(IsWrapped = false)]
     public class EnumerateOpResponse {
-        [MessageBodyMember(Namespace = Namespaces.Enumeration, Order = 0)] public EnumerateResponse EnumerateResponse;
+        [MessageBodyMember(Namespace = Namespaces.Enumeration, Order = 0), XmlElement(Namespace = Namespaces.Enumeration)] public EnumerateResponse EnumerateResponse;
     }
 
     [MessageContract(IsWrapped = false)]
     public class PullOpRequest {
         [MessageHeader(Namespace = Namespaces.WsMan)] public attributableURI ResourceURI;
         [MessageHeader(Namespace = Namespaces.WsMan)] public attributableDuration OperationTimeout;
-        [MessageBodyMember(Namespace = Namespaces.Enumeration, Order = 0)] public Pull Pull;
+        [MessageBodyMember(Namespace = Namespaces.Enumeration, Order = 0), XmlElement(Namespace = Namespaces.Enumeration)] public Pull Pull;
     }
 
     [MessageContract(IsWrapped = false)]
     public class PullOpResponse {
-        [MessageBodyMember(Namespace = Namespaces.Enumeration, Order = 0)] public PullResponse PullResponse;
+        [MessageBodyMember(Namespace = Namespaces.Enumeration, Order = 0), XmlElement(Namespace = Namespaces.Enumeration)] public PullResponse PullResponse;
     }
 
     [MessageContract(IsWrapped = false)]
     public class ReleaseOpRequest {
         [MessageHeader(Namespace = Namespaces.WsMan)] public attributableURI ResourceURI;
         [MessageHeader(Namespace = Namespaces.WsMan)] public attributableDuration OperationTimeout;
-        [MessageBodyMember(Namespace = Namespaces.Enumeration, Order = 0)] public Release Release;
+        [MessageBodyMember(Namespace = Namespaces.Enumeration, Order = 0), XmlElement(Namespace = Namespaces.Enumeration)] public Release Release;
     }
 
     [MessageContract(IsWrapped = false)]
@@ -375,12 +402,12 @@ namespace Evtaria.Modules.HpConnector.Connectors.OM8.Reference {
     public class SubscribeOpRequest {
         [MessageHeader(Namespace = Namespaces.WsMan)] public attributableURI ResourceURI;
         [MessageHeader(Namespace = Namespaces.WsMan)] public attributableDuration OperationTimeout;
-        [MessageBodyMember(Namespace = Namespaces.Eventing, Order = 0)] public Subscribe Subscribe;
+        [MessageBodyMember(Namespace = Namespaces.Eventing, Order = 0), XmlElement(Namespace = Namespaces.Eventing)] public Subscribe Subscribe;
     }
 
     [MessageContract(IsWrapped = false)]
     public class SubscribeOpResponse {
-        [MessageBodyMember(Namespace = Namespaces.Eventing, Order = 0)] public SubscribeResponse SubscribeResponse;
+        [MessageBodyMember(Namespace = Namespaces.Eventing, Order = 0), XmlElement(Namespace = Namespaces.Eventing)] public SubscribeResponse SubscribeResponse;
     }
 
     [MessageContract(IsWrapped = false)]
@@ -388,12 +415,12 @@ namespace Evtaria.Modules.HpConnector.Connectors.OM8.Reference {
         [MessageHeader(Namespace = Namespaces.Eventing)] public string Identifier;
         [MessageHeader(Namespace = Namespaces.WsMan)] public attributableURI ResourceURI;
         [MessageHeader(Namespace = Namespaces.WsMan)] public attributableDuration OperationTimeout;
-        [MessageBodyMember(Namespace = Namespaces.Eventing, Order = 0)] public Renew Renew;
+        [MessageBodyMember(Namespace = Namespaces.Eventing, Order = 0), XmlElement(Namespace = Namespaces.Eventing)] public Renew Renew;
     }
 
     [MessageContract(IsWrapped = false)]
     public class RenewOpResponse {
-        [MessageBodyMember(Namespace = Namespaces.Eventing, Order = 0)] public RenewResponse RenewResponse;
+        [MessageBodyMember(Namespace = Namespaces.Eventing, Order = 0), XmlElement(Namespace = Namespaces.Eventing)] public RenewResponse RenewResponse;
     }
 
     [MessageContract(IsWrapped = false)]
@@ -401,7 +428,7 @@ namespace Evtaria.Modules.HpConnector.Connectors.OM8.Reference {
         [MessageHeader(Namespace = Namespaces.Eventing)] public string Identifier;
         [MessageHeader(Namespace = Namespaces.WsMan)] public attributableURI ResourceURI;
         [MessageHeader(Namespace = Namespaces.WsMan)] public attributableDuration OperationTimeout;
-        [MessageBodyMember(Namespace = Namespaces.Eventing, Order = 0)] public Unsubscribe Unsubscribe;
+        [MessageBodyMember(Namespace = Namespaces.Eventing, Order = 0), XmlElement(Namespace = Namespaces.Eventing)] public Unsubscribe Unsubscribe;
     }
 
     [MessageContract(IsWrapped = false)]
@@ -412,7 +439,7 @@ namespace Evtaria.Modules.HpConnector.Connectors.OM8.Reference {
     public class OwnManyRequest {
         [MessageHeader(Namespace = Namespaces.WsMan)] public attributableURI ResourceURI;
         [MessageHeader(Namespace = Namespaces.WsMan)] public attributableDuration OperationTimeout;
-        [MessageBodyMember(Namespace = Namespaces.Incident, Order = 0)]
+        [MessageBodyMember(Namespace = Namespaces.Incident, Order = 0), XmlArray(Namespace = Namespaces.Incident)]
         [XmlArrayItem("id", IsNullable = false)]
         public string[] IncidentIDs;
     }
@@ -425,7 +452,7 @@ namespace Evtaria.Modules.HpConnector.Connectors.OM8.Reference {
     public class DisownManyRequest {
         [MessageHeader(Namespace = Namespaces.WsMan)] public attributableURI ResourceURI;
         [MessageHeader(Namespace = Namespaces.WsMan)] public attributableDuration OperationTimeout;
-        [MessageBodyMember(Namespace = Namespaces.Incident, Order = 0)]
+        [MessageBodyMember(Namespace = Namespaces.Incident, Order = 0), XmlArray(Namespace = Namespaces.Incident)]
         [XmlArrayItem("id", IsNullable = false)]
         public string[] IncidentIDs;
     }
@@ -443,7 +470,7 @@ namespace Evtaria.Modules.HpConnector.Connectors.OM8.Reference {
 
     [MessageContract(IsWrapped = false)]
     public class GetAnnotationsResponse {
-        [MessageBodyMember(Namespace = Namespaces.Incident, Order = 0)]
+        [MessageBodyMember(Namespace = Namespaces.Incident, Order = 0), XmlArray(Namespace = Namespaces.Incident)]
         [XmlArrayItem("Annotation", IsNullable = false)]
         public Annotation[] Annotations;
     }
@@ -453,12 +480,12 @@ namespace Evtaria.Modules.HpConnector.Connectors.OM8.Reference {
         [MessageHeader(Namespace = Namespaces.WsMan)] public attributableURI ResourceURI;
         [MessageHeader(Namespace = Namespaces.WsMan)] public SelectorSetType SelectorSet;
         [MessageHeader(Namespace = Namespaces.WsMan)] public attributableDuration OperationTimeout;
-        [MessageBodyMember(Namespace = Namespaces.Incident, Order = 0)] public string AnnotationText;
+        [MessageBodyMember(Namespace = Namespaces.Incident, Order = 0), XmlElement(Namespace = Namespaces.Incident)] public string AnnotationText;
     }
 
     [MessageContract(IsWrapped = false)]
     public class AddAnnotationResponse {
-        [MessageBodyMember(Namespace = Namespaces.Incident, Order = 0)] public string AnnotationId;
+        [MessageBodyMember(Namespace = Namespaces.Incident, Order = 0), XmlElement(Namespace = Namespaces.Incident)] public string AnnotationId;
     }
 
     [MessageContract(IsWrapped = false)]
@@ -466,7 +493,7 @@ namespace Evtaria.Modules.HpConnector.Connectors.OM8.Reference {
         [MessageHeader(Namespace = Namespaces.WsMan)] public attributableURI ResourceURI;
         [MessageHeader(Namespace = Namespaces.WsMan)] public SelectorSetType SelectorSet;
         [MessageHeader(Namespace = Namespaces.WsMan)] public attributableDuration OperationTimeout;
-        [MessageBodyMember(Namespace = Namespaces.Incident, Order = 0)] public UpdateAnnotation UpdateAnnotation;
+        [MessageBodyMember(Namespace = Namespaces.Incident, Order = 0), XmlElement(Namespace = Namespaces.Incident)] public UpdateAnnotation UpdateAnnotation;
     }
 
     [MessageContract(IsWrapped = false)]
@@ -478,7 +505,7 @@ namespace Evtaria.Modules.HpConnector.Connectors.OM8.Reference {
         [MessageHeader(Namespace = Namespaces.WsMan)] public attributableURI ResourceURI;
         [MessageHeader(Namespace = Namespaces.WsMan)] public SelectorSetType SelectorSet;
         [MessageHeader(Namespace = Namespaces.WsMan)] public attributableDuration OperationTimeout;
-        [MessageBodyMember(Namespace = Namespaces.Incident, Order = 0)] public string AnnotationId;
+        [MessageBodyMember(Namespace = Namespaces.Incident, Order = 0), XmlElement(Namespace = Namespaces.Incident)] public string AnnotationId;
     }
 
     [MessageContract(IsWrapped = false)]
