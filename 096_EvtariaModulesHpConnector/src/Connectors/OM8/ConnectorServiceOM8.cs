@@ -374,7 +374,7 @@ namespace Evtaria.Modules.HpConnector.Connectors.OM8
                 }
 
                 SubService.Logger.LogDebug(this, "InitSubscription", null, StringTable.INFO_SUBSCRIPTION_CREATED, SubService.Name);
-                SubService.MainModule.SendInfoMessage(SubService, "information", string.Format(StringTable.INFO_SUBSCRIPTION_CREATED), 0);
+                SubService.MainModule.SendInfoMessage(SubService, "information", string.Format(StringTable.INFO_SUBSCRIPTION_CREATED, SubService.Name), 0);
                 return true;
             }
             catch (UriFormatException ex)
@@ -470,7 +470,7 @@ namespace Evtaria.Modules.HpConnector.Connectors.OM8
                 Filter = null;
 
                 SubService.Logger.LogDebug(this, "ClearSubscription", null, StringTable.INFO_SUBSCRIPTION_RELEASED, SubService.Name);
-                SubService.MainModule.SendInfoMessage(SubService, "information", string.Format(StringTable.INFO_SUBSCRIPTION_RELEASED), 0);
+                SubService.MainModule.SendInfoMessage(SubService, "information", string.Format(StringTable.INFO_SUBSCRIPTION_RELEASED, SubService.Name), 0);
             }
             catch (EndpointNotFoundException ex)
             {
