@@ -2,7 +2,6 @@
 
 using Evtaria.Common;
 using Evtaria.Modules.EA;
-using Evtaria.Modules.Exceptions;
 using Evtaria.Modules.HpConnector.Exceptions;
 using Evtaria.Modules.HpConnector.Connectors.OM8.Reference;
 using System;
@@ -248,7 +247,7 @@ namespace Evtaria.Modules.HpConnector.Connectors.OM8
                 bool bClosedByHPOM = (alert.TicketMember != null) && alert.TicketMember.Equals("HPOMConnector", StringComparison.InvariantCultureIgnoreCase);
                 // Converts the internal status so the string comparisons below, "acknowledged" and
                 // "resolved", work on the mapped value.
-                alert.TicketStatus = Common.Definitions.EnterpriseAlert.Constants.TicketStatus.FromInternalTicketStatus(alert.TicketStatus);
+                alert.TicketStatus = Evtaria.Common.Definitions.EnterpriseAlert.Constants.TicketStatus.FromInternalTicketStatus(alert.TicketStatus);
                 string sAnnotationText = alert.TicketMessage ?? string.Empty;
 
                 lock (m_lockClientActivity)
@@ -375,7 +374,7 @@ namespace Evtaria.Modules.HpConnector.Connectors.OM8
                 }
 
                 SubService.Logger.LogDebug(this, "InitSubscription", null, StringTable.INFO_SUBSCRIPTION_CREATED, SubService.Name);
-                SubService.MainModule.SendInfoMessage(SubService, "information", string.Format(StringTable.INFO_SUBSCRIPTION_CREATED), 0);
+                SubService.MainModule.SendInfoMessage(SubService, "information", string.Format(StringTable.INFO_SUBSCRIPTION_CREATED, SubService.Name), 0);
                 return true;
             }
             catch (UriFormatException ex)
@@ -471,7 +470,7 @@ namespace Evtaria.Modules.HpConnector.Connectors.OM8
                 Filter = null;
 
                 SubService.Logger.LogDebug(this, "ClearSubscription", null, StringTable.INFO_SUBSCRIPTION_RELEASED, SubService.Name);
-                SubService.MainModule.SendInfoMessage(SubService, "information", string.Format(StringTable.INFO_SUBSCRIPTION_RELEASED), 0);
+                SubService.MainModule.SendInfoMessage(SubService, "information", string.Format(StringTable.INFO_SUBSCRIPTION_RELEASED, SubService.Name), 0);
             }
             catch (EndpointNotFoundException ex)
             {
