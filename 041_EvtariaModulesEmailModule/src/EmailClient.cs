@@ -39,7 +39,10 @@ namespace Evtaria.Modules.EmailModule
 		}
 
 		protected abstract void InitializeClient();
-		protected abstract void UninitializeClient();
+		protected virtual void UninitializeClient()
+		{
+		}
+
 		protected abstract void TestClientConnection();
 		protected abstract SendStatus HandleSendMessage(CXMLMessage xmlMessage);
 
@@ -80,7 +83,7 @@ namespace Evtaria.Modules.EmailModule
 			SetStatus(ServiceStatuses.OK);
 		}
 
-		public void Uninit()
+		public virtual void Uninit()
 		{
 			UninitializeClient();
 		}

@@ -14,7 +14,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Xml;
 using Evtaria.Common;
-using Evtaria.Common.Callbacks;
 using Evtaria.Common.Conversion;
 using Evtaria.Common.Definitions.EnterpriseAlert;
 using Evtaria.Common.ExceptionHandling;
@@ -29,7 +28,7 @@ using Evtaria.Modules.Communication;
 using Evtaria.Modules.EmailModule.Clients.Exchange;
 using Evtaria.Modules.EmailModule.Common;
 using Evtaria.Xml;
-using Evtaria.Xml.XMLMessagePriorities;
+using static Evtaria.Xml.XMLMessagePriorities;
 using Microsoft.Exchange.WebServices.Autodiscover;
 using Microsoft.Exchange.WebServices.Data;
 using Microsoft.Identity.Client;
@@ -222,12 +221,12 @@ namespace Evtaria.Modules.EmailModule
                 switch (EwsReadMethod)
                 {
                     case ExchangeReadMethods.Off:
-                        return MessageProcessingType.SendOnly;
+                        return MessageProcessingType.Sending;
                     case ExchangeReadMethods.Poll:
                     case ExchangeReadMethods.Push:
-                        return MessageProcessingType.SendAndReceive;
+                        return MessageProcessingType.Sending | MessageProcessingType.Receiving;
                 }
-                return MessageProcessingType.SendAndReceive;
+                return MessageProcessingType.Sending | MessageProcessingType.Receiving;
             }
         }
 
@@ -385,7 +384,7 @@ namespace Evtaria.Modules.EmailModule
         protected override void InitializeClient()
         {
             Logger.LogDebug(this, "InitializeClient", ClientContext.Name, "Set DB Connection.");
-            BaseDataManager.SetDatabaseConnection(ClientContext.DBConnectionString);
+            BaseDataManager.SetDatabaseConnection(ClientContext.DBConnectionString, true);
 
             try
             {
@@ -619,7 +618,7 @@ namespace Evtaria.Modules.EmailModule
 
                     ExchangeEmailReader.EmailShouldReadDelegate shouldRead = (strID, dtReceived) =>
                     {
-                        bool bRead = ClientMailBox.MailBoxMailExists(strID, dtReceived);
+                        bool bRead = ClientMailBox.MailBoxMailExists(strID);
                         Logger.LogDebug(this, "InitializeClient", ClientContext.Name, "Check if mail exists: {0}; Result: {1}", strID, bRead);
                         if (!bRead && !bReadMails)
                         {
@@ -849,7 +848,7 @@ namespace Evtaria.Modules.EmailModule
         private void LogDebugEmailRead(XMLExtendedMessage message)
         {
             // All these fields are logged only at debug level; the checks run on every mail read.
-            if (Logger.LoggingLevel == CTraceLogger.ELoggingLevel.LOG_DEBUG && message != null)
+            if (Logger.LoggingLevel == CTraceLogger.ELoggingLevel.DEBUG && message != null)
             {
                 EmailMessage emailMessage = message.Tag as EmailMessage;
                 Logger.LogDebugFormat("Email read: {0}", (emailMessage == null || emailMessage.Id == null) ? "(null)" : emailMessage.Id.UniqueId);
@@ -869,6 +868,11 @@ namespace Evtaria.Modules.EmailModule
                     }
                 }
             }
+        }
+
+        private void LogDebugEmailAttribute(string strName, object objValue)
+        {
+            Logger.LogDebugFormat("  {0}: {1}", strName, objValue ?? "(null)");
         }
 
         private void HandleNewInboundEmail(EmailReadArgs args)
@@ -917,7 +921,7 @@ namespace Evtaria.Modules.EmailModule
                 {
                     // A returned ID of 0 means the mail is already known, which filters out repeat
                     // notifications for the same mail.
-                    int iMsgID = MailManager.TrackMessage(ClientMailBox.ID, message.Id.UniqueId, message.DateTimeReceived);
+                    int iMsgID = MailManager.TrackMessage(ClientMailBox.ID, message.Id.UniqueId, message.DateTimeReceived, 0);
                     if (iMsgID != 0)
                     {
                         HandleNewInboundEmail(args);
@@ -954,7 +958,7 @@ namespace Evtaria.Modules.EmailModule
             var message = args.Message;
             string text = args.Text;
             string html = args.Html;
-            string strServiceFrom = ClientContext.GetServiceFrom(ClientContext);
+            string strServiceFrom = ClientContext.ServiceFrom;
             string strFrom = null;
             if (message.From != null)
             {
@@ -993,8 +997,8 @@ namespace Evtaria.Modules.EmailModule
                 {
                     Name = "Body.html",
                     ContentID = "Body.html",
-                    Flags = XmlAttachment.XmlAttachmentFlags.Embedded,
-                    Format = XmlAttachment.XmlAttachmentFormats.None,
+                    Flags = XmlAttachment.XmlAttachmentFlags.IsMessageBody,
+                    Format = XmlAttachment.XmlAttachmentFormats.Path,
                     MimeType = "text/html",
                     Value = strFileValue
                 };
@@ -1053,8 +1057,8 @@ namespace Evtaria.Modules.EmailModule
                         {
                             Name = strFileName,
                             ContentID = attachment.ContentId,
-                            Flags = XmlAttachment.XmlAttachmentFlags.e_atft_none,
-                            Format = XmlAttachment.XmlAttachmentFormats.None,
+                            Flags = XmlAttachment.XmlAttachmentFlags.None,
+                            Format = XmlAttachment.XmlAttachmentFormats.Path,
                             MimeType = attachment.ContentType,
                             Value = strAttachValue
                         };
@@ -1076,8 +1080,8 @@ namespace Evtaria.Modules.EmailModule
                         {
                             Name = attachment.Name,
                             ContentID = attachment.ContentId,
-                            Flags = XmlAttachment.XmlAttachmentFlags.e_atft_none,
-                            Format = XmlAttachment.XmlAttachmentFormats.None,
+                            Flags = XmlAttachment.XmlAttachmentFlags.None,
+                            Format = XmlAttachment.XmlAttachmentFormats.Path,
                             MimeType = attachment.ContentType,
                             Value = strAttachValue
                         };
@@ -1260,7 +1264,7 @@ namespace Evtaria.Modules.EmailModule
             {
                 string strInvalidAttachmentError = string.Empty;
 
-                XMLExtendedMessage xmlEMessage = new XMLExtendedMessage(xmlMessage, "", 0);
+                XMLExtendedMessage xmlEMessage = new XMLExtendedMessage(xmlMessage, "", 0, null);
 
                 if (xmlEMessage.Index != null)
                 {
@@ -1339,7 +1343,7 @@ namespace Evtaria.Modules.EmailModule
                 msg.Importance = Importance.Normal;
                 // Only the highest priority gives High importance; every other priority is sent as
                 // Normal.
-                if (messagePriority == MessagePriority.e_prio_highest)
+                if (messagePriority == MessagePriority.High)
                 {
                     msg.Importance = Importance.High;
                 }

@@ -73,4 +73,15 @@ namespace Evtaria.Modules.EmailModule
 		DisableCache = 2,
 		DisableRecursion = 4
 	}
+
+	/// <summary>
+	/// What the Exchange client does with a mail once it has handed it on.
+	/// </summary>
+	public enum AfterMailReceivedActions
+	{
+		None,
+		MarkAsRead,
+		Delete,
+		MoveToDeletedItems
+	}
 }

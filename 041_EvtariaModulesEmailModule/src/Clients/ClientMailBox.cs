@@ -26,6 +26,14 @@ namespace Evtaria.Modules.EmailModule
 		}
 
 		/// <summary>
+		/// The database ID of the last mail read, if any.
+		/// </summary>
+		public int? LastRead
+		{
+			get { return m_mailBox.LastReadID; }
+		}
+
+		/// <summary>
 		/// Finds the mailbox in the database, or records it there.
 		/// </summary>
 		public void OpenMailbox(string strAccount, MailProtocols protocol, string strFolder)
@@ -59,9 +67,21 @@ namespace Evtaria.Modules.EmailModule
 		}
 
 		/// <summary>
+		/// A mail that MailManager.TrackMessage recorded as nID; with bUpdateMailBox the mailbox
+		/// takes it as the newest.
+		/// </summary>
+		public void MailBoxMailInserted(int nID, DateTime dtReceived, string strMailID, int nOptions, bool bUpdateMailBox)
+		{
+			if (bUpdateMailBox)
+			{
+				UpdateMailBox(dtReceived, nID);
+			}
+		}
+
+		/// <summary>
 		/// Stores the date of the newest mail read (and its ID, where given).
 		/// </summary>
-		public void UpdateMailBox(DateTime dtLastReceived, int? nLastReadID = null)
+		public void UpdateMailBox(DateTime? dtLastReceived, int? nLastReadID = null)
 		{
 			m_mailBox.LastReadReceived = dtLastReceived;
 			if (nLastReadID.HasValue)

@@ -132,6 +132,26 @@ namespace Evtaria.Modules.EmailModule.Clients.Exchange
 
 		#region ** setup and disconnect **
 
+		#region method StartPolling(ews.FolderId folderId, int iPollingInterval)
+
+		/// <summary>
+		/// Subscribes to the folder's item events and fetches them every iPollingInterval ms on a
+		/// thread of its own; the subscription outlives a few missed intervals.
+		/// </summary>
+		public void StartPolling(ews.FolderId folderId, int iPollingInterval)
+		{
+			MonitoringFolder = folderId;
+			PollingInterval = iPollingInterval;
+			ews.ExchangeService service = EmailClientExchange.GetExchangeService();
+			Logger.LogDebug("Subscribing to pull notifications...");
+			Subscription = service.SubscribeToPullNotifications(new ews.FolderId[] { folderId }, Math.Min(1440, iPollingInterval / 60000 + 10), null,
+				ews.EventType.NewMail, ews.EventType.Created, ews.EventType.Deleted, ews.EventType.Moved, ews.EventType.Copied, ews.EventType.Modified);
+			m_pollingThread = new Thread(GetPullEvents) { IsBackground = true, Name = "Exchange polling" };
+			m_pollingThread.Start();
+		}
+
+		#endregion
+
 		#region method GetPullEvents()
 
 		private void GetPullEvents()

@@ -59,6 +59,11 @@ namespace Evtaria.Modules.EmailModule.Clients.Exchange
         {
             string domainName = IPGlobalProperties.GetIPGlobalProperties().DomainName;
             string hostName = Dns.GetHostName();
+            // Mono on Linux reports a machine in no domain as "(none)" where Windows gives "".
+            if (domainName == "(none)")
+            {
+                domainName = "";
+            }
 
             // Skips the append when the host name already holds the domain, so "srv.corp" with
             // domain "corp" stays "srv.corp".
@@ -94,6 +99,18 @@ namespace Evtaria.Modules.EmailModule.Clients.Exchange
         {
             m_serviceHost = new ServiceHost(this, this.ListeningUri);
             m_serviceHost.Open();
+        }
+
+        /// <summary>
+        /// Subscribes the folder's item events to be pushed to this listener's public address,
+        /// with a status event every iPushFrequency minutes that nothing happens.
+        /// </summary>
+        public void StartListening(ExchangeService service, FolderId folderId, long iPushFrequency)
+        {
+            MonitoringFolder = folderId;
+            Logger.LogDebugFormat("Subscribing to push notifications to {0}...", ListeningUriPublic);
+            Subscription = service.SubscribeToPushNotifications(new FolderId[] { folderId }, ListeningUriPublic, (int)iPushFrequency, null,
+                EventType.NewMail, EventType.Created, EventType.Deleted, EventType.Moved, EventType.Copied, EventType.Modified);
         }
 
         private string GetItemId(object objItem)
@@ -132,7 +149,7 @@ private void OnServerResponse(ServerResponseArgs.ResponseTypes responseType)
             {
                 if (Logger != null)
                 {
-                    Logger.LogErrorFormat("Error in ServerResponseReceived event: {0}.", exc.GetExceptionAsText());
+                    Logger.LogErrorFormat("Error in ServerResponseReceived event: {0}.", ExceptionHelper.GetExceptionAsText(exc));
                 }
             }
 }
@@ -325,7 +342,7 @@ public Push.SendNotificationResponse SendNotification(Push.SendNotificationReque
             }
             catch (Exception exc)
             {
-                Logger.LogErrorFormat("Error receiving push subscription: {0}", exc.GetExceptionAsText());
+                Logger.LogErrorFormat("Error receiving push subscription: {0}", ExceptionHelper.GetExceptionAsText(exc));
                 this.OnServerResponse(ServerResponseArgs.ResponseTypes.SubscriptionFailure);
                 Push.SendNotificationResponse retVal = new Push.SendNotificationResponse();
                 retVal.SendNotificationResult = new Push.SendNotificationResultType();

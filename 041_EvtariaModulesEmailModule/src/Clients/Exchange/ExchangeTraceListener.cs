@@ -1,5 +1,4 @@
 using Evtaria.Common.Logging;
-using Evtaria.Common.Utils;
 using Microsoft.Exchange.WebServices.Data;
 using System;
 using System.IO;
