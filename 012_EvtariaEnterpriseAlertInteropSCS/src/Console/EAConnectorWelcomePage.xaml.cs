@@ -37,7 +37,7 @@ namespace Evtaria.EnterpriseAlert.Interop.SCSM.Console
             this.DataContext = wizardData;
             this.csvConnectorWizardData = this.DataContext as EAConnectorWizardData;
 
-            this.Title = Resources.WIZARD_WELCOME_TITLE;
+            this.Title = SCSM.Resources.WIZARD_WELCOME_TITLE;
 
             // The wizard has a single page: Next stays disabled and Finish, labelled Create, ends
             // the wizard.

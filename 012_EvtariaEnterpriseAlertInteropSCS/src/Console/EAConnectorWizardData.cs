@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows;
 using Microsoft.Win32;
 using Microsoft.EnterpriseManagement.UI.WpfWizardFramework;
-using Evtaria.EnterpriseAlert.Interop.SCSM.Console.Resources;
 
 namespace Evtaria.EnterpriseAlert.Interop.SCSM.Console
 {
@@ -188,10 +187,10 @@ namespace Evtaria.EnterpriseAlert.Interop.SCSM.Console
                     // Initialize all the MPs this MP connects to. This is required for the framework-automation functions to work good.
                     List<ManagementPackMeta> mpAll = new List<ManagementPackMeta>();
                     // Add all needed sealed MPs.
-                    mpAll.Add(new ManagementPackMeta("Evtaria.EnterpriseAlert.Library", "1.0.0.0", ManagementPackMeta.MPTypes.MP_sealed, Resources.Resources.EVTARIA_MPs_KEYTOKEN));
+                    mpAll.Add(new ManagementPackMeta("Evtaria.EnterpriseAlert.Library", "1.0.0.0", ManagementPackMeta.MPTypes.MP_sealed, Resources.EVTARIA_MPs_KEYTOKEN));
                     // Both sealed packs are signed with the same public key token from the
                     // resources.
-                    mpAll.Add(new ManagementPackMeta("Evtaria.EnterpriseAlert.Templates", "1.0.0.0", ManagementPackMeta.MPTypes.MP_sealed, Resources.Resources.EVTARIA_MPs_KEYTOKEN));
+                    mpAll.Add(new ManagementPackMeta("Evtaria.EnterpriseAlert.Templates", "1.0.0.0", ManagementPackMeta.MPTypes.MP_sealed, Resources.EVTARIA_MPs_KEYTOKEN));
                     // Add all needed unsealed MPs (MPB)
                     mpAll.Add(new ManagementPackMeta("Evtaria.EnterpriseAlert.Resources", "1.0.0.0", ManagementPackMeta.MPTypes.MPB_unsealed));
 

@@ -3,18 +3,14 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Microsoft.EnterpriseManagement.ConsoleFramework;
-using Microsoft.EnterpriseManagement.Subscriptions;
 using System.Windows;
-using Microsoft.EnterpriseManagement.UI.FormsInfrastructure;
 
 using Evtaria.EnterpriseAlert.Interop.SCSM75.Framework.Server;
 using Evtaria.EnterpriseAlert.Interop.SCSM75.Framework;
-using Microsoft.EnterpriseManagement.UI.DataModel;
 using System.Windows.Forms;
 using Microsoft.Win32;
 
 using System.Security.Cryptography;
-using Microsoft.EnterpriseManagement.Administration;
 using Microsoft.EnterpriseManagement;
 using Microsoft.EnterpriseManagement.Configuration;
 using Evtaria.EnterpriseAlert.Interop.ITSM;

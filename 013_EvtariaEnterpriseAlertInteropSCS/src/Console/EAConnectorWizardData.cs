@@ -145,7 +145,7 @@ namespace Evtaria.EnterpriseAlert.Interop.SCSM75.Console
                 catch (Exception exceptionObj)
                 {
                     // Set our results to Failure.
-                    this.WizardResult = WizardResult.Failure;
+                    this.WizardResult = WizardResult.Fail;
 
                     // Set the error message.
                     this.ErrorMessage = exceptionObj.ToString();

@@ -2,10 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Microsoft.EnterpriseManagement.ConsoleFramework;
-using Microsoft.EnterpriseManagement.Subscriptions;
 using System.Windows;
-using Microsoft.EnterpriseManagement.UI.FormsInfrastructure;
-using Microsoft.EnterpriseManagement.UI.DataModel;
 
 using Evtaria.EnterpriseAlert.Interop.SCSM75.Framework.Server;
 using Evtaria.EnterpriseAlert.Interop.SCSM75.Framework;
