@@ -119,6 +119,8 @@ namespace BackEnd.Tests.EmailExchange
                 service.StopService(true);
                 MailManager.DeleteMessages(mailBox);
                 MailManager.DeleteMailbox(mailBox);
+                Directory.Delete(Path.GetDirectoryName(Inbox(strAddress)), true);
+                Directory.Delete(Path.GetDirectoryName(Inbox(strBob + "@example.org")), true);
             }
         }
 
@@ -150,6 +152,7 @@ namespace BackEnd.Tests.EmailExchange
                 service.StopService(true);
                 MailManager.DeleteMessages(mailBox);
                 MailManager.DeleteMailbox(mailBox);
+                Directory.Delete(Path.GetDirectoryName(Inbox(strAddress)), true);
             }
         }
     }
