@@ -53,7 +53,16 @@ namespace Microsoft.EnterpriseManagement.UI.WpfWizardFramework
     /// </summary>
     public class WizardStory : LinkedList<WizardStep>
     {
-        public ImageSource StoryImage { get; set; }
+        // Kept as an object, so that the type loads where WPF doesn't (Mono has none) for code
+        // that looks through an assembly's types.
+        private object m_storyImage;
+
+        public ImageSource StoryImage
+        {
+            get { return (ImageSource)m_storyImage; }
+            set { m_storyImage = value; }
+        }
+
         public string WizardWindowTitle { get; set; }
         public WizardData WizardData { get; set; }
     }
