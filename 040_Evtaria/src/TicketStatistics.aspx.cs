@@ -46,7 +46,7 @@ public class TicketStatistics : StatisticPage, IPostBackEventHandler
 					new Evtaria.Web.UI.Roles.PermissionRequirement
 						{
 							Type = Evtaria.Models.AccessControl.PermissionTypes.ViewAlertReports,
-							Scope = Evtaria.Models.AccessControl.ScopeTypes.Yes,
+							Scope = Evtaria.Web.UI.Roles.RoleManager.ANY_POSITIVE_SCOPE,
 						},
 				};
 		}

@@ -76,7 +76,7 @@ public partial class SubscriptionFeedsPage : OverviewPage, IPostBackEventHandler
         base.Page_Load(sender, e);
 
         var buttons = new List<ActionBarButtons> { ActionBarButtons.Refresh };
-        if (ValidatePermission(PermissionTypes.EditFeed, ScopeTypes.Team))
+        if (ValidatePermission(PermissionTypes.EditFeed, RoleManager.ANY_POSITIVE_SCOPE))
         {
             buttons.Add(ActionBarButtons.New);
         }

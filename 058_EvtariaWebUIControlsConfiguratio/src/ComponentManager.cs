@@ -197,8 +197,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
 
         public bool SendMessage(CXMLMessage xmlMessage)
         {
-            CXMLMessage xmlResponse;
-            if (m_server.SendAndReceiveMessage(xmlMessage, out xmlResponse))
+            if (m_server.SendMessage(xmlMessage))
                 return true;
             LastError = m_server.LastError;
             return false;

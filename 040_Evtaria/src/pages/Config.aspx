@@ -1,10 +1,6 @@
 <%@ Page Language="C#" MasterPageFile="~/pages/MasterLayout.Master" Inherits="pages_Config" %>
 <asp:Content ContentPlaceHolderID="ContentPlaceHolder_Content" runat="server">
-    <div id="configActions"></div>
-    <div id="configStatus"></div>
-    <table id="configItems" class="ConfigOverview"></table>
     <div id="configNoItems" style="display: none"><%= HttpUtility.HtmlEncode(NoItemsText) %></div>
-    <script type="text/javascript" src="../scripts/configpages.js"></script>
     <script type="text/javascript">
         m_configOverview.init(<%= JsConfigData %>, <%= JSConfigActions %>);
     </script>

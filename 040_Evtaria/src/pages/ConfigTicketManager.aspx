@@ -10,13 +10,13 @@
                 <asp:View ID="View1" runat="server"><ea:HeaderControl ID="HeaderControl2" runat="server" /></asp:View>
             </asp:MultiView>
             <div id="m_divContent" runat="server">
+                <ea:TabHeader ID="m_tabHeader" runat="server" MultiViewID="m_multiView, m_multiViewHeader"
+                    OnNavigatedEvent="m_tabHeader_NavigatedEvent" OnNavigateToEvent="m_tabHeader_NavigateToEvent">
+                    <ea:TabHeaderItem ID="m_tabGeneral" runat="server" Text="<%$ Resources:StringTable, TAB_HEADER_GENERAL %>" />
+                    <ea:TabHeaderItem ID="TabHeaderItem1" runat="server" Text="<%$ Resources:StringTable, ALERT_POLICY_OPTIONS_BROADCAST_GLOBAL %>" />
+                    <ea:TabHeaderItem ID="TabHeaderItem2" runat="server" Text="<%$ Resources:StringTable, TICKET_STATUS_NOTIFY_DESC %>" />
+                </ea:TabHeader>
                 <div id="m_tabView" runat="server">
-                    <ea:TabHeader ID="m_tabHeader" runat="server" MultiViewID="m_multiView, m_multiViewHeader"
-                        OnNavigatedEvent="m_tabHeader_NavigatedEvent" OnNavigateToEvent="m_tabHeader_NavigateToEvent">
-                        <ea:TabHeaderItem ID="m_tabGeneral" runat="server" Text="<%$ Resources:StringTable, TAB_HEADER_GENERAL %>" />
-                        <ea:TabHeaderItem ID="TabHeaderItem1" runat="server" Text="<%$ Resources:StringTable, ALERT_POLICY_OPTIONS_BROADCAST_GLOBAL %>" />
-                        <ea:TabHeaderItem ID="TabHeaderItem2" runat="server" Text="<%$ Resources:StringTable, TICKET_STATUS_NOTIFY_DESC %>" />
-                    </ea:TabHeader>
                     <asp:MultiView ID="m_multiView" runat="server" ActiveViewIndex="0">
                         <asp:View ID="m_viewAlert" runat="server">
                             <ea:TableTitleControl ID="TableTitleControl1" runat="server" ShowPagingInformation="false" Text="<%$ Resources:StringTable, TAB_HEADER_GENERAL %>" />

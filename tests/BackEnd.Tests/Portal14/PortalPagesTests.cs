@@ -72,6 +72,7 @@ namespace BackEnd.Tests.Portal14
                     "[ProfileRoles] WHERE [RoleID] = {0}", "[RolePermissions] WHERE [RoleID] = {0}", "[Roles] WHERE [ID] = {0}" })
                     dc.ExecuteCommand("DELETE FROM " + strTable, m_nId);
                 dc.ExecuteCommand("DELETE FROM [AlertReportSubscribers] WHERE [ProfileID] = {0}", m_nProfileId);
+                dc.ExecuteCommand("DELETE FROM [MMOUTBOUND] WHERE [USERNAME] = {0}", m_site.UserName);
             }
         }
 
@@ -88,7 +89,8 @@ namespace BackEnd.Tests.Portal14
         }
 
         /// <summary>
-        /// Posts the last page's form back: its hidden fields, the event and the given fields.
+        /// Posts the last page's form back: its hidden fields, the event and the given fields
+        /// ("name" is posted as a ticked check box, "name=value" with its value).
         /// </summary>
         private string PostBack(string strPage, string strTarget, string strArgument, params string[] astrFields)
         {
@@ -97,7 +99,7 @@ namespace BackEnd.Tests.Portal14
             fields["__EVENTTARGET"] = strTarget;
             fields["__EVENTARGUMENT"] = strArgument;
             foreach (string strField in astrFields)
-                fields[strField] = "on";
+                fields[strField.Split('=')[0]] = strField.Contains("=") ? strField.Substring(strField.IndexOf('=') + 1) : "on";
             return Send(strPage, string.Join("&", fields.Select(f => WebUtility.UrlEncode(f.Key) + "=" + WebUtility.UrlEncode(f.Value))), true);
         }
 
@@ -168,6 +170,9 @@ namespace BackEnd.Tests.Portal14
             using (MMEADataContext dc = BaseDataManager.GetDataContext())
                 Assert.Equal(1, dc.ExecuteQuery<int>("SELECT COUNT(*) FROM [AlertReportSubscribers] WHERE [ProfileID] = {0}", m_nProfileId).Single());
 
+            // The subscriber search is open to any grant; a Self grant finds only the user.
+            Assert.Contains("\"Name\":\"Portal Test\"", Send("PostShiftReport.aspx/GetAvailableSubscribers", "{\"strSearch\":\"" + m_site.UserName + "\"}"));
+
             Assert.Contains("\"Status\":\"ERROR\"", Send("PostShiftReport.aspx/UpdateSettings", "{\"settings\":{\"Report\":{\"Interval\":\"24\",\"Start\":\"%20\",\"Subscribers\":[]}}}"));
         }
 
@@ -190,6 +195,33 @@ namespace BackEnd.Tests.Portal14
                 Assert.Equal(2, dc.ExecuteQuery<int>("SELECT [PROFSTATUS] FROM [MMPROFILES] WHERE [ID] = {0}", m_nProfileId).Single() & 2);
         }
 
+        /// <summary>
+        /// The week's count of one series, read from the statistic page's chart.
+        /// </summary>
+        private int WeekCount(string strPage, string strSeriesField, string strTitle)
+        {
+            PostBack(strPage, "", "", "PERIOD_PRESET_ThisWeek=PERIOD_PRESET_ThisWeek", "ctl00$ContentPlaceHolder_Content$" + strSeriesField);
+            return int.Parse(Regex.Match(m_strLastPage, "title=\"(\\d+) " + strTitle).Groups[1].Value);
+        }
+
+        [Fact]
+        public void StatisticPagesCountTheWeeksMessagesAndClosedAlerts()
+        {
+            Send("MessageStatistics.aspx", null);
+            int nDelivered = WeekCount("MessageStatistics.aspx", "MessageState_delivered", "outbound messages with state Delivered");
+            using (MMEADataContext dc = BaseDataManager.GetDataContext())
+                dc.ExecuteCommand("INSERT INTO [MMOUTBOUND] ([MSGTIMESTAMP], [LASTTIMESTAMP], [LASTSTATUS], [USERNAME]) VALUES (UTC_TIMESTAMP(3), UTC_TIMESTAMP(3), 'delivered', {0})", m_site.UserName);
+            Assert.Equal(nDelivered + 1, WeekCount("MessageStatistics.aspx", "MessageState_delivered", "outbound messages with state Delivered"));
+
+            Send("TicketStatistics.aspx", null);
+            PostBack("TicketStatistics.aspx", "", "", "BUSINESS_CASE_TicketsPerFinalState=BUSINESS_CASE_TicketsPerFinalState");
+            int nClosed = WeekCount("TicketStatistics.aspx", "FinalState_closed", "alerts with final state Closed");
+            WriteAlert("closed" + m_nId);
+            using (MMEADataContext dc = BaseDataManager.GetDataContext())
+                dc.ExecuteCommand("UPDATE [MMTICKETS] SET [STATUS] = 'closed', [CLOSINGTIME] = UTC_TIMESTAMP(3) WHERE [ID] = {0}", m_nId);
+            Assert.Equal(nClosed + 1, WeekCount("TicketStatistics.aspx", "FinalState_closed", "alerts with final state Closed"));
+        }
+
         [Fact]
         public void SubscriptionFeedsListsTheFeedsAndDeletesTheTickedOne()
         {
@@ -198,6 +230,7 @@ namespace BackEnd.Tests.Portal14
                 dc.ExecuteCommand("INSERT INTO [SubscriptionTags] ([ID], [Name], [Description], [IsADSynchronized], [IsPublic], [FeedOptions], [LastNotified], [IsEnabled]) VALUES ({0}, {1}, 'a feed', 0, 1, 0, UTC_TIMESTAMP(3), 1)", m_nId, strFeed);
 
             string strPage = Send("SubscriptionFeeds.aspx", null);
+            Assert.Contains("updateActionBar(['Refresh', 'New'", strPage);
             Match row = Regex.Match(strPage, "name=\"([^\"]*chkRowSelector)\"(?:(?!</tr>).)*" + strFeed, RegexOptions.Singleline);
             Assert.True(row.Success);
 

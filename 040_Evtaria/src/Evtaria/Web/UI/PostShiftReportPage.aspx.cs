@@ -21,23 +21,23 @@ namespace Evtaria.Web.UI
         [System.Web.Script.Services.ScriptMethod(UseHttpGet = false)]
         public static PageMethodResult GetSettings()
         {
-            // Administrators with All scope and subscribers with Own or Place scope may both read
+            // Administrators with All scope and subscribers with any grant may both read
             // the settings; the flags in the result tell the client which actions to offer.
-            return PerformWebMethodAction(() => OnGetSettings(), RequirementOperation.Or, new PermissionRequirement(PermissionTypes.AdministratePostShiftReport, ScopeTypes.Yes), new PermissionRequirement(PermissionTypes.SubscribePostSiftReport, ScopeTypes.Self | ScopeTypes.Site));
+            return PerformWebMethodAction(() => OnGetSettings(), RequirementOperation.Or, new PermissionRequirement(PermissionTypes.AdministratePostShiftReport, ScopeTypes.Yes), new PermissionRequirement(PermissionTypes.SubscribePostSiftReport, RoleManager.ANY_POSITIVE_SCOPE));
         }
 
         [WebMethod(EnableSession = true)]
         [System.Web.Script.Services.ScriptMethod(UseHttpGet = false)]
         public static PageMethodResult SubscribeMeToReport()
         {
-            return PerformWebMethodAction(() => OnSubscribeMeToReport(), PermissionTypes.SubscribePostSiftReport, ScopeTypes.Self | ScopeTypes.Site);
+            return PerformWebMethodAction(() => OnSubscribeMeToReport(), PermissionTypes.SubscribePostSiftReport, RoleManager.ANY_POSITIVE_SCOPE);
         }
 
         [WebMethod(EnableSession = true)]
         [System.Web.Script.Services.ScriptMethod(UseHttpGet = false)]
         public static PageMethodResult UnsubscribeMeFromReport()
         {
-            return PerformWebMethodAction(() => OnUnsubscribeMeFromReport(), PermissionTypes.SubscribePostSiftReport, ScopeTypes.Self | ScopeTypes.Site);
+            return PerformWebMethodAction(() => OnUnsubscribeMeFromReport(), PermissionTypes.SubscribePostSiftReport, RoleManager.ANY_POSITIVE_SCOPE);
         }
 
         [WebMethod(EnableSession = true)]
@@ -50,15 +50,15 @@ namespace Evtaria.Web.UI
             settings.Report.Start = HttpUtility.UrlDecode(settings.Report.Start);
             // Either right is enough to call this method; OnUpdateSettings then checks each right
             // again and applies only the parts the caller holds.
-            return PerformWebMethodAction(() => OnUpdateSettings(settings), RequirementOperation.Or, new PermissionRequirement(PermissionTypes.AdministratePostShiftReport, ScopeTypes.Yes), new PermissionRequirement(PermissionTypes.SubscribePostSiftReport, ScopeTypes.Site));
+            return PerformWebMethodAction(() => OnUpdateSettings(settings), RequirementOperation.Or, new PermissionRequirement(PermissionTypes.AdministratePostShiftReport, ScopeTypes.Yes), new PermissionRequirement(PermissionTypes.SubscribePostSiftReport, RoleManager.ANY_POSITIVE_SCOPE));
         }
 
         [WebMethod(EnableSession = true)]
         [System.Web.Script.Services.ScriptMethod(UseHttpGet = false)]
         public static PageMethodResult GetAvailableSubscribers(string strSearch)
         {
-            // Searching for other users needs Place scope, since Own scope covers only the caller.
-            return PerformWebMethodAction(() => OnGetAvailableSubscribers(strSearch), PermissionTypes.SubscribePostSiftReport, ScopeTypes.Site);
+            // Any grant may search; the grant's scope limits which users are found (Self: only the caller).
+            return PerformWebMethodAction(() => OnGetAvailableSubscribers(strSearch), PermissionTypes.SubscribePostSiftReport, RoleManager.ANY_POSITIVE_SCOPE);
         }
 
         internal static PageMethodResult OnGetAvailableSubscribers(string strSearch)
@@ -211,7 +211,7 @@ namespace Evtaria.Web.UI
                     AlertReportManager.SavePostShiftReport(settings.Report);
                 }
 
-                if (ValidatePermission(PermissionTypes.SubscribePostSiftReport, ScopeTypes.Self | ScopeTypes.Site))
+                if (ValidatePermission(PermissionTypes.SubscribePostSiftReport, RoleManager.ANY_POSITIVE_SCOPE))
                 {
                     // Status 1 marks a subscriber to add and status 2 one to remove; other status
                     // values are neither added nor removed.
@@ -282,8 +282,8 @@ namespace Evtaria.Web.UI
         }
 
         /// <summary>
-        /// A null report maps to null. Self-subscribe needs Own scope and managing others needs
-        /// Place scope, so a user may hold one without the other.
+        /// A null report maps to null. Self-subscribe needs Self scope; managing subscribers needs
+        /// any grant, whose scope limits the users it reaches.
         /// </summary>
         internal static PostShiftSettings ToPostShiftSettings(PostShiftReport reportInfo)
         {
@@ -293,7 +293,7 @@ namespace Evtaria.Web.UI
                 {
                     CanAdministrate = ValidatePermission(PermissionTypes.AdministratePostShiftReport, ScopeTypes.Yes),
                     CanSelfSubscribe = ValidatePermission(PermissionTypes.SubscribePostSiftReport, ScopeTypes.Self),
-                    CanManageSubscriptions = ValidatePermission(PermissionTypes.SubscribePostSiftReport, ScopeTypes.Site),
+                    CanManageSubscriptions = ValidatePermission(PermissionTypes.SubscribePostSiftReport, RoleManager.ANY_POSITIVE_SCOPE),
                     IsSubscribed =
                         reportInfo.Subscribers != null && reportInfo.Subscribers.Any(s => s.Id == MMIdentity.Current.ID),
                     Report = reportInfo
