@@ -90,13 +90,23 @@ namespace BackEnd.Tests.SchemaRules
             TenantDataManager.RecalculateTenantInconsistencies(30, -1, EntityTypes.Team);
             TenantDataManager.RecalculateTenantInconsistencies(30, -1, EntityTypes.Team);
 
-            var found = TenantDataManager.GetTenantInconsistencies(-1).Where(i => i.ParentEntityID == nTeamId && i.ParentEntityType == EntityTypes.Team).ToList();
-            var inconsistency = Assert.Single(found);
-            Assert.Equal(nTenantA, inconsistency.TenantID);
-            Assert.Equal(nOtherUser, inconsistency.ChildEntityID);
-            Assert.Equal(EntityRelationTypes.Member, inconsistency.RelationType);
-            Assert.Single(TenantDataManager.GetTenantInconsistencies(nTenantA).Where(i => i.ParentEntityID == nTeamId));
-            Assert.Empty(TenantDataManager.GetTenantInconsistencies(nTenantB).Where(i => i.ParentEntityID == nTeamId));
+            try
+            {
+                var found = TenantDataManager.GetTenantInconsistencies(-1).Where(i => i.ParentEntityID == nTeamId && i.ParentEntityType == EntityTypes.Team).ToList();
+                var inconsistency = Assert.Single(found);
+                Assert.Equal(nTenantA, inconsistency.TenantID);
+                Assert.Equal(nOtherUser, inconsistency.ChildEntityID);
+                Assert.Equal(EntityRelationTypes.Member, inconsistency.RelationType);
+                Assert.Single(TenantDataManager.GetTenantInconsistencies(nTenantA).Where(i => i.ParentEntityID == nTeamId));
+                Assert.Empty(TenantDataManager.GetTenantInconsistencies(nTenantB).Where(i => i.ParentEntityID == nTeamId));
+            }
+            finally
+            {
+                // Other tests read the tenants: the test's own go again.
+                Sql("DELETE FROM TenantInconsistencies WHERE TenantID IN (?, ?)", nTenantA, nTenantB);
+                Sql("DELETE FROM TenantEntities WHERE TenantID IN (?, ?) OR (EntityType = 1 AND EntityID = ?)", nTenantA, nTenantB, nPublicUser);
+                Sql("DELETE FROM Tenants WHERE ID IN (?, ?)", nTenantA, nTenantB);
+            }
         }
     }
 }
