@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -6,6 +7,7 @@ using System.Net.Http.Headers;
 using System.Reflection;
 using System.Threading;
 using System.Web.Http;
+using System.Web.Http.Dispatcher;
 using System.Web.Http.Results;
 using Evtaria.Common.Definitions.EnterpriseAlert;
 using Evtaria.DataAccess.EA;
@@ -53,6 +55,21 @@ namespace BackEnd.Tests.WebStarts
             return strKey;
         }
 
+        private sealed class ApiAssemblies : IAssembliesResolver
+        {
+            private readonly Assembly m_assembly;
+
+            public ApiAssemblies(Assembly assembly)
+            {
+                m_assembly = assembly;
+            }
+
+            public ICollection<Assembly> GetAssemblies()
+            {
+                return new[] { m_assembly };
+            }
+        }
+
         private static T Controller<T>(HttpMethod method, string strUri, string strApiKey, string strJson) where T : ApiController, new()
         {
             var request = new HttpRequestMessage(method, "http://127.0.0.1" + strUri);
@@ -61,6 +78,9 @@ namespace BackEnd.Tests.WebStarts
             if (strJson != null)
                 request.Content = new StringContent(strJson, System.Text.Encoding.UTF8, "application/json");
             var config = new HttpConfiguration();
+            // Controllers are looked for in the API's assembly only: this process also holds the
+            // Service Manager console commands, whose WPF types Mono can't load.
+            config.Services.Replace(typeof(IAssembliesResolver), new ApiAssemblies(typeof(T).Assembly));
             config.MapHttpAttributeRoutes();
             config.EnsureInitialized();
             return new T { Request = request, Configuration = config };
