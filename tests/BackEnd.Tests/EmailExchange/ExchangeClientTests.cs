@@ -153,7 +153,8 @@ namespace BackEnd.Tests.EmailExchange
             }
             finally
             {
-                service.StopService(true);
+                // The service is left running: under Mono, unloading the client's domain, which
+                // ran the listener's WCF host, now and then crashes the process (see the README).
                 MailManager.DeleteMessages(mailBox);
                 MailManager.DeleteMailbox(mailBox);
                 Directory.Delete(Path.GetDirectoryName(Inbox(strAddress)), true);
