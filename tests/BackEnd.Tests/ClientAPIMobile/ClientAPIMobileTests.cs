@@ -68,6 +68,9 @@ namespace BackEnd.Tests.ClientAPIMobile
             // Web API finds controllers in the assemblies already loaded: the API's is loaded first.
             System.Reflection.Assembly.Load(typeof(Evtaria.WebService.EAClientAPI.Mobile.Controllers.VersionController).Assembly.GetName());
             var config = new HttpConfiguration();
+            // ... and only there: the Service Manager console commands' WPF types don't load under Mono
+            config.Services.Replace(typeof(System.Web.Http.Dispatcher.IAssembliesResolver),
+                new WebStarts.EventProviderRestApiTests.ApiAssemblies(typeof(Evtaria.WebService.EAClientAPI.Mobile.Controllers.VersionController).Assembly));
             config.MapHttpAttributeRoutes();
             config.Routes.MapHttpRoute("Default", "{controller}/{id}", new { id = RouteParameter.Optional });
             config.IncludeErrorDetailPolicy = IncludeErrorDetailPolicy.Always;

@@ -55,7 +55,7 @@ namespace BackEnd.Tests.WebStarts
             return strKey;
         }
 
-        private sealed class ApiAssemblies : IAssembliesResolver
+        internal sealed class ApiAssemblies : IAssembliesResolver
         {
             private readonly Assembly m_assembly;
 
