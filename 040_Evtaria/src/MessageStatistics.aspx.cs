@@ -282,7 +282,7 @@ public partial class MessageStatistics : StatisticPage, IPostBackEventHandler
 		return chartSeries;
 	}
 
-    protected override void AddSeriesItem(string strSeriesID, TimeFrame timeFrame, double fValue, TimeInterval valueScaleTimeUnit, System.Data.Odbc.OdbcDataReader dbReader)
+    protected override void AddSeriesItem(string strSeriesID, TimeFrame timeFrame, double fValue, TimeInterval valueScaleTimeUnit, System.Data.Common.DbDataReader dbReader)
 	{
         base.AddSeriesItem(strSeriesID, timeFrame, fValue, valueScaleTimeUnit, dbReader);
 	}

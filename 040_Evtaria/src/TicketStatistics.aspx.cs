@@ -287,7 +287,7 @@ public class TicketStatistics : StatisticPage, IPostBackEventHandler
 								strDescription, strDescription);
 	}
 
-	protected override void AddSeriesItem(string strSeriesID, TimeFrame timeFrame, double fValue, TimeInterval valueScaleTimeUnit, OdbcDataReader dbReader)
+	protected override void AddSeriesItem(string strSeriesID, TimeFrame timeFrame, double fValue, TimeInterval valueScaleTimeUnit, System.Data.Common.DbDataReader dbReader)
 	{
 		// Without a reader there is no Destination column to split, so the value goes straight to
 		// the plain series.

@@ -330,6 +330,9 @@ namespace SqlServerStandIn
         private static readonly Regex DERIVED_ALIAS = new Regex(@"\G\s*\)\s*AS\s+\[(t\d+)\]");
         private static readonly Regex ONE_TABLE_SELECT = new Regex(@"^SELECT\s+(?:NULL AS \[EMPTY\]|\[(?<t>t\d+)\]\.\[\w+\](?:\s*,\s*\[\k<t>\]\.\[\w+\])*)\s+FROM\s+(?<table>(?:\[dbo\]\.)?\[\w+\]\s+AS\s+\[(?<alias>t\d+)\])(?<where>\s+WHERE\s.*?)?(?<limit>\s+LIMIT\s+\d+)?$", RegexOptions.Singleline);
         private static readonly Regex ALIAS_REFERENCE = new Regex(@"\[(t\d+)\]\.");
+        private static readonly Regex UNION_ORDER_BY = new Regex(@"^(?<select>\s*SELECT\s.*?)\sFROM\s.*\bUNION\b.*\sORDER\s+BY\s+(?<by>[^()]*)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+        private static readonly Regex SELECTED_AS = new Regex(@"(?<=[\s,])([\w.\[\]]+)\s+AS\s+(\[?\w+\]?)", RegexOptions.IgnoreCase);
+        private static readonly Regex COLUMN_NAME = new Regex(@"[\w.\[\]]+");
 
         /// <summary>
         /// The date parts of DATEADD/DATEDIFF, by their SQL Server names and abbreviations.
@@ -490,6 +493,18 @@ namespace SqlServerStandIn
                 strSql = strSql.Substring(0, match.Index) + "FROM " + inner.Groups["table"].Value + strWhere + inner.Groups["limit"].Value + strSql.Substring(nAfter);
                 strSql = strSql.Replace("[" + alias.Groups[1].Value + "].", "[" + inner.Groups["alias"].Value + "].");
                 nFrom = 0;
+            }
+
+            // "SELECT a AS x ... UNION SELECT ... ORDER BY a": SQL Server takes a column of the first
+            // select by its source name; MariaDB orders a UNION by the name it has in the result, x.
+            match = UNION_ORDER_BY.Match(strSql);
+            if (match.Success)
+            {
+                var names = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+                foreach (Match column in SELECTED_AS.Matches(match.Groups["select"].Value))
+                    names[column.Groups[1].Value] = column.Groups[2].Value;
+                string strName;
+                strSql = strSql.Substring(0, match.Groups["by"].Index) + COLUMN_NAME.Replace(match.Groups["by"].Value, m => names.TryGetValue(m.Value, out strName) ? strName : m.Value);
             }
             return strSql;
         }

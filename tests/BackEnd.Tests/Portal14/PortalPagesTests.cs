@@ -223,6 +223,18 @@ namespace BackEnd.Tests.Portal14
         }
 
         [Fact]
+        public void AlertReportsCountTheWeeksAlertsPerPriority()
+        {
+            // The page opens on the alerts per priority, its query ordered by priority; the
+            // priorities are no filter shown on the page, so only the week is posted.
+            Send("TicketStatistics.aspx", null);
+            Func<int> critical = () => int.Parse(Regex.Match(PostBack("TicketStatistics.aspx", "", "", "PERIOD_PRESET_ThisWeek=PERIOD_PRESET_ThisWeek"), "title=\"(\\d+) alerts with priority Critical").Groups[1].Value);
+            int nCritical = critical();
+            WriteAlert("priority" + m_nId);
+            Assert.Equal(nCritical + 1, critical());
+        }
+
+        [Fact]
         public void SubscriptionFeedsListsTheFeedsAndDeletesTheTickedOne()
         {
             string strFeed = "feed" + m_nId;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Data;
+using System.Data.Common;
 using System.Data.Odbc;
 using System.Drawing;
 using System.Globalization;
@@ -22,6 +23,7 @@ using Evtaria.Web.UI.Controls.Calendar;
 using Evtaria.Web.UI;
 using Evtaria.Web.UI.StatisticControls;
 using Evtaria.Web.UI.License;
+using SqlServerStandIn;
 
 namespace Evtaria.Web.UI
 {
@@ -1327,11 +1329,32 @@ namespace Evtaria.Web.UI
 			// converted to display time only after that, for tooltips and x positions.
 			OdbcCommand dbCommand						        = BusinessCaseBase.GetQueryCommand(timeFrame.Start, timeFrame.End, strFilterWhere);
 
+			// The query goes through the SQL Server connection, which rewrites the T-SQL that the
+			// database doesn't take; its parameters go to the ?s in their order.
+			DbCommand command							        = new SqlServerConnection(Database.ConnectionString).CreateCommand();
+			command.CommandText							        = dbCommand.CommandText;
+			foreach (OdbcParameter odbcParameter in dbCommand.Parameters)
+			{
+				DbParameter parameter					        = command.CreateParameter();
+				parameter.Value							        = odbcParameter.Value;
+				command.Parameters.Add(parameter);
+			}
+
 			// changes the timeframe from the database timezone to the display timezone. 
 			timeFrame.ChangeTimezone(DateTimeManager.TimeZoneDatabase,DateTimeManager.TimeZoneDisplay);
 
-			OdbcDataReader dataReader					        = null;
-			using (dataReader = Database.ExecuteSQLQuery(dbCommand))
+			// As with the database helper, a query that fails gives no rows.
+			DbDataReader dataReader						        = null;
+			try
+			{
+				command.Connection.Open();
+				dataReader								        = command.ExecuteReader(CommandBehavior.CloseConnection);
+			}
+			catch (Exception)
+			{
+				command.Connection.Close();
+			}
+			using (dataReader)
 			{
 				if (dataReader != null)
 					while (dataReader.Read())
@@ -1780,7 +1803,7 @@ namespace Evtaria.Web.UI
 		/// some extra values, which are fetched with the SQL query but not required for
 		/// the chart item.</param>
 		/// <returns></returns>
-		protected virtual void AddSeriesItem(string strSeriesID, TimeFrame timeFrame, double fValue, TimeInterval valueScaleTimeUnit, OdbcDataReader dbReader)
+		protected virtual void AddSeriesItem(string strSeriesID, TimeFrame timeFrame, double fValue, TimeInterval valueScaleTimeUnit, DbDataReader dbReader)
 		{
 			this.AddSeriesItem(strSeriesID, timeFrame, fValue, valueScaleTimeUnit);
 		}
