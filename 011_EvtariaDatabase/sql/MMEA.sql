@@ -1256,7 +1256,6 @@ CREATE TABLE [ModuleConfigurations] (
 	[ServerID] INT,
 	[Options] INT,
 	[Timestamp] DATETIME(3),
-	[ConfigurationOptions] INT,
 	[InstanceID] INT,
 	PRIMARY KEY ([ModuleID], [ServerID])
 );

@@ -1451,8 +1451,8 @@ namespace Evtaria.Modules
                 string strVal2 = xmlConfig2.GetNodeValue(strXpathParamNameNode + "/value");
                 // Parameters whose webshow attribute has the bit with value 2 set are left out of
                 // the comparison. For example, webshow="3" is skipped and webshow="1" is compared.
-                // A missing attribute is read as 0 here, so the parameter is compared.
-                if ((webShow & 2) == 0)
+                // A missing attribute, read as -1 here, counts as 0, so the parameter is compared.
+                if (webShow < 0 || (webShow & 2) == 0)
                 {
                     if (strVal1 != strVal2)
                     {

@@ -23,8 +23,6 @@ namespace Evtaria.DataAccess.EA.Database
 		
 		private System.Nullable<System.DateTime> _Timestamp;
 		
-		private System.Nullable<Evtaria.Modules.ModuleConfigurationOptions> _ConfigurationOptions;
-		
 		private System.Nullable<int> _InstanceID;
 		
 		private EntityRef<Instance> _Instance;
@@ -131,22 +129,18 @@ namespace Evtaria.DataAccess.EA.Database
 			}
 		}
 		
-		[global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_ConfigurationOptions", DbType="Int")]
-		[global::System.Runtime.Serialization.DataMember(Order=6)]
+		/// <summary>
+		/// Neither mapped nor a data member: the Options column as the module's configuration flags.
+		/// </summary>
 		public System.Nullable<Evtaria.Modules.ModuleConfigurationOptions> ConfigurationOptions
 		{
 			get
 			{
-				return this._ConfigurationOptions;
+				return (Evtaria.Modules.ModuleConfigurationOptions?)this.Options;
 			}
 			set
 			{
-				if ((this._ConfigurationOptions != value))
-				{
-					this.SendPropertyChanging();
-					this._ConfigurationOptions = value;
-					this.SendPropertyChanged("ConfigurationOptions");
-				}
+				this.Options = (int?)value;
 			}
 		}
 		
@@ -169,7 +163,7 @@ namespace Evtaria.DataAccess.EA.Database
 			}
 		}
 		
-		[global::System.Data.Linq.Mapping.AssociationAttribute(Name="Instance_ModuleConfiguration", Storage="_Instance", ThisKey="InstanceID", OtherKey="ID", IsForeignKey=true)]
+		[global::System.Data.Linq.Mapping.AssociationAttribute(Name="Instance_ModuleConfiguration", Storage="_Instance", ThisKey="ServerID", OtherKey="ID", IsForeignKey=true)]
 		public Instance Instance
 		{
 			get
@@ -184,11 +178,11 @@ namespace Evtaria.DataAccess.EA.Database
 					this._Instance.Entity = value;
 					if ((value != null))
 					{
-						this._InstanceID = value.ID;
+						this._ServerID = value.ID;
 					}
 					else
 					{
-						this._InstanceID = null;
+						this._ServerID = null;
 					}
 					this.SendPropertyChanged("Instance");
 				}

@@ -2,10 +2,12 @@ using System;
 using System.Linq;
 using Evtaria.Common.Definitions.EnterpriseAlert;
 using Evtaria.DataAccess.EA;
+using Evtaria.DataAccess.EA.Modules;
 using Evtaria.DataAccess.EA.RemoteActions;
 using Evtaria.DataAccess.EA.Tenants;
 using Evtaria.Models.RemoteActions;
 using Evtaria.Modules;
+using Evtaria.Xml;
 using static BackEnd.Tests.Modules6.ModuleProcessTests;
 using Xunit;
 
@@ -13,7 +15,9 @@ namespace BackEnd.Tests.SchemaRules
 {
     /// <summary>
     /// The rules that the MMEA schema keeps for the code: the first service action reservation, a
-    /// remote job's status and the tenants' inconsistencies.
+    /// remote job's status and the tenants' inconsistencies; and how a configuration change
+    /// reaches a running module of another server: the update made from the changed configuration,
+    /// and the module's request for one, kept with its server.
     /// </summary>
     public class SchemaRulesTests
     {
@@ -106,6 +110,56 @@ namespace BackEnd.Tests.SchemaRules
                 Sql("DELETE FROM TenantInconsistencies WHERE TenantID IN (?, ?)", nTenantA, nTenantB);
                 Sql("DELETE FROM TenantEntities WHERE TenantID IN (?, ?) OR (EntityType = 1 AND EntityID = ?)", nTenantA, nTenantB, nPublicUser);
                 Sql("DELETE FROM Tenants WHERE ID IN (?, ?)", nTenantA, nTenantB);
+            }
+        }
+
+        private static CXMLMessage Configuration(int nPort)
+        {
+            var xmlConfig = new CXMLMessage();
+            Assert.True(xmlConfig.SetXml("<mm_message><mm_header type='config' /><mm_config group='Module'>" +
+                "<param name='Services' type='LIST'><value><list_descriptor><param name='Name' type='STRING' /><param name='Port' type='INTEGER' /></list_descriptor>" +
+                "<list_member id='1' guid='2732acb3-fb09-42cf-9490-ac920e49d16f'><param name='Name'><value>Service</value></param>" +
+                "<param name='Port'><value>" + nPort + "</value></param></list_member></value></param></mm_config></mm_message>"));
+            return xmlConfig;
+        }
+
+        [Fact]
+        public void AServiceValueChangedOnAnotherServerModifiesTheService()
+        {
+            CXMLMessage xmlUpdate = ModuleConfiguration.CreateConsistentConfigurationUpdateMessage(Configuration(59672), Configuration(59680), ConfigurationUpdateModes.All);
+
+            string strMember = "mm_message/mm_config/param[@name=\"Services\"]/value/list_member[@id=\"1\"]";
+            Assert.Equal("modify", xmlUpdate.GetNodeValue(strMember + "/@operation"));
+            Assert.Equal("59680", xmlUpdate.GetNodeValue(strMember + "/param[@name=\"Port\"]/value"));
+        }
+
+        [Fact]
+        public void AServersRequestForAnUpdateIsFoundWithTheServerUntilItIsDone()
+        {
+            string strName = "schema" + Guid.NewGuid().ToString("N").Substring(0, 12);
+            Sql("INSERT INTO Modules (QueueName, ModuleName, QueueServerSide, ConfigurationUpdateInterval, ConfigurationUpdateMode, Status) VALUES (?, 'Schema', 1, 60, 15, 0)", strName);
+            Sql("INSERT INTO Instances (HostName, Status, LastAliveTimestamp, StatusInt) VALUES (?, 'Running', UTC_TIMESTAMP(), 1)", strName);
+            int nModuleId = Convert.ToInt32(Sql("SELECT ID FROM Modules WHERE QueueName = ?", strName));
+            int nServerId = Convert.ToInt32(Sql("SELECT ID FROM Instances WHERE HostName = ?", strName));
+            try
+            {
+                // As a module saves a configuration taken over from another server.
+                var config = new Evtaria.DataAccess.EA.Database.ModuleConfiguration { ModuleID = nModuleId, ServerID = nServerId, Configuration = "<mm_message/>", Timestamp = DateTime.UtcNow, ConfigurationOptions = ModuleConfigurationOptions.ConfigurationUpdateRequested };
+                ModuleDataManager.UpdateModuleConfiguration(config, FlagsEditMode.Combine);
+                var requested = Assert.Single(ModuleDataManager.GetModuleConfigurationsWithOptions(nModuleId, ModuleConfigurationOptions.ConfigurationUpdateRequested));
+                Assert.Equal(strName, requested.Instance.HostName);
+                Assert.Equal(ModuleConfigurationOptions.ConfigurationUpdateRequested, ModuleDataManager.GetModuleConfigurations(nModuleId).Single().ConfigurationOptions);
+
+                // Once the update is applied, the module saves with the request done.
+                ModuleDataManager.UpdateModuleConfiguration(config, FlagsEditMode.Subtract);
+                Assert.Empty(ModuleDataManager.GetModuleConfigurationsWithOptions(nModuleId, ModuleConfigurationOptions.ConfigurationUpdateRequested));
+                Assert.Equal(ModuleConfigurationOptions.Nothing, ModuleDataManager.GetModuleConfigurations(nModuleId).Single().ConfigurationOptions);
+            }
+            finally
+            {
+                Sql("DELETE FROM ModuleConfigurations WHERE ModuleID = ?", nModuleId);
+                Sql("DELETE FROM Modules WHERE ID = ?", nModuleId);
+                Sql("DELETE FROM Instances WHERE ID = ?", nServerId);
             }
         }
     }
