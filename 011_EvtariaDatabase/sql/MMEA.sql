@@ -2385,24 +2385,26 @@ BEGIN
 END //
 
 -- tenantId -1 stands for all tenants, null for the entities of no tenant. A relation is inconsistent
--- where its child belongs to a tenant (not the public one) that its parent doesn't: a team's members.
+-- where its child belongs to a tenant (not the public one) that its parent doesn't: a team's members
+-- and managers, a schedule's teams, a feed's subscribers, a policy's remote action.
 CREATE PROCEDURE [sp_BufferTenantInconsistencies](IN tenantId INT, IN entityTypes INT, IN relationTypes INT, IN entityId INT)
 BEGIN
 	INSERT INTO [TenantInconsistencies] ([TenantID], [ParentEntityID], [ParentEntityType], [ChildEntityID], [ChildEntityType],
 			[RelationType], [FirstOccurence], [LastOccurence], [Options])
-		SELECT DISTINCT pt.[TenantID], g.[ID], 2, p.[ID], 1, 1, UTC_TIMESTAMP(3), UTC_TIMESTAMP(3), 0
-		FROM [MMGROUPUSERS] gu
-		JOIN [MMGROUPS] g ON g.[GROUPNAME] = gu.[GROUPNAME]
-		JOIN [MMPROFILES] p ON p.[PROFNAME] = gu.[PROFNAME]
-		JOIN [TenantEntities] ct ON ct.[EntityType] = 1 AND ct.[EntityID] = p.[ID] AND IFNULL(ct.[TenantID], 0) <> 0
-		LEFT JOIN [TenantEntities] pt ON pt.[EntityType] = 2 AND pt.[EntityID] = g.[ID]
-		WHERE NOT EXISTS (SELECT 1 FROM [TenantEntities] same WHERE same.[EntityType] = 2 AND same.[EntityID] = g.[ID] AND same.[TenantID] = ct.[TenantID])
+		SELECT DISTINCT pt.[TenantID], r.[ParentID], r.[ParentType], r.[ChildID], r.[ChildType], r.[RelationType], UTC_TIMESTAMP(3), UTC_TIMESTAMP(3), 0
+		FROM (SELECT 2 AS [ParentType], [TeamID] AS [ParentID], 1 AS [ChildType], [ProfileID] AS [ChildID], IF([ADMINLEVEL] = 1, 2, 1) AS [RelationType] FROM [MMESCALATIONS]
+			UNION SELECT 4, [ScheduleId], 2, [TeamId], 512 FROM [ScheduleTeams]
+			UNION SELECT 8, [SubscriptionTagID], IF([MMPROFILEID] IS NOT NULL, 1, IF([TeamID] IS NOT NULL, 2, 16)), COALESCE([MMPROFILEID], [TeamID], [SubscriptionUserID]), 8 FROM [Subscriptions]
+			UNION SELECT 256, [ID], 512, [ActionID], 128 FROM [Policies] WHERE [ActionID] IS NOT NULL) r
+		JOIN [TenantEntities] ct ON ct.[EntityType] = r.[ChildType] AND ct.[EntityID] = r.[ChildID] AND IFNULL(ct.[TenantID], 0) <> 0
+		LEFT JOIN [TenantEntities] pt ON pt.[EntityType] = r.[ParentType] AND pt.[EntityID] = r.[ParentID]
+		WHERE NOT EXISTS (SELECT 1 FROM [TenantEntities] same WHERE same.[EntityType] = r.[ParentType] AND same.[EntityID] = r.[ParentID] AND same.[TenantID] = ct.[TenantID])
 			AND (tenantId = -1 OR pt.[TenantID] <=> tenantId)
-			AND (entityTypes IS NULL OR (entityTypes & 3) <> 0)
-			AND (relationTypes IS NULL OR (relationTypes & 1) <> 0)
-			AND (entityId IS NULL OR g.[ID] = entityId OR p.[ID] = entityId)
-			AND NOT EXISTS (SELECT 1 FROM [TenantInconsistencies] i WHERE i.[TenantID] <=> pt.[TenantID] AND i.[ParentEntityID] = g.[ID]
-				AND i.[ParentEntityType] = 2 AND i.[ChildEntityID] = p.[ID] AND i.[ChildEntityType] = 1 AND i.[RelationType] = 1);
+			AND (entityTypes IS NULL OR (r.[ParentType] & entityTypes) <> 0 OR (r.[ChildType] & entityTypes) <> 0)
+			AND (relationTypes IS NULL OR (r.[RelationType] & relationTypes) <> 0)
+			AND (entityId IS NULL OR r.[ParentID] = entityId OR r.[ChildID] = entityId)
+			AND NOT EXISTS (SELECT 1 FROM [TenantInconsistencies] i WHERE i.[TenantID] <=> pt.[TenantID] AND i.[ParentEntityID] = r.[ParentID]
+				AND i.[ParentEntityType] = r.[ParentType] AND i.[ChildEntityID] = r.[ChildID] AND i.[ChildEntityType] = r.[ChildType] AND i.[RelationType] = r.[RelationType]);
 	UPDATE [TenantInconsistencies] i SET i.[LastOccurence] = UTC_TIMESTAMP(3)
 		WHERE (tenantId = -1 OR i.[TenantID] <=> tenantId)
 			AND (entityTypes IS NULL OR ([ParentEntityType] & entityTypes) <> 0 OR ([ChildEntityType] & entityTypes) <> 0)

@@ -70,39 +70,45 @@ namespace BackEnd.Tests.SchemaRules
         }
 
         [Fact]
-        public void AMemberOfAnotherTenantIsRecordedOnceForAllTenants()
+        public void ATeamsMemberAndASchedulesTeamOfAnotherTenantAreRecordedOnceForAllTenants()
         {
             string strName = "schema" + Guid.NewGuid().ToString("N").Substring(0, 12);
             Sql("INSERT INTO Tenants (Name, Description, Type, Enabled, Options) VALUES (?, '', 0, 1, 0)", strName + "A");
             Sql("INSERT INTO Tenants (Name, Description, Type, Enabled, Options) VALUES (?, '', 0, 1, 0)", strName + "B");
             int nTenantA = Convert.ToInt32(Sql("SELECT ID FROM Tenants WHERE Name = ?", strName + "A"));
             int nTenantB = Convert.ToInt32(Sql("SELECT ID FROM Tenants WHERE Name = ?", strName + "B"));
-            Sql("INSERT INTO MMGROUPS (GROUPNAME) VALUES (?)", strName);
-            int nTeamId = Convert.ToInt32(Sql("SELECT ID FROM MMGROUPS WHERE GROUPNAME = ?", strName));
+            Sql("INSERT INTO MMESCGROUPS (ESCGROUP, OPTIONS) VALUES (?, 0)", strName);
+            int nTeamId = Convert.ToInt32(Sql("SELECT ID FROM MMESCGROUPS WHERE ESCGROUP = ?", strName));
+            Sql("INSERT INTO MMESCSGROUPS (ESCSGROUP) VALUES (?)", strName);
+            int nScheduleId = Convert.ToInt32(Sql("SELECT ID FROM MMESCSGROUPS WHERE ESCSGROUP = ?", strName));
+            Sql("INSERT INTO ScheduleTeams (ScheduleId, TeamId, Options) VALUES (?, ?, 0)", nScheduleId, nTeamId);
             foreach (string strUser in new[] { strName + "x", strName + "y" })
             {
                 Sql("INSERT INTO MMPROFILES (PROFNAME) VALUES (?)", strUser);
-                Sql("INSERT INTO MMGROUPUSERS (GROUPNAME, PROFNAME) VALUES (?, ?)", strName, strUser);
+                Sql("INSERT INTO MMESCALATIONS (ESCGROUP, RECIPIENT, ADMINLEVEL, TeamID, ProfileID) SELECT ?, ?, 0, ?, ID FROM MMPROFILES WHERE PROFNAME = ?", strName, strUser, nTeamId, strUser);
             }
             int nOtherUser = Convert.ToInt32(Sql("SELECT ID FROM MMPROFILES WHERE PROFNAME = ?", strName + "x"));
             int nPublicUser = Convert.ToInt32(Sql("SELECT ID FROM MMPROFILES WHERE PROFNAME = ?", strName + "y"));
             Sql("INSERT INTO TenantEntities (TenantID, EntityType, EntityID, Options) VALUES (?, 2, ?, 0)", nTenantA, nTeamId);
+            Sql("INSERT INTO TenantEntities (TenantID, EntityType, EntityID, Options) VALUES (?, 4, ?, 0)", nTenantB, nScheduleId);
             Sql("INSERT INTO TenantEntities (TenantID, EntityType, EntityID, Options) VALUES (?, 1, ?, 0)", nTenantB, nOtherUser);
             Sql("INSERT INTO TenantEntities (TenantID, EntityType, EntityID, Options) VALUES (0, 1, ?, 0)", nPublicUser);
 
-            // -1 is all tenants; a second check finds the same inconsistency again, it isn't added twice.
+            // -1 is all tenants; a second check finds the same inconsistencies again, they aren't added twice.
             TenantDataManager.RecalculateTenantInconsistencies(30, -1, EntityTypes.Team);
             TenantDataManager.RecalculateTenantInconsistencies(30, -1, EntityTypes.Team);
 
             try
             {
-                var found = TenantDataManager.GetTenantInconsistencies(-1).Where(i => i.ParentEntityID == nTeamId && i.ParentEntityType == EntityTypes.Team).ToList();
-                var inconsistency = Assert.Single(found);
-                Assert.Equal(nTenantA, inconsistency.TenantID);
-                Assert.Equal(nOtherUser, inconsistency.ChildEntityID);
-                Assert.Equal(EntityRelationTypes.Member, inconsistency.RelationType);
-                Assert.Single(TenantDataManager.GetTenantInconsistencies(nTenantA).Where(i => i.ParentEntityID == nTeamId));
-                Assert.Empty(TenantDataManager.GetTenantInconsistencies(nTenantB).Where(i => i.ParentEntityID == nTeamId));
+                var member = Assert.Single(TenantDataManager.GetTenantInconsistencies(-1).Where(i => i.ParentEntityID == nTeamId && i.ParentEntityType == EntityTypes.Team));
+                Assert.Equal(nTenantA, member.TenantID);
+                Assert.Equal(nOtherUser, member.ChildEntityID);
+                Assert.Equal(EntityRelationTypes.Member, member.RelationType);
+                // The schedule of tenant B holds the team of tenant A.
+                var team = Assert.Single(TenantDataManager.GetTenantInconsistencies(nTenantB).Where(i => i.ParentEntityID == nScheduleId && i.ParentEntityType == EntityTypes.Schedule));
+                Assert.Equal(nTeamId, team.ChildEntityID);
+                Assert.Equal(EntityRelationTypes.Scheduled, team.RelationType);
+                Assert.Empty(TenantDataManager.GetTenantInconsistencies(nTenantB).Where(i => i.ParentEntityID == nTeamId && i.ParentEntityType == EntityTypes.Team));
             }
             finally
             {
