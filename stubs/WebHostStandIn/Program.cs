@@ -60,7 +60,12 @@ namespace WebHostStandIn
                 while (m_Listener.IsListening)
                 {
                     HttpListenerContext context = m_Listener.GetContext();
-                    ThreadPool.QueueUserWorkItem(_ => HttpRuntime.ProcessRequest(new ListenerWorkerRequest(context, strRoot)));
+                    // Each request runs on a thread of its own. Mono keeps a thread's abort state
+                    // past the request: once a caught exception has set the point up to which an
+                    // abort is raised again, a catch below it swallows Response.End's abort, which
+                    // then stays pending; on a pool thread it went off in a later request, whose
+                    // page then failed ("Unable to reset abort because no abort was requested").
+                    new Thread(() => HttpRuntime.ProcessRequest(new ListenerWorkerRequest(context, strRoot))) { IsBackground = true }.Start();
                 }
             }) { IsBackground = true }.Start();
         }
