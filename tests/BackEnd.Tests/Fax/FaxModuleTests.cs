@@ -135,7 +135,8 @@ namespace BackEnd.Tests.Fax
                 Assert.Equal("Fax", xmlReceived.GetNodeValue("mm_message/mm_header/@mediatype_from"));
                 XmlAttachment attachment = xmlReceived.GetAttachments().Single();
                 Assert.Equal("II*fax page", File.ReadAllText(strAttachments + attachment.Value));
-                Assert.Empty(Directory.GetFiles(Path.Combine(ServerFolder(strServer), "Inbox")));
+                // the module deletes the fax from the server once it has handed it on
+                Assert.True(SpinWait.SpinUntil(() => Directory.GetFiles(Path.Combine(ServerFolder(strServer), "Inbox")).Length == 0, 5000));
             }
             finally
             {
