@@ -104,7 +104,11 @@ namespace BackEnd.Tests.Hosts2
         public void TheServiceTellsWhetherACloudTeamHasRemoteActionsOfAnotherInstance()
         {
             string strRoot = RootDirectory();
-            string strBin = Path.Combine(strRoot, "003_EvtariaModulesChannelHost", "bin", "Debug", "net48");
+            // A copy of the bin folder: the host writes the configuration it loads into its folder,
+            // which the other tests copy with it.
+            string strBin = Path.Combine(Path.GetTempPath(), "hosts2-" + Guid.NewGuid().ToString("N"));
+            using (Process copy = Process.Start("cp", "-r \"" + Path.Combine(strRoot, "003_EvtariaModulesChannelHost", "bin", "Debug", "net48") + "\" \"" + strBin + "\""))
+                copy.WaitForExit();
             foreach (string strStatement in File.ReadAllText(Path.Combine(strRoot, "011_EvtariaDatabase", "sql", "register-channel-host.sql")).Split(';').Where(s => s.Contains("INSERT")))
                 Sql(strStatement);
 
@@ -202,7 +206,7 @@ namespace BackEnd.Tests.Hosts2
                 if (!serverProcess.HasExited) serverProcess.Kill();
                 serverProcess.Dispose();
                 cloud.Close();
-                File.Delete(strCloudBridgeXml);
+                Directory.Delete(strBin, true);
                 Sql("DELETE FROM CloudTeamConfigurations WHERE TeamID = ?", teamId);
                 Sql("DELETE FROM KeyValueCollections WHERE Component = 'CloudTeams' AND `Key` = ?", teamId.ToString());
                 Sql("DELETE FROM CloudTeams WHERE ID = ?", teamId);
