@@ -180,7 +180,7 @@ namespace Evtaria.DataAccess.EA.Media
                     AddressDisplayName = info.AddressDisplay,
                     AddressTooltipDisplay = info.AddressTooltip,
                     Meta = info.Meta,
-                    DisplayOrder = info.Order == null ? dc.MediaTypesManifests.Max(m => m.DisplayOrder) + 1 : info.Order,
+                    DisplayOrder = info.Order == null ? (dc.MediaTypesManifests.Max(m => m.DisplayOrder) ?? 0) + 1 : info.Order,
                     Options = (int)info.Options,
                     ProfileID = info.ProfileId,
                     Device = info.Device

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Evtaria.DataAccess.EA;
 using Evtaria.DataAccess.EA.Database;
+using Evtaria.DataAccess.EA.Media;
 using Evtaria.DataAccess.EA.Profiles;
 using Xunit;
 
@@ -99,6 +100,21 @@ namespace BackEnd.Tests.DataAccess
             MediaChainItemsBackup backup = NotificationProfilesDataManager.GetMediaChainItemsBackup(nUserId, 4, null).Single();
             Assert.Equal(10, backup.Order);
             Assert.Equal(-1, NotificationProfilesDataManager.GetMediaChainItemsBackup(nUserId, 9, null).Single().Order);
+        }
+
+        /// <summary>
+        /// A contact address the portal adds without an order comes after every manifest, also
+        /// when none has an order yet (the users' page reads each manifest's order).
+        /// </summary>
+        [Fact]
+        public void AManifestAddedWithoutAnOrderComesAfterTheOthers()
+        {
+            int nUserId = DataAccessDatabase.NewId();
+            int nId = MediaDataManager.InsertMediaTypesManifest(new MediaTypesManifestInfo { MediaType = "EMAIL", Site = "Work", ProfileId = nUserId }).Value;
+
+            MediaTypesManifest[] manifests = MediaDataManager.GetMediaTypesManifestsByProfile(nUserId, false);
+            Assert.NotNull(manifests.Single(m => m.ID == nId).DisplayOrder);
+            Assert.Equal(manifests.Max(m => m.DisplayOrder), manifests.Single(m => m.ID == nId).DisplayOrder);
         }
     }
 }
