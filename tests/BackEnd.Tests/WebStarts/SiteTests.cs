@@ -68,6 +68,10 @@ namespace BackEnd.Tests.WebStarts
             BaseDataManager.SetDatabaseConnection(SiteHost.ODBC_CONNECTION, true);
             using (MMEADataContext context = BaseDataManager.GetDataContext())
             {
+                // As the README starts the mobile API: this machine and the client API's module
+                // registered, else the module's start looks for its server instance for 50 s.
+                foreach (string strStatement in File.ReadAllText(Path.Combine(Modules7.ModuleRun.Root(), "011_EvtariaDatabase", "sql", "register-client-api.sql")).Split(';').Where(s => s.Contains("INSERT")))
+                    context.ExecuteCommand(strStatement);
                 var profile = new MMPROFILE { PROFNAME = strName, ADRNAME = strName, PROFACTIVE = 1 };
                 context.MMPROFILEs.InsertOnSubmit(profile);
                 context.SubmitChanges();
