@@ -661,9 +661,10 @@ public partial class Users : UsersPage
         MediaChainMediaTypeInfo mediaTypeInfo = mcmi as MediaChainMediaTypeInfo;
         mediaTypeInfo.CreateMediaInfoControls();
 
-        // Striping uses the item's position in MediaChainMediaInfosAll, found by reference. Odd
-        // positions get the Even style, so position 0 is styled Odd.
-        MediaTypeInfoIndex = Array.FindIndex(MediaChainMediaInfosAll, m => m == mediaTypeInfo);
+        // Striping uses the item's position in MediaChainMediaInfosAll, found by reference, or in
+        // the contact addresses, whose rows are bound before any profile's. Odd positions get the
+        // Even style, so position 0 is styled Odd.
+        MediaTypeInfoIndex = Array.FindIndex(MediaChainMediaInfosAll ?? MediaChainMediaInfosContactAddressesAll, m => m == mediaTypeInfo);
         if (MediaTypeInfoIndex % 2 != 0)
         {
             trMediaChainItem.Attributes.Add("class", "TableGeneralRowEven");

@@ -69,6 +69,9 @@ namespace BackEnd.Tests.Portal
                 context.SubmitChanges();
                 profile.PROFPWD = CryptHelper.ComputeHash(profile.ID, PASSWORD);
                 context.ProfileRoles.InsertOnSubmit(new ProfileRole { RoleID = context.Roles.First(r => r.Type == 1).ID, ProfileID = profile.ID, Options = 0 });
+                // an email channel, registered as the channel host registers its service, so that
+                // the pages list email addresses whether or not a channel host ran before
+                context.ExecuteCommand("INSERT INTO [Modules] ([QueueName], [ModuleName], [MediaTypes], [QueueServerSide], [ConfigurationUpdateInterval], [ConfigurationUpdateMode], [Status]) VALUES ('mmchannelhost', {0}, 'Email', 1, 0, 0, 1)", UserName);
                 context.SubmitChanges();
             }
 
@@ -101,6 +104,7 @@ namespace BackEnd.Tests.Portal
                 context.ProfileRoles.DeleteAllOnSubmit(context.ProfileRoles.Where(pr => pr.MMPROFILE.PROFNAME == UserName));
                 context.MMPROFILEs.DeleteAllOnSubmit(context.MMPROFILEs.Where(p => p.PROFNAME == UserName));
                 context.SubmitChanges();
+                context.ExecuteCommand("DELETE FROM [Modules] WHERE [ModuleName] = {0}", UserName);
             }
             Directory.Delete(m_strSite, true);
         }
