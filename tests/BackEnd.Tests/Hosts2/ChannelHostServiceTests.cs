@@ -109,7 +109,7 @@ namespace BackEnd.Tests.Hosts2
             string strBin = Path.Combine(Path.GetTempPath(), "hosts2-" + Guid.NewGuid().ToString("N"));
             using (Process copy = Process.Start("cp", "-r \"" + Path.Combine(strRoot, "003_EvtariaModulesChannelHost", "bin", "Debug", "net48") + "\" \"" + strBin + "\""))
                 copy.WaitForExit();
-            foreach (string strStatement in File.ReadAllText(Path.Combine(strRoot, "011_EvtariaDatabase", "sql", "register-channel-host.sql")).Split(';').Where(s => s.Contains("INSERT")))
+            foreach (string strStatement in Modules6.ModuleProcessTests.RegisterStatements("register-channel-host.sql"))
                 Sql(strStatement);
 
             // The team as setup leaves it: its API key encrypted with the configuration keys for

@@ -27,6 +27,12 @@ namespace BackEnd.Tests.Modules6
             return strDir;
         }
 
+        /// <summary>The INSERT statements of a register script in 011_EvtariaDatabase/sql, as the README runs it.</summary>
+        internal static string[] RegisterStatements(string strRegisterSql)
+        {
+            return File.ReadAllText(Path.Combine(RootDirectory(), "011_EvtariaDatabase", "sql", strRegisterSql)).Split(';').Where(s => s.Contains("INSERT")).ToArray();
+        }
+
         internal static object Sql(string strSql, params object[] values)
         {
             using (var connection = new OdbcConnection(ODBC_CONNECTION))
@@ -65,7 +71,7 @@ namespace BackEnd.Tests.Modules6
         static void RunModule(string strFolder, string strExe, string strQueue, string strRegisterSql, Action<ProcessStartInfo> setUp, Action<Func<string>> job)
         {
             string strRoot = RootDirectory();
-            foreach (string strStatement in File.ReadAllText(Path.Combine(strRoot, "011_EvtariaDatabase", "sql", strRegisterSql)).Split(';').Where(s => s.Contains("INSERT")))
+            foreach (string strStatement in RegisterStatements(strRegisterSql))
                 Sql(strStatement);
 
             var server = new StringBuilder();

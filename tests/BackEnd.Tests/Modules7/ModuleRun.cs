@@ -31,7 +31,7 @@ namespace BackEnd.Tests.Modules7
         public ModuleRun(string strFolder, string strRegisterSql, string strQueues)
         {
             string strRoot = Root();
-            foreach (string strStatement in File.ReadAllText(Path.Combine(strRoot, "011_EvtariaDatabase", "sql", strRegisterSql)).Split(';').Where(s => s.Contains("INSERT")))
+            foreach (string strStatement in ModuleProcessTests.RegisterStatements(strRegisterSql))
                 Sql(strStatement);
 
             Directory = Path.Combine(Path.GetTempPath(), "m7-" + Guid.NewGuid().ToString("N"));

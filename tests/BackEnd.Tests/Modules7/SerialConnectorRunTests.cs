@@ -14,7 +14,7 @@ namespace BackEnd.Tests.Modules7
         [Fact]
         public void TheModuleIsRegisteredAndFindsItsShippedServiceBesideItself()
         {
-            foreach (string strStatement in File.ReadAllText(Path.Combine(ModuleRun.Root(), "011_EvtariaDatabase", "sql", "register-serial-connector.sql")).Split(';').Where(s => s.Contains("INSERT")))
+            foreach (string strStatement in Modules6.ModuleProcessTests.RegisterStatements("register-serial-connector.sql"))
                 ModuleRun.Sql(strStatement);
             BaseDataManager.SetDatabaseConnection(ModuleRun.ODBC_CONNECTION, true);
             var module = new SerialConnectorMain();

@@ -70,7 +70,7 @@ namespace BackEnd.Tests.WebStarts
             {
                 // As the README starts the mobile API: this machine and the client API's module
                 // registered, else the module's start looks for its server instance for 50 s.
-                foreach (string strStatement in File.ReadAllText(Path.Combine(Modules7.ModuleRun.Root(), "011_EvtariaDatabase", "sql", "register-client-api.sql")).Split(';').Where(s => s.Contains("INSERT")))
+                foreach (string strStatement in Modules6.ModuleProcessTests.RegisterStatements("register-client-api.sql"))
                     context.ExecuteCommand(strStatement);
                 var profile = new MMPROFILE { PROFNAME = strName, ADRNAME = strName, PROFACTIVE = 1 };
                 context.MMPROFILEs.InsertOnSubmit(profile);
