@@ -170,6 +170,17 @@ namespace BackEnd.Tests.Email
             Assert.Equal(health, service.ServiceStatus.ServiceHealth);
         }
 
+        /// <summary>
+        /// Waits for the end of the service's start, a little after its health is OK: a message
+        /// handed to it before is answered "failed" (not initialized).
+        /// </summary>
+        internal static void WaitForStart(EmailSubService service)
+        {
+            FieldInfo initialized = typeof(EmailSubService).GetField("m_bInitialized", BindingFlags.Instance | BindingFlags.NonPublic);
+            for (int i = 0; i < 100 && !(bool)initialized.GetValue(service); i++)
+                Thread.Sleep(100);
+        }
+
         private static CXMLMessage UserMessage(string strService, int nIndex, string strTo)
         {
             return new CXMLMessage("<mm_message><mm_header type=\"user\" service_from=\"//q:mmevents/Kernel\" service_to=\"//q:mmemailmodule/E-mailModule/" + strService
@@ -194,6 +205,7 @@ namespace BackEnd.Tests.Email
                     // The start tests the relay: greeting, HELO and QUIT.
                     Assert.Contains(smtp.Lines, l => l.StartsWith("HELO "));
 
+                    WaitForStart(service);
                     service.AddMessage(UserMessage(service.Name, 4101, "bob; cc:carol@example.net"));
 
                     CXMLMessage status = recorder.WaitFor(m => m.GetNodeValue("mm_message/mm_header/@index") == "4101"
@@ -230,6 +242,7 @@ namespace BackEnd.Tests.Email
             try
             {
                 WaitForHealth(service, ServiceHealths.OK);
+                WaitForStart(service);
                 service.AddMessage(UserMessage(service.Name, nIndex, strTo));
                 return recorder.WaitFor(m => m.GetNodeValue("mm_message/mm_header/@index") == nIndex.ToString()
                     && m.GetNodeValue("mm_message/mm_status/@status") != "buffered", 30000);

@@ -104,9 +104,7 @@ namespace BackEnd.Tests.EmailExchange
                 Assert.Contains("X-Read: True", File.ReadAllText(Path.Combine(Inbox(strAddress), "disk.eml")));
 
                 // Messages are taken once the start has finished, a little after the health is OK.
-                FieldInfo initialized = typeof(EmailSubService).GetField("m_bInitialized", BindingFlags.Instance | BindingFlags.NonPublic);
-                for (int i = 0; i < 100 && !(bool)initialized.GetValue(service); i++)
-                    Thread.Sleep(100);
+                Email.EmailModuleTests.WaitForStart(service);
                 service.AddMessage(new CXMLMessage("<mm_message><mm_header type=\"user\" service_from=\"//q:mmevents/Kernel\" service_to=\"//q:mmemailmodule/E-mailModule/" + service.Name
                     + "\" index=\"4201\" sessionid=\"0\" mediatype_to=\"Email\" to=\"" + strBob + "\" subject=\"Server down\" msg_options=\"0\"/><mm_body>srv2 is down</mm_body></mm_message>"));
                 CXMLMessage status = recorder.WaitFor(m => m.GetNodeValue("mm_message/mm_header/@index") == "4201"
