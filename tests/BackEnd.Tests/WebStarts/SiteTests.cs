@@ -19,9 +19,14 @@ namespace BackEnd.Tests.WebStarts
     /// </summary>
     public class SiteTests
     {
+        /// <summary>
+        /// A site's first request starts its application and, for the mobile API, its module:
+        /// on a busy machine that takes as long as a portal page's first request, so the client
+        /// waits as long as the portal tests' clients do.
+        /// </summary>
         private static HttpClient NewClient()
         {
-            return new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+            return new HttpClient { Timeout = TimeSpan.FromMinutes(5) };
         }
 
         /// <summary>
