@@ -2,7 +2,6 @@ using System;
 using System.Data.Odbc;
 using System.Diagnostics;
 using System.IO;
-using System.Linq;
 using System.Net;
 using System.Runtime.CompilerServices;
 using System.ServiceModel;
