@@ -203,14 +203,14 @@ namespace BackEnd.Tests.Nnm
                 CXMLMessage xmlResolved = CXMLMessage.CreateEventMessage("//q:mmevents/Kernel", "", "ConnectorEvent", "AlertUpdate", 7301, "", "", "");
                 xmlResolved.PutNode("mm_message/mm_header/@index", "7301");
                 xmlResolved.PutMetaItem("ExternalTicketID", strId);
-                xmlResolved.PutMetaItem("EATicketStatus", "resolved");
+                xmlResolved.PutMetaItem("EATicketStatus", "closed");
                 xmlResolved.PutMetaItem("EATicketStatusOld", "open");
                 xmlResolved.PutMetaItem("EANotificationType", "TicketAnnotation");
                 xmlResolved.PutMetaItem("EAAnnotationText", "Disk cleaned");
                 xmlResolved.PutMetaItem("EAAnnotationUser", "alice");
                 handle.Invoke(service, new object[] { xmlResolved });
 
-                // resolved is mapped to Completed, reached through the states before it; the note is appended
+                // resolved ("closed", as the server sends it) is mapped to Completed, reached through the states before it; the note is appended
                 CXMLMessage xmlStatus = recorder.WaitFor(m => m.GetNodeValue("mm_message/mm_header/@type") == "status" && m.GetNodeValue("mm_message/mm_header/@index") == "7301");
                 Assert.Equal("transmitted", xmlStatus.GetNodeValue("mm_message/mm_status/@status"));
                 string strIncident = standIn.Describe(strId);
@@ -228,6 +228,16 @@ namespace BackEnd.Tests.Nnm
                 handle.Invoke(service, new object[] { xmlOpened });
                 Assert.NotNull(recorder.WaitFor(m => m.GetNodeValue("mm_message/mm_header/@index") == "7302" && m.GetNodeValue("mm_message/mm_status/@status") == "transmitted"));
                 Assert.Contains(": Completed,", standIn.Describe(strId));
+
+                // an annotation alone, without a ticket status, is written and answered transmitted
+                CXMLMessage xmlNote = CXMLMessage.CreateEventMessage("//q:mmevents/Kernel", "", "ConnectorEvent", "AlertUpdate", 7303, "", "", "");
+                xmlNote.PutNode("mm_message/mm_header/@index", "7303");
+                xmlNote.PutMetaItem("ExternalTicketID", strId);
+                xmlNote.PutMetaItem("EANotificationType", "TicketAnnotation");
+                xmlNote.PutMetaItem("EAAnnotationText", "Checked again");
+                handle.Invoke(service, new object[] { xmlNote });
+                Assert.Equal("transmitted", recorder.WaitFor(m => m.GetNodeValue("mm_message/mm_header/@index") == "7303" && m.GetNodeValue("mm_message/mm_header/@type") == "status").GetNodeValue("mm_message/mm_status/@status"));
+                Assert.Contains("Checked again", standIn.Describe(strId));
             }
             finally
             {

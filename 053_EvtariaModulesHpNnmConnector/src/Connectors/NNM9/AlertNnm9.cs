@@ -292,6 +292,12 @@ namespace Evtaria.Modules.HpNnmConnector.Connectors.NNM9
             TicketId = GetNodeValue(xmlMessage, "mm_message/mm_meta/item[@name=\"EATicketID\"]/value");
             TicketId = !String.IsNullOrEmpty(TicketId) ? TicketId : collEventParameters.GetParamValue("TicketId");
 
+            // The server sends its ticket statuses in their internal form ("accepted", "closed");
+            // the connector compares the readable ones. A missing status becomes empty, as no
+            // ticket status fits it.
+            TicketStatus = Evtaria.Common.Definitions.EnterpriseAlert.Constants.TicketStatus.FromInternalTicketStatus(TicketStatus) ?? string.Empty;
+            TicketStatusOld = Evtaria.Common.Definitions.EnterpriseAlert.Constants.TicketStatus.FromInternalTicketStatus(TicketStatusOld);
+
             string strNodeGroups = collEventParameters.GetParamValue("NodeGroups");
             if (!String.IsNullOrEmpty(strNodeGroups))
             {
