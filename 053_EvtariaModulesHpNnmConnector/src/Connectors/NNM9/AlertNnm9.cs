@@ -293,9 +293,8 @@ namespace Evtaria.Modules.HpNnmConnector.Connectors.NNM9
             TicketId = !String.IsNullOrEmpty(TicketId) ? TicketId : collEventParameters.GetParamValue("TicketId");
 
             // The server sends its ticket statuses in their internal form ("accepted", "closed");
-            // the connector compares the readable ones. A missing status becomes empty, as no
-            // ticket status fits it.
-            TicketStatus = Evtaria.Common.Definitions.EnterpriseAlert.Constants.TicketStatus.FromInternalTicketStatus(TicketStatus) ?? string.Empty;
+            // the connector compares the readable ones.
+            TicketStatus = Evtaria.Common.Definitions.EnterpriseAlert.Constants.TicketStatus.FromInternalTicketStatus(TicketStatus);
             TicketStatusOld = Evtaria.Common.Definitions.EnterpriseAlert.Constants.TicketStatus.FromInternalTicketStatus(TicketStatusOld);
 
             string strNodeGroups = collEventParameters.GetParamValue("NodeGroups");

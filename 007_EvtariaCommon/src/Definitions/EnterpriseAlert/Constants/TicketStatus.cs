@@ -23,7 +23,7 @@ namespace Evtaria.Common.Definitions.EnterpriseAlert.Constants
 
 		/// <summary>
 		/// The way back: "open", "accepted" and "closed" (any case) give "open", "acknowledged" and
-		/// "resolved"; any other value gives null.
+		/// "resolved"; any other value, none too, gives an empty string.
 		/// </summary>
 		public static string FromInternalTicketStatus(string strStatus)
 		{
@@ -32,7 +32,7 @@ namespace Evtaria.Common.Definitions.EnterpriseAlert.Constants
 				case "open": return "open";
 				case "accepted": return "acknowledged";
 				case "closed": return "resolved";
-				default: return null;
+				default: return string.Empty;
 			}
 		}
 	}
