@@ -64,7 +64,8 @@ namespace BackEnd.Tests.WebStarts
         /// <summary>
         /// A profile of MMEA signs in at the site's sign-in service with its password and gets
         /// a token; with it the API answers, without it the API refuses and says how to sign
-        /// in. Through the proxy, each of ten requests in a row is forwarded and answered.
+        /// in. Through the proxy, each of ten requests in a row is forwarded and answered, and a
+        /// request without the token gets the API's refusal as the API sent it.
         /// </summary>
         [Fact]
         public void AProfileSignsInAtTheMobileApiAndTheProxyForwardsItsRequests()
@@ -102,6 +103,7 @@ namespace BackEnd.Tests.WebStarts
                 response = client.GetAsync(mobile.Url("version")).Result;
                 Assert.Equal(HttpStatusCode.Unauthorized, response.StatusCode);
                 Assert.Equal("IdentityServer", response.Headers.GetValues("X-Evtaria-AuthenticationMode").Single());
+                string strRefusal = response.Content.ReadAsStringAsync().Result;
 
                 var version = new HttpRequestMessage(HttpMethod.Get, mobile.Url("version"));
                 version.Headers.Authorization = new AuthenticationHeaderValue("Bearer", strToken);
@@ -130,6 +132,12 @@ namespace BackEnd.Tests.WebStarts
                         Assert.Equal(HttpStatusCode.OK, response.StatusCode);
                         Assert.Equal(strVersion, response.Content.ReadAsStringAsync().Result);
                     }
+
+                    var refused = new HttpRequestMessage(HttpMethod.Get, proxy.Url("mobile/version"));
+                    refused.Headers.Add("X-Evtaria-DeviceType", "Android");
+                    response = client.SendAsync(refused).Result;
+                    Assert.Equal(HttpStatusCode.Unauthorized, response.StatusCode);
+                    Assert.Equal(strRefusal, response.Content.ReadAsStringAsync().Result);
                 }
             }
             Directory.Delete(strProxySite, true);
