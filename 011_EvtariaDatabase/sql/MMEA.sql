@@ -2370,12 +2370,13 @@ BEGIN
 		FROM [RemoteActionDefinitionParameters] p WHERE p.[ActionDefinitionID] = actionDefinitionId;
 END //
 
--- RemoteJobs holds a job's status twice (JobStatus, Status): a change of either is the other's.
+-- RemoteJobs holds a job's status twice (JobStatus, Status): a change of either is the other's,
+-- and a Status left NULL takes JobStatus.
 CREATE TRIGGER [RemoteJobs_StatusInsert] BEFORE INSERT ON [RemoteJobs] FOR EACH ROW
 	SET NEW.[Status] = IF(NEW.[Status] IS NULL OR NEW.[JobStatus] <> 0, NEW.[JobStatus], NEW.[Status]), NEW.[JobStatus] = NEW.[Status] //
 CREATE TRIGGER [RemoteJobs_StatusUpdate] BEFORE UPDATE ON [RemoteJobs] FOR EACH ROW
-	IF NOT (NEW.[Status] <=> OLD.[Status]) THEN SET NEW.[JobStatus] = IFNULL(NEW.[Status], NEW.[JobStatus]);
-	ELSEIF NEW.[JobStatus] <> OLD.[JobStatus] THEN SET NEW.[Status] = NEW.[JobStatus]; END IF //
+	IF NEW.[Status] IS NOT NULL AND NOT (NEW.[Status] <=> OLD.[Status]) THEN SET NEW.[JobStatus] = NEW.[Status];
+	ELSE SET NEW.[Status] = NEW.[JobStatus]; END IF //
 
 -- The number of entities of the given types that had no tenant and now belong to the public one.
 CREATE PROCEDURE [sp_AssignTenantToUnassignedEntities](IN allowedTenantlessEntityTypes INT)

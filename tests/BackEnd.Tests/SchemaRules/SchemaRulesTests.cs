@@ -69,6 +69,19 @@ namespace BackEnd.Tests.SchemaRules
             Assert.Equal(RemoteJobStatus.Executed, ActionDataManager.GetJob(nJobId).JobStatus);
         }
 
+        /// <summary>
+        /// A job stored as the client API stores one: inserted ready, then its status updated
+        /// from the entity, which leaves Status NULL; modules pick it up by its Status.
+        /// </summary>
+        [Fact]
+        public void AJobStoredReadyUnderJobStatusIsReadyUnderStatus()
+        {
+            var job = new Evtaria.DataAccess.EA.Database.RemoteJob { CreationTime = DateTime.UtcNow, JobStatus = RemoteJobStatus.Ready, ProfileName = "schema" };
+            ActionDataManager.InsertJob(job);
+            Assert.True(ActionDataManager.UpdateJobStatus(job));
+            Assert.Equal((int)RemoteJobStatus.Ready, ActionDataManager.GetJob(job.ID).Status);
+        }
+
         [Fact]
         public void ATeamsMemberAndASchedulesTeamOfAnotherTenantAreRecordedOnceForAllTenants()
         {
