@@ -6,5 +6,5 @@ SELECT @@hostname, 'Running', UTC_TIMESTAMP(3), 0 FROM DUAL
 WHERE NOT EXISTS (SELECT 1 FROM [Instances] WHERE [HostName] = @@hostname);
 
 INSERT INTO [Modules] ([QueueName], [ModuleName], [QueueServerSide], [ConfigurationUpdateInterval], [ConfigurationUpdateMode], [Status])
-SELECT 'mmeaclientapirest', 'EAClientAPI', 1, 0, 0, 0 FROM DUAL
-WHERE NOT EXISTS (SELECT 1 FROM [Modules] WHERE [QueueName] = 'mmeaclientapirest' AND [ModuleName] = 'EAClientAPI');
+SELECT 'mmeaclientapi', 'EAClientAPI', 1, 0, 0, 0 FROM DUAL
+WHERE NOT EXISTS (SELECT 1 FROM [Modules] WHERE [QueueName] = 'mmeaclientapi' AND [ModuleName] = 'EAClientAPI');

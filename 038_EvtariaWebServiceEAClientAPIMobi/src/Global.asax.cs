@@ -24,7 +24,7 @@ namespace Evtaria.WebService.EAClientAPI.Mobile
 
 		protected void Application_BeginRequest(object sender, EventArgs e)
 		{
-			ModuleManager.GetMainModule(HttpContext.Current, ModuleQueueNames.EAClientApiRest);
+			ModuleManager.GetMainModule(HttpContext.Current, ModuleQueueNames.EAClientApi);
 		}
 
 		public static void Register(HttpConfiguration config)

@@ -1,5 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using Evtaria.Common.Security;
 using Evtaria.Common.Definitions.EnterpriseAlert;
 using Evtaria.DataAccess.EA;
 using Evtaria.DataAccess.EA.Database;
@@ -10,6 +15,7 @@ using Evtaria.WebService.EAClientAPI.Data;
 using Evtaria.WebService.EAClientAPI.Models;
 using Evtaria.WebService.EAClientAPI.Models.Messages;
 using Evtaria.Xml;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace BackEnd.Tests.WebStarts
@@ -113,16 +119,16 @@ namespace BackEnd.Tests.WebStarts
         }
 
         /// <summary>
-        /// A command reaches the queue that the client API's module reads, though nothing had
-        /// opened that queue in this process before.
+        /// A command reaches the queue that the server reads for the client API, though nothing
+        /// had opened that queue in this process before.
         /// </summary>
         [Fact]
-        public void AnAlertsOffCommandReachesTheModulesQueue()
+        public void AnAlertsOffCommandReachesTheServersQueue()
         {
             CXMLMessage received = null;
             string strUser = "alice" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            // Read as the module reads it: Mono's queues keep a receive begun on them after Exit,
-            // which would take the next message for the module, e.g. the settings of a later site.
+            // Read as a stored connection reads it: Mono's queues keep a receive begun on them
+            // after Exit, which would take the next message for the server, e.g. of a later site.
             var module = new MSMQConnectionStored
             {
                 MessageQueueName = "mmeaclientapirest",
@@ -155,6 +161,43 @@ namespace BackEnd.Tests.WebStarts
             finally
             {
                 module.Exit();
+            }
+        }
+
+        /// <summary>
+        /// A conference started through the mobile API, as the README starts the API, is
+        /// handed to the server's side of the client API's queue; the client API's module, on a
+        /// queue of its own, leaves it there.
+        /// </summary>
+        [Fact]
+        public void AConferenceStartedThroughTheMobileApiReachesTheServer()
+        {
+            ClientProfile profile = InsertProfile(false);
+            using (MMEADataContext context = BaseDataManager.GetDataContext())
+            {
+                foreach (string strStatement in Modules6.ModuleProcessTests.RegisterStatements("register-client-api.sql"))
+                    context.ExecuteCommand(strStatement);
+                context.ExecuteCommand("UPDATE [MMPROFILES] SET [PROFPWD] = {0} WHERE [ID] = {1}", CryptHelper.ComputeHash(profile.Id, "secret"), profile.Id);
+            }
+
+            using (var mobile = new SiteHost(SiteHost.ProjectSite("038_EvtariaWebServiceEAClientAPIMobi"), "mmeaclientapi", "web:mmeaclientapirest"))
+            using (var client = new HttpClient { Timeout = TimeSpan.FromMinutes(5) })
+            {
+                HttpResponseMessage response = client.PostAsync(mobile.Url("identity/connect/token"), new FormUrlEncodedContent(new Dictionary<string, string>
+                    { { "grant_type", "password" }, { "username", profile.Name }, { "password", "secret" }, { "scope", "api" } })).Result;
+                string strToken = (string)JObject.Parse(response.Content.ReadAsStringAsync().Result)["access_token"];
+
+                var start = new HttpRequestMessage(HttpMethod.Post, mobile.Url("conference/start"))
+                    { Content = new StringContent("{\"userIds\":[" + profile.Id + "],\"originatorNumber\":\"+49301234567\"}", System.Text.Encoding.UTF8, "application/json") };
+                start.Headers.Authorization = new AuthenticationHeaderValue("Bearer", strToken);
+                response = client.SendAsync(start).Result;
+                Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+                string strExternalId = (string)JObject.Parse(response.Content.ReadAsStringAsync().Result)["externalId"];
+
+                Func<CXMLMessage, bool> conference = m => m.GetNodeValue("mm_message/mm_meta/item[@name=\"ExternalTicketID\"]/value") == strExternalId;
+                for (int i = 0; i < 100 && !mobile.Received.Any(conference); i++)
+                    System.Threading.Thread.Sleep(100);
+                Assert.Contains(mobile.Received, m => conference(m));
             }
         }
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
@@ -13,7 +14,7 @@ namespace BackEnd.Tests.WebStarts
     /// <summary>
     /// A site folder as a project's build leaves it, served by the web host stand-in as the
     /// README starts it, and the server's side of the site's queues, answering the settings
-    /// requests with the database and no licence.
+    /// requests with the database and no licence, and keeping every other message.
     /// </summary>
     internal sealed class SiteHost : IDisposable
     {
@@ -60,6 +61,8 @@ namespace BackEnd.Tests.WebStarts
                             xmlSettings.PutCommandParameter("DBConnectionString", ODBC_CONNECTION);
                             server.SendMessage(xmlSettings);
                         }
+                        else
+                            Received.Enqueue(xmlMessage);
                         return MessageHandlerResults.MessageHandled;
                     }
                 };
@@ -82,6 +85,8 @@ namespace BackEnd.Tests.WebStarts
         }
 
         internal int Port { get; private set; }
+
+        internal readonly ConcurrentQueue<CXMLMessage> Received = new ConcurrentQueue<CXMLMessage>();
 
         internal string Url(string strPath)
         {

@@ -86,7 +86,7 @@ namespace BackEnd.Tests.WebStarts
 
             // The proxy's routing entry points at the mobile API's port.
             string strProxySite = Path.Combine(Path.GetTempPath(), "proxy-" + Guid.NewGuid().ToString("N"));
-            using (var mobile = new SiteHost(SiteHost.ProjectSite("038_EvtariaWebServiceEAClientAPIMobi"), "mmeaclientapirest"))
+            using (var mobile = new SiteHost(SiteHost.ProjectSite("038_EvtariaWebServiceEAClientAPIMobi"), "mmeaclientapi"))
             using (HttpClient client = NewClient())
             {
                 Func<string, HttpResponseMessage> signIn = strPassword => client.PostAsync(mobile.Url("identity/connect/token"), new FormUrlEncodedContent(new Dictionary<string, string>
