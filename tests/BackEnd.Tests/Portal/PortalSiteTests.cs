@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Http;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
@@ -188,6 +189,18 @@ namespace BackEnd.Tests.Portal
             while (!(strAnswer = CompleteLogin(PortalSite.PASSWORD)).Contains("License.aspx") && DateTime.Now < dtUntil)
                 Thread.Sleep(1000);
             Assert.Contains("\"RedirectTo\":\"License.aspx\"", strAnswer);
+
+            // The licence page sends the file to License.ashx and confirms it there: a file that is
+            // no key is refused, and confirming installs nothing.
+            Assert.Equal(HttpStatusCode.OK, Send("License.aspx", null, out strPage));
+            Assert.Contains("sendLicense('License.ashx', data)", strPage);
+            Assert.Contains("sendLicense('License.ashx/ConfirmUpload'", strPage);
+            var form = new MultipartFormDataContent();
+            form.Add(new ByteArrayContent(Encoding.ASCII.GetBytes("NOT A KEY")), "file", "licence.txt");
+            using (var client = new HttpClient(new HttpClientHandler { CookieContainer = m_cookies }))
+                Assert.Equal("{\"mMessage\":\"The file is not a valid license file.\",\"mMessageType\":3}", client.PostAsync(m_site.BaseUrl + "License.ashx", form).Result.Content.ReadAsStringAsync().Result);
+            Send("License.ashx/ConfirmUpload", "{}", out strAnswer);
+            Assert.Contains("\"Message\":\"The license is empty.\"", strAnswer);
 
             // Behind it the home page shows the administrator's menu: the pages the role's
             // permissions allow, the "Personal" entry with the user's name.
