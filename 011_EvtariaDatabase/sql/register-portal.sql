@@ -99,6 +99,7 @@ UNION ALL SELECT 'ConfigScript.aspx', 'ENTITY_TYPE_SCRIPTS'
 UNION ALL SELECT 'System', 'MENU_SYSTEM'
 UNION ALL SELECT 'ConfigRedundancy.aspx', 'MENU_SETUP_REDUNDANCY'
 UNION ALL SELECT 'ConfigExtra.aspx', 'MENU_SETUP_GENERAL'
+UNION ALL SELECT 'License.aspx', 'MENU_LICENSE'
 UNION ALL SELECT 'Help', 'MENU_HELP'
 UNION ALL SELECT 'FirstSteps.aspx', 'MENU_HELP_FIRSTSTEPS'
 UNION ALL SELECT 'OnlineKB', 'MENU_HELP_KB'
@@ -183,6 +184,7 @@ UNION ALL SELECT 'ITAutomation', 'Config.aspx?ConfigType=4', 1
 UNION ALL SELECT 'ITAutomation', 'ConfigScript.aspx', 2
 UNION ALL SELECT 'System', 'ConfigRedundancy.aspx', 1
 UNION ALL SELECT 'System', 'ConfigExtra.aspx', 2
+UNION ALL SELECT 'System', 'License.aspx', 3
 UNION ALL SELECT 'Help', 'FirstSteps.aspx', 1
 UNION ALL SELECT 'Help', 'OnlineKB', 2
 UNION ALL SELECT 'Help', 'Techblog', 3
