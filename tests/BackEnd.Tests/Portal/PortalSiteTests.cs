@@ -206,6 +206,7 @@ namespace BackEnd.Tests.Portal
             // permissions allow, the "Personal" entry with the user's name.
             Assert.Equal(HttpStatusCode.OK, Send("Start.aspx", null, out strPage));
             Assert.Contains("\"Name\":\"Users.aspx\"", strPage);
+            Assert.Contains("\"Url\":\"License.aspx?view=status\"", strPage);
             Assert.Contains("\"Text\":\"Portal Test\"", strPage);
 
             Assert.Equal(HttpStatusCode.Redirect, Send("Login.aspx?action=Logout", null, out strPage));
