@@ -1,5 +1,5 @@
--- The portal's setup data, as setup registers it: the permissions, the administrator role and the
--- menu. Run after create.sh:
+-- The portal's setup data, as setup registers it: the permissions, the administrator role, the
+-- menu and the colour palette. Run after create.sh:
 --   mariadb -ummea -pmmea -h127.0.0.1 dbo < 011_EvtariaDatabase/sql/register-portal.sql
 -- A first administrator is then a profile in ProfileRoles with the administrator role (README).
 
@@ -197,3 +197,13 @@ JOIN [MenuItemDefinitions] d ON d.[Name] = i.[Name]
 JOIN [MenuItemDefinitions] pd ON pd.[Name] = i.[Parent]
 JOIN [MenuItems] p ON p.[MenuDefinitionID] = pd.[ID] AND p.[EntityID] IS NULL
 WHERE NOT EXISTS (SELECT 1 FROM [MenuItems] x WHERE x.[ParentID] = p.[ID] AND x.[MenuDefinitionID] = d.[ID]);
+
+-- The colour palette of the on-call plans and schedules: each user of a plan, and each team of a
+-- schedule, takes the colour the fewest of them have (OnCallDataManager, ScheduleDataManager).
+INSERT INTO [Colors] ([Name], [ColorCode], [Options])
+SELECT c.[Name], c.[ColorCode], 0 FROM (
+          SELECT 'Blue' AS [Name], '#0000FF' AS [ColorCode]
+UNION ALL SELECT 'Green', '#008000'
+UNION ALL SELECT 'Red', '#FF0000'
+UNION ALL SELECT 'Orange', '#FFA500'
+) c WHERE NOT EXISTS (SELECT 1 FROM [Colors] x WHERE x.[Name] = c.[Name]);

@@ -294,8 +294,6 @@ namespace BackEnd.Tests.Portal15
         public void OnCallPagesPlanARotationAndShiftsForTheComingWeekAndRefuseAnOverlappingShift()
         {
             const string HANDLER = "OnCallHandler.aspx";
-            // the plan's colour palette, which setup writes (a shift comes back with its colour)
-            Execute("INSERT INTO [Colors] ([Name], [ColorCode], [Options]) SELECT 'Blue', '#1F77B4', 0 FROM DUAL WHERE NOT EXISTS (SELECT 1 FROM [Colors]) UNION ALL SELECT 'Orange', '#FF7F0E', 0 FROM DUAL WHERE NOT EXISTS (SELECT 1 FROM [Colors])");
             int nFirst = MakeUser("callfirst" + m_strN, "Call First " + m_strN);
             int nSecond = MakeUser("callsecond" + m_strN, "Call Second " + m_strN);
             string strTeam = "On call " + m_strN;
@@ -321,8 +319,11 @@ namespace BackEnd.Tests.Portal15
             rotation.Remove("DateEndJavaScript");
             Assert.Contains("\"Result\":true", m_session.Method(HANDLER, "SetRotationInfo", new JObject { { "rotationInfo", rotation } }.ToString()));
 
-            // a backup shift on Tuesday; one overlapping it is refused
-            Assert.Contains("\"Status\":\"OK\"", shift(nSecond, dtMonday.AddDays(1), dtMonday.AddDays(2), 1));
+            // a backup shift on Tuesday, back in the user's colour of the plan (from the palette
+            // that register-portal.sql writes); one overlapping it is refused
+            string strAnswer = shift(nSecond, dtMonday.AddDays(1), dtMonday.AddDays(2), 1);
+            Assert.Contains("\"Status\":\"OK\"", strAnswer);
+            Assert.Equal(Scalar<string>("SELECT c.[ColorCode] FROM [Colors] c JOIN [OnCallPlanUsers] u ON u.[UserColorID] = c.[ID] WHERE u.[OnCallPlanID] = {0} AND u.[ProfileID] = {1}", nPlanId, nSecond), (string)JObject.Parse(strAnswer)["d"]["Result"]["ShiftColor"]);
             Assert.Contains("The on-call plan has been changed meanwhile. Please reload the page.", shift(nFirst, dtMonday.AddDays(1).AddHours(9), dtMonday.AddDays(2).AddHours(9), 1));
 
             JObject plan = shifts();

@@ -162,7 +162,7 @@ namespace Evtaria.Web.UI
             string loggingFile = HttpContextManager.GetHttpObject(HttpContextManager.HttpStore.Application, "WEB_PORTAL_LOG_FILE_PATH") as string;
             if (string.IsNullOrEmpty(loggingFile))
             {
-                loggingFile = HttpContext.Current.Server.MapPath("~") + "\\Logs\\Webportal.log";
+                loggingFile = Path.Combine(HttpContext.Current.Server.MapPath("~"), "Logs", "Webportal.log");
             }
             // The numeric argument is passed unchanged to the logger, which owns its meaning.
             Logger.EnableBufferForWriteErrors(1000);
