@@ -98,7 +98,6 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
         {
             m_database = new DatabaseHelper(strConnectionString);
             m_strServerQueue = strServerQueue;
-            m_server.Init(strServerQueue, false);
         }
 
         /// <summary>
@@ -146,12 +145,9 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
             if (m_moduleSettings != null && !bRequestServerAlways)
                 return true;
 
-            CXMLMessage xmlResponse;
-            if (!m_server.SendAndReceiveMessage(ModuleSettings.CreateModuleSettingsRequest(CXMLMessage.CreateModuleAddress(m_strServerQueue, "ComponentManager")), out xmlResponse))
-            {
-                LastError = m_server.LastError;
+            CXMLMessage xmlResponse = null;
+            if (!OnServerQueue(() => m_server.SendAndReceiveMessage(ModuleSettings.CreateModuleSettingsRequest(CXMLMessage.CreateModuleAddress(m_strServerQueue, "ComponentManager")), out xmlResponse)))
                 return false;
-            }
 
             ModuleSettings moduleSettings = new ModuleSettings();
             moduleSettings.FromXMLMessage(xmlResponse);
@@ -189,18 +185,32 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
         /// </summary>
         public bool SendAndReceiveMessage(CXMLMessage xmlRequest, out CXMLMessage xmlResponse, TimeSpan timeout)
         {
-            if (m_server.SendAndReceiveMessage(xmlRequest, out xmlResponse, timeout))
-                return true;
-            LastError = m_server.LastError;
-            return false;
+            CXMLMessage xmlAnswer = null;
+            bool bAnswered = OnServerQueue(() => m_server.SendAndReceiveMessage(xmlRequest, out xmlAnswer, timeout));
+            xmlResponse = xmlAnswer;
+            return bAnswered;
         }
 
         public bool SendMessage(CXMLMessage xmlMessage)
         {
-            if (m_server.SendMessage(xmlMessage))
-                return true;
-            LastError = m_server.LastError;
-            return false;
+            return OnServerQueue(() => m_server.SendMessage(xmlMessage));
+        }
+
+        /// <summary>
+        /// Runs the send on the server's queue opened for it alone, as the pages open it for each
+        /// of their requests: a connection kept open beside theirs read the queue too and took
+        /// the answers they waited for, and they took its own.
+        /// </summary>
+        private bool OnServerQueue(Func<bool> send)
+        {
+            lock (m_server)
+            {
+                bool bDone = m_server.Init(m_strServerQueue, false) && send();
+                m_server.Exit();
+                if (!bDone)
+                    LastError = m_server.LastError;
+                return bDone;
+            }
         }
 
         /// <summary>
@@ -356,10 +366,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
 
         public bool SendAndReceiveMessage(CXMLMessage xmlRequest, out CXMLMessage xmlResponse)
         {
-            if (m_server.SendAndReceiveMessage(xmlRequest, out xmlResponse))
-                return true;
-            LastError = m_server.LastError;
-            return false;
+            return SendAndReceiveMessage(xmlRequest, out xmlResponse, RequestTimeout);
         }
 
         public void ThrowLastError()

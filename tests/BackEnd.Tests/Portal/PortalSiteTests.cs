@@ -200,6 +200,22 @@ namespace BackEnd.Tests.Portal
         }
 
         [Fact]
+        public void TheLoginPagesLicenceCheckTakesTheServersAnswerBesideTheComponentManager()
+        {
+            string strPage;
+            Send("Login.aspx", null, out strPage);
+            Assert.Contains("\"Status\":\"OK\"", CompleteLogin(PortalSite.PASSWORD));
+            Send("Login.aspx?action=Logout", null, out strPage);
+
+            // The sign-in had the component manager ask the server on its queue; the login page's
+            // licence check then asks there too and has the server's refusal at once, where a
+            // connection that the component manager kept open took it and the check waited 20 s.
+            Stopwatch watch = Stopwatch.StartNew();
+            Assert.Equal(HttpStatusCode.OK, Send("Login.aspx", null, out strPage));
+            Assert.True(watch.Elapsed < TimeSpan.FromSeconds(10), "the login page took " + watch.Elapsed);
+        }
+
+        [Fact]
         public void TheLoginPageRefusesAWrongPasswordWithItsMessage()
         {
             string strPage;
