@@ -2387,12 +2387,13 @@ END //
 
 -- tenantId -1 stands for all tenants, null for the entities of no tenant. A relation is inconsistent
 -- where its child belongs to a tenant (not the public one) that its parent doesn't: a team's members
--- and managers, a schedule's teams, a feed's subscribers, a policy's remote action.
+-- and managers, a schedule's teams, a feed's subscribers, a policy's remote action. The stored rows
+-- within the filter are recalculated: a relation that no longer is inconsistent loses its row, one
+-- that still is keeps its first occurrence and gets a new last one.
 CREATE PROCEDURE [sp_BufferTenantInconsistencies](IN tenantId INT, IN entityTypes INT, IN relationTypes INT, IN entityId INT)
 BEGIN
-	INSERT INTO [TenantInconsistencies] ([TenantID], [ParentEntityID], [ParentEntityType], [ChildEntityID], [ChildEntityType],
-			[RelationType], [FirstOccurence], [LastOccurence], [Options])
-		SELECT DISTINCT pt.[TenantID], r.[ParentID], r.[ParentType], r.[ChildID], r.[ChildType], r.[RelationType], UTC_TIMESTAMP(3), UTC_TIMESTAMP(3), 0
+	CREATE OR REPLACE TEMPORARY TABLE [CurrentInconsistencies] AS
+		SELECT DISTINCT pt.[TenantID], r.[ParentID], r.[ParentType], r.[ChildID], r.[ChildType], r.[RelationType]
 		FROM (SELECT 2 AS [ParentType], [TeamID] AS [ParentID], 1 AS [ChildType], [ProfileID] AS [ChildID], IF([ADMINLEVEL] = 1, 2, 1) AS [RelationType] FROM [MMESCALATIONS]
 			UNION SELECT 4, [ScheduleId], 2, [TeamId], 512 FROM [ScheduleTeams]
 			UNION SELECT 8, [SubscriptionTagID], IF([MMPROFILEID] IS NOT NULL, 1, IF([TeamID] IS NOT NULL, 2, 16)), COALESCE([MMPROFILEID], [TeamID], [SubscriptionUserID]), 8 FROM [Subscriptions]
@@ -2403,14 +2404,26 @@ BEGIN
 			AND (tenantId = -1 OR pt.[TenantID] <=> tenantId)
 			AND (entityTypes IS NULL OR (r.[ParentType] & entityTypes) <> 0 OR (r.[ChildType] & entityTypes) <> 0)
 			AND (relationTypes IS NULL OR (r.[RelationType] & relationTypes) <> 0)
-			AND (entityId IS NULL OR r.[ParentID] = entityId OR r.[ChildID] = entityId)
-			AND NOT EXISTS (SELECT 1 FROM [TenantInconsistencies] i WHERE i.[TenantID] <=> pt.[TenantID] AND i.[ParentEntityID] = r.[ParentID]
-				AND i.[ParentEntityType] = r.[ParentType] AND i.[ChildEntityID] = r.[ChildID] AND i.[ChildEntityType] = r.[ChildType] AND i.[RelationType] = r.[RelationType]);
+			AND (entityId IS NULL OR r.[ParentID] = entityId OR r.[ChildID] = entityId);
+	INSERT INTO [TenantInconsistencies] ([TenantID], [ParentEntityID], [ParentEntityType], [ChildEntityID], [ChildEntityType],
+			[RelationType], [FirstOccurence], [LastOccurence], [Options])
+		SELECT c.[TenantID], c.[ParentID], c.[ParentType], c.[ChildID], c.[ChildType], c.[RelationType], UTC_TIMESTAMP(3), UTC_TIMESTAMP(3), 0
+		FROM [CurrentInconsistencies] c
+		WHERE NOT EXISTS (SELECT 1 FROM [TenantInconsistencies] i WHERE i.[TenantID] <=> c.[TenantID] AND i.[ParentEntityID] = c.[ParentID]
+			AND i.[ParentEntityType] = c.[ParentType] AND i.[ChildEntityID] = c.[ChildID] AND i.[ChildEntityType] = c.[ChildType] AND i.[RelationType] = c.[RelationType]);
+	DELETE i FROM [TenantInconsistencies] i
+		WHERE (tenantId = -1 OR i.[TenantID] <=> tenantId)
+			AND (entityTypes IS NULL OR (i.[ParentEntityType] & entityTypes) <> 0 OR (i.[ChildEntityType] & entityTypes) <> 0)
+			AND (relationTypes IS NULL OR (i.[RelationType] & relationTypes) <> 0)
+			AND (entityId IS NULL OR i.[ParentEntityID] = entityId OR i.[ChildEntityID] = entityId)
+			AND NOT EXISTS (SELECT 1 FROM [CurrentInconsistencies] c WHERE c.[TenantID] <=> i.[TenantID] AND c.[ParentID] = i.[ParentEntityID]
+				AND c.[ParentType] = i.[ParentEntityType] AND c.[ChildID] = i.[ChildEntityID] AND c.[ChildType] = i.[ChildEntityType] AND c.[RelationType] = i.[RelationType]);
 	UPDATE [TenantInconsistencies] i SET i.[LastOccurence] = UTC_TIMESTAMP(3)
 		WHERE (tenantId = -1 OR i.[TenantID] <=> tenantId)
 			AND (entityTypes IS NULL OR ([ParentEntityType] & entityTypes) <> 0 OR ([ChildEntityType] & entityTypes) <> 0)
 			AND (relationTypes IS NULL OR ([RelationType] & relationTypes) <> 0)
 			AND (entityId IS NULL OR [ParentEntityID] = entityId OR [ChildEntityID] = entityId);
+	DROP TEMPORARY TABLE [CurrentInconsistencies];
 END //
 
 CREATE PROCEDURE [sp_GetBufferedTenantInconsistencies](IN tenantId INT, IN entityTypes INT, IN relationTypes INT, IN entityId INT)

@@ -83,7 +83,7 @@ namespace BackEnd.Tests.SchemaRules
         }
 
         [Fact]
-        public void ATeamsMemberAndASchedulesTeamOfAnotherTenantAreRecordedOnceForAllTenants()
+        public void ATeamsMemberAndASchedulesTeamOfAnotherTenantAreRecordedOnceForAllTenantsWhileTheyHold()
         {
             string strName = "schema" + Guid.NewGuid().ToString("N").Substring(0, 12);
             Sql("INSERT INTO Tenants (Name, Description, Type, Enabled, Options) VALUES (?, '', 0, 1, 0)", strName + "A");
@@ -122,6 +122,13 @@ namespace BackEnd.Tests.SchemaRules
                 Assert.Equal(nTeamId, team.ChildEntityID);
                 Assert.Equal(EntityRelationTypes.Scheduled, team.RelationType);
                 Assert.Empty(TenantDataManager.GetTenantInconsistencies(nTenantB).Where(i => i.ParentEntityID == nTeamId && i.ParentEntityType == EntityTypes.Team));
+
+                // The member leaves the team: a recalculation drops his row; the schedule's row still holds and keeps its first occurrence.
+                object first = Sql("SELECT FirstOccurence FROM TenantInconsistencies WHERE ID = ?", team.ID);
+                Sql("DELETE FROM MMESCALATIONS WHERE TeamID = ? AND ProfileID = ?", nTeamId, nOtherUser);
+                TenantDataManager.RecalculateTenantInconsistencies(30, -1, EntityTypes.Team);
+                Assert.Empty(TenantDataManager.GetTenantInconsistencies(-1).Where(i => i.ParentEntityID == nTeamId && i.ParentEntityType == EntityTypes.Team));
+                Assert.Equal(first, Sql("SELECT FirstOccurence FROM TenantInconsistencies WHERE ID = ?", team.ID));
             }
             finally
             {
