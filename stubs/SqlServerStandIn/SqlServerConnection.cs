@@ -2,7 +2,7 @@
 // The connection, command and transaction below wrap MySqlConnector's and send the code's T-SQL
 // to MariaDB 10.11 started with sql_mode=MSSQL (database "dbo"): a SQL Server connection string
 // is turned into a MariaDB one, and what MariaDB does not speak (TOP, SCOPE_IDENTITY, NOLOCK,
-// GETDATE/GETUTCDATE, DATEADD/DATEDIFF, CONVERT, EXEC of a procedure) is rewritten. LINQ to SQL contexts are built on SqlServerConnection.
+// GETDATE/GETUTCDATE, DATEADD/DATEDIFF, CONVERT, LEN, EXEC of a procedure) is rewritten. LINQ to SQL contexts are built on SqlServerConnection.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -309,6 +309,7 @@ namespace SqlServerStandIn
         private static readonly Regex GETUTCDATE = new Regex(@"\bGETUTCDATE\s*\(\s*\)", RegexOptions.IgnoreCase);
         private static readonly Regex GETDATE = new Regex(@"\bGETDATE\s*\(\s*\)", RegexOptions.IgnoreCase);
         private static readonly Regex COUNT_BIG = new Regex(@"\bCOUNT_BIG\s*\(", RegexOptions.IgnoreCase);
+        private static readonly Regex LEN = new Regex(@"\bLEN\s*\(", RegexOptions.IgnoreCase);
         private static readonly Regex TYPED_FUNCTION = new Regex(@"\b(DATEADD|DATEDIFF|CONVERT)\s*\(\s*(\w+)(?:\s*\(\s*(?:\d+|MAX)\s*\))?\s*,", RegexOptions.IgnoreCase);
         private static readonly Regex INTEGER_DIVISION = new Regex(@"^\s*/(?=\s*(@\w+|\d+)\b(?!\.))");
         private static readonly Regex COUNT_OF_DERIVED = new Regex(@"\bCOUNT\(\*\)\s+FROM\s+\(\s*SELECT NULL AS \[EMPTY\]\s+", RegexOptions.IgnoreCase);
@@ -360,7 +361,7 @@ namespace SqlServerStandIn
         /// LIMIT closes the SELECT's own parenthesis level), SCOPE_IDENTITY() becomes
         /// LAST_INSERT_ID() (a statement of its own), NOLOCK hints are dropped, GETDATE/GETUTCDATE become NOW/UTC_TIMESTAMP, COUNT_BIG COUNT,
         /// "DATEADD(minute, n, x)" becomes "DATE_ADD(x, INTERVAL (n) MINUTE)" and "DATEDIFF(minute, a, b)"
-        /// "TIMESTAMPDIFF(MINUTE, a, b)", "CONVERT(Int, x)" "CAST(x AS SIGNED)" (a type's length dropped); a whole number (DATEDIFF, CONVERT to
+        /// "TIMESTAMPDIFF(MINUTE, a, b)", "CONVERT(Int, x)" "CAST(x AS SIGNED)" (a type's length dropped), "LEN(x)" "CHAR_LENGTH(RTRIM(x))"; a whole number (DATEDIFF, CONVERT to
         /// Int) divided by a whole number divides as whole numbers (DIV), as in SQL Server; "COUNT(*) FROM
         /// (SELECT NULL AS [EMPTY] FROM x WHERE y) AS [t]" counts "FROM x WHERE y" itself (MariaDB's
         /// derived tables can't see the columns of the query around them).
@@ -423,6 +424,16 @@ namespace SqlServerStandIn
                 if (strCall.StartsWith("TIMESTAMPDIFF") || strCall.EndsWith("SIGNED)"))
                     strRest = INTEGER_DIVISION.Replace(strRest, " DIV");
                 strSql = strSql.Substring(0, match.Index) + strCall + strRest;
+            }
+            // LEN counts the characters without the trailing blanks.
+            nFrom = 0;
+            while ((match = LEN.Match(strSql, nFrom)).Success)
+            {
+                nFrom = match.Index + 1;
+                int nEnd;
+                List<string> args = Arguments(strSql, match.Index + match.Length, out nEnd);
+                if (args.Count == 1)
+                    strSql = strSql.Substring(0, match.Index) + "CHAR_LENGTH(RTRIM(" + args[0] + "))" + strSql.Substring(nEnd);
             }
 
             while ((match = COUNT_OF_DERIVED.Match(strSql)).Success)

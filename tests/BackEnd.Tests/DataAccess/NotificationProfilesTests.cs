@@ -116,5 +116,24 @@ namespace BackEnd.Tests.DataAccess
             Assert.NotNull(manifests.Single(m => m.ID == nId).DisplayOrder);
             Assert.Equal(manifests.Max(m => m.DisplayOrder), manifests.Single(m => m.ID == nId).DisplayOrder);
         }
+
+        /// <summary>
+        /// A user has a registered smartphone (the dashboard's get-the-app tile) by a contact address
+        /// with a device id; a blank one counts as none, as SQL Server's LEN reads it.
+        /// </summary>
+        [Fact]
+        public void ASmartphoneIsRegisteredByAContactAddressWithADeviceId()
+        {
+            int nUserId = DataAccessDatabase.NewId(), nBlankId = DataAccessDatabase.NewId();
+            using (MMEADataContext context = BaseDataManager.GetDataContext())
+            {
+                context.ProfileContactAddresses.InsertAllOnSubmit(new[] {
+                    new ProfileContactAddress { ProfileID = nUserId, MediaType = "PUSH", Address = "a", DeviceId = "device" },
+                    new ProfileContactAddress { ProfileID = nBlankId, MediaType = "PUSH", Address = "b", DeviceId = " " } });
+                context.SubmitChanges();
+            }
+            Assert.True(ProfileDataManager.HasRegisteredSmartphone(nUserId));
+            Assert.False(ProfileDataManager.HasRegisteredSmartphone(nBlankId));
+        }
     }
 }
