@@ -73,6 +73,11 @@ namespace Evtaria.Common.Definitions
             return strMediaType;
         }
 
+        public override string ToString()
+        {
+            return ToString(true);
+        }
+
         public string ToRoutingService()
         {
             return GetRoutingService(Type, Site);
