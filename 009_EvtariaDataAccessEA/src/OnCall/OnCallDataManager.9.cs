@@ -337,8 +337,9 @@ namespace Evtaria.DataAccess.EA.OnCall
                                     // range when this person is not in their own block.
                                     if (layer == OnCallShiftLayers.Backup) { nDaysFull = nFullDaysLeft - nDaysFull; }
                                     // A zero count means the rest of the members get nothing
-                                    // either, so the loop stops.
-                                    if (nDaysFull == 0) { break; }
+                                    // either, so the loop stops. Outside InIt a block's days go to
+                                    // the other members, so a single member gets none.
+                                    if (nDaysFull == 0 || (layer != OnCallShiftLayers.Primary && nCount == 1)) { break; }
 
                                     int nBreakDays = 0;
                                     if (layer == OnCallShiftLayers.Primary)

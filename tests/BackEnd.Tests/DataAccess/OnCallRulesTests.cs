@@ -4,6 +4,7 @@ using System.Linq;
 using Evtaria.DataAccess.EA;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.DataAccess.EA.OnCall;
+using Evtaria.Models.AccessControl;
 using Evtaria.Models.OnCall;
 using Xunit;
 
@@ -87,6 +88,27 @@ namespace BackEnd.Tests.DataAccess
             // Rotations are only looked at when asked for.
             Assert.False(OnCallDataManager.IsOverlapping(nPlanId, day.AddDays(11), day.AddDays(11), OnCallShiftTypes.Shift));
             Assert.True(OnCallDataManager.IsOverlapping(nPlanId, day.AddDays(11), day.AddDays(11), OnCallShiftTypes.All));
+        }
+
+        [Fact]
+        public void AOneMemberRotationGivesItsMemberNoStandInDays()
+        {
+            int nPlanId = DataAccessDatabase.NewId();
+            var month = new DateTime(2025, 3, 1);
+            using (MMEADataContext context = BaseDataManager.GetDataContext())
+            {
+                var user = new OnCallPlanUser { OnCallPlanID = nPlanId, ProfileID = DataAccessDatabase.NewId(), ProfileDisplayName = "alone", Options = 0 };
+                var rotation = new OnCallRotation { OnCallPlanID = nPlanId, DateStart = month, DateEnd = month.AddDays(30), Interval = 7, Options = 0 };
+                context.OnCallRotationUsers.InsertOnSubmit(new OnCallRotationUser { OnCallPlanUser = user, OnCallRotation = rotation, Hierarchy = 0, Options = 0 });
+                context.SubmitChanges();
+            }
+
+            // The page reads a month; outside the primary layer a block's days go to the other
+            // members, so a single member gets none.
+            var standIn = OnCallDataManager.GetOnCallUsers(0, ScopeTypes.System, 0, nPlanId, month, month.AddMonths(1), OnCallShiftLayers.StandIn);
+            Assert.Equal(0, standIn.Single().NumberShifts);
+            var primary = OnCallDataManager.GetOnCallUsers(0, ScopeTypes.System, 0, nPlanId, month, month.AddMonths(1), OnCallShiftLayers.Primary);
+            Assert.Equal(31, primary.Single().NumberShifts);
         }
     }
 }
