@@ -152,12 +152,12 @@
                                         <Items>
                                             <das:TreeListItem ID="itemFeeds" runat="server" Text="<%$ Resources:StringTable, ALERT_POLICY_OPTIONS_DESTINATION_TYPE_FEED %>" Value="feed" Type="feed" Selectable="false">
                                                 <Items>
-                                                    <das:TreeListItem ID="TreeListItem8" runat="server" Type="feed" UseSearchControl="true" />
+                                                    <das:TreeListItem ID="TreeListItem8" runat="server" Type="feed" Value="feed" UseSearchControl="true" />
                                                 </Items>
                                             </das:TreeListItem>
                                             <das:TreeListItem ID="itemUsers" runat="server" Text="<%$ Resources:StringTable, ALERT_POLICY_OPTIONS_DESTINATION_TYPE_USER %>" Value="user" Type="user" Selectable="false">
                                                 <Items>
-                                                    <das:TreeListItem ID="TreeListItem2" runat="server" Type="user" UseSearchControl="true" />
+                                                    <das:TreeListItem ID="TreeListItem2" runat="server" Type="user" Value="user" UseSearchControl="true" />
                                                 </Items>
                                             </das:TreeListItem>
                                         </Items>

@@ -244,6 +244,23 @@ namespace BackEnd.Tests.Portal
         }
 
         [Fact]
+        public void TheMessengersRecipientSearchFindsAUserByName()
+        {
+            string strAnswer;
+            Send("Login.aspx", null, out strAnswer);
+            Assert.Contains("\"Status\":\"OK\"", CompleteLogin(PortalSite.PASSWORD));
+
+            // The search box's page method, called by GET; Mono's handler takes the query's values
+            // as they stand, where ASP.NET reads each as JSON.
+            string strSearch = "Messenger.aspx/GetElementsFromSearch?searchText={0}&searchType=user&nExtraInfoType=0&entityId=0&entityType=0";
+            Assert.Equal(HttpStatusCode.OK, Send(string.Format(strSearch, m_site.UserName), null, out strAnswer, true));
+            Assert.Contains("\"UserName\":\"" + m_site.UserName + "\",\"FullName\":\"Portal Test\",\"Type\":\"user\"", strAnswer);
+
+            Send(string.Format(strSearch, "nobody" + Guid.NewGuid().ToString("N")), null, out strAnswer, true);
+            Assert.Equal("{\"d\":[]}", strAnswer);
+        }
+
+        [Fact]
         public void FileHandlerServesAnAttachmentStoredInTheDatabase()
         {
             var file = new FileContent { Name = "note.txt", Path = "", MimeType = "text/plain", ContentBinary = new Binary(Encoding.UTF8.GetBytes("stored text")), IsAttachment = true, Length = 11 };

@@ -1097,7 +1097,10 @@ namespace Evtaria.Web.UI
 
                     break;
                 case EntityTypes.Person:
+                case EntityTypes.User:
                 case EntityTypes.Team:
+                case EntityTypes.Schedule:
+                case EntityTypes.Feed:
                 case EntityTypes.Administrator:
                 case EntityTypes.Recipient:
                     var entities = EntityManager.GetEntities(parameters);
