@@ -51,11 +51,7 @@ namespace Evtaria.DataAccess.EA.Profiles
                         .Select(pair => pair.t.EntityID);
                   
                   return context.MMPROFILEs
-                    .Select(p => new
-                    {
-                        p,
-                        tenantUserIds = tenantUsers                        
-                    }).Where(x => (entityType == EntityTypes.User && x.p.ID == entityId) || x.tenantUserIds.Contains(x.p.ID)).Select(x => x.p).Distinct();
+                    .Where(p => (entityType == EntityTypes.User && p.ID == entityId) || tenantUsers.Contains(p.ID)).Distinct();
 
               };
 

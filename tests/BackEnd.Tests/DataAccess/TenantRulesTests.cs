@@ -1,13 +1,18 @@
 using System.Linq;
 using Evtaria.Common.Definitions.EnterpriseAlert;
+using Evtaria.DataAccess.EA;
+using Evtaria.DataAccess.EA.Database;
 using Evtaria.DataAccess.EA.Tenants;
+using Evtaria.Models.AccessControl;
+using Evtaria.Models.Profiles;
 using Evtaria.Models.Tenants;
 using Xunit;
 
 namespace BackEnd.Tests.DataAccess
 {
     /// <summary>
-    /// How an entity is assigned to tenants: public or a set of tenants, never both.
+    /// How an entity is assigned to tenants: public or a set of tenants, never both; and what a
+    /// user of a tenant sees of the others.
     /// </summary>
     public class TenantRulesTests
     {
@@ -51,6 +56,26 @@ namespace BackEnd.Tests.DataAccess
             TenantDataManager.SetTenantsOfEntity(nPolicyId, EntityTypes.Policy, new[] { nSecond });
             Assert.Equal(new[] { nSecond }, TenantsOf(nPolicyId));
             Assert.Empty(TenantsOf(DataAccessDatabase.NewId()));
+        }
+
+        [Fact]
+        public void AUserOfATenantFindsHimselfAndTheUsersOfHisTenantOnly()
+        {
+            int nTenantId = DataAccessDatabase.NewId(), nOtherTenantId = DataAccessDatabase.NewId();
+            int[] ids;
+            using (MMEADataContext context = BaseDataManager.GetDataContext())
+            {
+                var profiles = new[] { "self", "second", "third", "other" }.Select(s => new MMPROFILE { PROFNAME = s + nTenantId, ADRNAME = s }).ToArray();
+                context.MMPROFILEs.InsertAllOnSubmit(profiles);
+                context.SubmitChanges();
+                ids = profiles.Select(p => p.ID).ToArray();
+                context.TenantEntities.InsertAllOnSubmit(ids.Select((id, i) => new TenantEntity { TenantID = i < 3 ? nTenantId : nOtherTenantId, EntityType = (int)EntityTypes.User, EntityID = id }));
+                context.SubmitChanges();
+            }
+
+            // The portal's recipient search for a user who is not a global administrator.
+            var parameters = new EntityDataManager.QueryEntitiesParameters(new UserInfo { Id = ids[0] }, ScopeTypes.Tenant, false) { EntityTypes = EntityTypes.User };
+            Assert.Equal(ids.Take(3), EntityDataManager.GetEntities(parameters).Select(e => e.ID.Value).OrderBy(id => id));
         }
     }
 }
