@@ -476,6 +476,7 @@ namespace Evtaria.Modules.ADSynchronizer
         {
             // stop timer if timer was started before
             StopSynchronizationTimer();
+            TimerSynchronization = null;
 
             // Calculate remaining time of current synchronization cycle
             var startDate = 10000L;
