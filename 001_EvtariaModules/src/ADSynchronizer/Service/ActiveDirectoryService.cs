@@ -454,7 +454,7 @@ namespace Evtaria.Modules.ADSynchronizer.Service
 								this.Logger.LogErrorFormat("Skipping insertion of team '{0}', because a different team with the same name already exists . Options: {1}", team.Team.Name, team.Team.Options);
 								continue;
 							}
-						    var rolesTmps = String.Join(", ", team.Team.Roles.Select(c => c.Name));
+						    var rolesTmps = team.Team.Roles != null ? String.Join(", ", team.Team.Roles.Select(c => c.Name)) : "";
 						    this.Logger.LogDebugFormat("Inserting new synced team '{0}'. Roles: {1} | Options: {2}", team.Team.Name, rolesTmps, team.Team.Options);
 							DataManager.InsertSyncedTeam(team.Team);
 						}
@@ -463,7 +463,7 @@ namespace Evtaria.Modules.ADSynchronizer.Service
 							// Update if not already the same
 							if ((team.Team.Options & (int)TeamOptions.AD_Synchronized) > 0)
 							{
-								var rolesTmps = String.Join(", ", team.Team.Roles.Select(c => c.Name));
+								var rolesTmps = team.Team.Roles != null ? String.Join(", ", team.Team.Roles.Select(c => c.Name)) : "";
 								this.Logger.LogDebugFormat("Updating synced team '{0}'. Roles: {1} | Options: {2}", team.Team.Name, rolesTmps, team.Team.Options);
 								existing.Team.Roles = team.Team.Roles;
 								existing.Team.Tenants = team.Team.Tenants;
