@@ -1823,7 +1823,7 @@ namespace Evtaria.Modules.ADSynchronizer.Synchronization
                     userDatabase.CostCenter = userActiveDirectory.CostCenter;
                     bUpdRequired = true;
                 }
-                if (IsStringDifferent(userDatabase.Department, userActiveDirectory.Department))
+                if ((syncItems & ADSyncItems.Basic) == ADSyncItems.Basic && IsStringDifferent(userDatabase.Department, userActiveDirectory.Department))
                 {
                     detailBuilder.AppendLine(string.Format("Department: {0} -> {1}", userDatabase.Department, userActiveDirectory.Department));
                     userDatabase.Department = userActiveDirectory.Department;
