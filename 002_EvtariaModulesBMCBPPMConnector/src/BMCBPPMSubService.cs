@@ -535,7 +535,7 @@ namespace Evtaria.Modules.BMCBPPMConnector
 
                 var messageSent = MainModule.SendMessage(messageToSend);
                 if (!messageSent)
-                    Logger.LogInfo($"The item with id '{eaEvent.EventId}' was not forwarded to the Enterprise Alert server. Reason: {Enum.GetName(typeof(MainModule.SendMessageStatusCodes), messageSent)}");
+                    Logger.LogInfo($"The item with id '{eaEvent.EventId}' was not forwarded to the Enterprise Alert server. Reason: the main module did not accept the message.");
             }
         }
         #endregion
