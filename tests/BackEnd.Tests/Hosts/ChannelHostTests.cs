@@ -50,7 +50,8 @@ namespace BackEnd.Tests.Hosts
             string strOutbox = Path.Combine(strDir, "outbox.txt");
             Directory.CreateDirectory(strChannelDir);
             foreach (string strFile in Directory.GetFiles(ScriptFolder()))
-                File.WriteAllText(Path.Combine(strChannelDir, Path.GetFileName(strFile)), File.ReadAllText(strFile).Replace("<value>outbox.txt</value>", "<value>" + strOutbox + "</value>"));
+                File.WriteAllText(Path.Combine(strChannelDir, Path.GetFileName(strFile)), File.ReadAllText(strFile).Replace("<value>outbox.txt</value>", "<value>" + strOutbox + "</value>")
+                    .Replace("\"backgroundJobs\": false", "\"backgroundJobs\": true"));
             File.WriteAllText(Path.Combine(strDir, "ChannelHost.xml"),
                 File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ChannelHost.xml")).Replace("</list_descriptor>",
                     "</list_descriptor><list_member id=\"1\"><param name=\"Name\"><value>Outbox</value></param><param name=\"Active\"><value>1</value></param></list_member>"));
@@ -75,6 +76,13 @@ namespace BackEnd.Tests.Hosts
                 Assert.True(xmlStatus.GetNodeValue("mm_message/mm_status/@status") == "delivered", xmlStatus.GetXml());
                 Assert.Equal("7", xmlStatus.GetNodeValue("mm_message/mm_header/@index"));
                 Assert.Equal("alice@example.test: disk full\n", File.ReadAllText(strOutbox));
+
+                // the background jobs that the manifest's message pattern enables were started, and
+                // their mail goes out with the one part that it fills
+                Assert.True(File.Exists(strOutbox + ".jobs"));
+                CXMLMessage xmlMail = recorder.WaitFor(m => m.GetNodeValue("mm_message/mm_header/@type") == "user", 30000);
+                Assert.NotNull(xmlMail);
+                Assert.True(xmlMail.GetNodeValue("mm_message/mm_body") == "<p>outbox started</p>", xmlMail.GetXml());
             }
             finally
             {

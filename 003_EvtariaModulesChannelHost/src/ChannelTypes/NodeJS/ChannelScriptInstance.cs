@@ -82,10 +82,12 @@ namespace Evtaria.Modules.ChannelHost.ChannelTypes.NodeJS
 				if (!string.IsNullOrEmpty(mail.Text))
 				{
 					this.Logger.LogWarn(this, nameof(CallbackSendMail), this.ToString(), "Mail is marked as Html Mail, but no Html is specified. Sending the text part.");
+					message = mail.Text;
 				}
 				else if (!string.IsNullOrEmpty(mail.Html))
 				{
 					this.Logger.LogWarn(this, nameof(CallbackSendMail), this.ToString(), "Mail is marked as Plain text, but no Plain text is specified. Sending the Html part.");
+					message = mail.Html;
 				}
 				else
 				{
