@@ -148,7 +148,7 @@ namespace Evtaria.Modules.ChannelHost.ChannelTypes.NodeJS
 					ScriptName = this.Manifest.Name,
 					MainScriptFilePath = Path.Combine(Context.BaseDirectory, "Main.js"),
 					Context = Context,
-					ScriptSupportsBackgroundJobs = this.Manifest.EventPattern?.BackgroundJobs ?? false,
+					ScriptSupportsBackgroundJobs = this.Manifest.MessagePattern?.BackgroundJobs ?? false,
 				};
 				_ScriptInstance.Init();
 				JObject jConfig = GetJConfig();
