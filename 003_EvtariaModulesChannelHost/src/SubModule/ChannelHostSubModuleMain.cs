@@ -66,12 +66,13 @@ namespace Evtaria.Modules.ChannelHost.SubModule
                         Logger.LogError(this, strFunc, MMServiceName, "No channel with definition name {0} found", SubModuleContext.ModuleName);
                         return false;
                     }
-                    Channel = objMgr.LoadDynamicObjectFromAssembly<IChannel>(SubModuleContext.ModuleName, channelType.TypeName, channelType.FilePath);
-                    if (Channel == null)
+                    IChannel loadedChannel = objMgr.LoadDynamicObjectFromAssembly<IChannel>(SubModuleContext.ModuleName, channelType.TypeName, channelType.FilePath);
+                    if (loadedChannel == null)
                     {
                         Logger.LogError(this, strFunc, MMServiceName, "Could not load channel of type {0} from {1}.", channelType.TypeName, channelType.FilePath);
                         return false;
                     }
+                    Channel = loadedChannel;
                     Logger.LogInfo(this, strFunc, MMServiceName, "Channel of type  " + channelType.TypeName + " loaded.");
                 }
                 else if (channelType.LoadType == ChannelLoadTypes.NodeJS)

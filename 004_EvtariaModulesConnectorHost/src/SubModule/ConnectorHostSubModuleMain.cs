@@ -65,13 +65,14 @@ namespace Evtaria.Modules.ConnectorHost.SubModule
 						return false;
 					}
 
-					Connector = connectorManager.LoadDynamicObjectFromAssembly<IConnector>(SubModuleContext.ModuleName, connectorType.TypeName, connectorType.FilePath);
-					if (Connector == null)
+					IConnector loadedConnector = connectorManager.LoadDynamicObjectFromAssembly<IConnector>(SubModuleContext.ModuleName, connectorType.TypeName, connectorType.FilePath);
+					if (loadedConnector == null)
 					{
 						Logger.LogError(this, sMethod, MMServiceName, "Could not load connector of type {0} from {1}.", connectorType.TypeName, connectorType.FilePath);
 						return false;
 					}
 
+					Connector = loadedConnector;
 					Logger.LogInfo(this, sMethod, MMServiceName, "Connector of type  " + connectorType.TypeName + " loaded.");
 				}
 				else if (connectorType.LoadType == Modules.ConnectorHost.ConnectorTypes.ConnectorLoadTypes.NodeJS)
