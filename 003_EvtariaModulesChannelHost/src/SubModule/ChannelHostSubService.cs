@@ -390,9 +390,10 @@ namespace Evtaria.Modules.ChannelHost.SubModule
                         if (!result.Reserved)
                         {
                             // Another server holds the reservation, so the channel is not started.
-                            // The initialization status is left unset on this path.
+                            // Initialization is still marked Finished on this path.
                             IsSupended = true;
                             SetStatus(ChannelServiceStatusCodes.Suspended);
+                            SetInitializationStatus(AsynchOperationStatus.Finished, "Service suspended.");
                             return;
                         }
                     }
