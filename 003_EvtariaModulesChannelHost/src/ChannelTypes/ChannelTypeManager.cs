@@ -38,10 +38,10 @@ namespace Evtaria.Modules.ChannelHost.ChannelTypes
 		/// </summary>
 		public ChannelTypeInfo[] GetChannels(string strDirectory)
 		{
-			// Each helper returns null when its whole scan fails, so a failed assembly scan throws
-			// here and a failed script scan throws in AddRange.
-			var result = this.GetChannelTypesInAssemblies(strDirectory);
-			result.AddRange(GetChannelTypesInNodeJS(strDirectory));
+			// Each helper returns null when its whole scan fails, which is treated here as an
+			// empty list.
+			var result = this.GetChannelTypesInAssemblies(strDirectory) ?? new List<ChannelTypeInfo>();
+			result.AddRange(GetChannelTypesInNodeJS(strDirectory) ?? new List<ChannelTypeInfo>());
 			return result.ToArray();
 		}
 

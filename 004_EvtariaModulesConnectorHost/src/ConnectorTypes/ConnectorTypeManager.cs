@@ -42,13 +42,12 @@ namespace Evtaria.Modules.ConnectorHost.ConnectorTypes
         /// <param name="strDirectory"></param>
         public ConnectorTypeInfo[] GetConnectors(string strDirectory)
         {
-            // If either lookup fails it returns null, and this call then throws. That holds only
-            // when the assembly lookup fails, since AddRange also accepts a null list and throws.
-            var typeInfos = GetConnectorTypesInAssemblies(strDirectory);
+            // If either lookup fails it returns null, which is treated here as an empty list.
+            var typeInfos = GetConnectorTypesInAssemblies(strDirectory) ?? new List<ConnectorTypeInfo>();
             // Assemblies are added before scripts, so compiled connectors come first in the
             // result. Duplicate names are removed only among assemblies, so a script with the same
             // name as an assembly connector still appears.
-            typeInfos.AddRange(GetConnectorTypesInNodeJS(strDirectory));
+            typeInfos.AddRange(GetConnectorTypesInNodeJS(strDirectory) ?? new List<ConnectorTypeInfo>());
             return typeInfos.ToArray();
         }
 
@@ -148,8 +147,8 @@ namespace Evtaria.Modules.ConnectorHost.ConnectorTypes
             {
                 // Logging
                 Logger.LogException(ex);
-                // Callers get null here rather than an empty list, and GetConnectors does not
-                // handle it.
+                // Callers get null here rather than an empty list, and GetConnectors treats it as
+                // empty.
                 return null;
             }
         }
@@ -206,7 +205,7 @@ namespace Evtaria.Modules.ConnectorHost.ConnectorTypes
             {
                 // Logging
                 Logger.LogException(ex);
-                // Returning null here makes GetConnectors pass null to AddRange, which throws.
+                // Returning null here makes GetConnectors treat the script list as empty.
                 return null;
             }
         }
