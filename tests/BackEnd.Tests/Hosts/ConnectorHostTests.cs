@@ -29,7 +29,8 @@ namespace BackEnd.Tests.Hosts
 
         /// <summary>
         /// A base directory as setup leaves it: the host's configuration naming the Heartbeat
-        /// connector, and the connector's script and configuration under Connectors/.
+        /// connector, and the connector's script and configuration under Connectors/, its manifest
+        /// enabling background jobs.
         /// </summary>
         private static string CreateBaseDirectory()
         {
@@ -37,7 +38,8 @@ namespace BackEnd.Tests.Hosts
             string strConnectorDir = Path.Combine(strDir, "Connectors", "Heartbeat");
             Directory.CreateDirectory(strConnectorDir);
             foreach (string strFile in Directory.GetFiles(ScriptFolder()))
-                File.Copy(strFile, Path.Combine(strConnectorDir, Path.GetFileName(strFile)));
+                File.WriteAllText(Path.Combine(strConnectorDir, Path.GetFileName(strFile)),
+                    File.ReadAllText(strFile).Replace("\"backgroundJobs\": false", "\"backgroundJobs\": true"));
             File.WriteAllText(Path.Combine(strDir, "ConnectorHost.xml"),
                 File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ConnectorHost.xml")).Replace("</list_descriptor>",
                     "</list_descriptor><list_member id=\"1\"><param name=\"Name\"><value>Heartbeat</value></param><param name=\"Active\"><value>1</value></param></list_member>"));
@@ -102,6 +104,11 @@ namespace BackEnd.Tests.Hosts
                 Assert.Equal("NewAlert", xmlEvent.GetNodeValue("mm_message/mm_event/@name"));
                 Assert.Equal("1", xmlEvent.GetNodeValue("mm_message/mm_event/param[@name='EAEventIsNew']/value"));
                 Assert.Equal("Low", xmlEvent.GetNodeValue("mm_message/mm_event/param[@name='severity']/value"));
+
+                // the mail of the script's background jobs goes out with the one part that it fills
+                CXMLMessage xmlMail = recorder.WaitFor(m => m.GetNodeValue("mm_message/mm_header/@type") == "user", 30000);
+                Assert.NotNull(xmlMail);
+                Assert.True(xmlMail.GetNodeValue("mm_message/mm_body") == "<p>heartbeat started</p>", xmlMail.GetXml());
             }
             finally
             {

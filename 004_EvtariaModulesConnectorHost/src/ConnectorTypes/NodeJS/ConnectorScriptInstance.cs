@@ -225,7 +225,7 @@ namespace Evtaria.Modules.ConnectorHost.ConnectorTypes.NodeJS
                             processedJsonPaths.Add(jsonToken.Path);
 
                             // we might have already parsed the single JToken as a JsonEventParameter
-                            jsonEvent.Parameters.FindByPath(jsonToken.Path).AddToXmlParameters(parameters, jsonParam.Name, jsonParam.Path);
+                            jsonEvent.Parameters?.FindByPath(jsonToken.Path).AddToXmlParameters(parameters, jsonParam.Name, jsonParam.Path);
 
                         }
                     }
@@ -237,9 +237,12 @@ namespace Evtaria.Modules.ConnectorHost.ConnectorTypes.NodeJS
                 }
             }
 
-            foreach (var jsonParam in jsonEvent.Parameters)
+            if (jsonEvent.Parameters != null)
             {
-                jsonParam.AddToXmlParameters(parameters, processedJsonPaths);
+                foreach (var jsonParam in jsonEvent.Parameters)
+                {
+                    jsonParam.AddToXmlParameters(parameters, processedJsonPaths);
+                }
             }
             // The reader takes the title and text out of the parameters; they go on as their own.
             parameters.SetParamIfNotEmpty("Title", jsonEvent.Title);
@@ -288,8 +291,8 @@ namespace Evtaria.Modules.ConnectorHost.ConnectorTypes.NodeJS
                 return;
             }
 
-            // IsPlainMail chooses text or HTML. If the chosen part is empty, only a warning is
-            // logged and messageContent stays empty. The other part is not actually used.
+            // IsPlainMail chooses text or HTML. If the chosen part is empty, a warning is
+            // logged and the other part is sent instead.
             var messageContent = scriptMail.IsPlainMail ? mail.Text : mail.Html;
 
             if (string.IsNullOrEmpty(messageContent))
@@ -297,10 +300,12 @@ namespace Evtaria.Modules.ConnectorHost.ConnectorTypes.NodeJS
                 if (!string.IsNullOrEmpty(mail.Text))
                 {
                     Logger.LogWarn(this, "CallbackSendMail", ToString(), "Mail is marked as Html Mail, but no Html is specified. Sending the text part.");
+                    messageContent = mail.Text;
                 }
                 else if (!string.IsNullOrEmpty(mail.Html))
                 {
                     Logger.LogWarn(this, "CallbackSendMail", ToString(), "Mail is marked as Plain text, but no Plain text is specified. Sending the Html part.");
+                    messageContent = mail.Html;
                 }
                 else
                 {
