@@ -60,7 +60,7 @@ namespace Evtaria.Modules.ChannelHost.SubModule
                 if (channelType.LoadType == ChannelLoadTypes.Assemby)
                 {
                     Logger.LogInfo(this, strFunc, MMServiceName, "Loading channel of type " + channelType.TypeName + "...");
-                    DynamicObjectManager objMgr = new DynamicObjectManager(Logger, this.BaseDirectory, null);
+                    DynamicObjectManager objMgr = new DynamicObjectManager(Logger, strBaseFolder, null);
                     if (string.IsNullOrEmpty(channelType.TypeName) || string.IsNullOrEmpty(channelType.FilePath))
                     {
                         Logger.LogError(this, strFunc, MMServiceName, "No channel with definition name {0} found", SubModuleContext.ModuleName);

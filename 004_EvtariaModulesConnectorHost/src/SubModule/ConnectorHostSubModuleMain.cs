@@ -58,7 +58,7 @@ namespace Evtaria.Modules.ConnectorHost.SubModule
 				{
 					Logger.LogInfo(this, sMethod, MMServiceName, "Loading connector of type " + connectorType.TypeName + "...");
 
-					DynamicObjectManager connectorManager = new DynamicObjectManager(Logger, BaseDirectory, null);
+					DynamicObjectManager connectorManager = new DynamicObjectManager(Logger, baseDirectory, null);
 					if (string.IsNullOrEmpty(connectorType.TypeName) || string.IsNullOrEmpty(connectorType.FilePath))
 					{
 						Logger.LogError(this, sMethod, MMServiceName, "No connector with definition name {0} found", SubModuleContext.ModuleName);
