@@ -169,10 +169,10 @@ namespace Evtaria.ActiveDirectory
 					Logger.LogDebug("No credentials provided.");
 				}
 
-				// The run-as account is tried only when the validated cache is empty, which after
-				// the loop above means no credentials were supplied at all. If any credentials
-				// were supplied, even invalid ones, the service account is never added.
-				if (!_credentialsValidated.Any())
+				// The run-as account is tried only when no credentials were supplied to this
+				// call. If any credentials were supplied, even invalid ones, the service account
+				// is never added.
+				if (listCredentials == null || listCredentials.Count == 0)
 				{
 					// Add credentials determined by run-as-account
 					try
@@ -1949,6 +1949,11 @@ namespace Evtaria.ActiveDirectory
 			List<ActiveDirectoryEntry> listResults = new List<ActiveDirectoryEntry>();
 			using (var searcher = GetDirectorySearcher(searchRoot))
 			{
+				if (searcher == null)
+				{
+					return listResults;
+				}
+
 				// Filter objects that are actually containers (organizationalUnit != builtinDomain, since it is a real container).
 				// This is important, because not every DirectoryEntry is a container (i.e. has subcontainers)
 				searcher.Filter = DirectorySearcherContainerFilter;
@@ -2127,7 +2132,7 @@ namespace Evtaria.ActiveDirectory
 					// an LDAP RootDSE query with the credentials, then the process user's domain.
 					// Each step swallows its own errors.
 					var domainName = IPGlobalProperties.GetIPGlobalProperties().DomainName;
-					if (domainName != null)
+					if (!string.IsNullOrEmpty(domainName))
 					{
 						return asDistName ? DistinguishedName.FromDomain(domainName).Value : domainName;
 					}
