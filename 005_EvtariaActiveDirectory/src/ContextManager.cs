@@ -81,12 +81,12 @@ namespace Evtaria.ActiveDirectory
                 }
             }
 
-            // A domain that matched no forest is never cached, so every later call repeats the
-            // whole forest scan before throwing again.
+            // A domain that matched no forest is cached with an empty forest name, so later calls
+            // skip the forest scan and use default credentials.
             if (!_domainForestCache.ContainsKey(strDomain))
             {
-                // there's not any forest credentials matching to the requested domain
-                throw new ActiveDirectoryException($"No valid credenitals for domain '{strDomain}' found.", ErrorReasons.NoAccess);
+                // there's not any forest credentials matching to the requested domain, fall back to default credentials
+                _domainForestCache[strDomain] = string.Empty;
             }
 
             // A cached empty or whitespace forest name means default credentials, signalled by
