@@ -186,6 +186,9 @@ namespace Evtaria.ActiveDirectory
             Country = null;
             Locality = null;
             Organization = null;
+            UserId = null;
+            IsForeignSecurityPrincipal = false;
+            ForeignSecurityPrincipalSID = null;
 
             if (string.IsNullOrWhiteSpace(strValue))
             {
