@@ -383,7 +383,7 @@ namespace Evtaria.AppLogic.OnCall
             {
                 resultElement.IsOnCall = true;
                 // Start and end are the same date, since a special-day time stays within one day.
-                resultElement.DateEnd = resultElement.DateStart = TimeZoneInfo.ConvertTimeFromUtc(specialDay.Day.Date, teamTimezone);
+                resultElement.DateEnd = resultElement.DateStart = specialDay.Day.Date;
                 resultElement.TimeStart = time.TimeStart;
                 resultElement.TimeEnd = time.TimeEnd;
             }
@@ -430,7 +430,7 @@ namespace Evtaria.AppLogic.OnCall
             resultElement.TimeStart = currentOnCallTime.TimeStart;
             resultElement.TimeEnd = currentOnCallTime.TimeEnd;
 
-            if (dateNow >= resultElement.DateStart.Add(resultElement.TimeStart) || dateNow < resultElement.DateEnd.Add(resultElement.TimeEnd))
+            if (dateNow >= resultElement.DateStart.Add(resultElement.TimeStart) && dateNow < resultElement.DateEnd.Add(resultElement.TimeEnd))
             {
                 resultElement.IsOnCall = true;
             }
@@ -486,13 +486,13 @@ namespace Evtaria.AppLogic.OnCall
                 return true;
             }
 
-            // Walks the day indexes from start to the end day, wrapping after 6. Setting -1 makes
-            // the loop's increment continue at 0.
+            // Walks the day indexes from start to the end day, wrapping after 7. Setting 0 makes
+            // the loop's increment continue at 1.
             for (var nIndex = start; nIndex != time.DayEndIndex; nIndex++)
             {
-                if (nIndex > 6)
+                if (nIndex > 7)
                 {
-                    nIndex = -1;
+                    nIndex = 0;
                     continue;
                 }
                 if (nCurrentDayIndex == nIndex)
