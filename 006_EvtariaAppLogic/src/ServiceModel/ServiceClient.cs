@@ -37,9 +37,10 @@ namespace Evtaria.AppLogic.ServiceModel
 
                     if(m_client == null || HaveEndpointsChanged(Endpoints, listCurrentEndpoints))
                     {
-                        // Endpoints is not assigned here, so the comparison above gets whatever
-                        // list a caller last stored there.
+                        // Endpoints is set to the list the client is built from, so the comparison
+                        // above checks against it on later gets.
                         m_client = (T)Activator.CreateInstance(typeof(T), new object[] { listCurrentEndpoints.ToArray() });
+                        Endpoints = listCurrentEndpoints;
                     }
 
                     return m_client;
