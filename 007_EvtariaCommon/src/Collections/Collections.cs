@@ -106,14 +106,17 @@ namespace Evtaria.Common.Collections
     public class EqualityComparerIgnoreCase : System.Collections.IEqualityComparer
     {
         public System.Collections.CaseInsensitiveComparer m_Comparer;
+        private System.Globalization.CultureInfo m_Culture;
 
         public EqualityComparerIgnoreCase( )
         {
             m_Comparer = System.Collections.CaseInsensitiveComparer.DefaultInvariant;
+            m_Culture = System.Globalization.CultureInfo.InvariantCulture;
         }
         public EqualityComparerIgnoreCase( System.Globalization.CultureInfo culture )
         {
             m_Comparer = new System.Collections.CaseInsensitiveComparer( culture );
+            m_Culture = culture;
         }
 
 
@@ -129,7 +132,7 @@ namespace Evtaria.Common.Collections
         {
             // Lower-cased text makes strings that differ only by case hash alike, as Equals
             // requires; a null obj throws.
-            return obj.ToString().ToLower().GetHashCode();
+            return obj.ToString().ToLower( m_Culture ).GetHashCode();
         }
     }
 }
