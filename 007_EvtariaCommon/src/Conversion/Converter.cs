@@ -208,7 +208,7 @@ namespace Evtaria.Common.Conversion
             try
             {
                 foreach(char ch in strTextInput)
-                    strHexOutput += System.Convert.ToString(ch, 16);
+                    strHexOutput += checked((byte)ch).ToString("x2");
 
                 return true;
             }
@@ -258,7 +258,7 @@ namespace Evtaria.Common.Conversion
         {
             var intv = string.Empty;
             foreach(var ch in text)
-                intv += System.Convert.ToString(ch, 16);
+                intv += checked((byte)ch).ToString("X2");
 
             // Case is applied once to the whole result; "AB" yields "4142" either way, and only
             // letters among the digits follow bToLower.
@@ -378,7 +378,6 @@ namespace Evtaria.Common.Conversion
             {
                 // A null input throws inside the try and returns null.
                 return strEscapedPlaceholderPart.
-                        Replace( "%25", "%" ).
                         Replace( "%7B", "{" ).
                         Replace( "%7D", "}" ).
                         Replace( "%28", "(" ).
@@ -389,7 +388,8 @@ namespace Evtaria.Common.Conversion
                         Replace( "%27", "'" ).
                         Replace( "%22", "\"" ).
                         Replace( "%3C", "<" ).
-                        Replace( "%3E", ">" );
+                        Replace( "%3E", ">" ).
+                        Replace( "%25", "%" );
             }
             catch( Exception )
             {
