@@ -8,11 +8,11 @@ namespace Evtaria.Common.DateAndTime
     public class TimeFrame<T> : TimeFrame
     {
         /// <summary>
-        /// This hides the base Tag with separate storage. The constructors and CreateTimeFrame
+        /// This hides the base Tag but reads and writes the base property. The constructors and CreateTimeFrame
         /// store the tag in the base property, and code holding a plain TimeFrame reference sees
         /// only that one.
         /// </summary>
-        public new T Tag { get; set; }  //Any Class
+        public new T Tag { get { return base.Tag == null ? default(T) : (T)base.Tag; } set { base.Tag = value; } }  //Any Class
 
         public TimeFrame() 
         : base(){ }
@@ -40,8 +40,8 @@ namespace Evtaria.Common.DateAndTime
         protected override TimeFrame CreateTimeFrame(DateTime dtStart, DateTime dtEnd, object objTag, int nType)
         {
             // objTag comes from the base Tag. The cast throws when it holds something other than a
-            // T, or null when T is a value type.
-            return new TimeFrame<T>(dtStart, dtEnd, (T)objTag, nType);
+            // T; null becomes default(T).
+            return new TimeFrame<T>(dtStart, dtEnd, objTag == null ? default(T) : (T)objTag, nType);
         }
 
         /// <summary>

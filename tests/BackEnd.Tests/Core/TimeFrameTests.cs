@@ -58,6 +58,19 @@ namespace BackEnd.Tests.Core
         }
 
         [Fact]
+        public void AGenericFrameAndItsPiecesCarryItsTag()
+        {
+            var day = new DateTime(2026, 3, 2);
+            var frame = new TimeFrame<string>(day.AddHours(8), day.AddHours(12), "duty");
+            Assert.Equal("duty", frame.Tag);
+            Assert.Equal("duty", Assert.Single(frame.ExceptIn(new TimeFrame<string>(day.AddHours(10), day.AddHours(14)))).Tag);
+
+            // A value-type frame without a tag gives its default.
+            var untagged = new TimeFrame<int> { Start = day.AddHours(8), End = day.AddHours(12) };
+            Assert.Equal(0, untagged.Union(new TimeFrame<int>(day.AddHours(10), day.AddHours(14))).Tag);
+        }
+
+        [Fact]
         public void FromStringSplitsAtTheMiddleDash()
         {
             var frame = TimeFrame.FromString("2009-05-06 - 2009-10-10");
