@@ -551,8 +551,8 @@ namespace Evtaria.Common.DynamicAssemblies
         }
 
         /// <summary>
-        /// Unloads and then deletes ExecutionDir; for plugins loaded without copying, that is the
-        /// source folder itself. Both steps log errors instead of throwing.
+        /// Unloads and then deletes ExecutionDir; for plugins loaded without copying, the source
+        /// folder is kept. Both steps log errors instead of throwing.
         /// </summary>
         public void UnloadWrappedObject(IDynamicObjectWrapperStub wrapperStub)
         {
@@ -572,7 +572,8 @@ namespace Evtaria.Common.DynamicAssemblies
 
                 try
                 {
-                    Directory.Delete(wrapperStub.ExecutionDir, true);
+                    if (!string.IsNullOrEmpty(AssemblyExecutionDirectory) && AssemblyExecutionDirectory != AssemblyDirectory)
+                        Directory.Delete(wrapperStub.ExecutionDir, true);
                 }
                 catch (Exception ex)
                 {

@@ -46,5 +46,29 @@ namespace BackEnd.Tests.Core
             Assert.False(stub.WrappedObjectLoaded());
             Assert.Throws<InvalidOperationException>(() => stub.Where("again"));
         }
+
+        [Fact]
+        public void UnloadingAPluginRunFromItsOwnFolderKeepsThatFolder()
+        {
+            string strDir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "plugin" + Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(strDir);
+            string strPath = System.IO.Path.Combine(strDir, System.IO.Path.GetFileName(typeof(Plugin).Assembly.Location));
+            System.IO.File.Copy(typeof(Plugin).Assembly.Location, strPath);
+            try
+            {
+                var manager = new DynamicObjectManager(new CTraceLogger(), strDir, null);
+                var stub = manager.LoadDynamicObjectFromAssembly<PluginWrapperStub, IPlugin>("PluginFolder", typeof(Plugin).FullName, strPath);
+                Assert.Equal("in PluginFolder", stub.Where("in "));
+
+                manager.UnloadWrappedObject(stub);
+                Assert.False(stub.WrappedObjectLoaded());
+                Assert.True(System.IO.File.Exists(strPath));
+            }
+            finally
+            {
+                if (System.IO.Directory.Exists(strDir))
+                    System.IO.Directory.Delete(strDir, true);
+            }
+        }
     }
 }
