@@ -167,8 +167,8 @@ namespace Evtaria.Common.Helper
         {
             get
             {
-                // Uses local DateTime.Now, so the value includes the machine's UTC offset.
-                return Ticks2Ntp(DateTime.Now.Ticks);
+                // Uses DateTime.UtcNow, since NTP time is defined in UTC.
+                return Ticks2Ntp(DateTime.UtcNow.Ticks);
             }
         }
 
