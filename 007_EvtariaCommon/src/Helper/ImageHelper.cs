@@ -95,11 +95,11 @@ namespace Evtaria.Common.Helper
                 // An invalid Base64 string throws in FromBase64String and is caught by the outer
                 // handler. The inner handler covers bytes that decode but are not an image, which
                 // also leaves the result null.
-                using (MemoryStream m = new MemoryStream(Convert.FromBase64String(strBase64)))
+                MemoryStream m = new MemoryStream(Convert.FromBase64String(strBase64));
                     try
                     {
-                        // The stream is disposed when this using block ends. GDI+ images loaded
-                        // from a stream can depend on that stream staying open.
+                        // The stream is left open, because GDI+ images loaded from a stream
+                        // can depend on that stream staying open.
                         imageHolder = Image.FromStream(m, true);
                     }
                     catch
@@ -235,7 +235,11 @@ namespace Evtaria.Common.Helper
             if (string.IsNullOrEmpty(base64String))
                 return null;
 
-            return ScaleImage(FromBase64(base64String), maxWidth, maxHeight);
+            var image = FromBase64(base64String);
+            if (image == null)
+                return null;
+
+            return ScaleImage(image, maxWidth, maxHeight);
         }
 
         /// <summary>
