@@ -80,7 +80,7 @@ namespace Evtaria.Common.IO
             if ((flags & CopyDirectoryFlags.Recursive) == CopyDirectoryFlags.Recursive)
             {
                 foreach (string strSubDir in Directory.GetDirectories(strSrcDir))
-                    CopyDirectory(strSubDir, strTargetDir + Path.GetFileName(strSubDir), flags);
+                    CopyDirectory(strSubDir, strTargetDir + Path.GetFileName(strSubDir), flags, filePattern);
             }
 
             // File copy flags
@@ -102,12 +102,12 @@ namespace Evtaria.Common.IO
                 {
                     if (filePattern.Any())
                     {
-                        if (!filePattern.Any(p => StringHelper.WildCardMatch(f, f, true)) || negPattern.Any())
+                        if (!filePattern.Any(p => StringHelper.WildCardMatch(p, f, true)))
                         {
-                            return !negPattern.Any(p => StringHelper.WildCardMatch(f, f, true));
+                            return false;
                         }
                     }
-                    return true;
+                    return !negPattern.Any(p => StringHelper.WildCardMatch(p, f, true));
                 }).ToArray();
             }
 
