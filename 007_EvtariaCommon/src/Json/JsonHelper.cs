@@ -16,7 +16,7 @@ namespace Evtaria.Common.Json
 					DefaultValueHandling = DefaultValueHandling.Ignore,
 					DateTimeZoneHandling = DateTimeZoneHandling.Utc,
 					DateFormatHandling = DateFormatHandling.IsoDateFormat,
-					TypeNameHandling = TypeNameHandling.Auto
+					TypeNameHandling = TypeNameHandling.None
 				})
 		{
 		}
