@@ -112,7 +112,7 @@ private static FieldInfo FindConstantByValue(Type type, int nValue, bool bScanIn
 {
     FieldInfo fi = type.GetFields(BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy)
         .Where(f => f.IsLiteral && f.GetRawConstantValue().Equals(nValue))
-        .SingleOrDefault();
+        .FirstOrDefault();
 
     if (fi != null || !bScanInnerClasses)
     {
