@@ -15,9 +15,8 @@ namespace Evtaria.Common.Security
         public const SecurityProtocolType TlsSecure = SecurityProtocolType.Tls13;
 
         /// <summary>
-        /// Adds Ssl3 to TlsAll, letting clients reach servers that only speak SSL 3.0.
+        /// Same as TlsAll; SSL 3.0 is not included.
         /// </summary>
-        public const SecurityProtocolType ClientBestInteroperability = TlsAll |
-            SecurityProtocolType.Ssl3;
+        public const SecurityProtocolType ClientBestInteroperability = TlsAll;
     }
 }

@@ -15,9 +15,8 @@ namespace Evtaria.Common.Security
         public const SslProtocols TlsSecure = SslProtocols.Tls13;
 
         /// <summary>
-        /// Includes Ssl3 as well as every TLS version in TlsAll.
+        /// Same as TlsAll; SSL 3.0 is not included.
         /// </summary>
-        public const SslProtocols ClientBestInteroperability = TlsAll |
-            SslProtocols.Ssl3;
+        public const SslProtocols ClientBestInteroperability = TlsAll;
     }
 }
