@@ -44,7 +44,7 @@ namespace Evtaria.Common.Serialization
         {
             MemoryStream stream = new MemoryStream();
             ObjectToStream(stream, objObject);
-            return stream.GetBuffer();
+            return stream.ToArray();
         }
 
         public static T GetObjectFromBase64<T>(string strBase64)
