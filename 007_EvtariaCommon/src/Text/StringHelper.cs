@@ -126,9 +126,16 @@ namespace Evtaria.Common.Text
                 else if (iPos - aSpacePositions[i - 1] > iMaxCharacters)
                 {
                     // Example with max 5 and "ab cdefghij k": the spaces are at 2 and 11. The gap
-                    // of 9 is more than 5, so the cut goes at 2+5+1=8.
-                    return aSpacePositions[i - 1] + iMaxCharacters + 1; //+1 is the space. we will only remove the space, not break a word!  
+                    // of 9 is more than 5, so the cut goes at 2+1=3 and the long word is cut on the next call.
+                    return aSpacePositions[i - 1] + 1; //+1 keeps the space on this piece, so no word is broken here
                 }
+            }
+
+            // The part after the last space is checked the same way.
+            int iLastSpace = aSpacePositions[aSpacePositions.Count - 1];
+            if (strLine.Length - iLastSpace - 1 > iMaxCharacters)
+            {
+                return iLastSpace + 1;
             }
 
             return -1;
@@ -193,7 +200,7 @@ namespace Evtaria.Common.Text
                             else
                             {
                                 //  if no black space found at all , simply remove them one per time..
-                                sOriginalText = sOriginalText.SafeSubstring(nLengthPerLine);
+                                sOriginalText = sOriginalText.SafeSubstring(strLine.Length > 0 ? strLine.Length : nLengthPerLine);
                             }
                         }
                         else
@@ -206,7 +213,7 @@ namespace Evtaria.Common.Text
                                 break;
 
                             strLine = sOriginalText.SafeSubstring(0, nBreakPoint);
-                            sOriginalText = sOriginalText.SafeSubstring(nBreakPoint);
+                            sOriginalText = sOriginalText.SafeSubstring(strLine.Length > 0 ? strLine.Length : nBreakPoint);
                         }
 
                         strRawText += strLine + Convert.ToChar(10);
@@ -398,8 +405,8 @@ namespace Evtaria.Common.Text
 
         public static int GetLastIndexOf(string strSearchString, string strString, string[] arrayNotSourroundedBy)
         {
-            // The backward search starts at index strSearchString.Length - 1 of strString.
-            return GetLastIndexOf(strSearchString, strSearchString.Length - 1, strString, arrayNotSourroundedBy);
+            // The backward search starts at the last index of strString.
+            return GetLastIndexOf(strSearchString, strString.Length - 1, strString, arrayNotSourroundedBy);
         }
 
         public static int GetLastIndexOf(string strSearchString, int nStartPos, string strString, string[] arrayNotSourroundedBy)
@@ -426,8 +433,13 @@ namespace Evtaria.Common.Text
                     if (strString.LastIndexOf(strNotSourroundedBy, nPos) != -1 &&
                         strString.IndexOf(strNotSourroundedBy, nPos) != -1)
                     {
-                        // The search steps back one character before an excluded hit and repeats.
+                        // The search steps back one character before an excluded hit and repeats,
+                        // or gives -1 when the start of the text is passed.
                         nStartPos = nPos - 1;
+                        if (nStartPos < 0)
+                        {
+                            return -1;
+                        }
                         bFound = true;
                         break;
                     }
@@ -696,10 +708,10 @@ namespace Evtaria.Common.Text
 
             foreach (byte b in bytDecoded)
             {
-                // Bytes up to 127, except '_', are written as they are, and a space becomes '_'.
-                // Every other byte becomes the sign plus hex, for example 0xE9 becomes "=E9". Such
-                // bytes are always 0x80 or more, so the hex always has two digits.
-                if (b <= 127 && b != 95)
+                // Bytes up to 127, except '_', '?' and the sign, are written as they are, and a space becomes '_'.
+                // Every other byte becomes the sign plus hex, for example 0xE9 becomes "=E9". The
+                // hex always has two digits.
+                if (b <= 127 && b != 95 && b != 63 && b != cEqualSign)
                 {
                     if (b != 32)
                     {
@@ -713,7 +725,7 @@ namespace Evtaria.Common.Text
                 else
                 {
                     strOut.Append(cEqualSign);
-                    strOut.Append(Convert.ToString(b, 16).ToUpper());
+                    strOut.Append(b.ToString("X2"));
                 }
             }
 
