@@ -163,7 +163,7 @@ namespace Evtaria.Common.Timer
                     // only after the callback returns, so calls never overlap.
                     this.m_Timer.Change(tsDelay.Value, TimeSpan.Zero);
                 }
-                else
+                else if (this.IsStarted)
                 {
                     this.m_Timer = new System.Threading.Timer(new TimerCallback(this.TimerCallback_Proc), this.State, tsDelay.Value, TimeSpan.Zero);
                 }
@@ -196,10 +196,14 @@ namespace Evtaria.Common.Timer
         }
         public void Dispose()
         {
-            if (this.m_Timer != null)
+            lock (this.m_synchTimer)
             {
-                this.m_Timer.Dispose();
-                this.m_Timer = null;
+                this.IsStarted = false;
+                if (this.m_Timer != null)
+                {
+                    this.m_Timer.Dispose();
+                    this.m_Timer = null;
+                }
             }
             this.Callback = null;
         }
