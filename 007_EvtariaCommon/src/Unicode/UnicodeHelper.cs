@@ -91,9 +91,9 @@ namespace Evtaria.Common.Unicode
                 return null;
             }
 
-            // This reverses TextToUTF8. Each char goes back to a byte through the ANSI code page,
+            // This reverses TextToUTF8. Each char goes back to the byte with the same code,
             // and the bytes are then decoded as UTF-8.
-            byte[] utf8Bytes = Encoding.Default.GetBytes(strText);
+            byte[] utf8Bytes = Encoding.GetEncoding(28591).GetBytes(strText);
             utf8Bytes = Encoding.Convert(Encoding.UTF8, Encoding.Unicode, utf8Bytes);
             return Encoding.Unicode.GetString(utf8Bytes);
         }
