@@ -97,6 +97,8 @@ namespace Evtaria.DataAccess.Base
         public static void DeleteByPK<TSource, TPK>(TPK[] pkArray, DataContext data)
             where TSource : class
         {
+            if (pkArray.Length == 0)
+                return;
             Table<TSource> tbl = data.GetTable<TSource>();
             TableDef td = GetTableDef<TSource>();
             StringBuilder sql = new StringBuilder("DELETE FROM [");
@@ -107,8 +109,8 @@ namespace Evtaria.DataAccess.Base
                 sql.Append('{').Append(i).Append('}').Append(',');
                 parameters[i] = pkArray[i];
             }
-            // Removes the trailing comma. An empty array would instead remove the "(" and leave
-            // malformed SQL.
+            // Removes the trailing comma. An empty array returns earlier, so at least one key is
+            // present here.
             sql.Length--;
             sql.Append(')');
             data.ExecuteCommand(sql.ToString(), parameters);
@@ -125,8 +127,10 @@ namespace Evtaria.DataAccess.Base
         internal static TableDef GetTableDef<TEntity>() where TEntity : class
         {
             Type entityType = typeof(TEntity);
-            // Double-checked lookup. The first check runs without the lock, and the second, under
-            // the lock, stops two threads from adding the same type.
+            // Both checks run under the lock, and the second stops two threads from adding the
+            // same type.
+            lock (_TableDefCache)
+            {
             if (!_TableDefCache.ContainsKey(entityType))
             {
                 lock (_TableDefCache)
@@ -180,6 +184,7 @@ namespace Evtaria.DataAccess.Base
             else
             {
                 return _TableDefCache[entityType];
+            }
             }
         }
 
