@@ -52,11 +52,15 @@ namespace Evtaria.DataAccess.EA.ActiveDirectory
 
             // An existing row matches on either Guid or distinguished name, so a changed Guid with
             // an unchanged path (or the reverse) updates the same row instead of inserting a
-            // duplicate. A null Guid compares against rows whose Guid is null, so a path-only
-            // lookup can also match a Guid-less row.
+            // duplicate. An empty key is not compared, and only rows of the same object type
+            // match.
+            var bHasGuid = !string.IsNullOrEmpty(adInfo.Guid);
+            var bHasDistName = !string.IsNullOrEmpty(adInfo.DistinguishedName);
             var adObj =
                 context.ActiveDirectoryObjects.FirstOrDefault(
-                    o => o.Guid == adInfo.Guid || o.DistinguishedName == adInfo.DistinguishedName);
+                    o => o.ObjectType == (short)objectType &&
+                         ((bHasGuid && o.Guid == adInfo.Guid) ||
+                          (bHasDistName && o.DistinguishedName == adInfo.DistinguishedName)));
             // Fallback when the directory identity is new: reuse the row already linked to this
             // local object, so one object keeps one link row after its directory entry is
             // replaced.
