@@ -98,8 +98,8 @@ namespace Evtaria.DataAccess.EA.Alerts
                             || t.STATUS == "canceled"
                             || t.STATUS == "open")
                         && (t.OPTIONS == null || (t.OPTIONS & 2) == 0)
-                        && (context.MMESCALATIONs.Where(e => e.RECIPIENT == strProfileName && e.ADMINLEVEL == 1).Select(e => e.ESCGROUP).ToList().Contains(t.DESTINATION)
-                            || context.MMGROUPUSERs.Where(g => g.PROFNAME == strProfileName && g.ADMINLEVEL == 1).Select(g => g.GROUPNAME).ToList().Contains(t.DESTINATION)))
+                        && (context.MMESCALATIONs.Where(e => e.RECIPIENT == strProfileName && e.ADMINLEVEL == 1).Select(e => e.ESCGROUP).Contains(t.DESTINATION)
+                            || context.MMGROUPUSERs.Where(g => g.PROFNAME == strProfileName && g.ADMINLEVEL == 1).Select(g => g.GROUPNAME).Contains(t.DESTINATION)))
                     .ToList();
         }
     }
