@@ -260,7 +260,7 @@ namespace Evtaria.DataAccess.EA.Events
         {
             using (var dataContext = GetDataContext())
             {
-                var accumEvent = dataContext.EAEvents.Where(e => e.ID == iID).FirstOrDefault();
+                var accumEvent = GetEventsQuery(dataContext, userId, isGSA).Where(e => e.ID == iID).FirstOrDefault();
                 if (accumEvent == null)
                     return null;
 

@@ -1,7 +1,9 @@
+using System;
 using System.Linq;
 using Evtaria.Common.Definitions.EnterpriseAlert;
 using Evtaria.DataAccess.EA;
 using Evtaria.DataAccess.EA.Database;
+using Evtaria.DataAccess.EA.Events;
 using Evtaria.DataAccess.EA.Tenants;
 using Evtaria.Models.AccessControl;
 using Evtaria.Models.Profiles;
@@ -76,6 +78,32 @@ namespace BackEnd.Tests.DataAccess
             // The portal's recipient search for a user who is not a global administrator.
             var parameters = new EntityDataManager.QueryEntitiesParameters(new UserInfo { Id = ids[0] }, ScopeTypes.Tenant, false) { EntityTypes = EntityTypes.User };
             Assert.Equal(ids.Take(3), EntityDataManager.GetEntities(parameters).Select(e => e.ID.Value).OrderBy(id => id));
+        }
+
+        [Fact]
+        public void AUserOfATenantGetsTheDetailsOfTheEventsOfHisTenantOnly()
+        {
+            int nServiceId = DataAccessDatabase.NewId(), nTenantId = DataAccessDatabase.NewId(), nOtherTenantId = DataAccessDatabase.NewId();
+            int nUserId = DataAccessDatabase.NewId(), nOtherUserId = DataAccessDatabase.NewId();
+            int nEventId;
+            using (MMEADataContext context = BaseDataManager.GetDataContext())
+            {
+                context.TenantEntities.InsertAllOnSubmit(new[]
+                {
+                    new TenantEntity { TenantID = nTenantId, EntityType = (int)EntityTypes.ModuleService, EntityID = nServiceId },
+                    new TenantEntity { TenantID = nTenantId, EntityType = (int)EntityTypes.User, EntityID = nUserId },
+                    new TenantEntity { TenantID = nOtherTenantId, EntityType = (int)EntityTypes.User, EntityID = nOtherUserId },
+                });
+                context.SubmitChanges();
+                // The context would read the EventsIndex that the database fills back with SQL that
+                // MariaDB refuses, so the event row is written with SQL.
+                context.ExecuteCommand("INSERT INTO [EAEvents] ([EventID], [EventName], [EventType], [Timestamp], [ServiceFrom], [ServiceTo], [ServerID], [Status], [Options], [ModuleServiceID]) VALUES ({0}, {1}, {2}, {3}, {4}, {5}, {6}, {7}, {8}, {9})",
+                    1, "Disk full", "Error", DateTime.UtcNow, "Connector", "Policies", "server", "Processed", 0, nServiceId);
+                nEventId = context.EAEvents.Where(e => e.ModuleServiceID == nServiceId).Select(e => e.ID).Single();
+            }
+
+            Assert.Equal(nEventId, EventsDataManager.GetEventDetailsById(nEventId, nUserId, false).ID);
+            Assert.Null(EventsDataManager.GetEventDetailsById(nEventId, nOtherUserId, false));
         }
     }
 }
