@@ -151,14 +151,16 @@ namespace Evtaria.DataAccess.EA
             FileContentTypes referenceType,
             int referenceId)
         {
-            // The query is deferred and the context is disposed on return, so enumerating the
-            // result afterwards acts on a disposed context.
+            // The query is run before the context is disposed on return, so the result holds
+            // loaded entities.
             using (MMEADataContext context = GetDataContext())
             {
                 return context.FileContentReferences
                 .Where(fcr => fcr.Type == (int)referenceType && fcr.ReferenceID == referenceId)
                 .Select(fcr => fcr.FileContent)
-                .Distinct();            
+                .Distinct()
+                .ToList()
+                .AsQueryable();            
             }            
         }
 
