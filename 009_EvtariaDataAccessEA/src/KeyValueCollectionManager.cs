@@ -252,8 +252,8 @@ namespace Evtaria.DataAccess.EA
             {
                 foreach (KeyValueCollection kvp in listKeyValues)
                 {
-                    // The lookup matches on component and key only, so an existing row is updated
-                    // even when its type differs from kvp.Type, and that row keeps its old type.
+                    // The lookup matches on component and key only, the table's key, so an existing
+                    // row of another type is updated and takes the type of kvp.
                     KeyValueCollection keyValue = GetKeyValueQuery(context, kvp.Component, kvp.Key).FirstOrDefault();
                     // A new row is queued for insert only after Value and Options are set, so both
                     // paths share one assignment step.
@@ -270,6 +270,7 @@ namespace Evtaria.DataAccess.EA
                         };
                     }
 
+                    keyValue.Type = kvp.Type;
                     keyValue.Value = kvp.Value;
                     keyValue.Options = kvp.Options;
 
@@ -286,9 +287,9 @@ namespace Evtaria.DataAccess.EA
             }
             catch (ChangeConflictException)
             {
-                // On a concurrency conflict the local values are kept but not submitted again, so
-                // the caller gets no exception and the changes are not in the database.
+                // On a concurrency conflict the local values are kept and submitted again.
                 context.ChangeConflicts.ResolveAll(RefreshMode.KeepChanges);
+                context.SubmitChanges();
             }
         }
 
