@@ -109,6 +109,8 @@ namespace Evtaria.DataAccess.EA
 
         public static void DeleteByPK<TSource, TPK>(TPK[] pkArray, System.Data.Linq.DataContext data) where TSource : class
         {
+            if (pkArray.Length == 0)
+                return;
             data.GetTable<TSource>();
             TableDef tblDef = GetTableDef<TSource>();
             StringBuilder sbSql = new StringBuilder();
@@ -122,8 +124,8 @@ namespace Evtaria.DataAccess.EA
                 // type.
                 sbSql.Append('\'').Append(pkArray[i].ToString().Replace("'", "''")).Append('\'').Append(',');
             }
-            // Drops the trailing comma after the last key; with an empty array this removes the
-            // opening parenthesis instead and the statement is malformed.
+            // Drops the trailing comma after the last key; an empty array returns earlier, so at
+            // least one key is present here.
             --sbSql.Length;
             sbSql.Append(')');
 
@@ -147,9 +149,14 @@ namespace Evtaria.DataAccess.EA
         internal static TableDef GetTableDef<TEntity>() where TEntity : class
         {
             Type entityType = typeof(TEntity);
-            // Checked once without the lock for the fast path and again inside it, so two threads
+            // Checked once for the fast path and again inside the same lock, so two threads
             // missing together add the entry only once.
-            if (!_TableDefCache.ContainsKey(entityType))
+            bool blnCached;
+            lock (_TableDefCache)
+            {
+                blnCached = _TableDefCache.ContainsKey(entityType);
+            }
+            if (!blnCached)
             {
                 lock (_TableDefCache)
                 {
@@ -203,7 +210,10 @@ namespace Evtaria.DataAccess.EA
             }
             else
             {
-                return _TableDefCache[entityType];
+                lock (_TableDefCache)
+                {
+                    return _TableDefCache[entityType];
+                }
             }
         }
 
