@@ -24,6 +24,7 @@ namespace Evtaria.DataAccess.EA.Media
         private static readonly int CACHE_KEY_GLOBAL_MANIFESTS = -2;
 
         private static Dictionary<int?, MediaTypesManifest[]> m_mediaTypesManifests = new Dictionary<int?, MediaTypesManifest[]>();
+        private static readonly object m_cacheLock = new object();
         internal static Dictionary<int?, MediaTypesManifest[]> MediaTypesManifestCache 
         {
             get
@@ -58,13 +59,16 @@ namespace Evtaria.DataAccess.EA.Media
             // Each of the two views has its own cache entry. A null cached value is treated as
             // absent.
             int cacheKey = bIncludePrivateManifests ? CACHE_KEY_ALL_MANIFESTS : CACHE_KEY_GLOBAL_MANIFESTS;
-            if (MediaTypesManifestCache.ContainsKey(cacheKey) && MediaTypesManifestCache[cacheKey] != null)
-                return MediaTypesManifestCache[cacheKey];
-            using (var dc = GetDataContext())
+            lock (m_cacheLock)
             {
-                var manifests = GetMediaTypesManifests(dc, bIncludePrivateManifests).ToArray();
-                MediaTypesManifestCache.Add(cacheKey, manifests);
-                return manifests;
+                if (MediaTypesManifestCache.ContainsKey(cacheKey) && MediaTypesManifestCache[cacheKey] != null)
+                    return MediaTypesManifestCache[cacheKey];
+                using (var dc = GetDataContext())
+                {
+                    var manifests = GetMediaTypesManifests(dc, bIncludePrivateManifests).ToArray();
+                    MediaTypesManifestCache[cacheKey] = manifests;
+                    return manifests;
+                }
             }
         }
         private static IQueryable<MediaTypesManifest> GetMediaTypesManifests(MMEADataContext context, bool bIncludePrivateManifests)
@@ -89,20 +93,23 @@ namespace Evtaria.DataAccess.EA.Media
             // key.
             if (nProfileId == null)
                 return GetMediaTypesManifests();
-            if (MediaTypesManifestCache.ContainsKey(nProfileId) && MediaTypesManifestCache[nProfileId] != null)
+            lock (m_cacheLock)
             {
-                // With bRetrieveFromCache false, the cached entry is removed first. Dictionary.Add
-                // below would throw if the key were still present.
-                if (bRetrieveFromCache) return MediaTypesManifestCache[nProfileId];
-                MediaTypesManifestCache.Remove(nProfileId);
-            }
-            using (var dc = GetDataContext())
-            {
-                // The profile filter runs in SQL. The cached array for a profile holds the global
-                // manifests plus that profile's own manifests, ordered by DisplayOrder.
-                var manifests = GetMediaTypesManifests(dc, true).Where(m => m.ProfileID == null || m.ProfileID == nProfileId).ToArray();
-                MediaTypesManifestCache.Add(nProfileId, manifests);
-                return manifests;
+                if (MediaTypesManifestCache.ContainsKey(nProfileId) && MediaTypesManifestCache[nProfileId] != null)
+                {
+                    // With bRetrieveFromCache false, the cached entry is removed first and read
+                    // again below.
+                    if (bRetrieveFromCache) return MediaTypesManifestCache[nProfileId];
+                    MediaTypesManifestCache.Remove(nProfileId);
+                }
+                using (var dc = GetDataContext())
+                {
+                    // The profile filter runs in SQL. The cached array for a profile holds the global
+                    // manifests plus that profile's own manifests, ordered by DisplayOrder.
+                    var manifests = GetMediaTypesManifests(dc, true).Where(m => m.ProfileID == null || m.ProfileID == nProfileId).ToArray();
+                    MediaTypesManifestCache[nProfileId] = manifests;
+                    return manifests;
+                }
             }
         }
 
@@ -211,7 +218,8 @@ namespace Evtaria.DataAccess.EA.Media
 
         private static void ClearMediaTypesManifestCache()
         {
-            MediaTypesManifestCache.Clear();
+            lock (m_cacheLock)
+                MediaTypesManifestCache.Clear();
         }
 
         public static void DeleteMediaTypesManifest(int nManifestId)
@@ -546,7 +554,7 @@ namespace Evtaria.DataAccess.EA.Media
             {
                 dc.ProfileContactAddresses.DeleteAllOnSubmit(dc.ProfileContactAddresses.Where(c => c.ProfileID == iProfileID &&
                                                                                                    c.MediaType == strMediaType &&
-                                                                                                   c.Site == strSite &&
+                                                                                                   ((strSite == null && c.Site == null) || (strSite != null && c.Site == strSite)) &&
                                                                                                    ((strDevice == null && c.Device == null) || (strDevice != null && c.Device == strDevice))));
                 dc.SubmitChanges();
             }
@@ -784,7 +792,7 @@ namespace Evtaria.DataAccess.EA.Media
             {
                 dc.SubscriptionUserContactAddresses.DeleteAllOnSubmit(dc.SubscriptionUserContactAddresses.Where(c => c.SubscriptionUserID == iSubscriptionUserID && 
                                                                                                                       c.MediaType == strMediaType && 
-                                                                                                                      c.Site == strSite && 
+                                                                                                                      ((strSite == null && c.Site == null) || (strSite != null && c.Site == strSite)) && 
                                                                                                                       ((strDevice == null && c.Device == null) || (strDevice != null && c.Device == strDevice))));
                 dc.SubmitChanges();
             }

@@ -135,5 +135,20 @@ namespace BackEnd.Tests.DataAccess
             Assert.True(ProfileDataManager.HasRegisteredSmartphone(nUserId));
             Assert.False(ProfileDataManager.HasRegisteredSmartphone(nBlankId));
         }
+
+        /// <summary>
+        /// Saving an empty address removes the contact address, also one without a site.
+        /// </summary>
+        [Fact]
+        public void AnEmptyAddressRemovesAContactAddressWithoutASite()
+        {
+            int nUserId = DataAccessDatabase.NewId();
+            MediaDataManager.UpdateContactAddress(nUserId, "SMS", null, null, "+41790000000");
+            MediaDataManager.UpdateContactAddress(nUserId, "SMS", null, null, "");
+            using (MMEADataContext context = BaseDataManager.GetDataContext())
+            {
+                Assert.False(context.ProfileContactAddresses.Any(c => c.ProfileID == nUserId));
+            }
+        }
     }
 }
