@@ -102,14 +102,15 @@ namespace Evtaria.DataAccess.EA.Media
         /// <returns>MediaTypesManifest database object.</returns>
         public static MediaTypesManifest ToMediaTypesManifest(MediaTypesManifestInfo info)
         {
-            // A null info gives null. The icon and the profile id are not copied here, so a round
-            // trip through the database record loses them.
+            // A null info gives null. The profile id is not copied here, so a round
+            // trip through the database record loses it.
             return info == null ? null : new MediaTypesManifest
             {
                 ID = info.Id ?? -1,
                 MediaType = info.MediaType,
                 MediaTypeDisplay = info.MediaTypeDisplay,
                 MediaTypeTooltipDisplay = info.MediaTypeTooltip,
+                Icon = info.MediaTypeIcon,
                 Site = info.Site,
                 SiteDisplay = info.SiteDisplay,
                 AddressDisplayName = info.AddressDisplay,
