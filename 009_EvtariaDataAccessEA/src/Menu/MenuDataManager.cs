@@ -260,10 +260,10 @@ namespace Evtaria.DataAccess.EA.Menu
             if (options == null)
                 options = GetDashboardOptions(context, userInfo);
 
-            // Without the flag the children of the Start.aspx item are returned, in collection
+            // Without the flag the shared children of the Start.aspx item are returned, in collection
             // order rather than by MenuOrder, and nParentMenuItemId is not used.
             if ((options & DashboardOptions.CustomShortcuts) != DashboardOptions.CustomShortcuts)
-                listMenuItems = GetShortcutMenuItem(context, userInfo).MenuItems.ToList();
+                listMenuItems = GetShortcutMenuItem(context, userInfo).MenuItems.Where(m => m.EntityID == null).ToList();
             else
                 listMenuItems = GetEntityDefinedMenuItems(context, nParentMenuItemId, userInfo.Id);
 
