@@ -765,8 +765,8 @@ namespace Evtaria.DataAccess.EA.Modules
                     configItemInDB.QueueStatus = configItem.QueueStatus;
                     configItemInDB.Options = configItem.Options;
 
-                    // The flag is taken from the stored row here.
-                    if (configItemInDB.UpdateFiles)
+                    // The flag is taken from the submitted item here.
+                    if (configItem.UpdateFiles)
                     {
                         // Stored files not present in the submission, by Name and Path, are
                         // removed below.

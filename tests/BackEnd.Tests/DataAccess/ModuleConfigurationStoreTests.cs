@@ -63,5 +63,34 @@ namespace BackEnd.Tests.DataAccess
             Assert.Equal((int)ModuleConfigurationUpdateStatus.XMLError, only.StatusCode);
             Assert.Equal("Configuration XML invalid", only.Status);
         }
+
+        [Fact]
+        public void AnUpdateThatCarriesFilesReplacesTheStoredContent()
+        {
+            int nModuleId = DataAccessDatabase.NewId(), nServerId = DataAccessDatabase.NewId();
+            string strServiceId = Guid.NewGuid().ToString();
+            ModuleDataManager.UpdateModuleConfigurationItem(NewItem(nModuleId, nServerId, strServiceId, "Starting"));
+            int nFileId;
+            using (MMEADataContext context = Evtaria.DataAccess.EA.BaseDataManager.GetDataContext())
+            {
+                var file = new FileContent { Name = "service.xml", Path = "config", Content = "<old/>", Encoding = 0, Options = 0 };
+                context.FileContents.InsertOnSubmit(file);
+                context.SubmitChanges();
+                nFileId = file.ID;
+                int nItemId = context.ModuleConfigurationItems.Single(c => c.ModuleID == nModuleId).ID;
+                context.GetTable<ModuleConfigurationItemFile>().InsertOnSubmit(new ModuleConfigurationItemFile { FileContentID = nFileId, ModuleConfigurationItemID = nItemId, Options = 0 });
+                context.SubmitChanges();
+            }
+
+            ModuleConfigurationItem withFiles = NewItem(nModuleId, nServerId, strServiceId, "Running");
+            withFiles.UpdateFiles = true;
+            withFiles.ModuleConfigurationItemFiles.Add(new ModuleConfigurationItemFile { FileContent = new FileContent { Name = "service.xml", Path = "config", Content = "<new/>", Encoding = 0, Options = 0 }, Options = 0 });
+            ModuleDataManager.UpdateModuleConfigurationItem(withFiles);
+
+            using (MMEADataContext context = Evtaria.DataAccess.EA.BaseDataManager.GetDataContext())
+            {
+                Assert.Equal("<new/>", context.FileContents.Single(f => f.ID == nFileId).Content);
+            }
+        }
     }
 }
