@@ -238,13 +238,12 @@ namespace Evtaria.DataAccess.EA.Modules
 		{
 			using( var context = GetDataContext() )
 			{
-				// The configuration item and the service are joined by service GUID only, so a
-				// GUID used by several modules can return a service row of a different module than
-				// the one named.
+				// The configuration item and the service are joined by service GUID and module, so
+				// only a service row of the named module is returned.
 				var moduleService =
 					(from mci in context.ModuleConfigurationItems
 					 join ms in context.ModuleServices on mci.ServiceID equals ms.ServiceID
-					 where mci.Module.ModuleName == strModuleName && mci.Name == strServiceName
+					 where ms.ModuleID == mci.ModuleID && mci.Module.ModuleName == strModuleName && mci.Name == strServiceName
 					 select ms).FirstOrDefault();
 
 				// Null means no configuration item with this module and service name was joined to
@@ -502,7 +501,7 @@ namespace Evtaria.DataAccess.EA.Modules
 			DateTime dt;
 			// AssumeUniversal treats a value with no zone as UTC; without AdjustToUniversal the
 			// result comes back converted to local time.
-			if( DateTime.TryParse( strValue, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal, out dt ) )
+			if( DateTime.TryParse( strValue, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out dt ) )
 			{
 				return dt;
 			}
