@@ -247,9 +247,9 @@ namespace Evtaria.DataAccess.EA.Modules
 
             using (MMEADataContext dbContext = GetDataContext())
             {
-                // When serviceId is null, the comparison with the nullable column is expected to
-                // be translated into a null match, so only entries with no service are removed.
-                var items = dbContext.ServiceActionSynches.Where(s => s.ModuleID == moduleId && s.ServiceID == serviceId && s.ServerInstanceID == serverInstanceId);
+                // When serviceId is null, the nullable column is tested explicitly for null,
+                // so only entries with no service are removed.
+                var items = dbContext.ServiceActionSynches.Where(s => s.ModuleID == moduleId && (serviceId == null ? s.ServiceID == null : s.ServiceID == serviceId) && s.ServerInstanceID == serverInstanceId);
 
                 // Removes every matching entry in one submit, whatever its age; an empty match
                 // submits nothing.

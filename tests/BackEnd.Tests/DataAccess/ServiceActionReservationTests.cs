@@ -33,5 +33,17 @@ namespace BackEnd.Tests.DataAccess
             Assert.Equal(1, ServiceActionSynchDataManager.ReserveServiceAction(nReserveId, 2, null, null, TimeSpan.FromMinutes(-10), 0, out dtLast));
             Assert.Equal(2, ServiceActionSynchDataManager.GetReservation(nReserveId).ServerInstanceId);
         }
+
+        [Fact]
+        public void ClearingRemovesTheServerEntriesOfAModuleWithoutAService()
+        {
+            int nModuleId = DataAccessDatabase.NewId();
+            int nReserveId = ServiceActionSynchDataManager.GetServiceActionSynchID(nModuleId, null, "SendMessage");
+            DateTime? dtLast;
+            Assert.Equal(1, ServiceActionSynchDataManager.ReserveServiceAction(nReserveId, 3, null, TimeSpan.FromMinutes(5), null, 0, out dtLast));
+
+            ServiceActionSynchDataManager.ClearServiceActionsOldThan(nModuleId, null, 3);
+            Assert.Null(ServiceActionSynchDataManager.GetReservation(nReserveId));
+        }
     }
 }
