@@ -215,7 +215,7 @@ namespace Evtaria.DataAccess.EA.OnCall
 					{
 						OnCallInfo result = OnCallDataManager.GetCurrentOnCallInfo(context, teamInfoEx.TeamInfo, dateTime);
 
-						if (result != null && teamInfoEx.ScheduleShifts?.Any() == true)
+						if (result != null && teamInfoEx.ScheduleShifts?.Any(s => scheduleId == null || s.ScheduleId == scheduleId.Value) == true)
 						{
 							var shifts = scheduleId == null ? teamInfoEx.ScheduleShifts : teamInfoEx.ScheduleShifts.Where(s => s.ScheduleId == scheduleId.Value);
 							// Shift bounds are marked as UTC before conversion, so the stored
