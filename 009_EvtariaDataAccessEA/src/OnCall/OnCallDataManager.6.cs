@@ -203,10 +203,10 @@ namespace Evtaria.DataAccess.EA.OnCall {
         /// passed since its end.
         /// </summary>
         private static bool IsShiftReadonly(int planOptions, DateTime shiftEnd, TimeZoneInfo teamTimezone) {
-            // With a timezone, "now" is today's UTC midnight converted to team time. Without one
+            // With a timezone, "now" is the current UTC time converted to team time. Without one
             // it is the current UTC time. For example, a shift ending at 10:00 on day 1 becomes
             // read-only once teamNow reaches 10:00 on day 2.
-            var teamNow = teamTimezone != null ? TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow.Date, teamTimezone) : DateTime.UtcNow;
+            var teamNow = teamTimezone != null ? TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, teamTimezone) : DateTime.UtcNow;
             return (planOptions & (int)OnCallPlanOptions.ReadonlyPastShifts) != 0
                 && shiftEnd.AddDays(1) <= teamNow;
         }
