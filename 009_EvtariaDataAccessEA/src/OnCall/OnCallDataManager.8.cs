@@ -207,14 +207,14 @@ namespace Evtaria.DataAccess.EA.OnCall
             {
                 Database.OnCallPlanShift nextShift;
                 // The new rotation is cut to end the day before the earliest base-layer shift
-                // (Hierarchy 0, Options 0) that overlaps it.
-                if ((nextShift = context.OnCallPlanShifts.Where(s => s.OnCallPlanUser.OnCallPlanID == nPlanID && s.DateStart <= dateEnd && s.DateEnd >= dateStart && s.Hierarchy == 0 && s.Options == 0).OrderBy(s => s.DateStart).FirstOrDefault()) != null)
+                // (Hierarchy 0, Options 0) that starts later and overlaps it.
+                if ((nextShift = context.OnCallPlanShifts.Where(s => s.OnCallPlanUser.OnCallPlanID == nPlanID && s.DateStart <= dateEnd && s.DateStart > dateStart && s.Hierarchy == 0 && s.Options == 0).OrderBy(s => s.DateStart).FirstOrDefault()) != null)
                     rotation.DateEnd = nextShift.DateStart.AddDays(-1);
                 
                 Database.OnCallRotation nextRotation;
                 // This runs after the shift trim, so the overlap test uses the possibly shortened
                 // end. The rotation then also ends the day before the next overlapping rotation.
-                if ((nextRotation = context.OnCallRotations.Where(r => r.OnCallPlanID == nPlanID && r.DateStart <= rotation.DateEnd && r.DateEnd >= rotation.DateStart).OrderBy(r => r.DateStart).FirstOrDefault()) != null)
+                if ((nextRotation = context.OnCallRotations.Where(r => r.OnCallPlanID == nPlanID && r.DateStart <= rotation.DateEnd && r.DateStart > rotation.DateStart).OrderBy(r => r.DateStart).FirstOrDefault()) != null)
                     rotation.DateEnd = nextRotation.DateStart.AddDays(-1);
 
                 // The rotation is saved before users are added, so the user rows attach to a

@@ -110,5 +110,57 @@ namespace BackEnd.Tests.DataAccess
             var primary = OnCallDataManager.GetOnCallUsers(0, ScopeTypes.System, 0, nPlanId, month, month.AddMonths(1), OnCallShiftLayers.Primary);
             Assert.Equal(31, primary.Single().NumberShifts);
         }
+
+        [Fact]
+        public void EachRotationInTheRangeCountsItsOwnDays()
+        {
+            int nPlanId = DataAccessDatabase.NewId();
+            var month = new DateTime(2025, 3, 1);
+            using (MMEADataContext context = BaseDataManager.GetDataContext())
+            {
+                var later = new OnCallPlanUser { OnCallPlanID = nPlanId, ProfileID = DataAccessDatabase.NewId(), ProfileDisplayName = "later", Options = 0 };
+                var laterRotation = new OnCallRotation { OnCallPlanID = nPlanId, DateStart = month.AddDays(9), DateEnd = month.AddDays(19), Interval = 7, Options = 0 };
+                context.OnCallRotationUsers.InsertOnSubmit(new OnCallRotationUser { OnCallPlanUser = later, OnCallRotation = laterRotation, Hierarchy = 0, Options = 0 });
+                context.SubmitChanges();
+                var earlier = new OnCallPlanUser { OnCallPlanID = nPlanId, ProfileID = DataAccessDatabase.NewId(), ProfileDisplayName = "earlier", Options = 0 };
+                var earlierRotation = new OnCallRotation { OnCallPlanID = nPlanId, DateStart = month, DateEnd = month.AddDays(4), Interval = 7, Options = 0 };
+                context.OnCallRotationUsers.InsertOnSubmit(new OnCallRotationUser { OnCallPlanUser = earlier, OnCallRotation = earlierRotation, Hierarchy = 0, Options = 0 });
+                context.SubmitChanges();
+            }
+
+            var users = OnCallDataManager.GetOnCallUsers(0, ScopeTypes.System, 0, nPlanId, month, month.AddMonths(1), OnCallShiftLayers.Primary);
+            Assert.Equal(11, users.Single(u => u.Name == "later").NumberShifts);
+            Assert.Equal(5, users.Single(u => u.Name == "earlier").NumberShifts);
+        }
+
+        [Fact]
+        public void ANewRotationEndsBeforeTheNextShiftButNotBeforeItsStart()
+        {
+            int nPlanId = DataAccessDatabase.NewId();
+            var day = new DateTime(2025, 3, 10);
+            using (MMEADataContext context = BaseDataManager.GetDataContext())
+            {
+                var user = new OnCallPlanUser { OnCallPlanID = nPlanId, ProfileDisplayName = "on call", Options = 0 };
+                context.OnCallPlanUsers.InsertOnSubmit(user);
+                context.TeamOnCallPlans.InsertOnSubmit(new TeamOnCallPlan { OnCallPlanID = nPlanId, TeamID = DataAccessDatabase.NewId(), TeamDisplayName = "team", Options = 0 });
+                context.SubmitChanges();
+                context.OnCallPlanShifts.InsertAllOnSubmit(new[]
+                {
+                    new OnCallPlanShift { OnCallPlanUserID = user.ID, DateStart = day.AddDays(-3), DateEnd = day.AddDays(2), Hierarchy = 0, Options = 0 },
+                    new OnCallPlanShift { OnCallPlanUserID = user.ID, DateStart = day.AddDays(8), DateEnd = day.AddDays(9), Hierarchy = 0, Options = 0 },
+                });
+                context.SubmitChanges();
+            }
+
+            // The rotation ends the day before the shift that starts within it; the shift that began
+            // before its first day is passed over.
+            OnCallDataManager.CreateRotation(nPlanId, day, day.AddDays(20));
+            using (MMEADataContext context = BaseDataManager.GetDataContext())
+            {
+                OnCallRotation rotation = context.OnCallRotations.Single(r => r.OnCallPlanID == nPlanId);
+                Assert.Equal(day, rotation.DateStart);
+                Assert.Equal(day.AddDays(7), rotation.DateEnd);
+            }
+        }
     }
 }
