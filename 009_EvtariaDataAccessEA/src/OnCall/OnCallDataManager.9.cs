@@ -46,10 +46,10 @@ namespace Evtaria.DataAccess.EA.OnCall
                 }
                 else
                 {
-                    // If the start position already lies at or past the current interval, the
+                    // If the start position already lies at or past the new interval, the
                     // start moves to the beginning of the next person's block. It wraps to the
                     // first hierarchy after the last member.
-                    if (info.Interval != rotation.Interval && rotation.StartIntervalPos >= rotation.Interval)
+                    if (info.Interval != rotation.Interval && rotation.StartIntervalPos >= info.Interval)
                     {
                         rotation.StartIntervalPos = 0;
                         if (++rotation.StartHierarchy >= rotation.OnCallRotationUsers.Count)
@@ -239,8 +239,10 @@ namespace Evtaria.DataAccess.EA.OnCall
 
         private static void GetRotationShiftCount(DateTime dateStart, DateTime dateEnd, List<OnCallUserInfo> users, List<OnCallRotationInfo> rotations, List<OnCallShiftInfo> shifts, OnCallShiftLayers layer, Action<List<OnCallUserInfo>, List<OnCallRotationUserInfo>, int, int> actionAddShiftCount)
         {
+            DateTime dateRangeStart = dateStart;
             foreach (var rotation in rotations)
             {
+                dateStart = dateRangeStart;
                 // The Backup layer considers only rotations with BackupEnabled; every other
                 // layer considers all rotations.
                 if ((layer != OnCallShiftLayers.Backup || rotation.Options.HasFlag(OnCallRotationOptions.BackupEnabled)))
