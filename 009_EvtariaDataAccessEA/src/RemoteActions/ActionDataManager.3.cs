@@ -176,27 +176,27 @@ namespace Evtaria.DataAccess.EA.RemoteActions
 				var query = GetRemoteActionTagsQuery(context, queryParameters.UserId, queryParameters.Scope, queryParameters.IsGlobalAdmin,
 					queryParameters.SearchText, queryParameters.TenantIds, queryParameters.ExcludeActionIds, queryParameters.ExecutorTypes);
 
-				if (queryParameters.Skip.HasValue)
-				{
-					query = query.Skip(queryParameters.Skip.Value);
-				}
-
-				if (queryParameters.Take.HasValue)
-				{
-					query = query.Take(queryParameters.Take.Value);
-				}
-				// Skip and Take run before Distinct and ordering, so paging works on raw tag rows,
-				// not on unique names. The GroupBy by name runs in memory after ToArray and keeps
-				// the first TagInfo for each name. As a result, a page can hold fewer names than
-				// Take.
-				return query
+				// The GroupBy by name runs in memory after ToArray and keeps the first TagInfo for
+				// each name. Skip and Take run after that, so paging works on unique, ordered names.
+				IEnumerable<TagInfo> tags = query
 					.Distinct()
 					.OrderBy(t => t.Tag.Name)
 					.Select(t => t.ToTagInfo())
 					.ToArray()
 					.GroupBy(t => t.Name, t => t)
-					.Select(g => g.First())
-					.ToList();
+					.Select(g => g.First());
+
+				if (queryParameters.Skip.HasValue)
+				{
+					tags = tags.Skip(queryParameters.Skip.Value);
+				}
+
+				if (queryParameters.Take.HasValue)
+				{
+					tags = tags.Take(queryParameters.Take.Value);
+				}
+
+				return tags.ToList();
 			}, 180);
 		}
 
