@@ -279,9 +279,9 @@ namespace Evtaria.DataAccess.EA.RemoteActions
                         Values = remoteActionParameter.Values,
                         ActionID = remoteActionParameter.ActionID
                     };
-                    // The object passed in by the caller is inserted, not newParm, so the caller's
-                    // instance becomes tracked by this context and newParm is discarded.
-                    context.RemoteActionParameters.InsertOnSubmit(remoteActionParameter);
+                    // newParm is inserted, not the object passed in by the caller, so the caller's
+                    // instance is not tracked by this context.
+                    context.RemoteActionParameters.InsertOnSubmit(newParm);
                 }
 
                 // submit changes
