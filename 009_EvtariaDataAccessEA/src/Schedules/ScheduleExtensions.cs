@@ -32,8 +32,8 @@ namespace Evtaria.DataAccess.EA.Schedules
                 Id = data.ID,
                 TeamId = data.ESCGROUPID,
                 TeamName = data.MMESCGROUP.ESCGROUP,
-                TeamColor = data.MMESCGROUP.ScheduleTeams.Where(st => st.ScheduleId == data.ESCSGROUPID).FirstOrDefault()
-                    .Color.ColorCode,
+                TeamColor = data.MMESCGROUP.ScheduleTeams.Where(st => st.ScheduleId == data.ESCSGROUPID)
+                    .Select(st => st.Color.ColorCode).FirstOrDefault(),
                 ScheduleId = data.ESCSGROUPID,
                 IsActive = data.ACTIVE == 1,
                 Start = data.RELATIONBEGIN,
