@@ -63,9 +63,9 @@ namespace Evtaria.DataAccess.EA.Settings
 
                 dataContext.SubmitChanges();
 
-                // This returns the ID of the passed object, which is the new key after an insert
-                // but, after an update, whatever ID the caller set on it.
-                return setting.ID;
+                // This returns the key of the stored row, which is the new key after an insert
+                // and the existing row's key after an update.
+                return dbSetting != null ? dbSetting.ID : setting.ID;
             }
         }
     }
