@@ -165,18 +165,16 @@ namespace Evtaria.DataAccess.EA.SystemLog
                     {
                         // Both parts are given. An entry qualifies when its SERVICEFROM starts
                         // with the Key of some address text whose value contains the component,
-                        // and SERVICEFROM also contains the connection. The left join with an
-                        // "addr != null" test acts as an inner join.
+                        // and SERVICEFROM also contains the connection. The address test uses Any,
+                        // so each entry appears at most once.
                         query = from e in query
-                                from addr in queryAddress.Where(addrInner => SqlMethods.Like(e.SERVICEFROM, addrInner.Key + "%")).DefaultIfEmpty()
-                                where e.SERVICEFROM.Length > 0 && e.SERVICEFROM.Contains(strConnection) && addr != null
+                                where e.SERVICEFROM.Length > 0 && e.SERVICEFROM.Contains(strConnection) && queryAddress.Any(addrInner => SqlMethods.Like(e.SERVICEFROM, addrInner.Key + "%"))
                                 select e;
                     }
                     else if (string.IsNullOrEmpty(strComponent) == false)
                     {
                         query = from e in query
-                                from addr in queryAddress.Where(addrInner => SqlMethods.Like(e.SERVICEFROM, addrInner.Key + "%")).DefaultIfEmpty()
-                                where e.SERVICEFROM.Length > 0 && e.SERVICEFROM.Contains(searchCriteria.ServiceFromContains) || addr != null
+                                where e.SERVICEFROM.Length > 0 && e.SERVICEFROM.Contains(searchCriteria.ServiceFromContains) || queryAddress.Any(addrInner => SqlMethods.Like(e.SERVICEFROM, addrInner.Key + "%"))
                                 select e;
                     }
                     else //No component, only connection
