@@ -156,9 +156,9 @@ namespace Evtaria.DataAccess.EA.RemoteActions
 				}
 
 				IQueryable<string> resultQuery = query
-					.OrderBy(t => t.Tag.Name)
 					.Select(t => t.Tag.Name)
-					.Distinct();
+					.Distinct()
+					.OrderBy(n => n);
 
 				if (take.HasValue)
 				{

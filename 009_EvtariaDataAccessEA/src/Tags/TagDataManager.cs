@@ -171,7 +171,7 @@ namespace Evtaria.DataAccess.EA.Tags
 				}
 
                 //order by name
-                IQueryable<string> tagNames = tags.OrderBy(t => t.Name).Select(t => t.Name).Distinct();
+                IQueryable<string> tagNames = tags.Select(t => t.Name).Distinct().OrderBy(n => n);
 
                 //apply take, if set
 				if (take.HasValue)

@@ -1547,10 +1547,8 @@ namespace Evtaria.DataAccess.EA.Teams
 					q = q.Where(t => filterTagIds.Contains(t.Tag.ID));
 				}
 
-				var rqOrder = q.OrderBy(t => t.Tag.Name);
-				// Distinct comes after the ordering, so the order of names is not guaranteed, and
-				// Take may pick any subset.
-				var rq = rqOrder.Select(t => t.Tag.Name).Distinct();
+				// The names are ordered after Distinct, so Take picks the first names.
+				IQueryable<string> rq = q.Select(t => t.Tag.Name).Distinct().OrderBy(n => n);
 
 				if (nTake != null)
 				{
@@ -1571,8 +1569,7 @@ namespace Evtaria.DataAccess.EA.Teams
 					q = q.Where(t => t.Tag.Name.ToLower().StartsWith(prefix.ToLower()));
 				}
 
-				var rqOrder = q.OrderBy(t => t.Tag.Name);
-				var rq = rqOrder.Select(t => t.Tag.Name).Distinct();
+				IQueryable<string> rq = q.Select(t => t.Tag.Name).Distinct().OrderBy(n => n);
 
 				if (take != null)
 				{
