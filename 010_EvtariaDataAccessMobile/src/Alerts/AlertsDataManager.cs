@@ -257,7 +257,7 @@ public partial class AlertsDataManager : TicketDataManager
                 EventParameters = GetEventParameters(alert),
                 Timeline = alertTimelineItems,
                 RecommendedActions = GetRecommendedActionIds(alert),
-                ConferenceGuid = alert.Details.ConferenceGuid
+                ConferenceGuid = alert.Details != null ? alert.Details.ConferenceGuid : default
             },
             DisplayOverdueAsClosed = (alert.Options & Evtaria.Common.Definitions.EnterpriseAlert.AlertOptions.DontDisplayInOverdueTable) != 0,
             RemainingAcks = alert.AcknowledgementsRequired - alert.Acknowledgements,
@@ -267,7 +267,7 @@ public partial class AlertsDataManager : TicketDataManager
             ShortId = alert.ShortId
         };
         // Attachment paths are read from the alert's message XML.
-        alertInfo.Details.Attachments = GetAttachmentsByPaths(GetAttachmentStrings(alert.Details.MsgData)).ToArray();
+        alertInfo.Details.Attachments = GetAttachmentsByPaths(GetAttachmentStrings(alert.Details?.MsgData)).ToArray();
         MMTICKETMESSAGE? nextAlertDestination = GetNextAlertDestination(id, userInfo.Id, userInfo.EntityType);
         if (nextAlertDestination != null)
         {
