@@ -96,9 +96,9 @@ namespace Evtaria.DataAccess.Mobile
 
             switch (entity.Type)
             {
-                // Only PasswordForgotten is re-keyed here; UserPasswordForgotten keeps its plain
-                // ID, unlike in ToMobileEntityId.
+                // Both password-reset types are re-keyed here, as in ToMobileEntityId.
                 case EADefinitions.EntityTypes.PasswordForgotten:
+                case EADefinitions.EntityTypes.UserPasswordForgotten:
                     if (!EncodeEntityUniqueId(entity.UniqueID.Value, out id))
                     {
                         throw new System.ApplicationException(string.Format("Could not encode entity id {0}.", entity.UniqueID.Value));
