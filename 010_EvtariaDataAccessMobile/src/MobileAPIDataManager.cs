@@ -253,6 +253,8 @@ namespace Evtaria.DataAccess.Mobile
                         // the user removed the channel by hand.
                         var items = NotificationProfilesDataManager.GetMediaChainItemsBackup(nProfileId, manifestInfo.Id.Value, null);
 
+                        var defaultProfile = notProfile;
+
                         foreach (var np in notProfiles)
                         {
                             if (!np.MediaChain.MediaChainItems.Any(m => m.MediaTypeID == manifestInfo.Id))
@@ -262,7 +264,7 @@ namespace Evtaria.DataAccess.Mobile
                                 // The default profile gets the channel unless it was removed by
                                 // hand. Other profiles get it back only if a backup shows it was
                                 // there before.
-                                if (np == notProfile)
+                                if (np == defaultProfile)
                                 {
                                     if (backup != null && backup.Order == -1)
                                     {
