@@ -377,6 +377,8 @@ namespace Evtaria.Database
 
 				connection.Open();
 
+				connection.Close();
+
 				connection = new OdbcConnection(m_strConnectionString);
 
 				OdbcDataAdapter adapter = new OdbcDataAdapter(strSQL, connection);                
@@ -429,7 +431,7 @@ namespace Evtaria.Database
 
 				connection.Open();
 
-				return comm.ExecuteReader();
+				return comm.ExecuteReader(CommandBehavior.CloseConnection);
 			}
 			catch( Exception ex )
 			{
