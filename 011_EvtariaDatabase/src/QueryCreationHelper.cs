@@ -327,7 +327,9 @@ namespace Evtaria.Database
 							// plus the original columns minus the ordered column
 							foreach (string strColumn in arrayColumns)
 							{
-								if (!strColumn.Trim().StartsWith(strOrderByColumn + " "))
+								string strColumnName = strColumn.Trim().Split((char[])null)[0];
+								if (!string.Equals(strColumnName, strOrderByColumn, System.StringComparison.OrdinalIgnoreCase)
+									&& !string.Equals(strColumnName, strQuotedOrderByColumn, System.StringComparison.OrdinalIgnoreCase))
 									strOrder += ", " + strColumn;
 							}
 						}
