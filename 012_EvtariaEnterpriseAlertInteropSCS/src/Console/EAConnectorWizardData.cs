@@ -207,9 +207,10 @@ namespace Evtaria.EnterpriseAlert.Interop.SCSM.Console
             }
             catch (Exception e)
             {
-                // Errors are shown here and not rethrown, so the catch in AcceptChanges does not
-                // see them.
+                // Errors are shown here and then rethrown, so the catch in AcceptChanges also
+                // sees them.
                 MessageBox.Show(e.Message + (e.InnerException != null ? e.InnerException.Message : string.Empty));
+                throw;
             }
         }
 
