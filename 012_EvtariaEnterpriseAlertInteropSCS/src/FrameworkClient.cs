@@ -277,6 +277,8 @@ namespace Evtaria.EnterpriseAlert.Interop.SCSM
                 }
 
                 Logger.WriteLine("Updating Work Item with ForwardToEnterpriseAlert=false...");
+                emoObjectToForward = Refs.Emg.EntityObjects.GetObject<EnterpriseManagementObject>(guidObjectToForward, ObjectQueryOptions.Default);
+                emoObjectToForward[Refs.ClassEAIncidentExtension, "ForwardTimestamp"].Value = dtTimestamp;
                 // This resets the flag set by FlagWorkItemToBeForwarded, so the periodic
                 // synchronisation does not forward the item a second time.
                 emoObjectToForward[Refs.ClassEAIncidentExtension, "ForwardToEnterpriseAlert"].Value = false;
