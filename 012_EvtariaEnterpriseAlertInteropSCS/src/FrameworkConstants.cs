@@ -10,7 +10,7 @@ namespace Evtaria.EnterpriseAlert.Interop.SCSM
         public const string IncidentStatusEnum_Active_Pending = "IncidentStatusEnum.Active.Pending";
         public const string IncidentStatusEnum_Active_Resolved = "IncidentStatusEnum.Resolved";
         public const string IncidentStatusEnum_Active_Closed = "IncidentStatusEnum.Closed";
-        public const string IncidentResolutionCategoryEnum_FixedByAnalyst = "IncidentResolutionCategoryEnum";
+        public const string IncidentResolutionCategoryEnum_FixedByAnalyst = "IncidentResolutionCategoryEnum.FixedByAnalyst";
         public const string GUID_IncidentParentRootEnum = "89B34802-671E-E422-5E38-7DAE9A413EF8";
     }
 }
