@@ -63,7 +63,7 @@ namespace Evtaria.EnterpriseAlert.Interop.SCSM
         public FrameworkRefs(string strServerName, string strThreeLetterWindowsLanguageName)
         {
             if (string.IsNullOrEmpty(strServerName))
-                strServerName = Registry.GetValue(@"HKEY_CURRENT_USER\Software\Microsoft\System Center\2010\Service Manager\Console\User Settings", "SDKServiceMachine", "localhost").ToString();
+                strServerName = (Registry.GetValue(@"HKEY_CURRENT_USER\Software\Microsoft\System Center\2010\Service Manager\Console\User Settings", "SDKServiceMachine", "localhost") ?? "localhost").ToString();
 
             Init(strServerName, strThreeLetterWindowsLanguageName);
         }

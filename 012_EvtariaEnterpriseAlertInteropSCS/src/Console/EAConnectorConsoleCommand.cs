@@ -91,7 +91,7 @@ namespace Evtaria.EnterpriseAlert.Interop.SCSM.Console
                 sEAConnector_ID = node["$Id$"].ToString();
             }
 
-            string strServerName = Registry.GetValue(@"HKEY_CURRENT_USER\Software\Microsoft\System Center\2010\Service Manager\Console\User Settings", "SDKServiceMachine", "localhost").ToString();
+            string strServerName = (Registry.GetValue(@"HKEY_CURRENT_USER\Software\Microsoft\System Center\2010\Service Manager\Console\User Settings", "SDKServiceMachine", "localhost") ?? "localhost").ToString();
 
             using (FrameworkClient fwClient = new FrameworkClient())
             {

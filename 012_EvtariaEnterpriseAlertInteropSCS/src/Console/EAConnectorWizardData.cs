@@ -173,9 +173,8 @@ namespace Evtaria.EnterpriseAlert.Interop.SCSM.Console
         {
             try
             {
-                // The "localhost" default applies only when the key exists but lacks the value; a
-                // missing key yields null, and ToString then throws into the catch below.
-                string strServer = Registry.GetValue("HKEY_CURRENT_USER\\Software\\Microsoft\\System Center\\2010\\Service Manager\\Console\\User Settings", "SDKServiceMachine", "localhost").ToString();
+                // "localhost" is used when the key or the value is missing.
+                string strServer = (Registry.GetValue("HKEY_CURRENT_USER\\Software\\Microsoft\\System Center\\2010\\Service Manager\\Console\\User Settings", "SDKServiceMachine", "localhost") ?? "localhost").ToString();
 
                 // The client is disposed once the connector has been created or an exception
                 // leaves this block.

@@ -40,7 +40,7 @@ namespace Evtaria.EnterpriseAlert.Interop.SCSM.Console
 
             using (FrameworkClient fwClient = new FrameworkClient())
             {
-                string strServerName = Registry.GetValue(@"HKEY_CURRENT_USER\Software\Microsoft\System Center\2010\Service Manager\Console\User Settings", "SDKServiceMachine", "localhost").ToString();
+                string strServerName = (Registry.GetValue(@"HKEY_CURRENT_USER\Software\Microsoft\System Center\2010\Service Manager\Console\User Settings", "SDKServiceMachine", "localhost") ?? "localhost").ToString();
                 fwClient.ServerName = strServerName;
                 List<ManagementPackMeta> lstManagementPacks = new List<ManagementPackMeta>();
                 lstManagementPacks.Add(new ManagementPackMeta("Evtaria.EnterpriseAlert.Library", "1.0.0.0", ManagementPackMeta.MPTypes.MP_sealed, Resources.EVTARIA_MPs_KEYTOKEN));
