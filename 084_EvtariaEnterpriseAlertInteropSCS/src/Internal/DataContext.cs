@@ -192,7 +192,7 @@ namespace Evtaria.EnterpriseAlert.Interop.SCSM75SP1.Framework.Internal
                 Logger.LogDebug("Attempting to read SCSM server name from registry..");
                 // The console's saved server is used when none is configured, and "localhost" when
                 // that registry value is missing.
-                connectionSettings.ServerName = Registry.GetValue(@"HKEY_CURRENT_USER\Software\Microsoft\System Center\2010\Service Manager\Console\User Settings", "SDKServiceMachine", "localhost").ToString();
+                connectionSettings.ServerName = (Registry.GetValue(@"HKEY_CURRENT_USER\Software\Microsoft\System Center\2010\Service Manager\Console\User Settings", "SDKServiceMachine", "localhost") ?? "localhost").ToString();
             }
 
             Logger.LogDebug(string.Format("SCSM Server used: {0}", connectionSettings.ServerName));
@@ -655,9 +655,9 @@ namespace Evtaria.EnterpriseAlert.Interop.SCSM75SP1.Framework.Internal
             // enumerate now to sort out the connector that matches the desired name
             foreach (EnterpriseManagementObject emoCurrentConnector in allSCSMEAConnectors)
             {
-                // Reads DisplayName through the extension class's property path. A null value
+                // Reads DisplayName through the connector class's property path. A null value
                 // would throw here rather than be skipped.
-                if (emoCurrentConnector[ClassEAIncidentExtension, "DisplayName"].Value.ToString().Equals(strDisplayName))
+                if (emoCurrentConnector[ClassEAConnector, "DisplayName"].Value.ToString().Equals(strDisplayName))
                 {
                     EmoEAConnector = emoCurrentConnector;
                     return;
