@@ -11,7 +11,7 @@ namespace Evtaria.EnterpriseAlert.Interop.SCSM75.Framework.Internal
         public const string IncidentStatusEnum_Active_Resolved = "IncidentStatusEnum.Resolved";
         public const string IncidentStatusEnum_Active_Closed = "IncidentStatusEnum.Closed";
         public const string IncidentSourceEnum_EnterpriseAlert = "IncidentSourceEnum.EnterpriseAlert";
-        public const string IncidentResolutionCategoryEnum_FixedByAnalyst = "IncidentResolutionCategoryEnum";
+        public const string IncidentResolutionCategoryEnum_FixedByAnalyst = "IncidentResolutionCategoryEnum.FixedByAnalyst";
 
         /// <summary>
         /// Kept as a string; callers have to parse it into a Guid.
