@@ -1174,9 +1174,10 @@ namespace Evtaria.EnterpriseAlert.Interop.SCSM
 
             try
             {
-                // No Source is set on this EventLog, so WriteEntry fails. The empty catch below
-                // swallows that failure, and the log file stays the only record.
-                System.Diagnostics.EventLog elWinEvtLog = new System.Diagnostics.EventLog();
+                // Written under the "Application" event source. A failure is swallowed by the
+                // empty catch below, and the log file then stays the only record.
+                System.Diagnostics.EventLog elWinEvtLog = new System.Diagnostics.EventLog("Application");
+                elWinEvtLog.Source = "Application";
                 elWinEvtLog.WriteEntry(strExceptionInfo, System.Diagnostics.EventLogEntryType.Error, 8710);
             }
             catch { }

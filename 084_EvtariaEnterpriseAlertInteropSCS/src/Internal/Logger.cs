@@ -148,7 +148,8 @@ namespace Evtaria.EnterpriseAlert.Interop.SCSM75SP1.Framework.Internal
         {
             try
             {
-                EventLog objEventLog = new EventLog();
+                EventLog objEventLog = new EventLog("Application");
+                objEventLog.Source = "Application";
                 // Every entry uses Error type and event id 8710, whatever the caller logged.
                 objEventLog.WriteEntry(strMessage, System.Diagnostics.EventLogEntryType.Error, 8710);
             }

@@ -158,15 +158,17 @@ namespace Evtaria.EnterpriseAlert.Interop.SCSM75.Framework.Internal
             }
         }
         /// <summary>
-        /// No event source is set on the EventLog object, so any failure, including a missing
-        /// source, is swallowed without a trace.
+        /// Writes under the "Application" event source. Any failure is swallowed without a trace.
         /// </summary>
         private void TryLogToWindowsEventLog(string strMessage)
         {
             try
             {
-                EventLog eventLog = new EventLog();
-                eventLog.WriteEntry(strMessage, EventLogEntryType.Error, 8710);
+                using (EventLog eventLog = new EventLog("Application"))
+                {
+                    eventLog.Source = "Application";
+                    eventLog.WriteEntry(strMessage, EventLogEntryType.Error, 8710);
+                }
             }
             catch
             {
