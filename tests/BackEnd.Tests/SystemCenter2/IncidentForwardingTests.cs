@@ -6,6 +6,7 @@ using System.Workflow.Runtime;
 using Evtaria.EnterpriseAlert.Interop.SCSM75.Framework;
 using Evtaria.EnterpriseAlert.Interop.SCSM75.Framework.Client;
 using Evtaria.EnterpriseAlert.Interop.SCSM75.Framework.IncidentManagement;
+using Evtaria.EnterpriseAlert.Interop.SCSM75.Framework.Server;
 using Xunit;
 
 namespace BackEnd.Tests.SystemCenter2
@@ -108,6 +109,19 @@ namespace BackEnd.Tests.SystemCenter2
             Assert.Null(RunWorkflow(typeof(WorkflowAuthoring.Evtaria_EA_Incident_AutoResolveTickets), Guid.NewGuid()));
             Assert.NotNull(RunWorkflow(typeof(WorkflowAuthoring.Evtaria_EA_Incident_AutoResolveTickets), "IR1"));
             Assert.Empty(m_Framework.QueryWorkItems().IncidentManagement.GetAllIncidents());
+        }
+
+        [Fact]
+        public void AFailedConnectionIsPassedOnAndTheWorkflowFaults()
+        {
+            Guid incidentId = CreateIncident("Backup failed");
+            // The server now lacks the connector's management packs.
+            File.Delete(Path.Combine(Path.Combine(Path.GetTempPath(), "ServiceManagerStandIn"), SERVER + ".xml"));
+
+            // A console command connects to the local server, the workflow's activity too.
+            using (var server = new ServerFramework())
+                Assert.ThrowsAny<Exception>(() => server.Connect());
+            Assert.NotNull(RunWorkflow(typeof(WorkflowAuthoring.Evtaria_EA_Incident_AutoResolveTickets), incidentId));
         }
 
         [Fact]

@@ -85,9 +85,9 @@ namespace Evtaria.EnterpriseAlert.Interop.SCSM75.Framework.Server
             }
             catch (Exception ex)
             {
-                // Connection failures are logged and swallowed, so later calls run on an
-                // unconnected context.
+                // Connection failures are logged and then passed on to the caller.
                 Context.Logger.HandleException(ex);
+                throw;
             }            
         }
 
@@ -101,6 +101,7 @@ namespace Evtaria.EnterpriseAlert.Interop.SCSM75.Framework.Server
             catch (Exception ex)
             {
                 Context.Logger.HandleException(ex);
+                throw;
             }
         }
 
