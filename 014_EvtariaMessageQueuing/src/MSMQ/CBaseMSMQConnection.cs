@@ -223,7 +223,7 @@ namespace Evtaria.MessageQueuing.MSMQ
       {
         case EMessageQueueScope.Public: strBasePath += m_strMessageQueueName; break;
         case EMessageQueueScope.Private: strBasePath += "Private$\\" + m_strMessageQueueName; break;
-        case EMessageQueueScope.Journal: strBasePath += m_strMessageQueueName + "\\Journal$"; break;
+        case EMessageQueueScope.Journal: strBasePath += m_strMessageQueueName; break;
         case EMessageQueueScope.MachineJournal: strBasePath += "Journal$"; break;
         case EMessageQueueScope.MachineDeadLetter: strBasePath += "Deadletter$"; break;
         case EMessageQueueScope.MachineTransactionalDeadLetter: strBasePath += "XactDeadletter$"; break;
@@ -243,6 +243,19 @@ namespace Evtaria.MessageQueuing.MSMQ
       {
         strMQNameIn = strBasePath + m_MessageQueueSuffixOut;
         strMQNameOut = strBasePath + m_MessageQueueSuffixIn;
+      }
+
+      if( mql_MessageQueueScope == EMessageQueueScope.Journal )
+      {
+        strMQNameIn += "\\Journal$";
+        strMQNameOut += "\\Journal$";
+      }
+      else if( ( mql_MessageQueueScope == EMessageQueueScope.MachineJournal ) ||
+        ( mql_MessageQueueScope == EMessageQueueScope.MachineDeadLetter ) ||
+        ( mql_MessageQueueScope == EMessageQueueScope.MachineTransactionalDeadLetter ) )
+      {
+        strMQNameIn = strBasePath;
+        strMQNameOut = strBasePath;
       }
 
 
