@@ -510,14 +510,15 @@ namespace Evtaria.MessageQueuing.MSMQ2
                         object objValidUntil;
                         // Only a DateTime stored under MSMQ_ValidUntil that is not yet past
                         // counts. Messages without this value are dropped silently. The buffer is
-                        // not cleared here, so a later Exit after another Init would send the same
-                        // messages again.
+                        // cleared afterwards, so a later Exit after another Init does not send the
+                        // same messages again.
                         if (messagePutBack.AppSpecific.TryGetValue("MSMQ_ValidUntil", out objValidUntil) == true
                             && objValidUntil != null && objValidUntil is DateTime && ((DateTime)objValidUntil) >= DateTime.UtcNow)
                         {
                             this.PutMessageBackToInQueue(messagePutBack);
                         }
                     }
+                    this.m_listMessagesPutBackToQueueOnExit.Clear();
                 }
 
                 this.IsInitialized = false;

@@ -1,4 +1,5 @@
 using System;
+using System.Messaging;
 using System.Threading;
 using Evtaria.MessageQueuing;
 using Evtaria.MessageQueuing.MSMQ2;
@@ -28,6 +29,47 @@ namespace BackEnd.Tests.Modules
                     XmlMessageHandler = xmlMessage => { handler(xmlMessage); return MessageHandlerResults.MessageHandled; }
                 }
             };
+        }
+
+        /// <summary>
+        /// Receives nothing, so what its Exit puts back stays in its in-queue.
+        /// </summary>
+        class NotReceivingConnection : MSMQConnection
+        {
+            protected override void InitSpecific()
+            {
+            }
+        }
+
+        [Fact]
+        public void AMessageBufferedForExitIsPutBackOnlyOnce()
+        {
+            string strName = "mmputback" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            var module = new NotReceivingConnection
+            {
+                MessageQueueName = strName,
+                HandlerLocation = MessageQueueHandlerLocations.ServerSide,
+                MessageQueueScope = MessageQueueScopes.Private,
+                MessageQueueType = MessageQueueTypes.InOut,
+                CreateQueueIfNotExists = true,
+                MessagingProcessor = new MessagingProcessor
+                {
+                    XmlMessageChecker = xmlMessage => MessageHandlerCheckResults.CanHandleMessage,
+                    XmlMessageHandler = xmlMessage => MessageHandlerResults.MessageHandled
+                }
+            };
+            module.Init();
+            module.BufferMessageToPutBackToQueueOnExit(CXMLMessage.CreateCommandMessage(0, CXMLMessage.CreateModuleAddress("Internal MQ Manager"), "//q:" + strName, "ConfigurationChanged"), TimeSpan.FromMinutes(5));
+            module.Exit();
+            // Started and stopped again, as after a lost connection.
+            module.Init();
+            module.Exit();
+
+            using (var queue = new MessageQueue(@".\Private$\" + module.MessageQueueNameIn))
+            {
+                Assert.NotNull(queue.Receive(TimeSpan.FromSeconds(10)));
+                Assert.Throws<MessageQueueException>(() => queue.Receive(TimeSpan.FromSeconds(2)));
+            }
         }
 
         [Fact]
