@@ -266,6 +266,8 @@ namespace Evtaria.MessageQueuing.MSMQ2
 						{
 							Thread.Sleep(600);
 						}
+						m_nReaderErrorsInSeries = 0;
+						IsReceivingValid = true;
 					}
 					//
 					// MessageAlreadyReceived: Message already received from MSMQ queue (async read of list of handlers result)
