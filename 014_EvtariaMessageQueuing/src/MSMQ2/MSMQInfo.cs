@@ -298,6 +298,7 @@ namespace Evtaria.MessageQueuing.MSMQ2
                 {
                     MachineName = arr[0];
                     Scope = MessageQueueScopes.Private;
+                    AddressSpecification = tmpAddressSpecificationParse;
                     if (arr[2].ToUpper().EndsWith(";JOURNAL"))
                     {
                         Scope = MessageQueueScopes.PrivateJournal;
