@@ -93,9 +93,9 @@ namespace Evtaria.Messaging.Attachments
                 strContentID = strContentID.Replace(">", "");
                 if(strContentName == "")
                     strContentName = strContentID;
-                string strItemTemp = string.Format(xmlBaseItem, strContentName, strContentID, strContentType, strContentLocation, strTransferEncoding);
+                string strItemTemp = string.Format(xmlBaseItem, System.Security.SecurityElement.Escape(strContentName), System.Security.SecurityElement.Escape(strContentID), System.Security.SecurityElement.Escape(strContentType), System.Security.SecurityElement.Escape(strContentLocation), System.Security.SecurityElement.Escape(strTransferEncoding));
                 xmlMessage.AddRawXml("mm_message/mm_attachments", strItemTemp);
-                xmlMessage.PutNode(string.Format("mm_message/mm_attachments/item[@name=\"{0}\"]/value", strContentName), strBody);
+                xmlMessage.PutNode(string.Format(strContentName.IndexOf('"') < 0 ? "mm_message/mm_attachments/item[@name=\"{0}\"]/value" : "mm_message/mm_attachments/item[@name='{0}']/value", strContentName), strBody);
             }
         }
 
@@ -370,6 +370,8 @@ namespace Evtaria.Messaging.Attachments
                 return System.Net.Mime.TransferEncoding.QuotedPrintable;
             else if (strTransferEncoding.Trim().ToLower() == "7bit")
                 return System.Net.Mime.TransferEncoding.SevenBit;
+            else if (strTransferEncoding.Trim().ToLower() == "8bit" || strTransferEncoding.Trim().ToLower() == "binary")
+                return System.Net.Mime.TransferEncoding.Unknown;
             else
                 throw new ApplicationException(string.Format("Transfer-Encoding {0} is not supported", strTransferEncoding));
         }

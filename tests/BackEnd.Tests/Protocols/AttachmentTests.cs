@@ -54,5 +54,30 @@ namespace BackEnd.Tests.Protocols
             Assert.Equal("<photo.png>", parsed.GetPartParameterFirstAttribute(0, "Content-ID"));
             Assert.Equal("----=_Separator_Attachments_7", parsed.GetParameterAttribute(parsed.GetHeaderParameter(parsed.GetHeader(), "Content-Type"), "boundary"));
         }
+
+        [Fact]
+        public void MultipartMailBecomesMailWithItsAttachment()
+        {
+            MimeMessage mime = new MimeMessage();
+            mime.Parse(Encoding.ASCII.GetBytes("From: a@example.com\r\nTo: \"Doe, John\" <john@example.com>\r\nSubject: Report\r\n" +
+                "Content-Type: multipart/mixed; boundary=\"b1\"\r\n\r\n--b1\r\nContent-Type: text/plain\r\n\r\nSee attached.\r\n" +
+                "--b1\r\nContent-Type: application/octet-stream; name=\"data.bin\"\r\nContent-Disposition: attachment; filename=\"data.bin\"\r\n" +
+                "Content-Transfer-Encoding: base64\r\n\r\nAQID\r\n--b1--\r\n"), 0, 0);
+
+            System.Net.Mail.MailMessage mail = mime.GetAsMail(false);
+
+            Assert.Equal("Doe, John", Assert.Single(mail.To).DisplayName);
+            MemoryStream content = new MemoryStream();
+            Assert.Single(mail.Attachments).ContentStream.CopyTo(content);
+            Assert.Equal(new byte[] { 1, 2, 3 }, content.ToArray());
+        }
+
+        [Fact]
+        public void EightBitTextPartNeedsNoTransferDecoding()
+        {
+            string strHeader = "Content-Type: text/plain; charset=us-ascii\r\nContent-Transfer-Encoding: 8bit";
+
+            Assert.Equal("Disk full", new AttachmentHelper().TextDecodeMimeBody(new ComMimeMessage(), strHeader, "Disk full"));
+        }
     }
 }
