@@ -432,6 +432,7 @@ namespace Evtaria.Messaging.Cisco
             {
                 if (cmd.ReturnCode == 0)
                 {
+                    if (cmd.CmDevices == null) continue;
                     Logger.LogDebugFormat("Node with name {0} contains {1} devices.", cmd.Name, cmd.CmDevices.Length);
                     foreach (CmDevice cmdev in cmd.CmDevices)
                     {
@@ -488,6 +489,7 @@ namespace Evtaria.Messaging.Cisco
             {
                 if (cmd.ReturnCode == 0)
                 {
+                    if (cmd.CmDevices == null) continue;
                     Logger.LogDebugFormat("Node with name {0} contains {1} devices.", cmd.Name, cmd.CmDevices.Length);
                     foreach (Evtaria.Messaging.CiscoRisPort70.CmDevice cmdev in cmd.CmDevices)
                     {
