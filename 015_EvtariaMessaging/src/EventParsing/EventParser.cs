@@ -98,7 +98,7 @@ namespace Evtaria.Messaging.EventParsing
 				try
 				{
 					jsonEvent = EventFromJson(eventText);
-					if (jsonEvent != null)
+					if (jsonEvent != null && !(jsonEvent.RawJson is JArray))
 					{
 						mediaType = ParserMediaTypes.Json;
 						return jsonEvent;
@@ -209,7 +209,8 @@ namespace Evtaria.Messaging.EventParsing
 				JObject jObject = JObject.Parse(JsonConvert.SerializeXNode(xml));
 				// SerializeXNode wraps the content under the root element's name, so the event
 				// lives one level down.
-				var root = jObject[xml.Root.Name.LocalName];
+				var rootPrefix = xml.Root.GetPrefixOfNamespace(xml.Root.Name.Namespace);
+				var root = jObject[string.IsNullOrEmpty(rootPrefix) ? xml.Root.Name.LocalName : rootPrefix + ":" + xml.Root.Name.LocalName];
 
 				if (root is JObject eventObject)
 					return EventFromJson(eventObject);

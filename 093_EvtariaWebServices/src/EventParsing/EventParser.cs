@@ -64,7 +64,7 @@ namespace Evtaria.Web.Services.EventParsing
                 // JSON is probed before XML because text with no braces or brackets still reaches
                 // Substring(-1, 1) and throws, which falls through cleanly to the next probe.
                 result = EventFromJson(eventText);
-                if (result != null)
+                if (result != null && !(result.RawJson is Newtonsoft.Json.Linq.JArray))
                 {
                     mediaType = ParserMediaTypes.Json;
                     return result;
@@ -197,7 +197,8 @@ namespace Evtaria.Web.Services.EventParsing
 
                 // A root with only text and no children converts to a plain value, not a JObject,
                 // and falls through to the plain-text reader below.
-                var jsonEventObj = Newtonsoft.Json.Linq.JObject.Parse(Newtonsoft.Json.JsonConvert.SerializeXNode(xmlEvent))[xmlEvent.Root.Name.LocalName];
+                var rootPrefix = xmlEvent.Root.GetPrefixOfNamespace(xmlEvent.Root.Name.Namespace);
+                var jsonEventObj = Newtonsoft.Json.Linq.JObject.Parse(Newtonsoft.Json.JsonConvert.SerializeXNode(xmlEvent))[string.IsNullOrEmpty(rootPrefix) ? xmlEvent.Root.Name.LocalName : rootPrefix + ":" + xmlEvent.Root.Name.LocalName];
                 if (jsonEventObj is Newtonsoft.Json.Linq.JObject jO)
                 {
                     return EventFromJson(jO);

@@ -47,5 +47,24 @@ namespace BackEnd.Tests.Protocols
             Assert.Equal(new[] { "Host", "State", "Text 01" }, jsonEvent.Parameters.Select(p => p.Name).ToArray());
             Assert.Equal("down", jsonEvent.Parameters[1].Value);
         }
+
+        [Fact]
+        public void PlainTextWithBracketedNumbersStaysPlainText()
+        {
+            EventParser.ParserMediaTypes mediaType = EventParser.ParserMediaTypes.None;
+
+            JsonEvent jsonEvent = new EventParser().ParseEvent("Host: srv1\r\nLoad = [1, 5, 15]", ref mediaType);
+
+            Assert.Equal(EventParser.ParserMediaTypes.Plain, mediaType);
+            Assert.Equal("srv1", jsonEvent.Parameters.Single(p => p.Name == "Host").Value);
+        }
+
+        [Fact]
+        public void XmlWithPrefixedRootGivesItsElements()
+        {
+            JsonEvent jsonEvent = new EventParser().EventFromXml("<ev:alert xmlns:ev=\"urn:example\"><ev:host>srv1</ev:host></ev:alert>");
+
+            Assert.Equal("srv1", jsonEvent.Parameters.Single(p => p.Name == "Ev:Host").Value);
+        }
     }
 }
