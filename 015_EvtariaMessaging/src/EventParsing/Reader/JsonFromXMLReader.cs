@@ -87,7 +87,7 @@ namespace Evtaria.Messaging.EventParsing.Reader
             parameter = parameters.FirstOrDefault(p => p.Type == JsonEventParameterTypes.String);
             if (parameter == null) parameter = parameters.FirstOrDefault();
 
-            return parameter.Value?.Trim();
+            return parameter?.Value?.Trim();
         }
 
 

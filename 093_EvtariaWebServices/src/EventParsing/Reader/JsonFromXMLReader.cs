@@ -88,7 +88,7 @@ namespace Evtaria.Web.Services.EventParsing.Reader {
                 titleParameter = parameters.FirstOrDefault();
             }
 
-            return titleParameter.Value?.Trim();
+            return titleParameter?.Value?.Trim();
         }
 
         /// <summary>
