@@ -217,7 +217,8 @@ namespace Evtaria.Messaging.FTP
             // 1048576 bytes is 1 MB. The reconnect threshold is 20971520 bytes.
             int BUFFER_SIZE = 1048576;					  // Load buffer on 1 MB
             var BUFFER_MAX = 1024l * 1024l * 20l;		// Reconnect if 20MB transferred.
-			FileStream fs = new FileStream(strSrcFilePath, FileMode.Open);
+			using (FileStream fs = new FileStream(strSrcFilePath, FileMode.Open))
+			{
 			byte[] rgbBytes = new byte[BUFFER_SIZE];
 
 			long lFileSize = fs.Length;
@@ -237,7 +238,7 @@ namespace Evtaria.Messaging.FTP
 			{
 				try
 				{
-					ftpUpload = (FtpWebRequest)WebRequest.Create(strDestFilePath);
+					ftpUpload = CreateFTPRequest(strDestFilePath, WebRequestMethods.Ftp.UploadFile);
 
 					ftpUpload.Method = WebRequestMethods.Ftp.UploadFile;
                     ftpUpload.ReadWriteTimeout = (int)Timeout.TotalMilliseconds;
@@ -277,6 +278,11 @@ namespace Evtaria.Messaging.FTP
 				}
 				break;
 			}
+
+            if (stmFTPUpload == null)
+            {
+                return;
+            }
 
             long lRoundUpload = 0;
             FtpWebResponse response = null;
@@ -322,7 +328,7 @@ namespace Evtaria.Messaging.FTP
 						{
 							try
 							{                        
-                                ftpUpload = (FtpWebRequest)WebRequest.Create(strDestFilePath);
+                                ftpUpload = CreateFTPRequest(strDestFilePath, WebRequestMethods.Ftp.AppendFile);
                                 // APPE continues the server file where the last part ended.
                                 // Transmitted is not reset here, because the earlier bytes are
                                 // already on the server.
@@ -394,6 +400,7 @@ namespace Evtaria.Messaging.FTP
 
             m_dtlastSuccessLogin = DateTime.UtcNow;
             m_strLastSuccessFTPServer = ftpUpload.RequestUri.Host;
+            }
         }
 
         /// <summary>
@@ -403,7 +410,7 @@ namespace Evtaria.Messaging.FTP
         /// </summary>
         public List<FtpFileInfo> GetFileInfos(string ftpDirPath, string filePattern = null)
         {
-            var objFileReq = (FtpWebRequest)WebRequest.Create(ftpDirPath);
+            var objFileReq = CreateFTPRequest(ftpDirPath, WebRequestMethods.Ftp.ListDirectoryDetails);
 
             objFileReq.Method = WebRequestMethods.Ftp.ListDirectoryDetails;
             objFileReq.ReadWriteTimeout = (int)Timeout.TotalMilliseconds;
@@ -478,7 +485,7 @@ namespace Evtaria.Messaging.FTP
         /// </summary>
         public void RenameFile(string ftpDirPath, string fileName, string fileNameNew)
         {
-            var objFileReq = (FtpWebRequest)WebRequest.Create(PathCombine(ftpDirPath, fileName));
+            var objFileReq = CreateFTPRequest(PathCombine(ftpDirPath, fileName), WebRequestMethods.Ftp.Rename);
 
             objFileReq.Method = WebRequestMethods.Ftp.Rename;
             objFileReq.RenameTo = fileNameNew;
