@@ -86,7 +86,7 @@ namespace Evtaria.Messaging.HTTP.Authentication
                     else if (name.ToLower() == "qop")
                         objDigest.Qop = value;
                     else if (name.ToLower() == "nc")
-                        objDigest.NonceCount = Convert.ToInt32(value);
+                        objDigest.NonceCount = Convert.ToInt32(value, 16);
                     else if (name.ToLower() == "cnonce")
                         objDigest.CNonce = value;
                     else if (name.ToLower() == "response")
