@@ -61,10 +61,11 @@ namespace Evtaria.Messaging.HTTP
             {
                 // With a limit of 2, the first part is the request line and the second holds every
                 // header line as one string. If the header has no NewLine at all, there is one
-                // part and header[1] throws IndexOutOfRangeException.
+                // part and no header lines are set.
                 var header = TextEncoding.GetString(byteMessage, 0, headerEnd).Split(new string[] { NewLine }, 2, StringSplitOptions.None);
                 ParseRequestLine(header[0]);
-                Mime.SetHeadersFromString(header[1]);
+                if (header.Length > 1)
+                    Mime.SetHeadersFromString(header[1]);
 
                 // This moves past the empty line so the body starts at its first byte. For a
                 // 100-byte message with headerEnd 40 and a 4-byte separator, Content is the 56
@@ -114,10 +115,11 @@ namespace Evtaria.Messaging.HTTP
             if (ret != null)
                 return ret;
 
-            if (string.IsNullOrEmpty(Mime.GetHeaderNames().FirstOrDefault(h => h.Equals(name, StringComparison.CurrentCultureIgnoreCase))))
+            var hName = Mime.GetHeaderNames().FirstOrDefault(h => h.Equals(name, StringComparison.CurrentCultureIgnoreCase));
+            if (string.IsNullOrEmpty(hName))
                 return null;
 
-            return Mime.GetHeaderValue(name);
+            return Mime.GetHeaderValue(hName);
         }
 
         public List<string> GetHeaderNames()
