@@ -386,7 +386,7 @@ namespace Evtaria.Messaging.ICalendar.Common
 						}
 						else if (!string.IsNullOrEmpty(attr.DefaultValue))
 						{
-							Property calProperty = Property.Create(pi.PropertyType, attr.Name);
+							Property calProperty = Property.Create(type2, attr.Name);
 							calProperty.Value = attr.DefaultValue;
 							lstProperties.Add(calProperty);
 						}
