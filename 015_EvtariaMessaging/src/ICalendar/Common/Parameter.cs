@@ -173,7 +173,14 @@ namespace Evtaria.Messaging.ICalendar.Common
 
 			if (param != null)
 			{
-				param.Value = strValue;
+				if (string.IsNullOrEmpty(strValue))
+				{
+					this.Remove(param);
+				}
+				else
+				{
+					param.Value = strValue;
+				}
 			}
 			else if (!string.IsNullOrEmpty(strValue))
 			{
@@ -203,9 +210,16 @@ namespace Evtaria.Messaging.ICalendar.Common
 
             if (param != null)
             {
-                // Setting null on an existing parameter reaches the Value setter, which splits the
+                // Setting null on an existing parameter removes it, since the Value setter splits the
                 // string it is given.
-                param.Value = nValue.HasValue ? nValue.Value.ToString() : null;
+                if (nValue.HasValue)
+                {
+                    param.Value = nValue.Value.ToString();
+                }
+                else
+                {
+                    this.Remove(param);
+                }
             }
             else if (nValue.HasValue)
             {
