@@ -202,9 +202,11 @@ namespace Evtaria.Messaging.ICalendar.Common
 
 			if (aRawSides.Length > 1)
 			{
-				// aRawValueParts[0] is read below without a length check; a value side made only
-				// of ';' would leave the array empty.
+				// aRawValueParts[0] is read below only when the array is not empty; a value side made
+				// only of ';' leaves the array empty.
 				string[] aRawValueParts = StringHelper.SplitQuotedString(aRawSides[1], new char[] { ';' }, new char[] { '"' }, -1, StringSplitOptions.RemoveEmptyEntries);
+				if (aRawValueParts.Length == 0)
+					return;
 
                 // we need to detect if parameters are here, or not, meaning that we don't use standard quoted param format
                 if (aRawValueParts[0].IndexOf('=') > 0 && aRawValueParts[0].Substring(0, aRawValueParts[0].IndexOf('=')).IndexOfAny(new char[] { '"', ';', ',' }) < 0)
