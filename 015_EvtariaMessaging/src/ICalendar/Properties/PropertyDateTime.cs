@@ -77,8 +77,7 @@ namespace Evtaria.Messaging.ICalendar.Properties
                         break;
                     default:
                         // A 15-character form like 20240101T120000 is local or floating time; its
-                        // zone comes from a TZID parameter when that parses as a serialized
-                        // TimeZoneInfo.
+                        // zone comes from a TZID parameter when that names a known zone Id.
                         if (Value.Length == 15 && Value[8] == 'T')
                         {
                             Parameter tzParameter = NameParameters.SingleOrDefault(p => p.Name.Equals("TZID", StringComparison.CurrentCultureIgnoreCase));
@@ -88,7 +87,7 @@ namespace Evtaria.Messaging.ICalendar.Properties
                                 {
                                     // A TZID that does not parse is ignored and the time is
                                     // treated as having no zone.
-                                    return TimeZoneInfo.FromSerializedString(tzParameter.Value);
+                                    return TimeZoneInfo.FindSystemTimeZoneById(tzParameter.Value.Trim('"'));
                                 }
                                 catch
                                 {
@@ -111,7 +110,7 @@ namespace Evtaria.Messaging.ICalendar.Properties
                 {
                     if (DateTimeValue != null)
                     {
-                        Value = DateTimeValue.Value.ToString("yyyyMMddTHHmmss");
+                        Value = DateTimeValue.Value.ToString("yyyyMMddTHHmmss", System.Globalization.CultureInfo.InvariantCulture);
                     }
                     NameParameters.RemoveAll(p => p.Name.Equals("TZID", StringComparison.CurrentCultureIgnoreCase));
                 }
@@ -121,7 +120,7 @@ namespace Evtaria.Messaging.ICalendar.Properties
                     {
                         if (DateTimeValue != null)
                         {
-                            Value = DateTimeValue.Value.ToString("yyyyMMddTHHmmssZ");
+                            Value = DateTimeValue.Value.ToString("yyyyMMddTHHmmssZ", System.Globalization.CultureInfo.InvariantCulture);
                         }
                         NameParameters.RemoveAll(p => p.Name.Equals("TZID", StringComparison.CurrentCultureIgnoreCase));
                     }
@@ -129,7 +128,7 @@ namespace Evtaria.Messaging.ICalendar.Properties
                     {
                         if (DateTimeValue != null)
                         {
-                            Value = DateTimeValue.Value.ToString("yyyyMMddTHHmmss");
+                            Value = DateTimeValue.Value.ToString("yyyyMMddTHHmmss", System.Globalization.CultureInfo.InvariantCulture);
                         }
                         // Non-UTC zones are written as a quoted TZID parameter holding the zone
                         // Id.
@@ -152,11 +151,11 @@ namespace Evtaria.Messaging.ICalendar.Properties
                         // reads as null.
                         if (Value.Length == 16)
                         {
-                            return DateTime.ParseExact(Value, "yyyyMMddTHHmmssZ", System.Globalization.CultureInfo.CurrentCulture);
+                            return DateTime.ParseExact(Value, "yyyyMMddTHHmmssZ", System.Globalization.CultureInfo.InvariantCulture);
                         }
                         if (Value.Length == 15)
                         {
-                            return DateTime.ParseExact(Value, "yyyyMMddTHHmmss", System.Globalization.CultureInfo.CurrentCulture);
+                            return DateTime.ParseExact(Value, "yyyyMMddTHHmmss", System.Globalization.CultureInfo.InvariantCulture);
                         }
                         return null;
                 }
@@ -167,15 +166,15 @@ namespace Evtaria.Messaging.ICalendar.Properties
                 {
                     if (TimeZone == null)
                     {
-                        Value = value.Value.ToString("yyyyMMddTHHmmss", System.Globalization.CultureInfo.CurrentCulture);
+                        Value = value.Value.ToString("yyyyMMddTHHmmss", System.Globalization.CultureInfo.InvariantCulture);
                     }
                     else if (TimeZone.Equals(TimeZoneInfo.Utc) == true)
                     {
-                        Value = value.Value.ToString("yyyyMMddTHHmmssZ", System.Globalization.CultureInfo.CurrentCulture);
+                        Value = value.Value.ToString("yyyyMMddTHHmmssZ", System.Globalization.CultureInfo.InvariantCulture);
                     }
                     else
                     {
-                        Value = value.Value.ToString("yyyyMMddTHHmmss", System.Globalization.CultureInfo.CurrentCulture);
+                        Value = value.Value.ToString("yyyyMMddTHHmmss", System.Globalization.CultureInfo.InvariantCulture);
                     }
                 }
                 else
