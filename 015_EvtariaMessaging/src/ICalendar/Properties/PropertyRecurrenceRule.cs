@@ -20,10 +20,16 @@ namespace Evtaria.Messaging.ICalendar.Properties
         public static PropertyRecurrenceRule FromTransitionTime(TimeZoneInfo.TransitionTime transitionTime)
         {
             string by = "";
-            // Fixed-date rules become BYDAY holding just the day number.
+            // Fixed-date rules become BYMONTHDAY holding just the day number.
             if (transitionTime.IsFixedDateRule == true)
             {
-                by = transitionTime.Day.ToString();
+                PropertyRecurrenceRule fixedRule = new PropertyRecurrenceRule
+                {
+                    Freq = "YEARLY",
+                    ByMonth = new string[] { transitionTime.Month.ToString() }
+                };
+                fixedRule.ValueParameters.SetValues("BYMONTHDAY", new string[] { transitionTime.Day.ToString() });
+                return fixedRule;
             }
             else
             {
