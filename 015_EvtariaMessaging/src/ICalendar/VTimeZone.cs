@@ -60,9 +60,10 @@ namespace Evtaria.Messaging.ICalendar
         {
             TimeZoneID = new PropertyText(tzInfo.Id);
             
-            // Only the first adjustment rule is used, so a zone whose rules changed over the years
-            // is described by its earliest rule alone.
-            TimeZoneInfo.AdjustmentRule rule = tzInfo.GetAdjustmentRules().FirstOrDefault();
+            // Only the adjustment rule in effect today is used, so a zone whose rules changed over
+            // the years is described by its current rule alone.
+            TimeZoneInfo.AdjustmentRule rule = tzInfo.GetAdjustmentRules()
+                .FirstOrDefault(r => r.DateStart <= DateTime.Today && r.DateEnd >= DateTime.Today);
             if (rule == null)
             {
                 // With no adjustment rule the zone has no daylight saving: a single STANDARD block
@@ -70,10 +71,9 @@ namespace Evtaria.Messaging.ICalendar
                 Standard = new Standard();
                 Standard.TimeZoneName = new PropertyText(tzInfo.StandardName);
                 Standard.Start = new PropertyDateTime(new DateTime(1601, 1, 1));
-                // Offsets keep whole hours only: a +05:30 base gives 500, written "+0500", and the
-                // 30 minutes are lost.
-                Standard.OffsetFrom = new PropertyInt(tzInfo.BaseUtcOffset.Hours * 100, "+0000;-0000;0000");
-                Standard.OffsetTo = new PropertyInt(tzInfo.BaseUtcOffset.Hours * 100, "+0000;-0000;0000");
+                // Offsets keep hours and minutes: a +05:30 base gives 530, written "+0530".
+                Standard.OffsetFrom = new PropertyInt(ToOffset(tzInfo.BaseUtcOffset), "+0000;-0000;0000");
+                Standard.OffsetTo = new PropertyInt(ToOffset(tzInfo.BaseUtcOffset), "+0000;-0000;0000");
             }
             else
             {
@@ -83,8 +83,8 @@ namespace Evtaria.Messaging.ICalendar
                            {
                                TimeZoneName = new PropertyText(tzInfo.StandardName),
                                Start = PropertyDateTime.FromTransitionTime(rule.DaylightTransitionEnd),
-                               OffsetFrom = new PropertyInt((tzInfo.BaseUtcOffset + rule.DaylightDelta).Hours * 100, "+0000;-0000;0000"),
-                               OffsetTo = new PropertyInt(tzInfo.BaseUtcOffset.Hours * 100, "+0000;-0000;0000"),
+                               OffsetFrom = new PropertyInt(ToOffset(tzInfo.BaseUtcOffset + rule.DaylightDelta), "+0000;-0000;0000"),
+                               OffsetTo = new PropertyInt(ToOffset(tzInfo.BaseUtcOffset), "+0000;-0000;0000"),
                                RecurrenceRule = PropertyRecurrenceRule.FromTransitionTime(rule.DaylightTransitionEnd),
                            };
 
@@ -94,8 +94,8 @@ namespace Evtaria.Messaging.ICalendar
                 {
                     TimeZoneName = new PropertyText(tzInfo.DaylightName),
                     Start = PropertyDateTime.FromTransitionTime(rule.DaylightTransitionStart),
-                    OffsetFrom = new PropertyInt(tzInfo.BaseUtcOffset.Hours * 100, "+0000;-0000;0000"),
-                    OffsetTo = new PropertyInt((tzInfo.BaseUtcOffset + rule.DaylightDelta).Hours * 100, "+0000;-0000;0000"),
+                    OffsetFrom = new PropertyInt(ToOffset(tzInfo.BaseUtcOffset), "+0000;-0000;0000"),
+                    OffsetTo = new PropertyInt(ToOffset(tzInfo.BaseUtcOffset + rule.DaylightDelta), "+0000;-0000;0000"),
                     RecurrenceRule = PropertyRecurrenceRule.FromTransitionTime(rule.DaylightTransitionStart),
                 };
             }
@@ -104,6 +104,11 @@ namespace Evtaria.Messaging.ICalendar
         public VTimeZone()
             : base("VTIMEZONE")
         {
+        }
+
+        private static int ToOffset(TimeSpan offset)
+        {
+            return offset.Hours * 100 + offset.Minutes;
         }
 
         [ICalendar.Common.Property("TZID")]
