@@ -286,10 +286,9 @@ namespace Evtaria.Messaging.Mime
             //fix the sort order of the headers
             List<MimeHeader> arHeaders2Dump = new List<MimeHeader>();
             var nPropIdx = 0;
-            // Headers.Count counts distinct names, not individual headers, so with repeated names
-            // the loop can stop before every header is collected. It relies on each Index being
-            // found for the loop to make progress.
-            while (arHeaders2Dump.Count < Headers.Count)
+            // The loop runs until every individual header is collected. It relies on each Index
+            // being found for the loop to make progress.
+            while (arHeaders2Dump.Count < Headers.Values.Sum(h => h.Count))
             {
                 foreach (var headers in Headers.Values)
                 {
@@ -640,6 +639,7 @@ namespace Evtaria.Messaging.Mime
                     if (nPos1 > 0)
                     {
                         MimeMessage mPart = new MimeMessage();
+                        mPart.NewLine = NewLine;
                         mPart.Parse(bytesBody, nPos2, nPos1 - nPos2);
                         SubParts.Add(mPart);
                     }
@@ -833,7 +833,12 @@ namespace Evtaria.Messaging.Mime
                 mail.Body = msgBody.BodyAsString;
                 if (msgBody.ContentType.CharSet != null)
                 {
-                    mail.BodyEncoding = Encoding.GetEncoding(msgBody.ContentType.CharSet);
+                    try
+                    {
+                        mail.BodyEncoding = Encoding.GetEncoding(msgBody.ContentType.CharSet);
+                    }
+                    catch
+                    { }
                 }
             }
 
@@ -871,6 +876,7 @@ namespace Evtaria.Messaging.Mime
                                 if (arMime == null || arMime.Length == 0) { continue; }
                                 bodyStream.Write(arMime, 0, arMime.Length);
                             }
+                            bodyStream.Position = 0;
                             AlternateView alternateView = new AlternateView(bodyStream, msg.ContentType);
                             if (msg.TransferEncoding != TransferEncoding.Unknown)
                             {
@@ -913,6 +919,7 @@ namespace Evtaria.Messaging.Mime
         {
             MemoryStream mStream = new MemoryStream();
             mStream.Write(this.Body, 0, this.Body.Length);
+            mStream.Position = 0;
             Attachment att = new Attachment(mStream, new ContentType(this.ContentType.ToString()));
             if (this.TransferEncoding != TransferEncoding.Unknown)
             {
@@ -990,9 +997,9 @@ namespace Evtaria.Messaging.Mime
                     string[] elems = null;
                     try
                     {
-                        // Splits on commas that are outside single quotes. Commas inside
-                        // double-quoted display names still split the value.
-                        elems = Regex.Split(strValue, @",(?=(?:[^']*'[^']*')*[^']*$)");
+                        // Splits on commas that are outside double quotes, so commas inside
+                        // double-quoted display names do not split the value.
+                        elems = Regex.Split(strValue, @",(?=(?:[^""]*""[^""]*"")*[^""]*$)");
                     }
                     catch
                     {
