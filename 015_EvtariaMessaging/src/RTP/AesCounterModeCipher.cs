@@ -73,8 +73,8 @@ namespace Evtaria.Messaging.RTP
                 CounterBytes = new byte[blockSizeByte];
             }
             if (InitialVector != null && InitialVector.Length > 0) {
-                // A short IV fills the leading bytes; the rest keep their previous content, zero
-                // for a new buffer.
+                // A short IV fills the leading bytes; the rest are zero.
+                Array.Clear(CounterBytes, 0, CounterBytes.Length);
                 Buffer.BlockCopy(InitialVector, 0, CounterBytes, 0, Math.Min(InitialVector.Length, CounterBytes.Length));
             }
         }

@@ -42,6 +42,20 @@ namespace BackEnd.Tests.Protocols
             Assert.False(RTPEventPacket.Parse(packets[0]).EndOfEvent);
         }
 
+        [Fact]
+        public void SecurePacketCarriesItsKeyIndexToTheReceiver()
+        {
+            SRTPCryptoInfo info = new SRTPCryptoInfo(1, SRTPCryptoSuite.CryptoSuiteIDs.AES_CM_128_HMAC_SHA1_80, true) { MKILength = 1 };
+            byte[] audio = RTPPayloadType.PCMA.CreateRTPDefaultAudioPayload();
+            SRTPPacket packet = (SRTPPacket)RTPPayloadType.PCMA.CreateRTPPacket((byte[])audio.Clone(), true);
+
+            new SRTPCryptoSession(info).EncryptAndSign(packet);
+            SRTPPacket received = SRTPPacket.Parse(packet.ToBytes(), info.MKILength);
+
+            Assert.True(new SRTPCryptoSession(info).VerifyAndDecrypt(received));
+            Assert.Equal(audio, received.Payload);
+        }
+
         [Theory]
         [InlineData("5", DTMFTones.Five)]
         [InlineData("*", DTMFTones.Star)]
@@ -58,6 +72,39 @@ namespace BackEnd.Tests.Protocols
         {
             Assert.Throws<System.ArgumentException>(() => DTMFSignal.Parse(16, false));
             Assert.Equal(DTMFTones.Unknown, DTMFSignal.Parse(16, true).Value);
+        }
+
+        [Fact]
+        public void ShortHeaderExtensionIsPaddedToWholeWords()
+        {
+            RTPHeader header = new RTPHeader() { Version = 2, ExtensionProfile = 0xBEDE, Extension = new byte[] { 1, 2, 3, 4, 5, 6 } };
+
+            RTPPacket packet = RTPPacket.Parse(new RTPPacket(header, new byte[] { 0xD5, 0xD5 }).ToBytes());
+
+            Assert.Equal(new byte[] { 1, 2, 3, 4, 5, 6, 0, 0 }, packet.Header.Extension);
+            Assert.Equal(new byte[] { 0xD5, 0xD5 }, packet.Payload);
+        }
+
+        [Fact]
+        public void DefaultPcmaPayloadIsSilence()
+        {
+            Assert.All(RTPPayloadType.PCMA.CreateRTPDefaultAudioPayload(), b => Assert.Equal(0xD5, b));
+        }
+
+        [Fact]
+        public void EachPacketKeyStreamStartsFromItsOwnCounter()
+        {
+            // SRTP sets a 14-byte IV for every packet and counts in the two bytes behind it.
+            byte[] iv = new byte[14];
+            using (AesCounterModeCipher cipher = new AesCounterModeCipher())
+            {
+                cipher.SetKey(new byte[16]);
+                cipher.SetInitialVector(iv, 2);
+                byte[] first = cipher.GetEncryptedCounterBytes(40);
+                cipher.SetInitialVector(iv, 2);
+
+                Assert.Equal(first, cipher.GetEncryptedCounterBytes(40));
+            }
         }
     }
 }
