@@ -89,9 +89,9 @@ namespace Evtaria.Messaging.RTP
         {
             Verify();
 
-            // Four bytes of profile and length words plus the raw extension bytes; a 6-byte
-            // extension gives 10 bytes.
-            int nExtensionBytes = ExtensionProfile.HasValue ? 4 + (Extension != null ? Extension.Length : 0) : 0;
+            // Four bytes of profile and length words plus the extension bytes padded to whole
+            // 32-bit words; a 6-byte extension gives 12 bytes.
+            int nExtensionBytes = ExtensionProfile.HasValue ? 4 + (Extension != null ? (Extension.Length + 3) / 4 * 4 : 0) : 0;
 
             // Twelve fixed bytes plus four per CSRC, e.g. two CSRCs and no extension give 20
             // bytes.
@@ -146,8 +146,8 @@ namespace Evtaria.Messaging.RTP
                 iStart += 2;
 
                 // The length word counts whole 32-bit words, so an extension that is not a
-                // multiple of 4 writes a rounded-down count while all its bytes are copied.
-                ushort nLength =(ushort)(Extension != null ? Extension.Length / 4 : 0);
+                // multiple of 4 is padded with zero bytes up to the next whole word.
+                ushort nLength =(ushort)(Extension != null ? (Extension.Length + 3) / 4 : 0);
                 tmp = System.BitConverter.GetBytes((ushort )nLength);
                 BinaryConverter.SystemByteOrderToBigEndian(tmp);
                 System.Buffer.BlockCopy(tmp, 0, bytesHeader, iStart, 2);
@@ -156,7 +156,7 @@ namespace Evtaria.Messaging.RTP
                 {
                     byte[] padding =new byte[Extension.Length];
                     System.Buffer.BlockCopy(Extension, 0, bytesHeader, iStart, padding.Length);
-                    iStart+=padding.Length;
+                    iStart+=nLength * 4;
                 }
             }
 
