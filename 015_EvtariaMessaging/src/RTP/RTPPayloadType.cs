@@ -219,8 +219,8 @@ namespace Evtaria.Messaging.RTP
 
         public byte[] CreateRTPDefaultAudioPayload()
         {
-            // Zero-filled by default; PCMA and other types keep these zero bytes as their silence
-            // payload.
+            // Zero-filled by default; types other than PCMU and PCMA keep these zero bytes as
+            // their payload.
             byte[] bytesPayLoad = new byte[PayloadSize];
             switch (TypeID)
             {
@@ -233,6 +233,11 @@ namespace Evtaria.Messaging.RTP
                     }
                     break;
                 case TypeIDs.PCMA:
+                    for (int i = 0; i < PayloadSize; i++)
+                    {
+                        // 0xD5 is the A-law code for silence.
+                        bytesPayLoad[i] = 0xD5;
+                    }
                     break;
                 default:
                     break;
@@ -405,7 +410,7 @@ namespace Evtaria.Messaging.RTP
                 case TypeIDs.H263:
                     return new RTPPayloadType(typeID, "H263", 90000, 0, MediaTypes.Video);
                 case TypeIDs.H263_1998:
-                    return new RTPPayloadType(typeID, "H263_1998", 8000, 0, MediaTypes.Video);
+                    return new RTPPayloadType(typeID, "H263_1998", 90000, 0, MediaTypes.Video);
                 case TypeIDs.Telephone_Event:
                     return new RTPPayloadType(typeID, "telephone-event", 8000, 0,  MediaTypes.TelephoneEvent);
                 // Dynamic and any unlisted value give null, so callers must check before use.
