@@ -95,6 +95,7 @@ namespace Evtaria.Messaging.RTP
                     if (packetToSend == null)
                     {
                         System.Threading.Thread.Sleep((int)this.SendInterval);
+                        lLastSendTick = System.DateTime.Now.Ticks / 10000;
                         continue;
                     }
 
