@@ -114,11 +114,12 @@ namespace Evtaria.Messaging.RTP
                 {
                     callbackOnAudioSent.Invoke(null);
                     packet.OnRTPPacketSent -= onPacketSent;
+                    socket.OnError -= onError;
                 });
                 rtpPackets[rtpPackets.Count - 1].OnRTPPacketSent += onPacketSent;
 
                 // The error handler also unhooks itself after its first call. If the send
-                // succeeds, it stays attached to the socket.
+                // succeeds, it is unhooked when the last packet is sent.
                 onError = new RTPSocket.OnErrorDelegate((ex) =>
                 {
                     callbackOnAudioSent(ex);
