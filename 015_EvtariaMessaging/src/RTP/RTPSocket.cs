@@ -557,9 +557,10 @@ namespace Evtaria.Messaging.RTP
         {
             this.TransportRTP.IsValid = false;
             Logger.LogError(this, "SenderThread", TransportRTP.ToString(), "Error on sending data: {0}", ex.Message);
-            if (OnError != null)
+            OnErrorDelegate handler = OnError;
+            if (handler != null)
             {
-                new Thread(new ThreadStart(() => { OnError(ex); })).Start();
+                new Thread(new ThreadStart(() => { handler(ex); })).Start();
             }
         }
         #endregion
