@@ -36,8 +36,8 @@ namespace Evtaria.Messaging.RTP
             {
                 return false;
             }
-            if (Convert.ToBase64String(MasterKey) != Convert.ToBase64String(keyInfo.MasterKey)) return false;
-            if (Convert.ToBase64String(MasterSalt) != Convert.ToBase64String(keyInfo.MasterSalt)) return false;
+            if ((MasterKey == null) != (keyInfo.MasterKey == null) || (MasterKey != null && Convert.ToBase64String(MasterKey) != Convert.ToBase64String(keyInfo.MasterKey))) return false;
+            if ((MasterSalt == null) != (keyInfo.MasterSalt == null) || (MasterSalt != null && Convert.ToBase64String(MasterSalt) != Convert.ToBase64String(keyInfo.MasterSalt))) return false;
             if (MKI != keyInfo.MKI) return false;
             return true;
         }
