@@ -113,17 +113,16 @@ namespace Evtaria.Messaging.RTP
         /// <param name="packet"></param>
         public void EncryptAndSign(SRTPPacket packet)
         {
-            // The MKI is set only so UpdateCipherSession picks the current master key; it is
-            // cleared again before the tag is computed.
+            // The MKI picks the current master key in UpdateCipherSession and is written into
+            // the packet after the payload.
             packet.MKI = LastMKI;
             packet.MKILength = CryptoInfo.MKILength;
             // Updates sequence and rollover state before the payload is encrypted, because the IV
             // is built from the resulting packet index.
             UpdateCipherSession(packet);
             EncryptPacket(packet);
-            // With MKI and length reset, ToBytes writes no MKI field, and the tag is computed over
-            // the encrypted payload.
-            packet.MKI = packet.MKILength = 0;
+            // MKI and length stay set, so ToBytes writes the MKI field; the tag is computed over
+            // the encrypted payload and never includes the MKI.
             AddAuthenticationTag(packet);
         }
 
@@ -296,9 +295,9 @@ namespace Evtaria.Messaging.RTP
             byte[] byteKeyDerivationRate = BitConverter.GetBytes(nPacketIndexDivKDR);
             BinaryConverter.SystemByteOrderToBigEndian(byteKeyDerivationRate);
             byte[] bytesDivKeyDerivationRate = new byte[16];
-            // index / KDR goes big-endian into bytes 8-15; byte 7 is then overwritten with the
-            // label for each key.
-            Buffer.BlockCopy(byteKeyDerivationRate, 0, bytesDivKeyDerivationRate, 8, byteKeyDerivationRate.Length);
+            // The low 48 bits of index / KDR go big-endian into bytes 8-13; byte 7 is then
+            // overwritten with the label for each key.
+            Buffer.BlockCopy(byteKeyDerivationRate, 2, bytesDivKeyDerivationRate, 8, 6);
 
             //Set Encryption Key
             AesCipherKeyDerivation.SetKey(info.MasterKey);
