@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using System.Reflection;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace Evtaria.Messaging.SDP
 {
@@ -295,9 +296,9 @@ namespace Evtaria.Messaging.SDP
                             {
                                 double temp = -1;
                                 // This is the reverse of the comma mapping in
-                                // AppendAttributesToString. TryParse uses the current culture, and
+                                // AppendAttributesToString. TryParse uses the invariant culture, and
                                 // on failure it sets temp to 0, not -1.
-                                double.TryParse(attrObj.Value.Replace('.',','), out temp);
+                                double.TryParse(attrObj.Value.Replace(',','.'), NumberStyles.Float, CultureInfo.InvariantCulture, out temp);
                                 value = temp;
                             }
                             else if (propInfo.PropertyType.IsValueType)

@@ -74,5 +74,15 @@ namespace BackEnd.Tests.Protocols
 
             Assert.Null(client.CreateMatchingMedia(client.MediaChain.CreateSDPMediaChain(false)[0], remote));
         }
+    
+
+        [Fact]
+        public void FractionalAttributeIsReadWithItsDecimalPoint()
+        {
+            SDPPacket offer = SDPPacket.Parse(OFFER + "m=video 49172 RTP/AVP 34\r\na=rtpmap:34 H263/90000\r\na=framerate:29.97\r\n").ObjectParsed;
+
+            Assert.Equal(29.97, offer.Medias[1].FindRTPMap(34).Framerate);
+        }
+
     }
 }
