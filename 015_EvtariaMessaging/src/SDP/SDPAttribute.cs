@@ -209,9 +209,11 @@ namespace Evtaria.Messaging.SDP {
         }
 
         public override int GetHashCode() {
-            // The hash comes from the base object and not from the compared fields, so two maps
-            // that are Equal may still hash differently in hash-based collections.
-            return base.GetHashCode();
+            // The hash comes from the compared fields, so two maps that are Equal also hash
+            // alike in hash-based collections.
+            unchecked {
+                return (PayloadType * 397 ^ ClockRate) * 397 ^ Channels;
+            }
         }
     }
 
