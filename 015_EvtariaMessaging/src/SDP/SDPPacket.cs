@@ -292,11 +292,12 @@ namespace Evtaria.Messaging.SDP {
                 bool isMedia = false;
 
                 foreach(string line in astrValueLines) {
-                    // Lines shorter than two characters throw here; the catch below records the
-                    // error against this line, and the loop continues.
-                    string strLeftPart = line.Substring(0, 2);
+                    string strLeftPart = line;
                     Type parserType = typeof(string);
                     try {
+                        // Lines shorter than two characters throw here; the catch below records the
+                        // error against this line, and the loop continues.
+                        strLeftPart = line.Substring(0, 2);
                         if(isMedia == false)  //No Media? So its a Parameter (*=*) or Attribute (a=*:**)
                 {
                             // Also read before the switch for m= lines, so it must stay in the

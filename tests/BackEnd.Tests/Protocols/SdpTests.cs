@@ -84,5 +84,15 @@ namespace BackEnd.Tests.Protocols
             Assert.Equal(29.97, offer.Medias[1].FindRTPMap(34).Framerate);
         }
 
+        [Fact]
+        public void OneCharacterLineIsReportedAndTheRestIsRead()
+        {
+            SDPParsingResult<SDPPacket> result = SDPPacket.Parse(OFFER.Replace("s=call\r\n", "s=call\r\nx\r\n"));
+
+            Assert.Null(result.Error);
+            Assert.Contains(result.ChildrenParsingResults, r => r.Error != null);
+            Assert.Equal("127.0.0.1", result.ObjectParsed.ConnectionData.ConnectionAddress);
+            Assert.Single(result.ObjectParsed.Medias);
+        }
     }
 }
