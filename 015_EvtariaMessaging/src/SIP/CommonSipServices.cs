@@ -84,13 +84,16 @@ namespace Evtaria.Messaging.SIP
             // changes Uri.AddressParams in place.
             if (LooseRouting)
             {
+                if (this.Uri.AddressParams == null)
+                    this.Uri.AddressParams = new List<KeyValuePair<string, string>>();
+
                 if (!this.Uri.AddressParams.Exists(delegate(KeyValuePair<string, string> kv) { return kv.Key.Equals("lr", StringComparison.CurrentCultureIgnoreCase); }))
                 {
                     this.Uri.AddressParams.Add(new KeyValuePair<string, string>("lr", null));
 
                 }
             }
-            else
+            else if (this.Uri.AddressParams != null)
             {
                 this.Uri.AddressParams.RemoveAll(delegate(KeyValuePair<string, string> kv) { return kv.Key.Equals("lr", StringComparison.CurrentCultureIgnoreCase); });
             }
