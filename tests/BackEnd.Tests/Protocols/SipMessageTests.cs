@@ -74,5 +74,15 @@ namespace BackEnd.Tests.Protocols
             Assert.Equal(request.Via[0].ToString(), again.Via[0].ToString());
             Assert.Equal(request.From.Tag, again.From.Tag);
         }
+
+        [Fact]
+        public void AbsentTimestampStaysUnsetAndIsNotWritten()
+        {
+            SIPRequest request = SIPRequest.Parse(Encoding.ASCII.GetBytes(Invite(SDP_BODY, false)));
+
+            Assert.Equal(-1, request.Timestamp);
+            Assert.DoesNotContain("Timestamp", Encoding.ASCII.GetString(request.ToBytes()));
+        }
+
     }
 }

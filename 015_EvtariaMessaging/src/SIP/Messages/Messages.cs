@@ -147,7 +147,8 @@ namespace Evtaria.Messaging.SIP.Messages
                     else
                         throw new ApplicationException(string.Format("Type {0} of Header Field property {1} is unsuported", propertyInfo.PropertyType.ToString(), propertyInfo.Name));
 
-                    propertyInfo.SetValue(this, propValue, null);
+                    if (propValue != null)
+                        propertyInfo.SetValue(this, propValue, null);
 
                     continue;
                 }
