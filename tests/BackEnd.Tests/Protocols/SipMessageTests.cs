@@ -84,5 +84,37 @@ namespace BackEnd.Tests.Protocols
             Assert.DoesNotContain("Timestamp", Encoding.ASCII.GetString(request.ToBytes()));
         }
 
+        [Fact]
+        public void UriKeepsSchemeTransportAndParametersThroughParseAndCopy()
+        {
+            Assert.Equal("sips:alice@127.0.0.1:5061", SIPUri.Parse("sips:alice@127.0.0.1:5061").ToString());
+            Assert.Equal("sip:bob@127.0.0.1;transport=tcp;lr", new SIPUri(SIPUri.Parse("sip:bob@127.0.0.1;transport=tcp;lr")).ToString());
+        }
+
+        [Fact]
+        public void HeaderParametersAfterTheBracketStayOutOfTheHost()
+        {
+            Assert.Equal("127.0.0.1", SIPUserAddress.Parse("Alice <sip:alice@127.0.0.1>;tag=5").Address.HostorIP);
+        }
+
+        [Fact]
+        public void ReferToKeepsTheCallItReplaces()
+        {
+            string strRefer = "REFER sip:bob@127.0.0.1 SIP/2.0\r\n" +
+                "Via: SIP/2.0/UDP 127.0.0.1:5070;branch=z9hG4bK77\r\n" +
+                "Max-Forwards: 70\r\n" +
+                "To: <sip:bob@127.0.0.1>\r\n" +
+                "From: <sip:alice@127.0.0.1>;tag=1\r\n" +
+                "Call-ID: refer1@127.0.0.1\r\n" +
+                "CSeq: 1 REFER\r\n" +
+                "Contact: <sip:alice@127.0.0.1:5070>\r\n" +
+                "Refer-To: <sip:carol@127.0.0.1?Replaces=call7%40127.0.0.1%3Bto-tag%3D5%3Bfrom-tag%3D6>\r\n" +
+                "Content-Length: 0\r\n\r\n";
+
+            SIPRequestRefer refer = Assert.IsType<SIPRequestRefer>(SIPRequest.Parse(Encoding.ASCII.GetBytes(strRefer)));
+
+            Assert.Equal("call7@127.0.0.1", refer.ReferTo.Replaces.CallID);
+            Assert.Equal("5", refer.ReferTo.Replaces.ToTag);
+        }
     }
 }

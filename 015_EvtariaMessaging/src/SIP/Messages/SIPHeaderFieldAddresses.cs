@@ -90,11 +90,12 @@ namespace Evtaria.Messaging.SIP.Messages
                 // become real parameters before the parse.
                 if (header.StartsWith("Replaces=", StringComparison.CurrentCultureIgnoreCase) == true)
                 {
-                    SIPHeaderField replacesField = new SIPHeaderField(header);
+                    SIPHeaderField replacesField = new SIPHeaderField("Replaces", header.Substring("Replaces=".Length));
                     replacesField.ValueAndParameters = HttpUtility.UrlDecode(replacesField.ValueAndParameters);
 
                     Replaces r = new Replaces();
                     r.Parse(replacesField);
+                    Replaces = r;
                 }
 
                 if (header.StartsWith("Require=", StringComparison.CurrentCultureIgnoreCase) == true)
