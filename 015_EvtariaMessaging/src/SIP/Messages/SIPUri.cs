@@ -32,7 +32,7 @@ namespace Evtaria.Messaging.SIP.Messages
         }
 
         /// <summary>
-        /// The copy leaves Transport, UriParams and AddressParams out, so they become null;
+        /// The copy takes Transport and new copies of UriParams and AddressParams;
         /// ToString skips null lists.
         /// </summary>
         public SIPUri(SIPUri uri)
@@ -43,6 +43,9 @@ namespace Evtaria.Messaging.SIP.Messages
             Port = uri.Port;
             IsSecure = uri.IsSecure;
             AutoInsertUserPhone = uri.AutoInsertUserPhone;
+            Transport = uri.Transport;
+            UriParams = uri.UriParams != null ? new List<KeyValuePair<string, string>>(uri.UriParams) : new List<KeyValuePair<string, string>>();
+            AddressParams = uri.AddressParams != null ? new List<KeyValuePair<string, string>>(uri.AddressParams) : new List<KeyValuePair<string, string>>();
         }
 
         public static SIPUri ParseAsUserAddress(string strValue)
@@ -97,6 +100,7 @@ namespace Evtaria.Messaging.SIP.Messages
                 }
             }
 
+            uriOut.IsSecure = strValue.StartsWith("sips:");
             //remove scheme
             strValue = strValue.Substring(4).Trim(new[] {' ', ':'});
 
@@ -119,7 +123,9 @@ namespace Evtaria.Messaging.SIP.Messages
                 // hostname, is read as the user name.
                 if (ExtractIPAndPort(strAtParts[0], out address, out nPort))
                 {
-                    uriOut.HostorIP = address.ToString();
+                    uriOut.HostorIP = address.AddressFamily == AddressFamily.InterNetworkV6 && nPort != null
+                                          ? "[" + address + "]"
+                                          : address.ToString();
                     if (nPort != null)
                         uriOut.Port = nPort.Value;
                     // Returns early, so address parameters are kept but the user-info and host
@@ -353,9 +359,8 @@ namespace Evtaria.Messaging.SIP.Messages
             if (uri == null)
                 return false;
 
-            // Compares the formatted strings, so URIs that print the same are equal. This does not
-            // agree with GetHashCode, which is by reference, so equal URIs can give different hash
-            // codes in dictionaries.
+            // Compares the formatted strings, so URIs that print the same are equal. GetHashCode
+            // uses the same string, so equal URIs give equal hash codes.
             return ToString() == uri.ToString();
         }
 
@@ -369,7 +374,7 @@ namespace Evtaria.Messaging.SIP.Messages
         /// <seealso cref="Object.GetHashCode"/>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return ToString().GetHashCode();
         }
 
         #endregion
@@ -414,8 +419,7 @@ namespace Evtaria.Messaging.SIP.Messages
         public SIPUserAddress(SIPUserAddress userAddress)
         {
             DisplayName = userAddress.DisplayName;
-            // The copy constructor of SIPUri leaves out transport and parameters, so those are
-            // lost in the copy.
+            // The copy constructor of SIPUri copies transport and parameters as well.
             Address = new SIPUri(userAddress.Address);
         }
 
@@ -450,6 +454,10 @@ namespace Evtaria.Messaging.SIP.Messages
                 result.DisplayName = strValue.Substring(0, nUriStart).Trim();
                 strValue = strValue.Substring(nUriStart).Trim();
             }
+
+            int nUriEnd = strValue.IndexOf('>');
+            if (nUriEnd >= 0)
+                strValue = strValue.Remove(nUriEnd, 1);
 
             //Remove <> Brackets and whitespaces from the uri
             result.Address = SIPUri.ParseAsUserAddress(strValue.Trim(new[] {'<', ' ', '>'}));
@@ -511,7 +519,7 @@ namespace Evtaria.Messaging.SIP.Messages
         /// <seealso cref="Object.GetHashCode"/>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (Address != null ? Address.GetHashCode() : 0) ^ (DisplayName != null ? DisplayName.GetHashCode() : 0);
         }
 
         /// <summary>
