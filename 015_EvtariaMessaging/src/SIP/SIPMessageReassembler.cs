@@ -104,8 +104,9 @@ namespace Evtaria.Messaging.SIP
                 }
                 else
                 {
-                    m_dtLastDataBuffered = null;
                     args.HasMoreData = m_Buffer != null && m_Buffer.Length > 0;
+                    if (!args.HasMoreData)
+                        m_dtLastDataBuffered = null;
                 }
             }
         }
