@@ -642,16 +642,15 @@ namespace Evtaria.Messaging.SIP
 
                 Dictionary<RTPPayloadType.MediaTypes, SDPMedia> matchingMedias = CreateMatchingMedias(sdpLocal.Medias, sdpRemote.Medias);
 
-                // Local sockets whose media type was matched on a different port are stopped and
-                // released. Sockets of media types that were not matched at all stay claimed.
+                // Local sockets whose media type was matched on a different port, or not matched
+                // at all, are stopped and released.
                 foreach (SDPMedia sdpMedia in sdpLocal.Medias)
                 {
                     bool bFound = false;
                     RTPPayloadType.MediaTypes mediaType = SDP_RTP_MediaMapper.RTPMediaFromSDPMedia(sdpMedia);
 
-                    if (matchingMedias.ContainsKey(mediaType))
                     {
-                        if (matchingMedias[mediaType].LocalPort == sdpMedia.LocalPort)
+                        if (matchingMedias.ContainsKey(mediaType) && matchingMedias[mediaType].LocalPort == sdpMedia.LocalPort)
                             bFound = true;
 
                         if (!bFound)
@@ -1084,7 +1083,7 @@ namespace Evtaria.Messaging.SIP
 
         /// <summary>
         /// Re-invites with freshly allocated sockets for the whole local chain. Sockets whose media
-        /// type matched on another port are released afterwards.
+        /// type matched on another port, or not at all, are released afterwards.
         /// </summary>
         public void SetSessionMediaState(SIPVoIPSession session, SDPMediaStates state)
         {
@@ -1116,9 +1115,8 @@ namespace Evtaria.Messaging.SIP
             {
                 bool bFound = false;
                 RTPPayloadType.MediaTypes mediaType = SDP_RTP_MediaMapper.RTPMediaFromSDPMedia(sdpMediaLocal);
-                if (matchingMedias.ContainsKey(mediaType))
                 {
-                    if (matchingMedias[mediaType].LocalPort == sdpMediaLocal.LocalPort)
+                    if (matchingMedias.ContainsKey(mediaType) && matchingMedias[mediaType].LocalPort == sdpMediaLocal.LocalPort)
                         bFound = true;
 
                     if (!bFound)
@@ -1138,7 +1136,16 @@ namespace Evtaria.Messaging.SIP
 
             // The old sockets are detached before the matched ones are added, so the session only
             // carries sockets from this negotiation.
+            var oldRTPSockets = session.RTPSession.GetRTPSockets();
             session.RTPSession.Stop();
+            foreach (int port in oldRTPSockets.Select(s => s.TransportRTP.LocalEndPoint.Port))
+            {
+                m_dictRTPSocket.TryRemove(port, out _);
+                lock (RTPPortsInUse)
+                {
+                    RTPPortsInUse.Remove(port);
+                }
+            }
             session.RTPSession.CleanSockets();
 
             foreach (SDPMedia newSDPMedia in matchingMedias.Values)
