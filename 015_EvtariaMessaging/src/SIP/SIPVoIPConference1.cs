@@ -51,7 +51,7 @@ namespace Evtaria.Messaging.SIP
 					// The caller's callback runs once after the last send, or immediately on each
 					// error; an error can therefore trigger it more than once, and with no
 					// sessions it never runs.
-					if (--nRemaining == 0 || exPosibleError != null)
+					if (System.Threading.Interlocked.Decrement(ref nRemaining) == 0 || exPosibleError != null)
 					{
 						callbackOnAudioSent(exPosibleError);
 					}
