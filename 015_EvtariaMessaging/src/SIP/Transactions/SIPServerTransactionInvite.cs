@@ -193,6 +193,8 @@ namespace Evtaria.Messaging.SIP.Transactions
 
 				TransactionState = SIPTransactionStates.Terminated;
 
+				Transport.UnregisterForReceivingData ( HandleReceivedData );
+
 				// The exception is only stored; no caller waits on it.
 				m_TransactionException = new TimeoutException ( "Call/Proceeding Timeout" );
 			}
@@ -285,9 +287,9 @@ namespace Evtaria.Messaging.SIP.Transactions
 				return false;
 			}
 			
-			// Matches Call-ID and method only, so an ACK never matches here because the initial
-			// method is INVITE.
-			return InitialRequest.CallID.Equals ( request.CallID ) && InitialRequest.Method.Equals ( request.Method );
+			// Matches Call-ID and method; an ACK also matches while Completed, confirming the
+			// final non-2xx response.
+			return InitialRequest.CallID.Equals ( request.CallID ) && ( InitialRequest.Method.Equals ( request.Method ) || ( request.Method == "ACK" && TransactionState == SIPTransactionStates.Completed ) );
 		}
 
 		private void HandleRequest( SIPRequest request )
