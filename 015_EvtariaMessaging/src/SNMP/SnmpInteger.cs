@@ -28,7 +28,7 @@ namespace Evtaria.Messaging.SNMP
                     throw new SnmpFormatException("Unexpected end of stream", SnmpFormatError.UnexpectedEndOfMessage);
                 }
                 
-                Value = (Value << 8) + (byte)data;
+                Value = i == 0 ? (sbyte)data : (Value << 8) + (byte)data;
             }
 
             Logger.LogDebugFormat("Type: {2} | Length: {0} | Value: {1}", Length, Value, Type);

@@ -105,5 +105,17 @@ namespace BackEnd.Tests.Protocols
             SnmpFormatException e = Assert.Throws<SnmpFormatException>(() => SnmpMessageFactory.ParseMessages(bytes, 0, bytes.Length));
             Assert.Equal(SnmpFormatError.VersionNotSupported, e.ErrorCode);
         }
+    
+
+        [Fact]
+        public void NegativeIntegerKeepsItsSign()
+        {
+            byte[] bytes = TrapV1();
+            bytes[bytes.Length - 1] = 0xFF; // the bind's one-byte INTEGER 3 becomes -1
+
+            SnmpMessage trap = Assert.Single(SnmpMessageFactory.ParseMessages(bytes, 0, bytes.Length));
+
+            Assert.Equal("-1", EventParameters(trap)["1.3.6.1.2.1.2.2.1.1.3"]);
+        }
     }
 }
