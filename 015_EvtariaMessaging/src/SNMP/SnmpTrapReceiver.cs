@@ -170,6 +170,7 @@ namespace Evtaria.Messaging.SNMP
         /// </summary>
         private void OnReceive(IAsyncResult result)
         {
+            bool bSocketClosed = false;
             try
             {
                 try
@@ -185,8 +186,9 @@ namespace Evtaria.Messaging.SNMP
                     catch (ObjectDisposedException)
                     {
                         Logger.LogDebugFormat("The socket was closed");
-                        // Returning here, before the finally block below, is what stops the
-                        // receive loop after Stop.
+                        // Setting this flag before returning keeps the finally block below from
+                        // posting another receive, which stops the receive loop after Stop.
+                        bSocketClosed = true;
                         return;
                     }
                     try
@@ -241,7 +243,10 @@ namespace Evtaria.Messaging.SNMP
                 }
                 finally
                 {
-                    this.m_socket.BeginReceive(new AsyncCallback(this.OnReceive), null);
+                    if (!bSocketClosed)
+                    {
+                        this.m_socket.BeginReceive(new AsyncCallback(this.OnReceive), null);
+                    }
                 }
 
             }
