@@ -23,21 +23,23 @@ namespace Evtaria.Messaging
         /// </summary>
         public void LoadFromFile(string strFilePath)
         {
-            StreamReader reader = new StreamReader(strFilePath);
-            //read translation table
-            Clear();
-            while (!reader.EndOfStream)
+            using (StreamReader reader = new StreamReader(strFilePath))
             {
-                string strPair = reader.ReadLine();
-                if (strPair.IndexOf('=') <= 0)
-                    continue;
-
-                // RemoveEmptyEntries turns "a==b" into ["a","b"]. Any fields past the second are
-                // ignored, so '=' itself can never be a key or a value.
-                string[] strs = strPair.Split(new char[] { '=' }, StringSplitOptions.RemoveEmptyEntries);
-                if (strs.Length >= 2)
+                //read translation table
+                Clear();
+                while (!reader.EndOfStream)
                 {
-                    Add(CorrectEscapeSequence(strs[0]), CorrectEscapeSequence(strs[1]));
+                    string strPair = reader.ReadLine();
+                    if (strPair.IndexOf('=') <= 0)
+                        continue;
+
+                    // RemoveEmptyEntries turns "a==b" into ["a","b"]. Any fields past the second are
+                    // ignored, so '=' itself can never be a key or a value.
+                    string[] strs = strPair.Split(new char[] { '=' }, StringSplitOptions.RemoveEmptyEntries);
+                    if (strs.Length >= 2)
+                    {
+                        Add(CorrectEscapeSequence(strs[0]), CorrectEscapeSequence(strs[1]));
+                    }
                 }
             }
         }
