@@ -177,17 +177,19 @@ namespace Evtaria.Messaging.Transports
         private void ReceiveFromTransports(int nCheckForNewDataInterval)
         {
             int nCurrent = 0;
+            int nSleep = 0;
             // Records whether any transport in the current pass returned data. The loop sleeps
             // only after a pass that returned nothing.
             bool bReceivedFromAllTransports = false;
-            while (!m_eventStopReceiving.WaitOne(0))
+            while (!m_eventStopReceiving.WaitOne(nSleep))
             {
                 lock (m_listTransports)
                 {
+                    nSleep = 0;
 
                     if (m_listTransports.Count == 0)
                     {
-                        Thread.Sleep(1000);
+                        nSleep = 1000;
                         continue;
                     }
 
@@ -223,7 +225,7 @@ namespace Evtaria.Messaging.Transports
                         }
                         else
                         {
-                            Thread.Sleep(nCheckForNewDataInterval);
+                            nSleep = nCheckForNewDataInterval;
                         }
                     }
                 }
@@ -231,14 +233,14 @@ namespace Evtaria.Messaging.Transports
         }
 
         /// <summary>
-        /// Each call starts a new polling thread. The interval is in milliseconds and is passed to
-        /// Thread.Sleep.
+        /// Each call starts a new polling thread. The interval is in milliseconds and is the wait
+        /// after an idle pass.
         /// </summary>
         public void StartReceivingData(int nReceivingInterval)
         {
+            m_eventStopReceiving.Reset();
             m_threadReceiver = new Thread(() =>
             {
-                m_eventStopReceiving.Reset();
                 ReceiveFromTransports(nReceivingInterval);
                 Logger.LogInfo(this, "ReceivingData", "", "Receiving data Stopped");
             });

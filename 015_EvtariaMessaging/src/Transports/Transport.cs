@@ -348,9 +348,9 @@ namespace Evtaria.Messaging.Transports
 
         public void StartReceivingData(int nCheckForNewDataInterval)
         {
+            m_eventStopReceiving.Reset();
             m_threadReceiver = new Thread(new ThreadStart(() =>
             {
-                m_eventStopReceiving.Reset();
                 Logger.LogInfo(this, "ReceivingData", this.ToString(), "Receiving data started");
                 while (!m_eventStopReceiving.WaitOne(0))
                 {
