@@ -556,6 +556,14 @@ namespace Evtaria.Messaging.Transports
                 catch (Exception e)
                 {
                     Logger.LogError(this, "OnAccept", base.ToString(), "Error accepting connection: {0}", Logger.FormatExceptionLogString(e));
+                    try
+                    {
+                        Socket.BeginAccept(OnAccept, Socket);
+                    }
+                    catch (Exception be)
+                    {
+                        Logger.LogError(this, "OnAccept", base.ToString(), "Error starting listening for new connections: {0}", Logger.FormatExceptionLogString(be));
+                    }
                 }
             }
         }
@@ -615,7 +623,7 @@ namespace Evtaria.Messaging.Transports
             {
                 Array.Resize(ref byteData, byteData.Length + nDataLength);
                 Array.Copy(byteDataBuffer, 0, byteData, byteData.Length - nDataLength, nDataLength);
-                if (nDataLength < nBufferSize) break;
+                if (nDataLength < nBufferSize || Socket.Available == 0) break;
                 nDataLength = Socket.ReceiveFrom(byteDataBuffer, ref epRemote);
             }
 
@@ -719,6 +727,7 @@ namespace Evtaria.Messaging.Transports
                     else
                     {
                         NetworkStream stream = new NetworkStream(s);
+                        stream.ReadTimeout = (int)ConnectTimeout.TotalMilliseconds;
                         System.Net.Security.SslStream sslStream = new System.Net.Security.SslStream(stream, false, RemoteClientCertificateValidationCallback);                        
                         sslStream.AuthenticateAsServer(ServerCertificate, false, SslProtocols, false);
                         TransportTLS newTransport = new TransportTLS()
