@@ -140,9 +140,9 @@ namespace Evtaria.Messaging.Transports
         }
 
         /// <summary>
-        /// Reads into a growing array. A read that fills the whole buffer is taken to mean more
-        /// follows. Example: buffer 1024, reads of 1024 then 200 give 1224 bytes. Each read
-        /// overwrites remoteEndPoint, so the last sender is returned.
+        /// Reads exactly one datagram. A datagram longer than the buffer is cut to the buffer
+        /// size. Example: buffer 1024, a datagram of 1224 bytes gives 1024 bytes. The sender
+        /// is returned in remoteEndPoint.
         /// </summary>
         protected override ReceivedDataArgs ReceiveDataFromSocket()
         {
@@ -154,19 +154,29 @@ namespace Evtaria.Messaging.Transports
             byte[] bytReceiveData = new byte[0];
             byte[] bytPartitialReceivedData = new byte[nReceiveDataBufferSize];
             EndPoint remoteEndPoint = new IPEndPoint(IPAddress.Any, 0);
-            int nReceived = Socket.ReceiveFrom(bytPartitialReceivedData, ref remoteEndPoint);
-            while (nReceived > 0)
+            int nReceived = ReceiveDatagram(Socket, bytPartitialReceivedData, ref remoteEndPoint);
+            if (nReceived > 0)
             {
                 Array.Resize<byte>(ref bytReceiveData, bytReceiveData.Length + nReceived);
                 Array.Copy(bytPartitialReceivedData, 0, bytReceiveData, bytReceiveData.Length - nReceived, nReceived);
-
-                if (nReceived < nReceiveDataBufferSize)
-                    break;
-
-                nReceived = Socket.ReceiveFrom(bytPartitialReceivedData, ref remoteEndPoint);
             }
 
             return new ReceivedDataArgs() { EndPoint = remoteEndPoint, Transport = this, Data = bytReceiveData };
+        }
+
+        private static int ReceiveDatagram(Socket socket, byte[] buffer, ref EndPoint remoteEndPoint)
+        {
+            try
+            {
+                return socket.ReceiveFrom(buffer, ref remoteEndPoint);
+            }
+            catch (SocketException ex)
+            {
+                // The buffer holds the first part of a datagram that was too long for it.
+                if (ex.SocketErrorCode != SocketError.MessageSize)
+                    throw;
+                return buffer.Length;
+            }
         }
 	}
 }
