@@ -91,7 +91,7 @@ namespace Evtaria.Models.AccessControl
 		{
 			// Initializer order matters: Permission and then PermissionID both set the ID, and
 			// ScopeType overwrites Scope with the parsed value, so an unparsable Scope becomes No
-			// in the clone. Visible is not copied and defaults to false.
+			// in the clone.
 			PermissionInfo clone = new PermissionInfo()
 			{
 				AllowedScopes = this.AllowedScopes,
@@ -104,6 +104,7 @@ namespace Evtaria.Models.AccessControl
 				ScopeType = this.ScopeType,
 				Section = this.Section,
 				SectionID = this.SectionID,
+				Visible = this.Visible,
 				Dependencies = Dependencies == null ? null : Dependencies.Select(d => d.Clone() as PermissionDependency).ToList()
 			};
 
