@@ -84,7 +84,7 @@ namespace Evtaria.Models.Alerts
 		{ 
 			get
 			{
-				return m_listAttachments;
+				return m_listAttachments ?? (m_listAttachments = new List<string>());
 			}
 		}
 		/// <summary>
