@@ -43,6 +43,7 @@ namespace Evtaria.Models.OnCall
                 // Any value, including 0, turns gap notification on; only null turns it off.
                 return this.NotifyGapTimeframe != null;
             }
+            private set { }
         }
 
         [DataMember()]
@@ -52,6 +53,7 @@ namespace Evtaria.Models.OnCall
             {
                 return (this.Options & OnCallPlanerOptions.Autosnap) == OnCallPlanerOptions.Autosnap;
             }
+            private set { }
         }
         
         [DataMember()]
