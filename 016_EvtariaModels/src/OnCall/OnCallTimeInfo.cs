@@ -52,14 +52,18 @@ namespace Evtaria.Models.OnCall
         public OnCallTimeInfo AddTimeSpan(TimeSpan tsOffset)
         {
             TimeSpan tsTempTimeStart = TimeStart.Add(tsOffset);
-            // Only whole days of the shifted time move the weekday, so negative offsets that cross
-            // midnight are not wrapped backwards.
+            int iDaysStart = (int)Math.Floor(tsTempTimeStart.TotalDays);
+            tsTempTimeStart = tsTempTimeStart.Subtract(TimeSpan.FromDays(iDaysStart));
+            // Whole days of the shifted time move the weekday, backwards for negative offsets that
+            // cross midnight.
             TimeSpan tsTempTimeEnd = TimeEnd.Add(tsOffset);
+            int iDaysEnd = (int)Math.Floor(tsTempTimeEnd.TotalDays);
+            tsTempTimeEnd = tsTempTimeEnd.Subtract(TimeSpan.FromDays(iDaysEnd));
 
             //> 7 days can not occur
-            WeekDays day = (WeekDays)(IsHolidayTime || IsExceptionDayTime ? (int)DayStart : (((int)DayStart + tsTempTimeStart.Days - 1) % 7) + 1);
+            WeekDays day = (WeekDays)(IsHolidayTime || IsExceptionDayTime ? (int)DayStart : (((((int)DayStart + iDaysStart - 1) % 7) + 7) % 7) + 1);
             // Marker days keep their value, since they are not positions in the week.
-            WeekDays dayEnd = (WeekDays)(IsHolidayTime || IsExceptionDayTime ? (int)DayEnd : (((int)DayEnd + tsTempTimeEnd.Days - 1) % 7) + 1);
+            WeekDays dayEnd = (WeekDays)(IsHolidayTime || IsExceptionDayTime ? (int)DayEnd : (((((int)DayEnd + iDaysEnd - 1) % 7) + 7) % 7) + 1);
 
             return new OnCallTimeInfo()
             {
