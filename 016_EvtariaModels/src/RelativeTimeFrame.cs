@@ -101,14 +101,17 @@ namespace Evtaria.Models
         /// </summary>
         public static List<TimeFrame<RelativeTimeFrame>> ConvertToAbsoluteTimeFrames(this List<RelativeTimeFrame> listRelativeTimeFrames, DateTime dtAbsoluteStartUtc, DateTime dtAbsoluteEndUtc, TimeZoneInfo timeZone, int nTimeFrameType)
         {
-            // Holds every calendar date from the start date to the end date inclusive. An end
-            // before the start still yields the start date.
+            // Holds every calendar date from the start date to the later of the UTC and local end
+            // dates inclusive. An end before the start still yields the start date.
             List<DateTime> listDays = new List<DateTime>();
             listDays.Add(dtAbsoluteStartUtc.Date);
 
             DateTime dtCurrent = dtAbsoluteStartUtc.Date;
+            DateTime dtLastDay = dtAbsoluteEndUtc.Add(timeZone.GetUtcOffset(DateTime.SpecifyKind(dtAbsoluteEndUtc, DateTimeKind.Utc))).Date;
+            if (dtLastDay < dtAbsoluteEndUtc.Date)
+                dtLastDay = dtAbsoluteEndUtc.Date;
 
-            while (dtCurrent < dtAbsoluteEndUtc.Date)
+            while (dtCurrent < dtLastDay)
             {
                 dtCurrent = dtCurrent.AddDays(1);
                 listDays.Add(dtCurrent);
