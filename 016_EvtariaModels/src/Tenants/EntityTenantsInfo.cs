@@ -16,6 +16,7 @@ namespace Evtaria.Models.Tenants
         /**
          * tenant routings per entity
          * */
+        [DataMember]
         public List<TenantEntityInfo> EntityTenants { get; set; }
     }
 }
