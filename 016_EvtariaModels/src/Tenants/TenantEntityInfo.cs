@@ -17,6 +17,7 @@ namespace Evtaria.Models.Tenants
         /// ID is external unique identifier and probably equal with TenantID for most scenarios where ID is a shortcut for TenantID.
         /// However, for special queries ID could differ from TenantID.
         /// </summary>
+        [DataMember]
         public int ID { get; set; }
 
         /// <summary>
@@ -25,6 +26,7 @@ namespace Evtaria.Models.Tenants
         /// 
         /// (-1) indicates that the entity is the "All Tenant Entity". This is the case for LDAP Team, Entitlements and Global DisplayConfiguration"
         /// </summary>
+        [DataMember]
         public int TenantID { get; set; }
 
         /// <summary>
@@ -35,16 +37,19 @@ namespace Evtaria.Models.Tenants
         /// <summary>
         /// Gets or sets the type of the entity which is assigned to the tenant.
         /// </summary>
+        [DataMember]
         public EntityTypes EntityType { get; set; }
 
         /// <summary>
         /// Gets or sets the ID of the entity which is assigned to the tenant
         /// </summary>
+        [DataMember]
         public int EntityID { get; set; }
 
         /// <summary>
         /// Gets or sets the entity options. The content depends on the entity/tenant /relation type/state.
         /// </summary>
+        [DataMember]
         public TenantEntityOptions Options { get; set; }
 
         public const EntityTypes EntityTypesSupportAllTenants = (EntityTypes)352256;
@@ -58,7 +63,7 @@ namespace Evtaria.Models.Tenants
         {
             // True only when TenantID is exactly TenantIdAllTenants.
             get { return TenantID == TenantIdAllTenants; }
-            set { TenantID = TenantIdAllTenants; }
+            set { if (value) TenantID = TenantIdAllTenants; }
         }
     }
 }
