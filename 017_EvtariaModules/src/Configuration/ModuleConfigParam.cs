@@ -125,7 +125,7 @@ namespace Evtaria.Modules.Configuration
 				}
 				else if(!string.IsNullOrEmpty(strDefault))
 				{
-					m_Value = new string[0];
+					m_Value = strDefault.Split(';');
 					m_Type = typeof(string[]);
 				}
 			}
@@ -133,12 +133,12 @@ namespace Evtaria.Modules.Configuration
 			{
 				m_Type = typeof(long);
 				// Int64.Parse throws on non-numeric text, whereas a bad default silently gives 0.
-				// That 0 is boxed as int while Type is long.
+				// That 0 is boxed as long to match Type.
 				if ((value != null) && (value.ToString().Length > 0))
 					m_Value = Int64.Parse(value.ToString());
 				else
 				{
-					m_Value = 0;
+					m_Value = 0L;
 					long lDefault;
 					if (!string.IsNullOrEmpty(strDefault) && Int64.TryParse(strDefault, out lDefault))
 						m_Value = lDefault;
@@ -178,7 +178,7 @@ namespace Evtaria.Modules.Configuration
 				{
 					m_Value = 0.0;
 					double dDefault;
-					if (!string.IsNullOrEmpty(strDefault) && Double.TryParse(strDefault, out dDefault))
+					if (!string.IsNullOrEmpty(strDefault) && Double.TryParse(strDefault.Replace(".", CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator), out dDefault))
 						m_Value = dDefault;
 				}
 			}
@@ -246,7 +246,7 @@ namespace Evtaria.Modules.Configuration
 			if ((m_Type == typeof(Int64)) || (m_Type == typeof(Int32)))
 			{
 				if (!String.IsNullOrEmpty(strValue))
-					m_Value = Int64.Parse(strValue);
+					m_Value = (m_Type == typeof(Int32)) ? (object)Int32.Parse(strValue) : Int64.Parse(strValue);
 			}
 			else if (m_Type == typeof(string))
 			{
@@ -354,10 +354,10 @@ namespace Evtaria.Modules.Configuration
 			{
 				return Value as long?;
 			}
-			// Casting a boxed int with "as long?" yields null, so int values come back null here.
+			// A boxed int cannot be cast with "as long?", so it is converted explicitly.
 			if ((Type == typeof(int)) && (targetType == typeof(long?)))
 			{
-				return Value as long?;
+				return Value == null ? (long?)null : Convert.ToInt64(Value);
 			}
 			if ((Type == typeof(int?)) && (targetType == typeof(int)))
 			{
