@@ -429,8 +429,8 @@ namespace Evtaria.Modules
                     if (configParam.Value == null)
                         configParam.Value = Activator.CreateInstance(configParam.Type);
                     this.WriteObjectProperties(configParam.Value, colConfigParams, listMember);
-                    //for type object return and also decrypt inside the recursive call
-                    return;
+                    //for type object continue with next, decrypt is done inside the recursive call
+                    continue;
                 }
                 configParam.Value = inputValue;
             }
@@ -622,8 +622,8 @@ namespace Evtaria.Modules
                     //recursive call
                     var value = param.Value;
                     this.ReadObjectProperties(value, dictConfigParams, listMember);
-                    //all done in recursive call so break and continue with next
-                    break;
+                    //all done in recursive call so continue with next
+                    continue;
                 }
                 ModuleConfigParam newModuleConfigParam = new ModuleConfigParam(param.Name, param.Value);
                 if (param.Enrypt)
