@@ -184,8 +184,8 @@ namespace Evtaria.Modules.SubModule
 
 		/// <summary>
 		/// Replaces each {PublicDNS} / {DBConnectionString} token with its value. Each replacement
-		/// starts again from the original value, so when both tokens occur only the last one is
-		/// replaced in the result. On an exception the value so far is kept and the error goes to
+		/// builds on the result of the previous one, so all tokens that occur are replaced in the
+		/// result. On an exception the value so far is kept and the error goes to
 		/// HandleException.
 		/// </summary>
 		public bool ReplaceEAPlaceHolder(string value, out string newValue)
@@ -200,7 +200,7 @@ namespace Evtaria.Modules.SubModule
 				{
 					if (value.Contains("{" + key + "}"))
 					{
-						newValue = value.Replace("{" + key + "}", GetEAProperty(key));
+						newValue = newValue.Replace("{" + key + "}", GetEAProperty(key));
 						replaced = true;
 					}
 				}
