@@ -79,6 +79,15 @@ namespace Evtaria.Modules.BMCBPPMConnector
 				Logger.LogDebug("### USING CUSTOM QUERY FOR MODIFIED EVENTS. ###");
 			}
 
+			if (Settings.IgnoreSslWarnings)
+			{
+				ServicePointManager.ServerCertificateValidationCallback = IgnoreCertificate;
+			}
+			else
+			{
+				ServicePointManager.ServerCertificateValidationCallback = null;
+			}
+
 			foreach (string strEventManager in eventManagers)
 			{
 				try
@@ -98,15 +107,6 @@ namespace Evtaria.Modules.BMCBPPMConnector
 					Logger.LogError("Failed to connect to the event manager '" + strEventManager + "'." + ex);
 					throw new ConnectionException("Connection to event manager " + strEventManager + " failed. ", ConnectionStatusCodes.ErrorConnection, 19000, "SERVICE_STATUS_ERROR_CONNECTION");
 				}
-			}
-
-			if (Settings.IgnoreSslWarnings)
-			{
-				ServicePointManager.ServerCertificateValidationCallback = IgnoreCertificate;
-			}
-			else
-			{
-				ServicePointManager.ServerCertificateValidationCallback = null;
 			}
 
 			return IsConnectionHealthy();
@@ -401,6 +401,19 @@ namespace Evtaria.Modules.BMCBPPMConnector
 					handle = Service.QueryEvents(queryEvents);
 					if (handle.resultCount < 1)
 					{
+						try
+						{
+							//close just the result handle since we dont have any events
+							Service.EndQuery(new EndQuery
+							{
+								resultHandle = handle.resultHandle
+							});
+						}
+						catch (Exception e2)
+						{
+							Logger.LogError("Failed to close result id " + handle.resultHandle + ". " + (e2.InnerException ?? e2));
+						}
+						handle.resultHandle = "";
 						continue;
 					}
 
