@@ -53,7 +53,11 @@ namespace Evtaria.Modules.BMCRConnector
 
       if (Settings.IgnoreSSLWarnings)
       {
-        ServicePointManager.ServerCertificateValidationCallback = IgnoreCertificate;
+        string serviceHost = Uri.TryCreate(Service.Url, UriKind.Absolute, out Uri serviceUri) ? serviceUri.Host : null;
+        ServicePointManager.ServerCertificateValidationCallback = (sender, certificate, chain, error) =>
+          (serviceHost != null && sender is HttpWebRequest request && string.Equals(request.RequestUri.Host, serviceHost, StringComparison.OrdinalIgnoreCase))
+            ? IgnoreCertificate(sender, certificate, chain, error)
+            : error == SslPolicyErrors.None;
       }
       else
       {
