@@ -17,10 +17,10 @@ namespace Evtaria.Modules.BMCRConnector.Models
         {
             try
             {
-                // Parsing ignores case but needs a member name, so "In Progress" returns null, as
-                // do null and unknown text. Numeric text such as "1" parses to the member with
-                // that value (Assigned).
-                return (StatusType)System.Enum.Parse(typeof(StatusType), strStatusType, true);
+                // Parsing ignores case but needs a member name, so "In Progress" is first respelled
+                // "InProgress"; null and unknown text return null. Numeric text such as "1" parses
+                // to the member with that value (Assigned).
+                return (StatusType)System.Enum.Parse(typeof(StatusType), strStatusType.Replace("In Progress", "InProgress"), true);
             }
             catch
             {
