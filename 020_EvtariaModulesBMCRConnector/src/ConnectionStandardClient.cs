@@ -47,7 +47,12 @@ namespace Evtaria.Modules.BMCRConnector
             IncidentService.Url = baseUrl + "&webService=" + InterfaceUrls.IncidentServiceInterface;
             if (Settings.IgnoreSSLWarnings)
             {
-                ServicePointManager.ServerCertificateValidationCallback = IgnoreCertificate;
+                Uri.TryCreate(baseUrl, UriKind.Absolute, out Uri serviceUri);
+                ServicePointManager.ServerCertificateValidationCallback = (sender, certificate, chain, error) =>
+                    error == SslPolicyErrors.None
+                    || (serviceUri != null && sender is HttpWebRequest request
+                        && string.Equals(request.RequestUri.Host, serviceUri.Host, StringComparison.OrdinalIgnoreCase)
+                        && IgnoreCertificate(sender, certificate, chain, error));
             }
             else
             {
@@ -197,6 +202,7 @@ namespace Evtaria.Modules.BMCRConnector
                     if (!ex.Message.Contains("ERROR (302)"))
                     {
                         Logger.LogDebug("QueryList failed" + ex.ToString());
+                        throw;
                     }
                     return new PullResult(newestReportedDate, 0);
                 }

@@ -217,6 +217,7 @@ namespace Evtaria.Modules.BMCRConnector
           if (!e.Message.Contains("ERROR (302)"))
           {
             Logger.LogDebug("QueryList failed" + e.ToString());
+            throw;
           }
           return new PullResult(newestReportedDate, 0);
         }

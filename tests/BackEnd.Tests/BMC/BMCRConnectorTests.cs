@@ -240,5 +240,20 @@ namespace BackEnd.Tests.BMC
                 Assert.True(connection.IsConnectionHealthy());
             }
         }
+
+        [Fact]
+        public void APollOfNewIncidentsThatRemedyRefusesFailsWithTheRefusalsCode()
+        {
+            string strFault = "ERROR (302): Entry does not exist in database";
+            using (var server = new FakeSoapServer((strAction, strBody) => FakeSoapServer.Fault(strFault)))
+            {
+                var connection = new ConnectionStandardClient(Settings(server), "bmcr-poll", null);
+                Assert.True(connection.Connect());
+
+                strFault = "ERROR (8957): Invalid date format";
+                ConnectionException ex = Assert.Throws<ConnectionException>(() => connection.PullNewIncidents(100, DateTime.UtcNow.AddHours(-1)));
+                Assert.Equal(18020, ex.ErrorCode);
+            }
+        }
     }
 }
