@@ -193,6 +193,9 @@ namespace Evtaria.Modules.EA.Communication
             }
 
             base.Stop();
+            // The uninitialization monitor was disposed above, so a pending asynchronous
+            // uninitialization can no longer clear this flag itself.
+            Uninitializing = false;
             // Cleared only after base.Stop so callbacks still firing during shutdown see the
             // stopping state.
             Stopping = false;
