@@ -228,6 +228,7 @@ namespace Evtaria.Modules.EA
                                     foreach (var msg in result.HandledItems)
                                     {
                                         XmlMessages.Remove(msg);
+                                        listHandling.Remove(msg);
                                     }
                                 }
                                 throw new Exception("Handling one or more messages from EA was not successful.");
@@ -243,11 +244,14 @@ namespace Evtaria.Modules.EA
                             Logger.LogDebug(this, "HandleMessages", null, "No messages to handle.");
                         }
 
-                        // This clears the whole queue, including messages added during the remote
-                        // call, which were not part of this batch.
+                        // This removes only the messages of this batch, so messages added during
+                        // the remote call stay in the queue.
                         lock (XmlMessages)
                         {
-                            XmlMessages.Clear();
+                            foreach (var msg in listHandling)
+                            {
+                                XmlMessages.Remove(msg);
+                            }
                         }
 
                         WriteEventLogEntryThrottled(NTEventLogEntry.EntrySourceHandleMessageOkAgain);

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Threading;
@@ -23,11 +24,13 @@ namespace BackEnd.Tests.Modules
             public readonly List<int> Batches = new List<int>();
             public readonly Stopwatch Clock = Stopwatch.StartNew();
             public long LastBatchAtMs;
+            public Action DuringBatch;
 
             protected override void HandleMessage(CXMLMessage xmlMessage) { }
 
             protected override ConnectorServiceHandleResult<CXMLMessage> ConnectorSource_HandleMessages(CXMLMessage[] arrayMessages)
             {
+                DuringBatch?.Invoke();
                 lock (Batches)
                 {
                     Batches.Add(arrayMessages.Length);
@@ -97,6 +100,17 @@ namespace BackEnd.Tests.Modules
 
             Assert.Equal("1,3", connector.WaitForBatches(2));
             Assert.True(connector.LastBatchAtMs - lSentAtMs < 2000, (connector.LastBatchAtMs - lSentAtMs).ToString());
+        }
+
+        [Fact]
+        public void AMessageThatArrivesWhileABatchIsOutGoesWithTheNextBatch()
+        {
+            BatchRecordingConnector connector = Connector(300, 35);
+            connector.DuringBatch = () => { connector.DuringBatch = null; connector.AddMessage(new CXMLMessage()); };
+
+            connector.AddMessage(new CXMLMessage());
+
+            Assert.Equal("1,1", connector.WaitForBatches(2));
         }
     }
 }
