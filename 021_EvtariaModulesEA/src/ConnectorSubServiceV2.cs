@@ -243,7 +243,9 @@ public abstract class ConnectorSubServiceV2 : SubServiceEA
     #region HandleMessages
     /// <summary>
     /// Stops its own timer for the length of the batch, so batches do not overlap. The finally
-    /// block always restarts the timer, even after a failure.
+    /// block restarts the timer only while the connector is initialized and not being stopped,
+    /// uninitialized or re-initialized. CanHandleMessages is not asked here, since it also turns
+    /// false when the queue is full, which is when the queue most needs handling.
     /// </summary>
     private void HandleMessagesProc(object target = null)
     {
@@ -255,7 +257,7 @@ public abstract class ConnectorSubServiceV2 : SubServiceEA
                 bool flag = false;
                 lock (base.XmlMessages)
                 {
-                    if (base.XmlMessages.Count > 0)
+                    if (IsInitialized && !Stopping && !Reinitializing && !Uninitializing && base.XmlMessages.Count > 0)
                     {
                         // Delivers a snapshot, so a message is removed only when the connector
                         // reports it in HandledItems. Items not reported stay queued for the next
@@ -297,7 +299,10 @@ public abstract class ConnectorSubServiceV2 : SubServiceEA
         }
         finally
         {
-            StartMessageHandlingTimer();
+            if (IsInitialized && !Stopping && !Reinitializing && !Uninitializing)
+            {
+                StartMessageHandlingTimer();
+            }
         }
     }
     #endregion

@@ -58,6 +58,38 @@ namespace BackEnd.Tests.Modules
             }
         }
 
+        /// <summary>
+        /// A connector source of the newer kind whose initialization lasts until the test lets it
+        /// end; it notes the size of each batch.
+        /// </summary>
+        private sealed class GatedConnectorV2 : ConnectorSubServiceV2
+        {
+            public readonly ManualResetEvent InitializationAllowed = new ManualResetEvent(false);
+            public readonly List<int> Batches = new List<int>();
+
+            protected override void HandleMessage(CXMLMessage xmlMessage) { }
+
+            protected override ConnectorServiceHandleResult<CXMLMessage> ConnectorSource_HandleMessages(CXMLMessage[] arrayMessages)
+            {
+                lock (Batches)
+                {
+                    Batches.Add(arrayMessages.Length);
+                    Monitor.PulseAll(Batches);
+                }
+                return new ConnectorServiceHandleResult<CXMLMessage>(true) { HandledItems = arrayMessages };
+            }
+
+            protected override ConnectorServiceSettings ConnectorSource_GetSettings() { return new ConnectorServiceSettings(); }
+
+            protected override ConnectorServiceTaskResult ConnectorSource_Initialize() { InitializationAllowed.WaitOne(); return new ConnectorServiceTaskResult(true); }
+
+            protected override ConnectorServiceTaskResult ConnectorSource_Uninitialize() { return new ConnectorServiceTaskResult(true); }
+
+            protected override ConnectorServiceTaskResult ConnectorSource_CheckConnectionHealth() { return new ConnectorServiceTaskResult(true); }
+
+            protected override ConnectorServicePollingResult ConnectorSource_PullThirdPartyItems() { return new ConnectorServicePollingResult(0); }
+        }
+
         private static BatchRecordingConnector Connector(int nCoherenceMs, int nMaxWithinInterval)
         {
             RecordingCommunicator.InstallInto(SnmpConnectorMainModule.Instance);
@@ -111,6 +143,35 @@ namespace BackEnd.Tests.Modules
             connector.AddMessage(new CXMLMessage());
 
             Assert.Equal("1,1", connector.WaitForBatches(2));
+        }
+
+        [Fact]
+        public void TheNewerConnectorHandsNoBatchBeforeItsSourceIsInitializedAndAFullQueueAfterwards()
+        {
+            RecordingCommunicator.InstallInto(SnmpConnectorMainModule.Instance);
+            var connector = new GatedConnectorV2 { MainModule = SnmpConnectorMainModule.Instance, Name = "Gated", IsActive = true, MaxMessagesWithinInterval = 2 };
+            connector.IntervalsAndDelays.CoherenceMessagesInterval = 200;
+            connector.StartService(true);
+            try
+            {
+                // the third message overflows the queue while the source is still initializing
+                for (int i = 0; i < 3; i++)
+                    connector.AddMessage(new CXMLMessage());
+                lock (connector.Batches)
+                    Assert.Empty(connector.Batches);
+
+                connector.InitializationAllowed.Set();
+                lock (connector.Batches)
+                {
+                    while (connector.Batches.Count == 0 && Monitor.Wait(connector.Batches, 5000)) { }
+                    Assert.Equal(new[] { 3 }, connector.Batches);
+                }
+            }
+            finally
+            {
+                connector.InitializationAllowed.Set();
+                connector.StopService(true);
+            }
         }
     }
 }
