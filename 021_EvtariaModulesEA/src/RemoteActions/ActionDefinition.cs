@@ -98,7 +98,7 @@ namespace Evtaria.Modules.EA.RemoteActions
             entity.Options = (int)Options;
 
             // Set additional options here
-            entity.Options = 0;
+            entity.Options &= ~(int)RemoteActionDefinitionOptions.ExecutableAtCurrentServerOnly;
 
             entity.Status = (int)Status;
             entity.ModuleID = jobExecutor.ModuleID;
