@@ -311,6 +311,9 @@ namespace Evtaria.Modules.EA.RemoteActions
                             wrapper.OnJobExecutionStarted -= this.JobExecutor_OnJobExecutionStarted;
                             wrapper.OnJobExecutionCompleted -= this.JobExecutor_OnJobExecutionCompleted;
 
+                            if (this.SqlEventingInitialized)
+                                this.ExitSqlEventing(wrapper);
+
                             if (bDeleteActionDefinitions)
                                 ActionDataManager.RemoveActionDefinitions(wrapper);
                         }
@@ -789,6 +792,7 @@ namespace Evtaria.Modules.EA.RemoteActions
             if (!wrapper.Active)
                 return;
 
+            lock (wrapper)
             {
                 if (wrapper.DefinitionsImportRunning)
                 {
