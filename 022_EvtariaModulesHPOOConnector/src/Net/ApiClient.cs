@@ -32,8 +32,8 @@ namespace Evtaria.Modules.HPOOConnector.Net
         /// </summary>
         internal async Task<LibraryItem[]> GetLibraryItems(string strPath)
         {
-            // The path goes into the query string as given, without encoding.
-            string strPostfix = string.Format("/flows/tree/level?path={0}", strPath);
+            // The path is escaped before it goes into the query string; its slashes stay as they are.
+            string strPostfix = string.Format("/flows/tree/level?path={0}", Uri.EscapeDataString(strPath ?? string.Empty).Replace("%2F", "/"));
 
             CTraceLogger.CreateNewDefaultLogger().LogDebugFormat("Gettings items for path: {0}", strPath);
 

@@ -102,6 +102,21 @@ namespace BackEnd.Tests.HP
         }
 
         [Fact]
+        public async Task AFolderWithAnAmpersandInItsNameIsWalkedForItsFlows()
+        {
+            using (var server = new FakeHttpServer(r =>
+                r.PathAndQuery == "/oo/rest/v1/flows/tree/level?path=Library" ? Tuple.Create(200, "[{\"id\":\"d-rd\",\"name\":\"R&D\",\"path\":\"Library/R&D\",\"leaf\":false}]")
+                : r.PathAndQuery == "/oo/rest/v1/flows/tree/level?path=Library/R%26D" ? Tuple.Create(200, "[{\"id\":\"f-build\",\"name\":\"Build\",\"path\":\"Library/R&D/Build\",\"leaf\":true,\"runnable\":true}]")
+                : r.PathAndQuery.EndsWith("/inputs") ? Tuple.Create(200, "[]")
+                : Tuple.Create(200, "{\"id\":\"f-build\"}")))
+            {
+                var definitions = await NewConnector(server, "v1").GetActionDefinitions();
+
+                Assert.Equal("Library/R&D/Build", definitions.Single().Location);
+            }
+        }
+
+        [Fact]
         public void ARefusedSignInMakesTheServiceFaultyAndIsReported()
         {
             HPOOModuleMain module = HPOOModuleMain.Instance;
