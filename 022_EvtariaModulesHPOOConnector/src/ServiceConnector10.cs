@@ -339,16 +339,15 @@ namespace Evtaria.Modules.HPOOConnector
           // The error which occurs if there is a API v0 login-ID used (lack of permission).
           // The call will return a 404 error code.
           JobExecutionStatus jobExecStatus = ToJobExecutionStatus(ex, job);
-          // A 404 on the execution-log request ends status polling here with an Error status, so
-          // the summary fallback below never runs for that case.
-          if (jobExecStatus != null)
+          // A 404 on the execution-log request is expected here, so the summary fallback below
+          // runs for that case.
+          if (jobExecStatus == null)
           {
-            return jobExecStatus;
+            //
+            // Log other exception, ignore them and continue
+            //
+            Logger.LogError(string.Format("An error occurred while querying the execution-log of job with ID {0} from the server: ", job.ID) + Logger.FormatExceptionLogString(ex));
           }
-          //
-          // Log other exception, ignore them and continue
-          //
-          Logger.LogError(string.Format("An error occurred while querying the execution-log of job with ID {0} from the server: ", job.ID) + Logger.FormatExceptionLogString(ex));
         }
 
         //

@@ -97,7 +97,23 @@ namespace BackEnd.Tests.HP
 
                 JobExecutionStatus notStarted = await connector.GetJobStatus(NewJob("f", null));
                 Assert.Equal(RemoteJobStatus.Error, notStarted.Status);
-                Assert.Single(server.Requests);
+                // the unknown run's log and then its summary were asked for, nothing for the other
+                Assert.Equal(new[] { "/oo/rest/v1/executions/gone/execution-log", "/oo/rest/v1/executions/gone/summary" },
+                    server.Requests.Select(r => r.PathAndQuery).ToArray());
+            }
+        }
+
+        [Fact]
+        public async Task AnExecutionLogRefusedWith404IsReplacedByTheRunsSummary()
+        {
+            using (var server = new FakeHttpServer(r => r.PathAndQuery.EndsWith("/summary")
+                ? Tuple.Create(200, "[{\"executionId\":\"r\",\"status\":\"COMPLETED\",\"resultStatusType\":\"RESOLVED\",\"resultStatusName\":\"success\"}]")
+                : Tuple.Create(404, "")))
+            {
+                JobExecutionStatus status = await NewConnector(server, "v1").GetJobStatus(NewJob("f", "r"));
+
+                Assert.Equal(RemoteJobStatus.Executed, status.Status);
+                Assert.Equal("r", status.ReferenceID);
             }
         }
 
