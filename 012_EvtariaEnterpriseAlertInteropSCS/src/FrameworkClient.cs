@@ -277,6 +277,8 @@ namespace Evtaria.EnterpriseAlert.Interop.SCSM
                 }
 
                 Logger.WriteLine("Updating Work Item with ForwardToEnterpriseAlert=false...");
+                emoObjectToForward = Refs.Emg.EntityObjects.GetObject<EnterpriseManagementObject>(guidObjectToForward, ObjectQueryOptions.Default);
+                emoObjectToForward[Refs.ClassEAIncidentExtension, "ForwardTimestamp"].Value = dtTimestamp;
                 // This resets the flag set by FlagWorkItemToBeForwarded, so the periodic
                 // synchronisation does not forward the item a second time.
                 emoObjectToForward[Refs.ClassEAIncidentExtension, "ForwardToEnterpriseAlert"].Value = false;
@@ -1172,9 +1174,10 @@ namespace Evtaria.EnterpriseAlert.Interop.SCSM
 
             try
             {
-                // No Source is set on this EventLog, so WriteEntry fails. The empty catch below
-                // swallows that failure, and the log file stays the only record.
-                System.Diagnostics.EventLog elWinEvtLog = new System.Diagnostics.EventLog();
+                // Written under the "Application" event source. A failure is swallowed by the
+                // empty catch below, and the log file then stays the only record.
+                System.Diagnostics.EventLog elWinEvtLog = new System.Diagnostics.EventLog("Application");
+                elWinEvtLog.Source = "Application";
                 elWinEvtLog.WriteEntry(strExceptionInfo, System.Diagnostics.EventLogEntryType.Error, 8710);
             }
             catch { }

@@ -53,7 +53,11 @@ namespace Evtaria.Modules.BMCRConnector
 
       if (Settings.IgnoreSSLWarnings)
       {
-        ServicePointManager.ServerCertificateValidationCallback = IgnoreCertificate;
+        string serviceHost = Uri.TryCreate(Service.Url, UriKind.Absolute, out Uri serviceUri) ? serviceUri.Host : null;
+        ServicePointManager.ServerCertificateValidationCallback = (sender, certificate, chain, error) =>
+          (serviceHost != null && sender is HttpWebRequest request && string.Equals(request.RequestUri.Host, serviceHost, StringComparison.OrdinalIgnoreCase))
+            ? IgnoreCertificate(sender, certificate, chain, error)
+            : error == SslPolicyErrors.None;
       }
       else
       {
@@ -213,6 +217,7 @@ namespace Evtaria.Modules.BMCRConnector
           if (!e.Message.Contains("ERROR (302)"))
           {
             Logger.LogDebug("QueryList failed" + e.ToString());
+            throw;
           }
           return new PullResult(newestReportedDate, 0);
         }

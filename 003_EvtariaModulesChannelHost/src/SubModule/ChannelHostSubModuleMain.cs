@@ -60,18 +60,19 @@ namespace Evtaria.Modules.ChannelHost.SubModule
                 if (channelType.LoadType == ChannelLoadTypes.Assemby)
                 {
                     Logger.LogInfo(this, strFunc, MMServiceName, "Loading channel of type " + channelType.TypeName + "...");
-                    DynamicObjectManager objMgr = new DynamicObjectManager(Logger, this.BaseDirectory, null);
+                    DynamicObjectManager objMgr = new DynamicObjectManager(Logger, strBaseFolder, null);
                     if (string.IsNullOrEmpty(channelType.TypeName) || string.IsNullOrEmpty(channelType.FilePath))
                     {
                         Logger.LogError(this, strFunc, MMServiceName, "No channel with definition name {0} found", SubModuleContext.ModuleName);
                         return false;
                     }
-                    Channel = objMgr.LoadDynamicObjectFromAssembly<IChannel>(SubModuleContext.ModuleName, channelType.TypeName, channelType.FilePath);
-                    if (Channel == null)
+                    IChannel loadedChannel = objMgr.LoadDynamicObjectFromAssembly<IChannel>(SubModuleContext.ModuleName, channelType.TypeName, channelType.FilePath);
+                    if (loadedChannel == null)
                     {
                         Logger.LogError(this, strFunc, MMServiceName, "Could not load channel of type {0} from {1}.", channelType.TypeName, channelType.FilePath);
                         return false;
                     }
+                    Channel = loadedChannel;
                     Logger.LogInfo(this, strFunc, MMServiceName, "Channel of type  " + channelType.TypeName + " loaded.");
                 }
                 else if (channelType.LoadType == ChannelLoadTypes.NodeJS)

@@ -58,20 +58,21 @@ namespace Evtaria.Modules.ConnectorHost.SubModule
 				{
 					Logger.LogInfo(this, sMethod, MMServiceName, "Loading connector of type " + connectorType.TypeName + "...");
 
-					DynamicObjectManager connectorManager = new DynamicObjectManager(Logger, BaseDirectory, null);
+					DynamicObjectManager connectorManager = new DynamicObjectManager(Logger, baseDirectory, null);
 					if (string.IsNullOrEmpty(connectorType.TypeName) || string.IsNullOrEmpty(connectorType.FilePath))
 					{
 						Logger.LogError(this, sMethod, MMServiceName, "No connector with definition name {0} found", SubModuleContext.ModuleName);
 						return false;
 					}
 
-					Connector = connectorManager.LoadDynamicObjectFromAssembly<IConnector>(SubModuleContext.ModuleName, connectorType.TypeName, connectorType.FilePath);
-					if (Connector == null)
+					IConnector loadedConnector = connectorManager.LoadDynamicObjectFromAssembly<IConnector>(SubModuleContext.ModuleName, connectorType.TypeName, connectorType.FilePath);
+					if (loadedConnector == null)
 					{
 						Logger.LogError(this, sMethod, MMServiceName, "Could not load connector of type {0} from {1}.", connectorType.TypeName, connectorType.FilePath);
 						return false;
 					}
 
+					Connector = loadedConnector;
 					Logger.LogInfo(this, sMethod, MMServiceName, "Connector of type  " + connectorType.TypeName + " loaded.");
 				}
 				else if (connectorType.LoadType == Modules.ConnectorHost.ConnectorTypes.ConnectorLoadTypes.NodeJS)

@@ -97,7 +97,38 @@ namespace BackEnd.Tests.HP
 
                 JobExecutionStatus notStarted = await connector.GetJobStatus(NewJob("f", null));
                 Assert.Equal(RemoteJobStatus.Error, notStarted.Status);
-                Assert.Single(server.Requests);
+                // the unknown run's log and then its summary were asked for, nothing for the other
+                Assert.Equal(new[] { "/oo/rest/v1/executions/gone/execution-log", "/oo/rest/v1/executions/gone/summary" },
+                    server.Requests.Select(r => r.PathAndQuery).ToArray());
+            }
+        }
+
+        [Fact]
+        public async Task AnExecutionLogRefusedWith404IsReplacedByTheRunsSummary()
+        {
+            using (var server = new FakeHttpServer(r => r.PathAndQuery.EndsWith("/summary")
+                ? Tuple.Create(200, "[{\"executionId\":\"r\",\"status\":\"COMPLETED\",\"resultStatusType\":\"RESOLVED\",\"resultStatusName\":\"success\"}]")
+                : Tuple.Create(404, "")))
+            {
+                JobExecutionStatus status = await NewConnector(server, "v1").GetJobStatus(NewJob("f", "r"));
+
+                Assert.Equal(RemoteJobStatus.Executed, status.Status);
+                Assert.Equal("r", status.ReferenceID);
+            }
+        }
+
+        [Fact]
+        public async Task AFolderWithAnAmpersandInItsNameIsWalkedForItsFlows()
+        {
+            using (var server = new FakeHttpServer(r =>
+                r.PathAndQuery == "/oo/rest/v1/flows/tree/level?path=Library" ? Tuple.Create(200, "[{\"id\":\"d-rd\",\"name\":\"R&D\",\"path\":\"Library/R&D\",\"leaf\":false}]")
+                : r.PathAndQuery == "/oo/rest/v1/flows/tree/level?path=Library/R%26D" ? Tuple.Create(200, "[{\"id\":\"f-build\",\"name\":\"Build\",\"path\":\"Library/R&D/Build\",\"leaf\":true,\"runnable\":true}]")
+                : r.PathAndQuery.EndsWith("/inputs") ? Tuple.Create(200, "[]")
+                : Tuple.Create(200, "{\"id\":\"f-build\"}")))
+            {
+                var definitions = await NewConnector(server, "v1").GetActionDefinitions();
+
+                Assert.Equal("Library/R&D/Build", definitions.Single().Location);
             }
         }
 

@@ -74,5 +74,25 @@ namespace BackEnd.Tests.Protocols
 
             Assert.Null(client.CreateMatchingMedia(client.MediaChain.CreateSDPMediaChain(false)[0], remote));
         }
+    
+
+        [Fact]
+        public void FractionalAttributeIsReadWithItsDecimalPoint()
+        {
+            SDPPacket offer = SDPPacket.Parse(OFFER + "m=video 49172 RTP/AVP 34\r\na=rtpmap:34 H263/90000\r\na=framerate:29.97\r\n").ObjectParsed;
+
+            Assert.Equal(29.97, offer.Medias[1].FindRTPMap(34).Framerate);
+        }
+
+        [Fact]
+        public void OneCharacterLineIsReportedAndTheRestIsRead()
+        {
+            SDPParsingResult<SDPPacket> result = SDPPacket.Parse(OFFER.Replace("s=call\r\n", "s=call\r\nx\r\n"));
+
+            Assert.Null(result.Error);
+            Assert.Contains(result.ChildrenParsingResults, r => r.Error != null);
+            Assert.Equal("127.0.0.1", result.ObjectParsed.ConnectionData.ConnectionAddress);
+            Assert.Single(result.ObjectParsed.Medias);
+        }
     }
 }
