@@ -897,7 +897,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                             try
                             {
                                 strValueTemplate = "mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/item[@name=\"AlertHistoryId\"]/value";
-                                strXPathValue = strValueTemplate.Replace("mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]", "");
+                                strXPathValue = strValueTemplate.Replace("mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/", "");
                                 // SelectSingleNode returns null when the item is absent. The
                                 // resulting exception is swallowed, so the field keeps its
                                 // default, and the same applies to every field below.
@@ -908,7 +908,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                             try
                             {
                                 strValueTemplate = "mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/item[@name=\"AlertId\"]/value";
-                                strXPathValue = strValueTemplate.Replace("mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]", "");
+                                strXPathValue = strValueTemplate.Replace("mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/", "");
                                 entry.AlertId = new Guid(nodeChild.SelectSingleNode(strXPathValue).InnerText);
                             }
                             catch (Exception)
@@ -916,7 +916,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                             try
                             {
                                 strValueTemplate = "mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/item[@name=\"Comment\"]/value";
-                                strXPathValue = strValueTemplate.Replace("mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]", "");
+                                strXPathValue = strValueTemplate.Replace("mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/", "");
                                 entry.Comment = nodeChild.SelectSingleNode(strXPathValue).InnerText;
                             }
                             catch (Exception)
@@ -924,7 +924,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                             try
                             {
                                 strValueTemplate = "mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/item[@name=\"Context\"]/value";
-                                strXPathValue = strValueTemplate.Replace("mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]", "");
+                                strXPathValue = strValueTemplate.Replace("mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/", "");
                                 entry.Context = nodeChild.SelectSingleNode(strXPathValue).InnerText;
                             }
                             catch (Exception)
@@ -932,7 +932,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                             try
                             {
                                 strValueTemplate = "mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/item[@name=\"CustomField1\"]/value";
-                                strXPathValue = strValueTemplate.Replace("mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]", "");
+                                strXPathValue = strValueTemplate.Replace("mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/", "");
                                 entry.CustomField1 = nodeChild.SelectSingleNode(strXPathValue).InnerText;
                             }
                             catch (Exception)
@@ -940,7 +940,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                             try
                             {
                                 strValueTemplate = "mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/item[@name=\"CustomField2\"]/value";
-                                strXPathValue = strValueTemplate.Replace("mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]", "");
+                                strXPathValue = strValueTemplate.Replace("mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/", "");
                                 entry.CustomField2 = nodeChild.SelectSingleNode(strXPathValue).InnerText;
                             }
                             catch (Exception)
@@ -948,7 +948,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                             try
                             {
                                 strValueTemplate = "mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/item[@name=\"CustomField3\"]/value";
-                                strXPathValue = strValueTemplate.Replace("mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]", "");
+                                strXPathValue = strValueTemplate.Replace("mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/", "");
                                 entry.CustomField3 = nodeChild.SelectSingleNode(strXPathValue).InnerText;
                             }
                             catch (Exception)
@@ -956,7 +956,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                             try
                             {
                                 strValueTemplate = "mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/item[@name=\"CustomField4\"]/value";
-                                strXPathValue = strValueTemplate.Replace("mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]", "");
+                                strXPathValue = strValueTemplate.Replace("mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/", "");
                                 entry.CustomField4 = nodeChild.SelectSingleNode(strXPathValue).InnerText;
                             }
                             catch (Exception)
@@ -964,7 +964,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                             try
                             {
                                 strValueTemplate = "mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/item[@name=\"CustomField5\"]/value";
-                                strXPathValue = strValueTemplate.Replace("mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]", "");
+                                strXPathValue = strValueTemplate.Replace("mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/", "");
                                 entry.CustomField5 = nodeChild.SelectSingleNode(strXPathValue).InnerText;
                             }
                             catch (Exception)
@@ -972,7 +972,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                             try
                             {
                                 strValueTemplate = "mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/item[@name=\"CustomField6\"]/value";
-                                strXPathValue = strValueTemplate.Replace("mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]", "");
+                                strXPathValue = strValueTemplate.Replace("mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/", "");
                                 entry.CustomField6 = nodeChild.SelectSingleNode(strXPathValue).InnerText;
                             }
                             catch (Exception)
@@ -980,7 +980,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                             try
                             {
                                 strValueTemplate = "mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/item[@name=\"CustomField7\"]/value";
-                                strXPathValue = strValueTemplate.Replace("mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]", "");
+                                strXPathValue = strValueTemplate.Replace("mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/", "");
                                 entry.CustomField7 = nodeChild.SelectSingleNode(strXPathValue).InnerText;
                             }
                             catch (Exception)
@@ -988,7 +988,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                             try
                             {
                                 strValueTemplate = "mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/item[@name=\"CustomField8\"]/value";
-                                strXPathValue = strValueTemplate.Replace("mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]", "");
+                                strXPathValue = strValueTemplate.Replace("mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/", "");
                                 entry.CustomField8 = nodeChild.SelectSingleNode(strXPathValue).InnerText;
                             }
                             catch (Exception)
@@ -996,7 +996,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                             try
                             {
                                 strValueTemplate = "mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/item[@name=\"CustomField9\"]/value";
-                                strXPathValue = strValueTemplate.Replace("mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]", "");
+                                strXPathValue = strValueTemplate.Replace("mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/", "");
                                 entry.CustomField9 = nodeChild.SelectSingleNode(strXPathValue).InnerText;
                             }
                             catch (Exception)
@@ -1004,7 +1004,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                             try
                             {
                                 strValueTemplate = "mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/item[@name=\"CustomField10\"]/value";
-                                strXPathValue = strValueTemplate.Replace("mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]", "");
+                                strXPathValue = strValueTemplate.Replace("mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/", "");
                                 entry.CustomField10 = nodeChild.SelectSingleNode(strXPathValue).InnerText;
                             }
                             catch (Exception)
@@ -1012,7 +1012,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                             try
                             {
                                 strValueTemplate = "mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/item[@name=\"ModifiedBy\"]/value";
-                                strXPathValue = strValueTemplate.Replace("mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]", "");
+                                strXPathValue = strValueTemplate.Replace("mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/", "");
                                 entry.ModifiedBy = nodeChild.SelectSingleNode(strXPathValue).InnerText;
                             }
                             catch (Exception)
@@ -1020,7 +1020,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                             try
                             {
                                 strValueTemplate = "mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/item[@name=\"OwnerName\"]/value";
-                                strXPathValue = strValueTemplate.Replace("mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]", "");
+                                strXPathValue = strValueTemplate.Replace("mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/", "");
                                 entry.OwnerName = nodeChild.SelectSingleNode(strXPathValue).InnerText;
                             }
                             catch (Exception)
@@ -1028,7 +1028,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                             try
                             {
                                 strValueTemplate = "mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/item[@name=\"ResolutionState\"]/value";
-                                strXPathValue = strValueTemplate.Replace("mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]", "");
+                                strXPathValue = strValueTemplate.Replace("mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/", "");
                                 // Byte.Parse throws for values outside 0 to 255 or non-numeric
                                 // text. The ResolutionState is then left at its default.
                                 entry.ResolutionState = Byte.Parse(nodeChild.SelectSingleNode(strXPathValue).InnerText);
@@ -1038,7 +1038,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                             try
                             {
                                 strValueTemplate = "mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/item[@name=\"TicketId\"]/value";
-                                strXPathValue = strValueTemplate.Replace("mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]", "");
+                                strXPathValue = strValueTemplate.Replace("mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/", "");
                                 entry.TicketId = nodeChild.SelectSingleNode(strXPathValue).InnerText;
                             }
                             catch (Exception)
@@ -1046,7 +1046,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                             try
                             {
                                 strValueTemplate = "mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/item[@name=\"TimeAdded\"]/value";
-                                strXPathValue = strValueTemplate.Replace("mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]", "");
+                                strXPathValue = strValueTemplate.Replace("mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/", "");
                                 // DateTime.Parse uses the current culture. If the text cannot be
                                 // parsed, TimeAdded stays unset.
                                 entry.TimeAdded = DateTime.Parse(nodeChild.SelectSingleNode(strXPathValue).InnerText);
@@ -1056,7 +1056,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                             try
                             {
                                 strValueTemplate = "mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/item[@name=\"TimeModified\"]/value";
-                                strXPathValue = strValueTemplate.Replace("mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]", "");
+                                strXPathValue = strValueTemplate.Replace("mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/", "");
                                 entry.TimeModified = DateTime.Parse(nodeChild.SelectSingleNode(strXPathValue).InnerText);
                             }
                             catch (Exception)
@@ -1064,7 +1064,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                             try
                             {
                                 strValueTemplate = "mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/item[@name=\"TimeModifiedOffset\"]/value";
-                                strXPathValue = strValueTemplate.Replace("mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]", "");
+                                strXPathValue = strValueTemplate.Replace("mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/", "");
                                 // The offset must be an integer. Any other text leaves the offset
                                 // unset.
                                 entry.TimeModifiedOffset = Int32.Parse(nodeChild.SelectSingleNode(strXPathValue).InnerText);
@@ -1074,7 +1074,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                             try
                             {
                                 strValueTemplate = "mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/item[@name=\"TimeResolutionStateLastModified\"]/value";
-                                strXPathValue = strValueTemplate.Replace("mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]", "");
+                                strXPathValue = strValueTemplate.Replace("mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/", "");
                                 entry.TimeResolutionStateLastModified = DateTime.Parse(nodeChild.SelectSingleNode(strXPathValue).InnerText);
                             }
                             catch (Exception)
@@ -1082,7 +1082,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                             try
                             {
                                 strValueTemplate = "mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/item[@name=\"TimeResolutionStateLastModifiedOffset\"]/value";
-                                strXPathValue = strValueTemplate.Replace("mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]", "");
+                                strXPathValue = strValueTemplate.Replace("mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/", "");
                                 entry.TimeResolutionStateLastModifiedOffset = Int32.Parse(nodeChild.SelectSingleNode(strXPathValue).InnerText);
                             }
                             catch (Exception)
@@ -1144,7 +1144,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                                 // Same trimming as the event branch. The meta item prefix is
                                 // removed so the XPath is evaluated against the list_member node
                                 // rather than the whole message.
-                                strXPathValue = strValueTemplate.Replace("mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]", "");
+                                strXPathValue = strValueTemplate.Replace("mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/", "");
                                 entry.AlertHistoryId = new Guid(nodeChild.SelectSingleNode(strXPathValue).InnerText);
                             }
                             catch (Exception)
@@ -1152,7 +1152,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                             try
                             {
                                 strValueTemplate = "mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/item[@name=\"AlertId\"]/value";
-                                strXPathValue = strValueTemplate.Replace("mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]", "");
+                                strXPathValue = strValueTemplate.Replace("mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/", "");
                                 entry.AlertId = new Guid(nodeChild.SelectSingleNode(strXPathValue).InnerText);
                             }
                             catch (Exception)
@@ -1160,7 +1160,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                             try
                             {
                                 strValueTemplate = "mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/item[@name=\"Comment\"]/value";
-                                strXPathValue = strValueTemplate.Replace("mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]", "");
+                                strXPathValue = strValueTemplate.Replace("mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/", "");
                                 entry.Comment = nodeChild.SelectSingleNode(strXPathValue).InnerText;
                             }
                             catch (Exception)
@@ -1168,7 +1168,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                             try
                             {
                                 strValueTemplate = "mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/item[@name=\"Context\"]/value";
-                                strXPathValue = strValueTemplate.Replace("mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]", "");
+                                strXPathValue = strValueTemplate.Replace("mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/", "");
                                 entry.Context = nodeChild.SelectSingleNode(strXPathValue).InnerText;
                             }
                             catch (Exception)
@@ -1176,7 +1176,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                             try
                             {
                                 strValueTemplate = "mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/item[@name=\"CustomField1\"]/value";
-                                strXPathValue = strValueTemplate.Replace("mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]", "");
+                                strXPathValue = strValueTemplate.Replace("mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/", "");
                                 entry.CustomField1 = nodeChild.SelectSingleNode(strXPathValue).InnerText;
                             }
                             catch (Exception)
@@ -1184,7 +1184,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                             try
                             {
                                 strValueTemplate = "mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/item[@name=\"CustomField2\"]/value";
-                                strXPathValue = strValueTemplate.Replace("mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]", "");
+                                strXPathValue = strValueTemplate.Replace("mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/", "");
                                 entry.CustomField2 = nodeChild.SelectSingleNode(strXPathValue).InnerText;
                             }
                             catch (Exception)
@@ -1192,7 +1192,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                             try
                             {
                                 strValueTemplate = "mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/item[@name=\"CustomField3\"]/value";
-                                strXPathValue = strValueTemplate.Replace("mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]", "");
+                                strXPathValue = strValueTemplate.Replace("mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/", "");
                                 entry.CustomField3 = nodeChild.SelectSingleNode(strXPathValue).InnerText;
                             }
                             catch (Exception)
@@ -1200,7 +1200,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                             try
                             {
                                 strValueTemplate = "mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/item[@name=\"CustomField4\"]/value";
-                                strXPathValue = strValueTemplate.Replace("mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]", "");
+                                strXPathValue = strValueTemplate.Replace("mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/", "");
                                 entry.CustomField4 = nodeChild.SelectSingleNode(strXPathValue).InnerText;
                             }
                             catch (Exception)
@@ -1208,7 +1208,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                             try
                             {
                                 strValueTemplate = "mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/item[@name=\"CustomField5\"]/value";
-                                strXPathValue = strValueTemplate.Replace("mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]", "");
+                                strXPathValue = strValueTemplate.Replace("mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/", "");
                                 entry.CustomField5 = nodeChild.SelectSingleNode(strXPathValue).InnerText;
                             }
                             catch (Exception)
@@ -1216,7 +1216,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                             try
                             {
                                 strValueTemplate = "mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/item[@name=\"CustomField6\"]/value";
-                                strXPathValue = strValueTemplate.Replace("mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]", "");
+                                strXPathValue = strValueTemplate.Replace("mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/", "");
                                 entry.CustomField6 = nodeChild.SelectSingleNode(strXPathValue).InnerText;
                             }
                             catch (Exception)
@@ -1224,7 +1224,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                             try
                             {
                                 strValueTemplate = "mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/item[@name=\"CustomField7\"]/value";
-                                strXPathValue = strValueTemplate.Replace("mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]", "");
+                                strXPathValue = strValueTemplate.Replace("mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/", "");
                                 entry.CustomField7 = nodeChild.SelectSingleNode(strXPathValue).InnerText;
                             }
                             catch (Exception)
@@ -1232,7 +1232,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                             try
                             {
                                 strValueTemplate = "mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/item[@name=\"CustomField8\"]/value";
-                                strXPathValue = strValueTemplate.Replace("mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]", "");
+                                strXPathValue = strValueTemplate.Replace("mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/", "");
                                 entry.CustomField8 = nodeChild.SelectSingleNode(strXPathValue).InnerText;
                             }
                             catch (Exception)
@@ -1240,7 +1240,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                             try
                             {
                                 strValueTemplate = "mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/item[@name=\"CustomField9\"]/value";
-                                strXPathValue = strValueTemplate.Replace("mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]", "");
+                                strXPathValue = strValueTemplate.Replace("mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/", "");
                                 entry.CustomField9 = nodeChild.SelectSingleNode(strXPathValue).InnerText;
                             }
                             catch (Exception)
@@ -1248,7 +1248,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                             try
                             {
                                 strValueTemplate = "mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/item[@name=\"CustomField10\"]/value";
-                                strXPathValue = strValueTemplate.Replace("mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]", "");
+                                strXPathValue = strValueTemplate.Replace("mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/", "");
                                 entry.CustomField10 = nodeChild.SelectSingleNode(strXPathValue).InnerText;
                             }
                             catch (Exception)
@@ -1256,7 +1256,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                             try
                             {
                                 strValueTemplate = "mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/item[@name=\"ModifiedBy\"]/value";
-                                strXPathValue = strValueTemplate.Replace("mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]", "");
+                                strXPathValue = strValueTemplate.Replace("mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/", "");
                                 entry.ModifiedBy = nodeChild.SelectSingleNode(strXPathValue).InnerText;
                             }
                             catch (Exception)
@@ -1264,7 +1264,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                             try
                             {
                                 strValueTemplate = "mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/item[@name=\"OwnerName\"]/value";
-                                strXPathValue = strValueTemplate.Replace("mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]", "");
+                                strXPathValue = strValueTemplate.Replace("mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/", "");
                                 entry.OwnerName = nodeChild.SelectSingleNode(strXPathValue).InnerText;
                             }
                             catch (Exception)
@@ -1272,7 +1272,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                             try
                             {
                                 strValueTemplate = "mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/item[@name=\"ResolutionState\"]/value";
-                                strXPathValue = strValueTemplate.Replace("mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]", "");
+                                strXPathValue = strValueTemplate.Replace("mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/", "");
                                 // An out-of-range or non-numeric state leaves the entry's
                                 // ResolutionState at its default.
                                 entry.ResolutionState = Byte.Parse(nodeChild.SelectSingleNode(strXPathValue).InnerText);
@@ -1282,7 +1282,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                             try
                             {
                                 strValueTemplate = "mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/item[@name=\"TicketId\"]/value";
-                                strXPathValue = strValueTemplate.Replace("mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]", "");
+                                strXPathValue = strValueTemplate.Replace("mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/", "");
                                 entry.TicketId = nodeChild.SelectSingleNode(strXPathValue).InnerText;
                             }
                             catch (Exception)
@@ -1290,7 +1290,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                             try
                             {
                                 strValueTemplate = "mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/item[@name=\"TimeAdded\"]/value";
-                                strXPathValue = strValueTemplate.Replace("mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]", "");
+                                strXPathValue = strValueTemplate.Replace("mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/", "");
                                 entry.TimeAdded = DateTime.Parse(nodeChild.SelectSingleNode(strXPathValue).InnerText);
                             }
                             catch (Exception)
@@ -1298,7 +1298,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                             try
                             {
                                 strValueTemplate = "mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/item[@name=\"TimeModified\"]/value";
-                                strXPathValue = strValueTemplate.Replace("mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]", "");
+                                strXPathValue = strValueTemplate.Replace("mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/", "");
                                 entry.TimeModified = DateTime.Parse(nodeChild.SelectSingleNode(strXPathValue).InnerText);
                             }
                             catch (Exception)
@@ -1306,7 +1306,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                             try
                             {
                                 strValueTemplate = "mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/item[@name=\"TimeModifiedOffset\"]/value";
-                                strXPathValue = strValueTemplate.Replace("mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]", "");
+                                strXPathValue = strValueTemplate.Replace("mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/", "");
                                 entry.TimeModifiedOffset = Int32.Parse(nodeChild.SelectSingleNode(strXPathValue).InnerText);
                             }
                             catch (Exception)
@@ -1314,7 +1314,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                             try
                             {
                                 strValueTemplate = "mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/item[@name=\"TimeResolutionStateLastModified\"]/value";
-                                strXPathValue = strValueTemplate.Replace("mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]", "");
+                                strXPathValue = strValueTemplate.Replace("mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/", "");
                                 entry.TimeResolutionStateLastModified = DateTime.Parse(nodeChild.SelectSingleNode(strXPathValue).InnerText);
                             }
                             catch (Exception)
@@ -1322,7 +1322,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                             try
                             {
                                 strValueTemplate = "mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/item[@name=\"TimeResolutionStateLastModifiedOffset\"]/value";
-                                strXPathValue = strValueTemplate.Replace("mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]", "");
+                                strXPathValue = strValueTemplate.Replace("mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/", "");
                                 entry.TimeResolutionStateLastModifiedOffset = Int32.Parse(nodeChild.SelectSingleNode(strXPathValue).InnerText);
                             }
                             catch (Exception)
@@ -1565,9 +1565,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
                     if (entry.TimeModifiedOffsetSpecified)
                     {
                         strXPathValue = string.Format("mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/item[@name=\"TimeModifiedOffset\"]/value", i);
-                        // This writes TimeResolutionStateLastModifiedOffset under the
-                        // TimeModifiedOffset item name.
-                        xmlMessage.AddNodeRecursive(strXPathValue, entry.TimeResolutionStateLastModifiedOffset.ToString());
+                        xmlMessage.AddNodeRecursive(strXPathValue, entry.TimeModifiedOffset.ToString());
                     }
                     if (entry.TimeResolutionStateLastModifiedSpecified)
                     {

@@ -120,10 +120,10 @@ namespace BackEnd.Tests.SystemCenter1
             return update.GetXml();
         }
 
-        private static AlertOpsMgr2007 Parse(string strMeta, string strOptions, string strBody)
+        private static AlertOpsMgr2007 Parse(string strMeta, string strOptions, string strBody, string strParams = "")
         {
             var alert = new AlertOpsMgr2007();
-            alert.ParseFromXml(new CXMLMessage("<mm_message><mm_header type=\"event\"" + strOptions + " /><mm_event type=\"ConnectorEvent\" name=\"x\" />"
+            alert.ParseFromXml(new CXMLMessage("<mm_message><mm_header type=\"event\"" + strOptions + " /><mm_event type=\"ConnectorEvent\" name=\"x\">" + strParams + "</mm_event>"
                 + "<mm_meta>" + strMeta + "</mm_meta><mm_body>" + strBody + "</mm_body></mm_message>"), "Enterprise Alert", 211);
             return alert;
         }
@@ -151,6 +151,18 @@ namespace BackEnd.Tests.SystemCenter1
 
             // Without an alert id the message can't be matched to an alert.
             Assert.Throws<InvalidAlertException>(() => Parse("", "", "x"));
+        }
+
+        [Fact]
+        public void HistoryEntriesAddedByTheServerAreRead()
+        {
+            string strId = "<item name=\"ExternalTicketID\"><value>" + Guid.NewGuid() + "</value></item>";
+            AlertOpsMgr2007 alert = Parse(strId, "", "", "<param name=\"AlertHistory\"><value><list_member id=\"0\" action=\"add\">"
+                + "<item name=\"Comment\"><value>Taken by alice</value></item><item name=\"ModifiedBy\"><value>alice</value></item></list_member></value></param>");
+
+            AlertHistoryEntry entry = alert.AlertHistory.Single();
+            Assert.Equal("Taken by alice", entry.Comment);
+            Assert.Equal("alice", entry.ModifiedBy);
         }
 
         [Fact]
