@@ -690,7 +690,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
             }
             try
             {
-                this.TimeResolved = DateTime.Parse(xmlMessage.GetNodeValue("mm_message/mm_event/param[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/item[@name=\"TimeResolved\"]/value"));
+                this.TimeResolved = DateTime.Parse(xmlMessage.GetNodeValue("mm_message/mm_event/param[@name=\"AlertHistory\"]/value/list_member/item[@name=\"TimeResolved\"]/value"));
             }
             catch (Exception)
             {
@@ -834,7 +834,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
             }
             try
             {
-                this.TimeResolved = DateTime.Parse(xmlMessage.GetNodeValue("mm_message/mm_meta/item[@name=\"AlertHistory\"]/list_member[@id=\"{0}\"]/item[@name=\"TimeResolved\"]/value"));
+                this.TimeResolved = DateTime.Parse(xmlMessage.GetNodeValue("mm_message/mm_meta/item[@name=\"AlertHistory\"]/value/list_member/item[@name=\"TimeResolved\"]/value"));
             }
             catch (Exception)
             {
