@@ -693,13 +693,12 @@ namespace Evtaria.Modules.MOMConnector.Alerts
 			{
 			}
 
-			// Event messages take these three times from the base event parameters TimeAdded,
-			// TimeLastModified and TimeRaised, not from parameters named like the fields, and fall
-			// back to DEFAULT_TIMESTAMP.
+			// Event messages take these three times from parameters named like the fields, the
+			// same names ConvertToXml writes, and fall back to DEFAULT_TIMESTAMP.
 			XmlEventParameterCollection parameterCol = xmlMessage.GetEventParameters2();
-			m_TimeLastMaintenanceModeModified = parameterCol.GetParamDateTimeValue(EAEventParameters.TimeAdded) ?? AlertOpsMgr.DEFAULT_TIMESTAMP;
-			m_TimeLastModifiedByNonConnector = parameterCol.GetParamDateTimeValue(EAEventParameters.TimeLastModified) ?? AlertOpsMgr.DEFAULT_TIMESTAMP;
-			m_TimeResolutionStateLastModified = parameterCol.GetParamDateTimeValue(EAEventParameters.TimeRaised) ?? AlertOpsMgr.DEFAULT_TIMESTAMP;
+			m_TimeLastMaintenanceModeModified = parameterCol.GetParamDateTimeValue("TimeLastMaintenanceModeModified") ?? AlertOpsMgr.DEFAULT_TIMESTAMP;
+			m_TimeLastModifiedByNonConnector = parameterCol.GetParamDateTimeValue("TimeLastModifiedByNonConnector") ?? AlertOpsMgr.DEFAULT_TIMESTAMP;
+			m_TimeResolutionStateLastModified = parameterCol.GetParamDateTimeValue("TimeResolutionStateLastModified") ?? AlertOpsMgr.DEFAULT_TIMESTAMP;
 
 			#endregion
 		}
