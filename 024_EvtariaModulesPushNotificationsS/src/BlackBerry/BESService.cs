@@ -83,7 +83,7 @@ namespace Evtaria.Modules.PushNotifications.Services.BlackBerry
                         // The credentials are encoded as ASCII, so characters outside ASCII in the
                         // username or password are not sent as typed.
                         string credentialsBase64 = Convert.ToBase64String((new ASCIIEncoding()).GetBytes(BESUsername + ":" + BESPassword));
-                        request.Headers.Add("Authorization", credentialsBase64);
+                        request.Headers.Add("Authorization", "Basic " + credentialsBase64);
                     }
 
                     request.Headers.Add("X-Rim-Push-Id", pushData.PushId);

@@ -90,7 +90,8 @@ namespace BackEnd.Tests.Push
             using (var mds = new LoopbackHttpServer((request, body) => Tuple.Create(200, "")))
             {
                 SubService service = NewService(out RecordingCommunicator recorder, 1,
-                    "BlackBerryServerType", 2, "BlackBerryMdsAdress", new Uri(mds.Url).Authority, "BlackBerryDevicePort", (int?)100);
+                    "BlackBerryServerType", 2, "BlackBerryMdsAdress", new Uri(mds.Url).Authority, "BlackBerryDevicePort", (int?)100,
+                    "BESAuthenticationRequired", true, "BESUsername", "ab", "BESPassword", "cd");
                 service.StartService(true);
                 try
                 {
@@ -102,6 +103,7 @@ namespace BackEnd.Tests.Push
                     string strPush = mds.Seen("POST /push?DESTINATION=2100000A&PORT=100&REQUESTURI=/").Single();
                     Assert.Contains("<command>notification</command>", strPush);
                     Assert.Contains("<text><![CDATA[Disk C: on srv01 is full]]></text>", strPush);
+                    Assert.Equal("Basic YWI6Y2Q=", mds.Authorizations.Single());
                 }
                 finally
                 {
