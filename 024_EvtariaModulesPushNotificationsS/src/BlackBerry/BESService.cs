@@ -117,6 +117,11 @@ namespace Evtaria.Modules.PushNotifications.Services.BlackBerry
             }
             catch (WebException ex)
             {
+                if (ex.Response != null)
+                {
+                    ex.Response.Close();
+                }
+
                 Logger.LogError(Logger.FormatExceptionLogString(ex, true, 3));
                 result.Error = ex.Message;
             }
