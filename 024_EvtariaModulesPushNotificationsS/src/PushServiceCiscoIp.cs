@@ -302,13 +302,17 @@ namespace Evtaria.Modules.PushNotifications.Services
 							requestStream.Write(byRequestData, 0, byRequestData.Length);
 						}
 
-						HttpWebResponse webResponse = (HttpWebResponse)deviceWebRequest.GetResponse();
-
-						pushResult = ReadResponse(webResponse);
+						using (HttpWebResponse webResponse = (HttpWebResponse)deviceWebRequest.GetResponse())
+						{
+							pushResult = ReadResponse(webResponse);
+						}
 					}
 					catch (WebException webExc)
 					{
-						pushResult = ReadResponse(webExc.Response as HttpWebResponse);
+						using (HttpWebResponse errorResponse = webExc.Response as HttpWebResponse)
+						{
+							pushResult = ReadResponse(errorResponse);
+						}
 					}
 					catch (Exception exc)
 					{
@@ -541,10 +545,7 @@ namespace Evtaria.Modules.PushNotifications.Services
 
 							// Success stays true only if every item reported status 0. If the body
 							// matches neither shape, the 200 status alone counts as success.
-							if (iSuccessfulItemResponses == responseMessage.ResponseItem.Length)
-							{
-								pushResult.Success = true;
-							}
+							pushResult.Success = iSuccessfulItemResponses == responseMessage.ResponseItem.Length;
 
 							pushResult.ResponseMessage = string.Format("{0} of {1} Items successfully executed by the IP Phone.", iSuccessfulItemResponses, responseMessage.ResponseItem.Length);
 						}
