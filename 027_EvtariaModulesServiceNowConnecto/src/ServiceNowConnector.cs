@@ -197,7 +197,7 @@ namespace Evtaria.Modules.ServiceNowConnector
                 // though incidents at that exact timestamp may come back again. If every UpdatedOn
                 // is null, Max returns null, the timestamp stays null, and the next call falls
                 // back to one day back.
-                LastQueryTimestamp = incidents.Max(i => i.UpdatedOn);
+                LastQueryTimestamp = incidents.Max(i => i?.UpdatedOn);
                 Logger.LogDebugFormat("New query timestamp: {0}", LastQueryTimestamp);
 
                 // update timestamp in the database
