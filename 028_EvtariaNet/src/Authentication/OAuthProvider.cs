@@ -35,13 +35,18 @@ namespace Evtaria.Net.Authentication
         public async Task<bool> RefreshAuthenticationResources()
         {
             // With no token yet a password sign-in runs; otherwise the refresh token is exchanged.
-            // A failed refresh replaces the token rather than keeping the old one.
+            // A failed sign-in or refresh keeps the previous token.
+            TokenResponse response;
             if (Token == null)
-                Token = await GetToken();
+                response = await GetToken();
             else
-                Token = await RefreshToken(Token.RefreshToken);
+                response = await RefreshToken(Token.RefreshToken);
 
-            return Token != null;
+            if (response == null || response.IsError)
+                return false;
+
+            Token = response;
+            return true;
         }
 
         /// <summary>

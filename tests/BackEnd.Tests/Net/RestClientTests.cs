@@ -113,6 +113,30 @@ namespace BackEnd.Tests.Net
         }
 
         [Fact]
+        public async Task ARefusedSignInOrRefreshKeepsTheLastToken()
+        {
+            bool bRefuse = true;
+            using (var server = new LoopbackServer((request, response) =>
+            {
+                if (bRefuse)
+                    LoopbackServer.Reply(response, 400, "{\"error\":\"invalid_grant\"}");
+                else
+                    AnswerToken(request, response);
+            }))
+            {
+                var provider = OAuth(server);
+                Assert.False(await provider.RefreshAuthenticationResources());
+                Assert.Null(provider.Token);
+
+                bRefuse = false;
+                Assert.True(await provider.RefreshAuthenticationResources());
+                bRefuse = true;
+                Assert.False(await provider.RefreshAuthenticationResources());
+                Assert.Equal("R1", provider.Token.RefreshToken);
+            }
+        }
+
+        [Fact]
         public async Task RetriesAreBoundedByTheProvider()
         {
             using (var server = new LoopbackServer((request, response) =>
