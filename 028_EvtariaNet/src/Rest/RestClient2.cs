@@ -279,7 +279,7 @@ namespace Evtaria.Net.Rest
 				return;
 			}
 
-			string strContentType = responseMessage.Content.Headers.ContentType.MediaType;
+			string strContentType = responseMessage.Content.Headers.ContentType?.MediaType;
 
 			// MediaType excludes parameters such as charset, so only the bare type has to match a
 			// constant. Unlisted types leave Result at its default.
@@ -398,9 +398,9 @@ namespace Evtaria.Net.Rest
 			HttpClient httpClient = await CreateHttpClientAsync(dtIfModifiedSince);
 
 			RestResponse<T> restResponse;
+			HttpResponseMessage response = null;
 			try
 			{
-				HttpResponseMessage response;
 				// A caller token takes precedence over Timeout. Timeout is in milliseconds, and a
 				// value of zero or less sets no deadline of its own.
 				if (cancellationToken != null)
@@ -427,6 +427,11 @@ namespace Evtaria.Net.Rest
 			catch (TaskCanceledException)
 			{
 				throw new RestException(string.Format("Request timed out. URL: {0} | Timeout: {1}", strUrl, this.Timeout)) { ErrorCode = RestErrorCodes.Timeout };
+			}
+			finally
+			{
+				response?.Dispose();
+				httpClient.Dispose();
 			}
 
 			// Retry only on 401, and only while the provider allows more attempts than this call's
@@ -482,8 +487,19 @@ namespace Evtaria.Net.Rest
 			}
 
 			// POST applies neither Timeout nor a cancellation token.
-			HttpResponseMessage response = await httpClient.PostAsync(GetAbsoluteRequestUrl(strUrl), httpContent);
-			RestResponse<R> restResponse = await GetRestResponseAsync<R>(response, jsonSerializerSettings, false);
+			HttpResponseMessage response = null;
+			RestResponse<R> restResponse;
+			try
+			{
+				response = await httpClient.PostAsync(GetAbsoluteRequestUrl(strUrl), httpContent);
+				restResponse = await GetRestResponseAsync<R>(response, jsonSerializerSettings, false);
+			}
+			finally
+			{
+				response?.Dispose();
+				httpContent?.Dispose();
+				httpClient.Dispose();
+			}
 
 			if (restResponse.StatusCode == HttpStatusCode.Unauthorized && AuthenticationProvider != null && AuthenticationProvider.MaxAuthenticationAttempts > nAttemptCount)
 			{
