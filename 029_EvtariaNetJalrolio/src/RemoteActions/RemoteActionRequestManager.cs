@@ -61,7 +61,8 @@ namespace Evtaria.Net.Jalrolio.RemoteActions
             // The enum goes out as its integer value, not its name.
             actionsUri = RequestUriHelper.AddQueryParameter(actionsUri, "language", (int)language);
             actionsUri = RequestUriHelper.AddQueryParameterIfNotEmpty(actionsUri, "teamId", teamId);
-            actionsUri = RequestUriHelper.AddQueryParameterIfNotEmpty(actionsUri, "externalId", externalId);
+            actionsUri = RequestUriHelper.AddQueryParameterIfNotEmpty(actionsUri, "externalId",
+                string.IsNullOrEmpty(externalId) ? externalId : Uri.EscapeDataString(externalId));
             // Casting to int? means a null type adds no parameter, while any set value is sent as
             // its number.
             actionsUri = RequestUriHelper.AddQueryParameterIfHasValue(actionsUri, "type", (int?)type);

@@ -4,6 +4,7 @@ namespace Evtaria.Net.Jalrolio.RemoteActions
 
     using Evtaria.Net.Jalrolio.Models.V2.RemoteActions.Actions;
     using Evtaria.Net.Jalrolio.Models.V2.Results;
+    using System;
     using System.Collections.Generic;
     using System.Net.Http;
     using System.Threading;
@@ -36,7 +37,8 @@ namespace Evtaria.Net.Jalrolio.RemoteActions
             var actionsUri = PathEARemoteActions;
 
             // A null or empty externalId returns every action rather than applying a filter.
-            actionsUri = RequestUriHelper.AddQueryParameterIfNotEmpty(actionsUri, "externalId", externalId);
+            actionsUri = RequestUriHelper.AddQueryParameterIfNotEmpty(actionsUri, "externalId",
+                string.IsNullOrEmpty(externalId) ? externalId : Uri.EscapeDataString(externalId));
 
             var result = await Client.RequestApi<List<RemoteActionEA>>(HttpMethod.Get, actionsUri, cancellationToken);
 
@@ -95,7 +97,8 @@ namespace Evtaria.Net.Jalrolio.RemoteActions
         {
             var actionsUri = PathEARemoteActions;
 
-            actionsUri = RequestUriHelper.AddQueryParameterIfNotEmpty(actionsUri, "externalId", externalId);
+            actionsUri = RequestUriHelper.AddQueryParameterIfNotEmpty(actionsUri, "externalId",
+                string.IsNullOrEmpty(externalId) ? externalId : Uri.EscapeDataString(externalId));
 
             var result = await Client.RequestApi<MultiDeleteResult>(HttpMethod.Delete, actionsUri, cancellationToken);
 

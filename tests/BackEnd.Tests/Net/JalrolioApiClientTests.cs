@@ -50,6 +50,17 @@ namespace BackEnd.Tests.Net
         }
 
         [Fact]
+        public async Task TheBulkDeleteFiltersByTheWholeExternalId()
+        {
+            using (var server = new LoopbackServer((request, response) => LoopbackServer.Reply(response, 200, "{}")))
+            {
+                await Client(server).RemoteActions.DeleteEARemoteActions("R&D_7");
+
+                Assert.EndsWith("?externalId=R%26D_7", server.Requests.Single().Url);
+            }
+        }
+
+        [Fact]
         public async Task FailuresAreReportedInTheResult()
         {
             using (var server = new LoopbackServer((request, response) =>
