@@ -37,10 +37,10 @@ namespace Evtaria.Node.Models
 
                     if (parameter.ParameterType.IsPrimitive)
                     {
-                        // Falsy values such as 0 or false are replaced by the C# default, which is
-                        // written as .NET text and must also be valid JavaScript.
-                        sb.AppendLine($"  if (!{parameter.Name}) {parameter.Name} = {parameter.DefaultValue};");
-                        sb.AppendLine("  logMessage += Buffer.from(" + parameter.Name + ").toString('base64');");
+                        // Falsy values such as 0 or false are replaced by the C# default, written
+                        // as JavaScript.
+                        sb.AppendLine($"  if (!{parameter.Name}) {parameter.Name} = {ToJavaScriptDefault(parameter)};");
+                        sb.AppendLine("  logMessage += Buffer.from(String(" + parameter.Name + ")).toString('base64');");
                     }
                     else if (parameter.ParameterType == typeof(string))
                     {
@@ -63,6 +63,19 @@ namespace Evtaria.Node.Models
             sb.AppendLine("}");
 
             return sb.ToString();
+        }
+
+        private static string ToJavaScriptDefault(ParameterInfo parameter)
+        {
+            var value = parameter.HasDefaultValue && parameter.DefaultValue != null && !(parameter.DefaultValue is DBNull)
+                ? parameter.DefaultValue
+                : Activator.CreateInstance(parameter.ParameterType);
+            if (value is bool b)
+            {
+                return b ? "true" : "false";
+            }
+
+            return Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
         }
     }
 }
