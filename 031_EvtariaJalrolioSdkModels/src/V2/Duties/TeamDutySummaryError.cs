@@ -12,7 +12,7 @@ namespace Evtaria.Jalrolio.Sdk.Models.V2.Duties
         /// <summary>
         /// Gets or sets the team id.
         /// </summary>
-        [JsonProperty("userId")]
+        [JsonProperty("teamId")]
         public string? TeamId { get; set; }
 
         /// <summary>
