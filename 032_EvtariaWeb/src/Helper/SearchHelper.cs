@@ -95,12 +95,12 @@ namespace Evtaria.Web.Helper
             // The search string is recorded even when the call returns early.
             m_strLastSearchString = strSearchText;
 
-            // A database null becomes an empty string. A non-string value makes strText null.
+            // A database null becomes an empty string. A non-string value is read as its text.
             if (Convert.IsDBNull(objText))
             {
                 return string.Empty;
             }
-            string strText = objText as string;
+            string strText = Convert.ToString(objText);
 
             if (!bSearchPanelVisible)
             {
