@@ -103,11 +103,12 @@ namespace Evtaria.Web.Helper
 
         public void ClearSessionCookieValue(string strCookieName, string strValueKey)
         {
-            // Removes the key from the request cookie only; nothing is added to the response, so
-            // the browser's copy keeps the value.
+            // Removes the key from the request cookie and sends the updated cookie in the
+            // response, so the browser's copy drops the value too.
             if (SessionCookieExists(strCookieName, strValueKey))
             {
                 HttpContext.Current.Request.Cookies[strCookieName].Values.Remove(strValueKey);
+                HttpContext.Current.Response.Cookies.Add(HttpContext.Current.Request.Cookies[strCookieName]);
             }
         }
 
