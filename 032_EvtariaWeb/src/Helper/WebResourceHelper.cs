@@ -276,7 +276,7 @@ namespace Evtaria.Web.Helper
                 }
             }
 
-            strExternalFileUrl = GetWebResourceUrl(strResourceFQDN);
+            strExternalFileUrl = GetWebResourceUrl(strResourceFQDN, System.Reflection.Assembly.GetCallingAssembly());
         }
 
         public void RegisterStyleSheetInclude(string strResourceUrl, bool bOnlyIfNotAlradyIncluded)
