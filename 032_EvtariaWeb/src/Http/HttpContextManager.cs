@@ -13,8 +13,7 @@ namespace Evtaria.Web.Http
     public static class HttpContextManager
     {
         /// <summary>
-        /// Only the lookup over m_httpContexts is locked. These dictionaries are read and written
-        /// without a lock.
+        /// Reads and writes of these collections are locked on m_httpContexts.
         /// </summary>
         private static Dictionary<int, HttpContext> m_threadHttpContexts = new Dictionary<int, HttpContext>();
         private static Dictionary<HttpContext, HttpSessionState> m_httpContextSessions = new Dictionary<HttpContext, HttpSessionState>();
@@ -85,8 +84,11 @@ namespace Evtaria.Web.Http
                     // can be null outside its request.
                     if (httpContext.Session != null) // asp.net thread
                         return httpContext.Session;
-                    else if (m_httpContextSessions.ContainsKey(httpContext)) // background thread
-                        return m_httpContextSessions[httpContext];
+                    lock (m_httpContexts)
+                    {
+                        if (m_httpContextSessions.ContainsKey(httpContext)) // background thread
+                            return m_httpContextSessions[httpContext];
+                    }
                     return null;
                 }
                 return null;
@@ -121,8 +123,11 @@ namespace Evtaria.Web.Http
                 int threadID = System.Threading.Thread.CurrentThread.ManagedThreadId;
 
                 // get the id of the current thread and get a stored context for it
-                if (m_threadHttpContexts.ContainsKey(threadID))
-                    httpContext = m_threadHttpContexts[threadID];
+                lock (m_httpContexts)
+                {
+                    if (m_threadHttpContexts.ContainsKey(threadID))
+                        httpContext = m_threadHttpContexts[threadID];
+                }
                 if (httpContext == null)
                 {
                     // if no context is stored for thread ID then get the latest context
@@ -149,18 +154,24 @@ namespace Evtaria.Web.Http
         /// <param name="httpContext"></param>
         public static void ClearHttpContext(HttpContext httpContext)
         {
-            int threadID = -1;
-            foreach (int htc in m_threadHttpContexts.Keys)
-                if (m_threadHttpContexts[htc] == httpContext)
-                {
-                    threadID = htc;
-                    break;
-                }
-            if(threadID != -1)
-                m_threadHttpContexts.Remove(threadID);
+            lock (m_httpContexts)
+            {
+                int threadID = -1;
+                foreach (int htc in m_threadHttpContexts.Keys)
+                    if (m_threadHttpContexts[htc] == httpContext)
+                    {
+                        threadID = htc;
+                        break;
+                    }
+                if(threadID != -1)
+                    m_threadHttpContexts.Remove(threadID);
 
-            if (m_httpContexts.Contains(httpContext))
-                m_httpContexts.Remove(httpContext);
+                if (m_httpContexts.Contains(httpContext))
+                    m_httpContexts.Remove(httpContext);
+
+                if (httpContext != null)
+                    m_httpContextSessions.Remove(httpContext);
+            }
         }
 
         /// <summary>
@@ -175,18 +186,21 @@ namespace Evtaria.Web.Http
         {
             int threadID = System.Threading.Thread.CurrentThread.ManagedThreadId;
 
-            // remove any stale stored contexts
-            if (m_threadHttpContexts.ContainsKey(threadID))
-                m_threadHttpContexts.Remove(threadID);
-            m_threadHttpContexts.Add(threadID, httpContext);
+            lock (m_httpContexts)
+            {
+                // remove any stale stored contexts
+                if (m_threadHttpContexts.ContainsKey(threadID))
+                    m_threadHttpContexts.Remove(threadID);
+                m_threadHttpContexts.Add(threadID, httpContext);
 
-            // store a ref to the latest context
-            if (!m_httpContexts.Contains(httpContext))
-                m_httpContexts.Add(httpContext);
+                // store a ref to the latest context
+                if (!m_httpContexts.Contains(httpContext))
+                    m_httpContexts.Add(httpContext);
 
-            // store a ref to the session if not yet stored
-            if(!m_httpContextSessions.ContainsKey(httpContext))
-                m_httpContextSessions.Add(httpContext, httpContext.Session);
+                // store a ref to the session if not yet stored
+                if(!m_httpContextSessions.ContainsKey(httpContext))
+                    m_httpContextSessions.Add(httpContext, httpContext.Session);
+            }
         }
 
         /// <summary>
@@ -206,7 +220,7 @@ namespace Evtaria.Web.Http
                 case HttpStore.Application:
                     return httpContext.Application[strKey];
                 case HttpStore.Session:
-                    return httpContext.Session[strKey];
+                    return Session[strKey];
                 case HttpStore.Request:
                     return httpContext.Items[strKey];
                 case HttpStore.Cache:
@@ -240,7 +254,7 @@ namespace Evtaria.Web.Http
                     httpContext.Application[strKey] = objectToStore;
                     break;
                 case HttpStore.Session:
-                    httpContext.Session[strKey] = objectToStore;
+                    Session[strKey] = objectToStore;
                     break;
                 case HttpStore.Request:
                     httpContext.Items[strKey] = objectToStore;
