@@ -58,6 +58,10 @@ namespace Evtaria.Web.MessageQueuing.MSMQ
 		#region m_xmlReceivedMessage
 		protected CXMLMessage m_xmlReceivedMessage;
 		#endregion //m_xmlReceivedMessage
+
+		#region m_queueReceivedXmlMessages
+		private readonly Queue<CXMLMessage> m_queueReceivedXmlMessages = new Queue<CXMLMessage>();
+		#endregion //m_queueReceivedXmlMessages
 		
 		#region m_strReceivedMessage
 		protected string m_strReceivedMessage = "";
@@ -122,6 +126,9 @@ namespace Evtaria.Web.MessageQueuing.MSMQ
 			// The event is reset before sending so that a signal left over from an earlier reply
 			// cannot complete this wait early.
 			m_eventReceiveXmlMessage.Reset();
+			lock (m_queueReceivedXmlMessages) {
+				m_queueReceivedXmlMessages.Clear();
+			}
 			bool bRetVal = m_WebMSMQClientConnection.SendMessage(this, xmlMessageIn);
 			if (!bRetVal) {
 				m_Logger.LogError(this, "SendAndReceiveMessage", GetHashCode().ToString(), "Error at sending message");
@@ -157,6 +164,9 @@ namespace Evtaria.Web.MessageQueuing.MSMQ
 
 			System.Collections.Generic.List<CXMLMessage> listXMLMessagesReceived = new System.Collections.Generic.List<CXMLMessage>();
 			m_eventReceiveXmlMessage.Reset();
+			lock (m_queueReceivedXmlMessages) {
+				m_queueReceivedXmlMessages.Clear();
+			}
 			bool bRetVal = m_WebMSMQClientConnection.SendMessage(this, xmlMessageIn);
 			if (!bRetVal) {
 				m_Logger.LogError(this, "SendAndReceiveMessages", GetHashCode().ToString(), "Error at sending message");
@@ -167,7 +177,13 @@ namespace Evtaria.Web.MessageQueuing.MSMQ
 				HandleReceivedMessageResult handleReceivedMessageResult = HandleReceivedMessageResult.ReceiveMore;
 				while (handleReceivedMessageResult == HandleReceivedMessageResult.ReceiveMore) {
 
-					bRetVal = m_eventReceiveXmlMessage.WaitOne(timeout, false);
+					CXMLMessage xmlMessageReceived;
+					while (!TryDequeueReceivedXmlMessage(out xmlMessageReceived)) {
+						bRetVal = m_eventReceiveXmlMessage.WaitOne(timeout, false);
+						if (!bRetVal) {
+							break;
+						}
+					}
 					if (!bRetVal) {
 						// timeout
 						m_Logger.LogError(this, "SendAndReceiveMessages", GetHashCode().ToString(), "Timeout on receiving");
@@ -176,9 +192,9 @@ namespace Evtaria.Web.MessageQueuing.MSMQ
 						break;
 					}
 					else {
-						listXMLMessagesReceived.Add(m_xmlReceivedMessage);
+						listXMLMessagesReceived.Add(xmlMessageReceived);
 						m_Logger.LogDebug(this, "SendAndReceiveMessages", GetHashCode().ToString(), "Message received");
-						handleReceivedMessageResult = delegateHandleReceivedMessage(m_xmlReceivedMessage);
+						handleReceivedMessageResult = delegateHandleReceivedMessage(xmlMessageReceived);
 					}
 				}
 			}
@@ -189,6 +205,18 @@ namespace Evtaria.Web.MessageQueuing.MSMQ
 			listXMLMessagesReceived.CopyTo(aXMLMessagesReceived);
 
 			return bRetVal;
+		}
+
+		private bool TryDequeueReceivedXmlMessage(out CXMLMessage xmlMessage)
+		{
+			lock (m_queueReceivedXmlMessages) {
+				if (m_queueReceivedXmlMessages.Count > 0) {
+					xmlMessage = m_queueReceivedXmlMessages.Dequeue();
+					return true;
+				}
+			}
+			xmlMessage = null;
+			return false;
 		}
 
 		#region IsConnectionValid
@@ -243,7 +271,10 @@ namespace Evtaria.Web.MessageQueuing.MSMQ
 		/// </summary>
 		public bool HandleReceivedMessage(CXMLMessage xmlMessage)
     {
-			m_xmlReceivedMessage = xmlMessage;
+			lock (m_queueReceivedXmlMessages) {
+				m_xmlReceivedMessage = xmlMessage;
+				m_queueReceivedXmlMessages.Enqueue(xmlMessage);
+			}
       m_eventReceiveXmlMessage.Set();
       return true;
     }
