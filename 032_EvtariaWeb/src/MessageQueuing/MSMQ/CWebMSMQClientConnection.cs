@@ -140,9 +140,8 @@ namespace Evtaria.Web.MessageQueuing.MSMQ
             object objValue = (object)null;
             lock (m_dictQueueConnectionsLock)
             {
-                // The lookup and the later insert use separate lock scopes. Two callers can
-                // therefore both create and init a connection for the same queue, and the last
-                // insert wins.
+                // The lookup and the later insert use separate lock scopes. The insert therefore
+                // rechecks the dictionary and keeps a connection that another caller stored first.
                 m_dictQueueConnections.TryGetValue(strMessageQueue, out objValue);
             }
             if (objValue is CWebMSMQClientConnection)
@@ -158,7 +157,16 @@ namespace Evtaria.Web.MessageQueuing.MSMQ
                 }
                 lock (m_dictQueueConnectionsLock)
                 {
-                    m_dictQueueConnections[strMessageQueue] = webMSMQClientConnection;
+                    object objExisting = null;
+                    if (m_dictQueueConnections.TryGetValue(strMessageQueue, out objExisting) && objExisting is CWebMSMQClientConnection)
+                    {
+                        webMSMQClientConnection.Exit();
+                        webMSMQClientConnection = objExisting as CWebMSMQClientConnection;
+                    }
+                    else
+                    {
+                        m_dictQueueConnections[strMessageQueue] = webMSMQClientConnection;
+                    }
                 }
             }
             // An invalid cached connection is evicted so that the next call builds a fresh one.

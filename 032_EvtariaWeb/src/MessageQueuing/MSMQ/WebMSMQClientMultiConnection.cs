@@ -313,8 +313,8 @@ namespace Evtaria.Web.MessageQueuing.MSMQ
                 throw new ArgumentException("strMessageQueue must not be empty");
             WebMSMQClientMultiConnection webMSMQClientConnectionTemp = null;
             object objectTemp = null;
-            // The lock is held only for dictionary access. Init runs outside the lock, so two
-            // concurrent first calls can each build a connection, and the later store wins.
+            // The lock is held only for dictionary access. Init runs outside the lock, so the
+            // store rechecks the dictionary and keeps a connection that another caller stored first.
             lock (m_dictQueueConnectionsLock)
             {
                 m_dictQueueConnections.TryGetValue(strMessageQueue, out objectTemp);
@@ -328,7 +328,14 @@ namespace Evtaria.Web.MessageQueuing.MSMQ
                     return null;
                 lock (m_dictQueueConnectionsLock)
                 {
-                    m_dictQueueConnections[strMessageQueue] = webMSMQClientConnectionTemp;
+                    object objectExisting = null;
+                    if (m_dictQueueConnections.TryGetValue(strMessageQueue, out objectExisting) && objectExisting is WebMSMQClientMultiConnection)
+                    {
+                        webMSMQClientConnectionTemp.Exit();
+                        webMSMQClientConnectionTemp = objectExisting as WebMSMQClientMultiConnection;
+                    }
+                    else
+                        m_dictQueueConnections[strMessageQueue] = webMSMQClientConnectionTemp;
                 }
             }
             if (!webMSMQClientConnectionTemp.IsValid)
