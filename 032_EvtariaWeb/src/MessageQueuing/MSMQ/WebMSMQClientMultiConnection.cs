@@ -353,7 +353,7 @@ namespace Evtaria.Web.MessageQueuing.MSMQ
             {
                 m_dictQueueConnections.TryGetValue("mmevents", out eventConnectionObj);
             }
-            if (eventConnectionObj != null && eventConnectionObj is CMultiMSMQConnection)
+            if (eventConnectionObj != null && eventConnectionObj is CMSMQConnection)
                 eventConnection = eventConnectionObj as CMSMQConnection;
             if (eventConnection == null)
             {
