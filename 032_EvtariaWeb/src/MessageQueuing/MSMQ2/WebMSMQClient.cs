@@ -22,6 +22,8 @@ namespace Evtaria.Web.MessageQueuing.MSMQ2
         private AutoResetEvent m_eventReceiveTextMessage;
         private AutoResetEvent m_eventReceiveXmlMessage;
 
+        private readonly Queue<CXMLMessage> m_queueReceivedXmlMessages = new Queue<CXMLMessage>();
+
         protected CXMLMessage m_xmlReceivedMessage;
 
         private CTraceLogger m_Logger;
@@ -92,6 +94,7 @@ namespace Evtaria.Web.MessageQueuing.MSMQ2
             // Clears a signal left over from an earlier reply, so the wait below cannot return at
             // once with that older message.
             m_eventReceiveXmlMessage.Reset();
+            lock (m_queueReceivedXmlMessages) { m_queueReceivedXmlMessages.Clear(); }
 
             bool fSuccessful = m_WebMSMQClientConnection.SendMessage(this, xmlMessageIn);
             if (!fSuccessful)
@@ -130,6 +133,7 @@ namespace Evtaria.Web.MessageQueuing.MSMQ2
             List<CXMLMessage> listXMLMessagesReceived = new List<CXMLMessage>();
 
             m_eventReceiveXmlMessage.Reset();
+            lock (m_queueReceivedXmlMessages) { m_queueReceivedXmlMessages.Clear(); }
 
             bool fSuccessful = m_WebMSMQClientConnection.SendMessage(this, xmlMessageIn);
             if (!fSuccessful)
@@ -145,19 +149,33 @@ namespace Evtaria.Web.MessageQueuing.MSMQ2
                 // so the total time can be a multiple of it.
                 while (recvResult == HandleReceivedMessageResult.ReceiveMore)
                 {
-                    fSuccessful = m_eventReceiveXmlMessage.WaitOne(timeout, false);
-                    if (!fSuccessful)
+                    CXMLMessage xmlMessageReceived = null;
+                    bool fHaveMessage = false;
+                    lock (m_queueReceivedXmlMessages)
                     {
-                        m_Logger.LogError(this, "SendAndReceiveMessages", ToString(), "Timeout on receiving");
-                        break;
+                        if (m_queueReceivedXmlMessages.Count > 0)
+                        {
+                            xmlMessageReceived = m_queueReceivedXmlMessages.Dequeue();
+                            fHaveMessage = true;
+                        }
+                    }
+                    if (!fHaveMessage)
+                    {
+                        fSuccessful = m_eventReceiveXmlMessage.WaitOne(timeout, false);
+                        if (!fSuccessful)
+                        {
+                            m_Logger.LogError(this, "SendAndReceiveMessages", ToString(), "Timeout on receiving");
+                            break;
+                        }
+                        continue;
                     }
 
-                    listXMLMessagesReceived.Add(m_xmlReceivedMessage);
+                    listXMLMessagesReceived.Add(xmlMessageReceived);
                     m_Logger.LogDebug(this, "SendAndReceiveMessages", ToString(), "Message received");
 
                     // The delegate decides whether to stop after each message. Any result other
                     // than ReceiveMore ends the loop, and the method then returns true.
-                    recvResult = delegateHandleReceivedMessage(m_xmlReceivedMessage);
+                    recvResult = delegateHandleReceivedMessage(xmlMessageReceived);
                 }
             }
 
@@ -190,7 +208,11 @@ namespace Evtaria.Web.MessageQueuing.MSMQ2
         /// </summary>
         public bool HandleReceivedMessage(CXMLMessage xmlMessage)
         {
-            m_xmlReceivedMessage = xmlMessage;
+            lock (m_queueReceivedXmlMessages)
+            {
+                m_xmlReceivedMessage = xmlMessage;
+                m_queueReceivedXmlMessages.Enqueue(xmlMessage);
+            }
             m_eventReceiveXmlMessage.Set();
             return true;
         }
