@@ -144,6 +144,7 @@ namespace Evtaria.Web.MessageQueuing.MSMQ2
 				}
 				catch
 				{
+					connection.Exit();
 					m_dictQueueConnections.Remove(settings.MessageQueueName);
 					throw;
 				}
@@ -637,16 +638,24 @@ namespace Evtaria.Web.MessageQueuing.MSMQ2
 						String strReportMessage = String.Format("Message with timestamp {0} has been truncated.", xmlMessage.GetNodeValue("mm_message/mm_header/@timestamp"));
 						Logger.LogWarn(this, "SendMessage", ToString(), strReportMessage + " Trying sending message again...");
 
-						// There is exactly one retry; if it throws again, the general catch below
-						// logs the error and returns false.
-						if (currentConnection.SendMessage(xmlMessage))
+						// There is exactly one retry; if it throws again, the error is logged and
+						// false is returned.
+						try
 						{
-							Logger.LogWarn(this, "SendMessage", ToString(), "Truncated message successfully sent to queue.");
-							return true;
+							if (currentConnection.SendMessage(xmlMessage))
+							{
+								Logger.LogWarn(this, "SendMessage", ToString(), "Truncated message successfully sent to queue.");
+								return true;
+							}
+							else
+							{
+								Logger.LogError(this, "SendMessage", ToString(), "Error sending truncated message to queue.");
+								return false;
+							}
 						}
-						else
+						catch (Exception exRetry)
 						{
-							Logger.LogError(this, "SendMessage", ToString(), "Error sending truncated message to queue.");
+							Logger.LogError(this, "SendMessage", ToString(), "Error sending message to queue: " + Logger.FormatExceptionLogString(exRetry));
 							return false;
 						}
 					}
