@@ -111,11 +111,11 @@ namespace Evtaria.Web.UI.Controls.WebDropDownList
 		private void RaisePostBackEvent(string strEventArguement)
 		{
 			string strControlID = "";
-			// The first form key containing this ID is taken as the post data key; with no match
-			// LoadPostData gets an empty key.
+			// The form key that equals this control's UniqueID, the name it posts under, is taken
+			// as the post data key; with no match LoadPostData gets an empty key.
 			foreach (string key in HttpContext.Current.Request.Form.AllKeys)
 			{
-				if (key.Contains(this.ID))
+				if (key == this.UniqueID)
 				{
 					strControlID = key;
 					break;

@@ -51,11 +51,10 @@ namespace Evtaria.Web.UI.Controls.EnhancedAspNetControls
         private void RaisePostBackEvent(string strEventArguement)
         {
             string strPostKey = "";
-            // Takes the first form key containing the ID, so another control whose name contains
-            // this ID can be matched instead.
+            // Takes the form key that equals this control's UniqueID, the name it posts under.
             foreach (string strKey in HttpContext.Current.Request.Form.AllKeys)
             {
-                if (strKey.Contains(ID))
+                if (strKey == UniqueID)
                 {
                     strPostKey = strKey;
                     break;
