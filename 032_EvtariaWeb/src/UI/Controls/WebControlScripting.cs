@@ -77,8 +77,8 @@ namespace Evtaria.Web.UI.Controls
         public void AddJSWindowAlert(string strMessage)
         {
             // The message is JavaScript-string encoded so quotes and line breaks cannot end the
-            // string literal; calls are appended without separators.
-            Text += string.Format("alert('{0}')", HttpUtility.JavaScriptStringEncode(strMessage));
+            // string literal; each appended call ends with a semicolon.
+            Text += string.Format("alert('{0}');", HttpUtility.JavaScriptStringEncode(strMessage));
         }
 
         public override void RenderControl(System.Web.UI.HtmlTextWriter writer)
