@@ -101,6 +101,7 @@ namespace Evtaria.Web.UI
             }
             memoryStreamInput.Close();
             memoryStreamOutput.Flush();
+            memoryStreamOutput.Seek(0, SeekOrigin.Begin);
 
             return new Bitmap(memoryStreamOutput);
         } 
