@@ -275,19 +275,10 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
             /* CALCULATION FOR CALENDAR POSITION */
             int nDateDayOfWeekNumber = -1;
 
-            // When the culture's week starts on Monday, Sunday is numbered 7 instead of 0, so
-            // Sunday counts as the last day of the week. Example: for a Wednesday (3), the Sunday
-            // key gets 3-7 = -4, which is Wednesday plus 4 days. For any other first day, the
-            // DayOfWeek values 0 to 6 are used as they are, so the computed dates span Sunday to
-            // Saturday.
-            if((int)dtAnyWeekDate.DayOfWeek == 0 && System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.FirstDayOfWeek==DayOfWeek.Monday)
-            {
-                nDateDayOfWeekNumber = 7;
-            }
-            else
-            {
-                nDateDayOfWeekNumber = (int)dtAnyWeekDate.DayOfWeek;
-            }
+            // Each day is numbered by its distance from the culture's first day of the week, so
+            // the first day is 0 and the last day is 6. Example: with Monday first, a Wednesday is
+            // 2 and Sunday is 6, so the Sunday key gets 2-6 = -4, which is Wednesday plus 4 days.
+            nDateDayOfWeekNumber = ((int)dtAnyWeekDate.DayOfWeek - (int)System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.FirstDayOfWeek + 7) % 7;
 
             /* --- END POSITION CALCULATION --- */
 
@@ -303,14 +294,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 
                 // The same numbering is applied to the target day, so both positions are on one
                 // scale before the difference is taken.
-                if((int)dayName == 0 && System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.FirstDayOfWeek==DayOfWeek.Monday)
-                {
-                    nDayOfWeekNameNumber = 7;
-                }
-                else
-                {
-                    nDayOfWeekNameNumber = (int)dayName;
-                }
+                nDayOfWeekNameNumber = ((int)dayName - (int)System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.FirstDayOfWeek + 7) % 7;
 
                 if(!dctDateNames.ContainsKey(dayName))
                 {

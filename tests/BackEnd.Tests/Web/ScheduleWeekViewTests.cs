@@ -80,6 +80,16 @@ namespace BackEnd.Tests.Web
             Assert.Contains(new DateTime(2026, 3, 8).ToString("D", cultureUS) + " - " + new DateTime(2026, 3, 14).ToString("D", cultureUS), AspNetDomain.Run(Render, "en-US"));
         }
 
+        /// <summary>
+        /// Where the week starts on Saturday, it runs from Saturday to Friday.
+        /// </summary>
+        [Fact]
+        public void WeekStartsOnSaturdayWhereTheCultureSaysSo()
+        {
+            CultureInfo cultureEG = new CultureInfo("ar-EG");
+            Assert.Contains(new DateTime(2026, 3, 7).ToString("D", cultureEG) + " - " + new DateTime(2026, 3, 13).ToString("D", cultureEG), AspNetDomain.Run(Render, "ar-EG"));
+        }
+
         [Fact]
         public void EachDayHasFortyEightHalfHourSlots()
         {
