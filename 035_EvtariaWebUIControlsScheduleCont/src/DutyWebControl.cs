@@ -428,13 +428,16 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
             }
             // SelectedDate is set only while it has no value. Later clicks keep the first selected
             // date.
-            this.SelectionChanged(m_dtSelectedDate.Value);
+            this.OnSelectionChanged();
             #endregion
         }
 
         protected virtual void DutyWebControl_VisibleMonthChanged(object sender, MonthChangedEventArgs e)
         {
-            this.VisibleMonthChanged(sender, e);
+            if (this.VisibleMonthChanged != null)
+            {
+                this.VisibleMonthChanged(sender, e);
+            }
         }
         #endregion
 
@@ -1056,9 +1059,8 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 
         public DateTimeOffset ToDisplayTime(DateTimeOffset dtSource)
         {
-            // The offset is the zone's base offset, so daylight saving time is not included.
-            // During summer time, the wall-clock value and the offset disagree.
-            return new DateTimeOffset(ConvertTime(dtSource.UtcDateTime, TimeZoneInfo.Utc, TimeZoneDisplay), TimeZoneDisplay.BaseUtcOffset);
+            // The offset is the zone's offset at this instant, so daylight saving time is included.
+            return new DateTimeOffset(ConvertTime(dtSource.UtcDateTime, TimeZoneInfo.Utc, TimeZoneDisplay), TimeZoneDisplay.GetUtcOffset(dtSource.UtcDateTime));
         }
 
         public DateTime? ToDatabaseTime(DateTime? dtSource)
