@@ -189,14 +189,14 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl.DataSetSchedulesTableAdapters
         private const string SELECT_HOLIDAYS = "SELECT ID, NAME, DESCRIPTION, ACTIVE, HOLIDAYBEGIN, HOLIDAYEND, PERMANENT FROM MMHOLIDAYS ";
 
         /// <summary>
-        /// Holidays beginning or ending within the range, and all permanent ones (their day recurs
-        /// every year; the caller matches it against the range).
+        /// Holidays beginning or ending within the range or covering it, and all permanent ones
+        /// (their day recurs every year; the caller matches it against the range).
         /// </summary>
         public DataSetSchedules.MMHOLIDAYSDataTable GetHolidaysInRange(DateTime dtBeginFrom, DateTime dtBeginUntil, DateTime dtEndFrom, DateTime dtEndUntil)
         {
             return Fill(new DataSetSchedules.MMHOLIDAYSDataTable(),
-                SELECT_HOLIDAYS + "WHERE (HOLIDAYBEGIN BETWEEN ? AND ?) OR (HOLIDAYEND BETWEEN ? AND ?) OR PERMANENT = 1",
-                dtBeginFrom, dtBeginUntil, dtEndFrom, dtEndUntil);
+                SELECT_HOLIDAYS + "WHERE (HOLIDAYBEGIN BETWEEN ? AND ?) OR (HOLIDAYEND BETWEEN ? AND ?) OR (HOLIDAYBEGIN <= ? AND HOLIDAYEND >= ?) OR PERMANENT = 1",
+                dtBeginFrom, dtBeginUntil, dtEndFrom, dtEndUntil, dtBeginFrom, dtEndUntil);
         }
 
         /// <summary>

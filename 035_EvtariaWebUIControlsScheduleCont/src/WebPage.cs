@@ -384,10 +384,9 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 
         public DateTimeOffset ToDisplayTime(DateTimeOffset dtSource)
         {
-            // The instant is converted from its UTC value, but the resulting offset is always the
-            // display zone's BaseUtcOffset, which ignores daylight saving. In summer the offset
-            // can differ by an hour from the zone's actual offset at that instant.
-            return new DateTimeOffset(ConvertTime(dtSource.UtcDateTime, TimeZoneInfo.Utc, TimeZoneDisplay), TimeZoneDisplay.BaseUtcOffset);
+            // The instant is converted to the display zone, and the resulting offset is the
+            // zone's actual offset at that instant, including daylight saving.
+            return TimeZoneInfo.ConvertTime(dtSource, TimeZoneDisplay);
         }
 
         public DateTime? ToDatabaseTime(DateTime? dtSource)
@@ -418,7 +417,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 
         public DateTimeOffset ToDatabaseTime(DateTimeOffset dtSource)
         {
-            // Same rule as ToDisplayTime: the offset attached is always
+            // Unlike ToDisplayTime, the offset attached is always
             // TimeZoneDatabase.BaseUtcOffset, even when daylight saving is in effect at that
             // instant.
             return new DateTimeOffset(ConvertTime(dtSource.UtcDateTime, TimeZoneInfo.Utc, TimeZoneDatabase), TimeZoneDatabase.BaseUtcOffset);
@@ -688,9 +687,9 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 					dutyAccount.AccountName     = rowCurrent["ESCGROUP"].ToString();
 					dutyAccount.AccountDescription = rowCurrent["DESCRIPTION"].ToString();
 					dutyAccount.IsAccountActive = (rowCurrent["GROUPACTIVE"].ToString().Equals("1"));
-					// Escalation rows are also tagged GroupSchedule here. Code that branches on
-					// DutyAccount.Type, such as GetAccountImage, treats them as groups.
-					dutyAccount.Type            = ScheduleControl.ScheduleTypes.GroupSchedule;
+					// Escalation rows are tagged EscSchedule. Code that branches on
+					// DutyAccount.Type, such as GetAccountImage, treats them as escalation chains.
+					dutyAccount.Type            = ScheduleControl.ScheduleTypes.EscSchedule;
 
 					listDutyAccounts.Add(dutyAccount);		
 				}
@@ -803,7 +802,9 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 						// line before duty begin within a permanent  holiday
 						if (((dtPermanentHolidayBegin >= dtMinDutyStart) && (dtPermanentHolidayBegin <= dtMaxDutyEnd)) ||
 							// line after duty end within a permanent holiday
-							((dtPermanentHolidayEnd >= dtMinDutyStart) && (dtPermanentHolidayEnd <= dtMaxDutyEnd)))
+							((dtPermanentHolidayEnd >= dtMinDutyStart) && (dtPermanentHolidayEnd <= dtMaxDutyEnd)) ||
+							// permanent holiday covering the whole range
+							((dtPermanentHolidayBegin <= dtMinDutyStart) && (dtPermanentHolidayEnd >= dtMaxDutyEnd)))
 						{
 							listHolidays.Add(holiday);
 							break;
