@@ -346,7 +346,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 						ViewState[VIEWSTATE_KEY_ACTIVE_INPUT] = ID_INPUT_COPYSRC_DAY_START;
 					
 					// set focus to given or default input
-					string focus = string.Format("FocusTextBox('{0}');", ViewState[VIEWSTATE_KEY_ACTIVE_INPUT]);
+					string focus = string.Format("FocusTextBox('{0}');", HttpUtility.JavaScriptStringEncode(ViewState[VIEWSTATE_KEY_ACTIVE_INPUT].ToString()));
 					Page.ClientScript.RegisterStartupScript(GetType(), "FocusScript", focus, true);
 					
 					if ("GET".Equals(Page.Request.HttpMethod))
