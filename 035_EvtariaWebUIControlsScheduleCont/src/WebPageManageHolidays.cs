@@ -144,7 +144,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
                 if(strDate.Length == 0)
                 {
                     this.HolidayBuffer.HolidayBegin = this.HolidayBuffer.HolidayEnd = DateTime.MinValue;
-                    m_bInputValidated = true;
+                    m_bInputValidated = false;
                     return;
                 }
 
