@@ -586,8 +586,8 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
             if (dtShiftStart == DateTime.MinValue || dtShiftEnd == DateTime.MinValue)
             { return listDutyAccountTimes.ToArray(); }
 
-            // A shift ending at an earlier hour than it starts ends on the next day
-            int nOffsetToRotationDayDate = (dtShiftStart.Hour > dtShiftEnd.Hour) ? 1 : 0;
+            // A shift ending at or before its start time of day ends on the next day
+            int nOffsetToRotationDayDate = (dtShiftStart.TimeOfDay >= dtShiftEnd.TimeOfDay) ? 1 : 0;
 
             dutyAccount = new DutyAccount(account);
             dutyAccount.DutyStart = dtHelper.MergeDateAndTimeComponents(dtCurrentRotationDay, dtShiftStart);
