@@ -18,8 +18,8 @@ namespace Evtaria.Web.UI.Controls.TabControl
         #region Web Control IDs
 
         /// <summary>
-        /// Fixed server ID of the header table, so two tab controls in the same naming container
-        /// clash.
+        /// Base of the server ID of the header table. The control ID is appended so that tab
+        /// controls in the same naming container get distinct IDs.
         /// </summary>
         protected const string ID_TABLE_MAIN = "TabTable";
         /// <summary>
@@ -173,6 +173,7 @@ namespace Evtaria.Web.UI.Controls.TabControl
                   throw new ArgumentException("The given tab is not registered in the tab control");
 
               m_SelectedTab = value;
+              SaveStateInSession();
           }
       }
 
@@ -600,7 +601,7 @@ namespace Evtaria.Web.UI.Controls.TabControl
         {
             // Runs before base.OnInit, so the table ID and class are set before any handlers
             // attached to Init run.
-            TabTable.ID = ID_TABLE_MAIN;
+            TabTable.ID = ID_TABLE_MAIN + ID;
             TabTable.CssClass = CSS_CLASS_TABLE_MAIN;
 
             // Have to issue these within a form because the issuer will try to register hidden fields for viewstate and so on
@@ -966,8 +967,10 @@ namespace Evtaria.Web.UI.Controls.TabControl
             foreach (Tab tabItem in Tabs)
             {
                 // Looks up each name cell by the ID set in DoOnPreRender. A tab added after
-                // prerender has no cell, so the cast value is null and Controls throws.
+                // prerender has no cell, so the cast value is null and the tab is skipped.
                 TableCell tableTo = (TableCell)this.FindControl(ID_TAB_NAME_CELL + tabItem.ID);
+                if (tableTo == null)
+                    continue;
                 tableTo.Controls.Clear();
                 LiteralControl textTabName = new LiteralControl(tabItem.Name);
 

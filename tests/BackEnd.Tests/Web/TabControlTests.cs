@@ -32,6 +32,35 @@ namespace BackEnd.Tests.Web
             }
         }
 
+        private class TwoTabControlsPage : Page
+        {
+            protected override void OnLoad(EventArgs e)
+            {
+                base.OnLoad(e);
+                Controls.Add(new HtmlHead());
+                foreach (string strID in new string[] { "Tabs", "Menu" })
+                {
+                    TabControl tabs = new TabControl() { ID = strID };
+                    tabs.Tabs.Add(new Tab(strID + "Tab", "", strID));
+                    Controls.Add(tabs);
+                }
+            }
+        }
+
+        private static string RenderTwoTabControls(string[] args)
+        {
+            return AspNetDomain.ProcessPage(new TwoTabControlsPage(), "tabs.aspx", "");
+        }
+
+        [Fact]
+        public void TwoTabControlsRenderOnOnePage()
+        {
+            string strHtml = AspNetDomain.Run(RenderTwoTabControls);
+
+            Assert.Contains(">TabsTab<", strHtml);
+            Assert.Contains(">MenuTab<", strHtml);
+        }
+
         private static string Click(string[] args)
         {
             return AspNetDomain.ProcessPage(new TabPage(), "tabs.aspx", "TabControlSelectionChangedGET=" + args[0]);
