@@ -224,8 +224,8 @@ namespace Evtaria.WebService.EAClientAPI.Common
             x.PutNode("mm_message/mm_header/@username", strProfile);
             x.PutNode("mm_message/mm_header/@service_from", GetServiceFrom());
             x.PutNode("mm_message/mm_header/@mediatype_from", GetMediaType());			// inbound requests are always coming FROM a MODULE - WEBSERVICE
-            // Uses "hh", the 12-hour clock without AM/PM, unlike ChangeDateFormat.
-            x.PutNode("mm_message/mm_header/@timestamp", DateTime.UtcNow.ToString("yyyy-MM-dd hh:mm:ss"));
+            // Uses "HH", the 24-hour clock, like ChangeDateFormat.
+            x.PutNode("mm_message/mm_header/@timestamp", DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss"));
             x.PutNode("mm_message/mm_header/@device", _strDevice);
             // The index header is written only when a message index is given.
             if (nMessageIndex != null)
