@@ -259,11 +259,19 @@ namespace Evtaria.WebService.EAClientAPI.Models.Attachments
             string strBase = Toolbox.AttachmentPath ?? string.Empty;
             // An empty base path resolves to the current directory, so the prefix comparison
             // always has a full path to compare against.
-            string strFullBase = Path.GetFullPath(strBase.Length == 0 ? "." + Path.DirectorySeparatorChar : strBase);
-            string strFullPath = Path.GetFullPath(strBase + strAttachment);
-            // A plain prefix test that ignores case, so a sibling folder whose name starts with
-            // the base name also passes.
-            return strFullPath.StartsWith(strFullBase, StringComparison.OrdinalIgnoreCase);
+            try
+            {
+                string strFullBase = Path.GetFullPath(strBase.Length == 0 ? "." + Path.DirectorySeparatorChar : strBase);
+                string strFullPath = Path.GetFullPath(strBase + strAttachment);
+                // A plain prefix test that ignores case, so a sibling folder whose name starts with
+                // the base name also passes.
+                return strFullPath.StartsWith(strFullBase, StringComparison.OrdinalIgnoreCase);
+            }
+            catch (Exception)
+            {
+                // A string that cannot be resolved as a path is treated as outside the folder.
+                return false;
+            }
         }
 
         internal static bool IsValidUrl(string strUrl)
