@@ -24,6 +24,7 @@ namespace Evtaria.WebService.EAClientAPI.Module
             new KeyValueCollectionManager("PushNotificationsModule", TimeSpan.FromMinutes(1));
         private static readonly KeyValueCollectionManager _clientApiSettings =
             new KeyValueCollectionManager("EAClientAPI", TimeSpan.FromMinutes(1));
+        private static readonly object _mainLock = new object();
 
         #endregion Fields
 
@@ -39,10 +40,13 @@ namespace Evtaria.WebService.EAClientAPI.Module
         {
             if (httpContext == null) return null;
 
-            // The check and the insert below are not locked, so two first requests at once can
-            // each build and start their own instance, and the later one replaces the earlier in
-            // the cache.
+            // The creating check and the insert below are locked, so two first requests at once
+            // share one instance.
             var main = httpContext.Cache["Main"] as ClientAPIMain;
+            if (main != null) return main;
+            lock (_mainLock)
+            {
+            main = httpContext.Cache["Main"] as ClientAPIMain;
             // Create a new ClientAPIMain instance.
             if (main == null)
             {
@@ -53,6 +57,7 @@ namespace Evtaria.WebService.EAClientAPI.Module
                 // started.
                 main.StartModule();
                 httpContext.Cache["Main"] = main;
+            }
             }
             return main;
         }
