@@ -57,7 +57,7 @@ namespace Evtaria.WebService.EAClientAPI.Security
             if (info == null || info.IsSubscriptionUser) 
                 return false;
 
-            var requirements = new[] { new PermissionRequirement() { Type = PermissionTypes.EditUserProfiles, Scope = ScopeTypes.Own | ScopeTypes.Subservice | ScopeTypes.Global } };
+            var requirements = new[] { new PermissionRequirement() { Type = PermissionTypes.EditUserProfiles, Scope = ScopeTypes.Own | ScopeTypes.Team | ScopeTypes.Subservice | ScopeTypes.Global } };
             return ValidatePermissions(info, requirements);
         }
 
