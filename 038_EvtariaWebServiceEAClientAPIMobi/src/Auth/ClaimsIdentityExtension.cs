@@ -78,9 +78,15 @@ namespace Evtaria.WebService.EAClientAPI.Mobile.Auth
 			if (claims == null || aTypes == null)
 				return null;
 
-			// Takes the first matching claim in the identity's own order, not in the order of
-			// aTypes.
-			return GetClaimValue(claims, c => aTypes.Contains(c.Type), bIsGuid);
+			// Tries the types in the order of aTypes and returns the first usable value.
+			foreach (var strType in aTypes)
+			{
+				var value = GetClaimValue(claims, strType, bIsGuid);
+				if (value != null)
+					return value;
+			}
+
+			return null;
 		}
 		public static string ClaimsToString( this IEnumerable<string> claims )
 		{
@@ -99,7 +105,14 @@ namespace Evtaria.WebService.EAClientAPI.Mobile.Auth
 			if (aTypes == null)
 				return null;
 
-			return GetClaimValueInt(claims, c => aTypes.Contains(c.Type));
+			foreach (var strType in aTypes)
+			{
+				var value = GetClaimValueInt(claims, strType);
+				if (value != null)
+					return value;
+			}
+
+			return null;
 		}
 
 		/// <summary>

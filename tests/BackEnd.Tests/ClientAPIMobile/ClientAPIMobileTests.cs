@@ -164,6 +164,35 @@ namespace BackEnd.Tests.ClientAPIMobile
         }
 
         /// <summary>
+        /// The claim types are tried in their configured order, and a claim that names no profile
+        /// leaves the next type to be tried.
+        /// </summary>
+        [Fact]
+        public async Task TheFirstConfiguredClaimTypeThatNamesAProfileSignsIn()
+        {
+            BaseDataManager.SetDatabaseConnection(ODBC_CONNECTION, true);
+            string strName = "mapitest" + System.Guid.NewGuid().ToString("N").Substring(0, 8);
+            int nProfileId = InsertProfile(strName);
+            try
+            {
+                var options = new AuthorizeAttributeOptions { AuthenticationMode = AuthenticationModes.IdentityServer, ClaimsForProfileID = new[] { "profile_id", "sub" }, ClaimsForProfileName = new[] { "preferred_username", "name" } };
+                var signIn = new SignInHandler();
+                using (var client = NewClient(signIn, new Evtaria.WebService.EAClientAPI.Mobile.Auth.AuthorizeAttribute(options)))
+                {
+                    signIn.Claims = new[] { new Claim("sub", System.Guid.NewGuid().ToString()), new Claim("profile_id", nProfileId.ToString()) };
+                    Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("version")).StatusCode);
+
+                    signIn.Claims = new[] { new Claim("name", "Jane Doe"), new Claim("preferred_username", strName) };
+                    Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("version")).StatusCode);
+                }
+            }
+            finally
+            {
+                DeleteProfile(nProfileId);
+            }
+        }
+
+        /// <summary>
         /// A remote action request is refused before any job is stored: 400 without a body, 404
         /// for an action that doesn't exist.
         /// </summary>
