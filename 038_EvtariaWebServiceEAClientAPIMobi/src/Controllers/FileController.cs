@@ -119,9 +119,11 @@ namespace Evtaria.WebService.EAClientAPI.Mobile.Controllers
 				if (width.HasValue && height.HasValue)
 				{
 					Image image;
+					Image source;
 					using (var ms = new MemoryStream(file.ContentBinary.ToArray()))
 					{
-						image = Image.FromStream(ms);
+						source = Image.FromStream(ms);
+						image = source;
 						if (scale)
 						{
 							image = ImageHelper.ScaleImage(image, width.Value, height.Value);
@@ -131,6 +133,8 @@ namespace Evtaria.WebService.EAClientAPI.Mobile.Controllers
 							image = ImageHelper.CropImage(image, width.Value);
 						}
 					}
+					using (source)
+					using (image)
 					using (var ms = new MemoryStream())
 					{
 						image.Save(ms, ImageFormat.Jpeg);
@@ -238,7 +242,8 @@ namespace Evtaria.WebService.EAClientAPI.Mobile.Controllers
 					return response;
 				}
 
-				var binaryRead = Request.Content.ReadAsByteArrayAsync().Result;
+				var provider = Request.Content.ReadAsMultipartAsync(new MultipartMemoryStreamProvider()).Result;
+				var binaryRead = provider.Contents[0].ReadAsByteArrayAsync().Result;
 				FileContentsDataManager.SetContentForFile(id, binaryRead);
 				response = Request.CreateResponse(HttpStatusCode.OK);
 			}

@@ -193,6 +193,38 @@ namespace BackEnd.Tests.ClientAPIMobile
         }
 
         /// <summary>
+        /// A file sent as a multipart stream is stored as the file's own bytes.
+        /// </summary>
+        [Fact]
+        public async Task AnUploadedStreamIsStoredAsTheFileItself()
+        {
+            BaseDataManager.SetDatabaseConnection(ODBC_CONNECTION, true);
+            var file = new FileContent { Content = "", ContentBinary = new byte[0], Encoding = 2, MimeType = "image/png", Name = "", Options = 0, Path = "", Timestamp = System.DateTime.UtcNow };
+            using (MMEADataContext context = BaseDataManager.GetDataContext())
+            {
+                context.FileContents.InsertOnSubmit(file);
+                context.SubmitChanges();
+            }
+            try
+            {
+                using (var client = NewClient())
+                {
+                    var content = new MultipartFormDataContent();
+                    content.Add(new ByteArrayContent(new byte[] { 1, 2, 3 }), "file", "photo.png");
+                    HttpResponseMessage response = await client.PostAsync("files/uploadStream/" + file.ID, content);
+
+                    Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+                    Assert.Equal(new byte[] { 1, 2, 3 }, FileContentsDataManager.GetAttachmentById(file.ID).ContentBinary.ToArray());
+                }
+            }
+            finally
+            {
+                using (MMEADataContext context = BaseDataManager.GetDataContext())
+                    context.ExecuteCommand("DELETE FROM [FileContents] WHERE [ID] = {0}", file.ID);
+            }
+        }
+
+        /// <summary>
         /// A remote action request is refused before any job is stored: 400 without a body, 404
         /// for an action that doesn't exist.
         /// </summary>
