@@ -553,7 +553,7 @@ namespace Evtaria.Xml
             {
                 return "";
             }
-            return xmlNode.Name;
+            return xmlNode.InnerText;
         }
         /// <summary>
         /// Gets the name of a node.
@@ -2249,9 +2249,9 @@ namespace Evtaria.Xml
         {
             List<XmlRecipient> recipients = new List<XmlRecipient>();
 
-            // This selects the mm_recipients container itself, not its children, so
-            // XmlRecipient.FromXml receives the whole section once.
-            XmlNodeList nodelist = m_xmlDocument.SelectNodes("mm_message/mm_recipients");
+            // This selects each child of the mm_recipients container, so XmlRecipient.FromXml
+            // receives one recipient at a time.
+            XmlNodeList nodelist = m_xmlDocument.SelectNodes("mm_message/mm_recipients/*");
             if (nodelist != null)
             {
                 foreach (XmlNode node in nodelist)
@@ -2327,6 +2327,10 @@ namespace Evtaria.Xml
                     return false;
             }
             
+            if (!HasNode("mm_message/mm_attachments"))
+            {
+                AddElement("mm_message", "mm_attachments");
+            }
             // Structured attachments are keyed by content_id if one is given, and by name
             // otherwise. The same name with different content ids gives separate entries.
             if (!String.IsNullOrEmpty(attachment.ContentID))
@@ -3168,6 +3172,11 @@ namespace Evtaria.Xml
                 try
                 {
                     xmldoc.LoadXml(strValue);
+                    if (xmldoc.FirstChild is XmlDeclaration)
+                    {
+                        xmldoc.RemoveChild(xmldoc.FirstChild);
+                        strValue = xmldoc.OuterXml;
+                    }
                     strType = "XML";
                 }
                 catch (Exception)
@@ -3196,7 +3205,8 @@ namespace Evtaria.Xml
             }
             else if (value is CXMLMessage)
             {
-                strValue = (value as CXMLMessage).GetXml();
+                XmlDocument msgdoc = (value as CXMLMessage).GetXmlDocument();
+                strValue = msgdoc.DocumentElement != null ? msgdoc.DocumentElement.OuterXml : "";
                 strType = "XML";
             }
 
