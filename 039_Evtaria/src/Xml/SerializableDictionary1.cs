@@ -113,10 +113,8 @@ namespace Evtaria.Xml {
 
 				if (SerializeKeyAsXmlAttribute)
 				{
-					// Attribute text comes from ToString(), which uses the current culture;
-					// FromString parses it with XmlConvert, so non-string types written this way
-					// may not read back.
-					writer.WriteAttributeString(KeyNodeName, key.ToString());
+					// Attribute text is written in the XmlConvert form that FromString parses.
+					writer.WriteAttributeString(KeyNodeName, ToXmlString(key));
 				}
 				else
 				{
@@ -128,7 +126,8 @@ namespace Evtaria.Xml {
 				var value = this[key];
 				if (SerializeValueAsXmlAttribute)
 				{
-					writer.WriteAttributeString(ValueNodeName, value.ToString());
+					if (value != null)
+						writer.WriteAttributeString(ValueNodeName, ToXmlString(value));
 				}
 				else
 				{
@@ -143,6 +142,19 @@ namespace Evtaria.Xml {
 		
 		#endregion
 		
+		private static string ToXmlString(object value)
+		{
+			switch (Type.GetTypeCode(value.GetType()))
+			{
+				case TypeCode.Boolean: return XmlConvert.ToString((bool)value);
+				case TypeCode.Single: return XmlConvert.ToString((float)value);
+				case TypeCode.Double: return XmlConvert.ToString((double)value);
+				case TypeCode.Decimal: return XmlConvert.ToString((decimal)value);
+				case TypeCode.DateTime: return XmlConvert.ToString((DateTime)value, XmlDateTimeSerializationMode.RoundtripKind);
+			}
+			return Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
+		}
+
 		/// <summary>
 		/// Only primitive types, decimal, DateTime, string and Guid are supported as attribute
 		/// values; any other type throws. A missing attribute arrives as null.
