@@ -1422,9 +1422,9 @@ namespace Evtaria.Xml
         public const string MM_META_REPLY_CHARGING_ID = "mm_message/mm_meta/item[@name=\"ReplyChargingID\"]/value";
 
         /// <summary>
-        /// mm_message/mm_attachments/item[0][@name="attachments"]/value
+        /// mm_message/mm_attachments/item[1][@name="attachments"]/value
         /// </summary>
-        public const string MM_META_ATTACHMENTS = MM_ATTACHMENTS_ITEM + "[0][@name=\"attachments\"]/value";
+        public const string MM_META_ATTACHMENTS = MM_ATTACHMENTS_ITEM + "[1][@name=\"attachments\"]/value";
 
         /// <summary>
         /// mm_message/mm_meta/item[@name="MM1MessageType"]/value
