@@ -168,6 +168,13 @@ namespace Evtaria.Xml
             if (serializable == null)
                 return null;
 
+            var destinationType = ParseToEnum<EADestinationTypes>(serializable.DestinationType);
+            var teamProcedure = ParseToEnum<EATeamProcedures>(serializable.TeamProcedure);
+            var severity = ParseToEnum<EAAlertSeverities>(serializable.Severity);
+            var repeatNotifications = ParseToEnum<EARepeatNotifications>(serializable.RepeatNotifications);
+            if (!destinationType.HasValue || !teamProcedure.HasValue || !severity.HasValue || !repeatNotifications.HasValue)
+                return null;
+
             // Absent values do not all come back as they went out. UserAckTimeout keeps -1 rather
             // than null. ChannelTimeout and MaxReIterations turn -1 into 0, not null. The two
             // broadcast minimums keep 0 but turn negatives into null. The two ids turn 0 and
@@ -177,17 +184,17 @@ namespace Evtaria.Xml
                 ID = serializable.ID,
                 Destination = serializable.Destination,
                 DestinationID = serializable.DestinationID,
-                DestinationType = ParseToEnum<EADestinationTypes>(serializable.DestinationType).Value, 
+                DestinationType = destinationType.Value, 
                 Channel = serializable.Channel,
-                TeamProcedure = ParseToEnum<EATeamProcedures>(serializable.TeamProcedure).Value,
+                TeamProcedure = teamProcedure.Value,
                 WorkflowAction = ParseToEnum<EAWorkflowActions>(serializable.WorkflowAction),
                 BroadcastOptions = ParseToEnum<EABroadcastOptions>(serializable.BroadcastOptions),
                 BroadcastMinDeliveries = serializable.BroadcastMinDeliveries >= 0 ? new int?(serializable.BroadcastMinDeliveries) : null,
                 BroadcastMinAcknowledgements = serializable.BroadcastMinAcknowledgements >= 0 ? new int?(serializable.BroadcastMinAcknowledgements) : null,
                 EscalateToManagers = (serializable.EscalateToManagers == 1),
-                Severity = ParseToEnum<EAAlertSeverities>(serializable.Severity).Value,
-                RepeatNotifications = ParseToEnum<EARepeatNotifications>(serializable.RepeatNotifications).Value,
-                SendStatusChangeNotificationsTo = ParseToEnum<EAAlertNotificationRecipientTypes>(serializable.SendStatusChangeNotificationsTo).Value,
+                Severity = severity.Value,
+                RepeatNotifications = repeatNotifications.Value,
+                SendStatusChangeNotificationsTo = (EAAlertNotificationRecipientTypes)serializable.SendStatusChangeNotificationsTo,
                 UserAckTimeout = serializable.UserAckTimeout,
                 ChannelTimeout = (serializable.ChannelTimeout > 0) ? serializable.ChannelTimeout : 0,
                 ReIterate = (serializable.ReIterate == 1),
