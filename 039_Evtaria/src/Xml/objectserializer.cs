@@ -82,9 +82,9 @@ namespace Evtaria.Xml
 
 		public static T GetObjectFromXmlString<T>(string xmlString)
 		{
-			// Encoding.Default is the system ANSI code page, so the string must round-trip through
-			// it for Deserialize to read the same text back.
-			return GetObjectFromXmlString<T>(xmlString, Encoding.Default);
+			// Reading the string through a text reader keeps its characters as they are, whatever
+			// encoding the declaration names.
+			return (T)GetObjectFromXmlString(xmlString, typeof(T));
 		}
 
 
@@ -124,7 +124,7 @@ namespace Evtaria.Xml
 
 		public static object GetObjectFromXmlFile(string xmlFilename, Type objectType)
 		{
-			using (FileStream fs = new FileStream(xmlFilename, FileMode.Open))
+			using (FileStream fs = new FileStream(xmlFilename, FileMode.Open, FileAccess.Read))
 			{
 				XmlSerializer xms = new XmlSerializer(objectType);
 				return xms.Deserialize(fs);
