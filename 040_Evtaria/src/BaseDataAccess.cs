@@ -27,7 +27,7 @@ public class BaseDataAccess
     {
         get
         {
-            // Null when the current handler is not a Page, and then User would throw.
+            // Null when the current handler is not a Page.
             return HttpContext.Current.CurrentHandler as System.Web.UI.Page;
         }
     }
@@ -38,7 +38,7 @@ public class BaseDataAccess
         {
             // Anonymous or foreign principals are replaced by an empty MMPrincipal, so callers
             // never get null.
-            if (Page.User is MMPrincipal)
+            if (Page != null && Page.User is MMPrincipal)
                 return Page.User as MMPrincipal;
             else
                 return new MMPrincipal(new MMIdentity());
