@@ -126,7 +126,7 @@ public partial class controls_CalloutAdHocSettingsDialog : UserControl
         PolicyUIManager.SetChannelsVisibility(m_channelSelectionControl, false, true, false, subscriberIds);
         // If hiding channels forced a different selection, the new service is saved at once so the
         // stored callout matches what is shown.
-        if (oldChannelSelection != m_channelSelectionControl.SelectedValue)
+        if (oldChannelSelection != m_channelSelectionControl.SelectedValue && Callout != null)
         {
             CalloutView calloutView = Callout;
             calloutView.AdhocServiceTo = PolicyUIManager.GetChannelServiceTo(m_channelSelectionControl);
@@ -215,8 +215,8 @@ public partial class controls_CalloutAdHocSettingsDialog : UserControl
         if (!string.IsNullOrEmpty(m_channelSelectionControl.SelectedValue))
         {
             var sharedChannels = Evtaria.Web.UI.MediaChannelManager.GetMediaChannelsForMediaType(Evtaria.Common.Definitions.MediaType.MediaTypes.VTS, true, false);
-            // First throws unless there is a shared channel whose route contains "/FF".
-            var currentChannel = sharedChannels.First(c => c.Route.Contains("/FF")).Route;
+            // Null unless there is a shared channel whose route contains "/FF".
+            var currentChannel = sharedChannels.Where(c => c.Route.Contains("/FF")).Select(c => c.Route).FirstOrDefault();
 
             if (m_channelSelectionControl.SelectedValue.Equals("FF"))
             {
