@@ -285,7 +285,9 @@ public partial class ConfigHandler : BasePageSlim
     [WebMethod(EnableSession = true), ScriptMethod(UseHttpGet = false)]
     public static PageMethodResult DeleteSDKTemplate(FormId formId)
     {
-        return PerformWebMethodAction(() => OnDeleteSDKTemplate(formId), PermissionRequirements.EditEventSource);
+        var requiredPermissions = GetRequiredPermissions(formId);
+        if (requiredPermissions == PermissionRequirements.NoPermissions) requiredPermissions = PermissionRequirements.EditEventSource;
+        return PerformWebMethodAction(() => OnDeleteSDKTemplate(formId), requiredPermissions);
     }
 
     internal static PageMethodResult OnDeleteSDKTemplate(FormId formId)
