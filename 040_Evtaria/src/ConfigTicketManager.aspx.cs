@@ -21,6 +21,7 @@ public class ConfigTicketManager : ConfigPage, IPostBackEventHandler
         private const bool SERVER_SIDE = false;
         private const string COMPONENT_NAME = "Internal Profile Manager";
         private Dictionary<string, ConfigItemGlobal> m_configData;
+        private bool m_bDiscardPostedBroadcast;
 
         protected ScriptManagerProxy m_scriptManagerProxy;
         protected UpdatePanel UpdatePanelContent;
@@ -533,8 +534,8 @@ public class ConfigTicketManager : ConfigPage, IPostBackEventHandler
                 // FirstOrDefault returns null when the type item is not among this tab's items.
                 var configType = configItems.Where(c => string.Equals(c.Name, typeName)).FirstOrDefault();
 
-                var broadcastData = new BroadcastData { DisplayText = configType.Display,
-                                                                                DisplayDescription = configType.Description,
+                var broadcastData = new BroadcastData { DisplayText = configType != null ? configType.Display : string.Empty,
+                                                                                DisplayDescription = configType != null ? configType.Description : string.Empty,
                                                                                 DisplayPercent = typeName.IndexOf("feed", StringComparison.CurrentCultureIgnoreCase) < 0 ? Resources.StringTable.ALERT_POLICY_OPTIONS_BROADCAST_REQUIRED_TYPE_PERCENT : Resources.StringTable.ALERT_POLICY_OPTIONS_FEED_REQUIRED_TYPE_PERCENT,
                                                                                 DisplayTotal = typeName.IndexOf("feed", StringComparison.CurrentCultureIgnoreCase) < 0 ? Resources.StringTable.ALERT_POLICY_OPTIONS_BROADCAST_REQUIRED_TYPE_TOTAL_NUMBER : Resources.StringTable.ALERT_POLICY_OPTIONS_FEED_REQUIRED_TYPE_TOTAL_NUMBER,
 
@@ -714,6 +715,7 @@ public class ConfigTicketManager : ConfigPage, IPostBackEventHandler
         protected void OnRefreshClicked()
         {
                 //View is refreshed as well, refresh current view
+                m_bDiscardPostedBroadcast = true;
                 this.LoadConfigInformation(true, true);
         }
 
@@ -765,7 +767,7 @@ public class ConfigTicketManager : ConfigPage, IPostBackEventHandler
         {
                 // This only applies while the broadcast tab is active and its grid has rows.
                 // Otherwise there are no controls to read values from.
-                if (this.CurrentView != Views.Broadcast || m_configData == null || m_gridViewBroadcast.Rows == null || m_gridViewBroadcast.Rows.Count == 0)
+                if (m_bDiscardPostedBroadcast || this.CurrentView != Views.Broadcast || m_configData == null || m_gridViewBroadcast.Rows == null || m_gridViewBroadcast.Rows.Count == 0)
                 {
                         return;
                 }
