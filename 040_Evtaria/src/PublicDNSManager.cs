@@ -285,7 +285,8 @@ public class PublicDNSManager
 
     private static string ClearDefaultUrlPorts(string strUrl)
     {
-        strUrl = strUrl.Replace(":80", "").Replace(":443", "");
+        // Only a default port right after the host is dropped; ":8080" or ":4430" stay.
+        strUrl = System.Text.RegularExpressions.Regex.Replace(strUrl, @"^([^:/]+://[^/:]+):(80|443)(?=/|$)", "$1");
         return strUrl;
     }
 
@@ -419,7 +420,7 @@ public class PublicDNSManager
 
         // Default ports are removed after the scheme change so that a switch to HTTPS does not
         // leave ":443" visible.
-        strUrl = strUrl.Replace(":80", "").Replace(":443", "");
+        strUrl = ClearDefaultUrlPorts(strUrl);
 
         return strUrl;
     }
@@ -668,7 +669,7 @@ public class PublicDNSManager
         builder.Scheme = "webcal";
         builder.Path = builder.Path.TrimEnd('/', ' ') + "/webcal/" + guid + ".ics";
 
-        return builder.ToString().Replace(":80", "").Replace(":443", "");
+        return ClearDefaultUrlPorts(builder.ToString());
     }
 
     public static string GetHttpCalendarURL(int nUserID)
@@ -685,7 +686,7 @@ public class PublicDNSManager
             builder.Scheme = HttpContext.Current.Request.Url.Scheme;
         builder.Path = builder.Path.TrimEnd('/', ' ') + "/webcal/" + guid + ".ics";
 
-        return builder.ToString().Replace(":80", "").Replace(":443", "");
+        return ClearDefaultUrlPorts(builder.ToString());
     }
 
     public static void AfterSSOLogin()
@@ -768,16 +769,16 @@ public class PublicDNSManager
     }
     private static string BuildUrl(Uri uri, string strPathValue)
     {
-        return GetNonLocalUriBuilder(uri, strPathValue).ToString().Replace(":80", "").Replace(":443", "");
+        return ClearDefaultUrlPorts(GetNonLocalUriBuilder(uri, strPathValue).ToString());
     }
 
     private static string BuildPortalUrl(Uri uri, string strPortalURL)
     {
-        return GetUriBuilder
+        return ClearDefaultUrlPorts(GetUriBuilder
             (
                 GetNonLocalUriBuilder(uri, uri.Segments[0] + uri.Segments[1]), strPortalURL
             )
-            .ToString().Replace(":80", "").Replace(":443", "");
+            .ToString());
     }
 
     private static void UpdateEAPortalUrl(Uri uri)

@@ -20,7 +20,11 @@ namespace EAPortal.Auth
                 // Appended without a separator, so the web app URL path must end with a slash.
                 loginUri.Path = loginUri.Path + @"pages/Login.aspx";
 
-                var redirectUri = loginUri.ToString().Replace(":80", "").Replace(":443", "");
+                if (loginUri.Port == 80 || loginUri.Port == 443)
+                {
+                    loginUri.Port = -1;
+                }
+                var redirectUri = loginUri.ToString();
                 // Ends both schemes; the federated sign-out then returns the user to the login
                 // page.
                 HttpContext.Current.GetOwinContext().Authentication.SignOut(new AuthenticationProperties { RedirectUri = redirectUri }, new[] { "Federation", "Cookies" });
