@@ -157,7 +157,7 @@ namespace EAPortal.Old_App_Code.SystemStatus
                     return statusInfo.Threshold < other.Threshold;
                 case Objects.MigrationProcesses:
                     return false;
-                case Objects.MessageQueueTime:
+                case Objects.DatabaseErrors:
                     var errorsOfStatusInfo=statusInfo.AsDBErrorsInInterval();
                     var errorsOfOther = other.AsDBErrorsInInterval();
                     if(errorsOfStatusInfo == null || errorsOfOther == null)
@@ -168,6 +168,15 @@ namespace EAPortal.Old_App_Code.SystemStatus
                     // beats 100 over "1h". A 0-second interval divides by zero, giving infinity or
                     // NaN.
                     return (statusInfo.Threshold / errorsOfStatusInfo.IntervalInSeconds) > (other.Threshold / errorsOfOther.IntervalInSeconds);
+                case Objects.MessageQueueTime:
+                    var timesOfStatusInfo = statusInfo.AsMessageQueueTimesInOut();
+                    var timesOfOther = other.AsMessageQueueTimesInOut();
+                    if(timesOfStatusInfo == null || timesOfOther == null)
+                    {
+                        return false;
+                    }
+                    // Compares the in and out times; a longer time on either side is more critical.
+                    return timesOfStatusInfo.Item1 > timesOfOther.Item1 || timesOfStatusInfo.Item2 > timesOfOther.Item2;
                 default:
                     return false;
             }
