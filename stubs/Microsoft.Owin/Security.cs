@@ -125,6 +125,14 @@ namespace Microsoft.Owin.Security.Notifications
     {
         public Exception Exception { get; set; }
         public IOwinResponse Response { get; set; }
+        public bool HandledResponse { get; private set; }
+
+        // Marks that the notification answered the request itself (the portal's AuthenticationFailed
+        // redirects); a sign-in middleware would then not rethrow the failure.
+        public void HandleResponse()
+        {
+            HandledResponse = true;
+        }
     }
 
     public class SecurityTokenValidatedNotification

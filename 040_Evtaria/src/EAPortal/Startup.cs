@@ -114,6 +114,7 @@ namespace EAPortal
                         // automatic AAD login and loop on the same failure.
                         returnUrl = WebIOHelper.GetInstance().AddRequestParamToExistingUrl("autologin", "false", returnUrl);
                         context.Response.Redirect(returnUrl);
+                        context.HandleResponse();
 
                         return Task.FromResult(0);
                     },
