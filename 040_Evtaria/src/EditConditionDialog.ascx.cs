@@ -289,6 +289,11 @@ public partial class controls_EditConditionDialog : UserControl
             }
         }
 
+        if (!string.IsNullOrEmpty(SelectedParameter))
+        {
+            selectedParam = lstEventParams.Where(p => p.ID == int.Parse(SelectedParameter)).FirstOrDefault() ?? selectedParam;
+        }
+
         foreach (EventParameter param in lstEventParams)
         {
             TreeListItem paramItem = new TreeListItem(param.ParameterDisplayName, param.Name);
