@@ -1,11 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using Evtaria.Common.DateAndTime;
 using Evtaria.DataAccess.EA;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.DataAccess.EA.OnCall;
 using Evtaria.Models.AccessControl;
+using Evtaria.Models;
 using Evtaria.Models.OnCall;
+using Evtaria.UI.Schedules;
 using Xunit;
 
 namespace BackEnd.Tests.DataAccess
@@ -56,6 +60,24 @@ namespace BackEnd.Tests.DataAccess
                 OnCallDataManager.GetHolidays(nPlanId, 2025, true).Select(h => h.Holiday));
             Assert.Equal(new[] { new DateTime(2024, 1, 1), new DateTime(2025, 7, 4) },
                 OnCallDataManager.GetHolidays(nPlanId, new DateTime(2024, 1, 1), new DateTime(2025, 7, 4)).Select(h => h.Holiday));
+        }
+
+        [Fact]
+        public void AHolidaysOwnOnCallWindowLiesOnTheHolidayInTheTeamsTimeZone()
+        {
+            // A 24/7 plan in Berlin (UTC+1 in December) with on-call from 08:00 to 12:00 on
+            // holidays; the holiday is the local 24th, from 23:00 UTC on the 23rd.
+            TimeZoneInfo berlin = TimeZoneInfo.FindSystemTimeZoneById("Europe/Berlin");
+            var plan = new OnCallPlanInfo { ID = 1, Options = OnCallPlanOptions.AlldayOnCall, TimeZoneId = "Europe/Berlin", Times = new List<OnCallTimeInfo>
+            {
+                new OnCallTimeInfo { DayStart = WeekDays.Holiday, DayEnd = WeekDays.Holiday, TimeStart = TimeSpan.FromHours(8), TimeEnd = TimeSpan.FromHours(12) }
+            } };
+            var holidays = new List<TimeFrame> { new TimeFrame { Start = new DateTime(2025, 12, 23, 23, 0, 0), End = new DateTime(2025, 12, 24, 23, 0, 0) } };
+
+            var frames = (List<TimeFrame>)typeof(TeamTimeOverlayManager).GetMethod("GetOnCallTimeFrames", BindingFlags.NonPublic | BindingFlags.Static)
+                .Invoke(null, new object[] { plan, new DateTime(2025, 12, 22), new DateTime(2025, 12, 27), berlin, new List<TimeFrame>(), holidays });
+
+            Assert.Contains(frames, f => f.Start == new DateTime(2025, 12, 24, 7, 0, 0) && f.End == new DateTime(2025, 12, 24, 11, 0, 0));
         }
 
         [Fact]

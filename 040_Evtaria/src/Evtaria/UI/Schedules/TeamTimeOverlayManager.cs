@@ -232,9 +232,12 @@ namespace Evtaria.UI.Schedules
                             // collapsed by Distinct() in the caller.
                             foreach (TimeFrame timeFrameOnHoliday in listHolidayRanges)
                             {
-                                // Holiday start is a UTC value here, and the specific holiday
-                                // start time is combined with it.
-                                var newStart = DateTimeHelper.GetDateTime(timeFrameOnHoliday.Start, SpecificHolidayTime.TimeStart);
+                                // Holiday start is a UTC value here, so it is turned back into the
+                                // team's local holiday date, combined with the specific holiday
+                                // start time, and the result is shifted to UTC.
+                                var holidayDay = timeFrameOnHoliday.Start.Add(teamTimeZone.GetUtcOffset(DateTime.SpecifyKind(timeFrameOnHoliday.Start, DateTimeKind.Utc))).Date;
+                                var newStart = DateTimeHelper.GetDateTime(holidayDay, SpecificHolidayTime.TimeStart);
+                                newStart = newStart.AddSeconds(-1 * teamTimeZone.GetUtcOffset(holidayDay).TotalSeconds);
 
                                 newHolidays.Add(new TimeFrame()
                                 {
