@@ -388,9 +388,9 @@ namespace Evtaria.Web.UI
                         break;
                 }
 
-                if (action != Evtaria.Models.Alerts.AlertActions.Cancel
-                    && ValidatePermissions(identity.UserInfo, Roles.PermissionRequirements.CancelAlert)
-                    && targetStatus == null)
+                if ((action == Evtaria.Models.Alerts.AlertActions.Cancel
+                    && !ValidatePermissions(identity.UserInfo, Roles.PermissionRequirements.CancelAlert))
+                    || targetStatus == null)
                 {
                     Logger.LogErrorFormat("Error while executing an alert action. Unsupported action: '{0}'", nAction);
                     return new global::PageMethodResult
