@@ -465,7 +465,7 @@ public partial class Blank : FundamentalBasePage
                 }
                 if (!mmTicketMessage.IsREPLYTEXTNull())
                 {
-                    messageTableHelper.AddPropertyValueRow(Resources.StringTable.MESSAGE_PROPERTY_REPLYTEXT, mmTicketMessage.REPLYTEXT, true);
+                    messageTableHelper.AddPropertyValueRow(Resources.StringTable.MESSAGE_PROPERTY_REPLYTEXT, HttpUtility.HtmlEncode(mmTicketMessage.REPLYTEXT), true);
                 }
 
                 // when the message has a reply, then check for response details...
@@ -495,7 +495,7 @@ public partial class Blank : FundamentalBasePage
             {
                 if (!mmTicketMessage.IsREPLYTEXTNull())
                 {
-                    messageTableHelper.AddPropertyValueRow(Resources.StringTable.MESSAGE_PROPERTY_ERROR_DESCRIPTION, mmTicketMessage.REPLYTEXT, true);
+                    messageTableHelper.AddPropertyValueRow(Resources.StringTable.MESSAGE_PROPERTY_ERROR_DESCRIPTION, HttpUtility.HtmlEncode(mmTicketMessage.REPLYTEXT), true);
                 }
             }
             else if (mmOutboundMessage == null)

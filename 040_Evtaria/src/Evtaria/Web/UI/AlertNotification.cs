@@ -349,7 +349,7 @@ namespace Evtaria.Web.UI
 
                 // For messages without an outbound message, the description is the trimmed reply
                 // text.
-                text = TicketMessage.REPLYTEXT == null ? "" : TicketMessage.REPLYTEXT.Trim();
+                text = TicketMessage.REPLYTEXT == null ? "" : System.Net.WebUtility.HtmlEncode(TicketMessage.REPLYTEXT.Trim());
             }
 
             // An empty description combined with a missing medium, or the "-" medium, is
