@@ -7,18 +7,22 @@ using Evtaria.Models.Alerts;
 namespace Evtaria.Web.UI.Alerts
 {
 	/// <summary>
-	/// Plain auto-properties without DataMember, so DataContract serialization writes no members.
+	/// Auto-properties marked with DataMember, so DataContract serialization writes every count.
 	/// </summary>
 	[Serializable]
 	[DataContract]
 	public class AlertCounts
 	{
+		[DataMember]
 		public int Open { get; set; }
 
+		[DataMember]
 		public int Overdue { get; set; }
 
+		[DataMember]
 		public int Acknowledged { get; set; }
 
+		[DataMember]
 		public int Closed { get; set; }
 
 		/// <summary>
