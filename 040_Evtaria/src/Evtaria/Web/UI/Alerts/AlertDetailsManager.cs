@@ -439,7 +439,7 @@ namespace Evtaria.Web.UI.Alerts
                 var eventParameters = alert.Details.OriginatingEvent.Parameters.Where(k => !string.IsNullOrEmpty(k.Value)).OrderBy(k => k.Key).Select(ev => new UIAlertDetailsProperty { Label = ev.Key, Value = GetValue(ev.Value) }).ToList();
                 // Any parameter named like the external alert id is removed. The event's own
                 // ExternalID, when present, takes its place at the top. Otherwise the removed
-                // parameter is put back at the top. Unlike the other values, the ExternalID is not
+                // parameter is put back at the top. Like the other values, the ExternalID is
                 // HTML-encoded.
                 var externalIdProperty = eventParameters.FirstOrDefault(k => k.Label == StringTable.MATCHFIELD_EXTERNAL_ALERT_ID);
                 if (externalIdProperty != null)
@@ -448,7 +448,7 @@ namespace Evtaria.Web.UI.Alerts
                 }
                 if (!string.IsNullOrEmpty(alert.Details.OriginatingEvent.ExternalID))
                 {
-                    externalIdProperty = new UIAlertDetailsProperty { Label = StringTable.MATCHFIELD_EXTERNAL_ALERT_ID, Value = alert.Details.OriginatingEvent.ExternalID };
+                    externalIdProperty = new UIAlertDetailsProperty { Label = StringTable.MATCHFIELD_EXTERNAL_ALERT_ID, Value = GetValue(alert.Details.OriginatingEvent.ExternalID) };
                 }
                 if (externalIdProperty != null)
                 {
