@@ -12,10 +12,13 @@ namespace Evtaria.Web.UI.Alerts
 
 	public class AlertResult
 	{
+		[DataMember]
 		public AlertCounts Counts { get; set; }
 
+		[DataMember]
 		public AlertInfo[] Alerts { get; set; }
 
+		[DataMember]
 		public string Message { get; set; }
 	}
 }
