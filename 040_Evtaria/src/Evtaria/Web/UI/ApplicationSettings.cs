@@ -191,11 +191,12 @@ namespace Evtaria.Web.UI
         /// </summary>
         public static string LoggingDir
         {
-            // Read and written through the process-wide AppSettings collection, so a set affects
+            // Read from the AppSettings collection unless set in this process; a set affects
             // every caller in this process and is not persisted to the configuration file.
-            get { return TSystem.Configuration.ConfigurationManager.AppSettings[APP_CONFIG_ITEM_LOGGING_DIR]; }
-            set { TSystem.Configuration.ConfigurationManager.AppSettings[APP_CONFIG_ITEM_LOGGING_DIR] = value; }
+            get { return m_strLoggingDir ?? TSystem.Configuration.ConfigurationManager.AppSettings[APP_CONFIG_ITEM_LOGGING_DIR]; }
+            set { m_strLoggingDir = value; }
         }
+        private static string m_strLoggingDir = null;
 
         /// <summary>
         /// Gets the default number of records per page.
@@ -349,15 +350,16 @@ namespace Evtaria.Web.UI
                 // Cached per culture name, e.g. "de-DE" and "de-AT" each get their own entry even
                 // though both load the "de" files.
                 string strCulture = TSystem.Threading.Thread.CurrentThread.CurrentCulture.ToString();
-                // The check and the add are not locked; two first requests for the same culture at
-                // the same time can both reach Add, and the second then throws on the duplicate
-                // key.
-                if (!m_dictCustomSettings.ContainsKey(strCulture))
+                // The check, the add and the read are done under one lock on the shared dictionary.
+                lock (m_dictCustomSettings)
                 {
-                    m_dictCustomSettings.Add(strCulture, new CustomSettingsInfo(strCulture));
-                }
+                    if (!m_dictCustomSettings.ContainsKey(strCulture))
+                    {
+                        m_dictCustomSettings.Add(strCulture, new CustomSettingsInfo(strCulture));
+                    }
 
-                return m_dictCustomSettings[strCulture];
+                    return m_dictCustomSettings[strCulture];
+                }
             }
         }
 
