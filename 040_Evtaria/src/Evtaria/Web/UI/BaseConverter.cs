@@ -120,7 +120,7 @@ namespace Evtaria.Web.UI
 				OdbcConnection connection = null;
                 
 				OdbcCommand command = new OdbcCommand();
-				command.CommandType = CommandType.StoredProcedure;
+				command.CommandType = CommandType.Text;
 				command.CommandText = "EXEC sp_ProfilesOrSubscrUsersGetByAddress ?,?";
 				command.Parameters.Add("@MediaType", OdbcType.NVarChar).Value = MediaType.MediaTypesToString((MediaType.MediaTypes)mediaType);
 				command.Parameters.Add("@Address", OdbcType.NVarChar).Value = strAddress;
@@ -215,7 +215,7 @@ namespace Evtaria.Web.UI
                 OdbcConnection connection = null;
                 
                 OdbcCommand command = new OdbcCommand();
-                command.CommandType  = CommandType.StoredProcedure;
+                command.CommandType  = CommandType.Text;
                 command.CommandText  = "EXEC sp_ProfilesOrSubscrUsersGetByAddress ?,?";
                 command.Parameters.Add("@MediaType", OdbcType.NVarChar).Value = MediaType.MediaTypesToString((MediaType.MediaTypes)mediaType);
                 command.Parameters.Add("@Address", OdbcType.NVarChar).Value = strAddress;
