@@ -1429,7 +1429,8 @@ namespace Evtaria.Web.UI
                 }
                 else
                 {
-                    deepLinkLink.CommandName = "Edit";
+                    deepLinkLink.CommandName = strCommandName;
+                    deepLinkLink.Click += hyperlinkClick;
                     deepLinkLink.Command += lnkButton_Command;
                 }
                 tcText.Controls.Add(deepLinkLink);
