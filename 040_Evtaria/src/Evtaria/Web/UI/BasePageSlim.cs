@@ -934,7 +934,7 @@ namespace Evtaria.Web.UI
         [ScriptMethod(UseHttpGet = false)]
         public static PageMethodResult ToggleAlertAvailability()
         {
-            return PerformWebMethodAction(DoToggleAlertAvailability);
+            return PerformWebMethodAction(DoToggleAlertAvailability, true);
         }
 
         /// <summary>
