@@ -164,6 +164,22 @@ namespace BackEnd.Tests.Portal14
         }
 
         [Fact]
+        public void ACalloutRunToACloudTeamListsItsMessages()
+        {
+            WriteAlert("cloudteam" + m_nId);
+            using (MMEADataContext dc = BaseDataManager.GetDataContext())
+            {
+                dc.ExecuteCommand("INSERT INTO [EmergencyCallouts] ([ID], [EventProviderID], [Name], [Code], [MessageText], [AccessControlItemID], [OwnerID], [Options]) VALUES ({0}, 0, 'Fire', {1}, 'Leave the building', 0, {2}, 0)", m_nId, "T" + m_nId, m_nProfileId);
+                dc.ExecuteCommand("INSERT INTO [EmergencyCalloutInstances] ([ID], [EmergencyCalloutID], [Name], [Code], [MessageText], [Started], [StartedBy], [StartedByProfName], [Status], [StatusCode], [StatusDescription], [LastTimestamp], [Options]) VALUES ({0}, {0}, 'Fire', {1}, 'Leave the building', UTC_TIMESTAMP(3), {2}, {3}, 1, 0, 'open', UTC_TIMESTAMP(3), 0)", m_nId, "T" + m_nId, m_nProfileId, m_site.UserName);
+                dc.ExecuteCommand("INSERT INTO [EmergencyCalloutAlerts] ([EmergencyCalloutInstanceID], [AlertID], [AlertStatus], [Medium], [DestinationID], [DestinationName], [DestinationType], [Priority], [CreationTime], [Options], [GroupID], [TextID]) VALUES ({0}, {0}, 'open', 'Sms', {0}, 'cloud team', 8, 2, UTC_TIMESTAMP(3), 0, 1, 1)", m_nId);
+            }
+
+            string strRuns = Send("CalloutDetails.aspx/GetInstanceRunsBasicInfos", "{\"instanceId\":" + m_nId + ",\"filter\":\"\"}");
+            Assert.Contains("\"Status\":\"OK\"", strRuns);
+            Assert.Contains("\"Channels\":[{", strRuns);
+        }
+
+        [Fact]
         public void PostShiftReportSubscribesTheUserAndRefusesAnEmptyStart()
         {
             Assert.Contains("\"Status\":\"OK\"", Send("PostShiftReport.aspx/SubscribeMeToReport", "{}"));

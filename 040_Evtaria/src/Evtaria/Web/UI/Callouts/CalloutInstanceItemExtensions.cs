@@ -138,10 +138,10 @@ namespace Evtaria.Web.UI.Callouts
             };
             destination.SetType(calloutAlert.DestinationType);
 
-            // A user destination lists every message as a channel. Any other type groups its
-            // messages by person. SetNotificationMethod throws for User and CloudTeam, so
+            // A user or cloud team destination lists every message as a channel. Any other type
+            // groups its messages by person. SetNotificationMethod throws for User and CloudTeam, so
             // CloudTeam destinations must not reach the else branch.
-            if (calloutAlert.DestinationType == AlertTypes.User)
+            if (calloutAlert.DestinationType == AlertTypes.User || calloutAlert.DestinationType == AlertTypes.CloudTeam)
             {
                 destination.SetChannel(calloutAlert.Medium);
 
