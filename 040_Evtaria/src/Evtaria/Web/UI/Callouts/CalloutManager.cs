@@ -164,10 +164,10 @@ namespace Evtaria.Web.UI.Callouts
                 {
                     if (instanceWrapper.CalloutAlerts?.Any() == true)
                     {
-                        // The alert details below are loaded for the alert whose GroupId sorts
-                        // first in ascending order. Any() was checked just before, so
+                        // The alert details below are loaded for the alert with the highest
+                        // GroupId. Any() was checked just before, so
                         // FirstOrDefault cannot return null here.
-                        var maxGroupId = instanceWrapper.CalloutAlerts.OrderBy(a => a.GroupId).FirstOrDefault();
+                        var maxGroupId = instanceWrapper.CalloutAlerts.OrderByDescending(a => a.GroupId).FirstOrDefault();
                         calloutInstanceUserSettings.LoadAlertDetails = true;
                         var calloutAlertInfos = CalloutDataManager.GetCalloutAlertInfos(nCalloutInstanceId.Value, calloutInstanceUserSettings, maxGroupId.GroupId);
                         foreach (CalloutAlertInfo alert in calloutAlertInfos)
