@@ -302,7 +302,13 @@ namespace Evtaria.Web.UI
 
                     messageDestinationCount++;
 
-                    if (destination.PolicyId.HasValue == false && hasDestPerms == false && calloutToRaise.CalloutInstanceId.HasValue == false)
+                    PolicyXSLMetaData policy = null;
+                    if (destination.PolicyId.HasValue)
+                    {
+                        policy = policyXSLs.FirstOrDefault(p => p.Id == destination.PolicyId);
+                    }
+
+                    if (policy == null && hasDestPerms == false && calloutToRaise.CalloutInstanceId.HasValue == false)
                     {
                         return new PageMethodResult(PageMethodStatusTypes.Error, StringTable.CALLOUTS_DIALOG_DEST_NO_PERM);
                     }
@@ -310,12 +316,6 @@ namespace Evtaria.Web.UI
                     if (message.NotificationChannelAddress != "Default" && hasChannelPerms == false && calloutToRaise.CalloutInstanceId.HasValue == false)
                     {
                         return new PageMethodResult(PageMethodStatusTypes.Error, StringTable.CALLOUTS_DIALOG_NC_NO_PERM);
-                    }
-
-                    PolicyXSLMetaData policy = null;
-                    if (destination.PolicyId.HasValue)
-                    {
-                        policy = policyXSLs.FirstOrDefault(p => p.Id == destination.PolicyId);
                     }
 
                     //ensure destination
