@@ -26,7 +26,7 @@ namespace Evtaria.Web.UI
         {
             get
             {
-                if (HttpContext.Current == null) return(false);
+                if (HttpContext.Current == null || HttpContext.Current.Request.UserAgent == null) return(false);
                 // Matches "chrome" anywhere in the user agent, ignoring case.
                 return(HttpContext.Current.Request.UserAgent.IndexOf("chrome", StringComparison.InvariantCultureIgnoreCase) == -1 ? false : true);
             }
@@ -63,6 +63,7 @@ namespace Evtaria.Web.UI
         {
             get
             {
+                if (HttpContext.Current == null || HttpContext.Current.Request.UserAgent == null) return null;
                 int iTridentPos = HttpContext.Current.Request.UserAgent.IndexOf("Trident/", StringComparison.InvariantCultureIgnoreCase);
                 if (iTridentPos == -1) return null;
                 int iEnd = HttpContext.Current.Request.UserAgent.IndexOfAny(new char[]{';', ' ', ')'}, iTridentPos);
