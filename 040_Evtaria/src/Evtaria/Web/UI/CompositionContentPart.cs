@@ -61,9 +61,9 @@ namespace Evtaria.Web.UI
 
             CompositionContentPart partObject = obj as CompositionContentPart;
 
-            // Parameter is not compared, so two parameter parts with the same Type and a null
-            // Content are equal; GetHashCode is not overridden to match.
-            return partObject.Type == this.Type && partObject.Content == this.Content;
+            // Type, Content and Parameter are compared; GetHashCode is not overridden to match.
+            return partObject.Type == this.Type && partObject.Content == this.Content
+                && object.Equals(partObject.Parameter, this.Parameter);
         }
     }
 }
