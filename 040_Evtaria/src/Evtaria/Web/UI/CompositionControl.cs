@@ -582,9 +582,9 @@ namespace Evtaria.Web.UI
                 }
                 else
                 {
-                    // CompositionContent is dereferenced here without a null check, so an enabled
-                    // control with a HTMLManager needs its content set before rendering.
-                    if (CompositionContent.Count == 0 && WatermarkEnabled)
+                    // Content that has not been set yet is treated like empty content, so the
+                    // watermark is shown for it as well.
+                    if ((CompositionContent == null || CompositionContent.Count == 0) && WatermarkEnabled)
                     {                        
                         AddWatermark(Container);
                         strClass = strClass + " " + CssClassContainerWithWatermark;
@@ -598,7 +598,7 @@ namespace Evtaria.Web.UI
 
                 // A disabled control passes true as the last argument, so the manager renders the
                 // parameters as read-only.
-                foreach (Control child in HTMLManager.GetHTMLControls(CompositionContent, Provider, this, IgnoreNewLines, !Enabled))
+                foreach (Control child in HTMLManager.GetHTMLControls(CompositionContent ?? new List<CompositionContentPart>(), Provider, this, IgnoreNewLines, !Enabled))
                 {
                     container.Controls.Add(child);
                 }
@@ -628,12 +628,13 @@ namespace Evtaria.Web.UI
             string containerId = Container.ClientID;
             
             StringBuilder sb = new StringBuilder();
-            // The values are placed into quoted JavaScript literals without any escaping, so a
-            // quote in WatermarkText or a CSS class ends the string literal early. The container's
+            // WatermarkText and the CSS classes are encoded as JavaScript strings before they are
+            // placed into the quoted literals. The container's
             // ClientID is passed twice, once as {1} and once as {4}.
             sb.AppendFormat("var {0} = new CompositionField('{0}', '{1}', '{2}', '{3}', '{4}', {5}, '{6}', '{7}', '{8}');", 
                 JavascriptId, Container.ClientID, HiddenFieldContent.ClientID, UniqueID, containerId, WatermarkEnabled.ToString().ToLower(),
-                CssClassWatermark, WatermarkText, CssClassContainerWithWatermark);
+                HttpUtility.JavaScriptStringEncode(CssClassWatermark), HttpUtility.JavaScriptStringEncode(WatermarkText),
+                HttpUtility.JavaScriptStringEncode(CssClassContainerWithWatermark));
             sb.AppendLine();
 
             ControlScript.Script = sb.ToString();
