@@ -220,12 +220,14 @@ namespace Evtaria.Web.UI
         public void CopyFrom(CompositionParameter param)
         {
             // Private fields are copied directly, so a Selection-derived XPath is not flattened
-            // into m_strXPath. FieldID, FieldIndex and the placeholder values are not copied.
+            // into m_strXPath. FieldID and FieldIndex are not copied.
             m_strUniqueID = param.m_strUniqueID;
             m_strXPath = param.m_strXPath;
             Selection = param.Selection;
             m_parameterType = param.m_parameterType;
             FilePath = param.FilePath;
+            m_placeholderDisplayName = param.m_placeholderDisplayName;
+            m_placeholderValue = param.m_placeholderValue;
         }
 
         /// <summary>
