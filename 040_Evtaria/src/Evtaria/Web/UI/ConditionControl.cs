@@ -1215,8 +1215,10 @@ namespace Evtaria.Web.UI
                 // rebuild before calling this.
                 foreach (ConditionItemGroup itemGroup in this.ConditionGroupItems.Values.Where(g => g.ConditionGroup.Count == 1).ToList())//.ToList() because we want to change the collection beeing enumerated (building an new one vial ToList)
 				{
-					// This assumes the single child is a condition that appears in Items. A group
-					// whose only child is a nested group has no item at index 0.
+					// A group whose only child is a nested group has no item at index 0 and is
+					// skipped.
+					if (itemGroup.Items.Count == 0)
+						continue;
 					ConditionItem item = itemGroup.Items[0];
 					XslConditionGroup newGroup = itemGroup.ConditionGroup.Group;
 
@@ -1286,8 +1288,8 @@ namespace Evtaria.Web.UI
 		/// <param name="e"></param>
 		private void m_btDeleteSelectedItems_Click(object sender, System.EventArgs e) {
 			// Remove selected conditions
-			if (SelectedConditions != null)
-				foreach (ConditionItem item in SelectedConditions) {
+			if (AllSelectedConditions != null)
+				foreach (ConditionItem item in AllSelectedConditions) {
 					XslConditionsBuilder.RemoveCondition(new int[] { item.Condition.ID });
 				}
 
