@@ -166,7 +166,11 @@ namespace Evtaria.Web.UI
                 {
                     // With several tickets the message reports affected and total counts, adding
                     // the unaffected count when more than one failed.
-                    if (result.UnaffectedIDs != null && result.UnaffectedIDs.Length == 1)
+                    if (result.UnaffectedIDs == null || result.UnaffectedIDs.Length == 0)
+                    {
+                        msg = Resources.StringTable.PAGE_TICKET_ACTION_HEADER_DETAILS_SUCCESS;
+                    }
+                    else if (result.UnaffectedIDs.Length == 1)
                     {
                         msg = String.Format(
                                 Resources.StringTable.PAGE_TICKET_ACTION_HEADER_SUCCESS_SINGLE_ERROR,
