@@ -112,7 +112,7 @@ namespace Evtaria.Web.UI {
             configControl.MenuImageUrlNavLeft = ICON_URL_NAV_LEFT;
             configControl.MenuImageUrlNavLeft2 = ICON_URL_NAV_LEFT2;
             configControl.MenuImageUrlNavRight = ICON_URL_NAV_RIGHT;
-            configControl.MenuImageUrlNavLeft2 = ICON_URL_NAV_RIGHT2;
+            configControl.MenuImageUrlNavRight2 = ICON_URL_NAV_RIGHT2;
             configControl.ImageUrlActive = "../images/check.png";
             configControl.ImageUrlInactive = "../images/navigate_cross_grey.png";
             configControl.ImageUrlOK = "../images/ok.png";
