@@ -5,7 +5,7 @@ using Telerik.WebControls;
 namespace Evtaria.Web.UI.Controls.StatisticControls.Tickets
 {
 	/// <summary>
-	/// Pie chart of the average accepting time per escalation team, shown in time units.
+	/// Bar chart of the average accepting time per escalation team, shown in time units.
 	/// </summary>
 	public class BusinessCaseAverageAcceptingTimePerEscalation : BusinessCase
 	{
@@ -38,7 +38,7 @@ namespace Evtaria.Web.UI.Controls.StatisticControls.Tickets
 		public override BusinessCaseType BusinessCaseType { get { return BusinessCaseType.AcceptingTimePerEscalation; } }
 		public override StatisticValueType StatisticValueType { get { return StatisticValueType.AverageAcceptingTime; } }
 		public override StatisticSeriesType StatisticSeriesType { get { return StatisticSeriesType.Escalation; } }
-		public override ChartSeriesType ChartType { get { return ChartSeriesType.Pie; } }
+		public override ChartSeriesType ChartType { get { return ChartSeriesType.Bar; } }
 		/// <summary>
 		/// Time scale, so tooltips fill the scale-unit placeholder with a time unit.
 		/// </summary>
