@@ -181,8 +181,8 @@ namespace Evtaria.Web.UI.Dashboard
 
         /// <summary>
         /// Lazily yields one tile per on-call team, sorted by name. The team query and the sort run
-        /// only when the sequence is first enumerated. The comparison calls CompareTo on TeamName,
-        /// so the sort runs before the empty-name filter below.
+        /// only when the sequence is first enumerated. The comparison uses string.Compare on TeamName,
+        /// and the sort runs before the empty-name filter below.
         /// </summary>
         public static IEnumerable<DashboardTileInfo> GetOnCallDashboard(UserInfo user, ScopeTypes scope, bool managedOnly, bool plannedOnly)
         {
@@ -190,7 +190,7 @@ namespace Evtaria.Web.UI.Dashboard
 
             onCallTeams.Sort(delegate (OnCallTeamInfo x, OnCallTeamInfo y)
             {
-                return x.TeamName.CompareTo(y.TeamName);
+                return string.Compare(x.TeamName, y.TeamName);
             });
 
             var now = DateTime.UtcNow;
