@@ -131,9 +131,9 @@ namespace Evtaria.Web.UI
 
         public DateTimeOffset ToDisplayTime(DateTimeOffset dtSource)
         {
-            // The offset passed is the zone's base offset, so during daylight saving the result
-            // carries the standard offset rather than the one in effect at that instant.
-            return new DateTimeOffset(ConvertTime(dtSource.UtcDateTime, TimeZoneDatabase, TimeZoneDisplay), TimeZoneDisplay.BaseUtcOffset);
+            // The offset passed is the one in effect in the display zone at that instant, so
+            // daylight saving is included.
+            return new DateTimeOffset(ConvertTime(dtSource.UtcDateTime, TimeZoneDatabase, TimeZoneDisplay), TimeZoneDisplay.GetUtcOffset(dtSource));
         }
 
         public DateTime ParseUtc(string strUtcDate)
