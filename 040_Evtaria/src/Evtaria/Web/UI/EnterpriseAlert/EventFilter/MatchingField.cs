@@ -379,17 +379,21 @@ namespace Evtaria.Web.UI.EnterpriseAlert.EventFilter
             if (matchField1 != matchField2)
             {
                 bool bContains = false;
+                bool bContains2 = false;
                 foreach (string strAppendixToken in arrayAppendixTokens)
                 {
                     if (matchField1.DisplayName.Contains(strAppendixToken))
                     {
                         bContains = true;
-                        break;
+                    }
+                    if (matchField2.DisplayName.Contains(strAppendixToken))
+                    {
+                        bContains2 = true;
                     }
                 }
-                if (!bContains)
+                if (bContains != bContains2)
                 {
-                    return -1;
+                    return bContains ? 1 : -1;
                 }
             }
             return matchField1.DisplayName.CompareTo(matchField2.DisplayName);
@@ -412,7 +416,7 @@ namespace Evtaria.Web.UI.EnterpriseAlert.EventFilter
                 // localized.
                 if (matchingField.DisplayName == matchingField.XPath) matchingField.XPath = Resources.StringTable.MATCHFIELD_NONE;
                 if (!String.IsNullOrEmpty(matchingField.DisplayNameKey))
-                    matchingField.DisplayName = resMgr.GetString(matchingField.DisplayNameKey, objCulture);
+                    matchingField.DisplayName = resMgr.GetString(matchingField.DisplayNameKey, objCulture) ?? matchingField.DisplayNameKey;
                 else
                     matchingField.DisplayName = Resources.StringTable.MATCHFIELD_NONE; // Filter On Empty Text
             }
