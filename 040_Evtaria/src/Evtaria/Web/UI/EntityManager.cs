@@ -78,7 +78,7 @@ namespace Evtaria.Web.UI
 
             // Both ID and remapped type must match. A Team and a User that share ID 5 are
             // therefore different entities.
-            return entity.ID == destinationId && entity.Type == entityType;
+            return entity != null && entity.ID == destinationId && entity.Type == entityType;
         }
 
         public static System.Collections.Generic.List<Models.Entity> GetEntitiesWithAlertCounts(EntityDataManager.QueryEntitiesParameters queryParams, Models.AccessControl.ScopeTypes scopeViewAlerts)
