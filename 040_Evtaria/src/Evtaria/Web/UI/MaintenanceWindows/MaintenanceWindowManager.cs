@@ -287,7 +287,7 @@ namespace Evtaria.Web.UI.MaintenanceWindows
                   windowInfo.Start = dtManager.ToDisplayTime(windowInfo.Start);
                   windowInfo.End = dtManager.ToDisplayTime(windowInfo.End);
                }
-               if (windowInfo.Recurrence != null && windowInfo.Recurrence.Type != RecurrenceType.None)
+               if (windowInfo != null && windowInfo.Recurrence != null && windowInfo.Recurrence.Type != RecurrenceType.None)
                {
                   CreateRecurringWindows(windowInfo, dtManager);
                }
@@ -356,8 +356,9 @@ namespace Evtaria.Web.UI.MaintenanceWindows
             ModifyRecurringWindows(userId, scope, isGSA, windowInfo, dtManager);
          }
 
-         // The reload check uses the range held by windowInfo after the save.
-         CheckAndSendReloadCommand(windowInfo.Start, windowInfo.End);
+         // The reload check uses the stored range of the saved window.
+         if (windowInfo != null)
+            CheckAndSendReloadCommand(windowInfo.ID);
       }
 
       /// <summary>
@@ -456,11 +457,12 @@ namespace Evtaria.Web.UI.MaintenanceWindows
          // The saved first window is returned and kept, because the deletions below use its ID.
          firstWindow = MaintenanceWindowDataManager.SaveMaintenanceWindowSettings(current, windowInfo, true);
 
-         // When the pattern itself changes (type, interval, weekdays or relative month), every
+         // When the pattern itself changes (type, interval, weekdays, month day or relative month), every
          // copy except the first is deleted. Only the end limit can be carried over.
          if (windowInfo.Recurrence.Type != originalRecurrence.Type ||
             windowInfo.Recurrence.Interval != originalRecurrence.Interval ||
             windowInfo.Recurrence.WeekDays != originalRecurrence.WeekDays ||
+            windowInfo.Recurrence.MonthDay != originalRecurrence.MonthDay ||
             windowInfo.Recurrence.MonthRelative != originalRecurrence.MonthRelative ||
             windowInfo.Recurrence.MonthRelativeDay != originalRecurrence.MonthRelativeDay)
          {
