@@ -185,6 +185,19 @@ namespace BackEnd.Tests.Portal15
         }
 
         [Fact]
+        public void UsersPageOpensAUserWithoutAMediaChainOrNotificationProfile()
+        {
+            WriteRole("ops" + m_strN);
+            AddUser("plain" + m_strN, "Plain User", "ops" + m_strN);
+            int nId = Scalar<int>("SELECT [ID] FROM [MMPROFILES] WHERE [PROFNAME] = {0}", "plain" + m_strN);
+            // a user as one stored without the page stands: no chain, no default notification profile
+            Execute("DELETE FROM [NotificationProfiles] WHERE [ProfileID] = {0}", nId);
+            Execute("UPDATE [MMPROFILES] SET [MEDIACHAIN] = NULL WHERE [ID] = {0}", nId);
+            m_session.Get("Users.aspx");
+            Assert.Matches("value=\"Plain User\"[^>]*name=\"[^\"]*textFullName\"", m_session.Get("Users.aspx?action=edit&id=" + nId));
+        }
+
+        [Fact]
         public void RolePagesMakeARoleWithItsPermissionsAndAMemberAndRefuseAnEmptyOrTakenName()
         {
             const string PAGE = "UserRolesDetails.aspx";

@@ -1333,7 +1333,7 @@ namespace Evtaria.Web.UI
                 .ToList();
 
             int iOrder = 1;
-            foreach (var item in user.MediaChain.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+            foreach (var item in (user.MediaChain ?? string.Empty).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
             {
                 MediaTypes mediaType;
                 string strSite;
