@@ -159,10 +159,11 @@ namespace Evtaria.Web.UI.Menu
 			Pages = new Dictionary<string, MenuPage>();
 			foreach (MenuUserItemDefinition entry in DefinitionsByName.Values) {
 				foreach (string url in entry.PageUrls) {
-					// The first definition listing a URL owns the page, and later definitions with
-					// the same URL are not added as entries. Keys are used exactly as stored,
+					// The first definition listing a URL creates the page, and later definitions with
+					// the same URL are added to its entries. Keys are used exactly as stored,
 					// while DefineSubPage lowercases its keys.
 					if (Pages.ContainsKey(url)) {
+						Pages[url].Entries.Add(entry);
 						continue;
 					}
 					string strPage = UrlManager.GetPageFromUrl( url );
@@ -198,7 +199,7 @@ namespace Evtaria.Web.UI.Menu
 			// Only the sub page URL is lowercased. Parent names are looked up in DefinitionsByName
 			// with their exact case.
 			string strUrlLower = strPageUrlSecurityConstant.ToLower();
-			if (Pages.ContainsKey(strUrlLower)) {
+			if (Pages.ContainsKey(strUrlLower) || Pages.ContainsKey(strPageUrlSecurityConstant)) {
 				return;
 			}
 
