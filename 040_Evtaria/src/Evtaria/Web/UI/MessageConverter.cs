@@ -168,8 +168,8 @@ namespace Evtaria.Web.UI
                     // Every occurrence of the name is removed, not just the trailing one, so a
                     // directory containing the same text loses it too.
                     string strDirectory = strAtt.Replace(str2, "");
-                    strDirectory = strDirectory.Replace("\\", "");
-                    str2 = str2.Replace("\\", "");
+                    strDirectory = strDirectory.Trim('\\').Replace("\\", "/");
+                    str2 = str2.TrimStart('\\', '/');
                     if (strAtt.IndexOf("http://", StringComparison.CurrentCultureIgnoreCase) != -1)
                     {
                         strFilePath = strAtt;
@@ -233,7 +233,8 @@ namespace Evtaria.Web.UI
             }
             
             Uri uri = null;
-            Uri.TryCreate(strTrimmedStredAttachment.StartsWith("http") || strTrimmedStredAttachment.StartsWith("ftp") ? strTrimmedStredAttachment : string.Format("http://{0}", strTrimmedStredAttachment), UriKind.RelativeOrAbsolute, out uri);
+            if (strTrimmedStredAttachment.StartsWith("http") || strTrimmedStredAttachment.StartsWith("ftp"))
+                Uri.TryCreate(strTrimmedStredAttachment, UriKind.RelativeOrAbsolute, out uri);
             if (uri != null)
             {
                 try
@@ -257,7 +258,7 @@ namespace Evtaria.Web.UI
                         // virtual path; other existing files return the raw path.
                         if (path.IndexOf(rootPath, StringComparison.InvariantCultureIgnoreCase) != -1)
                         {
-                            var relPath = path.Replace(rootPath, "");
+                            var relPath = path.Substring(path.IndexOf(rootPath, StringComparison.InvariantCultureIgnoreCase) + rootPath.Length);
 
                             HttpRequest request = HttpContext.Current.Request;
                             strDownloadLink = string.Format("{0}://{1}:{2}", request.Url.Scheme, request.Url.Host, request.Url.Port) + ApplicationSettings.VirtualAttachmentsPath + relPath;
