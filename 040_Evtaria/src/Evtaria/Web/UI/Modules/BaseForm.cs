@@ -13,8 +13,8 @@ namespace Evtaria.Web.UI.Modules
             get { return base.Value; }
             set
             {
-                // Null is rejected, so every field built by NewField needs control options with a
-                // non-null Value.
+                // Null is rejected, so NewField passes an empty string when the control options
+                // have no Value.
                 if (value == null) throw new ArgumentNullException("Value");
                 base.Value = value;
             }
@@ -537,7 +537,7 @@ namespace Evtaria.Web.UI.Modules
             oField.ConfigField = configField;
             // The field value comes from the built control, so it already holds the placeholder
             // for passwords and a JSON string for tables.
-            oField.Value = oControlOptions.Value;
+            oField.Value = oControlOptions.Value ?? string.Empty;
             oField.Tooltip = configField.Description;
             if (configField.WebShowFormats != null) {
                 oField.ShowFormats = configField.WebShowFormats.Select(w => new FieldShowFormat(w)).ToArray();
