@@ -236,7 +236,9 @@ namespace Evtaria.Web.UI.Modules
             }
 
             // The next access to Instance builds a new proxy with a new worker thread.
-            m_instance = null;
+            lock (m_objLockInstance)
+                if (m_instance == this)
+                    m_instance = null;
             Debug("Dispose complete.");
         }
 
@@ -351,7 +353,8 @@ namespace Evtaria.Web.UI.Modules
                         State = ProxyStates.Initializing;
 
                         tempSettings.CompMan = compMan;
-                        InitializeSettings(compMan, tempSettings, "Initialize()");
+                        if (!InitializeSettings(compMan, tempSettings, "Initialize()") && State == ProxyStates.Initializing)
+                            State = ProxyStates.InitializationFailed;
                     }
 
                     lock (m_objLockSettings)
@@ -466,8 +469,7 @@ namespace Evtaria.Web.UI.Modules
             if (tempSettings.ModuleSettings == null)
             {
                 LogError(string.Format("ComponentManagerProxy.InitializeSettings ({0})", strFunction), string.Format("Error retrieving module information (null): {0}.", compMan.LastError));
-                // Only a missing module settings object marks the load as failed. Later failures
-                // just return false.
+                // Later failures just return false; Initialize then marks the load as failed.
                 State = ProxyStates.InitializationFailed;
                 return false;
             }
