@@ -1,8 +1,10 @@
+using System.Reflection;
 using System.Xml;
 using System.Web.UI.WebControls;
 using Evtaria.Configuration.Items;
 using Evtaria.Web.UI.Controls.ConfigurationControl;
 using Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns;
+using Evtaria.Web.UI.Modules;
 using Xunit;
 
 namespace BackEnd.Tests.Web3
@@ -62,6 +64,17 @@ namespace BackEnd.Tests.Web3
             Assert.Equal("The characters \" & are not allowed.", Validate(NAME, "A&B"));
             Assert.Equal("The value is longer than 8 characters.", Validate(NAME, "SNMP Traps"));
             Assert.Null(Validate("<param name=\"Secret\" webshow=\"Password\"><display>Secret</display></param>", "p&\"w"));
+        }
+
+        [Fact]
+        public void DatabaseSettingsPassword_IsMaskedForThePageAndTakenBackOnSave()
+        {
+            const string DSN = "Server=db;User ID=mmea;Password=Secret12";
+            MethodInfo mask = typeof(ConfigGeneralManager).GetMethod("MaskConnectionString", BindingFlags.NonPublic | BindingFlags.Static, null, new[] { typeof(string) }, null);
+
+            string strShown = (string)mask.Invoke(null, new object[] { DSN });
+            Assert.Equal("Server=db;User ID=*****;Password=*****", strShown);
+            Assert.Equal(DSN, ConfigGeneralManager.UpdateAndUnmaskConnectionString(DSN, strShown));
         }
 
         [Fact]

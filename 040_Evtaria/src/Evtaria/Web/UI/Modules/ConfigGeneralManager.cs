@@ -58,7 +58,7 @@ namespace Evtaria.Web.UI.Modules
         }
 
         /// <summary>
-        /// Masks the value after the first "uid" and "pwd" key, matched case-insensitively. For
+        /// Masks the value after the first "uid", "pwd", "user id" and "password" key, matched case-insensitively. For
         /// example "Server=a;UID=sa;PWD=x;" becomes "Server=a;UID=*****;PWD=*****;". Null or empty
         /// input is returned as is.
         /// </summary>
@@ -67,7 +67,7 @@ namespace Evtaria.Web.UI.Modules
             if (string.IsNullOrEmpty(connString))
                 return connString;
             string res = connString;
-            string[] CriticalParts = { "uid", "pwd" };
+            string[] CriticalParts = { "uid", "pwd", "user id", "password" };
             foreach (var CriticalPart in CriticalParts)
             {
                 // The lowercase copy is rebuilt on each pass because the first pass changes the
@@ -115,7 +115,7 @@ namespace Evtaria.Web.UI.Modules
             }
         }
         /// <summary>
-        /// Restores the original values of the masked critical parts (UID, PWD) of a connection string.
+        /// Restores the original values of the masked critical parts (UID, PWD, User ID, Password) of a connection string.
         /// </summary>
         /// <param name="oldConnString">The current (old) connection string</param>
         /// <param name="newConnStringMasked">The new connection string with critical parts masked</param>
@@ -138,7 +138,7 @@ namespace Evtaria.Web.UI.Modules
                 p.Length > 1 ? p[1] : String.Empty)).ToList();
 
             var changed = false;
-            string[] list = { "uid", "pwd" };
+            string[] list = { "uid", "pwd", "user id", "password" };
             foreach (var criticalKey in list)
             {
                 // Only a value made entirely of '*' counts as masked. A value the user actually
