@@ -324,7 +324,7 @@ namespace Evtaria.Web.UI.Modules
                         {
                             Text = Resources.StringTable.CONFIG_SDK_TEMPLATE_DOWNLOAD,
                             Icon = "serverOut",
-                            Action = String.Format("m_configManager.downloadTemplate('{0}');", this.ConfigItem.Name.Replace("'", "\\'"))
+                            Action = String.Format("m_configManager.downloadTemplate('{0}');", this.ConfigItem.Name.Replace("\\", "\\\\").Replace("'", "\\'"))
                         });
                     }
                 }
