@@ -184,9 +184,9 @@ namespace Evtaria.Web.UI.Modules
                     if (provider != null && !String.IsNullOrEmpty(provider.ServiceID))
                     {
                         bool isTenantSelectionRequired = FieldTenant.IsRequired(ConfigurationTypes.Webservice);
-                        // A row counts as having a tenant column only with more than two values;
+                        // A row counts as having a tenant column only with more than one value;
                         // the tenant ids are at index 1.
-                        bool hasTenantColumn = optionProvider.Values.Count > 2 && optionProvider.Values[1] != null;
+                        bool hasTenantColumn = optionProvider.Values.Count > 1 && optionProvider.Values[1] != null;
 
                         string strNewTenantIds = hasTenantColumn ? optionProvider.Values[1] : String.Empty;
                         if (hasTenantColumn && isTenantSelectionRequired && String.IsNullOrEmpty(strNewTenantIds))
@@ -249,7 +249,7 @@ namespace Evtaria.Web.UI.Modules
                     var moduleServiceId = ModuleServiceDataManager.GetModuleServiceID(Module.Id, provider.ServiceID);
                     
                     bool isTenantSelectionRequired = FieldTenant.IsRequired(ConfigurationTypes.Webservice);
-                    bool hasTenantColumn = optionProvider.Values.Count > 2 && optionProvider.Values[1] != null;
+                    bool hasTenantColumn = optionProvider.Values.Count > 1 && optionProvider.Values[1] != null;
 
                     string strNewTenantIds = hasTenantColumn ? optionProvider.Values[1] : String.Empty;
                     if (hasTenantColumn && isTenantSelectionRequired && String.IsNullOrEmpty(strNewTenantIds))
