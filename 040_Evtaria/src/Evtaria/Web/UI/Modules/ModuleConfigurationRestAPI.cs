@@ -127,6 +127,7 @@ namespace Evtaria.Web.UI.Modules
             ConfigItemList configListOutboundWebhooks = _OutboundWebhooksConfig?.GetConfigItemList("Services");
 
             ConfigItemList webApiMembersList = GetRestApiClientsConfigList(false);
+            var addedClients = new List<RestAPIClientInfo>();
 
             // Members with ID zero or below are new entries; existing ones are only written when
             // marked Modified.
@@ -142,6 +143,7 @@ namespace Evtaria.Web.UI.Modules
                     RestAPIDataManager.UpdateOutboundWebhookServiceID(newClient);
                     // Storing the new ID keeps this member out of the delete set computed below.
                     webApiMember.ID = newClient.ID;
+                    addedClients.Add(newClient);
                     EventProviderManager.RefreshEventProvider(newClient.EventProvider.ID);
                 }
                 else if (webApiMember.Modified)
@@ -151,6 +153,8 @@ namespace Evtaria.Web.UI.Modules
                     restAPIClientInfo.LastModified = DateTime.UtcNow;
                     RestAPIDataManager.AddOrUpdateRestAPIClient(restAPIClientInfo);
                     RestAPIDataManager.UpdateOutboundWebhookServiceID(restAPIClientInfo);
+                    RestAPIClients.RemoveAll(c => c.ID == restAPIClientInfo.ID);
+                    RestAPIClients.Add(restAPIClientInfo);
 
                     EventProviderManager.RefreshEventProvider(restAPIClientInfo.EventProvider.ID);
                 }
@@ -166,6 +170,8 @@ namespace Evtaria.Web.UI.Modules
                 // Keeps RestAPIClients current for the webhook cleanup that follows.
                 RestAPIClients.RemoveAll(c => clientsToDelete.Contains(c));
             }
+
+            RestAPIClients.AddRange(addedClients);
 
             if (configListOutboundWebhooks != null)
             {
