@@ -223,11 +223,12 @@ namespace Evtaria.Web.UI.Modules
                 else
                 {
                     //refresh certain sub modules
-                    bool bRefreshned = RefreshSubModules(listModules, tsTimeout);
+                    var listModulesCopy = new List<ModuleUIInfo>(listModules);
+                    bool bRefreshned = RefreshSubModules(listModulesCopy, tsTimeout);
                     if(bRefreshned)
                     {
                         //order modules by display name:
-                        listModules = listModules.OrderBy(m => m.DisplayName).ToList();
+                        listModules = listModulesCopy.OrderBy(m => m.DisplayName).ToList();
                         // The sorted list is a new object, so it must be stored back into the
                         // cache to replace the unsorted one.
                         HttpContextManager.Application["CONFIG_MODULES"] = listModules;
@@ -942,7 +943,7 @@ namespace Evtaria.Web.UI.Modules
 
             //new behaviour always get services from DB, we use serviceId instead of configId if we look for UI services wich are not regarded as modules
             //if no module-service exists for it in database
-            var moduleServices = GetCachedModuleServices(null, false);
+            var moduleServices = GetCachedModuleServices(GetModules(), false);
 
             //synchronize access to Get...
             lock(m_objCachedModuleServicesLock)
