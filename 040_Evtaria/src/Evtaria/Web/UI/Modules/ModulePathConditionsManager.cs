@@ -104,7 +104,7 @@ namespace Evtaria.Web.UI.Modules
                                         // mismatch the list is incomplete, but it is used only
                                         // when every condition matched.
                                         conditionIdsToRemove.Add(subItemCondition.ID);
-                                        if (subItemCondition.Element1 != parameterMMServerAlertId.XPath)
+                                        if (subItemCondition.Element1 != parameterMMServerAlertId.ParameterXPath)
                                         {
                                             bCanMergeGroup = false;
                                             break;
