@@ -42,7 +42,7 @@ namespace Evtaria.Web.UI.Modules
                         {
                             //if there are multiple mmhttpsvr instances, select the one in the service address of the source in the email notification which condition retrieves the conditiongroup.
                             //e.g. mmwebserver-cfg is in the email notification, then select mmhttpsvr-cfg because MMHttpSvr serves mmwebserver
-                            List<ModuleServiceUIInfo> listServiceFilter = m_listServices.Where(s => s.Name == service.Name && s.Module.QueueName == service.Module.QueueName).Select(s => s).ToList();
+                            List<ModuleServiceUIInfo> listServiceFilter = m_listServices.Where(s => s.Name == service.Name && s.Module != null && s.Module.QueueName == service.Module.QueueName).Select(s => s).ToList();
                             if (listServiceFilter.Count > 1)
                             {
                                 m_defaultService = listServiceFilter.FirstOrDefault(s => s.IsLocal);
