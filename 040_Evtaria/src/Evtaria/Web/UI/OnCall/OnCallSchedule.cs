@@ -2,6 +2,7 @@ using System;
 
 using System.IO;
 using System.IO.Compression;
+using System.Runtime.Remoting.Messaging;
 using System.Text;
 using System.Web;
 using System.Web.Services;
@@ -58,11 +59,11 @@ namespace Evtaria.Web.UI.OnCall
         private delegate void ProcessRequestAsync(HttpContext context);
 
         /// <summary>
-        /// Nothing to finish, and EndInvoke is never called, so exceptions from ProcessRequest are
-        /// not passed back through this method.
+        /// Calls EndInvoke, so exceptions from ProcessRequest are passed back through this method.
         /// </summary>
         public void EndProcessRequest(IAsyncResult result)
         {
+            ((ProcessRequestAsync)((AsyncResult)result).AsyncDelegate).EndInvoke(result);
         }
         #endregion //IHttpAsyncHandler Members
 
