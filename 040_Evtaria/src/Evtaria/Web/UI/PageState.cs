@@ -339,7 +339,7 @@ namespace Evtaria.Web.UI
             where T : PageState
         {
             // By default a GET starts from a fresh state and only postbacks read the session.
-            // Reading from the referrer throws if the request has no referrer. A session entry of
+            // Reading from the referrer gives a fresh state if the request has no referrer. A session entry of
             // another PageState subtype comes back as null from the cast.
             if (HttpContext.Current == null || HttpContext.Current.Request == null)
                 return default(T);
@@ -350,7 +350,10 @@ namespace Evtaria.Web.UI
 
             string strPageStateId;
             if (bStateFromURLReferrer)
+            {
+                if (request.UrlReferrer == null) return Activator.CreateInstance<T>();
                 strPageStateId = GetStateID(request.UrlReferrer);
+            }
             else
                 strPageStateId = GetStateID(request.Url);
 
