@@ -59,7 +59,7 @@ namespace Evtaria.Web.UI
         public void ProcessRequest(HttpContext context)
         {
             // Public caching for one day applies to every branch below, including the redirect and
-            // the generated GIF.
+            // the generated GIF; a failure is answered 500 and not cached.
             context.Response.Cache.SetExpires(DateTime.UtcNow.AddDays(1));
             context.Response.Cache.SetCacheability(HttpCacheability.Public);
             context.Response.Cache.SetValidUntilExpires(true);
@@ -68,7 +68,7 @@ namespace Evtaria.Web.UI
             string strBrowserVersion = context.Request.Browser.Version;
             // The URL path is mapped to a physical file, so the handler serves the file at the
             // requested location.
-            string strRequestImageFilePath = context.Server.MapPath(context.Request.Url.PathAndQuery);
+            string strRequestImageFilePath = context.Server.MapPath(context.Request.Path);
 
             try
             {
@@ -117,8 +117,16 @@ namespace Evtaria.Web.UI
                     }
                 }
             }
+            catch (System.Threading.ThreadAbortException)
+            {
+                throw;
+            }
             catch
             {
+                context.Response.ClearHeaders();
+                context.Response.Clear();
+                context.Response.Cache.SetCacheability(HttpCacheability.NoCache);
+                context.Response.StatusCode = 500;
             }
 
             // Flushing is skipped once the client has gone; if the flush fails the response is
