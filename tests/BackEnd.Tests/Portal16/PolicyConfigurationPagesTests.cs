@@ -8,10 +8,13 @@ using System.ServiceModel;
 using System.Text;
 using System.Text.RegularExpressions;
 using BackEnd.Tests.Portal;
+using EAPortal.WebRoot.controls.policy;
 using Evtaria.DataAccess.EA;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.ServiceModel.BMCBPPM;
 using Evtaria.ServiceModel.OMS;
+using Evtaria.Web.UI.Controls.DropDownAccountSelector;
+using Evtaria.Web.UI.Policies;
 using Xunit;
 
 namespace BackEnd.Tests.Portal16
@@ -215,6 +218,14 @@ namespace BackEnd.Tests.Portal16
             Assert.True(row.Success);
             Assert.Contains("Policies: the selected entries have been deleted.", PostBack("__Page", "Delete", row.Groups[1].Value, "on"));
             Assert.Equal(0, Scalar<int>("SELECT COUNT(*) FROM [Policies] WHERE [Name] = {0}", m_strPolicy));
+        }
+
+        [Fact]
+        public void AStoredOriginatorIsShownAgainSoThatSavingThePolicyKeepsIt()
+        {
+            DropDownAccountSelector originator = new DropDownAccountSelector();
+            PolicyUIManager.FromXsl_SetOriginator(originator, new PolicyXSLMetaData { Originator = "ops@example.com" });
+            Assert.Equal("ops@example.com", originator.SelectedValue);
         }
 
         [Fact]

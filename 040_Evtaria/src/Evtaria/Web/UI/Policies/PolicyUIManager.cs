@@ -1972,9 +1972,9 @@ namespace Evtaria.Web.UI.Policies
         }
         else
         {
-          // A selector with a value gets the originator value. An empty selector gets the "empty
-          // originator" placeholder with an empty value.
-          if (!string.IsNullOrEmpty(accountSelector.SelectedValue))
+          // An originator with a value is selected by that value. An empty originator gets the
+          // "empty originator" placeholder with an empty value.
+          if (!string.IsNullOrEmpty(policyXsl.Originator.Value))
             accountSelector.SelectedValue = policyXsl.Originator.Value;
           else
             accountSelector.SelectedItem = new Evtaria.Web.UI.Controls.DropDownAccountSelector.TreeListItem(Resources.StringTable.ALERT_POLICY_OPTIONS_ORIGINATOR_EMPTY, "", true, accountSelector.ImageUrlEmptyValue, Evtaria.Web.UI.Controls.DropDownAccountSelector.TreeListItem.AccountType.Unknown);
