@@ -170,9 +170,8 @@ namespace Evtaria.Web.UI.RemoteActions
             return x.ServiceID == y.ServiceID;
         }
         /// <summary>
-        /// Hashing falls back to Name when ServiceID is null; all such connections still compare
-        /// equal, so they only cost extra bucket checks. A null Name with a null ServiceID throws
-        /// here.
+        /// Hashing uses ServiceID; all connections with a null ServiceID compare equal, so they
+        /// share one hash value.
         /// </summary>
         public int GetHashCode(RemoteActionConnection connection)
         {
@@ -181,7 +180,7 @@ namespace Evtaria.Web.UI.RemoteActions
                 if(connection.ServiceID != null)
                     return connection.ServiceID.GetHashCode();
 
-                return connection.Name.GetHashCode();
+                return 0;
             }
 
             return 0;
