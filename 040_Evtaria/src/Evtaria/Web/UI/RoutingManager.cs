@@ -591,10 +591,9 @@ namespace Evtaria.Web.UI
 					// the loop below end up filled.
 					route.FailOverRoutesGuids = new string[route.FailOverRoutes.Length];
 
-					// The loop starts at index 1, so FailOverRoutes[0] is never checked or
-					// resolved and its entry in FailOverRoutesGuids stays null. String.Join writes
-					// a null entry as an empty segment.
-					for (var i = 1; i < route.FailOverRoutes.Length; ++i)
+					// Every service is checked and resolved, and its GUID, or an empty string,
+					// is stored at the same index in FailOverRoutesGuids.
+					for (var i = 0; i < route.FailOverRoutes.Length; ++i)
 					{
 						Guid? serviceGuid;
 						route.FailOverRoutes[i] = CheckAndUpdateRoutingService(compMan, route.FailOverRoutes[i], route.MediaType, out serviceGuid);
@@ -869,14 +868,13 @@ namespace Evtaria.Web.UI
 				var routesGuidsStr = member.GetValue("RoutesGuids");
 				if (!string.IsNullOrEmpty(routesStr))
 				{
-					// Empty segments are dropped from both lists before they are paired by index,
-					// so an empty GUID in the middle moves the later GUIDs onto the wrong
-					// addresses.
+					// Empty GUID segments are kept so that each GUID stays paired with its
+					// address by index.
 					serviceNames = routesStr.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
 				}
 				if (!string.IsNullOrEmpty(routesGuidsStr))
 				{
-					serviceGuids = routesGuidsStr.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
+					serviceGuids = routesGuidsStr.Split(new char[] { ';' });
 				}
 				for (var i = 0; i < serviceNames.Length; ++i)
 				{
