@@ -173,8 +173,8 @@ public class Schedule
 		schedule.Name = row.SGROUP;
 		schedule.Description = ((row.IsDESCRIPTIONNull()) ? "" : row.DESCRIPTION.ToString());
 		// Active is true only when SGROUPACTIVE reads exactly "1", and it is false whenever
-		// DESCRIPTION is null, whatever SGROUPACTIVE holds.
-		schedule.Active = ((row.IsDESCRIPTIONNull()) ? false : (row.SGROUPACTIVE.ToString().Equals("1") ? true : false));
+		// SGROUPACTIVE is null.
+		schedule.Active = ((row.IsNull("SGROUPACTIVE")) ? false : (row.SGROUPACTIVE.ToString().Equals("1") ? true : false));
 		return schedule;
 	}
 
@@ -192,8 +192,8 @@ public class Schedule
 		schedule.Type = ScheduleType.EscSchedule;
 		schedule.Name = row.ESCSGROUP;
 		schedule.Description = ((row.IsDESCRIPTIONNull()) ? "" : row.DESCRIPTION.ToString());
-		// Same rule as for group schedules: a null DESCRIPTION forces Active to false.
-		schedule.Active = ((row.IsDESCRIPTIONNull()) ? false : (row.SGROUPACTIVE.ToString().Equals("1") ? true : false));
+		// Same rule as for group schedules: a null SGROUPACTIVE forces Active to false.
+		schedule.Active = ((row.IsNull("SGROUPACTIVE")) ? false : (row.SGROUPACTIVE.ToString().Equals("1") ? true : false));
 		return schedule;
 	}
 
