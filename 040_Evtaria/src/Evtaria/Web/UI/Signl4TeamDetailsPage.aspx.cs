@@ -192,7 +192,7 @@ namespace Evtaria.Web.UI {
     }
 
     private void OnSaveClicked() {
-      if (m_CloudTeam == null) {
+      if (m_CloudTeam == null || !CanEdit) {
         return;
       }
 
@@ -240,7 +240,7 @@ namespace Evtaria.Web.UI {
     }
 
     private void OnDeleteThisClicked() {
-      if (!CloudTeamId.HasValue) {
+      if (!CloudTeamId.HasValue || !CanDelete) {
         return;
       }
 
