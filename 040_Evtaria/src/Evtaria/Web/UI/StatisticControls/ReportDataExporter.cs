@@ -125,8 +125,8 @@ namespace Evtaria.Web.UI.StatisticControls
 				if( dictChartSeries.Count == 2 )
 					csvBuilder.ItemsPerRow--;
 			}
-			// case two: more than two different series
-			else if( dictChartSeries.Count > 2 )
+			// case two: more than one different series
+			else if( dictChartSeries.Count > 1 )
 				csvBuilder.ItemsPerRow++;
 
 			AddReportInformation( csvBuilder, listHeaders, strTimezone );
@@ -222,17 +222,13 @@ namespace Evtaria.Web.UI.StatisticControls
 								strNextColumn += " " + StatisticTimeFrames.Instance.GetTimeIntervalFromStringTable( ValueScaleTimeUnit );
 							}
 							dTotal += dValue;
-							// Totals are indexed by output column. A column is only added the
-							// first time one of its rows has a value, so a series that has no item
-							// in the first row shifts the positions of the totals.
-							if( listRowTotal.Count > nSeries )
+							// Totals are indexed by output column. Columns without a total yet
+							// are started at zero, so every total stays at its column position.
+							while( listRowTotal.Count <= nSeries )
 							{
-								listRowTotal[nSeries] = listRowTotal[nSeries] + dValue;
+								listRowTotal.Add( 0.0 );
 							}
-							else
-							{
-								listRowTotal.Add( dValue );
-							}
+							listRowTotal[nSeries] = listRowTotal[nSeries] + dValue;
 						}
 						else
 						{
