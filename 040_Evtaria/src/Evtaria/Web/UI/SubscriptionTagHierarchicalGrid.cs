@@ -536,12 +536,13 @@ namespace Evtaria.Web.UI
                     {
                        
 
-                        OdbcDataReader reader = tableAdapterCreationObjects.ExecuteReaderData(transaction,
+                        using (OdbcDataReader reader = tableAdapterCreationObjects.ExecuteReaderData(transaction,
                             strSQLPengAndClause, strSQLDepartmentClause, strSQLLocationsWhereClause,
                             strSQLGroup3WhereClause, strSQLSubscriptionsWhereClause,
-                            strSQLSubscriptionTagsWhereClause);
-
-                        SelectionItems = GetSelectionObjectList(reader, true);
+                            strSQLSubscriptionTagsWhereClause))
+                        {
+                            SelectionItems = GetSelectionObjectList(reader, true);
+                        }
                         LastRecordCount = SelectionItems.Count;
 
 
