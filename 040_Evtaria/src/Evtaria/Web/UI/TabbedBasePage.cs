@@ -243,9 +243,8 @@ namespace Evtaria.Web.UI
         /// <summary>
         /// Runs the delegate and maps failures. A null delegate counts as success. A security error
         /// reloads the page and returns false. A thread abort from a redirect returns false. ODBC
-        /// and other errors are wrapped in WebUIException. Any WebUIException is shown in the
-        /// header and returns false, but only when a header container exists; otherwise it is
-        /// swallowed and true is returned.
+        /// and other errors are wrapped in WebUIException. Any WebUIException returns false and is
+        /// shown in the header when a header container exists.
         /// </summary>
         protected bool ExecuteStandardPageAction(TabbedBasePage.StandardActionDelegate standardActionDelegate, params object[] parameters)
         {
@@ -296,7 +295,7 @@ namespace Evtaria.Web.UI
                     return false;
                 }
             }
-            return true;
+            return false;
         }
 
         /// <summary>
