@@ -415,7 +415,7 @@ public partial class SubscriptionFeedDetailsPage : DetailsPage, IPostBackEventHa
                     // "javascript:" prefix removed so it can run inside the if block; returning
                     // false cancels the postback.
                     rowDeleteButton.OnClientClick = string.Format("if (confirm('{0}')) {{ {1} }} else return false;",
-                        subscriberInfo.DeleteConfirmationString, rowDeleteButton.OnClientClick.Replace("javascript:", ""));
+                        HttpUtility.JavaScriptStringEncode(subscriberInfo.DeleteConfirmationString), rowDeleteButton.OnClientClick.Replace("javascript:", ""));
                 }
             }
         }

@@ -1964,7 +1964,7 @@ public partial class CalloutsEditPage : Evtaria.Web.UI.DetailsPage, IPostBackEve
                 if (ownershipViewData.UseDeleteConfirmation)
                 {
                     button.OnClientClick = string.Format("if (confirm('{0}')) {{ {1} }} else return false;",
-                                                         ownershipViewData.DeleteConfirmationString,
+                                                         HttpUtility.JavaScriptStringEncode(ownershipViewData.DeleteConfirmationString),
                                                          button.OnClientClick.Replace("javascript:", ""));
                 }
             }
