@@ -62,9 +62,18 @@ public abstract class FileUploadHandlerBase : IHttpHandler, IRequiresSessionStat
         using (Stream sourceStream = postedFile.InputStream)
         {
             byte[] content = new byte[sourceStream.Length];
-            // A single Read is assumed to fill the whole buffer; streams longer than int.MaxValue
+            // Read is repeated until the whole buffer is filled; streams longer than int.MaxValue
             // bytes cannot be held in it.
-            sourceStream.Read(content, 0, (int)sourceStream.Length);
+            int offset = 0;
+            while (offset < content.Length)
+            {
+                int read = sourceStream.Read(content, offset, content.Length - offset);
+                if (read <= 0)
+                {
+                    break;
+                }
+                offset += read;
+            }
             return content;
         }
     }
