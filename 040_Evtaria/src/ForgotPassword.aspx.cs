@@ -180,13 +180,13 @@ public partial class pages_ForgotPassword : BasePageSlim
         }
 
         // Values are inserted inside single quotes in script. Status texts and the name come from
-        // resources and profile data and are not escaped here.
+        // resources and profile data and are escaped for JavaScript here.
         string strStartupScript = String.Format("m_initialView={0};m_bADUser={1};m_strStatusTitle='{2}';m_strStatusDescription='{3}';m_strUsername='{4}';m_nProfileId={5};", 
             (int)nInitialView,
             bEntraDomain.ToString().ToLower(),
-            strStatusTitle,
-            strStatusDescription,
-            strName,
+            System.Web.HttpUtility.JavaScriptStringEncode(strStatusTitle),
+            System.Web.HttpUtility.JavaScriptStringEncode(strStatusDescription),
+            System.Web.HttpUtility.JavaScriptStringEncode(strName),
             nProfileId);
 
         JavascriptManager.RegisterStartupScript(this, "ForgotPassword", strStartupScript);
