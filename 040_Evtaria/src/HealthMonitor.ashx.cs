@@ -79,6 +79,8 @@ public class HealthMonitor : IHttpHandler
 
             var process = new Process { StartInfo = processStartInfo };
             process.Start();
+            var outputTask = process.StandardOutput.ReadToEndAsync();
+            var errorTask = process.StandardError.ReadToEndAsync();
 
             const int processTimeoutMillis = 20000;
             if (!process.WaitForExit(processTimeoutMillis))
@@ -88,8 +90,8 @@ public class HealthMonitor : IHttpHandler
             }
 
             //write debug logs if script returns additional information
-            var output = process.StandardOutput.ReadToEnd();
-            var error = process.StandardError.ReadToEnd();
+            var output = outputTask.Result;
+            var error = errorTask.Result;
             var exitCode = process.ExitCode;
             LogDebug(context, String.Format("Process executed successfully: {0}. ExitCode: {1}. Output: {2}. Error: {3}.", strFileName, exitCode, output, error));
                     
