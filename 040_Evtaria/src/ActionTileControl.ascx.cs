@@ -84,8 +84,8 @@ public partial class ActionTileControl : System.Web.UI.UserControl, System.Web.U
     [System.ComponentModel.DefaultValue(true)]
     public bool PostBackBehaviour
     {
-        // When never set, the ViewState lookup yields false.
-        get { return Convert.ToBoolean(ViewState["PostBackBehaviour"]); }
+        // When never set, the declared default of true applies.
+        get { return ViewState["PostBackBehaviour"] == null || Convert.ToBoolean(ViewState["PostBackBehaviour"]); }
         set
         {
             ViewState["PostBackBehaviour"] = value;

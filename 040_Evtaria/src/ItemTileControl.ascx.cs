@@ -105,8 +105,8 @@ public partial class ItemTileControl : UserControl, IPostBackEventHandler
     [DefaultValue(true)]
     public bool PostBackBehaviour
     {
-        // An unset view state entry converts to false, whatever DefaultValue says.
-        get { return Convert.ToBoolean(ViewState["PostBackBehaviour"]); }
+        // An unset view state entry falls back to the declared default of true.
+        get { return ViewState["PostBackBehaviour"] == null || Convert.ToBoolean(ViewState["PostBackBehaviour"]); }
         set { ViewState["PostBackBehaviour"] = value; }
     }
 
