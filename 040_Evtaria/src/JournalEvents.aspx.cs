@@ -1383,8 +1383,9 @@ public partial class pages_JournalEvents : Evtaria.Web.UI.BasePage, IPostBackEve
 		CurrentOverviewSearchMaxTime = textBoxSearchDateMax.Text;
 		CurrentOverviewSearchTriggeredPolicies = textBoxSearchPolicies.Text;
 
-		// The page index is reset after the rebind. The next first load of the page then starts at
-		// page 0 for the new search.
+		// The page index is reset before the rebind, so the new search starts at page 0. The stored
+		// index is reset as well for the next first load of the page.
+		gridViewOverview.PageIndex = 0;
 		PerformOverviewLoad(true);
 		CurrentOverviewPageIndex = 0;
 	}
@@ -1407,6 +1408,7 @@ public partial class pages_JournalEvents : Evtaria.Web.UI.BasePage, IPostBackEve
 		CurrentOverviewSearchMaxTime      = textBoxSearchDateMax.Text = String.Empty;
 		CurrentOverviewSearchTriggeredPolicies = textBoxSearchPolicies.Text = String.Empty;
 
+		gridViewOverview.PageIndex = 0;
 		PerformOverviewLoad(true);
 		CurrentOverviewPageIndex = 0;
 	}
