@@ -22,6 +22,7 @@ public partial class OnCallHandler : Evtaria.Web.UI.BasePageSlim, System.Web.Ses
 
     private const string SESSION_SELECTED_HOLIDAY_DATES = "OnCallSelectedHolidayDates";
     private const string SESSION_SELECTED_EXCEPTION_DATES = "OnCallSelectedExceptionDates";
+    private const string SESSION_SELECTED_DATES_PLAN_ID = "OnCallSelectedDatesPlanID";
 
     public bool IsReusable => true;
 
@@ -523,6 +524,17 @@ public partial class OnCallHandler : Evtaria.Web.UI.BasePageSlim, System.Web.Ses
         }
     }
 
+    private static void EnsureSelectedDatesForPlan(int iPlanID)
+    {
+        int? storedPlanID = HttpContext.Current.Session[SESSION_SELECTED_DATES_PLAN_ID] as int?;
+        if (storedPlanID != null && storedPlanID.Value != iPlanID)
+        {
+            SelectedHolidayDates = null;
+            SelectedExceptionDates = null;
+        }
+        HttpContext.Current.Session[SESSION_SELECTED_DATES_PLAN_ID] = iPlanID;
+    }
+
     private static void SetSelectedHolidayDates(int iYear, List<DateTime> selectedDates)
     {
         Dictionary<int, List<DateTime>> dictYearsHolidays = SelectedHolidayDates;
@@ -565,6 +577,7 @@ public partial class OnCallHandler : Evtaria.Web.UI.BasePageSlim, System.Web.Ses
     {
         return PerformWebMethodAction(() =>
         {
+            EnsureSelectedDatesForPlan(iPlanID);
             Dictionary<int, List<DateTime>> dictHolidays = SelectedHolidayDates;
             List<DateTime> holidays = dictHolidays.ContainsKey(iYear)
                 ? dictHolidays[iYear]
@@ -590,6 +603,7 @@ public partial class OnCallHandler : Evtaria.Web.UI.BasePageSlim, System.Web.Ses
         PageMethodResult pmResult = PerformWebMethodAction(() =>
         {
             // Get all holidays from DB, like we normally do
+            EnsureSelectedDatesForPlan(iPlanID);
             return new SelectedDates
             {
                 Holidays = DateTimeManager.ToDatesString(OnCallManager.GetHolidays(iPlanID, iYear).Select(h => h.Holiday).ToList()),
@@ -633,6 +647,8 @@ public partial class OnCallHandler : Evtaria.Web.UI.BasePageSlim, System.Web.Ses
     {
         return PerformWebMethodAction(() =>
         {
+            EnsureSelectedDatesForPlan(iPlanID);
+
             // Store the dates to the session
             SetSelectedHolidayDates(iYear, selectedDates.ListHolidays);
 

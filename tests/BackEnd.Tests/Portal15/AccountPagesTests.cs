@@ -46,6 +46,7 @@ namespace BackEnd.Tests.Portal15
                         dc.ExecuteCommand("DELETE FROM [OnCallRotationUsers] WHERE [OnCallRotationID] IN (SELECT [ID] FROM [OnCallRotations] WHERE [OnCallPlanID] = {0})", nPlanId);
                         dc.ExecuteCommand("DELETE FROM [OnCallRotations] WHERE [OnCallPlanID] = {0}", nPlanId);
                         dc.ExecuteCommand("DELETE FROM [OnCallPlanUsers] WHERE [OnCallPlanID] = {0}", nPlanId);
+                        dc.ExecuteCommand("DELETE FROM [OnCallPlanHolidays] WHERE [OnCallPlanID] = {0}", nPlanId);
                         dc.ExecuteCommand("DELETE FROM [TeamOnCallPlans] WHERE [OnCallPlanID] = {0}", nPlanId);
                         dc.ExecuteCommand("DELETE FROM [OnCallPlans] WHERE [ID] = {0}", nPlanId);
                     }
@@ -349,6 +350,25 @@ namespace BackEnd.Tests.Portal15
             string strPage = m_session.Get("OnCallPlanning.aspx?teamId=" + nTeamId);
             Assert.Contains(strTeam, strPage);
             Assert.Contains("Call Second " + m_strN, strPage);
+        }
+
+        [Fact]
+        public void OnCallCalendarSavesNoHolidayLeftUnsavedInAnotherPlansCalendar()
+        {
+            const string HANDLER = "OnCallHandler.aspx";
+            int nFirstPlan = Scalar<int>("SELECT [OnCallPlanID] FROM [TeamOnCallPlans] WHERE [TeamID] = {0}", MakeTeam("Holidays first " + m_strN));
+            int nSecondPlan = Scalar<int>("SELECT [OnCallPlanID] FROM [TeamOnCallPlans] WHERE [TeamID] = {0}", MakeTeam("Holidays second " + m_strN));
+            int nYear = DateTime.UtcNow.Year + 1;
+
+            // a holiday picked in the first plan's calendar, which is then left without saving
+            m_session.Method(HANDLER, "CalendarGetSelectedDates", "{\"iPlanID\":" + nFirstPlan + ",\"iYear\":" + nYear + "}");
+            Assert.Contains("\"Status\":\"OK\"", m_session.Method(HANDLER, "CalendarCacheSelectedDates", "{\"iYear\":" + nYear +
+                ",\"selectedDates\":{\"ListHolidays\":[" + PortalSession.JsonDate(new DateTime(nYear, 12, 24, 0, 0, 0, DateTimeKind.Utc)) + "],\"ListExceptions\":[]}}"));
+
+            // the second plan's calendar saved on the next year's page
+            Assert.Contains("\"Status\":\"OK\"", m_session.Method(HANDLER, "CalendarSave", "{\"iPlanID\":" + nSecondPlan + ",\"iYear\":" + (nYear + 1) +
+                ",\"selectedDates\":{\"ListHolidays\":[],\"ListExceptions\":[]},\"visibleDate\":" + PortalSession.JsonDate(new DateTime(nYear + 1, 1, 1, 0, 0, 0, DateTimeKind.Utc)) + "}"));
+            Assert.Equal(0, Scalar<int>("SELECT COUNT(*) FROM [OnCallPlanHolidays] WHERE [OnCallPlanID] IN ({0}, {1})", nFirstPlan, nSecondPlan));
         }
 
         [Fact]
