@@ -88,8 +88,11 @@ public partial class OnCallPlanning : BasePageSlim
     {
         get
         {
-            // Throws while the field is empty; LoadPlan sets it only when a plan exists, so a team
-            // without a plan leaves it unset.
+            // LoadPlan sets it only when a plan exists, so a team without a plan leaves it unset;
+            // an empty field then reads as 0.
+            if (string.IsNullOrEmpty(CurrentPlanIDValue.Value))
+                return 0;
+
             return Convert.ToInt32(CurrentPlanIDValue.Value);
         }
 
