@@ -54,8 +54,8 @@ public partial class OnCallPlansPage : Evtaria.Web.UI.BasePageSlim
     {
         get
         {
-            // Set on the first request only; reading it before that throws because the session
-            // slot is null.
+            // Set on the first request, and again when the session slot is empty; reading it
+            // before that throws because the session slot is null.
             return (bool)Session["OnCallPlans_ReadOwnOnly"];
         }
         set
@@ -83,7 +83,7 @@ public partial class OnCallPlansPage : Evtaria.Web.UI.BasePageSlim
             return;
         }
 
-        if (!IsPostBack)
+        if (!IsPostBack || Session["OnCallPlans_ReadOwnOnly"] == null)
         {
             // Users with global on-call planning permission also get the planned-teams and
             // all-teams tabs.
