@@ -709,7 +709,7 @@ public partial class pages_PolicyAlertsEdit : TabbedBasePage2
                             modulePathInfo = ModulePathManager.GetModulePathInfo(serviceFrom);
                         }
                         //Check if service name and module are same
-                        if (modulePathInfo.Service != null && !provider.IsConnectorModuleService(modulePathInfo.Service.Module))
+                        if (modulePathInfo != null && modulePathInfo.Service != null && !provider.IsConnectorModuleService(modulePathInfo.Service.Module))
                         {
                             m_popupSelectionEventProviders.SelectedValue = modulePathInfo.Service.ServiceId.ToString();
                         }
