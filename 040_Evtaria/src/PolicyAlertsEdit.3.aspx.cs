@@ -584,7 +584,7 @@ public partial class pages_PolicyAlertsEdit : Evtaria.Web.UI.TabbedBasePage2, Sy
         PolicyDestinationViewInfo viewInfo = DataBinder.GetDataItem(popNotificationMethod.NamingContainer) as PolicyDestinationViewInfo;
         if(viewInfo != null)
         {
-            popNotificationMethod.SelectedValue = viewInfo.DestinationData.ServiceTo;
+            popNotificationMethod.SelectedValue = viewInfo.SelectedNotificationMethod;
 
             popNotificationMethod.Visible = viewInfo.SelectedNotificationMethodVisible;
         }        
