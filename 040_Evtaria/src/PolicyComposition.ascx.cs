@@ -141,7 +141,7 @@ public partial class controls_PolicyComposition : System.Web.UI.UserControl
     {
       int nEventProviderId = EventProviderID;
       // Refetched when nothing is cached yet or when the cached provider's ID no longer matches
-      // the ID in view state. A value of -1 means no provider, and the stale cache is then
+      // the ID in view state. A value of -1 means no provider, and the cache is then
       // returned as is.
       if ((m_eventProvider == null && EventProviderID != -1) ||
           (nEventProviderId > -1 && m_eventProvider != null && m_eventProvider.ID != nEventProviderId))
@@ -153,6 +153,7 @@ public partial class controls_PolicyComposition : System.Web.UI.UserControl
     }
     private set
     {
+      m_eventProvider = value;
       if (value == null)
       {
         EventProviderID = -1;
@@ -501,7 +502,7 @@ public partial class controls_PolicyComposition : System.Web.UI.UserControl
 
     // Content is only supplied to an empty control, so text already held from a postback is never
     // overwritten by reparsed policy data.
-    if (content != null && control.CompositionContent == null)
+    if (content != null && (control.CompositionContent == null || !control.CompositionContent.Any()))
     {
       control.CompositionContent = content;
     }
