@@ -858,9 +858,10 @@ public class PolicyXSLMetaDataDestination
                         if (recpSchedule != null)
                         {
                             nID = recpSchedule.ID;
-                            // A schedule without the UserSchedule flag maps to Schedule and one
-                            // with the flag maps to ServiceSchedule.
-                            if ((recpSchedule.Options & (int)ScheduleOptionFlags.UserSchedule) == 0)
+                            // A schedule with the UserSchedule flag maps to Schedule and one
+                            // without the flag maps to ServiceSchedule.
+                            if ((recpSchedule.Options & (int)ScheduleOptionFlags.UserSchedule)
+                                == (int)ScheduleOptionFlags.UserSchedule)
                             {
                                 this.RecipientType = RecipientTypes.SuperGroup;
                                 this.DestinationType = PolicyDestinationTypes.SuperGroup;

@@ -14,7 +14,8 @@ namespace Evtaria.Web.UI
     }
 
     /// <summary>
-    /// The option bit of a schedule that a policy addresses as a service schedule.
+    /// The option bit of a schedule that a policy addresses as a plain schedule; all others are
+    /// service schedules.
     /// </summary>
     [Flags]
     public enum ScheduleOptionFlags
