@@ -83,6 +83,7 @@ using System.Web.UI.WebControls;
                 control.CssClass = control.CssClass.Replace("invalidSearchValue", "");
             }
             control.ToolTip = field.DefaultTooltip;
+            field.IsInvalid = false;
         }
 
         /// <summary>
