@@ -337,6 +337,8 @@ public class ServiceTeams : ServiceTeamsPage, IPostBackEventHandler
 			}
 
 			m_currentServiceTeamID = serviceTeamID;
+			if (HttpContext.Current != null && HttpContext.Current.Session != null)
+				HttpContext.Current.Session["Teams.CurrentServiceTeamID"] = serviceTeamID;
 			return serviceTeamID;
 		}
 		set
@@ -344,6 +346,8 @@ public class ServiceTeams : ServiceTeamsPage, IPostBackEventHandler
 			ViewState.Add("CurrentServiceTeamID", value);
             WebIOHelper.GetInstance().AddRequestParamToExistingUrl(RequestParam.ReqParams.teamid, value.ToString());
 			m_currentServiceTeamID = value;
+			if (HttpContext.Current != null && HttpContext.Current.Session != null)
+				HttpContext.Current.Session["Teams.CurrentServiceTeamID"] = value;
 		}
 	}
 
@@ -1557,7 +1561,7 @@ public class ServiceTeams : ServiceTeamsPage, IPostBackEventHandler
         ScriptManager.RegisterStartupScript(this, GetType(), "initOnCallLinks", string.Format(";initOnCallLinks({0});", canEdit.ToString().ToLower()), true);
         if (!string.IsNullOrEmpty(CurrentServiceTeamName))
             TableTitleTabTimes.Text = string.Format("{0} ({1})", Resources.StringTable.TABLE_TITLE_TEAM_TIMES,
-                                                                CurrentServiceTeamName.ToMaxLengthStringCutRear(MAX_LENGTH_TEAM_NAME));
+                                                                Context.Server.HtmlEncode(CurrentServiceTeamName).ToMaxLengthStringCutRear(MAX_LENGTH_TEAM_NAME));
     }
 
     private void InitTimeDetails()
@@ -1919,10 +1923,11 @@ public class ServiceTeams : ServiceTeamsPage, IPostBackEventHandler
         var permissionScope = isGlobalAdmin ? ScopeTypes.System : ScopeTypes.Tenant;
         var tenantIDs = TenantSelectionManager.GetSelectedTenantIDs(page.Session, EntityTypes.Team)?.ToArray();
         var bAll = tenantIDs == null || !tenantIDs.Any();
+        var teamID = (HttpContext.Current.Session != null ? HttpContext.Current.Session["Teams.CurrentServiceTeamID"] as int? : null) ?? NO_TEAM_ID;
 
         userNames = isGlobalAdmin
-            ? ServiceTeamDataManager.GetAvailableUserNames(currentUser.Id, permissionScope, m_currentServiceTeamID, userType, prefixText, count).ToArray()
-            : ServiceTeamDataManager.GetAvailableUserNames(currentUser.Id, permissionScope, m_currentServiceTeamID, userType, tenantIDs, bAll, prefixText, count).ToArray();
+            ? ServiceTeamDataManager.GetAvailableUserNames(currentUser.Id, permissionScope, teamID, userType, prefixText, count).ToArray()
+            : ServiceTeamDataManager.GetAvailableUserNames(currentUser.Id, permissionScope, teamID, userType, tenantIDs, bAll, prefixText, count).ToArray();
 
         SessionCache.Add(prefixText, userNames, new TimeSpan(0, 0, 0, 0, 150));
         return userNames;
