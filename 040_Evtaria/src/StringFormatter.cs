@@ -402,8 +402,8 @@ public static class StringFormatter
     /// </summary>
     public static WebControl GetDisplayTextAsControl(this string strText)
     {
-        // Passes a null tooltip, unlike the other overloads, so this variant renders no title.
-        return GetTextOverflowWrapperAsControl(GetEncodedSearchText(strText, null), null, null);
+        // Passes the raw text as tooltip, like the other overloads.
+        return GetTextOverflowWrapperAsControl(GetEncodedSearchText(strText, null), strText, null);
     }
 
     /// <summary>
