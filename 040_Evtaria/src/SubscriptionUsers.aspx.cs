@@ -2443,7 +2443,8 @@ public partial class pages_SubscriptionUsers :
         EntityTypes entityType = userInfo != null && userInfo.IsSubscriptionUser ? EntityTypes.User : EntityTypes.User;
 
         ScopeTypes? scope = RoleManager.GetPermissionScope(userInfo, PermissionTypes.ViewFeed);
-        ScopeTypes scope1 = scope.Value;
+        ScopeTypes scope1 = scope.GetValueOrDefault();
+        ScopeTypes? overviewScope = scope;
 
         int iTagCount = 0;
 
@@ -2475,7 +2476,7 @@ public partial class pages_SubscriptionUsers :
             }
             else
             {
-                scope = RoleManager.GetHighestScope(scope, scope1);
+                scope = RoleManager.GetHighestScope(scope, overviewScope);
             }
 
             int[] tenantIDs = TenantSelectionManager.GetSelectedTenantIDs(this.m_pcTenants)?.ToArray();
