@@ -386,7 +386,14 @@ public static class TeamManager
 
             if (endTimeTx.TotalSeconds < 0)
             {
-                endWeekDayTimeFrame--;
+                if (endWeekDayTimeFrame == WeekDays.Monday)
+                {
+                    endWeekDayTimeFrame = WeekDays.Sunday;
+                }
+                else
+                {
+                    endWeekDayTimeFrame--;
+                }
                 endTimeTx = new TimeSpan(23, 59, 59);
             }
 
