@@ -188,7 +188,7 @@ public partial class Users : UsersPage
                 m_mmTableUsers.Paging.RecordCount = userInfoList.Count;
 
                 //---Add the header row
-                if (!bFilterSearched && m_mmTableUsers.Paging.RecordCount == 0)
+                if (!bFilterSearched && myScope.HasValue && m_mmTableUsers.Paging.RecordCount == 0)
                 {
                     throw new Exception("Error: There should always be at least one user in the database of Enterprise Alert.");
                 }
