@@ -45,16 +45,15 @@ public partial class Users : UsersPage
         // Posts back through m_btnSubmit with validation on, so the delete passes through the same
         // validators and OnHandlePostBack path as a save.
         string saveScript = string.Format("WebForm_DoPostBackWithOptions(new WebForm_PostBackOptions(\"{0}\", \"\", true, \"\", \"\", false, true))", this.m_btnSubmit.ClientID);
-        DDMenuItem item = new DDMenuItem(StringTable.PAGE_TABLECONTROLS_BTN_DELETE, "javascript:SubmitUserSave()", "../images/user_delete.png");
+        DDMenuItem item = new DDMenuItem(StringTable.PAGE_TABLECONTROLS_BTN_DELETE, "javascript:SubmitUserDelete()", "../images/user_delete.png");
         item.ConfirmationString = StringTable.CONFIRM_DELETE_USER_IN_DETAILS;
         item.ID = ID_BUTTON_DELETE;
         item.IsPostbackButton = true;
         item.EnableStandardPostBehaviour = true;
-        string submitscript = String.Format("function SubmitUserSave() {{ {0}; {1}; }}", buttonPushscript, saveScript);
+        string submitscript = String.Format("function SubmitUserDelete() {{ {0}; {1}; }}", buttonPushscript, saveScript);
         // The script key is the script's own hash, so builders that emit the same text register it
-        // once. Delete, Save-and-next and Add-profile emit different bodies under one function
-        // name, SubmitUserSave, and when several run, whichever definition the browser reads last
-        // is the one every one of those items calls.
+        // once. Delete, Save-and-next and Add-profile each define their own function name, so
+        // each item calls its own definition.
         this.Page.ClientScript.RegisterStartupScript(submitscript.GetType(), submitscript.GetHashCode().ToString(), submitscript, true);
 
         return item;
@@ -78,11 +77,11 @@ public partial class Users : UsersPage
     {
         string buttonPushscript = string.Format("IndicateButtonPush('{0}', '{1}')", ID_BUTTON_ADD_NOTIFICATION_PROFILE, ID_BUTTON_ADD_NOTIFICATION_PROFILE);
         string saveScript = string.Format("WebForm_DoPostBackWithOptions(new WebForm_PostBackOptions(\"{0}\", \"\", true, \"\", \"\", false, true))", this.m_btnSubmit.ClientID);
-        DDMenuItem item = new DDMenuItem(StringTable.PAGE_ADD_PROFILE, "javascript:SubmitUserSave()", "../images/Media/mobilephone3_clock_add.png");
+        DDMenuItem item = new DDMenuItem(StringTable.PAGE_ADD_PROFILE, "javascript:SubmitAddNotificationProfile()", "../images/Media/mobilephone3_clock_add.png");
         item.ID = ID_BUTTON_ADD_NOTIFICATION_PROFILE;
         item.IsPostbackButton = true;
         item.EnableStandardPostBehaviour = true;
-        string submitscript = String.Format("function SubmitUserSave() {{ {0}; {1}; }}", buttonPushscript, saveScript);
+        string submitscript = String.Format("function SubmitAddNotificationProfile() {{ {0}; {1}; }}", buttonPushscript, saveScript);
         this.Page.ClientScript.RegisterStartupScript(submitscript.GetType(), submitscript.GetHashCode().ToString(), submitscript, true);
 
         return item;
@@ -106,14 +105,13 @@ public partial class Users : UsersPage
     {
         string buttonPushscript = string.Format("IndicateButtonPush('{0}', '{1}')", ID_BUTTON_SUBSCRIBE_ALL_FEEDS, ID_BUTTON_SUBSCRIBE_ALL_FEEDS);
         string saveScript = string.Format("WebForm_DoPostBackWithOptions(new WebForm_PostBackOptions(\"{0}\", \"\", true, \"\", \"\", false, true))", this.m_btnSubmit.ClientID);
-        // This item calls SubscribeFilteredFeeds like the filtered item, and both scripts define
-        // that one function. When both are registered, the last definition decides which ID gets
-        // reported, and pageMenu_MenuItemClicked only matches the filtered ID anyway.
-        DDMenuItem item = new DDMenuItem(StringTable.PAGE_SUBSCRIBE_All_FEEDS, "javascript:SubscribeFilteredFeeds()", "../images/Actions/add_white_24.png");
+        // This item calls its own SubscribeAllFeeds function, so its own ID is reported to
+        // pageMenu_MenuItemClicked.
+        DDMenuItem item = new DDMenuItem(StringTable.PAGE_SUBSCRIBE_All_FEEDS, "javascript:SubscribeAllFeeds()", "../images/Actions/add_white_24.png");
         item.ID = ID_BUTTON_SUBSCRIBE_ALL_FEEDS;
         item.IsPostbackButton = true;
         item.EnableStandardPostBehaviour = true;
-        string submitscript = String.Format("function SubscribeFilteredFeeds() {{ {0}; {1}; }}", buttonPushscript, saveScript);
+        string submitscript = String.Format("function SubscribeAllFeeds() {{ {0}; {1}; }}", buttonPushscript, saveScript);
         this.Page.ClientScript.RegisterStartupScript(submitscript.GetType(), submitscript.GetHashCode().ToString(), submitscript, true);
 
         return item;
@@ -137,13 +135,12 @@ public partial class Users : UsersPage
     {
         string buttonPushscript = string.Format("IndicateButtonPush('{0}', '{1}')", ID_BUTTON_UNSUBSCRIBE_ALL_FEEDS, ID_BUTTON_UNSUBSCRIBE_ALL_FEEDS);
         string saveScript = string.Format("WebForm_DoPostBackWithOptions(new WebForm_PostBackOptions(\"{0}\", \"\", true, \"\", \"\", false, true))", this.m_btnSubmit.ClientID);
-        // Shares UnsubscribeFilteredFeeds with the filtered item, so the same last-definition rule
-        // applies to which ID reaches the server.
-        DDMenuItem item = new DDMenuItem(StringTable.PAGE_UNSUBSCRIBE_All_FEEDS, "javascript:UnsubscribeFilteredFeeds()", "../images/Actions/add_white_24.png");
+        // Uses its own UnsubscribeAllFeeds function, so its own ID reaches the server.
+        DDMenuItem item = new DDMenuItem(StringTable.PAGE_UNSUBSCRIBE_All_FEEDS, "javascript:UnsubscribeAllFeeds()", "../images/Actions/add_white_24.png");
         item.ID = ID_BUTTON_UNSUBSCRIBE_ALL_FEEDS;
         item.IsPostbackButton = true;
         item.EnableStandardPostBehaviour = true;
-        string submitscript = String.Format("function UnsubscribeFilteredFeeds() {{ {0}; {1}; }}", buttonPushscript, saveScript);
+        string submitscript = String.Format("function UnsubscribeAllFeeds() {{ {0}; {1}; }}", buttonPushscript, saveScript);
         this.Page.ClientScript.RegisterStartupScript(submitscript.GetType(), submitscript.GetHashCode().ToString(), submitscript, true);
 
         return item;
@@ -635,12 +632,14 @@ public partial class Users : UsersPage
             NotificationProfileWizard.Show();
             return;
         }
-        else if (e.MenuID.Equals(ID_BUTTON_SUBSCRIBE_FILTERED_FEEDS, StringComparison.InvariantCultureIgnoreCase))
+        else if (e.MenuID.Equals(ID_BUTTON_SUBSCRIBE_FILTERED_FEEDS, StringComparison.InvariantCultureIgnoreCase) ||
+                 e.MenuID.Equals(ID_BUTTON_SUBSCRIBE_ALL_FEEDS, StringComparison.InvariantCultureIgnoreCase))
         {
             this.SubscribeToAll();
             return;
         }
-        else if (e.MenuID.Equals(ID_BUTTON_UNSUBSCRIBE_FILTERED_FEEDS, StringComparison.InvariantCulture))
+        else if (e.MenuID.Equals(ID_BUTTON_UNSUBSCRIBE_FILTERED_FEEDS, StringComparison.InvariantCulture) ||
+                 e.MenuID.Equals(ID_BUTTON_UNSUBSCRIBE_ALL_FEEDS, StringComparison.InvariantCultureIgnoreCase))
         {
             this.UnsubscribeFromAll();
             return;

@@ -59,6 +59,8 @@ namespace BackEnd.Tests.Portal15
                 foreach (string strDelete in new[] {
                     "DELETE FROM [TenantEntities] WHERE [TenantID] IN (SELECT [ID] FROM [Tenants] WHERE [Name] LIKE {0})",
                     "DELETE FROM [Tenants] WHERE [Name] LIKE {0}",
+                    "DELETE FROM [Subscriptions] WHERE [SubscriptionTagID] IN (SELECT [ID] FROM [SubscriptionTags] WHERE [Name] LIKE {0})",
+                    "DELETE FROM [SubscriptionTags] WHERE [Name] LIKE {0}",
                     "DELETE FROM [MMESCSGROUPS] WHERE [ESCSGROUP] LIKE {0}",
                     "DELETE FROM [CloudTeams] WHERE [ExternalName] LIKE {0}",
                     "DELETE FROM [ProfileContactAddresses] WHERE [ProfileID] IN (SELECT [ID] FROM [MMPROFILES] WHERE [PROFNAME] LIKE {0})",
@@ -196,6 +198,23 @@ namespace BackEnd.Tests.Portal15
             Execute("UPDATE [MMPROFILES] SET [MEDIACHAIN] = NULL WHERE [ID] = {0}", nId);
             m_session.Get("Users.aspx");
             Assert.Matches("value=\"Plain User\"[^>]*name=\"[^\"]*textFullName\"", m_session.Get("Users.aspx?action=edit&id=" + nId));
+        }
+
+        [Fact]
+        public void UsersPageSubscribesTheUserToAllFeedsAndUnsubscribesAgain()
+        {
+            int nUser = MakeUser("feeduser" + m_strN, "Feed User " + m_strN);
+            Execute("INSERT INTO [SubscriptionTags] ([Name], [Description], [IsADSynchronized], [IsPublic], [FeedOptions], [LastNotified], [IsEnabled]) VALUES ({0}, 'a feed', 0, 1, 0, UTC_TIMESTAMP(3), 1)", "feed" + m_strN);
+            int nFeed = Scalar<int>("SELECT [ID] FROM [SubscriptionTags] WHERE [Name] = {0}", "feed" + m_strN);
+            Func<int> subscribed = () => Scalar<int>("SELECT COUNT(*) FROM [Subscriptions] WHERE [SubscriptionTagID] = {0} AND [MMPROFILEID] = {1}", nFeed, nUser);
+
+            // the feeds tab offers subscribing all feeds while no tag or search filters them
+            string strEdit = "Users.aspx?action=edit&id=" + nUser;
+            string strPage = m_session.PostBack(strEdit, m_session.Get(strEdit), "Tab_UserDetails", "4");
+            m_session.PostBack(strEdit, strPage, "m_pageActions", "BUTTON_SUBSCRIBE_ALL_FEEDS");
+            Assert.Equal(1, subscribed());
+            m_session.PostBack(strEdit, m_session.PostBack(strEdit, m_session.Get(strEdit), "Tab_UserDetails", "4"), "m_pageActions", "BUTTON_UNSUBSCRIBE_ALL_FEEDS");
+            Assert.Equal(0, subscribed());
         }
 
         [Fact]
