@@ -23,11 +23,12 @@ public partial class ConfigADPage : BasePageSlim
     #region Variables
 
     /// <summary>
-    /// Shared by every request in the application domain, not per user or session. It is replaced
-    /// by the out argument of GetADConfigData and by AddCredentials, and OnSaveSettings passes it
-    /// to SaveSettings. Whatever list the last of those calls left here is the one that gets saved.
+    /// Shared by every request in the application domain and used only when a request has no
+    /// session. Otherwise each user's list is kept in session state; it is replaced by the out
+    /// argument of GetADConfigData and by AddCredentials, and OnSaveSettings passes it to SaveSettings.
     /// </summary>
     private static List<ADCredential> Credentials = new List<ADCredential>();
+    private const string CREDENTIALS_SESSION_KEY = "ConfigADPage.Credentials";
     private static readonly PageMethodResult ERROR_RESULT_LICENSE = new PageMethodResult { Status = "ERROR", Result = null, StatusDescription = UserMessages.ERROR_CONFIG_WORKLOADMGR_NOT_LICENSED };
 
     protected ActionButton ButtonSyncFind;
@@ -36,8 +37,7 @@ public partial class ConfigADPage : BasePageSlim
 
     /// <summary>
     /// Static and overwritten on each page init from Request.ApplicationPath. The static web
-    /// methods read it, so it holds whatever path the most recent page request set; before any page
-    /// request it is empty.
+    /// methods take the path from their own request instead, as they skip the page init.
     /// </summary>
     private static string m_strVirtualDirectoryPath = string.Empty;
     #endregion
@@ -156,9 +156,11 @@ public partial class ConfigADPage : BasePageSlim
             }
 
             Logger.LogDebug("requesting ADSynchronizer Module");
-            // The out argument replaces the shared Credentials list with the stored credentials
+            // The out argument replaces the user's credentials list with the stored credentials
             // each time the page data is loaded.
-            var data = ActiveDirectoryManager.GetADConfigData(dateTimeManager, out Credentials);
+            List<ADCredential> loadedCredentials;
+            var data = ActiveDirectoryManager.GetADConfigData(dateTimeManager, out loadedCredentials);
+            SetUserCredentials(loadedCredentials);
 
             Logger.LogDebug("received data, sending result to client");
             return new PageMethodResult() { Status = PAGE_METHOD_STATUS_OK, Result = data, StatusDescription = string.Empty };
@@ -197,13 +199,13 @@ public partial class ConfigADPage : BasePageSlim
             // 1) Save settings
             if (ValidatePermissions(Evtaria.Web.Security.EnterpriseAlert.MMIdentity.Current.UserInfo, new PermissionRequirement { Type = PermissionTypes.EditADMappings, Scope = ScopeTypes.System }))
             {
-                // The client does not supply the virtual directory; it is taken from the value
-                // captured in OnPageInit.
-                settings.VirtualDirectoryPath = m_strVirtualDirectoryPath;
+                // The client does not supply the virtual directory; it is taken from the
+                // application path of the current request.
+                settings.VirtualDirectoryPath = System.Web.HttpContext.Current.Request.ApplicationPath;
 
                 Logger.LogDebug("Saving settings...");
                 // save ad config data
-                if (!ActiveDirectoryManager.SaveSettings(settings, Credentials))
+                if (!ActiveDirectoryManager.SaveSettings(settings, GetUserCredentials()))
                 {
                     Logger.LogError("Unable to save AD synchronizer settings");
                     return new PageMethodResult() { Status = "ERROR", Result = null, StatusDescription = UserMessages.ERROR_AD_SAVE_SETTINGS };
@@ -420,8 +422,10 @@ public partial class ConfigADPage : BasePageSlim
 
             Logger.LogDebug("recieving data");
             // Reloads the configuration after the teams are saved, so the client gets the final
-            // state and the shared Credentials list is refreshed as well.
-            var data = ActiveDirectoryManager.GetADConfigData(dateTimeManager, out Credentials);
+            // state and the user's credentials list is refreshed as well.
+            List<ADCredential> loadedCredentials;
+            var data = ActiveDirectoryManager.GetADConfigData(dateTimeManager, out loadedCredentials);
+            SetUserCredentials(loadedCredentials);
             if (data != null)
             {
                 Logger.LogDebugFormat("received data: #{0}", data.ToString());
@@ -600,9 +604,9 @@ public partial class ConfigADPage : BasePageSlim
             }
 
             Logger.LogDebug("entered credentials are valid");
-            // Starts from the manager's stored credentials, not the shared Credentials field, then
-            // publishes the merged list to that field.
-            List<ADCredential> credentialOverall = ActiveDirectoryManager.GetCredentials();
+            // Starts from the user's current credentials list, or the manager's stored credentials
+            // when none is held, then publishes the merged list as the user's list.
+            List<ADCredential> credentialOverall = GetUserCredentials();
 
             // An entry counts as the same credential when both DistName and AccountName match.
             // Re-adding one replaces it rather than duplicating it, and the list is then ordered
@@ -614,7 +618,7 @@ public partial class ConfigADPage : BasePageSlim
             credentialOverall.Add(newCreds);
             credentialOverall.Sort((x, y) => (x.Domain.CompareTo(y.Domain)));
 
-            Credentials = credentialOverall;
+            SetUserCredentials(credentialOverall);
 
             Logger.LogDebug("returning data to client");
             return new PageMethodResult() { Status = PAGE_METHOD_STATUS_OK, Result = ADCredentials.FromActiveDirectoryCredentials(credentialOverall) };
@@ -650,7 +654,7 @@ public partial class ConfigADPage : BasePageSlim
             Logger.LogDebug("START -- set authentication mode");
             // Logs both the numeric value and the name of the mode.
             Logger.LogDebugFormat("authentication mode to set: {0} - {1}", (int)mode, mode.ToString());
-            if (ActiveDirectoryManager.SetAuthenticationMode(m_strVirtualDirectoryPath, mode))
+            if (ActiveDirectoryManager.SetAuthenticationMode(System.Web.HttpContext.Current.Request.ApplicationPath, mode))
             {
                 string strRedirectUrl = "Login.aspx";
                 var principal = System.Web.HttpContext.Current.User as Evtaria.Web.Security.EnterpriseAlert.MMPrincipal;
@@ -681,6 +685,23 @@ public partial class ConfigADPage : BasePageSlim
             Logger.LogDebug("END -- set authentication mode");
         }
         return new PageMethodResult { Status = "ERROR", Result = null, StatusDescription = UserMessages.ERROR_AD_SET_AUTHENTICATION_MODE };
+    }
+
+    private static List<ADCredential> GetUserCredentials()
+    {
+        var context = System.Web.HttpContext.Current;
+        if (context == null || context.Session == null)
+            return Credentials;
+        return context.Session[CREDENTIALS_SESSION_KEY] as List<ADCredential> ?? ActiveDirectoryManager.GetCredentials();
+    }
+
+    private static void SetUserCredentials(List<ADCredential> credentials)
+    {
+        var context = System.Web.HttpContext.Current;
+        if (context == null || context.Session == null)
+            Credentials = credentials;
+        else
+            context.Session[CREDENTIALS_SESSION_KEY] = credentials;
     }
 
 
