@@ -106,9 +106,9 @@ public class ConfigRouting : BasePage
 
         RoutingEntry.ViewState = ViewState;
         var bbAvailable = MediaChannelManager.GetMediaChannelsForMediaType(MediaType.MediaTypes.Push, false, false);
-        var bbFound = bbAvailable.Select(m => m.Device.Equals("BB")).Count() > 0;
-        var wpFound = bbAvailable.Select(m => m.Device.Equals("WP")).Count() > 0;
-        var IOSFound = bbAvailable.Select(m => m.Device.Equals("IOS")).Count() > 0;
+        var bbFound = bbAvailable.Exists(m => m.Device.Equals("BB"));
+        var wpFound = bbAvailable.Exists(m => m.Device.Equals("WP"));
+        var IOSFound = bbAvailable.Exists(m => m.Device.Equals("IOS"));
         var AndroFound = bbAvailable.Exists(m => m.Device.Equals("ANDROID"));
 
         if (bbFound)
