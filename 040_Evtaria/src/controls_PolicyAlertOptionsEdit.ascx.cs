@@ -1876,7 +1876,7 @@ public partial class controls_PolicyAlertOptionsEdit : UserControl
         }
 
         //Now we need to select something for otherwise the Notification won't work, but we need to look what kind of event source we have!
-        if (this.SelectedProvider != null && String.IsNullOrEmpty(this.m_originatorSelector.SelectedItem.Text))
+        if (this.SelectedProvider != null && (this.m_originatorSelector.SelectedItem == null || String.IsNullOrEmpty(this.m_originatorSelector.SelectedItem.Text)))
         {
             if (this.SelectedProvider.ProviderType == EventProviderTypes.EMail)
             {
