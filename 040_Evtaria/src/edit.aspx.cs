@@ -925,8 +925,8 @@ public partial class CalloutsEditPage : Evtaria.Web.UI.DetailsPage, IPostBackEve
         var calloutData = string.IsNullOrEmpty(m_calloutField.Value) ? null : new JavaScriptSerializer().Deserialize<InfoCallout>(m_calloutField.Value);
 
         var item = (CurrentID <= 0) ? new CalloutView() : Item;
-        // OwnerID is set to the current user on every save, edits included.
-        item.OwnerID = MMIdentity.ID;
+        // OwnerID is set to the current user only when the callout is created.
+        if (CurrentID <= 0) { item.OwnerID = MMIdentity.ID; }
         item.Code = m_txtCode.Text.Trim();
         item.NumericCode = CalloutManager.GetNumericCombination(m_txtCode.Text.Trim());
         item.Name = m_txtName.Text;
@@ -1762,8 +1762,8 @@ public partial class CalloutsEditPage : Evtaria.Web.UI.DetailsPage, IPostBackEve
 
     private List<OwnershipViewInfo> GetOwnerships()
     {
-        // The page index is passed as the skip count, not page index times page size.
-        return GetOwnerships(m_gridViewOwnership.PageIndex, m_gridViewOwnership.PageSize);
+        // All ownerships are returned, without grid paging.
+        return GetOwnerships(null, null);
     }
 
     private List<OwnershipViewInfo> GetOwnerships(int? nSkip, int? nTake)
