@@ -190,12 +190,12 @@ public partial class SubscriptionFeedsPage : OverviewPage, IPostBackEventHandler
         var tags = scope.HasValue ? FeedDataManager.GetFeedTags(MMIdentity.ID, scope.Value, MMIdentity.IsGlobalAdmin, null).Select(t => t.Name).ToArray() : null;
         m_titleOverview.TagList = tags;
         m_titleOverview.DataBind();
-        var qryListParam = new QueryListParameters(MMIdentity.UserInfo, scope.Value, MMIdentity.IsGlobalAdmin)
+        var qryListParam = new QueryListParameters(MMIdentity.UserInfo, scope.GetValueOrDefault(), MMIdentity.IsGlobalAdmin)
             {
                 Skip = e.Arguments.StartRowIndex,
                 Take = e.Arguments.MaximumRows,
             };
-        var feeds = (m_listFeeds = (scope.HasValue) ? FeedDataManager.GetFeedsWithSubscriberInfos(qryListParam, m_titleOverview.SelectedTag, null) : null).Select(s => new FeedOverviewViewInfo(s, m_gridOverview, GetEditURL("SubscriptionFeedDetails.aspx", s.ID), GetEditURL("SubscriptionFeedDetails.aspx", s.ID, 1))).ToList();
+        var feeds = ((m_listFeeds = (scope.HasValue) ? FeedDataManager.GetFeedsWithSubscriberInfos(qryListParam, m_titleOverview.SelectedTag, null) : null) ?? new List<SubscriptionTag>()).Select(s => new FeedOverviewViewInfo(s, m_gridOverview, GetEditURL("SubscriptionFeedDetails.aspx", s.ID), GetEditURL("SubscriptionFeedDetails.aspx", s.ID, 1))).ToList();
         foreach (var feed in feeds) 
         {
             feed.CanEdit = RoleManager.HasEditFeedPermissions(MMIdentity.UserInfo, feed.ID);
@@ -216,7 +216,7 @@ public partial class SubscriptionFeedsPage : OverviewPage, IPostBackEventHandler
         { 
             //Reinsert current selected tag so it can be deleted or deselected
             string[] currentTags = {m_titleOverview.SelectedTag};
-            m_titleOverview.TagList = tags.Length > 0 ? tags.Concat(currentTags).OrderBy(t => t).ToArray() : currentTags;
+            m_titleOverview.TagList = tags != null && tags.Length > 0 ? tags.Concat(currentTags).OrderBy(t => t).ToArray() : currentTags;
             m_titleOverview.DataBind();
             hasResults = true;
         }
