@@ -57,7 +57,7 @@ namespace Evtaria.Modules.EmailModule.Clients.Exchange
 		/// </summary>
 		public static FileAttachment AddAttachment(this AttachmentCollection attachments, string name, string text, Encoding encoding)
 		{
-			using(System.IO.MemoryStream s = new System.IO.MemoryStream())
+			System.IO.MemoryStream s = new System.IO.MemoryStream();
 				{
 				byte[] b = encoding.GetBytes(text);
 				s.Write(b, 0, b.Length);
