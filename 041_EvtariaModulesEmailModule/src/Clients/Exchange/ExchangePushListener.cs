@@ -216,8 +216,8 @@ public Push.SendNotificationResponse SendNotification(Push.SendNotificationReque
                         string strItemsLength = notification.Items == null ? "(null)" : notification.Items.Length.ToString();
                         Logger.LogDebugFormat("Push notication received. Item Length: {0}, MoreEvents: {1}.", strItemsLength, notification.MoreEvents);
                         // Items can be null here (the debug line above allows for it); a null
-                        // array throws, and the outer catch then answers Unsubscribe.
-                        for (int i = 0; i < notification.Items.Length; i++)
+                        // array is treated as carrying no events.
+                        for (int i = 0; notification.Items != null && i < notification.Items.Length; i++)
                         {
                             Push.BaseNotificationEventType notificationEvent = notification.Items[i];
                             // Items and ItemsElementName are parallel arrays; the element name at
