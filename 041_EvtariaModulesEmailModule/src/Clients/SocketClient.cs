@@ -597,7 +597,7 @@ namespace Evtaria.Modules.EmailModule.Clients
                                     // Char offset used as byte offset, which again requires a
                                     // one-byte-per-char encoding.
                                     posInAccMs = resultBefore.Index + resultBefore.Length;
-                                    resultAfter = regExAfterContent.Match(accString);
+                                    resultAfter = regExAfterContent.Match(accString, posInAccMs, accString.Length - posInAccMs);
                                     // The end marker must start after the content start. Otherwise
                                     // the before-match is frozen, and later chunks only look for
                                     // the end marker.
@@ -617,7 +617,8 @@ namespace Evtaria.Modules.EmailModule.Clients
                             }
                             else
                             {
-                                resultAfter = regExAfterContent.Match(accString);
+                                int startAt = Math.Max(0, posInAccMs - ((int)accMS.Length - accString.Length));
+                                resultAfter = regExAfterContent.Match(accString, startAt, accString.Length - startAt);
                                 if (resultAfter.Success)
                                 {
                                     // accString may have been trimmed, so accMS.Length -
