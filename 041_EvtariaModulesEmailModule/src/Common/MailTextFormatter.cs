@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Xml.Serialization;
@@ -170,7 +171,7 @@ namespace Evtaria.Modules.EmailModule.Common {
       // Braces are escaped as "{{}" first so that text inside the subject or body that reads
       // "{Text}" or "{Subject}" is not replaced by the following template substitution. The final
       // Replace turns "{{}" back into "{", so "a{b" ends as "a{b".
-      subject = subject.Replace( "{", "{{}" );
+      subject = WebUtility.HtmlEncode( subject ).Replace( "{", "{{}" );
       messageBody = messageBody.Replace( "{", "{{}" );
 
       messageBody = HtmlTemplate.Replace( "{Subject}", subject ).Replace( "{Text}", messageBody ).Replace( "{{}", "{" );
@@ -244,6 +245,7 @@ namespace Evtaria.Modules.EmailModule.Common {
 
       if( !isHtml ) {
         // Textmessage!
+        messageBody = WebUtility.HtmlEncode( messageBody );
         messageBody = messageBody.Replace( "\r\n", "\n" );
         messageBody = messageBody.Replace( "\r", "\n" );
         messageBody = messageBody.Replace( "\n", "<br/>\r\n" );

@@ -127,6 +127,42 @@ namespace BackEnd.Tests.EmailExchange
         }
 
         [Fact]
+        public void PlainTextGoesIntoTheHtmlTemplateAsText()
+        {
+            RecordingCommunicator recorder = RecordingCommunicator.InstallInto(EmailMainModule.Instance);
+            string strAddress = "alerts-" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@example.org";
+            string strBob = "bob-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string strTemplate = Path.Combine(Path.GetTempPath(), strBob + ".html");
+            File.WriteAllText(strTemplate, "<html><body><h1>{Subject}</h1><p>{Text}</p></body></html>");
+            EmailSubService service = Service(strAddress, new Dictionary<string, object>
+            {
+                ["EwsReadMethod"] = 0, ["EwsHtmlFormattingEnabled"] = true, ["EwsHtmlTemplateFile"] = strTemplate
+            }, out MailBox mailBox);
+            service.StartService(true);
+            try
+            {
+                WaitForHealth(service, ServiceHealths.OK);
+                Email.EmailModuleTests.WaitForStart(service);
+                service.AddMessage(new CXMLMessage("<mm_message><mm_header type=\"user\" service_from=\"//q:mmevents/Kernel\" service_to=\"//q:mmemailmodule/E-mailModule/" + service.Name
+                    + "\" index=\"4202\" sessionid=\"0\" mediatype_to=\"Email\" to=\"" + strBob + "\" subject=\"Free &lt; 5%\" msg_options=\"0\"/><mm_body>Load &gt; 90% &amp; rising on &lt;srv2&gt;</mm_body></mm_message>"));
+                CXMLMessage status = recorder.WaitFor(m => m.GetNodeValue("mm_message/mm_header/@index") == "4202"
+                    && m.GetNodeValue("mm_message/mm_status/@status") != "buffered", 30000);
+                Assert.True("transmitted" == status.GetNodeValue("mm_message/mm_status/@status"), status.ToString());
+                string strSent = File.ReadAllText(Directory.GetFiles(Inbox(strBob + "@example.org"), "*.eml").Single());
+                Assert.Contains("<h1>Free &lt; 5%</h1><p>Load &gt; 90% &amp; rising on &lt;srv2&gt;</p>", strSent);
+            }
+            finally
+            {
+                service.StopService(true);
+                MailManager.DeleteMessages(mailBox);
+                MailManager.DeleteMailbox(mailBox);
+                File.Delete(strTemplate);
+                Directory.Delete(Path.GetDirectoryName(Inbox(strAddress)), true);
+                Directory.Delete(Path.GetDirectoryName(Inbox(strBob + "@example.org")), true);
+            }
+        }
+
+        [Fact]
         public void ANewMailIsPushedToTheListenerAndHandedOn()
         {
             RecordingCommunicator recorder = RecordingCommunicator.InstallInto(EmailMainModule.Instance);
