@@ -1165,8 +1165,8 @@ namespace Evtaria.Modules.EmailModule
                                 }
 
                                 // Flag and database update belong together: the mail is flagged
-                                // deleted and only the date is stored, because the UID will no
-                                // longer be on the server; otherwise the UID is stored to skip it
+                                // deleted and its UID and date are stored, so it is skipped should
+                                // the deletion not take effect; otherwise the UID is stored to skip it
                                 // next time.
                                 if (bSearchForNewerMessages && MailClient.InternetMailReceivingDeleteFromServer)
                                 {
@@ -1174,6 +1174,7 @@ namespace Evtaria.Modules.EmailModule
                                     bMustExpunge = true;
                                     
                                     // store UID and date
+                                    ClientMailBox.MailBoxInsertNewMail(mailInfo.Date, mailInfo.UID, 0);
                                     ClientMailBox.UpdateMailBox(mailInfo.Date);
                                 }
                                 else
