@@ -725,6 +725,7 @@ namespace Evtaria.Modules.EmailModule
                         }
                     }
 
+                    using (smtpClientInd)
                     using (MailMessageSendInfo msgSendInfo = new MailMessageSendInfo(new EmailLogger(Logger), xemsg, listXMLAttachments, 
                         bodyText, bIsHTML, 
                         mailBody, sFrom, domainDestinations, this.MailClient.SmtpSendMailWithHighPriority,
