@@ -100,6 +100,21 @@ namespace BackEnd.Tests.ITM
         }
 
         [Fact]
+        public void TheSignInGoesIntoTheRequestAsXmlText()
+        {
+            using (var server = new FakeHttpServer(r => Tuple.Create(200, "<Envelope><Body></Body></Envelope>"), "text/xml"))
+            {
+                var request = new ITMSoapRequest(new ITMEventController(new ITMConnectorSubService { ConnectionTimeout = 10000 }),
+                    "http://127.0.0.1:" + server.Port + "///cms/soap", "sysadmin", "p&ss<1", "CT_Get");
+                request.CTGet("", "<table>O4SRV.TSITSTSH</table><sql>SELECT SITNAME FROM O4SRV.TSITSTSH</sql>");
+
+                var xmlRequest = new System.Xml.XmlDocument();
+                xmlRequest.LoadXml(server.Requests[0].Body);
+                Assert.Equal("p&ss<1", xmlRequest.GetElementsByTagName("password")[0].InnerText);
+            }
+        }
+
+        [Fact]
         public void RefusalsOfTheSoapServiceAndAMissingMappingBecomeServiceStatuses()
         {
             Assert.Equal(ServiceStatuses.AuthenticationError, Refusal(200, "<SOAP-ENV:Fault><faultstring>CMS logon validation failed.</faultstring></SOAP-ENV:Fault>").ServiceStatus);

@@ -46,8 +46,8 @@ namespace Evtaria.Modules.ITMConnector.Core
             m_itmEventController = controller;
 
             m_strUrl = url;
-            m_strUserID = userid;
-            m_strPassword = password;
+            m_strUserID = SecurityElement.Escape(userid);
+            m_strPassword = SecurityElement.Escape(password);
             m_strSoapMethod = soapMethod;
 
             // Create dictionary of Web status codes
