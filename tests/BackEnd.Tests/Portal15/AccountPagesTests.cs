@@ -46,6 +46,7 @@ namespace BackEnd.Tests.Portal15
                         dc.ExecuteCommand("DELETE FROM [OnCallRotationUsers] WHERE [OnCallRotationID] IN (SELECT [ID] FROM [OnCallRotations] WHERE [OnCallPlanID] = {0})", nPlanId);
                         dc.ExecuteCommand("DELETE FROM [OnCallRotations] WHERE [OnCallPlanID] = {0}", nPlanId);
                         dc.ExecuteCommand("DELETE FROM [OnCallPlanUsers] WHERE [OnCallPlanID] = {0}", nPlanId);
+                        dc.ExecuteCommand("DELETE FROM [OnCallPlanHolidays] WHERE [OnCallPlanID] = {0}", nPlanId);
                         dc.ExecuteCommand("DELETE FROM [TeamOnCallPlans] WHERE [OnCallPlanID] = {0}", nPlanId);
                         dc.ExecuteCommand("DELETE FROM [OnCallPlans] WHERE [ID] = {0}", nPlanId);
                     }
@@ -58,6 +59,8 @@ namespace BackEnd.Tests.Portal15
                 foreach (string strDelete in new[] {
                     "DELETE FROM [TenantEntities] WHERE [TenantID] IN (SELECT [ID] FROM [Tenants] WHERE [Name] LIKE {0})",
                     "DELETE FROM [Tenants] WHERE [Name] LIKE {0}",
+                    "DELETE FROM [Subscriptions] WHERE [SubscriptionTagID] IN (SELECT [ID] FROM [SubscriptionTags] WHERE [Name] LIKE {0})",
+                    "DELETE FROM [SubscriptionTags] WHERE [Name] LIKE {0}",
                     "DELETE FROM [MMESCSGROUPS] WHERE [ESCSGROUP] LIKE {0}",
                     "DELETE FROM [CloudTeams] WHERE [ExternalName] LIKE {0}",
                     "DELETE FROM [ProfileContactAddresses] WHERE [ProfileID] IN (SELECT [ID] FROM [MMPROFILES] WHERE [PROFNAME] LIKE {0})",
@@ -182,6 +185,36 @@ namespace BackEnd.Tests.Portal15
             m_session.PostBack(strEditSecond, m_session.Get(strEditSecond), "m_pageActions", "BUTTON_DELETE_USER");
             Assert.Equal(0, Scalar<int>("SELECT COUNT(*) FROM [MMPROFILES] WHERE [ID] = {0}", nSecond));
             Assert.Equal(1, Scalar<int>("SELECT COUNT(*) FROM [MMPROFILES] WHERE [ID] = {0}", nFirst));
+        }
+
+        [Fact]
+        public void UsersPageOpensAUserWithoutAMediaChainOrNotificationProfile()
+        {
+            WriteRole("ops" + m_strN);
+            AddUser("plain" + m_strN, "Plain User", "ops" + m_strN);
+            int nId = Scalar<int>("SELECT [ID] FROM [MMPROFILES] WHERE [PROFNAME] = {0}", "plain" + m_strN);
+            // a user as one stored without the page stands: no chain, no default notification profile
+            Execute("DELETE FROM [NotificationProfiles] WHERE [ProfileID] = {0}", nId);
+            Execute("UPDATE [MMPROFILES] SET [MEDIACHAIN] = NULL WHERE [ID] = {0}", nId);
+            m_session.Get("Users.aspx");
+            Assert.Matches("value=\"Plain User\"[^>]*name=\"[^\"]*textFullName\"", m_session.Get("Users.aspx?action=edit&id=" + nId));
+        }
+
+        [Fact]
+        public void UsersPageSubscribesTheUserToAllFeedsAndUnsubscribesAgain()
+        {
+            int nUser = MakeUser("feeduser" + m_strN, "Feed User " + m_strN);
+            Execute("INSERT INTO [SubscriptionTags] ([Name], [Description], [IsADSynchronized], [IsPublic], [FeedOptions], [LastNotified], [IsEnabled]) VALUES ({0}, 'a feed', 0, 1, 0, UTC_TIMESTAMP(3), 1)", "feed" + m_strN);
+            int nFeed = Scalar<int>("SELECT [ID] FROM [SubscriptionTags] WHERE [Name] = {0}", "feed" + m_strN);
+            Func<int> subscribed = () => Scalar<int>("SELECT COUNT(*) FROM [Subscriptions] WHERE [SubscriptionTagID] = {0} AND [MMPROFILEID] = {1}", nFeed, nUser);
+
+            // the feeds tab offers subscribing all feeds while no tag or search filters them
+            string strEdit = "Users.aspx?action=edit&id=" + nUser;
+            string strPage = m_session.PostBack(strEdit, m_session.Get(strEdit), "Tab_UserDetails", "4");
+            m_session.PostBack(strEdit, strPage, "m_pageActions", "BUTTON_SUBSCRIBE_ALL_FEEDS");
+            Assert.Equal(1, subscribed());
+            m_session.PostBack(strEdit, m_session.PostBack(strEdit, m_session.Get(strEdit), "Tab_UserDetails", "4"), "m_pageActions", "BUTTON_UNSUBSCRIBE_ALL_FEEDS");
+            Assert.Equal(0, subscribed());
         }
 
         [Fact]
@@ -336,6 +369,25 @@ namespace BackEnd.Tests.Portal15
             string strPage = m_session.Get("OnCallPlanning.aspx?teamId=" + nTeamId);
             Assert.Contains(strTeam, strPage);
             Assert.Contains("Call Second " + m_strN, strPage);
+        }
+
+        [Fact]
+        public void OnCallCalendarSavesNoHolidayLeftUnsavedInAnotherPlansCalendar()
+        {
+            const string HANDLER = "OnCallHandler.aspx";
+            int nFirstPlan = Scalar<int>("SELECT [OnCallPlanID] FROM [TeamOnCallPlans] WHERE [TeamID] = {0}", MakeTeam("Holidays first " + m_strN));
+            int nSecondPlan = Scalar<int>("SELECT [OnCallPlanID] FROM [TeamOnCallPlans] WHERE [TeamID] = {0}", MakeTeam("Holidays second " + m_strN));
+            int nYear = DateTime.UtcNow.Year + 1;
+
+            // a holiday picked in the first plan's calendar, which is then left without saving
+            m_session.Method(HANDLER, "CalendarGetSelectedDates", "{\"iPlanID\":" + nFirstPlan + ",\"iYear\":" + nYear + "}");
+            Assert.Contains("\"Status\":\"OK\"", m_session.Method(HANDLER, "CalendarCacheSelectedDates", "{\"iYear\":" + nYear +
+                ",\"selectedDates\":{\"ListHolidays\":[" + PortalSession.JsonDate(new DateTime(nYear, 12, 24, 0, 0, 0, DateTimeKind.Utc)) + "],\"ListExceptions\":[]}}"));
+
+            // the second plan's calendar saved on the next year's page
+            Assert.Contains("\"Status\":\"OK\"", m_session.Method(HANDLER, "CalendarSave", "{\"iPlanID\":" + nSecondPlan + ",\"iYear\":" + (nYear + 1) +
+                ",\"selectedDates\":{\"ListHolidays\":[],\"ListExceptions\":[]},\"visibleDate\":" + PortalSession.JsonDate(new DateTime(nYear + 1, 1, 1, 0, 0, 0, DateTimeKind.Utc)) + "}"));
+            Assert.Equal(0, Scalar<int>("SELECT COUNT(*) FROM [OnCallPlanHolidays] WHERE [OnCallPlanID] IN ({0}, {1})", nFirstPlan, nSecondPlan));
         }
 
         [Fact]
