@@ -301,13 +301,13 @@ namespace Evtaria.Modules.BMCRConnector
 		{
 			IncidentEntity incidentEntity = new IncidentEntity
 			{
-				Description = GetJobParameterValueForJobExecution(job.Parameters, StringTable.MATCHFIELD_BMCR_DESCRIPTION),
-				Impact = GetJobParameterValueForJobExecution(job.Parameters, StringTable.MATCHFIELD_BMCR_IMPACT),
-				Urgency = GetJobParameterValueForJobExecution(job.Parameters, StringTable.MATCHFIELD_BMCR_URGENCY),
-				ServiceType = GetJobParameterValueForJobExecution(job.Parameters, StringTable.MATCHFIELD_BMCR_SERVICE_TYPE),
-				SupportGroup = GetJobParameterValueForJobExecution(job.Parameters, StringTable.MATCHFIELD_BMCR_SUPPORT_GROUP),
-				AssigneeFirstName = GetJobParameterValueForJobExecution(job.Parameters, StringTable.MATCHFIELD_BMCR_ASSIGNEE_FIRST_NAME),
-				AssigneeLastName = GetJobParameterValueForJobExecution(job.Parameters, StringTable.MATCHFIELD_BMCR_ASSIGNEE_LAST_NAME),
+				Description = GetJobParameterValueForJobExecution(job.Parameters, Resources.JobExecutionParameters.Description),
+				Impact = GetJobParameterValueForJobExecution(job.Parameters, Resources.JobExecutionParameters.Impact),
+				Urgency = GetJobParameterValueForJobExecution(job.Parameters, Resources.JobExecutionParameters.Urgency),
+				ServiceType = GetJobParameterValueForJobExecution(job.Parameters, Resources.JobExecutionParameters.Service_Type),
+				SupportGroup = GetJobParameterValueForJobExecution(job.Parameters, Resources.JobExecutionParameters.SupportGroup),
+				AssigneeFirstName = GetJobParameterValueForJobExecution(job.Parameters, Resources.JobExecutionParameters.AssigneesFirstName),
+				AssigneeLastName = GetJobParameterValueForJobExecution(job.Parameters, Resources.JobExecutionParameters.AssigneeLastName),
 				Status = GetJobParameterValueForJobExecution(job.Parameters, Resources.JobExecutionParameters.Status)
 			};
 			var incidentCreatedTask = SubService.ServiceConnection.CreateIncident(incidentEntity, job.ProfileName);

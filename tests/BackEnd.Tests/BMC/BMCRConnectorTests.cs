@@ -5,14 +5,20 @@ using System.Linq;
 using System.Threading;
 using Evtaria.DataAccess.EA;
 using Evtaria.DataAccess.EA.Database;
+using Evtaria.Models.RemoteActions;
 using Evtaria.Modules;
 using Evtaria.Modules.BMCRConnector;
 using Evtaria.Modules.BMCRConnector.Data;
 using Evtaria.Modules.BMCRConnector.Events;
 using Evtaria.Modules.BMCRConnector.Exceptions;
+using Evtaria.Modules.EA.RemoteActions;
 using Evtaria.Xml;
 using BackEnd.Tests.Modules;
 using Xunit;
+using RemoteAction = Evtaria.DataAccess.EA.Database.RemoteAction;
+using RemoteActionDefinition = Evtaria.DataAccess.EA.Database.RemoteActionDefinition;
+using RemoteActionParameter = Evtaria.DataAccess.EA.Database.RemoteActionParameter;
+using RemoteJob = Evtaria.DataAccess.EA.Database.RemoteJob;
 
 namespace BackEnd.Tests.BMC
 {
@@ -132,6 +138,46 @@ namespace BackEnd.Tests.BMC
                         else File.Delete(strLeft);
                     }
                 }
+            }
+        }
+
+        private sealed class Probe : BMCRSubService
+        {
+            public bool Initialize() { return ConnectorSource_Initialize().WasSuccessful; }
+        }
+
+        [Fact]
+        public void ACreateIncidentJobSubmitsTheJobsValuesToRemedy()
+        {
+            RecordingCommunicator.InstallInto(BMCRModuleMain.Instance);
+            string strGroups = FakeSoapServer.Envelope("<ns0:Foundation_GetSupportGroupsListResponse xmlns:ns0=\"urn:EVTARIA_IncidentInterface_WS\"><ns0:ListSPGQuery><ns0:getListValues>"
+                + "<ns0:SupportCompany>Calbro</ns0:SupportCompany><ns0:SupportOrganization>IT</ns0:SupportOrganization><ns0:SupportGroupName>Backoffice</ns0:SupportGroupName>"
+                + "</ns0:getListValues></ns0:ListSPGQuery></ns0:Foundation_GetSupportGroupsListResponse>");
+            string strNumber = FakeSoapServer.Envelope("<ns0:HelpDesk_Submit_ServiceResponse xmlns:ns0=\"urn:EVTARIA_IncidentInterface_WS\"><ns0:Incident_Number>INC42</ns0:Incident_Number></ns0:HelpDesk_Submit_ServiceResponse>");
+            using (var server = new FakeSoapServer((strAction, strBody) => strAction.EndsWith("Foundation_GetSupportGroupsList") ? strGroups
+                : strAction.EndsWith("HelpDesk_Submit_Service") ? strNumber : FakeSoapServer.Fault("ERROR (302): No matching requests")))
+            {
+                ConnectionSettings settings = Settings(server);
+                var service = new Probe { Name = "bmcr-job", ServiceClient = Evtaria.Modules.BMCRConnector.Resources.ConnectorServices.EvtariaClient,
+                    WebServiceUrl = settings.WebServiceUrl, Username = "Demo", Password = "Demo", QueryDateFormat = settings.QueryDateFormat };
+                ((SubService)service).MainModule = BMCRModuleMain.Instance;
+                Assert.True(service.Initialize());
+
+                // the job's parameters carry the reference IDs of the action's definitions
+                var entity = new RemoteJob { RemoteAction = new RemoteAction { RemoteActionDefinition = new RemoteActionDefinition { ReferenceID = "1" } } };
+                foreach (var parameter in new Dictionary<string, string> { { "Description", "Mail server down" }, { "Support Group*", "Backoffice" },
+                    { "Service Type*", "Infrastructure Event" }, { "Impact*", "2-Significant/Large" }, { "Urgency*", "2-High" } })
+                {
+                    entity.RemoteJobParameters.Add(new RemoteJobParameter { Value = parameter.Value, RemoteActionParameter = new RemoteActionParameter
+                        { RemoteActionDefinitionParameter = new RemoteActionDefinitionParameter { Name = parameter.Key, ReferenceID = parameter.Key } } });
+                }
+                JobExecutionStatus status = ((IJobExecutor)service.JobExecutor).ExecuteJob(new Job(entity));
+
+                Assert.Equal(RemoteJobStatus.Executed, status.Status);
+                Assert.Contains("INC42", status.StatusDescription);
+                string strSubmit = server.Bodies.Single(b => b.Contains("HelpDesk_Submit_Service"));
+                Assert.Contains("<Assigned_Group>Backoffice</Assigned_Group>", strSubmit);
+                Assert.Contains("<Summary>Mail server down</Summary>", strSubmit);
             }
         }
 
