@@ -205,10 +205,13 @@ namespace Evtaria.Telephony.Multimedia
                         wave.BitsPerSample = BitConverter.ToUInt16(ReadFromStream(memoryStream, 2), 0);
 
                         // Check some invariants
-                        if (nBytesPerSec != wave.BytesPerSecond) { throw new ApplicationException("Invalid Bytes Per Sec"); }
-                        // The stored byte rate and block align must match the values derived from
-                        // rate, channels and bits, or the file is rejected.
-                        if (nBlockAlign != wave.BlockAlign) { throw new ApplicationException("Invalid Block Align"); }
+                        // For uncompressed formats the stored byte rate and block align must match
+                        // the values derived from rate, channels and bits, or the file is rejected.
+                        if (wave.AudioFormat == Formats.PCM || wave.AudioFormat == Formats.IEEE_FLOAT || wave.AudioFormat == Formats.ALAW || wave.AudioFormat == Formats.MULAW)
+                        {
+                            if (nBytesPerSec != wave.BytesPerSecond) { throw new ApplicationException("Invalid Bytes Per Sec"); }
+                            if (nBlockAlign != wave.BlockAlign) { throw new ApplicationException("Invalid Block Align"); }
+                        }
 
                         // A longer fmt chunk, for example 18 bytes, leaves 2 bytes that are
                         // skipped below.
@@ -231,10 +234,16 @@ namespace Evtaria.Telephony.Multimedia
                     }
 
                     // Ignore remaining bytes in the chunk
+                    bool bPadded = (nChunkLength % 2) == 1;
                     nChunkLength -= nBytesRead;
                     if (nChunkLength > 0)
                     {
                         ReadFromStream(memoryStream, (int)(nChunkLength));
+                    }
+                    // Odd-sized chunks are followed by a pad byte
+                    if (bPadded)
+                    {
+                        memoryStream.ReadByte();
                     }
                 }
                 // Both chunks are required, though in either order.
