@@ -217,30 +217,33 @@ namespace Evtaria.Telephony
 
             if (strAddressee.StartsWith(locationProfileCaller.CountryCode.ToString()))
             {
-                strAddressee = strAddressee.Replace(locationProfileCaller.CountryCode.ToString(), "");
-                strSenderAddress = strSenderAddress.Replace(locationProfileCaller.CountryCode.ToString(), "");
+                string strCountryCodePattern = "^" + Regex.Escape(locationProfileCaller.CountryCode.ToString());
+                strAddressee = Regex.Replace(strAddressee, strCountryCodePattern, "");
+                strSenderAddress = Regex.Replace(strSenderAddress, strCountryCodePattern, "");
                 if (bDirectCallResolution)
                 {
-                    strDirectCallAddress = strDirectCallAddress.Replace(locationProfileCaller.CountryCode.ToString(), "");
+                    strDirectCallAddress = Regex.Replace(strDirectCallAddress, strCountryCodePattern, "");
                 }
 
                 if (strAddressee.StartsWith(locationProfileCaller.AreaCode))
                 {
                     // Worked example: country 49, area "89", callee "+49891111", caller
                     // "+49892222". The result is "2222", a local call.
-                    strAddressee = strAddressee.Replace(locationProfileCaller.AreaCode, "");
-                    strSenderAddress = strSenderAddress.Replace(locationProfileCaller.AreaCode, "");
+                    string strAreaCodePattern = "^" + Regex.Escape(locationProfileCaller.AreaCode);
+                    strAddressee = Regex.Replace(strAddressee, strAreaCodePattern, "");
+                    strSenderAddress = Regex.Replace(strSenderAddress, strAreaCodePattern, "");
                     if (bDirectCallResolution)
                     {
-                        strDirectCallAddress = strDirectCallAddress.Replace(locationProfileCaller.AreaCode, "");
+                        strDirectCallAddress = Regex.Replace(strDirectCallAddress, strAreaCodePattern, "");
                     }
 
                     // When caller and callee share the same direct dialling stem, the stem is
                     // dropped too, leaving only the extension.
-                    if (bDirectCallResolution && strAddressee.StartsWith(strDirectCallAddress)
+                    if (bDirectCallResolution && strDirectCallAddress.Length > 0
+                        && strAddressee.StartsWith(strDirectCallAddress)
                         && strSenderAddress.StartsWith(strDirectCallAddress))
                     {
-                        strSenderAddress = strSenderAddress.Replace(strDirectCallAddress, "");
+                        strSenderAddress = strSenderAddress.Substring(strDirectCallAddress.Length);
                     }
                 }
                 else
