@@ -231,6 +231,13 @@ namespace Evtaria.Telephony.Voice
                 return false;
             }
 
+            //a two-letter code is compared with the culture's language code only, so it does not
+            //match inside another language's name.
+            if (strLanguage.Length == 2)
+            {
+                return String.Equals(culture.TwoLetterISOLanguageName, strLanguage, StringComparison.OrdinalIgnoreCase);
+            }
+
             //use a loop to contain the whole code inside one place. This makes it easier
             //to extend and makes the code cleaner.
             foreach (String fieldValue in new String[] { culture.EnglishName, culture.DisplayName, culture.NativeName, culture.Name })
@@ -764,6 +771,7 @@ namespace Evtaria.Telephony.Voice
                         if (m_bSpeakCompletedEventHandlerRegisteredMS)
                         {
                             m_SpeechSynthesizerMS.SpeakCompleted -= new EventHandler<Microsoft.Speech.Synthesis.SpeakCompletedEventArgs>(SpeakCompleted);
+                            m_bSpeakCompletedEventHandlerRegisteredMS = false;
                         }
 
                         m_SpeechSynthesizerMS.Dispose();
@@ -775,6 +783,7 @@ namespace Evtaria.Telephony.Voice
                         if (m_bSpeakCompletedEventHandlerRegisteredNet)
                         {
                             m_SpeechSynthesizerNet.SpeakCompleted -= new EventHandler<System.Speech.Synthesis.SpeakCompletedEventArgs>(SpeakCompleted);
+                            m_bSpeakCompletedEventHandlerRegisteredNet = false;
                         }
 
                         m_SpeechSynthesizerNet.Dispose();
