@@ -121,6 +121,14 @@ namespace Evtaria.Telephony.VoiceXml
                     else currentElementList.Add(SubElements[nIndex]);
                 }
             }
+            if (currentElementList is List<SpecificElementChoice> && DTMFInputLength == -1)
+            {
+                if (dtmfInputLength.Count != 1)
+                {
+                    throw new VoiceXmlParseException("DTMF input values of choice have an incorrect length!");
+                }
+                DTMFInputLength = dtmfInputLength[0];
+            }
         }
 
         public override string RunAndReturnNext(RunInfoArgs args, NameValueCollection colLocalVars)
