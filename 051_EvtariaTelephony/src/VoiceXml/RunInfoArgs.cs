@@ -123,12 +123,12 @@ namespace Evtaria.Telephony.VoiceXml
         public RunInfoArgs(VoiceXmlParserInterpreter context) : base()
         {
             this.Context = context;
-            // Starts empty for every instance, including copies.
+            // Starts empty; the copy constructor replaces it with the source's dictionary.
             _GlobalCollections = new Dictionary<string, IList>();
         }
         /// <summary>
-        /// Copies share the same objects as the source. GlobalCollections is not copied, so each
-        /// copy gets its own empty dictionary. Building a copy after cancellation throws, because
+        /// Copies share the same objects as the source, including the GlobalCollections
+        /// dictionary. Building a copy after cancellation throws, because
         /// the source getters are checked.
         /// </summary>
         public RunInfoArgs(RunInfoArgs args)
@@ -136,6 +136,7 @@ namespace Evtaria.Telephony.VoiceXml
         {
             this.ParserActions = args.ParserActions;
             this.GlobalVars = args.GlobalVars;
+            this.GlobalCollections = args.GlobalCollections;
             this.GlobalLanguage = args.GlobalLanguage;
             this.EventsToThrow = args.EventsToThrow;
         }
