@@ -24,8 +24,8 @@ namespace Evtaria.Telephony.VoiceXml
 
         #region Private Variables 
         /// <summary>
-        /// Raw "to" attribute. Run uses this raw value, not the To property, so any "#" stays in
-        /// it.
+        /// Raw "to" attribute. Run uses the To property, which removes any "#" from this
+        /// value.
         /// </summary>
         private string m_strTo = "";		// private value where public value comes from
         #endregion
@@ -70,7 +70,7 @@ namespace Evtaria.Telephony.VoiceXml
 		/// <param name="colLocalVars">Set of current global vars, parent form item's local and own local vars.</param>
 		public override void Run(RunInfoArgs args, NameValueCollection colLocalVars)
 		{
-			string strFromElement = this.m_strTo;
+			string strFromElement = this.To;
 			// Keeps running elements, each naming the next, until one returns null or empty, or
 			// names an id that cannot be found.
 			while(!string.IsNullOrEmpty(strFromElement))
