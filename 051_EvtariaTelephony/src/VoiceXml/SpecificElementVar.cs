@@ -24,7 +24,7 @@ namespace Evtaria.Telephony.VoiceXml
 			base.Parse (node, variableScope);
 
 			this.Name = node.Attributes["name"].Value;
-			this.Expression = node.Attributes["expr"].Value;
+			this.Expression = node.Attributes["expr"] != null ? node.Attributes["expr"].Value : null;
 			// The variable is declared during parsing, with the expression text stored as the
 			// value. Add keeps earlier values, so declaring a name twice gives it several values.
 			variableScope.Add(this.Name, this.Expression);

@@ -73,6 +73,23 @@ namespace BackEnd.Tests.Protocols
         }
 
         [Fact]
+        public void AVariableWithoutValueParsesAndAGosubToAnIdRunsTheSubdialog()
+        {
+            XmlDocument document = new XmlDocument();
+            document.LoadXml("<vxml version=\"2.1\" xml:lang=\"en-US\"><form id=\"start\"><var name=\"answer\"/><prompt>Hello</prompt>"
+                + "<gosub to=\"#news\"/><prompt>Bye</prompt><disconnect/></form><form id=\"news\"><prompt>No news</prompt><return/></form></vxml>");
+            VoiceXmlParserInterpreter interpreter = new VoiceXmlParserInterpreter();
+            interpreter.Parse(document);
+            List<string> said = new List<string>();
+            interpreter.Actions.OnActionPrompt = (strText, language, argument) => said.Add(strText);
+            interpreter.Actions.OnActionDisconnect = argument => { };
+
+            interpreter.Interpret();
+
+            Assert.Equal(new[] { "Hello", "No news", "Bye" }, said);
+        }
+
+        [Fact]
         public void InterpretBeforeParseIsRefused()
         {
             Assert.Throws<VoiceXmlNotParsedException>(() => new VoiceXmlParserInterpreter().Interpret());
