@@ -47,7 +47,7 @@ namespace Evtaria.Modules.SMSFinder
         private int m_nStatusCheckInterval = 0;
         /// <summary>
         /// Setting a positive value starts a new checker thread; zero or less stops it. The setter
-        /// does not stop an existing thread first.
+        /// stops an existing thread first.
         /// </summary>
         public int StatusCheckInterval
         {
@@ -330,6 +330,8 @@ namespace Evtaria.Modules.SMSFinder
 
         private void StartStatusCheck()
         {
+            StopStatusCheck();
+
             //Create the stop event
             m_statusCheckStopEvent = new ManualResetEvent(false);
 
