@@ -148,9 +148,6 @@ namespace Evtaria.Modules.SMSFinder
 
                     using (var ns = client.GetStream())
                     {
-                        // Requests from every connection are handled one at a time under the
-                        // shared lock, which also covers the lock passed in by the caller.
-                        lock (m_objCommunicationLock)
                         {
                             int iBufferSize = ns.Read(readBuffer, 0, client.ReceiveBufferSize);
                             if (iBufferSize > 0)
@@ -170,11 +167,16 @@ namespace Evtaria.Modules.SMSFinder
                                 totalBuffer.AddRange(buffer);
                             }
 
-                            // ReadRequest is called even when nothing was read, with an empty
-                            // buffer and size 0.
-                            ReadRequest(totalBuffer.ToArray(), totalBuffer.Count);
+                            // Requests from every connection are handled one at a time under the
+                            // shared lock, which also covers the lock passed in by the caller.
+                            lock (m_objCommunicationLock)
+                            {
+                                // ReadRequest is called even when nothing was read, with an empty
+                                // buffer and size 0.
+                                ReadRequest(totalBuffer.ToArray(), totalBuffer.Count);
 
-                            WriteResponse(ns);
+                                WriteResponse(ns);
+                            }
                         }
                     }
                 }

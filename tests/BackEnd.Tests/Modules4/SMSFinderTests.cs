@@ -188,6 +188,38 @@ namespace BackEnd.Tests.Modules4
         }
 
         [Fact]
+        public void AConnectionThatSendsNothingDoesNotHoldUpAnIncomingSms()
+        {
+            using (var gateway = new LoopbackHttpServer((request, body) => Tuple.Create(200, "")))
+            {
+                Probe service = NewService(gateway, out RecordingCommunicator recorder);
+                service.StartService(true);
+                var silent = new TcpClient();
+                try
+                {
+                    for (int i = 0; i < 50 && !silent.Connected; i++)
+                    {
+                        try { silent.Connect("127.0.0.1", service.ListenerPort); }
+                        catch (SocketException) { Thread.Sleep(100); }
+                    }
+                    Thread.Sleep(500);
+                    using (var client = new TcpClient("127.0.0.1", service.ListenerPort) { ReceiveTimeout = 10000 })
+                    {
+                        byte[] push = Encoding.ASCII.GetBytes("\r\nFrom: MultiModem iSMS/1.30\r\nAuthentication: OFF\r\nData-Length: 40\r\n\r\n+445550100124\r\n10/07/08\r\n13:23:20\r\ndisk full on db2\r\n");
+                        client.GetStream().Write(push, 0, push.Length);
+                        var buffer = new byte[16];
+                        Assert.Equal("OK\n", Encoding.ASCII.GetString(buffer, 0, client.GetStream().Read(buffer, 0, buffer.Length)));
+                    }
+                }
+                finally
+                {
+                    silent.Close();
+                    service.StopService(true);
+                }
+            }
+        }
+
+        [Fact]
         public void AnIncomingSmsIsAcknowledgedAndHandedOnAsInboundUserMessage()
         {
             using (var gateway = new LoopbackHttpServer((request, body) => Tuple.Create(200, "")))
