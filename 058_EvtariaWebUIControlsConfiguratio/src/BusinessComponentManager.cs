@@ -853,6 +853,13 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
             }
             foreach (XmlNode module in xmlNode.SelectNodes("module"))
             {
+                if (!m_components.ContainsKey(module.Attributes["name"].Value))
+                {
+                    return null;
+                }
+            }
+            foreach (XmlNode module in xmlNode.SelectNodes("module"))
+            {
                 string strModuleName = module.Attributes["name"].Value;
                 if (!m_components.ContainsKey(strModuleName))
                 {
