@@ -246,9 +246,11 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                 foreach (ConfigItemGlobal configItem in this[strParameterName])
                 {
                     bool bRetVal = bDefaultValue;
-                    // Unlike the single getter this uses bool.TryParse, which rejects "1" and "0",
-                    // so values written by PutParameterValue read back false.
-                    bool.TryParse(configItem.Value, out bRetVal);
+                    // Accepts the "1" or "0" that PutParameterValue writes, as well as "true" or "false".
+                    if (!bool.TryParse(configItem.Value, out bRetVal))
+                    {
+                        bRetVal = configItem.Value == "1";
+                    }
                     retValArray.Add(bRetVal);
                 }
             }
@@ -494,9 +496,12 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                         {
                             if ((configItem.ShowFormat & webShowFormat) == webShowFormat)
                             {
-                                // No break after the outer item, so two matching items with the
-                                // same name make Add throw ArgumentException.
-                                list.Add(configItem.Name, configItem);
+                                // No break after the outer item, so only the first matching item
+                                // under a name is kept.
+                                if (!list.ContainsKey(configItem.Name))
+                                {
+                                    list.Add(configItem.Name, configItem);
+                                }
                                 break;
                             }
                         }
