@@ -635,10 +635,9 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                                     else
                                         strType = "STRING";
 
-                                    // The value goes into the XML without escaping, so a value
-                                    // holding markup characters can make LoadXml throw or alter
-                                    // the parsed structure.
-                                    string strXml = String.Format(@"<param name=""{0}"" type=""{1}""><value>{2}</value></param>", strMemberKey, strType, strMemberValue);
+                                    // A STRING value is escaped before it goes into the XML; an XML
+                                    // value is inserted as markup.
+                                    string strXml = String.Format(@"<param name=""{0}"" type=""{1}""><value>{2}</value></param>", strMemberKey, strType, strType == "XML" ? strMemberValue : System.Security.SecurityElement.Escape(strMemberValue));
 
                                     XmlDocument xmlDoc = new XmlDocument();
                                     xmlDoc.LoadXml(strXml);
@@ -673,7 +672,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
 
                 // The BusinessComponent is only available from the component include dialog,
                 // not from the control.
-                if (businessComponent.SourceGroups.Count > 0)
+                if (businessComponent != null && businessComponent.SourceGroups.Count > 0)
                 {
                     // The summary group will be tagged as "Summary" within the systemconfiguration.
 
