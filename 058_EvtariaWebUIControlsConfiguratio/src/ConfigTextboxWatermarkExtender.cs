@@ -77,10 +77,14 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                 // client startup script
                 targetTextBox.Attributes.Add("onblur", string.Format("{0}.onFieldBlur();", variableName));
                 targetTextBox.Attributes.Add("onfocus", string.Format("{0}.onFieldFocus();", variableName));
-                // The values go into single-quoted JavaScript literals unescaped, so the watermark
-                // text and CSS names must not hold a single quote.
+                // The values go into single-quoted JavaScript literals, so they are JavaScript-encoded
+                // first.
                 script = string.Format("var {0} = new ConfigTextBoxWatermarkExtender('{0}', document.getElementById('{1}'), '{2}', '{3}', '{4}', '{5}');",
-                    variableName, targetTextBox.ClientID, CssTextbox, CssTextboxWatermark, WatermarkText, CssWatermarkSpan);
+                    variableName, targetTextBox.ClientID,
+                    System.Web.HttpUtility.JavaScriptStringEncode(CssTextbox),
+                    System.Web.HttpUtility.JavaScriptStringEncode(CssTextboxWatermark),
+                    System.Web.HttpUtility.JavaScriptStringEncode(WatermarkText),
+                    System.Web.HttpUtility.JavaScriptStringEncode(CssWatermarkSpan));
                 System.Web.UI.ScriptManager.RegisterStartupScript(parent, GetType(), variableName, script, true);
             }
         }
