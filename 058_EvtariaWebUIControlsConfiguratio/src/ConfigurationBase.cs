@@ -422,11 +422,11 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
 
                 foreach (WebShowFormat.ShowFormats showFormat in webShowFormats)
                 {
-                    // Unlike the list version, a second match here throws on the duplicate key, so
-                    // the requested formats must not overlap for any item.
+                    // Unlike the list version, an item matching several of the requested formats
+                    // is stored once under its name.
                     if ((configItem.ShowFormat & showFormat) == showFormat)
                     {
-                        configItems.Add(configItem.Name, configItem);
+                        configItems[configItem.Name] = configItem;
                     }
                 }
             }
