@@ -107,9 +107,8 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
 
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
         {            
-            // The non-generic path enumerates the dictionary itself, so it yields key/value pairs
-            // rather than members, unlike the generic enumerator.
-            return m_listMembers.GetEnumerator();
+            // The non-generic path yields the same members as the generic enumerator.
+            return GetEnumerator();
         }
 
         #endregion
