@@ -998,9 +998,9 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
 							}
 						}
 						bool bConfigValueModified = true;
-						if (configControl.ConfigItem.Parent != null)
+						if (configControl.ConfigItem.Parent != null || configControl.ConfigItem.Modified)
 						{
-							// For a child item shown as a password, the placeholder blank password
+							// For a child or modified item shown as a password, the placeholder blank password
 							// is left unsaved, so an untouched password field keeps its stored
 							// value.
 							if (((configControl.ConfigItem.ShowFormat & WebShowFormat.ShowFormats.Password) == WebShowFormat.ShowFormats.Password) &&
@@ -1734,7 +1734,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
 
 				// A child item, or an unsaved modified item, renders the blank-password
 				// placeholder as its value attribute. Otherwise the attribute is empty.
-				// ExtractValuesFromCell treats the placeholder as "unchanged" only for child
+				// ExtractValuesFromCell treats the placeholder as "unchanged" for the same
 				// items.
 				if ((configItem.ShowFormat & WebShowFormat.ShowFormats.Password) == WebShowFormat.ShowFormats.Password)
 				{

@@ -655,10 +655,10 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
                             }
 
                             bool bSetConfigValue = true;
-                            // For a password that belongs to a parent, the blank placeholder
-                            // written at render time means "unchanged". The stored value is then
-                            // left as it is, but the item is still returned so callers see it.
-                            if (configControl.ConfigItem.Parent != null && (configControl.ConfigItem.ShowFormat & WebShowFormat.ShowFormats.Password) == WebShowFormat.ShowFormats.Password &&
+                            // For a password that belongs to a parent or was modified, the blank
+                            // placeholder written at render time means "unchanged". The stored value
+                            // is then left as it is, but the item is still returned so callers see it.
+                            if ((configControl.ConfigItem.Parent != null || configControl.ConfigItem.Modified) && (configControl.ConfigItem.ShowFormat & WebShowFormat.ShowFormats.Password) == WebShowFormat.ShowFormats.Password &&
                                 strValue.Equals(PasswordHelper.BlankPassword))
                             {
                                 bSetConfigValue = false;

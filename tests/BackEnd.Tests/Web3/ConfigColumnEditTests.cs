@@ -30,6 +30,7 @@ namespace BackEnd.Tests.Web3
         private class GridPage : Page
         {
             public string Param;
+            public string Value;
             public string Result = "";
 
             protected override void OnLoad(EventArgs e)
@@ -42,7 +43,10 @@ namespace BackEnd.Tests.Web3
                 ConfigColumnControl column = new ConfigColumnControl() { DisplayType = ConfigurationFIeldDisplayTypeEnum.EditControl };
                 grid.Columns.Add(column);
                 form.Controls.Add(grid);
-                grid.DataSource = new[] { Item(Param) };
+                ConfigItemGlobal item = Item(Param);
+                if (Value != null)
+                    item.Value = Value;
+                grid.DataSource = new[] { item };
                 grid.DataBind();
                 m_grid = grid;
                 m_column = column;
@@ -71,7 +75,7 @@ namespace BackEnd.Tests.Web3
 
         private static string Edit(string[] args)
         {
-            return AspNetDomain.ProcessPage(new GridPage() { Param = args[0] }, "config.aspx", "", args.Length > 1 ? args[1] : null);
+            return AspNetDomain.ProcessPage(new GridPage() { Param = args[0], Value = args.Length > 2 ? args[2] : null }, "config.aspx", "", args.Length > 1 ? args[1] : null);
         }
 
         [Fact]
@@ -100,6 +104,17 @@ namespace BackEnd.Tests.Web3
             Assert.DoesNotContain("<select", strHtml);
             Assert.Contains("<datalist", strHtml);
             Assert.Contains("value=\"a - Alpha\"", strHtml);
+        }
+
+        [Fact]
+        public void ChangedPassword_PostedBackAsItsPlaceholder_KeepsTheChange()
+        {
+            const string SECRET = "<param name=\"Secret\" webshow=\"Password\"><display>Secret</display><value>old</value></param>";
+
+            string strHtml = AspNetDomain.Run(Edit, SECRET, null, "new");
+            string strName = Regex.Match(strHtml, "type=\"password\"[^>]* name=\"([^\"]+)\"").Groups[1].Value;
+            string strValidation = Regex.Match(strHtml, "id=\"__EVENTVALIDATION\" value=\"([^\"]+)\"").Groups[1].Value;
+            Assert.Contains("[value=new]", AspNetDomain.Run(Edit, SECRET, "__EVENTTARGET=&__EVENTVALIDATION=" + Uri.EscapeDataString(strValidation) + "&" + strName + "=" + Uri.EscapeDataString(Evtaria.Web.Helpers.PasswordHelper.BlankPassword), "new"));
         }
     }
 }
