@@ -225,9 +225,9 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.ScriptingHost
                 o.LastModified = DateTime.MinValue;
                 try
                 {
-                    // Only a FormatException is caught. A size above Int32.MaxValue throws
-                    // OverflowException and escapes to the caller. DateTime.Parse uses the
-                    // server's current culture, so the host's date format must match it.
+                    // A size above Int32.MaxValue is treated like any other unparseable value.
+                    // DateTime.Parse uses the server's current culture, so the host's date format
+                    // must match it.
                     o.FileSize = Convert.ToInt32(arrParts[2]);
                     o.CreationTime = DateTime.Parse(arrParts[3]);
                     o.LastModified = DateTime.Parse(arrParts[4]);
@@ -235,6 +235,11 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.ScriptingHost
                 catch (FormatException)
                 {
                     // cannot convert
+                    return null;
+                }
+                catch (OverflowException)
+                {
+                    // value out of range
                     return null;
                 }
                 return o;
