@@ -102,10 +102,15 @@ namespace Evtaria.Net.Rest {
         // being returned before the body is written.
         webRequest.BeginGetRequestStream(
           (asyncResult) => {
-            Stream stream = webRequest.EndGetRequestStream(asyncResult);
-            if (stream != null) {
-              stream.Write(bContent, 0, bContent.Length);
-              stream.Close();
+            try {
+              Stream stream = webRequest.EndGetRequestStream(asyncResult);
+              if (stream != null) {
+                stream.Write(bContent, 0, bContent.Length);
+                stream.Close();
+              }
+            }
+            catch {
+              // The request is still returned; getting its response reports the failure.
             }
             contentWritten.Set();
           }, null);
