@@ -156,5 +156,21 @@ namespace BackEnd.Tests.SystemCenter3
             Assert.Equal("Looking into it", update.AlertHistory.Last().Comment);
             Assert.Single(m_listNew);
         }
+
+        [Fact]
+        public void TasksGoThroughTheNewConnectionAfterAReconnect()
+        {
+            var server = OperationsManagerServer.Connect(m_strServer);
+            Guid computerId = server.AddComputer("SRV03");
+            server.AddTask("Ping", true);
+            // The operation "run a task" and the scope "every task without credentials".
+            server.AddRole("Operators", new[] { "jdoe" }, new[] { new Guid("efe45be5-1c16-4a07-9947-8f12550270bf") }, new[] { new Guid("1f2b89b6-404d-4b3e-a130-8d037b27ea56") }, new Guid[0]);
+            var proxy = Connect(Guid.Empty);
+            Assert.NotNull(proxy.Tasks);
+
+            ConnectorService.EventConnectorIDReceivedHandler onId = null;
+            proxy.Initialize("Enterprise Alert", ConnectorService.AccessCredentialsTypes.WindowsServiceRunAsAccount, null, null, null, ref onId);
+            Assert.Equal(new[] { "Ping" }, proxy.Tasks.GetTasks(computerId, "jdoe", new[] { Evtaria.Models.RemoteActions.Scom.RemoteScomTaskType.Task }).Select(t => t.Name));
+        }
     }
 }

@@ -152,8 +152,8 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2012
             {
                 if (m_tasks == null)
                 {
-                    // The tasks object is created once with the management group current at that
-                    // moment. Later reconnects do not rebuild it.
+                    // The tasks object is created with the management group current at that
+                    // moment. A new connection clears it so it is rebuilt on the next read.
                     m_tasks = new ConnectorService2012Tasks(ManagementGroup);
                 }
 
@@ -291,7 +291,7 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2012
 
                 // Re-initialising first drops the old connector and management group, so every
                 // connection is rebuilt from scratch.
-                if (IsInitialized)
+                if (IsInitialized || ManagementGroup != null)
                 {
                     Logger.LogInfo("Connector service previously initialized. Uninitializing...");
 
@@ -1709,6 +1709,7 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2012
 
                 //Set this as the current management group
                 ManagementGroup = mgNewManagementGroup;
+                m_tasks = null;
 
                 return mgNewManagementGroup;
             }
