@@ -56,5 +56,19 @@ namespace BackEnd.Tests.SystemCenter3
             tasks.ExecuteTask(task);
             Assert.Equal(new[] { "Ping on " + computerId + " Count=3" }, server.SubmittedTasks);
         }
+
+        [Fact]
+        public void AUserWithAnAllTasksRoleGetsEveryTaskWhateverItsOtherRoles()
+        {
+            var server = OperationsManagerServer.Connect(m_strServer);
+            Guid computerId = server.AddComputer("SRV03");
+            var ping = server.AddTask("Ping", true);
+            server.AddTask("Restart Service", true);
+            server.AddRole("Operators", new[] { "lead" }, new[] { TASK_EXECUTE }, new[] { ping.Id }, new Guid[0]);
+            server.AddRole("Administrators", new[] { "lead" }, new[] { TASK_EXECUTE }, new[] { ALL_TASKS }, new Guid[0]);
+            var tasks = new ConnectorService2012Tasks(new ManagementGroup(m_strServer));
+
+            Assert.Equal(new[] { "Ping", "Restart Service" }, tasks.GetTasks(computerId, "lead", new[] { RemoteScomTaskType.Task }).Select(t => t.Name).OrderBy(n => n));
+        }
     }
 }

@@ -153,7 +153,7 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2012
                 }
                 executableTasks = executableTasks.Distinct().ToList();
 
-                if (executableTasks.Count == 1 && (executableTasks.Contains(GUID_TASK_NON_CREDENTIAL_ALL)))
+                if (executableTasks.Contains(GUID_TASK_NON_CREDENTIAL_ALL))
                     return allAgentTasks.Where(t => t.Enabled).ToList();
 
 
@@ -214,7 +214,7 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2012
                 }
                 executableTasks = executableTasks.Distinct().ToList();
 
-                if (executableTasks.Count == 1 && (executableTasks.Contains(GUID_TASK_CONSOLE_ALL)))
+                if (executableTasks.Contains(GUID_TASK_CONSOLE_ALL))
                     return allConsoleTasks.Where(t => t.Enabled).ToList();
 
 
