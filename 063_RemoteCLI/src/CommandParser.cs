@@ -440,6 +440,10 @@ namespace RemoteCLI
 					nResult = ConvertAlertStatusToInt(ticketStatus);
 				}
 			}
+			else if (eventStatus != null && nResult >= 0)
+			{
+				nResult = ConvertEventStatusToInt(eventStatus);
+			}
 			return nResult;
 		}
 
