@@ -40,8 +40,8 @@ namespace Evtaria.Modules.HPOOConnector
             JobAndActionManager.ActionDefinitionImportInterval = new System.TimeSpan(24, 0, 0);
             JobAndActionManager.JobStatusUpdateInterval = new System.TimeSpan(0, 0, 5);
 
-            // use SSL v3 and TLS v1.0 up to TLS v1.3
-            System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Ssl3 | System.Net.SecurityProtocolType.Tls | System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls12 | System.Net.SecurityProtocolType.Tls13;
+            // use TLS v1.2 up to TLS v1.3
+            System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls12 | System.Net.SecurityProtocolType.Tls13;
         }
 
         public override bool JobAndActionManagerEnabled
