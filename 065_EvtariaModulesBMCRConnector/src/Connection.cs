@@ -171,6 +171,12 @@ namespace Evtaria.Modules.BMCRConnector
                         // offset FormatQueryDate writes.
                         foreach (var newDateTimeKind in dateTime.Kind != DateTimeKind.Unspecified ? new DateTimeKind[] { dateTime.Kind } : new DateTimeKind[] { DateTimeKind.Local, DateTimeKind.Utc })
                         {
+                            if (level > bestLevel)
+                            {
+                                bestLevel = level;
+                                bestDateFormat = dateFormat;
+                                bestDateFormatDateTimeKind = dateTimeKind;
+                            }
                             dateTimeKind = newDateTimeKind;
                             Logger.LogInfo(this, MethodBase.GetCurrentMethod().Name, "", $"Trying Date Time Kind {dateTimeKind}...");
                             if (dateTimeKind != dateTime.Kind)
@@ -249,6 +255,13 @@ namespace Evtaria.Modules.BMCRConnector
                         // Non-date related error - try next date format!
                         Logger.LogDebug("Error polling with date format " + dateFormat + ": " + soapException.Message);
                     }
+                }
+
+                if (level > bestLevel)
+                {
+                    bestLevel = level;
+                    bestDateFormat = dateFormat;
+                    bestDateFormatDateTimeKind = dateTimeKind;
                 }
 
                 // We leave loop either if we tried all date formats or if we found the best possible level 6

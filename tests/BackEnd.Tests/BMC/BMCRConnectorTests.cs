@@ -301,5 +301,22 @@ namespace BackEnd.Tests.BMC
                 Assert.Equal(18020, ex.ErrorCode);
             }
         }
+
+        [Fact]
+        public void AutoDetectionTakesTheOnlyFormatThatRemedyAnsweredThoughNoExactMatchProvedIt()
+        {
+            // Remedy finds the incident before now, and nothing for the later probes
+            using (var server = new FakeSoapServer((strAction, strBody) => strBody.Contains("'Reported Date' &lt;")
+                ? QueryListAnswer(Incident("INC9", "Assigned", "2-High", DateTime.UtcNow.AddMinutes(-5))) : FakeSoapServer.Fault("ERROR (302): No matching requests")))
+            {
+                ConnectionSettings settings = Settings(server);
+                settings.QueryDateFormat = "Auto";
+                settings.AutoDetectQueryDateFormats = new[] { "yyyy-MM-ddTHH:mm:ss" };
+
+                Assert.True(new ConnectionStandardClient(settings, "bmcr-auto", null).Connect());
+
+                Assert.Equal("yyyy-MM-ddTHH:mm:ss", settings.QueryDateFormat);
+            }
+        }
     }
 }
