@@ -269,8 +269,8 @@ namespace Evtaria.Web.UI.Controls.MessageMasterTable
           strSessionKey = "AUTOREFRESH_" + strTableID;
         }
         bool bIsChecked = bAutoRefreshActive;
-        // With session persistence on, a postback that carries the checkbox value writes it to the
-        // session, and a first load reads it back. So the setting survives across page visits for
+        // With session persistence on, a postback writes the checkbox state (absent means unchecked)
+        // to the session, and a first load reads it back. So the setting survives across page visits for
         // the same session key.
         if (this.UseAutoRefreshFromSession == true && 
           page != null)
@@ -278,11 +278,8 @@ namespace Evtaria.Web.UI.Controls.MessageMasterTable
           if (page.IsPostBack == true)
           {
             string strCheckState = page.Request.Form[this.AutoRefreshCheckboxID];
-            if (strCheckState != null)
-            {
-              bIsChecked = strCheckState.Equals("on");
-              HttpContext.Current.Session[strSessionKey] = bIsChecked;
-            }
+            bIsChecked = strCheckState != null && strCheckState.Equals("on");
+            HttpContext.Current.Session[strSessionKey] = bIsChecked;
           }
           else
           {
