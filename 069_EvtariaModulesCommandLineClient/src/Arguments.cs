@@ -42,7 +42,7 @@ namespace Evtaria.Modules.CommandLineClient
 			{
 				// Look for new parameters (-,/ or --) and a
 				// possible enclosed value (=,:)
-                Parts = Spliter.Split(Txt, 3);
+                Parts = Regex.IsMatch(Txt, @"^(-{1,2}|/)") ? Spliter.Split(Txt, 3) : new string[] { Txt };
 			
 				// One part means a bare value, two mean a switch with no inline value, three mean
 				// a switch with an inline value.

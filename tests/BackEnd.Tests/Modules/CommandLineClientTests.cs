@@ -62,5 +62,16 @@ namespace BackEnd.Tests.Modules
                 server.Exit();
             }
         }
+
+        [Fact]
+        public void AValueAfterASpaceKeepsItsColonsAndEqualsSigns()
+        {
+            var arguments = new Evtaria.Modules.CommandLineClient.Arguments(new[] { "-service_to:/SMS", "-message", "Meeting at 12:30", "-to", "a=b" });
+
+            Assert.Equal("/SMS", arguments["service_to"]);
+            Assert.Equal("Meeting at 12:30", arguments["message"]);
+            Assert.Equal("a=b", arguments["to"]);
+            Assert.Equal(3, arguments.GetParameters().Count);
+        }
     }
 }
