@@ -94,8 +94,11 @@ namespace Evtaria.Modules.CommandLineClient
                 message = unicodeHelper.TextToUnicodeHex(message);
             }
             
-            if(arguments["timestamp"] != null)
-                timestamp = DateTime.Parse(arguments["timestamp"]);
+            if(arguments["timestamp"] != null && !DateTime.TryParse(arguments["timestamp"], out timestamp))
+            {
+                strError = StringTable.IDS_ERROR_INVALID_PARAMETERS;
+                return null;
+            }
             if(arguments["session_user"] != null)
                 username = arguments["session_user"];
             if (arguments["session_pwd"] != null)
