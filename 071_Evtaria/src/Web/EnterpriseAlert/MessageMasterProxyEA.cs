@@ -418,7 +418,7 @@ namespace Evtaria.Web.EnterpriseAlert
                     {
                         lock (TableAdapters)
                         {
-                            TableAdapters.EventProvidersTableAdapter.Delete(provider.ID);
+                            TableAdapters.EventParametersTableAdapter.DeleteByProviderID(provider.ID);
                         }
                     }
                     catch
@@ -925,7 +925,8 @@ namespace Evtaria.Web.EnterpriseAlert
 
         private ProviderVerificationResult VerifyProviderAndCredentials(string strProviderName, EventProviderTypes type, string strSignature, string strTimeStamp)
         {
-            var provider = ProviderCache[strProviderName];
+            var strProviderCacheKey = $"{(int)type}:{strProviderName}";
+            var provider = ProviderCache[strProviderCacheKey];
             if (provider == null)
             {
                 lock (m_lockDB)
@@ -939,14 +940,14 @@ namespace Evtaria.Web.EnterpriseAlert
                     provider = new EventProvider { Provider = p };
 
                     // enrich provider with the tenant information
-                    var nMSID = Evtaria.DataAccess.EA.Modules.ModuleServiceDataManager.GetModuleServiceID(ModuleID, provider.ServiceID.ToString());
+                    var nMSID = string.IsNullOrEmpty(provider.ServiceID) ? 0 : Evtaria.DataAccess.EA.Modules.ModuleServiceDataManager.GetModuleServiceID(ModuleID, provider.ServiceID.ToString());
                     if (nMSID > 0)
                     {
                         provider.TenantIDs = DataAccess.EA.Tenants.TenantDataManager.GetTenantIdsOfEntity(nMSID, EntityTypes.ModuleService)?.ToArray();
                     }
                 }
 
-                ProviderCache[strProviderName] = provider;
+                ProviderCache[strProviderCacheKey] = provider;
             }
 
             bool bEnforceLoginCheck = true;
