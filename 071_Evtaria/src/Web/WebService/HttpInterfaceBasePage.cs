@@ -326,7 +326,7 @@ namespace Evtaria.Web.WebService
 				else
 				{
                     Response.ContentType = strResponseContentType;
-					Response.Write(oReturn.ToString());
+					Response.Write(Convert.ToString(oReturn));
 				}
 			}
 			catch(TargetInvocationException error)
