@@ -269,10 +269,10 @@ namespace AdminCommandLineClient
                 Flags = System.Security.Cryptography.CspProviderFlags.UseMachineKeyStore,
             };
 
-            // Marks the certificate as a CA, with no path length constraint, non-critical.
+            // Marks the certificate as an end entity that cannot act as a CA, critical.
             X509ExtensionCollection extensions = new X509ExtensionCollection()
             {
-                new X509BasicConstraintsExtension(true, false, 0, false)
+                new X509BasicConstraintsExtension(false, false, 0, true)
             };
 
             var cert = Evtaria.Cryptography.Certificates.CertificateCreator2.CreateSelfSignedCertificate(new Evtaria.Cryptography.Certificates.CertificateSettings()
