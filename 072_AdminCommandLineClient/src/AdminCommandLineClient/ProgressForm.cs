@@ -154,9 +154,18 @@ namespace AdminCommandLineClient
 
         private void DoProcess()
         {
-            // An exception thrown by the delegate is not caught here. The form would never close,
-            // so delegates must handle their own errors.
-            ExecutionResult = m_executeDelegate(m_execParams, this);
+            // An exception thrown by the delegate is shown to the user and the form still closes.
+            try
+            {
+                ExecutionResult = m_executeDelegate(m_execParams, this);
+            }
+            catch (Exception ex)
+            {
+                Invoke(new System.Action(() =>
+                {
+                    MessageBox.Show(this, ex.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }));
+            }
 
             // The pause lets the user see the final progress state before the form closes.
             Thread.Sleep(500);
