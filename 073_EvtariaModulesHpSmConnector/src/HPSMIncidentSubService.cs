@@ -147,6 +147,8 @@ namespace Evtaria.Modules.HpSmConnector
                     strlEACloseStatus.Add("Closed");
 
                 var listHandledEventsLocal = new List<ConnectorEntity>();
+                // Undo actions for tracking entries changed in this poll, run if forwarding fails.
+                var dictRevert = new Dictionary<ConnectorEntity, Action>();
 
                 var retrievedIncidents = IncidentManager.GetIncidents(listIncidentIds);
 
@@ -206,9 +208,11 @@ namespace Evtaria.Modules.HpSmConnector
                             Logger.LogDebug(string.Format("Incident '{0}' has changed. Forwarding as modified event.", incidentEntity.IncidentID));
                             try
                             {
+                                var previousUpdateTime = hpsmObject.UpdateTime;
                                 hpsmObject.UpdateTime = incidentEntity.UpdatedTime;
                                 hpsmObject.ModuleServiceID = iModuleServiceID;
                                 HPSMDataManager.Update(hpsmObject);
+                                dictRevert[incidentEntity] = () => { hpsmObject.UpdateTime = previousUpdateTime; HPSMDataManager.Update(hpsmObject); };
                             }
                             catch (Exception ex)
                             {
@@ -267,6 +271,12 @@ namespace Evtaria.Modules.HpSmConnector
                                 // nothing was stored, the incident can be reported as new again on
                                 // a later poll.
                                 HPSMDataManager.Insert(hpsmObject);
+                                dictRevert[incidentEntity] = () =>
+                                {
+                                    var storedObject = HPSMDataManager.GetByObjectID(incidentEntity.IncidentID, iModuleServiceID);
+                                    if (storedObject != null)
+                                        HPSMDataManager.Delete(storedObject.ID);
+                                };
                             }
                             catch (Exception ex)
                             {
@@ -323,10 +333,25 @@ namespace Evtaria.Modules.HpSmConnector
                     }
                 }
 
-                // Database changes are made before forwarding. The return value is not checked, so
-                // an event that failed to forward is not retried through its tracking entry.
+                // Database changes are made before forwarding. For an event that was not forwarded,
+                // its tracking entry change is undone so it is picked up again on the next poll.
                 if (listHandledEventsLocal.Count > 0)
-                    ForwardEntitiesToEA(listHandledEventsLocal);
+                {
+                    var forwardedEntities = ForwardEntitiesToEA(listHandledEventsLocal);
+                    foreach (var entity in listHandledEventsLocal)
+                    {
+                        if (forwardedEntities.Contains(entity) || !dictRevert.ContainsKey(entity))
+                            continue;
+                        try
+                        {
+                            dictRevert[entity]();
+                        }
+                        catch (Exception ex)
+                        {
+                            Logger.LogError(string.Format("Error while restoring tracking entry for incident '{0}'. Exception: {1}", ((IncidentEntity)entity).IncidentID, Logger.FormatExceptionLogString(ex)));
+                        }
+                    }
+                }
                 listHandledEvents = listHandledEventsLocal;
             }
 
@@ -678,10 +703,11 @@ namespace Evtaria.Modules.HpSmConnector
                         listSuccess.Add(entity);
                         break;
 
-                    // Duplicates and failures are logged only and are not included in the returned
-                    // successes.
+                    // A duplicate is sent by another server, so it counts as forwarded. Failures
+                    // are logged only and are not included in the returned successes.
                     case Modules.MainModule.SendMessageStatusCodes.DuplicateDetected:
                         Logger.LogInfo(string.Format(CultureInfo.CurrentCulture, StringTable.INFO_FORWARD_DUPLICATE, strInfo, ((IncidentEntity)entity).EAExternalId, ((IncidentEntity)entity).EAEntityTitle));
+                        listSuccess.Add(entity);
                         break;
 
                     case Modules.MainModule.SendMessageStatusCodes.Error:

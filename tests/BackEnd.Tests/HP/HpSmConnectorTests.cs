@@ -1,7 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using BackEnd.Tests.Modules;
+using Evtaria.DataAccess.EA;
 using Evtaria.DataAccess.EA.Database;
+using Evtaria.DataAccess.EA.HPSM;
+using Evtaria.Modules;
 using Evtaria.Models.RemoteActions;
 using Evtaria.Modules.EA.RemoteActions;
 using Evtaria.Modules.HpSmConnector;
@@ -125,6 +130,39 @@ namespace BackEnd.Tests.HP
                 Assert.Contains("<Impact>2</Impact>", strBody);
                 Assert.Contains("<Urgency>1</Urgency>", strBody);
                 Assert.Contains("<Description><Description>Volume /var is full</Description></Description>", strBody);
+            }
+        }
+
+        [Fact]
+        public void AnIncidentWhoseEventTheQueueRefusedIsHandedOnAtTheNextPoll()
+        {
+            BaseDataManager.SetDatabaseConnection("Driver={MariaDB Unicode};Server=127.0.0.1;Port=3306;Database=dbo;Uid=mmea;Pwd=mmea", true);
+            string strIncidentID = "IM" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            int nModuleServiceID = new Random().Next(1000000, 2000000);
+            using (var server = new FakeHttpServer(r => HpSmConnectorModuleTests.HPSMServer(r, strIncidentID, "Open", "2026-12-13T11:00:00Z"), "text/xml; charset=utf-8"))
+            {
+                HpConnectorSubService subService = NewSubService(server, false);
+                typeof(SubService).GetField("m_ModuleServiceID", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(subService, (int?)nModuleServiceID);
+                subService.SubServiceImplementor.QueryDateFormat = "MM/dd/yyyy H:m:ss";
+                subService.SubServiceImplementor.Initialize();
+                RecordingCommunicator recorder = RecordingCommunicator.InstallInto(HpConnectorMainModule.Instance);
+                Func<Evtaria.Xml.CXMLMessage, bool> ofIncident = m => m.GetNodeValue("mm_message/mm_meta/item[@name=\"ExternalTicketID\"]/value") == strIncidentID;
+                recorder.Refuse = ofIncident;
+                try
+                {
+                    subService.SubServiceImplementor.PullEntityEvents();
+                    recorder.Refuse = null;
+                    subService.SubServiceImplementor.PullEntityEvents();
+
+                    Assert.Equal("New", recorder.All(ofIncident).Single().GetNodeValue("mm_message/mm_event/param[@name='ChangeType']/value"));
+                    Assert.NotNull(HPSMDataManager.GetByObjectID(strIncidentID, nModuleServiceID));
+                }
+                finally
+                {
+                    recorder.Refuse = null;
+                    using (MMEADataContext dc = BaseDataManager.GetDataContext())
+                        dc.ExecuteCommand("DELETE FROM [HPSMObjects] WHERE [ObjectID] = {0}", strIncidentID);
+                }
             }
         }
     }

@@ -27,8 +27,15 @@ namespace BackEnd.Tests.Modules
 
         public override void Exit() { }
 
+        /// <summary>
+        /// Messages that match are refused, as a queue that can't be reached refuses them.
+        /// </summary>
+        public Func<CXMLMessage, bool> Refuse { get; set; }
+
         public override bool SendMessage(CXMLMessage xmlMessage)
         {
+            if (Refuse != null && Refuse(xmlMessage))
+                return false;
             lock (m_listSent)
             {
                 m_listSent.Add(xmlMessage);
