@@ -153,7 +153,7 @@ namespace Evtaria.Modules.HpSmConnector
                 Impact = "2"
             };
 
-            // newIncident stays null if creation throws, because PerformTest swallows the
+            // newIncident stays null if creation throws, because PerformTest catches the
             // exception.
             PerformTest("CreateIncident", "CreateIncident2", delegate
             {
@@ -226,8 +226,8 @@ namespace Evtaria.Modules.HpSmConnector
         }
 
         /// <summary>
-        /// Runs one step and swallows any exception, so a failing step never stops the steps after
-        /// it.
+        /// Runs one step and reports any exception without rethrowing it, so a failing step never
+        /// stops the steps after it.
         /// </summary>
         private void PerformTest(string strTestType, string strParam, Action action)
         {
@@ -241,8 +241,9 @@ namespace Evtaria.Modules.HpSmConnector
                     action();
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show(this, string.Format("Test {0} ({1}) failed: {2}", strTestType, strParam, ex.Message), "HPSMTester", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
