@@ -15,8 +15,8 @@ namespace Evtaria.Web.WebRequester.EnterpriseAlert
 
 
 	/// <summary>
-	/// Blocking HandleEvent built on HandleEventAsynch, with one result field and event per
-	/// instance.
+	/// Blocking HandleEvent built on HandleEventAsynch, with its own result and event per
+	/// call.
 	/// </summary>
 	public abstract class EAEventHandlerAsynch : EAEventHandler, IEAEventHandlerAsynch
 	{
@@ -25,12 +25,13 @@ namespace Evtaria.Web.WebRequester.EnterpriseAlert
 
 		public override EAEventHandlerResult HandleEvent(EAEvent eventToHandle)
 		{
-			// Clears a signal left by a late reply to an earlier call that had already timed out.
-			m_eventResponseReceived.Reset();
-			HandleEventAsynch(eventToHandle, new HandleEAEventHandlerResult(this.ResponseHandler));
+			// Each call waits on its own event, so a late reply to an earlier call that had already timed out is not taken for this one.
+			EAEventHandlerResult callResult = default(EAEventHandlerResult);
+			ManualResetEvent callResponseReceived = new ManualResetEvent(false);
+			HandleEventAsynch(eventToHandle, new HandleEAEventHandlerResult(delegate(EAEventHandlerResult r) { callResult = r; callResponseReceived.Set(); }));
 			// After RequestTimeout without a result, the call throws TimeoutException.
-			if (m_eventResponseReceived.WaitOne(Properties.RequestTimeout, false))
-				return m_EAEventHandlerResult;
+			if (callResponseReceived.WaitOne(Properties.RequestTimeout, false))
+				return callResult;
 
 			throw new System.TimeoutException("Service has not responsed in time");
 		}
