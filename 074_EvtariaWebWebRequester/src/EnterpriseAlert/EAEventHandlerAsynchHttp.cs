@@ -19,7 +19,13 @@ namespace Evtaria.Web.WebRequester.EnterpriseAlert
 			EAEventHandlerAsynchParams eaEventHandlerAsynchParams = new EAEventHandlerAsynchParams(eventToHandle, webRequest, resultHandler);
 			// The params object becomes AsyncState, where the callback later finds the request and
 			// the result handler.
-			webRequest.BeginGetResponse(new AsyncCallback(this.AsynchCallbackResponseHandler), eaEventHandlerAsynchParams);
+			IAsyncResult asyncResult = webRequest.BeginGetResponse(new AsyncCallback(this.AsynchCallbackResponseHandler), eaEventHandlerAsynchParams);
+			// The asynchronous path ignores Timeout, so abort the request once it elapses.
+			ThreadPool.RegisterWaitForSingleObject(asyncResult.AsyncWaitHandle, delegate(object state, bool timedOut)
+			{
+				if (timedOut)
+					((WebRequest) state).Abort();
+			}, webRequest, webRequest.Timeout, true);
 		}
 
 
@@ -48,7 +54,21 @@ namespace Evtaria.Web.WebRequester.EnterpriseAlert
 			}
 
 			// End the Asynchronous response  
-			WebResponse webResponse = (eaEventHandlerAsynchParams.RequestObject as WebRequest).EndGetResponse(asyncResult);		
+			WebResponse webResponse;
+			try
+			{
+				webResponse = (eaEventHandlerAsynchParams.RequestObject as WebRequest).EndGetResponse(asyncResult);
+			}
+			catch (WebException webException)
+			{
+				// An HTTP error status still carries a response; a network failure carries none.
+				webResponse = webException.Response;
+				if (webResponse == null)
+				{
+					Properties.Logger.LogError(this, "AsynchCallbackResponseHandler", "", webException.Message);
+					return;
+				}
+			}
 			
 			// Handle response
 			EAEventHandlerResult eaEventHandlerResult = HandleWebResponse(eaEventHandlerAsynchParams.EAEvent, webResponse);
