@@ -65,19 +65,24 @@ namespace Evtaria.Web.WebRequester
 		private ManualResetEvent m_eventResponseReceived = new System.Threading.ManualResetEvent(false);
 
 		/// <summary>
-		/// One shared event and result field serve every call, so overlapping calls on the same
-		/// instance can receive each other's reply.
+		/// Each call gets its own event and result, so overlapping calls on the same instance
+		/// receive only their own reply.
 		/// </summary>
 		public override CXMLMessage RequestService(CXMLMessage xmlMessage)
 		{
-			// Clears any signal left by an earlier reply that arrived after its caller had already
-			// timed out.
-			m_eventResponseReceived.Reset();
-			RequestServiceAsynch(xmlMessage, new ResponseHandler(this.ResponseHandler));
+			// Each call waits on its own event, so a late reply to an earlier call that had already
+			// timed out cannot satisfy this one.
+			ManualResetEvent eventResponseReceived = new ManualResetEvent(false);
+			CXMLMessage xmlResponse = null;
+			RequestServiceAsynch(xmlMessage, delegate(CXMLMessage reply)
+			{
+				xmlResponse = reply;
+				eventResponseReceived.Set();
+			});
 			// Returns false after RequestTimeout with no reply; a zero timeout returns at once
 			// unless the reply was already set.
-			if (m_eventResponseReceived.WaitOne(Properties.RequestTimeout, false))
-				return m_xmlResponse;
+			if (eventResponseReceived.WaitOne(Properties.RequestTimeout, false))
+				return xmlResponse;
 
 			throw new System.TimeoutException("Service has not responsed in time");
 		}
