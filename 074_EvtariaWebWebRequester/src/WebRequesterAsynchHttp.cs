@@ -23,7 +23,15 @@ namespace Evtaria.Web.WebRequester
 			// The request object travels in the state so the callback can call EndGetResponse on
 			// it.
 			WebRequesterAsynchParams webRequesterAsynchParams = new WebRequesterAsynchParams(xmlMessage, webRequest, responseHandler);
-			webRequest.BeginGetResponse(new AsyncCallback(this.AsynchCallbackResponseHandler), webRequesterAsynchParams);
+			IAsyncResult asyncResult = webRequest.BeginGetResponse(new AsyncCallback(this.AsynchCallbackResponseHandler), webRequesterAsynchParams);
+			ThreadPool.RegisterWaitForSingleObject(asyncResult.AsyncWaitHandle, new WaitOrTimerCallback(TimeoutCallback), webRequest, webRequest.Timeout, true);
+		}
+
+
+		private static void TimeoutCallback(object state, bool timedOut)
+		{
+			if (timedOut && state is WebRequest)
+				(state as WebRequest).Abort();
 		}
 
 
@@ -52,7 +60,25 @@ namespace Evtaria.Web.WebRequester
 			}
 
 			// End the Asynchronous response  
-			WebResponse webResponse = (webRequesterAsynchParams.RequestObject as WebRequest).EndGetResponse(asyncResult);		
+			WebResponse webResponse = null;
+			try
+			{
+				webResponse = (webRequesterAsynchParams.RequestObject as WebRequest).EndGetResponse(asyncResult);
+			}
+			catch (WebException ex)
+			{
+				webResponse = ex.Response;
+				if (webResponse == null)
+				{
+					Properties.Logger.LogError(this, "AsynchCallbackResponseHandler", "", "Request failed: " + ex.Message);
+					return;
+				}
+			}
+			catch (Exception ex)
+			{
+				Properties.Logger.LogError(this, "AsynchCallbackResponseHandler", "", "Request failed: " + ex.Message);
+				return;
+			}
 			
 			// Handle response
 			CXMLMessage xmlResponse = HandleWebResponse(webRequesterAsynchParams.XMLMessage, webResponse);

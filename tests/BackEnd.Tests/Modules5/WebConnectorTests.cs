@@ -207,6 +207,34 @@ namespace BackEnd.Tests.Modules5
         }
 
         [Fact]
+        public void AnXslRequesterTurnsAnErrorStatusReplyIntoAStatus()
+        {
+            string strFile = "WebConnectorTests-" + Guid.NewGuid().ToString("N") + ".xsl";
+            string strPath = WebConnectorMain.Instance.CustomWebRequesterDirectory + strFile;
+            Directory.CreateDirectory(WebConnectorMain.Instance.CustomWebRequesterDirectory);
+            File.WriteAllText(strPath, XSL_REQUESTER);
+            using (var server = new LoopbackServer((request, response) => LoopbackServer.Reply(response, 500, "<reply id=\"E-1\"/>", "text/xml")))
+            {
+                RecordingCommunicator recorder = RecordingCommunicator.InstallInto(WebConnectorMain.Instance);
+                WebRequesterCustom service = CustomRequester("Custom XSL error", strFile, server.BaseUrl + "in");
+                service.StartService(true);
+                try
+                {
+                    service.AddMessage(EventMessage(5107, "//q:mmwebconnector/WebConnector/Custom XSL error"));
+
+                    CXMLMessage status = StatusOf(recorder, 5107);
+                    Assert.NotNull(status);
+                    Assert.Equal("E-1", status.GetNodeValue("mm_message/mm_status/description"));
+                }
+                finally
+                {
+                    service.StopService(true);
+                    File.Delete(strPath);
+                }
+            }
+        }
+
+        [Fact]
         public void ARequesterThatCannotBeFoundFailsTheServiceStart()
         {
             RecordingCommunicator recorder = RecordingCommunicator.InstallInto(WebConnectorMain.Instance);
