@@ -80,7 +80,7 @@ namespace Evtaria.Net.Rest {
     /// <returns>The POST request.</returns>
     protected HttpWebRequest CreateHttpPostRequest(
       String strRelativeUrl, String strContent, String strContentType = null) {
-      var contentWritten = new ManualResetEvent(false);
+      var contentWritten = new ManualResetEvent(String.IsNullOrWhiteSpace(strContent));
       var webRequest = CreateHttpRequest(strRelativeUrl);
       webRequest.Method = REQUEST_METHOD_POST;
       if (String.IsNullOrWhiteSpace(strContentType)) {
@@ -116,8 +116,6 @@ namespace Evtaria.Net.Rest {
           }, null);
       }
       // Waits at most ten seconds, then returns the request whether or not the body was written.
-      // With empty or whitespace content the event is never set, so the full ten seconds always
-      // pass.
       contentWritten.WaitOne(10000);
       return webRequest;
     }

@@ -37,7 +37,7 @@ namespace Evtaria.Modules.HPOOConnector.Net
         protected HttpWebRequest CreateHttpPostRequest(string strRelativeUrl, string strContent)
         {
             byte[] content;
-            var contentWritten = new ManualResetEvent(false);
+            var contentWritten = new ManualResetEvent(string.IsNullOrWhiteSpace(strContent));
             var webRequest = CreateHttpRequest(strRelativeUrl);
 
             // Set POST method
@@ -66,21 +66,31 @@ namespace Evtaria.Modules.HPOOConnector.Net
                 webRequest.BeginGetRequestStream(
                     (asyncResult) =>
                     {
-                        // Get request stream
-                        var requestStream = webRequest.EndGetRequestStream(asyncResult);
-                        // When the stream is null nothing is written, but the event is still set
-                        // so the wait does not run the full 10 seconds.
-                        if (requestStream != null)
+                        try
                         {
-                            // Write content to request stream
-                            requestStream.Write(content, 0, content.Length);
+                            // Get request stream
+                            var requestStream = webRequest.EndGetRequestStream(asyncResult);
+                            // When the stream is null nothing is written, but the event is still set
+                            // so the wait does not run the full 10 seconds.
+                            if (requestStream != null)
+                            {
+                                // Write content to request stream
+                                requestStream.Write(content, 0, content.Length);
 
-                            // Close stream
-                            requestStream.Close();
+                                // Close stream
+                                requestStream.Close();
+                            }
                         }
-
-                        // Signal end of content write operation
-                        contentWritten.Set();
+                        catch (Exception ex)
+                        {
+                            this.Logger.LogDebug(
+                                this, "CreateHttpPostRequest", "", "Writing request content failed: " + ex.Message);
+                        }
+                        finally
+                        {
+                            // Signal end of content write operation
+                            contentWritten.Set();
+                        }
                     },
                     null
                 );
