@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 using Evtaria.Common.Text;
 using Evtaria.Xml;
 
@@ -479,12 +480,12 @@ namespace Evtaria.Xml.Xsl
             else if (m_Type == ConditionType.NumberEquals || m_Type == ConditionType.NumberGreaterThan || m_Type == ConditionType.NumberLessThan)
             {
                 double dDoubleReturn;
-                if (double.TryParse(strElement2, out dDoubleReturn))
+                if (double.TryParse(strElement2, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dDoubleReturn))
                 {
                     bool parseSucceeded = false;
                     // A single comma and no dot is read as a decimal comma, so "3,5" becomes
-                    // "3.5"; otherwise the value is rewritten from the parsed double, whose format
-                    // follows the current culture.
+                    // "3.5"; otherwise the value is rewritten from the parsed double in the
+                    // invariant format.
                     if (strElement2.Contains(","))
                     {
                         int firstOccuranceOfSemicolon = strElement2.IndexOf(",");
@@ -497,7 +498,7 @@ namespace Evtaria.Xml.Xsl
                         }
                     }
                     if (!parseSucceeded)
-                        strElement2 = dDoubleReturn.ToString();
+                        strElement2 = dDoubleReturn.ToString(CultureInfo.InvariantCulture);
                 }
                 else
                     strElement2 = "-1";
