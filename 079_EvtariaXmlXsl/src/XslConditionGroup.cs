@@ -203,11 +203,16 @@ namespace Evtaria.Xml.Xsl
                 {
                     XslConditionGroup conditionGroup = obj as XslConditionGroup;
 
-                    // An empty group is skipped without advancing i, so the index no longer
-                    // matches the position of later items.
+                    // An empty group is skipped, but i still advances so the index keeps
+                    // matching the position of later items.
                     if (conditionGroup.Count == 0)
                     {
                         // important
+                        if (i == this.Count - 1)
+                        {
+                            returnValue = this.CutLastConditionLinkType(returnValue);
+                        }
+                        i++;
                         continue;
                     }
 
@@ -818,7 +823,7 @@ namespace Evtaria.Xml.Xsl
                 char chCur = strString[i];
                 // Single quotes toggle string mode. Double quotes are ignored while inside a
                 // single-quoted string, so a '"' inside 'x"y' does not end the literal.
-                if (chCur == '\'')
+                if (chCur == '\'' && (bIsInsideString || !bIsInsideSourrounder))
                 {
                     bIsInsideSourrounder = !bIsInsideSourrounder;
                     if (bIsInsideSourrounder)
@@ -1282,7 +1287,12 @@ namespace Evtaria.Xml.Xsl
                 }
                 if (this[i].GetType() == typeof(XslConditionGroup) && bRecursive)
                 {
-                    (this[i] as XslConditionGroup).RemoveConditions(arrayConditionIDs, bRecursive);
+                    XslConditionGroup subGroup = this[i] as XslConditionGroup;
+                    subGroup.RemoveConditions(arrayConditionIDs, bRecursive);
+                    if ((i >= this.Count) || (this[i] != subGroup))
+                    {
+                        i--;
+                    }
                 }
             }
         }
