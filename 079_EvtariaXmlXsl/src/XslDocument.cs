@@ -354,7 +354,7 @@ namespace Evtaria.Xml.Xsl
 				"xsl:stylesheet/xsl:template/mm_message/mm_header/xsl:attribute[@name=\"password\"]",
 
 				"mm_message/mm_header/@trigger_index",
-				"xsl:stylesheet/xsl:template/mm_message/mm_header/xsl:attribute[@name=\"index\"]",
+				"xsl:stylesheet/xsl:template/mm_message/mm_header/xsl:attribute[@name=\"trigger_index\"]",
 
 				"mm_message/mm_header/@service_opposite",
 				"xsl:stylesheet/xsl:template/mm_message/mm_header/xsl:attribute[@name=\"service_opposite\"]",
@@ -428,8 +428,7 @@ namespace Evtaria.Xml.Xsl
                 string strValue = arrayMMHeaderNodes[nIndex];
                 string strNode = arrayMMHeaderNodes[nIndex + 1];
 
-                // Only missing sheet nodes get a value-of. The trigger_index pair targets the same
-                // node as the index pair, so it is skipped once index has been added.
+                // Only missing sheet nodes get a value-of.
                 if (!this.HasNode(
                     strNode))
                 {
