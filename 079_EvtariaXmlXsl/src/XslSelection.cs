@@ -217,10 +217,22 @@ namespace Evtaria.Xml.Xsl
 
                 // Skips the start argument "1," that ToString always writes, so the remaining text
                 // is the length. A start written as anything other than one character and a comma
-                // would shift this.
+                // would shift this. Without a length the argument is left empty.
                 if (Selection.Operation == OperationType.Substring)
                 {
-                    nIndex += 2;
+                    int nClose = XslSelection.GetFirstUnescapedIndexOf(
+                        ")", nIndex, strSelection, ESCAPE_CHAR);
+                    int nComma = XslSelection.GetFirstUnescapedIndexOf(
+                        ",", nIndex, strSelection, ESCAPE_CHAR);
+
+                    if (nComma != -1 && (nClose == -1 || nComma < nClose))
+                    {
+                        nIndex += 2;
+                    }
+                    else if (nClose != -1)
+                    {
+                        nIndex = nClose;
+                    }
                 }
 
                 // For a concat(...) argument this first ")" closes the concat itself; the +1 below
