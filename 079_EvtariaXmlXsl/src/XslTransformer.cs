@@ -122,7 +122,7 @@ namespace Evtaria.Xml.Xsl
             sw.Write(inputXml);
             sw.Flush();
             input.Position = 0;
-            XmlReader reader = XmlReader.Create(input);
+            XmlReader reader = XmlReader.Create(new StringReader(inputXml));
 
             // configure the output format
             StringBuilder stringBuilder = new StringBuilder();

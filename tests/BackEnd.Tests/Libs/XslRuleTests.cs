@@ -36,6 +36,12 @@ namespace BackEnd.Tests.Libs
             Assert.Equal("no", Match(strTest, "<mm_message><mm_header subject=\"x\"/><mm_body>INFO</mm_body></mm_message>"));
         }
 
+        [Fact]
+        public void Transform_ReadsInputThatDeclaresUtf16()
+        {
+            Assert.Equal("yes", Match("string(a)='x'", "<?xml version=\"1.0\" encoding=\"utf-16\"?><a>x</a>"));
+        }
+
         [Theory]
         [InlineData("(string(a)='v')", XslCondition.ConditionType.Equals)]
         [InlineData("(not(string(a)='v'))", XslCondition.ConditionType.EqualsNot)]
