@@ -21,6 +21,7 @@ namespace Evtaria.WebService.Proxy.Config
 
             foreach (XmlNode child in section.ChildNodes)
             {
+                if (child.NodeType != XmlNodeType.Element) continue;
                 entryList.Add(new ConfigRoutingEntry()
                 {
                     RegexReplace = child.Attributes["regexReplace"].InnerText,
