@@ -143,7 +143,7 @@ namespace Evtaria.WebService.Proxy.Http
                 }
 
                 // set body if necessary
-                if (proxyResponse.ContentLength > 0)
+                if (proxyResponse.ContentLength != 0)
                 {
                     LogManager.Logger.LogDebug("Copying proxy content to response stream");
 
@@ -175,7 +175,7 @@ namespace Evtaria.WebService.Proxy.Http
             int iStreamBuffSize = STREAM_BUFFER_SIZE;
             if (lContentLen > int.MaxValue)
                 iStreamBuffSize = int.MaxValue;
-            else
+            else if (lContentLen >= 0)
                 iStreamBuffSize = Convert.ToInt32(lContentLen);
 
             byte[] data = null;

@@ -142,5 +142,43 @@ namespace BackEnd.Tests.WebStarts
             }
             Directory.Delete(strProxySite, true);
         }
+
+        /// <summary>
+        /// An upstream answer sent in chunks, without a length, reaches the client through the
+        /// proxy whole.
+        /// </summary>
+        [Fact]
+        public void TheProxyForwardsAChunkedAnswer()
+        {
+            string strProxySite = Path.Combine(Path.GetTempPath(), "proxy-" + Guid.NewGuid().ToString("N"));
+            string strBody = "{\"Version\":\"1\"}";
+            using (var upstream = new Net.LoopbackServer((request, response) =>
+            {
+                response.SendChunked = true;
+                byte[] bBody = System.Text.Encoding.UTF8.GetBytes(strBody);
+                response.OutputStream.Write(bBody, 0, bBody.Length);
+            }))
+            using (HttpClient client = NewClient())
+            {
+                string strProxyBuild = SiteHost.ProjectSite("080_EvtariaWebServiceProxy");
+                foreach (string strFile in Directory.GetFiles(strProxyBuild, "*", SearchOption.AllDirectories))
+                {
+                    string strCopy = Path.Combine(strProxySite, strFile.Substring(strProxyBuild.Length + 1));
+                    Directory.CreateDirectory(Path.GetDirectoryName(strCopy));
+                    File.Copy(strFile, strCopy);
+                }
+                string strConfig = Path.Combine(strProxySite, "Web.config");
+                File.WriteAllText(strConfig, File.ReadAllText(strConfig).Replace("http://127.0.0.1:8081/", upstream.BaseUrl));
+                using (var proxy = new SiteHost(strProxySite))
+                {
+                    var forward = new HttpRequestMessage(HttpMethod.Get, proxy.Url("mobile/version"));
+                    forward.Headers.Add("X-Evtaria-DeviceType", "Android");
+                    HttpResponseMessage response = client.SendAsync(forward).Result;
+                    Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+                    Assert.Equal(strBody, response.Content.ReadAsStringAsync().Result);
+                }
+            }
+            Directory.Delete(strProxySite, true);
+        }
     }
 }
