@@ -497,13 +497,27 @@ namespace Evtaria.Modules.SCOConnector.SCOServiceClients
 
                 Logger.LogDebug("Saving changes...");
                 // The job is created on the server only here; if the status query after it fails,
-                // the retrying caller starts the job again, so one request can start several jobs.
+                // the job is reported as running with its ID, so the caller doesn't start it again.
                 scorchContext.SaveChanges();
 
                 Logger.LogDebug("Getting runbook execution status...");
                 // Passes the client-made job GUID directly, because InternalReferenceID isn't set
                 // yet on a freshly started job.
-                return GetJobStatus(jobRemote, dataJob.Id.ToString());
+                try
+                {
+                    return GetJobStatus(jobRemote, dataJob.Id.ToString());
+                }
+                catch (Exception ex)
+                {
+                    Logger.LogWarn("Job was started, but its status could not be queried: " + ex.Message);
+                    return new JobExecutionStatus()
+                    {
+                        LastTimestamp = DateTime.UtcNow,
+                        ReferenceID = dataJob.Id.ToString(),
+                        Status = RemoteJobStatus.Running,
+                        StatusDescription = dataJob.Status ?? String.Empty
+                    };
+                }
             }
             catch
             {
