@@ -457,7 +457,7 @@ namespace Evtaria.Configuration.Items
 			foreach (string strValueKey in m_dictListMemberValues.Keys)
 			{
 				ListMemberValue listMemberValue = m_dictListMemberValues[strValueKey];
-				if (listMemberValue.ValueNode == null && dictListDescriptor.ContainsKey(strValueKey) && listMemberValue.Value != null)
+				if (listMemberValue.ValueNode == null && dictListDescriptor.ContainsKey(strValueKey) && !(listMemberValue is ListMemberValueSubList) && listMemberValue.Value != null)
 				{
 					// Position of the key in the descriptor's enumeration order; a new param is
 					// placed after the existing param at that same position, for example key third
@@ -489,11 +489,17 @@ namespace Evtaria.Configuration.Items
 						xmlElementParam.AppendChild(xmlElementValue);
 
 						// A new param whose descriptor index is at or beyond the number of
-						// existing params is created but never inserted into the document.
+						// existing params is appended to the end of the element.
 						if (nIndex < listAllParams.Count)
 						{
 							xmlElementListMember.InsertAfter(xmlElementParam, listAllParams[nIndex]);
 						}
+						else
+						{
+							xmlElementListMember.AppendChild(xmlElementParam);
+						}
+
+						listMemberValue.ValueNode = xmlElementValue;
 					}
 				}
 			}

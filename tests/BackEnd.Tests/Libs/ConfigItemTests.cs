@@ -76,6 +76,22 @@ namespace BackEnd.Tests.Libs
             Assert.Equal("host03.example", written.SelectSingleNode("param[@name='Address']/value").InnerText);
         }
 
+        [Fact]
+        public void ModuleList_AMissingLastParamIsWrittenOnce()
+        {
+            XmlElement element = Element(HOSTS);
+            ConfigItemList list = new ConfigItemList();
+            Assert.True(list.Parse(element));
+
+            list.Members[4].SetValue("Enabled", "1");
+            Assert.True(list.UpdateXmlElement(element));
+            Assert.True(list.UpdateXmlElement(element));
+
+            XmlNodeList written = element.SelectNodes("value/list_member[@id=4]/param[@name='Enabled']/value");
+            Assert.Equal(1, written.Count);
+            Assert.Equal("1", written[0].InnerText);
+        }
+
         [Theory]
         [InlineData("integer", ConfigItemBase.ValueTypes.Integer)]
         [InlineData("Boolean", ConfigItemBase.ValueTypes.Boolean)]
