@@ -467,7 +467,7 @@ namespace Evtaria.Modules.ServiceNowConnector.Models
             }
             else
             {
-                AlertAnnotationText = xmlMessage.GetNodeValue("mm_message/mm_body");
+                AlertAnnotationText = Alert.GetNodeValuestring(xmlMessage, "mm_message/mm_body");
                 if (string.IsNullOrEmpty(AlertAnnotationText))
                     AlertAnnotationText = meta.GetParamValue("EAResolutionText");
             }
