@@ -60,7 +60,7 @@ namespace Evtaria.Modules.ServiceNowConnector
 
         /// <summary>
         /// Also RELEASE-only; MQMigrate.exe is expected next to this assembly and is started
-        /// without waiting for it to finish.
+        /// and waited on until it finishes.
         /// </summary>
         [Conditional("RELEASE")]
         private void RunMQMigrate()
@@ -76,6 +76,7 @@ namespace Evtaria.Modules.ServiceNowConnector
                     strMQMigratefile = strMQMigratefile.Substring(0, nPos + 1);
                     process.StartInfo.FileName = strMQMigratefile + "MQMigrate.exe";
                     process.Start();
+                    process.WaitForExit();
                 }
             }
             catch (System.ComponentModel.Win32Exception)
