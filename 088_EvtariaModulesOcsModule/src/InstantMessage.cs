@@ -93,10 +93,9 @@ namespace Evtaria.Modules.OcsModule
 			m_xmlMessage = xmlMessage;
 			m_subService = subService;
 
-			// Matching uses a substring test on the participant URI, so a destination that is part
-			// of a longer address matches that conversation too. Only an active conversation with
-			// an established IM call is reused.
-			Conversation existingConversation = localEndpoint.GetConversations().Where(c => c.State == ConversationState.Active && c.RemoteParticipants.Where(p => p.Uri.Contains(strDestination)).Count() > 0).FirstOrDefault();
+			// Matching compares the whole participant URI with the destination, ignoring case.
+			// Only an active conversation with an established IM call is reused.
+			Conversation existingConversation = localEndpoint.GetConversations().Where(c => c.State == ConversationState.Active && c.RemoteParticipants.Where(p => String.Equals(p.Uri, strDestination, StringComparison.OrdinalIgnoreCase)).Count() > 0).FirstOrDefault();
 			if (existingConversation != null)
 			{
 				InstantMessagingCall existingCall = existingConversation.Calls.Where(c => c is InstantMessagingCall && c.State == CallState.Established).Cast<InstantMessagingCall>().FirstOrDefault();
@@ -104,6 +103,8 @@ namespace Evtaria.Modules.OcsModule
 				{
 					m_instantMessagingCall = existingCall;
 					m_instantMessagingFlow = existingCall.Flow;
+					if (m_instantMessagingFlow != null)
+						m_instantMessagingFlow.StateChanged += InstantMessagingFlow_StateChanged;
 					Logger.LogDebug("Using already established conversation and call.");
 				}
 			}
@@ -122,8 +123,8 @@ namespace Evtaria.Modules.OcsModule
 				m_instantMessagingCall = new InstantMessagingCall(new Conversation(localEndpoint, conversationSettings));
 			}
 			// A reused call already has a flow, so FlowConfigurationRequested will not fire for
-			// it. That means no MessageReceived or flow StateChanged handler is attached here, and
-			// replies and flow termination will not be seen.
+			// it. Its flow StateChanged handler is attached above instead, so flow termination ends
+			// the wait in HandleCall; replies are handed on by the object that owns the call.
 			InitializeCallEvents();
 
 			m_bInitialized = true;
