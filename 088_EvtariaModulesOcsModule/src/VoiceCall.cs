@@ -578,7 +578,7 @@ namespace Evtaria.Modules.OcsModule
             try
             {
                 // The header language selects the TTS voice for plain text messages.
-                var language = statusMessageProcessor.Message.GetNodeValue("mm_message/mm_header/@language");
+                var language = (statusMessageProcessor != null) ? statusMessageProcessor.Message.GetNodeValue("mm_message/mm_header/@language") : null;
                 object customArgument = statusMessageProcessor;
                 OnActionPrompt(strText, language, customArgument);
 
@@ -1177,6 +1177,7 @@ namespace Evtaria.Modules.OcsModule
                 audioVideoPlayer.SetSource(wmaFileSource);
 
                 // Start audioVideoPlayer.
+                m_callSoundFilePlayedEvent.Reset();
                 audioVideoPlayer.Start();
 
                 // Wait until the audio file has been played (maximum wait time: 9.5 min).
@@ -1191,8 +1192,8 @@ namespace Evtaria.Modules.OcsModule
 
                 if (audioVideoPlayer != null)
                 {
-                    // Stop may raise Stopped again and set the played event. Nothing resets it
-                    // before the next play, so a following file's wait can return early.
+                    // Stop may raise Stopped again and set the played event. It is reset
+                    // before the next play starts.
                     audioVideoPlayer.Stop();
 
                     audioVideoPlayer.StateChanged -= (CallActionPlaySoundFile_StateChanged);
