@@ -47,11 +47,11 @@ namespace Evtaria.Web.UI.Controls.Calendar
         {
             set
             {
-                String strTagHeaderBottomBorder = String.Format("<style>.{0} td # border-bottom: expression((cellIndex=='0' && firstChild && firstChild.nodeName=='TABLE') ? \"{1}\" : \"\");*</style>",
+                String strTagHeaderBottomBorder = String.Format("<style>.{0} td {{ border-bottom: expression((cellIndex=='0' && firstChild && firstChild.nodeName=='TABLE') ? \"{1}\" : \"\");}}</style>",
                     this.CssClass, value);
 
                 Page page = (Page)HttpContext.Current.Handler;
-                page.Header.Controls.Add(new System.Web.UI.LiteralControl(strTagHeaderBottomBorder.Replace("#", "{").Replace("*", "}")));
+                page.Header.Controls.Add(new System.Web.UI.LiteralControl(strTagHeaderBottomBorder));
 
             }
         }
