@@ -337,9 +337,8 @@ namespace Evtaria.Web.UI.Controls.Calendar
 			if (m_bEnableTime == true) {
 				m_tbTimeStart.CssClass = m_strCssClassTextBox;
 				m_tbTimeStart.ID = ID_TEXTBOX_TIME_START;
-				// Limits input to the length of the culture's short time pattern, e.g. "h:mm tt"
-				// gives 7 characters.
-				m_tbTimeStart.MaxLength = CultureInfo.CurrentCulture.DateTimeFormat.ShortTimePattern.Length;
+				// Limits input to the longest time the culture's short time pattern can produce.
+				m_tbTimeStart.MaxLength = GetMaxShortTimeLength();
 
 				tableRow.Cells.Add(new TableCell());
 				iCell = tableRow.Cells.Count - 1;
@@ -372,7 +371,7 @@ namespace Evtaria.Web.UI.Controls.Calendar
 			if (m_bEnableTime == true) {
 				m_tbTimeEnd.ID = ID_TEXTBOX_TIME_END;
 				m_tbTimeEnd.CssClass = m_strCssClassTextBox;
-				m_tbTimeEnd.MaxLength = CultureInfo.CurrentCulture.DateTimeFormat.ShortTimePattern.Length;
+				m_tbTimeEnd.MaxLength = GetMaxShortTimeLength();
 
 				tableRow.Cells.Add(new TableCell());
 				iCell = tableRow.Cells.Count - 1;
@@ -380,6 +379,21 @@ namespace Evtaria.Web.UI.Controls.Calendar
 			}
 			tableInput.Rows.Add(tableRow);
 			return tableInput;
+		}
+
+		/// <summary>
+		/// Longest short time string of the current culture over all hours of a day.
+		/// </summary>
+		private static int GetMaxShortTimeLength()
+		{
+			int iMax = 0;
+			for (int iHour = 0; iHour < 24; iHour++) {
+				int iLength = new DateTime(2000, 1, 1, iHour, 59, 59).ToShortTimeString().Length;
+				if (iLength > iMax) {
+					iMax = iLength;
+				}
+			}
+			return iMax;
 		}
 
 		/// <summary>
