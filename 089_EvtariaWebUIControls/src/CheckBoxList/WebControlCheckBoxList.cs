@@ -370,37 +370,37 @@ namespace Evtaria.Web.UI.Controls.CheckBoxList
 
 		protected override void OnPreRender(EventArgs e)
 		{
+            if (m_AutoPostBack != AutoPostBackMode.Individual)
+            {
+                foreach (CheckBox cb in m_dictCheckBoxes.Values)
+                {
+                    cb.AutoPostBack = (m_AutoPostBack == AutoPostBackMode.ForAllCheckBoxes);
+                }
+            }
+
             if (!m_bMultiSelect)
             {
                 if (!this.Page.ClientScript.IsClientScriptBlockRegistered(this.GetType(), CLIENT_SCRIPT_ID_SINGLECHECK))
                 {
                     this.Page.ClientScript.RegisterClientScriptBlock(this.GetType(), CLIENT_SCRIPT_ID_SINGLECHECK, CLIENT_SCRIPT_BLOCK_SINGLECHECK, false);
+                }
 
-                    foreach (CheckBox cb in m_dictCheckBoxes.Values)
+                foreach (CheckBox cb in m_dictCheckBoxes.Values)
+                {
+                    String strOnClick = cb.Attributes["onClick"];
+
+                    if (strOnClick == null)
                     {
-                        String strOnClick = cb.Attributes["onClick"];
-
-                        if (strOnClick == null)
-                        {
-                            strOnClick = "";
-                        }
-                        if (strOnClick.Length > 0 && !strOnClick.EndsWith(";"))
-                        {
-                            strOnClick += ";";
-                        }
-
-                        strOnClick += String.Format(CLIENT_SCRIPT_FUNCTION_CALL_SINGLECHECK_PATTERN, this.ClientID, cb.ClientID);
-
-                        cb.Attributes.Add("onClick", strOnClick);
-
-
-                        // set autopostback:
-
-                        if (m_AutoPostBack != AutoPostBackMode.Individual)
-                        {
-                            cb.AutoPostBack = (m_AutoPostBack == AutoPostBackMode.ForAllCheckBoxes);
-                        }
+                        strOnClick = "";
                     }
+                    if (strOnClick.Length > 0 && !strOnClick.EndsWith(";"))
+                    {
+                        strOnClick += ";";
+                    }
+
+                    strOnClick += String.Format(CLIENT_SCRIPT_FUNCTION_CALL_SINGLECHECK_PATTERN, this.ClientID, cb.ClientID);
+
+                    cb.Attributes.Add("onClick", strOnClick);
                 }
 
                 if (m_bUseRadioButtons)
@@ -418,7 +418,7 @@ namespace Evtaria.Web.UI.Controls.CheckBoxList
 
                         RadioButton rb = new RadioButton();
 
-                        rb.ID = strID;
+                        rb.ID = cb.ID;
                         rb.Text = cb.Text;
                         rb.ToolTip = cb.ToolTip;
                         rb.Checked = cb.Checked;
