@@ -529,6 +529,13 @@ namespace Evtaria.Web.UI.Controls.Conditions
         }
 
         tableConditions.Rows.Add(row);
+        bIsFirstRow = false;
+      }
+
+      // A visible group without rendered items still needs its menu row.
+      if (bIsFirstRow && conditions.IsVisible)
+      {
+        tableConditions.Rows.Add(row);
       }
 
       return tableConditions;
