@@ -244,9 +244,8 @@ namespace Evtaria.Web.UI.Controls.Dialog {
         sbInitCallback.AppendFormat("{0},", (this.PostbackOnClose) ? "true" : "false");
         sbInitCallback.AppendFormat("{0},", (string.IsNullOrEmpty(this.ClientOnShowCallback)) ? "null" : this.ClientOnShowCallback);
         sbInitCallback.AppendFormat("{0},", (string.IsNullOrEmpty(this.ClientOnHideCallback)) ? "null" : this.ClientOnHideCallback);
-        // The tenth argument is null whenever the hide callback is empty, and otherwise passes the
-        // show callback, so it depends on both properties.
-        sbInitCallback.AppendFormat("{0},", (string.IsNullOrEmpty(this.ClientOnHideCallback)) ? "null" : this.ClientOnShowCallback);
+        // The tenth argument passes the begin-request callback, or null when it is empty.
+        sbInitCallback.AppendFormat("{0},", (string.IsNullOrEmpty(this.ClientOnBeginRequestCallback)) ? "null" : this.ClientOnBeginRequestCallback);
         sbInitCallback.AppendFormat("\"{0}\",", this.GetOpenDialogClientId());
         // The server ID is passed last, after the client ID of the open-request hidden field.
         sbInitCallback.AppendFormat("\"{0}\"", this.ID);
