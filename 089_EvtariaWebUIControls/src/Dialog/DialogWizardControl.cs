@@ -759,7 +759,9 @@ namespace Evtaria.Web.UI.Controls.Dialog
                             else if (p.Second is DropDownList)
                             {
                                 strText = string.Empty;
-                                strText = (p.Second as DropDownList).Text;
+                                DropDownList ddl = p.Second as DropDownList;
+                                if (ddl.SelectedItem != null)
+                                    strText = ddl.SelectedItem.Text;
                             }
                             else if (p.Second is Evtaria.Web.UI.Controls.DateTimeSelection.DateTimeSelectionControl)
                             {
