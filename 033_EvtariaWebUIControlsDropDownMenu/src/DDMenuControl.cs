@@ -643,7 +643,8 @@ namespace Evtaria.Web.UI.Controls.DropDownMenu
                                 strNavigateURL = string.Format("JavaScript:ShowHideElement('{0}','{1}','{2}','{3}','{4}','{5}');",
                                     menuItem.ID, 
                                     menuItem.IDElementShowHide,
-                                    menuItem.Name, menuItem.AlternativeName,
+                                    menuItem.Name.Replace("\\", "\\\\").Replace("'", "\\'"),
+                                    menuItem.AlternativeName.Replace("\\", "\\\\").Replace("'", "\\'"),
                                     menuItem.ImageUrl, menuItem.AlternativeImageUrl);
                             }
                             xmlElementMenuItemLink.SetAttribute("href", strNavigateURL);

@@ -669,12 +669,13 @@ namespace Evtaria.Web.UI.Controls.DropDownMenu
                     if (DropDownItem.EnableShowHideFunctionality)
                     {
                         // Show/hide takes priority over both the URL and the postback action,
-                        // because it is assigned last. Values are inserted into single-quoted
-                        // strings without escaping.
+                        // because it is assigned last. The name and alternative name are escaped
+                        // for single-quoted strings.
                         strJsAction = String.Format
                                 ("JavaScript:ShowHideElement('{0}','{1}','{2}','{3}','{4}','{5}');",
                                 DropDownItem.ID, DropDownItem.IDElementShowHide,
-                                DropDownItem.Name, DropDownItem.AlternativeName,
+                                DropDownItem.Name.Replace("\\", "\\\\").Replace("'", "\\'"),
+                                DropDownItem.AlternativeName.Replace("\\", "\\\\").Replace("'", "\\'"),
                                 DropDownItem.ImageUrl, DropDownItem.AlternativeImageUrl);
                     }
 
