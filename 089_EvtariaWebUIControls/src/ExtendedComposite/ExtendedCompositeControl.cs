@@ -220,9 +220,9 @@ namespace Evtaria.Web.UI.Controls.ExtendedComposite
                 System.Collections.Specialized.NameValueCollection nameValueCollection = currentPage.Request.Form;
                 string strEventTarget = nameValueCollection["__EVENTTARGET"];
 
-                // Prefix match on the child's ID, so a control whose ID starts with another's ID
-                // also matches.
-                if (strEventTarget != null && strEventTarget.StartsWith(control.ID) == true)
+                // Prefix match on the child's UniqueID, so a control whose UniqueID starts with
+                // another's UniqueID also matches.
+                if (strEventTarget != null && strEventTarget.StartsWith(control.UniqueID) == true)
                 {
                     return true;
                 }
