@@ -167,6 +167,9 @@ namespace Evtaria.Web.UI.Controls.ButtonSelection
 			if (ScriptManager.GetCurrent(this.Page) != null) {
 				ScriptManager.RegisterClientScriptResource(Page, GetType(), WebResources.RESOURCE_ButtonSelection_js);
 			}
+			else {
+				Page.ClientScript.RegisterClientScriptResource(GetType(), WebResources.RESOURCE_ButtonSelection_js);
+			}
 			// Rows marked with alt="1" on the grandparent HtmlTableRow use the alternate selected
 			// class, so striped rows keep their look.
 			if (IsSelected) {

@@ -60,12 +60,18 @@ namespace Evtaria.Web.UI.Controls.ExtendedTextBox
         /// <param name="e"></param>
         protected override void OnPreRender(EventArgs e)
         {
-            // The client check function ships only through the ScriptManager; without one, the
-            // onkeydown handler calls a function that is not registered here.
+            // The client check function ships through the ScriptManager when one is present,
+            // otherwise through the page's client script manager.
             if (ScriptManager.GetCurrent(this.Page) != null)
             {
                 ScriptManager.RegisterClientScriptResource(
                     this.Page,
+                    this.GetType(),
+                    WebResources.RESOURCE_ExtendedTextBox_js);
+            }
+            else
+            {
+                this.Page.ClientScript.RegisterClientScriptResource(
                     this.GetType(),
                     WebResources.RESOURCE_ExtendedTextBox_js);
             }

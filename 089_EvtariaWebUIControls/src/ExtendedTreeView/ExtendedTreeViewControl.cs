@@ -44,13 +44,18 @@ namespace Evtaria.Web.UI.Controls.ExtendedTreeView
         {
             base.OnPreRender(e);
 
-            // The client script is only registered when the page uses a ScriptManager.
+            // The client script goes through the ScriptManager when the page uses one, and
+            // through the page's client script manager otherwise.
             if (Page != null && ScriptManager.GetCurrent(Page) != null)
             {
                 ScriptManager.RegisterClientScriptResource(
                     Page,
                     this.GetType(),
                     RESOURCE_ExtendedTreeView_js);
+            }
+            else if (Page != null)
+            {
+                Page.ClientScript.RegisterClientScriptResource(this.GetType(), RESOURCE_ExtendedTreeView_js);
             }
         }
 
