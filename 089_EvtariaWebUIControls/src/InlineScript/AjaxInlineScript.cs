@@ -46,7 +46,10 @@ namespace Evtaria.Web.UI.Controls.InlineScript
                 }
                 else
                 {
+                    writer.Write("<script type=\"text/javascript\">");
+                    writer.Write(m_strScript);
                     base.Render(writer);
+                    writer.Write("</script>");
                 }
             }
         }
