@@ -954,18 +954,25 @@ namespace Evtaria.Web.UI.Controls.ItemSelector
             // popup's own posted selection is not overwritten during setup.
             if (SelectedCategorySet)
             {
-                (sender as PopupSelectionControl).SelectedValue = SelectedCategory.Name;
+                (sender as PopupSelectionControl).SelectedValue = SelectedCategory.DisplayName;
             }
         }
 
         protected override void OnPreRender(EventArgs e)
         {
-            // The embedded script is only registered when a ScriptManager is present, yet Exit may
-            // still emit ExitControl calls without one.
+            // The embedded script goes through the ScriptManager when one is present, and through
+            // the page's ClientScript otherwise, so Exit can emit ExitControl calls either way.
             if (ScriptManager.GetCurrent(Page) != null)
             {
                 ScriptManager.RegisterClientScriptResource(
                     this.Page,
+                    typeof(ItemSelectorControl),
+                    "Evtaria.Web.UI.Controls.ItemSelector.scripts.JScript.js"
+                );
+            }
+            else
+            {
+                Page.ClientScript.RegisterClientScriptResource(
                     typeof(ItemSelectorControl),
                     "Evtaria.Web.UI.Controls.ItemSelector.scripts.JScript.js"
                 );
