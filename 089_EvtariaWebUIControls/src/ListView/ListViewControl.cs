@@ -147,17 +147,23 @@ namespace Evtaria.Web.UI.Controls.ListView
                 {
                     foreach (ListItem item in m_listItemCollection)
                         item.Selected = false;
+                    m_nSelectedIndex = -1;
                     foreach (ListItem item in m_listItemCollection)
                     {
                         if (item.Value.Equals(value))
                         {
-                            // Value is stored only when it matches an item, keeping the hidden
-                            // field and selection consistent.
+                            // With items present, value is stored only when it matches an item,
+                            // keeping the hidden field and selection consistent.
                             HiddenField.Value = m_strSelectedValue = value;
                             item.Selected = true;
+                            m_nSelectedIndex = m_listItemCollection.IndexOf(item);
                             break;
                         }
                     }
+                }
+                else
+                {
+                    HiddenField.Value = m_strSelectedValue = value;
                 }
             }
         }
@@ -323,6 +329,9 @@ namespace Evtaria.Web.UI.Controls.ListView
         {
             m_strSelectedValue = "";
             HiddenField.Value = m_strSelectedValue;
+            foreach (ListItem item in Items)
+                item.Selected = false;
+            m_nSelectedIndex = -1;
         }
 
         #region IPostBackEventHandler Members
