@@ -236,12 +236,12 @@ namespace Evtaria.Web.UI.Controls
 		}
 
 		/// <summary>
-		/// This must match the name the value text box posts under, "container$" + ID + suffix;
-		/// LoadPostData reads the posted value by this key.
+		/// This must match the name the value text box posts under, "container$" + ID + suffix,
+		/// or ID + suffix when placed directly on the page; LoadPostData reads the posted value by this key.
 		/// </summary>
 		private string GetUniqueId(string strControlId)
 		{
-			return this.NamingContainer.UniqueID + "$" + this.ID + strControlId;
+			return (this.NamingContainer is Page ? "" : this.NamingContainer.UniqueID + "$") + this.ID + strControlId;
 		}
 
 		protected override void OnPreRender(EventArgs e)
@@ -266,7 +266,7 @@ namespace Evtaria.Web.UI.Controls
 
 			string strPrevValuePreValue = Value;
 			string strNewValue = postCollection[GetUniqueId(CONTROL_VALUE)];
-			if (strPrevValuePreValue != strNewValue)
+			if (Enabled && strPrevValuePreValue != strNewValue)
 			{
 				Value = strNewValue;
 				blnChanged = true;
