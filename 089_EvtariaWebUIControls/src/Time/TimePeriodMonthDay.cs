@@ -6,10 +6,10 @@ namespace Evtaria.Web.UI.Controls.Time
     public class TimePeriodMonthDay: TimePeriod
     {
         /// <summary>
-        /// Day + StartMinute is summed before hashing, so distinct pairs can share an ID; for
-        /// example day 2 at minute 0 and day 1 at minute 1 both give 2.
+        /// Day and StartMinute are combined as minutes of the month, so each day and start
+        /// minute pair within a day gets its own ID.
         /// </summary>
-        public int ID { get { return (Day + StartMinute).GetHashCode(); } }
+        public int ID { get { return (Day * 24 * 60 + StartMinute).GetHashCode(); } }
         public int Day { get; set; }
         public string DisplayFormat { get; set; }
 
