@@ -63,7 +63,7 @@ namespace Evtaria.Modules.FaxModule
                                     string                              note,
                                     string                              subject)
         {
-            _document.CoverPageType = FAXCOMEXLib.FAX_COVERPAGE_TYPE_ENUM.fcptLOCAL;
+            _document.CoverPageType = faxCoverPageType;
             _document.CoverPage  = coverPage;
             _document.Note       = note;
             _document.Subject    = subject;
