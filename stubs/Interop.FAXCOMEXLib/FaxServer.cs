@@ -36,25 +36,26 @@ namespace FAXCOMEXLib
         fjsROUTING = 0x800
     }
 
+    // Not flags: the library numbers its extended states in sequence.
     public enum FAX_JOB_EXTENDED_STATUS_ENUM
     {
         fjesNONE = 0,
-        fjesDISCONNECTED = 0x1,
-        fjesINITIALIZING = 0x2,
-        fjesDIALING = 0x4,
-        fjesTRANSMITTING = 0x8,
-        fjesANSWERED = 0x10,
-        fjesLINE_UNAVAILABLE = 0x20,
-        fjesBUSY = 0x40,
-        fjesNO_ANSWER = 0x80,
-        fjesBAD_ADDRESS = 0x100,
-        fjesNO_DIAL_TONE = 0x200,
-        fjesFATAL_ERROR = 0x400,
-        fjesCALL_DELAYED = 0x800,
-        fjesCALL_BLACKLISTED = 0x1000,
-        fjesHANDLED = 0x2000,
-        fjesCALL_COMPLETED = 0x4000,
-        fjesCALL_ABORTED = 0x8000
+        fjesDISCONNECTED = 1,
+        fjesINITIALIZING = 2,
+        fjesDIALING = 3,
+        fjesTRANSMITTING = 4,
+        fjesANSWERED = 5,
+        fjesLINE_UNAVAILABLE = 7,
+        fjesBUSY = 8,
+        fjesNO_ANSWER = 9,
+        fjesBAD_ADDRESS = 10,
+        fjesNO_DIAL_TONE = 11,
+        fjesFATAL_ERROR = 12,
+        fjesCALL_DELAYED = 13,
+        fjesCALL_BLACKLISTED = 14,
+        fjesHANDLED = 17,
+        fjesCALL_COMPLETED = 18,
+        fjesCALL_ABORTED = 19
     }
 
     public interface FaxServer

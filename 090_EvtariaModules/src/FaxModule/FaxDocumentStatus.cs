@@ -75,8 +75,9 @@ namespace Evtaria.Modules.FaxModule
 		}
 
         /// <summary>
-        /// These are bit tests. A fatal-error extended status, or a canceled, failed or
-        /// retries-exceeded bit, counts as fatal even when other bits are also set. An ERROR
+        /// The job status checks are bit tests; the extended status is compared exactly. A
+        /// fatal-error extended status, or a canceled, failed or retries-exceeded job status bit,
+        /// counts as fatal, the bits even when other bits are also set. An ERROR
         /// summary is always fatal.
         /// </summary>
         public bool HasFatalError
@@ -84,7 +85,7 @@ namespace Evtaria.Modules.FaxModule
 			get
 			{
                 if (Status == STATUS_ENUM.ERROR ||
-                        (ExtendedStatusValue & FAX_JOB_EXTENDED_STATUS_ENUM.fjesFATAL_ERROR) == FAX_JOB_EXTENDED_STATUS_ENUM.fjesFATAL_ERROR ||
+                        ExtendedStatusValue == FAX_JOB_EXTENDED_STATUS_ENUM.fjesFATAL_ERROR ||
                         (StatusValue & FAX_JOB_STATUS_ENUM.fjsCANCELED) == FAX_JOB_STATUS_ENUM.fjsCANCELED ||
                         (StatusValue & FAX_JOB_STATUS_ENUM.fjsFAILED) == FAX_JOB_STATUS_ENUM.fjsFAILED ||
                         (StatusValue & FAX_JOB_STATUS_ENUM.fjsRETRIES_EXCEEDED) == FAX_JOB_STATUS_ENUM.fjsRETRIES_EXCEEDED)

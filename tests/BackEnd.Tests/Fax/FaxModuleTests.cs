@@ -237,6 +237,8 @@ namespace BackEnd.Tests.Fax
             // a failed, canceled or retries-exceeded job, or a fatal extended status, is an error whatever else is set
             Assert.True(new FaxDocumentStatus(FAX_JOB_STATUS_ENUM.fjsRETRYING | FAX_JOB_STATUS_ENUM.fjsRETRIES_EXCEEDED, FAX_JOB_EXTENDED_STATUS_ENUM.fjesNONE, "", "").HasFatalError);
             Assert.True(new FaxDocumentStatus(FAX_JOB_STATUS_ENUM.fjsINPROGRESS, FAX_JOB_EXTENDED_STATUS_ENUM.fjesFATAL_ERROR, "", "").HasFatalError);
+            // a delayed call is still outgoing
+            Assert.False(new FaxDocumentStatus(FAX_JOB_STATUS_ENUM.fjsPENDING, FAX_JOB_EXTENDED_STATUS_ENUM.fjesCALL_DELAYED, "", "").HasFatalError);
             var outgoing = new FaxDocumentStatus(FAX_JOB_STATUS_ENUM.fjsPENDING | FAX_JOB_STATUS_ENUM.fjsPAUSED, FAX_JOB_EXTENDED_STATUS_ENUM.fjesNONE, "", "");
             Assert.Equal(FaxDocumentStatus.STATUS_ENUM.OUTGOING, outgoing.Status);
             Assert.Equal("Outgoing. Warten, pausiert, Ohne Angabe ", outgoing.ToString());
