@@ -272,6 +272,7 @@ namespace Evtaria.Web.WebRequestHandler
                   if (mime.GetPartContentType(i).IndexOf("xml") >= 0)
                   {
                      XmlDocument xmlDoc = new XmlDocument();
+                     xmlDoc.XmlResolver = null;
                      try
                      {
                         xmlDoc.LoadXml(strPartBody);
@@ -349,6 +350,7 @@ namespace Evtaria.Web.WebRequestHandler
             {
                //valid XML content will be used as is
                XmlDocument docTester = new XmlDocument();
+               docTester.XmlResolver = null;
                docTester.LoadXml(strInputStream);
                transparentReqDoc.FirstChild.InnerXml = strInputStream;
             }
