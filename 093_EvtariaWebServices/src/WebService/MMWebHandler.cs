@@ -434,7 +434,7 @@ namespace Evtaria.Web.Services.WebService
                     }
 				}
 
-                if (bThrow)
+                if (bThrow && Status != ServiceStatus.OK)
                 {                        
                     throw exp;
                 }
