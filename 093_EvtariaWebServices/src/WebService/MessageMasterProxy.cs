@@ -247,6 +247,13 @@ namespace Evtaria.Web.Services.WebService
 
                 SaveLoginData(strUsername, strPassword);
             }
+            else
+            {
+                lock (m_dictUserLoginData)
+                {
+                    m_dictUserLoginData.Remove(System.Threading.Thread.CurrentThread);
+                }
+            }
         }
 
         protected string GetEAUserNameFromIdentity(IIdentity identity)
