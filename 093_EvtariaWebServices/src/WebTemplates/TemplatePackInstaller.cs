@@ -155,8 +155,8 @@ namespace Evtaria.Web.Services.WebTemplates
 
         /// <summary>
         /// This validates the manifest data before anything is copied or registered. It rejects a
-        /// null or empty pack name and any name holding characters that are not allowed in a file
-        /// name or a path.
+        /// null or empty pack name, a name of dots only, and any name holding characters that are
+        /// not allowed in a file name or a path.
         /// </summary>
         private void CheckTemplatePack(TemplatePack templatePack)
         {
@@ -170,7 +170,8 @@ namespace Evtaria.Web.Services.WebTemplates
             // A name must be free of both invalid file name chars and invalid path chars, because
             // it later becomes a folder name under both template directories and is part of the
             // install and uninstall delete paths.
-            if (templatePack.Name.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0 || templatePack.Name.IndexOfAny(Path.GetInvalidPathChars()) >= 0)
+            if (templatePack.Name.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0 || templatePack.Name.IndexOfAny(Path.GetInvalidPathChars()) >= 0
+                || templatePack.Name.Trim('.').Length == 0)
             {
                 // This builds a de-duplicated, space-separated list of every forbidden character
                 // for the error message. GetInvalidPathChars largely overlaps
@@ -1233,7 +1234,7 @@ namespace Evtaria.Web.Services.WebTemplates
             try
             {
                 xmlConfigMessage.PutNode("mm_message/mm_header/@service_to",
-                    CXMLMessage.CreateModuleAddress("mmhttpclnt-cfg", "HttpClient"));
+                    CXMLMessage.CreateModuleAddress("HttpServer"));
 
                 // IMPORTANT. If template manager is running as a service the client can only
                 // send messages back to the template manager when he login as the template manager
@@ -1390,17 +1391,19 @@ namespace Evtaria.Web.Services.WebTemplates
             }
 
             // Receive Data
-            StreamReader streamReaderTemplateServer = new StreamReader(wrTemplateServer.GetResponse().GetResponseStream());
+            using (WebResponse wrResponseTemplateServer = wrTemplateServer.GetResponse())
+            using (StreamReader streamReaderTemplateServer = new StreamReader(wrResponseTemplateServer.GetResponseStream()))
+            {
+                // Parse the answer and return it
+                CXMLMessage xmlAnswer = new CXMLMessage();
 
-            // Parse the answer and return it
-            CXMLMessage xmlAnswer = new CXMLMessage();
-
-            // A reply body that cannot be parsed as a message is reported as an installer
-            // exception.
-            if (xmlAnswer.SetXml(streamReaderTemplateServer.ReadToEnd()))
-                return xmlAnswer;
-            else
-                throw new TemplatePackInstallerException(StringTable.ERROR_TEMPLATEPACK_INSTALLER_CONFIGURE_SERVER_TIMEOUT);
+                // A reply body that cannot be parsed as a message is reported as an installer
+                // exception.
+                if (xmlAnswer.SetXml(streamReaderTemplateServer.ReadToEnd()))
+                    return xmlAnswer;
+                else
+                    throw new TemplatePackInstallerException(StringTable.ERROR_TEMPLATEPACK_INSTALLER_CONFIGURE_SERVER_TIMEOUT);
+            }
         }
 
         /// <summary>
