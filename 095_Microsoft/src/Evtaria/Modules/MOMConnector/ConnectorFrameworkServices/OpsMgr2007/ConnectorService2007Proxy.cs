@@ -53,10 +53,11 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2007
                     {
                         try
                         {
-                            // Open is called on a client that is still usable. If Open throws, the
+                            // Open is called on a client that is still usable and not yet opened. If Open throws, the
                             // client is discarded so a fresh one is created below instead of
                             // returning a broken channel.
-                            m_cfWebService.Open();
+                            if (m_cfWebService.State == CommunicationState.Created)
+                                m_cfWebService.Open();
                         }
                         catch
                         {
@@ -490,7 +491,7 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2007
                     List<AlertOpsMgr2007> listAlertsSuccessfullyUpdated = new List<AlertOpsMgr2007>(alertsToUpdate);
                     foreach (ConnectorMonitoringAlertUpdateFailure updateFailure in arrayUpdateFailures)
                     {
-                        AlertOpsMgr2007 failedAlert = AlertOpsMgr2007.GetAlertById(listAlertsSuccessfullyUpdated.ToArray(), updateFailure.MonitoringAlertId);
+                        AlertOpsMgr2007 failedAlert = AlertOpsMgr2007.GetAlertById(alertsToUpdate, updateFailure.MonitoringAlertId);
                         if (onAlertUpdateFailed != null)
                         {
                             onAlertUpdateFailed(failedAlert, updateFailure.Message);
