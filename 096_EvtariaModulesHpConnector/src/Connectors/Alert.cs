@@ -72,7 +72,7 @@ namespace Evtaria.Modules.HpConnector.Connectors {
         public LifecycleState? Lifecycle {
             // The getter never returns null. Missing or unrecognised text reads back as Open.
             get { return GetLifecycleState(_lifecycleState).GetValueOrDefault(); }
-            set { _lifecycleState = value.ToString().ToLower(); }
+            set { _lifecycleState = GetLifecycleStateAsString(value); }
         }
 
         public DateTime? TimeRaised { get; protected set; }

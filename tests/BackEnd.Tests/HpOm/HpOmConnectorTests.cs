@@ -6,6 +6,7 @@ using BackEnd.Tests.Modules;
 using Evtaria.Modules.HpConnector;
 using Evtaria.Modules.HpConnector.Connectors;
 using Evtaria.Modules.HpConnector.Connectors.OM8;
+using Evtaria.Modules.HpConnector.Connectors.OM8.Reference;
 using Evtaria.Xml;
 using HpOmStandIn;
 using Xunit;
@@ -80,6 +81,13 @@ namespace BackEnd.Tests.HpOm
                 typeof(HpConnectorSubService).GetMethod("ConnectorSource_Uninitialize", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(service, null);
                 standIn.Close();
             }
+        }
+
+        [Fact]
+        public void AnIncidentWorkedOnReadsBackAsWorkInProgress()
+        {
+            AlertOM8 alert = new AlertOM8().ParseFromIncident(new Incident { IncidentID = "4711", Title = "Disk full", LifecycleState = "work in progress", ChangeType = "Modified" });
+            Assert.Equal(LifecycleState.WorkInProgress, alert.Lifecycle);
         }
     }
 }
