@@ -84,6 +84,51 @@ namespace BackEnd.Tests.HpOm
         }
 
         [Fact]
+        public void AUsersAnnotationIsPostedWithItsAuthorAndItsEchoIsNotHandedOn()
+        {
+            RecordingCommunicator recorder = RecordingCommunicator.InstallInto(HpConnectorMainModule.Instance);
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            string strUrl = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/opr-webservice/Incident.svc";
+            probe.Stop();
+            var standIn = new IncidentWebService("admin", "admin");
+            standIn.Open(strUrl);
+            var service = new HpConnectorSubService { MainModule = HpConnectorMainModule.Instance, Name = "OM8", IsActive = true };
+            try
+            {
+                service.HPOMVersion = ConnectorServiceType.ConnectorServiceOM8Windows;
+                var connector = (ConnectorServiceOM8Windows)service.ConnectorService;
+                connector.ServiceUrl = strUrl;
+                connector.ServiceUser = "admin";
+                connector.ServicePassword = "admin";
+                connector.AnnotateIncidents = connector.FilterConnectorUpdates = true;
+                typeof(HpConnectorSubService).GetMethod("ConnectorSource_Initialize", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(service, null);
+
+                string strDisk = standIn.RaiseIncident("Critical", "Disk full", "The disk C: is full", "srv01");
+                Assert.Equal(1, connector.PullAlerts());
+                Assert.NotNull(recorder.WaitFor(EventFor(strDisk, "NewAlert")));
+
+                CXMLMessage xmlAnnotation = CXMLMessage.CreateEventMessage("//q:mmevents/Kernel", "", "ConnectorEvent", "AlertUpdate", 7402, "", "", "");
+                xmlAnnotation.PutNode("mm_message/mm_header/@index", "7402");
+                xmlAnnotation.PutMetaItem("ExternalTicketID", strDisk);
+                xmlAnnotation.PutMetaItem("EANotificationType", "TicketAnnotation");
+                xmlAnnotation.PutMetaItem("EAAnnotationText", "Looking into it");
+                xmlAnnotation.PutMetaItem("EAAnnotationUser", "alice");
+                typeof(HpConnectorSubService).GetMethod("ConnectorSource_HandleMessage", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(service, new object[] { xmlAnnotation });
+
+                Assert.Contains("annotations: alice: Looking into it", standIn.Describe(strDisk));
+                // the connector's own annotation comes back as a change, and is not handed on
+                Assert.Equal(1, connector.PullAlerts());
+                Assert.Empty(recorder.All(EventFor(strDisk, "AlertUpdate")));
+            }
+            finally
+            {
+                typeof(HpConnectorSubService).GetMethod("ConnectorSource_Uninitialize", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(service, null);
+                standIn.Close();
+            }
+        }
+
+        [Fact]
         public void AnIncidentWorkedOnReadsBackAsWorkInProgress()
         {
             AlertOM8 alert = new AlertOM8().ParseFromIncident(new Incident { IncidentID = "4711", Title = "Disk full", LifecycleState = "work in progress", ChangeType = "Modified" });

@@ -272,9 +272,9 @@ namespace Evtaria.Modules.HpConnector.Connectors.OM8
                             if (AnnotateIncidents)
                             {
                                 string annotationId = IncidentServiceManager.AddAnnotation(alert.IncidentId, sUpdatedText, Client);
-                                // The stored text is TicketMessage, not sUpdatedText.
+                                // The stored text is sUpdatedText, the text that was posted.
                                 // IsConnectorUpdate compares against this stored text.
-                                AddUpdateInfo(new UpdateInformation { UpdateType = UpdateType.Annotation, AnnotationId = annotationId, AnnotationText = sAnnotationText, IncidentId = alert.IncidentId });
+                                AddUpdateInfo(new UpdateInformation { UpdateType = UpdateType.Annotation, AnnotationId = annotationId, AnnotationText = sUpdatedText, IncidentId = alert.IncidentId });
                             }
                         }
                         else
@@ -635,8 +635,8 @@ namespace Evtaria.Modules.HpConnector.Connectors.OM8
                                 throw new ServiceException(StringTable.LOG_ERROR_SERVICE_UNKNOWN, HpConnectorSubService.ServiceStatuses.UnknownError, ex);
                             }
 
-                            // ID and text must both match; the stored text is the raw ticket
-                            // message, not the user-prefixed text that was posted.
+                            // ID and text must both match; the stored text is the text that
+                            // was posted.
                             if (annotations.Any(annotation => annotation.ID.Equals(updateInfo.AnnotationId, StringComparison.InvariantCultureIgnoreCase) &&
                                                               annotation.Text.Equals(updateInfo.AnnotationText, StringComparison.InvariantCultureIgnoreCase)))
                             {
