@@ -638,7 +638,7 @@ namespace Evtaria.Modules.HpConnector.Connectors.OMi
                         // The event is read back after writing so its new timestamp is stored.
                         // Otherwise the connector's own change would differ by at least one second
                         // from the table on the next pull and come back as a Modified alert.
-                        var evtUpdated = CallWebService<event_type>(() => m_omiClient.GetEvent(evt.Id), true, string.Format("Error retrieving event '{0}' from OMi", evt.ToString()));
+                        var evtUpdated = CallWebService<event_type>(() => m_omiClient.GetEvent(evt.Id), false, string.Format("Error retrieving event '{0}' from OMi", evt.ToString()));
                         if (evtUpdated != null)
                         {
                             var dtTimestamp = GetEventTimestampEvt(evtUpdated);
