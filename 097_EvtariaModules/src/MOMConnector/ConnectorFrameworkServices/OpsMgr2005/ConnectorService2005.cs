@@ -361,7 +361,7 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2005
             // Check Version
             String[] arrayOpsMgrVersion = gc.Version.Split('.');
             if ((this.SupportedOpsMgrMajorVersion != arrayOpsMgrVersion[0])
-                && (this.SupportedOpsMgrMinorVersion != arrayOpsMgrVersion[1]))
+                || (this.SupportedOpsMgrMinorVersion != arrayOpsMgrVersion[1]))
             {
                 throw new UnsupportedOpsMgrVersion(
                     this.SupportedOpsMgrMajorVersion,
