@@ -351,10 +351,9 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2005
                         // hours, and an offset of -1 gives UtcNow minus 1 hour.
                         DateTime lastTimeStateModified = DateTime.UtcNow;
                         
-                        // This reads AlertHistory[0] without the length check used above, so it
-                        // assumes the alert carries at least one history entry whenever its
-                        // resolution state is written.
-                        if (alertToBeUpdate.AlertHistory[0].TimeResolutionStateLastModifiedOffsetSpecified == true)
+                        // The offset is read from AlertHistory[0] only when the alert carries at
+                        // least one history entry.
+                        if (alertToBeUpdate.AlertHistory.Length > 0 && alertToBeUpdate.AlertHistory[0].TimeResolutionStateLastModifiedOffsetSpecified == true)
                         {
                             lastTimeStateModified = lastTimeStateModified.Add(new TimeSpan(alertToBeUpdate.AlertHistory[0].TimeResolutionStateLastModifiedOffset, 0, 0));
                         }
@@ -442,9 +441,8 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2005
                     // time.
                     DateTime lastTimeModified = DateTime.UtcNow;
                     
-                    // This also indexes the first history entry without a length check, so it
-                    // depends on every matched alert having at least one history entry.
-                    if (alertToBeUpdate.AlertHistory[0].TimeModifiedOffsetSpecified == true)
+                    // The offset is read from the first history entry only when one exists.
+                    if (alertToBeUpdate.AlertHistory.Length > 0 && alertToBeUpdate.AlertHistory[0].TimeModifiedOffsetSpecified == true)
                     {
                         lastTimeModified = lastTimeModified.Add(new TimeSpan(alertToBeUpdate.AlertHistory[0].TimeModifiedOffset, 0, 0));
                     }
@@ -734,7 +732,7 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2005
                             // Execution stops at the first command that throws. Later history
                             // commands for this alert never run, and the rollback below undoes the
                             // earlier ones.
-                            command.ExecuteReader();
+                            command.ExecuteNonQuery();
                         }
 
                         // The alert counts as updated only after a successful commit. An exception
