@@ -776,13 +776,13 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2012
             // get paramter values stored in configuration
             try
             {
-                // The "values" lists of both parameters are concatenated. For example,
-                // "New;Closed" followed by "Closed;Resolved" gives "New;ClosedClosed;Resolved"
-                // with no separator in between. Any failure here is swallowed, leaving the list
+                // The "values" lists of both parameters are joined with the delimiter. For example,
+                // "New;Closed" followed by "Closed;Resolved" gives "New;Closed;Closed;Resolved".
+                // Any failure here is swallowed, leaving the list
                 // empty.
                 string strConfiguredAlertStates = string.Empty;
                 strConfiguredAlertStates += xmlMessage.GetNodeValue(string.Format("{0}/@values", strAcknowledgeParameter));
-                strConfiguredAlertStates += xmlMessage.GetNodeValue(string.Format("{0}/@values", strResolveParameter));
+                strConfiguredAlertStates += strDelimiter + xmlMessage.GetNodeValue(string.Format("{0}/@values", strResolveParameter));
                 lstAvailableStates.AddRange(strConfiguredAlertStates.Split(new string[] { strDelimiter }, StringSplitOptions.RemoveEmptyEntries).Distinct().ToList());
             }
             catch
