@@ -1133,10 +1133,10 @@ namespace Evtaria.Modules.OPCConnector.Connectors
             // status text stays empty.
             if (cds != null)
             {
-                // Bit 1 is active, bit 2 is enabled and bit 4 is acknowledged, matching the OPC
+                // Bit 1 is enabled, bit 2 is active and bit 4 is acknowledged, matching the OPC
                 // A&E condition state flags.
-                bool bEnabled = ((cds.State & 2) == 2);
-                bool bActive = ((cds.State & 1) == 1);
+                bool bEnabled = ((cds.State & 1) == 1);
+                bool bActive = ((cds.State & 2) == 2);
                 bool bAcknowledged = ((cds.State & 4) == 4);
 
                 //Skip this condition if the state was already acknowledged

@@ -139,6 +139,30 @@ namespace BackEnd.Tests.Opc
         }
 
         [Fact]
+        public void AnEnabledConditionThatIsNoLongerActiveIsStillAcknowledged()
+        {
+            OPCConnectorSubService subService = NewService("opcae://127.0.0.1:4841/OpcServerStandIn.AE.1", out OpcServiceClassic service);
+            try
+            {
+                service.Initialize();
+                string strCondition = "LowWater" + Guid.NewGuid().ToString("N").Substring(0, 8);
+                m_fixture.Type("ae Boiler1 " + strCondition + " 500 Boiler water level low", "AE condition " + strCondition);
+                CXMLMessage xmlEvent = WaitForEvent(subService, "AE_Event", "ConditionName", strCondition);
+                Assert.NotNull(xmlEvent);
+                m_fixture.Type("aeclear Boiler1 " + strCondition, "AE condition " + strCondition + " of Boiler1 inactive");
+
+                CXMLMessage xmlAccepted = Status(service, 9004, "Accepted", xmlEvent);
+                Assert.NotNull(xmlAccepted);
+                Assert.True(xmlAccepted.GetXml().Contains("the condition is acknowledged"), xmlAccepted.GetXml());
+                Assert.NotNull(m_fixture.WaitForOutput(l => l == "AE: Boiler1 " + strCondition + " acknowledged by operator: Acknowledged in the test", 5000));
+            }
+            finally
+            {
+                service.Uninitialize();
+            }
+        }
+
+        [Fact]
         public void AMessageWithoutAConnectorIsRejectedAndAnAeStatusWithoutItsTicketToo()
         {
             NewService("opcae://127.0.0.1:4841/OpcServerStandIn.AE.1", out OpcServiceClassic service);
