@@ -533,45 +533,52 @@ namespace Evtaria.Modules.OPCConnector.Connectors
 
             AutoResetEvent deinitializeComplete = new AutoResetEvent(false);
 
+            DaServer daServer = m_daServer;
+            DaSubscription daSubscription = m_daSubscription;
+            ServerConnected_EventHandler connectedHandler = m_serverConnectedHandler;
+            ServerDisconnected_EventHandler disconnectedHandler = m_serverDisconnectedHandler;
+            ServerShutdown_EventHandler shutDownHandler = m_serverShutDownHandler;
+            ServerNotAvailableEventHandler notAvailableHandler = m_serverNotAvailableHandler;
+
             // Teardown runs on its own thread with a 30000 ms wait, so a blocking server call
             // cannot hold the caller beyond that limit.
             Thread thread = new Thread(() =>
             {
                 try
                 {
-                    Logger.LogDebug("Check " + m_daServer.NetworkErrorDetected.ToString());
+                    Logger.LogDebug("Check " + daServer.NetworkErrorDetected.ToString());
 
                     // When a network error was detected, unsubscribing and disposing are skipped
                     // and the references are only dropped.
-                    if (!m_daServer.NetworkErrorDetected)
+                    if (!daServer.NetworkErrorDetected)
                     {
-                        if (m_daSubscription != null)
+                        if (daSubscription != null)
                         {
-                            m_daSubscription.Dispose();
+                            daSubscription.Dispose();
                         }
 
-                        m_daSubscription = null;
+                        Interlocked.CompareExchange(ref m_daSubscription, null, daSubscription);
 
-                        if (m_daServer != null)
+                        if (daServer != null)
                         {
-                            if (m_serverConnectedHandler != null)
+                            if (connectedHandler != null)
                             {
-                                m_daServer.ServerConnected -= m_serverConnectedHandler;
-                                m_daServer.ServerDisconnected -= m_serverDisconnectedHandler;
-                                m_daServer.ServerShutdown -= m_serverShutDownHandler;
-                                m_daServer.ServerNotAvailable -= m_serverNotAvailableHandler;
+                                daServer.ServerConnected -= connectedHandler;
+                                daServer.ServerDisconnected -= disconnectedHandler;
+                                daServer.ServerShutdown -= shutDownHandler;
+                                daServer.ServerNotAvailable -= notAvailableHandler;
 
-                                m_serverConnectedHandler = null;
-                                m_serverDisconnectedHandler = null;
-                                m_serverShutDownHandler = null;
-                                m_serverNotAvailableHandler = null;
+                                Interlocked.CompareExchange(ref m_serverConnectedHandler, null, connectedHandler);
+                                Interlocked.CompareExchange(ref m_serverDisconnectedHandler, null, disconnectedHandler);
+                                Interlocked.CompareExchange(ref m_serverShutDownHandler, null, shutDownHandler);
+                                Interlocked.CompareExchange(ref m_serverNotAvailableHandler, null, notAvailableHandler);
                             }
 
-                            m_daServer.Dispose();
+                            daServer.Dispose();
                         }
                     }
 
-                    m_daServer = null;
+                    Interlocked.CompareExchange(ref m_daServer, null, daServer);
                 }
                 catch (Exception exception)
                 {
