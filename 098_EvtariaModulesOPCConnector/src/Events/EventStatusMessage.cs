@@ -37,10 +37,10 @@ namespace Evtaria.Modules.OPCConnector.Events {
         public int SessionId { get; private set; }
 
         /// <summary>
-        /// Valid only while no EventType was parsed (still the ushort.MaxValue sentinel) and a
-        /// category was found; a message carrying a real EventType reads as invalid here.
+        /// Valid only when an EventType was parsed (not the ushort.MaxValue sentinel) and a
+        /// category was found; a message still carrying the sentinel reads as invalid here.
         /// </summary>
-        public bool IsValidEventMessage => (int)this.EventType == (int)ushort.MaxValue && this.EventCategory != -1;
+        public bool IsValidEventMessage => (int)this.EventType != (int)ushort.MaxValue && this.EventCategory != -1;
 
         public CXMLMessage OriginalXMLMessage { get; private set; }
         public string StatusBody { get; set; }
