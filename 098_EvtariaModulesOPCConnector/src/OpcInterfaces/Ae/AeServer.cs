@@ -245,6 +245,13 @@ namespace Evtaria.Modules.OPCConnector.OpcInterfaces.Ae
 			// here, and the method always returns true; it only logs.
 			ServerStatus oStatus = this.ServerStatus;
 
+			// log info if no status has been cached yet.
+			if (oStatus == null)
+			{
+				Logger.LogInfo("Server status is not available.");
+				return true;
+			}
+
 			// log info if server is not running.
 			if (!oStatus.ServerState.Equals(ServerState.Running))
 			{
