@@ -17,6 +17,7 @@ namespace Evtaria.Modules.OPCConnector.OpcInterfaces.Ae
 			if (state == null)
 			{
 				this.m_subscriptionState = new SubscriptionState();
+				this.m_strName = strName;
 				GetDefaults();
 			}
 			else
