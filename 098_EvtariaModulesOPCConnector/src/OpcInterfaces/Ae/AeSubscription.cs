@@ -504,6 +504,13 @@ namespace Evtaria.Modules.OPCConnector.OpcInterfaces.Ae
                     ThreadProcessor.StopThread(thread, 0, "Refresh");
                     return true;
                 }
+
+                ThreadProcessor.StopThread(thread, 0, "Refresh");
+                try
+                {
+                    m_subscription.CancelRefresh();
+                }
+                catch { }
             }
             catch (Exception ex)
             {
