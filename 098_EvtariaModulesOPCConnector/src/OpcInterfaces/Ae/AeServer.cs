@@ -752,6 +752,7 @@ namespace Evtaria.Modules.OPCConnector.OpcInterfaces.Ae
 			// and then that list is walked.
 			if (browseElements == null)
 			{
+				this.m_eventArea = new OpcNodeList();
 				//browse for both area and source
                 if ((queryType & QueryType.Area) == QueryType.Area)
 			        QueryAreaOrSource(null, BrowseType.Area, this.EventArea);

@@ -471,6 +471,7 @@ namespace Evtaria.Modules.OPCConnector.OpcInterfaces.Da
                 browseFilters.ReturnPropertyValues = true;
                 // The first pass fills the root level, then the recursion expands every node below
                 // it.
+                this.m_addressArea = new OpcNodeList();
                 this.QueryBrowseElements(null, browseFilters, this.AddressArea, null);
 
                 this.QueryItems(this.AddressArea);
