@@ -608,7 +608,8 @@ namespace Evtaria.Modules.OPCConnector.OpcInterfaces.Da
 
                     // Result codes are only logged when there is a listener; without one the
                     // values are dropped.
-                    if (DataChanged != null)
+                    DataChangedDelegate handler = DataChanged;
+                    if (handler != null)
                     {
                         DataChangedEventArgs eventArgs = new DataChangedEventArgs();
                         eventArgs.SubscriptionHandle = subscriptionHandle;
@@ -620,7 +621,7 @@ namespace Evtaria.Modules.OPCConnector.OpcInterfaces.Da
                         // invoke the eventhandler in the background
                         Thread thread = new Thread(delegate()
                         {
-                            DataChanged(eventArgs);
+                            handler(eventArgs);
                         });
                         thread.Start();
                     }
