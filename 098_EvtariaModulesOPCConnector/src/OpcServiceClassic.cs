@@ -427,6 +427,8 @@ namespace Evtaria.Modules.OPCConnector
                 {
                     if (AeConnector == null)
                     {
+                        if (DaConnector != null)
+                            DaConnector.Dispose();
                         m_connector = new AeConnector(SubService);
                     }
                 }
@@ -438,6 +440,8 @@ namespace Evtaria.Modules.OPCConnector
                 {
                     if (DaConnector == null)
                     {
+                        if (AeConnector != null)
+                            AeConnector.Dispose();
                         m_connector = new DaConnector(SubService);
                     }
                 }
