@@ -702,7 +702,7 @@ namespace Evtaria.Modules.OPCConnector
                         "Enterprise Alert",
                         "Enterprise Alert OPC Client",
                         new List<string>(),
-                        1024,
+                        2048,
                         60
                         );
 
@@ -1063,7 +1063,8 @@ namespace Evtaria.Modules.OPCConnector
 
             if (m_dataChangeHandler != null)
             {
-                m_subscription.FastDataChangeCallback -= m_dataChangeHandler;
+                if (m_subscription != null)
+                    m_subscription.FastDataChangeCallback -= m_dataChangeHandler;
                 m_dataChangeHandler = null;
             }
 

@@ -647,7 +647,7 @@ namespace Evtaria.Modules.OPCConnector
                   "Enterprise Alert",
                   "Enterprise Alert OPC Client",
                   new List<string>(),
-                  1024,
+                  2048,
                   60);
                 System.IO.File.WriteAllBytes(strFilePath, appCertificate.Export(X509ContentType.Pfx));
             }
