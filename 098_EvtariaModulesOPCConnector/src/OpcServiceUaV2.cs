@@ -440,11 +440,11 @@ internal class OpcServiceUaV2 : OpcServiceUaBase
 		var idx = property.IndexOf("{ObjectKey}");
 		if (idx < 0) return property;
 		// Strips the "{ObjectKey}" placeholder plus one separator character. When text follows the
-		// placeholder, the part after the first 12 characters is kept, e.g. "{ObjectKey}.Temp"
+		// placeholder, the part after the placeholder and separator is kept, e.g. "{ObjectKey}.Temp"
 		// gives "Temp". Otherwise the part before the separator is kept, e.g. "Motor.{ObjectKey}"
 		// gives "Motor".
 		if (idx + "{ObjectKey}".Length + 1 < property.Length)
-			return property.Substring(12);
+			return property.Substring(idx + "{ObjectKey}".Length + 1);
 
 		if (idx > 0)
 			return property.Substring(0, idx - 1);
@@ -755,15 +755,14 @@ internal class OpcServiceUaV2 : OpcServiceUaBase
       // Field paths become dotted names, e.g. "/Severity/Value" becomes "Severity.Value".
       var fieldName = eventField.Key.Trim('/').Replace("/", ".");
 
-			// A DateTime gets a typed parameter here. The generic branch below also handles it, so
-			// the later call sets the same name again.
+			// A DateTime gets a typed parameter here. The branches below handle all other values.
 			if (eventField.Value is DateTime dt)
 			{
         dtValue = dt;
         eventParams.SetParamIfValid(fieldName, dtValue);
       }
 
-			if (eventField.Value is byte[] hex)
+			else if (eventField.Value is byte[] hex)
 				eventParams.SetParam(fieldName, Evtaria.Common.Conversion.Converter.BytesToHex(hex, true));
 			else
 				eventParams.SetParamIfNotEmpty(fieldName, eventField.Value?.ToString(), Evtaria.Xml.XmlEventParameterTypes.Undefined);
@@ -825,9 +824,10 @@ internal class OpcServiceUaV2 : OpcServiceUaBase
 				}
 				else
 				{
-					// The event type is still Update here, and this path still reaches the send
-					// below.
+					// No alert exists for this id and the condition does not match, so nothing is
+					// sent.
 					Logger.LogInfo("New event " + eventInfo + " will not be forwarded. Alert Condition does not match.");
+					return;
 				}
 			}
 		}
