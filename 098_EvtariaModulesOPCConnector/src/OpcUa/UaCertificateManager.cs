@@ -397,7 +397,7 @@ namespace Evtaria.Modules.OPCConnector.OpcUa
 
             if (String.IsNullOrEmpty(strClientCertificateStoragePath) || bIsKeyStore)
             {
-                strClientCertificateStoragePath = bIsKeyStore ? DEFAULT_CLIENT_CERTIFICATES_STORE : DefaultClientCertificatesFolderPath;
+                strClientCertificateStoragePath = DefaultClientCertificatesFolderPath;
             }
 
             X509Certificate2 cert = null;
@@ -424,7 +424,7 @@ namespace Evtaria.Modules.OPCConnector.OpcUa
                     "http://opc-client.example",
                     "Enterprise Alert",
                     "Enterprise Alert OPC Client",
-                    dnsNames, 1024, 60);
+                    dnsNames, 2048, 60);
 
                 File.WriteAllBytes(certificateFilePath, cert.Export(X509ContentType.Pfx, ""));
             }
