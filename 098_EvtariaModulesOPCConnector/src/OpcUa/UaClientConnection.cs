@@ -1287,10 +1287,8 @@ namespace Evtaria.Modules.OPCConnector.OpcUa
           }
           else
           {
-            // layer is incremented for each child, so later siblings see a larger layer than the
-            // first.
-            layer++;
-            ReadObjectProperties(rootNodeId, objectKey, properties, browser, refitem, useNamespaceIndex, property, layer);
+            // Each child is read one layer below this node, so all siblings share the same layer.
+            ReadObjectProperties(rootNodeId, objectKey, properties, browser, refitem, useNamespaceIndex, property, layer + 1);
           }
         }
       }
