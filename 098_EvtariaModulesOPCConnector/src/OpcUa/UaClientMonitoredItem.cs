@@ -59,12 +59,12 @@ namespace Evtaria.Modules.OPCConnector.OpcUa
         }
 
         /// <summary>
-        /// Throws if a value exists but its TypeInfo is null; DeadbandSupported checks for that
-        /// case, this method does not.
+        /// Returns null if no value exists or its TypeInfo is null, as DeadbandSupported does
+        /// for that case.
         /// </summary>
         public string GetDataType()
         {
-            return LastValue?.WrappedValue.TypeInfo.ToString();
+            return LastValue?.WrappedValue.TypeInfo?.ToString();
         }
 
         public override string ToString()
