@@ -216,7 +216,10 @@ namespace Evtaria.Modules.OPCConnector
                         if (m_processCallback != null)
                         {
                             var eventArgs = new ProcessTerminateEventArgs();
-                            m_processCallback(eventArgs);
+                            lock (m_processLock)
+                            {
+                                m_processCallback(eventArgs);
+                            }
                         }
                         ClearProcessVariables();
                         Logger.LogDebugFormat("{0}: Exit processing complete.", Name);
@@ -279,6 +282,9 @@ namespace Evtaria.Modules.OPCConnector
                 if (eventArgs.Cancel)
                 {
                     StopThread();//No need for lock thread here, as autoresetevents stop the thread
+                    var eventExiting = m_eventExiting;
+                    if (eventExiting != null)
+                        eventExiting.Set();
                     ClearProcessVariables();
                     if (eventArgs.ExecuteOnCancellation != null)
                     {
