@@ -177,6 +177,11 @@ namespace Evtaria.Modules.OperationsModule.Services
             if (string.IsNullOrWhiteSpace(strConnectionString))
                 return false;
 
+            if (configuration.ConnectionStrings.ConnectionStrings[strKey] == null)
+            {
+                configuration.ConnectionStrings.ConnectionStrings.Add(new ConnectionStringSettings(strKey, strConnectionString));
+                return true;
+            }
             string strCurrent = configuration.ConnectionStrings.ConnectionStrings[strKey].ConnectionString;
             // Surrounding whitespace and case are ignored, so "Server=A " and "server=a" count as
             // equal and nothing is changed.
@@ -202,7 +207,10 @@ namespace Evtaria.Modules.OperationsModule.Services
             var node = xml.SelectSingleNode(string.Format("configuration/connectionStrings/add[@name='{0}']/@connectionString", strKey));
             // A missing node leaves the current connection string unchanged.
             if (node == null || node.Value == null) return;
-            configuration.ConnectionStrings.ConnectionStrings[strKey].ConnectionString = node.Value;
+            if (configuration.ConnectionStrings.ConnectionStrings[strKey] == null)
+                configuration.ConnectionStrings.ConnectionStrings.Add(new ConnectionStringSettings(strKey, node.Value));
+            else
+                configuration.ConnectionStrings.ConnectionStrings[strKey].ConnectionString = node.Value;
         }
         #endregion
 
