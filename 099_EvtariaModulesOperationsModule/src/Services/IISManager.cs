@@ -49,7 +49,9 @@ namespace Evtaria.Modules.OperationsModule.Services
 									continue;
 
 								virtualDirectory = application.VirtualDirectories[0];
-								var physicalPath = virtualDirectory.PhysicalPath;
+								var physicalPath = string.IsNullOrEmpty(virtualDirectory.PhysicalPath)
+									? virtualDirectory.PhysicalPath
+									: Environment.ExpandEnvironmentVariables(virtualDirectory.PhysicalPath);
 								if (string.IsNullOrEmpty(physicalPath) || !Directory.Exists(physicalPath))
 									continue;
 
@@ -92,7 +94,7 @@ namespace Evtaria.Modules.OperationsModule.Services
 								SiteName = website.Name,
 								ApplicationPath = application.Path,
 								VirtualDirectoryPath = virtualDirectory.Path,
-								PhysicalPath = virtualDirectory.PhysicalPath,
+								PhysicalPath = Environment.ExpandEnvironmentVariables(virtualDirectory.PhysicalPath),
 								Bindings = new List<IISApplicationBinding>(),
 								WebConfig = webConfiguration
 
@@ -411,7 +413,7 @@ namespace Evtaria.Modules.OperationsModule.Services
 			//IIS must have this extension to detect a certificate as SSL certificate
 			var basicConstraintsExtension = new System.Security.Cryptography.X509Certificates.X509ExtensionCollection
 			{
-				new System.Security.Cryptography.X509Certificates.X509BasicConstraintsExtension(true, false, 0, false)
+				new System.Security.Cryptography.X509Certificates.X509BasicConstraintsExtension(false, false, 0, false)
 			};
 
 			var settings = new Evtaria.Cryptography.Certificates.CertificateSettings
