@@ -185,10 +185,10 @@ namespace Evtaria.Modules.OperationsModule.Services
                                                                                     callbackIntervalUnit));
 
             // Start timer
-            if (_timerRecalculation == null)
+            if (_timerRecalculation == null || !_timerRecalculation.IsStarted)
             {
-                // The timer is built only once, so later restarts reuse the due time and interval
-                // computed on the first start.
+                // A stopped timer is rebuilt, so each restart uses the due time and interval
+                // computed above.
                 _timerRecalculation = new CallbackTimer(RecalculationTimerCallback, this, txTimerCallback, txTimerInterval);
             }
             if (!_timerRecalculation.IsStarted)
