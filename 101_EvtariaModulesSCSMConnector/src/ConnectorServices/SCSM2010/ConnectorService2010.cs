@@ -30,8 +30,8 @@ namespace Evtaria.Modules.SCSMConnector.ConnectorServices.SCSM2010
         string m_strLanguageCode = "";
         string m_strServiceManagerServer = "";
         /// <summary>
-        /// The client is created on first use and kept; Uninitialize disposes it but leaves the
-        /// field set, so later calls reuse that same instance.
+        /// The client is created on first use and kept; Uninitialize disposes it and clears the
+        /// field, so later calls create a new instance.
         /// </summary>
         private FrameworkClient FrameworkClient
         {
@@ -146,12 +146,12 @@ namespace Evtaria.Modules.SCSMConnector.ConnectorServices.SCSM2010
                         }
                     }
 
-                    // Client-side logging and the hour offset are set only at Debug level,
-                    // otherwise the client keeps its own defaults.
+                    // The hour offset is always set; client-side logging is set only at Debug level,
+                    // otherwise the client keeps its own logging defaults.
+                    FrameworkClient.TimestampHourOffset = AlertUpdateHourOffset;
                     if (SubService.Logger.LoggingLevel == Evtaria.Common.Logging.CTraceLogger.ELoggingLevel.Debug)
                     {
                         FrameworkClient.EnableLogging = true;
-                        FrameworkClient.TimestampHourOffset = AlertUpdateHourOffset;
 
                         FrameworkClient.LogFilePath = string.Format("{0}Evtaria.EnterpriseAlert.Library_{1}.txt",
                                                                     SubService.Logger.LoggingDir,
@@ -179,6 +179,7 @@ namespace Evtaria.Modules.SCSMConnector.ConnectorServices.SCSM2010
             try
             {
                 FrameworkClient.Dispose();
+                m_FrameworkClient = null;
                 IsInitialized = false;
             }
             catch (FaultException fault)
@@ -358,14 +359,13 @@ namespace Evtaria.Modules.SCSMConnector.ConnectorServices.SCSM2010
                                 ConnectorTaskResult resultError = new ConnectorTaskResult(ConnectorTaskResult.TaskResults.Error, exRetry.Message);
                                 OnConnectorTaskResult(incident, resultError);
                             }
-                            // After the final failure the counter is not reset here, so the next
-                            // incident starts with nAttempts at 2 and gets a single attempt unless
-                            // an earlier success reset it.
+                            // After the final failure the counter is reset, so the next
+                            // incident starts with a full set of attempts.
+                            nAttempts = 0;
                             continue;
                         }
                         // Stepping i back makes the loop run the same incident again after the
-                        // reconnect; nAttempts is only reset by a success, so the count carries
-                        // over to the next item if this one finally fails.
+                        // reconnect; nAttempts is reset by a success or a final failure.
                         i--;
                         nAttempts++;
                     }
