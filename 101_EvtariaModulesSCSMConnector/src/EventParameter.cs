@@ -214,7 +214,10 @@ namespace Evtaria.Modules.SCSMConnector
                 singleValue.Value = strValue;
             }
 
-            multivalueList.Add( singleValue );
+            if (multivalueList.Count == 0)
+            {
+                multivalueList.Add( singleValue );
+            }
             
 
             return multivalueList.ToArray();
