@@ -163,7 +163,7 @@ namespace Evtaria.Modules.SCSMConnector
                         foreach ( KeyValuePair<Guid, string> pair in templateMap )
                         {
                             string strTemplateXml = "<template><guid>{0}</guid><displayname>{1}</displayname></template>";
-                            strTemplatesXml += string.Format( strTemplateXml, pair.Key, pair.Value );
+                            strTemplatesXml += string.Format( strTemplateXml, pair.Key, System.Security.SecurityElement.Escape( pair.Value ) );
                         }
                         strTemplatesXml += "</incident_templates>";
 
