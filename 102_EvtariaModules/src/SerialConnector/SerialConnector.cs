@@ -234,16 +234,16 @@ namespace Evtaria.Modules.SerialConnector
 		{
 			set
 			{
-				// An unknown value, and also "2", maps to StopBits.None. The getter then reports
-				// "0", so the value does not round-trip.
-				if( value == "0" )
-					m_COMPort.StopBits = System.IO.Ports.StopBits.None;
+				// An unknown value, and also "0", maps to StopBits.One, the port default, because
+				// the port does not accept StopBits.None.
+				if( value == "2" )
+					m_COMPort.StopBits = System.IO.Ports.StopBits.Two;
 				else if( value == "1" )
 					m_COMPort.StopBits = System.IO.Ports.StopBits.One;
 				else if( value == "1.5" )
 					m_COMPort.StopBits = System.IO.Ports.StopBits.OnePointFive;
 				else
-					m_COMPort.StopBits = System.IO.Ports.StopBits.None;
+					m_COMPort.StopBits = System.IO.Ports.StopBits.One;
 			}
 			get
 			{
@@ -255,6 +255,9 @@ namespace Evtaria.Modules.SerialConnector
 
 				else if( m_COMPort.StopBits == System.IO.Ports.StopBits.OnePointFive )
 					return ( "1.5" );
+
+				else if( m_COMPort.StopBits == System.IO.Ports.StopBits.Two )
+					return ( "2" );
 
 				return ( "0" );
 			}

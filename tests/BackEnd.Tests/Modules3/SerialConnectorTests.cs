@@ -42,6 +42,11 @@ namespace BackEnd.Tests.Modules3
             NameValueCollection stored = service.Get();
             foreach (string strKey in config.AllKeys)
                 Assert.True(config[strKey] == stored[strKey], strKey + ": " + config[strKey] + " != " + stored[strKey]);
+
+            // two stop bits too
+            config["StopBits"] = "2";
+            Assert.True(service.Set(config));
+            Assert.Equal("2", service.Get()["StopBits"]);
         }
 
         [Fact]
