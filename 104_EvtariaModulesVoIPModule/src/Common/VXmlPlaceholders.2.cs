@@ -196,11 +196,10 @@ namespace Evtaria.Modules.VoIPModule.Common
                 return;
             }
 
-            // Keys are replaced one by one in dictionary order, and some keys are prefixes of
+            // Keys are replaced one by one, longest first, because some keys are prefixes of
             // others. For example, %NUMBER_OF_ALERTS_OPEN replaced before
-            // %NUMBER_OF_ALERTS_OPEN_LOW would corrupt the longer token, so the result depends on
-            // insertion order.
-            foreach (string key in this.Placeholders.Keys)
+            // %NUMBER_OF_ALERTS_OPEN_LOW would corrupt the longer token.
+            foreach (string key in this.Placeholders.Keys.OrderByDescending(k => k.Length))
             {
                 // A null value erases the token here, unlike the returning overload.
                 text = text.Replace(key, this.Placeholders[key] ?? string.Empty);
@@ -217,7 +216,7 @@ namespace Evtaria.Modules.VoIPModule.Common
                 return text;
             }
 
-            foreach (string key in this.Placeholders.Keys)
+            foreach (string key in this.Placeholders.Keys.OrderByDescending(k => k.Length))
             {
                 text = text.Replace(key, this.Placeholders[key]);
             }
