@@ -265,8 +265,8 @@ namespace Evtaria.Modules.VoIPModule.Conferencing
         }
 
         /// <summary>
-        /// Blocks until the RTP layer reports that the audio was sent. The send callback rethrows a
-        /// send error on the callback's own thread, and in that case the event is never set.
+        /// Blocks until the RTP layer reports that the audio was sent. A send error reported to the
+        /// callback is rethrown on the calling thread once the event is set.
         /// </summary>
         public void SendTTS(string strText)
         {
@@ -275,13 +275,15 @@ namespace Evtaria.Modules.VoIPModule.Conferencing
             this.VoiceManager.Speak(this.VoiceInformation, audioSamples, this.AudioFormat, strText);
 
             AutoResetEvent evSpeakCompleted = new AutoResetEvent(false);
+            Exception sendError = null;
             RTPSession.AudioSentDelegate fnSpeakCompleted = delegate(Exception ex)
             {
-                if (ex != null) throw ex;
+                sendError = ex;
                 evSpeakCompleted.Set();
             };
             this.VoIPSession.RTPSession.SendAudioAsynch(audioSamples.ToArray(), fnSpeakCompleted);
             evSpeakCompleted.WaitOne();
+            if (sendError != null) throw sendError;
         }
 
     }
