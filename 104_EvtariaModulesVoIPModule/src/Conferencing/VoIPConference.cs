@@ -555,7 +555,7 @@ namespace Evtaria.Modules.VoIPModule.Conferencing
 		{
 			// A loop stays active only if some loop starts by itself or matches the ID chosen by
 			// the script; without such a loop, nothing plays.
-			this.m_bWaitLoopActive = m_listWaitLoops.Exists(w => w.AutoStart || string.Equals(w.ID, m_strWaitLoopIDActive, StringComparison.CurrentCultureIgnoreCase));
+			this.m_bWaitLoopActive = m_listWaitLoops != null && m_listWaitLoops.Exists(w => w.AutoStart || string.Equals(w.ID, m_strWaitLoopIDActive, StringComparison.CurrentCultureIgnoreCase));
 			this.m_eventStopWaitLoop.Reset();
 		}
 		
@@ -613,7 +613,8 @@ namespace Evtaria.Modules.VoIPModule.Conferencing
 							// Wakes on the loop being stopped, the conference stopping, or the
 							// announcement having been sent; only the first of these cancels the
 							// audio still queued.
-							WaitHandle.WaitAny(arrWaitLoopStopOrStop);
+							if (WaitHandle.WaitAny(arrWaitLoopStopOrStop) == 1)
+								m_eventStop.Set();
 							// A zero timeout only tests the event, so the announcement is cut
 							// short only when the loop was stopped, not when the conference stops
 							// or the audio ends normally.
@@ -641,7 +642,7 @@ namespace Evtaria.Modules.VoIPModule.Conferencing
 		/// </summary>
 		private void OnActionWaitLoopStart(String strID)
 		{
-			if (!string.Equals(m_strWaitLoopIDActive, strID, StringComparison.CurrentCultureIgnoreCase))
+			if (!this.m_bWaitLoopActive || !string.Equals(m_strWaitLoopIDActive, strID, StringComparison.CurrentCultureIgnoreCase))
 			{
 				StopWaitLoop();
 				m_strWaitLoopIDActive = strID;
