@@ -1336,7 +1336,12 @@ namespace Evtaria.Modules.VoIPModule
                 if (!CombinedMessages.Any())
                 {
                     // Without combined messages only the current context is reported, and only as
-                    // failed. An error-free call still sends failed with an unknown-error text.
+                    // failed. An error-free result without a stop request sends nothing.
+                    if (string.IsNullOrEmpty(errorMsg) && !stopMultiMessageProcessing)
+                    {
+                        return;
+                    }
+
                     if (string.IsNullOrEmpty(errorMsg))
                     {
                         errorMsg = StringTable.STATUS_ERROR_UNKNOWN;
@@ -1367,7 +1372,7 @@ namespace Evtaria.Modules.VoIPModule
                         // and reports every message as failed.
                         if (!stopMultiMessageProcessing
                             && !(messageContext.AlertNotificationInfo?.ValidUntil < DateTime.UtcNow)
-                            && messageContext.ProcessAttempts <= Math.Min(VoIPSubService.ReInviteAttempts, 1))
+                            && messageContext.ProcessAttempts <= Math.Max(VoIPSubService.ReInviteAttempts, 1))
                         {
                             continue;
                         }
