@@ -1673,7 +1673,7 @@ namespace Evtaria.Modules
             {
                 var dtUtcNow = DateTime.UtcNow;
                 // An expired message is answered with failed_final and is never queued.
-                if (dtUtcNow > dtValidity)
+                if (dtUtcNow > (dtValidity.Value.Kind == DateTimeKind.Local ? dtValidity.Value.ToUniversalTime() : dtValidity))
                 {
                     SendStatusMessage(xmlMessage, "failed_final", -10000, StringTable.ERROR_MESSAGE_EXPIRED);
                     return;

@@ -254,6 +254,10 @@ namespace Evtaria.Modules.OcsModule
                     lock (m_listAlertNotificationsPerUser)
                     {
                         var dtValidUntil = xmlSourceMessage.GetNodeDateTimeValue("mm_message/mm_header/@validity");
+                        if (dtValidUntil?.Kind == DateTimeKind.Local)
+                        {
+                            dtValidUntil = dtValidUntil.Value.ToUniversalTime();
+                        }
                         if (dtValidUntil == null)
                         {
                             // Without a validity in the header, the record is kept for one hour.

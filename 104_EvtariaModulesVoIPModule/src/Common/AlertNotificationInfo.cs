@@ -77,6 +77,8 @@ namespace Evtaria.Modules.VoIPModule.Common
                         if (!Int32.TryParse(mm_meta["EAAlertDestinationIterationCount"], out nAlertDestinationIteration))
                             nAlertDestinationIteration = 0;
                         DateTime? dtAlertValidUntil = xmlMessage.GetNodeDateTimeValue("mm_message/mm_header/@validity");
+                        if (dtAlertValidUntil?.Kind == DateTimeKind.Local)
+                            dtAlertValidUntil = dtAlertValidUntil.Value.ToUniversalTime();
                         // Without a validity attribute the alert stays valid for one hour from
                         // now, in UTC.
                         if (dtAlertValidUntil == null)

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Security.Cryptography.X509Certificates;
 using System.Net.Security;
 using Evtaria.Xml;
@@ -62,7 +63,7 @@ namespace Evtaria.Modules.WebConnector
 			{
 				DateTime dtValidity = DateTime.MinValue;
 
-				if ((DateTime.TryParse(strValidity, out dtValidity))
+				if ((DateTime.TryParse(strValidity, CultureInfo.CurrentCulture, DateTimeStyles.AdjustToUniversal, out dtValidity))
 					&& (dtValidity.CompareTo(DateTime.UtcNow) < 0))
 				{
 					if (strMessageType == "user")
@@ -165,7 +166,8 @@ namespace Evtaria.Modules.WebConnector
 			string strInstanceName = xmlMessage.GetNodeValue("mm_message/mm_header/@service_to");
 			// Targets are separated by ';' and empty entries are dropped, so "a;;b;" gives two
 			// URIs.
-			return strInstanceName.Substring(strInstanceName.IndexOf(Name) + Name.Length + 1).Split(new char[]{';'}, StringSplitOptions.RemoveEmptyEntries);
+			int nStart = Math.Min(strInstanceName.IndexOf(Name) + Name.Length + 1, strInstanceName.Length);
+			return strInstanceName.Substring(nStart).Split(new char[]{';'}, StringSplitOptions.RemoveEmptyEntries);
 		}
 
 		public bool IsConfigurable
