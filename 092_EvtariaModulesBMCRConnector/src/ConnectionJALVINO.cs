@@ -444,7 +444,7 @@ namespace Evtaria.Modules.BMCRConnector
             try
             {
               // Only handle tracked incidents that were not in the list of newly polled incidents
-              if (lastPolledEvents.FirstOrDefault(inc => inc.Incident_Number == trackedEvent.IncidentID) == null)
+              if (lastPolledEvents?.FirstOrDefault(inc => inc != null && inc.Incident_Number == trackedEvent.IncidentID) == null)
               {
                 var itemToSend = lastModifiedIncidents.FirstOrDefault(r => r.Incident_Number == trackedEvent.IncidentID);
                 if (itemToSend != null)
