@@ -148,8 +148,8 @@ namespace Evtaria.Messaging.EventParsing
 				int objEnd = inputString.LastIndexOf('}');
 				int arrayStart = inputString.IndexOf('[');
 				int arrayEnd = inputString.LastIndexOf(']');
-				// Chooses object or array by whichever opening bracket comes first; with "x [1]
-				// {a:1}" the array span from index 2 is used.
+				// Chooses the object when its opening brace comes first or its closing brace last;
+				// with "[ERROR] {a:1}" the object span is used.
 				if (objStart < 0 || objEnd < 0)
 				{
 					startIx = arrayStart;
@@ -161,7 +161,7 @@ namespace Evtaria.Messaging.EventParsing
 					startIx = objStart;
 					endIx = objEnd;
 				}
-				else if (objStart < arrayStart)
+				else if (objStart < arrayStart || objEnd > arrayEnd)
 				{
 					startIx = objStart;
 					endIx = objEnd;

@@ -139,8 +139,8 @@ namespace Evtaria.Web.Services.EventParsing
                     startIndex = tmpStart;
                     lastIndex = tmpLast;
                 }
-                // '{' comes first and more likely
-                else if (tmpStart < tmpArrayStart)
+                // '{' comes first or '}' comes last, so more likely an object
+                else if (tmpStart < tmpArrayStart || tmpLast > tmpArrayLast)
                 {
                     // Is Object { ... }
                     startIndex = tmpStart;

@@ -60,6 +60,17 @@ namespace BackEnd.Tests.Protocols
         }
 
         [Fact]
+        public void JsonAfterABracketedTagIsReadAsJson()
+        {
+            EventParser.ParserMediaTypes mediaType = EventParser.ParserMediaTypes.None;
+
+            JsonEvent jsonEvent = new EventParser().ParseEvent("[ERROR] {\"title\":\"Disk full\"}", ref mediaType);
+
+            Assert.Equal(EventParser.ParserMediaTypes.Json, mediaType);
+            Assert.Equal("Disk full", jsonEvent.Title);
+        }
+
+        [Fact]
         public void XmlWithPrefixedRootGivesItsElements()
         {
             JsonEvent jsonEvent = new EventParser().EventFromXml("<ev:alert xmlns:ev=\"urn:example\"><ev:host>srv1</ev:host></ev:alert>");
