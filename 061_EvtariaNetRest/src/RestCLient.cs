@@ -80,7 +80,7 @@ namespace Evtaria.Net.Rest {
     /// <returns>The POST request.</returns>
     protected HttpWebRequest CreateHttpPostRequest(
       String strRelativeUrl, String strContent, String strContentType = null) {
-      var contentWritten = new ManualResetEvent(false);
+      var contentWritten = new ManualResetEvent(String.IsNullOrWhiteSpace(strContent));
       var webRequest = CreateHttpRequest(strRelativeUrl);
       webRequest.Method = REQUEST_METHOD_POST;
       if (String.IsNullOrWhiteSpace(strContentType)) {
@@ -102,17 +102,20 @@ namespace Evtaria.Net.Rest {
         // being returned before the body is written.
         webRequest.BeginGetRequestStream(
           (asyncResult) => {
-            Stream stream = webRequest.EndGetRequestStream(asyncResult);
-            if (stream != null) {
-              stream.Write(bContent, 0, bContent.Length);
-              stream.Close();
+            try {
+              Stream stream = webRequest.EndGetRequestStream(asyncResult);
+              if (stream != null) {
+                stream.Write(bContent, 0, bContent.Length);
+                stream.Close();
+              }
+            }
+            catch {
+              // The request is still returned; getting its response reports the failure.
             }
             contentWritten.Set();
           }, null);
       }
       // Waits at most ten seconds, then returns the request whether or not the body was written.
-      // With empty or whitespace content the event is never set, so the full ten seconds always
-      // pass.
       contentWritten.WaitOne(10000);
       return webRequest;
     }
