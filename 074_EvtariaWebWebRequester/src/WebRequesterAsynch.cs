@@ -56,14 +56,11 @@ namespace Evtaria.Web.WebRequester
 
 
 	/// <summary>
-	/// Turns the asynchronous call into a blocking one by waiting on an event that the private
+	/// Turns the asynchronous call into a blocking one by waiting on an event that the call's own
 	/// handler sets.
 	/// </summary>
 	public abstract class WebRequesterAsynch:WebRequester, IWebRequesterAsynch
 	{
-		private CXMLMessage m_xmlResponse;
-		private ManualResetEvent m_eventResponseReceived = new System.Threading.ManualResetEvent(false);
-
 		/// <summary>
 		/// Each call gets its own event and result, so overlapping calls on the same instance
 		/// receive only their own reply.
@@ -85,14 +82,6 @@ namespace Evtaria.Web.WebRequester
 				return xmlResponse;
 
 			throw new System.TimeoutException("Service has not responsed in time");
-		}
-
-		private void ResponseHandler(CXMLMessage xmlMessage)
-		{
-			// The result is stored before the event is set so the waiting thread reads the new
-			// reply.
-			m_xmlResponse = xmlMessage;
-			m_eventResponseReceived.Set();
 		}
 
 

@@ -20,9 +20,6 @@ namespace Evtaria.Web.WebRequester.EnterpriseAlert
 	/// </summary>
 	public abstract class EAEventHandlerAsynch : EAEventHandler, IEAEventHandlerAsynch
 	{
-		private EAEventHandlerResult m_EAEventHandlerResult;
-		private ManualResetEvent m_eventResponseReceived = new System.Threading.ManualResetEvent(false);
-
 		public override EAEventHandlerResult HandleEvent(EAEvent eventToHandle)
 		{
 			// Each call waits on its own event, so a late reply to an earlier call that had already timed out is not taken for this one.
@@ -34,13 +31,6 @@ namespace Evtaria.Web.WebRequester.EnterpriseAlert
 				return callResult;
 
 			throw new System.TimeoutException("Service has not responsed in time");
-		}
-
-		private void ResponseHandler(EAEventHandlerResult eaEventHandlerResult)
-		{
-			// Stored before Set so the woken caller sees this result.
-			m_EAEventHandlerResult = eaEventHandlerResult;
-			m_eventResponseReceived.Set();
 		}
 
 
