@@ -187,8 +187,11 @@ namespace BackEnd.Tests.EmailExchange
             }
             finally
             {
-                // The service is left running: under Mono, unloading the client's domain, which
-                // ran the listener's WCF host, now and then crashes the process (see the README).
+                // Mono aborts a WCF listener thread that hasn't ended 500 ms after its host was
+                // closed, and an abort just after a call brings the process down: the last
+                // notification settles first.
+                Thread.Sleep(2000);
+                service.StopService(true);
                 MailManager.DeleteMessages(mailBox);
                 MailManager.DeleteMailbox(mailBox);
                 Directory.Delete(Path.GetDirectoryName(Inbox(strAddress)), true);
