@@ -19,7 +19,7 @@ namespace BackEnd.Tests.Fax
     /// $TMP/FaxServerStandIn): user messages become faxes whose status is followed and reported,
     /// received faxes are handed on.
     /// </summary>
-    [Collection("HP2 working directory")]
+    [Collection("Working directory")]
     public class FaxModuleTests
     {
         const string ODBC_CONNECTION = "Driver={MariaDB Unicode};Server=127.0.0.1;Port=3306;Database=dbo;Uid=mmea;Pwd=mmea";

@@ -18,7 +18,7 @@ namespace BackEnd.Tests.HpOm
     /// against the incident web service stand-in: it subscribes, pulls the changed incidents and
     /// hands new ones on as alerts; an acknowledged alert annotates and owns its incident.
     /// </summary>
-    [Collection("HP2 working directory")]
+    [Collection("Working directory")]
     public class HpOmConnectorTests
     {
         private static string Meta(CXMLMessage xmlEvent, string strName)

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
-using BackEnd.Tests.HP2;
+using BackEnd.Tests.HpOm;
 using BackEnd.Tests.Modules;
 using Evtaria.DataAccess.EA;
 using Evtaria.DataAccess.EA.Database;

@@ -25,7 +25,7 @@ namespace BackEnd.Tests.Nnm
     /// service stand-in: incidents become alerts, their lifecycle changes update or close them, and
     /// alert changes go back to the incidents.
     /// </summary>
-    [Collection("HP2 working directory")]
+    [Collection("Working directory")]
     public class NnmConnectorTests
     {
         private static IncidentWebService StandIn()

@@ -63,7 +63,7 @@ namespace BackEnd.Tests.Portal
             BaseDataManager.SetDatabaseConnection(ODBC_CONNECTION, true);
             using (MMEADataContext context = BaseDataManager.GetDataContext())
             {
-                foreach (string strStatement in Modules6.ModuleProcessTests.RegisterStatements("register-portal.sql"))
+                foreach (string strStatement in OperationsAndTaskScheduler.ModuleProcessTests.RegisterStatements("register-portal.sql"))
                     context.ExecuteCommand(strStatement);
                 var profile = new MMPROFILE { PROFNAME = UserName, PROFACTIVE = 1, ADRNAME = "Portal Test" };
                 context.MMPROFILEs.InsertOnSubmit(profile);

@@ -52,7 +52,7 @@ namespace BackEnd.Tests.Push
         public void UnderMonoServiceAPushRequestGoesToTheMdsServerAndIsReportedTransmitted()
         {
             string strRoot = RootDirectory();
-            foreach (string strStatement in Modules6.ModuleProcessTests.RegisterStatements("register-push-notifications.sql"))
+            foreach (string strStatement in OperationsAndTaskScheduler.ModuleProcessTests.RegisterStatements("register-push-notifications.sql"))
                 Sql(strStatement);
             const string REQUEST = "<mm_message><mm_header type=\"user\" subtype=\"\" index=\"9310010\" service_from=\"//q:mmserver/Server\" service_to=\"//q:mmpushnotifications/PushNotificationsModule/BlackBerry BES\" to=\"2100000D\" subject=\"Disk full\" username_to=\"pushtester\" sessionid=\"0\" /><mm_body>Disk C: on srv01 is full</mm_body></mm_message>";
             Sql("INSERT INTO MMOUTBOUND (MSGINDEX, MSGDATA, LASTTIMESTAMP) VALUES (?, ?, UTC_TIMESTAMP(3))", 9310010, REQUEST);

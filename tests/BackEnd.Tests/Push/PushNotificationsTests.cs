@@ -3,7 +3,7 @@ using System.Data.Odbc;
 using System.Linq;
 using System.Reflection;
 using BackEnd.Tests.Modules;
-using BackEnd.Tests.Modules4;
+using BackEnd.Tests.HttpConnectors;
 using Evtaria.DataAccess.EA;
 using Evtaria.Modules;
 using Evtaria.Modules.PushNotifications;

@@ -8,7 +8,7 @@ using Evtaria.DataAccess.EA.Tenants;
 using Evtaria.Models.RemoteActions;
 using Evtaria.Modules;
 using Evtaria.Xml;
-using static BackEnd.Tests.Modules6.ModuleProcessTests;
+using static BackEnd.Tests.OperationsAndTaskScheduler.ModuleProcessTests;
 using Xunit;
 
 namespace BackEnd.Tests.SchemaRules

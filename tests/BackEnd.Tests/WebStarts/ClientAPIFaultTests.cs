@@ -175,7 +175,7 @@ namespace BackEnd.Tests.WebStarts
             ClientProfile profile = InsertProfile(false);
             using (MMEADataContext context = BaseDataManager.GetDataContext())
             {
-                foreach (string strStatement in Modules6.ModuleProcessTests.RegisterStatements("register-client-api.sql"))
+                foreach (string strStatement in OperationsAndTaskScheduler.ModuleProcessTests.RegisterStatements("register-client-api.sql"))
                     context.ExecuteCommand(strStatement);
                 context.ExecuteCommand("UPDATE [MMPROFILES] SET [PROFPWD] = {0} WHERE [ID] = {1}", CryptHelper.ComputeHash(profile.Id, "secret"), profile.Id);
             }

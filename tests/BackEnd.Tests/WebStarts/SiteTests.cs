@@ -76,7 +76,7 @@ namespace BackEnd.Tests.WebStarts
             {
                 // As the README starts the mobile API: this machine and the client API's module
                 // registered, else the module's start looks for its server instance for 50 s.
-                foreach (string strStatement in Modules6.ModuleProcessTests.RegisterStatements("register-client-api.sql"))
+                foreach (string strStatement in OperationsAndTaskScheduler.ModuleProcessTests.RegisterStatements("register-client-api.sql"))
                     context.ExecuteCommand(strStatement);
                 var profile = new MMPROFILE { PROFNAME = strName, ADRNAME = strName, PROFACTIVE = 1 };
                 context.MMPROFILEs.InsertOnSubmit(profile);
