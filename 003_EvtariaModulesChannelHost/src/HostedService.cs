@@ -69,9 +69,7 @@ namespace Evtaria.Modules.ChannelHost
                 }
 
                 // Call function from the team manager instance:
-                var result= teamMgr.HasRemoteActionsFromOtherEAInstance();
-
-                return result; 
+                return teamMgr.HasRemoteActionsFromOtherEAInstance();
             }
             catch (Exception e)
             {

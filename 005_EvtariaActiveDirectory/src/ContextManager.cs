@@ -99,8 +99,7 @@ namespace Evtaria.ActiveDirectory
 
             // get the validated credentials of the domain's forest
             //
-            var forCredentialsForest = _credentials.FirstOrDefault(c => c.IsValidForForest && c.Forest == strDomainForest);
-            return forCredentialsForest;
+            return _credentials.FirstOrDefault(c => c.IsValidForForest && c.Forest == strDomainForest);
         }
 
         private void SetCredentials(IEnumerable<ActiveDirectoryCredentials> credentials)

@@ -80,9 +80,7 @@ namespace Evtaria.Modules.ConnectorHost.OutboundWebhooks
         /// </summary>
         protected override CommunicationServiceSettings CommunicationService_GetSettings()
         {
-            var communicationServiceSettings = new CommunicationServiceSettings();
-
-            return communicationServiceSettings;
+            return new CommunicationServiceSettings();
         }
 
         /// <summary>

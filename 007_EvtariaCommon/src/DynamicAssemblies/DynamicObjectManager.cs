@@ -546,8 +546,7 @@ namespace Evtaria.Common.DynamicAssemblies
 
         public TWrapper CreateChild<TWrapper>(TWrapper wrapperStub) where TWrapper : class, IDynamicObjectWrapperStub
         {
-            var retVal = wrapperStub.CreateChild() as TWrapper;
-            return retVal as TWrapper;
+            return wrapperStub.CreateChild() as TWrapper;
         }
 
         /// <summary>
