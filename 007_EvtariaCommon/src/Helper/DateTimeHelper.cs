@@ -177,7 +177,7 @@ namespace Evtaria.Common.Helper
             long minticks = new DateTime(1900, 1, 1).Ticks;
             // The cast truncates. A time before 1900, or one too late for 32 bits of seconds, puts
             // the decimal out of ulong range and throws OverflowException.
-            return (ulong)((decimal)(((decimal)(ticks - minticks)) / 10000000) * 4294967296);
+            return (ulong)((((decimal)(ticks - minticks)) / 10000000) * 4294967296);
         }
     }
 }

@@ -824,7 +824,7 @@ public partial class AlertsDataManager : TicketDataManager
                 int nParam = -1;
                 if (int.TryParse(sParam, out nParam))
                 {
-                    ParameterResolved pr = new() { ID = nParam, Value = parameters[sParam] as string };
+                    ParameterResolved pr = new() { ID = nParam, Value = parameters[sParam] };
                     paramlist.Add(pr);
                 }
             }
@@ -870,7 +870,7 @@ public partial class AlertsDataManager : TicketDataManager
         int? statusChangedUserId, UserInfo userInfo, List<PermissionInfo>? userPermissions = null)
     {
         var status = EnumHelper.ParseToEnum(ticket.STATUS, true, TicketAlertStatus.None);
-        var type = EnumHelper.ConvertEnum((int?)ticket.TYPE, AlertType.Unknown);
+        var type = EnumHelper.ConvertEnum(ticket.TYPE, AlertType.Unknown);
         var destinationId = ticket.DESTINATIONID;
         AlertActions actions = AlertActions.None;
 
