@@ -156,15 +156,15 @@ namespace Evtaria.Common.Conversion
             {
                 // The sum is computed as an int so that 0xFF + 1 shows up as 256 instead of
                 // wrapping back to 0.
-                int b2 = counter[i] + 1;
-                if (b2 > 0xff)
+                int nIncremented = counter[i] + 1;
+                if (nIncremented > 0xff)
                 {
                     //out-of-bound byte: set it to zero and increase the next one
                     counter[i] = 0x00;
                 }
                 else
                 {
-                    counter[i] = (byte)b2;
+                    counter[i] = (byte)nIncremented;
                     // The first byte that does not overflow ends the carry. If every byte was
                     // 0xFF, the loop falls through and the range wraps to all zeros without any
                     // signal.

@@ -289,7 +289,7 @@ namespace Evtaria.Common.Logging
             }
 
             StackTrace st = new StackTrace();
-            MethodBase A;
+            MethodBase methodBase;
             bool methodBaseOk = false;
             //this Loop prevents from going up in the Stack to the MoveNext() method
             //this is necessary to get the correct Class and Method Name (used for async methods, needs .Net 4.5) 
@@ -307,9 +307,9 @@ namespace Evtaria.Common.Logging
                     return;
                 }
 
-                A = sf.GetMethod();
+                methodBase = sf.GetMethod();
 
-                if (A.Name.ToLower().Contains("movenext"))
+                if (methodBase.Name.ToLower().Contains("movenext"))
                 {
                     iStackFrame += 2;
                 }
@@ -322,8 +322,8 @@ namespace Evtaria.Common.Logging
 
 
 
-            strClassName = (A.DeclaringType == null) ? string.Empty : A.DeclaringType.Name;
-            strMethodName = A.Name;
+            strClassName = (methodBase.DeclaringType == null) ? string.Empty : methodBase.DeclaringType.Name;
+            strMethodName = methodBase.Name;
         }
 
         /// <summary>

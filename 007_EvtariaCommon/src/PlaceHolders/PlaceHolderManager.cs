@@ -124,10 +124,10 @@ namespace Evtaria.Common.PlaceHolders
 
         private string GetPropertyValueAsString(object obj, string strPropertyPath)
         {
-            object obj2 = GetPropertyValue(obj, strPropertyPath);
-            if (obj2 != null)
+            object objValue = GetPropertyValue(obj, strPropertyPath);
+            if (objValue != null)
             {
-                return obj2.ToString();
+                return objValue.ToString();
             }
             return null;
         }
