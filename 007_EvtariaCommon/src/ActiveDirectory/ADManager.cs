@@ -361,8 +361,7 @@ namespace Evtaria.Common.ActiveDirectory
                         {
                             GroupsCN.Add(groupCN);
                             GroupsGUID.Add(groupId.ToString());
-                            string o=result.Path;
-                            GroupsDN.Add(o);
+                            GroupsDN.Add(result.Path);
                         }
                     }
                 }
