@@ -477,17 +477,17 @@ namespace Evtaria.DataAccess.EA
                     searchText = searchText.Trim();
                 }
 
-                IQueryable<Entity> p = null;
-                IQueryable<Entity> n = null;
-                // Each type block saves the query built so far in n, builds its own query and
-                // unions n onto it, so the last block that runs holds the union of every selected
-                // type. Blocks that come later reuse p, which is why the order of the blocks
+                IQueryable<Entity> combined = null;
+                IQueryable<Entity> previous = null;
+                // Each type block saves the query built so far in previous, builds its own query and
+                // unions previous onto it, so the last block that runs holds the union of every selected
+                // type. Blocks that come later reuse combined, which is why the order of the blocks
                 // matters only for which query sits on the outside of the union.
                 if (entityTypes.HasFlag(EntityTypes.User))
                 {
-                    // On this first block p is still null, so n is null and the union below is
+                    // On this first block combined is still null, so previous is null and the union below is
                     // skipped.
-                    n = p;
+                    previous = combined;
                     var pQ = UserDataManager.GetProfilesQuery(context, queryParams.UserId, queryParams.Scope, tenantIds,
                         tenantIds == null || !tenantIds.Any());
                     if (!String.IsNullOrEmpty(searchText))
@@ -496,18 +496,18 @@ namespace Evtaria.DataAccess.EA
                             pQ.Where(q => q.ADRNAME.Contains(searchText) || q.PROFNAME.Contains(searchText));
                     }
                     
-                    p = pQ.Select(
+                    combined = pQ.Select(
                         q => new Entity() {ID = q.ID, Name = q.PROFNAME, DisplayName = q.ADRNAME, Type = EntityTypes.User});
                     
-                    if (n != null)
+                    if (previous != null)
                     {
-                        p = p.Union(n);
+                        combined = combined.Union(previous);
                     }
                 }
                
                 if (entityTypes.HasFlag(EntityTypes.Team) || entityTypes.HasFlag(EntityTypes.OnCall))
                 {
-                    n = p;
+                    previous = combined;
                     // If both Team and StatusReport are requested, every team row is tagged
                     // StatusReport, never Team.
                     var teamType = entityTypes.HasFlag(EntityTypes.OnCall) ? EntityTypes.OnCall : EntityTypes.Team;
@@ -547,16 +547,16 @@ namespace Evtaria.DataAccess.EA
                     // the end copies DisplayName into Name, so callers still see a name.
                     var team = teamsQ.Select(q => new Entity() {ID = q.ID, Name = "", DisplayName = q.ESCGROUP, Type = teamType});
 
-                    if (n != null)
+                    if (previous != null)
                     {
-                        team = team.Union(n);
+                        team = team.Union(previous);
                     }
-                    p = team;
+                    combined = team;
                 }
                 
                 if (entityTypes.HasFlag(EntityTypes.Feed))
                 {
-                    n = p;
+                    previous = combined;
                     var feedQ = FeedDataManager.GetFeedsQuery(context, queryParams.UserId, queryParams.Scope,
                         queryParams.IsGlobalAdmin, tenantIds, tenantIds == null || !tenantIds.Any(), 0, EntityTypes.User);
                     if (!String.IsNullOrEmpty(searchText))
@@ -566,16 +566,16 @@ namespace Evtaria.DataAccess.EA
                     
                     var feed = feedQ.Select(q => new Entity() {ID = q.ID, Name = "", DisplayName = q.Name, Type = EntityTypes.Feed});
 
-                    if (n != null)
+                    if (previous != null)
                     {
-                        feed = feed.Union(n);
+                        feed = feed.Union(previous);
                     }
-                    p = feed;
+                    combined = feed;
                 }
                 
                 if (entityTypes.HasFlag(EntityTypes.Schedule))
                 {
-                    n = p;
+                    previous = combined;
                     var scheduleQ = ScheduleDataManager.GetSchedulesQuery(context, queryParams.UserId, queryParams.Scope,
                         queryParams.IsGlobalAdmin, tenantIds);
                     if (!String.IsNullOrEmpty(searchText))
@@ -591,16 +591,16 @@ namespace Evtaria.DataAccess.EA
                                                                  Type = EntityTypes.Schedule
                                                              });
 
-                    if (n != null)
+                    if (previous != null)
                     {
-                        schedule = schedule.Union(n);
+                        schedule = schedule.Union(previous);
                     }
-                    p = schedule;
+                    combined = schedule;
                 }
 
                 if (entityTypes.HasFlag(EntityTypes.CloudTeam))
                 {
-                    n = p;
+                    previous = combined;
                     var cloudTeamQ = CloudTeamsDataManager.GetCloudTeamsQuery(context, queryParams.UserId,
                         queryParams.Scope, queryParams.IsGlobalAdmin, tenantIds);
                     if (!String.IsNullOrEmpty(searchText))
@@ -616,28 +616,28 @@ namespace Evtaria.DataAccess.EA
                                                                 Type = EntityTypes.CloudTeam
                                                             });
 
-                    if (n != null)
+                    if (previous != null)
                     {
-                        cloudTeam = cloudTeam.Union(n);
+                        cloudTeam = cloudTeam.Union(previous);
                     }
                     
-                    p = cloudTeam;
+                    combined = cloudTeam;
                 }
                 
-                if (p != null)
+                if (combined != null)
                 {
                     // The sort and Take are applied to the combined union, so Take limits the
                     // total across all types, not each type. For example, Take = 10 returns the
                     // first 10 by DisplayName from users, teams and schedules together.
-                    p = p.OrderBy(q => q.DisplayName);
+                    combined = combined.OrderBy(q => q.DisplayName);
 
                     if (queryParams.Take.HasValue)
                     {
-                        p = p.Take(queryParams.Take.Value);
+                        combined = combined.Take(queryParams.Take.Value);
                     }
                 }
 
-                var entities = p != null ? p.ToList() :  new List<Entity>();
+                var entities = combined != null ? combined.ToList() :  new List<Entity>();
 
                 // The additional entities are merged after the database page has been cut. The
                 // combined list is filtered, sorted and cut to Take again. Database rows are not
@@ -647,27 +647,27 @@ namespace Evtaria.DataAccess.EA
                 {
                     entities.AddRange(queryParams.AdditionalEntities);
                     
-                    IEnumerable<Entity> temp = entities.Select(q => q);
+                    IEnumerable<Entity> matching = entities.Select(q => q);
 
                     // The in-memory match ignores case and culture. The SQL Contains above follows
                     // the database collation, so the two matches can differ.
                     if (!String.IsNullOrEmpty(searchText))
                     {
-                        temp =
-                            temp.Where(
+                        matching =
+                            matching.Where(
                                 q =>
                                 q.Name.IndexOf(searchText, StringComparison.InvariantCultureIgnoreCase) != -1 ||
                                 q.DisplayName.IndexOf(searchText, StringComparison.InvariantCultureIgnoreCase) != -1);
                     }
                     
-                    var temp2 = temp.OrderBy(e => e.DisplayName).Select(e => e);
+                    var sorted = matching.OrderBy(e => e.DisplayName).Select(e => e);
 
                     if (queryParams.Take.HasValue)
                     {
-                        temp2 = temp2.Take(queryParams.Take.Value);
+                        sorted = sorted.Take(queryParams.Take.Value);
                     }
 
-                    entities = temp2.ToList();
+                    entities = sorted.ToList();
                 }
 
                 // This runs after paging, so sorting was done on DisplayName. Copying it into an
