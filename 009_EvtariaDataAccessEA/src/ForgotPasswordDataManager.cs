@@ -121,9 +121,7 @@ namespace Evtaria.DataAccess.EA
         /// </summary>
         public static ForgotPasswordActivationLink GetLink(MMEADataContext context, string strLinkID)
         {
-            var forgotPasswordLink = context.ForgotPasswordActivationLinks.Where(f => f.LinkID == strLinkID).FirstOrDefault();
-            
-            return forgotPasswordLink;
+            return context.ForgotPasswordActivationLinks.Where(f => f.LinkID == strLinkID).FirstOrDefault();
         }
 
         public class ResultNewLink

@@ -298,9 +298,7 @@ namespace Evtaria.DataAccess.EA.AccessControl
 
                 // Owners outside the caller's scope are left out, so the result can hold fewer
                 // users than there are ownership rows.
-                var users = query.Where(p => ownerIds.Any(oId => (oId == p.ID))).Select(p => p.ToUserBasicInfo()).ToList();
-
-                return users;
+                return query.Where(p => ownerIds.Any(oId => (oId == p.ID))).Select(p => p.ToUserBasicInfo()).ToList();
             }
         }
 
@@ -342,8 +340,7 @@ namespace Evtaria.DataAccess.EA.AccessControl
                     query = query.Where(p => p.PROFNAME.Contains(search) || p.ADRNAME.Contains(search));
                 }
 
-                var users = query.Select(p => p.ToUserBasicInfo()).ToList();
-                return users;
+                return query.Select(p => p.ToUserBasicInfo()).ToList();
             }
         }
 
@@ -364,8 +361,7 @@ namespace Evtaria.DataAccess.EA.AccessControl
                 // here.
                 var profilesQuery = UserDataManager.GetProfilesQuery(context, userId, scopeType, tenantIds, isGSA);
 
-                bool isAvailable = profilesQuery.Any(p => p.ID == ownerId);
-                return isAvailable;
+                return profilesQuery.Any(p => p.ID == ownerId);
             }
         }
 

@@ -818,7 +818,7 @@ namespace Evtaria.DataAccess.EA.AccessControl
         private static Role CreateRoleCopy(Role roleOriginal,
             String strCopyName)
         {
-            Role roleCopy = new Role
+            return new Role
             {
                 Name = strCopyName,
                 Description = roleOriginal.Description,
@@ -827,8 +827,6 @@ namespace Evtaria.DataAccess.EA.AccessControl
                 Options = (Int32?)(roleOriginal.Options &
                                    ~(Int32)RoleOptions.DefaultRole)
             };
-
-            return roleCopy;
         }
 
         /// <summary>

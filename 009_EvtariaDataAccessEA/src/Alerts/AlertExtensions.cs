@@ -45,7 +45,7 @@ namespace Evtaria.DataAccess.EA.Alerts
             {
                 return null;
             }
-            var info = new AlertDestinationDetails()
+            return new AlertDestinationDetails()
                            {
                                Id = destDetails.ID,
                                AlertId = destDetails.AlertID,
@@ -107,7 +107,6 @@ namespace Evtaria.DataAccess.EA.Alerts
                                Deliveries = destDetails.Deliveries,
                                ConferenceID = destDetails.ConferenceID
                            };
-            return info;
         }
     }
 }

@@ -112,14 +112,12 @@ namespace Evtaria.DataAccess.EA.Alerts
             // with this profile as RECIPIENT. A group listed in several such escalations still
             // yields each matching group row only once, because the test is Contains rather than a
             // join.
-            var actionIds = from t in dataContext.MMESCGROUPs
+            return from t in dataContext.MMESCGROUPs
                             where (from m in dataContext.MMESCALATIONs
                                    let profileName = args.ProfileName ?? dataContext.MMPROFILEs.Where(p => p.ID == args.ProfileId).Select(p => p.PROFNAME).FirstOrDefault()
                                    where m.RECIPIENT == profileName
                                    select m.ESCGROUP).Contains(t.ESCGROUP)
                             select t.ID;
-
-            return actionIds;
         }
 
         #endregion

@@ -13,11 +13,10 @@ namespace Evtaria.DataAccess.EA.CloudTeams
 		{
 			using (var dataContext = GetDataContext())
 			{
-				var alerts = 
+				return
 					dataContext.CloudTeamAlerts
 						.Select(c => c.ToCloudTeamAlertInfo(null))
 						.ToList();
-				return alerts;
 			}
 		}
 
@@ -30,13 +29,12 @@ namespace Evtaria.DataAccess.EA.CloudTeams
 			var nStatuses = statuses.Select(s => (int)s).ToList();
 			using (var dataContext = GetDataContext())
 			{
-				var alerts =
+				return
 					dataContext.CloudTeamAlerts
 						.Where(c => c.TeamID == teamId && nStatuses.Contains(c.Status) == bInStatuses)
 						.ToList()
 						.Select(c => c.ToCloudTeamAlertInfo(null))
 						.ToList();
-				return alerts;
 			}
 		}
 

@@ -15,7 +15,7 @@ namespace Evtaria.DataAccess.EA.CloudTeams
 	{
 		public static CloudTeamRemoteActionInfo ToCloudTeamRemoteActionInfo(this CloudTeamRemoteAction action)
 		{
-			var actionInfo = new CloudTeamRemoteActionInfo
+			return new CloudTeamRemoteActionInfo
 			{
 				Id = action.ID,
 				TeamId = action.TeamID,
@@ -27,7 +27,6 @@ namespace Evtaria.DataAccess.EA.CloudTeams
 				Options = action.Options,
 				RemoteAction = action.RemoteAction?.ToRemoteActionInfo()
 			};
-			return actionInfo;
 		}
 
 		public static CloudTeamRemoteAction ToCloudTeamRemoteAction(this CloudTeamRemoteActionInfo actionInfo)
@@ -98,12 +97,11 @@ namespace Evtaria.DataAccess.EA.CloudTeams
 			{
 				// In modified-only mode, rows with no linked remote action are returned even when
 				// their status is Unchanged.
-				var actions =
+				return
 					(modifiedOnly ? 
 					dataContext.CloudTeamRemoteActions.Where(ra => ra.TeamID == teamId && (ra.CrudStatus != (int)CloudTeamRemoteActionCrudStatus.None || ra.RemoteActionID == null)) :
 					dataContext.CloudTeamRemoteActions.Where(ra => ra.TeamID == teamId))
 						.Select(a => a.ToCloudTeamRemoteActionInfo()).ToList();
-				return actions;
 			}
 		}
 
@@ -111,13 +109,12 @@ namespace Evtaria.DataAccess.EA.CloudTeams
 		{
 			using (var dataContext = GetDataContext())
 			{
-				var action =
+				return
 					dataContext
 					.CloudTeamRemoteActions
 					.Where(ra => ra.ID == id)
 					.Select(ra => ra.ToCloudTeamRemoteActionInfo())
 					.FirstOrDefault();
-				return action;
 			}
 		}
 
@@ -319,7 +316,7 @@ namespace Evtaria.DataAccess.EA.CloudTeams
 			{
 				// Excludes soft-deleted rows and rows with no linked remote action; the name falls
 				// back to the stored one when the remote action is missing.
-				var remoteActions = dataContext.CloudTeamRemoteActions
+				return dataContext.CloudTeamRemoteActions
 					.Where(ca => ca.TeamID == teamId && ca.CrudStatus != (int)CloudTeamRemoteActionCrudStatus.Deleted && ca.RemoteActionID != null)
 					.Select(ca => new CloudTeamRemoteActionBasic
 					{
@@ -331,7 +328,6 @@ namespace Evtaria.DataAccess.EA.CloudTeams
 					})
 					.OrderBy(a => a.Name)
 					.ToList();
-				return remoteActions;
 			}
 		}
 
@@ -343,10 +339,9 @@ namespace Evtaria.DataAccess.EA.CloudTeams
 		{
 			using (var dataContext = GetDataContext())
 			{
-				var existingRemoteActionsCount = dataContext.CloudTeamRemoteActions
+				return dataContext.CloudTeamRemoteActions
 					.Where(ca => ca.TeamID == teamId && ca.CrudStatus != (int)CloudTeamRemoteActionCrudStatus.Deleted && ca.RemoteActionID != null)
 					.Count();
-				return existingRemoteActionsCount;
 			}
 		}
 	}

@@ -16,7 +16,7 @@ namespace Evtaria.DataAccess.EA.Entities
 			if (entity == null)
 				return null;
 
-			var entityInfo = new Models.Entity
+			return new Models.Entity
 			{
 				UniqueID = entity.ID,
 				ID = entity.EntityID,
@@ -26,7 +26,6 @@ namespace Evtaria.DataAccess.EA.Entities
 				Deleted = entity.Deleted,
 				ReferenceID = entity.ReferenceID
 			};
-			return entityInfo;
 		}
 
 		public static Database.Entity ToEntity(this Models.Entity entityInfo)

@@ -153,12 +153,11 @@ namespace Evtaria.DataAccess.EA.Events
         {
             return ExecuteNonTableLocking(context =>
             {
-                var listCounters = GetEventsQuery(context, userId, isGSA, searchCriteria)
+                return GetEventsQuery(context, userId, isGSA, searchCriteria)
                     .Where(q => q.Timestamp >= dtStart)
                     .GroupBy(q => SqlMethods.DateDiffMinute(dtStart, q.Timestamp) / iMinutesInterval)
                     .Select(grpTable => new { IntervalIndex = grpTable.Key, Count = grpTable.Count() })
                     .ToDictionary(k => k.IntervalIndex, v => v.Count);
-                return listCounters;
             }, 180);
         }
 
@@ -243,8 +242,7 @@ namespace Evtaria.DataAccess.EA.Events
         {
             using (var dataContext = GetDataContext())
             {
-                var accumEvent = dataContext.EAEvents.Where(e => e.ID == iID).FirstOrDefault();
-                return accumEvent;
+                return dataContext.EAEvents.Where(e => e.ID == iID).FirstOrDefault();
             }
         }
 
@@ -333,8 +331,7 @@ namespace Evtaria.DataAccess.EA.Events
         {
             using (var dataContext = GetDataContext())
             {
-                var accumEvent = dataContext.EAEvents.Where(e => e.EventID == iEventID).FirstOrDefault();
-                return accumEvent;
+                return dataContext.EAEvents.Where(e => e.EventID == iEventID).FirstOrDefault();
             }
         }
 
@@ -343,11 +340,10 @@ namespace Evtaria.DataAccess.EA.Events
             using (var dataContext = GetDataContext())
             {
                 // Unlike the details variant, this lookup does not filter by event name.
-                var accumEvent = dataContext.EAEvents
+                return dataContext.EAEvents
                     .Where(e => e.ExternalID == strExternalID && e.ServiceFrom.Contains(strServiceFrom))
                     .OrderByDescending(e => e.ID)
                     .FirstOrDefault();
-                return accumEvent;
             }
         }
 
@@ -355,11 +351,10 @@ namespace Evtaria.DataAccess.EA.Events
         {
             using (var dataContext = GetDataContext())
             {
-                var accumEvent = dataContext.EAEvents
+                return dataContext.EAEvents
                     .Where(e => e.ExternalID == strExternalID && e.EventProviderID == eventProviderID)
                     .OrderByDescending(e => e.ID)
                     .FirstOrDefault();
-                return accumEvent;
             }
         }
 
@@ -375,14 +370,12 @@ namespace Evtaria.DataAccess.EA.Events
                 // the tenant or criteria filter gives no current row and the result is an empty
                 // list. The list runs from the current event back through lower EventID values and
                 // includes the current event itself.
-                var value =
+                return
                     (from e in query
                      let current = query.Where(x => x.ID == nEventID).FirstOrDefault()
                      where current != null && e.EventID <= current.EventID
                      orderby e.EventID descending
                      select e.ID).Take(nTake).ToList();
-
-                return value;
             }
         }
 

@@ -126,7 +126,7 @@ namespace Evtaria.DataAccess.EA.Messages
                 return null;
             }            
 
-            Message message = new Message
+            return new Message
             {
                 ID = messageInbound.ID,
                 Direction=MessageDirection.Inbound,                
@@ -148,8 +148,6 @@ namespace Evtaria.DataAccess.EA.Messages
                 MessageOption = messageInbound.MSGOPTIONS,
                 ServerID = messageInbound.SERVERID,
             };
-            
-            return message;
         }
 
         /// <summary>
@@ -163,7 +161,7 @@ namespace Evtaria.DataAccess.EA.Messages
                 return null;
             }
 
-            var message = new Message
+            return new Message
             {
                 ID = messageOutbound.ID,
                 Direction = MessageDirection.Outbound,
@@ -189,8 +187,6 @@ namespace Evtaria.DataAccess.EA.Messages
                 ErrorCode = messageOutbound.ERRORCODE,
                 ErrorText = messageOutbound.ERRORTEXT,
             };
-
-            return message;
         }
     }
 }

@@ -282,11 +282,9 @@ namespace Evtaria.DataAccess.EA.Modules
 		{
 			using( var context = GetDataContext() )
 			{
-				var moduleServiceInfo = ( from moduleService in context.ModuleServices
+				return ( from moduleService in context.ModuleServices
 									  where moduleService.ServiceID==serviceId.ToString()
 									  select moduleService.ToModuleServiceInfo() ).FirstOrDefault();
-
-				return moduleServiceInfo;
 			}
 		}
 
@@ -303,14 +301,12 @@ namespace Evtaria.DataAccess.EA.Modules
 
 				// The tenant IDs of each service are read through TenantEntities rows whose entity
 				// type is ModuleService and whose entity ID is the service ID.
-				var res = ( from moduleService in moduleServices
+				return ( from moduleService in moduleServices
 							select moduleService.ToModuleServiceInfo(
 							( from tenantEntity in context.TenantEntities
 							  where tenantEntity.EntityID == moduleService.ID
 							  && tenantEntity.EntityType == (int)EntityTypes.ModuleService
 							  select tenantEntity.TenantID ) ) ).ToList();
-
-				return res;
 			}
 		}
 
@@ -476,10 +472,8 @@ namespace Evtaria.DataAccess.EA.Modules
 
 		public static string GetModuleServiceProperty(MMEADataContext context, int nModuleServiceID, string strPropertyName)
 		{
-			var strValue =
+			return
 				(from c in context.ModuleServiceProperties where c.ModuleServiceID == nModuleServiceID && c.Name == strPropertyName select c.Value).FirstOrDefault();
-
-			return strValue;
 		}
 
 		/// <summary>

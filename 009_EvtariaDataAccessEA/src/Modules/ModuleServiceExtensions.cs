@@ -30,15 +30,13 @@ namespace Evtaria.DataAccess.EA.Modules
             // A null record maps to null, so callers can chain this after FirstOrDefault.
             if (moduleService == null) return null;
 
-            var moduleServiceInfo = new ModuleServiceInfo
+            return new ModuleServiceInfo
             {
                 ID = moduleService.ID,
                 ModuleID = moduleService.ModuleID,
                 ServiceID = moduleService.ServiceID,
                 TenantIDs = tenantIds?.Select(tid => tid ?? -1).ToArray()
             };
-
-            return moduleServiceInfo;
         }
 
         #endregion
@@ -53,7 +51,7 @@ namespace Evtaria.DataAccess.EA.Modules
         {
             if (mci == null) return null;
 
-            var moduleConfigurationItemInfo = new ModuleServiceDetails
+            return new ModuleServiceDetails
             {
                 ConfigurationItemID = mci?.ID,
                 ModuleID = mci?.ModuleID,
@@ -68,8 +66,6 @@ namespace Evtaria.DataAccess.EA.Modules
                 ServerID = mci?.ServerID,
                 TenantIDs = tenantIds?.Select(tid => tid ?? -1).ToArray()
             };
-
-            return moduleConfigurationItemInfo;
         }
 
         #endregion
@@ -85,7 +81,7 @@ namespace Evtaria.DataAccess.EA.Modules
             if (moduleService == null) return null;
 
             // An unknown relation type number falls back to the enum value 0.
-            var moduleServiceRelationInfo = new ModuleServiceRelationInfo
+            return new ModuleServiceRelationInfo
             {
                 ModuleServiceID = moduleService.ID,
                 ModuleID = moduleService.ModuleID,
@@ -97,8 +93,6 @@ namespace Evtaria.DataAccess.EA.Modules
 
                 RelationType = EnumHelper.ParseToEnum<ModuleServiceRelationTypes>(relationType, (ModuleServiceRelationTypes)0)
             };
-
-            return moduleServiceRelationInfo;
         }
 
         #endregion

@@ -17,7 +17,7 @@ namespace Evtaria.DataAccess.EA.Modules
             if (route == null)
                 return null;
 
-            var result = new MessageRoute
+            return new MessageRoute
             {
                 ID = route.ID,
                 Name = route.NAME,
@@ -26,8 +26,6 @@ namespace Evtaria.DataAccess.EA.Modules
                 Service = route.SERVICE,
                 ServiceID = route.ServiceID,
             };
-
-            return result;
         }
         public static void Update(this MMROUTING route, MessageRoute messageRoute)
         {

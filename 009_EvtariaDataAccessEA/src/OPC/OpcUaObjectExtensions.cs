@@ -14,7 +14,7 @@ namespace Evtaria.DataAccess.EA.OPC
     {
         public static OpcUaNodeInfo ToOpcUaNodeInfo(this OpcUaNode node)
         {
-            var result = new OpcUaNodeInfo
+            return new OpcUaNodeInfo
             {
                 ID = node.ID,
                 Namespace = node.Namespace,
@@ -34,8 +34,6 @@ namespace Evtaria.DataAccess.EA.OPC
                 ModuleServiceGuid = node.ModuleServiceGuid,
                 Options = EnumHelper.ParseToEnum(node.Options, OpcUaNodeOptions.None),
             };
-
-            return result;
         }
 
         /// <summary>
@@ -66,7 +64,7 @@ namespace Evtaria.DataAccess.EA.OPC
 
         public static OpcUaObjectInfo ToOpcUaObjectInfo(this OpcUaObject obj)
         {
-            var result = new OpcUaObjectInfo
+            return new OpcUaObjectInfo
             {
                 ID = obj.ID,
                 ObjectType = obj.ObjectType,
@@ -78,8 +76,6 @@ namespace Evtaria.DataAccess.EA.OPC
                 Options = obj.Options,
                 ObjectKey = obj.ObjectKey
             };
-
-            return result;
         }
 
         public static void Update(this OpcUaObject obj, OpcUaObjectInfo objectInfo)
@@ -96,7 +92,7 @@ namespace Evtaria.DataAccess.EA.OPC
 
         public static OpcUaObjectDefaultPropertyInfo ToOpcUaObjectDefaultPropertyInfo(this OpcUaObjectDefaultProperty prop)
         {
-            var result = new OpcUaObjectDefaultPropertyInfo
+            return new OpcUaObjectDefaultPropertyInfo
             {
                 ID = prop.ID,
                 ObjectType = prop.ObjectType,
@@ -111,8 +107,6 @@ namespace Evtaria.DataAccess.EA.OPC
                 Ignore = prop.Ignore,
                 Options = EnumHelper.ParseToEnum(prop.Options, OpcUaNodeOptions.None),
             };
-
-            return result;
         }
 
         public static void Update(this OpcUaObjectDefaultProperty prop, OpcUaObjectDefaultPropertyInfo propInfo)
@@ -136,7 +130,7 @@ namespace Evtaria.DataAccess.EA.OPC
             // Empty, null or "*" in storage becomes an empty list, so an empty list means all
             // types or fields. Entries may be split by ',' or ';'. Empty pieces and duplicates are
             // dropped, so "A;;A,B" gives [A, B].
-            var result = new OpcUaEventSubscriptionInfo
+            return new OpcUaEventSubscriptionInfo
             {
                 ID = evnt.ID,
                 ObjectName = evnt.ObjectName,
@@ -151,8 +145,6 @@ namespace Evtaria.DataAccess.EA.OPC
                 ModuleServiceGuid = evnt.ModuleServiceGuid,
                 Options = evnt.Options,
             };
-
-            return result;
         }
 
         public static void Update(this OpcUaEventSubscription evnt, OpcUaEventSubscriptionInfo eventInfo)

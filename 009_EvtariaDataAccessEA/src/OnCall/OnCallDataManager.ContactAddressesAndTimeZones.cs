@@ -141,7 +141,7 @@ namespace Evtaria.DataAccess.EA.OnCall
                                                                            EntityTypes entityType,
                                                                            string strEntityName)
         {
-            OnCallContactAddressInfo addressInfo = new OnCallContactAddressInfo
+            return new OnCallContactAddressInfo
             {
                 ID = address.ID,
                 EntityID = address.TeamID,
@@ -155,8 +155,6 @@ namespace Evtaria.DataAccess.EA.OnCall
                 Code = address.Code,
                 Options = address.Options
             };
-
-            return addressInfo;
         }
 
         /// <summary>

@@ -366,7 +366,7 @@ namespace Evtaria.DataAccess.EA.OnCall
 			if (info == null)
 				return null;
 
-			OnCallInfo result = new OnCallInfo()
+			return new OnCallInfo()
 			{
 				PlanID = info.PlanID,
 				TeamID = info.TeamID.Value,
@@ -404,12 +404,10 @@ namespace Evtaria.DataAccess.EA.OnCall
 				ExceptionsTimeStart = info.ExceptionsTimeStart != null ? (Nullable<TimeSpan>)TimeSpan.FromSeconds((int)info.ExceptionsTimeStart) : null,
 				ExceptionsTimeEnd = info.ExceptionsTimeEnd != null ? (Nullable<TimeSpan>)TimeSpan.FromSeconds((int)info.ExceptionsTimeEnd) : null,
 			};
-
-			return result;
 		}
 		private static OnCallBackup ToOnCallBackup(MMEADataContext context, sp_OnCallGetCurrentDutiesResult oncall)
 		{
-			OnCallBackup result = new OnCallBackup()
+			return new OnCallBackup()
 			{
 				ProfileID = oncall.ProfileID,
 				ProfileName = oncall.ProfileName,
@@ -421,8 +419,6 @@ namespace Evtaria.DataAccess.EA.OnCall
 				ShiftHierarchy = oncall.ShiftHierarchy,
 				ShiftOptions = Evtaria.Common.Conversion.EnumHelper.ParseToEnum<OnCallShiftOptions>(oncall.ShiftOptions, OnCallShiftOptions.None)
 			};
-
-			return result;
 		}
 		public static bool AnyOnCallPlanned()
 		{

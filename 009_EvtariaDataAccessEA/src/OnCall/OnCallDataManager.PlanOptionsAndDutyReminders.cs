@@ -21,7 +21,7 @@ namespace Evtaria.DataAccess.EA.OnCall
                                 .Join(context.OnCallPlanUsers, time => time.OnCallPlanID, user => user.OnCallPlanID, (time, user) => new { time, user })
                                 .Where(pair => pair.user.ProfileID == nUserID);
 
-                var output = relation.Select(h => new OnCallTimeInfo()
+                return relation.Select(h => new OnCallTimeInfo()
                 {
                     ID = h.time.ID,
                     PlanID = h.time.OnCallPlanID,
@@ -31,8 +31,6 @@ namespace Evtaria.DataAccess.EA.OnCall
                     TimeEnd = TimeSpan.FromSeconds((double)h.time.TimeEnd),
                     Options = (OnCallTimeOptions)h.time.Options
                 }).ToList();
-
-                return output;
             }
         }
 

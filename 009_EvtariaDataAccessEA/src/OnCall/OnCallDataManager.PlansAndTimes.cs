@@ -39,12 +39,10 @@ namespace Evtaria.DataAccess.EA.OnCall {
 				return null;
 			}
 
-			var result = from teamXplan in context.TeamOnCallPlans
+			return from teamXplan in context.TeamOnCallPlans
 						 join plan in context.OnCallPlans on teamXplan.OnCallPlanID equals plan.ID
 						 where teamXplan.TeamID == nTeamID
 						 select plan;
-
-			return result;
 		}
 
         private static IQueryable<OnCallPlan> GetOnCallPlanById(MMEADataContext context, int nPlanId)
@@ -56,12 +54,10 @@ namespace Evtaria.DataAccess.EA.OnCall {
             }
 
             // The join keeps only plans linked to some team; an unlinked plan ID gives null.
-            var result = from teamXplan in context.TeamOnCallPlans
+            return from teamXplan in context.TeamOnCallPlans
                          join plan in context.OnCallPlans on teamXplan.OnCallPlanID equals plan.ID
                          where plan.ID == nPlanId
                          select plan;
-
-            return result;
         }
 
 

@@ -14,7 +14,7 @@ namespace Evtaria.DataAccess.EA.Policies
         /// </summary>
         public static PolicyTriggerInfo ToPolicyTriggerInfo(this PolicyExecutionJournal pj, Policy p, AccessControlList acl)
         {
-            PolicyTriggerInfo result = new PolicyTriggerInfo
+            return new PolicyTriggerInfo
                                        {
                                            EventId = pj.EventID,
                                            PolicyId = p.ID,
@@ -30,7 +30,6 @@ namespace Evtaria.DataAccess.EA.Policies
                                            TriggerStatus = EnumHelper.ParseToEnum((int?)pj.TriggerStatus, TriggerStatuses.None),
                                            PolicyRemoteActionId = p.ActionID
                                        };
-            return result;
         }
     }
 }

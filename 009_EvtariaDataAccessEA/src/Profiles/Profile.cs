@@ -563,7 +563,7 @@ namespace Evtaria.DataAccess.EA.Profiles
             // Builds a new row and leaves its ID unset. Nulls mostly take the same defaults as
             // CreateDefaultMMPROFILE. DEFAULTSERVICE, ADRDEPARTMENT, DISTNAME and PRESENCE are
             // copied as they are and may be null.
-            MMPROFILE dbProfile = new MMPROFILE
+            return new MMPROFILE
                                   {
                                       PROFNAME = Name,
                                       PROFPWD = Password ?? string.Empty,
@@ -605,8 +605,6 @@ namespace Evtaria.DataAccess.EA.Profiles
                                       ADRFAX = AddressFax ?? string.Empty,
                                       TimeZoneID =  TimezoneID
                                   };
-
-            return dbProfile;
         }
     }
 }

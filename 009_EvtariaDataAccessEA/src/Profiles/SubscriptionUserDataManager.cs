@@ -404,9 +404,7 @@ namespace Evtaria.DataAccess.EA.Profiles
             using (var context = GetDataContext())
             {
                 // A null Name falls back to UserName. Returns null if no user matches.
-                var fullname = (from p in context.SubscriptionUsers where p.UserName == strName select p.Name == null ? p.UserName : p.Name).FirstOrDefault();
-
-                return fullname;
+                return (from p in context.SubscriptionUsers where p.UserName == strName select p.Name == null ? p.UserName : p.Name).FirstOrDefault();
             }
         }
 
@@ -415,9 +413,7 @@ namespace Evtaria.DataAccess.EA.Profiles
             using (var context = GetDataContext())
             {
                 // Here an empty Name also falls back to UserName.
-                var fullname = (from p in context.SubscriptionUsers where p.ID == nProfileId select string.IsNullOrEmpty(p.Name) ? p.UserName : p.Name).FirstOrDefault();
-
-                return fullname;
+                return (from p in context.SubscriptionUsers where p.ID == nProfileId select string.IsNullOrEmpty(p.Name) ? p.UserName : p.Name).FirstOrDefault();
             }
         }
 

@@ -62,8 +62,7 @@ namespace Evtaria.DataAccess.EA.RemoteActions
 				 
 				  
 				dataContext.LoadOptions = dlo;
-				RemoteJobsHistory job = dataContext.RemoteJobsHistories.Where(j => j.ID == nJobID).SingleOrDefault();
-				return job;
+				return dataContext.RemoteJobsHistories.Where(j => j.ID == nJobID).SingleOrDefault();
 			}
 		}
 		
@@ -77,10 +76,7 @@ namespace Evtaria.DataAccess.EA.RemoteActions
 				 
 				  
 				dataContext.LoadOptions = dlo;
-				RemoteJobsHistory job = dataContext.RemoteJobsHistories.Where(j => j.ReferenceID == strExternalReferenceID).SingleOrDefault();
-					
-				
-				return job;
+				return dataContext.RemoteJobsHistories.Where(j => j.ReferenceID == strExternalReferenceID).SingleOrDefault();
 			}
 		}
 		
@@ -170,8 +166,7 @@ namespace Evtaria.DataAccess.EA.RemoteActions
 				dlo.LoadWith<RemoteActionParameter>(p => p.RemoteActionDefinitionParameter);
 				
 				dataContext.LoadOptions = dlo;
-				RemoteJob job = dataContext.RemoteJobs.Where(j => j.ID == nRemoteJobId).FirstOrDefault();
-				return job;
+				return dataContext.RemoteJobs.Where(j => j.ID == nRemoteJobId).FirstOrDefault();
 			}
 		}
 		

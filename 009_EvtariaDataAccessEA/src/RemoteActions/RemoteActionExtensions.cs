@@ -23,7 +23,7 @@ namespace Evtaria.DataAccess.EA.RemoteActions
             // The status comes from GetStatusDetails, so it reflects the definition's status as
             // well, not just the action's own column.
             var statusInfo = action.GetStatusDetails();
-            var actionInfo = new RemoteActionInfo
+            return new RemoteActionInfo
             {
                 Id = action.ID,
                 Created = action.Created,
@@ -41,8 +41,6 @@ namespace Evtaria.DataAccess.EA.RemoteActions
                 Status = statusInfo.Item1,
                 StatusDescription = statusInfo.Item2
             };
-
-            return actionInfo;
         }
 
         /// <summary>
@@ -88,7 +86,7 @@ namespace Evtaria.DataAccess.EA.RemoteActions
         /// <returns>The remote action definition parameter info.</returns>
         public static RemoteActionParameterInfo ToRemoteActionParameterInfo(this RemoteActionParameter parameter)
         {
-            var actionDefinitionParameterInfo = new RemoteActionParameterInfo
+            return new RemoteActionParameterInfo
             {
                 Id = parameter.ID,
                 ActionId = parameter.ActionID,
@@ -101,8 +99,6 @@ namespace Evtaria.DataAccess.EA.RemoteActions
                 Options = EnumHelper.ParseToEnum<RemoteParameterOptions>(parameter.Options, default(RemoteParameterOptions)),
                 Order = parameter.RemoteActionDefinitionParameter?.Order
             };
-
-            return actionDefinitionParameterInfo;
         }
     }
 }

@@ -31,7 +31,7 @@ namespace Evtaria.DataAccess.EA.RestAPI
             {
                 outboundWebhookServiceId = id;
             }
-            var restAPIClientInfo = new RestAPIClientInfo
+            return new RestAPIClientInfo
             {
                 ID = apiClient.ID,
                 ServiceID = serviceId,
@@ -52,7 +52,6 @@ namespace Evtaria.DataAccess.EA.RestAPI
                 EventParameters = withParams ? apiClient.RestAPIEventParameters?.Select(p => p.ToRestAPIEventParameterInfo()).ToList() : null,
                 EventProvider = apiClient.EventProvider.ToEventProviderInfo(withParams)
             };
-            return restAPIClientInfo;
         }
 
         public static RestAPIEventParameterInfo ToRestAPIEventParameterInfo(this RestAPIEventParameter parameter)

@@ -62,14 +62,12 @@ public class ScheduleDataManager : BaseDataManager
     {
         var owners = OwnershipDataManager.QueryEntityIds(context, nOwnerId, Common.Definitions.EnterpriseAlert.EntityTypes.Team);
 
-        var scheds =
+        return
             from g
             in context.MMESCSGROUPs
             where owners.Contains(g.ID)
             select
             g;
-
-        return scheds;
     }
 
     [Obsolete]
@@ -309,7 +307,7 @@ public class ScheduleDataManager : BaseDataManager
     }
     internal static IQueryable<AccountInfo> GetBasicMatchingScheduleInfos(MMEADataContext context, String strName)
     {
-        var scheduleInfos =
+        return
             (from p in context.MMESCSGROUPs
              where p.ESCSGROUP.Equals(strName)
              orderby p.ESCSGROUP
@@ -321,8 +319,6 @@ public class ScheduleDataManager : BaseDataManager
                  FullName = "",
                  ItemType = null
              });
-
-        return scheduleInfos;
     }
 
     public static int GetScheduleId(string strName)

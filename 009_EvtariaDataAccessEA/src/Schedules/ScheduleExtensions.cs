@@ -27,7 +27,7 @@ namespace Evtaria.DataAccess.EA.Schedules
 
         public static ScheduleShiftData ToScheduleShiftData(this MMESCSCHEDULE data)
         {
-            ScheduleShiftData result = new ScheduleShiftData
+            return new ScheduleShiftData
             {
                 Id = data.ID,
                 TeamId = data.ESCGROUPID,
@@ -39,8 +39,6 @@ namespace Evtaria.DataAccess.EA.Schedules
                 Start = data.RELATIONBEGIN,
                 End = data.RELATIONEND
             };
-
-            return result;
         }
     }
 

@@ -35,8 +35,7 @@ namespace Evtaria.DataAccess.EA.Tags
 		{
 			using (MMEADataContext context = GetDataContext())
 			{
-				bool bExists = context.Tags.Where(t => t.Type == (int)type && t.Name.Equals(strTag)).Any();
-				return bExists;
+				return context.Tags.Where(t => t.Type == (int)type && t.Name.Equals(strTag)).Any();
 			}
 		}
 
@@ -181,8 +180,7 @@ namespace Evtaria.DataAccess.EA.Tags
 					tagNames = tagNames.Take(take.Value);
 				}
 
-				string[] arrTags = tagNames.ToArray<string>();
-				return arrTags;
+				return tagNames.ToArray<string>();
 			}, 180);
 		}
 

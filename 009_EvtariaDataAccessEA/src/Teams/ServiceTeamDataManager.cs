@@ -318,10 +318,9 @@ namespace Evtaria.DataAccess.EA.Teams
 		{
 			if (tenantIds != null && tenantIds.Any())
 			{
-				var q = from t in GetTeamsQuery(context, managerID, managerScope, isManagerGSA)
+				return from t in GetTeamsQuery(context, managerID, managerScope, isManagerGSA)
 						join tid in TenantDataManager.QueryEntityIdsOfTenants(context, Common.Definitions.EnterpriseAlert.EntityTypes.Team, tenantIds) on t.ID equals tid
 						select t;
-				return q;
 			}
 
 			return GetTeamsQuery(context, managerID, managerScope, isManagerGSA);
@@ -335,12 +334,10 @@ namespace Evtaria.DataAccess.EA.Teams
 				case Evtaria.Models.AccessControl.ScopeTypes.Self:
 					return context.MMESCGROUPs.Where(t => false);
 				default:
-					var q = from t in context.MMESCGROUPs
+					return from t in context.MMESCGROUPs
 							join tep in context.TenantEntitiesPublics on t.ID equals tep.EntityID
 							where tep.EntityType == (int)EntityTypes.Team
 							select t;
-
-					return q;
 			}
 		}
 		
@@ -713,11 +710,9 @@ namespace Evtaria.DataAccess.EA.Teams
 				}
 
 				// Teams where the user is already a member are left out.
-				var q = (from team in GetTeamsQuery(context, managerId, scope, isGSA, tenantIds, includeGSATeams)
+				return (from team in GetTeamsQuery(context, managerId, scope, isGSA, tenantIds, includeGSATeams)
 						 where team.ESCGROUP.ToLower().Contains(searchText) && !team.MMESCALATIONs.Any(m => m.ADMINLEVEL == (int)TeamUserTypes.Member && m.ProfileID == userId)
 						 select team.ESCGROUP).ToArray();
-
-				return q;
 			}
 		}
 
@@ -1160,7 +1155,7 @@ namespace Evtaria.DataAccess.EA.Teams
 
 		internal static IQueryable<AccountInfo> GetBasicMatchingTeamInfos(MMEADataContext context, string strName)
 		{
-			var q =
+			return
 				(from team in context.MMESCGROUPs
 				 where team.ESCGROUP.Equals(strName)
 				 orderby team.ESCGROUP
@@ -1173,8 +1168,6 @@ namespace Evtaria.DataAccess.EA.Teams
 						 FullName = "",
 						 ItemType = null
 					 });
-
-			return q;
 		}
 
 		public static void SetCanPlanOnCallOptionForMember(int nMemberID, bool bCanPlanOnCall)

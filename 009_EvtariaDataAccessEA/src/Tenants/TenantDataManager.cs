@@ -121,7 +121,7 @@ namespace Evtaria.DataAccess.EA.Tenants
 
         private static Tenant CreateTenantCopy(Tenant tenantOriginal, string copyName)
         {
-            Tenant tenant = new Tenant()
+            return new Tenant()
                                 {
                                     Name = copyName,
                                     Description = tenantOriginal.Description,
@@ -129,7 +129,6 @@ namespace Evtaria.DataAccess.EA.Tenants
                                     Enabled = tenantOriginal.Enabled,
                                     Options = tenantOriginal.Options,
                                 };
-            return tenant;
         }
 
         private static EntitySet<TenantEntity> CreateTenantEntitiesCopy(int tenantId, IEnumerable<TenantEntity> originalEntities)

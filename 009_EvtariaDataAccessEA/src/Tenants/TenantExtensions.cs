@@ -106,7 +106,7 @@ namespace Evtaria.DataAccess.EA.Tenants
         {
             if (tenantEntity == null) return null;
 
-            var tenantEntityInfo = new TenantEntityInfo
+            return new TenantEntityInfo
             {
                 ID = tenantEntity.ID,
                 TenantID = tenantEntity.TenantID ?? -1,
@@ -114,8 +114,6 @@ namespace Evtaria.DataAccess.EA.Tenants
                 EntityType = EnumHelper.ParseToEnum(tenantEntity.EntityType, EntityTypes.None),
                 Options = EnumHelper.ParseToEnum(tenantEntity.Options, TenantEntityOptions.None)
             };
-
-            return tenantEntityInfo;
         }
 
         /// <summary>
