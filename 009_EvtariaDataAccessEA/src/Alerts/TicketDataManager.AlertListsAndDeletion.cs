@@ -66,13 +66,11 @@ namespace Evtaria.DataAccess.EA.Alerts
                 // matches a span instead.
                 if ((!(dtFrom.HasValue && dtTo.HasValue)) && !(dateTime.HasValue && dateTime.Value.Hour == 0 && dateTime.Value.Minute == 0 && dateTime.Value.Second == 0))
                 {
-                    var query1 =
+                    query =
                         from q in query
                         join t in context.MMTICKETs on q.ID equals t.ID
                         where t.CREATIONTIME == dateTime || t.ACCEPTEDTIME == dateTime || t.CLOSINGTIME == dateTime
                         select q;
-
-                    query = query1;
                 }
                 else
                 {
@@ -91,12 +89,10 @@ namespace Evtaria.DataAccess.EA.Alerts
                         dtEnd = dtStart.AddDays(1).AddSeconds(-1);
                     }
 
-                    var query1 = from q in query
+                    query = from q in query
                                  join t in context.MMTICKETs on q.ID equals t.ID
                                  where ((t.CREATIONTIME >= dtStart && t.CREATIONTIME <= dtEnd) || (t.ACCEPTEDTIME >= dtStart && t.ACCEPTEDTIME <= dtEnd) || (t.CLOSINGTIME >= dtStart && t.CLOSINGTIME <= dtEnd))
                                  select q;
-
-                    query = query1;
                 }
             }
             else
@@ -109,7 +105,7 @@ namespace Evtaria.DataAccess.EA.Alerts
                                            y.DestinationType == (int)EntityTypes.Schedule || y.DestinationType == (int)EntityTypes.Feed ||
                                            y.DestinationType == (int)EntityTypes.CloudTeam)
                         };
-                var query1 =
+                query =
                     from q1 in q
                     where ((bIsNum && (q1.q.ID == iNum || q1.q.ShortID == iNum)) ||
                     (q1.q.DestinationID != null && ((q1.q.DestinationName != null &&
@@ -129,8 +125,6 @@ namespace Evtaria.DataAccess.EA.Alerts
                     || (q1.q.AlertText != null && q1.q.AlertText.Contains(strSearchText))
                     )
                     select q1.q;
-
-                query = query1;
             }
             return query;
         }
