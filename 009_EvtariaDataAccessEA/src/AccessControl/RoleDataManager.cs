@@ -320,7 +320,7 @@ namespace Evtaria.DataAccess.EA.AccessControl
                                 list.Add(new RolePermission
                                     {
                                         RoleID = prole.ID,
-                                        Scope = (Int32)(pinfo.Scope ?? 0),
+                                        Scope = pinfo.Scope ?? 0,
                                         Permission = pinfo.PermissionID,
                                         Options = pinfo.PermissionOptionsRaw
                                     });
@@ -685,7 +685,7 @@ namespace Evtaria.DataAccess.EA.AccessControl
                     continue;
 
                 ProfileRoleOptions options =
-                    EnumHelper.ConvertEnum((Int32?)profileRole.Options,
+                    EnumHelper.ConvertEnum(profileRole.Options,
                         ProfileRoleOptions.None);
                 Boolean isSynchronized =
                     (options & ProfileRoleOptions.Synchronized) ==
@@ -763,7 +763,7 @@ namespace Evtaria.DataAccess.EA.AccessControl
                     if (profileRole != null)
                     {
                         ProfileRoleOptions options =
-                            EnumHelper.ConvertEnum((Int32?)profileRole.Options,
+                            EnumHelper.ConvertEnum(profileRole.Options,
                                 ProfileRoleOptions.None);
                         Boolean isSynchronized =
                             (options & ProfileRoleOptions.Synchronized) ==
@@ -824,7 +824,7 @@ namespace Evtaria.DataAccess.EA.AccessControl
                 Description = roleOriginal.Description,
                 Type = (Int32)RoleTypes.Custom,
                 Enabled = roleOriginal.Enabled,
-                Options = (Int32?)(roleOriginal.Options &
+                Options = (roleOriginal.Options &
                                    ~(Int32)RoleOptions.DefaultRole)
             };
         }

@@ -152,7 +152,7 @@ namespace Evtaria.DataAccess.EA.Alerts
                        join a in context.AlertDetails on q.ID equals a.ID
                        join t in context.MMTICKETs on q.ID equals t.ID into tickets
                        from t in tickets.DefaultIfEmpty()
-                       select new { Query = q, a.LastModified, a.WorkflowType, AcceptedTime = (DateTime?)t.ACCEPTEDTIME, ClosingTime = (DateTime?)t.CLOSINGTIME };
+                       select new { Query = q, a.LastModified, a.WorkflowType, AcceptedTime = t.ACCEPTEDTIME, ClosingTime = t.CLOSINGTIME };
 
             return rows.AsEnumerable().Select(r => new Alert
             {
@@ -252,7 +252,7 @@ namespace Evtaria.DataAccess.EA.Alerts
                             from n in notifications.DefaultIfEmpty()
                             where m.TICKETID == alert.Id
                             orderby m.ORDER, m.ID
-                            select new { Message = m, Status = (int?)n.Status, MessageStatus = (int?)n.MessageStatus }).ToList();
+                            select new { Message = m, Status = n.Status, MessageStatus = n.MessageStatus }).ToList();
 
             LoadAlertDetails_Responses(context, alert, details);
 

@@ -425,7 +425,7 @@ namespace Evtaria.DataAccess.EA.Alerts
                         {
                             gap = g.Key.gap,
                             count = g.Count()
-                        }).ToDictionary(t => (int)t.gap, t => t.count);
+                        }).ToDictionary(t => t.gap, t => t.count);
             }, 180);
         }
 

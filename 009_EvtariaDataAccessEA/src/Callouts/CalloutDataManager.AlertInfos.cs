@@ -37,7 +37,7 @@ namespace Evtaria.DataAccess.EA.Callouts
 						   join t in context.MMTICKETs on a.AlertID equals (int?)t.ID into tickets
 						   from t in tickets.DefaultIfEmpty()
 						   orderby a.CreationTime, a.ID
-						   select new { Alert = a, AlertingTimes = (byte?)d.AlertingTimes, Message = d.AlertText, Severity = (byte?)d.Severity, PolicyId = (int?)d.PolicyID, DestinationContainerId = (int?)d.DestinationContainerID, AlertOptions = (int?)t.OPTIONS })
+						   select new { Alert = a, AlertingTimes = d.AlertingTimes, Message = d.AlertText, Severity = (byte?)d.Severity, PolicyId = d.PolicyID, DestinationContainerId = d.DestinationContainerID, AlertOptions = t.OPTIONS })
 				.ToList()
 				.Select(a => new CalloutAlertDetails
 				{

@@ -210,7 +210,7 @@ namespace Evtaria.DataAccess.EA.Events
                 Timestamp = sysEvent.MSGTIMESTAMP ?? DateTime.MinValue,
                 ServiceFrom = sysEvent.SERVICEFROM,
                 ServiceTo = sysEvent.SERVICETO,
-                EventID = (int)(sysEvent.MSGINDEX ?? 0),
+                EventID = sysEvent.MSGINDEX ?? 0,
                 StatusText = sysEvent.MSGTEXT,
                 EventType = sysEvent.ALERTTYPE
             };

@@ -100,7 +100,7 @@ namespace Evtaria.DataAccess.EA.OnCall {
         /// and shifts are compared at level 0. A rotation that does not exist overlaps nothing.
         /// </summary>
         private static bool IsMoveRotationOverlapping(MMEADataContext context, int nRotationID, DateTime dateStart, DateTime dateEnd, OnCallShiftTypes targetShiftTypes) {
-            int? nPlanID = context.OnCallRotations.Where(rot => rot.ID == nRotationID).Select(rot => (int?)rot.OnCallPlanID).FirstOrDefault();
+            int? nPlanID = context.OnCallRotations.Where(rot => rot.ID == nRotationID).Select(rot => rot.OnCallPlanID).FirstOrDefault();
             if(nPlanID == null) {
                 return false;
             }

@@ -520,7 +520,7 @@ namespace Evtaria.DataAccess.EA.Policies
                    {
                        ID = p.ID,
                        ExecutionCountTotal = journal.LongCount(),
-                       ExecutionLastTimestamp = journal.Max(j => (DateTime?)j.Timestamp),
+                       ExecutionLastTimestamp = journal.Max(j => j.Timestamp),
                        ExecutionCountLast24h = journal.Count(j => j.Timestamp >= dtLast24h)
                    };
         }

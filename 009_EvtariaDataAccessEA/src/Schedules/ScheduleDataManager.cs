@@ -28,7 +28,7 @@ public class ScheduleDataManager : BaseDataManager
     private static readonly Func<MMEADataContext, int, EntityTypes, IQueryable<MMESCSGROUP>> GetSchedulesQueryTenant =
         (MMEADataContext context, int entityId, EntityTypes entityType) =>
         from s in context.MMESCSGROUPs
-        join t in context.fn_GetEntityIdsOfSameTenant((int)entityId, (int)entityType, (int)EntityTypes.Team)
+        join t in context.fn_GetEntityIdsOfSameTenant(entityId, (int)entityType, (int)EntityTypes.Team)
         on s.ID equals t.EntityID
         select s;
 
@@ -46,7 +46,7 @@ public class ScheduleDataManager : BaseDataManager
     private static readonly Func<MMEADataContext, int, int, EntityTypes, IQueryable<MMESCSGROUP>> GetSchedulesQueryOwnerAndTenant =
         (MMEADataContext context, int ownerId, int entityId, EntityTypes entityType) =>
         from s in GetSchedulesQueryOwner(context, ownerId)
-        join t in context.fn_GetEntityIdsOfSameTenant((int)entityId, (int)entityType, (int)EntityTypes.Team)
+        join t in context.fn_GetEntityIdsOfSameTenant(entityId, (int)entityType, (int)EntityTypes.Team)
         on s.ID equals t.EntityID
         select s;
 

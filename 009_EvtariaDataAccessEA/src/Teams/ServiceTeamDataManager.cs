@@ -394,7 +394,7 @@ namespace Evtaria.DataAccess.EA.Teams
 				case Evtaria.Models.AccessControl.ScopeTypes.Self:
 					{
 						var q = context.MMESCGROUPs.Where(t => false);
-						return q as IQueryable<MMESCGROUP>;
+						return q;
 					}
 
 				case Evtaria.Models.AccessControl.ScopeTypes.Owner:
@@ -431,7 +431,7 @@ namespace Evtaria.DataAccess.EA.Teams
 				default:
 					{
 						var q = context.MMESCGROUPs.Where(t => false);
-						return q as IQueryable<MMESCGROUP>;
+						return q;
 					}
 			}
 		}
