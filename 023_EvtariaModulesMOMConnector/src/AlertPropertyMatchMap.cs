@@ -36,7 +36,6 @@ namespace Evtaria.Modules.MOMConnector
                 // ModuleDirectory out of Path.Combine, which would throw.
                 var moduleDir = string.Empty;
 
-                // bugfix #29389
                 if (!string.IsNullOrEmpty(ModuleDirectory))
                 {
                     moduleDir = ModuleDirectory;

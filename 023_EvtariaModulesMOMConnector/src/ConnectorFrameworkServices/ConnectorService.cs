@@ -57,7 +57,7 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices
             ConnectorService2005 = 1,
             ConnectorService2007,
             ConnectorService2012,
-            ConnectorService2012SP1 //#37634
+            ConnectorService2012SP1
         }
 
         /// <summary>
