@@ -180,8 +180,7 @@ namespace Evtaria.Messaging.EventParsing
 				if (isArray)
 				{
 					var jArray = JArray.Parse(jsonSubString);
-					var jsonEvent = EventFromJsonArray(jArray);
-					return jsonEvent;
+					return EventFromJsonArray(jArray);
 				}
 				var jObject = JObject.Parse(jsonSubString);
 				return EventFromJson(jObject);

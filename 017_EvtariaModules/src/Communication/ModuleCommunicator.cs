@@ -262,8 +262,7 @@ namespace Evtaria.Modules.Communication
 				// throwing.
 				if (mq != null && mq.IsInitialized)
 				{
-					bool bRetVal = mq.SendXmlMessage(xmlMessage, enumPriority);
-					return bRetVal;
+					return mq.SendXmlMessage(xmlMessage, enumPriority);
 				}
 			}
 			catch (CommunicationException) // already a communication exception - simply throw it

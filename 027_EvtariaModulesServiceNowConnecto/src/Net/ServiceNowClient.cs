@@ -150,8 +150,7 @@ namespace Evtaria.Modules.ServiceNowConnector.Net
             // The direct insert answers with incident records, so the body is parsed as
             // IncidentResponse. Only its record list is passed on, and Result is null when nothing
             // parsed.
-            IncidentNewDirectResponse retVal = new IncidentNewDirectResponse { Result = jsonResponse != null ? jsonResponse.Records : null, Error = invalidRequestError };
-            return retVal;
+            return new IncidentNewDirectResponse { Result = jsonResponse != null ? jsonResponse.Records : null, Error = invalidRequestError };
         }
 
         /// <summary>
@@ -176,8 +175,7 @@ namespace Evtaria.Modules.ServiceNowConnector.Net
             // incidents, so a different record type is used.
             var jsonResponse = DeserializeJson<IncidentNewResult>(response.Content, out invalidRequestError);
 
-            IncidentNewResponse retVal = new IncidentNewResponse { Result = jsonResponse != null ? jsonResponse.Records : null, Error = invalidRequestError };
-            return retVal;
+            return new IncidentNewResponse { Result = jsonResponse != null ? jsonResponse.Records : null, Error = invalidRequestError };
         }
 
         /// <summary>
@@ -205,8 +203,7 @@ namespace Evtaria.Modules.ServiceNowConnector.Net
                 ContactType = "walk-in"
             };
 
-            IncidentNewDirectResponse incidentResponse = await CreateIncidentDirect(incident);
-            return incidentResponse;
+            return await CreateIncidentDirect(incident);
         }
 
         /// <summary>
@@ -222,8 +219,7 @@ namespace Evtaria.Modules.ServiceNowConnector.Net
 
             // The table name is altered on purpose so that the service rejects it as an invalid
             // table.
-            IncidentNewResponse incidentresponse = await CreateIncidentImportSet(incident, "/u_enterprise_alert_new_incidents2.do?JSONv2&sysparm_action=insert");
-            return incidentresponse;
+            return await CreateIncidentImportSet(incident, "/u_enterprise_alert_new_incidents2.do?JSONv2&sysparm_action=insert");
         }
 
         /// <summary>
@@ -251,8 +247,7 @@ namespace Evtaria.Modules.ServiceNowConnector.Net
                 ContactType = "Walk-in"
             };
 
-            IncidentNewResponse incidentResponse = await CreateIncidentImportSet(incident);
-            return incidentResponse;
+            return await CreateIncidentImportSet(incident);
         }
 
         /// <summary>
@@ -263,8 +258,7 @@ namespace Evtaria.Modules.ServiceNowConnector.Net
         {
             IncidentNew incident = new IncidentNew();
 
-            IncidentNewResponse incidentResponse = await CreateIncidentImportSet(incident);
-            return incidentResponse;
+            return await CreateIncidentImportSet(incident);
         }
 
         /// <summary>
@@ -476,8 +470,7 @@ namespace Evtaria.Modules.ServiceNowConnector.Net
             var jsonResponse = DeserializeJson<IncidentResponse>(response.Content, out invalidRequestError);
             var incidentRecord = (jsonResponse != null && jsonResponse.Records != null) ? jsonResponse.Records.FirstOrDefault() : null;        
 
-            IncidentUpdateResult retVal = new IncidentUpdateResult { Incident = incidentRecord, Error = invalidRequestError };
-            return retVal;
+            return new IncidentUpdateResult { Incident = incidentRecord, Error = invalidRequestError };
         }
 
 

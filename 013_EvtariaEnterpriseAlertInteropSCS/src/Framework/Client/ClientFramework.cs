@@ -224,8 +224,7 @@ namespace Evtaria.EnterpriseAlert.Interop.SCSM75.Framework.Client
 
             public CreateableIncident GetCreateableIncident()
             {
-                var  incident = new CreateableIncident(Context);
-               return incident;
+                return new CreateableIncident(Context);
             }
         #endregion
 
