@@ -696,7 +696,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
             {
                 // When no resolved time can be read but the alert is resolved (255), the current
                 // UTC time is used so a resolved alert still carries a resolution time.
-                if (ResolutionState == 255)
+                if (ResolutionState == RESOLUTION_STATE_RESOLVED)
                 {
                     this.TimeResolved = DateTime.UtcNow;
                 }
@@ -839,7 +839,7 @@ namespace Evtaria.Modules.MOMConnector.Alerts
             catch (Exception)
             {
                 // Resolved alerts without a readable resolved time get the current UTC time.
-                if (ResolutionState == 255)
+                if (ResolutionState == RESOLUTION_STATE_RESOLVED)
                 {
                     this.TimeResolved = DateTime.UtcNow;
                 }

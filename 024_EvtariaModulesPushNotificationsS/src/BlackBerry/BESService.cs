@@ -62,7 +62,7 @@ namespace Evtaria.Modules.PushNotifications.Services.BlackBerry
                         // The prefix is stripped from pushData itself, so the caller's object
                         // holds the bare token after this call.
                         pushData.DeviceToken = pushData.DeviceToken.Replace(BB10_DEVICE_TOKEN_PREFIX, string.Empty);
-                        byteArray = Encoding.UTF8.GetBytes(MessageContentHelper.CreateGcmContent(pushData, 60, 120));
+                        byteArray = Encoding.UTF8.GetBytes(MessageContentHelper.CreateGcmContent(pushData, MAX_SUBJECT_LENGTH, MAX_TEXT_LENGTH));
                     }
                     else
                     {

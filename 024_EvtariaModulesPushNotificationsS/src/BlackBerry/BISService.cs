@@ -79,7 +79,7 @@ namespace Evtaria.Modules.PushNotifications.Services.BlackBerry
                 message.Recipients.Add(deviceToken);
                 // BB10 devices get JSON content. Subject and text are limited to 60 and 120
                 // characters by CreateGcmContent.
-                message.Content = new PAPMessageContent("application/json", MessageContentHelper.CreateGcmContent(pushData, 60, 120));
+                message.Content = new PAPMessageContent("application/json", MessageContentHelper.CreateGcmContent(pushData, MAX_SUBJECT_LENGTH, MAX_TEXT_LENGTH));
             }
             else
             {
