@@ -640,7 +640,7 @@ namespace Evtaria.EnterpriseAlert.Interop.SCSM
             // Put all values of object projection into array
             foreach (var relPairEmoProperty in GetIncidentObjectProjection(emoForPropertyLookup))
             {
-                IComposableProjection emoProperty = (IComposableProjection)relPairEmoProperty.Value;
+                IComposableProjection emoProperty = relPairEmoProperty.Value;
                 // A role with MaxCardinality above 1 is marked multi-valued. All entries created
                 // for this role, including the service and owner entries, share that flag.
                 bool bMultipleValuesPossible = (emoProperty.ObjectRole.MaxCardinality > 1) ? true : false; // Is property a multi valued property?

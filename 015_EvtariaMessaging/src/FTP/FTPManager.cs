@@ -545,7 +545,7 @@ namespace Evtaria.Messaging.FTP
         {
             get
             {
-                return (((long)(Transmitted) * 100) / FileSize);
+                return ((Transmitted * 100) / FileSize);
             }
         }
     }

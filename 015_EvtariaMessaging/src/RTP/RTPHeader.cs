@@ -140,7 +140,7 @@ namespace Evtaria.Messaging.RTP
 
             if (ExtensionProfile != null)
             {
-                tmp = System.BitConverter.GetBytes((ushort)ExtensionProfile.Value);
+                tmp = System.BitConverter.GetBytes(ExtensionProfile.Value);
                 BinaryConverter.SystemByteOrderToBigEndian(tmp);
                 System.Buffer.BlockCopy(tmp, 0, bytesHeader, iStart, 2);
                 iStart += 2;
@@ -148,7 +148,7 @@ namespace Evtaria.Messaging.RTP
                 // The length word counts whole 32-bit words, so an extension that is not a
                 // multiple of 4 is padded with zero bytes up to the next whole word.
                 ushort nLength =(ushort)(Extension != null ? (Extension.Length + 3) / 4 : 0);
-                tmp = System.BitConverter.GetBytes((ushort )nLength);
+                tmp = System.BitConverter.GetBytes(nLength);
                 BinaryConverter.SystemByteOrderToBigEndian(tmp);
                 System.Buffer.BlockCopy(tmp, 0, bytesHeader, iStart, 2);
                 iStart += 2;

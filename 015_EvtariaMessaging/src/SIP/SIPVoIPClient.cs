@@ -1010,7 +1010,7 @@ namespace Evtaria.Messaging.SIP
 
                 // Waits for a final sipfrag NOTIFY of 2xx or 4xx and above. Provisional NOTIFYs do
                 // not set the event. A negative CallTimeout waits without limit.
-                if (!evTransferComplete.WaitOne((int)CallTimeout))
+                if (!evTransferComplete.WaitOne(CallTimeout))
                     throw new TimeoutException("Tranfer timeout!");
 
                 if (transferResponse.Status.StatusCode >= 400)
@@ -1064,7 +1064,7 @@ namespace Evtaria.Messaging.SIP
                 SIPUserAddress contactAddress = CreateContactAddress();
                 transaction.Refer(session.Dialog, session2.Dialog, contactAddress);
 
-                if (!evTransferComplete.WaitOne((int)CallTimeout))
+                if (!evTransferComplete.WaitOne(CallTimeout))
                     throw new TimeoutException("Tranfer timeout!");
 
                 if (transferResponse.Status.StatusCode >= 400)

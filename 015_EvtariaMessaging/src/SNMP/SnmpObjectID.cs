@@ -27,7 +27,7 @@ namespace Evtaria.Messaging.SNMP
             {
                 if ((bytes[i] & 0x80) == 0)
                 {
-                    Value.Add((uint)(bytes[i] + (nLongValue << 7)));
+                    Value.Add(bytes[i] + (nLongValue << 7));
                     nLongValue = 0;
                 }
                 else
