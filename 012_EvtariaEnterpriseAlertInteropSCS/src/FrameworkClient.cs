@@ -1048,9 +1048,7 @@ namespace Evtaria.EnterpriseAlert.Interop.SCSM
             {
                 Logger.WriteLine(string.Format("\r\n*** {0} (Method: GetIncidentProperty) ***", DateTime.UtcNow.ToString("HH:mm:ss:fff")));
 
-                EnterpriseManagementObject emoOut = Refs.Emg.EntityObjects.GetObject<EnterpriseManagementObject>(guid, ObjectQueryOptions.Default);
-
-                return emoOut;
+                return Refs.Emg.EntityObjects.GetObject<EnterpriseManagementObject>(guid, ObjectQueryOptions.Default);
             }
             catch (Exception exc)
             {

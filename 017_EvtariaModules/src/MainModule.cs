@@ -911,9 +911,7 @@ namespace Evtaria.Modules
             if (service != null && !service.ModuleServiceID.HasValue)
                 throw new ModuleException(string.Format("Module Service '{0}' with serviceID {1} not found in database.", service.Name, service.ServiceID));
 
-            var lastMessageSentDate = ActionSynchronizer.GetReservedBegin(service?.ModuleServiceID, action, true);
-
-            return lastMessageSentDate;
+            return ActionSynchronizer.GetReservedBegin(service?.ModuleServiceID, action, true);
 
         }
 

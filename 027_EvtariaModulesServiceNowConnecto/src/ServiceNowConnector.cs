@@ -89,9 +89,7 @@ namespace Evtaria.Modules.ServiceNowConnector
 
                 // Query assignment groups
                 Logger.LogDebug("Querying assignment groups from ServiceNow...");
-                var success = await RefreshAssignmentGroups();
-
-                return success;
+                return await RefreshAssignmentGroups();
             }
             catch (ServiceConnectorException)
             {

@@ -21,9 +21,7 @@ namespace Evtaria.Modules.HPOOConnector.Net
             string strPostfix = string.Format("/version");
 
             RestResponse response = await GetAsync(strPostfix);
-            VersionInfo version = JsonConvert.DeserializeObject<VersionInfo>(response.Content);
-
-            return version;
+            return JsonConvert.DeserializeObject<VersionInfo>(response.Content);
         }
 
         /// <summary>
@@ -103,9 +101,7 @@ namespace Evtaria.Modules.HPOOConnector.Net
             RestResponse response = await PostAsync(postfix, strBody);
             // Here the server is expected to answer with a JSON object carrying executionId,
             // feedUrl and errorCode.
-            ExecutionResult result = JsonConvert.DeserializeObject<ExecutionResult>(response.Content);
-
-            return result;
+            return JsonConvert.DeserializeObject<ExecutionResult>(response.Content);
         }
 
         internal async Task<ExecutionSummary> GetFlowExecutionSummary(string strExecutionId)
@@ -135,9 +131,7 @@ namespace Evtaria.Modules.HPOOConnector.Net
             string postfix = "/executions/" + strExecutionId + "/execution-log";
 
             RestResponse response = await GetAsync(postfix);
-            ExecutionLog result = JsonConvert.DeserializeObject<ExecutionLog>(response.Content);
-
-            return result;
+            return JsonConvert.DeserializeObject<ExecutionLog>(response.Content);
         }
 
         #endregion [ Execution ]

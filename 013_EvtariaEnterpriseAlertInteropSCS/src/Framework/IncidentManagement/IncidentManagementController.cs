@@ -29,44 +29,32 @@ namespace Evtaria.EnterpriseAlert.Interop.SCSM75.Framework.IncidentManagement
         #region IncidentManagementControllerBase overrides
         protected override IncidentBase[] GetAllBaseIncidents()
         {
-            IncidentBase[] arrResult = GetAllIncidents();
-
-            return arrResult;
+            return GetAllIncidents();
         }
 
         protected override IncidentBase[] GetNonSpecificBaseIncidents()
         {
-            IncidentBase[] arrResult = GetNonSpecificIncidents();
-
-            return arrResult;
+            return GetNonSpecificIncidents();
         }
 
         protected override IncidentBase[] GetBaseIncidentsDemandingAnalystAssignment()
         {
-            IncidentBase[] arrResult = GetIncidentsDemandingAnalystAssignment();
-
-            return arrResult;
+            return GetIncidentsDemandingAnalystAssignment();
         }
 
         protected override IncidentBase[] GetBaseIncidentsDemandingAnalystNotification()
         {
-            IncidentBase[] arrResult = GetIncidentsDemandingAnalystNotification();
-
-            return arrResult;
+            return GetIncidentsDemandingAnalystNotification();
         }
 
         protected override IncidentBase[] GetBaseIncidentsDemandingEndUserNotification()
         {
-            IncidentBase[] arrResult = GetIncidentsDemandingEndUserNotification();
-
-            return arrResult;
+            return GetIncidentsDemandingEndUserNotification();
         }
 
         protected override IncidentBase[] GetBaseSLABreachingIncidents()
         {
-            IncidentBase[] arrResult = GetSLABreachingIncidents();
-
-            return arrResult;
+            return GetSLABreachingIncidents();
         }
         #endregion IncidentManagementControllerBase overrides
 
@@ -344,32 +332,24 @@ namespace Evtaria.EnterpriseAlert.Interop.SCSM75.Framework.IncidentManagement
         {
             // Exact type comparison is used, so subclasses of the three specific types count as
             // non-specific here.
-            Incident[] arrResult = new List<Incident>(Incidents.Where(i => !i.GetType().Equals(typeof(IncidentDemandingAnalystAssignment)) && !i.GetType().Equals(typeof(IncidentDemandingAnalystNotification)) && !i.GetType().Equals(typeof(IncidentDemandingEndUserNotification)))).ToArray();
-
-            return arrResult;
+            return new List<Incident>(Incidents.Where(i => !i.GetType().Equals(typeof(IncidentDemandingAnalystAssignment)) && !i.GetType().Equals(typeof(IncidentDemandingAnalystNotification)) && !i.GetType().Equals(typeof(IncidentDemandingEndUserNotification)))).ToArray();
         }
 
         public IncidentDemandingAnalystAssignment[] GetIncidentsDemandingAnalystAssignment()
         {
             // Only exact IncidentDemandingAnalystAssignment instances are returned; derived types
             // are excluded.
-            IncidentDemandingAnalystAssignment[] arrResult = new List<IncidentDemandingAnalystAssignment>(Incidents.Where(i => i.GetType().Equals(typeof(IncidentDemandingAnalystAssignment))).Select(i => i as IncidentDemandingAnalystAssignment)).ToArray();
-
-            return arrResult;
+            return new List<IncidentDemandingAnalystAssignment>(Incidents.Where(i => i.GetType().Equals(typeof(IncidentDemandingAnalystAssignment))).Select(i => i as IncidentDemandingAnalystAssignment)).ToArray();
         }
 
         public IncidentDemandingAnalystNotification[] GetIncidentsDemandingAnalystNotification()
         {
-            IncidentDemandingAnalystNotification[] arrResult = new List<IncidentDemandingAnalystNotification>(Incidents.Where(i => i.GetType().Equals(typeof(IncidentDemandingAnalystNotification))).Select(i => i as IncidentDemandingAnalystNotification)).ToArray();
-
-            return arrResult;
+            return new List<IncidentDemandingAnalystNotification>(Incidents.Where(i => i.GetType().Equals(typeof(IncidentDemandingAnalystNotification))).Select(i => i as IncidentDemandingAnalystNotification)).ToArray();
         }
 
         public IncidentDemandingEndUserNotification[] GetIncidentsDemandingEndUserNotification()
         {
-            IncidentDemandingEndUserNotification[] arrResult = new List<IncidentDemandingEndUserNotification>(Incidents.Where(i => i.GetType().Equals(typeof(IncidentDemandingEndUserNotification))).Select(i => i as IncidentDemandingEndUserNotification)).ToArray();
-
-            return arrResult;
+            return new List<IncidentDemandingEndUserNotification>(Incidents.Where(i => i.GetType().Equals(typeof(IncidentDemandingEndUserNotification))).Select(i => i as IncidentDemandingEndUserNotification)).ToArray();
         }
     }
 }

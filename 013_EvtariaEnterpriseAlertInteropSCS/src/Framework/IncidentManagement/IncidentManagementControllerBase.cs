@@ -61,16 +61,12 @@ namespace Evtaria.EnterpriseAlert.Interop.SCSM75.Framework.IncidentManagement
         /// </summary>
         IIncident[] IIncidentManagementController.GetAllIncidents()
         {
-            IIncident[] arrResult = GetAllBaseIncidents();
-
-            return arrResult;
+            return GetAllBaseIncidents();
         }
 
         IIncident[] IIncidentManagementController.GetNonSpecificIncidents()
         {
-            IIncident[] arrResult = GetNonSpecificBaseIncidents();
-
-            return arrResult;
+            return GetNonSpecificBaseIncidents();
         }
 
         /// <summary>
