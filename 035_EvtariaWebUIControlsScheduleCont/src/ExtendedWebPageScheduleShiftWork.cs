@@ -100,11 +100,11 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
 
         // At most 26 accounts are allowed in a rotation; going over that is reported, and the page
         // closes without saving.
-        if (AccountIDs.Length > 26)
+        if (AccountIDs.Length > MAX_ROTATION_ACCOUNTS)
         {
           throw new WebUIException(string.Format(
             Properties.Resources.ERROR_MESSAGE_SHIFTWORK_TO_MANY_SHIFTS,
-            26));
+            MAX_ROTATION_ACCOUNTS));
         }
         // The save runs only when the posted form contains the save button's own ID as a value.
         if (WebIOHelper.GetInstance().SearchValueInForm(ID_SAVE_BUTTON) == ID_SAVE_BUTTON)
