@@ -439,8 +439,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
                 {
                     // Step offsets are built from total seconds, so fractional seconds in the step
                     // size are preserved.
-                    DateTime dtRes = ToDatabaseTime(dtSource.Add(TimeSpan.FromSeconds(tsStepSize.TotalSeconds * nStepNo)));
-                    return dtRes;
+                    return ToDatabaseTime(dtSource.Add(TimeSpan.FromSeconds(tsStepSize.TotalSeconds * nStepNo)));
                 }
                 catch (ArgumentException)
                 {
@@ -465,8 +464,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
             {
                 try
                 {
-                    DateTime dtRes = ToDatabaseTime(dtSource.Subtract(TimeSpan.FromSeconds(tsStepSize.TotalSeconds * nStepNo)));
-                    return dtRes;
+                    return ToDatabaseTime(dtSource.Subtract(TimeSpan.FromSeconds(tsStepSize.TotalSeconds * nStepNo)));
                 }
                 catch (ArgumentException)
                 {

@@ -77,15 +77,13 @@ namespace Evtaria.Net.Authentication
         private async Task<TokenResponse> GetToken()
         {
             var tokenClient = CreateTokenClient();
-            var tokenResponse = await tokenClient.RequestPasswordTokenAsync(Settings.UserName, Settings.UserPassword);
-            return tokenResponse;
+            return await tokenClient.RequestPasswordTokenAsync(Settings.UserName, Settings.UserPassword);
         }
 
         private async Task<TokenResponse> RefreshToken(string refreshToken)
         {
             var tokenClient = CreateTokenClient();
-            var tokenResponse = await tokenClient.RequestRefreshTokenAsync(refreshToken);
-            return tokenResponse;
+            return await tokenClient.RequestRefreshTokenAsync(refreshToken);
         }
 
         private TokenClient CreateTokenClient()

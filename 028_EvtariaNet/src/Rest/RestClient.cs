@@ -59,8 +59,7 @@ namespace Evtaria.Net.Rest
 
 		protected async Task<HttpWebRequest> CreateHttpGetRequestAsync(string strRelativeUrl)
 		{
-			HttpWebRequest webRequest = await CreateHttpGetRequestAsync(strRelativeUrl, null);
-			return webRequest;
+			return await CreateHttpGetRequestAsync(strRelativeUrl, null);
 		}
 
 		/// <summary>
@@ -250,8 +249,7 @@ namespace Evtaria.Net.Rest
 
 		protected async Task<HttpWebRequest> CreateHttpRequestAsync(string strRelativeUrl)
 		{
-			HttpWebRequest webRequest = await this.CreateHttpRequestAsync(strRelativeUrl, null);
-			return webRequest;
+			return await this.CreateHttpRequestAsync(strRelativeUrl, null);
 		}
 
 		protected async Task<HttpWebRequest> CreateHttpRequestAsync(string strRelativeUrl, string strIfModifiedSince)
@@ -406,8 +404,7 @@ namespace Evtaria.Net.Rest
 
 		protected async Task<RestResponse<string>> GetRestResponseAsync(HttpWebRequest webRequest, bool bIgnoreContentLength = false)
 		{
-			RestResponse<string> restReponse = await GetRestResponseAsync<string>(webRequest, bIgnoreContentLength);
-			return restReponse;
+			return await GetRestResponseAsync<string>(webRequest, bIgnoreContentLength);
 		}
 
 		protected async Task<RestResponse<T>> GetRestResponseAsync<T>(HttpWebRequest webRequest, bool bIgnoreContentLength = false)
@@ -634,20 +631,17 @@ namespace Evtaria.Net.Rest
 
 		protected async Task<RestResponse<string>> GetAsync(string strUrl, bool bIgnoreContentLength = false)
 		{
-			RestResponse<string> restResponse = await GetAsync<string>(strUrl, null, bIgnoreContentLength);
-			return restResponse;
+			return await GetAsync<string>(strUrl, null, bIgnoreContentLength);
 		}
 
 		protected async Task<RestResponse<T>> GetAsync<T>(string strUrl, bool bIgnoreContentLength = false)
 		{
-			RestResponse<T> restResponse = await GetAsync<T>(strUrl, null, 0, bIgnoreContentLength);
-			return restResponse;
+			return await GetAsync<T>(strUrl, null, 0, bIgnoreContentLength);
 		}
 
 		protected async Task<RestResponse<T>> GetAsync<T>(string strUrl, string strIfModifiedSince, bool bIgnoreContentLength = false)
 		{
-			RestResponse<T> restResponse = await GetAsync<T>(strUrl, strIfModifiedSince, 0, bIgnoreContentLength);
-			return restResponse;
+			return await GetAsync<T>(strUrl, strIfModifiedSince, 0, bIgnoreContentLength);
 		}
 
 		protected async Task<RestResponse<T>> GetAsync<T>(string strUrl, string strIfModifiedSince, int nAttemptCount, bool bIgnoreContentLength = false)
@@ -687,20 +681,17 @@ namespace Evtaria.Net.Rest
 
 		protected async Task<RestResponse<string>> PostAsync<T>(string strUrl, T content)
 		{
-			RestResponse<string> restResponse = await PostAsync<T>(strUrl, content, 0);
-			return restResponse;
+			return await PostAsync<T>(strUrl, content, 0);
 		}
 
 		protected async Task<RestResponse<string>> PostAsync<T>(string strUrl, T content, int nAttemptCount)
 		{
-			RestResponse<string> restResponse = await PostAsync<T, string>(strUrl, content, nAttemptCount);
-			return restResponse;
+			return await PostAsync<T, string>(strUrl, content, nAttemptCount);
 		}
 
 		protected async Task<RestResponse<R>> PostAsync<T, R>(string strUrl, T content)
 		{
-			RestResponse<R> restResponse = await PostAsync<T, R>(strUrl, content, 0);
-			return restResponse;
+			return await PostAsync<T, R>(strUrl, content, 0);
 		}
 
 		protected async Task<RestResponse<R>> PostAsync<T, R>(string strUrl, T content, int nAttemptCount)
@@ -723,8 +714,7 @@ namespace Evtaria.Net.Rest
 
 		protected async Task<RestResponse<string>> PostAsync(string strUrl, string strContent, string strContentType = null)
 		{
-			RestResponse<string> restResponse = await PostAsync(strUrl, strContent, 0, strContentType);
-			return restResponse;
+			return await PostAsync(strUrl, strContent, 0, strContentType);
 		}
 
 		protected async Task<RestResponse<string>> PostAsync(string strUrl, string strContent, int nAttemptCount, string strContentType = null)

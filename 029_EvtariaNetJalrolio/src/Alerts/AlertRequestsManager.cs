@@ -101,8 +101,7 @@ namespace Evtaria.Net.Jalrolio.Alerts
 
             var path = string.Format(PathAlertAck, alertId);
 
-            var alertResult = await Client.RequestApi<ChangeAlertStatusInfo, OverviewAlert>(HttpMethod.Post, acknowledgeInfo, path, cancellationToken);
-            return alertResult;
+            return await Client.RequestApi<ChangeAlertStatusInfo, OverviewAlert>(HttpMethod.Post, acknowledgeInfo, path, cancellationToken);
         }
 
         /// <summary>
@@ -123,8 +122,7 @@ namespace Evtaria.Net.Jalrolio.Alerts
 
             var path = string.Format(PathV2AlertAckBySystem, alertId);
 
-            var alertResult = await Client.RequestApi<ChangeAlertStatusBySystemRequestInfo, Models.V2.Alerts.AlertInfo>(HttpMethod.Post, acknowledgeInfo, path, cancellationToken);
-            return alertResult;
+            return await Client.RequestApi<ChangeAlertStatusBySystemRequestInfo, Models.V2.Alerts.AlertInfo>(HttpMethod.Post, acknowledgeInfo, path, cancellationToken);
         }
 
         /// <summary>
@@ -135,8 +133,7 @@ namespace Evtaria.Net.Jalrolio.Alerts
         {
             var path = PathAlertsAckMultiple;
 
-            var result = await Client.RequestApi<ChangeAlertStatusMultipleInfo, object>(HttpMethod.Post, acknowledgeInfo, path, cancellationToken);
-            return result;
+            return await Client.RequestApi<ChangeAlertStatusMultipleInfo, object>(HttpMethod.Post, acknowledgeInfo, path, cancellationToken);
         }
 
         /// <summary>
@@ -162,8 +159,7 @@ namespace Evtaria.Net.Jalrolio.Alerts
                 TeamIds = scope == StatusChangeScope.SpecificTeams ? teamIds?.ToList() : null
             };
 
-            var result = await Client.RequestApi<ChangeAlertStatusFilterInfo, object>(HttpMethod.Post, requestInfo, path, cancellationToken);
-            return result;
+            return await Client.RequestApi<ChangeAlertStatusFilterInfo, object>(HttpMethod.Post, requestInfo, path, cancellationToken);
         }
 
         /// <summary>
@@ -174,8 +170,7 @@ namespace Evtaria.Net.Jalrolio.Alerts
         {
             var path = string.Format(PathAlertAnnotate, alertId);
 
-            var result = await Client.RequestApi<AlertAnnotationInfo, AlertAnnotationInfo>(HttpMethod.Post, annotationInfo, path, cancellationToken);
-            return result;
+            return await Client.RequestApi<AlertAnnotationInfo, AlertAnnotationInfo>(HttpMethod.Post, annotationInfo, path, cancellationToken);
         }
 
         /// <summary>
@@ -186,8 +181,7 @@ namespace Evtaria.Net.Jalrolio.Alerts
         {
             var path = string.Format(PathV2AlertAnnotate, alertId);
 
-            var result = await Client.RequestApi<Models.V2.Alerts.AlertAnnotationInfo, AlertAnnotationDetails>(HttpMethod.Post, annotationInfo, path, cancellationToken);
-            return result;
+            return await Client.RequestApi<Models.V2.Alerts.AlertAnnotationInfo, AlertAnnotationDetails>(HttpMethod.Post, annotationInfo, path, cancellationToken);
         }
 
         /// <summary>
@@ -213,8 +207,7 @@ namespace Evtaria.Net.Jalrolio.Alerts
 
             var path = string.Format(PathAlertClose, alertId);
 
-            var alertResult = await Client.RequestApi<ChangeAlertStatusInfo, OverviewAlert>(HttpMethod.Post, closeInfo, path, cancellationToken);
-            return alertResult;
+            return await Client.RequestApi<ChangeAlertStatusInfo, OverviewAlert>(HttpMethod.Post, closeInfo, path, cancellationToken);
         }
 
         /// <summary>
@@ -234,16 +227,14 @@ namespace Evtaria.Net.Jalrolio.Alerts
 
             var path = string.Format(PathV2AlertCloseBySystem, alertId);
 
-            var alertResult = await Client.RequestApi<ChangeAlertStatusBySystemRequestInfo, Models.V2.Alerts.AlertInfo>(HttpMethod.Post, closeInfo, path, cancellationToken);
-            return alertResult;
+            return await Client.RequestApi<ChangeAlertStatusBySystemRequestInfo, Models.V2.Alerts.AlertInfo>(HttpMethod.Post, closeInfo, path, cancellationToken);
         }
 
         public async Task<ApiResult> CloseAlerts(ChangeAlertStatusMultipleInfo closeInfo, CancellationToken cancellationToken = default)
         {
             var path = PathAlertsCloseMultiple;
 
-            var result = await Client.RequestApi<ChangeAlertStatusMultipleInfo, object>(HttpMethod.Post, closeInfo, path, cancellationToken);
-            return result;
+            return await Client.RequestApi<ChangeAlertStatusMultipleInfo, object>(HttpMethod.Post, closeInfo, path, cancellationToken);
         }
 
         /// <summary>
@@ -265,8 +256,7 @@ namespace Evtaria.Net.Jalrolio.Alerts
                 TeamIds = scope == StatusChangeScope.SpecificTeams ? teamIds?.ToList() : null
             };
 
-            var result = await Client.RequestApi<ChangeAlertStatusFilterInfo, object>(HttpMethod.Post, requestInfo, path, cancellationToken);
-            return result;
+            return await Client.RequestApi<ChangeAlertStatusFilterInfo, object>(HttpMethod.Post, requestInfo, path, cancellationToken);
         }
 
         /// <summary>
@@ -335,8 +325,7 @@ namespace Evtaria.Net.Jalrolio.Alerts
 
             var path = string.Format(PathAlertAnnotations, alertId);
 
-            var result = await Client.RequestApi<List<AlertAnnotationInfo>>(HttpMethod.Get, path, cancellationToken);
-            return result;
+            return await Client.RequestApi<List<AlertAnnotationInfo>>(HttpMethod.Get, path, cancellationToken);
         }
 
         /// <summary>
@@ -442,8 +431,7 @@ namespace Evtaria.Net.Jalrolio.Alerts
             
             var path = PathAlerts;
 
-            var result = await Client.RequestApi<RaiseAlertInfo, AlertInfo>(HttpMethod.Post, raiseAlertInfo, path, cancellationToken);
-            return result;
+            return await Client.RequestApi<RaiseAlertInfo, AlertInfo>(HttpMethod.Post, raiseAlertInfo, path, cancellationToken);
         }
 
         /// <summary>
@@ -458,8 +446,7 @@ namespace Evtaria.Net.Jalrolio.Alerts
 
             var path = PathV2Alerts;
 
-            var result = await Client.RequestApi<RaiseAlertRequestInfo, AlertDetails>(HttpMethod.Post, raiseAlertInfo, path, cancellationToken);
-            return result;
+            return await Client.RequestApi<RaiseAlertRequestInfo, AlertDetails>(HttpMethod.Post, raiseAlertInfo, path, cancellationToken);
         }
 
         /// <summary>
@@ -475,8 +462,7 @@ namespace Evtaria.Net.Jalrolio.Alerts
 
             var path = string.Format(PathAlertUndoAcknowledgement, alertId);
 
-            var alertResult = await Client.RequestApi<ChangeAlertStatusInfo, OverviewAlert>(HttpMethod.Post, undoInfo, path, cancellationToken);
-            return alertResult;
+            return await Client.RequestApi<ChangeAlertStatusInfo, OverviewAlert>(HttpMethod.Post, undoInfo, path, cancellationToken);
         }
 
         public async Task<ApiResult> UndoAcknowledgeMultiple(ChangeAlertStatusMultipleInfo undoInfo, CancellationToken cancellationToken = default)
@@ -487,8 +473,7 @@ namespace Evtaria.Net.Jalrolio.Alerts
 
             // The response is read as string here, where the acknowledge-many and close-many
             // methods use object. Only the untyped result goes back to the caller.
-            var alertResult = await Client.RequestApi<ChangeAlertStatusMultipleInfo, string>(HttpMethod.Post, undoInfo, path, cancellationToken);
-            return alertResult;
+            return await Client.RequestApi<ChangeAlertStatusMultipleInfo, string>(HttpMethod.Post, undoInfo, path, cancellationToken);
         }
 
         /// <summary>
@@ -503,16 +488,14 @@ namespace Evtaria.Net.Jalrolio.Alerts
 
             var path = string.Format(PathAlertUndoClose, alertId);
 
-            var alertResult = await Client.RequestApi<ChangeAlertStatusInfo, OverviewAlert>(HttpMethod.Post, undoInfo, path, cancellationToken);
-            return alertResult;
+            return await Client.RequestApi<ChangeAlertStatusInfo, OverviewAlert>(HttpMethod.Post, undoInfo, path, cancellationToken);
         }
 
         public async Task<ApiResult> UndoCloseMultiple(ChangeAlertStatusMultipleInfo undoInfo, CancellationToken cancellationToken = default)
         {
             var path = string.Format(PathAlertUndoCloseMultiple);
 
-            var alertResult = await Client.RequestApi<ChangeAlertStatusMultipleInfo, string>(HttpMethod.Post, undoInfo, path, cancellationToken);
-            return alertResult;
+            return await Client.RequestApi<ChangeAlertStatusMultipleInfo, string>(HttpMethod.Post, undoInfo, path, cancellationToken);
         }
 
         #endregion GetAlert

@@ -32,16 +32,14 @@ namespace Evtaria.Net.Jalrolio.Teams
             }
 
             var uri = string.Format(PathTeam, teamId);
-            var result = await Client.RequestApi<TeamInfo>(HttpMethod.Get, uri, cancellationToken);
-            return result;
+            return await Client.RequestApi<TeamInfo>(HttpMethod.Get, uri, cancellationToken);
         }
 
         public async Task<ApiResult<List<TeamInfo>>> GetTeams(CancellationToken cancellationToken = default(CancellationToken))
         {
             // string.Format with no arguments returns the path unchanged.
             var uri = string.Format(PathTeams);
-            var result = await Client.RequestApi<List<TeamInfo>>(HttpMethod.Get, uri, cancellationToken);
-            return result;
+            return await Client.RequestApi<List<TeamInfo>>(HttpMethod.Get, uri, cancellationToken);
         }
 
         /// <summary>

@@ -41,8 +41,7 @@ namespace Evtaria.Net.Jalrolio.Users
 
             var uri = string.Format(PathUser, userId);
             // ContactAddressConverter is passed so the user's contact addresses deserialize.
-            var result = await Client.RequestApi<Models.Users.UserInfo>(HttpMethod.Get, uri, new JsonConverter[] { new Models.Users.ContactAddressConverter() }, cancellationToken);
-            return result;
+            return await Client.RequestApi<Models.Users.UserInfo>(HttpMethod.Get, uri, new JsonConverter[] { new Models.Users.ContactAddressConverter() }, cancellationToken);
         }
 
         public async Task<ApiResult<List<TeamInfo>>> GetUserTeams(string userId, CancellationToken cancellationToken = default(CancellationToken))
@@ -55,8 +54,7 @@ namespace Evtaria.Net.Jalrolio.Users
             var uri = string.Format(PathUserTeams, userId);
             // Uses the same converter as the user lookups even though the result type is a team
             // list.
-            var result = await Client.RequestApi<List<TeamInfo>>(HttpMethod.Get, uri, new JsonConverter[] { new Models.Users.ContactAddressConverter() }, cancellationToken);
-            return result;
+            return await Client.RequestApi<List<TeamInfo>>(HttpMethod.Get, uri, new JsonConverter[] { new Models.Users.ContactAddressConverter() }, cancellationToken);
         }
 
         public async Task<ApiResult<UserDetails>> GetUserV2(string userId, CancellationToken cancellationToken = default(CancellationToken))
@@ -67,8 +65,7 @@ namespace Evtaria.Net.Jalrolio.Users
             }
 
             var uri = string.Format(PathV2User, userId);
-            var result = await Client.RequestApi<UserDetails>(HttpMethod.Get, uri, new JsonConverter[] { new Models.Users.ContactAddressConverter() }, cancellationToken);
-            return result;
+            return await Client.RequestApi<UserDetails>(HttpMethod.Get, uri, new JsonConverter[] { new Models.Users.ContactAddressConverter() }, cancellationToken);
         }
 
         /// <summary>
@@ -82,8 +79,7 @@ namespace Evtaria.Net.Jalrolio.Users
             }
 
             var uri = string.Format(PathV2TeamMembershipsUser, userId);
-            var result = await Client.RequestApi<List<TeamMembershipDetails>>(HttpMethod.Get, uri, cancellationToken);
-            return result;
+            return await Client.RequestApi<List<TeamMembershipDetails>>(HttpMethod.Get, uri, cancellationToken);
         }
     }
 }

@@ -20,13 +20,12 @@ namespace Evtaria.Web.Helper
         /// <returns>Label.</returns>
         public static Label GetNewLabel(string strText, string strCSSClass, string strID)
         {
-            Label label = new Label()
+            return new Label()
             {
                 Text = strText,
                 ID = strID,
                 CssClass = strCSSClass
             };
-            return label;
         }
 
         /// <summary>
@@ -68,12 +67,11 @@ namespace Evtaria.Web.Helper
         /// <returns>Image.</returns>
         public static Image GetNewImage(string strImageUrl, string strToolTip)
         {
-            Image image = new Image()
+            return new Image()
             {
                 ImageUrl = strImageUrl,
                 ToolTip = strToolTip
             };
-            return image;
         }
 
         /// <summary>

@@ -179,7 +179,7 @@ namespace Evtaria.Xml
             // than null. ChannelTimeout and MaxReIterations turn -1 into 0, not null. The two
             // broadcast minimums keep 0 but turn negatives into null. The two ids turn 0 and
             // negatives into null.
-            var alert = new XmlAlert
+            return new XmlAlert
             {
                 ID = serializable.ID,
                 Destination = serializable.Destination,
@@ -207,7 +207,6 @@ namespace Evtaria.Xml
                 RelatedAlertId = (serializable.RelatedAlertId > 0) ? new int?(serializable.RelatedAlertId) : null,
                 ResendToFailed = (serializable.ResendToFailed == 1)
             };
-            return alert;
         }
 
         /// <summary>
