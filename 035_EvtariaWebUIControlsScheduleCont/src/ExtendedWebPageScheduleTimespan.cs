@@ -359,7 +359,7 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
       base.InitCalendarControl();
       // Remember the last used date
       if (!this.Page.IsPostBack && System.Web.HttpContext.Current.Session["VIEWSTATE_KEY_LAST_DATE"] != null)
-        (m_Calendar as Evtaria.Web.UI.Controls.Calendar.WebControlCalendar).VisibleDate = (DateTime)System.Web.HttpContext.Current.Session["VIEWSTATE_KEY_LAST_DATE"];
+        m_Calendar.VisibleDate = (DateTime)System.Web.HttpContext.Current.Session["VIEWSTATE_KEY_LAST_DATE"];
     }
     #endregion
   }

@@ -265,7 +265,7 @@ namespace Evtaria.Net.Rest
 				strEndpoint = String.Format("{0}/{1}", strEndpoint, strRelativeUrl);
 			}
 			
-			HttpWebRequest webRequest = (HttpWebRequest) WebRequest.CreateHttp(strEndpoint);
+			HttpWebRequest webRequest = WebRequest.CreateHttp(strEndpoint);
 			string strAuthorizationHeader = null;
 			if (AuthenticationProvider != null)
 			{

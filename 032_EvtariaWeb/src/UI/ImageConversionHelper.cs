@@ -81,7 +81,7 @@ namespace Evtaria.Web.UI
                         break;
                     }
                     bytesRead = (int)block[0];
-                    if (memoryStreamInput.Read(block, 0, (int)bytesRead) != bytesRead)
+                    if (memoryStreamInput.Read(block, 0, bytesRead) != bytesRead)
                         return null;
                     if (isEnabled && (bytesRead == 4))
                     {

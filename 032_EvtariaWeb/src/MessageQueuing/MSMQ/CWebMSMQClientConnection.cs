@@ -137,7 +137,7 @@ namespace Evtaria.Web.MessageQueuing.MSMQ
                 throw new System.ArgumentException("strMessageQueue must not be empty");
             }
             CWebMSMQClientConnection webMSMQClientConnection = null;
-            object objValue = (object)null;
+            object objValue = null;
             lock (m_dictQueueConnectionsLock)
             {
                 // The lookup and the later insert use separate lock scopes. The insert therefore
