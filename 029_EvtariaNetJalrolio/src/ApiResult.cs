@@ -82,9 +82,7 @@ namespace Evtaria.Net.Jalrolio
             }
 
             // Example: "Not found  Error Code: 404 | HTTP Code: 404" when ErrorDetails is empty.
-            var exMessage = $"{ApiResult.ErrorMessage} {ApiResult.ErrorDetails} Error Code: {ApiResult.ErrorCode} | HTTP Code: {ApiResult.HttpStatusCode}";
-
-            return exMessage;
+            return $"{ApiResult.ErrorMessage} {ApiResult.ErrorDetails} Error Code: {ApiResult.ErrorCode} | HTTP Code: {ApiResult.HttpStatusCode}";
         }
     }
 }

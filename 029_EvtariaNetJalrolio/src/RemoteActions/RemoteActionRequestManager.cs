@@ -68,9 +68,7 @@ namespace Evtaria.Net.Jalrolio.RemoteActions
             actionsUri = RequestUriHelper.AddQueryParameterIfHasValue(actionsUri, "type", (int?)type);
             actionsUri = RequestUriHelper.AddQueryParameterIfNotEmpty(actionsUri, "executorService", executorService);
 
-            var result = await Client.RequestApi<List<RemoteActionInfo>>(HttpMethod.Get, actionsUri, cancellationToken);
-
-            return result;
+            return await Client.RequestApi<List<RemoteActionInfo>>(HttpMethod.Get, actionsUri, cancellationToken);
         }
 
         public async Task<ApiResult<RemoteActionDetails>> CreateRemoteAction(RemoteActionCreateOrUpdateDetails remoteAction, SupportedLanguage language = SupportedLanguage.EN,
@@ -87,9 +85,7 @@ namespace Evtaria.Net.Jalrolio.RemoteActions
 
             actionsUri = RequestUriHelper.AddQueryParameter(actionsUri, "language", (int)language);
 
-            var result = await Client.RequestApi<RemoteActionCreateOrUpdateDetails, RemoteActionDetails>(HttpMethod.Post, remoteAction, actionsUri, cancellationToken);
-
-            return result;
+            return await Client.RequestApi<RemoteActionCreateOrUpdateDetails, RemoteActionDetails>(HttpMethod.Post, remoteAction, actionsUri, cancellationToken);
         }
 
         public async Task<ApiResult> DeleteRemoteAction(string actionId, CancellationToken cancellationToken = default)
@@ -105,9 +101,7 @@ namespace Evtaria.Net.Jalrolio.RemoteActions
 
             // The response body is ignored. Only the success or failure carried in the result
             // matters to the caller.
-            var result = await Client.RequestApi<dynamic>(HttpMethod.Delete, actionUri, cancellationToken);
-
-            return result;
+            return await Client.RequestApi<dynamic>(HttpMethod.Delete, actionUri, cancellationToken);
         }
 
         public async Task<ApiResult<RemoteActionDetails>> GetRemoteAction(string actionId, SupportedLanguage language,
@@ -122,9 +116,7 @@ namespace Evtaria.Net.Jalrolio.RemoteActions
 
             actionUri = RequestUriHelper.AddQueryParameter(actionUri, "language", (int)language);
 
-            var result = await Client.RequestApi<RemoteActionDetails>(HttpMethod.Get, actionUri, cancellationToken);
-
-            return result;
+            return await Client.RequestApi<RemoteActionDetails>(HttpMethod.Get, actionUri, cancellationToken);
         }
 
         public async Task<ApiResult<RemoteActionDetails>> UpdateRemoteAction(string actionId, RemoteActionCreateOrUpdateDetails action,
@@ -144,9 +136,7 @@ namespace Evtaria.Net.Jalrolio.RemoteActions
 
             actionUri = RequestUriHelper.AddQueryParameter(actionUri, "language", (int)language);
 
-            var result = await Client.RequestApi<RemoteActionCreateOrUpdateDetails, RemoteActionDetails>(HttpMethod.Put, action, actionUri, cancellationToken);
-
-            return result;
+            return await Client.RequestApi<RemoteActionCreateOrUpdateDetails, RemoteActionDetails>(HttpMethod.Put, action, actionUri, cancellationToken);
         }
 
         /// <summary>
@@ -163,11 +153,8 @@ namespace Evtaria.Net.Jalrolio.RemoteActions
             actionsUri = RequestUriHelper.AddQueryParameter(actionsUri, "maxResults", maxResults);
             actionsUri = RequestUriHelper.AddQueryParameter(actionsUri, "language", (int)language);
 
-            var result =
-                await Client.RequestApi<RemoteJobJournalPagedFilter, PagedResultsPublic<RemoteJobJournalEntry>>(
+            return await Client.RequestApi<RemoteJobJournalPagedFilter, PagedResultsPublic<RemoteJobJournalEntry>>(
                     HttpMethod.Post, filter, actionsUri, cancellationToken);
-
-            return result;
         }
 
         /// <summary>
@@ -180,9 +167,7 @@ namespace Evtaria.Net.Jalrolio.RemoteActions
 
             jobsUri = RequestUriHelper.AddQueryParameter(jobsUri, "maxResults", maxResults);
 
-            var result = await Client.RequestApi<List<RemoteJob>>(HttpMethod.Get, jobsUri, cancellationToken);
-
-            return result;
+            return await Client.RequestApi<List<RemoteJob>>(HttpMethod.Get, jobsUri, cancellationToken);
         }
 
         public async Task<ApiResult<RemoteJobJournalEntry>> GetRemoteJobFromJournal(string jobId, SupportedLanguage language,
@@ -192,9 +177,7 @@ namespace Evtaria.Net.Jalrolio.RemoteActions
 
             jobsUri = RequestUriHelper.AddQueryParameter(jobsUri, "language", (int)language);
 
-            var result = await Client.RequestApi<RemoteJobJournalEntry>(HttpMethod.Get, jobsUri, cancellationToken);
-
-            return result;
+            return await Client.RequestApi<RemoteJobJournalEntry>(HttpMethod.Get, jobsUri, cancellationToken);
         }
 
         public async Task<ApiResult<RemoteJob>> CreateRemoteJob(string actionId, RemoteJobCreate jobCreate,
@@ -202,11 +185,8 @@ namespace Evtaria.Net.Jalrolio.RemoteActions
         {
             var jobsUri = string.Format(PathRemoteJobs, actionId);
 
-            var result =
-                await Client.RequestApi<RemoteJobCreate, RemoteJob>(HttpMethod.Post, jobCreate, jobsUri,
+            return await Client.RequestApi<RemoteJobCreate, RemoteJob>(HttpMethod.Post, jobCreate, jobsUri,
                     cancellationToken);
-
-            return result;
         }
 
         /// <summary>
@@ -217,11 +197,8 @@ namespace Evtaria.Net.Jalrolio.RemoteActions
         {
             var jobsUri = string.Format(PathRemoteJobStatus, actionId, jobId);
 
-            var result =
-                await Client.RequestApi<RemoteJobStatus, RemoteJob>(HttpMethod.Put, jobStatus, jobsUri,
+            return await Client.RequestApi<RemoteJobStatus, RemoteJob>(HttpMethod.Put, jobStatus, jobsUri,
                     cancellationToken);
-
-            return result;
         }
 
         /// <summary>
@@ -232,11 +209,8 @@ namespace Evtaria.Net.Jalrolio.RemoteActions
         {
             var jobsUri = string.Format(PathRemoteJobsCancelAll, actionId);
 
-            var result =
-                await Client.RequestApi<RemoteJobCancellationArgs, MultiUpdateResult>(HttpMethod.Post, cancellationArgs, jobsUri,
+            return await Client.RequestApi<RemoteJobCancellationArgs, MultiUpdateResult>(HttpMethod.Post, cancellationArgs, jobsUri,
                     cancellationToken);
-
-            return result;
         }
 
 
@@ -253,9 +227,7 @@ namespace Evtaria.Net.Jalrolio.RemoteActions
             var actionUri = string.Format(PathRemoteActionDefinition, definitionId);
             actionUri = RequestUriHelper.AddQueryParameter(actionUri, "language", (int)language);
 
-            var result = await Client.RequestApi<RemoteActionDefinitionDetails>(HttpMethod.Get, actionUri, cancellationToken);
-
-            return result;
+            return await Client.RequestApi<RemoteActionDefinitionDetails>(HttpMethod.Get, actionUri, cancellationToken);
         }
 
         public async Task<ApiResult<List<RemoteActionDefinitionDetails>>> GetRemoteActionDefinitions(SupportedLanguage language,
@@ -265,9 +237,7 @@ namespace Evtaria.Net.Jalrolio.RemoteActions
 
             actionsUri = RequestUriHelper.AddQueryParameter(actionsUri, "language", (int)language);
 
-            var result = await Client.RequestApi<List<RemoteActionDefinitionDetails>>(HttpMethod.Get, actionsUri, cancellationToken);
-
-            return result;
+            return await Client.RequestApi<List<RemoteActionDefinitionDetails>>(HttpMethod.Get, actionsUri, cancellationToken);
         }
 
 

@@ -40,9 +40,7 @@ namespace Evtaria.Net.Jalrolio.RemoteActions
             actionsUri = RequestUriHelper.AddQueryParameterIfNotEmpty(actionsUri, "externalId",
                 string.IsNullOrEmpty(externalId) ? externalId : Uri.EscapeDataString(externalId));
 
-            var result = await Client.RequestApi<List<RemoteActionEA>>(HttpMethod.Get, actionsUri, cancellationToken);
-
-            return result;
+            return await Client.RequestApi<List<RemoteActionEA>>(HttpMethod.Get, actionsUri, cancellationToken);
         }
 
         public async Task<ApiResult<RemoteActionEA>> GetEARemoteAction(string actionId,
@@ -50,18 +48,14 @@ namespace Evtaria.Net.Jalrolio.RemoteActions
         {
             var actionUri = string.Format(PathEARemoteAction, actionId);
 
-            var result = await Client.RequestApi<RemoteActionEA>(HttpMethod.Get, actionUri, cancellationToken);
-
-            return result;
+            return await Client.RequestApi<RemoteActionEA>(HttpMethod.Get, actionUri, cancellationToken);
         }
 
         public async Task<ApiResult<RemoteActionEA>> CreateEARemoteAction(RemoteActionEACreateOrUpdate createInfo,
             CancellationToken cancellationToken = default)
         {
-            var result = await Client.RequestApi<RemoteActionEACreateOrUpdate, RemoteActionEA>(HttpMethod.Post,
+            return await Client.RequestApi<RemoteActionEACreateOrUpdate, RemoteActionEA>(HttpMethod.Post,
                 createInfo, PathEARemoteActions, cancellationToken);
-
-            return result;
         }
 
         public async Task<ApiResult<RemoteActionEA>> UpdateEARemoteAction(string actionId,
@@ -70,10 +64,8 @@ namespace Evtaria.Net.Jalrolio.RemoteActions
         {
             var actionUri = string.Format(PathEARemoteAction, actionId);
 
-            var result = await Client.RequestApi<RemoteActionEACreateOrUpdate, RemoteActionEA>(HttpMethod.Put,
+            return await Client.RequestApi<RemoteActionEACreateOrUpdate, RemoteActionEA>(HttpMethod.Put,
                 updateInfo, actionUri, cancellationToken);
-
-            return result;
         }
 
         public async Task<ApiResult> DeleteEARemoteAction(string actionId,
@@ -83,9 +75,7 @@ namespace Evtaria.Net.Jalrolio.RemoteActions
 
             // The response is typed as RemoteActionEA, but only the base ApiResult reaches the
             // caller.
-            var result = await Client.RequestApi<RemoteActionEA>(HttpMethod.Delete, actionUri, cancellationToken);
-
-            return result;
+            return await Client.RequestApi<RemoteActionEA>(HttpMethod.Delete, actionUri, cancellationToken);
         }
 
         /// <summary>
@@ -100,9 +90,7 @@ namespace Evtaria.Net.Jalrolio.RemoteActions
             actionsUri = RequestUriHelper.AddQueryParameterIfNotEmpty(actionsUri, "externalId",
                 string.IsNullOrEmpty(externalId) ? externalId : Uri.EscapeDataString(externalId));
 
-            var result = await Client.RequestApi<MultiDeleteResult>(HttpMethod.Delete, actionsUri, cancellationToken);
-
-            return result;
+            return await Client.RequestApi<MultiDeleteResult>(HttpMethod.Delete, actionsUri, cancellationToken);
         }
 
         #endregion

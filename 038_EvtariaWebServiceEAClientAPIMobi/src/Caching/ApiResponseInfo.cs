@@ -39,9 +39,7 @@ namespace Evtaria.WebService.EAClientAPI.Mobile.Caching
 			// no headers.
 			var content = httpResponse.Content != null ? await httpResponse.Content.ReadAsByteArrayAsync() : null;
 
-			var responseInfo = new ApiResponseInfo(httpResponse.StatusCode, httpResponse.Content?.Headers, content);
-
-			return responseInfo;
+			return new ApiResponseInfo(httpResponse.StatusCode, httpResponse.Content?.Headers, content);
 		}
 
 		public HttpResponseMessage CreateHttpResponse(HttpRequestMessage request)

@@ -37,12 +37,9 @@ namespace Evtaria.WebService.EAClientAPI.Mobile.Controllers
 		public async Task<HttpResponseMessage> GetImageStream(int id)
 		{
 			var tf = new TaskFactory();
-			var result =
-				await
+			return await
 					tf.StartNew(
 						() => GetImageStreamAsync(id, null, null, true));
-
-			return result;
 		}
 
 		/// <summary>
@@ -61,12 +58,9 @@ namespace Evtaria.WebService.EAClientAPI.Mobile.Controllers
 		public async Task<HttpResponseMessage> GetImageStream(int id, int width, int height)
 		{
 			var tf = new TaskFactory();
-			var result =
-				await
+			return await
 					tf.StartNew(
 						() => GetImageStreamAsync(id, width, height, true));
-
-			return result;
 		}
 
 
@@ -86,12 +80,9 @@ namespace Evtaria.WebService.EAClientAPI.Mobile.Controllers
 		public async Task<HttpResponseMessage> GetImageStream(int id, int imageSize, bool scale = false)
 		{
 			var tf = new TaskFactory();
-			var result =
-				await
+			return await
 					tf.StartNew(
 						() => GetImageStreamAsync(id, imageSize, imageSize, scale));
-
-			return result;
 		}
 
 
@@ -222,12 +213,9 @@ namespace Evtaria.WebService.EAClientAPI.Mobile.Controllers
 		public async Task<HttpResponseMessage> UploadFileAsync(int id)
 		{
 			var tf = new TaskFactory();
-			var result =
-				await
+			return await
 					tf.StartNew(
 						() => UploadFileStream(id));
-
-			return result;
 		}
 
 		public HttpResponseMessage UploadFileStream(int id)

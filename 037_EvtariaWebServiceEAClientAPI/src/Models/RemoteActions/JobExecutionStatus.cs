@@ -71,7 +71,7 @@ namespace Evtaria.WebService.EAClientAPI.Models.RemoteActions
         {
             // ErrorType stays None here even for a failed job; only the history overload derives
             // Unknown from an Error status.
-            JobExecutionStatus status = new JobExecutionStatus()
+            return new JobExecutionStatus()
             {
                 JobID = remoteJob.ID,
                 ReferenceID = remoteJob.ExternalReferenceID,
@@ -81,8 +81,6 @@ namespace Evtaria.WebService.EAClientAPI.Models.RemoteActions
                 StartTime = remoteJob.StartTime,
                 LastTimestamp = remoteJob.LastTimestamp
             };
-
-            return status;
         }
 
         /// <summary>
@@ -92,7 +90,7 @@ namespace Evtaria.WebService.EAClientAPI.Models.RemoteActions
         /// <returns></returns>
         public static JobExecutionStatus FromRemoteJob(RemoteJobsHistory remoteJob)
         {
-            JobExecutionStatus status = new JobExecutionStatus()
+            return new JobExecutionStatus()
             {
                 JobID = remoteJob.ID,
                 ReferenceID = remoteJob.ReferenceID,
@@ -103,8 +101,6 @@ namespace Evtaria.WebService.EAClientAPI.Models.RemoteActions
                 StartTime = remoteJob.StartTime,
                 LastTimestamp = remoteJob.LastTimestamp
             };
-
-            return status;
         }
 
         /// <summary>
@@ -130,7 +126,7 @@ namespace Evtaria.WebService.EAClientAPI.Models.RemoteActions
         /// <returns></returns>
         public static JobExecutionStatus FromException(Exception ex, JobExecutionStatus.ErrorTypes errorType, int nJobID, string strReferenceID)
         {
-            JobExecutionStatus status = new JobExecutionStatus()
+            return new JobExecutionStatus()
             {
                 JobID = nJobID,
                 ReferenceID = strReferenceID,
@@ -140,8 +136,6 @@ namespace Evtaria.WebService.EAClientAPI.Models.RemoteActions
                 StatusDescription = ex.Message,
                 LastTimestamp = DateTime.UtcNow
             };
-
-            return status;
         }
     }
 }
