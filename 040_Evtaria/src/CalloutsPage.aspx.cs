@@ -266,8 +266,7 @@ public partial class CalloutsPage : OverviewPage, IPostBackEventHandler
         UserInfo userInfo = MMIdentity.Current.UserInfo;
 
         ScopeTypes scope = RoleManager.GetUserScope( userInfo, PermissionTypes.ViewCallout );
-        Int32 rowCount = CalloutManager.GetCount( userInfo, scope );
-        return rowCount;
+        return CalloutManager.GetCount( userInfo, scope );
     }
 
     #endregion

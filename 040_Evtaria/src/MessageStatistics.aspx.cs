@@ -278,8 +278,7 @@ public partial class MessageStatistics : StatisticPage, IPostBackEventHandler
 
 	protected override Telerik.WebControls.ChartSeries AddChartSeries(string strSeriesID, ChartSeriesType seriesType)
 	{
-		Telerik.WebControls.ChartSeries chartSeries = base.AddChartSeries(strSeriesID, seriesType);
-		return chartSeries;
+		return base.AddChartSeries(strSeriesID, seriesType);
 	}
 
     protected override void AddSeriesItem(string strSeriesID, TimeFrame timeFrame, double fValue, TimeInterval valueScaleTimeUnit, System.Data.Common.DbDataReader dbReader)

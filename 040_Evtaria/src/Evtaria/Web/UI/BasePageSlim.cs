@@ -709,8 +709,7 @@ namespace Evtaria.Web.UI
                 // don't do anything. do not send any message to the client in any case...
             }
 
-            PageMethodResult result = new PageMethodResult() { Status = PAGE_METHOD_STATUS_OK };
-            return result;
+            return new PageMethodResult() { Status = PAGE_METHOD_STATUS_OK };
         }
 
         public static PageMethodResult PerformWebMethodAction(WebMethodAction action)

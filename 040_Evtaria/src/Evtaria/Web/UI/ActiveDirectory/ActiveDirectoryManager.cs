@@ -150,16 +150,13 @@ namespace Evtaria.Web.UI.ActiveDirectory
 
         public static List<ActiveDirectoryEntry> GetADRootEntries()
         {
-            List<ActiveDirectoryEntry> rootEntries = Instance.Client.GetRootContainers();
-
-            return rootEntries;
+            return Instance.Client.GetRootContainers();
         }
 
         public static List<ActiveDirectoryEntry> GetADEntries(
             ActiveDirectoryEntry searchRoot)
         {
-            List<ActiveDirectoryEntry> container = Instance.Client.GetChildContainers(searchRoot);
-            return container;
+            return Instance.Client.GetChildContainers(searchRoot);
         }
 
         public static List<TeamADInfo> QueryTeams(

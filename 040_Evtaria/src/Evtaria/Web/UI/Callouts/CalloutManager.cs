@@ -430,8 +430,7 @@ namespace Evtaria.Web.UI.Callouts
 
         public static List<CalloutPolicyInfo> GetPolicies(UserInfo user, ScopeTypes scope, int nCalloutId, bool excludeHidden)
         {
-            var dbPolicies = CalloutDataManager.GetPolicies(new CalloutDataManager.QueryCalloutsParameters(user, scope, user.IsGlobalAdmin()), nCalloutId, excludeHidden, null, null);
-            return dbPolicies;
+            return CalloutDataManager.GetPolicies(new CalloutDataManager.QueryCalloutsParameters(user, scope, user.IsGlobalAdmin()), nCalloutId, excludeHidden, null, null);
         }
 
         public static IList<CalloutView> GetCallouts(UserInfo user, ScopeTypes scope, int? nSkip, int? nTake, bool bTriggerableOnly)
@@ -457,8 +456,7 @@ namespace Evtaria.Web.UI.Callouts
                 SearchString = search,
                 UserIsTargetOf = userIsTargetOf
             };
-            var overview = CalloutDataManager.GetCalloutOverviewInfo(qp);
-            return overview;
+            return CalloutDataManager.GetCalloutOverviewInfo(qp);
         }
 
         public static int GetCount(UserInfo user, ScopeTypes scope, string search = null, int? userIsTargetOf = null)
@@ -469,8 +467,7 @@ namespace Evtaria.Web.UI.Callouts
                 UserIsTargetOf = userIsTargetOf
             };
 
-            int count = CalloutDataManager.GetCalloutCount(qp);
-            return count;
+            return CalloutDataManager.GetCalloutCount(qp);
         }
 
         public static int GetCount(UserInfo user, ScopeTypes scope, bool triggerableOnly)
@@ -480,8 +477,7 @@ namespace Evtaria.Web.UI.Callouts
                 TriggerableOnly = triggerableOnly
             };
 
-            int count = CalloutDataManager.GetCalloutCount(qp);
-            return count;
+            return CalloutDataManager.GetCalloutCount(qp);
         }
 
         public static int Insert(CalloutView callout, int nOwnerId)
@@ -513,14 +509,12 @@ namespace Evtaria.Web.UI.Callouts
                 SearchString = strSearchString,
                 SortDirection = SortDirections.Descending
             };
-            var result = CalloutDataManager.GetCalloutInstances(parameters);
-            return result;
+            return CalloutDataManager.GetCalloutInstances(parameters);
         }
 
         public static bool ExistsInstance(int iID)
         {
-            var result = CalloutDataManager.ExistsCalloutInstance(iID);
-            return result;
+            return CalloutDataManager.ExistsCalloutInstance(iID);
         }
 
         public static CalloutInstanceInfo GetInstanceById(UserInfo user, ScopeTypes scope, int instanceId)

@@ -39,8 +39,7 @@ namespace Evtaria.Web.UI.Media
             infoManifest.MediaTypeTooltip = GetMediaTypeTooltipKey(mediaType);
             infoManifest.MediaTypeIcon = GetMediaTypeIconUrl(mediaType);
 
-            int? nManifestId = MediaDataManager.InsertMediaTypesManifest(infoManifest);
-            return nManifestId;
+            return MediaDataManager.InsertMediaTypesManifest(infoManifest);
         }
 
         /// <summary>

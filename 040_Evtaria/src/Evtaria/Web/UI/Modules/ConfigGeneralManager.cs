@@ -165,8 +165,7 @@ namespace Evtaria.Web.UI.Modules
 
             // Rebuilding normalizes the string. Empty segments and a trailing ";" are lost, and a
             // key with no "=" gets "=" appended.
-            var unmaskedValue = String.Join(";", newParts.Select(p => String.Join("=", p.Key, p.Value)));
-            return unmaskedValue;
+            return String.Join(";", newParts.Select(p => String.Join("=", p.Key, p.Value)));
         }
 
         /// <summary>

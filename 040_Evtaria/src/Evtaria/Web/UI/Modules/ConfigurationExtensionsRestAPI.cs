@@ -469,8 +469,7 @@ namespace Evtaria.Web.UI.Modules
 		{
 			get
 			{
-				var docuUrl = PublicDNSManager.EnsureRestAPIUrl() + "/docs/ui/index";
-				return docuUrl;
+				return PublicDNSManager.EnsureRestAPIUrl() + "/docs/ui/index";
 			}
 		}
 
