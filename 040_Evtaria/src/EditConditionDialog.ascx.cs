@@ -370,7 +370,7 @@ public partial class controls_EditConditionDialog : UserControl
     /// </summary>
     private void DataBindConditionTypes()
     {
-        TreeListItem item = m_popupParameter.SelectedItem as TreeListItem;
+        TreeListItem item = m_popupParameter.SelectedItem;
 
         if (item != null)
         {

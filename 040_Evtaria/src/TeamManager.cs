@@ -590,8 +590,8 @@ public static class TeamManager
             var german = new System.Globalization.CultureInfo("de-DE");
             // The "all teams" name is read in English and German, whatever the current culture, so
             // both spellings are reserved.
-            listResult.Add((string)Resources.StringTable.ResourceManager.GetString("TEAMS_ALL_TEAMS", english));
-            listResult.Add((string)Resources.StringTable.ResourceManager.GetString("TEAMS_ALL_TEAMS", german));
+            listResult.Add(Resources.StringTable.ResourceManager.GetString("TEAMS_ALL_TEAMS", english));
+            listResult.Add(Resources.StringTable.ResourceManager.GetString("TEAMS_ALL_TEAMS", german));
 
             m_listReservedNames = listResult;
 

@@ -405,7 +405,7 @@ public class TenantEntitiesControl : System.Web.UI.UserControl
         if (m_bUsingDummyRow && m_gridEntities.Rows.Count > 0)
         {
             // make visibility invisible as described in dodatasourceselecting
-            ((GridViewRow)m_gridEntities.Rows[0]).Visible = false;
+            m_gridEntities.Rows[0].Visible = false;
         }
     }
 

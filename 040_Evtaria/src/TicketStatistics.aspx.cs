@@ -170,15 +170,15 @@ public class TicketStatistics : StatisticPage, IPostBackEventHandler
 		{// wide
 			// The width is kept as a string resource and parsed here, so a value that is not a
 			// number throws during menu setup.
-			menuItemMain.SubItems.Width = int.Parse((string)Resources.StringTable.MENU_WIDTH_TICKETREPORTS_BCASE_EXTENDET_REPORTS);
+			menuItemMain.SubItems.Width = int.Parse(Resources.StringTable.MENU_WIDTH_TICKETREPORTS_BCASE_EXTENDET_REPORTS);
 		}
 		else
 		{// narrow
-			menuItemMain.SubItems.Width = int.Parse((string)Resources.StringTable.MENU_WIDTH_TICKETREPORTS_BCASE_BASIC_REPORTS);
+			menuItemMain.SubItems.Width = int.Parse(Resources.StringTable.MENU_WIDTH_TICKETREPORTS_BCASE_BASIC_REPORTS);
 		}
 
 		DDMenuItem subMenuGeneratedTickets = new DDMenuItem(Resources.StringTable.STATISTIC_MENU_ITEM_GENERATED_TICKETS, "#");
-		subMenuGeneratedTickets.SubItems.Width = int.Parse((string)Resources.StringTable.MENU_WIDTH_TICKETREPORTS_BSCASE_GENERATED_TICKETS);
+		subMenuGeneratedTickets.SubItems.Width = int.Parse(Resources.StringTable.MENU_WIDTH_TICKETREPORTS_BSCASE_GENERATED_TICKETS);
 		AddSubMenuItemBusinessCase(subMenuGeneratedTickets, BusinessCaseType.AllTickets, reportingGroupAllowed);
 		AddSubMenuItemBusinessCase(subMenuGeneratedTickets, BusinessCaseType.TicketsPerDestination, reportingGroupAllowed);
         AddSubMenuItemBusinessCase(subMenuGeneratedTickets, BusinessCaseType.TicketsPerFinalState, reportingGroupAllowed);
@@ -189,14 +189,14 @@ public class TicketStatistics : StatisticPage, IPostBackEventHandler
 		{ menuItemMain.SubItems.Add(subMenuGeneratedTickets); }
 
 		DDMenuItem subMenuWorkloadComparison = new DDMenuItem(Resources.StringTable.STATISTIC_MENU_ITEM_WORKLOAD, "#");
-		subMenuWorkloadComparison.SubItems.Width = int.Parse((string)Resources.StringTable.MENU_WIDTH_TICKETREPORTS_BSCASE_WORKLOAD);
+		subMenuWorkloadComparison.SubItems.Width = int.Parse(Resources.StringTable.MENU_WIDTH_TICKETREPORTS_BSCASE_WORKLOAD);
 		AddSubMenuItemBusinessCase(subMenuWorkloadComparison, BusinessCaseType.WorkloadComparisation, reportingGroupAllowed);
 
 		if (subMenuWorkloadComparison.SubItems.Count > 0)
 		{ menuItemMain.SubItems.Add(subMenuWorkloadComparison); }
 
 		DDMenuItem subMenuPerformanceUser = new DDMenuItem(Resources.StringTable.STATISTIC_MENU_ITEM_PERFORMANCE_HUMAN, "#");
-		subMenuPerformanceUser.SubItems.Width = int.Parse((string)Resources.StringTable.MENU_WIDTH_TICKETREPORTS_BSCASE_PERFORMANCE_USER);
+		subMenuPerformanceUser.SubItems.Width = int.Parse(Resources.StringTable.MENU_WIDTH_TICKETREPORTS_BSCASE_PERFORMANCE_USER);
 		AddSubMenuItemBusinessCase(subMenuPerformanceUser, BusinessCaseType.TicketProcessing, reportingGroupAllowed);
 		AddSubMenuItemBusinessCase(subMenuPerformanceUser, BusinessCaseType.UserResponsePerformance, reportingGroupAllowed);
 		AddSubMenuItemBusinessCase(subMenuPerformanceUser, BusinessCaseType.AcceptingTimePerEscalation, reportingGroupAllowed);
@@ -208,7 +208,7 @@ public class TicketStatistics : StatisticPage, IPostBackEventHandler
 		{ menuItemMain.SubItems.Add(subMenuPerformanceUser); }
 
 		DDMenuItem subMenuPerformanceMedia = new DDMenuItem(Resources.StringTable.STATISTIC_MENU_ITEM_PERFORMANCE_MEDIA, "#");
-		subMenuPerformanceMedia.SubItems.Width = int.Parse((string)Resources.StringTable.MENU_WIDTH_TICKETREPORTS_BSCASE_PERFORMANCE_MEDIA);
+		subMenuPerformanceMedia.SubItems.Width = int.Parse(Resources.StringTable.MENU_WIDTH_TICKETREPORTS_BSCASE_PERFORMANCE_MEDIA);
 		AddSubMenuItemBusinessCase(subMenuPerformanceMedia, BusinessCaseType.AcceptingTimePerMedia, reportingGroupAllowed);
 		AddSubMenuItemBusinessCase(subMenuPerformanceMedia, BusinessCaseType.EscalationStepsPerMedia, reportingGroupAllowed);
 		AddSubMenuItemBusinessCase(subMenuPerformanceMedia, BusinessCaseType.GroupResponseTimePerMedia, reportingGroupAllowed);
@@ -217,7 +217,7 @@ public class TicketStatistics : StatisticPage, IPostBackEventHandler
 		// applies if ImageUrl is filled in somewhere else.
 		if (subMenuPerformanceMedia.ImageUrl == IMAGE_URL_MAIN_MENU_CHECKED)
 		{
-			menuItemMain.SubItems.Width = int.Parse((string)Resources.StringTable.MENU_WIDTH_TICKETREPORTS_BCASE_EXTENDET_REPORTS_MEDIAACTIVE);
+			menuItemMain.SubItems.Width = int.Parse(Resources.StringTable.MENU_WIDTH_TICKETREPORTS_BCASE_EXTENDET_REPORTS_MEDIAACTIVE);
 		}
 
 		if (subMenuPerformanceMedia.SubItems.Count > 0)

@@ -1602,7 +1602,7 @@ public partial class controls_PolicyAlertOptionsEdit : UserControl
             int selectedAction = (int)PolicyXslDestination.WorkflowAction;
             if ((PolicyXslDestination.WorkflowType == RecipientTypes.broadcast || PolicyXslDestination.WorkflowType == RecipientTypes.CloudTeam) && PolicyXslDestination.WorkflowAction == WorkflowActions.WaitForAll && ((PolicyXslDestination.BroadcastOptions & EABroadcastOptions.RequireAll) == EABroadcastOptions.RequireAll))
                 selectedAction = (int)WorkflowActions.WaitForOne;
-            m_prioritySelectionControl.SelectedValue = ((int)selectedAction).ToString();
+            m_prioritySelectionControl.SelectedValue = selectedAction.ToString();
             m_severitySelectionControl.SelectedValue = ((int)severity).ToString();
 
             // Originator

@@ -224,7 +224,7 @@ public partial class CalloutsEditPage : Evtaria.Web.UI.DetailsPage, IPostBackEve
             }
             else
             {
-                ResponseTimeoutText = ((int)primary.AcknowledgementTimeout).ToString();
+                ResponseTimeoutText = primary.AcknowledgementTimeout.ToString();
             }
 
             bool bExists = false;

@@ -164,9 +164,9 @@ namespace Evtaria.UI.Schedules
                             // produce split pieces, cut at handover time.
                             if (timeEnd.Subtract(timeStart).TotalHours >= 24)
                             {
-                                var dayStartIsOffset = (WeekDays) ((int) (i > 7 ? i - 7 : i));
-                                var dayEndIsOffset = (WeekDays)((int)(i == dayStart ? (int)dayStartIsOffset : i - 1 > 7 ? i - 1 - 7 : i - 1));
-                                var dayEndDayStartIsOffset = (WeekDays)((int)(i == dayEnd ? (int)dayStartIsOffset : i + 1 > 7 ? i + 1 - 7 : i + 1));
+                                var dayStartIsOffset = (WeekDays)(i > 7 ? i - 7 : i);
+                                var dayEndIsOffset = (WeekDays)(i == dayStart ? (int)dayStartIsOffset : i - 1 > 7 ? i - 1 - 7 : i - 1);
+                                var dayEndDayStartIsOffset = (WeekDays)(i == dayEnd ? (int)dayStartIsOffset : i + 1 > 7 ? i + 1 - 7 : i + 1);
 
                                 newTimeFrames.Add(new OnCallTimeInfo()
                                 {

@@ -122,7 +122,7 @@ namespace Evtaria.Web.UI
 				OdbcCommand command = new OdbcCommand();
 				command.CommandType = CommandType.Text;
 				command.CommandText = "EXEC sp_ProfilesOrSubscrUsersGetByAddress ?,?";
-				command.Parameters.Add("@MediaType", OdbcType.NVarChar).Value = MediaType.MediaTypesToString((MediaType.MediaTypes)mediaType);
+				command.Parameters.Add("@MediaType", OdbcType.NVarChar).Value = MediaType.MediaTypesToString(mediaType);
 				command.Parameters.Add("@Address", OdbcType.NVarChar).Value = strAddress;
 
 				try 
@@ -217,7 +217,7 @@ namespace Evtaria.Web.UI
                 OdbcCommand command = new OdbcCommand();
                 command.CommandType  = CommandType.Text;
                 command.CommandText  = "EXEC sp_ProfilesOrSubscrUsersGetByAddress ?,?";
-                command.Parameters.Add("@MediaType", OdbcType.NVarChar).Value = MediaType.MediaTypesToString((MediaType.MediaTypes)mediaType);
+                command.Parameters.Add("@MediaType", OdbcType.NVarChar).Value = MediaType.MediaTypesToString(mediaType);
                 command.Parameters.Add("@Address", OdbcType.NVarChar).Value = strAddress;
 
                 try 

@@ -799,8 +799,8 @@ namespace Evtaria.Web.UI
         {
             Image alertsUnavailableImage = new Image();
             alertsUnavailableImage.CssClass = strCssClass;
-            alertsUnavailableImage.Width = new Unit((int)9);
-            alertsUnavailableImage.Height = new Unit((int)9);
+            alertsUnavailableImage.Width = new Unit(9);
+            alertsUnavailableImage.Height = new Unit(9);
 
             if (bUnavailable)
             {

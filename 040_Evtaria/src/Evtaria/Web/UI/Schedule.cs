@@ -133,7 +133,7 @@ public class Schedule
 	{
 		if (table.Rows.Count > 0)
 		{
-			return Parse((MMSGROUPSRow)table[0]);
+			return Parse(table[0]);
 		}
 
 		// no rows in data table
@@ -150,7 +150,7 @@ public class Schedule
 	{
 		if (table.Rows.Count > 0)
 		{
-			return Parse((MMESCSGROUPSRow)table[0]);
+			return Parse(table[0]);
 		}
 
 		// no rows in data table

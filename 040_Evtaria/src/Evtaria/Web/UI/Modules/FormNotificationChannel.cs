@@ -111,7 +111,7 @@ namespace Evtaria.Web.UI.Modules
                     m_fieldNcMedia = new FieldConfig("NcMedia", StringTable.CONFIG_MEDIA, options);
                     // Shown both when choosing and when selecting, the same as FieldNcType, so the
                     // two dropdowns appear together.
-                    m_fieldNcMedia.ShowFormat = (WebShowFormat.ShowFormats)(WebShowFormat.ShowFormats.InChoose | WebShowFormat.ShowFormats.InSelect);
+                    m_fieldNcMedia.ShowFormat = WebShowFormat.ShowFormats.InChoose | WebShowFormat.ShowFormats.InSelect;
                 }
                 return m_fieldNcMedia;
             }
@@ -218,7 +218,7 @@ namespace Evtaria.Web.UI.Modules
                         }
                     }
 
-                    m_fieldNcType.ShowFormat = (WebShowFormat.ShowFormats)(WebShowFormat.ShowFormats.InChoose | WebShowFormat.ShowFormats.InSelect);
+                    m_fieldNcType.ShowFormat = WebShowFormat.ShowFormats.InChoose | WebShowFormat.ShowFormats.InSelect;
                 }
                 return m_fieldNcType;
             }

@@ -854,9 +854,9 @@ namespace Evtaria.Web.UI.OnCall
                                     PDFText pdfText = element as PDFText;
                                     // A font size of zero or less is passed as 0.
                                     Font font = new Font(pdfText.FontFamily, pdfText.FontSize > 0 ? pdfText.FontSize : 0);
-                                    font.Bold = (((PDFTextStyle)pdfText.FontStyle & PDFTextStyle.Bold) > 0);
-                                    font.Italic = (((PDFTextStyle)pdfText.FontStyle & PDFTextStyle.Italic) > 0);
-                                    font.Underline = (((PDFTextStyle)pdfText.FontStyle & PDFTextStyle.Underline) > 0 ? MigraDocCore.DocumentObjectModel.Underline.Single : MigraDocCore.DocumentObjectModel.Underline.None);
+                                    font.Bold = ((pdfText.FontStyle & PDFTextStyle.Bold) > 0);
+                                    font.Italic = ((pdfText.FontStyle & PDFTextStyle.Italic) > 0);
+                                    font.Underline = ((pdfText.FontStyle & PDFTextStyle.Underline) > 0 ? MigraDocCore.DocumentObjectModel.Underline.Single : MigraDocCore.DocumentObjectModel.Underline.None);
                                     System.Drawing.Color rgbFontColor = System.Drawing.Color.FromKnownColor(pdfText.FontColor);
                                     font.Color = new MigraDocCore.DocumentObjectModel.Color(rgbFontColor.A, rgbFontColor.R, rgbFontColor.G, rgbFontColor.B);
 
