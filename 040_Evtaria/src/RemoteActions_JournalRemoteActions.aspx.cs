@@ -182,9 +182,9 @@ public partial class pages_JournalRemoteActions : BasePage, IPostBackEventHandle
                     referrer = strSegment;
                     // We want to come back to the referring page
                     // by keeping the request param that identifies the referring users page
-                    int tmp = WebIOHelper.GetInstance().GetRequestParamInt(RequestParam.ReqParams.ref_id);
-                    if (tmp >= 0)
-                        referrer = WebIOHelper.GetInstance().AddRequestParamToExistingUrl(RequestParam.ReqParams.pageIndex, tmp.ToString(), referrer);
+                    int refId = WebIOHelper.GetInstance().GetRequestParamInt(RequestParam.ReqParams.ref_id);
+                    if (refId >= 0)
+                        referrer = WebIOHelper.GetInstance().AddRequestParamToExistingUrl(RequestParam.ReqParams.pageIndex, refId.ToString(), referrer);
                 }
             }
             Referrer = referrer;
@@ -908,14 +908,14 @@ public partial class pages_JournalRemoteActions : BasePage, IPostBackEventHandle
         }
 
         string profileName = jobHistory.ProfileName;
-        string temp = string.Empty;
+        string fullName = string.Empty;
         if (string.IsNullOrEmpty(profileName))
         {
             profileName = Resources.StringTable.REMOTE_JOB_EXECUTED_BY_SYSTEM;
         }
-        else if (!String.IsNullOrEmpty((temp = ProfileDataManager.GetProfileFullnameByUsername(profileName))))
+        else if (!String.IsNullOrEmpty((fullName = ProfileDataManager.GetProfileFullnameByUsername(profileName))))
         {
-            profileName = StringFormatter.ToMaxLengthStringCutRear(temp, MAX_NAME_LENGTH);
+            profileName = StringFormatter.ToMaxLengthStringCutRear(fullName, MAX_NAME_LENGTH);
         }
 
         if (((RemoteJobOptions)jobHistory.JobOptions.GetValueOrDefault()).HasFlag(RemoteJobOptions.CreatedFromCloudTeam))
@@ -951,10 +951,10 @@ public partial class pages_JournalRemoteActions : BasePage, IPostBackEventHandle
         AddDetailsTableRow(Resources.StringTable.REMOTE_JOB_PROPERTY_DESCRIPTION, actionHistory.Description);
 
         profileName = actionHistory.CreatedByProfName;
-        temp = string.Empty;
-        if (!String.IsNullOrEmpty((temp = ProfileDataManager.GetProfileFullnameByUsername(profileName))))
+        fullName = string.Empty;
+        if (!String.IsNullOrEmpty((fullName = ProfileDataManager.GetProfileFullnameByUsername(profileName))))
         {
-            profileName = StringFormatter.ToMaxLengthStringCutRear(temp, MAX_NAME_LENGTH);
+            profileName = StringFormatter.ToMaxLengthStringCutRear(fullName, MAX_NAME_LENGTH);
         }
 
         AddDetailsTableRow(Resources.StringTable.REMOTE_JOB_PROPERTY_ACTION_CREATED_BY, profileName);

@@ -152,24 +152,24 @@ namespace Evtaria.Web.UI
                 {
                     if (string.IsNullOrEmpty(strAtt)) continue;
 
-                    string str2 = "";
+                    string strFileName = "";
                     string strFilePath = "";
                     int i = strAtt.LastIndexOfAny(new char[] { Path.AltDirectorySeparatorChar, Path.DirectorySeparatorChar });
                     // The file name keeps its leading separator here; it is stripped from both
                     // parts below. A separator at index 0 is treated as no directory.
                     if (i > 0)
                     {
-                        str2 = strAtt.Substring(i);
+                        strFileName = strAtt.Substring(i);
                     }
                     else
                     {
-                        str2 = strAtt;
+                        strFileName = strAtt;
                     }
                     // Every occurrence of the name is removed, not just the trailing one, so a
                     // directory containing the same text loses it too.
-                    string strDirectory = strAtt.Replace(str2, "");
+                    string strDirectory = strAtt.Replace(strFileName, "");
                     strDirectory = strDirectory.Trim('\\').Replace("\\", "/");
-                    str2 = str2.TrimStart('\\', '/');
+                    strFileName = strFileName.TrimStart('\\', '/');
                     if (strAtt.IndexOf("http://", StringComparison.CurrentCultureIgnoreCase) != -1)
                     {
                         strFilePath = strAtt;
@@ -189,7 +189,7 @@ namespace Evtaria.Web.UI
                             strFilePath += "/";
                         }
                         //replace our url and the windows directory start in mmea.config VirtualAttachmentPath
-                        strFilePath += "/" + strDirectory + "/" + HttpContext.Current.Server.UrlEncode(str2).Replace("+","%20");
+                        strFilePath += "/" + strDirectory + "/" + HttpContext.Current.Server.UrlEncode(strFileName).Replace("+","%20");
                         strFilePath = "http://" + HttpContext.Current.Request.Url.DnsSafeHost + strFilePath;
                     }
 
@@ -198,7 +198,7 @@ namespace Evtaria.Web.UI
                     link.SetAttribute("class", "AttachmentLink");
                     link.SetAttribute("href", strFilePath);
                     link.SetAttribute("target", "_blank");
-                    link.InnerText = str2;
+                    link.InnerText = strFileName;
                     element.AppendChild(link);
                     ul.AppendChild(element);
                 }

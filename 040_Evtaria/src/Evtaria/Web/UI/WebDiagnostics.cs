@@ -537,12 +537,12 @@ namespace Evtaria.Web.UI
             // else, including a null error, becomes a generic internal error.
             if (ex as Evtaria.Web.UI.Modules.ModuleConfigurationException != null)
             {
-                var exception2 = ex as Evtaria.Web.UI.Modules.ModuleConfigurationException;
+                var configException = ex as Evtaria.Web.UI.Modules.ModuleConfigurationException;
 
                 logger.LogErrorFormat("An unhandled module configuration error occurred. Exception: {0}", logger.FormatExceptionLogString(ex));
 
-                Error error = new Error(exception2.UserMessage, true, true);
-                error.Title = exception2.UserMessageTitle;
+                Error error = new Error(configException.UserMessage, true, true);
+                error.Title = configException.UserMessageTitle;
 
                 // Save the error in the session
                 page.Session["LAST_EXCEPTION"] = error;

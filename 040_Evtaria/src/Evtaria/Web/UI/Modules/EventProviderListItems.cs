@@ -130,13 +130,13 @@ namespace Evtaria.Web.UI.Modules
                     }
 
 
-                    var member2 = new ConfigItemListMember(parameters) { ID = param.ID };
+                    var parameterMember = new ConfigItemListMember(parameters) { ID = param.ID };
 
-                    member2.SetMemberValue("Path", param.Path);
-                    member2.SetMemberValue("Name", String.IsNullOrEmpty(param.DisplayName) == true ? param.Name : param.DisplayName);
-                    member2.SetMemberValue("LastValue", value);
+                    parameterMember.SetMemberValue("Path", param.Path);
+                    parameterMember.SetMemberValue("Name", String.IsNullOrEmpty(param.DisplayName) == true ? param.Name : param.DisplayName);
+                    parameterMember.SetMemberValue("LastValue", value);
 
-                    parameters.Members.Add(member2.ID, member2);
+                    parameters.Members.Add(parameterMember.ID, parameterMember);
                 }
 
             }

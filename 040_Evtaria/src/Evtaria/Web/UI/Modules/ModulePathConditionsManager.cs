@@ -254,10 +254,10 @@ namespace Evtaria.Web.UI.Modules
                                     XslConditionGroup group = itemCondition.Group;
                                     // The position is read before removal, so the new subgroup
                                     // takes the old condition's place.
-                                    int i2 = group.IndexOf(itemCondition);
+                                    int iConditionIndex = group.IndexOf(itemCondition);
                                     conditionsBuilder.RemoveCondition(group, new int[]{itemCondition.ID});
 
-                                    XslConditionGroup subGroup = conditionsBuilder.InsertGroup(i2, group, XslConditionGroup.LinkType.or);
+                                    XslConditionGroup subGroup = conditionsBuilder.InsertGroup(iConditionIndex, group, XslConditionGroup.LinkType.or);
                                     foreach (Evtaria.Xml.ModuleServiceAddress address in listAddresses)
                                         conditionsBuilder.AddCondition(subGroup, itemCondition.Element1, itemCondition.Type, address.ToString());
                                 }
