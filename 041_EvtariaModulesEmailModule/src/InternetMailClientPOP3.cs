@@ -442,8 +442,7 @@ namespace Evtaria.Modules.EmailModule
                         }
                     }
 
-                    var mail = mime.GetAsMail(false);
-                    return mail;
+                    return mime.GetAsMail(false);
                 }
                 else
                     throw new ApplicationException("Server responses unexpected status: " + match.Groups["result"].Value);

@@ -302,8 +302,7 @@ namespace Evtaria.Net.Rest {
       // GetResponseAsync throws a WebException for error status codes, so those never reach
       // ReadWebResponseAsync.
       var response = await webRequest.GetResponseAsync() as System.Net.HttpWebResponse;
-      var restResponse = await this.ReadWebResponseAsync(response);
-      return restResponse;
+      return await this.ReadWebResponseAsync(response);
     }
 
     /// <summary>
@@ -323,8 +322,7 @@ namespace Evtaria.Net.Rest {
       var webRequest = await CreateHttpPostRequestAsync(strUrl, strContent, strContentType);
       // As in GetAsync, an error status code surfaces as a WebException instead of a RestResponse.
       var response = await webRequest.GetResponseAsync() as System.Net.HttpWebResponse;
-      var restResponse = await this.ReadWebResponseAsync(response);
-      return restResponse;
+      return await this.ReadWebResponseAsync(response);
     }
     #endregion
 
