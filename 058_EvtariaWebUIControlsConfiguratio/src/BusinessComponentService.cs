@@ -187,7 +187,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
         public override int GetHashCode()
         {
             string sKeyValue;
-            if (ConfigurationListMembers.Count > 0 && ConfigurationListMembers[0].Id != -1) //Member is not virtual (DNM #523633)
+            if (ConfigurationListMembers.Count > 0 && ConfigurationListMembers[0].Id != -1) //Member is not virtual
                 sKeyValue = string.Format("{0}.{1}", ParentComponent.Name, ConfigurationListMembers[0].Id);
             else
                 sKeyValue = string.Format("{0}.{1}", ParentComponent.Name, OriginalName);
