@@ -580,38 +580,38 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
             // Each global entry holds the copies of one shared setting across components. The
             // first modified copy wins and its value is pushed to the others. Any further modified
             // copies are overwritten.
-            foreach (List<ConfigItemGlobal> current in this.GlobalParameters.Values)
+            foreach (List<ConfigItemGlobal> copies in this.GlobalParameters.Values)
             {
                 ConfigItemGlobal configItemGlobal = null;
-                foreach (ConfigItemGlobal current2 in current)
+                foreach (ConfigItemGlobal copy in copies)
                 {
-                    if (current2.Modified)
+                    if (copy.Modified)
                     {
-                        configItemGlobal = current2;
+                        configItemGlobal = copy;
                         break;
                     }
                 }
                 if (configItemGlobal != null)
                 {
-                    foreach (ConfigItemGlobal current3 in current)
+                    foreach (ConfigItemGlobal otherCopy in copies)
                     {
-                        if (current3 != configItemGlobal)
+                        if (otherCopy != configItemGlobal)
                         {
-                            current3.Value = configItemGlobal.Value;
+                            otherCopy.Value = configItemGlobal.Value;
                         }
                     }
                 }
             }
             if (bUpdateServices)
             {
-                foreach (BusinessComponentService current4 in this.ComponentServices.Values)
+                foreach (BusinessComponentService service in this.ComponentServices.Values)
                 {
-                    current4.Update();
+                    service.Update();
                 }
             }
-            foreach (Component current5 in this.Components)
+            foreach (Component component in this.Components)
             {
-                current5.UpdateConfiguration();
+                component.UpdateConfiguration();
             }
             // The loaded flag is cleared so the load below always rebuilds.
             this.m_bLoaded = false;
@@ -680,33 +680,33 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
         /// </summary>
         protected virtual bool LoadSourceComponents(bool bRequestAlways)
         {
-            bool flag = true;
-            foreach (Component current in this.Components)
+            bool bAllComponentsOK = true;
+            foreach (Component component in this.Components)
             {
-                if (current.MayRequestConfiguration)
+                if (component.MayRequestConfiguration)
                 {
-                    if (!current.ComponentLoaded || bRequestAlways)
+                    if (!component.ComponentLoaded || bRequestAlways)
                     {
-                        current.LoadConfiguration(bRequestAlways);
+                        component.LoadConfiguration(bRequestAlways);
                     }
                 }
-                if (current.ComponentStatus == ComponentStatus.OK)
+                if (component.ComponentStatus == ComponentStatus.OK)
                 {
-                    foreach (Component.SourceComponentList current2 in current.SourceLists)
+                    foreach (Component.SourceComponentList sourceList in component.SourceLists)
                     {
                         // The status is checked again inside the loop because LoadConfiguration
                         // above, or any earlier iteration, may have changed it.
-                        if (current.ComponentStatus == ComponentStatus.OK)
+                        if (component.ComponentStatus == ComponentStatus.OK)
                         {
-                            ConfigurationList configurationList = current.ConfigurationLists[current2.Name];
+                            ConfigurationList configurationList = component.ConfigurationLists[sourceList.Name];
                             if (this.SupportedLists.Contains(configurationList.Name))
                             {
-                                foreach (ConfigurationList.ConfigurationListMember current3 in configurationList.ListMembers.Values)
+                                foreach (ConfigurationList.ConfigurationListMember listMember in configurationList.ListMembers.Values)
                                 {
-                                    string parameterName = current2.GetMappedParameter("Name");
-                                    string value = current3[parameterName].Value;
+                                    string parameterName = sourceList.GetMappedParameter("Name");
+                                    string value = listMember[parameterName].Value;
                                     Dictionary<string, ConfigurationList.ConfigurationListMember> dictionary;
-                                    if (!this.m_configItemSettingsLists.ContainsKey(current3[parameterName].Value))
+                                    if (!this.m_configItemSettingsLists.ContainsKey(listMember[parameterName].Value))
                                     {
                                         dictionary = new Dictionary<string, ConfigurationList.ConfigurationListMember>();
                                         this.m_configItemSettingsLists.Add(value, dictionary);
@@ -717,7 +717,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                                     }
                                     // Dictionary.Add throws if two rows in the same source list
                                     // carry the same name.
-                                    dictionary.Add(current2.FullName, current3);
+                                    dictionary.Add(sourceList.FullName, listMember);
                                 }
                             }
                         }
@@ -725,42 +725,42 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                 }
                 else
                 {
-                    flag = false;
+                    bAllComponentsOK = false;
                 }
             }
             // Fills the gaps for every service name. For example, if service "A" has a row in
             // C1.ListX but not in C2.ListY, a new unsaved member named "A" is created for
             // C2.ListY, so every service covers every source list.
-            if (flag)
+            if (bAllComponentsOK)
             {
-                foreach (string current4 in this.m_configItemSettingsLists.Keys)
+                foreach (string serviceName in this.m_configItemSettingsLists.Keys)
                 {
-                    foreach (Component current5 in this.Components)
+                    foreach (Component component in this.Components)
                     {
-                        Dictionary<string, ConfigurationList.ConfigurationListMember> dictionary2 = this.m_configItemSettingsLists[current4];
-                        foreach (Component.SourceComponentList current6 in current5.SourceLists)
+                        Dictionary<string, ConfigurationList.ConfigurationListMember> serviceRows = this.m_configItemSettingsLists[serviceName];
+                        foreach (Component.SourceComponentList sourceList in component.SourceLists)
                         {
-                            bool flag2 = false;
-                            foreach (ConfigurationList.ConfigurationListMember current7 in dictionary2.Values)
+                            bool bListCovered = false;
+                            foreach (ConfigurationList.ConfigurationListMember listMember in serviceRows.Values)
                             {
-                                if (string.Format("{0}.{1}", current7.ParentConfigurationList.ParentComponent.ComponentName, current7.ParentConfigurationList.Name).Equals(current6.FullName))
+                                if (string.Format("{0}.{1}", listMember.ParentConfigurationList.ParentComponent.ComponentName, listMember.ParentConfigurationList.Name).Equals(sourceList.FullName))
                                 {
-                                    flag2 = true;
+                                    bListCovered = true;
                                     break;
                                 }
                             }
-                            if (!flag2)
+                            if (!bListCovered)
                             {
-                                ConfigurationList.ConfigurationListMember configurationListMember = current5.ConfigurationLists[current6.Name].NewListMember();
-                                string parameterName2 = current6.GetMappedParameter("Name");
-                                configurationListMember[parameterName2].Value = current4;
-                                dictionary2.Add(current6.FullName, configurationListMember);
+                                ConfigurationList.ConfigurationListMember configurationListMember = component.ConfigurationLists[sourceList.Name].NewListMember();
+                                string parameterName2 = sourceList.GetMappedParameter("Name");
+                                configurationListMember[parameterName2].Value = serviceName;
+                                serviceRows.Add(sourceList.FullName, configurationListMember);
                             }
                         }
                     }
                 }
             }
-            return flag;
+            return bAllComponentsOK;
         }
 
         private void PopulateBusinessComponent()
@@ -791,50 +791,50 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
         private void PopulateBusinessComponentService(BusinessComponentService businessComponentService)
         {
             Dictionary<string, ConfigurationList.ConfigurationListMember> dictionary = this.m_configItemSettingsLists[businessComponentService.Name];
-            foreach (ConfigurationList.ConfigurationListMember current in dictionary.Values)
+            foreach (ConfigurationList.ConfigurationListMember listMember in dictionary.Values)
             {
-                businessComponentService.ConfigurationListMembers.Add(current);
-                foreach (ConfigItemGlobal current2 in current.Values)
+                businessComponentService.ConfigurationListMembers.Add(listMember);
+                foreach (ConfigItemGlobal configItem in listMember.Values)
                 {
-                    businessComponentService.AddParameter(current2);
+                    businessComponentService.AddParameter(configItem);
                 }
             }
-            foreach (SourceBusinessComponentGroup current3 in this.SourceGroups)
+            foreach (SourceBusinessComponentGroup sourceGroup in this.SourceGroups)
             {
                 BusinessComponentGroup businessComponentGroup = null;
-                bool flag = true;
-                foreach (SourceBusinessComponentParameter current4 in current3.ConfigItemParams)
+                bool bAllGlobal = true;
+                foreach (SourceBusinessComponentParameter parameter in sourceGroup.ConfigItemParams)
                 {
-                    if (!current4.Global)
+                    if (!parameter.Global)
                     {
-                        flag = false;
+                        bAllGlobal = false;
                         break;
                     }
                 }
-                if (flag)
+                if (bAllGlobal)
                 {
-                    businessComponentGroup = new BusinessComponentGroup(current3);
-                    foreach (SourceBusinessComponentParameter current5 in current3.ConfigItemParams)
+                    businessComponentGroup = new BusinessComponentGroup(sourceGroup);
+                    foreach (SourceBusinessComponentParameter parameter in sourceGroup.ConfigItemParams)
                     {
                         ConfigItemGlobalList configItemGlobalList = new ConfigItemGlobalList();
-                        foreach (Component.SourceComponentParameter current6 in current5.SourceParameters.Values)
+                        foreach (Component.SourceComponentParameter sourceParameter in parameter.SourceParameters.Values)
                         {
-                            ConfigItemGlobal configItemGlobal = current6.Component[current6.SourceParam];
-                            this.OverrideParameterProperties(current5, configItemGlobal);
+                            ConfigItemGlobal configItemGlobal = sourceParameter.Component[sourceParameter.SourceParam];
+                            this.OverrideParameterProperties(parameter, configItemGlobal);
                             configItemGlobalList.Add(configItemGlobal);
                         }
-                        businessComponentGroup.Add(this.GetParameterName(current5), configItemGlobalList);
+                        businessComponentGroup.Add(this.GetParameterName(parameter), configItemGlobalList);
                     }
                 }
                 else
                 {
-                    businessComponentGroup = this.PopulateGroup(current3, dictionary);
+                    businessComponentGroup = this.PopulateGroup(sourceGroup, dictionary);
                 }
                 businessComponentService.Groups.Add(businessComponentGroup);
                 // The group named Summary, matched without regard to case, supplies the service's
                 // name item and its optional status items. It must define a parameter named
                 // "Name", or the indexer throws.
-                if (current3.Name.Equals("Summary", StringComparison.InvariantCultureIgnoreCase))
+                if (sourceGroup.Name.Equals("Summary", StringComparison.InvariantCultureIgnoreCase))
                 {
                     BusinessComponentGroup businessComponentGroup2 = businessComponentService.Groups[businessComponentService.Groups.Count - 1];
                     businessComponentService.ParameterNameName = businessComponentGroup2["Name"].DefaultConfigItem.Name;
@@ -862,27 +862,27 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
         /// </summary>
         private void PopulateGlobalParameters()
         {
-            foreach (Component current in this.Components)
+            foreach (Component component in this.Components)
             {
-                foreach (ConfigItemGlobal current2 in current.Values)
+                foreach (ConfigItemGlobal configItem in component.Values)
                 {
-                    this.AddParameter(current2);
+                    this.AddParameter(configItem);
                 }
             }
-            foreach (SourceBusinessComponentParameter current3 in this.m_globalSourceParameters)
+            foreach (SourceBusinessComponentParameter parameter in this.m_globalSourceParameters)
             {
-                foreach (Component.SourceComponentParameter current4 in current3.SourceParameters.Values)
+                foreach (Component.SourceComponentParameter sourceParameter in parameter.SourceParameters.Values)
                 {
-                    ConfigItemGlobal configItemGlobal = current4.Component[current4.SourceParam];
-                    this.OverrideParameterProperties(current3, configItemGlobal);
+                    ConfigItemGlobal configItemGlobal = sourceParameter.Component[sourceParameter.SourceParam];
+                    this.OverrideParameterProperties(parameter, configItemGlobal);
                     this.GlobalParameters.AddParameter(configItemGlobal);
                 }
             }
-            foreach (SourceBusinessComponentGroup current5 in this.SourceGroups)
+            foreach (SourceBusinessComponentGroup sourceGroup in this.SourceGroups)
             {
-                if (current5.Global)
+                if (sourceGroup.Global)
                 {
-                    BusinessComponentGroup businessComponentGroup = this.PopulateGroup(current5, null);
+                    BusinessComponentGroup businessComponentGroup = this.PopulateGroup(sourceGroup, null);
                     businessComponentGroup.Global = true;
                     this.Groups.Add(businessComponentGroup);
                 }
@@ -926,54 +926,54 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
         private BusinessComponentGroup PopulateGroup(SourceBusinessComponentGroup groupDefinition, Dictionary<string, ConfigurationList.ConfigurationListMember> configRows)
         {
             BusinessComponentGroup businessComponentGroup = new BusinessComponentGroup(groupDefinition);
-            foreach (SourceBusinessComponentParameter current in groupDefinition.ConfigItemParams)
+            foreach (SourceBusinessComponentParameter parameter in groupDefinition.ConfigItemParams)
             {
-                if (!current.Global)
+                if (!parameter.Global)
                 {
                     Component.SourceComponentParameter sourceComponentParameter = null;
-                    bool flag = false;
+                    bool bAllRowsNew = false;
                     // When a parameter is mapped to several lists, the first row that already
                     // exists supplies the default item. If every row is new, the first mapping is
-                    // used instead, and flag is set so a detached copy becomes the default.
-                    if (current.SourceParameters.Count == 1)
+                    // used instead, and bAllRowsNew is set so a detached copy becomes the default.
+                    if (parameter.SourceParameters.Count == 1)
                     {
-                        sourceComponentParameter = current.FirstSourceParam;
+                        sourceComponentParameter = parameter.FirstSourceParam;
                     }
                     else
                     {
-                        bool flag2 = false;
-                        foreach (Component.SourceComponentParameter current2 in current.SourceParameters.Values)
+                        bool bExistingRowFound = false;
+                        foreach (Component.SourceComponentParameter sourceParameter in parameter.SourceParameters.Values)
                         {
-                            if (!configRows.ContainsKey(current2.FullSourceListname))
+                            if (!configRows.ContainsKey(sourceParameter.FullSourceListname))
                             {
                                 // Throws when the service has no row for a mapped list. The gap
                                 // filling during load normally prevents this.
-                                throw new BusinessComponentException(string.Format(StringTable.CONFIG_NOT_FOUND, current2.FullSourceListname));
+                                throw new BusinessComponentException(string.Format(StringTable.CONFIG_NOT_FOUND, sourceParameter.FullSourceListname));
                             }
-                            if (!configRows[current2.FullSourceListname].IsNewListMember)
+                            if (!configRows[sourceParameter.FullSourceListname].IsNewListMember)
                             {
-                                sourceComponentParameter = current2;
-                                flag2 = true;
+                                sourceComponentParameter = sourceParameter;
+                                bExistingRowFound = true;
                                 break;
                             }
                         }
-                        if (!flag2)
+                        if (!bExistingRowFound)
                         {
-                            sourceComponentParameter = current.FirstSourceParam;
-                            flag = true;
+                            sourceComponentParameter = parameter.FirstSourceParam;
+                            bAllRowsNew = true;
                         }
                     }
                     ConfigItemGlobalList configItemGlobalList = new ConfigItemGlobalList();
-                    foreach (Component.SourceComponentParameter current3 in current.SourceParameters.Values)
+                    foreach (Component.SourceComponentParameter mappedParameter in parameter.SourceParameters.Values)
                     {
-                        ConfigurationList.ConfigurationListMember configurationListMember = configRows[current3.FullSourceListname];
+                        ConfigurationList.ConfigurationListMember configurationListMember = configRows[mappedParameter.FullSourceListname];
 
-                        if (configurationListMember.ContainsKey(current3.SourceParam))
+                        if (configurationListMember.ContainsKey(mappedParameter.SourceParam))
                         {
-                            ConfigItemGlobal configItemGlobal = configurationListMember[current3.SourceParam];
-                            this.OverrideParameterProperties(current, configItemGlobal);
+                            ConfigItemGlobal configItemGlobal = configurationListMember[mappedParameter.SourceParam];
+                            this.OverrideParameterProperties(parameter, configItemGlobal);
                             configItemGlobalList.Add(configItemGlobal);
-                            if (sourceComponentParameter == current3 && !flag)
+                            if (sourceComponentParameter == mappedParameter && !bAllRowsNew)
                             {
                                 configItemGlobalList.DefaultConfigItem = configItemGlobal;
                             }
@@ -982,17 +982,17 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                                 businessComponentGroup.SourceListMembers.Add(configurationListMember);
                             }
                         }
-                        else if (configurationListMember.ParentConfigurationList.ListDefinitions.ContainsKey(current3.SourceParam))
+                        else if (configurationListMember.ParentConfigurationList.ListDefinitions.ContainsKey(mappedParameter.SourceParam))
                         {
                             //IF CONFIG ITEM DOES NOT EXIST DUE TO ROW LEVEL VISIBILITY FLAG, THEN ADD IT FOR PRESENTATION, BUT DO NOT CHANGE OR SAVE IT
-                            ConfigItemGlobal existingOne = configurationListMember.ParentConfigurationList.ListDefinitions[current3.SourceParam];
+                            ConfigItemGlobal existingOne = configurationListMember.ParentConfigurationList.ListDefinitions[mappedParameter.SourceParam];
                             // This temporary item starts with its definition's default value and
                             // borrows the row's list member link. It is added to the row only so
                             // that it can be displayed.
                             ConfigItemGlobal temporaryOne = new ConfigItemGlobal();
                             temporaryOne.Parse(existingOne.XmlElementParam);
                             temporaryOne.SetInitialValue(temporaryOne.DefaultValue);
-                            OverrideParameterProperties(current, temporaryOne);
+                            OverrideParameterProperties(parameter, temporaryOne);
                             foreach (ConfigItemGlobal configItem2 in configurationListMember.Values)
                             {
                                 if (configItem2.AssociatedObject is ConfigItemListMember)
@@ -1001,11 +1001,11 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                                     break;
                                 }
                             }
-                            if (!configurationListMember.ContainsKey(current3.SourceParam))
+                            if (!configurationListMember.ContainsKey(mappedParameter.SourceParam))
                             {
-                                configurationListMember.Add(current3.SourceParam, temporaryOne);
+                                configurationListMember.Add(mappedParameter.SourceParam, temporaryOne);
                             }
-                            if ((sourceComponentParameter == current3) && (!flag))
+                            if ((sourceComponentParameter == mappedParameter) && (!bAllRowsNew))
                                 configItemGlobalList.DefaultConfigItem = temporaryOne;
                             if (!businessComponentGroup.SourceListMembers.Contains(configurationListMember))
                             {
@@ -1016,15 +1016,15 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                     // For all-new rows the default is a parsed copy that holds the first row's
                     // value. Because it is a copy, edits to it do not reach any single row
                     // directly.
-                    if (current.SourceParameters.Count > 1)
+                    if (parameter.SourceParameters.Count > 1)
                     {
-                        if (flag)
+                        if (bAllRowsNew)
                         {
                             ConfigurationList.ConfigurationListMember configurationListMember2 = configRows[sourceComponentParameter.FullSourceListname];
                             if (configurationListMember2.ContainsKey(sourceComponentParameter.SourceParam))
                             {
                                 ConfigItemGlobal defaultConfigItem = configurationListMember2[sourceComponentParameter.SourceParam];
-                                this.OverrideParameterProperties(current, defaultConfigItem);
+                                this.OverrideParameterProperties(parameter, defaultConfigItem);
                                 ConfigItemGlobal configItemGlobal2 = new ConfigItemGlobal();
                                 configItemGlobal2.Parse(defaultConfigItem.XmlElementParam);
 
@@ -1034,11 +1034,11 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                         }
                     }
                     string name;
-                    if (current.SourceParameters.Count > 0)
+                    if (parameter.SourceParameters.Count > 0)
                     {
-                        if (current.Name != null && current.Name != String.Empty)
+                        if (parameter.Name != null && parameter.Name != String.Empty)
                         {
-                            name = current.Name;
+                            name = parameter.Name;
                         }
                         else
                         {
@@ -1050,9 +1050,9 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                         // A parameter with no source mapping is built straight from its own XML
                         // node and is not tied to any row.
                         ConfigItemGlobal configItem3 = new ConfigItemGlobal();
-                        configItem3.Parse((XmlElement)current.ParamNode);
+                        configItem3.Parse((XmlElement)parameter.ParamNode);
                         configItemGlobalList.Add(configItem3);
-                        name = current.Name;
+                        name = parameter.Name;
                     }
                     businessComponentGroup.Add(name, configItemGlobalList);
                 }
@@ -1062,10 +1062,10 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                     // A global parameter inside a mixed group reads the component-level item, not
                     // the service's row. It is keyed by its source name and not by the Name
                     // override.
-                    ConfigItemGlobal configItem4 = current.FirstSourceParam.Component[current.FirstSourceParam.SourceParam];
-                    OverrideParameterProperties(current, configItem4);
+                    ConfigItemGlobal configItem4 = parameter.FirstSourceParam.Component[parameter.FirstSourceParam.SourceParam];
+                    OverrideParameterProperties(parameter, configItem4);
                     configItemGlobalList2.Add(configItem4);
-                    businessComponentGroup.Add(current.FirstSourceParam.SourceParam, configItemGlobalList2);
+                    businessComponentGroup.Add(parameter.FirstSourceParam.SourceParam, configItemGlobalList2);
                 }
             }
             return businessComponentGroup;
@@ -1105,17 +1105,17 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
         private void CreateNewLists()
         {
             Dictionary<string, ConfigurationList.ConfigurationListMember> dictionary = new Dictionary<string, ConfigurationList.ConfigurationListMember>();
-            foreach (Component current in this.Components)
+            foreach (Component component in this.Components)
             {
-                foreach (Component.SourceComponentList current2 in current.SourceLists)
+                foreach (Component.SourceComponentList sourceList in component.SourceLists)
                 {
-                    ConfigurationList configurationList = current.ConfigurationLists[current2.Name];
+                    ConfigurationList configurationList = component.ConfigurationLists[sourceList.Name];
                     // Unlike the load, this matches on the source list name rather than on the
                     // configuration list name.
-                    if (this.SupportedLists.Contains(current2.Name))
+                    if (this.SupportedLists.Contains(sourceList.Name))
                     {
                         ConfigurationList.ConfigurationListMember value = configurationList.NewListMember();
-                        dictionary.Add(current2.FullName, value);
+                        dictionary.Add(sourceList.FullName, value);
                     }
                 }
             }
@@ -1142,20 +1142,20 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
         public bool Delete(BusinessComponentService businessComponentService)
         {
             bool result = true;
-            foreach (Component current in this.Components)
+            foreach (Component component in this.Components)
             {
                 if (businessComponentService.Name != null)
                 {
                     Dictionary<string, ConfigurationList.ConfigurationListMember> dictionary = this.m_configItemSettingsLists[businessComponentService.OriginalName];
-                    foreach (string current2 in dictionary.Keys)
+                    foreach (string listName in dictionary.Keys)
                     {
-                        ConfigurationList.ConfigurationListMember configurationListMember = dictionary[current2];
+                        ConfigurationList.ConfigurationListMember configurationListMember = dictionary[listName];
                         Component.SourceComponentList sourceComponentList = null;
-                        foreach (Component.SourceComponentList current3 in current.SourceLists)
+                        foreach (Component.SourceComponentList sourceList in component.SourceLists)
                         {
-                            if (current2.Equals(current3.FullName, StringComparison.InvariantCultureIgnoreCase))
+                            if (listName.Equals(sourceList.FullName, StringComparison.InvariantCultureIgnoreCase))
                             {
-                                sourceComponentList = current3;
+                                sourceComponentList = sourceList;
                                 break;
                             }
                         }
@@ -1163,9 +1163,9 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                         {
                             // A single item is enough to identify the row, so only the first item
                             // is passed to RemoveListMember.
-                            foreach (ConfigItemGlobal current4 in configurationListMember.Values)
+                            foreach (ConfigItemGlobal configItem in configurationListMember.Values)
                             {
-                                if (!current.RemoveListMember(current4))
+                                if (!component.RemoveListMember(configItem))
                                 {
                                     result = false;
                                 }
