@@ -42,7 +42,7 @@ namespace Evtaria.Telephony.Multimedia
             {
                 // Integer division drops partial bytes. For example, 16-bit stereo gives 2 * 2 =
                 // 4, and 12 bits gives 1 byte per sample.
-                return (ushort)(Channels * (ushort)(BytesPerSample));
+                return (ushort)(Channels * BytesPerSample);
             }
         }
         /// <summary>
@@ -66,7 +66,7 @@ namespace Evtaria.Telephony.Multimedia
             {
                 // For example, 8000 Hz 8-bit mono gives 8000 * 1 = 8000, and 44100 Hz 16-bit
                 // stereo gives 44100 * 4 = 176400.
-                return (uint)(ClockRate * BlockAlign);
+                return ClockRate * BlockAlign;
             }
         }
         /// <summary>

@@ -35,7 +35,7 @@ namespace Evtaria.Telephony.VoiceXml
             VoiceXmlParserInterpreter.SetVariables(m_localVars, colLocalVars);
 
             var prompt = SpecificElementPrompt.GetElementFromArray(SubElements);
-            var filled = (CommonElement)GetCommonElementByType(SubElements, Types.FILLED);
+            var filled = GetCommonElementByType(SubElements, Types.FILLED);
 
             // Both prompt and filled are required; their absence is reported only when the field
             // runs, not at parse time.

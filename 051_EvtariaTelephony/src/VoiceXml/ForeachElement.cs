@@ -45,7 +45,7 @@ namespace Evtaria.Telephony.VoiceXml
             for (int i = 0; i < collection.Count; i++)
             {
                 // Entries for which the host returns null are skipped without running the body.
-                var itemVars = (NameValueCollection)args.ParserActions.OnActionSelectItem(collection[i], i);
+                var itemVars = args.ParserActions.OnActionSelectItem(collection[i], i);
 
                 if(itemVars != null)
                 {
