@@ -72,9 +72,9 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                 {
                     if (this.m_defaultSourceConfigParameter == null)
                     {
-                        foreach (string current in this.m_sourceParameters.Keys)
+                        foreach (string key in this.m_sourceParameters.Keys)
                         {
-                            this.m_defaultSourceConfigParameter = this.m_sourceParameters[current];
+                            this.m_defaultSourceConfigParameter = this.m_sourceParameters[key];
                             break;
                         }
                     }
@@ -294,9 +294,9 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
         {
             get
             {
-                foreach (Component current in this.Components)
+                foreach (Component component in this.Components)
                 {
-                    if (!current.LicensedAndLoaded)
+                    if (!component.LicensedAndLoaded)
                     {
                         return false;
                     }
@@ -365,11 +365,11 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                 }
                 // The first component whose status is not OK decides the overall status, in the
                 // order the components appear in the list.
-                foreach (Component current in this.m_components)
+                foreach (Component component in this.m_components)
                 {
-                    if (current.ComponentStatus != ComponentStatus.OK)
+                    if (component.ComponentStatus != ComponentStatus.OK)
                     {
-                        return current.ComponentStatus;
+                        return component.ComponentStatus;
                     }
                 }
                 return ComponentStatus.OK;
@@ -553,9 +553,9 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                 // ORs together the media type flags of all components. With no components the
                 // result is 0.
                 MediaType.MediaTypes mediaTypes = 0;
-                foreach (Component current in this.Components)
+                foreach (Component component in this.Components)
                 {
-                    mediaTypes |= current.MediaType;
+                    mediaTypes |= component.MediaType;
                 }
                 return mediaTypes;
             }
@@ -774,11 +774,11 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
 
         private void PopulateBusinessComponentServices()
         {
-            foreach (string current in this.m_configItemSettingsLists.Keys)
+            foreach (string serviceName in this.m_configItemSettingsLists.Keys)
             {
-                BusinessComponentService businessComponentService = new BusinessComponentService(this, current);
+                BusinessComponentService businessComponentService = new BusinessComponentService(this, serviceName);
                 this.PopulateBusinessComponentService(businessComponentService);
-                this.ComponentServices.Add(current, businessComponentService);
+                this.ComponentServices.Add(serviceName, businessComponentService);
                 this.OnBusinessComponentServicePopulated(this, businessComponentService);
             }
         }
@@ -908,9 +908,9 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                 }
                 else
                 {
-                    foreach (Component.SourceComponentParameter current in param.SourceParameters.Values)
+                    foreach (Component.SourceComponentParameter sourceParameter in param.SourceParameters.Values)
                     {
-                        result = current.SourceParam;
+                        result = sourceParameter.SourceParam;
                         return result;
                     }
                     result = null;
@@ -1124,11 +1124,11 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
 
         public Component GetComponent(string strComponent)
         {
-            foreach (Component current in this.Components)
+            foreach (Component component in this.Components)
             {
-                if (current.ComponentName.Equals(strComponent))
+                if (component.ComponentName.Equals(strComponent))
                 {
-                    return current;
+                    return component;
                 }
             }
             return null;
