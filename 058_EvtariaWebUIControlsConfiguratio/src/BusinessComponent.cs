@@ -752,8 +752,8 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                             if (!bListCovered)
                             {
                                 ConfigurationList.ConfigurationListMember configurationListMember = component.ConfigurationLists[sourceList.Name].NewListMember();
-                                string parameterName2 = sourceList.GetMappedParameter("Name");
-                                configurationListMember[parameterName2].Value = serviceName;
+                                string nameParameter = sourceList.GetMappedParameter("Name");
+                                configurationListMember[nameParameter].Value = serviceName;
                                 serviceRows.Add(sourceList.FullName, configurationListMember);
                             }
                         }
@@ -836,20 +836,20 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                 // "Name", or the indexer throws.
                 if (sourceGroup.Name.Equals("Summary", StringComparison.InvariantCultureIgnoreCase))
                 {
-                    BusinessComponentGroup businessComponentGroup2 = businessComponentService.Groups[businessComponentService.Groups.Count - 1];
-                    businessComponentService.ParameterNameName = businessComponentGroup2["Name"].DefaultConfigItem.Name;
-                    businessComponentService.AddParameter(businessComponentGroup2["Name"].DefaultConfigItem);
-                    if (businessComponentGroup2.ContainsKey("Status"))
+                    BusinessComponentGroup summaryGroup = businessComponentService.Groups[businessComponentService.Groups.Count - 1];
+                    businessComponentService.ParameterNameName = summaryGroup["Name"].DefaultConfigItem.Name;
+                    businessComponentService.AddParameter(summaryGroup["Name"].DefaultConfigItem);
+                    if (summaryGroup.ContainsKey("Status"))
                     {
-                        businessComponentService.AddParameter(businessComponentGroup2["Status"].DefaultConfigItem);
+                        businessComponentService.AddParameter(summaryGroup["Status"].DefaultConfigItem);
                     }
-                    if (businessComponentGroup2.ContainsKey("Active"))
+                    if (summaryGroup.ContainsKey("Active"))
                     {
-                        businessComponentService.AddParameter(businessComponentGroup2["Active"].DefaultConfigItem);
+                        businessComponentService.AddParameter(summaryGroup["Active"].DefaultConfigItem);
                     }
-                    if (businessComponentGroup2.ContainsKey("QueueStatus"))
+                    if (summaryGroup.ContainsKey("QueueStatus"))
                     {
-                        businessComponentService.AddParameter(businessComponentGroup2["QueueStatus"].DefaultConfigItem);
+                        businessComponentService.AddParameter(summaryGroup["QueueStatus"].DefaultConfigItem);
                     }
                 }
             }
@@ -1020,16 +1020,16 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                     {
                         if (bAllRowsNew)
                         {
-                            ConfigurationList.ConfigurationListMember configurationListMember2 = configRows[sourceComponentParameter.FullSourceListname];
-                            if (configurationListMember2.ContainsKey(sourceComponentParameter.SourceParam))
+                            ConfigurationList.ConfigurationListMember defaultRow = configRows[sourceComponentParameter.FullSourceListname];
+                            if (defaultRow.ContainsKey(sourceComponentParameter.SourceParam))
                             {
-                                ConfigItemGlobal defaultConfigItem = configurationListMember2[sourceComponentParameter.SourceParam];
+                                ConfigItemGlobal defaultConfigItem = defaultRow[sourceComponentParameter.SourceParam];
                                 this.OverrideParameterProperties(parameter, defaultConfigItem);
-                                ConfigItemGlobal configItemGlobal2 = new ConfigItemGlobal();
-                                configItemGlobal2.Parse(defaultConfigItem.XmlElementParam);
+                                ConfigItemGlobal defaultCopy = new ConfigItemGlobal();
+                                defaultCopy.Parse(defaultConfigItem.XmlElementParam);
 
-                                configItemGlobal2.SetInitialValue(defaultConfigItem.Value);
-                                configItemGlobalList.DefaultConfigItem = configItemGlobal2;
+                                defaultCopy.SetInitialValue(defaultConfigItem.Value);
+                                configItemGlobalList.DefaultConfigItem = defaultCopy;
                             }
                         }
                     }
@@ -1049,23 +1049,23 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                     {
                         // A parameter with no source mapping is built straight from its own XML
                         // node and is not tied to any row.
-                        ConfigItemGlobal configItem3 = new ConfigItemGlobal();
-                        configItem3.Parse((XmlElement)parameter.ParamNode);
-                        configItemGlobalList.Add(configItem3);
+                        ConfigItemGlobal unmappedItem = new ConfigItemGlobal();
+                        unmappedItem.Parse((XmlElement)parameter.ParamNode);
+                        configItemGlobalList.Add(unmappedItem);
                         name = parameter.Name;
                     }
                     businessComponentGroup.Add(name, configItemGlobalList);
                 }
                 else
                 {
-                    ConfigItemGlobalList configItemGlobalList2 = new ConfigItemGlobalList();
+                    ConfigItemGlobalList globalItemList = new ConfigItemGlobalList();
                     // A global parameter inside a mixed group reads the component-level item, not
                     // the service's row. It is keyed by its source name and not by the Name
                     // override.
-                    ConfigItemGlobal configItem4 = parameter.FirstSourceParam.Component[parameter.FirstSourceParam.SourceParam];
-                    OverrideParameterProperties(parameter, configItem4);
-                    configItemGlobalList2.Add(configItem4);
-                    businessComponentGroup.Add(parameter.FirstSourceParam.SourceParam, configItemGlobalList2);
+                    ConfigItemGlobal globalItem = parameter.FirstSourceParam.Component[parameter.FirstSourceParam.SourceParam];
+                    OverrideParameterProperties(parameter, globalItem);
+                    globalItemList.Add(globalItem);
+                    businessComponentGroup.Add(parameter.FirstSourceParam.SourceParam, globalItemList);
                 }
             }
             return businessComponentGroup;
@@ -1082,20 +1082,20 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                 XmlNode xmlElementParam = configItem.XmlElementParam;
                 if (param.DisplayOverride != null)
                 {
-                    XmlNode xmlNode = xmlElementParam.SelectSingleNode("display");
-                    if (xmlNode != null)
+                    XmlNode displayNode = xmlElementParam.SelectSingleNode("display");
+                    if (displayNode != null)
                     {
                         // InnerXml is used, so an override containing markup is parsed as XML.
                         // Malformed text throws.
-                        xmlNode.InnerXml = param.DisplayOverride;
+                        displayNode.InnerXml = param.DisplayOverride;
                     }
                 }
                 if (param.DescriptionOverride != null)
                 {
-                    XmlNode xmlNode2 = xmlElementParam.SelectSingleNode("description");
-                    if (xmlNode2 != null)
+                    XmlNode descriptionNode = xmlElementParam.SelectSingleNode("description");
+                    if (descriptionNode != null)
                     {
-                        xmlNode2.InnerXml = param.DescriptionOverride;
+                        descriptionNode.InnerXml = param.DescriptionOverride;
                     }
                 }
                 configItem.Parse((XmlElement)xmlElementParam);
