@@ -1155,8 +1155,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
             }
 
             // In the first-source-list cases the source list name stays empty here.
-            Component.SourceComponentParameter parameter = new Component.SourceComponentParameter(component, strSourceListName, strParamName);
-            return parameter;
+            return new Component.SourceComponentParameter(component, strSourceListName, strParamName);
         }
 
         /// <summary>

@@ -186,9 +186,8 @@ namespace Evtaria.Modules.EmailModule.Common {
       message = PrepareMessageForXslTransform( message, messageBody );
 
       var xml = message.GetXml();
-      var text = XslTransformer.TransformText( xml );
 
-      return text;
+      return XslTransformer.TransformText( xml );
     }
 
     private CXMLMessage PrepareMessageForXslTransform( CXMLMessage message, string messageBody ) {

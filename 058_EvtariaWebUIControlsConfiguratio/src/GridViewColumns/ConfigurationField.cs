@@ -1877,8 +1877,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
 
         protected override DataControlField CreateField()
         {
-            ConfigurationField field = new ConfigurationField();
-            return field;
+            return new ConfigurationField();
         }
 
         protected string ConvertToFlags(string strValue)
