@@ -43,8 +43,7 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 	}
 
 	/// <summary>
-	/// This value is not referenced here; the retry counts are passed as the literal 3 in the
-	/// client calls below.
+	/// The most attempts of each client call below.
 	/// </summary>
 	private const int JOBEXECUTOR_FUNCTIONS_RETRYS = 3;
 
@@ -254,7 +253,7 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 				// dropped, and an Error status is returned without executing anything.
 				if (ScoClient.CheckRunbookHasFlag(new Guid(job.ActionDefinitionReferenceID)))
 				{
-					return ScoClient.ExecuteRunbook(job, 3);
+					return ScoClient.ExecuteRunbook(job, JOBEXECUTOR_FUNCTIONS_RETRYS);
 				}
 				ScoConnectorMain.JobAndActionManager.ImportActionDefinitions(this);
 				return new JobExecutionStatus
@@ -351,7 +350,7 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 		{
 			try
 			{
-				return ScoClient.GetRunbooksWithFlag(3);
+				return ScoClient.GetRunbooksWithFlag(JOBEXECUTOR_FUNCTIONS_RETRYS);
 			}
 			catch (UriFormatException innerException)
 			{
@@ -432,7 +431,7 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 		{
 			try
 			{
-				return ScoClient.GetJobStatus(job, 3);
+				return ScoClient.GetJobStatus(job, JOBEXECUTOR_FUNCTIONS_RETRYS);
 			}
 			catch (UriFormatException ex)
 			{
