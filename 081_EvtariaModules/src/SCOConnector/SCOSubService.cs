@@ -271,9 +271,9 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 				text = ex.Message;
 				throw new SCOConnectorException(string.Format(ErrorMessages.ERROR_URIFORMAT_EX, base.Name), ex);
 			}
-			catch (System.Data.Services.Client.DataServiceQueryException ex2)
+			catch (System.Data.Services.Client.DataServiceQueryException ex)
 			{
-				if (ExceptionHelper.ExceptionTextContains(ex2, "Unauthorized"))
+				if (ExceptionHelper.ExceptionTextContains(ex, "Unauthorized"))
 				{
 					SubServiceStatus = ServiceStatuses.AuthenticationError;
 					text = string.Format(ErrorMessages.ERROR_AUTHENTICATION_EX, base.Name);
@@ -284,20 +284,20 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 					text = string.Format(ErrorMessages.ERROR_QUERY_EX, base.Name);
 				}
 				base.Logger.LogWarn(this, "ExecuteJob", null, text);
-				((MainModule)ScoConnectorMain).HandleException(new Exception(text, ex2), ExceptionLevel.Error, ExceptionFlags.None, -1, this);
+				((MainModule)ScoConnectorMain).HandleException(new Exception(text, ex), ExceptionLevel.Error, ExceptionFlags.None, -1, this);
 			}
-			catch (System.Data.Services.Client.DataServiceRequestException ex3)
+			catch (System.Data.Services.Client.DataServiceRequestException ex)
 			{
-				if (ExceptionHelper.ExceptionTextContains(ex3, "Unauthorized"))
+				if (ExceptionHelper.ExceptionTextContains(ex, "Unauthorized"))
 				{
 					SubServiceStatus = ServiceStatuses.AuthenticationError;
 					text = string.Format(ErrorMessages.ERROR_AUTHENTICATION_EX, base.Name);
 				}
-				else if (ex3.InnerException.Message.Contains("checked out"))
+				else if (ex.InnerException.Message.Contains("checked out"))
 				{
 					text = string.Format(ErrorMessages.ERROR_CHECKED_OUT_EX, base.Name);
 				}
-				else if (ex3.InnerException.Message.Contains("number of parameters"))
+				else if (ex.InnerException.Message.Contains("number of parameters"))
 				{
 					text = string.Format(ErrorMessages.ERROR_RUNBOOK_NUMBER_PARAMETERS, base.Name);
 				}
@@ -307,26 +307,26 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 					text = string.Format(ErrorMessages.ERROR_QUERY_EX, base.Name);
 				}
 				base.Logger.LogWarn(this, "ExecuteJob", null, text);
-				((MainModule)ScoConnectorMain).HandleException(new Exception(text, ex3), ExceptionLevel.Error, ExceptionFlags.None, -1, this);
+				((MainModule)ScoConnectorMain).HandleException(new Exception(text, ex), ExceptionLevel.Error, ExceptionFlags.None, -1, this);
 			}
-			catch (WebException ex4)
+			catch (WebException ex)
 			{
 				SubServiceStatus = ServiceStatuses.ConnectionError;
 				base.Logger.LogError(this, "ExecuteJob", null, string.Format(ErrorMessages.ERROR_CONNECTION_EX, base.Name));
-				text = ex4.Message;
-				throw new SCOConnectorException(string.Format(ErrorMessages.ERROR_CONNECTION_EX, base.Name), ex4);
+				text = ex.Message;
+				throw new SCOConnectorException(string.Format(ErrorMessages.ERROR_CONNECTION_EX, base.Name), ex);
 			}
-			catch (Exception ex5)
+			catch (Exception ex)
 			{
 				SubServiceStatus = ServiceStatuses.Unknown;
 				base.Logger.LogError(this, "ExecuteJob", null, string.Format(ErrorMessages.ERROR_UNKNOWN_EX, base.Name));
-				text = ex5.Message;
-				throw new SCOConnectorException(string.Format(ErrorMessages.ERROR_UNKNOWN_EX, base.Name), ex5);
+				text = ex.Message;
+				throw new SCOConnectorException(string.Format(ErrorMessages.ERROR_UNKNOWN_EX, base.Name), ex);
 			}
 		}
-		catch (SCOConnectorException ex6)
+		catch (SCOConnectorException ex)
 		{
-			((MainModule)ScoConnectorMain).HandleException(ex6, ExceptionLevel.Fatal, ExceptionFlags.None, -1, this);
+			((MainModule)ScoConnectorMain).HandleException(ex, ExceptionLevel.Fatal, ExceptionFlags.None, -1, this);
 		}
 		// Reached after a handled data service error or a wrapped SCOConnectorException. text
 		// holds whatever the catch branch recorded.
@@ -372,44 +372,44 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 					text = string.Format(ErrorMessages.ERROR_QUERY_EX, base.Name);
 				}
 				base.Logger.LogWarn(this, "GetActionDefinitions", null, text);
-				ApplicationException innerException2 = new ApplicationException(text, ex);
-				((MainModule)ScoConnectorMain).HandleException(innerException2, ExceptionLevel.Error, ExceptionFlags.None, -1, this);
-				throw innerException2;
+				ApplicationException applicationException = new ApplicationException(text, ex);
+				((MainModule)ScoConnectorMain).HandleException(applicationException, ExceptionLevel.Error, ExceptionFlags.None, -1, this);
+				throw applicationException;
 			}
-			catch (System.Data.Services.Client.DataServiceRequestException ex2)
+			catch (System.Data.Services.Client.DataServiceRequestException ex)
 			{
-				string text2;
-				if (ExceptionHelper.ExceptionTextContains(ex2, "Unauthorized"))
+				string text;
+				if (ExceptionHelper.ExceptionTextContains(ex, "Unauthorized"))
 				{
 					SubServiceStatus = ServiceStatuses.AuthenticationError;
-					text2 = string.Format(ErrorMessages.ERROR_AUTHENTICATION_EX, base.Name);
+					text = string.Format(ErrorMessages.ERROR_AUTHENTICATION_EX, base.Name);
 				}
 				else
 				{
 					SubServiceStatus = ServiceStatuses.ConnectionError;
-					text2 = string.Format(ErrorMessages.ERROR_QUERY_EX, base.Name);
+					text = string.Format(ErrorMessages.ERROR_QUERY_EX, base.Name);
 				}
-				base.Logger.LogWarn(this, "GetActionDefinitions", null, text2);
-				ApplicationException innerException3 = new ApplicationException(text2, ex2);
-				((MainModule)ScoConnectorMain).HandleException(innerException3, ExceptionLevel.Error, ExceptionFlags.None, -1, this);
-				throw innerException3;
+				base.Logger.LogWarn(this, "GetActionDefinitions", null, text);
+				ApplicationException applicationException = new ApplicationException(text, ex);
+				((MainModule)ScoConnectorMain).HandleException(applicationException, ExceptionLevel.Error, ExceptionFlags.None, -1, this);
+				throw applicationException;
 			}
-			catch (WebException innerException4)
+			catch (WebException ex)
 			{
 				SubServiceStatus = ServiceStatuses.ConnectionError;
 				base.Logger.LogError(this, "GetActionDefinitions", null, string.Format(ErrorMessages.ERROR_CONNECTION_EX, base.Name));
-				throw new SCOConnectorException(string.Format(ErrorMessages.ERROR_CONNECTION_EX, base.Name), innerException4);
+				throw new SCOConnectorException(string.Format(ErrorMessages.ERROR_CONNECTION_EX, base.Name), ex);
 			}
-			catch (Exception innerException5)
+			catch (Exception ex)
 			{
 				SubServiceStatus = ServiceStatuses.Unknown;
 				base.Logger.LogError(this, "GetActionDefinitions", null, string.Format(ErrorMessages.ERROR_UNKNOWN_EX, base.Name));
-				throw new SCOConnectorException(string.Format(ErrorMessages.ERROR_UNKNOWN_EX, base.Name), innerException5);
+				throw new SCOConnectorException(string.Format(ErrorMessages.ERROR_UNKNOWN_EX, base.Name), ex);
 			}
 		}
-		catch (SCOConnectorException arg)
+		catch (SCOConnectorException ex)
 		{
-			((MainModule)ScoConnectorMain).HandleException(arg, ExceptionLevel.Fatal, ExceptionFlags.None, -1, this);
+			((MainModule)ScoConnectorMain).HandleException(ex, ExceptionLevel.Fatal, ExceptionFlags.None, -1, this);
 			throw;
 		}
 		catch
@@ -440,9 +440,9 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 				text = ex.Message;
 				throw new SCOConnectorException(string.Format(ErrorMessages.ERROR_URIFORMAT_EX, base.Name), ex);
 			}
-			catch (System.Data.Services.Client.DataServiceQueryException ex2)
+			catch (System.Data.Services.Client.DataServiceQueryException ex)
 			{
-				if (ExceptionHelper.ExceptionTextContains(ex2, "Unauthorized"))
+				if (ExceptionHelper.ExceptionTextContains(ex, "Unauthorized"))
 				{
 					SubServiceStatus = ServiceStatuses.AuthenticationError;
 				}
@@ -451,12 +451,12 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 					SubServiceStatus = ServiceStatuses.ConnectionError;
 				}
 				base.Logger.LogError(this, "GetJobStatus", null, StringTable.EXCEPTION_DATASERVICE_CONNECTION);
-				text = ex2.Message;
-				((MainModule)ScoConnectorMain).HandleException(ex2, ExceptionLevel.Error, ExceptionFlags.None, -1, this);
+				text = ex.Message;
+				((MainModule)ScoConnectorMain).HandleException(ex, ExceptionLevel.Error, ExceptionFlags.None, -1, this);
 			}
-			catch (System.Data.Services.Client.DataServiceRequestException ex3)
+			catch (System.Data.Services.Client.DataServiceRequestException ex)
 			{
-				if (ExceptionHelper.ExceptionTextContains(ex3, "Unauthorized"))
+				if (ExceptionHelper.ExceptionTextContains(ex, "Unauthorized"))
 				{
 					SubServiceStatus = ServiceStatuses.AuthenticationError;
 				}
@@ -465,34 +465,34 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 					SubServiceStatus = ServiceStatuses.ConnectionError;
 				}
 				base.Logger.LogWarn(this, "GetJobStatus", null, StringTable.EXCEPTION_DATASERVICE_LOGIN);
-				text = ex3.Message;
-				((MainModule)ScoConnectorMain).HandleException(ex3, ExceptionLevel.Error, ExceptionFlags.None, -1, this);
+				text = ex.Message;
+				((MainModule)ScoConnectorMain).HandleException(ex, ExceptionLevel.Error, ExceptionFlags.None, -1, this);
 			}
-			catch (WebException ex4)
+			catch (WebException ex)
 			{
 				SubServiceStatus = ServiceStatuses.ConnectionError;
 				base.Logger.LogError(this, "GetJobStatus", null, StringTable.EXCEPTION_WEBEXCEPTION);
-				text = ex4.Message;
-				throw new SCOConnectorException(StringTable.EXCEPTION_WEBEXCEPTION, ex4);
+				text = ex.Message;
+				throw new SCOConnectorException(StringTable.EXCEPTION_WEBEXCEPTION, ex);
 			}
-			catch (NullReferenceException ex5)
+			catch (NullReferenceException ex)
 			{
 				SubServiceStatus = ServiceStatuses.Unknown;
-				base.Logger.LogError(this, "GetJobStatus", null, ex5.Message);
-				text = ex5.Message;
-				((MainModule)ScoConnectorMain).HandleException(ex5, ExceptionLevel.Error, ExceptionFlags.None, -1, this);
+				base.Logger.LogError(this, "GetJobStatus", null, ex.Message);
+				text = ex.Message;
+				((MainModule)ScoConnectorMain).HandleException(ex, ExceptionLevel.Error, ExceptionFlags.None, -1, this);
 			}
-			catch (Exception ex6)
+			catch (Exception ex)
 			{
 				SubServiceStatus = ServiceStatuses.Unknown;
 				base.Logger.LogError(this, "GetJobStatus", null, string.Format(ErrorMessages.ERROR_UNKNOWN_EX, base.Name));
-				text = ex6.Message;
-				throw new SCOConnectorException(string.Format(ErrorMessages.ERROR_UNKNOWN_EX, base.Name), ex6);
+				text = ex.Message;
+				throw new SCOConnectorException(string.Format(ErrorMessages.ERROR_UNKNOWN_EX, base.Name), ex);
 			}
 		}
-		catch (SCOConnectorException ex7)
+		catch (SCOConnectorException ex)
 		{
-			((MainModule)ScoConnectorMain).HandleException(ex7, ExceptionLevel.Fatal, ExceptionFlags.None, -1, this);
+			((MainModule)ScoConnectorMain).HandleException(ex, ExceptionLevel.Fatal, ExceptionFlags.None, -1, this);
 		}
 		return new JobExecutionStatus
 		{
@@ -550,11 +550,11 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 				base.Logger.LogError(this, "InitializeScoClient", null, string.Format(ErrorMessages.ERROR_URIFORMAT_EX, base.Name));
 				throw new SCOConnectorException(string.Format(ErrorMessages.ERROR_URIFORMAT_EX, base.Name), innerException);
 			}
-			catch (Exception innerException2)
+			catch (Exception ex)
 			{
 				SubServiceStatus = ServiceStatuses.Unknown;
 				base.Logger.LogError(this, "InitializeScoClient", null, string.Format(ErrorMessages.ERROR_UNKNOWN_EX, base.Name));
-				throw new SCOConnectorException(string.Format(ErrorMessages.ERROR_UNKNOWN_EX, base.Name), innerException2);
+				throw new SCOConnectorException(string.Format(ErrorMessages.ERROR_UNKNOWN_EX, base.Name), ex);
 			}
 		}
 		catch (SCOConnectorException ex)
@@ -612,29 +612,29 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 				base.Logger.LogError(this, "StartServiceProvider", null, string.Format(ErrorMessages.ERROR_URIFORMAT_EX, base.Name));
 				throw new SCOConnectorException(string.Format(ErrorMessages.ERROR_URIFORMAT_EX, base.Name), innerException);
 			}
-			catch (ArgumentNullException innerException2)
+			catch (ArgumentNullException ex)
 			{
 				SubServiceStatus = ServiceStatuses.ServiceProviderError;
 				base.Logger.LogError(this, "StartServiceProvider", null, string.Format(ErrorMessages.ERROR_ENDPOINT_EXISTS_EX, base.Name));
-				throw new SCOConnectorException(string.Format(ErrorMessages.ERROR_ENDPOINT_EXISTS_EX, base.Name), innerException2);
+				throw new SCOConnectorException(string.Format(ErrorMessages.ERROR_ENDPOINT_EXISTS_EX, base.Name), ex);
 			}
-			catch (AddressAlreadyInUseException innerException3)
+			catch (AddressAlreadyInUseException ex)
 			{
 				SubServiceStatus = ServiceStatuses.InvalidServicePort;
 				base.Logger.LogError(this, "StartServiceProvider", null, string.Format(ErrorMessages.ERROR_ENDPOINT_EXISTS_EX, base.Name));
-				throw new SCOConnectorException(string.Format(ErrorMessages.ERROR_ENDPOINT_EXISTS_EX, base.Name), innerException3);
+				throw new SCOConnectorException(string.Format(ErrorMessages.ERROR_ENDPOINT_EXISTS_EX, base.Name), ex);
 			}
-			catch (AddressAccessDeniedException innerException4)
+			catch (AddressAccessDeniedException ex)
 			{
 				SubServiceStatus = ServiceStatuses.ServiceProviderAccess;
 				base.Logger.LogError(this, "StartServiceProvider", null, string.Format(ErrorMessages.ERROR_ENDPOINT_ACCESS_EX, base.Name));
-				throw new SCOConnectorException(string.Format(ErrorMessages.ERROR_ENDPOINT_ACCESS_EX, base.Name), innerException4);
+				throw new SCOConnectorException(string.Format(ErrorMessages.ERROR_ENDPOINT_ACCESS_EX, base.Name), ex);
 			}
-			catch (Exception innerException5)
+			catch (Exception ex)
 			{
 				SubServiceStatus = ServiceStatuses.Unknown;
 				base.Logger.LogError(this, "StartServiceProvider", null, string.Format(ErrorMessages.ERROR_UNKNOWN_EX, base.Name));
-				throw new SCOConnectorException(string.Format(ErrorMessages.ERROR_UNKNOWN_EX, base.Name), innerException5);
+				throw new SCOConnectorException(string.Format(ErrorMessages.ERROR_UNKNOWN_EX, base.Name), ex);
 			}
 			base.Logger.LogDebug(this, "StartServiceProvider", null, "Service Provider is successfully initialized.");
 		}
@@ -809,11 +809,11 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 			base.Logger.LogWarn(this, "IntervallHealthCheck", null, base.Logger.FormatExceptionLogString(ex));
 			connectorServiceTaskResult.WasSuccessful = true;
 		}
-		catch (System.Data.Services.Client.DataServiceRequestException ex2)
+		catch (System.Data.Services.Client.DataServiceRequestException ex)
 		{
 			// Unlike the query branch above, this only inspects the top-level message and not the
 			// full exception text.
-			if (ex2.Message.Contains("Unauthorized"))
+			if (ex.Message.Contains("Unauthorized"))
 			{
 				SubServiceStatus = ServiceStatuses.AuthenticationError;
 				base.Logger.LogWarn(this, "IntervallHealthCheck", null, string.Format(ErrorMessages.ERROR_AUTHENTICATION_EX, base.Name));
@@ -821,20 +821,20 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 			}
 			SubServiceStatus = ServiceStatuses.ConnectionError;
 			base.Logger.LogWarn(this, "IntervallHealthCheck", null, string.Format(ErrorMessages.ERROR_QUERY_EX, base.Name));
-			base.Logger.LogWarn(this, "IntervallHealthCheck", null, base.Logger.FormatExceptionLogString(ex2));
+			base.Logger.LogWarn(this, "IntervallHealthCheck", null, base.Logger.FormatExceptionLogString(ex));
 			connectorServiceTaskResult.WasSuccessful = true;
 		}
-		catch (WebException ex3)
+		catch (WebException ex)
 		{
 			SubServiceStatus = ServiceStatuses.ConnectionError;
 			base.Logger.LogError(this, "IntervallHealthCheck", null, string.Format(ErrorMessages.ERROR_CONNECTION_EX, base.Name));
-			base.Logger.LogError(this, "IntervallHealthCheck", null, base.Logger.FormatExceptionLogString(ex3));
+			base.Logger.LogError(this, "IntervallHealthCheck", null, base.Logger.FormatExceptionLogString(ex));
 		}
-		catch (Exception ex4)
+		catch (Exception ex)
 		{
 			SubServiceStatus = ServiceStatuses.Unknown;
 			base.Logger.LogError(this, "IntervallHealthCheck", null, string.Format(ErrorMessages.ERROR_UNKNOWN_EX, base.Name));
-			base.Logger.LogError(this, "IntervallHealthCheck", null, base.Logger.FormatExceptionLogString(ex4));
+			base.Logger.LogError(this, "IntervallHealthCheck", null, base.Logger.FormatExceptionLogString(ex));
 		}
 		return connectorServiceTaskResult;
 	}
