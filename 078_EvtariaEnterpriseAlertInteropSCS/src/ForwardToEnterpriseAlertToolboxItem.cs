@@ -44,8 +44,7 @@ namespace Evtaria.EnterpriseAlert.Interop.SCSM.WF.Activities
         /// </summary>
         protected override IComponent[] CreateComponentsCore(IDesignerHost host)
         {
-            IComponent[] activityArray = new IComponent[] { new ForwardToEnterpriseAlert() };
-            return activityArray;
+            return new IComponent[] { new ForwardToEnterpriseAlert() };
         }
     }
 }

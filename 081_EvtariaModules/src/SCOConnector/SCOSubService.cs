@@ -671,8 +671,7 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 		IPGlobalProperties iPGlobalProperties = IPGlobalProperties.GetIPGlobalProperties();
 		TcpConnectionInformation[] activeTcpConnections = iPGlobalProperties.GetActiveTcpConnections();
 		IPEndPoint[] activeTcpListeners = iPGlobalProperties.GetActiveTcpListeners();
-		TcpConnectionInformation[] array = activeTcpConnections;
-		foreach (TcpConnectionInformation tcpConnectionInformation in array)
+		foreach (TcpConnectionInformation tcpConnectionInformation in activeTcpConnections)
 		{
 			if (tcpConnectionInformation.LocalEndPoint.Port == ServiceProviderPort)
 			{
@@ -680,8 +679,7 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 				break;
 			}
 		}
-		IPEndPoint[] array2 = activeTcpListeners;
-		foreach (IPEndPoint iPEndPoint in array2)
+		foreach (IPEndPoint iPEndPoint in activeTcpListeners)
 		{
 			if (iPEndPoint.Port == ServiceProviderPort)
 			{

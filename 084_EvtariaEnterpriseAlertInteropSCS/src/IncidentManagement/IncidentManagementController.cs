@@ -35,38 +35,32 @@ namespace Evtaria.EnterpriseAlert.Interop.SCSM75SP1.Framework.IncidentManagement
 
 		protected override IncidentBase[] GetAllBaseIncidents()
 		{
-			var incidents = GetAllIncidents();
-			return incidents;
+			return GetAllIncidents();
 		}
 
 		protected override IncidentBase[] GetNonSpecificBaseIncidents()
 		{
-			var incidents = GetNonSpecificIncidents();
-			return incidents;
+			return GetNonSpecificIncidents();
 		}
 
 		protected override IncidentBase[] GetBaseIncidentsDemandingAnalystAssignment()
 		{
-			var incidents = GetIncidentsDemandingAnalystAssignment();
-			return incidents;
+			return GetIncidentsDemandingAnalystAssignment();
 		}
 
 		protected override IncidentBase[] GetBaseIncidentsDemandingAnalystNotification()
 		{
-			var incidents = GetIncidentsDemandingAnalystNotification();
-			return incidents;
+			return GetIncidentsDemandingAnalystNotification();
 		}
 
 		protected override IncidentBase[] GetBaseIncidentsDemandingEndUserNotification()
 		{
-			var incidents = GetIncidentsDemandingEndUserNotification();
-			return incidents;
+			return GetIncidentsDemandingEndUserNotification();
 		}
 
 		protected override IncidentBase[] GetBaseSLABreachingIncidents()
 		{
-			var incidents = GetSLABreachingIncidents();
-			return incidents;
+			return GetSLABreachingIncidents();
 		}
 
 
