@@ -8,6 +8,7 @@ using Evtaria.Common.Definitions;
 using Evtaria.Common.Logging;
 using Evtaria.Telephony;
 using Evtaria.Modules.OcsModule.Exceptions;
+using Evtaria.Modules.OcsModule.Common;
 
 namespace Evtaria.Modules.OcsModule
 {
@@ -167,7 +168,7 @@ namespace Evtaria.Modules.OcsModule
 						m_instantMessagingCall.BeginAccept(null, InstantMessagingCall_EndAccept, m_instantMessagingCall);
 						// 20000 ms, which is 20 seconds, for accepting. After that the call is
 						// treated as an operation failure, not a recipient outcome.
-						if (!m_callAcceptedEvent.WaitOne((int)20000))
+						if (!m_callAcceptedEvent.WaitOne(Constants.TIMEOUT_CALL_ACCEPT))
 						{
 							throw new ServiceOperationException(StringTable.ERROR_CALL_ACCEPT_TIMEOUT);
 						}
@@ -198,7 +199,7 @@ namespace Evtaria.Modules.OcsModule
 						// Wait for a possibly currently processed request
 						if (m_instantMessagingFlow.State != MediaFlowState.Active)
 						{
-							m_flowActiveEvent.WaitOne(60000);
+							m_flowActiveEvent.WaitOne(Constants.TIMEOUT_FLOW_ACTIVATE);
 						}
 						// everything has been done to accept or establish the call, so send the instant message
 						ProcessMessage();
@@ -206,7 +207,7 @@ namespace Evtaria.Modules.OcsModule
 							m_subService.ReportSuccessfulConnectionAccess();
 						// Allow a maximum incomming call time of 10 minutes
 						// The instant messaging flow will close after all messages have been processed.
-						m_callCompletedEvent.WaitOne(600000);
+						m_callCompletedEvent.WaitOne(Constants.TIMEOUT_CALL_COMPLETED);
 					}
 				}
 				catch (ServiceException)
@@ -263,7 +264,7 @@ namespace Evtaria.Modules.OcsModule
 			// the IAsyncResult will never be disposed, because the subsequent called Call.EndTerminate() method does not dispose it
 			m_instantMessagingCall.BeginTerminate(InstantMessagingCall_TerminateCompleted, null);
 			// Waits at most 30 seconds. The result is ignored, because HandleCall ends either way.
-			m_callTerminatedEvent.WaitOne(30000);
+			m_callTerminatedEvent.WaitOne(Constants.TIMEOUT_CALL_TERMINATE);
 		}
 		#region Call event handlers
 		/// <summary>
@@ -649,7 +650,7 @@ namespace Evtaria.Modules.OcsModule
 			// The 60-second wait returns without any signal of a timeout. If it runs out, the
 			// caller goes on as if the send had finished, and the completion callback may still
 			// report "delivered" or "failed" later.
-			m_callSendCompletedEvent.WaitOne(60000);
+			m_callSendCompletedEvent.WaitOne(Constants.TIMEOUT_CALL_SEND_IM);
 		}
 
 		/// <summary>

@@ -55,13 +55,13 @@ namespace Evtaria.Modules.OcsModule {
             "state",
             string.Format(
                 "<state xmlns=\"http://schemas.microsoft.com/2006/09/sip/state\" xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" manual=\"false\" xsi:type=\"machineState\"><availability>{0}</availability></state>",
-                3500));
+                Constants.PRESENCE_CODE_AVAILABLE));
 
         private readonly CustomPresenceCategory m_localPresenceStateUser = new CustomPresenceCategory(
             "state",
             string.Format(
                 "<state xmlns=\"http://schemas.microsoft.com/2006/09/sip/state\" xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" manual=\"true\" xsi:type=\"userState\"><availability>{0}</availability></state>",
-                3500));
+                Constants.PRESENCE_CODE_AVAILABLE));
 
         private LocalOwnerPresence m_localPresence;
         private int m_nDeclinedCallsInbound;

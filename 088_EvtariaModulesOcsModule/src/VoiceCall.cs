@@ -100,7 +100,7 @@ namespace Evtaria.Modules.OcsModule
                     if ((m_audioVideoCall.State == CallState.Established))
                     {
                         // Wait until the flow is active so we can send media content.
-                        m_flowActiveEvent.WaitOne(60000);
+                        m_flowActiveEvent.WaitOne(Constants.TIMEOUT_FLOW_ACTIVATE);
 
                         // process message
                         ProcessMessage();
@@ -165,7 +165,7 @@ namespace Evtaria.Modules.OcsModule
             m_audioVideoCall.BeginTerminate(AudioVideoCall_TerminateCompleted, null);
             // 30000 ms. The terminate callback sets this event in its finally block even when
             // EndTerminate fails, so a timeout means no callback arrived at all.
-            if (!m_callTerminateCompletedEvent.WaitOne(30000)) throw new ModuleException(StringTable.ERROR_CALL_TERMINATE_TIMEOUT);
+            if (!m_callTerminateCompletedEvent.WaitOne(Constants.TIMEOUT_CALL_TERMINATE)) throw new ModuleException(StringTable.ERROR_CALL_TERMINATE_TIMEOUT);
         }
 
         /// <summary>
@@ -1181,7 +1181,7 @@ namespace Evtaria.Modules.OcsModule
                 audioVideoPlayer.Start();
 
                 // Wait until the audio file has been played (maximum wait time: 9.5 min).
-                m_callSoundFilePlayedEvent.WaitOne(575000);
+                m_callSoundFilePlayedEvent.WaitOne(Constants.TIMEOUT_CALL_PLAY_SOUND);
             }
             finally
             {
@@ -1392,7 +1392,7 @@ namespace Evtaria.Modules.OcsModule
 
                 // 575000 ms is about 9.6 minutes. The result is ignored, so a prompt longer than
                 // this continues into the input wait.
-                m_callSpeakCompletedEvent.WaitOne(575000);
+                m_callSpeakCompletedEvent.WaitOne(Constants.TIMEOUT_CALL_SPEAK);
 
                 // stop connector
                 speechSynthesisConnector.Stop();
