@@ -100,7 +100,7 @@ namespace Evtaria.Modules.HpSmConnector
             IEnumerable<ConnectorEntity> listHandledEvents;
             lock (m_lockClientActivity)
             {
-                int iModuleServiceID = ((Modules.EA.SubServiceEA)SubService).Processing.ModuleServiceID;
+                int iModuleServiceID = SubService.Processing.ModuleServiceID;
                 // A threshold of zero or less falls back to two days. For example, a threshold of
                 // 3 queries incidents updated since now minus three days (UTC).
                 int iThreshold = (QueryOpenIncidentThreshold <= 0) ? 2 : QueryOpenIncidentThreshold;
@@ -628,7 +628,7 @@ namespace Evtaria.Modules.HpSmConnector
                     {
                         try
                         {
-                            HPSMObject hpsmObject = HPSMDataManager.GetByObjectID(incidentToUpdate.IncidentID, ((Modules.EA.SubServiceEA)SubService).Processing.ModuleServiceID);
+                            HPSMObject hpsmObject = HPSMDataManager.GetByObjectID(incidentToUpdate.IncidentID, SubService.Processing.ModuleServiceID);
                             if (hpsmObject == null)
                             {
                                 SubService.Logger.LogInfoFormat("Incident '{0}' is no longer in the database.", incidentToUpdate.ToString());

@@ -169,7 +169,7 @@ namespace Evtaria.Modules.HpSmConnector
                         else
                             strServiceUrl = GetServiceURL(WebServiceVersions.Version6);
 
-                        ((SubService)SubService).Logger.LogInfoFormat("1st Web service call failed for '{0}'. Trying a 2nd time with '{1}'", new object[] { InitializedServiceUrl, strServiceUrl });
+                        SubService.Logger.LogInfoFormat("1st Web service call failed for '{0}'. Trying a 2nd time with '{1}'", new object[] { InitializedServiceUrl, strServiceUrl });
 
                         // Replaces IncidentManager and the initialized version and url. The client
                         // stays on the other version even if the retry below fails.
@@ -186,7 +186,7 @@ namespace Evtaria.Modules.HpSmConnector
                     }
                     catch (Exception eRetryException)
                     {
-                        ((SubService)SubService).Logger.LogErrorFormat("End Web service call failed for '{0}'. Error: {1}", new object[] { InitializedServiceUrl, ((SubService)SubService).Logger.FormatExceptionLogString(eRetryException) });
+                        SubService.Logger.LogErrorFormat("End Web service call failed for '{0}'. Error: {1}", new object[] { InitializedServiceUrl, SubService.Logger.FormatExceptionLogString(eRetryException) });
                         // The caller gets the first failure. The retry failure is only logged.
                         throw eException;
                     }

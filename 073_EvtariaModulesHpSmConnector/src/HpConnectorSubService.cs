@@ -88,7 +88,7 @@ namespace Evtaria.Modules.HpSmConnector
                 {
                     m_subServiceImplementor = new HPSMIncidentSubService(this);
                 }
-                return (HPSMIncidentSubService)m_subServiceImplementor;
+                return m_subServiceImplementor;
             }
         }
         private HPSMIncidentSubService m_subServiceImplementor;

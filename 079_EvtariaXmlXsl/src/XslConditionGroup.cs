@@ -1348,7 +1348,7 @@ namespace Evtaria.Xml.Xsl
         public override bool Equals(object obj)
         {
             // If parameter is null return false.
-            if ((Object)obj == null)
+            if (obj == null)
             {
                 return false;
             }

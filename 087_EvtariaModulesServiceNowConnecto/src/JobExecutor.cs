@@ -56,14 +56,14 @@ namespace Evtaria.Modules.ServiceNowConnector
                 //check empty guid:
                 if (Guid.Empty.Equals(SubService.ServiceID))
                     return ModuleServiceOld;
-                return string.Format("{0}/{1}", ((Modules.EA.ConnectorModuleMain)ServiceNowModuleMain.Instance).MMServiceName, SubService.ServiceID);
+                return string.Format("{0}/{1}", ServiceNowModuleMain.Instance.MMServiceName, SubService.ServiceID);
             }
         }
         /// <summary>
         /// Name-based key, for example "ServiceNowConnector/Main" for a sub-service named Main;
         /// kept so older definitions can be migrated to the ID-based key.
         /// </summary>
-        public string ModuleServiceOld => string.Format("{0}/{1}", ((Modules.EA.ConnectorModuleMain)ServiceNowModuleMain.Instance).MMServiceName, SubService.Name);
+        public string ModuleServiceOld => string.Format("{0}/{1}", ServiceNowModuleMain.Instance.MMServiceName, SubService.Name);
 
         RemoteActionTypes IJobExecutor.JobTypeSupported => RemoteActionTypes.ServiceNow;
         RemoteExecuteNextJobOptions IJobExecutor.ExecuteNextJobOptions => RemoteExecuteNextJobOptions.None;

@@ -608,7 +608,7 @@ namespace Evtaria.Modules.OcsModule
 			}
 			// The cast assumes OcsMainModule.Instance is a MainModule; otherwise an
 			// InvalidCastException reaches the UCMA event thread.
-			string strSourceAddress = ((MainModule)(OcsMainModule.Instance)).GetServiceFrom(m_subService);
+			string strSourceAddress = OcsMainModule.Instance.GetServiceFrom(m_subService);
 
 			xmlMessage.PutNode("mm_message/mm_header/@subtype", "inbound");
 			xmlMessage.PutNode("mm_message/mm_body", strMessage);
@@ -620,7 +620,7 @@ namespace Evtaria.Modules.OcsModule
 
 			xmlMessage.SetTimestamp(DateTime.UtcNow);
 
-			((MainModule)(OcsMainModule.Instance)).SendMessage(xmlMessage);
+			OcsMainModule.Instance.SendMessage(xmlMessage);
 			
 			Logger.LogDebug("ON ACTION SEND MESSAGE STOP");
 		}

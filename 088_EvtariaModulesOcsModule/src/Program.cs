@@ -37,9 +37,9 @@ namespace Evtaria.Modules.OcsModule
             oService = WindowsService.GetInstance();
             // The module must be assigned before ServiceBase.Run, since the service starts its
             // work from this reference.
-            oService.MainModule = (MainModule)OcsMainModule.Instance;
+            oService.MainModule = OcsMainModule.Instance;
             oService.StartType = WindowsService.ServiceStartType.Asynchron;
-            ((ServiceBase)oService).ServiceName = StringTable.SERVICE_NAME;
+            oService.ServiceName = StringTable.SERVICE_NAME;
 
             // run service
             ServiceBase.Run(new ServiceBase[] { oService });

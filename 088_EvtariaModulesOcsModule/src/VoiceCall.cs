@@ -128,7 +128,7 @@ namespace Evtaria.Modules.OcsModule
                 // logged and answered with a failed status, but they are not counted as a failed
                 // connection access.
                 if (m_subService != null) m_subService.Logger.LogInfo(ex.Message);
-                if (m_xmlMessage != null) ((OcsMainModule)OcsMainModule.Instance).SendStatusMessage(m_xmlMessage, "failed", 0, ex.Message);
+                if (m_xmlMessage != null) OcsMainModule.Instance.SendStatusMessage(m_xmlMessage, "failed", 0, ex.Message);
             }
             catch (ServiceException ex)
             {
@@ -136,7 +136,7 @@ namespace Evtaria.Modules.OcsModule
 
                 OcsMainModule.Instance.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.SendInfoMessage | ExceptionFlags.WriteEventLogEntry, -1, m_subService);
 
-                if (m_xmlMessage != null) ((OcsMainModule)OcsMainModule.Instance).SendStatusMessage(m_xmlMessage, "failed", 0, ex.Message);
+                if (m_xmlMessage != null) OcsMainModule.Instance.SendStatusMessage(m_xmlMessage, "failed", 0, ex.Message);
             }
             finally
             {
@@ -380,7 +380,7 @@ namespace Evtaria.Modules.OcsModule
             catch (ServiceInfoException ex)
             {
                 if (m_subService != null) m_subService.Logger.LogInfo(ex.Message);
-                if (m_xmlMessage != null) ((OcsMainModule)OcsMainModule.Instance).SendStatusMessage(m_xmlMessage, "failed", 0, ex.Message);
+                if (m_xmlMessage != null) OcsMainModule.Instance.SendStatusMessage(m_xmlMessage, "failed", 0, ex.Message);
 
                 // Set completed event in error case.
                 SetAutoResetEvent(m_callCompletedEvent);
@@ -402,7 +402,7 @@ namespace Evtaria.Modules.OcsModule
                     Logger.LogWarnFormat("Error handling suppressed. The call is currently terminating, which is very likely the cause of this exception. Exception: {0}", Logger.FormatExceptionLogString(ex));
                 }
 
-                if (m_xmlMessage != null) ((OcsMainModule)OcsMainModule.Instance).SendStatusMessage(m_xmlMessage, "failed", 0, ex.Message);
+                if (m_xmlMessage != null) OcsMainModule.Instance.SendStatusMessage(m_xmlMessage, "failed", 0, ex.Message);
 
                 // Set completed event in error case.
                 SetAutoResetEvent(m_callCompletedEvent);
@@ -558,7 +558,7 @@ namespace Evtaria.Modules.OcsModule
                 // case no second status is sent.
                 if (bSendStatusMessage && statusMessageProcessor != null && !statusMessageProcessor.StatusMessageSent)
                 {
-                    ((OcsMainModule)OcsMainModule.Instance).SendStatusMessage(m_xmlMessage, "delivered", 0, string.Empty);
+                    OcsMainModule.Instance.SendStatusMessage(m_xmlMessage, "delivered", 0, string.Empty);
                 }
             }
             catch (Exception ex)
@@ -584,7 +584,7 @@ namespace Evtaria.Modules.OcsModule
 
                 if (bSendStatusMessage && statusMessageProcessor != null && !statusMessageProcessor.StatusMessageSent)
                 {
-                    ((OcsMainModule)OcsMainModule.Instance).SendStatusMessage(m_xmlMessage, "delivered", 0, string.Empty);
+                    OcsMainModule.Instance.SendStatusMessage(m_xmlMessage, "delivered", 0, string.Empty);
                 }
             }
             catch (Exception ex)
@@ -624,7 +624,7 @@ namespace Evtaria.Modules.OcsModule
 
                 if (bSendStatusMessage && statusMessageProcessor != null && !statusMessageProcessor.StatusMessageSent)
                 {
-                    ((OcsMainModule)OcsMainModule.Instance).SendStatusMessage(m_xmlMessage, "delivered", 0, string.Empty);
+                    OcsMainModule.Instance.SendStatusMessage(m_xmlMessage, "delivered", 0, string.Empty);
                 }
             }
             catch (VoiceCallDisconnectedException)
@@ -759,7 +759,7 @@ namespace Evtaria.Modules.OcsModule
                         // The disconnect above has already run. If no part marked the status as
                         // sent by this point, a "failed" status with code -1 is reported so the
                         // sender always gets an outcome.
-                        statusMessageProcessor.StatusMessageSent = ((OcsMainModule)OcsMainModule.Instance).SendStatusMessage(m_xmlMessage, "failed", -1, StringTable.ERROR_UNKNOWN);
+                        statusMessageProcessor.StatusMessageSent = OcsMainModule.Instance.SendStatusMessage(m_xmlMessage, "failed", -1, StringTable.ERROR_UNKNOWN);
                     }
                 }
                 catch (System.IO.EndOfStreamException ex)
@@ -777,7 +777,7 @@ namespace Evtaria.Modules.OcsModule
             {
                 OcsMainModule.Instance.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.WriteEventLogEntry, -1, m_subService);
 
-                if (m_xmlMessage != null) ((OcsMainModule)OcsMainModule.Instance).SendStatusMessage(m_xmlMessage, "failed", 0, ex.Message);
+                if (m_xmlMessage != null) OcsMainModule.Instance.SendStatusMessage(m_xmlMessage, "failed", 0, ex.Message);
             }
             finally
             {
@@ -1111,7 +1111,7 @@ namespace Evtaria.Modules.OcsModule
                 // If no field matches, the short string is sent unchanged and a warning is logged.
                 if (statusValueField == null)
                 {
-                  ((OcsMainModule)OcsMainModule.Instance).Logger.LogWarn("No status message status defined in CXMLMessage.");
+                  OcsMainModule.Instance.Logger.LogWarn("No status message status defined in CXMLMessage.");
                 }
                 else
                 {
@@ -1120,7 +1120,7 @@ namespace Evtaria.Modules.OcsModule
 
                 if (statusMessageProcessor != null)
                 {
-                  ((OcsMainModule)OcsMainModule.Instance).SendStatusMessage(statusMessageProcessor.Message, strStatusValue, 0, strDescription);
+                  OcsMainModule.Instance.SendStatusMessage(statusMessageProcessor.Message, strStatusValue, 0, strDescription);
                   // Marking the status as sent stops ProcessMessage and the Process* methods from
                   // sending "delivered" or the fallback "failed" afterwards.
                   statusMessageProcessor.StatusMessageSent = true;

@@ -145,13 +145,13 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 			{
 				return ModuleServiceOld;
 			}
-			return string.Format("{0}/{1}", ((MainModule)SCOModuleMain.Instance).MMServiceName, base.ServiceID);
+			return string.Format("{0}/{1}", SCOModuleMain.Instance.MMServiceName, base.ServiceID);
 		}
 	}
 
-	public string ModuleServiceOld => string.Format("{0}/{1}", ((MainModule)SCOModuleMain.Instance).MMServiceName, base.Name);
+	public string ModuleServiceOld => string.Format("{0}/{1}", SCOModuleMain.Instance.MMServiceName, base.Name);
 
-	int? IJobExecutor.ModuleID => ((MainModule)SCOModuleMain.Instance).ModuleID;
+	int? IJobExecutor.ModuleID => SCOModuleMain.Instance.ModuleID;
 
 	string IJobExecutor.ServiceID => base.ServiceID.ToString();
 
@@ -284,7 +284,7 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 					text = string.Format(ErrorMessages.ERROR_QUERY_EX, base.Name);
 				}
 				base.Logger.LogWarn(this, "ExecuteJob", null, text);
-				((MainModule)ScoConnectorMain).HandleException(new Exception(text, ex), ExceptionLevel.Error, ExceptionFlags.None, -1, this);
+				ScoConnectorMain.HandleException(new Exception(text, ex), ExceptionLevel.Error, ExceptionFlags.None, -1, this);
 			}
 			catch (System.Data.Services.Client.DataServiceRequestException ex)
 			{
@@ -307,7 +307,7 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 					text = string.Format(ErrorMessages.ERROR_QUERY_EX, base.Name);
 				}
 				base.Logger.LogWarn(this, "ExecuteJob", null, text);
-				((MainModule)ScoConnectorMain).HandleException(new Exception(text, ex), ExceptionLevel.Error, ExceptionFlags.None, -1, this);
+				ScoConnectorMain.HandleException(new Exception(text, ex), ExceptionLevel.Error, ExceptionFlags.None, -1, this);
 			}
 			catch (WebException ex)
 			{
@@ -326,7 +326,7 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 		}
 		catch (SCOConnectorException ex)
 		{
-			((MainModule)ScoConnectorMain).HandleException(ex, ExceptionLevel.Fatal, ExceptionFlags.None, -1, this);
+			ScoConnectorMain.HandleException(ex, ExceptionLevel.Fatal, ExceptionFlags.None, -1, this);
 		}
 		// Reached after a handled data service error or a wrapped SCOConnectorException. text
 		// holds whatever the catch branch recorded.
@@ -373,7 +373,7 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 				}
 				base.Logger.LogWarn(this, "GetActionDefinitions", null, text);
 				ApplicationException applicationException = new ApplicationException(text, ex);
-				((MainModule)ScoConnectorMain).HandleException(applicationException, ExceptionLevel.Error, ExceptionFlags.None, -1, this);
+				ScoConnectorMain.HandleException(applicationException, ExceptionLevel.Error, ExceptionFlags.None, -1, this);
 				throw applicationException;
 			}
 			catch (System.Data.Services.Client.DataServiceRequestException ex)
@@ -391,7 +391,7 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 				}
 				base.Logger.LogWarn(this, "GetActionDefinitions", null, text);
 				ApplicationException applicationException = new ApplicationException(text, ex);
-				((MainModule)ScoConnectorMain).HandleException(applicationException, ExceptionLevel.Error, ExceptionFlags.None, -1, this);
+				ScoConnectorMain.HandleException(applicationException, ExceptionLevel.Error, ExceptionFlags.None, -1, this);
 				throw applicationException;
 			}
 			catch (WebException ex)
@@ -409,7 +409,7 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 		}
 		catch (SCOConnectorException ex)
 		{
-			((MainModule)ScoConnectorMain).HandleException(ex, ExceptionLevel.Fatal, ExceptionFlags.None, -1, this);
+			ScoConnectorMain.HandleException(ex, ExceptionLevel.Fatal, ExceptionFlags.None, -1, this);
 			throw;
 		}
 		catch
@@ -452,7 +452,7 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 				}
 				base.Logger.LogError(this, "GetJobStatus", null, StringTable.EXCEPTION_DATASERVICE_CONNECTION);
 				text = ex.Message;
-				((MainModule)ScoConnectorMain).HandleException(ex, ExceptionLevel.Error, ExceptionFlags.None, -1, this);
+				ScoConnectorMain.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.None, -1, this);
 			}
 			catch (System.Data.Services.Client.DataServiceRequestException ex)
 			{
@@ -466,7 +466,7 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 				}
 				base.Logger.LogWarn(this, "GetJobStatus", null, StringTable.EXCEPTION_DATASERVICE_LOGIN);
 				text = ex.Message;
-				((MainModule)ScoConnectorMain).HandleException(ex, ExceptionLevel.Error, ExceptionFlags.None, -1, this);
+				ScoConnectorMain.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.None, -1, this);
 			}
 			catch (WebException ex)
 			{
@@ -480,7 +480,7 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 				SubServiceStatus = ServiceStatuses.Unknown;
 				base.Logger.LogError(this, "GetJobStatus", null, ex.Message);
 				text = ex.Message;
-				((MainModule)ScoConnectorMain).HandleException(ex, ExceptionLevel.Error, ExceptionFlags.None, -1, this);
+				ScoConnectorMain.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.None, -1, this);
 			}
 			catch (Exception ex)
 			{
@@ -492,7 +492,7 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 		}
 		catch (SCOConnectorException ex)
 		{
-			((MainModule)ScoConnectorMain).HandleException(ex, ExceptionLevel.Fatal, ExceptionFlags.None, -1, this);
+			ScoConnectorMain.HandleException(ex, ExceptionLevel.Fatal, ExceptionFlags.None, -1, this);
 		}
 		return new JobExecutionStatus
 		{
@@ -559,7 +559,7 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 		}
 		catch (SCOConnectorException ex)
 		{
-			((MainModule)ScoConnectorMain).HandleException(ex, ExceptionLevel.Fatal, ExceptionFlags.None, -1, this);
+			ScoConnectorMain.HandleException(ex, ExceptionLevel.Fatal, ExceptionFlags.None, -1, this);
 			return false;
 		}
 		base.Logger.LogDebug(this, "InitializeScoClient", null, "SCO Client is successfully initialized.");
@@ -640,7 +640,7 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 		}
 		catch (SCOConnectorException ex)
 		{
-			((MainModule)ScoConnectorMain).HandleException(ex, ExceptionLevel.Fatal, ExceptionFlags.None, -1, null);
+			ScoConnectorMain.HandleException(ex, ExceptionLevel.Fatal, ExceptionFlags.None, -1, null);
 			return false;
 		}
 		return true;
@@ -697,7 +697,7 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 	protected override void HandleMessage(CXMLMessage xmlMessage)
 	{
 		xmlMessage.GetNodeValue("mm_message/mm_body");
-		((MainModule)ScoConnectorMain).SendStatusMessage(xmlMessage, "failed", -1, "not implemented");
+		ScoConnectorMain.SendStatusMessage(xmlMessage, "failed", -1, "not implemented");
 	}
 
 	protected override ConnectorServiceSettings ConnectorSource_GetSettings()

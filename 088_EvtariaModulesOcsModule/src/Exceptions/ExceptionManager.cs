@@ -76,10 +76,10 @@ namespace Evtaria.Modules.OcsModule.Exceptions
                 // The deregister reason is appended only when there is no response data; the two
                 // never appear together.
                 strMessage =
-                    ((FailureResponseException) ex).ResponseData != null
+                    ex.ResponseData != null
                         ? String.Format("{0} | ResponseCode='{1}' Response='{2}'", strMessage,
-                            ((FailureResponseException) ex).ResponseData.ResponseCode,
-                            ((FailureResponseException) ex).ResponseData.ResponseText)
+                            ex.ResponseData.ResponseCode,
+                            ex.ResponseData.ResponseText)
                         : String.Format("{0} | DeregisterReason='{1}'", strMessage, ex.DeregisterReason);
             }
             return ExceptionManager.GetExceptionInformation(strMessage, (RealTimeException)ex);

@@ -107,7 +107,7 @@ namespace Evtaria.Modules.HpSmConnector.Connectors.SM7
 
             if (response != null)
             {
-				((SubService)WebServiceClient.SubService).Logger.LogDebugFormat("Web Service response status={0}, message={1}, code={2}", response.status, response.message, response.returnCode);
+				WebServiceClient.SubService.Logger.LogDebugFormat("Web Service response status={0}, message={1}, code={2}", response.status, response.message, response.returnCode);
 				if (response.status == StatusType.FAILURE)
                 {
                     // As in the key query, a "no more records" failure becomes an empty list
@@ -144,7 +144,7 @@ namespace Evtaria.Modules.HpSmConnector.Connectors.SM7
 						if (incidentResult.OpenTime == null && incidentResult.Status == null && incidentResult.Title == null)
 						{
 							// the server may return non-existing items without status, title and open time; these are excluded
-							((SubService)WebServiceClient.SubService).Logger.LogDebugFormat("Skipping retrieved incident with id={0} because it seams to be a non existing item on the server. It has no status, no title and no open time.", incidentResult.IncidentID);
+							WebServiceClient.SubService.Logger.LogDebugFormat("Skipping retrieved incident with id={0} because it seams to be a non existing item on the server. It has no status, no title and no open time.", incidentResult.IncidentID);
 						}
 						else
 						{
@@ -198,7 +198,7 @@ namespace Evtaria.Modules.HpSmConnector.Connectors.SM7
                         }
                     }
 
-                    ((SubService)WebServiceClient.SubService).Logger.LogError("Error retrieving incidents: " + sError);
+                    WebServiceClient.SubService.Logger.LogError("Error retrieving incidents: " + sError);
                     throw new ServiceException(string.Format(StringTable.ERROR_SERVER_RETRIEVE, sError));
                 }
             }
@@ -254,7 +254,7 @@ namespace Evtaria.Modules.HpSmConnector.Connectors.SM7
                         }
                     }
 
-                    ((SubService)WebServiceClient.SubService).Logger.LogError("Error retrieving incidents: " + sError);
+                    WebServiceClient.SubService.Logger.LogError("Error retrieving incidents: " + sError);
                     throw new ServiceException(string.Format(StringTable.ERROR_SERVER_RETRIEVE, sError));
                 }
             }
@@ -321,7 +321,7 @@ namespace Evtaria.Modules.HpSmConnector.Connectors.SM7
                         }
                     }
 
-                    ((SubService)WebServiceClient.SubService).Logger.LogError("Error resolving incident: " + sError);
+                    WebServiceClient.SubService.Logger.LogError("Error resolving incident: " + sError);
                     throw new ServiceException(string.Format(StringTable.ERROR_SERVER_RESOLVE, sError));
                 }
             }
@@ -376,7 +376,7 @@ namespace Evtaria.Modules.HpSmConnector.Connectors.SM7
                         }
                     }
 
-                    ((SubService)WebServiceClient.SubService).Logger.LogError("Error closing incident: " + sError);
+                    WebServiceClient.SubService.Logger.LogError("Error closing incident: " + sError);
                     throw new ServiceException(string.Format(StringTable.ERROR_SERVER_CLOSE, sError));
                 }
             }
@@ -576,7 +576,7 @@ namespace Evtaria.Modules.HpSmConnector.Connectors.SM7
                         }
                     }
 
-                    ((SubService)WebServiceClient.SubService).Logger.LogError("Error updating incident: " + sError);
+                    WebServiceClient.SubService.Logger.LogError("Error updating incident: " + sError);
                     throw new ServiceException(string.Format(StringTable.ERROR_SERVER_UPDATE, sError));
                 }
             }
@@ -626,7 +626,7 @@ namespace Evtaria.Modules.HpSmConnector.Connectors.SM7
                         }
                     }
 
-                    ((SubService)WebServiceClient.SubService).Logger.LogError("Error creating incident: " + sError);
+                    WebServiceClient.SubService.Logger.LogError("Error creating incident: " + sError);
                     throw new ServiceException(string.Format(StringTable.ERROR_SERVER_CREATE, sError));
                 }
             }
@@ -940,7 +940,7 @@ namespace Evtaria.Modules.HpSmConnector.Connectors.SM7
 						}
 					}
 
-					((SubService)WebServiceClient.SubService).Logger.LogError("Error re-opening incident: " + sError);
+					WebServiceClient.SubService.Logger.LogError("Error re-opening incident: " + sError);
 					throw new ServiceException(string.Format(StringTable.ERROR_SERVER_REOPEN, sError));
 				}
 			}

@@ -29,7 +29,7 @@ namespace Evtaria.Modules.SCOConnector.ServiceProvider
         /// <returns></returns>
         public ScoActivityStatus NotifyPerson(SCOMessage scorchMessage)
         {
-            ((SubService)SCOSubService).Logger.LogDebug(this, "NotifyPerson", null, "Receiving message from SCO Runbook Activity typeof: " + scorchMessage.WorkflowType.ToString());
+            SCOSubService.Logger.LogDebug(this, "NotifyPerson", null, "Receiving message from SCO Runbook Activity typeof: " + scorchMessage.WorkflowType.ToString());
 
             // The caller learns only success or error; the reason for a failed send is only in the
             // debug log.
@@ -46,12 +46,12 @@ namespace Evtaria.Modules.SCOConnector.ServiceProvider
         private bool SendMessageToEA(CXMLMessage messageToSend)
         {
             //Put the Service_from_GUID
-            messageToSend.PutNode("mm_message/mm_header/@service_from_guid", ((SubService)SCOSubService).ServiceID.ToString());
+            messageToSend.PutNode("mm_message/mm_header/@service_from_guid", SCOSubService.ServiceID.ToString());
 
             //Send the new Message to Event Agent
-            var messageStatus = ((SubService)SCOSubService).MainModule.SendMessage(messageToSend);
+            var messageStatus = SCOSubService.MainModule.SendMessage(messageToSend);
 
-            ((SubService)SCOSubService).Logger.LogDebug(this, "NotifyPerson", null, string.Format("Send Message Status: {0}", (messageStatus) ? "MessageSent" : "Error"));
+            SCOSubService.Logger.LogDebug(this, "NotifyPerson", null, string.Format("Send Message Status: {0}", (messageStatus) ? "MessageSent" : "Error"));
 
             return messageStatus;
         }
@@ -63,11 +63,11 @@ namespace Evtaria.Modules.SCOConnector.ServiceProvider
         /// <returns></returns>
         public CXMLMessage ConvertToXml(SCOMessage scorchMessage)
         {
-            ((SubService)SCOSubService).Logger.LogDebug(this, "ConvertToXML", null, "Convert ScoMessage to EA-XMLMessage");
+            SCOSubService.Logger.LogDebug(this, "ConvertToXML", null, "Convert ScoMessage to EA-XMLMessage");
 
             // The service-from identity is taken from the main module for this sub-service; the
             // empty strings and zero leave the remaining header fields unset.
-            var requestMessage = CXMLMessage.CreateEventMessage(((SubService)SCOSubService).MainModule.GetServiceFrom((SubService)SCOSubService), "",
+            var requestMessage = CXMLMessage.CreateEventMessage(SCOSubService.MainModule.GetServiceFrom(SCOSubService), "",
                                                                 "ConnectorEvent",
                                                                 "NewConnectorEvent", 0, "", "", "");
 
@@ -78,28 +78,28 @@ namespace Evtaria.Modules.SCOConnector.ServiceProvider
             // The timestamp is UTC, so readers must not treat it as local time.
             requestMessage.SetTimestamp(DateTime.UtcNow);
             
-            ((SubService)SCOSubService).Logger.LogDebug(this, "ConvertToXml", null, string.Format("SCO Activity Parameter WorkflowType: {0}", scorchMessage.WorkflowType));
+            SCOSubService.Logger.LogDebug(this, "ConvertToXml", null, string.Format("SCO Activity Parameter WorkflowType: {0}", scorchMessage.WorkflowType));
         
             requestMessage.PutEventParameter(StringTable.EVENTPARAM_MESSAGE, scorchMessage.Message);
-            ((SubService)SCOSubService).Logger.LogDebug(this, "ConvertToXml", null, string.Format("SCO Activity Parameter Message: {0}", scorchMessage.Message));
+            SCOSubService.Logger.LogDebug(this, "ConvertToXml", null, string.Format("SCO Activity Parameter Message: {0}", scorchMessage.Message));
         
             requestMessage.PutEventParameter(StringTable.EVENTPARAM_SUBJECT, scorchMessage.Subject);
-            ((SubService)SCOSubService).Logger.LogDebug(this, "ConvertToXml", null, string.Format("SCO Activity Parameter Subject: {0}", scorchMessage.Subject));
+            SCOSubService.Logger.LogDebug(this, "ConvertToXml", null, string.Format("SCO Activity Parameter Subject: {0}", scorchMessage.Subject));
         
             requestMessage.PutEventParameter(StringTable.EVENTPARAM_RECIPIENT, scorchMessage.Recipient);
-            ((SubService)SCOSubService).Logger.LogDebug(this, "ConvertToXml", null, string.Format("SCO Activity Parameter Recipient: {0}", scorchMessage.Recipient));
+            SCOSubService.Logger.LogDebug(this, "ConvertToXml", null, string.Format("SCO Activity Parameter Recipient: {0}", scorchMessage.Recipient));
         
             requestMessage.PutEventParameter(StringTable.EVENTPARAM_ORIGINATOR, scorchMessage.Originator);
-            ((SubService)SCOSubService).Logger.LogDebug(this, "ConvertToXml", null, string.Format("SCO Activity Parameter Originator: {0}", scorchMessage.Originator));
+            SCOSubService.Logger.LogDebug(this, "ConvertToXml", null, string.Format("SCO Activity Parameter Originator: {0}", scorchMessage.Originator));
         
             requestMessage.PutEventParameter(StringTable.EVENTPARAM_CUSTOM1, scorchMessage.CustomField1);
-            ((SubService)SCOSubService).Logger.LogDebug(this, "ConvertToXml", null, string.Format("SCO Activity Parameter CustomField1: {0}", scorchMessage.CustomField1));
+            SCOSubService.Logger.LogDebug(this, "ConvertToXml", null, string.Format("SCO Activity Parameter CustomField1: {0}", scorchMessage.CustomField1));
         
             requestMessage.PutEventParameter(StringTable.EVENTPARAM_CUSTOM2, scorchMessage.CustomField2);
-            ((SubService)SCOSubService).Logger.LogDebug(this, "ConvertToXml", null, string.Format("SCO Activity Parameter CustomField2: {0}", scorchMessage.CustomField2));
+            SCOSubService.Logger.LogDebug(this, "ConvertToXml", null, string.Format("SCO Activity Parameter CustomField2: {0}", scorchMessage.CustomField2));
         
             requestMessage.PutEventParameter(StringTable.EVENTPARAM_CUSTOM3, scorchMessage.CustomField3);
-            ((SubService)SCOSubService).Logger.LogDebug(this, "ConvertToXml", null, string.Format("SCO Activity Parameter CustomField3: {0}", scorchMessage.CustomField3));
+            SCOSubService.Logger.LogDebug(this, "ConvertToXml", null, string.Format("SCO Activity Parameter CustomField3: {0}", scorchMessage.CustomField3));
 
             // The channel flags are added after the text parameters; passing true is assumed to
             // overwrite any existing entries of the same name.

@@ -177,14 +177,14 @@ namespace Evtaria.Modules.TaskSchedulerModule.JobExecution
                 else
                 {
                     // Builds "<main module service name>/<service GUID>".
-                    return string.Format("{0}/{1}", ((MainModule)TaskSchedulerMainModule.Instance).MMServiceName, this.SubService.ServiceID);
+                    return string.Format("{0}/{1}", TaskSchedulerMainModule.Instance.MMServiceName, this.SubService.ServiceID);
                 }
             }
         }
 
         /// <summary>Gets job executor's legacy value of the module service for the connection.</summary>
         /// <remarks>This are based on the string definition of the service ID (i.e. name), instead of the UID service ID value.</remarks>
-        public string ModuleServiceOld { get { return string.Format("{0}/{1}", ((MainModule)TaskSchedulerMainModule.Instance).MMServiceName, SubService.Name); } }
+        public string ModuleServiceOld { get { return string.Format("{0}/{1}", TaskSchedulerMainModule.Instance.MMServiceName, SubService.Name); } }
 
         /// <summary>Gets the module ID for the connection.</summary>
         public int? ModuleID { get { return SubService != null ? (int?)SubService.MainModule.ModuleID : null; } }
