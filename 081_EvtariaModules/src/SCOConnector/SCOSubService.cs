@@ -43,8 +43,7 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 	}
 
 	/// <summary>
-	/// This value is not referenced here; the retry counts are passed as the literal 3 in the
-	/// client calls below.
+	/// The most attempts of each client call below.
 	/// </summary>
 	private const int JOBEXECUTOR_FUNCTIONS_RETRYS = 3;
 
@@ -146,13 +145,13 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 			{
 				return ModuleServiceOld;
 			}
-			return string.Format("{0}/{1}", ((MainModule)SCOModuleMain.Instance).MMServiceName, base.ServiceID);
+			return string.Format("{0}/{1}", SCOModuleMain.Instance.MMServiceName, base.ServiceID);
 		}
 	}
 
-	public string ModuleServiceOld => string.Format("{0}/{1}", ((MainModule)SCOModuleMain.Instance).MMServiceName, base.Name);
+	public string ModuleServiceOld => string.Format("{0}/{1}", SCOModuleMain.Instance.MMServiceName, base.Name);
 
-	int? IJobExecutor.ModuleID => ((MainModule)SCOModuleMain.Instance).ModuleID;
+	int? IJobExecutor.ModuleID => SCOModuleMain.Instance.ModuleID;
 
 	string IJobExecutor.ServiceID => base.ServiceID.ToString();
 
@@ -254,7 +253,7 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 				// dropped, and an Error status is returned without executing anything.
 				if (ScoClient.CheckRunbookHasFlag(new Guid(job.ActionDefinitionReferenceID)))
 				{
-					return ScoClient.ExecuteRunbook(job, 3);
+					return ScoClient.ExecuteRunbook(job, JOBEXECUTOR_FUNCTIONS_RETRYS);
 				}
 				ScoConnectorMain.JobAndActionManager.ImportActionDefinitions(this);
 				return new JobExecutionStatus
@@ -272,9 +271,9 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 				text = ex.Message;
 				throw new SCOConnectorException(string.Format(ErrorMessages.ERROR_URIFORMAT_EX, base.Name), ex);
 			}
-			catch (System.Data.Services.Client.DataServiceQueryException ex2)
+			catch (System.Data.Services.Client.DataServiceQueryException ex)
 			{
-				if (ExceptionHelper.ExceptionTextContains(ex2, "Unauthorized"))
+				if (ExceptionHelper.ExceptionTextContains(ex, "Unauthorized"))
 				{
 					SubServiceStatus = ServiceStatuses.AuthenticationError;
 					text = string.Format(ErrorMessages.ERROR_AUTHENTICATION_EX, base.Name);
@@ -285,20 +284,20 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 					text = string.Format(ErrorMessages.ERROR_QUERY_EX, base.Name);
 				}
 				base.Logger.LogWarn(this, "ExecuteJob", null, text);
-				((MainModule)ScoConnectorMain).HandleException(new Exception(text, ex2), ExceptionLevel.Error, ExceptionFlags.None, -1, this);
+				ScoConnectorMain.HandleException(new Exception(text, ex), ExceptionLevel.Error, ExceptionFlags.None, -1, this);
 			}
-			catch (System.Data.Services.Client.DataServiceRequestException ex3)
+			catch (System.Data.Services.Client.DataServiceRequestException ex)
 			{
-				if (ExceptionHelper.ExceptionTextContains(ex3, "Unauthorized"))
+				if (ExceptionHelper.ExceptionTextContains(ex, "Unauthorized"))
 				{
 					SubServiceStatus = ServiceStatuses.AuthenticationError;
 					text = string.Format(ErrorMessages.ERROR_AUTHENTICATION_EX, base.Name);
 				}
-				else if (ex3.InnerException.Message.Contains("checked out"))
+				else if (ex.InnerException.Message.Contains("checked out"))
 				{
 					text = string.Format(ErrorMessages.ERROR_CHECKED_OUT_EX, base.Name);
 				}
-				else if (ex3.InnerException.Message.Contains("number of parameters"))
+				else if (ex.InnerException.Message.Contains("number of parameters"))
 				{
 					text = string.Format(ErrorMessages.ERROR_RUNBOOK_NUMBER_PARAMETERS, base.Name);
 				}
@@ -308,26 +307,26 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 					text = string.Format(ErrorMessages.ERROR_QUERY_EX, base.Name);
 				}
 				base.Logger.LogWarn(this, "ExecuteJob", null, text);
-				((MainModule)ScoConnectorMain).HandleException(new Exception(text, ex3), ExceptionLevel.Error, ExceptionFlags.None, -1, this);
+				ScoConnectorMain.HandleException(new Exception(text, ex), ExceptionLevel.Error, ExceptionFlags.None, -1, this);
 			}
-			catch (WebException ex4)
+			catch (WebException ex)
 			{
 				SubServiceStatus = ServiceStatuses.ConnectionError;
 				base.Logger.LogError(this, "ExecuteJob", null, string.Format(ErrorMessages.ERROR_CONNECTION_EX, base.Name));
-				text = ex4.Message;
-				throw new SCOConnectorException(string.Format(ErrorMessages.ERROR_CONNECTION_EX, base.Name), ex4);
+				text = ex.Message;
+				throw new SCOConnectorException(string.Format(ErrorMessages.ERROR_CONNECTION_EX, base.Name), ex);
 			}
-			catch (Exception ex5)
+			catch (Exception ex)
 			{
 				SubServiceStatus = ServiceStatuses.Unknown;
 				base.Logger.LogError(this, "ExecuteJob", null, string.Format(ErrorMessages.ERROR_UNKNOWN_EX, base.Name));
-				text = ex5.Message;
-				throw new SCOConnectorException(string.Format(ErrorMessages.ERROR_UNKNOWN_EX, base.Name), ex5);
+				text = ex.Message;
+				throw new SCOConnectorException(string.Format(ErrorMessages.ERROR_UNKNOWN_EX, base.Name), ex);
 			}
 		}
-		catch (SCOConnectorException ex6)
+		catch (SCOConnectorException ex)
 		{
-			((MainModule)ScoConnectorMain).HandleException(ex6, ExceptionLevel.Fatal, ExceptionFlags.None, -1, this);
+			ScoConnectorMain.HandleException(ex, ExceptionLevel.Fatal, ExceptionFlags.None, -1, this);
 		}
 		// Reached after a handled data service error or a wrapped SCOConnectorException. text
 		// holds whatever the catch branch recorded.
@@ -351,7 +350,7 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 		{
 			try
 			{
-				return ScoClient.GetRunbooksWithFlag(3);
+				return ScoClient.GetRunbooksWithFlag(JOBEXECUTOR_FUNCTIONS_RETRYS);
 			}
 			catch (UriFormatException innerException)
 			{
@@ -373,44 +372,44 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 					text = string.Format(ErrorMessages.ERROR_QUERY_EX, base.Name);
 				}
 				base.Logger.LogWarn(this, "GetActionDefinitions", null, text);
-				ApplicationException innerException2 = new ApplicationException(text, ex);
-				((MainModule)ScoConnectorMain).HandleException(innerException2, ExceptionLevel.Error, ExceptionFlags.None, -1, this);
-				throw innerException2;
+				ApplicationException applicationException = new ApplicationException(text, ex);
+				ScoConnectorMain.HandleException(applicationException, ExceptionLevel.Error, ExceptionFlags.None, -1, this);
+				throw applicationException;
 			}
-			catch (System.Data.Services.Client.DataServiceRequestException ex2)
+			catch (System.Data.Services.Client.DataServiceRequestException ex)
 			{
-				string text2;
-				if (ExceptionHelper.ExceptionTextContains(ex2, "Unauthorized"))
+				string text;
+				if (ExceptionHelper.ExceptionTextContains(ex, "Unauthorized"))
 				{
 					SubServiceStatus = ServiceStatuses.AuthenticationError;
-					text2 = string.Format(ErrorMessages.ERROR_AUTHENTICATION_EX, base.Name);
+					text = string.Format(ErrorMessages.ERROR_AUTHENTICATION_EX, base.Name);
 				}
 				else
 				{
 					SubServiceStatus = ServiceStatuses.ConnectionError;
-					text2 = string.Format(ErrorMessages.ERROR_QUERY_EX, base.Name);
+					text = string.Format(ErrorMessages.ERROR_QUERY_EX, base.Name);
 				}
-				base.Logger.LogWarn(this, "GetActionDefinitions", null, text2);
-				ApplicationException innerException3 = new ApplicationException(text2, ex2);
-				((MainModule)ScoConnectorMain).HandleException(innerException3, ExceptionLevel.Error, ExceptionFlags.None, -1, this);
-				throw innerException3;
+				base.Logger.LogWarn(this, "GetActionDefinitions", null, text);
+				ApplicationException applicationException = new ApplicationException(text, ex);
+				ScoConnectorMain.HandleException(applicationException, ExceptionLevel.Error, ExceptionFlags.None, -1, this);
+				throw applicationException;
 			}
-			catch (WebException innerException4)
+			catch (WebException ex)
 			{
 				SubServiceStatus = ServiceStatuses.ConnectionError;
 				base.Logger.LogError(this, "GetActionDefinitions", null, string.Format(ErrorMessages.ERROR_CONNECTION_EX, base.Name));
-				throw new SCOConnectorException(string.Format(ErrorMessages.ERROR_CONNECTION_EX, base.Name), innerException4);
+				throw new SCOConnectorException(string.Format(ErrorMessages.ERROR_CONNECTION_EX, base.Name), ex);
 			}
-			catch (Exception innerException5)
+			catch (Exception ex)
 			{
 				SubServiceStatus = ServiceStatuses.Unknown;
 				base.Logger.LogError(this, "GetActionDefinitions", null, string.Format(ErrorMessages.ERROR_UNKNOWN_EX, base.Name));
-				throw new SCOConnectorException(string.Format(ErrorMessages.ERROR_UNKNOWN_EX, base.Name), innerException5);
+				throw new SCOConnectorException(string.Format(ErrorMessages.ERROR_UNKNOWN_EX, base.Name), ex);
 			}
 		}
-		catch (SCOConnectorException arg)
+		catch (SCOConnectorException ex)
 		{
-			((MainModule)ScoConnectorMain).HandleException(arg, ExceptionLevel.Fatal, ExceptionFlags.None, -1, this);
+			ScoConnectorMain.HandleException(ex, ExceptionLevel.Fatal, ExceptionFlags.None, -1, this);
 			throw;
 		}
 		catch
@@ -432,7 +431,7 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 		{
 			try
 			{
-				return ScoClient.GetJobStatus(job, 3);
+				return ScoClient.GetJobStatus(job, JOBEXECUTOR_FUNCTIONS_RETRYS);
 			}
 			catch (UriFormatException ex)
 			{
@@ -441,9 +440,9 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 				text = ex.Message;
 				throw new SCOConnectorException(string.Format(ErrorMessages.ERROR_URIFORMAT_EX, base.Name), ex);
 			}
-			catch (System.Data.Services.Client.DataServiceQueryException ex2)
+			catch (System.Data.Services.Client.DataServiceQueryException ex)
 			{
-				if (ExceptionHelper.ExceptionTextContains(ex2, "Unauthorized"))
+				if (ExceptionHelper.ExceptionTextContains(ex, "Unauthorized"))
 				{
 					SubServiceStatus = ServiceStatuses.AuthenticationError;
 				}
@@ -452,12 +451,12 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 					SubServiceStatus = ServiceStatuses.ConnectionError;
 				}
 				base.Logger.LogError(this, "GetJobStatus", null, StringTable.EXCEPTION_DATASERVICE_CONNECTION);
-				text = ex2.Message;
-				((MainModule)ScoConnectorMain).HandleException(ex2, ExceptionLevel.Error, ExceptionFlags.None, -1, this);
+				text = ex.Message;
+				ScoConnectorMain.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.None, -1, this);
 			}
-			catch (System.Data.Services.Client.DataServiceRequestException ex3)
+			catch (System.Data.Services.Client.DataServiceRequestException ex)
 			{
-				if (ExceptionHelper.ExceptionTextContains(ex3, "Unauthorized"))
+				if (ExceptionHelper.ExceptionTextContains(ex, "Unauthorized"))
 				{
 					SubServiceStatus = ServiceStatuses.AuthenticationError;
 				}
@@ -466,34 +465,34 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 					SubServiceStatus = ServiceStatuses.ConnectionError;
 				}
 				base.Logger.LogWarn(this, "GetJobStatus", null, StringTable.EXCEPTION_DATASERVICE_LOGIN);
-				text = ex3.Message;
-				((MainModule)ScoConnectorMain).HandleException(ex3, ExceptionLevel.Error, ExceptionFlags.None, -1, this);
+				text = ex.Message;
+				ScoConnectorMain.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.None, -1, this);
 			}
-			catch (WebException ex4)
+			catch (WebException ex)
 			{
 				SubServiceStatus = ServiceStatuses.ConnectionError;
 				base.Logger.LogError(this, "GetJobStatus", null, StringTable.EXCEPTION_WEBEXCEPTION);
-				text = ex4.Message;
-				throw new SCOConnectorException(StringTable.EXCEPTION_WEBEXCEPTION, ex4);
+				text = ex.Message;
+				throw new SCOConnectorException(StringTable.EXCEPTION_WEBEXCEPTION, ex);
 			}
-			catch (NullReferenceException ex5)
+			catch (NullReferenceException ex)
 			{
 				SubServiceStatus = ServiceStatuses.Unknown;
-				base.Logger.LogError(this, "GetJobStatus", null, ex5.Message);
-				text = ex5.Message;
-				((MainModule)ScoConnectorMain).HandleException(ex5, ExceptionLevel.Error, ExceptionFlags.None, -1, this);
+				base.Logger.LogError(this, "GetJobStatus", null, ex.Message);
+				text = ex.Message;
+				ScoConnectorMain.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.None, -1, this);
 			}
-			catch (Exception ex6)
+			catch (Exception ex)
 			{
 				SubServiceStatus = ServiceStatuses.Unknown;
 				base.Logger.LogError(this, "GetJobStatus", null, string.Format(ErrorMessages.ERROR_UNKNOWN_EX, base.Name));
-				text = ex6.Message;
-				throw new SCOConnectorException(string.Format(ErrorMessages.ERROR_UNKNOWN_EX, base.Name), ex6);
+				text = ex.Message;
+				throw new SCOConnectorException(string.Format(ErrorMessages.ERROR_UNKNOWN_EX, base.Name), ex);
 			}
 		}
-		catch (SCOConnectorException ex7)
+		catch (SCOConnectorException ex)
 		{
-			((MainModule)ScoConnectorMain).HandleException(ex7, ExceptionLevel.Fatal, ExceptionFlags.None, -1, this);
+			ScoConnectorMain.HandleException(ex, ExceptionLevel.Fatal, ExceptionFlags.None, -1, this);
 		}
 		return new JobExecutionStatus
 		{
@@ -551,16 +550,16 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 				base.Logger.LogError(this, "InitializeScoClient", null, string.Format(ErrorMessages.ERROR_URIFORMAT_EX, base.Name));
 				throw new SCOConnectorException(string.Format(ErrorMessages.ERROR_URIFORMAT_EX, base.Name), innerException);
 			}
-			catch (Exception innerException2)
+			catch (Exception ex)
 			{
 				SubServiceStatus = ServiceStatuses.Unknown;
 				base.Logger.LogError(this, "InitializeScoClient", null, string.Format(ErrorMessages.ERROR_UNKNOWN_EX, base.Name));
-				throw new SCOConnectorException(string.Format(ErrorMessages.ERROR_UNKNOWN_EX, base.Name), innerException2);
+				throw new SCOConnectorException(string.Format(ErrorMessages.ERROR_UNKNOWN_EX, base.Name), ex);
 			}
 		}
 		catch (SCOConnectorException ex)
 		{
-			((MainModule)ScoConnectorMain).HandleException(ex, ExceptionLevel.Fatal, ExceptionFlags.None, -1, this);
+			ScoConnectorMain.HandleException(ex, ExceptionLevel.Fatal, ExceptionFlags.None, -1, this);
 			return false;
 		}
 		base.Logger.LogDebug(this, "InitializeScoClient", null, "SCO Client is successfully initialized.");
@@ -613,35 +612,35 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 				base.Logger.LogError(this, "StartServiceProvider", null, string.Format(ErrorMessages.ERROR_URIFORMAT_EX, base.Name));
 				throw new SCOConnectorException(string.Format(ErrorMessages.ERROR_URIFORMAT_EX, base.Name), innerException);
 			}
-			catch (ArgumentNullException innerException2)
+			catch (ArgumentNullException ex)
 			{
 				SubServiceStatus = ServiceStatuses.ServiceProviderError;
 				base.Logger.LogError(this, "StartServiceProvider", null, string.Format(ErrorMessages.ERROR_ENDPOINT_EXISTS_EX, base.Name));
-				throw new SCOConnectorException(string.Format(ErrorMessages.ERROR_ENDPOINT_EXISTS_EX, base.Name), innerException2);
+				throw new SCOConnectorException(string.Format(ErrorMessages.ERROR_ENDPOINT_EXISTS_EX, base.Name), ex);
 			}
-			catch (AddressAlreadyInUseException innerException3)
+			catch (AddressAlreadyInUseException ex)
 			{
 				SubServiceStatus = ServiceStatuses.InvalidServicePort;
 				base.Logger.LogError(this, "StartServiceProvider", null, string.Format(ErrorMessages.ERROR_ENDPOINT_EXISTS_EX, base.Name));
-				throw new SCOConnectorException(string.Format(ErrorMessages.ERROR_ENDPOINT_EXISTS_EX, base.Name), innerException3);
+				throw new SCOConnectorException(string.Format(ErrorMessages.ERROR_ENDPOINT_EXISTS_EX, base.Name), ex);
 			}
-			catch (AddressAccessDeniedException innerException4)
+			catch (AddressAccessDeniedException ex)
 			{
 				SubServiceStatus = ServiceStatuses.ServiceProviderAccess;
 				base.Logger.LogError(this, "StartServiceProvider", null, string.Format(ErrorMessages.ERROR_ENDPOINT_ACCESS_EX, base.Name));
-				throw new SCOConnectorException(string.Format(ErrorMessages.ERROR_ENDPOINT_ACCESS_EX, base.Name), innerException4);
+				throw new SCOConnectorException(string.Format(ErrorMessages.ERROR_ENDPOINT_ACCESS_EX, base.Name), ex);
 			}
-			catch (Exception innerException5)
+			catch (Exception ex)
 			{
 				SubServiceStatus = ServiceStatuses.Unknown;
 				base.Logger.LogError(this, "StartServiceProvider", null, string.Format(ErrorMessages.ERROR_UNKNOWN_EX, base.Name));
-				throw new SCOConnectorException(string.Format(ErrorMessages.ERROR_UNKNOWN_EX, base.Name), innerException5);
+				throw new SCOConnectorException(string.Format(ErrorMessages.ERROR_UNKNOWN_EX, base.Name), ex);
 			}
 			base.Logger.LogDebug(this, "StartServiceProvider", null, "Service Provider is successfully initialized.");
 		}
 		catch (SCOConnectorException ex)
 		{
-			((MainModule)ScoConnectorMain).HandleException(ex, ExceptionLevel.Fatal, ExceptionFlags.None, -1, null);
+			ScoConnectorMain.HandleException(ex, ExceptionLevel.Fatal, ExceptionFlags.None, -1, null);
 			return false;
 		}
 		return true;
@@ -672,8 +671,7 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 		IPGlobalProperties iPGlobalProperties = IPGlobalProperties.GetIPGlobalProperties();
 		TcpConnectionInformation[] activeTcpConnections = iPGlobalProperties.GetActiveTcpConnections();
 		IPEndPoint[] activeTcpListeners = iPGlobalProperties.GetActiveTcpListeners();
-		TcpConnectionInformation[] array = activeTcpConnections;
-		foreach (TcpConnectionInformation tcpConnectionInformation in array)
+		foreach (TcpConnectionInformation tcpConnectionInformation in activeTcpConnections)
 		{
 			if (tcpConnectionInformation.LocalEndPoint.Port == ServiceProviderPort)
 			{
@@ -681,8 +679,7 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 				break;
 			}
 		}
-		IPEndPoint[] array2 = activeTcpListeners;
-		foreach (IPEndPoint iPEndPoint in array2)
+		foreach (IPEndPoint iPEndPoint in activeTcpListeners)
 		{
 			if (iPEndPoint.Port == ServiceProviderPort)
 			{
@@ -700,7 +697,7 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 	protected override void HandleMessage(CXMLMessage xmlMessage)
 	{
 		xmlMessage.GetNodeValue("mm_message/mm_body");
-		((MainModule)ScoConnectorMain).SendStatusMessage(xmlMessage, "failed", -1, "not implemented");
+		ScoConnectorMain.SendStatusMessage(xmlMessage, "failed", -1, "not implemented");
 	}
 
 	protected override ConnectorServiceSettings ConnectorSource_GetSettings()
@@ -810,11 +807,11 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 			base.Logger.LogWarn(this, "IntervallHealthCheck", null, base.Logger.FormatExceptionLogString(ex));
 			connectorServiceTaskResult.WasSuccessful = true;
 		}
-		catch (System.Data.Services.Client.DataServiceRequestException ex2)
+		catch (System.Data.Services.Client.DataServiceRequestException ex)
 		{
 			// Unlike the query branch above, this only inspects the top-level message and not the
 			// full exception text.
-			if (ex2.Message.Contains("Unauthorized"))
+			if (ex.Message.Contains("Unauthorized"))
 			{
 				SubServiceStatus = ServiceStatuses.AuthenticationError;
 				base.Logger.LogWarn(this, "IntervallHealthCheck", null, string.Format(ErrorMessages.ERROR_AUTHENTICATION_EX, base.Name));
@@ -822,20 +819,20 @@ public class SCOSubService : ConnectorSubService, IJobExecutor
 			}
 			SubServiceStatus = ServiceStatuses.ConnectionError;
 			base.Logger.LogWarn(this, "IntervallHealthCheck", null, string.Format(ErrorMessages.ERROR_QUERY_EX, base.Name));
-			base.Logger.LogWarn(this, "IntervallHealthCheck", null, base.Logger.FormatExceptionLogString(ex2));
+			base.Logger.LogWarn(this, "IntervallHealthCheck", null, base.Logger.FormatExceptionLogString(ex));
 			connectorServiceTaskResult.WasSuccessful = true;
 		}
-		catch (WebException ex3)
+		catch (WebException ex)
 		{
 			SubServiceStatus = ServiceStatuses.ConnectionError;
 			base.Logger.LogError(this, "IntervallHealthCheck", null, string.Format(ErrorMessages.ERROR_CONNECTION_EX, base.Name));
-			base.Logger.LogError(this, "IntervallHealthCheck", null, base.Logger.FormatExceptionLogString(ex3));
+			base.Logger.LogError(this, "IntervallHealthCheck", null, base.Logger.FormatExceptionLogString(ex));
 		}
-		catch (Exception ex4)
+		catch (Exception ex)
 		{
 			SubServiceStatus = ServiceStatuses.Unknown;
 			base.Logger.LogError(this, "IntervallHealthCheck", null, string.Format(ErrorMessages.ERROR_UNKNOWN_EX, base.Name));
-			base.Logger.LogError(this, "IntervallHealthCheck", null, base.Logger.FormatExceptionLogString(ex4));
+			base.Logger.LogError(this, "IntervallHealthCheck", null, base.Logger.FormatExceptionLogString(ex));
 		}
 		return connectorServiceTaskResult;
 	}
