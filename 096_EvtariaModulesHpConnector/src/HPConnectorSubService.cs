@@ -325,8 +325,7 @@ namespace Evtaria.Modules.HpConnector
 				HpConnector.SendStatusMessage(statusMessageProcessor.Message, "rejected", -1, StringTable.STATUS_MESSAGE_HANDLING_UNKNOWN);
 			}
 
-			var result = new ConnectorServiceTaskResult(true);
-			return result;
+			return new ConnectorServiceTaskResult(true);
 		}
 
 

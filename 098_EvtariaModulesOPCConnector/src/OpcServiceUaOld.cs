@@ -361,8 +361,7 @@ namespace Evtaria.Modules.OPCConnector
 
             System.IO.Directory.SetCurrentDirectory(OPCConnectorMainModule.MainModule.BaseDirectory);
             var configuration = new Opc.Ua.Configuration.ApplicationInstance();
-            var config = configuration.LoadApplicationConfiguration(strOpcUAConfigFile, true);
-            return config;
+            return configuration.LoadApplicationConfiguration(strOpcUAConfigFile, true);
         }
 
         private static string DefaultCertificateStoresFolderPath => System.IO.Path.Combine(OPCConnectorMainModule.MainModule.BaseDirectory, DEFAULT_CERTIFICATE_STORES_FOLDER);

@@ -880,8 +880,7 @@ internal class OpcServiceUaV2 : OpcServiceUaBase
 			.ToDictionary(kv => kv.Key, kv => kv.Value);
 
 		var placeholder = new Evtaria.Common.PlaceHolders.PlaceHolderManager();
-		var result = placeholder.ReplacePlaceHolders(pattern, names);
-		return result;
+		return placeholder.ReplacePlaceHolders(pattern, names);
 	}
 
 	private bool EventConditionMatches(string condition, Dictionary<string, object> eventFields)

@@ -314,8 +314,7 @@ namespace Evtaria.Modules.OPCConnector.OpcUa
                     installedCertificates.Add(LoadOrCreateSelfSignedClientCertificate(appConfig));
                 }
 
-                string[] certs = installedCertificates.Select(cert => GetCertificateName(cert)).ToArray();
-                return certs;
+                return installedCertificates.Select(cert => GetCertificateName(cert)).ToArray();
             }
             catch (Exception exc)
             {

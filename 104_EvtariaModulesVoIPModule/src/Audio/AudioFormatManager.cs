@@ -307,9 +307,7 @@ namespace Evtaria.Modules.VoIPModule.Audio
             var averageBytesPerSecond = samplesPerSecond * bitsPerSample / 8;
             var blockAlign = rtpAudioFormat.Channels * bitsPerSample / 8;
 
-            SpeechAudioFormatInfo speechAudioFormat = new SpeechAudioFormatInfo((System.Speech.AudioFormat.EncodingFormat)speechEncodingFormat, samplesPerSecond, bitsPerSample, rtpAudioFormat.Channels, averageBytesPerSecond, blockAlign, null);
-
-            return speechAudioFormat;
+            return new SpeechAudioFormatInfo((System.Speech.AudioFormat.EncodingFormat)speechEncodingFormat, samplesPerSecond, bitsPerSample, rtpAudioFormat.Channels, averageBytesPerSecond, blockAlign, null);
         }
     }
 }

@@ -368,8 +368,7 @@ namespace Evtaria.Modules.OPCConnector.OpcInterfaces.Ae
 				// is sent as the acknowledger.
 				EventAcknowledgement[] ackEvents = new EventAcknowledgement[1];
 				ackEvents[0] = new EventAcknowledgement(notification);
-				ResultID[] results = m_server.AcknowledgeCondition(System.Environment.UserName, StringTable.AUTO_EA_ACKNOWLEDGMENT_TEXT, ackEvents);
-				return results;
+				return m_server.AcknowledgeCondition(System.Environment.UserName, StringTable.AUTO_EA_ACKNOWLEDGMENT_TEXT, ackEvents);
 			}
 			catch (Exception ex)
 			{
