@@ -34,7 +34,7 @@ namespace Evtaria.Modules.FaxModule
 			{
 				if(m_mainModule == null)
 				{
-					m_mainModule = WindowsService.GetInstance().GetModule<FaxModuleMain>() as FaxModuleMain;
+					m_mainModule = WindowsService.GetInstance().GetModule<FaxModuleMain>();
 					if(m_mainModule == null)
 					{
                         throw new ApplicationException("FaxModuleMain instance is null");
@@ -125,7 +125,7 @@ namespace Evtaria.Modules.FaxModule
 
             // Set first, so MainModule works inside the unhandled-exception handler registered
             // below.
-            m_mainModule = (FaxModuleMain)this;
+            m_mainModule = this;
             m_strMSMQName = "mmfaxmodule";
 			m_strMSMQHost = ".";
 			m_strMSMQConfigName = "mmfaxmodule-cfg";
@@ -187,7 +187,7 @@ namespace Evtaria.Modules.FaxModule
 			FontFamily[] fonts = FontFamily.Families;
 			for (int j = 0; j < fonts.Length; j++)
 			{
-				FontFamily myFont = (FontFamily)fonts[j];
+				FontFamily myFont = fonts[j];
 				if (j > 0)
 				{
 					sbFonts.Append(";");

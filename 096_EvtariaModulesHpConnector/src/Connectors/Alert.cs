@@ -92,7 +92,7 @@ namespace Evtaria.Modules.HpConnector.Connectors {
         /// </summary>
         public DateTime LastTimestamp {
             get {
-                return ((DateTime?[]) new[] {TimeLastModified, TimeReceived, TimeRaised}).Where(dt => dt.HasValue)
+                return new[] {TimeLastModified, TimeReceived, TimeRaised}.Where(dt => dt.HasValue)
                     .Select(dt => dt.Value).DefaultIfEmpty(DateTime.UtcNow).Max();
             }
         }

@@ -120,11 +120,11 @@ namespace Evtaria.Modules.OPCConnector.Events {
         public bool EqualsCondition(EventStatusMessage eventMessage) {
             if (eventMessage.EventType != EventType.Condition || this.EventType != EventType.Condition)
                 return false;
-            if ((string)eventMessage.ConditionName != (string)this.ConditionName)
+            if (eventMessage.ConditionName != this.ConditionName)
                 return false;
             if (eventMessage.EventCategory != this.EventCategory)
                 return false;
-            return !((string)eventMessage.Source != (string)this.Source);
+            return !(eventMessage.Source != this.Source);
         }
 
         /// <summary>

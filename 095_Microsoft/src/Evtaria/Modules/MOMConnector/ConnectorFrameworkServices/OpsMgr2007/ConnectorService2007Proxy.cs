@@ -833,7 +833,7 @@ namespace Evtaria.Modules.MOMConnector.ConnectorFrameworkServices.OpsMgr2007
             List<Guid> listGuid = new List<Guid>();
             foreach (ConnectorMonitoringAlert aler in arrayExternalAlerts)
             {
-                listGuid.Add((Guid)aler.alertGenerated.id);
+                listGuid.Add(aler.alertGenerated.id);
             }
             return listGuid.ToArray();
         }
