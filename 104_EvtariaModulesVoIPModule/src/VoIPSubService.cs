@@ -1831,7 +1831,7 @@ namespace Evtaria.Modules.VoIPModule
 					this.VoIPClient.DeclineIncommingCall(inviteTransaction, Messaging.SIP.Constants.SIPStatusCodes.Busy_Here);
 
 					string warnMessage = string.Format(StringTable.INFOMSG_WARN_REJECT_INBOUND_CALL, inviteTransaction.InitialRequest.From.UserAddress.ToString());
-					this.VoIPModuleMain.SendInfoMessage(this, "warning", warnMessage, 12206);
+					this.VoIPModuleMain.SendInfoMessage(this, "warning", warnMessage, Evtaria.Xml.InfoMessages.ErrorCodes.Messaging.RejectInboundBecauseBusy);
 
 					return await Task.FromResult(false);
 				}
@@ -1863,7 +1863,7 @@ namespace Evtaria.Modules.VoIPModule
 			catch (Exception ex)
 			{
 				string strError = string.Format(StringTable.INFOMSG_ERROR_HANDLING_INBOUND_CALL, inviteTransaction.InitialRequest.From.UserAddress.ToString());
-				this.VoIPModuleMain.SendInfoMessage(this, "error", strError, 12002);
+				this.VoIPModuleMain.SendInfoMessage(this, "error", strError, Evtaria.Xml.InfoMessages.ErrorCodes.Messaging.ReceivedMessageProcessingFailed);
 
 				this.VoIPModuleMain.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.None, this);
 

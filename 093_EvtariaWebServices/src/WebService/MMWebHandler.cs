@@ -639,7 +639,7 @@ namespace Evtaria.Web.Services.WebService
                 {
                     // A configuration failure is only reported as a warning message; the handler
                     // stays loaded and unconfigured.
-                    m_MainModule.MessageMasterProxy.SendInfoMessage(m_GenericWebHandlerInstance, null, "warning", String.Format(StringTable.ERROR_WEBHANDLER_CONFIGURE, m_GenericWebHandlerInstance.Name, exp.Message), 4100);
+                    m_MainModule.MessageMasterProxy.SendInfoMessage(m_GenericWebHandlerInstance, null, "warning", String.Format(StringTable.ERROR_WEBHANDLER_CONFIGURE, m_GenericWebHandlerInstance.Name, exp.Message), Evtaria.Xml.InfoMessages.ErrorCodes.Modules.ConfigError);
                 }                                
             }
         }

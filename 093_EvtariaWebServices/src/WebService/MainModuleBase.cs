@@ -80,7 +80,7 @@ namespace Evtaria.Web.Services.WebService
 
                 // This line needs the proxy that LoadConfiguration creates; calling it first would
                 // dereference a null proxy.
-                this.MessageMasterProxy.SendInfoMessage(this, MMServiceName, "information", StringTable.INFO_MODULE_STARTED, 4003);
+                this.MessageMasterProxy.SendInfoMessage(this, MMServiceName, "information", StringTable.INFO_MODULE_STARTED, Evtaria.Xml.InfoMessages.ErrorCodes.Modules.ModuleStarted);
                 // Resetting the check time together with passing true makes the first update check
                 // run whatever interval is stored.
                 m_dtNextConfigurationUpdateCheck = DateTime.UtcNow;
@@ -1132,7 +1132,7 @@ namespace Evtaria.Web.Services.WebService
             }
             catch (Exception)
             {
-                this.MessageMasterProxy.SendInfoMessage(this, MMServiceName, "warning", "Could not write to Windows Event Log.", 9002);
+                this.MessageMasterProxy.SendInfoMessage(this, MMServiceName, "warning", "Could not write to Windows Event Log.", Evtaria.Xml.InfoMessages.ErrorCodes.System.WriteToEventLogError);
             }
         }
     }

@@ -322,7 +322,7 @@ namespace Evtaria.Modules.MOMConnector
                     SetStatus(ServiceStatuses.SDKMissing, StringTable.SERVICE_DISPLAY_NAME);
 
                     string strErrorMessage = string.Format(StringTable.LOG_ERROR_SDK_MISSING, StringTable.SERVICE_DISPLAY_NAME);
-                    MainModule.SendInfoMessage(this, "error", strErrorMessage, 4202);
+                    MainModule.SendInfoMessage(this, "error", strErrorMessage, Evtaria.Xml.InfoMessages.ErrorCodes.Modules.ServiceInitError);
 
                     throw new MOMConnectorException(strErrorMessage, exc); // Re-Throw new Exception
                 }
@@ -609,7 +609,7 @@ namespace Evtaria.Modules.MOMConnector
                 string strMessage = StringTable.INFO_ERROR_SAVE_CONFIGURATION;
                 Logger.LogError(this, "OnConnectorIDReceived", string.Empty, strMessage);
                 MOMConnector.WriteEventLogEntry(strMessage, EventLogEntryType.Error);
-                MOMConnector.SendInfoMessage(this, "error", strMessage, 4100);
+                MOMConnector.SendInfoMessage(this, "error", strMessage, Evtaria.Xml.InfoMessages.ErrorCodes.Modules.ConfigError);
             }
         }
 

@@ -367,7 +367,7 @@ namespace Evtaria.Modules.WebConnector
 				{
 					if (IsActive)
 					{
-						m_MainService.SendInfoMessage(this, "warning", String.Format(StringTable.ERROR_WEB_REQUESTER_CONFIGURE, Name, exp.Message), 4100);
+						m_MainService.SendInfoMessage(this, "warning", String.Format(StringTable.ERROR_WEB_REQUESTER_CONFIGURE, Name, exp.Message), Evtaria.Xml.InfoMessages.ErrorCodes.Modules.ConfigError);
 					}
 				}
 			}
@@ -479,7 +479,7 @@ namespace Evtaria.Modules.WebConnector
 					}
 					else
 					{
-						m_MainService.SendInfoMessage("error", "Message expired", 10004);
+						m_MainService.SendInfoMessage("error", "Message expired", Evtaria.Xml.InfoMessages.ErrorCodes.Messaging.MessageExpired);
 					}
 					return;
 				}
@@ -583,7 +583,7 @@ namespace Evtaria.Modules.WebConnector
 				}
 				else
 				{
-					m_MainService.SendInfoMessage("error", strErrorText, 12201);
+					m_MainService.SendInfoMessage("error", strErrorText, Evtaria.Xml.InfoMessages.ErrorCodes.Messaging.TransmissionError);
 				}
 				return;
 			}
