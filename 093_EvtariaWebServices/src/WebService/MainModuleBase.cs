@@ -91,7 +91,7 @@ namespace Evtaria.Web.Services.WebService
                 Logger.LogFatal(this, "Init", MMServiceName,
                     "Error loading configuration: " + Logger.FormatExceptionLogString(e));
                 HandleException(e, ExceptionLevel.Fatal,
-                    ExceptionFlags.WriteEventLogEntry | ExceptionFlags.SendInfoMessage, 4002, null);
+                    ExceptionFlags.WriteEventLogEntry | ExceptionFlags.SendInfoMessage, Evtaria.Xml.InfoMessages.ErrorCodes.Modules.ModuleInitError, null);
                 // "throw (e)" resets the stack trace to this method; the full trace has already
                 // been written by the two calls above.
                 throw (e);

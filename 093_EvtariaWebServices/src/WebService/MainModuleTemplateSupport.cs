@@ -1306,7 +1306,7 @@ namespace Evtaria.Web.Services.WebService
 
             string strMessageType = (statusNew == MMWebHandler.ServiceStatus.InvalidWebHandler || statusNew == MMWebHandler.ServiceStatus.NotLicensed) ? "error" : "information";
 
-            this.MessageMasterProxy.SendInfoMessage(webHandler, strMessageType, strDescription, 4300, true);
+            this.MessageMasterProxy.SendInfoMessage(webHandler, strMessageType, strDescription, Evtaria.Xml.InfoMessages.ErrorCodes.Modules.ServiceStatusChanged, true);
         }
         #endregion service status methods
     }
