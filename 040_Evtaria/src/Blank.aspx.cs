@@ -1146,7 +1146,7 @@ public partial class Blank : FundamentalBasePage
         }
 
         // add a hidden field that stores the control name, so that it can be read by Javascript
-        // on the client after a postback also happened (Bug #787, May 2018).
+        // on the client after a postback also happened.
         ClientScript.RegisterHiddenField("control", strTargetConrol);
 
         // Set "no control" as the default return value

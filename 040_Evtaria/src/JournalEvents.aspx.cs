@@ -758,7 +758,7 @@ public partial class pages_JournalEvents : Evtaria.Web.UI.BasePage, IPostBackEve
 		if (!String.IsNullOrEmpty(nodeValue))
 			nodeValue = nodeValue.GetDisplayText();
 
-		//no margin top, bug#9228
+		//no margin top
 		Label label = new Label() { ID = "sourceLabel", Text = nodeValue };
 		label.Style.Add("display", "inline-block");
 		label.Style.Add(HtmlTextWriterStyle.MarginLeft, "5px");
@@ -808,7 +808,6 @@ public partial class pages_JournalEvents : Evtaria.Web.UI.BasePage, IPostBackEve
 		string value = ModulePathManager.GetServiceOrModuleDisplay(incomingEvent.ServiceFrom);
 
 		//we add the ... only to the end of the value
-		//bug#8242
 		value = value.ToMaxLengthStringCutRear(192, false);
 
 		if (!String.IsNullOrEmpty(value))

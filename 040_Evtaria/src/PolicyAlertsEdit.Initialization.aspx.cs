@@ -806,7 +806,7 @@ public partial class pages_PolicyAlertsEdit : TabbedBasePage2
             return false;
         }
 
-        // #20868: skip formatted dates as conditions
+        // skip formatted dates as conditions
         var dt = DateTimeHelper.TryParseDateTime(strValue);
         if (dt != null)
         {

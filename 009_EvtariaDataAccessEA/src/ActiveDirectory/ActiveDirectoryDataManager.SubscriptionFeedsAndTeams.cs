@@ -162,7 +162,7 @@ namespace Evtaria.DataAccess.EA.ActiveDirectory
                     // AlertTemplateRights added.
                     o &= ~TeamOptions.RotateMemberOrderOnEscalation; // clear reassign bit
                     o &= ~TeamOptions.HideUserNameInWhosOnCall; // clear allow all members
-                    o |= TeamOptions.DefaultBehavior_Broadcast;             // set default team options (bug 79837)
+                    o |= TeamOptions.DefaultBehavior_Broadcast;             // set default team options
                     adobj.Options = (int)o;
 
                     // Only plain teams with an object ID are collected. Subscription teams have no
@@ -179,7 +179,7 @@ namespace Evtaria.DataAccess.EA.ActiveDirectory
                     var o = (TeamOptions)t.OPTIONS;
                     o &= ~TeamOptions.RotateMemberOrderOnEscalation;              // clear reassign bit
                     o &= ~TeamOptions.HideUserNameInWhosOnCall; // clear allow all members
-                    o |= TeamOptions.DefaultBehavior_Broadcast; // set default team options (bug 79837)
+                    o |= TeamOptions.DefaultBehavior_Broadcast; // set default team options
                     t.OPTIONS = (int)o;
                 }
 
