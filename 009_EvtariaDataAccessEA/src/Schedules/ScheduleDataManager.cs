@@ -28,7 +28,7 @@ public class ScheduleDataManager : BaseDataManager
     private static readonly Func<MMEADataContext, int, EntityTypes, IQueryable<MMESCSGROUP>> GetSchedulesQueryTenant =
         (MMEADataContext context, int entityId, EntityTypes entityType) =>
         from s in context.MMESCSGROUPs
-        join t in context.fn_GetEntityIdsOfSameTenant((int)entityId, (int)entityType, (int)EntityTypes.Team)
+        join t in context.fn_GetEntityIdsOfSameTenant(entityId, (int)entityType, (int)EntityTypes.Team)
         on s.ID equals t.EntityID
         select s;
 
@@ -46,7 +46,7 @@ public class ScheduleDataManager : BaseDataManager
     private static readonly Func<MMEADataContext, int, int, EntityTypes, IQueryable<MMESCSGROUP>> GetSchedulesQueryOwnerAndTenant =
         (MMEADataContext context, int ownerId, int entityId, EntityTypes entityType) =>
         from s in GetSchedulesQueryOwner(context, ownerId)
-        join t in context.fn_GetEntityIdsOfSameTenant((int)entityId, (int)entityType, (int)EntityTypes.Team)
+        join t in context.fn_GetEntityIdsOfSameTenant(entityId, (int)entityType, (int)EntityTypes.Team)
         on s.ID equals t.EntityID
         select s;
 
@@ -62,14 +62,12 @@ public class ScheduleDataManager : BaseDataManager
     {
         var owners = OwnershipDataManager.QueryEntityIds(context, nOwnerId, Common.Definitions.EnterpriseAlert.EntityTypes.Team);
 
-        var scheds =
+        return
             from g
             in context.MMESCSGROUPs
             where owners.Contains(g.ID)
             select
             g;
-
-        return scheds;
     }
 
     [Obsolete]
@@ -309,7 +307,7 @@ public class ScheduleDataManager : BaseDataManager
     }
     internal static IQueryable<AccountInfo> GetBasicMatchingScheduleInfos(MMEADataContext context, String strName)
     {
-        var scheduleInfos =
+        return
             (from p in context.MMESCSGROUPs
              where p.ESCSGROUP.Equals(strName)
              orderby p.ESCSGROUP
@@ -321,8 +319,6 @@ public class ScheduleDataManager : BaseDataManager
                  FullName = "",
                  ItemType = null
              });
-
-        return scheduleInfos;
     }
 
     public static int GetScheduleId(string strName)
