@@ -398,11 +398,11 @@ namespace Evtaria.DataAccess.EA.Feeds
 			switch (scope)
 			{
 				// With no scope the result is only the subscribed feeds. If there are none,
-				// idFilter stays null and every feed is returned.
+				// the always-false filter returns no feed.
 				case Models.AccessControl.ScopeTypes.No:
 				case Models.AccessControl.ScopeTypes.None:
 					{
-						idFilter = includeIds;
+						idFilter = includeIds ?? from f in context.SubscriptionTags where false select f.ID;
 						break;
 					}
 				// Result is public feeds within the given tenants plus the manager's own feeds
@@ -513,8 +513,8 @@ namespace Evtaria.DataAccess.EA.Feeds
 			IQueryable<int>  idFilter  = null;
 			bool?            publicFlag   = null;
 
-			// When includeSubscribedFeeds is false and the scope is None or Undefined, idFilter
-			// stays null and every feed is returned.
+			// When includeSubscribedFeeds is false and the scope is None or No, the always-false
+			// filter below returns no feed.
 			var includeIds = includeSubscribedFeeds ?
 				                 includeGSAFeeds ? 
 					                 GetFeedIdsQuerySubscribed.Invoke(context, subUserId, Common.Definitions.EnterpriseAlert.EntityTypes.SubscriptionUser) :
@@ -526,7 +526,7 @@ namespace Evtaria.DataAccess.EA.Feeds
 				case Models.AccessControl.ScopeTypes.No:
 				case Models.AccessControl.ScopeTypes.None:
 					{
-						idFilter = includeIds;
+						idFilter = includeIds ?? from f in context.SubscriptionTags where false select f.ID;
 						break;
 					}
 				case Models.AccessControl.ScopeTypes.Tenant:

@@ -4,6 +4,7 @@ using Evtaria.Common.Definitions.EnterpriseAlert;
 using Evtaria.DataAccess.EA;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.DataAccess.EA.Events;
+using Evtaria.DataAccess.EA.Feeds;
 using Evtaria.DataAccess.EA.Tenants;
 using Evtaria.Models.AccessControl;
 using Evtaria.Models.Profiles;
@@ -104,6 +105,32 @@ namespace BackEnd.Tests.DataAccess
 
             Assert.Equal(nEventId, EventsDataManager.GetEventDetailsById(nEventId, nUserId, false).ID);
             Assert.Null(EventsDataManager.GetEventDetailsById(nEventId, nOtherUserId, false));
+        }
+
+        [Fact]
+        public void WithNoScopeAUserSeesOnlyTheFeedsHeSubscribed()
+        {
+            int nUserId = DataAccessDatabase.NewId(), nSubUserId = DataAccessDatabase.NewId(), nTenantId = DataAccessDatabase.NewId();
+            int nFeedId;
+            using (MMEADataContext context = BaseDataManager.GetDataContext())
+            {
+                var feed = new SubscriptionTag { Name = "feed" + nUserId, IsPublic = true, IsEnabled = true, LastNotified = DateTime.UtcNow };
+                context.SubscriptionTags.InsertOnSubmit(feed);
+                context.SubmitChanges();
+                nFeedId = feed.ID;
+            }
+
+            Assert.False(FeedDataManager.IsFeedAvailableForSubscribe(nFeedId, nUserId, ScopeTypes.None, false, new[] { nTenantId }, false));
+            Assert.False(FeedDataManager.IsFeedAvailableForSubscriptionUser(nFeedId, nSubUserId, ScopeTypes.None, new[] { nTenantId }, false));
+
+            // "All subscribed" lists the user's subscriptions.
+            using (MMEADataContext context = BaseDataManager.GetDataContext())
+            {
+                context.Subscriptions.InsertOnSubmit(new Subscription { SubscriptionTagID = nFeedId, MMPROFILEID = nUserId });
+                context.SubmitChanges();
+            }
+            var parameters = new QueryListParameters(new UserInfo { Id = nUserId }, ScopeTypes.None, true);
+            Assert.Equal(new[] { nFeedId }, FeedDataManager.GetFeeds(parameters, new int[0], false, nUserId, null, null).Select(f => f.ID));
         }
     }
 }
