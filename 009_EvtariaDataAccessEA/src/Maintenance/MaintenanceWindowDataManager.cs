@@ -131,12 +131,17 @@ namespace Evtaria.DataAccess.EA.Maintenance
 		{
 			using (var context = GetDataContext())
 			{
-				// For a policy, access is checked before anything is written, and the method
-				// returns with nothing created if the user may not use it. Tag groups get no such
-				// check.
+				// For a policy or a tag group, access is checked before anything is written, and
+				// the method returns with nothing created if the user may not use it. A tag group
+				// is available when a policy within the user's scope carries it.
 				if (type == MaintenanceWindowItemType.Policy && nItemID.HasValue)
 				{
 					if (!PolicyDataManager.IsPolicyAvailableFor(nItemID.Value, userId, scope, isGSA))
+						return;
+				}
+				if (type == MaintenanceWindowItemType.Tag && nItemID.HasValue)
+				{
+					if (!PolicyDataManager.GetPoliciesTagsQuery(context, userId, scope, isGSA).Any(t => t.TagID == nItemID.Value))
 						return;
 				}
 

@@ -3,7 +3,9 @@ using System.Linq;
 using Evtaria.DataAccess.EA;
 using Evtaria.DataAccess.EA.AccessControl;
 using Evtaria.DataAccess.EA.Database;
+using Evtaria.DataAccess.EA.Maintenance;
 using Evtaria.Models.AccessControl;
+using Evtaria.Models.MaintenanceWindows;
 using Xunit;
 
 namespace BackEnd.Tests.DataAccess
@@ -75,6 +77,35 @@ namespace BackEnd.Tests.DataAccess
             {
                 Assert.Equal(nOtherSiteId, RoleDataManager.GetUserSiteID(context, nOtherSiteUserId));
             }
+        }
+
+        [Fact]
+        public void AMaintenanceWindowTakesOnlyATagGroupOfThePoliciesInTheUsersScope()
+        {
+            int nUserId = DataAccessDatabase.NewId(), nColleagueId = DataAccessDatabase.NewId();
+            int nOwnTagId, nOtherTagId;
+            using (MMEADataContext context = BaseDataManager.GetDataContext())
+            {
+                var own = new Policy { Name = "Own", Active = true, OwnerID = nUserId };
+                var other = new Policy { Name = "Colleague's", Active = true, OwnerID = nColleagueId };
+                var ownTag = new Tag { Name = "own" + nUserId };
+                var otherTag = new Tag { Name = "other" + nUserId };
+                context.Policies.InsertAllOnSubmit(new[] { own, other });
+                context.Tags.InsertAllOnSubmit(new[] { ownTag, otherTag });
+                context.SubmitChanges();
+                nOwnTagId = ownTag.ID; nOtherTagId = otherTag.ID;
+                context.PolicyTags.InsertAllOnSubmit(new[] { new PolicyTag { PolicyID = own.ID, TagID = nOwnTagId }, new PolicyTag { PolicyID = other.ID, TagID = nOtherTagId } });
+                context.SubmitChanges();
+            }
+
+            Func<int, int> windowsAfterCreatingWith = nTagId =>
+            {
+                MaintenanceWindowDataManager.CreateMaintenanceWindow(nUserId, ScopeTypes.Owner, true, DateTime.UtcNow, DateTime.UtcNow.AddHours(1), MaintenanceWindowItemType.Tag, nTagId);
+                using (MMEADataContext context = BaseDataManager.GetDataContext())
+                    return context.MaintenanceWindows.Count(w => w.ProfileID == nUserId);
+            };
+            Assert.Equal(0, windowsAfterCreatingWith(nOtherTagId));
+            Assert.Equal(1, windowsAfterCreatingWith(nOwnTagId));
         }
     }
 }
