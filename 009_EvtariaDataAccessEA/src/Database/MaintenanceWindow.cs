@@ -309,8 +309,32 @@ namespace Evtaria.DataAccess.EA.Database
 		{
 			this._MMPROFILE_Min = default(EntityRef<MMPROFILE_Min>);
 			this._MMPROFILE = default(EntityRef<MMPROFILE>);
-			this._MaintenanceWindowPolicies = new EntitySet<MaintenanceWindowPolicy>();
-			this._MaintenanceWindowTags = new EntitySet<MaintenanceWindowTag>();
+			this._MaintenanceWindowPolicies = new EntitySet<MaintenanceWindowPolicy>(new Action<MaintenanceWindowPolicy>(this.attach_MaintenanceWindowPolicies), new Action<MaintenanceWindowPolicy>(this.detach_MaintenanceWindowPolicies));
+			this._MaintenanceWindowTags = new EntitySet<MaintenanceWindowTag>(new Action<MaintenanceWindowTag>(this.attach_MaintenanceWindowTags), new Action<MaintenanceWindowTag>(this.detach_MaintenanceWindowTags));
+		}
+		
+		private void attach_MaintenanceWindowPolicies(MaintenanceWindowPolicy entity)
+		{
+			this.SendPropertyChanging();
+			entity.MaintenanceWindow = this;
+		}
+		
+		private void detach_MaintenanceWindowPolicies(MaintenanceWindowPolicy entity)
+		{
+			this.SendPropertyChanging();
+			entity.MaintenanceWindow = null;
+		}
+		
+		private void attach_MaintenanceWindowTags(MaintenanceWindowTag entity)
+		{
+			this.SendPropertyChanging();
+			entity.MaintenanceWindow = this;
+		}
+		
+		private void detach_MaintenanceWindowTags(MaintenanceWindowTag entity)
+		{
+			this.SendPropertyChanging();
+			entity.MaintenanceWindow = null;
 		}
 		
 		[global::System.Runtime.Serialization.OnDeserializingAttribute()]

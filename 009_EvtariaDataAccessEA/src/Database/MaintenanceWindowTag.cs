@@ -23,6 +23,8 @@ namespace Evtaria.DataAccess.EA.Database
 		
 		private EntityRef<Tag> _Tag;
 		
+		private EntityRef<MaintenanceWindow> _MaintenanceWindow;
+		
 		public MaintenanceWindowTag()
 		{
 			this.Initialize();
@@ -126,6 +128,40 @@ namespace Evtaria.DataAccess.EA.Database
 			}
 		}
 		
+		[global::System.Data.Linq.Mapping.AssociationAttribute(Name="MaintenanceWindow_MaintenanceWindowTag", Storage="_MaintenanceWindow", ThisKey="MaintenanceWindowID", OtherKey="ID", IsForeignKey=true, DeleteOnNull=true, DeleteRule="CASCADE")]
+		public MaintenanceWindow MaintenanceWindow
+		{
+			get
+			{
+				return this._MaintenanceWindow.Entity;
+			}
+			set
+			{
+				MaintenanceWindow previousValue = this._MaintenanceWindow.Entity;
+				if (((previousValue != value) 
+							|| (this._MaintenanceWindow.HasLoadedOrAssignedValue == false)))
+				{
+					this.SendPropertyChanging();
+					if ((previousValue != null))
+					{
+						this._MaintenanceWindow.Entity = null;
+						previousValue.MaintenanceWindowTags.Remove(this);
+					}
+					this._MaintenanceWindow.Entity = value;
+					if ((value != null))
+					{
+						value.MaintenanceWindowTags.Add(this);
+						this._MaintenanceWindowID = value.ID;
+					}
+					else
+					{
+						this._MaintenanceWindowID = default(int);
+					}
+					this.SendPropertyChanged("MaintenanceWindow");
+				}
+			}
+		}
+		
 		public event PropertyChangingEventHandler PropertyChanging;
 		
 		public event PropertyChangedEventHandler PropertyChanged;
@@ -149,6 +185,7 @@ namespace Evtaria.DataAccess.EA.Database
 		private void Initialize()
 		{
 			this._Tag = default(EntityRef<Tag>);
+			this._MaintenanceWindow = default(EntityRef<MaintenanceWindow>);
 		}
 		
 		[global::System.Runtime.Serialization.OnDeserializingAttribute()]

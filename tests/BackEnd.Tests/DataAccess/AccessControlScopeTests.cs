@@ -102,7 +102,7 @@ namespace BackEnd.Tests.DataAccess
             {
                 MaintenanceWindowDataManager.CreateMaintenanceWindow(nUserId, ScopeTypes.Owner, true, DateTime.UtcNow, DateTime.UtcNow.AddHours(1), MaintenanceWindowItemType.Tag, nTagId);
                 using (MMEADataContext context = BaseDataManager.GetDataContext())
-                    return context.MaintenanceWindows.Count(w => w.ProfileID == nUserId);
+                    return context.MaintenanceWindows.Count(w => w.ProfileID == nUserId && w.MaintenanceWindowTags.Any(t => t.TagID == nTagId));
             };
             Assert.Equal(0, windowsAfterCreatingWith(nOtherTagId));
             Assert.Equal(1, windowsAfterCreatingWith(nOwnTagId));
