@@ -716,12 +716,11 @@ namespace Evtaria.DataAccess.EA.AccessControl
                 {
                     profileRolesToRemove.Add(profileRole);
                 }
-
-                // Delete and submit happen on every pass through the loop; the list only grows, so
-                // items already deleted are queued again.
-                context.ProfileRoles.DeleteAllOnSubmit(profileRolesToRemove);
-                context.SubmitChanges();
             }
+
+            // The memberships gathered above are deleted together, once, before any insert.
+            context.ProfileRoles.DeleteAllOnSubmit(profileRolesToRemove);
+            context.SubmitChanges();
 
             // Built from the rows loaded before any deletions, so a role that was just removed is
             // not inserted again in this call.
