@@ -30,7 +30,7 @@ namespace Evtaria.DataAccess.EA.ActiveDirectory
 				// subscription user with that ID; an unknown Guid returns an empty result with
 				// nothing saved.
 				var subUserProfile = context.SubscriptionUsers.Where(p => p.ID == context.ActiveDirectoryObjects
-					.Where(a => a.ObjectType == (int)ObjectTypes.Profile && a.Guid == strProfileGuid)
+					.Where(a => a.ObjectType == (int)ObjectTypes.SubscriptionProfile && a.Guid == strProfileGuid)
 					.Select(a => a.ObjectID)
 					.FirstOrDefault()).FirstOrDefault();
 

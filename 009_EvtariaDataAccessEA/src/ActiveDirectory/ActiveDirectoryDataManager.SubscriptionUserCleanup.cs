@@ -24,7 +24,7 @@ namespace Evtaria.DataAccess.EA.ActiveDirectory
                 var deleted = new List<UserInfo>();
 
                 var infos = context.ActiveDirectoryObjects
-                    .Where(o => o.ObjectType == (int)ObjectTypes.Profile)
+                    .Where(o => o.ObjectType == (int)ObjectTypes.SubscriptionProfile)
                     .Select(o => new ActiveDirectoryInfo
                     {
                         Name = o.Name,
@@ -41,7 +41,7 @@ namespace Evtaria.DataAccess.EA.ActiveDirectory
                 foreach (var info in infos)
                 {
                     // One query per remaining directory user.
-                    var matching = context.SubscriptionUsers.Where(p => context.ActiveDirectoryObjects.Where(o => o.ObjectType == (int)ObjectTypes.Profile && o.Guid == info.Guid)
+                    var matching = context.SubscriptionUsers.Where(p => context.ActiveDirectoryObjects.Where(o => o.ObjectType == (int)ObjectTypes.SubscriptionProfile && o.Guid == info.Guid)
                         .Select(o => o.ObjectID).Contains(p.ID)).ToList();
                     context.SubscriptionUsers.DeleteAllOnSubmit(matching);
                     // Converted before submit, so the returned users reflect the rows as loaded.
