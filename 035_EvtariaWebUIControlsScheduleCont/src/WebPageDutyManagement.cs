@@ -387,20 +387,20 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
                 try
                 {
                     string strQuery     = "";
-                    string strPreQuery  = "DELETE FROM {0} WHERE ";
+                    string strPreQuery  = "DELETE FROM {0} WHERE {1}=? AND (";
 
                     DatabaseHelper MMDB = new Evtaria.Database.DatabaseHelper();
                     MMDB.ConnectionString = Settings.Default.MMXSPConnectionString;
 
-                    // SQL Del Query
+                    // SQL Del Query, limited to the duties of this schedule
                     if(ScheduleType == ScheduleControl.ScheduleTypes.GroupSchedule)
                     {
-                        strQuery = string.Format(strPreQuery, "MMGROUPSCHEDULES");
+                        strQuery = string.Format(strPreQuery, "MMGROUPSCHEDULES", "SGROUPID");
                     }
                     else
                     {
                         // EscSchedule
-                        strQuery = string.Format(strPreQuery, "MMESCSCHEDULES");
+                        strQuery = string.Format(strPreQuery, "MMESCSCHEDULES", "ESCSGROUPID");
                     }
 
                     int nC = 0;
@@ -413,9 +413,11 @@ namespace Evtaria.Web.UI.Controls.ScheduleControl
                         strQuery += "ID=" + DatabaseHelper.ValidateInput(nID.ToString());
                         nC++;
                     }
-                    strQuery += ";";
+                    strQuery += ");";
 
-                    if(!MMDB.ExecuteSQL(strQuery))
+                    System.Data.Odbc.OdbcCommand cmd = new System.Data.Odbc.OdbcCommand(strQuery);
+                    cmd.Parameters.Add(new System.Data.Odbc.OdbcParameter("ScheduleID", ScheduleID));
+                    if(!MMDB.ExecuteSQL(cmd))
                     {
                         throw new WebUIException(WebUIException.MMErrors.DatabaseDeleteFailed);
                     }

@@ -1,9 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Data.Odbc;
 using System.Drawing;
 using System.Globalization;
+using System.IO;
 using System.Text.RegularExpressions;
 using System.Threading;
+using System.Web;
+using System.Web.Hosting;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using Evtaria.Web.UI.Controls.ScheduleControl;
@@ -106,6 +110,75 @@ namespace BackEnd.Tests.Web
 
             Assert.Equal(1, Count(strHtml, ">Early<"));
             Assert.Matches("rowspan=\"4\"[^>]*>(?:(?!</td>).)*>Early<", strHtml.Replace("\n", " "));
+        }
+
+        const string ODBC_CONNECTION = "Driver={MariaDB Unicode};Server=127.0.0.1;Port=3306;Database=dbo;Uid=mmea;Pwd=mmea";
+
+        private static object Scalar(string strSql, params object[] aValues)
+        {
+            using (OdbcConnection connection = new OdbcConnection(ODBC_CONNECTION))
+            {
+                connection.Open();
+                OdbcCommand command = new OdbcCommand(strSql, connection);
+                foreach (object value in aValues)
+                    command.Parameters.Add(new OdbcParameter() { Value = value });
+                return command.ExecuteScalar();
+            }
+        }
+
+        private class DutyManagementPage : Page
+        {
+            public int ScheduleID;
+
+            protected override void OnInit(EventArgs e)
+            {
+                base.OnInit(e);
+                Controls.Add(new HtmlHead());
+                HtmlForm form = new HtmlForm();
+                Controls.Add(form);
+                form.Controls.Add(new ScheduleControl(ODBC_CONNECTION, ScheduleID, ScheduleControl.ScheduleTypes.EscSchedule));
+            }
+        }
+
+        /// <summary>
+        /// A request of the page in the site's pages folder, as the portal's pages lie.
+        /// </summary>
+        private class PagesRequest : SimpleWorkerRequest
+        {
+            public PagesRequest(string strQuery, TextWriter output) : base("schedule.aspx", strQuery, output) { }
+            public override string GetUriPath() { return "/pages/schedule.aspx"; }
+            public override string GetFilePath() { return GetUriPath(); }
+        }
+
+        /// <summary>
+        /// args: the schedule whose duty management page is asked to delete the duties, their IDs.
+        /// </summary>
+        private static string DeleteVisibleDuties(string[] args)
+        {
+            StringWriter output = new StringWriter();
+            HttpContext context = new HttpContext(new PagesRequest("control=ScheduleControl&webpage=WebPageDutyManagement&type=EscSchedule&id=" + args[0] + "&action=DeleteVisibleDuties&LISTID=" + args[1], output));
+            HttpContext.Current = context;
+            context.Handler = new DutyManagementPage() { ScheduleID = int.Parse(args[0]) };
+            context.Handler.ProcessRequest(context);
+            context.Response.Flush();
+            return output.ToString();
+        }
+
+        [Fact]
+        public void DeletingTheVisibleDutiesOfAScheduleKeepsThoseOfAnother()
+        {
+            int nSchedule = (int)(DateTime.UtcNow.Ticks % 1000000000) + 1000000000;
+            object[] aDuties = new object[2];
+            for (int i = 0; i < 2; i++)
+            {
+                Scalar("INSERT INTO MMESCSCHEDULES (ESCGROUPID, ESCSGROUPID, ACTIVE, RELATIONBEGIN, RELATIONEND) VALUES (1, ?, 1, ?, ?)", nSchedule + i, new DateTime(2026, 3, 9, 8, 0, 0), new DateTime(2026, 3, 9, 9, 59, 59));
+                aDuties[i] = Scalar("SELECT ID FROM MMESCSCHEDULES WHERE ESCSGROUPID = ?", nSchedule + i);
+            }
+
+            AspNetDomain.Run(DeleteVisibleDuties, nSchedule.ToString(), aDuties[0] + "," + aDuties[1]);
+
+            Assert.Null(Scalar("SELECT ID FROM MMESCSCHEDULES WHERE ESCSGROUPID = ?", nSchedule));
+            Assert.Equal(aDuties[1], Scalar("SELECT ID FROM MMESCSCHEDULES WHERE ESCSGROUPID = ?", nSchedule + 1));
         }
 
         [Fact]
