@@ -1159,6 +1159,10 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
         {
           if (strAction == ControlAction.ACTIVATE && GetRequestParameter(RequestParameters.COMPONENT) == m_strComponentName)
           {
+            if (!this.User.DefaultItemPermissions.IsEditPermissionGranted())
+            {
+              throw new SecurityException();
+            }
             if (cm.SetComponentState(m_strComponentName, true))
             {
               dictRunnings = cm.GetLicensedComponents(true);
@@ -1295,14 +1299,15 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
       // save item
       if (Page.Request.Form["saveItem"] == "saveItem")
       {
-        if (WebIOHelper.GetInstance().GetRequestParamString(RequestParam.ReqParams.action).Equals(ControlAction.ADD_ITEM))
+        // the posted id decides what is saved: -1 adds a new member, any other edits one
+        if (GetRequestParameterInt(RequestParameters.ID) == -1)
         {
           if (!this.User.DefaultItemPermissions.IsAddPermissionGranted())
           {
             throw new SecurityException();
           }
         }
-        else if (WebIOHelper.GetInstance().GetRequestParamString(RequestParam.ReqParams.action).Equals(ControlAction.EDIT_ITEM))
+        else
         {
           if (!this.User.DefaultItemPermissions.IsEditPermissionGranted())
           {

@@ -314,14 +314,14 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.ScriptingHost
 
 			if (strSaveButton != null)
 			{
-                // Add and edit need different permissions; any other SHOW value gets no extra
-                // check here.
-                if (WebIOHelper.GetInstance().GetRequestParamString(RequestParam.ReqParams.action).Equals("add"))
+                // Add and edit need different permissions; the posted id decides which: -1 adds
+                // a new member, any other edits one.
+                if (GetRequestParameterInt("id") == -1)
                 {
                     if (!this.User.DefaultItemPermissions.IsAddPermissionGranted())
                         throw new SecurityException();
                 }
-                else if (WebIOHelper.GetInstance().GetRequestParamString(RequestParam.ReqParams.action).Equals("edit"))
+                else
                 {
                     if (!this.User.DefaultItemPermissions.IsEditPermissionGranted())
                         throw new SecurityException();
@@ -439,7 +439,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.ScriptingHost
 							HyperLink hyplink = new HyperLink
 							{
 								CssClass = "DefaultLink bold",
-								Text = strConfigItemValue,
+								Text = HttpUtility.HtmlEncode(strConfigItemValue),
 								NavigateUrl = FuncGetConfigUrl(configListMember)
 							};
 
@@ -1569,7 +1569,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.ScriptingHost
 			string strSelectAllCheckboxId = "chkSelectAll" + "_" + m_strComponentName + "_" + strApplicationName;
 
 			mmTable.SelectAllOnClickHandler = string.Format("CheckCheckboxes('{0}', '{1}')",
-				strSelectAllCheckboxId, "chkItem" + "_" + m_strComponentName + "_" + strApplicationName);
+				HttpUtility.JavaScriptStringEncode(strSelectAllCheckboxId), HttpUtility.JavaScriptStringEncode("chkItem" + "_" + m_strComponentName + "_" + strApplicationName));
 
 			mmTable.CheckBoxSelectAllName = strSelectAllCheckboxId;
 
@@ -1679,7 +1679,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.ScriptingHost
 							Text = logFileInfo.BaseFileName,
 							CssClass = "DefaultLink bold",
 							OnClientClick = string.Format("return downloadLogFile('{0}', {1});",
-								strApplicationName.Replace("'", "\\'"), nID + 1)
+								HttpUtility.JavaScriptStringEncode(strApplicationName), nID + 1)
 						};
 
 					tcell.Controls.Add(lbFileName);
