@@ -50,7 +50,7 @@ namespace Evtaria.Common.ActiveDirectory
                 if (!string.IsNullOrEmpty(value) && !value.StartsWith("LDAP://"))
                     m_strDomain = "LDAP://" + value;
                 else
-                    m_strDomain = string.Empty;
+                    m_strDomain = value ?? string.Empty;
             }
         }
 
