@@ -520,8 +520,8 @@ namespace Evtaria.Modules
 
                     ModuleConfigParam newModuleConfigParam = new ModuleConfigParam(propertyInfo.Name, propertyInfo.GetValue(objectWithConfigProps, null));
                     ConfigurationParam param = propertyInfo.GetCustomAttributes(typeof(ConfigurationParam), true)[0] as ConfigurationParam;
-                    // Values marked Encrypt are stored as cipher text. If the key store or
-                    // encryption fails, EncryptValue keeps the plain value.
+                    // Values marked Encrypt are stored as cipher text. If the key store fails,
+                    // EncryptValue throws; if encryption fails, it keeps the plain value.
                     if (param != null && param.Encrypt)
                     {
                         newModuleConfigParam.Value = EncryptValue(newModuleConfigParam.Value);
@@ -913,12 +913,12 @@ namespace Evtaria.Modules
         /// <returns></returns>
         private static object EncryptValue(object inputValue)
         {
-            // Any failure to get the key store key leaves the value unencrypted, so callers can
-            // receive plain text where cipher text was expected.
+            // A failure to get the key store key reaches the caller, so a secret is never kept as
+            // plain text for want of the key.
+            CryptHelper cryptHelper = new CryptHelper();
+            RSACryptoServiceProvider cspRSAKeys = cryptHelper.GetRSAKeysFromKeyStore("ModuleConfiguration");
             try
             {
-                CryptHelper cryptHelper = new CryptHelper();
-                RSACryptoServiceProvider cspRSAKeys = cryptHelper.GetRSAKeysFromKeyStore("ModuleConfiguration");
                 return EncryptValue(inputValue, cspRSAKeys);
             }
             catch (Exception)
@@ -972,8 +972,7 @@ namespace Evtaria.Modules
         /// <returns></returns>
         private static object DecryptValue(object inputValue)
         {
-            // Unlike EncryptValue, a failure to get the key store key is not caught here and
-            // reaches the caller.
+            // As in EncryptValue, a failure to get the key store key reaches the caller.
             CryptHelper cryptHelper = new CryptHelper();
             RSACryptoServiceProvider cspRSAKeys = cryptHelper.GetRSAKeysFromKeyStore("ModuleConfiguration");
             return DecryptValue(inputValue, cspRSAKeys);
@@ -1208,10 +1207,10 @@ namespace Evtaria.Modules
                     {
                         //Secure String can not be decrypted
                         var plainValue = DecryptValue(moduleConfigParam.Value, cspRSAKeys);
-                        // EncryptValue without a key swallows key store and encryption failures
-                        // and returns the plain value. In that case the reference check below
-                        // keeps the parameter, with its flag still set, as the cipher text from
-                        // the transfer key.
+                        // EncryptValue without a key throws on a key store failure, but swallows
+                        // an encryption failure and returns the plain value. In that case the
+                        // reference check below keeps the parameter, with its flag still set, as
+                        // the cipher text from the transfer key.
                         object newCipherValue = EncryptValue(plainValue);
                         if (plainValue != newCipherValue)
                         {
