@@ -638,11 +638,11 @@ namespace Evtaria.Modules.ChannelHost.CloudBridge
                 // Map alerting scenarios
                 if (ticketPriority == WorkflowActionsCloudTeam.SingleAck)
                 {
-                    raiseAlertRequest.Parameters.AddParameter("X-S4-AlertingScenario", "multi_ack");
+                    raiseAlertRequest.Parameters.AddParameter("X-S4-AlertingScenario", "single_ack");
                 }
                 else if (ticketPriority == WorkflowActionsCloudTeam.MultiAck)
                 {
-                    raiseAlertRequest.Parameters.AddParameter("X-S4-AlertingScenario", "single_ack");
+                    raiseAlertRequest.Parameters.AddParameter("X-S4-AlertingScenario", "multi_ack");
                 }
 
                 // Raise alert in JALROLIO
