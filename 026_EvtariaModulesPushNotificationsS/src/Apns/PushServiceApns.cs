@@ -20,8 +20,6 @@ namespace Evtaria.Modules.PushNotifications.Services.Apns
     {
         #region Constants
 
-        private const string CERTIFICATE_PASSWORD = "YOUR_CERTIFICATE_PASSWORD";
-
         private const string WORKFLOW_ACK_DECLINE_ALERT = "WORKFLOW_ACK_DECLINE_ALERT";
         private const string WORKFLOW_DUTY_REMINDER = "WORKFLOW_DUTY_REMINDER";
         private const string WORKFLOW_NO_ACTION_ALERT = "WORKFLOW_NO_ACTION_ALERT";
@@ -94,7 +92,7 @@ namespace Evtaria.Modules.PushNotifications.Services.Apns
                 ? ApnsConfiguration.ApnsServerEnvironment.Sandbox
                 : ApnsConfiguration.ApnsServerEnvironment.Production;
             var apnsBroker = new ApnsServiceBroker(
-               new ApnsConfiguration(apnsServerEnvironment, certificatePath, CERTIFICATE_PASSWORD, false)
+               new ApnsConfiguration(apnsServerEnvironment, certificatePath, Settings.CertificatePassword, false)
                 {
                     SslProtocols = SslProtocols.Tls | SslProtocols.Tls11 | SslProtocols.Tls12 | SslProtocols.Tls13
                 }

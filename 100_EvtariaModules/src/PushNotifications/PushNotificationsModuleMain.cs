@@ -44,6 +44,11 @@ namespace Evtaria.Modules.PushNotifications
         public string iOSPushCertificatePathV2 { get; set; }
 
         /// <summary>
+        /// The password of both APNs certificates' private keys.
+        /// </summary>
+        public string iOSPushCertificatePassword { get; set; }
+
+        /// <summary>
         /// 0 is the APNs sandbox, anything else production.
         /// </summary>
         public int iOSServerEnvironment { get; set; }
@@ -93,6 +98,7 @@ namespace Evtaria.Modules.PushNotifications
                 iOSServerEnvironmentV2 = nValue;
             iOSPushCertificatePath = message.GetConfigParamString("iOSPushCertificatePath") ?? string.Empty;
             iOSPushCertificatePathV2 = message.GetConfigParamString("iOSPushCertificatePathV2") ?? string.Empty;
+            iOSPushCertificatePassword = message.GetConfigParamString("iOSPushCertificatePassword") ?? "YOUR_CERTIFICATE_PASSWORD";
 
             return base.GlobalPropertiesFromMessage(ref message);
         }
@@ -103,6 +109,7 @@ namespace Evtaria.Modules.PushNotifications
             message.SetConfigParamString("AppLoggingLevel", AppLoggingLevel.ToString());
             message.SetConfigParamString("iOSPushCertificatePath", iOSPushCertificatePath);
             message.SetConfigParamString("iOSPushCertificatePathV2", iOSPushCertificatePathV2);
+            message.SetConfigParamString("iOSPushCertificatePassword", iOSPushCertificatePassword);
             message.SetConfigParamString("iOSServerEnvironment", iOSServerEnvironment.ToString());
             message.SetConfigParamString("iOSServerEnvironmentV2", iOSServerEnvironmentV2.ToString());
 

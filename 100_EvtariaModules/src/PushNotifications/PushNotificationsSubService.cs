@@ -204,6 +204,7 @@ namespace Evtaria.Modules.PushNotifications
                         {
                             CertificatePathV1 = Path.Combine(mainModule.BaseDirectory, mainModule.iOSPushCertificatePath),
                             CertificatePathV2 = Path.Combine(mainModule.BaseDirectory, mainModule.iOSPushCertificatePathV2),
+                            CertificatePassword = mainModule.iOSPushCertificatePassword,
                             ServerEnvironmentV1 = mainModule.iOSServerEnvironment,
                             ServerEnvironmentV2 = mainModule.iOSServerEnvironmentV2
                         });
