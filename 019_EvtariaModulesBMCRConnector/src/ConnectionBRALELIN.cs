@@ -73,14 +73,14 @@ namespace Evtaria.Modules.BMCRConnector
             if (Settings.IgnoreSSLWarnings)
             {
                 string serviceHost = Uri.TryCreate(Service.Url, UriKind.Absolute, out Uri serviceUri) ? serviceUri.Host : null;
-                ServicePointManager.ServerCertificateValidationCallback = (sender, certificate, chain, error) =>
+                Service.ServerCertificateValidationCallback = (sender, certificate, chain, error) =>
                     (serviceHost != null && sender is HttpWebRequest request && string.Equals(request.RequestUri.Host, serviceHost, StringComparison.OrdinalIgnoreCase))
                         ? IgnoreCertificate(sender, certificate, chain, error)
                         : error == SslPolicyErrors.None;
             }
             else
             {
-                ServicePointManager.ServerCertificateValidationCallback = null;
+                Service.ServerCertificateValidationCallback = null;
             }
 
             PullResultDateTimeKind = DateTimeKind.Local;

@@ -48,7 +48,7 @@ namespace Evtaria.Modules.BMCRConnector
             if (Settings.IgnoreSSLWarnings)
             {
                 Uri.TryCreate(baseUrl, UriKind.Absolute, out Uri serviceUri);
-                ServicePointManager.ServerCertificateValidationCallback = (sender, certificate, chain, error) =>
+                Service.ServerCertificateValidationCallback = IncidentService.ServerCertificateValidationCallback = (sender, certificate, chain, error) =>
                     error == SslPolicyErrors.None
                     || (serviceUri != null && sender is HttpWebRequest request
                         && string.Equals(request.RequestUri.Host, serviceUri.Host, StringComparison.OrdinalIgnoreCase)
@@ -56,7 +56,7 @@ namespace Evtaria.Modules.BMCRConnector
             }
             else
             {
-                ServicePointManager.ServerCertificateValidationCallback = null;
+                Service.ServerCertificateValidationCallback = IncidentService.ServerCertificateValidationCallback = null;
             }
 
             PullResultDateTimeKind = DateTimeKind.Local;

@@ -16,6 +16,20 @@ namespace Evtaria.Modules.BMCBPPMConnector.ImpactManagerWS {
     [System.Web.Services.WebServiceBindingAttribute(Name="ImpactManagerSoapBinding", Namespace="urn:ImpactManager")]
     public partial class ImpactManager : System.Web.Services.Protocols.SoapHttpClientProtocol {
         
+        /// <summary>
+        /// Checks the server certificate of this client's requests alone; when null, the
+        /// process-wide check of ServicePointManager applies.
+        /// </summary>
+        public System.Net.Security.RemoteCertificateValidationCallback ServerCertificateValidationCallback { get; set; }
+        
+        protected override System.Net.WebRequest GetWebRequest(System.Uri uri) {
+            System.Net.WebRequest request = base.GetWebRequest(uri);
+            if (request is System.Net.HttpWebRequest httpRequest) {
+                httpRequest.ServerCertificateValidationCallback = this.ServerCertificateValidationCallback;
+            }
+            return request;
+        }
+        
         private CTraceLogger soapPduLogger;
         
         private CTraceLogger.ELoggingLevel soapPduLoggingLevel;

@@ -11,6 +11,20 @@ namespace Evtaria.Modules.BMCRConnector.IncidentInterface {
     [System.Web.Services.WebServiceBindingAttribute(Name="IXDALIN_HPD_IncidentInterface_EvtariaPortTypeSoapBinding", Namespace="urn:IXDALIN_HPD_IncidentInterface_Evtaria")]
     public partial class IXDALIN_HPD_IncidentInterface_EvtariaService : System.Web.Services.Protocols.SoapHttpClientProtocol {
         
+        /// <summary>
+        /// Checks the server certificate of this client's requests alone; when null, the
+        /// process-wide check of ServicePointManager applies.
+        /// </summary>
+        public System.Net.Security.RemoteCertificateValidationCallback ServerCertificateValidationCallback { get; set; }
+        
+        protected override System.Net.WebRequest GetWebRequest(System.Uri uri) {
+            System.Net.WebRequest request = base.GetWebRequest(uri);
+            if (request is System.Net.HttpWebRequest httpRequest) {
+                httpRequest.ServerCertificateValidationCallback = this.ServerCertificateValidationCallback;
+            }
+            return request;
+        }
+        
         private AuthenticationInfo authenticationInfoValueField;
         
         public IXDALIN_HPD_IncidentInterface_EvtariaService() {

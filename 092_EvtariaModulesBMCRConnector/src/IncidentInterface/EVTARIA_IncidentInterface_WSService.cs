@@ -12,6 +12,20 @@ namespace Evtaria.Modules.BMCRConnector.IncidentInterface {
     [System.Web.Services.WebServiceBindingAttribute(Name="EVTARIA_IncidentInterface_WSPortTypePortTypeSoapBinding", Namespace="urn:EVTARIA_IncidentInterface_WS")]
     public partial class EVTARIA_IncidentInterface_WSService : System.Web.Services.Protocols.SoapHttpClientProtocol {
         
+        /// <summary>
+        /// Checks the server certificate of this client's requests alone; when null, the
+        /// process-wide check of ServicePointManager applies.
+        /// </summary>
+        public System.Net.Security.RemoteCertificateValidationCallback ServerCertificateValidationCallback { get; set; }
+        
+        protected override System.Net.WebRequest GetWebRequest(System.Uri uri) {
+            System.Net.WebRequest request = base.GetWebRequest(uri);
+            if (request is System.Net.HttpWebRequest httpRequest) {
+                httpRequest.ServerCertificateValidationCallback = this.ServerCertificateValidationCallback;
+            }
+            return request;
+        }
+        
         private AuthenticationInfo authenticationInfoValueField;
         
         private System.Threading.SendOrPostCallback HelpDesk_Query_ServiceOperationCompleted;

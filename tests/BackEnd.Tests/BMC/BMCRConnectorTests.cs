@@ -2,6 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Security;
+using System.Net.Sockets;
+using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using Evtaria.DataAccess.EA;
 using Evtaria.DataAccess.EA.Database;
@@ -299,6 +303,62 @@ namespace BackEnd.Tests.BMC
                 strFault = "ERROR (8957): Invalid date format";
                 ConnectionException ex = Assert.Throws<ConnectionException>(() => connection.PullNewIncidents(100, DateTime.UtcNow.AddHours(-1)));
                 Assert.Equal(18020, ex.ErrorCode);
+            }
+        }
+
+        /// <summary>
+        /// Passes each TLS connection on a free loopback port, under a self-signed certificate (the
+        /// OPC UA stand-in makes it), on to the plain port, and closes it when the plain side does.
+        /// </summary>
+        private static TcpListener TlsFront(int nPlainPort)
+        {
+            X509Certificate2 certificate = global::Opc.Ua.CertificateFactory.CreateCertificate(null, null, "127.0.0.1", null, 2048, 1);
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            new Thread(() =>
+            {
+                while (true)
+                {
+                    TcpClient client;
+                    try { client = listener.AcceptTcpClient(); }
+                    catch (Exception) { return; }
+                    try
+                    {
+                        var tls = new SslStream(client.GetStream());
+                        tls.AuthenticateAsServer(certificate);
+                        NetworkStream plain = new TcpClient("127.0.0.1", nPlainPort).GetStream();
+                        tls.CopyToAsync(plain);
+                        plain.CopyToAsync(tls).ContinueWith(t => client.Close());
+                    }
+                    catch (Exception) { client.Close(); }
+                }
+            }) { IsBackground = true }.Start();
+            return listener;
+        }
+
+        [Fact]
+        public void AConnectionThatIgnoresSslWarningsStillDoesAfterAnotherOneConnects()
+        {
+            using (var server = new FakeSoapServer((strAction, strBody) => FakeSoapServer.Fault("ERROR (302): No matching requests")))
+            {
+                TcpListener tls = TlsFront(server.Port);
+                try
+                {
+                    ConnectionSettings settings = Settings(server);
+                    settings.WebServiceUrl = settings.WebServiceUrl.Replace("http://127.0.0.1:" + server.Port, "https://127.0.0.1:" + ((IPEndPoint)tls.LocalEndpoint).Port);
+                    settings.IgnoreSSLWarnings = true;
+                    var connection = new ConnectionJALVINO(settings, "bmcr-tls", null);
+                    Assert.True(connection.Connect());
+
+                    // another connection of the module, which checks certificates
+                    Assert.True(new ConnectionJALVINO(Settings(server), "bmcr-plain", null).Connect());
+
+                    Assert.True(connection.IsConnectionHealthy());
+                }
+                finally
+                {
+                    tls.Stop();
+                }
             }
         }
 

@@ -53,6 +53,8 @@ namespace BackEnd.Tests.BMC
                 // a SOAP fault goes back with status 500, as the server sends it
                 context.Response.StatusCode = strAnswer.Contains(":Fault>") ? 500 : 200;
                 context.Response.ContentType = "text/xml; charset=utf-8";
+                // each request comes on a connection of its own, so a TLS front checks each one
+                context.Response.KeepAlive = false;
                 byte[] answer = Encoding.UTF8.GetBytes(strAnswer);
                 context.Response.ContentLength64 = answer.Length;
                 context.Response.OutputStream.Write(answer, 0, answer.Length);
