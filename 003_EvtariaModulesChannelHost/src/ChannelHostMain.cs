@@ -46,7 +46,7 @@ namespace Evtaria.Modules.ChannelHost
 
         protected override ISubServicePredefined[] GetPredefinedSubServices()
         {
-            CloudBridge = new CloudBridgeSubService(this) { Name = "CloudBridge" };
+            CloudBridge = new CloudBridgeSubService(this) { Name = "CloudBridge", IsActive = true };
             return new ISubServicePredefined[] { CloudBridge };
         }
 

@@ -76,9 +76,9 @@ namespace BackEnd.Tests.Hosts
 
         /// <summary>
         /// The cloud's API as far as the question goes: the account's remote action list is the
-        /// given JSON, and everything else is not found.
+        /// given JSON, and everything else is not found; the bodies of posts are kept.
         /// </summary>
-        static Thread ServeCloud(HttpListener listener, Func<string> remoteActions)
+        static Thread ServeCloud(HttpListener listener, Func<string> remoteActions, StringBuilder posts)
         {
             var thread = new Thread(() =>
             {
@@ -88,6 +88,8 @@ namespace BackEnd.Tests.Hosts
                     try { context = listener.GetContext(); }
                     catch (Exception) { return; }
                     bool bActions = context.Request.Url.AbsolutePath == "/api/v2/eaRemoteActions";
+                    if (context.Request.HttpMethod == "POST")
+                        lock (posts) posts.Append(new StreamReader(context.Request.InputStream).ReadToEnd());
                     byte[] body = Encoding.UTF8.GetBytes(bActions ? remoteActions() : "{\"code\":404,\"message\":\"not found\"}");
                     context.Response.StatusCode = bActions ? 200 : 404;
                     context.Response.ContentType = "application/json";
@@ -140,7 +142,8 @@ namespace BackEnd.Tests.Hosts
             var cloud = new HttpListener();
             cloud.Prefixes.Add(CLOUD_URL);
             cloud.Start();
-            ServeCloud(cloud, () => strActions);
+            var posts = new StringBuilder();
+            ServeCloud(cloud, () => strActions, posts);
 
             var server = new StringBuilder();
             string strLock = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".lock");
@@ -185,6 +188,16 @@ namespace BackEnd.Tests.Hosts
                 result = CloudTeamHasRemoteActionsFromOtherEAInstance(-1);
                 Assert.Equal(CallStatuses.Error, result.Status);
                 Assert.Equal(404, result.StatusCode);
+
+                // An alert for the team where one member acknowledges for all (ticket priority
+                // ManualAck) is raised in the cloud's single acknowledgement scenario.
+                serverProcess.StandardInput.WriteLine("<mm_message><mm_header type=\"user\" subtype=\"\" service_from=\"//q:mmserver/Server\" service_to=\"//q:mmchannelhost/CloudBridge\" usertype_to=\"8\" userid_to=\""
+                    + teamId + "\" subject=\"Disk full\" sessionid=\"0\" /><mm_body>Disk C: is full</mm_body><mm_meta><item name=\"EAUniqueTicketID\"><value>9310053</value></item>"
+                    + "<item name=\"EAAlertDestinationID\"><value>1</value></item><item name=\"EATicketPriority\"><value>2</value></item></mm_meta></mm_message>");
+                serverProcess.StandardInput.Flush();
+                Assert.True(WaitUntil(() => { lock (posts) return posts.ToString().Contains("X-S4-AlertingScenario"); }, 60), server.ToString());
+                lock (posts)
+                    Assert.Matches("X-S4-AlertingScenario\"[^}]*\"value\":\"single_ack\"", posts.ToString());
 
                 strPid = File.ReadAllText(strLock).Trim();
                 using (Process kill = Process.Start("kill", "-TERM " + strPid))
