@@ -262,8 +262,8 @@ namespace EAPortal
 
         /// <summary>
         /// Accepts a certificate with no policy errors. Otherwise it is accepted only when the
-        /// error is exactly a name mismatch or exactly a chain error and a listed thumbprint
-        /// matches; combined error flags are rejected.
+        /// error is exactly a name mismatch or exactly a chain error of an untrusted root and a
+        /// listed thumbprint matches; combined error flags are rejected.
         /// </summary>
         private static bool ValidateServerCertificate(object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors)
         {
@@ -302,10 +302,11 @@ namespace EAPortal
                         errorSb.AppendFormat("|Chain Status: {0} - {1}", status.Status.ToString(), status.StatusInformation.Trim());
                     }
                     // For chain errors, any element of the chain matching a listed thumbprint
-                    // (leaf, intermediate or root) is enough to accept.
+                    // (leaf, intermediate or root) is enough to accept, as long as the chain's
+                    // only fault is its untrusted root.
                     foreach (var cert2 in chain.ChainElements)
                     {
-                        if (validCertificateThumprints.Contains(cert2.Certificate.Thumbprint, StringComparer.OrdinalIgnoreCase))
+                        if (chain.ChainStatus.All(s => s.Status == X509ChainStatusFlags.UntrustedRoot) && validCertificateThumprints.Contains(cert2.Certificate.Thumbprint, StringComparer.OrdinalIgnoreCase))
                         {
                             validationResult.Clear();
                             result = true;
