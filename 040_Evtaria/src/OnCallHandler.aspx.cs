@@ -793,6 +793,10 @@ public partial class OnCallHandler : Evtaria.Web.UI.BasePageSlim, System.Web.Ses
     [System.Web.Services.WebMethod(EnableSession = true)]
     public static PageMethodResult SetRotationInfo(OnCallRotationInfo rotationInfo)
     {
+        if (IsRotationInPlan(rotationInfo.ID, rotationInfo.PlanID.Value) == false)
+        {
+            return EntityPermissionError;
+        }
         return PerformWebMethodAction(() =>
         {
             return OnCallManager.SaveRotation(rotationInfo);
