@@ -46,13 +46,13 @@ public partial class Users : UsersPage
 				if(!HasEditPermission(nID))
 					throw new Evtaria.Web.Security.SecurityException();
 
-				if (ValidatePermission(MMIdentity.UserInfo, PermissionTypes.EditUser, 
+				if (MMIdentity.ID == nID && ValidatePermission(MMIdentity.UserInfo, PermissionTypes.EditUser, 
                                        RoleManager.ANY_POSITIVE_SCOPE))
 				{
-                    // A current password is demanded only for accounts with no distinguished name,
-                    // and only when a new password is typed that is not the DEFAULT_PWD
-                    // placeholder. The stored hash is compared with the entered current password,
-                    // hashed with the same user ID as salt.
+                    // A current password is demanded only from users changing their own, only for
+                    // accounts with no distinguished name, and only when a new password is typed
+                    // that is not the DEFAULT_PWD placeholder. The stored hash is compared with the
+                    // entered current password, hashed with the same user ID as salt.
                     if ((ViewState[VIEWSTATE_KEY_DISTNAME].ToString().Length == 0) &&
                         (!string.IsNullOrEmpty(this.textPassword.Text)) &&
                         (!this.textPassword.Text.Equals(DEFAULT_PWD)) &&
