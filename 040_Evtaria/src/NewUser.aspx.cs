@@ -664,7 +664,7 @@ public partial class Users : UsersPage
             return false;
         }
 
-        if (this.UserAdded && FundamentalBasePage.ValidatePermission(PermissionTypes.CreateUser, Evtaria.Web.UI.Roles.RoleManager.ANY_POSITIVE_SCOPE))
+        if (this.UserAdded && Session["Users.AddedUserID"] as int? == userId && FundamentalBasePage.ValidatePermission(PermissionTypes.CreateUser, Evtaria.Web.UI.Roles.RoleManager.ANY_POSITIVE_SCOPE))
         {
             return true;
         }

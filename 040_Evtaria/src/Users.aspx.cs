@@ -685,6 +685,9 @@ public partial class Users : UsersPage
                 int nCreatedUserId = this.DatabaseInsertUser();
 
                 this.CurrentID = nCreatedUserId;
+                // The "added" subaction below lets this new user alone be edited without an edit
+                // permission on it (HasEditPermission).
+                Session["Users.AddedUserID"] = nCreatedUserId;
 
                 // first of all, update userid in all contacts
                 foreach (MediaChainMediaTypeInfo mediaChainType in MediaChainMediaInfosContactAddressesAll.Where(m => m.Manifest != null && m.Manifest.ID == 0).ToList())
