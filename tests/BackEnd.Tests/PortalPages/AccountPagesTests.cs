@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using BackEnd.Tests.Portal;
+using Evtaria.Common.Security;
 using Evtaria.DataAccess.EA;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.Web.UI.Schedules;
@@ -89,25 +90,26 @@ namespace BackEnd.Tests.PortalPages
         /// A role of the test's own, made on the role details page (the site keeps its roles in a
         /// cache, so a role written to MMEA behind it would not be offered).
         /// </summary>
-        private int WriteRole(string strName)
+        private int WriteRole(string strName, string strPermissions = "{\"PermissionID\":81,\"ScopeType\":64}")
         {
             string strAnswer = m_session.Method("UserRolesDetails.aspx", "UpdateRoleDetails", "{\"roleDetails\":{\"ID\":0,\"Name\":\"" + strName +
-                "\",\"Description\":\"test role\",\"Enabled\":true,\"Type\":0,\"Permissions\":[{\"PermissionID\":81,\"ScopeType\":64}]}}");
+                "\",\"Description\":\"test role\",\"Enabled\":true,\"Type\":0,\"Permissions\":[" + strPermissions + "]}}");
             Assert.Contains("\"Status\":\"OK\"", strAnswer);
             return Scalar<int>("SELECT [ID] FROM [Roles] WHERE [Name] = {0}", strName);
         }
 
         /// <summary>
         /// A user added as the Users page adds one: the details (Next), then Save; answers the
-        /// page that follows.
+        /// page that follows. The administrator adds it, or the session given.
         /// </summary>
-        private string AddUser(string strName, string strFullName, string strRole)
+        private string AddUser(string strName, string strFullName, string strRole, PortalSession session = null)
         {
             const string PAGE = "Users.aspx?action=add";
+            session = session ?? m_session;
             // from the users' list, as a user opens the new user's page (the list forgets the
             // tab the last user's page was left on)
-            m_session.Get("Users.aspx");
-            string strPage = m_session.Get(PAGE);
+            session.Get("Users.aspx");
+            string strPage = session.Get(PAGE);
             var values = new Dictionary<string, string>
             {
                 { "textName", strName }, { "textFullName", strFullName }, { "textDescription", "added by the test" },
@@ -115,10 +117,10 @@ namespace BackEnd.Tests.PortalPages
             };
             if (strRole != null)
                 values["m_pcAclRoles$" + RoleCheckBox(strPage, strRole)] = "on";
-            strPage = m_session.PostBack(PAGE, strPage, "m_pageActions", "BUTTON_NEXT", values);
-            if (m_session.LastPath.Contains("action=add") && PortalSession.Header(strPage).Contains("Please check"))
+            strPage = session.PostBack(PAGE, strPage, "m_pageActions", "BUTTON_NEXT", values);
+            if (session.LastPath.Contains("action=add") && PortalSession.Header(strPage).Contains("Please check"))
                 return strPage;
-            return m_session.PostBack(PAGE, strPage, "m_pageActions", "BUTTON_SAVE_NAME_USERS");
+            return session.PostBack(PAGE, strPage, "m_pageActions", "BUTTON_SAVE_NAME_USERS");
         }
 
         private static string RoleCheckBox(string strPage, string strRole)
@@ -198,6 +200,34 @@ namespace BackEnd.Tests.PortalPages
             Execute("UPDATE [MMPROFILES] SET [MEDIACHAIN] = NULL WHERE [ID] = {0}", nId);
             m_session.Get("Users.aspx");
             Assert.Matches("value=\"Plain User\"[^>]*name=\"[^\"]*textFullName\"", m_session.Get("Users.aspx?action=edit&id=" + nId));
+        }
+
+        [Fact]
+        public void UsersPageLetsAnAdministratorSetAPasswordAndOneWhoAddsUsersEditTheUserAddedAlone()
+        {
+            // the administrator sets another user's password without knowing the current one
+            int nUser = MakeUser("pwd" + m_strN, "Password User " + m_strN);
+            string strEdit = "Users.aspx?action=edit&id=" + nUser;
+            m_session.Get("Users.aspx");
+            string strPage = m_session.PostBack(strEdit, m_session.Get(strEdit), "m_pageActions", "BUTTON_SAVE_NAME_USERS", new Dictionary<string, string>
+            {
+                { "textPassword", "Other#2024y" }, { "textPasswordConfirm", "Other#2024y" }
+            });
+            Assert.Contains("The data has been saved.", PortalSession.Header(strPage));
+            Assert.Equal(CryptHelper.ComputeHash(nUser, "Other#2024y"), Scalar<string>("SELECT [PROFPWD] FROM [MMPROFILES] WHERE [ID] = {0}", nUser));
+
+            // a user who may add users and edit only their own profile edits the user just added,
+            // and no other user by the "added" marker
+            WriteRole("clerks" + m_strN, "{\"PermissionID\":50,\"ScopeType\":64},{\"PermissionID\":52,\"ScopeType\":2}");
+            AddUser("clerk" + m_strN, "Clerk " + m_strN, "clerks" + m_strN);
+            using (var clerk = new PortalSession(m_site, "clerk" + m_strN, "Secret#2024x"))
+            {
+                string strAdded = AddUser("added" + m_strN, "Added User", null, clerk);
+                Assert.Contains("subaction=added", clerk.LastPath);
+                Assert.Contains("Added User", strAdded);
+                Assert.DoesNotContain("Password User", clerk.Get(strEdit + "&subaction=added"));
+                Assert.Contains("noperm=1", clerk.LastPath);
+            }
         }
 
         [Fact]
@@ -351,6 +381,9 @@ namespace BackEnd.Tests.PortalPages
             rotation.Remove("DateStartJavaScript");
             rotation.Remove("DateEndJavaScript");
             Assert.Contains("\"Result\":true", m_session.Method(HANDLER, "SetRotationInfo", new JObject { { "rotationInfo", rotation } }.ToString()));
+            // refused under another plan of the user's
+            rotation["PlanID"] = Scalar<int>("SELECT [OnCallPlanID] FROM [TeamOnCallPlans] WHERE [TeamID] = {0}", MakeTeam("On call other " + m_strN));
+            Assert.Contains("\"Status\":\"ERROR\"", m_session.Method(HANDLER, "SetRotationInfo", new JObject { { "rotationInfo", rotation } }.ToString()));
 
             // a backup shift on Tuesday, back in the user's colour of the plan (from the palette
             // that register-portal.sql writes); one overlapping it is refused

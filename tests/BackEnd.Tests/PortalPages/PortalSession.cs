@@ -26,11 +26,16 @@ namespace BackEnd.Tests.PortalPages
         /// <summary>The path the last page was answered from (after redirects).</summary>
         public string LastPath { get; private set; }
 
-        public PortalSession(PortalSite site)
+        public PortalSession(PortalSite site) : this(site, site.UserName, PortalSite.PASSWORD)
+        {
+        }
+
+        /// <summary>A session signed in as another user of the site's.</summary>
+        public PortalSession(PortalSite site, string strUserName, string strPassword)
         {
             m_site = site;
             Get("Login.aspx");
-            Assert.Contains("\"Status\":\"OK\"", Method("Login.aspx", "CompleteLogin", string.Format("{{\"strUsername\":\"{0}\",\"strPassword\":\"{1}\"}}", site.UserName, PortalSite.PASSWORD)));
+            Assert.Contains("\"Status\":\"OK\"", Method("Login.aspx", "CompleteLogin", string.Format("{{\"strUsername\":\"{0}\",\"strPassword\":\"{1}\"}}", strUserName, strPassword)));
         }
 
         public void Dispose()
