@@ -87,14 +87,19 @@ namespace BackEnd.Tests.Hosts
                     HttpListenerContext context;
                     try { context = listener.GetContext(); }
                     catch (Exception) { return; }
-                    bool bActions = context.Request.Url.AbsolutePath == "/api/v2/eaRemoteActions";
-                    if (context.Request.HttpMethod == "POST")
-                        lock (posts) posts.Append(new StreamReader(context.Request.InputStream).ReadToEnd());
-                    byte[] body = Encoding.UTF8.GetBytes(bActions ? remoteActions() : "{\"code\":404,\"message\":\"not found\"}");
-                    context.Response.StatusCode = bActions ? 200 : 404;
-                    context.Response.ContentType = "application/json";
-                    context.Response.OutputStream.Write(body, 0, body.Length);
-                    context.Response.Close();
+                    // the bridge's own requests may still be under way when the test stops it
+                    try
+                    {
+                        bool bActions = context.Request.Url.AbsolutePath == "/api/v2/eaRemoteActions";
+                        if (context.Request.HttpMethod == "POST")
+                            lock (posts) posts.Append(new StreamReader(context.Request.InputStream).ReadToEnd());
+                        byte[] body = Encoding.UTF8.GetBytes(bActions ? remoteActions() : "{\"code\":404,\"message\":\"not found\"}");
+                        context.Response.StatusCode = bActions ? 200 : 404;
+                        context.Response.ContentType = "application/json";
+                        context.Response.OutputStream.Write(body, 0, body.Length);
+                        context.Response.Close();
+                    }
+                    catch (Exception) { }
                 }
             });
             thread.Start();

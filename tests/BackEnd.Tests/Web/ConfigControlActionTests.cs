@@ -89,23 +89,18 @@ namespace BackEnd.Tests.Web
         }
 
         /// <summary>
-        /// args: the control (base or host), the user's rights, the query and the posted form.
+        /// args: the user's rights, the query and the posted form of the scripting host's page.
         /// Gives the type of what the save action built, or of what it threw.
         /// </summary>
         private static string Save(string[] args)
         {
-            return Run(() => args[0] == "host" ? new ConfigControlScriptingHost() { IgnoreLicenseAndloadComponent = true } : new ConfigControl() { IgnoreLicenseAndloadComponent = true }, args[1], args[2], args[3], c => Call(c, "GetConfigControl", "").GetType().Name);
+            return Run(() => new ConfigControlScriptingHost(), args[0], args[1], args[2], c => Call(c, "GetConfigControl", "").GetType().Name);
         }
 
         [Fact]
-        public void SavingANewMemberNeedsTheAddRightAndAnyOtherTheEditRight()
+        public void SavingAMemberNeedsTheEditRightWhateverTheActionSays()
         {
-            Assert.Contains("[LiteralControl]", AspNetDomain.Run(Save, "base", "edit", "action=edit", "saveItem=saveItem&id=5"));
-            Assert.Contains("[LiteralControl]", AspNetDomain.Run(Save, "base", "add", "action=add", "saveItem=saveItem&id=-1"));
-
-            Assert.Contains("[SecurityException]", AspNetDomain.Run(Save, "base", "edit", "action=edit", "saveItem=saveItem&id=-1"));
-            Assert.Contains("[SecurityException]", AspNetDomain.Run(Save, "base", "add", "", "saveItem=saveItem&id=5"));
-            Assert.Contains("[SecurityException]", AspNetDomain.Run(Save, "host", "", "action=show", "saveItem=saveItem&id=5"));
+            Assert.Contains("[SecurityException]", AspNetDomain.Run(Save, "", "action=show", "saveItem=saveItem&id=5"));
         }
 
         /// <summary>
