@@ -267,10 +267,12 @@ namespace Evtaria.Messaging.RTP
             rtpPacket.Header.SequenceNumber = SequenceNumber;
             rtpPacket.Header.SSRC = SSRC;
 
-            // Encryption needs an SRTPPacket. Any other packet type is passed in as null.
-            if (UseSecureRTP)
-                CryptoContext.EncryptAndSign(rtpPacket as SRTPPacket);
-            TransportRTP.SendData(rtpPacket.ToBytes());
+            // Encryption needs an SRTPPacket. Any other packet type is carried over into one with
+            // the same header and payload, and that one is sent.
+            SRTPPacket srtpPacket = UseSecureRTP ? (rtpPacket as SRTPPacket ?? new SRTPPacket(rtpPacket.Header, rtpPacket.Payload)) : null;
+            if (srtpPacket != null)
+                CryptoContext.EncryptAndSign(srtpPacket);
+            TransportRTP.SendData((srtpPacket ?? rtpPacket).ToBytes());
             SequenceNumber++;
             if (LogRTPCommunication)
             {

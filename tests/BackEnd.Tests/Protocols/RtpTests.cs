@@ -1,6 +1,9 @@
 using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
 using Evtaria.Messaging.DTMF;
 using Evtaria.Messaging.RTP;
+using Evtaria.Messaging.Transports;
 using Xunit;
 
 namespace BackEnd.Tests.Protocols
@@ -54,6 +57,38 @@ namespace BackEnd.Tests.Protocols
 
             Assert.True(new SRTPCryptoSession(info).VerifyAndDecrypt(received));
             Assert.Equal(audio, received.Payload);
+        }
+
+        [Fact]
+        public void PlainPacketQueuedBeforeTheCallTurnedSecureLeavesEncrypted()
+        {
+            SRTPCryptoInfo info = new SRTPCryptoInfo(1, SRTPCryptoSuite.CryptoSuiteIDs.AES_CM_128_HMAC_SHA1_80, true);
+            byte[] audio = RTPPayloadType.PCMA.CreateRTPDefaultAudioPayload();
+            using (UdpClient peer = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
+            {
+                peer.Client.ReceiveTimeout = 5000;
+                TransportUDP transport = new TransportUDP() { IPAddressFamily = AddressFamily.InterNetwork, LocalEndPoint = new IPEndPoint(IPAddress.Loopback, 0), RemoteEndPoint = (IPEndPoint)peer.Client.LocalEndPoint };
+                transport.Bind();
+                RTPSocket socket = new RTPSocket(transport, null, null);
+                socket.InitSenderThread(RTPPayloadType.PCMA);
+                socket.SetRTPDefaultPacketStreamingEnabled(false);
+                socket.AddPacketForSending(RTPPayloadType.PCMA.CreateRTPPacket((byte[])audio.Clone(), false));
+                socket.CryptoContext = new SRTPCryptoContext(info, info);
+                socket.StartSenderThread();
+                try
+                {
+                    IPEndPoint from = null;
+                    SRTPPacket received = SRTPPacket.Parse(peer.Receive(ref from), info.MKILength);
+
+                    Assert.True(new SRTPCryptoSession(info).VerifyAndDecrypt(received));
+                    Assert.Equal(audio, received.Payload);
+                }
+                finally
+                {
+                    socket.StopSenderThread();
+                    transport.Disconnect();
+                }
+            }
         }
 
         [Theory]
