@@ -5,6 +5,7 @@ namespace Evtaria.Models.Opc
     /// <summary>
     /// Base address and change filter for a monitored OPC UA node.
     /// </summary>
+    [Serializable()]
     public class OpcUaSubscriptionNode
     {
         public String Namespace { get; set; }

@@ -4,8 +4,8 @@ using System.Runtime.Serialization;
 namespace Evtaria.Models.Opc
 {
     /// <summary>
-    /// Only the four members declared here are DataMembers; inherited base properties are not
-    /// serialized in data contracts.
+    /// Only the four members declared here are DataMembers; the serializable base adds the node's
+    /// address and filter as its fields.
     /// </summary>
     [DataContract()]
     [Serializable()]

@@ -1,6 +1,9 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 using System.Threading;
+using Evtaria.Models.Opc;
 using Evtaria.Xml;
 using Xunit;
 
@@ -101,6 +104,22 @@ namespace BackEnd.Tests.Opc
             Assert.Equal("BaseEventType", Param(xmlEvent, "EventTypeName"));
             // the event id, a byte string, goes on as hex
             Assert.Matches("^[0-9a-f]{32}$", Param(xmlEvent, "EventId"));
+        }
+
+        [Fact]
+        public void ASubscribedNodeCrossesTheServiceBoundaryWithItsAddress()
+        {
+            var serializer = new DataContractSerializer(typeof(OpcUaSubscriptionParameterInfo));
+            using (var stream = new MemoryStream())
+            {
+                serializer.WriteObject(stream, new OpcUaSubscriptionParameterInfo { EventParameterName = "Volume", NodeId = "Tank1.Volume", Deadband = 5 });
+                stream.Position = 0;
+                var node = (OpcUaSubscriptionParameterInfo)serializer.ReadObject(stream);
+
+                Assert.Equal("Volume", node.EventParameterName);
+                Assert.Equal("Tank1.Volume", node.NodeId);
+                Assert.Equal(5, node.Deadband);
+            }
         }
 
         [Fact]
