@@ -579,7 +579,10 @@ namespace Evtaria.Modules
 
             // Must build the same key as GetReserveID, otherwise the stale id stays in the map.
             string actionKey = serviceId.HasValue ? $"{serviceId.Value}{action}" : action;
-            ReserveActionIDs.Remove(actionKey);
+            lock (this)
+            {
+                ReserveActionIDs.Remove(actionKey);
+            }
 
             return deletionResult;
         }
@@ -627,18 +630,21 @@ namespace Evtaria.Modules
             // a null serviceId uses the action alone.
             string actionKey = serviceId.HasValue ? $"{serviceId.Value}{action}" : action;
 
-            if (refreshFromDB || !ReserveActionIDs.TryGetValue(actionKey, out int reserveActionId))
+            lock (this)
             {
-                reserveActionId = ServiceActionSynchDataManager.GetServiceActionSynchID(this.ModuleId, serviceId, action);
-                if (reserveActionId < 1)
+                if (refreshFromDB || !ReserveActionIDs.TryGetValue(actionKey, out int reserveActionId))
                 {
-                    throw new ApplicationException(string.Format("Error initializing Service action {0} for service {1}. DB-Result: {2}.", action, serviceId, reserveActionId));
+                    reserveActionId = ServiceActionSynchDataManager.GetServiceActionSynchID(this.ModuleId, serviceId, action);
+                    if (reserveActionId < 1)
+                    {
+                        throw new ApplicationException(string.Format("Error initializing Service action {0} for service {1}. DB-Result: {2}.", action, serviceId, reserveActionId));
+                    }
+
+                    ReserveActionIDs[actionKey] = reserveActionId;
                 }
 
-                ReserveActionIDs[actionKey] = reserveActionId;
+                return reserveActionId;
             }
-
-            return reserveActionId;
         }
 
         private void ClearExpiredEntries(int? serviceId, DateTime dtSynchronizationTimestamp)
