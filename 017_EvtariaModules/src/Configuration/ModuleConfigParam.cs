@@ -401,7 +401,7 @@ namespace Evtaria.Modules.Configuration
 			}
 
 			if (Type.IsEnum && (targetType == typeof(string)))
-				return Value;
+				return Value.ToString();
 
 			if ((Type == typeof(string)) && (targetType == typeof(Guid)))
 			{

@@ -218,16 +218,15 @@ namespace Evtaria.Modules.Manifest
                     return "DATETIME";
 		     
                 case ConfigurationParameterTypes.Dropdown:
-                    // A Dropdown's storage type is inferred from its default. Non-integer gives
-                    // STRING. An integer always parses as double too, so the INTEGER branch is not
-                    // reached and integers give DOUBLE.
-                    if (!int.TryParse(param.DefaultValue, out _))
+                    // A Dropdown's storage type is inferred from its default. Non-number gives
+                    // STRING, an integer INTEGER and any other number DOUBLE.
+                    if (!double.TryParse(param.DefaultValue, out _))
                     {
-                        // if default is not integer, we assume string value
+                        // if default is not a number, we assume string value
                         return "STRING";
                     }
 
-                    if (!double.TryParse(param.DefaultValue, out _))
+                    if (int.TryParse(param.DefaultValue, out _))
                     {
                         return "INTEGER";
                     }
@@ -290,13 +289,13 @@ namespace Evtaria.Modules.Manifest
                     // Uses long here but int in GetXmlConfigType, so a default such as 3000000000
                     // gives different results in the two methods. Parsing uses the current
                     // culture.
-                    if (!long.TryParse(param.DefaultValue, out _))
+                    if (!double.TryParse(param.DefaultValue, out _))
                     {
-                        // if default is not integer, we assume string value
+                        // if default is not a number, we assume string value
                         return typeof(string);
                     }
 
-                    if (!double.TryParse(param.DefaultValue, out _))
+                    if (long.TryParse(param.DefaultValue, out _))
                     {
                         return typeof(long);
                     }

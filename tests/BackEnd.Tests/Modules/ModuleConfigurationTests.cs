@@ -1,6 +1,11 @@
+using System;
+using System.Linq;
 using Evtaria.Modules;
+using Evtaria.Modules.Manifest;
+using Evtaria.Modules.Manifest.Configuration;
 using Evtaria.Modules.SnmpConnector;
 using Evtaria.Xml;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace BackEnd.Tests.Modules
@@ -61,6 +66,32 @@ namespace BackEnd.Tests.Modules
 
             var ex = Assert.Throws<MissingConfigParamException>(() => moduleConfig.WriteObjectPropertiesFromListMember(new SnmpConnectorSubService(), "Services", 1));
             Assert.Contains("Port", ex.Message);
+        }
+
+        private class ScheduledDay { [ConfigurationParam] public DayOfWeek Day { get; set; } }
+        private class NamedDay { [ConfigurationParam] public string Day { get; set; } }
+
+        [Fact]
+        public void AnEnumParameterWrittenToATextPropertyArrivesAsItsName()
+        {
+            var moduleConfig = new ModuleConfiguration();
+            moduleConfig.ReadObjectProperties(new ScheduledDay { Day = DayOfWeek.Friday });
+            var named = new NamedDay();
+
+            moduleConfig.WriteObjectProperties(named);
+
+            Assert.Equal("Friday", named.Day);
+        }
+
+        [Fact]
+        public void AManifestsDropdownIsStoredAsItsDefaultsNumberTypeAndAParameterMayLackADefault()
+        {
+            var configMeta = ConfigurationMetaData.FromJObject(JObject.Parse(
+                "{ 'Level': { 'type': 7, 'defaultValue': '3' }, 'Ratio': { 'type': 7, 'defaultValue': '0.5' }, 'Mode': { 'type': 7, 'defaultValue': 'fast' }, 'Note': { 'type': 0 } }"));
+
+            Assert.Equal(new[] { "INTEGER", "DOUBLE", "STRING", "STRING" }, configMeta.Parameters.Select(p => p.GetXmlConfigType()));
+            Assert.Equal(new[] { typeof(long), typeof(double), typeof(string), typeof(string) }, configMeta.Parameters.Select(p => p.GetParamType()));
+            Assert.Equal("3", configMeta.ToJObject()["Level"]["defaultValue"]);
         }
     }
 }

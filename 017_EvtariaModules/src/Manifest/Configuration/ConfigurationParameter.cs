@@ -22,7 +22,7 @@ namespace Evtaria.Modules.Manifest.Configuration
 		
 		/// <summary>
 		/// Array defaults are flattened to one ';'-separated string, the same separator the
-		/// STRINGLIST and FLAGS values use. A null _DefaultValue throws here.
+		/// STRINGLIST and FLAGS values use. A null _DefaultValue gives null.
 		/// </summary>
 		public string DefaultValue
 		{
@@ -31,7 +31,7 @@ namespace Evtaria.Modules.Manifest.Configuration
 				var defaultValueFormatted = _DefaultValue as JArray;
 
 				return defaultValueFormatted == null
-					? _DefaultValue.Value<string>()
+					? _DefaultValue?.Value<string>()
 					: string.Join(";", defaultValueFormatted.Values<string>());
 			}
 		}
