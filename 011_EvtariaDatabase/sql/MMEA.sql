@@ -2580,8 +2580,8 @@ CREATE TABLE [SCOMEvents] (
 	KEY ([ObjectID])
 );
 
--- Tracks an alert by its id: a new one is inserted (RETURN_VALUE 1), a tracked one gets the
--- new last modified time (RETURN_VALUE 0).
+-- Tracks an alert by its id: a new one is inserted when options is 1 (RETURN_VALUE 1 either
+-- way), a tracked one gets the new last modified time (RETURN_VALUE 0).
 DELIMITER //
 CREATE PROCEDURE [sp_TrackScomEvent](IN guid VARCHAR(50), IN stamp DATETIME(3), IN lastModifiedTime DATETIME(3), IN options INT)
 BEGIN
@@ -2590,7 +2590,7 @@ BEGIN
 		SELECT 0 AS [RETURN_VALUE];
 	ELSE
 		INSERT INTO [SCOMEvents] ([ObjectID], [Timestamp], [Options], [IsAlertNew], [LastModifiedTime])
-			VALUES (guid, stamp, options, 1, lastModifiedTime);
+			SELECT guid, stamp, options, 1, lastModifiedTime FROM DUAL WHERE options = 1;
 		SELECT 1 AS [RETURN_VALUE];
 	END IF;
 END //

@@ -16,8 +16,8 @@ namespace Evtaria.Modules.MOMConnector.Data
         /// <param name="guid"></param>
         /// <param name="bInsertIfNotExists">If flag is set, the alert will also be inserted 
         /// if it does not exist in the tracking database.</param>
-        /// <returns>True if the alert is added to the tracking table or False if an alert
-        /// with the same guid already exists in the table.</returns>
+        /// <returns>True if the alert is not tracked yet (and added to the tracking table if the
+        /// flag is set) or False if an alert with the same guid already exists in the table.</returns>
         public static bool TrackAlert(Guid guid, DateTime dtLastModifiedTime, bool bInsertIfNotExists = true)
         {
             // Callers see true, as if the alert were newly tracked, and no database call is made.
@@ -32,7 +32,7 @@ namespace Evtaria.Modules.MOMConnector.Data
                 // Timestamp is stored in UTC. CleanUpAlertTracking compares against UtcNow as
                 // well, so both must stay UTC.
                 var lastModifiedTime = dataContext.sp_TrackScomEvent
-                    (guid.ToString(), DateTime.UtcNow, dtLastModifiedTime, 0);
+                    (guid.ToString(), DateTime.UtcNow, dtLastModifiedTime, bInsertIfNotExists ? 1 : 0);
 
                 // True only when the procedure returns exactly 1; any other value yields false.
                 return lastModifiedTime == 1;

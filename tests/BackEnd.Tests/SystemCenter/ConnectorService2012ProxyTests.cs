@@ -158,6 +158,18 @@ namespace BackEnd.Tests.SystemCenter
         }
 
         [Fact]
+        public void AnAlertIsTrackedOnlyWhenAskedTo()
+        {
+            Guid alertId = Guid.NewGuid();
+            m_listRaised.Add(alertId);
+
+            // Asked not to insert (a resolved alert), the alert stays untracked and so new.
+            Assert.True(SCOMDataManager.TrackAlert(alertId, DateTime.UtcNow, false));
+            Assert.True(SCOMDataManager.TrackAlert(alertId, DateTime.UtcNow));
+            Assert.False(SCOMDataManager.TrackAlert(alertId, DateTime.UtcNow));
+        }
+
+        [Fact]
         public void TasksGoThroughTheNewConnectionAfterAReconnect()
         {
             var server = OperationsManagerServer.Connect(m_strServer);
