@@ -137,7 +137,7 @@ namespace Evtaria.Net.Rest
 				// DefaultEncoding is set to UTF-8 by Create. Instances built only through the
 				// constructor have it null.
 				byte[] content = encoding.GetBytes(strContent);
-				webRequest.Headers[HttpRequestHeader.ContentLength] = content.Length.ToString();
+				webRequest.ContentLength = content.Length;
 				webRequest.Headers[HttpRequestHeader.ContentEncoding] = encoding.WebName;
 				using (Stream requestStream = await webRequest.GetRequestStreamAsync())
 				{

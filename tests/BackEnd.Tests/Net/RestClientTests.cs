@@ -20,6 +20,8 @@ namespace BackEnd.Tests.Net
         public Task<RestResponse<Item>> Send(HttpRequest request) => SendAsync<Item>(request);
 
         public Task<RestResponse<string>> Get(string strUrl, bool bIgnoreContentLength) => GetAsync(strUrl, bIgnoreContentLength);
+
+        public Task<RestResponse<string>> Post(string strUrl, string strContent) => PostAsync(strUrl, strContent, null);
     }
 
     public class RestClientTests
@@ -65,6 +67,18 @@ namespace BackEnd.Tests.Net
                 Assert.Equal("t1", sent.Headers["X-Trace"]);
                 Assert.StartsWith("application/json", sent.Headers["Content-Type"]);
                 Assert.Equal("{\"Name\":\"question\"}", sent.Body);
+            }
+        }
+
+        [Fact]
+        public async Task AStringIsPostedAsTheBody()
+        {
+            using (var server = new LoopbackServer((request, response) => LoopbackServer.Reply(response, 200, "done")))
+            {
+                var client = RestClient.Create<ItemClient>(new Uri(server.BaseUrl));
+
+                Assert.Equal("done", (await client.Post("items", "{\"Name\":\"question\"}")).Result);
+                Assert.Equal("{\"Name\":\"question\"}", server.Requests.Single().Body);
             }
         }
 
