@@ -18,7 +18,8 @@ namespace BackEnd.Tests.Net
         {
             using (var server = new LoopbackServer((request, response) => LoopbackServer.Reply(response, 200,
                 "{\"id\":\"a1\",\"lastModified\":\"2026-01-02T03:04:05Z\",\"status\":{\"statusCode\":2}," +
-                "\"timelineEntries\":[{\"id\":\"t1\",\"userId\":\"u2\"},{\"id\":\"t2\",\"annotationtype\":1,\"text\":\"hi\"}]}")))
+                "\"timelineEntries\":[{\"id\":\"t1\",\"userId\":\"u2\"},{\"id\":\"t2\",\"annotationtype\":1,\"text\":\"hi\"}," +
+                "{\"id\":\"t3\",\"entrytype\":17,\"creatorId\":\"u3\",\"remoteActionId\":\"r1\",\"remoteJobId\":\"j1\"}]}")))
             {
                 var result = await Client(server).Alerts.GetAlertDetails("a1", "u1");
 
@@ -27,6 +28,7 @@ namespace BackEnd.Tests.Net
                 Assert.Equal(AlertStatusCodes.Acknowledged, result.Result.Status.StatusCode);
                 Assert.Equal("u2", Assert.IsType<TimelineEntryUser>(result.Result.TimelineEntries[0]).UserId);
                 Assert.Equal("hi", Assert.IsType<TimelineEntryAnnotation>(result.Result.TimelineEntries[1]).Text);
+                Assert.Equal("j1", Assert.IsType<TimelineEntryRemoteAction>(result.Result.TimelineEntries[2]).RemoteJobId);
                 var sent = server.Requests.Single();
                 Assert.Equal("/api/v2/alerts/a1/details?userId=u1", sent.Url);
                 Assert.Equal("key1", sent.Headers["X-S4-Api-Key"]);

@@ -30,10 +30,13 @@ namespace Evtaria.Net.Jalrolio.Models.V2.Alerts
 			{
 				return new TimelineEntryUser();
 			}
+			else if(FieldExists("remoteJobId", jObject))
+			{
+				return new TimelineEntryRemoteAction();
+			}
 			else
 			{
-				// Remote-action and status-change entries are never produced here and end up as
-				// this base type.
+				// Status-change entries are never produced here.
 				return new TimelineEntryBase();
 			}
 		}
