@@ -203,10 +203,9 @@ namespace Evtaria.WebService.EAClientAPI.Mobile.Auth
 				{
 					var device = devices.FirstOrDefault();
 					
-					// Enum.Parse ignores case but throws on an unknown value, and this code does
-					// not catch that.
-					if (!string.IsNullOrEmpty(device))
-						user.DeviceType = (Evtaria.Models.Common.DeviceTypes)Enum.Parse(typeof(Evtaria.Models.Common.DeviceTypes), device, true);
+					// Case is ignored; an unknown value leaves the device type unset.
+					if (!string.IsNullOrEmpty(device) && Enum.TryParse(device, true, out Evtaria.Models.Common.DeviceTypes deviceType))
+						user.DeviceType = deviceType;
 				}
 				
 				// Replaces the principal so that actions can reach the resolved profile through

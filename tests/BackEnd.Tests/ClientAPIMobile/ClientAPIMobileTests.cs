@@ -150,6 +150,11 @@ namespace BackEnd.Tests.ClientAPIMobile
                     signIn.Claims = new[] { new Claim("sub", nProfileId.ToString()) };
                     Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("version")).StatusCode);
 
+                    // A device type the API doesn't know signs in all the same.
+                    var request = new HttpRequestMessage(HttpMethod.Get, "version");
+                    request.Headers.Add("X-Evtaria-DeviceType", "Toaster");
+                    Assert.Equal(HttpStatusCode.OK, (await client.SendAsync(request)).StatusCode);
+
                     signIn.Claims = new[] { new Claim("sub", "999999999"), new Claim("name", strName) };
                     Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("version")).StatusCode);
 
