@@ -283,11 +283,7 @@ namespace Evtaria.WebService.EAClientAPI.Mobile.Caching
                         LogManager.Logger.LogDebug($"Action executed with status {response.StatusCode}. User ID '{userId}', Uri {key}'.");
                     }
 
-                    if (!ApiUserResponseCache.HasCacheItem(userId, key))
-                    {
-                        ApiUserResponseCache.AddResponseToCache(responseInfo, userId, key, this.CachingTimeServer);
-                    }
-
+                    // Not cached: the bodiless answer suits only the caller that holds a copy.
                     AddClientCacheControlHeader(response);
                 }
                 else

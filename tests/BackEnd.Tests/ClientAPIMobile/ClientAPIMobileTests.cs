@@ -230,6 +230,22 @@ namespace BackEnd.Tests.ClientAPIMobile
         }
 
         /// <summary>
+        /// A "not modified" answer is not served from the cache to a later request of the path.
+        /// </summary>
+        [Fact]
+        public async Task ANotModifiedAnswerIsNotCached()
+        {
+            var cache = new Evtaria.WebService.EAClientAPI.Mobile.Caching.ApiUserResponseCacheAttribute(60, true);
+            string strUrl = "http://127.0.0.1/files/imageStream/" + System.Guid.NewGuid().ToString("N");
+            var first = new System.Web.Http.Controllers.HttpActionContext { ControllerContext = new System.Web.Http.Controllers.HttpControllerContext { Request = new HttpRequestMessage(HttpMethod.Get, strUrl) } };
+            await cache.OnActionExecutedAsync(new System.Web.Http.Filters.HttpActionExecutedContext(first, null) { Response = new HttpResponseMessage(HttpStatusCode.NotModified) }, CancellationToken.None);
+
+            var later = new System.Web.Http.Controllers.HttpActionContext { ControllerContext = new System.Web.Http.Controllers.HttpControllerContext { Request = new HttpRequestMessage(HttpMethod.Get, strUrl) } };
+            await cache.OnActionExecutingAsync(later, CancellationToken.None);
+            Assert.Null(later.Response);
+        }
+
+        /// <summary>
         /// A remote action request is refused before any job is stored: 400 without a body, 404
         /// for an action that doesn't exist.
         /// </summary>
