@@ -248,6 +248,9 @@ namespace BackEnd.Tests.PortalPages
             int nCritical = critical();
             WriteAlert("priority" + m_nId);
             Assert.Equal(nCritical + 1, critical());
+
+            // The alert's user is offered among the destinations under the user's type.
+            Assert.Contains("Destination_1" + m_site.UserName + "\"", PostBack("TicketStatistics.aspx", "", "", "BUSINESS_CASE_TicketsPerDestination=BUSINESS_CASE_TicketsPerDestination"));
         }
 
         [Fact]

@@ -144,22 +144,22 @@ namespace Evtaria.Web.UI.Controls.StatisticControls.Tickets
 
             // Keys are added in dictionary enumeration order, grouped by type, not in the order of
             // the rows.
-            foreach (string key in destinationsCall.Keys)
+            foreach (string key in destinationsFax.Keys)
             {
                 faxImage = m_TicketConverter.GetTicketTypeImage(AlertTypes.STeam);
 
                 // Single quotes in a destination are replaced with "-quot-" to form the item
                 // value. The raw key is still used for the display text and tooltip.
                 AddFilterItem(((int)AlertTypes.STeam) + key.Replace("'","-quot-"),
-                    key, key, destinationsCall[key], faxImage);
+                    key, key, destinationsFax[key], faxImage);
             }
 
-            foreach (string key in destinationsFax.Keys)
+            foreach (string key in destinationsCall.Keys)
             {
                 callImage = m_TicketConverter.GetTicketTypeImage(AlertTypes.User);
 
                 AddFilterItem(((int)AlertTypes.User) + key.Replace("'", "-quot-"),
-                    key, key, destinationsFax[key], callImage);
+                    key, key, destinationsCall[key], callImage);
             }
 
             foreach (string key in destinationsMail.Keys)
