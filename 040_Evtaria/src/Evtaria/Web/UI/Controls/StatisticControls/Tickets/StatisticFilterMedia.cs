@@ -61,8 +61,8 @@ namespace Evtaria.Web.UI.Controls.StatisticControls.Tickets
                 }
             }
                         
-            // The fixed entries ignore CheckAll. FM is checked only under CheckFirstTwoItems,
-            // while FF and CB are both checked under CheckFirstOneItem.
+            // FM is checked only under CheckFirstTwoItems, FF under CheckFirstOneItem and CB
+            // under CheckAll.
             AddFilterItem(
                 "FM",
                 Resources.StringTable.MEDIA_TYPE_FM_ABBR,
@@ -78,7 +78,7 @@ namespace Evtaria.Web.UI.Controls.StatisticControls.Tickets
             AddFilterItem("CB",
                 Resources.StringTable.MEDIA_TYPE_CB_ABBR,
                 Resources.StringTable.MEDIA_TYPE_CB,
-                (filterOptions & FilterOptions.CheckFirstOneItem) == FilterOptions.CheckFirstOneItem,
+                (filterOptions & FilterOptions.CheckAll) == FilterOptions.CheckAll,
                 MediaChannelManager.GetMediaTypeImage( "CB", null, false, null ));            
 
             ItemsFilterControl.MenuItemShow.Name = Resources.StringTable.STATISTICS_SERIES_TYPE_MEDIA;
