@@ -242,6 +242,7 @@ namespace Evtaria.Web.UI.EnterpriseAlert.Events
             if (bMessageFound && bXmlDataValid)
             {
                 CXMLMessage xml = new CXMLMessage(xmlDocument);
+                strAttachmentPaths = xml.GetAttachmentPaths();
                 Dictionary<EventParameter, string> lstParameters = new Dictionary<EventParameter, string>();
 
                 if (eventProviderID != null)
@@ -250,8 +251,7 @@ namespace Evtaria.Web.UI.EnterpriseAlert.Events
                 }
 
                 // Without a stored provider id, the provider is resolved from the module and
-                // service in service_from. Attachment paths are read only on this path, so an
-                // event with a known provider shows no attachments.
+                // service in service_from.
                 if (eventProvider == null)
                 {
                     //Build hyperlink for paramters
@@ -284,7 +284,6 @@ namespace Evtaria.Web.UI.EnterpriseAlert.Events
                         }
                     }
 
-                    strAttachmentPaths = xml.GetAttachmentPaths();
                     string strServiceFromGuid = xml.GetNodeValue("mm_message/mm_header/@service_from_guid");
 
                     eventProvider = EventProviderManager.GetEventProviderByModuleService(strServiceName, strServiceFromGuid, strModuleName, strQueueName, false);
