@@ -802,11 +802,10 @@ namespace Evtaria.Web.UI
 
         public string SetNameHeader(string strText, string strName)
         {
-            // strName only decides whether a suffix is added. The text in brackets is HeaderTitle,
-            // not strName. For example, with strText "Edit" and HeaderTitle "Alpha", the result is
-            // "Edit (Alpha)".
+            // A non-empty strName is added in brackets. For example, with strText "Edit" and
+            // strName "Alpha", the result is "Edit (Alpha)".
             return !string.IsNullOrEmpty(strName) ?
-                strText + " (" + HeaderTitle + ")" : strText;
+                strText + " (" + strName + ")" : strText;
         }
 
         public string SetNameInTableHeader(string strText, string strName)
