@@ -1,5 +1,6 @@
 using System;
 using System.Threading;
+using System.Web;
 using Evtaria.Common.Definitions.EnterpriseAlert;
 using Evtaria.DataAccess.EA;
 using Evtaria.Web.Http;
@@ -20,7 +21,9 @@ namespace Evtaria.Web.UI.Alerts
 
         public static void StartAlertUpgrade()
         {
-            Thread thread = new Thread(new ThreadStart(UpgradeAlerts));
+            // The thread takes the caller's request context, without which UpgradeAlerts returns.
+            HttpContext httpContext = HttpContextManager.GetCurrentHttpContext();
+            Thread thread = new Thread(new ThreadStart(delegate { HttpContext.Current = httpContext; UpgradeAlerts(); }));
             thread.Start();
         }
 
