@@ -65,7 +65,7 @@ namespace Evtaria.DataAccess.EA.Alerts
             }
         }
 
-        public void GetAlertNewLogLines(DateTime dtStart, int iMinutesInterval, ScopeTypes scope, UserInfo userInfo,
+        public Dictionary<AlertStatusViews, int> GetAlertNewLogLines(DateTime dtStart, int iMinutesInterval, ScopeTypes scope, UserInfo userInfo,
                               bool isGSA, AlertSeverities? severity, 
                               EntityFilter entityFilter, 
                               string strSearchText)
@@ -90,8 +90,7 @@ namespace Evtaria.DataAccess.EA.Alerts
 
                 #region Count only counts the amount of alerts per state
 
-                // The dictionary is built here, which runs the query, but it is never returned.
-                var query = result.GroupBy(q => new { q.ViewStatus })
+                return result.GroupBy(q => new { q.ViewStatus })
                     .Select(k => new { AlertStatusView = (AlertStatusViews)k.Key.ViewStatus, Count = k.Count() }).ToDictionary(k => k.AlertStatusView, k => k.Count);
 
                 #endregion

@@ -77,7 +77,7 @@ namespace Evtaria.DataAccess.EA.Alerts
                 {
                     // Applied on top of the status and deleted filters, so only visible tickets of
                     // that status are counted.
-                    query = query.Where(t => t.OPTIONS != (int)AlertOptions.DontDisplayInOverdueTable);
+                    query = query.Where(t => (t.OPTIONS & (int)AlertOptions.DontDisplayInOverdueTable) != (int)AlertOptions.DontDisplayInOverdueTable);
                 }
                 return query.Count();
             }
@@ -103,7 +103,7 @@ namespace Evtaria.DataAccess.EA.Alerts
 
             	if (bVisibleOnly)
 				{
-                    matchingTickets = matchingTickets.Where(t => t.OPTIONS != (int)AlertOptions.DontDisplayInOverdueTable);
+                    matchingTickets = matchingTickets.Where(t => (t.OPTIONS & (int)AlertOptions.DontDisplayInOverdueTable) != (int)AlertOptions.DontDisplayInOverdueTable);
 				}
 
                 return matchingTickets.ToList<MMTICKET>();

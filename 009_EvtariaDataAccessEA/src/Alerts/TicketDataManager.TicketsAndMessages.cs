@@ -215,9 +215,9 @@ namespace Evtaria.DataAccess.EA.Alerts
                     var query = context.MMTICKETs
                         .Where(t => listDestinations.Contains(t.DESTINATION));
 
-                    // A ticket with OPTIONS equal to 1 is left out when only visible tickets are
-                    // requested.
-                    return !bVisibleOnly ? query.ToList() : query.Where(t => t.OPTIONS != 1).ToList();
+                    // A ticket with the OPTIONS bit 1 set is left out when only visible tickets
+                    // are requested.
+                    return !bVisibleOnly ? query.ToList() : query.Where(t => (t.OPTIONS & 1) != 1).ToList();
                 }
             );
         }
@@ -248,7 +248,7 @@ namespace Evtaria.DataAccess.EA.Alerts
                     var query = context.MMTICKETs
                         .Where(t => t.STATUS.ToLower() == strStatus);
 
-                    return !bVisibleOnly ? query.Count() : query.Count(t => t.OPTIONS != 1);
+                    return !bVisibleOnly ? query.Count() : query.Count(t => (t.OPTIONS & 1) != 1);
                 }
             );
         }
@@ -277,24 +277,23 @@ namespace Evtaria.DataAccess.EA.Alerts
                     // The username is lowercased once outside the query so it can be compared with
                     // the lowercased PROFNAME column.
                     var username = strUsername.ToLower();
-                    // This is a cross join of profiles, profile groups and contacts, with no
-                    // condition tying the groups or contacts to the profile. Because of that, a
-                    // ticket can appear more than once in the result.
+                    // A ticket counts when it goes to the profile, to a profile group the profile
+                    // is a member of, or to an address of any contact (no column ties a contact to
+                    // a profile).
                     var query =
                         from profile in context.MMPROFILEs
-                        from profileGroup in context.MMPROFILEGROUPs
-                        from contact in context.MMCONTACTs
                         from ticket in context.MMTICKETs
                         where profile.PROFNAME != null
                             && profile.PROFNAME.ToLower() == username
                             && ((ticket.DESTINATION == profile.PROFNAME) ||
-                                (ticket.DESTINATION == profileGroup.NAME) ||
-                                (ticket.DESTINATION == contact.PHONENUMBER) ||
-                                (ticket.DESTINATION == contact.MOBILE) ||
-                                (ticket.DESTINATION == contact.EMAIL))
+                                context.MMPROFILEGROUPs.Any(profileGroup => ticket.DESTINATION == profileGroup.NAME &&
+                                    context.MMPROFILEGROUPMEMBERs.Any(member => member.IDPROFILE == profile.ID && member.IDPROFILEGROUP == profileGroup.IDPROFILEGROUP)) ||
+                                context.MMCONTACTs.Any(contact => (ticket.DESTINATION == contact.PHONENUMBER) ||
+                                    (ticket.DESTINATION == contact.MOBILE) ||
+                                    (ticket.DESTINATION == contact.EMAIL)))
                         select ticket;
 
-                    return !bVisibleOnly ? query.ToList() : query.Where(t => t.OPTIONS != 1).ToList();
+                    return !bVisibleOnly ? query.ToList() : query.Where(t => (t.OPTIONS & 1) != 1).ToList();
                 }
             );
         }

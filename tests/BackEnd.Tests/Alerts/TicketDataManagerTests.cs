@@ -144,6 +144,44 @@ namespace BackEnd.Tests.Alerts
         }
 
         [Fact]
+        public void NewLogLinesCountTheWindowsAlertsThatAreNotClosed()
+        {
+            string strToken = Guid.NewGuid().ToString("N");
+            WriteAlert(strToken, AlertStatus.Open, AlertStatusViews.Open, AlertSeverities.Low, NewId());
+            WriteAlert(strToken, AlertStatus.Closed, AlertStatusViews.Closed, AlertSeverities.Low, NewId());
+
+            Dictionary<AlertStatusViews, int> counts = new TicketDataManager().GetAlertNewLogLines(DateTime.UtcNow.AddMinutes(-5), 10, ScopeTypes.System, null, true, null, null, strToken);
+            KeyValuePair<AlertStatusViews, int> open = Assert.Single(counts);
+            Assert.Equal(AlertStatusViews.Open, open.Key);
+            Assert.Equal(1, open.Value);
+        }
+
+        [Fact]
+        public void VisibleTicketsLeaveOutHiddenOnesAndGoToTheUsersOwnGroups()
+        {
+            string strToken = Guid.NewGuid().ToString("N");
+            string strUser = "user" + strToken, strGroup = "group" + strToken;
+            int nGroupId = NewId();
+            MMTICKET[] tickets;
+            using (MMEADataContext dc = BaseDataManager.GetDataContext())
+            {
+                var profile = new MMPROFILE { PROFNAME = strUser };
+                dc.MMPROFILEs.InsertOnSubmit(profile);
+                dc.MMPROFILEGROUPs.InsertAllOnSubmit(new[] { new MMPROFILEGROUP { IDPROFILEGROUP = nGroupId, NAME = strGroup }, new MMPROFILEGROUP { IDPROFILEGROUP = nGroupId + 1, NAME = "other" + strGroup } });
+                dc.SubmitChanges();
+                dc.MMPROFILEGROUPMEMBERs.InsertOnSubmit(new MMPROFILEGROUPMEMBER { IDPROFILE = profile.ID, IDPROFILEGROUP = nGroupId });
+                // The last ticket is hidden: the bit 1 beside another option bit.
+                tickets = new[] { strUser, strGroup, "other" + strGroup, strUser }.Select((strDestination, i) => new MMTICKET { STATUS = strToken, TYPE = (int)AlertTypes.User, DESTINATION = strDestination, PRIORITY = 0, CREATIONTIME = DateTime.UtcNow, ALERTTEXT = "text", MSGDATA = "<mm_message/>", OPTIONS = i == 3 ? (int)(AlertOptions.DontDisplayInOverdueTable | AlertOptions.ReIterateTicket) : 0 }).ToArray();
+                dc.MMTICKETs.InsertAllOnSubmit(tickets);
+                dc.SubmitChanges();
+            }
+
+            Assert.Equal(new[] { tickets[0].ID, tickets[1].ID }, TicketDataManager.GetTicketsByDestination(strUser, true).Select(t => t.ID).OrderBy(n => n));
+            Assert.Equal(3, TicketDataManager.GetTicketCountByStatus(strToken, true));
+            Assert.Equal(3, new TicketDataManager().GetNewEntriesCountFromQueue(strToken, true));
+        }
+
+        [Fact]
         public void TenantScopeShowsOnlyAlertsToTheUsersTenantsAndPublicDestinations()
         {
             string strToken = Guid.NewGuid().ToString("N");
