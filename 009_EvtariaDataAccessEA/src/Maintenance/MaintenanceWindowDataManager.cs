@@ -182,7 +182,7 @@ namespace Evtaria.DataAccess.EA.Maintenance
 				var window = context.MaintenanceWindows.Where(w => w.ID == windowID).FirstOrDefault();
 				if (window == null)
 					return;
-				if (!saveAllRecurringItems)
+				if (!saveAllRecurringItems || window.RecurrenceID == null)
 				{
 					AddItemToMaintenanceWindow(context, window, type, itemID);
 					// Changing one member of a series separates it, so series-wide moves leave it
@@ -195,9 +195,7 @@ namespace Evtaria.DataAccess.EA.Maintenance
 				}
 				else
 				{
-					// This branch does not check RecurrenceID for null, so a window outside any
-					// series matches other windows whose RecurrenceID is also null, and the item
-					// is added to all of them.
+					// Only a window of a series gets here, so the item goes to every member.
 					var recWindows = context.MaintenanceWindows.Where(w => w.RecurrenceID == window.RecurrenceID);
 					foreach (var mWindow in recWindows)
 					{
@@ -246,7 +244,7 @@ namespace Evtaria.DataAccess.EA.Maintenance
 				var window = query.FirstOrDefault();
 				if (window == null) return;
 
-				if (bMoveAllRecurringItems)
+				if (bMoveAllRecurringItems && window.RecurrenceID != null)
 				{
 					// Windows detached from the series with NotRecurring keep their own times. The
 					// shift is the delta from the clicked window's old times, so each member moves

@@ -107,5 +107,27 @@ namespace BackEnd.Tests.DataAccess
             Assert.Equal(0, windowsAfterCreatingWith(nOtherTagId));
             Assert.Equal(1, windowsAfterCreatingWith(nOwnTagId));
         }
+
+        [Fact]
+        public void AnItemSavedForAllItemsOfAWindowOutsideAnySeriesGoesToThatWindowAlone()
+        {
+            int nUserId = DataAccessDatabase.NewId();
+            int nPolicyId;
+            using (MMEADataContext context = BaseDataManager.GetDataContext())
+            {
+                var policy = new Policy { Name = "Backup", Active = true, OwnerID = nUserId };
+                context.Policies.InsertOnSubmit(policy);
+                context.MaintenanceWindows.InsertAllOnSubmit(new[] { DateTime.UtcNow, DateTime.UtcNow.AddDays(1) }.Select(dt => new MaintenanceWindow { Start = dt, End = dt.AddHours(1), ProfileID = nUserId, Enabled = true, Options = 0 }));
+                context.SubmitChanges();
+                nPolicyId = policy.ID;
+            }
+            int[] windowIds;
+            using (MMEADataContext context = BaseDataManager.GetDataContext())
+                windowIds = context.MaintenanceWindows.Where(w => w.ProfileID == nUserId).Select(w => w.ID).OrderBy(n => n).ToArray();
+
+            MaintenanceWindowDataManager.AddItemToMaintenanceWindow(windowIds[0], MaintenanceWindowItemType.Policy, nPolicyId, true);
+            using (MMEADataContext context = BaseDataManager.GetDataContext())
+                Assert.Equal(new[] { windowIds[0] }, context.MaintenanceWindowPolicies.Where(p => p.PolicyID == nPolicyId).Select(p => p.MaintenanceWindowID));
+        }
     }
 }
