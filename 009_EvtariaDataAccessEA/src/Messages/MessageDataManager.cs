@@ -132,8 +132,8 @@ namespace Evtaria.DataAccess.EA.Messages
 				if (bLoadDetails)
 				{
 					// Triggered policies for all loaded messages are fetched in one call and then
-					// split by message ID; userInfo must not be null here even in system scope.
-					var triggeredPolicies = Evtaria.DataAccess.EA.Policies.PolicyDataManager.GetTriggeredPolicies(userInfo.Id, isGSA, 
+					// split by message ID; with no userInfo (system scope) user 0 reads them.
+					var triggeredPolicies = Evtaria.DataAccess.EA.Policies.PolicyDataManager.GetTriggeredPolicies(userInfo?.Id ?? 0, isGSA, 
 						messagesInbound.Select(m => m.ID).ToArray(), EventSourceTypes.UserInboundEvent);
 				
 					foreach (var message in messagesInbound)
@@ -637,8 +637,8 @@ namespace Evtaria.DataAccess.EA.Messages
 							GetMessagesInboundQuery(context, scope, userInfo, isGSA, null).FirstOrDefault(m => m.ID == nMessageId);
 						if (messageInbound != null)
 						{
-							// userInfo must not be null here, even for system scope.
-							var triggeredPolicies = Evtaria.DataAccess.EA.Policies.PolicyDataManager.GetTriggeredPolicies(userInfo.Id, isGSA, 
+							// With no userInfo (system scope) user 0 reads the triggered policies.
+							var triggeredPolicies = Evtaria.DataAccess.EA.Policies.PolicyDataManager.GetTriggeredPolicies(userInfo?.Id ?? 0, isGSA, 
 								messageInbound.ID, EventSourceTypes.UserInboundEvent);
 							
 							messageInbound.LoadDetails(context, triggeredPolicies);

@@ -54,6 +54,7 @@ namespace BackEnd.Tests.DataAccess
         public void AnInboundMessageIsReadWithItsSenderAndItsTriggeredPolicies()
         {
             int nMessageId, nProfileId, nPolicyId;
+            string strText = "ACK " + DataAccessDatabase.NewId();
             using (MMEADataContext context = BaseDataManager.GetDataContext())
             {
                 var sender = new MMPROFILE { PROFNAME = "sender" + DataAccessDatabase.NewId() };
@@ -61,7 +62,7 @@ namespace BackEnd.Tests.DataAccess
                 context.MMPROFILEs.InsertOnSubmit(sender);
                 context.Policies.InsertOnSubmit(policy);
                 context.SubmitChanges();
-                var message = new MMINBOUND { MSGTEXT = "ACK 17", MEDIATYPE = "SMS", USERID = sender.ID };
+                var message = new MMINBOUND { MSGTEXT = strText, MEDIATYPE = "SMS", USERID = sender.ID };
                 context.MMINBOUNDs.InsertOnSubmit(message);
                 context.SubmitChanges();
                 nMessageId = message.ID; nProfileId = sender.ID; nPolicyId = policy.ID;
@@ -70,9 +71,12 @@ namespace BackEnd.Tests.DataAccess
             }
 
             Message read = MessageDataManager.GetMessage(ScopeTypes.System, new UserInfo { Id = nProfileId }, true, nMessageId, MessageDirection.Inbound);
-            Assert.Equal("ACK 17", read.Text);
+            Assert.Equal(strText, read.Text);
             Assert.Equal(nProfileId, read.UserId);
             Assert.Equal(nPolicyId, read.TriggeredPolicies.Single().PolicyId);
+            // The system scope needs no user, with the details loaded too.
+            Assert.Equal(nPolicyId, MessageDataManager.GetMessage(ScopeTypes.System, null, true, nMessageId, MessageDirection.Inbound).TriggeredPolicies.Single().PolicyId);
+            Assert.Equal(nMessageId, MessageDataManager.GetMessagesInbound(ScopeTypes.System, null, true, new MessageSearchCriteria { Direction = MessageDirection.Inbound, MessageTextContains = strText }, true).Single().ID);
         }
     }
 }
