@@ -13,21 +13,23 @@ namespace Evtaria.DataAccess.EA.RestAPI
     {
         /// <summary>
         /// Single throws unless exactly one module has the outbound webhooks provider name;
-        /// FirstOrDefault returns null when no item of that module has a service ID equal to the
-        /// client's configuration item ID.
+        /// FirstOrDefault returns null when no item of that module is the service that
+        /// UpdateOutboundWebhookServiceID related to the client's service.
         /// </summary>
         static readonly Func<MMEADataContext, RestAPIClient, ModuleConfigurationItem> GetOutboundWebhookConfigItem =
             (context, apiClient) => context.Modules.Single(m => (m.ModuleName == Evtaria.Common.Constants.ComponentNames.OUTBOUND_WEBHOOKS))
-                .ModuleConfigurationItems.FirstOrDefault(mci => mci.ServiceID == apiClient.ModuleConfigurationItem.ID.ToString());
+                .ModuleConfigurationItems.FirstOrDefault(mci => context.ModuleServiceRelations.Any(r => r.RelationType == (int) Evtaria.Models.Modules.ModuleServiceRelationTypes.ServerClient
+                    && context.ModuleServices.Any(ms => ms.ID == r.ModuleServiceID && ms.ModuleID == apiClient.ModuleConfigurationItem.ModuleID && ms.ServiceID == apiClient.ModuleConfigurationItem.ServiceID)
+                    && context.ModuleServices.Any(ms => ms.ID == r.RelatedModuleServiceID && ms.ServiceID == mci.ServiceID)));
 
         /// <summary>
-        /// Yields the webhook configuration item's ID as text, or null when no item matches or its
+        /// Yields the webhook configuration item's service ID, or null when no item matches or its
         /// ID is zero or less.
         /// </summary>
         static readonly Func<MMEADataContext, RestAPIClient, string> GetOutboundWebhookServiceID =
             (context, apiClient) =>
                 GetOutboundWebhookConfigItem(context, apiClient).With(
-                    mci => (mci.ID > 0) ? mci.ID.ToString() : null);
+                    mci => (mci.ID > 0) ? mci.ServiceID : null);
 
         public static List<RestAPIClientInfo> GetRestAPIClients(bool withParameters = false)
         {

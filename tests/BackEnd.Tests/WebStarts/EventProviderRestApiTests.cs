@@ -13,6 +13,7 @@ using Evtaria.Common.Definitions.EnterpriseAlert;
 using Evtaria.DataAccess.EA;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.DataAccess.EA.Modules;
+using Evtaria.DataAccess.EA.RestAPI;
 using Evtaria.MessageQueuing;
 using Evtaria.MessageQueuing.MSMQ2;
 using Evtaria.Web.EnterpriseAlert;
@@ -84,6 +85,26 @@ namespace BackEnd.Tests.WebStarts
             config.MapHttpAttributeRoutes();
             config.EnsureInitialized();
             return new T { Request = request, Configuration = config };
+        }
+
+        [Fact]
+        public void AClientIsReadWithTheOutboundWebhookRelatedToIt()
+        {
+            BaseDataManager.SetDatabaseConnection(ODBC_CONNECTION, true);
+            string strKey = InsertRestClient();
+            var webhookId = Guid.NewGuid();
+            using (MMEADataContext context = BaseDataManager.GetDataContext())
+            {
+                int nModuleId = context.Modules.Single(m => m.ModuleName == Evtaria.Common.Constants.ComponentNames.OUTBOUND_WEBHOOKS).ID;
+                context.ModuleConfigurationItems.InsertOnSubmit(new ModuleConfigurationItem { ModuleID = nModuleId, ServiceID = webhookId.ToString(), Name = "webhook", IsActive = true, LastStatusUpdate = DateTime.UtcNow });
+                context.SubmitChanges();
+            }
+            Evtaria.Models.RestAPI.RestAPIClientInfo client = RestAPIDataManager.GetRestAPIClientByApiKey(strKey);
+            Assert.Null(client.OutboundWebhookServiceID);
+
+            client.OutboundWebhookServiceID = webhookId;
+            RestAPIDataManager.UpdateOutboundWebhookServiceID(client);
+            Assert.Equal(webhookId, RestAPIDataManager.GetRestAPIClientByApiKey(strKey).OutboundWebhookServiceID);
         }
 
         [Fact]
