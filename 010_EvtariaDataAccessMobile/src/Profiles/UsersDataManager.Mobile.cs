@@ -253,16 +253,16 @@ namespace Evtaria.DataAccess.Mobile.Profiles
 					}
 					if (!string.IsNullOrEmpty(u.ADRMOBILE))
 					{
-						// Takes the first run of digits with an optional leading plus, dropping
-						// any spaces or text around it, so "+41 79 123" becomes "+41". When
-						// nothing matches, the stored text is used unchanged.
-						Regex rx = new Regex(@"\+?[0-9]+");
+						// Takes the first number with an optional leading plus, its digit groups
+						// joined and any text around it dropped, so "+41 79 123" becomes
+						// "+4179123". When nothing matches, the stored text is used unchanged.
+						Regex rx = new Regex(@"\+?[0-9][0-9 ]*");
 						Match match = rx.Match(u.ADRMOBILE);
 
 						list.Add(new ContactAddress
 						{
 							MediaType = MediaTypes.SMS,
-							Address = string.IsNullOrEmpty(match.Value) ? u.ADRMOBILE : match.Value,
+							Address = string.IsNullOrEmpty(match.Value) ? u.ADRMOBILE : match.Value.Replace(" ", ""),
 						});
 					}
 					if (!string.IsNullOrEmpty(u.ADREMAIL))

@@ -1,15 +1,20 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using BackEnd.Tests.DataAccess;
 using Evtaria.DataAccess.EA;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.DataAccess.EA.OnCall;
+using Evtaria.DataAccess.Mobile.Profiles;
+using Evtaria.Models.AccessControl;
+using Evtaria.Models.Mobile.Profiles.Enumerations;
 using Xunit;
 
 namespace BackEnd.Tests.Mobile
 {
     /// <summary>
-    /// The team plans and rotations of one user that "my on-call" and the on-call calendar read.
+    /// The team plans and rotations of one user that "my on-call" and the on-call calendar read,
+    /// and the user's contact addresses.
     /// </summary>
     public class OnCallForUserTests
     {
@@ -64,6 +69,22 @@ namespace BackEnd.Tests.Mobile
             Assert.Equal(nProfileId, Assert.Single(rotationInfo.RotationUsers).ProfileID);
             // The other planned user takes part in no rotation.
             Assert.Empty(OnCallDataManager.GetOnCallRotationsForUser(nProfileId + 1, day, day.AddDays(7)));
+        }
+
+        [Fact]
+        public void AMobileNumberStoredInDigitGroupsIsTheWholeSmsAddress()
+        {
+            int nProfileId;
+            using (MMEADataContext context = BaseDataManager.GetDataContext())
+            {
+                var profile = new MMPROFILE { PROFNAME = "mobile" + DataAccessDatabase.NewId(), ADRMOBILE = "+41 79 123 45 67" };
+                context.MMPROFILEs.InsertOnSubmit(profile);
+                context.SubmitChanges();
+                nProfileId = profile.ID;
+            }
+
+            var addresses = UsersDataManager.GetUserContactAddresses(new List<int> { nProfileId }, nProfileId, ScopeTypes.Self)[nProfileId];
+            Assert.Equal("+41791234567", addresses.Single(a => a.MediaType == MediaTypes.SMS).Address);
         }
     }
 }
