@@ -150,6 +150,11 @@ namespace BackEnd.Tests.ClientAPIMobile
                     signIn.Claims = new[] { new Claim("sub", nProfileId.ToString()) };
                     Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("version")).StatusCode);
 
+                    // A device type the API doesn't know signs in all the same.
+                    var request = new HttpRequestMessage(HttpMethod.Get, "version");
+                    request.Headers.Add("X-Evtaria-DeviceType", "Toaster");
+                    Assert.Equal(HttpStatusCode.OK, (await client.SendAsync(request)).StatusCode);
+
                     signIn.Claims = new[] { new Claim("sub", "999999999"), new Claim("name", strName) };
                     Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("version")).StatusCode);
 
@@ -222,6 +227,22 @@ namespace BackEnd.Tests.ClientAPIMobile
                 using (MMEADataContext context = BaseDataManager.GetDataContext())
                     context.ExecuteCommand("DELETE FROM [FileContents] WHERE [ID] = {0}", file.ID);
             }
+        }
+
+        /// <summary>
+        /// A "not modified" answer is not served from the cache to a later request of the path.
+        /// </summary>
+        [Fact]
+        public async Task ANotModifiedAnswerIsNotCached()
+        {
+            var cache = new Evtaria.WebService.EAClientAPI.Mobile.Caching.ApiUserResponseCacheAttribute(60, true);
+            string strUrl = "http://127.0.0.1/files/imageStream/" + System.Guid.NewGuid().ToString("N");
+            var first = new System.Web.Http.Controllers.HttpActionContext { ControllerContext = new System.Web.Http.Controllers.HttpControllerContext { Request = new HttpRequestMessage(HttpMethod.Get, strUrl) } };
+            await cache.OnActionExecutedAsync(new System.Web.Http.Filters.HttpActionExecutedContext(first, null) { Response = new HttpResponseMessage(HttpStatusCode.NotModified) }, CancellationToken.None);
+
+            var later = new System.Web.Http.Controllers.HttpActionContext { ControllerContext = new System.Web.Http.Controllers.HttpControllerContext { Request = new HttpRequestMessage(HttpMethod.Get, strUrl) } };
+            await cache.OnActionExecutingAsync(later, CancellationToken.None);
+            Assert.Null(later.Response);
         }
 
         /// <summary>
