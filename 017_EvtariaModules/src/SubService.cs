@@ -340,6 +340,11 @@ namespace Evtaria.Modules
                 if (ServiceStatus.ServiceHealth == ServiceHealths.Starting)
                     SetServiceStatus(ServiceHealths.Error);
 
+                // A start that failed leaves nothing for StopService to stop, so its spooler ends
+                // here and the next start creates its own.
+                if (IsStarted == false)
+                    m_EventStopInboundSpoolerThread?.Set();
+
                 m_MainModule.HandleException(ex, ExceptionLevel.Error, ExceptionFlags.SendInfoMessage, 4202, this);
 
                 if (bThrow)

@@ -162,5 +162,47 @@ namespace BackEnd.Tests.Modules
             // Stopped, the port is free again.
             using (var rebind = new UdpClient(new IPEndPoint(IPAddress.Loopback, nPort))) { }
         }
+
+        private sealed class FirstStartFailsService : SubService
+        {
+            private bool m_bFailed;
+            public readonly List<string> Handled = new List<string>();
+
+            protected override void Start()
+            {
+                if (m_bFailed)
+                    return;
+                m_bFailed = true;
+                throw new InvalidOperationException("not ready");
+            }
+
+            protected override void HandleMessage(CXMLMessage xmlMessage)
+            {
+                Thread.Sleep(1500);
+                lock (Handled)
+                    Handled.Add(xmlMessage.GetNodeValue("mm_message/mm_header/@index"));
+            }
+        }
+
+        [Fact]
+        public void AServiceStartedAgainAfterAFailedStartHandlesEachMessageOnce()
+        {
+            RecordingCommunicator.InstallInto(SnmpConnectorMainModule.Instance);
+            var service = new FirstStartFailsService { MainModule = SnmpConnectorMainModule.Instance, Name = "Second start", IsActive = true };
+            service.StartService(false);
+            service.AddMessage(new CXMLMessage("<mm_message><mm_header type=\"event\" index=\"1\"/></mm_message>"));
+            service.StartService(false);
+            try
+            {
+                service.AddMessage(new CXMLMessage("<mm_message><mm_header type=\"event\" index=\"2\"/></mm_message>"));
+                Thread.Sleep(5000);
+                lock (service.Handled)
+                    Assert.Equal(new[] { "1", "2" }, service.Handled);
+            }
+            finally
+            {
+                service.StopService(false);
+            }
+        }
     }
 }
