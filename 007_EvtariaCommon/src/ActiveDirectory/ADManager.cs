@@ -416,10 +416,9 @@ namespace Evtaria.Common.ActiveDirectory
                                             out string strCostCenter)
         {
             string strVoiceMobile, strVoiceHome, strSmartphoneAddress;
-            // This overwrites the configured paths for voice mobile, home phone and smartphone,
-            // not the locals. Those attributes stay unread on this call and on every later call on
-            // this instance.
-            m_strVoiceMobile = m_strVoiceHome = m_strSmartphoneAddress = null;
+            // The voice mobile, home phone and smartphone values are read into these locals and
+            // dropped; the configured paths stay as they are.
+            strVoiceMobile = strVoiceHome = strSmartphoneAddress = null;
 
             return (GetPropertiesFromUser(strUserDN, out strMail, out strVoiceWork, out strFax, out strXmsMobile, out strVoiceMobile, out strVoiceHome, out strPager, out strUser, out strInstantMessaging, out strSmartphoneAddress, out bActive, out strDepartment, out strFullName, out strCostCenter));
         }
