@@ -300,6 +300,9 @@ namespace Evtaria.Modules.MOMConnector
         {
             base.Start();
 
+            // Set before the cleanup, so a failed cleanup doesn't leave the map directory unset.
+            AlertPropertyMatchMap.ModuleDirectory = GetModuleDirectory();
+
             // Clean up old alert tracking records
             try
             {
@@ -313,9 +316,6 @@ namespace Evtaria.Modules.MOMConnector
                 {
                     Logger.LogInfoFormat("{0} outdated alert tracking records deleted.", deletedEntries);
                 }
-
-                // If cleanup throws, this assignment is skipped and the map directory stays unset.
-                AlertPropertyMatchMap.ModuleDirectory = GetModuleDirectory();
             }
             catch (Exception e)
             {

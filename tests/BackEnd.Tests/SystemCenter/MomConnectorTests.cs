@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using BackEnd.Tests.Modules;
 using Evtaria.Modules;
 using Evtaria.Modules.MOMConnector;
@@ -90,9 +91,33 @@ namespace BackEnd.Tests.SystemCenter
         }
     }
 
+    /// <summary>
+    /// Starts the module in an application domain of its own, where no database connection is
+    /// set; gives the module's directory and the one the alert property match map is read from.
+    /// </summary>
+    public sealed class MomModuleStart : MarshalByRefObject
+    {
+        public string[] StartWithoutDatabase()
+        {
+            var module = new MOMConnectorMainModule();
+            typeof(MOMConnectorMainModule).GetMethod("Start", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(module, null);
+            return new[] { module.GetModuleDirectory(), AlertPropertyMatchMap.ModuleDirectory };
+        }
+    }
+
     [Collection("MOMConnectorMainModule")]
     public class MomConnectorTests
     {
+        [Fact]
+        public void AStartWhoseTrackingCleanupFailsStillSetsTheMatchMapDirectory()
+        {
+            string strBin = Path.GetDirectoryName(new Uri(typeof(MomConnectorTests).Assembly.CodeBase).LocalPath);
+            AppDomain domain = AppDomain.CreateDomain("MOMConnectorStart", null, new AppDomainSetup { ApplicationBase = strBin });
+            var start = (MomModuleStart)domain.CreateInstanceAndUnwrap(typeof(MomModuleStart).Assembly.FullName, typeof(MomModuleStart).FullName);
+            string[] directories = start.StartWithoutDatabase();
+            Assert.Equal(directories[0], directories[1]);
+        }
+
         private static int FreeTcpPort()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
