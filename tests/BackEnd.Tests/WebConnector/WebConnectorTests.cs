@@ -207,6 +207,34 @@ namespace BackEnd.Tests.WebConnector
         }
 
         [Fact]
+        public void AnXslGetRequesterSendsEachUrlParamOnce()
+        {
+            string strFile = "WebConnectorTests-" + Guid.NewGuid().ToString("N") + ".xsl";
+            string strPath = WebConnectorMain.Instance.CustomWebRequesterDirectory + strFile;
+            Directory.CreateDirectory(WebConnectorMain.Instance.CustomWebRequesterDirectory);
+            File.WriteAllText(strPath, XSL_REQUESTER.Replace("method=\"post\"", "method=\"get\""));
+            using (var server = new LoopbackServer((request, response) => LoopbackServer.Reply(response, 200, "<reply id=\"T-78\"/>", "text/xml")))
+            {
+                RecordingCommunicator recorder = RecordingCommunicator.InstallInto(WebConnectorMain.Instance);
+                WebRequesterCustom service = CustomRequester("Custom XSL get", strFile, server.BaseUrl + "in");
+                service.StartService(true);
+                try
+                {
+                    service.AddMessage(EventMessage(5109, "//q:mmwebconnector/WebConnector/Custom XSL get"));
+
+                    Assert.NotNull(StatusOf(recorder, 5109));
+                    Assert.Equal("GET", server.Requests[0].Method);
+                    Assert.Equal("/in?ref=ref5109&name=DiskFull&host=srv1", server.Requests[0].Url);
+                }
+                finally
+                {
+                    service.StopService(true);
+                    File.Delete(strPath);
+                }
+            }
+        }
+
+        [Fact]
         public void AnXslRequesterTurnsAnErrorStatusReplyIntoAStatus()
         {
             string strFile = "WebConnectorTests-" + Guid.NewGuid().ToString("N") + ".xsl";

@@ -241,9 +241,7 @@ namespace Evtaria.Web.WebRequester
 				{
 					CGetWebRequest getRequest = new CGetWebRequest(target);
 					NameValueCollection parameters = ParseParamsFromXSLResult(xmlTransformResult);
-					// For a GET with Params format the urlParam entries are added again to the
-					// parameter list, even though they were already appended to the target above.
-					parameters.Add(ParseURLParamsFromXSLResult(xmlTransformResult));
+					// The urlParam entries are already in the target, as appended above.
 					getRequest.AddParameters(parameters, true);
 					newWebRequest = getRequest.GenerateWebRequest();
 				}
