@@ -212,7 +212,7 @@ namespace Evtaria.Modules.BMCRConnector.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Medium.
+        ///   Looks up a localized string similar to High.
         /// </summary>
         internal static string INCIDENT_URGENCY_HIGH {
             get {
@@ -230,7 +230,7 @@ namespace Evtaria.Modules.BMCRConnector.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to High.
+        ///   Looks up a localized string similar to Medium.
         /// </summary>
         internal static string INCIDENT_URGENCY_MEDIUM {
             get {

@@ -166,6 +166,9 @@ namespace BackEnd.Tests.BMC
                     WebServiceUrl = settings.WebServiceUrl, Username = "Demo", Password = "Demo", QueryDateFormat = settings.QueryDateFormat };
                 ((SubService)service).MainModule = BMCRModuleMain.Instance;
                 Assert.True(service.Initialize());
+                // the action offers the urgencies from the highest down
+                Assert.Equal("Critical;High;Medium;Low", ((IJobExecutor)service.JobExecutor).GetActionDefinitions().Single()
+                    .Parameters.Single(p => p.Name == "Urgency*").DefaultValue);
 
                 // the job's parameters carry the reference IDs of the action's definitions
                 var entity = new RemoteJob { RemoteAction = new RemoteAction { RemoteActionDefinition = new RemoteActionDefinition { ReferenceID = "1" } } };
