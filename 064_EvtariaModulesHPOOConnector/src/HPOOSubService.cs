@@ -232,9 +232,12 @@ namespace Evtaria.Modules.HPOOConnector
                     }
 
                     bool successful = task.Result;
-                    SetServiceStatus(ServiceHealths.OK);
+                    if (successful)
+                    {
+                        SetServiceStatus(ServiceHealths.OK);
+                    }
 
-                    return new ConnectorServiceTaskResult() { WasSuccessful = true };
+                    return new ConnectorServiceTaskResult() { WasSuccessful = successful };
                 }
                 catch (AggregateException e)
                 {
@@ -263,8 +266,7 @@ namespace Evtaria.Modules.HPOOConnector
                 try
                 {
                     var task = this.ServiceConnector.IsHealthy();
-                    task.Wait(TIMEOUT_HEALTH_CHECK);
-                    bool successful = task.Result;
+                    bool successful = task.Wait(TIMEOUT_HEALTH_CHECK) && task.Result;
                     return new ConnectorServiceTaskResult() { WasSuccessful = successful };
                 }
                 catch (AggregateException e)

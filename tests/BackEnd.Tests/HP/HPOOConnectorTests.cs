@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using BackEnd.Tests.Modules;
 using Evtaria.Common.Logging;
@@ -129,6 +130,47 @@ namespace BackEnd.Tests.HP
                 var definitions = await NewConnector(server, "v1").GetActionDefinitions();
 
                 Assert.Equal("Library/R&D/Build", definitions.Single().Location);
+            }
+        }
+
+        private sealed class Probe : HPOOSubService
+        {
+            public bool Initialize() { return ConnectorSource_Initialize().WasSuccessful; }
+            public bool CheckConnectivity() { return ConnectorSource_CheckThirdPartySystemConnectivity().WasSuccessful; }
+        }
+
+        [Fact]
+        public void AServerWithoutVersionInfoFailsTheInitializationAndOneThatStopsAnsweringTheHealthCheck()
+        {
+            RecordingCommunicator.InstallInto(HPOOModuleMain.Instance);
+            var release = new ManualResetEvent(false);
+            int nRequests = 0;
+            // the first answer holds no version info, the second does, the third never comes
+            using (var server = new FakeHttpServer(r =>
+            {
+                if (++nRequests == 1)
+                    return Tuple.Create(200, "");
+                if (nRequests > 2)
+                    release.WaitOne();
+                return Tuple.Create(200, "{\"version\":\"10.80\"}");
+            }))
+            {
+                var service = new Probe { MainModule = HPOOModuleMain.Instance, Name = "HPOO silent", WebserviceUrl = "http://127.0.0.1:" + server.Port + "/oo/rest/v1", LibraryPath = "Library" };
+                try
+                {
+                    Assert.False(service.Initialize());
+                    Assert.NotEqual(ServiceHealths.OK, service.ServiceStatus.ServiceHealth);
+                    Assert.True(service.Initialize());
+
+                    // the check gives up after its 60 s
+                    Task<bool> check = Task.Run(() => service.CheckConnectivity());
+                    Assert.True(check.Wait(90000), "the health check still waits");
+                    Assert.False(check.Result);
+                }
+                finally
+                {
+                    release.Set();
+                }
             }
         }
 
