@@ -146,10 +146,13 @@ namespace Evtaria.Modules.ServiceNowConnector
                     }
 
                     bool wasSuccessfull = task.Result;
-                    // Health is set to OK and the executor is activated even when the task
-                    // returns false; only the returned result carries that failure.
-                    SetServiceStatus(ServiceHealths.OK);
-                    m_jobExecutor.IsActive = true;
+                    // Health is set to OK and the executor is activated only when the task
+                    // returns true.
+                    if (wasSuccessfull)
+                    {
+                        SetServiceStatus(ServiceHealths.OK);
+                        m_jobExecutor.IsActive = true;
+                    }
                     return new ConnectorServiceTaskResult { WasSuccessful = wasSuccessfull };
                 }
                 catch (AggregateException e)
@@ -198,11 +201,8 @@ namespace Evtaria.Modules.ServiceNowConnector
                 try
                 {
                     var task = ServiceConnector.IsHealthy();
-                    // The boolean from Wait is ignored, so a timeout is caught only if reading
-                    // Result throws; otherwise Result blocks until the task ends.
-                    task.Wait(TIMEOUT_HEALTH_CHECK);
-
-                    bool isHealthy = task.Result;
+                    // A task still running after the timeout counts as unhealthy.
+                    bool isHealthy = task.Wait(TIMEOUT_HEALTH_CHECK) && task.Result;
                     return new ConnectorServiceTaskResult { WasSuccessful = isHealthy };
                 }
                 catch (AggregateException e)
@@ -237,8 +237,7 @@ namespace Evtaria.Modules.ServiceNowConnector
                 try
                 {
                     var task = ServiceConnector.GetAlerts();
-                    // As in the health check, Result blocks past the 30000 ms wait if the task is
-                    // still running.
+                    // Result blocks past the 30000 ms wait if the task is still running.
                     task.Wait(TIMEOUT_POLLING);
 
                     List<Alert> listAlerts = task.Result;

@@ -189,6 +189,8 @@ namespace BackEnd.Tests.HttpConnectors
         private sealed class Probe : ServiceNowSubService
         {
             public void Handle(params CXMLMessage[] messages) { ConnectorSource_HandleMessages(messages); }
+            public bool Initialize() { return ConnectorSource_Initialize().WasSuccessful; }
+            public bool CheckHealth() { return ConnectorSource_CheckConnectionHealth().WasSuccessful; }
         }
 
         [Fact]
@@ -235,6 +237,39 @@ namespace BackEnd.Tests.HttpConnectors
                 finally
                 {
                     service.StopService(true);
+                    ForgetConnection(service);
+                }
+            }
+        }
+
+        [Fact]
+        public void AHealthCheckThatServiceNowLeavesUnansweredFailsAtItsTimeout()
+        {
+            var release = new ManualResetEvent(false);
+            int nRequests = 0;
+            // the assignment groups come at the initialization, then no more
+            using (var snow = new LoopbackHttpServer((request, body) =>
+            {
+                if (++nRequests > 1)
+                    release.WaitOne();
+                return Tuple.Create(200, GROUPS);
+            }))
+            {
+                ServiceNowSubService template = NewService(snow.Url, "s3cret", out RecordingCommunicator recorder);
+                var service = new Probe { MainModule = template.MainModule, Name = template.Name, ID = template.ID, WebServiceUrl = snow.Url,
+                    Username = "eaconnector", Password = "s3cret", IncidentStatesForClosingEAAlerts = new string[0] };
+                try
+                {
+                    Assert.True(service.Initialize());
+
+                    // the check gives up after its 60 s
+                    var check = System.Threading.Tasks.Task.Run(() => service.CheckHealth());
+                    Assert.True(check.Wait(90000), "the health check still waits");
+                    Assert.False(check.Result);
+                }
+                finally
+                {
+                    release.Set();
                     ForgetConnection(service);
                 }
             }
