@@ -190,9 +190,9 @@ namespace Evtaria.Modules.OPCConnector.Connectors
             get { return m_strServerAddress; }
             set 
             {
-                m_strServerAddress = value;
                 if (m_strServerAddress != value)
                 {
+                    m_strServerAddress = value;
                     //trigger event OnServerAddressChange
                     OnServerAddressChange();
                 }

@@ -102,6 +102,26 @@ namespace BackEnd.Tests.Opc
         }
 
         [Fact]
+        public void ANewServerAddressIsTheOneTheNextInitializationConnects()
+        {
+            NewService("opcae://127.0.0.1:4841/OpcServerStandIn.AE.1", out OpcServiceClassic service);
+            try
+            {
+                service.Initialize();
+                Assert.True(service.CheckConnection());
+
+                // the server moved to an address where nothing answers
+                service.ServerAddress = "opcae://127.0.0.1:1/OpcServerStandIn.AE.1";
+                Assert.ThrowsAny<Exception>(() => service.Initialize());
+                Assert.False(service.CheckConnection());
+            }
+            finally
+            {
+                service.Uninitialize();
+            }
+        }
+
+        [Fact]
         public void AnAeConditionBecomesAnEventAndItsAlertsStatusAcknowledgesItOnce()
         {
             OPCConnectorSubService subService = NewService("opcae://127.0.0.1:4841/OpcServerStandIn.AE.1", out OpcServiceClassic service);
