@@ -117,9 +117,10 @@ namespace Evtaria.Modules.OPCConnector
 
                 // The configuration and certificate manager are rebuilt on every initialization,
                 // so edits to the configuration file take effect on the next Initialize without
-                // recreating the service.
+                // recreating the service. The configured client certificate is carried over.
+                string strClientCertificate = ClientCertificate;
                 AppConfig = LoadApplicationConfiguration();
-                CertificateManager = new UaCertificateManager(AppConfig);
+                CertificateManager = new UaCertificateManager(AppConfig) { ClientCertificate = strClientCertificate };
 
                 EndpointConfiguration endpointConfiguration = EndpointConfiguration.Create();
                 var endPoint = DiscoveryHelper.GetEndPointDescription(ServerAddress, UseSecurity);
