@@ -288,16 +288,14 @@ namespace Evtaria.Modules.SCSMConnector.ConnectorServices.SCSM2010
                             if (!incident.UpdateInfo.IsUpdateRequired)
                                 continue;
 
-                            // The annotation is passed along with the status change only when
-                            // exactly one annotation is queued; with zero or several, the status
-                            // key is still dropped below and every annotation goes through the
-                            // action log instead.
-                            if (incident.UpdateInfo.Properties.AllKeys.Contains("Status") &&
-                                incident.UpdateInfo.Annotations.Count == 1)
+                            // The first queued annotation, or an empty one when none is queued, is
+                            // passed along with the status change; any further annotations go
+                            // through the action log below.
+                            if (incident.UpdateInfo.Properties.AllKeys.Contains("Status"))
                             {
                                 // Additional annotation can only be added when updating the status of the incident.
 
-                                var incidentAnnotation = incident.UpdateInfo.Annotations[0];
+                                var incidentAnnotation = incident.UpdateInfo.Annotations.Count > 0 ? incident.UpdateInfo.Annotations[0] : new Annotation();
                                 var statusId = SynchronizationSettings.IncidentStatusForTicketAcknowledgedGUID;
 
                                 // Shall we set an "Resolved" status
@@ -307,14 +305,12 @@ namespace Evtaria.Modules.SCSMConnector.ConnectorServices.SCSM2010
                                 }
 
                                 FrameworkClient.UpdateIncidentStatus(incident.Id, statusId, incident.UpdateInfo.EAResolvedBy, incident.UpdateInfo.EAResolutionText, SynchronizationSettings.IncidentResolutionClassificationGUID, incidentAnnotation, incident.UpdateInfo.UpdateType);
-                                // Clearing the annotation here keeps the loop below from writing
+                                // Removing the annotation here keeps the loop below from writing
                                 // it a second time through the action log.
-                                incident.UpdateInfo.Annotations.Clear();
+                                incident.UpdateInfo.Annotations.Remove(incidentAnnotation);
                             }
 
-                            // Status is removed even when it was not written above, so
-                            // UpdateIncident never receives it; a status change only reaches the
-                            // server together with a single annotation.
+                            // Status was written above, so UpdateIncident never receives it.
                             incident.UpdateInfo.Properties.Remove("Status");
                             if (incident.UpdateInfo.Properties.Count > 0)
                             {
