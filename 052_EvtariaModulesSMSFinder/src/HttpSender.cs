@@ -64,10 +64,12 @@ namespace Evtaria.Modules.SMSFinder
             }
             set
             {
-                // The setter only ever sets the bit. Assigning false still turns notification on
-                // and never clears it.
+                // Sets or clears only the notification bit; the other options stay.
                 int nValue = MessageOptions ?? 0;
-                nValue |= (int)XMLMessageOptions.NOTIFICATION;
+                if (value)
+                    nValue |= (int)XMLMessageOptions.NOTIFICATION;
+                else
+                    nValue &= ~(int)XMLMessageOptions.NOTIFICATION;
                 MessageOptions = nValue;
             }
         }

@@ -188,6 +188,15 @@ namespace BackEnd.Tests.HttpConnectors
         }
 
         [Fact]
+        public void DeliveryNotificationCanBeTurnedOffAgain()
+        {
+            var message = new Message(UserMessage(7010, "+4915100000010", "disk full", (int)XMLMessageOptions.NOTIFICATION | 64));
+            message.DeliveryNotification = false;
+            Assert.False(message.DeliveryNotification);
+            Assert.Equal(64, message.MessageOptions);
+        }
+
+        [Fact]
         public void AConnectionThatSendsNothingDoesNotHoldUpAnIncomingSms()
         {
             using (var gateway = new LoopbackHttpServer((request, body) => Tuple.Create(200, "")))
