@@ -172,7 +172,8 @@ namespace Evtaria.Modules.EmailModule.Common
                 int iOptions = 0;
                 if (this.MessageOptions.HasValue)
                     iOptions = this.MessageOptions.Value;
-                iOptions |= (int)Xml.XMLMessageOptions.NOTIFICATION;
+                if (value) iOptions |= (int)Xml.XMLMessageOptions.NOTIFICATION;
+                else iOptions &= ~(int)Xml.XMLMessageOptions.NOTIFICATION;
                 this.MessageOptions = iOptions;
             }
         }
@@ -260,7 +261,7 @@ namespace Evtaria.Modules.EmailModule.Common
             }
             set
             {
-                SetValue("mm_message/mm_header/@subject", value);
+                SetValue("mm_message/mm_header/@subject", value, ref m_strSubject);
             }
         }
 

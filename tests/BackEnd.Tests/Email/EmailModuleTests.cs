@@ -265,6 +265,20 @@ namespace BackEnd.Tests.Email
         }
 
         [Fact]
+        public void AnAssignedSubjectAndNotificationAreReadBack()
+        {
+            var message = new Evtaria.Modules.EmailModule.Common.XMLExtendedMessage(CXMLMessage.CreateUserMessage());
+            message.XMLMessage.PutNode("mm_message/mm_header/@subject", "Disk full");
+            Assert.Equal("Disk full", message.Subject);
+            message.Subject = "Disk cleared";
+            Assert.Equal("Disk cleared", message.Subject);
+
+            message.MessageOptions = (int)XMLMessageOptions.NOTIFICATION;
+            message.DeliveryNotification = false;
+            Assert.False(message.DeliveryNotification);
+        }
+
+        [Fact]
         public void ARecipientTheRelayRejectsFailsTheMessage()
         {
             using (LoopbackMailServer smtp = SmtpServer("nobody@example.org"))
