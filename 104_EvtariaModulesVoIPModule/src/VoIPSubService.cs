@@ -445,19 +445,20 @@ namespace Evtaria.Modules.VoIPModule
 		}
 
 		/// <summary>
-		/// While alert calls are combined, the base check result is replaced by an answer based on
-		/// whether an alert call to the same destination is already open on any connection.
+		/// While alert calls are combined, a message that the base check puts off is taken at once
+		/// when an alert call to the same destination is already open on any connection, as it joins
+		/// that call and needs no line of its own.
 		/// </summary>
 		protected override MessageHandlerCheckResults CheckReceivedMessage(CXMLMessage message)
 		{
 			MessageHandlerCheckResults baseCheckResult = base.CheckReceivedMessage(message); 
 
 			// Check for already existing VAC to same destination when we combine alert calls if not ok then retry
-			if (baseCheckResult == MessageHandlerCheckResults.CanHandleMessage && this.CombineAlertCalls)
+			if (baseCheckResult == MessageHandlerCheckResults.CannotHandleMessageNow && this.CombineAlertCalls)
 			{
 				if (this.IsAlertCallToDestinationInProgress(message))
 				{
-					return MessageHandlerCheckResults.MessageInvalid;
+					return MessageHandlerCheckResults.CanHandleMessage;
 				}
 				else
 				{
