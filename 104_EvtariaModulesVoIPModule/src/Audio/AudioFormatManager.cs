@@ -158,6 +158,18 @@ namespace Evtaria.Modules.VoIPModule.Audio
                 return;
             }
 
+            // 8-bit PCM is unsigned: each sample is widened to 16-bit little-endian first, so the
+            // branches below read it as a 16-bit source.
+            if (audioFormatSrc == Wave.Formats.PCM && wave.BitsPerSample == 8)
+            {
+                audioData = new byte[wave.AudioData.Length * 2];
+                for (var i = 0; i < wave.AudioData.Length; i++)
+                {
+                    audioData[(i * 2) + 1] = (byte)(wave.AudioData[i] ^ 0x80);
+                }
+                wave.BitsPerSample = 16;
+            }
+
             if (audioFormatSrc == Wave.Formats.PCM && audioFormatDest == Wave.Formats.MULAW)
             {
                 // This branch treats the data as 16-bit little-endian PCM. With an odd byte count,
