@@ -1,15 +1,19 @@
 using System;
 using System.Net;
+using System.Reflection;
 using System.Net.Sockets;
 using System.Threading;
 using BackEnd.Tests.Modules;
+using Evtaria.MessageQueuing.MSMQ2;
 using Evtaria.Messaging.RTP;
 using Evtaria.Messaging.SIP;
 using Evtaria.Messaging.SIP.Messages;
 using Evtaria.Messaging.Transports;
 using Evtaria.Modules;
 using Evtaria.Modules.VoIPModule;
+using Evtaria.Modules.VoIPModule.Audio.Codecs;
 using Evtaria.Modules.VoIPModule.Common;
+using Evtaria.Telephony.Multimedia;
 using Evtaria.Xml;
 using Xunit;
 
@@ -37,6 +41,34 @@ namespace BackEnd.Tests.VoIP
                 InboundCallsEnabled = true, ReservedInboundLines = 0, CombineAlertCallsVoiceXmlFile = "",
                 NumberTransforms = new NumberTransform[0], VoiceXmlPerDestination = new VoiceXmlMapping[0]
             };
+        }
+
+        private sealed class InitializedTrunk : VoIPSubService
+        {
+            public MessageHandlerCheckResults Check(CXMLMessage message)
+            {
+                ServiceInitializedAfterModuleStart = true;
+                CanHandleMessages = true;
+                return CheckReceivedMessage(message);
+            }
+        }
+
+        [Fact]
+        public void AVoiceMessageIsTakenWhileAlertCallsAreCombined()
+        {
+            var trunk = new InitializedTrunk { MainModule = VoIPMainModule.Instance, Name = "SIP Trunk combining", IsActive = true, MaxParallelCalls = -1, InboundCallsEnabled = true, CombineAlertCalls = true };
+            var message = new CXMLMessage("<mm_message><mm_header type=\"user\" index=\"5202\" mediatype_to=\"VTS\" to=\"sip:alice@127.0.0.1\"/><mm_body>Disk full</mm_body></mm_message>");
+            Assert.Equal(MessageHandlerCheckResults.CanHandleMessage, trunk.Check(message));
+        }
+
+        [Fact]
+        public void An8BitPcmFileIsWidenedBeforeItIsCompanded()
+        {
+            var wave = new Wave { AudioFormat = Wave.Formats.PCM, BitsPerSample = 8, Channels = 1, ClockRate = 8000, AudioData = new byte[] { 0x80, 0xC0, 0x40, 0xFF } };
+            typeof(VoIPSubService).Assembly.GetType("Evtaria.Modules.VoIPModule.Audio.AudioFormatManager")
+                .GetMethod("ConvertWave", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { wave, Wave.Formats.ALAW });
+            Assert.Equal(8, wave.BitsPerSample);
+            Assert.Equal(ALaw.EncodeFromPCM(new short[] { 0, 0x4000, -0x4000, 0x7F00 }), wave.AudioData);
         }
 
         [Fact]
