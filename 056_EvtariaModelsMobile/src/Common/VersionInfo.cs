@@ -4,7 +4,7 @@ using Newtonsoft.Json;
 namespace Evtaria.Models.Mobile.Common
 {
     /// <summary>
-    /// The parts are kept as strings and compare as text, so "10" sorts before "9".
+    /// The parts are kept as strings; numeric parts compare as numbers, so "9" sorts before "10".
     /// </summary>
     [JsonObject]
     public class VersionInfo : IComparable, IEquatable<VersionInfo>
@@ -66,15 +66,27 @@ namespace Evtaria.Models.Mobile.Common
             
             // Throws if a part on this instance is null. A null part on the other side ranks
             // lower.
-            var versionCompare = Version.CompareTo(other.Version);
+            var versionCompare = ComparePart(Version, other.Version);
             if (versionCompare != 0)
                 return versionCompare;
 
-            var revisionCompare = Revision.CompareTo(other.Revision);
+            var revisionCompare = ComparePart(Revision, other.Revision);
             if (revisionCompare != 0)
                 return revisionCompare;
 
-            return Build.CompareTo(other.Build);
+            return ComparePart(Build, other.Build);
+        }
+
+        /// <summary>
+        /// Two numeric parts compare as numbers; any other pair compares as text.
+        /// </summary>
+        private static int ComparePart(string part, string otherPart)
+        {
+            int number, otherNumber;
+            if (int.TryParse(part, out number) && int.TryParse(otherPart, out otherNumber))
+                return number.CompareTo(otherNumber);
+
+            return part.CompareTo(otherPart);
         }
 
         #endregion

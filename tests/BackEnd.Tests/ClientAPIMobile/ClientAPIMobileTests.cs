@@ -111,6 +111,13 @@ namespace BackEnd.Tests.ClientAPIMobile
             }
         }
 
+        [Fact]
+        public void AVersionWithAHigherNumberRanksHigherWhateverItsDigits()
+        {
+            Assert.True(new VersionInfo("10", "0", "0", EAFeatures.VersionInfo).CompareTo(new VersionInfo("9", "0", "0", EAFeatures.VersionInfo)) > 0);
+            Assert.True(new VersionInfo("1", "2", "9", EAFeatures.VersionInfo).CompareTo(new VersionInfo("1", "2", "10", EAFeatures.VersionInfo)) < 0);
+        }
+
         /// <summary>
         /// A request without a signed-in identity is refused with 401 and the headers that tell
         /// the app how to sign in; blank endpoints are left out.
