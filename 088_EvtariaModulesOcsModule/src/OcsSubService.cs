@@ -828,6 +828,8 @@ namespace Evtaria.Modules.OcsModule {
                 }
             } catch ( ServiceException svException ) {
                 OcsMainModule.Instance.HandleException( svException, ExceptionLevel.Warning, ExceptionFlags.WriteEventLogEntry, -1, this );
+                SetStatus( svException.ServiceStatus );
+                SetInitializationStatus( Evtaria.Modules.EA.AsynchOperationStatus.Failed, "Local presence publication failed.", svException );
             }
         }
 
