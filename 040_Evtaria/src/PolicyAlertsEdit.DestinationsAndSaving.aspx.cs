@@ -623,7 +623,7 @@ public partial class pages_PolicyAlertsEdit : TabbedBasePage2, IPostBackEventHan
     }
 
     /// <summary>
-    /// Trigger after: on when the policy needs more than one match (MinPolicyMatches); the dialog
+    /// Trigger after: on when the policy needs at least one match (MinPolicyMatches); the dialog
     /// keeps the number of occurrences and the period (MinPolicyMatchesInterval, in seconds).
     /// </summary>
     private void ReadPolicyTriggerAfterProperties(DataAccessEA.Database.Policy policy, PolicyXSLMetaData policyXsl)
@@ -922,7 +922,7 @@ public partial class pages_PolicyAlertsEdit : TabbedBasePage2, IPostBackEventHan
             : null;
 
         int? nOccurrences = m_policyTriggerAfterDialog.NumberOccurences;
-        bool bTriggerAfter = m_chkTriggerAfter.Checked && nOccurrences.HasValue && nOccurrences.Value > 1;
+        bool bTriggerAfter = m_chkTriggerAfter.Checked && nOccurrences.HasValue && nOccurrences.Value > 0;
         policyXsl.MinPolicyMatches = bTriggerAfter ? nOccurrences.Value : 0;
         policyXsl.MinPolicyMatchesInterval = bTriggerAfter ? (m_policyTriggerAfterDialog.TotalSeconds ?? 0) : 0;
 

@@ -92,8 +92,8 @@ public partial class controls_PolicyTriggerAfterDialog : System.Web.UI.UserContr
       int nValue;
       if (int.TryParse(m_txtNumberOfOccurrences.Text.Trim(), out nValue))
       {
-        // Values of 1 or less are rejected, so the smallest accepted count is 2.
-        if (nValue <= 1)
+        // Values of 0 or less are rejected, so the smallest accepted count is 1.
+        if (nValue <= 0)
         {
           SetDialogError(Resources.StringTableDialogs.POLICY_TRIG_AFTER_ERROR_GREATER_THAN_0, m_txtNumberOfOccurrences);
           return;

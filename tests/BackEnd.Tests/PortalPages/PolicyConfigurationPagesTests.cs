@@ -15,6 +15,7 @@ using Evtaria.ServiceModel.BMCBPPM;
 using Evtaria.ServiceModel.OMS;
 using Evtaria.Web.UI.Controls.DropDownAccountSelector;
 using Evtaria.Web.UI.Policies;
+using Evtaria.Xml.Xsl;
 using Xunit;
 
 namespace BackEnd.Tests.PortalPages
@@ -207,6 +208,12 @@ namespace BackEnd.Tests.PortalPages
             Assert.Contains("<item name=\"EAMinPolicyMatches\"><value>3</value></item>", strTransform);
             Assert.Contains("<item name=\"EAMinPolicyMatchesInterval\"><value>5</value></item>", strTransform);
 
+            // A count of one occurrence is taken and saved as well.
+            PostBack(CONTENT + "m_tabHeader", "1");
+            PostBack("", "", CONTENT + "m_chkTriggerAfter", "on", TRIGGER + "m_txtNumberOfOccurrences", "1", TRIGGER + "PolicyTrigger_ButtonOK", "OK");
+            Assert.Contains("The data has been saved.", PostBack("__Page", "Save"));
+            Assert.Contains("<item name=\"EAMinPolicyMatches\"><value>1</value></item>", Scalar<string>("SELECT [Transform] FROM [Policies] WHERE [ID] = {0}", nPolicyId));
+
             // A second policy of the same name is refused with the page's own message.
             Send("PolicyAlertsEdit.aspx", null);
             PostBack("", "", CONTENT + "m_txtName", m_strPolicy, CONTENT + "m_popupSelectionEventProviders", m_nProviderId.ToString());
@@ -226,6 +233,30 @@ namespace BackEnd.Tests.PortalPages
             DropDownAccountSelector originator = new DropDownAccountSelector();
             PolicyUIManager.FromXsl_SetOriginator(originator, new PolicyXSLMetaData { Originator = "ops@example.com" });
             Assert.Equal("ops@example.com", originator.SelectedValue);
+        }
+
+        [Fact]
+        public void ASourceAddressOfAnApiModuleWithoutAServiceResolvesToThatModulesProvider()
+        {
+            using (MMEADataContext dc = BaseDataManager.GetDataContext())
+                dc.ExecuteCommand("INSERT INTO [EventProviders] ([ID], [ProviderType], [Name], [ProviderOptions], [DateCreated], [RelatedMediaType]) VALUES ({0}, 0, 'RestAPI', 0, UTC_TIMESTAMP(3), 0), ({1}, 0, 'EventProviderAPI', 0, UTC_TIMESTAMP(3), 0)", m_nId + 1, m_nId + 2);
+            try
+            {
+                EventProviderManager.GetEventProviders(true);
+                foreach (string strModule in new[] { "RestAPI", "EventProviderAPI" })
+                {
+                    XslConditionsBuilder builder = XslConditionsBuilder.ParseXslString("<xsl:stylesheet version=\"1.0\" xmlns:xsl=\"http://www.w3.org/1999/XSL/Transform\"><xsl:template match=\"/\"><xsl:choose><xsl:when test=\"(string(mm_message/mm_body)='x')\"/></xsl:choose></xsl:template></xsl:stylesheet>", 0);
+                    builder.XslConditions.Clear();
+                    builder.XslConditions.Add(new XslCondition { Type = XslCondition.ConditionType.Equals, Element1 = "mm_message/mm_header/@type", Element2 = "event" });
+                    builder.XslConditions.Add(new XslCondition { Type = XslCondition.ConditionType.StartsWith, Element1 = "mm_message/mm_header/@service_from", Element2 = "//q:mmwebservice/" + strModule + "/" });
+                    Assert.Equal(strModule, builder.Provider?.Name);
+                }
+            }
+            finally
+            {
+                using (MMEADataContext dc = BaseDataManager.GetDataContext())
+                    dc.ExecuteCommand("DELETE FROM [EventProviders] WHERE [ID] IN ({0}, {1})", m_nId + 1, m_nId + 2);
+            }
         }
 
         [Fact]

@@ -787,9 +787,6 @@ namespace Evtaria.Web.UI.Policies
 						}
 						else if (address.QueueName == "mmwebservice" || (address.ModuleName != null && (address.ModuleName.Contains("EventProviderAPI") || address.ModuleName.Contains("RestAPI"))))
 						{
-							// The fallback names are crossed: a RestAPI address with no service
-							// returns the "EventProviderAPI" provider, and the other branch
-							// returns "RestAPI".
 							if (address.ModuleName != null && address.ModuleName.Contains("RestAPI"))
 							{
 								if (!string.IsNullOrEmpty(address.ServiceName))
@@ -799,7 +796,7 @@ namespace Evtaria.Web.UI.Policies
 								
 								else
                                 {
-									return EventProviderManager.GetEventProviderByName("EventProviderAPI", false);
+									return EventProviderManager.GetEventProviderByName("RestAPI", false);
                                 }
 							}
 							else
@@ -810,7 +807,7 @@ namespace Evtaria.Web.UI.Policies
 								}
 								else
 								{
-									return EventProviderManager.GetEventProviderByName("RestAPI", false);
+									return EventProviderManager.GetEventProviderByName("EventProviderAPI", false);
 								}
 							}
 						}
