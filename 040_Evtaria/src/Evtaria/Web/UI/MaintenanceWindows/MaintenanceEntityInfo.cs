@@ -13,26 +13,31 @@ namespace Evtaria.Web.UI.MaintenanceWindows
     [DataContract]
     public class MaintenanceEntityInfo
     {
+        [DataMember]
         public int ID
         {
             get;
             set;
         }
+        [DataMember]
         public string DisplayName
         {
             get;
             set;
         }
+        [DataMember]
         public int? Count
         {
             get;
             set;
         }
+        [DataMember]
         public string CountText
         {
             get;
             set;
         }
+        [DataMember]
         public Evtaria.Common.Definitions.EnterpriseAlert.EntityTypes EntityType
         {
             get;
