@@ -126,13 +126,12 @@ namespace Evtaria.Web.UI
             #endregion
 
             #region AckTimeLimitField
-            if (alert.Status == AlertStatus.Open)
+            if (alert.Status == AlertStatus.Open && alertNotifications.Count > 0)
             {
                 var timelimit = TimeSpan.Zero;
 
                 // The last entry of the unfiltered list is taken as the original message, so the
-                // order the caller supplies matters. An empty list throws here, since Last() has
-                // no default.
+                // order the caller supplies matters.
                 var originalMessage = alertNotifications.Last();
                 var timeCompletedMessage = alertNotifications.Where(m => m.ReplyTime != null).FirstOrDefault();
                 //1. if the ticket is completed
@@ -202,7 +201,8 @@ namespace Evtaria.Web.UI
             }
             else
             {
-                // Outside the open status no limit is shown, and AckTimeLimit is zero.
+                // Outside the open status, or with no notification, no limit is shown, and
+                // AckTimeLimit is zero.
                 AckTimeLimitField = String.Empty;
                 this.AckTimeLimit = TimeSpan.Zero;
             }
