@@ -942,7 +942,8 @@ public partial class pages_Messenger : BasePage, IPostBackEventHandler
 	/// <summary>
 	/// Carries the channel choice across tabs. Alert to message maps FF to the first message item,
 	/// because the message list has no FF. FM stays FM unless the recipient is a custom address,
-	/// where FM is hidden. Any other value is copied as is.
+	/// where FM is hidden. Message to alert maps a custom address's voice call to the FF voice
+	/// call route. Any other value is copied as is.
 	/// </summary>
 	protected void m_tabHeader_NavigatedEvent(object sender, TabHeader.NavigationEventArgs args)
 	{
@@ -953,7 +954,7 @@ public partial class pages_Messenger : BasePage, IPostBackEventHandler
 			TreeListItem messageNotificationItemSelected = m_popupMessageNotificationChannels.SelectedItem;
 
 			//If the message notification channel is a voice call, use the FF voice call channel
-			if (m_accountSelectorMessage.SelectedItemType == AccountTreeListItem.AccountType.Unknown && messageNotificationItemSelected.Tag != null && messageNotificationItemSelected.Tag is Common.Definitions.MediaType && (messageNotificationItemSelected.Tag as Common.Definitions.MediaType).Type == Common.Definitions.MediaType.MediaTypes.VTS)
+			if (m_accountSelectorMessage.SelectedItemType == AccountTreeListItem.AccountType.Param && messageNotificationItemSelected.Tag != null && messageNotificationItemSelected.Tag is Common.Definitions.MediaType && (messageNotificationItemSelected.Tag as Common.Definitions.MediaType).Type == Common.Definitions.MediaType.MediaTypes.VTS)
             {
 				m_popupAlertNotificationChannels.SelectedValue = MediaChannelManager.GetMediaChannel("FF", Common.Definitions.MediaType.MediaTypes.VTS).Route;
 			}
