@@ -305,7 +305,7 @@ namespace Evtaria.Web.UI.Users
 
             if (scope != ScopeTypes.System)
             {
-                // Except in the tenant-dependent scope, the list is cut down to users the caller
+                // Except in the System scope, the list is cut down to users the caller
                 // may handle.
                 userIds = UserDataManager.GetUserIdsAvailableFor(userId, scope, userIds);
             }
@@ -318,7 +318,7 @@ namespace Evtaria.Web.UI.Users
                 throw new WebUIException(WebUIException.MMErrors.NoAdmin);
             }
 
-            // Every scope except TenantIndependent deletes the users outright.
+            // Every scope except Tenant deletes the users outright.
             if (scope != ScopeTypes.Tenant)
             {
                 UserDataManager.DeleteUsers(userIds);
