@@ -1522,9 +1522,8 @@ namespace Evtaria.DataAccess.EA.AccessControl
             if (!bIsInternalSubscriptionUser)
                 return subUserpermissions;
 
-            // The cached subscription list is changed in place here, so after an internal
-            // subscription user is served, later non-internal callers get the same list with the
-            // channel-definition scopes until the cache is refreshed.
+            // The internal variant changes clones, so the cached subscription list keeps its scopes.
+            subUserpermissions = subUserpermissions.Select(p => (PermissionInfo)p.Clone()).ToList();
             foreach (PermissionInfo pInfo in subUserpermissions)
                 switch (pInfo.Permission)
                 {

@@ -6,6 +6,8 @@ using Evtaria.DataAccess.EA.Database;
 using Evtaria.DataAccess.EA.Maintenance;
 using Evtaria.Models.AccessControl;
 using Evtaria.Models.MaintenanceWindows;
+using Evtaria.Models.Profiles;
+using Evtaria.Common.Definitions.EnterpriseAlert;
 using Xunit;
 
 namespace BackEnd.Tests.DataAccess
@@ -106,6 +108,19 @@ namespace BackEnd.Tests.DataAccess
             };
             Assert.Equal(0, windowsAfterCreatingWith(nOtherTagId));
             Assert.Equal(1, windowsAfterCreatingWith(nOwnTagId));
+        }
+
+        [Fact]
+        public void AnInternalSubscriptionUserLeavesOtherSubscriptionUsersTheirRoleScopes()
+        {
+            using (MMEADataContext context = BaseDataManager.GetDataContext())
+                foreach (string strStatement in OperationsAndTaskScheduler.ModuleProcessTests.RegisterStatements("register-portal.sql"))
+                    context.ExecuteCommand(strStatement);
+            var internalUser = new UserInfo { EntityType = EntityTypes.SubscriptionUser };
+            internalUser.ActiveDirectory.Guid = "internal";
+
+            Assert.Equal(ScopeTypes.No, RoleDataManager.GetUserPermissions(internalUser, true).Single(p => p.Permission == PermissionTypes.ViewRole).ScopeType);
+            Assert.Equal(ScopeTypes.Site, RoleDataManager.GetUserPermissions(new UserInfo { EntityType = EntityTypes.SubscriptionUser }).Single(p => p.Permission == PermissionTypes.ViewRole).ScopeType);
         }
 
         [Fact]
