@@ -157,9 +157,9 @@ namespace Evtaria.DataAccess.Mobile.RemoteAction
                 Options = job.Options ?? 0,
                 CreationDate = job.CreationTime,
                 ActionType = EnumHelper.ParseToEnum(job.RemoteActionsHistory.ActionType.ToString(), true, default(RemoteActionTypes)),
-                Definition = job.RemoteActionsHistory.RemoteAction.RemoteActionDefinition.Name,
-                DefinitionDescription = job.RemoteActionsHistory.RemoteAction.RemoteActionDefinition.Description,
-                ModuleConnection = job.RemoteActionsHistory.RemoteAction.RemoteActionDefinition.ModuleService
+                Definition = job.RemoteActionsHistory.RemoteAction?.RemoteActionDefinition.Name,
+                DefinitionDescription = job.RemoteActionsHistory.RemoteAction?.RemoteActionDefinition.Description,
+                ModuleConnection = job.RemoteActionsHistory.RemoteAction?.RemoteActionDefinition.ModuleService
             };
 
             // Nullable job columns are copied only when set, so properties left unset keep their
@@ -189,14 +189,15 @@ namespace Evtaria.DataAccess.Mobile.RemoteAction
                 alert.CreationUser = user.FullName;
             }
 
-            var aParameters = job.RemoteActionsHistory.RemoteAction.RemoteActionParameters;
+            var aParameters = job.RemoteActionsHistory.RemoteAction?.RemoteActionParameters;
             var parameters = new List<ExecutableJobParameter>();
 
             // Each non-definite job parameter is matched by name to the action's current parameter
-            // to get its ID; SingleOrDefault throws when two parameters share the name.
+            // to get its ID, 0 when the action or that parameter is gone; SingleOrDefault throws
+            // when two parameters share the name.
             foreach (var jobParameter in job.RemoteJobsHistoryParameters.Where(jhp => !jhp.IsDefinite))
             {
-                int actId = aParameters.SingleOrDefault(p => p.Name == jobParameter.Name).ID;
+                int actId = aParameters?.SingleOrDefault(p => p.Name == jobParameter.Name)?.ID ?? 0;
                 parameters.Add(new ExecutableJobParameter
                 {
                     ActionParameterId = actId,

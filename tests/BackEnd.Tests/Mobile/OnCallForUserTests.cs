@@ -6,6 +6,7 @@ using Evtaria.DataAccess.EA;
 using Evtaria.DataAccess.EA.Database;
 using Evtaria.DataAccess.EA.OnCall;
 using Evtaria.DataAccess.Mobile.Profiles;
+using Evtaria.DataAccess.Mobile.RemoteAction;
 using Evtaria.Models.AccessControl;
 using Evtaria.Models.Mobile.Profiles.Enumerations;
 using Xunit;
@@ -14,7 +15,7 @@ namespace BackEnd.Tests.Mobile
 {
     /// <summary>
     /// The team plans and rotations of one user that "my on-call" and the on-call calendar read,
-    /// and the user's contact addresses.
+    /// the user's contact addresses, and the details of a remote job.
     /// </summary>
     public class OnCallForUserTests
     {
@@ -85,6 +86,24 @@ namespace BackEnd.Tests.Mobile
 
             var addresses = UsersDataManager.GetUserContactAddresses(new List<int> { nProfileId }, nProfileId, ScopeTypes.Self)[nProfileId];
             Assert.Equal("+41791234567", addresses.Single(a => a.MediaType == MediaTypes.SMS).Address);
+        }
+
+        [Fact]
+        public void AJobOfADeletedActionStillHasItsDetails()
+        {
+            var job = new RemoteJobsHistory { Status = 0, JobStatus = 0, CreationTime = DateTime.UtcNow, ServerID = 1, RemoteActionsHistory = new RemoteActionsHistory { Name = "Restart", Created = DateTime.UtcNow } };
+            using (MMEADataContext context = BaseDataManager.GetDataContext())
+            {
+                context.RemoteJobsHistories.InsertOnSubmit(job);
+                context.SubmitChanges();
+                context.GetTable<RemoteJobsHistoryParameter>().InsertOnSubmit(new RemoteJobsHistoryParameter { RemoteJobsHistoryID = job.ID, Name = "service", DisplayName = "Service", Value = "spooler" });
+                context.SubmitChanges();
+            }
+
+            var details = RemoteActionDataManager.GetJobDetails(job.ID);
+            Assert.Equal("Restart", details.Name);
+            Assert.Null(details.Definition);
+            Assert.Equal(new[] { "spooler" }, details.ExecutionParameters.Select(p => p.Value));
         }
     }
 }
