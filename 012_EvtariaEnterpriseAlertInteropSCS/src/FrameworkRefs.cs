@@ -187,10 +187,11 @@ namespace Evtaria.EnterpriseAlert.Interop.SCSM
         #region IDisposable Members
 
         /// <summary>
-        /// Clears the references only; the management group connection itself is not disposed here.
+        /// Disposes the management group connection and clears the references.
         /// </summary>
         public void Dispose()
         {
+            this.Emg?.Dispose();
             this.Emg = null;
 
             this.ManagementPackSystem = null;

@@ -36,7 +36,7 @@ namespace Microsoft.EnterpriseManagement
         public string Domain { get; set; }
     }
 
-    public class EnterpriseManagementGroup
+    public class EnterpriseManagementGroup : IDisposable
     {
         public EnterpriseManagementGroup(EnterpriseManagementConnectionSettings connectionSettings)
         {
@@ -64,6 +64,14 @@ namespace Microsoft.EnterpriseManagement
         public void Reconnect()
         {
             Server = ServiceManagerServer.Connect(ConnectionSettings.ServerName);
+        }
+
+        /// <summary>
+        /// Ends the connection to the server's store.
+        /// </summary>
+        public void Dispose()
+        {
+            Server = null;
         }
 
         /// <summary>

@@ -338,6 +338,7 @@ namespace Evtaria.EnterpriseAlert.Interop.SCSM75SP1.Framework.Internal
 
         public void Dispose()
         {
+            Emg?.Dispose();
             Emg = null;
             ManagementPackSystem = null;
             ManagementPackSystemCenter = null;
