@@ -2,7 +2,9 @@ using System;
 using System.Net;
 using System.Net.Sockets;
 using Evtaria.Messaging.SIP;
+using Evtaria.Messaging.SIP.Constants;
 using Evtaria.Messaging.SIP.Messages;
+using Evtaria.Messaging.SIP.Transactions;
 using Evtaria.Messaging.Transports;
 using Xunit;
 
@@ -14,7 +16,32 @@ namespace BackEnd.Tests.Protocols
     /// </summary>
     public class SipClientTests : IDisposable
     {
-        private readonly SIPClient m_Server;
+        /// <summary>
+        /// Once Challenge is set, answers every REGISTER with a digest challenge, as a registrar
+        /// does for wrong credentials.
+        /// </summary>
+        private class Registrar : SIPClient
+        {
+            public bool Challenge;
+            public int Registers;
+
+            public Registrar(Transport transport) : base(transport) { }
+
+            public override bool HandleNonInviteRequest(ReceivedDataArgs args, SIPServerTransactionNonInvite serverTransaction)
+            {
+                if (!Challenge || serverTransaction.InitialRequest.Method != SIPMethods.REGISTER)
+                    return base.HandleNonInviteRequest(args, serverTransaction);
+
+                Registers++;
+                serverTransaction.Start();
+                SIPResponse response = SIPResponse.CreateResponse(serverTransaction.InitialRequest, new SIPStatus(SIPStatusCodes.Unauthorized, SIPStatusText.GetText(SIPStatusCodes.Unauthorized)));
+                response.WWWAuthenticate = "Digest realm=\"ea\", nonce=\"n1\"";
+                serverTransaction.SendFinalResponse(response);
+                return true;
+            }
+        }
+
+        private readonly Registrar m_Server;
         private readonly SIPClient m_Client;
 
         private static TransportUDP Loopback(IPEndPoint remote)
@@ -24,7 +51,7 @@ namespace BackEnd.Tests.Protocols
 
         public SipClientTests()
         {
-            m_Server = new SIPClient(Loopback(null)) { UserAddress = SIPUserAddress.Parse("sip:server@127.0.0.1") };
+            m_Server = new Registrar(Loopback(null)) { UserAddress = SIPUserAddress.Parse("sip:server@127.0.0.1") };
             m_Server.Start();
             m_Client = new SIPClient(Loopback(m_Server.SIPTransport.LocalEndPoint)) { UserAddress = SIPUserAddress.Parse("sip:alice@127.0.0.1") };
             m_Client.Start();
@@ -54,6 +81,12 @@ namespace BackEnd.Tests.Protocols
             Assert.Equal("Call/Transaction Does Not Exist", e.Message);
             Assert.False(m_Client.IsRegistered);
             Assert.Same(e, Assert.Throws<UnauthorizedAccessException>(() => m_Client.ThrowLastRegisterException()));
+
+            // Credentials the registrar challenges again are refused after one answer.
+            m_Server.Challenge = true;
+            m_Client.Credential = new NetworkCredential("alice", "wrong");
+            Assert.Equal("Unauthorized", Assert.Throws<UnauthorizedAccessException>(() => m_Client.Register()).Message);
+            Assert.Equal(2, m_Server.Registers);
         }
     }
 }

@@ -374,7 +374,9 @@ namespace Evtaria.Messaging.SIP.Transactions
 
 			// Response received
 			// Depending on the status, the transaction will be completed or the request will be re-send or we will wait for the next response...
-			if ( response.Status.SIPStatusCode == SIPStatusCodes.Unauthorized || response.Status.SIPStatusCode == SIPStatusCodes.Proxy_Authentication_Required )
+			// A challenge is answered once; a second one of the same kind means the credentials
+			// were refused and is handled below as a final error response.
+			if ( ( response.Status.SIPStatusCode == SIPStatusCodes.Unauthorized && m_SIPRequestInitial.Authorization == null ) || ( response.Status.SIPStatusCode == SIPStatusCodes.Proxy_Authentication_Required && m_SIPRequestInitial.ProxyAuthorization == null ) )
 			{
 				// Pushes the next resend back so it does not race the authorized request sent
 				// below.
