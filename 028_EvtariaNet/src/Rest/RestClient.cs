@@ -1,6 +1,7 @@
 namespace Evtaria.Net.Rest
 {
 	using System;
+	using System.Globalization;
 	using System.IO;
 	using System.Net;
 	using System.Text;
@@ -63,8 +64,8 @@ namespace Evtaria.Net.Rest
 		}
 
 		/// <summary>
-		/// strIfModifiedSince is sent verbatim as If-Modified-Since; null or whitespace omits the
-		/// header.
+		/// strIfModifiedSince is read as an HTTP date and sent as If-Modified-Since; null or
+		/// whitespace omits the header.
 		/// </summary>
 		protected async Task<HttpWebRequest> CreateHttpGetRequestAsync(string strRelativeUrl, string strIfModifiedSince)
 		{
@@ -279,11 +280,11 @@ namespace Evtaria.Net.Rest
 			}
 			if (!String.IsNullOrWhiteSpace(Referer))
 			{
-				webRequest.Headers[HttpRequestHeader.Referer] = Referer;
+				webRequest.Referer = Referer;
 			}
 			if (!String.IsNullOrWhiteSpace(strIfModifiedSince))
 			{
-				webRequest.Headers[HttpRequestHeader.IfModifiedSince] = strIfModifiedSince;
+				webRequest.IfModifiedSince = DateTime.Parse(strIfModifiedSince, CultureInfo.InvariantCulture);
 			}
 			webRequest.Headers[HttpRequestHeader.CacheControl] = "no-cache";
 

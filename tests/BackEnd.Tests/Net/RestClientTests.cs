@@ -21,6 +21,12 @@ namespace BackEnd.Tests.Net
 
         public Task<RestResponse<string>> Get(string strUrl, bool bIgnoreContentLength) => GetAsync(strUrl, bIgnoreContentLength);
 
+        public Task<RestResponse<string>> GetSince(string strUrl, string strReferer, string strIfModifiedSince)
+        {
+            Referer = strReferer;
+            return GetAsync<string>(strUrl, strIfModifiedSince);
+        }
+
         public Task<RestResponse<string>> Post(string strUrl, string strContent) => PostAsync(strUrl, strContent, null);
     }
 
@@ -205,6 +211,19 @@ namespace BackEnd.Tests.Net
 
                 Assert.Null((await client.Get("text", false)).Result);
                 Assert.Equal("chunked text", (await client.Get("text", true)).Result);
+            }
+        }
+
+        [Fact]
+        public async Task AConditionalGetSendsIfModifiedSinceAndReferer()
+        {
+            using (var server = new LoopbackServer((request, response) => LoopbackServer.Reply(response, 200, "new")))
+            {
+                var client = RestClient.Create<ItemClient>(new Uri(server.BaseUrl));
+
+                Assert.Equal("new", (await client.GetSince("text", "http://portal/", "Tue, 15 Nov 1994 12:45:26 GMT")).Result);
+                Assert.Equal("Tue, 15 Nov 1994 12:45:26 GMT", server.Requests.Single().Headers["If-Modified-Since"]);
+                Assert.Equal("http://portal/", server.Requests.Single().Headers["Referer"]);
             }
         }
     }
