@@ -38,6 +38,10 @@ namespace Evtaria.Modules.EA.RemoteActions
 		 /// </summary>
 		 private volatile Boolean m_bRunningJobListUpToDate = false;
 		 private List<Job> m_listRunningJobs;
+		 /// <summary>
+		 /// Guards all running-job state; the list itself is replaced on each reload, so it can't.
+		 /// </summary>
+		 private Object m_synchRunningJobs = new Object();
 
 		 private SqlDependency m_SqlDependency = null;
 		 private SqlCommand m_cmdSelectNewJobForExecutor = null;
@@ -200,10 +204,9 @@ namespace Evtaria.Modules.EA.RemoteActions
 				   {
 						try
 						{
-							 // The running-job list doubles as the lock object, so executing a job
-							 // and recording its status cannot interleave with other status
-							 // updates.
-							 lock (RunningJobsList)
+							 // The running-job lock is held, so executing a job and recording its
+							 // status cannot interleave with other status updates.
+							 lock (m_synchRunningJobs)
 							 {
 								  JobExecutionStatus executionStatus = JobExecutor.ExecuteJob(job);
 								  UpdateJobStatus(job, executionStatus);
@@ -262,7 +265,7 @@ namespace Evtaria.Modules.EA.RemoteActions
 							  {
 								   OnJobExecutionStarted(this, new EventArgsJobExecutionStarted(job, statusRunning));
 							  }
-							  lock (RunningJobsList)
+							  lock (m_synchRunningJobs)
 							  {
 								   JobExecutionStatus executionStatus = JobExecutor.ExecuteJob(job);
 								   UpdateJobStatus(job, executionStatus);
@@ -422,8 +425,7 @@ namespace Evtaria.Modules.EA.RemoteActions
 		 }
 
 		 /// <summary>
-		 /// Loaded lazily from the database, and the same list instance is also the lock object for
-		 /// all running-job state.
+		 /// Loaded lazily from the database; read it under m_synchRunningJobs.
 		 /// </summary>
 		 private List<Job> RunningJobsList
 		 {
@@ -440,7 +442,7 @@ namespace Evtaria.Modules.EA.RemoteActions
 
 		 public void UpdateRunningJobStatus()
 		 {
-			  lock (RunningJobsList)
+			  lock (m_synchRunningJobs)
 			  {
 					// Takes a copy because UpdateJobStatus removes finished jobs from the list
 					// while this loop runs.
@@ -465,7 +467,7 @@ namespace Evtaria.Modules.EA.RemoteActions
 
 		 public void UpdateJobStatus(int nJobID, JobExecutionStatus status)
 		 {
-			  lock (RunningJobsList)
+			  lock (m_synchRunningJobs)
 			  {
 					ActionDataManager.UpdateJob(nJobID, status);
 			  }
@@ -494,7 +496,7 @@ namespace Evtaria.Modules.EA.RemoteActions
 
 		 public void UpdateJobStatus(String strReferenceID, JobExecutionStatus status)
 		 {
-			  lock (RunningJobsList)
+			  lock (m_synchRunningJobs)
 			  {
 					ActionDataManager.UpdateJob((IJobExecutor)this, strReferenceID, status);
 			  }
@@ -523,7 +525,7 @@ namespace Evtaria.Modules.EA.RemoteActions
 
 		 public void UpdateJobStatus(Job job, JobExecutionStatus status)
 		 {
-			  lock (RunningJobsList)
+			  lock (m_synchRunningJobs)
 			  {
 					ActionDataManager.UpdateJob(job, status);
 			  }
@@ -553,7 +555,7 @@ namespace Evtaria.Modules.EA.RemoteActions
 		 /// </summary>
 		 private void UpdateJobInRunningJobs(Job job, Func<Job, bool> predicateFindRunningJob, JobExecutionStatus status)
 		 {
-			  lock (RunningJobsList)
+			  lock (m_synchRunningJobs)
 			  {
 					Job jobRunning = RunningJobsList.SingleOrDefault(predicateFindRunningJob);
 					if (jobRunning != null)
@@ -589,7 +591,7 @@ namespace Evtaria.Modules.EA.RemoteActions
 
 		 public Job GetRunningJob(String strInternalReferenceID)
 		 {
-			  lock (RunningJobsList)
+			  lock (m_synchRunningJobs)
 			  {
 					Job job = (from jobs in RunningJobsList where jobs.InternalReferenceID == strInternalReferenceID select jobs).FirstOrDefault();
 					if (job == null)
@@ -603,7 +605,7 @@ namespace Evtaria.Modules.EA.RemoteActions
 
 		 public Job GetRunningJob(int nID)
 		 {
-			  lock (RunningJobsList)
+			  lock (m_synchRunningJobs)
 			  {
 					Job job = (from jobs in RunningJobsList where jobs.ID == nID select jobs).FirstOrDefault();
 					if (job == null)
@@ -760,7 +762,7 @@ namespace Evtaria.Modules.EA.RemoteActions
 					if (m_bRunningJobListUpToDate)
 					{
 						 int nJobsRunningInternal = 0;
-						 lock (RunningJobsList)
+						 lock (m_synchRunningJobs)
 						 {
 							  nJobsRunningInternal = RunningJobsList.Count;
 						 }
@@ -805,7 +807,7 @@ namespace Evtaria.Modules.EA.RemoteActions
 		 {
 			  get
 			  {
-					lock (RunningJobsList)
+					lock (m_synchRunningJobs)
 					{
 						 return RunningJobsList.Count;
 					}
