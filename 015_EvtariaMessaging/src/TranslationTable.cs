@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 
 namespace Evtaria.Messaging
 {
@@ -70,26 +72,18 @@ namespace Evtaria.Messaging
         public string EncodeText(string strText)
         {
             string strEncodedText = strText;
-            // Replacements chain. Text produced by one key can still be matched by a later,
-            // shorter key in the same pass.
-            foreach (string strChar in m_Char_EncodedChar.Keys)
-            {
-                // The IndexOf check skips Replace when the key is absent. The result is the same
-                // either way.
-                if (strEncodedText.IndexOf(strChar) >= 0)
-                    strEncodedText = strEncodedText.Replace(strChar, m_Char_EncodedChar[strChar]);
-            }
+            // One pass over the text: at each place the longest key that matches is replaced, and
+            // text produced by one key is not matched again by another.
+            if (m_Char_EncodedChar.Count > 0)
+                strEncodedText = Regex.Replace(strEncodedText, string.Join("|", m_Char_EncodedChar.Keys.Select(Regex.Escape)), m => m_Char_EncodedChar[m.Value]);
             return strEncodedText;
         }
         
         public string DecodeText(string strEncodedText)
         {
             string strText = strEncodedText;
-            foreach (string strEncodedChar in m_EncodedChar_Char.Keys)
-            {
-                if (strText.IndexOf(strEncodedChar) >= 0)
-                    strText = strText.Replace(strEncodedChar, m_EncodedChar_Char[strEncodedChar]);
-            }
+            if (m_EncodedChar_Char.Count > 0)
+                strText = Regex.Replace(strText, string.Join("|", m_EncodedChar_Char.Keys.Select(Regex.Escape)), m => m_EncodedChar_Char[m.Value]);
             return strText;
         }
 
