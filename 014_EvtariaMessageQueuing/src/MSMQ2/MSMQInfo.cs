@@ -90,12 +90,13 @@ namespace Evtaria.MessageQueuing.MSMQ2
         {
             get
             {
-                if (AddressSpecification == MessageQueueAddressSpecifications.HTTP || AddressSpecification == MessageQueueAddressSpecifications.HTTPS)
+                string strDirectFormatName = string.Format(@"DIRECT={0}:{1}\", AddressSpecification.ToString(), MachineName);
+                bool bHttp = AddressSpecification == MessageQueueAddressSpecifications.HTTP || AddressSpecification == MessageQueueAddressSpecifications.HTTPS;
+                if (bHttp)
                 {
-                    return String.Format("DIRECT={0}://{1}/{2}/{3}", AddressSpecification.ToString(), MachineName, MSMQVirtualDirectory, QueueName);
+                    strDirectFormatName = String.Format("DIRECT={0}://{1}/{2}/", AddressSpecification.ToString(), MachineName, MSMQVirtualDirectory);
                 }
 
-                string strDirectFormatName = string.Format(@"DIRECT={0}:{1}\", AddressSpecification.ToString(), MachineName);
                 switch (Scope)
                 {
                     case (MessageQueueScopes.Public):
@@ -120,7 +121,8 @@ namespace Evtaria.MessageQueuing.MSMQ2
                         strDirectFormatName += "SYSTEM$;DEADXACT";
                         break;
                 } //end switch
-                return strDirectFormatName;
+                // The HTTP form is a URL, so a private queue's part is joined with '/'.
+                return bHttp ? strDirectFormatName.Replace('\\', '/') : strDirectFormatName;
             }
         }
         /// <summary>
