@@ -265,8 +265,10 @@ namespace Evtaria.Messaging.SIP.Transactions
             // 17.1.1.2 Formal Description Page 127
             // Any informational responses that are received while in the "Calling" state cause the state machine to transition to the “Proceeding” state.
 
-            if (response.Status.StatusCode == 407
-                || response.Status.StatusCode == 401)
+            // A challenge is answered once; a second one of the same kind means the credentials
+            // were refused and is handled below as an error response.
+            if ((response.Status.StatusCode == 407 && m_LastRequest.ProxyAuthorization == null)
+                || (response.Status.StatusCode == 401 && m_LastRequest.Authorization == null))
             {
                 // The resend timer is re-armed so the authorised request is retransmitted too.
                 if (this.m_TimerA == null)
