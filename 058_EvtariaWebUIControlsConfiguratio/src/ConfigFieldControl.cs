@@ -363,10 +363,10 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                     {
                         foreach (WebShowDependency[] webShowDependencyGroup in webShowFormat.WebShowDependencyGroups)
                         {
+                            List<ConfigItemGlobal> requiredConfigItemGlobals = new List<ConfigItemGlobal>();
+                            List<ConfigItemGlobal> givenConfigItemGlobals = new List<ConfigItemGlobal>();
                             foreach (WebShowDependency webShowDependency in webShowDependencyGroup)
                             {
-                                List<ConfigItemGlobal> requiredConfigItemGlobals = new List<ConfigItemGlobal>();
-                                List<ConfigItemGlobal> givenConfigItemGlobals = new List<ConfigItemGlobal>();
                                 if (webShowDependency is WebShowDependencyParamValue)
                                 {
                                     WebShowDependencyParamValue wSDPVDependency = (WebShowDependencyParamValue)webShowDependency;
@@ -390,13 +390,12 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                                         }                                        
                                     }
                                 }
+                            }
 
-                                if (requiredConfigItemGlobals.Count > 0 && // ansonsten keine Abhaengigkeiten definiert
-                                    requiredConfigItemGlobals.Count == givenConfigItemGlobals.Count)
-                                {
-                                    bRequired = true;
-                                    break;
-                                }
+                            if (requiredConfigItemGlobals.Count > 0 && // ansonsten keine Abhaengigkeiten definiert
+                                requiredConfigItemGlobals.Count == givenConfigItemGlobals.Count)
+                            {
+                                bRequired = true;
                             }
                             if (bRequired)
                             {

@@ -343,7 +343,7 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                 List<ConfigItemGlobal> items = Column.ConfigItems;
 
                 // A field that is optional by itself is still required when its first web show
-                // format marks it NotNull and a dependency it relies on is met.
+                // format marks it NotNull and every dependency of one of its groups is met.
                 if ((itemMeta.ShowFormat & WebShowFormat.ShowFormats.Mandatory) != WebShowFormat.ShowFormats.Mandatory &&
                 itemMeta.WebShowFormats.Length > 0 &&
                 (itemMeta.WebShowFormats[0].Visibility & WebShowFormat.ShowFormats.Mandatory) == WebShowFormat.ShowFormats.Mandatory)
@@ -352,12 +352,12 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                     {
                         foreach (WebShowDependency[] webShowDependencyGroup in showFormat.WebShowDependencyGroups)
                         {
+                            // check if parameter is depending on another parameter's value 
+                            List<ConfigItemGlobal> dependingItems = new List<ConfigItemGlobal>();
+                            List<ConfigItemGlobal> dependingItemsWithRequiredValue = new List<ConfigItemGlobal>();
+
                             foreach (WebShowDependency webShowDependency in webShowDependencyGroup)
                             {
-                                // check if parameter is depending on another parameter's value 
-                                List<ConfigItemGlobal> dependingItems = new List<ConfigItemGlobal>();
-                                List<ConfigItemGlobal> dependingItemsWithRequiredValue = new List<ConfigItemGlobal>();
-
                                 if (webShowDependency is WebShowDependencyParamValue)
                                 {
                                     WebShowDependencyParamValue showDepencency = (WebShowDependencyParamValue)webShowDependency;
@@ -381,15 +381,14 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl
                                         }
                                     }
                                 }
+                            }
 
-                                // One met dependency is enough, and the breaks below leave all
-                                // loops at once.
-                                if (dependingItems.Count > 0 &&
-                                    dependingItems.Count == dependingItemsWithRequiredValue.Count)
-                                {
-                                    bDependentOnSelectionOfAnItemValue = true;
-                                    break;
-                                }
+                            // One group whose dependencies are all met is enough, and the breaks
+                            // below leave all loops at once.
+                            if (dependingItems.Count > 0 &&
+                                dependingItems.Count == dependingItemsWithRequiredValue.Count)
+                            {
+                                bDependentOnSelectionOfAnItemValue = true;
                             }
                             if (bDependentOnSelectionOfAnItemValue)
                             {

@@ -26,14 +26,22 @@ namespace BackEnd.Tests.Web
         }
 
         /// <summary>
-        /// Gives null for a valid value, else the validator's message.
+        /// Gives null for a valid value, else the validator's message; the column holds the items
+        /// that the value's dependencies name.
         /// </summary>
-        private static string Validate(string strParam, string strValue)
+        private static string Validate(string strParam, string strValue, params ConfigItemGlobal[] columnItems)
         {
-            ConfigurationFieldControl field = new ConfigurationFieldControl(new ConfigurationField());
+            ConfigurationField column = new ConfigurationField();
+            column.ConfigItems.AddRange(columnItems);
+            ConfigurationFieldControl field = new ConfigurationFieldControl(column);
             field.ConfigItem = Item(strParam, strValue);
+            return Check(field.AddGeneralValidator);
+        }
+
+        private static string Check(System.Action<CustomValidator> addGeneralValidator)
+        {
             CustomValidator validator = new CustomValidator();
-            field.AddGeneralValidator(validator);
+            addGeneralValidator(validator);
             validator.Validate();
             return validator.IsValid ? null : validator.ErrorMessage;
         }
@@ -91,6 +99,25 @@ namespace BackEnd.Tests.Web
         {
             Assert.Equal("Host is required.", Validate("<param name=\"Host\"><display>Host *</display></param>", ""));
             Assert.Null(Validate("<param name=\"Host\"><display>Host</display></param>", ""));
+        }
+
+        [Fact]
+        public void EmptyValue_IsRequiredByADependencyGroupOnlyWhenAllOfItMatches()
+        {
+            const string KEY = "<param name=\"Key\"><webshow visibility=\"Mandatory\"><dependencies_and>"
+                + "<dependency type=\"ParameterValue\"><param>Mode</param><value>1</value></dependency>"
+                + "<dependency type=\"ParameterValue\"><param>Auth</param><value>1</value></dependency>"
+                + "</dependencies_and></webshow><display>Key</display></param>";
+            ConfigItemGlobal[] items = { Item("<param name=\"Mode\"/>", "1"), Item("<param name=\"Auth\"/>", "0") };
+            ConfigColumnControl column = new ConfigColumnControl();
+            column.ConfigItems.AddRange(items);
+            ConfigFieldControl field = new ConfigFieldControl(column) { ConfigItem = Item(KEY, "") };
+
+            Assert.Null(Validate(KEY, "", items));
+            Assert.Null(Check(field.AddGeneralValidator));
+            items[1].Value = "1";
+            Assert.Equal("Key is required.", Validate(KEY, "", items));
+            Assert.Equal("Key is required.", Check(field.AddGeneralValidator));
         }
 
         [Fact]
