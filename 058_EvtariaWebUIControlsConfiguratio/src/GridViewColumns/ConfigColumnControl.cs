@@ -1265,12 +1265,11 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
 			{
 				if (configControl.Mandatory && configControl.DisplayType != ConfigurationFIeldDisplayTypeEnum.ReadonlyControl)
 				{
-					// This cast holds only because the main control is not a Label here. A
-					// mandatory Label main control would make ConstructRequiredFieldValidator
-					// return a CustomValidator, and the cast would throw.
-					GroupedFieldValidator requiredFieldValidator = (GroupedFieldValidator)ConstructRequiredFieldValidator(configControl);
+					// A Label main control (a read-only item) gets a CustomValidator instead of a
+					// grouped one, and that validator is registered itself.
+					Control requiredFieldValidator = ConstructRequiredFieldValidator(configControl);
 					labelControl.AddControl(requiredFieldValidator);
-					configControl.AddValidator(requiredFieldValidator.RequiredValidator);
+					configControl.AddValidator((requiredFieldValidator as GroupedFieldValidator)?.RequiredValidator ?? (BaseValidator)requiredFieldValidator);
 				}
 
 				CustomValidator customValidator = (CustomValidator)ConstructCustomValidator(configControl);

@@ -928,9 +928,9 @@ namespace Evtaria.Web.UI.Controls.ConfigurationControl.GridViewColumns
                 // custom validator that handlers can wire up through ValidatorCreated.
                 if (configControl.Mandatory && configControl.DisplayType != ConfigurationFIeldDisplayTypeEnum.ReadonlyControl)
                 {
-                    var requiredValidator = (GroupedFieldValidator)this.ConstructRequiredFieldValidator(configControl);
+                    var requiredValidator = this.ConstructRequiredFieldValidator(configControl);
                     labelControl.AddControl(requiredValidator);
-                    configControl.AddValidator(requiredValidator.RequiredValidator);
+                    configControl.AddValidator((requiredValidator as GroupedFieldValidator)?.RequiredValidator ?? (BaseValidator)requiredValidator);
                 }
 
                 var customValidator = (CustomValidator)this.ConstructCustomValidator(configControl);

@@ -31,6 +31,7 @@ namespace BackEnd.Tests.Web
         {
             public string Param;
             public string Value;
+            public bool Labelled;
             public string Result = "";
 
             protected override void OnLoad(EventArgs e)
@@ -41,6 +42,12 @@ namespace BackEnd.Tests.Web
                 Controls.Add(form);
                 GridView grid = new GridView() { ID = "grid", AutoGenerateColumns = false };
                 ConfigColumnControl column = new ConfigColumnControl() { DisplayType = ConfigurationFIeldDisplayTypeEnum.EditControl };
+                if (Labelled)
+                {
+                    grid.Columns.Add(new ConfigurationField() { DisplayType = ConfigurationFIeldDisplayTypeEnum.Label });
+                    grid.Columns.Add(new ConfigurationField() { DisplayType = ConfigurationFIeldDisplayTypeEnum.EditControl });
+                    grid.Columns.Add(new ConfigColumnControl() { DisplayType = ConfigurationFIeldDisplayTypeEnum.Label });
+                }
                 grid.Columns.Add(column);
                 form.Controls.Add(grid);
                 ConfigItemGlobal item = Item(Param);
@@ -76,6 +83,18 @@ namespace BackEnd.Tests.Web
         private static string Edit(string[] args)
         {
             return AspNetDomain.ProcessPage(new GridPage() { Param = args[0], Value = args.Length > 2 ? args[2] : null }, "config.aspx", "", args.Length > 1 ? args[1] : null);
+        }
+
+        private static string EditLabelled(string[] args)
+        {
+            return AspNetDomain.ProcessPage(new GridPage() { Param = args[0], Labelled = true }, "config.aspx", "");
+        }
+
+        [Fact]
+        public void MandatoryReadonlyItem_ShowsItsValueBesideItsLabel()
+        {
+            string strHtml = AspNetDomain.Run(EditLabelled, "<param name=\"Host\" webshow=\"ReadOnly\"><display>Host *</display><value>db01</value></param>");
+            Assert.Equal(2, Regex.Matches(strHtml, ">db01<").Count);
         }
 
         [Fact]
