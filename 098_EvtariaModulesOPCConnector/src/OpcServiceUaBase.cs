@@ -99,10 +99,9 @@ namespace Evtaria.Modules.OPCConnector
 
         public OpcServiceUaBase(OPCConnectorSubService subService) : base(subService)
         {
-            // Loading here means a missing configuration file throws FileNotFoundException from
-            // the constructor, outside the handlers in Initialize. It also gives ClientCertificate
-            // a manager to hold its value before Initialize runs.
-            AppConfig = LoadApplicationConfiguration();
+            // A missing configuration file is left to Initialize, whose handlers report it as the
+            // service's status. The manager holds ClientCertificate's value before Initialize runs.
+            AppConfig = System.IO.File.Exists(OpcUaConfigurationFilePath) ? LoadApplicationConfiguration() : null;
             CertificateManager = new UaCertificateManager(AppConfig);
         }
 

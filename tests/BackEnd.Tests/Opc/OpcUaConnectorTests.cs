@@ -107,6 +107,23 @@ namespace BackEnd.Tests.Opc
         }
 
         [Fact]
+        public void AServiceWithoutTheUaConfigurationFileReportsItAsItsStatus()
+        {
+            string strConfig = Path.Combine(m_fixture.Module.BaseDirectory, "OpcUaConfig.xml");
+            File.Move(strConfig, strConfig + ".away");
+            try
+            {
+                var service = new Evtaria.Modules.OPCConnector.OPCConnectorSubService { MainModule = m_fixture.Module, Name = "No UA configuration", ConnectionType = Evtaria.Modules.OPCConnector.OpcConnectionType.OpcUA };
+                service.OpcService.Initialize();
+                Assert.Equal("STATUS_ERROR_CONFIGURATION_NOT_FOUND", service.ServiceStatus.MessageStringTableKey);
+            }
+            finally
+            {
+                File.Move(strConfig + ".away", strConfig);
+            }
+        }
+
+        [Fact]
         public void ASubscribedNodeCrossesTheServiceBoundaryWithItsAddress()
         {
             var serializer = new DataContractSerializer(typeof(OpcUaSubscriptionParameterInfo));
