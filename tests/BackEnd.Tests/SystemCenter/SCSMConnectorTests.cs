@@ -79,22 +79,32 @@ namespace BackEnd.Tests.SystemCenter
                 WaitUntil(() => service.ConnectorService.IsInitialized);
 
                 // An analyst's incident, forwarded by a Service Manager workflow on that server.
-                Guid incidentId;
-                using (var framework = new ClientFramework())
+                Func<string, string[], Guid> forward = (strTitle, arrTasks) =>
                 {
-                    framework.Connect(new ConnectionSettings { ServerName = strServer, ConnectorDisplayName = "Enterprise Alert", EnsureWorkflowMP = false });
-                    CreateableIncident create = framework.GetCreateableIncident();
-                    create.IncidentTemplateId = framework.MetaDataProvider.GetIncidentTemplates().First().Key;
-                    create.Title = "Backup failed";
-                    create.Description = "Job 7 ended with errors";
-                    create.CreatedBy = "analyst";
-                    incidentId = create.Create().Id;
-                }
-                using (var server = new ServerFramework())
-                {
-                    server.Connect(strServer);
-                    server.ForwardWorkItemToEA(new IncidentForwardArgs(incidentId, "EAWorkflowSimplyForward", "NewEvent"));
-                }
+                    Guid id;
+                    using (var framework = new ClientFramework())
+                    {
+                        framework.Connect(new ConnectionSettings { ServerName = strServer, ConnectorDisplayName = "Enterprise Alert", EnsureWorkflowMP = false });
+                        CreateableIncident create = framework.GetCreateableIncident();
+                        create.IncidentTemplateId = framework.MetaDataProvider.GetIncidentTemplates().First().Key;
+                        create.Title = strTitle;
+                        create.Description = "Job 7 ended with errors";
+                        create.CreatedBy = "analyst";
+                        id = create.Create().Id;
+                    }
+                    // Nothing of it goes out until all its tasks are there.
+                    recorder.Refuse = m => m.GetNodeValue("mm_message/mm_meta/item[@name=\"ExternalTicketID\"]/value") == id.ToString();
+                    using (var server = new ServerFramework())
+                    {
+                        server.Connect(strServer);
+                        foreach (string strTask in arrTasks)
+                            server.ForwardWorkItemToEA(new IncidentForwardArgs(id, "EAWorkflowSimplyForward", strTask));
+                    }
+                    Thread.Sleep(1000);
+                    recorder.Refuse = null;
+                    return id;
+                };
+                Guid incidentId = forward("Backup failed", new[] { "NewEvent" });
 
                 CXMLMessage xmlEvent = recorder.WaitFor(m => m.GetNodeValue("mm_message/mm_meta/item[@name=\"ExternalTicketID\"]/value") == incidentId.ToString());
                 Assert.NotNull(xmlEvent);
@@ -115,6 +125,17 @@ namespace BackEnd.Tests.SystemCenter
                 var group = new Microsoft.EnterpriseManagement.EnterpriseManagementGroup(strServer);
                 WaitUntil(() => group.EntityObjects.GetObject<Microsoft.EnterpriseManagement.Common.EnterpriseManagementObject>(incidentId, Microsoft.EnterpriseManagement.Common.ObjectQueryOptions.Default)
                     .Values.Single(v => v.Type.Name == "Status").Value.ToString() == "IncidentStatusEnum.Resolved");
+
+                // Of two tasks, the update can't be handed on at first: the incident keeps both
+                // until it can.
+                Guid twoTasksId = forward("Restore failed", new[] { "NewEvent", "UpdateTicketStatus" });
+                Func<CXMLMessage, bool> isUpdate = m => m.GetNodeValue("mm_message/mm_meta/item[@name=\"ExternalTicketID\"]/value") == twoTasksId.ToString()
+                    && m.GetNodeValue("mm_message/mm_event/param[@name=\"ExternalAlertTypeIsUpdated\"]/value") == "1";
+                recorder.Refuse = isUpdate;
+                Assert.NotNull(recorder.WaitFor(m => m.GetNodeValue("mm_message/mm_meta/item[@name=\"ExternalTicketID\"]/value") == twoTasksId.ToString()));
+                Thread.Sleep(1000);
+                recorder.Refuse = null;
+                Assert.NotNull(recorder.WaitFor(isUpdate));
             }
             finally
             {

@@ -303,8 +303,10 @@ namespace Evtaria.Modules.SCSMConnector.ConnectorServices.SCSM2012
                 {
                     // ExternalId must be a GUID that matches exactly one pulled incident,
                     // otherwise Single throws. An incident with several forwarded tasks is
-                    // acknowledged once per task.
+                    // acknowledged once per task, and only when all of its tasks were forwarded.
                     var incident = incidews.Single(p => p.Id.Equals(new Guid(forwardedItem.ExternalId)));
+                    if (receivedEvents.Concat(receivedChangedEvents).Any(p => p.ExternalId == forwardedItem.ExternalId && !forwardedItems.Contains(p)))
+                        continue;
                     Framework.RemoveRelationship(incident);
                     qryResult.IncidentManagement.AcknowledgeEmo(incident);
                 }

@@ -246,8 +246,13 @@ namespace Evtaria.Modules.SCSMConnector.ConnectorServices.SCSM2012SP1
                     // was reported as forwarded, because the relationship is then removed again
                     // for the same incident.
                     Incident forwardedIncident = arrIncidents.Single(p => p.Id.Equals(new Guid(forwardedItem.ExternalId)));
-                    // Only items the handlers report as forwarded are cleared here. The rest keep
-                    // their relationship and are picked up again on the next poll.
+                    // An incident is cleared only when the handlers report all of its tasks as
+                    // forwarded. Otherwise it keeps its relationship and its tasks, and all of them
+                    // are picked up again on the next poll.
+                    if (newEvenToForward.Concat(updateEventToForward).Any(p => p.ExternalId == forwardedItem.ExternalId && !alreadyForwardedEventsToBeRemoved.Contains(p)))
+                    {
+                        continue;
+                    }
                     Framework.RemoveRelationship(forwardedIncident);
                     queryResult.IncidentManagement.AcknowledgeEmo(forwardedIncident);
                 }
